@@ -1,0 +1,7 @@
+namespace BriviVik.Modules.Common.Interface
+{
+    public interface ICurrentFormService
+    {
+        void Close();
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenleTec.Modules.Interfaces
+{
+	public enum BrokerType
+	{
+		Default,
+		Enterprise,
+		SmartFutr000,
+		SmartStk000,
+		Terminal
+	}
+}

@@ -1,0 +1,8 @@
+namespace ZenleTec.Modules.Interfaces
+{
+	public enum EDocumentType
+	{
+		Tactic,
+		WorkSheet
+	}
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZenleTec.Modules.Interfaces
+{
+	public interface IAppConfigService
+	{
+		List<string> AuthenAddrList { get; }
+	}
+}

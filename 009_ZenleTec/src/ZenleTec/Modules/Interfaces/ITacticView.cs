@@ -1,0 +1,7 @@
+namespace ZenleTec.Modules.Interfaces
+{
+    public interface ITacticView
+    {
+        ITacticDocument DocumentModel { get; }
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using torsafen;
+using ZenleTec.Modules.Entities.StrategyCreator;
+using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.Trade;
+using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Services.Model.TradeAccount;
+using ZenleTec.Services.Model.GoodsProperty;
+
+namespace ZenleTec.Modules.Interfaces.TradeUnit
+{
+    /// <summary>
+    /// Service contract for pattern-based trading units; on top of the high-frequency service's
+    /// operations it adds a change event, checks for unfinished model units, and offers temporary
+    /// and batch-goods unit creation.
+    /// </summary>
+    public interface IPatternTradeService
+    {
+        void Init();
+        ObservableCollection<PatternTreeUnitModel> TradeUnits { get; set; }
+        PatternUnitSummaryModel SummaryData { get; set; }
+        event EventHandler<EventArgs> OrderConfirm;
+        /// <summary>
+        /// Raised by the implementation when the state of the units changes.
+        /// </summary>
+        event EventHandler<EventArgs> IsChangedEvent;
+        ETradeUnitSortColumn SortColumn { get; set; }
+        bool SortFirst { get; set; }
+        /// <summary>
+        /// Returns a list of strings naming the model units that are not finished; it may be empty.
+        /// </summary>
+        List<string> IsExistUnfinishModelUnit();
+        string WorkSpaceName { get; }
+        void OnClose();
+        string GetCreateSource(int id, string strategy);
+        PatternUnitModel CreateTradeUnit(string group, string name);
+        PatternUnitModel CreateTradeUnitWithCopy(string group, string name, int copyTradeUnitID);
+        int GetExecuteMaxBarsBack(int tradeunitid);
+        int GetSetedMaxBarsBack(int tradeunitid);
+        NativeTradeUnitData ReadTradeUnitLastData(int tradeUnitID);
+        void RemoveTradeUnit(PatternUnitModel tradeunit);
+        void RemoveItem(UnitNameBaseModel item);
+        /// <summary>
+        /// Returns a string rather than throwing, so callers must check the text they get back.
+        /// </summary>
+        string StartTradeUnit(PatternUnitModel tradeunit, bool bManual);
+        /// <summary>
+        /// By default bWithComplete is false.
+        /// </summary>
+        string StopTradeUnit(PatternUnitModel tradeunit, bool bWithComplete = false);
+        bool GetAutoTradeStart(PatternUnitModel tradeunit);
+        void SaveItem(PatternUnitModel item);
+        void ResetSeq();
+        void UpdateTradeUnitName(PatternUnitModel tradeunit, string group, string name);
+        void UpdateTradeUnitRemark(PatternUnitModel tradeunit, string remark);
+        bool SaveTradeUnit(PatternUnitModel tradeunit, string filename);
+        NativeError SetPatternSetting(PatternUnitModel unit, CPatternSet set);
+        /// <summary>
+        /// By default bAddInstance is true.
+        /// </summary>
+        PatternUnitModel LoadTradeUnit(PatternUnitModel tradeunit, ITradeUnitLoadTask loadTask, bool bAddInstance = true);
+        /// <summary>
+        /// nUnitIndex is passed by reference, so the caller's index may be changed by the call.
+        /// </summary>
+        string CreatePatternUnit(CreateUnitParams createParams, ref int nUnitIndex);
+        /// <summary>
+        /// Creates a unit from temporary-unit parameters; the index is passed by reference as in
+        /// the overload above.
+        /// </summary>
+        string CreatePatternUnit(CreateTmpUnitParams createParams, ref int nUnitIndex);
+        /// <summary>
+        /// Creates a unit together with a batch of goods and gives back no index.
+        /// </summary>
+        string CreatePatternUnitWithBatchGoods(CreateUnitParams createParams);
+        string CreatePatternUnitWithBatchGoods(CreateTmpUnitParams createParams);
+        void SaveAllUnitConfigs();
+        bool CheckResetAlgoEnable(PatternUnitModel tradeunit);
+        NativeError AppendTradeGoods(PatternUnitModel tradeunit, GoodsKey goodskey);
+        NativeError AppendTradeGoodsItems(PatternUnitModel tradeunit, List<GoodsSettingModel> lsGoods);
+        NativeError RemoveTradeGoods(PatternUnitModel tradeunit, int goodeid);
+        NativeError ClearTradeGoods(PatternUnitModel tradeunit);
+        void ResetUnitDataRange(PatternUnitModel unit, DataRangeSetting setting);
+        void ResetPriceParamValue(long nCodeID, List<CTacticSetting> lsTactics);
+        void AdjustTradeGoods(PatternUnitModel tradeunit);
+        NativeError RefreshTradeGoods(PatternUnitModel tradeunit, int goodeid);
+        /// <summary>
+        /// This overload takes a function model; the one below takes a tactic setting.
+        /// </summary>
+        NativeError AppendTradeFormular(PatternUnitModel tradeunit, CFuncModel funcmodel);
+        NativeError CoverTradeFormular(PatternUnitModel tradeunit, List<CTacticSetting> lsTactics);
+        NativeError AppendTradeFormular(PatternUnitModel tradeunit, CTacticSetting tacticsetting);
+        NativeError AppendTradeFormulaItems(PatternUnitModel tradeunit, List<CTacticSetting> lsSettings);
+        NativeError SetFormularParameterSetting(PatternUnitModel tradeunit, CTacticSetting tacticsetting);
+        NativeError RemoveTradeFormular(PatternUnitModel tradeunit, string tacticcode);
+        NativeError ClearTradeFormular(PatternUnitModel tradeunit);
+        CNativeTradeSolution ReadTradeSolution(PatternUnitModel tradeunit);
+        PatternTreeUnitModel ReadPatternTreeUnit(int unitID);
+        PatternBaseModel ReadGoodsModel(int unitID, int goodsID);
+        void Refresh(bool withquote);
+        bool HaveRefreshData();
+        NativeError StartAutoTrade(List<PatternUnitModel> tradeunitlist, bool bManual);
+        NativeError StopAutoTrade(List<PatternUnitModel> tradeunitlist, bool bManual);
+        NativeError SetLockTrade(PatternUnitModel unit, bool lockTrade);
+        NativeError SetLockRun(PatternUnitModel unit, bool lockRun);
+        void StopAccountAutoTrade(InvestorAccountID account, bool byNoAlgoPri, bool bManual);
+        NativeError StartAlgoOrder(List<PatternUnitModel> tradeunitlist);
+        NativeError StopAlgoOrder(List<PatternUnitModel> tradeunitlist);
+        NativeError SetStrategySetting(List<CTradeUnitStrategyTradeSetting> tradeunitstrategytradesettinglist);
+        /// <summary>
+        /// enableModel selects which fields of setting are applied to every listed unit.
+        /// </summary>
+        NativeError SetStrategySetting(List<PatternUnitModel> lsUnits, EnableBatchSettingModel enableModel, CTacticTradeSetting setting);
+        NativeStrategyTradeSetting GetStrategyTradeSetting(int id);
+        NativeError SetAccountSetting(List<CTradeUnitStrategyTradeSetting> tradeunitstrategytradesettinglist);
+        Dictionary<string, InvestorAccountID> ReadLoginedInvestorAccountList();
+        NativeError SetAlgoTemplateSetting(List<CTradeUnitSelectedGoods> oplist, CAlgorithmTradeTemplate setting);
+        /// <summary>
+        /// enablesetting selects which fields are applied to each selected goods entry.
+        /// </summary>
+        NativeError BatchSetting(List<CTradeUnitSelectedGoods> oplist, EnableBatchSettingModel enablesetting, GoodsSettingModel goodssetting, CProgramTradeSetting setting);
+        void SyncByMainRange(List<CTradeUnitSelectedGoods> oplist);
+        List<LayerDataTreeUnitModel> GetLayerDetailDatas(List<CTradeUnitSelectedGoods> oplist);
+        /// <summary>
+        /// htLoginedInvestorAccount is the map returned by ReadLoginedInvestorAccountList.
+        /// </summary>
+        List<CTacticMonitorSummaryItem> GetUnitLayerDetailDatas(PatternTreeUnitModel treeUnit, Dictionary<string, InvestorAccountID> htLoginedInvestorAccount);
+        /// <summary>
+        /// The begin and end of the period are given as times in milliseconds.
+        /// </summary>
+        List<TacticSummaryItemModel> GetUnitSummaryItems(PatternTreeUnitModel unit, long lBeginMillTime, long lEndMillTime);
+        NativeError SwitchGoods(List<CTradeUnitSelectedGoods> oplist, GoodsKey goodskey);
+        NativeError SetIgnoreSingle(List<PatternUnitModel> tradeunitlist, CProgramTradeIgnoreSetting setting);
+        NativeError SetAllIgnoreSingle(CProgramTradeIgnoreSetting setting);
+        NativeError SetAllSendMsgToApp(bool bSend);
+        NativeError SetProgramTradeOptions(List<PatternUnitModel> tradeunitlist, CProgramTradeSetting setting);
+        /// <summary>
+        /// The keys are unit IDs, and each key maps to the list of goods IDs to refresh.
+        /// </summary>
+        void SetRefreshTradeUnitList(Dictionary<int, List<int>> tradeUnitDic);
+        NativeError SetAlgoSetting(List<PatternUnitModel> tradeUnitlist);
+        void SetTradeGoodsSelected(List<CTradeUnitSelectedGoods> oplist);
+        List<string> GetOrderHistory(int id);
+        string NewTradeUnitName();
+        string NewTradeUnitName(string unitname);
+        string NewTradeUnitNameWithGroup(string strGroup);
+        string NewTradeUnitNameWithGroup(string strGroup, string unitname);
+        bool CheckSameFileName(string name);
+        List<string> GetAllTradeUnitFileNames();
+        bool IsRecreateTradeGoods();
+    }
+}

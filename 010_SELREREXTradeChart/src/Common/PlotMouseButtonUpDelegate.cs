@@ -1,0 +1,7 @@
+namespace SELREREX.TradeChart.Common
+{
+    /// <summary>
+    /// 图元鼠标点击委托
+    /// </summary>
+    public delegate void PlotMouseButtonUpDelegate(object sender, PlotMouseButtonUpEventArgs e);
+}

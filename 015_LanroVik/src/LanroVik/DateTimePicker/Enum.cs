@@ -1,0 +1,27 @@
+namespace LanroVik.DateTimePicker
+{
+    public enum DateButtonType
+    {
+        Up,
+        Down,
+        Left,
+        Right,
+        DLeft,
+        DRight
+    }
+    public enum TimePanelType
+    {
+        Year,
+        Month,
+        Day
+    }
+    /// <summary>
+    /// Whether the picker handles only the date, only the time, or both.
+    /// </summary>
+    public enum DateTimeType
+    {
+        Date,
+        Time,
+        DateTime
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace ixrotro
+{
+    /// <summary>
+    /// Opaque 32-byte block sized to the native type.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 32)]
+    [NativeCppClass]
+    internal unsafe struct OptTaskParamSize
+    {
+        // Fields
+        private long nativeData;
+    }
+}

@@ -1,0 +1,9 @@
+namespace torsafen
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class CNativeConvert
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace torsafen
+{
+    /// <summary>
+    /// Opaque 16-byte block sized to the native callback object.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    [NativeCppClass]
+    internal unsafe struct CTradeSolutionObserver
+    {
+        // Fields
+        private long nativeData;
+    }
+}

@@ -1,0 +1,12 @@
+using brivivik;
+
+
+namespace torsafen
+{
+    /// <summary>
+    /// Declares no fields or methods, so instances carry no state.
+    /// </summary>
+    public class TBNativeInit
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace BriviVik.Common
+{
+    public interface ITheme
+    {
+        /// <summary>
+        /// Applies the given theme to the implementing object.
+        /// </summary>
+        void SetTheme(ThemeType themeType);
+    }
+}

@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace BriviVik.Common.Interface
+{
+    public interface IHiding
+    {
+        //#1048 待办列表需要临时隐藏 
+        void Hiding(CancelEventArgs e);
+    }
+}

@@ -1,0 +1,7 @@
+using torsafen;
+using BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Accounts;
+using BriviVik.Modules.Entities;
+
+namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Query
+{
+}

@@ -1,0 +1,84 @@
+namespace BriviVik.Modules.Entities
+{
+    using System.ComponentModel;
+    using CyvaNix;
+
+    //下单价格类型
+    public enum PlaceOrderPriceType
+    {
+        /// <summary>
+        /// Ways to price an order. Values are explicit and may be stored or sent elsewhere, so
+        /// existing numbers must not change. The later members are labelled as exchange-specific
+        /// order types.
+        /// </summary>
+        [Description("未指定的类型")]
+        UnknownType = 0,
+
+        [Description("涨停价")]
+        UpperLimitPrice = 1,
+        [Description("买一价")]
+        BidOnePrice = 2,
+        [Description("最新价")]
+        LastPrice = 3,
+        [Description("卖一价")]
+        AskOnePrice = 4,
+        [Description("跌停价")]
+        LowerLimitPrice = 5,
+        [Description("最高价")]
+        HighPrice = 6,
+        [Description("最低价")]
+        LowPrice = 7,
+        [Description("指定价")]
+        AppointPrice = 8,
+        [Description("对手价")]
+        OpponentPrice = 9,
+        [Description("挂单价")]
+        RestingPrice = 10,
+        [Description("市价")]
+        MarketPrice = 11,
+        [Description("今日最高价")]
+        TodayHighPrice = 12,
+        [Description("今日最低价")]
+        TodayLowPrice = 13,
+
+        [Description("本方最优价(深)")]
+        OtStkOwnBest = 14,
+
+        [Description("对手最优价(深)")]
+        OtStkOpponetBest = 15,
+
+        [Description("最优五档即时成交剩余撤单(沪深)")]
+        OtStkBestToCancel = 16,
+
+        [Description("最优五档即时成交剩余转限价(沪深)")]
+        OtStkBestToLimit = 17,
+
+        [Description("全成交或撤单(深)")]
+        OtStkTotalFilledOrCancel = 18,
+
+        [Description("盘后固定价交易(沪)")]
+        OtStkFixPrice = 19,
+
+        [Description("五档市价(中金所)")]
+        OtFutrFiveLevelToCancel = 20,
+
+        [Description("五档市价转限价(中金所)")]
+        OtFutrFiveLevelToLimit = 21,
+
+        [Description("最优价(中金所)")]
+        OtFutrOneLevelToCancel = 22,
+
+        [Description("最优价转限价(中金所)")]
+        OtFutrOneLevelToLimit = 23,
+
+    }
+
+    /// <summary>
+    /// A sizing rule paired with its number; how the number is read depends on the rule type.
+    /// </summary>
+    public struct PlaceOrderRule
+    {
+        public ETraderVolumeRule type;  //规则类型
+        public double value;//数值
+    }
+}

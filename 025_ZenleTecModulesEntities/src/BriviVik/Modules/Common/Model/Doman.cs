@@ -1,0 +1,31 @@
+using System;
+
+namespace BriviVik.Modules.Common.Model
+{
+    public enum ColumnSource
+    {
+        Predefined,
+        Index,
+        TmpIndex
+    }
+
+    public enum EHeaderTemplateType
+    {
+        HTQuote
+    }
+
+    public enum EHeaderHorzAlignment
+    {
+        Default = 0,
+        Near = 1,
+        Center = 2,
+        Far = 3
+    }
+
+    public enum EFixedStyle
+    {
+        None = 0,
+        Left = 1,
+        Right = 2
+    }
+}

@@ -1,0 +1,17 @@
+namespace BriviVik.Modules.Model.Templates
+{
+    public enum EKChartRelationFlag
+    {
+        None = 0,
+        BigCategory = 1,
+        Exchange = 2,
+        Classify = 3,
+        Plate = 4
+    }
+
+    public enum TemplateOwner
+    {
+        USER = 0,
+        SYSTEM = 1
+    }
+}

@@ -1,0 +1,72 @@
+using torsafen;
+using SELREREX.TradeChart;
+using ZenleTec.Modules.Entities.Tactic;
+
+namespace BriviVik.Modules.KChart
+{
+    /// <summary>
+    /// Maps native plot and scale enums onto the chart control's own enums. Any value without its
+    /// own case falls back to a default, so these methods never throw.
+    /// </summary>
+    public static class ChartExtensions
+    {
+        /// <summary>
+        /// Only the circle and diamond native marks get their own style. Stick and every other
+        /// value map to CircleMark.
+        /// </summary>
+        public static MarkStyle ConvertToMarkStyle(this NativeTBPlotItemType plotItemType)
+        {
+            switch (plotItemType)
+            {
+                case NativeTBPlotItemType.tbPIT_MARK_CIRCLEMARK:
+                    return MarkStyle.UpMark;
+                case NativeTBPlotItemType.tbPIT_MARK_DIAMONDMARK:
+                    return MarkStyle.DownMark;
+                case NativeTBPlotItemType.tbPIT_Stick:
+                default:
+                    return MarkStyle.CircleMark;
+            }
+        }
+
+        /// <summary>
+        /// Any native value not listed here maps to EPlotItemType.Default.
+        /// </summary>
+        public static EPlotItemType ConvertToPlotItemType(this NativeTBPlotItemType tbPloteItemType)
+        {
+            switch (tbPloteItemType)
+            {
+                case NativeTBPlotItemType.tbPIT_Line:
+                    return EPlotItemType.Line;
+                case NativeTBPlotItemType.tbPIT_MARK_CIRCLEMARK:
+                    return EPlotItemType.ePIT_MARK_CIRCLEMARK;
+                case NativeTBPlotItemType.tbPIT_MARK_TRIANGLEMARK:
+                    return EPlotItemType.ePIT_MARK_TRIANGLEMARK;
+                case NativeTBPlotItemType.tbPIT_VLine:
+                    return EPlotItemType.VLine;
+                case NativeTBPlotItemType.tbPIT_Stick:
+                    return EPlotItemType.Stick;
+                case NativeTBPlotItemType.tbPIT_VStick:
+                    return EPlotItemType.VStick;
+                case NativeTBPlotItemType.tbPIT_MARK_DIAMONDMARK:
+                    return EPlotItemType.ePIT_MARK_DIAMONDMARK;
+                default:
+                    return EPlotItemType.Default;
+            }
+        }
+
+        /// <summary>
+        /// Only LinearLog selects the log scale. Linear and any other mode map to Normal.
+        /// </summary>
+        public static EScaleMode ConvertToChartType(this ETacticScaleMode taticsScaleMode)
+        {
+            switch (taticsScaleMode)
+            {
+                case ETacticScaleMode.LinearLog:
+                    return EScaleMode.Log;
+                case ETacticScaleMode.Linear:
+                default:
+                    return EScaleMode.Normal;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BriviVik.Modules.Model
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class LoginOutItemList
+    {
+    }
+}

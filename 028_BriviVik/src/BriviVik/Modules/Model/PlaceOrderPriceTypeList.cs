@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using BriviVik.Modules.Entities;
+
+namespace BriviVik.Modules.Model
+{
+    /// <summary>
+    /// Price type choices for each screen; list order is the display order.
+    /// </summary>
+    public class PlaceOrderPriceTypeList
+    {
+        public static Array GetValues()
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.Top,PlaceOrderPriceType.Bottom,PlaceOrderPriceType.Midrange,PlaceOrderPriceType.Average,PlaceOrderPriceType.LastPrice,
+            };
+            return list.ToArray();
+        }
+        public static Array GetSystemPriceTypes()
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.MyTopPrice,
+                PlaceOrderPriceType.Midrange,
+                PlaceOrderPriceType.OpposingPrice, //对价
+            };
+            return list.ToArray();
+        }
+        public static Array GetPoPriceTypes(bool withAppointPrice = true)
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.MyTopPrice,
+                PlaceOrderPriceType.MyBottomPrice,
+                PlaceOrderPriceType.Midrange,
+                PlaceOrderPriceType.OpposingPrice
+            };
+
+            if (withAppointPrice)
+            {
+                // The specified price goes first when it is included.
+                list.Insert(0, PlaceOrderPriceType.Specify);
+            }
+
+            return list.ToArray();
+        }
+
+        /// <summary>
+        /// The withPattern argument has no effect on the result.
+        /// </summary>
+        public static Array GetPoPriceTypesEx(bool withPattern = false)
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.MyTopPrice,
+                PlaceOrderPriceType.MyBottomPrice,
+                PlaceOrderPriceType.Midrange,
+                PlaceOrderPriceType.Top,
+                PlaceOrderPriceType.LastPrice,
+                PlaceOrderPriceType.TopIns,
+                PlaceOrderPriceType.BottomIns,
+                PlaceOrderPriceType.RIns,
+                PlaceOrderPriceType.LIns,
+                PlaceOrderPriceType.OpposingPrice
+            };
+
+            return list.ToArray();
+        }
+        public static Array GetTriggerPoPriceTypes()
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.MyTopPrice,
+                PlaceOrderPriceType.MyBottomPrice,
+                PlaceOrderPriceType.Midrange
+            };
+
+            return list.ToArray();
+        }
+        public static Array GetModeTriggerPriceTypes()
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.Midrange
+            };
+
+            return list.ToArray();
+        }
+
+        public static Array GetOpPriceType()
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.MyTopPrice,
+                PlaceOrderPriceType.Midrange,
+                PlaceOrderPriceType.OpposingPrice
+            };
+
+            return list.ToArray();
+        }
+
+        /// <summary>
+        /// The withPattern argument has no effect on the result.
+        /// </summary>
+        public static Array GetStockOrderPriceTypes(bool withPattern = false)
+        {
+            List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
+            {
+                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.MyTopPrice,
+                PlaceOrderPriceType.Midrange,
+                PlaceOrderPriceType.OpposingPrice,
+                PlaceOrderPriceType.Top,
+                PlaceOrderPriceType.LastPrice,
+                PlaceOrderPriceType.SellAble0,
+                PlaceOrderPriceType.SellAble3,
+                PlaceOrderPriceType.SellAble6,
+                PlaceOrderPriceType.SellAble9,
+                PlaceOrderPriceType.BusyAble3,
+                PlaceOrderPriceType.BusyAble6
+            };
+
+            return list.ToArray();
+        }
+    }
+}

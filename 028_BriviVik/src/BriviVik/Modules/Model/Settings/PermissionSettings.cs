@@ -1,0 +1,9 @@
+namespace BriviVik.Modules.Model.Settings
+{
+	/// <summary>
+	/// Has no members, so it serializes as an empty element.
+	/// </summary>
+	public class PermissionSettings
+	{
+	}
+}

@@ -1,0 +1,57 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using DevExpress.Mvvm;
+using BriviVik.Modules.Entities;
+using BriviVik.Modules.Entities.Settings;
+using BriviVik.Modules.Services.Common.DAL;
+using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.Services.Indicators;
+using BriviVik.Modules.Services.Option;
+using BriviVik.Modules.Services.Settings;
+using CyvaNix.Common;
+using torsafen;
+using CyvaNix;
+using CyvaNix.Common.Extentions;
+using CyvaNix.DS.ObserverCollections;
+using ChnCharInfoNS;
+using System.Collections;
+using BriviVik.Modules.Services.DAL;
+using static BriviVik.Modules.Services.IndicatorsCenter;
+
+namespace BriviVik.Modules.Services
+{
+	/// <summary>
+	/// Either a value was added or updated in place, or it was removed.
+	/// </summary>
+	public enum DataCollectionChangedAction
+	{
+		AddOrUpdate,
+		Remove,
+	}
+
+	/// <summary>
+	/// Exposes the depth store together with its settings and snapshot progress.
+	/// </summary>
+	public interface IDepthQuoteDataCenter
+	{
+		int WindowIdleTime { get; set; }
+		IDepthQuoteDataStore DepthQuoteDataStore { get; }
+		QuoteDatePeriodSetting DatePeriodSetting { get; }
+		NativeSnapshotProgress SnapshotProgress { get; }
+	}
+
+	/// <summary>
+	/// 深度行情数据存储
+	/// </summary>
+	public interface IDepthQuoteDataStore
+	{
+		/// <summary>
+		/// Raised by the store when depth levels change, including those added through
+		/// AddTickDeepLevel.
+		/// </summary>
+		event EventHandler<DataDeepLevelDataArgs> DataDeepLevelDataChanged;
+		void AddTickDeepLevel(IEnumerable<NativeTickDeepLevel> tickDeepLevels);
+	}
+}

@@ -1,0 +1,14 @@
+using torsafen.FutureBiz;
+
+using BriviVik.Common.Interface;
+
+namespace BriviVik.Modules.Smart.Interface
+{
+    public interface IPlaceOrderView : IBasePlaceOrderCommonView
+    {
+        /// <summary>
+        /// Moves input focus back to its starting control.
+        /// </summary>
+        void ResetFocus();
+    }
+}

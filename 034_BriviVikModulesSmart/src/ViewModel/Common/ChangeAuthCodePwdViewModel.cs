@@ -1,0 +1,75 @@
+using BriviVik.Common;
+using BriviVik.Modules.Common.ViewModels;
+using BriviVik.Modules.Services.DAL;
+using CyvaNix.Common;
+
+namespace BriviVik.Modules.Smart.ViewModel.Common
+{
+    public class ChangeAuthCodePwdViewModel:ViewModelCore
+    {
+        private readonly IAuthCodePersister persister = PersisterExtensions.GetAuthCodePersister();
+
+        private string orgPwd;
+        public string OrgPwd
+        {
+            get { return orgPwd; }
+            set
+            {
+                orgPwd = value;
+                RaisePropertyChanged("OrgPwd");
+            }
+        }
+
+        public string NewPwd { get; set; }
+
+        public string OkNewPwd { get; set; }
+
+        public ChangeAuthCodePwdViewModel()
+        {
+
+        }
+
+        public bool ChangeAuthCodePassword()
+        {
+            string pwd = string.Empty;
+
+            var authCodeInfo = persister.Get(SysGlobals.CurrentUser.UserName);
+
+            if (authCodeInfo == null)
+            {
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, string.Format("修改失败，未找到相关密码信息！"));
+                return false;
+            }
+
+            pwd = authCodeInfo.Password;
+
+            if (string.IsNullOrEmpty(NewPwd))
+            {
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyWarning, string.Format("请确保新密码不为空！"));
+                return false;
+            }
+
+            if (NewPwd != OkNewPwd)
+            {
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyWarning, string.Format("新密码与确认密码输入不一致！"));
+                return false;
+            }
+
+            if (DesEncrypt.GetDecryptPwd(pwd) != OrgPwd)
+            {
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, "旧密码不正确,请重新输入!");
+                return false;
+            }
+
+            var res = persister.UpdatePassword(SysGlobals.CurrentUser.UserName, NewPwd);
+
+            if (res.errCode != 0)
+            {
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, "密码修改失败!");
+                return false;
+            }
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using DevExpress.Mvvm.Native;
+using System.Collections.Generic;
+using System.Linq;
+using DevExpress.Mvvm;
+using System.Windows.Threading;
+using DevExpress.Mvvm.POCO;
+using TB.ComponentModel;
+
+using BriviVik.Modules.Entities;
+using BriviVik.Modules.EntitiesEx;
+using BriviVik.Base;
+using DevExpress.Data;
+using QuasaTec;
+using BriviVik.Services;
+using BriviVik.Common;
+using BriviVik.Modules.Interfaces;
+using BriviVik.Modules.Common;
+using BriviVik.Modules.Services;
+using System.ComponentModel.Composition;
+using System.Windows;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using BriviVik.Modules.Model;
+using DalnoTia.Modules.Trader.Interface;
+using BriviVik.Modules.Trade.Service;
+using DalnoTia.Modules.Trader.ViewModel;
+using BriviVik.Modules.Trade.Interface;
+using DalnoTia.Modules.Trader.Comm;
+using DalnoTia.Modules.Trader;
+
+namespace BriviVik.Modules.Smart.ViewModels
+{
+    public class TraderFutureViewModel : BaseFuturePlaceOrderViewModel
+    {
+        /// <summary>
+        /// False until Reset3Or4Key(true), so the full rule set is listed by default.
+        /// </summary>
+        private bool m_is3KeyRules;
+
+        public TraderFutureViewModel(IPlaceOrderView view, PlaceOrderPane placeOrderPane)
+            : base(view, placeOrderPane)
+        {
+
+        }
+
+        public override void Cleanup()
+        {
+            base.Cleanup();
+        }
+
+        public List<TraderVolumeRuleItem> PlaceOrderRuleTypes
+        {
+            get
+            {
+                // Built once and cached, so a change to m_is3KeyRules has no effect until the
+                // cache is set to null.
+                if (placeOrderRuleTypes == null)
+                {
+                    placeOrderRuleTypes = (from value
+                                                in m_is3KeyRules
+                                                    ? PlaceOrderRuleTypeList.GetFutureVolumeRules()
+                                                    : PlaceOrderRuleTypeList.GetValues()
+                                           select new TraderVolumeRuleItem(CommonHelper.GetPlaceOrderRuleTypeToStr(value), value)).ToList();
+                }
+                return placeOrderRuleTypes;
+            }
+        }
+
+        /// <summary>
+        /// Not cached; each call builds a new list.
+        /// </summary>
+        public List<TraderVolumeRuleItem> GetOrderRuleTypes2(ETraderVolumeRule rule)
+        {
+            var ret = (from value
+                    in PlaceOrderRuleTypeList.GetFutureVolumeRules2(rule)
+                                       select new TraderVolumeRuleItem(CommonHelper.GetPlaceOrderRuleTypeToStr(value), value)).ToList();
+
+            return ret;
+        }
+        public void Reset3Or4Key(bool is3Key)
+        { 
+            m_is3KeyRules = is3Key;
+            // Clearing the cache makes the next read rebuild the list from the new key set.
+            placeOrderRuleTypes = null;
+            PlaceOrderRuleTypes.ToList();//强行触发刷新
+            // A selection that still exists in the new set is kept unchanged.
+            if (PlaceOrderRuleTypes.FindIndex(c => c.value == SelectedPlaceOrderRuleType) < 0)
+            {
+                var defaultRule = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.GetRuleType();
+                // Falls back to the configured default only if the new set contains it, otherwise
+                // to the first rule; an empty set would throw here.
+                SelectedPlaceOrderRuleType = (PlaceOrderRuleTypes.FindIndex(c => c.value == defaultRule) >= 0) ? defaultRule : PlaceOrderRuleTypes[0].value;
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using ZenleTec.Modules.Entities.StrategyResearch;
+using ZenleTec.Services.Model.NativeSpi;
+
+namespace BriviVik.Modules.TradeUnit.Services
+{
+    /// <summary>
+    /// 研究室交易单元数据层操作的事件参数
+    /// </summary>
+    public class ResearchUnitMsgNotifyEventArgs:System.EventArgs
+    {
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="researchUnit">研究室交易单元</param>
+        /// <param name="msgEventArgs">数据接口消息发送事件参数</param>
+        public ResearchUnitMsgNotifyEventArgs(ResearchUnitModel researchUnit, OptimizeMsgEventArgs msgEventArgs)
+        {
+            ResearchUnit = researchUnit;
+            MsgEventArgs = msgEventArgs;
+        }
+
+
+        /// <summary>
+        /// 交易单元研究单元交易对象
+        /// </summary>
+        public ResearchUnitModel ResearchUnit { get; set; }
+
+        /// <summary>
+        /// 数据接口消息发送事件参数
+        /// </summary>
+        public OptimizeMsgEventArgs MsgEventArgs { get; private set; }
+
+        /// <summary>
+        /// 获取或设置是否取消操作
+        /// </summary>
+        public bool IsCancel { get; set; }
+
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace CyvaNix.Common
+{
+    /// <summary>
+    /// xls文件格式异常
+    /// </summary>
+    public class XlsFormatException : Exception
+    {
+        /// <summary>
+        /// For format errors with no underlying exception.
+        /// </summary>
+        public XlsFormatException(string message) : base(message)
+        {
+            
+        }
+        /// <summary>
+        /// Keeps the original failure reachable through InnerException.
+        /// </summary>
+        public XlsFormatException(string message, Exception innerException) : base(message, innerException)
+        {
+
+        }
+    }
+}
