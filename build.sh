@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Builds every project of Client.sln into bin/ and runs the xunit tests under Mono and Xvfb.
+# Prints one closing line "N passed, N failed, N skipped" and fails when a test fails.
+set -euo pipefail
+cd "$(dirname "$0")"
+export LANG=C.UTF-8 MONO_IOMAP=all
+dotnet build Client.sln -nologo -v:q -clp:ErrorsOnly
+runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+rm -f results.xml
+status=0
+xvfb-run -a mono "$runner" bin/Tests.dll -xml results.xml -parallel none || status=$?
+python3 - <<'PY'
+import xml.etree.ElementTree as ET
+a = ET.parse('results.xml').getroot().find('assembly')
+print(f"{a.get('passed')} passed, {a.get('failed')} failed, {a.get('skipped')} skipped")
+PY
+exit $status
