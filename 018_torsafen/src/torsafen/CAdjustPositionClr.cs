@@ -306,7 +306,7 @@ namespace torsafen
     /**
      * 策略资金下单
      */ 
-    class CAdjustPositionWrapper:IAdjustPositionClr
+    partial class CAdjustPositionWrapper:IAdjustPositionClr
     {
         /// <summary>
         /// Holds no state. RoundEx rounds half away from zero before truncating through int: 2.5

@@ -7,7 +7,7 @@ namespace torsafen
     /**
      * 实时行情Agent
      */     
-    public class CNativeQuoteAgent : IQuoteAgentClr
+    public partial class CNativeQuoteAgent : IQuoteAgentClr
     {
         /// <summary>
         /// The constructor does no work. CTradeServiceClr.GetQuoteAgent creates one instance and

@@ -9,7 +9,7 @@ namespace torsafen
     /// <summary>
     /// 移动端服务接口
     /// </summary>
-    public class MobileServiceWrapper : IMobileServiceClr, IDisposable
+    public partial class MobileServiceWrapper : IMobileServiceClr, IDisposable
     {
         /// <summary>
         /// The constructor and Dispose do no work. GetMobileService creates one instance per

@@ -6,7 +6,7 @@ using StandardLayouts;
 
 namespace torsafen
 {
-    class CTradeServiceClr : ITradeServiceClr
+    partial class CTradeServiceClr : ITradeServiceClr
     {
         /// <summary>
         /// Every wrapper starts null so that the getters below create it on first use.

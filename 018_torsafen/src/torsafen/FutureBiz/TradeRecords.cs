@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+
+namespace torsafen.FutureBiz
+{
+    /// <summary>
+    /// Order request of one account: what to trade (detail) and how many (quantity).
+    /// clientOrderFlag is the caller's own key for the request.
+    /// </summary>
+    public class PlaceOrder
+    {
+        public NativeTradeAccountID tradeAcc;
+        public PlaceOrderData detail;
+        public long quantity;
+        public string clientOrderFlag;
+    }
+
+    /// <summary>
+    /// Contract, side, price and price type of an order request.
+    /// </summary>
+    public class PlaceOrderData
+    {
+        public NativeCodeID codeId;
+        public Direct direct;
+        public PositionType psType;
+        public double price;
+        public long insertTime;
+        public OrderPriceType orderPriceType;
+        public int orderSource;
+        public AimType aimType;
+        public NativeInstructionType instructionType;
+        public List<NativeCodeID> fillCodeIds = new List<NativeCodeID>();
+    }
+
+    /// <summary>
+    /// An order as the trade center keeps it after the request was accepted.
+    /// </summary>
+    public class Order
+    {
+        public NativeTradeAccountID tradeAcc;
+        public NativeCodeID codeId;
+        public string orderNo;
+        public string localOrderNo;
+        public OrderStatus status;
+        public PlaceOrderData detail;
+        public long quantity;
+        public long fillAmount;
+    }
+
+    /// <summary>
+    /// One fill of an order.
+    /// </summary>
+    public class Trade
+    {
+        public NativeTradeAccountID tradeAcc;
+        public NativeCodeID codeId;
+        public string tradeNo;
+        public string orderSysID;
+        public string userOrderLocalID;
+        public Direct direct;
+        public PositionType psType;
+        public AimType aimType;
+        public int orederSource;
+        public double price;
+        public double tradePrice;
+        public double theoryPrice;
+        public long volume;
+        public long tradeVolume;
+        public long fillAmount;
+        public double commissionCharge;
+        public int tradeDate;
+        public int tradeTime;
+    }
+
+    /// <summary>
+    /// Volumes of one side of a position.
+    /// </summary>
+    public class PositionSize
+    {
+        public long total;
+        public long today;
+        public long availablePosition;
+        public double avgPrice;
+    }
+
+    /// <summary>
+    /// Long and short position of one account in one contract.
+    /// </summary>
+    public class PositionSizeRecord
+    {
+        public NativeTradeAccountID tradeAcc;
+        public NativeCodeID codeId;
+        public PositionSize Long = new PositionSize();
+        public PositionSize Short = new PositionSize();
+    }
+
+    /// <summary>
+    /// Position as the counter reports it, one line per open date.
+    /// </summary>
+    public class NativeSourcePosition
+    {
+        public NativeCodeID codeId;
+        public Direct direct;
+        public long volume;
+        public double price;
+        public int openDate;
+    }
+
+    /// <summary>
+    /// How the price of an order is set: type of rule, offset in ticks and the given price.
+    /// </summary>
+    public class ImplementRule
+    {
+        public ImplementRuleType type;
+        public double offset;
+        public double value;
+    }
+
+    /// <summary>
+    /// Request to cancel the order with localOrderNo.
+    /// </summary>
+    public class CancelOrder
+    {
+        public NativeTradeAccountID tradeAcc;
+        public NativeCodeID codeId;
+        public string localOrderNo;
+        public int cancelSource;
+    }
+
+    /// <summary>
+    /// Reply to a cancel request that failed.
+    /// </summary>
+    public class CancelOrderRsp
+    {
+        public NativeTradeAccountID tradeAcc;
+        public NativeCodeID codeId;
+        public string localOrderNo;
+    }
+
+    /// <summary>
+    /// Request to pay back cash borrowed on margin.
+    /// </summary>
+    public class PlaceCrashReturn
+    {
+        public NativeTradeAccountID tradeAcc;
+        public double amount;
+    }
+
+    /// <summary>
+    /// Request to pay back securities borrowed on margin.
+    /// </summary>
+    public class PlaceSecurityReturn
+    {
+        public NativeTradeAccountID tradeAcc;
+        public NativeCodeID codeId;
+        public long quantity;
+    }
+
+    /// <summary>
+    /// Bank card bound to a trading account.
+    /// </summary>
+    public class BankCardClr
+    {
+        public string BankID;
+        public string BankAccount;
+        public string BankName;
+        public string AccountName;
+    }
+
+    /// <summary>
+    /// Bank accounts registered for a trading account.
+    /// </summary>
+    public class AccountregisterFieldClr
+    {
+        public List<BankCardClr> bankCards = new List<BankCardClr>();
+    }
+
+    /// <summary>
+    /// Transfer records returned by ReqQryTransferSerial.
+    /// </summary>
+    public class NotifyTransferSerialFieldClr
+    {
+        public List<TransferFieldClr> transfers = new List<TransferFieldClr>();
+    }
+}
+
+namespace torsafen
+{
+    /// <summary>
+    /// Capital of one trading account.
+    /// </summary>
+    public class Capital
+    {
+        public NativeTradeAccountID tradeAcccount;
+        public double balance;
+        public double available;
+        public double margin;
+        public double commission;
+        public double positionProfit;
+        public double closeProfit;
+    }
+}
