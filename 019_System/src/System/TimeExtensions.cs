@@ -34,6 +34,11 @@ namespace System
             return GetRemainString();
         }
 
+        /// <summary>
+        /// Cuts a span down to whole days: 7.5 days gives 7.00:00:00.
+        /// </summary>
+        public static TimeSpan Normalize(this TimeSpan span) => TimeSpan.FromDays(Math.Floor(span.TotalDays));
+
         public static string ToDateString(this DateTime time) => time.ToString("yyyy-MM-dd");
 
         public static DateTime ToDate(this string time) => DateTime.Parse(time);

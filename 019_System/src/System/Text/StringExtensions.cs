@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -70,6 +71,23 @@ namespace System.IO
             {
                 File.Delete(filePath);
             }
+        }
+
+        /// <summary>
+        /// Deletes the file on a pool thread and ignores any failure.
+        /// </summary>
+        public static Task EnsureFileDeletedSilentlyAsync(this string filePath)
+        {
+            return Task.Run(() =>
+            {
+                try
+                {
+                    filePath.EnsureFileDeleted();
+                }
+                catch
+                {
+                }
+            });
         }
 
         /// <summary>
