@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Windows.Forms;
-using SELREREX.ComponentModel;
 using BriviVik.Entities.Enums;
 
 namespace SELREREX.TradeChart

@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 
 namespace SELREREX.TradeChart
 {
-    public delegate void PlotDeletedDelegate(PlotBase plot);
 
     /// <summary>
     /// Base for user drawing tools. PointList holds anchors as (x-scale value, price) so they

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using CsvDataFormat.DbData;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using SELREREX.TradeChart.Common;
 using System.Linq;
 using BriviVik.Entities;
 using BriviVik.Entities.Enums;
-using DataSource = SELREREX.TradeChart.RenderContext.DataSource;
 
 namespace SELREREX.TradeChart
 {

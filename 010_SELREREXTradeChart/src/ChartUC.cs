@@ -139,7 +139,7 @@ namespace SELREREX.TradeChart
             SetColor(shapeColor, shapeColor, shapeName);
         }
 
-        public void SetActionGetToolInfo(Func<Int32, Int32, double, List<Enums.LegendItem>> action)
+        public void SetActionGetToolInfo(Func<Int32, Int32, double, List<LegendItem>> action)
         {
             chart.ActionGetToolInfo = action;
         }

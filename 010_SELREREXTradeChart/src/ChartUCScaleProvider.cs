@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using SELREREX.TradeChart.Common;
 using SELREREX.TradeChart.Scale;
-using SELREREX.TradeChart.Shapes.Diagram2D;
 using BriviVik.Entities.Enums;
 
 namespace SELREREX.TradeChart

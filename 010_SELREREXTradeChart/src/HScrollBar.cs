@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using SELREREX.TradeChart.Enums;
-using SELREREX.TradeChart.Classes;
 using BriviVik.Entities;
 using CyvaNix.Common;
 

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using SELREREX.TradeChart;
-using SELREREX.TradeChart.TradeChartPlotForm;
 using SELREREX.TradeChart.Common;
-using SELREREX.TradeChart.Style;
 
 namespace SELREREX.TradeChart
 {

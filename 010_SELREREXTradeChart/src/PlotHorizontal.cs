@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 
 using SELREREX.TradeChart;
-using SELREREX.TradeChart.TradeChartPlotForm;
 using SELREREX.TradeChart.Common;
 
 namespace SELREREX.TradeChart

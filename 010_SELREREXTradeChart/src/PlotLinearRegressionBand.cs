@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using SELREREX.TradeChart;
-using SELREREX.TradeChart.TradeChartPlotForm;
 using SELREREX.TradeChart.Common;
 
 namespace SELREREX.TradeChart

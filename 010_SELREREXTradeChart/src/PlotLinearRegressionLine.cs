@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using SELREREX.TradeChart.Common;
-using SELREREX.ComponentModel;
 using CyvaNix;
 using System.Windows.Forms;
 

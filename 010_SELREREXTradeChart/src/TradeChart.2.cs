@@ -10,11 +10,8 @@ using SELREREX.TradeChart.Common;
 using BriviVik.Base;
 using BriviVik.Entities;
 using BriviVik.Entities.Enums;
-using SELREREX.TradeChart.DataSeries;
 using CyvaNix;
 using SELREREX.TradeChart.Enums;
-using SELREREX.TradeChart.Schemas.Common;
-using CyvaNix.Enums;
 
 namespace SELREREX.TradeChart
 {

@@ -12,7 +12,6 @@ using CyvaNix;
 using SELREREX.TradeChart;
 using SELREREX.TradeChart.Enums;
 using SELREREX.TradeChart.Common;
-using SkyCharting;
 using BriviVik.Base;
 using BriviVik.Entities;
 using BriviVik.Entities.Enums;
@@ -273,7 +272,7 @@ namespace SELREREX.TradeChart
         /// <param name="width">线段宽度</param>
         /// <param name="lineType">线段类型，例如折线，阶梯，柱状等</param>
         /// <param name="lineStyle">线段样式，例如实线，虚线</param>
-        public void SetLine(string lineName, Color lineColor, int width, LineType lineType = LineType.Line, ELineStyle lineStyle = ELineStyle.Solid)
+        public void SetLine(string lineName, Color lineColor, int width, LineType lineType = LineType.Line, ELineStyle lineStyle = ELineStyle.LineType_Solid)
         {
             LineShape lineshape = this.ShapeManager.GetShape(lineName) as LineShape;
             if (lineshape == null)

@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using SELREREX.ComponentModel;
 using SELREREX.TradeChart.Common;
-using SELREREX.TradeChart.Extend;
 using BriviVik.Entities.Enums;
 using CyvaNix;
 

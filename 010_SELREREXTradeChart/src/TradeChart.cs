@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using SELREREX.TradeChart.Common;
-using SELREREX.TradeChart.Export;
 using BriviVik.Entities.Enums;
 using CyvaNix.Log;
 

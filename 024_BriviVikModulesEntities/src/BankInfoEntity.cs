@@ -1,4 +1,3 @@
-using BriviVik.Base.ObserverPattern;
 using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Entities

@@ -1,5 +1,4 @@
 using System;
-using BriviVik.Base.ObserverPattern;
 using BriviVik.Modules.Entities.Utils;
 using torsafen;
 using torsafen.FutureBiz;

@@ -78,13 +78,13 @@ namespace CyvaNix.Common
                 if (errObj.ex == null)
                 {
                     Messenger.Default.Send(new IndicatorInfo(EIndicatorStatus.WindowTool, string.Empty,
-                        torsafen.ENotifyMsgType.Type_ErrorPrompt, torsafen.ENotifyMsgLevel.Level_Undefined,
+                        torsafen.ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, torsafen.ENotifyMsgLevel.Commonly,
                         string.Format("{0} {1}", DateTime.Now, errObj.errMsg)));
                 }
                 else
                 {
                     Messenger.Default.Send(new IndicatorInfo(EIndicatorStatus.WindowTool, errObj.errMsg,
-                        torsafen.ENotifyMsgType.Type_ErrorPrompt, torsafen.ENotifyMsgLevel.Level_Undefined,
+                        torsafen.ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, torsafen.ENotifyMsgLevel.Commonly,
                         string.Format("{0} {1}", DateTime.Now, errObj.ex)));
                 }
             }

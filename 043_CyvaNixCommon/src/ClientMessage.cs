@@ -12,7 +12,7 @@ namespace CyvaNix.Common
         /// </summary>
         public static void ShowMessage(string msgTitle, ENotifyMsgType msgType, ENotifyMsgLevel msgLevel, string msgContent)
         {
-            ShowMessage(msgTitle, msgType, msgLevel, msgContent, NativeTerminalType.Terminal_Window);
+            ShowMessage(msgTitle, msgType, msgLevel, msgContent, NativeTerminalType.TT_Local);
         }
 
         /// <summary>
@@ -21,27 +21,27 @@ namespace CyvaNix.Common
         /// </summary>
         public static void Info(string msgTitle, ENotifyMsgType msgType, string msgContent)
         {
-            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Level_Info, msgContent);
+            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Info, msgContent);
             Logger.Info(string.Format("来自消息中心：{0} {1} {2}", msgTitle, msgType, msgContent));
         }
         public static void Prompt(string msgTitle, ENotifyMsgType msgType, string msgContent)
         {
-            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Level_Prompt, msgContent);
+            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Prompt, msgContent);
             Logger.Info(string.Format("来自消息中心：{0} {1} {2}", msgTitle, msgType, msgContent));
         }
         public static void Warn(string msgTitle, ENotifyMsgType msgType, string msgContent)
         {
-            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Level_Warn, msgContent);
+            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Warning, msgContent);
             Logger.Warn(string.Format("来自消息中心：{0} {1} {2}", msgTitle, msgType, msgContent));
         }
         public static void Error(string msgTitle, ENotifyMsgType msgType, string msgContent)
         {
-            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Level_Error, msgContent);
+            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Error, msgContent);
             Logger.Error(string.Format("来自消息中心：{0} {1} {2}", msgTitle, msgType, msgContent));
         }
         public static void Fatal(string msgTitle, ENotifyMsgType msgType, string msgContent)
         {
-            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Level_Fatal, msgContent);
+            ShowMessage(msgTitle, msgType, ENotifyMsgLevel.Fatal, msgContent);
             Logger.FatalError(string.Format("来自消息中心：{0} {1} {2}", msgTitle, msgType, msgContent));
         }
 
@@ -54,7 +54,7 @@ namespace CyvaNix.Common
         /// The title argument fills the IndicatorInfo detail field and the content fills
         /// StatusInfo, so the argument order differs between the two signatures.
         /// </summary>
-        public static void ShowMessage(string msgTitle, ENotifyMsgType msgType, ENotifyMsgLevel msgLevel, string msgContent, int terminalType, ENotifyMsgId id = ENotifyMsgId.MsgId_None)
+        public static void ShowMessage(string msgTitle, ENotifyMsgType msgType, ENotifyMsgLevel msgLevel, string msgContent, int terminalType, ENotifyMsgId id = ENotifyMsgId.G_MSG_ID_DEFAULT)
         {
             // Sent without a token, so only recipients registered for IndicatorInfo with no token
             // receive it, not the busy-indicator listeners.
@@ -80,13 +80,18 @@ namespace CyvaNix.Common
         {
             // The message type and level are placeholders; listeners are expected to act on
             // StatusType BusyHide.
-            IndicatorInfo info = new IndicatorInfo(EIndicatorStatus.BusyHide, string.Empty, ENotifyMsgType.Type_ErrorPrompt, ENotifyMsgLevel.Level_Undefined, "");
+            IndicatorInfo info = new IndicatorInfo(EIndicatorStatus.BusyHide, string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Commonly, "");
             Messenger.Default.Send(info, MessageIDs.ShowBusyIndicator);
+        }
+
+        public static void ShowError(string msg)
+        {
+            ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, msg);
         }
 
         public static void Alert(string title, string msg)
         {
-            ShowMessage(title, torsafen.ENotifyMsgType.Type_StandardMessage, torsafen.ENotifyMsgLevel.Level_Prompt, msg);
+            ShowMessage(title, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, msg);
         }
     }
 }

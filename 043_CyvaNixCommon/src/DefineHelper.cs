@@ -14,7 +14,7 @@ namespace CyvaNix.Common
         private static DefineHelper m_Instance = new DefineHelper();
 		public static DefineHelper Instance { get { return m_Instance; } }
         private Dictionary<ENumricDefineType,int> m_dtDefines;
-        public NativeLoginFlag LoginFlag { get; set; } = NativeLoginFlag.TYPE_BUTT;
+        public NativeLoginFlag LoginFlag { get; set; } = NativeLoginFlag.L_NULL;
         public UserBindInfo BindInfo { get; private set; } = new UserBindInfo();
         public PromotionInfo PromotionInfo { get; private set; } = new PromotionInfo();
         public UrlInfo UrlInfo { get; private set; } = new UrlInfo();
@@ -60,17 +60,17 @@ namespace CyvaNix.Common
             }
         }
 
-        public bool IsTBSmart { get { return PlatformType == NativePlatformType.SMART_PLATFORM || PlatformType == NativePlatformType.SMART_PLATFORM_STK; }  }
+        public bool IsTBSmart { get { return PlatformType == NativePlatformType.TBSmartFutr || PlatformType == NativePlatformType.TBSmartStk; }  }
 
-        public bool IsCydaVik { get { return PlatformType == NativePlatformType.TERMINAL_PLATFORM; } }
+        public bool IsCydaVik { get { return PlatformType == NativePlatformType.CydaVik; } }
 
         public bool IsTBSmartOrTerminal { get { return IsTBSmart || IsCydaVik; } }
 
-        public bool IsTBSmartStk { get { return PlatformType == NativePlatformType.SMART_PLATFORM_STK; } }
+        public bool IsTBSmartStk { get { return PlatformType == NativePlatformType.TBSmartStk; } }
 
-        public bool IsDalnoTia { get { return PlatformType == NativePlatformType.QUANT_PLATFORM; } }
+        public bool IsDalnoTia { get { return PlatformType == NativePlatformType.DalnoTia; } }
 
-        public bool IsVersionLimit { get { return VersionType == NativeVersionType.VERSION_TYPE_LIMIT; } }
+        public bool IsVersionLimit { get { return VersionType == NativeVersionType.Free; } }
 
         public bool IsSmartLimit { get { return IsTBSmartOrTerminal && IsVersionLimit; } }
 
@@ -124,7 +124,7 @@ namespace CyvaNix.Common
         {
             get
             {
-                return LoginFlag == NativeLoginFlag.TYPE_ONLINE;
+                return LoginFlag == NativeLoginFlag.L_ONLINE;
             }
         }
 
@@ -132,8 +132,8 @@ namespace CyvaNix.Common
         {
             get
             {
-                // TYPE_BUTT is the not-logged-in state and is the initial value.
-                return LoginFlag != NativeLoginFlag.TYPE_BUTT;
+                // L_NULL is the not-logged-in state and is the initial value.
+                return LoginFlag != NativeLoginFlag.L_NULL;
             }
         }
 

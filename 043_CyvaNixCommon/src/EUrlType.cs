@@ -44,5 +44,14 @@ namespace CyvaNix.Common
         /// 跳转到重设密码页面
         /// </summary>
         JumpResetPwd,
+        /// <summary>
+        /// 以下地址未单独配置时取官方地址
+        /// </summary>
+        Resource,
+        StaticUrlBase,
+        Futures,
+        FuncHelpUrl,
+        WebTxAuth,
+        EUT_helperurlpath,
     }
 }

@@ -34,7 +34,7 @@ namespace CyvaNix.Common
         public ENotifyMsgId MsgId { get; set; }
 
         public IndicatorInfo()
-            : this(EIndicatorStatus.WindowTool, string.Empty, ENotifyMsgType.Type_ErrorPrompt, ENotifyMsgLevel.Level_Undefined)
+            : this(EIndicatorStatus.WindowTool, string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Commonly)
         {
         }
 
@@ -42,7 +42,7 @@ namespace CyvaNix.Common
         /// terminalType defaults to 1 as a raw int.
         /// </summary>
         public IndicatorInfo(EIndicatorStatus statusType, string statusInfo, ENotifyMsgType msgtype, ENotifyMsgLevel msglevel,
-            string title = "", bool isShowOverlay = true, int terminalType = 1, ENotifyMsgId id = ENotifyMsgId.MsgId_None)
+            string title = "", bool isShowOverlay = true, int terminalType = 1, ENotifyMsgId id = ENotifyMsgId.G_MSG_ID_DEFAULT)
         {
             StatusType = statusType;
             StatusInfo = statusInfo;

@@ -1,3 +1,5 @@
+using System;
+
 namespace CyvaNix.Common
 {
     public class PromotionInfoTask

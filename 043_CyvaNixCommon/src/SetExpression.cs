@@ -93,8 +93,8 @@ namespace CyvaNix.Common
             catch (Exception e)
             {
                 // Errors are shown to the user and null is returned, the same as for empty input.
-                ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.NOTIFY_MSG_TYPE_REMIND,
-                                torsafen.ENotifyMsgLevel.NOTIFY_LEVEL_ERROR, String.Format("计算表达式出错: {0}", e.Message));
+                ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                                torsafen.ENotifyMsgLevel.Error, String.Format("计算表达式出错: {0}", e.Message));
             }
             return result;
         }
@@ -231,8 +231,8 @@ namespace CyvaNix.Common
 
         private void AlertInvalidNums(IEnumerable<int> invalidNums)
         {
-            ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.NOTIFY_MSG_TYPE_REMIND,
-                torsafen.ENotifyMsgLevel.NOTIFY_LEVEL_ERROR, String.Format("表达式中存在非法序号:{0}", string.Join(",", invalidNums)));
+            ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                torsafen.ENotifyMsgLevel.Error, String.Format("表达式中存在非法序号:{0}", string.Join(",", invalidNums)));
         }
         /// <summary>
         /// 将表达式转换为seqOpt 的形式

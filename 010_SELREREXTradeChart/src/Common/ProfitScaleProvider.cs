@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using SELREREX.ComponentModel.DataVisualization.TradeChart.Common;
 
 namespace SELREREX.TradeChart.Common
 {

@@ -9,11 +9,11 @@ namespace LanroVik
     public static class TabLabelExtension
     {
         /// <summary>
-        /// Any value other than Black gets the light palette.
+        /// Any value other than Dark gets the light palette.
         /// </summary>
         public static void SetTheme(this TabLabel tableLabel, ThemeType themeType)
         {
-            if (themeType == ThemeType.Black)
+            if (themeType == ThemeType.Dark)
             {
                 tableLabel.ForeColor = Color.FromArgb(165, 165, 165);
                 tableLabel.BackColor = Color.FromArgb(25, 25, 25);

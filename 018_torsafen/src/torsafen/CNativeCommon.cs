@@ -31,5 +31,15 @@ namespace torsafen
                 return 0;
             return Module1.DoubleTimeToInt64(time, TBTimeZone.timezone_default);
         }
+
+        public string GetEncrypt(string text)
+        {
+            return Module1.Encrypt(text);
+        }
+
+        public string GetDecrypt(string text)
+        {
+            return Module1.Decrypt(text);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using CyvaNix.Common;
 using torsafen;
+using FutureBiz = torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Entities.Option
 {

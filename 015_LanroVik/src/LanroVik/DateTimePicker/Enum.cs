@@ -1,14 +1,5 @@
 namespace LanroVik.DateTimePicker
 {
-    public enum DateButtonType
-    {
-        Up,
-        Down,
-        Left,
-        Right,
-        DLeft,
-        DRight
-    }
     public enum TimePanelType
     {
         Year,

@@ -749,7 +749,7 @@ namespace LanroVik.DateTimePicker
             PanelType = TimePanelType.Day;
 
             // Only a date-only picker reports the pick at once; otherwise only date changes here.
-            if (this.Owner.Owner.TimeType == TimePickerType.Date)
+            if (this.Owner.Owner.TimeType == DateTimeType.Date)
             {
                 Owner.DoSelectedDateTime();
             }

@@ -500,7 +500,7 @@ namespace LanroVik.ExtendToolBar
 				}
 			}
 
-			if (PaintStyle == BarItemDrawStype.Default || PaintStyle == BarItemDrawStype.Caption || PaintStyle == BarItemDrawStype.CaptionImage)
+			if (PaintStyle == BarItemDrawStype.Standard || PaintStyle == BarItemDrawStype.Caption || PaintStyle == BarItemDrawStype.CaptionImage)
 			{
 				using (SolidBrush sb = new SolidBrush(foreColor))
 				using (StringFormat sf = new StringFormat() { Alignment = HAlignment, LineAlignment = VAlignment })

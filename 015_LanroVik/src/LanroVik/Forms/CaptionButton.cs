@@ -222,7 +222,7 @@ namespace LanroVik.Forms
                         }
                     }
                     break;
-                case CaptionButtonType.ImageAfterText:
+                case CaptionButtonType.ImageAboveText:
                 case CaptionButtonType.ImageBeforeText:
                     brush = TextBrush;
                     // These assignments change the button's own ImageMargin fields, so they

@@ -26,7 +26,7 @@ namespace System.Windows.Forms.Controls
             var width = range <= 0 ? 0 : (int)((long)rect.Width * (Value - Minimum) / range);
             e.Graphics.FillRectangle(SystemBrushes.Highlight, rect.X, rect.Y, width, rect.Height);
             ControlPaint.DrawBorder(e.Graphics, rect, SystemColors.ControlDark, ButtonBorderStyle.Solid);
-            TextRenderer.DrawText(e.Graphics, Text, Font, rect, ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(e.Graphics, Text, Font, rect, SystemColors.ControlText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
         }
     }
 }

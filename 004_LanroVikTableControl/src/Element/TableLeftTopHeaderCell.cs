@@ -1,0 +1,9 @@
+namespace LanroVik.TableControl.Element
+{
+    /// <summary>
+    /// The corner cell where the column header meets the row headers.
+    /// </summary>
+    public class TableLeftTopHeaderCell : TableCellElement
+    {
+    }
+}

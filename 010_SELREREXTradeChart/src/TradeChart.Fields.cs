@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using SELREREX.TradeChart.Common;
+using SELREREX.TradeChart.Enums;
+using SELREREX.TradeChart.Scale;
+using BriviVik.Entities.Enums;
+
+namespace SELREREX.TradeChart
+{
+    /// <summary>
+    /// State of the chart that the other TradeChart pieces, the shapes, plots and scale providers
+    /// read and write.
+    /// </summary>
+    public partial class TradeChart
+    {
+        #region 字段
+        private IContainer components = null;
+        private CDataSource dataSource = new CDataSource();
+        private CTable resampleDataSource = new CTable();
+        private List<int> resampleXList = new List<int>();
+        private ChartColor chartColorProvider;
+        private ShapeManager shapeManager;
+        private HScrollBar hScrollBar;
+        private ToolTip toolTip;
+        private Pen m_pen;
+        private SolidBrush m_brush;
+        private Dictionary<ELineTextField, TitleStruct> lineTextStyles = new Dictionary<ELineTextField, TitleStruct>();
+        private Dictionary<EDisplayField, TitleStruct> displayStyles = new Dictionary<EDisplayField, TitleStruct>();
+        private Dictionary<int, LayerInfo> layersDic = new Dictionary<int, LayerInfo>();
+        private List<int> normalChartDivHeightSet;
+        private ChartDiv userResizeDiv;
+        private DragAction chartDragAction = DragAction.None;
+        private int selectState;
+        private int scrollStep = 1;
+        private int crossStopIndex = -1;
+        private int vp_index = -1;
+        private float xScalePixel = 8;
+        private bool isSendedException;
+        private bool isSetCursorPos;
+        private bool isUpdate;
+        private bool lastRecordIsVisible = true;
+        private Point lastZoomPt;
+        #endregion
+
+        #region 事件
+        public event CrosshairIndexChangedDelegate CrosshairIndexChanged;
+        public event CrosshairVisibleChangedDelegate CrosshairVisibleChanged;
+        public event CoordinateWidthChangedDelete CoordinateWidthChanged;
+        public event ShapeZoomChangedDelegate ShapeZoomChanged;
+        public event EventHandler<TradeChartZoomChangedEventArgs> TradeChartZoomChanged;
+        public event EventHandler ChartDivSizeChange;
+        public Func<int, int, double, List<LegendItem>> ActionGetToolInfo { get; set; }
+        public GetStatisticsInfoDelegate GetStatisticsInfo { get; set; }
+        #endregion
+
+        #region 属性
+        public CDataSource DataSource => dataSource;
+        public CTable ResampleDataSource => resampleDataSource;
+        public Dictionary<int, ChartDiv> DicChartDiv { get; } = new Dictionary<int, ChartDiv>();
+        public ShapeManager ShapeManager => shapeManager;
+        public ChartColor ChartColorProvider => chartColorProvider;
+        public ChartDivScaleProvider ScaleProvider { get; set; }
+        public LegendInfo LegendLayout { get; set; }
+        internal HScrollBar HScrollBar => hScrollBar ?? (hScrollBar = new HScrollBar(this));
+        public Dictionary<ELineTextField, TitleStruct> LineTextStyles => lineTextStyles;
+        public Dictionary<EDisplayField, TitleStruct> DisplayStyles => displayStyles;
+        public Dictionary<string, Indicator> Indicators { get; } = new Dictionary<string, Indicator>();
+        public List<BaseIndicatorEx> IndicatorExs { get; } = new List<BaseIndicatorEx>();
+        public Indicator SelectedIndicator { get; set; }
+        public PlotBase SelectedPlot { get; set; }
+        public ChartDiv HoverDiv { get; set; }
+        public List<int> ChartDivHeightSet { get; set; }
+        public HashSet<int> HighLightXIndexs { get; } = new HashSet<int>();
+        public XScaleGridLineHelper XScaleGridLineHelper { get; } = new XScaleGridLineHelper();
+
+        /// <summary>
+        /// 第一条可见记录(从1开始)
+        /// </summary>
+        public int FirstVisibleRecord { get; set; }
+        /// <summary>
+        /// 最后一条可见记录(从1开始)
+        /// </summary>
+        public int LastVisibleRecord { get; set; }
+        public int CrossStopIndex
+        {
+            get => crossStopIndex;
+            set => crossStopIndex = value;
+        }
+        public int CrossHairY { get; set; }
+        public int SeriesIndex { get; set; } = -1;
+        public float XScalePixel
+        {
+            get => xScalePixel;
+            set => xScalePixel = value;
+        }
+        public float MinXScaleSize { get; set; } = 1;
+        public float MaxXScaleSize { get; set; } = 50;
+        public float ZoomLastXScalePixel { get; set; }
+        public int ZoomLastFirstIndex { get; set; }
+        public int ZoomLastLastIndex { get; set; }
+        public string XScaleField { get; set; } = string.Empty;
+        public string XScaleLableField { get; set; } = string.Empty;
+        public XScaleType XScaleType { get; set; }
+        public TradeChartType ChartType { get; set; }
+        public EAxisType AxisType { get; set; }
+        public ECoordinateRange YScaleRangleType { get; set; }
+        public ECoordinateType LeftCoordinateType { get; set; }
+        public ECoordinateType RightCoordinateType { get; set; }
+        public int LeftYScaleWidth { get; set; } = 60;
+        public int RightYScaleWidth { get; set; } = 60;
+        public int RightLegendWidth { get; set; }
+        public int MaxCoordinateWidth { get; set; } = 200;
+        public int SpacePixel { get; set; }
+        public Color EqualColor { get; set; }
+        public Rectangle ProgressRect { get; set; }
+
+        /// <summary>
+        /// Width left of the drawing area: the left scale.
+        /// </summary>
+        public int ChartLeftAreaWidth => LeftYScaleWidth;
+        /// <summary>
+        /// Width right of the drawing area: the right scale and the legend.
+        /// </summary>
+        public int ChartRightAreaWidth => RightYScaleWidth + (ShowLegend ? RightLegendWidth : 0);
+
+        public bool ShowCrossHair { get; set; }
+        public bool ShowHScrollBar { get; set; }
+        public bool ShowSplitLine { get; set; } = true;
+        public bool ShowMaxMinBox { get; set; } = true;
+        public bool ShowLegend { get; set; }
+        public bool ShowTimeLine { get; set; } = true;
+        public bool IsShowAllDataRange { get; set; }
+        public bool IsFlipAxis { get; set; }
+        public bool IsLockCrossIndex { get; set; }
+        public bool TempLockCrossIndex { get; set; }
+        public bool IsPublicRaiseKeyDown { get; set; }
+        public bool IsReSampleFlag { get; set; }
+        public bool IsReSetSampleCount { get; set; }
+        public bool AllowResample { get; set; } = true;
+        public bool AllowZoom { get; set; } = true;
+        public bool AllowDirectZoom { get; set; }
+        public bool IsZoomStatus { get; set; }
+        public bool IfZoom { get; set; } = true;
+        public bool InitValid { get; set; } = true;
+        public bool IsDrawing { get; set; }
+        public bool ScrollAddSpeed { get; set; }
+        #endregion
+
+        #region 方法
+        public ChartDiv GetChartDiv(int divID)
+        {
+            DicChartDiv.TryGetValue(divID, out ChartDiv div);
+            return div;
+        }
+
+        /// <summary>
+        /// Divs ordered top to bottom.
+        /// </summary>
+        public List<ChartDiv> GetSortedChartDivList()
+        {
+            return DicChartDiv.Values.OrderBy(it => it.DisplayRectangle.Y).ThenBy(it => it.DivID).ToList();
+        }
+
+        public ChartDiv GetLastChartDiv()
+        {
+            return GetSortedChartDivList().LastOrDefault(it => it.IsVisible);
+        }
+
+        public ChartDiv GetDivByShapeID(string shapeID)
+        {
+            var shape = ShapeManager.GetShape(shapeID);
+            return shape == null ? null : GetChartDiv(shape.DivID);
+        }
+
+        public List<ChartDiv> GetChartDivByLayer(int layerID)
+        {
+            return DicChartDiv.Values.Where(it => it.LayerID == layerID).ToList();
+        }
+
+        public ChartDiv GetCandleDivByLayer(int layerID)
+        {
+            return GetChartDivByLayer(layerID).FirstOrDefault(it => it.IsMain);
+        }
+
+        public LayerInfo GetLayerInfo(int layerID)
+        {
+            if (!layersDic.TryGetValue(layerID, out LayerInfo layer))
+            {
+                layer = new LayerInfo { LayerID = layerID };
+                layersDic[layerID] = layer;
+            }
+            return layer;
+        }
+
+        public bool LayerIsHide(int layerID)
+        {
+            return layersDic.TryGetValue(layerID, out LayerInfo layer) && layer.IsHide;
+        }
+
+        public ChartDiv GetMouseOverChartDiv()
+        {
+            var pt = PointToClient(MousePosition);
+            return GetSortedChartDivList().FirstOrDefault(it => it.IsVisible && it.DisplayRectangle.Contains(pt));
+        }
+
+        public List<BaseShape> GetAllShape()
+        {
+            return DicChartDiv.Keys.SelectMany(id => ShapeManager.GetShapes(id)).ToList();
+        }
+
+        public List<BaseShape> GetSortedShape(int divID, SortOrder order)
+        {
+            var shapes = ShapeManager.GetShapes(divID);
+            return order == SortOrder.Descending ? shapes.OrderByDescending(it => it.ZOrder).ToList() : shapes.OrderBy(it => it.ZOrder).ToList();
+        }
+
+        public List<PlotBase> GetAllSelectedPlots()
+        {
+            return DicChartDiv.Values.SelectMany(it => it.Plots).Where(it => it.IsSelected).ToList();
+        }
+
+        /// <summary>
+        /// Current height percent of every div, top to bottom.
+        /// </summary>
+        public List<int> GetChartDivHeightSet()
+        {
+            return GetSortedChartDivList().Select(it => it.VerticalPercent).ToList();
+        }
+
+        public void GetNormalChartDivHeightSet()
+        {
+            normalChartDivHeightSet = GetChartDivHeightSet();
+        }
+
+        private void RaiseCrosshairIndexChanged()
+        {
+            if (CrosshairIndexChanged == null)
+                return;
+            var e = new CrosshairIndexChangedEventArgs { CrosshairIndex = CrossStopIndex };
+            if (CrossStopIndex >= 0 && CrossStopIndex < DataSource.Default.RowCount)
+            {
+                e.XValue = DataSource.Default.GetPrimaryKeyValue(CrossStopIndex);
+            }
+            CrosshairIndexChanged(this, e);
+        }
+
+        private void RaiseCrosshairVisibleChanged()
+        {
+            CrosshairVisibleChanged?.Invoke(this, new CrosshairVisibleChangedEventArgs { Visible = ShowCrossHair });
+        }
+
+        private void RaiseChartDivSizeChange(EventArgs e)
+        {
+            ChartDivSizeChange?.Invoke(this, e);
+        }
+        #endregion
+    }
+}

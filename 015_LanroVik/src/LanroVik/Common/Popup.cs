@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+
+namespace LanroVik.Common
+{
+    /// <summary>
+    /// A drop-down that shows one control; the control's Parent is the popup while shown.
+    /// </summary>
+    public class Popup : ToolStripDropDown
+    {
+        public Popup(Control content)
+        {
+            Content = content;
+            Padding = Padding.Empty;
+            Margin = Padding.Empty;
+            ToolStripControlHost host = new ToolStripControlHost(content) { Padding = Padding.Empty, Margin = Padding.Empty, AutoSize = false, Size = content.Size };
+            Items.Add(host);
+            Size = content.Size;
+        }
+
+        public Control Content { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LanroVik.Common
+{
+    /// <summary>
+    /// The client's flat button, as ButtonEx.
+    /// </summary>
+    public class TBButton : ButtonEx
+    {
+    }
+}
