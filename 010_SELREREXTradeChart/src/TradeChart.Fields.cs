@@ -198,7 +198,7 @@ namespace SELREREX.TradeChart
 
         public bool LayerIsHide(int layerID)
         {
-            return layersDic.TryGetValue(layerID, out LayerInfo layer) && layer.IsHide;
+            return layersDic.TryGetValue(layerID, out LayerInfo layer) && !layer.Visible;
         }
 
         public ChartDiv GetMouseOverChartDiv()
@@ -220,7 +220,7 @@ namespace SELREREX.TradeChart
 
         public List<PlotBase> GetAllSelectedPlots()
         {
-            return DicChartDiv.Values.SelectMany(it => it.Plots).Where(it => it.IsSelected).ToList();
+            return DicChartDiv.Values.SelectMany(it => it.PlotList).Where(it => it.Selected).ToList();
         }
 
         /// <summary>
@@ -250,7 +250,7 @@ namespace SELREREX.TradeChart
 
         private void RaiseCrosshairVisibleChanged()
         {
-            CrosshairVisibleChanged?.Invoke(this, new CrosshairVisibleChangedEventArgs { Visible = ShowCrossHair });
+            CrosshairVisibleChanged?.Invoke(this, new CrosshairVisibleChangedEventArgs { ShowCrosshair = ShowCrossHair });
         }
 
         private void RaiseChartDivSizeChange(EventArgs e)

@@ -1,4 +1,5 @@
-using DumpSender.Create;
+using System.Collections.Generic;
+using System.ComponentModel;
 
 using Newtonsoft.Json;
 
@@ -14,15 +15,15 @@ namespace DumpSender.Views {
       get { return zipSavePath; }
       set { SetProperty(ref zipSavePath, value, "ZipSavePath"); }
     }
-  }
-
-  static class ExtraDataExtensions {
-    /// <summary>
-    /// Only Mark is copied; ZipSavePath is not part of the returned DumpInfo, and metadata is read
-    /// fresh on each call.
-    /// </summary>
-    public static DumpInfo Create(this ExtraData extraData) {
-      return new DumpInfo() { Metadata = MetadataManager.GetMetadata(), Mark = extraData.Mark };
+    private IEnumerable<string> logPaths;
+    public IEnumerable<string> LogPaths {
+      get { return logPaths; }
+      set { SetProperty(ref logPaths, value, "LogPaths"); }
+    }
+    private double logDays;
+    public double LogDays {
+      get { return logDays; }
+      set { SetProperty(ref logDays, value, "LogDays"); }
     }
   }
 }

@@ -45,10 +45,10 @@ namespace DumpSender.Create
             var packer = new Packer(zipPath, metaPath, info, token);
             // The progress handler is attached only for the duration of Run and is detached on
             // exit, even when Run throws.
-            using (DisposeMaker.Make(action1: () =>
+            using (DisposeMaker.Make(begin: () =>
             {
                 packer.ProgressHelper.ProgressChanged += CreateProgressSaver2;
-            }, action2: () =>
+            }, end: () =>
             {
                 packer.ProgressHelper.ProgressChanged -= CreateProgressSaver2;
             }))
@@ -66,10 +66,10 @@ namespace DumpSender.Create
             await Task.Run(async () =>
             {
                 Uploader uper = new Uploader(zipPath, metaPath, token);
-                using (DisposeMaker.Make(action1: () =>
+                using (DisposeMaker.Make(begin: () =>
                 {
                     uper.ProgressHelper.ProgressChanged += CreateProgressSaver1;
-                }, action2: () =>
+                }, end: () =>
                 {
                     uper.ProgressHelper.ProgressChanged -= CreateProgressSaver1;
                 }))

@@ -8,7 +8,7 @@ namespace torsafen
     /// Owns native request, sync-read, mutex and relation objects, which Dispose(true) releases
     /// through Release.
     /// </summary>
-    public class TBNativeFinanceInfo : IDisposable
+    public partial class TBNativeFinanceInfo : IDisposable
     {
         unsafe private brivivik.BarDataReqWrapper* m_wrapper;
         unsafe private brivivik.BarDataReadSyncWrapper* m_syncWrapper;
@@ -73,7 +73,7 @@ namespace torsafen
     /// <summary>
     /// Holds no state, and Dispose does no work.
     /// </summary>
-    public class CTBNativeFileProxy : IDisposable
+    public partial class CTBNativeFileProxy : IDisposable
     {
         public CTBNativeFileProxy()
         {

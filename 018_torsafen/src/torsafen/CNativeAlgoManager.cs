@@ -5,7 +5,7 @@ using StandardLayouts;
 
 namespace torsafen
 {
-    public class CNativeAlgoManager : IDisposable
+    public partial class CNativeAlgoManager : IDisposable
     {
         unsafe private brivivik.IAlgoManager* m_algoManager;
 

@@ -2,7 +2,7 @@ using brivivik;
 
 namespace torsafen
 { 
-    public class CNativeCommon
+    public partial class CNativeCommon
     {
         public double Option_ImVolatility(double option_price, double s0, double k, double tbtdays, double tbr, double maxV, double dv, double flag, double baryear)
         {

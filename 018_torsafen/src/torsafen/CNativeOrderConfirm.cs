@@ -6,7 +6,7 @@ using StandardLayouts;
 
 namespace torsafen
 {
-    public class CNativeOrderConfirm : IDisposable
+    public partial class CNativeOrderConfirm : IDisposable
     {
         /// <summary>
         /// Holds no native state. Dispose does no work but lets callers use a using block.

@@ -8,7 +8,7 @@ namespace torsafen
     /// <summary>
     /// Holds no state and its constructor does nothing, so instances carry no configuration data.
     /// </summary>
-    public class CNativeProFileString
+    public partial class CNativeProFileString
     {
         public CNativeProFileString()
         {

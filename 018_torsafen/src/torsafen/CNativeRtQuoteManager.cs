@@ -3,7 +3,7 @@ namespace torsafen
     /// <summary>
     /// 实时行情的包装类
     /// </summary>
-    public class CNativeRtQuoteManager
+    public partial class CNativeRtQuoteManager
     {
         public CNativeRtQuoteManager()
         { }

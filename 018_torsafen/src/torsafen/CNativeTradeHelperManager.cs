@@ -1,7 +1,7 @@
 namespace torsafen
 {
     #region 独立出frame lib
-    public class CNativeTradeHelperManager
+    public partial class CNativeTradeHelperManager
     {
         /// <summary>
         /// A single eagerly created instance. Instance always returns this same object for the life

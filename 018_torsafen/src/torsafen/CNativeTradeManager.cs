@@ -3,7 +3,7 @@ namespace torsafen
     /// <summary>
     /// 报单管理的包装类
     /// </summary>
-    public class CNativeTradeManager
+    public partial class CNativeTradeManager
     {
         /// <summary>
         /// Both IDs start at -1 until something assigns them.

@@ -3,7 +3,7 @@ namespace torsafen
     /// <summary>
     /// 负责报单频率控制的包装
     /// </summary>
-    public class CNativeTradeRuleManager
+    public partial class CNativeTradeRuleManager
     {
         public CNativeTradeRuleManager()
         { }

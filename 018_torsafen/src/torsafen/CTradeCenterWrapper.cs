@@ -86,7 +86,7 @@ namespace torsafen
             GC.SuppressFinalize(this);
         }
     }
-    public class CNativeAutoSelector : IDisposable
+    public partial class CNativeAutoSelector : IDisposable
     {
         // Fields
         unsafe
@@ -126,7 +126,7 @@ namespace torsafen
     }
 
 
-    public class CNativePickParser : IDisposable
+    public partial class CNativePickParser : IDisposable
     {
         // Fields
         unsafe
@@ -162,7 +162,7 @@ namespace torsafen
         }
     }
 
-    public class CNativePickSetParser : IDisposable
+    public partial class CNativePickSetParser : IDisposable
     {
         // Fields
         unsafe

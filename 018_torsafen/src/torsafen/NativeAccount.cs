@@ -7,7 +7,7 @@ namespace torsafen
     /// <summary>
     /// One trade account; psw is the account password and pin the trade password.
     /// </summary>
-    public class TradeUser
+    public partial class TradeUser
     {
         public NativeInterLoginId accountIndex;
         public string logInUser;
@@ -89,7 +89,7 @@ namespace torsafen
     /// <summary>
     /// Merges TradeUser and TradeChannel to build a login request.
     /// </summary>
-    public class TradeUserLogin
+    public partial class TradeUserLogin
     {  // TradeUser和TradeChannel合并的数据，该数据用于构建登录请求包
         public NativeInterLoginId accountIndex;
         public TradeChannel channel;

@@ -6,7 +6,7 @@ namespace torsafen
     /// <summary>
     /// Declares no fields or methods, so instances carry no state.
     /// </summary>
-    public class TBNativeInit
+    public partial class TBNativeInit
     {
     }
 }

@@ -1,0 +1,70 @@
+// Stand-in for the native engine behind CNativeAlgoManager (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeAlgoManager
+    {
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:799
+        public torsafen.NativeError DeleteTemplate(int arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:241
+        public object GetAlgoOrder(int arg0, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:271
+        public object GetSubOrders(long arg0, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:793
+        public System.Collections.Generic.List<string> GetTemplateNames(int arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:701
+        public object GetTemplateParamsByName(int arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:72
+        public void Init(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:105
+        public void InitAlgoTradeParam(int arg0, object arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:73
+        public void RegisterSpi(object arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:178
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:782
+        public void SetTemplateParams(int arg0, object arg1, torsafen.NativeTemplateRelation arg2)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the native engine behind CNativeAutoSelector (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeAutoSelector
+    {
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:54
+        public object Parse(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:79
+        public torsafen.NativeSelectResult SelectMain(string arg0, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> arg1, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:45
+        public bool SetColName(System.Collections.Generic.List<string> arg0)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

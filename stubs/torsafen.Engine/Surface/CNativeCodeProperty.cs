@@ -1,0 +1,160 @@
+// Stand-in for the native engine behind CNativeCodeProperty (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeCodeProperty
+    {
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:331, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:336
+        public bool CanTrade(torsafen.NativeCodeID arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:277
+        public string classification2Desc(int arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:64
+        public torsafen.NativeError configUpdate()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:121
+        public torsafen.NativeError GetAllCodeID(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeID> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:169
+        public torsafen.NativeError GetAllCodeName(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:138, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:157
+        public torsafen.NativeError GetAllUserCodeID(System.Collections.Generic.List<torsafen.NativeCodeID> arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:581
+        public object GetCategoryIdByCodeId(torsafen.NativeCodeID arg0, ref torsafen.NativeCategoryID arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:196, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:221
+        public torsafen.NativeError GetCategoryidByExchange(torsafen.NativeExchange arg0, torsafen.NativeCategory arg1, System.Collections.Generic.List<torsafen.NativeCategoryID> arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:255
+        public System.Collections.Generic.List<int> getClassifications(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:261
+        public int getCodeClassification(torsafen.NativeCodeID arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:267
+        public string getCodeClassificationDesc(torsafen.NativeCodeID arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:672, 031_ZenleTecModulesRptViews/src/QuoteDataManagerModel.cs:440
+        public void GetCodeidByCodeExchange(string arg0, ref torsafen.NativeCodeID arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:228
+        public torsafen.NativeError GetCodeidsByExchange(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1, torsafen.NativeCodeIDType arg2, System.Collections.Generic.List<torsafen.NativeCodeID> arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:248
+        public void getCodeLocalDealTimes(torsafen.NativeCodeID arg0, ref string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:164
+        public torsafen.NativeError GetCodeNameByCodeIDs(System.Collections.Generic.List<torsafen.NativeCodeID> arg0, ref System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:691
+        public void GetCodePropertyByID(long arg0, ref torsafen.NativeCodeProperty arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:423, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:455
+        public torsafen.NativeError GetCodesByCategoryid(torsafen.NativeCategoryID arg0, object arg1, System.Collections.Generic.List<torsafen.NativeCodeID> arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:342
+        public torsafen.NativeError GetExchangsByBigCategory(torsafen.NativeCategory arg0, System.Collections.Generic.List<torsafen.NativeExchange> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Futures/MarketDataDeepLevelData.cs:442, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:358
+        public torsafen.NativeError GetMainCodeID(torsafen.NativeCodeID arg0, ref torsafen.NativeCodeID arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:370
+        public torsafen.NativeError GetMainCodeidByCategoryid(torsafen.NativeCategoryID arg0, ref torsafen.NativeCodeID arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:528, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:616
+        public torsafen.NativeError GetMiniCodePropByID(long arg0, ref torsafen.NativeMiniCodeProp arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:466, 024_BriviVikModulesEntities/src/Services/CodePropertyExtensions.cs:12
+        public torsafen.NativeError GetMinMovePriceByCodeid(torsafen.NativeCodeID arg0, ref double arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:307
+        public torsafen.NativeError InsertUserCodeProperty(torsafen.NativeCodeProperty arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:272
+        public int name2Classification(torsafen.NativeCategory arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:321
+        public torsafen.NativeError RemoveCodeProperty(torsafen.NativeCodeID arg0)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

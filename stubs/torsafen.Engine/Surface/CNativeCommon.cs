@@ -1,0 +1,82 @@
+// Stand-in for the native engine behind CNativeCommon (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeCommon
+    {
+        // 020_BriviVikCommon/src/DumpSender.cs:157
+        public void GetBase64Encode(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 020_BriviVikCommon/src/SysGlobals.cs:448
+        public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getClassifiedCommissionRates(torsafen.NativeCategory arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 020_BriviVikCommon/src/SysGlobals.cs:449
+        public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getClassifiedMarginRates(torsafen.NativeCategory arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 020_BriviVikCommon/src/SysGlobals.cs:441
+        public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getProductCommissionRates(torsafen.NativeCategory arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 020_BriviVikCommon/src/SysGlobals.cs:442
+        public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getProductMarginRates(torsafen.NativeCategory arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:332
+        public int getRequestID()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Option/ContractPropertyCalc.cs:39, 032_BriviVikModulesServices/src/Option/ContractPropertyCalc.cs:107
+        public int OptionsComplex(double arg0, double arg1, double arg2, double arg3, double arg4, int arg5, int arg6, double arg7, torsafen.NativeOptionType arg8, torsafen.NativeOptionStyle arg9, ref double arg10, ref double arg11, ref double arg12, ref double arg13, ref double arg14, ref double arg15)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:202
+        public void registerSystemEventSpi(object arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:333
+        public void reqSystemEvent(torsafen.NativeSystemEventType arg0, int arg1, int arg2, long arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:351
+        public void setSystemEventMarketPrivilege(int arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:352
+        public void setSystemEventMaskType(int arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 012_BelriViaCore/src/Common/NotifyMessage.cs:179
+        public object syncSystemTime(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,466 @@
+// Stand-in for the native engine behind CNativeCompile (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeCompile
+    {
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:410
+        public torsafen.NativeError ChangeFormulaScaleMode(torsafen.CNativeStrategyKey arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:400
+        public torsafen.NativeError ChangeFormulaShowMode(torsafen.CNativeStrategyKey arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:379
+        public torsafen.NativeError ChangeFunctionReturnType(torsafen.CNativeStrategyKey arg0, torsafen.NativeTBLReturnType arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:627
+        public torsafen.NativeError ChangeStrategyGroup(string arg0, torsafen.CNativeStrategyKey arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:390
+        public torsafen.NativeError ChangeStrategyNameAndRemark(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:696
+        public torsafen.NativeError CheckExportPassword(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:341
+        public object CheckLegalForm(string arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:647
+        public torsafen.NativeError CheckPassWord(torsafen.CNativeStrategyKey arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:719
+        public torsafen.NativeError ChgPrintOrderLine(torsafen.CNativeStrategyKey arg0, torsafen.CNativeOrderLineSetting arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:740
+        public torsafen.NativeError ChgPrintOrderTrade(ref torsafen.CNativeStrategyKey arg0, torsafen.CNativeOrderTradeRulerSet arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:505
+        public torsafen.NativeError CompileAllFormula(string arg0, object arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:500
+        public torsafen.NativeError CompileAllFunction(string arg0, object arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:475
+        public torsafen.NativeError CompileFormula(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:491
+        public torsafen.NativeError CompileFormulaInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:486
+        public torsafen.NativeError CompileFunctionInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:470
+        public torsafen.NativeError CompileFunctionWithAffected(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:714
+        public torsafen.NativeError CreatePrintOrderLine(torsafen.CNativeOrderLineSetting arg0, ref torsafen.CNativeStrategyKey arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:734
+        public torsafen.NativeError CreatePrintOrderTrade(string arg0, torsafen.CNativeOrderTradeRulerSet arg1, ref torsafen.CNativeStrategyKey arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:359
+        public torsafen.NativeError DeleteFormula(torsafen.CNativeStrategyKey arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:354
+        public torsafen.NativeError DeleteFunction(torsafen.CNativeStrategyKey arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, bool arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:616
+        public torsafen.NativeError DeleteGroup(string arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:831
+        public void DeleteModelRulerSetting(string arg0, string arg1, bool arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:841
+        public torsafen.NativeError DeleteTemp(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:846
+        public torsafen.NativeError ExportRuleCondition(string arg0, string arg1, torsafen.CNativeTradeRuleProperty arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:551, 037_ZenleTecServices/src/Tactic/TacticService.cs:563
+        public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, string arg2, object arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:978
+        public torsafen.NativeError ExportStrategyWithExtendToFile(string arg0, string arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2, string arg3, torsafen.NativeExportSetting arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:216
+        public void GetAffectFormulas(torsafen.CNativeStrategyKey arg0, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:116
+        public void GetAllFormulas(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:111
+        public void GetAllFunctions(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:758
+        public torsafen.NativeError GetAllRuleProerty(ref System.Collections.Generic.List<torsafen.CNativeTradeRuleProperty> arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:195, 037_ZenleTecServices/src/Tactic/TacticService.cs:205
+        public void GetAllSystemFunctions(System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:514
+        public System.Collections.Generic.List<string> GetAuthors()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:226
+        public string GetContent(torsafen.CNativeStrategyKey arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
+        public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
+        public System.Collections.Generic.List<torsafen.CNativeStrategyKey> GetGroupMemberIDs(string arg0, string arg1, bool arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:1021, 037_ZenleTecServices/src/Tactic/TacticService.cs:1032
+        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetGroupMembers(string arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:1016
+        public System.Collections.Generic.List<string> GetGroupNames(bool arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:579
+        public System.Collections.Generic.List<torsafen.CNativeGroup> GetGroups(string arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:801
+        public torsafen.NativeError GetModelRulerSetting(string arg0, string arg1, ref string arg2, bool arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:211
+        public void GetReferenceFunctions(torsafen.CNativeStrategyKey arg0, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:320
+        public torsafen.CNativeStrategy GetStrategy(torsafen.CNativeStrategyKey arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:667
+        public bool GetStrategyEncryptionSatus(torsafen.CNativeStrategyKey arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:991, 037_ZenleTecServices/src/Tactic/TacticService.cs:1005
+        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetThirdGroupMembers(string arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:986
+        public System.Collections.Generic.List<string> GetThirdGroupNames(bool arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:789
+        public void GetTradeRuleProerty(string arg0, string arg1, ref torsafen.CNativeTradeRuleProperty arg2, bool arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:133
+        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg1, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg2, torsafen.CursorPos arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:137
+        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, string arg1, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg2, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg3, torsafen.CursorPos arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:853
+        public torsafen.NativeError ImportRuleCondition(string arg0, ref string arg1, ref torsafen.CNativeTradeRuleProperty arg2, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3, torsafen.CNativeRuleImportSpi arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:538
+        public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg2, string arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:946
+        public torsafen.NativeError ImportStrategyWithSpi(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg4, torsafen.CNativeRuleImportSpi arg5)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
+        public object Init(string arg0, string arg1, string arg2, ref System.Collections.Generic.List<string> arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:676
+        public bool IsSetExportPassword()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:707
+        public torsafen.NativeError ModifyExportPassword(string arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:658
+        public torsafen.NativeError ModifyPassWord(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:298
+        public torsafen.NativeError NewFormula(string arg0, string arg1, string arg2, bool arg3, ref torsafen.CNativeStrategyKey arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
+        public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
+        public torsafen.NativeError NewFunction(string arg0, string arg1, string arg2, torsafen.NativeTBLReturnType arg3, ref torsafen.CNativeStrategyKey arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
+        public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
+        public torsafen.NativeError NewGroup(string arg0, string arg1, bool arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:258
+        public torsafen.NativeError QueryKeyWordAllFiles(string arg0, torsafen.NativeQuerySpaceType arg1, torsafen.NativeQueryFlagType arg2, System.Collections.Generic.List<torsafen.NativeQueryResult> arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:918
+        public torsafen.NativeError ReadExtendContentFromFile(string arg0, ref string arg1, ref torsafen.NativeImportSetting arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:526
+        public torsafen.NativeError ReadStrategyFromImportFile(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:897
+        public torsafen.NativeError ReadStrategyWithExtendFromFile(string arg0, ref string arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.List<torsafen.CNativeStrategy> arg3, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg4, ref torsafen.NativeImportSetting arg5)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:606
+        public torsafen.NativeError RenameGroup(string arg0, string arg1, bool arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:821
+        public void ReplaceModelRulerProperty(torsafen.CNativeTradeRuleProperty arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:816
+        public void ReplaceModelRulerSetting(torsafen.CNativeTradeRuleProperty arg0, string arg1, bool arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:812
+        public void ReplaceModelSetting(string arg0, string arg1, torsafen.NativeTradeRuleType arg2, string arg3, bool arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:369
+        public torsafen.NativeError SaveStrategy(torsafen.CNativeStrategyKey arg0, string arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:686
+        public torsafen.NativeError SetExportPassword(string arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:100
+        public torsafen.NativeError SetSeriesVarMaxLength(bool arg0, ulong arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:637
+        public torsafen.NativeError SetStrategyEncryptionSatus(torsafen.CNativeStrategyKey arg0, bool arg1, string arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:796
+        public void SetTradeRuleVisualType(string arg0, string arg1, int arg2, bool arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:458
+        public torsafen.NativeError UpdateFormulaParameters(torsafen.CNativeStrategyKey arg0, torsafen.NativeStrategyParam[] arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:423
+        public torsafen.NativeError UpdatePlotSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativePlotSetting[] arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:435
+        public torsafen.NativeError UpdateSignalSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeSignalSetting[] arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/Tactic/TacticService.cs:446
+        public torsafen.NativeError UpdateTradeLineSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeTradeLineSetting arg1)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

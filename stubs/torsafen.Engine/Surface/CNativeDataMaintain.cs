@@ -1,0 +1,40 @@
+// Stand-in for the native engine behind CNativeDataMaintain (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeDataMaintain
+    {
+        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:208
+        public torsafen.NativeError DeleteLocalData(System.Collections.Generic.List<torsafen.NativeKlineCode> arg0, torsafen.NativeDelKlineInfo arg1, object arg2, int arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:64
+        public torsafen.NativeError DownLoadData(System.Collections.Generic.List<torsafen.NativeMDQuery> arg0, System.Collections.Generic.List<torsafen.NativeTimeType> arg1, object arg2, int arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:63, 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:89
+        public int getRequestId()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:144
+        public torsafen.NativeError ImportLocalData(torsafen.NativeCodeID arg0, torsafen.NativeTimeType arg1, string arg2, object arg3, int arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:77
+        public void StopDownLoadData(int arg0)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the native engine behind CNativeOrderConfirm (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeOrderConfirm
+    {
+        // 036_BriviVikModulesTradeUnit/src/Views/AutoTradeOrderConfirmViewModel.cs:130
+        public torsafen.NativeError sendOrder(System.Collections.Generic.List<torsafen.NativeOrderConfirm> arg0, torsafen.NativePriceOffset arg1)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,174 @@
+// Stand-in for the native engine behind CNativeReportCombo (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class CNativeReportCombo
+    {
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2355, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:252
+        public torsafen.NativeError AddDataSources(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> arg0, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, ref System.Collections.Generic.List<int> arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2331, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:221
+        public torsafen.NativeError AddDataSources(torsafen.CNativeArgOptimize arg0, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> arg1, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> arg2, int arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:160, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:217
+        public void AddDataSources(torsafen.CNativeArgOptimize arg0, string arg1, torsafen.NativeStrategyArgParam[] arg2, ref System.Collections.Generic.List<int> arg3, int arg4)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:156
+        public void AddDataSources(object arg0, string arg1, int arg2, int arg3, ref System.Collections.Generic.List<int> arg4, int arg5)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:90, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:117
+        public bool CheckExistEquitySrc(System.Collections.Generic.List<int> arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:288, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:488
+        public void ClearDataSrc()
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:469
+        public void DeleteDataSrc(int arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:100
+        public void ExportAsEquityDataSrc(string arg0, System.Collections.Generic.List<int> arg1, torsafen.NativeCalcSetting arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:407, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:493
+        public void ExportDataSrc(string arg0, torsafen.NativeGroupKey arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:503, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:542
+        public void ExportDataSrc(string arg0, System.Collections.Generic.List<int> arg1, torsafen.NativeGroupKey arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:316, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:361
+        public object GetCreateLayerArgOptimizeTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> arg0, out System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, out torsafen.NativeError arg2)
+        {
+            arg1 = default; arg2 = default;
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:193, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:248
+        public object GetCreateLayerTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> arg0, out System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, out torsafen.NativeError arg2)
+        {
+            arg1 = default; arg2 = default;
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:325
+        public object GetDataSrcCapital(System.Collections.Generic.List<int> arg0, torsafen.NativeWeightSetting arg1, ref double arg2, ref int arg3)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:655, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:684
+        public object GetDataSrcGroupKey(int arg0, ref torsafen.NativeGroupKey arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:682
+        public torsafen.NativeError ImportCsvEquityDataSrc(string arg0, torsafen.NativeGroupKey arg1, ref torsafen.NativeImportRspInfo arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:686
+        public torsafen.NativeError ImportDataSrc(string arg0, ref System.Collections.Generic.Dictionary<int, torsafen.NativeImportRspInfo> arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:136, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:198
+        public void MergeBatchDataSrc(System.Collections.Generic.List<int> arg0, torsafen.NativeGroupKey arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.2.cs:657
+        public void ReSetDataSrcCapitalRatio(torsafen.NativeGroupKey arg0, int arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:159, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:658
+        public void SetDataSrcCapitalRatio(torsafen.NativeGroupKey arg0, double arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:736, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:130
+        public void SetDataSrcGroupKey(int arg0, torsafen.NativeGroupKey arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:150
+        public static void setGlobalSetting(torsafen.NativePerformanceAnalysisGlobalSetting arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:229
+        public void SetPostionOptimizeSetting(torsafen.NativePosOptimizeSetting arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:270, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:473
+        public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:230
+        public torsafen.NativeError StartPostionOptimize(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:189, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:194
+        public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> arg0, int arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:565, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:571
+        public void StopGenerate(System.Collections.Generic.List<int> arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:504, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:215
+        public void StopPostionOptimize()
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

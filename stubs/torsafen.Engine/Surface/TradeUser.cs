@@ -1,0 +1,16 @@
+// Stand-in for the native engine behind TradeUser (the C++ half of torsafen is not here): the members
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+using System;
+using System.Collections.Generic;
+
+namespace torsafen
+{
+    partial class TradeUser
+    {
+        // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1702
+        public object GetSimpleInfo()
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
