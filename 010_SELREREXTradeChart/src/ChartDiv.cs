@@ -404,7 +404,7 @@ namespace SELREREX.TradeChart
         /// 获取指定层的最大值
         /// </summary>
         /// <param name="zOrder"></param>
-        public double GetMaxValue(int zOrder)
+        public double GetMaxValue(int zOrder = 0)
         {
             // When the key is absent, the argument is used as a position among the dictionary's
             // values rather than as a key. The result is double.MinValue if that position is past
@@ -437,7 +437,7 @@ namespace SELREREX.TradeChart
             return value;
         }
 
-        public double GetMinValue(int zOrder)
+        public double GetMinValue(int zOrder = 0)
         {
             // This mirrors GetMaxValue. The fallback is double.MaxValue, so an unknown layer or a
             // NaN or infinite value can never lower a minimum.

@@ -13,7 +13,7 @@ namespace SELREREX.TradeChart
         /// <param name="chartDiv"></param>
         /// <param name="plotType"></param>
         /// <returns></returns>
-        public static int GetPlotCount(this ChartDiv chartDiv, BriviVik.Entities.Enums.EPlotType plotType)
+        public static int GetPlotCount(this ChartDiv chartDiv, EPlotType plotType)
         {
             // Counts only plots whose LineType equals plotType exactly; returns 0 when none match
             // or the list is empty.

@@ -145,7 +145,7 @@ namespace SELREREX.TradeChart
 				int iCandleCount = 0;
 				foreach (BaseShape sp in this.Graph.ShapeManager.GetShapes(chartdiv.DivID))
 				{
-					if (sp.ShapeType == ESHape.Candle)
+					if (sp.ShapeType == ShapeType.Candle)
 					{
 						iCandleCount++;
 					}
@@ -290,7 +290,7 @@ namespace SELREREX.TradeChart
                                 {
                                     if (s != candle)
                                     {
-                                        if (s.ShapeType == ESHape.Candle)
+                                        if (s.ShapeType == ShapeType.Candle)
                                         {
                                             CandleShape tempCandle = s as CandleShape;
                                             if (this.Graph.DataSource.Default.GetRow(iIndex)[tempCandle.LowField] != null && this.Graph.DataSource.Default.GetRow(iIndex)[tempCandle.HighField] != null)
@@ -371,7 +371,7 @@ namespace SELREREX.TradeChart
 
                 foreach (BaseShape bans in Graph.ShapeManager.GetShapes(this.OwnedDivID))
                 {
-                    if (bans.ShapeType == ESHape.Candle)
+                    if (bans.ShapeType == ShapeType.Candle)
                     {
                         // Only the candle series with ZOrder 0 is used.
                         if (bans.ZOrder == 0)
@@ -545,7 +545,7 @@ namespace SELREREX.TradeChart
                 int iCandleCount = 0;
                 foreach (BaseShape sp in this.Graph.ShapeManager.GetShapes(owndiv.DivID))
                 {
-                    if (sp.ShapeType == ESHape.Candle)
+                    if (sp.ShapeType == ShapeType.Candle)
                     {
                         iCandleCount++;
                     }

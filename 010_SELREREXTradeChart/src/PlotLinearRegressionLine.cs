@@ -124,7 +124,7 @@ namespace SELREREX.TradeChart
                 int lineCount = 0;
                 foreach (BaseShape bs in Graph.ShapeManager.GetShapes(div.DivID))
                 {
-                    if (bs.ShapeType == EShapeType.Line)
+                    if (bs.ShapeType == ShapeType.Line)
                     {
                         lineCount++;
                     }
@@ -258,7 +258,7 @@ namespace SELREREX.TradeChart
                                     {//如果选取失败的则往下一层选取
                                         foreach (BaseShape bs in Graph.ShapeManager.GetShapes(div.DivID))
                                         {
-                                            if (bs != cs && bs.ShapeType == EShapeType.Line)
+                                            if (bs != cs && bs.ShapeType == ShapeType.Line)
                                             {
                                                 CandleShape tcs = bs as CandleShape;
                                                 if (Graph.DataSource.Default.GetRow(overIndex)[tcs.LowField] != null
@@ -340,7 +340,7 @@ namespace SELREREX.TradeChart
                 {
                     // The first z-order 0 line shape in this area becomes the reference the line
                     // is fitted to.
-                    if (bs.ShapeType == EShapeType.Line && bs.ZOrder == 0)
+                    if (bs.ShapeType == ShapeType.Line && bs.ZOrder == 0)
                     {
                         int overIndex = Graph.GetMouseOverIndex();
                         if (overIndex >= 0 && overIndex <= Graph.LastVisibleRecord - 1)
@@ -418,7 +418,7 @@ namespace SELREREX.TradeChart
                 int lineCount = 0;
                 foreach (BaseShape bs in Graph.ShapeManager.GetShapes(div.DivID))
                 {
-                    if (bs.ShapeType == EShapeType.Line)
+                    if (bs.ShapeType == ShapeType.Line)
                     {
                         lineCount++;
                     }

@@ -60,15 +60,17 @@ namespace SELREREX.TradeChart
         #region 属性
         public CDataSource DataSource => dataSource;
         public CTable ResampleDataSource => resampleDataSource;
-        public Dictionary<int, ChartDiv> DicChartDiv { get; } = new Dictionary<int, ChartDiv>();
+        public Dictionary<int, ChartDiv> DicChartDiv { get; private set; } = new Dictionary<int, ChartDiv>();
         public ShapeManager ShapeManager => shapeManager;
         public ChartColor ChartColorProvider => chartColorProvider;
         public ChartDivScaleProvider ScaleProvider { get; set; }
+        public PlotFactory PlotFactory { get; } = new PlotFactory();
+        public ToolTip ToolTip => toolTip ?? (toolTip = new ToolTip());
         public LegendInfo LegendLayout { get; set; }
         internal HScrollBar HScrollBar => hScrollBar ?? (hScrollBar = new HScrollBar(this));
         public Dictionary<ELineTextField, TitleStruct> LineTextStyles => lineTextStyles;
         public Dictionary<EDisplayField, TitleStruct> DisplayStyles => displayStyles;
-        public Dictionary<string, Indicator> Indicators { get; } = new Dictionary<string, Indicator>();
+        public Dictionary<string, Indicator> Indicators { get; private set; } = new Dictionary<string, Indicator>();
         public List<BaseIndicatorEx> IndicatorExs { get; } = new List<BaseIndicatorEx>();
         public Indicator SelectedIndicator { get; set; }
         public PlotBase SelectedPlot { get; set; }

@@ -266,14 +266,14 @@ namespace SELREREX.TradeChart
                 // Ctrl+PageDown and Ctrl+PageUp move one screen forward or back. The visible
                 // extremes are then recomputed before repainting, so the scale fits the new range.
                 NextScreen(1);
-                SetExtremeVisibleValue(null);
+                SetExtremeVisibleValue((List<ChartDiv>)null);
                 Invalidate();
                 e.Handled = true;
             }
             else if (e.KeyCode == Keys.PageUp && (ModifierKeys & Keys.Control) == Keys.Control)
             {
                 NextScreen(-1);
-                SetExtremeVisibleValue(null);
+                SetExtremeVisibleValue((List<ChartDiv>)null);
                 Invalidate();
                 e.Handled = true;
             }
@@ -423,7 +423,7 @@ namespace SELREREX.TradeChart
                     {
                         // A candle adds its open, high, low and close. Null fields are skipped
                         // rather than counted as zero.
-                        if (shape.ShapeType == EShapeType.stCandle)
+                        if (shape.ShapeType == ShapeType.Candle)
                         {
                             CandleShape candleShape = shape as CandleShape;
                             if (DataSource.Default.GetRow(record - 1)[candleShape.OpenField] != null)

@@ -5,20 +5,13 @@ using System.Collections.Generic;
 using DevExpress.Mvvm;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Entities.Settings;
-using BriviVik.Modules.Services.Common.DAL;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Services.Indicators;
 using BriviVik.Modules.Services.Option;
-using BriviVik.Modules.Services.Settings;
 using CyvaNix.Common;
 using torsafen;
 using CyvaNix;
-using CyvaNix.Common.Extentions;
-using CyvaNix.DS.ObserverCollections;
-using ChnCharInfoNS;
 using System.Collections;
 using BriviVik.Modules.Services.DAL;
-using static BriviVik.Modules.Services.IndicatorsCenter;
 
 namespace BriviVik.Modules.Services
 {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using BriviVik.Modules.Entities.Quote;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.Properties;
 using CyvaNix;
 using CyvaNix.Common;
 using CyvaNix.Log;

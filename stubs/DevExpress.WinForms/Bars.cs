@@ -440,7 +440,7 @@ namespace DevExpress.XtraBars
         public int DockRow { get; set; }
         public Point FloatLocation { get; set; }
         public Size FloatSize { get; set; }
-        public bool HideWhenMerging { get; set; }
+        public DefaultBoolean HideWhenMerging { get; set; }
         public BarOptions OptionsBar { get; } = new BarOptions();
         public StandaloneBarDockControl StandaloneBarDockControl { get; set; }
         public BarItemLinkCollection ItemLinks { get; private set; }
@@ -510,7 +510,12 @@ namespace DevExpress.XtraBars
         public void AddRange(BarDockControl[] items) { foreach (var i in items) Add(i); }
     }
 
-    public class BarAndDockingController : DevExpress.Skins.XtraForm.BarAndDockingController { }
+    public class BarAndDockingController : Component
+    {
+        public BarAndDockingController() { }
+        public BarAndDockingController(IContainer container) { container?.Add(this); }
+        public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
+    }
 
     /// <summary>Owns the bars, items and dock controls of a form.</summary>
     public class BarManager : Component, ISupportInitialize
@@ -540,7 +545,7 @@ namespace DevExpress.XtraBars
         public bool ShowScreenTipsInToolbars { get; set; }
         public bool AutoSaveInRegistry { get; set; }
         public bool CloseButtonAffectAllTabs { get; set; }
-        public DevExpress.Skins.XtraForm.BarAndDockingController Controller { get; set; }
+        public BarAndDockingController Controller { get; set; }
         public ToolTipController ToolTipController { get; set; }
         public event ItemClickEventHandler ItemClick;
         public event ItemClickEventHandler ItemPress;
@@ -735,7 +740,7 @@ namespace DevExpress.XtraBars.Alerter
     public class AlertButtonCollection : List<AlertButton> { }
 
     /// <summary>Shows small alert windows at the bottom right of the screen.</summary>
-    public class AlertControl : Component
+    public class AlertControl : Component, DevExpress.Skins.XtraForm.ISupportLookAndFeel
     {
         public AlertControl() { }
         public AlertControl(IContainer container) { container?.Add(this); }
@@ -752,6 +757,7 @@ namespace DevExpress.XtraBars.Alerter
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public AppearanceObject AppearanceText { get; } = new AppearanceObject();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
+        public bool IgnoreChildren { get { return true; } }
         public event AlertButtonClickEventHandler ButtonClick;
         public event AlertFormEventHandler FormLoad;
         public event AlertFormClosingEventHandler FormClosing;

@@ -74,12 +74,6 @@ namespace DevExpress.Skins.XtraForm
         DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; }
     }
 
-    public class BarAndDockingController : Component
-    {
-        public BarAndDockingController() { }
-        public BarAndDockingController(IContainer container) { container?.Add(this); }
-        public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-    }
 }
 
 namespace DevExpress.XtraWaitForm

@@ -119,7 +119,7 @@ namespace DevExpress.XtraTab
         public event TabPageChangingEventHandler SelectedPageChanging;
         public event EventHandler CloseButtonClick;
 
-        private void Appearance2() { Appearance = TabAppearance.FlatButtons; ItemSize = new Size(0, 1); SizeMode = TabSizeMode.Fixed; }
+        private void Appearance2() { base.Appearance = TabAppearance.FlatButtons; ItemSize = new Size(0, 1); SizeMode = TabSizeMode.Fixed; }
 
         protected override void OnSelecting(TabControlCancelEventArgs e)
         {
@@ -290,7 +290,6 @@ namespace DevExpress.XtraTabbedMdi
 {
     using DevExpress.XtraTab;
 
-    public enum ClientAreaPadding { None, Top, Bottom, Horizontal, Vertical, All }
     public enum CloseTabOnMiddleClick { Never, OnMouseDown, OnMouseUp }
     public enum SetNextMdiChildMode { Default, TabControl, Windows }
 
@@ -387,7 +386,7 @@ namespace DevExpress.XtraTabbedMdi
         public TabOrientation HeaderOrientation { get; set; }
         public ClosePageButtonShowMode ClosePageButtonShowMode { get; set; }
         public CloseTabOnMiddleClick CloseTabOnMiddleClick { get; set; }
-        public ClientAreaPadding ClientAreaPadding { get; set; }
+        public DevExpress.XtraBars.BarAndDockingController Controller { get; set; }
         public DefaultBoolean FloatOnDrag { get; set; }
         public DefaultBoolean FloatOnDoubleClick { get; set; }
         public DefaultBoolean ShowHeaderFocus { get; set; }

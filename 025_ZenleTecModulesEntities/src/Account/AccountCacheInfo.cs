@@ -1,6 +1,6 @@
 using BriviVik.Modules.Entities;
 using ZenleTec.Services.Model.Authen;
-using tbnative = TBNativeProxy;
+using tbnative = torsafen;
 
 using System;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-using tbnative = TBNativeProxy;
+using tbnative = torsafen;
 using CyvaNix;
 
 namespace ZenleTec.Modules.Entities.Account

@@ -1,7 +1,7 @@
 using DevExpress.Mvvm;
 using System;
 
-using tbnative = TBNativeProxy;
+using tbnative = torsafen;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix;
 using System.Collections.Generic;

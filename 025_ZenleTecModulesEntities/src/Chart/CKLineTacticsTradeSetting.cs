@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using CyvaNix.Common;
 
-using tbnative = TBNativeProxy;
+using tbnative = torsafen;
 using CyvaNix;
 
 namespace ZenleTec.Modules.Entities.Chart

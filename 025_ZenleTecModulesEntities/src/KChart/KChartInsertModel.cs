@@ -1,5 +1,5 @@
 using System;
-using tbnative = TBNativeProxy;
+using tbnative = torsafen;
 using CyvaNix;
 
 namespace ZenleTec.Modules.Entities.KChart

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Entities.Settings;
-using BriviVik.Modules.Services.App;
 using BriviVik.Modules.Services.DAL;
 using BriviVik.Modules.Services.Futures;
 using CyvaNix;

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
 using System.Collections.Concurrent;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Services.App;
 using BriviVik.Modules.Services.Futures;
 using CyvaNix;
 using CyvaNix.Common;

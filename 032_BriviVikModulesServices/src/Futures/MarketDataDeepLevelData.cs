@@ -3,7 +3,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using tbnative.interop;
 using torsafen;
 using BriviVik.Base;
 using CyvaNix.Log;

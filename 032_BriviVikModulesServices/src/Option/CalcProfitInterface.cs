@@ -2,8 +2,6 @@ using System.IO.Compression;
 using Newtonsoft.Json.Linq;
 using BriviVik.Modules.Services.DAL;
 using CyvaNix.Common;
-using CyvaNix.Common.LockFree;
-using static CyvaNix.Common.CallEncoding;
 using static CyvaNix.Log.Logger;
 
 namespace BriviVik.Modules.Services.Option

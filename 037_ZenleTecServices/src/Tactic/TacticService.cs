@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using torsafen;
 using CyvaNix;
-using CyvaNix.Utility;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.Model.NativeSpi;
 using BriviVik.Modules.Entities;

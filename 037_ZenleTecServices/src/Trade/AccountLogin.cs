@@ -1,6 +1,6 @@
 using System;
 using ZenleTec.Services.Model.TradeAccount;
-using tbnative = TradeBase.Proxy;
+using tbnative = torsafen;
 
 namespace ZenleTec.Services.Trade
 {

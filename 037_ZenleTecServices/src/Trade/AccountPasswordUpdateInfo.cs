@@ -1,5 +1,4 @@
 using torsafen;
-using ZenleTec.Services.Common;
 using ZenleTec.Services.Model.TradeAccount;
 
 namespace ZenleTec.Services.Trade

@@ -1,6 +1,5 @@
 using System;
 using ZenleTec.Services.Model.TradeAccount;
-using tbnative = TradeBase.Proxy;
 
 namespace ZenleTec.Services.Trade
 {

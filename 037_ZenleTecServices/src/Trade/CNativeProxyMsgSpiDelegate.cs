@@ -1,4 +1,3 @@
-using ZenleTec.Services.Common;
 using ZenleTec.Services.Model.AccountRecord;
 using ZenleTec.Services.Model.TradeAccount;
 using torsafen;

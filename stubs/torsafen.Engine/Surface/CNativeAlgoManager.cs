@@ -14,13 +14,13 @@ namespace torsafen
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:241
-        public object GetAlgoOrder(int arg0, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> arg1)
+        public NativeError GetAlgoOrder(int arg0, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> arg1)
         {
             throw new NotSupportedException();
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:271
-        public object GetSubOrders(long arg0, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> arg1)
+        public NativeError GetSubOrders(long arg0, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> arg1)
         {
             throw new NotSupportedException();
         }

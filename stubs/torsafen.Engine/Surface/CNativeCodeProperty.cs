@@ -44,7 +44,7 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:581
-        public object GetCategoryIdByCodeId(torsafen.NativeCodeID arg0, ref torsafen.NativeCategoryID arg1)
+        public NativeError GetCategoryIdByCodeId(torsafen.NativeCodeID arg0, ref torsafen.NativeCategoryID arg1)
         {
             throw new NotSupportedException();
         }

@@ -74,7 +74,7 @@ namespace torsafen
         }
 
         // 012_BelriViaCore/src/Common/NotifyMessage.cs:179
-        public object syncSystemTime(string arg0)
+        public NativeError syncSystemTime(string arg0)
         {
             throw new NotSupportedException();
         }

@@ -44,7 +44,7 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:341
-        public object CheckLegalForm(string arg0, string arg1)
+        public NativeError CheckLegalForm(string arg0, string arg1)
         {
             throw new NotSupportedException();
         }
@@ -308,7 +308,7 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
-        public object Init(string arg0, string arg1, string arg2, ref System.Collections.Generic.List<string> arg3)
+        public NativeError Init(string arg0, string arg1, string arg2, ref System.Collections.Generic.List<string> arg3)
         {
             throw new NotSupportedException();
         }

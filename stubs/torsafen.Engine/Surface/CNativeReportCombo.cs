@@ -82,13 +82,13 @@ namespace torsafen
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:325
-        public object GetDataSrcCapital(System.Collections.Generic.List<int> arg0, torsafen.NativeWeightSetting arg1, ref double arg2, ref int arg3)
+        public NativeError GetDataSrcCapital(System.Collections.Generic.List<int> arg0, torsafen.NativeWeightSetting arg1, ref double arg2, ref int arg3)
         {
             throw new NotSupportedException();
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:655, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:684
-        public object GetDataSrcGroupKey(int arg0, ref torsafen.NativeGroupKey arg1)
+        public NativeError GetDataSrcGroupKey(int arg0, ref torsafen.NativeGroupKey arg1)
         {
             throw new NotSupportedException();
         }

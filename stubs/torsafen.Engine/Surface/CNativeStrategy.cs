@@ -20,7 +20,7 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:66, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:114
-        public object GetCreateDateTime()
+        public long GetCreateDateTime()
         {
             throw new NotSupportedException();
         }
@@ -50,7 +50,7 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:67, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:115
-        public object GetModifyDateTime()
+        public long GetModifyDateTime()
         {
             throw new NotSupportedException();
         }
@@ -116,7 +116,7 @@ namespace torsafen
         }
 
         // 030_ZenleTecModulesRpt/src/Services/StockSelectService.cs:752
-        public object HasCheckPickStockFunc()
+        public bool HasCheckPickStockFunc()
         {
             throw new NotSupportedException();
         }

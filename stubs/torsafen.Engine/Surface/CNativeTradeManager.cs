@@ -32,25 +32,25 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:279
-        public object GetAllAccountID()
+        public List<NativeAccountID> GetAllAccountID()
         {
             throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:81, 037_ZenleTecServices/src/Trade/TradeService.cs:251
-        public object GetAllInvestorAccountID()
+        public List<NativeInvestorAccountID> GetAllInvestorAccountID()
         {
             throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:235
-        public object GetAllInvestorAccountIDIgnoreStatus()
+        public List<NativeInvestorAccountID> GetAllInvestorAccountIDIgnoreStatus()
         {
             throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:264
-        public object GetInvestorAccountIDIgnoreStatus(torsafen.NativeAccountID arg0)
+        public List<NativeInvestorAccountID> GetInvestorAccountIDIgnoreStatus(torsafen.NativeAccountID arg0)
         {
             throw new NotSupportedException();
         }

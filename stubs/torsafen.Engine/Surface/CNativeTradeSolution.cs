@@ -56,7 +56,7 @@ namespace torsafen
         }
 
         // 006_ZenleTecModulesRptViews/src/GeneralEventManagerViewModel.cs:343, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:200
-        public object GetName()
+        public NativeGroupKey GetName()
         {
             throw new NotSupportedException();
         }
@@ -104,7 +104,7 @@ namespace torsafen
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:86
-        public object InsertInstrument(System.Collections.Generic.List<torsafen.NativeDataRange> arg0, System.Collections.Generic.List<torsafen.NativeInstrumentTradeSetting> arg1, System.Collections.Generic.List<int> arg2, torsafen.NativeLayerMappingInfo[] arg3, torsafen.NativeOrderPriceOffset[] arg4, System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg5)
+        public NativeError InsertInstrument(System.Collections.Generic.List<torsafen.NativeDataRange> arg0, System.Collections.Generic.List<torsafen.NativeInstrumentTradeSetting> arg1, System.Collections.Generic.List<int> arg2, torsafen.NativeLayerMappingInfo[] arg3, torsafen.NativeOrderPriceOffset[] arg4, System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg5)
         {
             throw new NotSupportedException();
         }
@@ -266,7 +266,7 @@ namespace torsafen
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:283
-        public object SwitchInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, torsafen.NativeEntrustmentDeviation arg3)
+        public NativeError SwitchInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, torsafen.NativeEntrustmentDeviation arg3)
         {
             throw new NotSupportedException();
         }

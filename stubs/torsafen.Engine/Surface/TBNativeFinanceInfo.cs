@@ -14,7 +14,7 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:774
-        public object deleteFundamentalValues(string arg0, string arg1, long arg2, long arg3, bool arg4)
+        public NativeError deleteFundamentalValues(string arg0, string arg1, long arg2, long arg3, bool arg4)
         {
             throw new NotSupportedException();
         }
@@ -86,19 +86,19 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:752
-        public object setKeyDescription(string arg0, string arg1)
+        public NativeError setKeyDescription(string arg0, string arg1)
         {
             throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:761
-        public object setKeySubKeys(string arg0, System.Collections.Generic.List<string> arg1)
+        public NativeError setKeySubKeys(string arg0, System.Collections.Generic.List<string> arg1)
         {
             throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:791
-        public object writeFundamentalData(string arg0, string arg1, long arg2, System.Collections.Generic.List<string> arg3, bool arg4)
+        public NativeError writeFundamentalData(string arg0, string arg1, long arg2, System.Collections.Generic.List<string> arg3, bool arg4)
         {
             throw new NotSupportedException();
         }

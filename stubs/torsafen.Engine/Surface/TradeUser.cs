@@ -8,7 +8,7 @@ namespace torsafen
     partial class TradeUser
     {
         // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1702
-        public object GetSimpleInfo()
+        public string GetSimpleInfo()
         {
             throw new NotSupportedException();
         }

@@ -8,7 +8,7 @@ namespace torsafen
     partial class TradeUserLogin
     {
         // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1675, 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1679
-        public object GetSimpleInfo()
+        public string GetSimpleInfo()
         {
             throw new NotSupportedException();
         }

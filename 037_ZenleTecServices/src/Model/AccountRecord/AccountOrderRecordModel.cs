@@ -7,28 +7,6 @@ using System.ComponentModel;
 
 namespace ZenleTec.Services.Model.AccountRecord
 {
-    /// <summary>
-    /// 交易方向
-    /// </summary>
-    public enum ETradeMarketMode
-    {
-        /// <summary>
-        /// 开多
-        /// </summary>
-        Buy,
-        /// <summary>
-        /// 开空
-        /// </summary>
-        SellShort,
-        /// <summary>
-        /// 平多
-        /// </summary>
-        Sell,
-        /// <summary>
-        /// 平空
-        /// </summary>
-        BuyToCover,
-    }
     //账户委托记录数据对象
     public class AccountOrderRecordModel : IAccountModel, IAccountFunction<AccountOrderRecordModel>, INotifyPropertyChanged
     {

@@ -1,11 +1,8 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
-using BriviVik.Modules.Entities.Model.ProductCfg;
-using BriviVikEntities.Model.BaseModel;
 using ZenleTec.Services.Model.Trade;
 using CyvaNix;
 using CyvaNix.Common;
-using CyvaNix.FormulaAnalysis;
 using torsafen;
 
 namespace ZenleTec.Services.Model.Authen

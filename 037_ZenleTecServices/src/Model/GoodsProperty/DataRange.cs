@@ -120,7 +120,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
         /// RangeTerm together with the UseNValue flag set in ConverToNative. The default flag
         /// argument selects the standard table.
         /// </summary>
-        public ETerm ConvertToETerm(uint term, int flag = (int)torsafen.NativeQuoteFlagType.eKFlag_UseNValue)
+        public ETerm ConvertToETerm(uint term, int flag = (int)torsafen.NativeQuoteFlagType.QUOTEFLAG_IS_ROUTINETERM)
         {
             // Resets both values first, so every return path, including Tick, leaves defined
             // values.
@@ -132,7 +132,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             ETerm rtnTerm = ETerm.Tick;
             // When UseNValue is set, the period is looked up in the fixed table below. Otherwise
             // it is decoded generically as a multiple.
-            if ((flag & (int)torsafen.NativeQuoteFlagType.eKFlag_UseNValue) == (int)torsafen.NativeQuoteFlagType.eKFlag_UseNValue)
+            if ((flag & (int)torsafen.NativeQuoteFlagType.QUOTEFLAG_IS_ROUTINETERM) == (int)torsafen.NativeQuoteFlagType.QUOTEFLAG_IS_ROUTINETERM)
             {
                 EnableNValue = false;
             }
@@ -609,7 +609,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             NativeQuoteFlagType flag = 0;
             if (bNotUpdate)
             {
-                flag |= NativeQuoteFlagType.eKFlag_UsingRecord;
+                flag |= NativeQuoteFlagType.QUOTEFLAG_NO_REALTIME;
 
             }
             
@@ -623,7 +623,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
                 //本地止笑合并表数据
                 if (RangeValue == 0)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_SuperQueryBaseLayer;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_SUPER_AUTHORITY;
                 }
 
             }
@@ -633,7 +633,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             // same flag back.
             if (EnableNValue == false)
             {
-                flag |= NativeQuoteFlagType.eKFlag_UseNValue;
+                flag |= NativeQuoteFlagType.QUOTEFLAG_IS_ROUTINETERM;
 
             }
 
@@ -642,7 +642,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             // bNotUpdate is set because that flag was already added.
             if (!bNotUpdate && RangeType == NativeDataRangeType.DataRange && RangeUnit  > 0)
             {
-                flag |= NativeQuoteFlagType.eKFlag_UsingRecord;
+                flag |= NativeQuoteFlagType.QUOTEFLAG_NO_REALTIME;
             }
             if (dataSetting != null)
             {
@@ -659,28 +659,28 @@ namespace ZenleTec.Services.Model.GoodsProperty
                 dataSetting.GetLayerFlag();
                 if (dataSetting.eFormerRights == EFormerRights.Back)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_QueryForwardAdjust;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_FORWARD;
                 }
 
-                // Trade and Night are mutually exclusive. Any other value adds neither flag.
-                if (dataSetting.eKChartDataRange == EKChartDataRange.Trade)
+                // Day and Night are mutually exclusive. Any other value adds neither flag.
+                if (dataSetting.eKChartDataRange == EKChartDataRange.Day)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_OnlyTrade;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY;
                 }
                 else if (dataSetting.eKChartDataRange == EKChartDataRange.Night)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_OnlyNight;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT;
                 }
 
                 if (dataSetting.EnableCC)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_EnableCC;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_CC_DATA;
                 }
 
 
                 if (dataSetting.EnableKCutTradeTime)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_KCutTime;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME;
                 }
 
                 // Values other than Normal and Distant add neither sub-flag.
@@ -688,31 +688,31 @@ namespace ZenleTec.Services.Model.GoodsProperty
                 {
                     case EKCutTradeTimeFlag.Normal:
                         {
-                            flag |= NativeQuoteFlagType.eKFlag_KCutTime_Normal;
+                            flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL;
                         }
                         break;
                     case EKCutTradeTimeFlag.Distant:
                         {
-                            flag |= NativeQuoteFlagType.eKFlag_KCutTime_Distant;
+                            flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT;
                         }
                         break;
                 }
 
                 if (dataSetting.EnableKCutShowEndTime)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_KCutTimeEndTime;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_SHOW_ENDTIME;
                 }
 
 
                 if (dataSetting.TradeQuoteType == eTradeQuoteType.NoQuote)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_OnlyUsingLocal;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA;
                 }
 
                 if (dataSetting.IsBuildUserIndex)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_OnlyUsingLocal;
-                    flag |= NativeQuoteFlagType.eKFlag_BuildUserIndex;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX;
 
                     // Building a user index puts RangeUnit back even for BarCount. This must come
                     // after the zeroing above to take effect.
@@ -721,11 +721,11 @@ namespace ZenleTec.Services.Model.GoodsProperty
 
                 if (dataSetting.IsAutoSwapPosition)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_AutoSwapPosition;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_AUTO_SWAPPOSITION;
                 }
                 if (dataSetting.IsOnlyLocalData)
                 {
-                    flag |= NativeQuoteFlagType.eKFlag_NoRemote;
+                    flag |= NativeQuoteFlagType.QUOTEFLAG_ONLY_LOCAL;
                 }
             }
 

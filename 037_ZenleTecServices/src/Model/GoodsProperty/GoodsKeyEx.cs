@@ -1,5 +1,3 @@
-using tbnative = TradeBase.Proxy;
-using CyvaNix.DataType;
 
 namespace ZenleTec.Services.Model.GoodsProperty
 {

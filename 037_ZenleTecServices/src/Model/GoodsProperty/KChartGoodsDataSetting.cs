@@ -1,9 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using BriviVikEntities.Model.FMCForTrade;
 using ZenleTec.Services.Model.TradeAccount;
-using BriviVikEntities.Model.BaseModel;
 using CyvaNix;
 
 namespace ZenleTec.Services.Model.GoodsProperty
@@ -175,7 +173,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
         {
             var t = (torsafen.NativeQuoteFlagType)flag;
 
-            if ((t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeNoQuote) == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeNoQuote)
+            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA) == torsafen.NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA)
             {
                 TradeQuoteType = eTradeQuoteType.NoQuote;
             }
@@ -185,8 +183,8 @@ namespace ZenleTec.Services.Model.GoodsProperty
             }
 
             // The forward-right native bit maps to Back, and its absence maps to None.
-            if ((t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeForwardRight)
-                == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeForwardRight)
+            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_FORWARD)
+                == torsafen.NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_FORWARD)
             {
                 eFormerRights = EFormerRights.Back;
             }else
@@ -196,36 +194,36 @@ namespace ZenleTec.Services.Model.GoodsProperty
 
             // The day-only bit is tested first, so it wins when both the day-only and night-only
             // bits are set.
-            if ((t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeOnlyDayKLine) == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeOnlyDayKLine)
+            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY) == torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY)
             {
                 eKChartDataRange = EKChartDataRange.Day;
             }
-            else if ((t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeOnlyNightKLine) == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeOnlyNightKLine)
+            else if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT) == torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT)
             {
                 eKChartDataRange = EKChartDataRange.Night;
             }else
             {
                 eKChartDataRange = EKChartDataRange.All;
             }
-            EnableCC = (t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeTradePriceWithoutUnitFactor) == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeTradePriceWithoutUnitFactor;
-            EnableKCutTradeTime = (t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeEnableCutUnTradeTime) ==
-                torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeEnableCutUnTradeTime;
+            EnableCC = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_CC_DATA) == torsafen.NativeQuoteFlagType.QUOTEFLAG_CC_DATA;
+            EnableKCutTradeTime = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME) ==
+                torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME;
             // The distant bit is tested before the include bit and wins when both are set. When
             // neither is set, the result is Include.
-            if ((t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeCUTdistant)
-                == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeCUTdistant)
+            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
+                == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
             {
-                KCutTradeTimeFlag = EKCutTradeTimeFlag.Normal;
-            }else if ((t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeCUTinclude)
-                == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeCUTinclude)
-             {
                 KCutTradeTimeFlag = EKCutTradeTimeFlag.Distant;
+            }else if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
+                == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
+             {
+                KCutTradeTimeFlag = EKCutTradeTimeFlag.Normal;
             }else
             {
                 KCutTradeTimeFlag = EKCutTradeTimeFlag.Include;
             }
-            EnableKCutShowEndTime = (t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeEnableKCutShowEndTime)
-                == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeEnableKCutShowEndTime;
+            EnableKCutShowEndTime = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_SHOW_ENDTIME)
+                == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_SHOW_ENDTIME;
 
             // Raw layer bits are kept as they are. GetLayerFlag later ORs the decoded data source
             // bits back onto them.
@@ -234,8 +232,8 @@ namespace ZenleTec.Services.Model.GoodsProperty
             // Exactly one of ByUser and ByFormular ends up set. NotRpt is added independently.
             var t3 = eDataSourceType.None;
             //解析数据模式
-            if ((layerFlagType & torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataByUser) ==
-     torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataByUser)
+            if ((layerFlagType & torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET) ==
+     torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET)
             {
                 t3 |= eDataSourceType.ByUser;
             }
@@ -243,19 +241,19 @@ namespace ZenleTec.Services.Model.GoodsProperty
             {
                 t3 |= eDataSourceType.ByFormular;
             }
-            if ((layerFlagType & torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataNotRpt) ==
-torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataNotRpt)
+            if ((layerFlagType & torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT) ==
+torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT)
             {
                 t3 |= eDataSourceType.NotRpt;
             }
             DataSourceType = t3;
 
-            IsBuildUserIndex = (t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeBuildUserDefinedIndex) == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeBuildUserDefinedIndex;
-            IsAutoSwapPosition = (t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeEnableAutoSwapPosition)
-    == torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeEnableAutoSwapPosition;
+            IsBuildUserIndex = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX) == torsafen.NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX;
+            IsAutoSwapPosition = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_AUTO_SWAPPOSITION)
+    == torsafen.NativeQuoteFlagType.QUOTEFLAG_AUTO_SWAPPOSITION;
 
-            IsOnlyLocalData = (t & torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeQueryOnlyLocal) ==
-    torsafen.NativeQuoteFlagType.NativeQuoteFlagTypeQueryOnlyLocal;
+            IsOnlyLocalData = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_LOCAL) ==
+    torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_LOCAL;
         }
 
         /// <summary>
@@ -402,15 +400,15 @@ torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataNotRpt)
             var t = (torsafen.NativeLayerFlagType)LayerFlag;
             if ((DataSourceType & eDataSourceType.ByUser) == eDataSourceType.ByUser)
             {
-                t |= torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataByUser;
+                t |= torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET;
             }
             if ((DataSourceType & eDataSourceType.ByFormular) == eDataSourceType.ByFormular)
             {
-                t |= torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataByFormular;
+                t |= torsafen.NativeLayerFlagType.LAYERFLAG_STRATEGY_SET;
             }
             if ((DataSourceType & eDataSourceType.NotRpt) == eDataSourceType.NotRpt)
             {
-                t |= torsafen.NativeLayerFlagType.NativeLayerFlagTypeDataNotRpt;
+                t |= torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT;
             }
             return (int)t;
         }

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TBNativeProxy;
-using BriviVik.Modules.Entities.Model.ArgumentOptimize;
-using BriviVik.Modules.Entities.Model.ArgumentOptimize.Queries;
-using BriviVikEntities.Model.FMCForTrade;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix;
 using CyvaNix.Common;

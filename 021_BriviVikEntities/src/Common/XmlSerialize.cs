@@ -1,0 +1,58 @@
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace BriviVik.Common
+{
+    /// <summary>
+    /// Reads and writes the client's settings files (users, templates, trade units, layouts ...) as
+    /// XML. It lives here, in the lowest part that names BriviVik.Common, so that every part that
+    /// keeps its settings this way can reach it.
+    /// </summary>
+    public static class XmlSerialize
+    {
+        /// <summary>
+        /// Writes the object as UTF-8 XML. With omitNamespaces the root carries no xsi/xsd
+        /// namespace declarations.
+        /// </summary>
+        public static void Serializer<T>(T obj, string filename, bool omitNamespaces = false)
+        {
+            string dir = Path.GetDirectoryName(filename);
+            if (!string.IsNullOrEmpty(dir))
+            {
+                Directory.CreateDirectory(dir);
+            }
+            var serializer = new XmlSerializer(typeof(T));
+            using (var writer = new StreamWriter(filename, false, Encoding.UTF8))
+            {
+                if (omitNamespaces)
+                {
+                    var ns = new XmlSerializerNamespaces();
+                    ns.Add(string.Empty, string.Empty);
+                    serializer.Serialize(writer, obj, ns);
+                }
+                else
+                {
+                    serializer.Serialize(writer, obj);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads an object whose root element has the given name; a missing file gives the default.
+        /// The flag is the one the file was written with; reading accepts either form.
+        /// </summary>
+        public static T Deserialize<T>(string filename, string rootName, bool omitNamespaces = false)
+        {
+            if (!File.Exists(filename))
+            {
+                return default(T);
+            }
+            var serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(rootName));
+            using (var reader = new StreamReader(filename, Encoding.UTF8))
+            {
+                return (T)serializer.Deserialize(reader);
+            }
+        }
+    }
+}
