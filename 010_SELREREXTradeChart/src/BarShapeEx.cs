@@ -304,7 +304,7 @@ namespace SELREREX.TradeChart
                             g.FillRectangle(RenderContext.GetBrush(curColor), rect);
                             if (RenderContext.GetMouseOverIndex() == i && RenderContext.SeriesIndex == j)
                             {
-                                g.DrawRectangle(RenderContext.GetPen(curColor.RevertColor(), 2, System.Drawing.Drawing2D.DashStyle.Solid, null), Rectangle.Round(rect));
+                                g.DrawRectangle(RenderContext.GetPen(CommonUtils.RevertColor(curColor), 2, System.Drawing.Drawing2D.DashStyle.Solid, null), Rectangle.Round(rect));
                             }
                             break;
                     }

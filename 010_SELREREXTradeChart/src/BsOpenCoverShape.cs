@@ -189,7 +189,7 @@ namespace SELREREX.TradeChart
                         top = (int)markY - 1;
                         bottom = top + markWidth * 5 / 4 + 1;
                     }
-                    else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Close)
+                    else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Cover)
                     {
                         float markY = highY - highOffset;
                         highOffset += 30f;
@@ -203,7 +203,7 @@ namespace SELREREX.TradeChart
                         top = (int)markY - markWidth * 3 / 2 - 1;
                         bottom = top + markWidth * 3 / 2 + 1;
                     }
-                    else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Close)
+                    else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Cover)
                     {
                         float markY = lowY + lowOffset;
                         lowOffset += 30f;
@@ -321,7 +321,7 @@ namespace SELREREX.TradeChart
                     // A signal with no position type gets no arrow mark. It gets only a short
                     // horizontal tick at its price, with a label below for a buy and above
                     // otherwise.
-                    if (signal.PsType == EPositionType.None)
+                    if (signal.PsType == EPositionType.UnknownPositionType)
                     {
                         float labelY;
                         if (signal.Direct == EDirect.Buy)
@@ -342,7 +342,7 @@ namespace SELREREX.TradeChart
                         pricePen.Color = style.SignalPriceColor;
                         // The tick spans one bar width plus 1 px on each side, centred on the bar.
                         g.DrawLine(pricePen, x - RenderContext.XScalePixel / 2f - 1f, priceY, x + RenderContext.XScalePixel / 2f + 1f, priceY);
-                        if (style.TextType != ShowTextType.ShowNone)
+                        if (style.TextType != ShowTextType.None)
                         {
                             g.DrawString(text, myFont, textBrush, x - textSize.Width / 2f, labelY);
                         }
@@ -359,7 +359,7 @@ namespace SELREREX.TradeChart
                             textY = markY + 12f;
                             lowOffset += 30f;
                         }
-                        else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Close)
+                        else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Cover)
                         {
                             style = SignalStyle[TradeCommandType.Sell];
                             // Sell closes stack upward from the high, and the label sits 24 px
@@ -379,7 +379,7 @@ namespace SELREREX.TradeChart
                             textY = markY - 26f;
                             highOffset += 30f;
                         }
-                        else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Close)
+                        else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Cover)
                         {
                             style = SignalStyle[TradeCommandType.BuyToCover];
                             markY = lowY + lowOffset;
@@ -402,7 +402,7 @@ namespace SELREREX.TradeChart
                             DrawSelectedMark(div, g, (int)markX, (int)markY, (int)markWidth, signal.Direct, signal.PsType);
                         }
                         DrawSignalMarkShape(g, markBrush, markX, markY, markWidth, style.SignalType);
-                        if (style.TextType != ShowTextType.ShowNone)
+                        if (style.TextType != ShowTextType.None)
                         {
                             g.DrawString(text, myFont, textBrush, textX - textSize.Width / 2f + 1f, textY);
                         }
@@ -594,7 +594,7 @@ namespace SELREREX.TradeChart
         }
 
         /// <summary>
-        /// Builds the label from the style's TextType. ShowNone and any other value give an empty
+        /// Builds the label from the style's TextType. None and any other value give an empty
         /// string.
         /// </summary>
         private string getFormatString(ChartTradeSignal ts, SignalStyleStruct signalStyle)
@@ -683,7 +683,7 @@ namespace SELREREX.TradeChart
                     float priceY = GetOffsetY(div.DivID, signal.ShowPrice);
                     string text = string.Empty;
                     SizeF textSize;
-                    if (signal.PsType == EPositionType.None)
+                    if (signal.PsType == EPositionType.UnknownPositionType)
                     {
                         float labelY;
                         if (signal.Direct == EDirect.Buy)
@@ -703,7 +703,7 @@ namespace SELREREX.TradeChart
                         textBrush.Color = style.SignalPriceColor;
                         pricePen.Color = style.SignalPriceColor;
                         g.DrawLine(pricePen, x - RenderContext.XScalePixel / 2f - 1f, priceY, x + RenderContext.XScalePixel / 2f + 1f, priceY);
-                        if (style.TextType != ShowTextType.ShowNone)
+                        if (style.TextType != ShowTextType.None)
                         {
                             g.DrawString(text, myFont, textBrush, x - textSize.Width / 2f, labelY);
                         }
@@ -718,7 +718,7 @@ namespace SELREREX.TradeChart
                             textY = markY + 12f;
                             lowOffset += 30f;
                         }
-                        else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Close)
+                        else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Cover)
                         {
                             style = SignalStyle[TradeCommandType.Sell];
                             markY = highY - highOffset;
@@ -734,7 +734,7 @@ namespace SELREREX.TradeChart
                             textY = markY - 26f;
                             highOffset += 30f;
                         }
-                        else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Close)
+                        else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Cover)
                         {
                             style = SignalStyle[TradeCommandType.BuyToCover];
                             markY = lowY + lowOffset;
@@ -751,7 +751,7 @@ namespace SELREREX.TradeChart
                             DrawSelectedMark(div, g, (int)markX, (int)markY, (int)markWidth, signal.Direct, signal.PsType);
                         }
                         DrawSignalMarkShape(g, markBrush, markX, markY, markWidth, style.SignalType);
-                        if (style.TextType != ShowTextType.ShowNone)
+                        if (style.TextType != ShowTextType.None)
                         {
                             g.DrawString(text, myFont, textBrush, textX - textSize.Width / 2f + 1f, textY);
                         }
@@ -779,7 +779,7 @@ namespace SELREREX.TradeChart
             int top = markEndY - markWidth * 3 / 2 - 1;
             int width = markWidth + 3;
             int height = markWidth * 3 / 2 + 2;
-            if ((direct == EDirect.Buy && psType == EPositionType.Open) || (direct == EDirect.Buy && psType == EPositionType.Close))
+            if ((direct == EDirect.Buy && psType == EPositionType.Open) || (direct == EDirect.Buy && psType == EPositionType.Cover))
             {
                 top = markEndY;
             }
@@ -812,7 +812,7 @@ namespace SELREREX.TradeChart
             Brush brush = RenderContext.GetBrush(signalStyle.SignalPriceColor);
             GraphicsPath arrowPath = new GraphicsPath();
             GraphicsPath circlePath = new GraphicsPath();
-            if (ts.PsType == EPositionType.Open || ts.PsType == EPositionType.None)
+            if (ts.PsType == EPositionType.Open || ts.PsType == EPositionType.UnknownPositionType)
             {
                 markX = x + width;
                 switch (signalStyle.SignalPriceType)
@@ -883,7 +883,7 @@ namespace SELREREX.TradeChart
                         break;
                 }
             }
-            else if (ts.PsType == EPositionType.Close)
+            else if (ts.PsType == EPositionType.Cover)
             {
                 markX = x;
                 switch (signalStyle.SignalPriceType)
@@ -978,15 +978,15 @@ namespace SELREREX.TradeChart
                 // Only closing signals draw lines. A buy close links to sell-side opens and a sell
                 // close to buy-side opens on that bar, matching each trade to its opposite
                 // direction.
-                if (ts.PsType == EPositionType.Close)
+                if (ts.PsType == EPositionType.Cover)
                 {
                     if (ts.Direct == EDirect.Buy)
                     {
-                        openSignals = signals.Where(it => it.Direct == EDirect.Sell && it.PsType != EPositionType.Close);
+                        openSignals = signals.Where(it => it.Direct == EDirect.Sell && it.PsType != EPositionType.Cover);
                     }
                     else if (ts.Direct == EDirect.Sell)
                     {
-                        openSignals = signals.Where(it => it.Direct == EDirect.Buy && it.PsType != EPositionType.Close);
+                        openSignals = signals.Where(it => it.Direct == EDirect.Buy && it.PsType != EPositionType.Cover);
                     }
                 }
                 if (openSignals == null)

@@ -44,7 +44,7 @@ namespace SELREREX.TradeChart
         {
             if (RenderContext.ShowMaxMinBox)
             {
-                CommonUtils.DrawTitleIcon(g, div, div.IsMaximize ? MarkStyle.RestoreShape : MarkStyle.MaximizeShape, div.ControlBoxRect.Left, div.ControlBoxRect.Top);
+                CommonUtils.DrawTitleIcon(g, div, div.IsMaximize ? MarkStyle.RestoreBox : MarkStyle.MaximizeBox, div.ControlBoxRect.Left, div.ControlBoxRect.Top);
             }
 
             if (div.ShowDivTitle) { ShowMainDivTitle(); }

@@ -58,7 +58,7 @@ namespace SELREREX.TradeChart
 
         public static Font GetDefaultFont(int fontSize)
         {
-            return FontHelper.CreateFont("微软雅黑", fontSize, LabelFontStyle.Regular);
+            return FontHelper.CreateFont("微软雅黑", fontSize, LabelFontStyle.Normal);
         }
 
 
@@ -76,7 +76,7 @@ namespace SELREREX.TradeChart
                 case LabelFontStyle.Italic:
                     fs = FontStyle.Italic;
                     break;
-                case LabelFontStyle.Regular:
+                case LabelFontStyle.Normal:
                     fs = FontStyle.Regular;
                     break;
             }

@@ -258,7 +258,7 @@ namespace SELREREX.TradeChart
                 // With 50 visible, LargeChange 10 gives 5; SmallChange 1 gives 0.5, which
                 // Math.Round takes to 0, so the step is 1.
                 int times = Math.Max((int)Math.Round(maxVisibleRecord * (chgIndex / 100f)), 1);
-                ScrollType scrollType = (leftArrowClicked || leftBarClicked) ? ScrollType.RollingForward : ScrollType.RollingBackward;
+                ScrollType scrollType = (leftArrowClicked || leftBarClicked) ? ScrollType.ScrollLeft : ScrollType.ScrollRight;
 
                 renderContext.ScrollShape(scrollType, times, false);
 

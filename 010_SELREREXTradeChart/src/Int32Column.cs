@@ -95,7 +95,7 @@ namespace SELREREX.TradeChart
         {
             // Out-of-range indexes count as default instead of throwing.
             if (index < 0 || index >= DataList.Count) return true;
-            return DataList[index].EqualsZero();
+            return DataList[index] == 0;
         }
 
         public override void SetObject(int index, object val)

@@ -701,7 +701,7 @@ namespace SELREREX.TradeChart
             {
 
                 //强制样式,和局部样式均非空心，则局部覆盖全局，覆盖线型为实心
-                if (barStyle == ELineStyle.Solid || (LineStyle== ELineStyle.Solid && barStyle != ELineStyle.Hollow))
+                if (barStyle == ELineStyle.LineType_Solid || (LineStyle== ELineStyle.LineType_Solid && barStyle != ELineStyle.LineType_Hollow))
                 {
                     g.FillRectangle(RenderContext.GetBrush(pen.Color), rect);
                     pen = RenderContext.GetPen(pen.Color, LineWidth, DashStyle.Solid, null);

@@ -24,20 +24,20 @@ namespace SELREREX.TradeChart
             float[] value = new float[0];
             switch (ctLineStype)
             {
-                case ELineStyle.Solid:
+                case ELineStyle.LineType_Solid:
                 case ELineStyle.Custom:
                 case ELineStyle.None:
                     // Null signals a solid line, with no dash pattern applied.
                     value = null; //实线
                     break;
-                case ELineStyle.Dash:
+                case ELineStyle.LineType_Dashed:
                     value = new float[] { 3, 3 };
                     break;
                 case ELineStyle.Dot:
                     // Dash and gap lengths in multiples of the pen width.
                     value = new float[] { 10, 5, 4, 5 };
                     break;
-                case ELineStyle.DashDot:
+                case ELineStyle.LineType_Dash_DianHua:
                     value = new float[] { 20, 5 };
                     break;
             }

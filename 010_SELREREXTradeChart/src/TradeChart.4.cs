@@ -1066,7 +1066,7 @@ namespace SELREREX.TradeChart
         {
             foreach (var item in this.DicChartDiv.Values)
             {
-                item.YScaleRangleType = ECoordinateRange.Default;
+                item.YScaleRangleType = ECoordinateRange.Screen;
             }
 
         }

@@ -25,12 +25,12 @@ namespace SELREREX.TradeChart
                 return 0;
             }
             bool isMainDiv = DicChartDiv[divID].IsMain;
-            if (this.AxisType == EAxisType.Arithmetical)
+            if (this.AxisType == EAxisType.Linear)
             {
                 // An arithmetic axis is linear in every pane.
                 return this.GetLinearY(divID, chartValue, zOrder, ocInfo);
             }
-            if (this.AxisType == EAxisType.Logarithmic && isMainDiv)
+            if (this.AxisType == EAxisType.HalfLog && isMainDiv)
             {
                 // A logarithmic axis applies only to the main pane; sub panes stay linear. The
                 // ocInfo override is not passed to the log path.
@@ -233,11 +233,11 @@ namespace SELREREX.TradeChart
                 return 0d;
             }
             bool isMainDiv = DicChartDiv[divID].IsMain;
-            if (this.AxisType == EAxisType.Arithmetical)
+            if (this.AxisType == EAxisType.Linear)
             {
                 return this.GetLinearPrice(divID, y, zOrder);
             }
-            if (this.AxisType == EAxisType.Logarithmic && isMainDiv)
+            if (this.AxisType == EAxisType.HalfLog && isMainDiv)
             {
                 return this.GetLogPrice(divID, y, zOrder);
             }

@@ -102,7 +102,7 @@ namespace SELREREX.TradeChart
             return GetPen(color, 1, DashStyle.Solid);
         }
 
-        public void DrawLine(Graphics g, Color color, int width, float[] lineStyle, int x1, int y1, int x2, int y2)
+        public void DrawLine(Graphics g, Color color, int width, float[] lineStyle, float x1, float y1, float x2, float y2)
         {
             g.DrawLine(GetPen(color, width, lineStyle == null ? DashStyle.Solid : DashStyle.Custom, lineStyle), x1, y1, x2, y2);
         }

@@ -92,6 +92,18 @@ namespace BriviVik.Modules.Entities
             this.TotalProfit = capitalRecord.totalProfit;
         }
 
+        /// <summary>
+        /// 引擎以非数或极值表示无效的回撤，显示为 0
+        /// </summary>
+        private double ReviseDoubleValue(double value)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value) || value == double.MaxValue || value == double.MinValue)
+            {
+                return 0;
+            }
+            return value;
+        }
+
         private string tradeId;
 
         public string TradeId

@@ -40,6 +40,8 @@ namespace BriviVik.Modules.Entities
         public string CategoryEx { get; set; }
         public string CategoryName { get; set; }
         public string StrExpiredDate { get; set; }
+        // 到期日：引擎给出的是 Unix 毫秒
+        public DateTime ExpiredDate => NativeCodeProperty.futureProperty == null ? DateTime.MinValue : CyvaNix.Common.NormalCommon.UnixMillTimeToDateTime(NativeCodeProperty.futureProperty.expiredUtcTime);
         public string StrRelativeCode { get; set; }
         public NativeCodeID? TargetCodeID { get; set; }
         public string OptionPairID { get; set; }

@@ -112,8 +112,8 @@ namespace BriviVik.Modules.Entities
                 this.messageTime = ClientUtils.DateTimeToUnixTimestamp(clientMsg.MsgTime.Value);
                 this.formatTime = new DateTimeOffset(clientMsg.MsgTime.Value).ToString();
             }
-            ENotifyMsgType type = ENotifyMsgType.NMTypeUnknown;
-            // When MsgType is null, the item falls back to NMTypeUnknown. A stored value is cast
+            ENotifyMsgType type = ENotifyMsgType.G_MSG_NONE;
+            // When MsgType is null, the item falls back to G_MSG_NONE. A stored value is cast
             // to the enum without any range check.
             if (clientMsg.MsgType != null)
             {
@@ -212,12 +212,8 @@ namespace BriviVik.Modules.Entities
 
             // This replaces the update set outright rather than merging into it, so any entries
             // that were already there are discarded.
-            this.HsUpdateTypes = new HashSet<ENotifyMsgType>() { ENotifyMsgType.NMTypeOpen
-                                                                , ENotifyMsgType.NMTypeClose
-                                                                , ENotifyMsgType.NMTypeComein
-                                                                , ENotifyMsgType.NMTypeEntrust 
-                                                                , ENotifyMsgType.NMTypeLayeredStop
-                                                                , ENotifyMsgType.NMTypePositionStop};
+            this.HsUpdateTypes = new HashSet<ENotifyMsgType>() { ENotifyMsgType.G_MSG_TRADE_NOTIFY
+                                                                , ENotifyMsgType.G_MSG_POSITION_MONITOR};
             // Pop-ups default to every enum value, including the unknown type. Adding to a HashSet
             // ignores duplicates, so existing entries are harmless.
             foreach (ENotifyMsgType enumValue in Enum.GetValues(typeof(ENotifyMsgType)))

@@ -50,7 +50,7 @@ namespace BriviVik.Modules.Entities
         public string Exch => contractProperty.Exch;
         public string StrSymbolName => contractProperty.StrSymbolName;
         public string Category => contractProperty.Category;
-        public bool IsStock => CodeID.category == NativeCategory.NC_Share || CodeID.category == NativeCategory.NC_NoCategory;
+        public bool IsStock => CodeID.category == NativeCategory.CategoryStocks || CodeID.category == NativeCategory.UnknownCategory;
 
         public int StatusDesc => tick.status;
         public long Time => tick.time;

@@ -764,15 +764,14 @@ namespace BriviVik.Modules.Entities
             ETradeUserLoginStatu loginStatu = ETradeUserLoginStatu.LoginOrLogouting;
             switch (statu)
             {
-                case torsafen.NativeAccountStatus.LOGGEDIN:
-                case torsafen.NativeAccountStatus.QUERY_COMMISIONRATE_SUCCEED:
-                case torsafen.NativeAccountStatus.QUERY_PARTICIPANT_RIGHT_SUCCEED:
-                case torsafen.NativeAccountStatus.AGREEMENT_SIGNED_SUCCEED:
+                case torsafen.NativeAccountStatus.AS_LOGINED:
+                case torsafen.NativeAccountStatus.AS_SYNC_DARA:
+                case torsafen.NativeAccountStatus.AS_ON_SERVICE:
                     loginStatu = ETradeUserLoginStatu.Logined;
                     break;
-                case torsafen.NativeAccountStatus.INIT:
-                case torsafen.NativeAccountStatus.LOGGEDOUT:
-                case torsafen.NativeAccountStatus.RECONNECT_FAILED:
+                case torsafen.NativeAccountStatus.AS_INIT:
+                case torsafen.NativeAccountStatus.AS_LOGOUT:
+                case torsafen.NativeAccountStatus.AS_CONNCT_FAILED:
                     loginStatu = ETradeUserLoginStatu.UnLogined;
                     break;
             }

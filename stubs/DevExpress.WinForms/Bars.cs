@@ -57,8 +57,9 @@ namespace DevExpress.XtraBars
         public Size SvgImageSize { get; set; }
     }
 
-    public class BarItemAppearances
+    public class BarItemAppearances : IDisposable
     {
+        public void Dispose() { }
         public AppearanceObject Normal { get; } = new AppearanceObject();
         public AppearanceObject Hovered { get; } = new AppearanceObject();
         public AppearanceObject Pressed { get; } = new AppearanceObject();
@@ -66,8 +67,10 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A command shown by links in bars and menus.</summary>
-    public class BarItem : Component
+    public class BarItem : Component, IBindableComponent
     {
+        private BindingContext bindingContext;
+        private ControlBindingsCollection dataBindings;
         private string caption = "";
         private bool enabled = true;
         private BarItemVisibility visibility;
@@ -99,6 +102,11 @@ namespace DevExpress.XtraBars
         public event ItemClickEventHandler ItemClick;
         public event ItemClickEventHandler ItemPress;
         public event ItemClickEventHandler ItemDoubleClick;
+        public Size Size { get { return new Size(Width, 22); } set { Width = value.Width; } }
+        public BorderStyles Border { get; set; }
+        public BarItemAppearances ItemInMenuAppearance { get; } = new BarItemAppearances();
+        public ControlBindingsCollection DataBindings { get { return dataBindings ?? (dataBindings = new ControlBindingsCollection(this)); } }
+        public BindingContext BindingContext { get { return bindingContext ?? (bindingContext = new BindingContext()); } set { bindingContext = value; } }
 
         /// <summary>Raises ItemClick on the item and on its manager, as a click on it does.</summary>
         public void PerformClick() { PerformClick(Links.Count > 0 ? Links[0] : null); }
@@ -125,6 +133,7 @@ namespace DevExpress.XtraBars
         internal ToolStripItem Track(ToolStripItem ti, BarItemLink link)
         {
             ti.Tag = link;
+            if (link != null) link.Shown = ti;
             shown.Add(ti);
             ti.Disposed += (s, e) => shown.Remove(ti);
             Apply(ti, link);
@@ -341,6 +350,19 @@ namespace DevExpress.XtraBars
         public string Caption { get { return UserCaption ?? Item.Caption; } set { UserCaption = value; } }
         public BarItemPaintStyle PaintStyle { get { return UserPaintStyle ?? Item.PaintStyle; } set { UserPaintStyle = value; } }
         public void Focus() { }
+
+        /// <summary>Where the link shows on screen (its first tool strip item).</summary>
+        public Rectangle ScreenBounds
+        {
+            get
+            {
+                var ti = Shown;
+                if (ti?.Owner == null) return Rectangle.Empty;
+                return new Rectangle(ti.Owner.PointToScreen(ti.Bounds.Location), ti.Bounds.Size);
+            }
+        }
+
+        internal ToolStripItem Shown { get; set; }
     }
 
     public class BarItemLinkCollection : System.Collections.ObjectModel.Collection<BarItemLink>
@@ -440,6 +462,7 @@ namespace DevExpress.XtraBars
         public int DockRow { get; set; }
         public Point FloatLocation { get; set; }
         public Size FloatSize { get; set; }
+        public int Offset { get; set; }
         public DefaultBoolean HideWhenMerging { get; set; }
         public BarOptions OptionsBar { get; } = new BarOptions();
         public StandaloneBarDockControl StandaloneBarDockControl { get; set; }
@@ -654,6 +677,8 @@ namespace DevExpress.XtraBars
     /// <summary>A panel shown as a drop-down.</summary>
     public class PopupControlContainer : Panel
     {
+        public PopupControlContainer() { Visible = false; }
+        public PopupControlContainer(IContainer container) : this() { container?.Add(this); }
         private ToolStripDropDown dropDown;
         public BarManager Manager { get; set; }
         public bool ShowCloseButton { get; set; }
@@ -760,6 +785,7 @@ namespace DevExpress.XtraBars.Alerter
         public bool IgnoreChildren { get { return true; } }
         public event AlertButtonClickEventHandler ButtonClick;
         public event AlertFormEventHandler FormLoad;
+        public event AlertFormEventHandler BeforeFormShow;
         public event AlertFormClosingEventHandler FormClosing;
         public event EventHandler<AlertClickEventArgs> AlertClick;
 
@@ -786,6 +812,7 @@ namespace DevExpress.XtraBars.Alerter
             form.FormClosing += (s, e) => FormClosing?.Invoke(this, new AlertFormClosingEventArgs(form, e.CloseReason));
             var timer = new Timer { Interval = Math.Max(1000, AutoFormDelay) };
             timer.Tick += (s, e) => { timer.Dispose(); if (!form.IsDisposed) form.Close(); };
+            BeforeFormShow?.Invoke(this, new AlertFormEventArgs(form));
             form.Load += (s, e) => { FormLoad?.Invoke(this, new AlertFormEventArgs(form)); timer.Start(); };
             form.Show(owner);
         }

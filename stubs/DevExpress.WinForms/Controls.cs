@@ -244,7 +244,7 @@ namespace DevExpress.XtraEditors
         public ComboBoxEdit()
         {
             Properties.Items.CollectionChanged += (s, e) => FillItems();
-            Inner.SelectedIndexChanged += (s, e) => { if (!updating) { SetValueFromUser(Inner.SelectedItem); Properties.RaiseSelectedIndexChanged(this); } };
+            Inner.SelectedIndexChanged += (s, e) => { if (!updating) { SetValueFromUser(Inner.SelectedIndex >= 0 ? Properties.Items[Inner.SelectedIndex] : null); Properties.RaiseSelectedIndexChanged(this); } };
             Inner.TextChanged += (s, e) => { if (!updating && Inner.DropDownStyle == ComboBoxStyle.DropDown && Inner.SelectedIndex < 0) SetValueFromUser(Inner.Text); };
         }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemComboBox(); }
@@ -258,7 +258,7 @@ namespace DevExpress.XtraEditors
         {
             updating = true;
             Inner.Items.Clear();
-            foreach (var i in Properties.Items) Inner.Items.Add(i);
+            foreach (var i in Properties.Items) Inner.Items.Add(Properties.GetItemDisplayText(i));
             Inner.SelectedIndex = Properties.Items.IndexOf(EditValue);
             updating = false;
         }

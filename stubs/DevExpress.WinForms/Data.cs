@@ -153,6 +153,11 @@ namespace DevExpress.Data
         public bool IgnoreItemEvents { get; set; }
         public bool ContainsListCollection { get { return false; } }
         public event EventHandler Changed;
+        private bool suspended;
+
+        /// <summary>Stops passing changes of the source on, until Resume.</summary>
+        public void Suspend() { suspended = true; }
+        public void Resume() { suspended = false; OnChanged(); }
 
         private void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
@@ -160,7 +165,7 @@ namespace DevExpress.Data
             OnChanged();
         }
 
-        protected void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
+        protected void OnChanged() { if (!suspended) Changed?.Invoke(this, EventArgs.Empty); }
 
         public IList GetList()
         {

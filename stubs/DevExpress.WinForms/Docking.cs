@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using DevExpress.Utils;
+using DevExpress.XtraBars.Docking2010;
 using DevExpress.XtraBars.Docking2010.Views;
 using DevExpress.XtraBars.Docking2010.Views.Tabbed;
 
@@ -51,6 +52,10 @@ namespace DevExpress.XtraBars.Docking2010.Views
         public Form Form { get; internal set; }
         public object Tag { get; set; }
         public bool IsActive { get; internal set; }
+        public DocumentManager Manager { get; internal set; }
+        public System.Drawing.Size FloatSize { get; set; }
+        public System.Drawing.Point FloatLocation { get; set; }
+        public void Dispose() { Control?.Dispose(); }
     }
 
     public class DocumentCollection : List<BaseDocument>
@@ -152,12 +157,20 @@ namespace DevExpress.XtraBars.Docking2010.Views
 
         public BaseDocument AddDocument(Control control)
         {
-            var doc = new Document(control);
+            var doc = new Document(control) { Manager = Manager };
             Documents.Add(doc);
             PlaceDocument(doc, null);
             DocumentAdded?.Invoke(this, new DocumentEventArgs(doc));
             ActivateCore(doc);
             return doc;
+        }
+
+        public void ActivateDocument(Control control)
+        {
+            var doc = Documents.FirstOrDefault(d => d.Control == control);
+            if (doc == null) return;
+            if (doc is Document t && t.Page?.Parent is TabControl tc) tc.SelectedTab = t.Page;
+            ActivateCore(doc);
         }
 
         public void RemoveDocument(Control control)
@@ -198,7 +211,8 @@ namespace DevExpress.XtraBars.Docking2010.Views
             UnplaceDocument(doc);
             Documents.Remove(doc);
             FloatDocuments.Add(doc);
-            var form = new DevExpress.XtraBars.Docking2010.FloatDocumentForm(doc) { Size = new System.Drawing.Size(Math.Max(300, doc.Control.Width), Math.Max(200, doc.Control.Height) + 30) };
+            var form = new DevExpress.XtraBars.Docking2010.FloatDocumentForm(doc) { Size = doc.FloatSize.IsEmpty ? new System.Drawing.Size(Math.Max(300, doc.Control.Width), Math.Max(200, doc.Control.Height) + 30) : doc.FloatSize };
+            if (!doc.FloatLocation.IsEmpty) { form.StartPosition = FormStartPosition.Manual; form.Location = doc.FloatLocation; }
             doc.Control.Dock = DockStyle.Fill;
             form.Controls.Add(doc.Control);
             form.FormClosing += (s, e) => { if (doc.Form == form) { e.Cancel = true; DockCore(doc, null); } };

@@ -8,6 +8,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Mask;
 
@@ -144,9 +145,17 @@ namespace DevExpress.XtraEditors.Repository
         public bool AllowNullInput { get; set; }
         public bool ValidateOnEnterKey { get; set; }
         public bool AutoSize { get; set; }
-        public event EventHandler Spin;
+        public ContextImageOptions ContextImageOptions { get; } = new ContextImageOptions();
         public override BaseEdit CreateEditor() { return new TextEdit(); }
     }
+
+    public class ContextImageOptions
+    {
+        public Image Image { get; set; }
+        public ContextImageAlignment Alignment { get; set; }
+    }
+
+    public enum ContextImageAlignment { Near, Far }
 
     public class RepositoryItemButtonEdit : RepositoryItemTextEdit
     {
@@ -199,9 +208,47 @@ namespace DevExpress.XtraEditors.Repository
         public bool AutoComplete { get; set; } = true;
         public event EventHandler SelectedIndexChanged;
         public event EventHandler SelectedValueChanged;
+        public event CustomItemDisplayTextEventHandler CustomItemDisplayText;
+
+        /// <summary>The text an item shows in the list.</summary>
+        public string GetItemDisplayText(object item)
+        {
+            var e = new CustomItemDisplayTextEventArgs(item, Convert.ToString(item));
+            CustomItemDisplayText?.Invoke(this, e);
+            return e.DisplayText;
+        }
+
+        public override string GetDisplayText(FormatInfo format, object editValue)
+        {
+            return CustomItemDisplayText != null && editValue != null ? GetItemDisplayText(editValue) : base.GetDisplayText(format, editValue);
+        }
         internal void RaiseSelectedIndexChanged(object sender) { SelectedIndexChanged?.Invoke(sender, EventArgs.Empty); SelectedValueChanged?.Invoke(sender, EventArgs.Empty); }
         public override BaseEdit CreateEditor() { return new ComboBoxEdit(); }
     }
+
+    public class CustomItemDisplayTextEventArgs : EventArgs
+    {
+        public CustomItemDisplayTextEventArgs(object item, string displayText) { Item = item; DisplayText = displayText; }
+        public object Item { get; private set; }
+        public object Value { get { return Item; } }
+        public string DisplayText { get; set; }
+    }
+
+    public delegate void CustomItemDisplayTextEventHandler(object sender, CustomItemDisplayTextEventArgs e);
+
+    public class LookUpCustomDrawEventArgs : EventArgs
+    {
+        public LookUpCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, object row, string displayText) { Cache = cache; Bounds = bounds; Row = row; DisplayText = displayText; }
+        public GraphicsCache Cache { get; private set; }
+        public Graphics Graphics { get { return Cache.Graphics; } }
+        public Rectangle Bounds { get; private set; }
+        public object Row { get; private set; }
+        public string DisplayText { get; set; }
+        public bool Handled { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    public delegate void LookUpCustomDrawEventHandler(object sender, LookUpCustomDrawEventArgs e);
 
     public class RepositoryItemCheckedComboBoxEdit : RepositoryItemPopupBase
     {
@@ -299,6 +346,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
         public bool ShowLines { get; set; } = true;
+        public event LookUpCustomDrawEventHandler CustomDrawCell;
         public override BaseEdit CreateEditor() { return new LookUpEdit(); }
     }
 
@@ -315,6 +363,7 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean VistaDisplayMode { get; set; }
         public DefaultBoolean VistaEditTime { get; set; }
         public RepositoryItemTimeEdit VistaTimeProperties { get; } = new RepositoryItemTimeEdit();
+        public RepositoryItemTimeEdit CalendarTimeProperties { get { return VistaTimeProperties; } }
         public DateEditCalendarViewType CalendarView { get; set; }
         public override BaseEdit CreateEditor() { return new DateEdit(); }
     }
@@ -337,6 +386,7 @@ namespace DevExpress.XtraEditors.Repository
         public bool IsFloatValue { get; set; } = true;
         public bool AllowMouseWheel { get; set; } = true;
         public SpinStyles SpinStyle { get; set; }
+        public event EventHandler ValueChanged { add { EditValueChanged += value; } remove { EditValueChanged -= value; } }
         public override BaseEdit CreateEditor() { return new SpinEdit(); }
     }
 

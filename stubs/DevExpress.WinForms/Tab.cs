@@ -342,6 +342,7 @@ namespace DevExpress.XtraTabbedMdi
         public XtraMdiTabPage this[Form form] { get { return pages.FirstOrDefault(p => p.MdiChild == form); } }
         public void Add(XtraMdiTabPage page) { if (!pages.Contains(page)) { pages.Add(page); manager.OnPageAdded(page); } }
         public void Remove(XtraMdiTabPage page) { if (pages.Remove(page)) manager.OnPageRemoved(page); }
+        public void RemoveAt(int index) { Remove(pages[index]); }
         public int IndexOf(XtraMdiTabPage page) { return pages.IndexOf(page); }
         public IEnumerator<XtraMdiTabPage> GetEnumerator() { return pages.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -406,6 +407,7 @@ namespace DevExpress.XtraTabbedMdi
         public event FloatingCancelEventHandler BeginDocking;
         public event FloatEventHandler EndDocking;
         public event EventHandler FloatMDIChildActivated;
+        public event MouseEventHandler MouseUp;
         public event EventHandler FloatMDIChildDeactivated;
 
         public Form MdiParent
@@ -539,6 +541,7 @@ namespace DevExpress.XtraTabbedMdi
             protected override void OnMouseUp(MouseEventArgs e)
             {
                 base.OnMouseUp(e);
+                manager.MouseUp?.Invoke(manager, e);
                 if (e.Button == MouseButtons.Middle && manager.CloseTabOnMiddleClick == CloseTabOnMiddleClick.OnMouseUp && manager.ViewInfo.PageAt(e.Location) is XtraMdiTabPage page && !page.Pinned)
                     page.MdiChild.Close();
             }

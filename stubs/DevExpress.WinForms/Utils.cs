@@ -330,9 +330,14 @@ namespace DevExpress.Utils
     {
         public static StringPainter Default { get; } = new StringPainter();
         public void DrawString(GraphicsCache cache, AppearanceObject appearance, string text, Rectangle bounds) { appearance.DrawString(cache, text, bounds); }
+        public void DrawString(GraphicsCache cache, AppearanceObject appearance, string text, Rectangle bounds, TextOptions options, object painter) { appearance.DrawString(cache, text, bounds); }
     }
 
-    public class FrozenAppearance : AppearanceObject { }
+    public class FrozenAppearance : AppearanceObject
+    {
+        public FrozenAppearance() { }
+        public FrozenAppearance(AppearanceObject source) { Assign(source); }
+    }
 
     public class DXMouseEventArgs : MouseEventArgs
     {
@@ -379,6 +384,16 @@ namespace DevExpress.Utils.Drawing
         public void DrawLine(Pen pen, Point a, Point b) { Graphics.DrawLine(pen, a, b); }
         public void DrawImage(Image image, Rectangle r) { Graphics.DrawImage(image, r); }
         public void DrawString(string s, Font font, Brush brush, Rectangle r, StringFormat sf) { Graphics.DrawString(s, font, brush, r, sf); }
+        public void DrawVString(string s, Font font, Brush brush, Rectangle r, StringFormat sf, int angle)
+        {
+            if (angle == 0) { Graphics.DrawString(s, font, brush, r, sf); return; }
+            var state = Graphics.Save();
+            Graphics.TranslateTransform(r.Left + r.Width / 2f, r.Top + r.Height / 2f);
+            Graphics.RotateTransform(angle);
+            var rr = angle % 180 == 0 ? new RectangleF(-r.Width / 2f, -r.Height / 2f, r.Width, r.Height) : new RectangleF(-r.Height / 2f, -r.Width / 2f, r.Height, r.Width);
+            Graphics.DrawString(s, font, brush, rr, sf);
+            Graphics.Restore(state);
+        }
         public SizeF CalcTextSize(string s, Font font, StringFormat sf, int maxWidth) { return Graphics.MeasureString(s, font, maxWidth, sf); }
         public void Dispose() { }
     }
@@ -456,5 +471,16 @@ namespace DevExpress.Utils.Controls { public interface IXtraResizableControl { }
 namespace DevExpress.Utils.Text { public class StringInfo { } }
 namespace DevExpress.Utils.VisualEffects { public class AdornerUIManager : System.ComponentModel.Component { } }
 namespace DevExpress.Utils.Serializing.Helpers { public class XtraPropertyInfo { } }
-namespace DevExpress.Utils.MVVM { public class MVVMContext : System.ComponentModel.Component { } }
+namespace DevExpress.Utils.MVVM
+{
+    /// <summary>Keeps the view model of a view, by type.</summary>
+    public class MVVMContext : System.ComponentModel.Component
+    {
+        private readonly System.Collections.Generic.Dictionary<System.Type, object> models = new System.Collections.Generic.Dictionary<System.Type, object>();
+        public System.Windows.Forms.ContainerControl ContainerControl { get; set; }
+        public System.Type ViewModelType { get; set; }
+        public void SetViewModel(System.Type viewModelType, object viewModel) { models[viewModelType] = viewModel; }
+        public object GetViewModel(System.Type viewModelType) { object m; return models.TryGetValue(viewModelType, out m) ? m : null; }
+    }
+}
 namespace DevExpress.Utils.MVVM.Services { public class DocumentManagerService { } }

@@ -19,6 +19,11 @@ namespace SHDocVw
     {
     }
 
+    [ComImport, Guid("D30C1661-CDAF-11D0-8A3E-00C04FC9E26E")]
+    public interface WebBrowser : IWebBrowser2
+    {
+    }
+
     [ComImport, Guid("0002DF01-0000-0000-C000-000000000046"), ClassInterface(ClassInterfaceType.None)]
     public class InternetExplorerClass
     {

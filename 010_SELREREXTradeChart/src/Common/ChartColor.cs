@@ -28,7 +28,7 @@ namespace SELREREX.TradeChart.Common
         {
             switch (style)
             {
-                case ThemeType.Original:
+                case ThemeType.Default:
                     SetOriginalStyle();
                     break;
                 case ThemeType.Dark:

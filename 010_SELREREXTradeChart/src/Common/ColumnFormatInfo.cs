@@ -24,11 +24,11 @@ namespace SELREREX.TradeChart.Common
         }
 
         /// <summary>
-        /// Unlike CopyTo, an EFormatType.Null value never overwrites the target's format.
+        /// Unlike CopyTo, an EFormatType.None value never overwrites the target's format.
         /// </summary>
         public void UpdateColumnInfoTo(ColumnFormatInfo toColumnFormatInfo)
         {
-            if (FormatType != EFormatType.Null)
+            if (FormatType != EFormatType.None)
             {
                 toColumnFormatInfo.FormatType = FormatType;
             }

@@ -7,7 +7,7 @@ namespace BriviVik.Modules.Entities.Option
 {
     public class CompositionCalcEntity : ObservableEntity
     {
-        private FutureBiz.Direct chooseDirect = FutureBiz.Direct.BUY; //买卖方向
+        private FutureBiz.Direct chooseDirect = FutureBiz.Direct.Buy; //买卖方向
         private TickDeepLevelEntity tickDeepLeveEntity = null;
         /// <summary>
         /// Defaults to 1, so CurrentRoyalty starts as the unscaled price.
@@ -53,24 +53,24 @@ namespace BriviVik.Modules.Entities.Option
                 var model = this.Tick.GetContractProperty();
                 if (model != null)
                 {
-                    if (model.NativeCodeProperty.optionProperty.opType == NativeOptionType.OP_CALL)
+                    if (model.NativeCodeProperty.optionProperty.opType == NativeOptionType.OT_Call)
                     {
-                        if (this.chooseDirect == FutureBiz.Direct.BUY)
+                        if (this.chooseDirect == FutureBiz.Direct.Buy)
                         {
                             direct = ChooseBuySellType.CALL_BUY;
                         }
-                        else if (this.chooseDirect == FutureBiz.Direct.SELL)
+                        else if (this.chooseDirect == FutureBiz.Direct.Sell)
                         {
                             direct = ChooseBuySellType.CALL_SELL;
                         }
                     }
-                    else if (model.NativeCodeProperty.optionProperty.opType == NativeOptionType.OP_PUT)
+                    else if (model.NativeCodeProperty.optionProperty.opType == NativeOptionType.OT_Put)
                     {
-                        if (this.chooseDirect == FutureBiz.Direct.BUY)
+                        if (this.chooseDirect == FutureBiz.Direct.Buy)
                         {
                             direct = ChooseBuySellType.PUT_BUY;
                         }
-                        else if (this.chooseDirect == FutureBiz.Direct.SELL)
+                        else if (this.chooseDirect == FutureBiz.Direct.Sell)
                         {
                             direct = ChooseBuySellType.PUT_SELL;
                         }

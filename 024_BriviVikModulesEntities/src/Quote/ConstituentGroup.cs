@@ -83,7 +83,7 @@ namespace BriviVik.Modules.Entities.Quote
 
         public static NativeTimeZone GetDefaultTimeZone()
         {
-            return NativeTimeZone.TIMEZONE_NY;
+            return NativeTimeZone.TZ_NA_NEWYORK;
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System;
+
 namespace BriviVik.Modules.Entities.Services
 {
     static class SlideExtensions

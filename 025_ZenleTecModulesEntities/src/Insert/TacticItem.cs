@@ -1,7 +1,5 @@
 using ZenleTec.Modules.Entities.Tactic;
 using System.Xml.Serialization;
-using ZenleTec.Services.Config;
-using BriviVik.Services.Common;
 
 namespace ZenleTec.Modules.Entities.Insert
 {

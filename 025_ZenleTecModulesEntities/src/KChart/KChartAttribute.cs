@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using ZenleTec.Services.Service;
-using ZenleTec.Services.Config;
 
 using ZenleTec.Modules.Entities.TradeUnit;
 
-using CyvaNix.Xml;
 using CyvaNix.Common;
 using BriviVik.Modules.Model.Templates;
 using System;
-using ZenleTec.Modules.Entities.SysFunc;
 
 namespace ZenleTec.Modules.Entities.KChart
 {

@@ -1,4 +1,3 @@
-using BriviVik.Entities.Common;
 using DevExpress.Mvvm;
 using System;
 using System.Collections.Generic;

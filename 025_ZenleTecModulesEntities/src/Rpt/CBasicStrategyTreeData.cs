@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
-using BriviVik.Entities.Common;
 
 namespace ZenleTec.Modules.Entities.Rpt
 {

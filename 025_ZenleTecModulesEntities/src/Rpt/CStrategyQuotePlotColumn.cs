@@ -102,7 +102,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         /// <summary>
         /// config must not be null because its DataVersion is read here.
         /// </summary>
-        public CStrategyQuoteData( CStrategyQuoteFinishedData data, ZenleTec.Services.Model.QuantReadTape.QuantReadTapeConfig config ) {
+        public CStrategyQuoteData( CStrategyQuoteFinishedData data, QuantReadTapeConfig config ) {
             FinishedData = data;
             Config = config;
             DataVersion = config.DataVersion;
@@ -120,7 +120,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         /// config must not be null; DataVersion is taken from it at construction and does not
         /// follow later changes to config.
         /// </summary>
-        public CStrategyQuoteData(int sid, string refid, ZenleTec.Services.Model.QuantReadTape.QuantReadTapeConfig config,Rpt.EStrategyQuoteType type, object dt) : this(type, dt) {
+        public CStrategyQuoteData(int sid, string refid, QuantReadTapeConfig config,Rpt.EStrategyQuoteType type, object dt) : this(type, dt) {
             SolutionID = sid;
             RefID = refid;
             Config = config;
@@ -128,7 +128,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         }
 
         public int SolutionID { get; set; }
-        public ZenleTec.Services.Model.QuantReadTape.QuantReadTapeConfig Config { get; private set; }
+        public QuantReadTapeConfig Config { get; private set; }
         public ulong DataVersion { get; private set; }
         public string RefID { get; private set; }
         public Rpt.EStrategyQuoteType QuoteType { get; private set; }

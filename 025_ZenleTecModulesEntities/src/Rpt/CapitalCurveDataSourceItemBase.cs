@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using BriviVik.Entities.Common;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenleTec.Base;
 using torsafen;
 using ZenleTec.Modules.Entities.Tactic;
 using System.Reflection;

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using BriviVik.Entities.Common;
 using ZenleTec.Modules.Entities.Tactic;
 using torsafen;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenleTec.Base;
 using torsafen;
 using torsafen.FutureBiz;
 using BriviVik.Modules.Entities;

@@ -10,7 +10,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
     /// <summary>
     /// 模式列表数据
     /// </summary>
-    public class CPatternItem : BindableBase, BriviVik.Base.IBindModel
+    public class CPatternItem : BindableBase, IBindModel
     {
         // 用于报表
         public const int PatternReportCacheID = -6;

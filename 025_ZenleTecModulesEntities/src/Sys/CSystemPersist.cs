@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using ZenleTec.Modules.Entities.Trade;
 using DevExpress.Mvvm;
-using ZenleTec.Common.Enum;
 
 namespace ZenleTec.Modules.Entities.Sys
 {

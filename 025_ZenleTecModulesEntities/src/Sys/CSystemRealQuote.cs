@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using ZenleTec.Modules.Entities.Trade;
 using DevExpress.Mvvm;
-using ZenleTec.Common.Enum;
 
 namespace ZenleTec.Modules.Entities.Sys
 {

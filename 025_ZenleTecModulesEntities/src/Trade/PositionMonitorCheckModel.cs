@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using System.Collections.Generic;
 using System.ComponentModel;
 using BriviVik.Entities;
-using ZenleTec.Modules.Entities.TradeInfo;
 using ZenleTec.Services.Model;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;

@@ -5,11 +5,9 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using ZenleTec.Services.Model.TradeAccount;
 using CyvaNix.Common;
-using CyvaNix.IO;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Modules.Entities.TradeUnit;
 using torsafen;
-using ZenleTec.Services.Model.GoodsCategory;
 using BriviVik.Common;
 
 namespace ZenleTec.Modules.Entities.Trade

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using torsafen;
 using BriviVik.Entities;
 using BriviVik.Modules.Entities;
-using ZenleTec.Modules.Entities.TradeInfo;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;

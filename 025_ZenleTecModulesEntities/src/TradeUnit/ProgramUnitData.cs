@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using torsafen;
 using ZenleTec.Modules.Entities.TradeUnit;
-using CyvaNix.NativeUtils;
 
 namespace ZenleTec.Modules.Entities.TradeUnit
 {

@@ -6,7 +6,6 @@ using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.Tactic;
 using torsafen;
 using ZenleTec.Services.Model.GoodsProperty;
-using CyvaNix.XmlUtils;
 namespace ZenleTec.Modules.Entities.TradeUnit
 {
     /// <summary>

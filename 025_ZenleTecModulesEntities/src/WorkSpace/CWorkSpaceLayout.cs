@@ -3,7 +3,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using BriviVik.Common;
-using BriviVik.Modules.Entities.WorkSpace;
 
 namespace ZenleTec.Modules.Entities.WorkSpace
 {

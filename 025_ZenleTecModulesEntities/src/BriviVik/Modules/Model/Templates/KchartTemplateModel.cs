@@ -7,7 +7,6 @@ using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Services.Model.Filter;
 using ZenleTec.Services.Model.GoodsProperty;
 using torsafen;
 
