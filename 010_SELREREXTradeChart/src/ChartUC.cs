@@ -68,7 +68,7 @@ namespace SELREREX.TradeChart
             chart.LeftYScaleWidth = 100;
             chart.MaxXScaleSize = 1999;
             chart.SpacePixel = 0;
-            chart.LeftCoordinateType = ECoordinateType.Normal;
+            chart.LeftCoordinateType = ECoordinateType.Price;
             chart.RightCoordinateType = ECoordinateType.Price;
             chart.RightYScaleWidth = 0;
             chart.IsShowAllDataRange = true;

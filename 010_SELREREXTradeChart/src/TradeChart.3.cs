@@ -1056,6 +1056,7 @@ namespace SELREREX.TradeChart
                 }
 
                 ResetCrossOverRecord();
+                ScrollCrossFlag = scrollCross;
                 if (scrollCross)
                 {
                     LocateCrossHair();

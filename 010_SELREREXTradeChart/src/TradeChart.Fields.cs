@@ -150,6 +150,16 @@ namespace SELREREX.TradeChart
         public bool InitValid { get; set; } = true;
         public bool IsDrawing { get; set; }
         public bool ScrollAddSpeed { get; set; }
+        /// <summary>
+        /// 百分比坐标时绘制基准线
+        /// </summary>
+        public bool ShowPercentBase { get; set; }
+        /// <summary>
+        /// 键盘移动十字线后为真：竖线对齐到 CrossStopIndex 而不跟随鼠标
+        /// </summary>
+        public bool ScrollCrossFlag { get; set; }
+        public Color UpColor { get; set; } = GdiHelper.Red;
+        public Color DownColor { get; set; } = Color.FromArgb(125, 206, 235);
         #endregion
 
         #region 方法

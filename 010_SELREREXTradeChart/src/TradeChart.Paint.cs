@@ -238,5 +238,43 @@ namespace SELREREX.TradeChart
             }
             g.DrawRectangle(GetPen(ChartColorProvider.ForeColor, 1, DashStyle.Solid), ProgressRect);
         }
+
+        /// <summary>
+        /// 坐标轴标签：百分比坐标显示相对基准值的涨跌幅，副图用万/亿缩写，其余按精度
+        /// </summary>
+        public string FormatLabel(double value, VerticalScale scale, bool isPercent, int? precision, bool isSubDiv)
+        {
+            if (isPercent)
+            {
+                return scale.PercentBaseValue == 0 ? string.Empty : ((value - scale.PercentBaseValue) / scale.PercentBaseValue * 100).ToString("F2") + "%";
+            }
+            int digit = precision ?? scale.Digit;
+            return CommonUtils.TurnOverFormatString(value, digit, true, isSubDiv);
+        }
+
+        /// <summary>
+        /// 十字线所在高度的数值，标在左右Y轴上
+        /// </summary>
+        public void PaintYScaleTip(Graphics g, Point crossPoint, ChartDiv div)
+        {
+            double value = GetPrice(div.DivID, crossPoint.Y, 0);
+            var brush = GetBrush(div.XScale.TipBackColor);
+            if (ChartLeftAreaWidth > 0)
+            {
+                string text = FormatLabel(value, div.LeftYScale, LeftCoordinateType == ECoordinateType.Percent && div.IsMain, div.Precision, !div.IsMain);
+                SizeF size = g.MeasureString(text, div.LeftYScale.Font);
+                var rect = new RectangleF(ChartLeftAreaWidth - size.Width - 1, crossPoint.Y - size.Height / 2, size.Width, size.Height);
+                g.FillRectangle(brush, rect);
+                g.DrawString(text, div.LeftYScale.Font, GetBrush(div.XScale.TipForeColor), rect.Location);
+            }
+            if (RightYScaleWidth > 0)
+            {
+                string text = FormatLabel(value, div.RightYScale, RightCoordinateType == ECoordinateType.Percent && div.IsMain, div.Precision, !div.IsMain);
+                SizeF size = g.MeasureString(text, div.RightYScale.Font);
+                var rect = new RectangleF(Width - ChartRightAreaWidth + 1, crossPoint.Y - size.Height / 2, size.Width, size.Height);
+                g.FillRectangle(brush, rect);
+                g.DrawString(text, div.RightYScale.Font, GetBrush(div.XScale.TipForeColor), rect.Location);
+            }
+        }
     }
 }

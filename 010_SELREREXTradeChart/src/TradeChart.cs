@@ -155,15 +155,15 @@ namespace SELREREX.TradeChart
                 lineTextStyles[ELineTextField.ltfGuideTextColor] = new TitleStruct { LineWidth = 1, LineStyle = null, LineColor = Color.FromArgb(255, 60, 60, 60) };
 
                 displayStyles[EDisplayField.dfTextTitle] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfTextTitle, TitleColor = ChartColorProvider.ForeColor, UserFluctuationColor = false };
-                displayStyles[EDisplayField.dfDateTime] = new TitleStruct { IsChecked = false, DisplayField = EDisplayField.dfDateTime, TitleColor = ChartColorProvider.ForeColor, UserFluctuationColor = false };
+                displayStyles[EDisplayField.Date] = new TitleStruct { IsChecked = false, DisplayField = EDisplayField.Date, TitleColor = ChartColorProvider.ForeColor, UserFluctuationColor = false };
                 displayStyles[EDisplayField.dfAmount] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfAmount, TitleColor = Color.FromArgb(255, 255, 255, 0), UserFluctuationColor = false };
                 displayStyles[EDisplayField.dfVolume] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfVolume, TitleColor = Color.FromArgb(255, 0, 255, 255), UserFluctuationColor = false };
-                displayStyles[EDisplayField.dfOpen] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfOpen, TitleColor = ChartColorProvider.ForeColor, UserFluctuationColor = false };
-                displayStyles[EDisplayField.dfHigh] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfHigh, TitleColor = Color.FromArgb(255, 255, 0, 0), UserFluctuationColor = false };
-                displayStyles[EDisplayField.dfClose] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfClose, TitleColor = Color.Yellow, UserFluctuationColor = true };
+                displayStyles[EDisplayField.Open] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.Open, TitleColor = ChartColorProvider.ForeColor, UserFluctuationColor = false };
+                displayStyles[EDisplayField.High] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.High, TitleColor = Color.FromArgb(255, 255, 0, 0), UserFluctuationColor = false };
+                displayStyles[EDisplayField.Close] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.Close, TitleColor = Color.Yellow, UserFluctuationColor = true };
                 displayStyles[EDisplayField.dfOpenInterest] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfOpenInterest, TitleColor = Color.Orange, UserFluctuationColor = false };
-                displayStyles[EDisplayField.dfUpDown] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfUpDown, TitleColor = ChartColorProvider.BackColor, UserFluctuationColor = true };
-                displayStyles[EDisplayField.dfRange] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.dfRange, TitleColor = ChartColorProvider.BackColor, UserFluctuationColor = true };
+                displayStyles[EDisplayField.NetFluctuation] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.NetFluctuation, TitleColor = ChartColorProvider.BackColor, UserFluctuationColor = true };
+                displayStyles[EDisplayField.FluctuationSpread] = new TitleStruct { IsChecked = true, DisplayField = EDisplayField.FluctuationSpread, TitleColor = ChartColorProvider.BackColor, UserFluctuationColor = true };
             }
         }
 

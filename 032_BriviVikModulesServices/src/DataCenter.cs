@@ -4,6 +4,7 @@ using BriviVik.Modules.Entities.Settings;
 using BriviVik.Modules.Services.Common;
 using BriviVik.Modules.Services.Futures;
 using torsafen;
+using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Services
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using BriviVik.Modules.Services.Quote;
 using CyvaNix;
 using BriviVik.Modules.Entities.Quote;
 using ZenleTec.Services.GoodsProperty;
@@ -425,7 +424,7 @@ namespace ZenleTec.Services
                 }
                 if (!string.IsNullOrEmpty(codeMessage))
                 {
-                    ClientMessage.ShowMessage("基础数据查询", ENotifyMsgType.NtError, ENotifyMsgLevel.NlHighest, codeMessage);
+                    ClientMessage.ShowMessage("基础数据查询", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Fatal, codeMessage);
                 }
             });
         }
@@ -647,7 +646,7 @@ namespace ZenleTec.Services
             if(!string.IsNullOrEmpty(errMsg))
             {
                 errMsg = "查询基础数据:" + indexGroup + "(" + indexCode + "), " + errMsg;
-                ClientMessage.ShowMessage("基础数据查询", ENotifyMsgType.NtError, ENotifyMsgLevel.NlHighest, errMsg);
+                ClientMessage.ShowMessage("基础数据查询", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Fatal, errMsg);
             }
             return GetCodeIDs(lsCodes);
         }
@@ -709,7 +708,7 @@ namespace ZenleTec.Services
             if (!string.IsNullOrEmpty(errorMsg))
             {
                 errorMsg = "基础数据操作, Key(Code):" + key + ", " + errorMsg;
-                ClientMessage.ShowMessage("基础数据", ENotifyMsgType.NtError, ENotifyMsgLevel.NlHighest, errorMsg);
+                ClientMessage.ShowMessage("基础数据", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Fatal, errorMsg);
                 return false;
             }
             return true;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using BriviVik.Modules.Entities.Quote;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
+using ZenleTec.Services.Properties;
 using CyvaNix;
 using CyvaNix.Common;
 using CyvaNix.Log;
@@ -45,7 +46,7 @@ namespace ZenleTec.Services
             // reply arriving later finds no listener.
             cts.Token.Register(() =>
                                    {
-                                       ClientMessage.Error("自定义指数", ENotifyMsgType.NMT_SingleLine, "自定义指数：获取合约 " + codeExch + " 成分超时！");
+                                       ClientMessage.Error("自定义指数", ENotifyMsgType.G_MSG_MESSAGE_BOX, "自定义指数：获取合约 " + codeExch + " 成分超时！");
                                        StopListen();
                                        tcs.TrySetCanceled();
                                    });
@@ -72,7 +73,7 @@ namespace ZenleTec.Services
             if (!NativeError.Succcess)
             {
                 var message = "自定义指数：获取合约 " + codeExch + " 调用错误，" + NativeError.note;
-                ClientMessage.Error("自定义指数",   ENotifyMsgType.NMT_SingleLine, message);
+                ClientMessage.Error("自定义指数",   ENotifyMsgType.G_MSG_MESSAGE_BOX, message);
                 StopListen();
                 cts.Dispose();
                 // TrySet* is used everywhere because the timeout, the reply and this error path
@@ -159,8 +160,8 @@ namespace ZenleTec.Services
                 // may hold fewer members than the raw data has.
                 if (!TryGetCodeProperty(constituent[0], out codeProperty, out error))
                 {
-                    ClientMessage.ShowMessage(Resource.ErrorString, ENotifyMsgType.NMT_SingleLine,
-                                              ENotifyMsgLevel.NML_Error,
+                    ClientMessage.ShowMessage(Resource.ErrorString, ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                                              ENotifyMsgLevel.Error,
                                               string.Format(Resource.CannotFoundContractFormatString, codeSymbFixStr, g.TimeString, codeSymbFixStr));
                     continue;
                 }

@@ -618,7 +618,7 @@ namespace DevExpress.XtraBars
     {
         private BarManager manager;
         public BarDockControl() { AutoSize = true; AutoSizeMode = AutoSizeMode.GrowAndShrink; }
-        public BarManager Manager { get { return manager; } set { manager = value; manager?.DockControls.Add(this); } }
+        public BarManager Manager { get { return manager; } set { if (manager == value) return; manager = value; manager?.DockControls.Add(this); } }
         public bool IsVertical { get { return Dock == DockStyle.Left || Dock == DockStyle.Right; } }
         protected override void OnCreateControl() { base.OnCreateControl(); manager?.EnsureBuilt(); }
     }
@@ -632,8 +632,10 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A context menu of bar items, shown as a ContextMenuStrip.</summary>
-    public class PopupMenu : Component, IBarLinksHolder
+    public class PopupMenu : Component, IBarLinksHolder, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private ContextMenuStrip menu;
         public PopupMenu() { ItemLinks = new BarItemLinkCollection(this); }
         public PopupMenu(IContainer container) : this() { container?.Add(this); }
@@ -675,8 +677,10 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A panel shown as a drop-down.</summary>
-    public class PopupControlContainer : Panel
+    public class PopupControlContainer : Panel, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public PopupControlContainer() { Visible = false; }
         public PopupControlContainer(IContainer container) : this() { container?.Add(this); }
         private ToolStripDropDown dropDown;
@@ -765,8 +769,10 @@ namespace DevExpress.XtraBars.Alerter
     public class AlertButtonCollection : List<AlertButton> { }
 
     /// <summary>Shows small alert windows at the bottom right of the screen.</summary>
-    public class AlertControl : Component, DevExpress.Skins.XtraForm.ISupportLookAndFeel
+    public class AlertControl : Component, DevExpress.Skins.XtraForm.ISupportLookAndFeel, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public AlertControl() { }
         public AlertControl(IContainer container) { container?.Add(this); }
         public AlertButtonCollection Buttons { get; } = new AlertButtonCollection();

@@ -40,8 +40,10 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>An editor of one value (EditValue) with its settings in Properties.</summary>
-    public class BaseEdit : BaseControl
+    public class BaseEdit : BaseControl, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private object editValue;
         private readonly RepositoryItem properties;
         protected bool updating;
@@ -488,20 +490,6 @@ namespace DevExpress.XtraEditors
             Inner.SelectedIndex = sel;
         }
         protected override void OnCreateControl() { base.OnCreateControl(); updating = true; OnEditValueShown(); updating = false; }
-    }
-
-    public class ProgressBarControl : HostEdit<ProgressBar>
-    {
-        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemProgressBar(); }
-        public new RepositoryItemProgressBar Properties { get { return (RepositoryItemProgressBar)base.Properties; } }
-        public int Position { get { return Convert.ToInt32(EditValue ?? 0); } set { EditValue = value; } }
-        public void Increment(int value) { Position += value; }
-        public void PerformStep() { Position += Properties.Step; }
-        protected override void OnEditValueShown()
-        {
-            Inner.Minimum = Properties.Minimum; Inner.Maximum = Math.Max(Properties.Minimum, Properties.Maximum);
-            Inner.Value = Math.Max(Inner.Minimum, Math.Min(Inner.Maximum, Position));
-        }
     }
 
     public class MarqueeProgressBarControl : HostEdit<ProgressBar>

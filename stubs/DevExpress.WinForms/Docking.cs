@@ -29,6 +29,13 @@ namespace DevExpress.XtraBars.Docking2010
         public void EndInit() { view?.Attach(); }
     }
 
+    /// <summary>The panel that holds one document's control.</summary>
+    public class DocumentContainer : Panel
+    {
+        public DocumentContainer(BaseDocument document) { Document = document; Dock = DockStyle.Fill; }
+        public BaseDocument Document { get; private set; }
+    }
+
     /// <summary>A form that holds a floating document.</summary>
     public class FloatDocumentForm : Form
     {
@@ -304,7 +311,9 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
             group.Items.Add(doc);
             doc.Page = new TabPage(doc.Caption ?? doc.Control.Text);
             doc.Control.Dock = DockStyle.Fill;
-            doc.Page.Controls.Add(doc.Control);
+            var holder = new DocumentContainer(doc);
+            holder.Controls.Add(doc.Control);
+            doc.Page.Controls.Add(holder);
             group.Tabs.TabPages.Add(doc.Page);
             group.Tabs.SelectedTab = doc.Page;
         }
@@ -313,7 +322,7 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
         {
             var doc = (Document)document;
             if (doc.Group == null) return;
-            doc.Page.Controls.Remove(doc.Control);
+            doc.Control.Parent?.Controls.Remove(doc.Control);
             doc.Group.Tabs.TabPages.Remove(doc.Page);
             doc.Group.Items.Remove(doc);
             doc.Group = null; doc.Page = null;

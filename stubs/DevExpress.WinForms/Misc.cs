@@ -111,8 +111,10 @@ namespace DevExpress.XtraSplashScreen
     public enum SplashFormStartPosition { Default, Manual }
 
     /// <summary>Shows and closes a wait form over its parent form.</summary>
-    public class SplashScreenManager : Component
+    public class SplashScreenManager : Component, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private readonly Form parent;
         private readonly Type formType;
         private Form form;
@@ -185,7 +187,6 @@ namespace DevExpress.Export
     }
 
     public delegate void CustomizeCellEventHandler(CustomizeCellEventArgs e);
-    public enum ExportType { Default, DataAware, WYSIWYG }
 }
 
 namespace DevExpress.XtraPrinting
@@ -210,7 +211,6 @@ namespace DevExpress.XtraPrinting
     /// <summary>CSV export options with a per-cell hook; the exporter raises CustomizeCell for each cell it writes.</summary>
     public class CsvExportOptionsEx : CsvExportOptions
     {
-        public DevExpress.Export.ExportType ExportType { get; set; }
         public bool ShowColumnHeaders { get; set; } = true;
         public event DevExpress.Export.CustomizeCellEventHandler CustomizeCell;
 

@@ -17,7 +17,7 @@ namespace DevExpress.XtraEditors.Repository
     public enum EditValueTypeCollection { CSV, List, Delimited }
 
     /// <summary>Settings of an editor; a grid column uses one to show and edit its cells.</summary>
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
         public RepositoryItem()
         {
@@ -459,7 +459,6 @@ namespace DevExpress.XtraEditors.Repository
         public ProgressViewStyle ProgressViewStyle { get; set; }
         public ProgressKind ProgressKind { get; set; }
         public bool FlowAnimationEnabled { get; set; }
-        public override BaseEdit CreateEditor() { return new ProgressBarControl(); }
     }
 
     public enum ProgressViewStyle { Broken, Solid }

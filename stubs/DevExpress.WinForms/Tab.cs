@@ -81,8 +81,10 @@ namespace DevExpress.XtraTab
     }
 
     /// <summary>A tab control whose pages are XtraTabPages.</summary>
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private readonly List<XtraTabPage> order = new List<XtraTabPage>();
         private XtraTabPage lastPage;
         private TabHeaderLocation headerLocation;
@@ -364,8 +366,10 @@ namespace DevExpress.XtraTabbedMdi
     /// Shows the MDI children of its parent form as tabs in a strip at the top of the parent; a tab
     /// click activates its child; Float makes a child a top-level form and Dock takes it back.
     /// </summary>
-    public class XtraTabbedMdiManager : Component
+    public class XtraTabbedMdiManager : Component, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private Form mdiParent;
         private HeaderStrip header;
         private XtraMdiTabPage selected;

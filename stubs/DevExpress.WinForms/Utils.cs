@@ -183,8 +183,98 @@ namespace DevExpress.Utils
         public ImageCollection(IContainer container) { container?.Add(this); }
         public ImageList.ImageCollection Images { get { return list.Images; } }
         public Size ImageSize { get { return list.ImageSize; } set { list.ImageSize = value; } }
-        public ImageListStreamer ImageStream { get { return list.ImageStream; } set { list.ImageStream = value; } }
+        public ImageCollectionStreamer ImageStream { get; set; }
         public void AddImage(Image image) { list.Images.Add(image); }
+    }
+
+    /// <summary>The designer's serialized image list; the images are not read from it.</summary>
+    [Serializable]
+    public class ImageCollectionStreamer { }
+
+    public enum PopupToolWindowAnchor { TopLeft, TopRight, BottomLeft, BottomRight, Center, Left, Top, Right, Bottom, Manual }
+
+    public class FlyoutPanelOptions
+    {
+        public PopupToolWindowAnchor AnchorType { get; set; }
+        public int HorzIndent { get; set; }
+        public int VertIndent { get; set; }
+        public bool CloseOnOuterClick { get; set; }
+        public Point Location { get; set; }
+    }
+
+    public class FlyoutPanelState { public FlyoutPanelToolForm Form { get; internal set; } }
+
+    /// <summary>A panel shown in a small tool window over its owner control.</summary>
+    public class FlyoutPanel : Panel
+    {
+        public FlyoutPanel() { Visible = false; }
+        public FlyoutPanelOptions Options { get; } = new FlyoutPanelOptions();
+        public Control OwnerControl { get; set; }
+        public FlyoutPanelState FlyoutPanelState { get; } = new FlyoutPanelState();
+        public bool IsPopupOpen { get { return FlyoutPanelState.Form != null && FlyoutPanelState.Form.Visible; } }
+        public event EventHandler Shown;
+        public event EventHandler Hidden;
+
+        protected virtual FlyoutPanelToolForm CreateToolFormCore(Control owner, FlyoutPanel content, FlyoutPanelOptions options) { return new FlyoutPanelToolForm(owner, content, options); }
+
+        public void ShowPopup()
+        {
+            var form = FlyoutPanelState.Form;
+            if (form == null || form.IsDisposed) form = FlyoutPanelState.Form = CreateToolFormCore(OwnerControl, this, Options);
+            if (!form.CanShow()) return;
+            form.ShowFlyout();
+            Shown?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void HidePopup() { if (IsPopupOpen) { FlyoutPanelState.Form.Hide(); Hidden?.Invoke(this, EventArgs.Empty); } }
+    }
+
+    /// <summary>The tool window that shows a flyout panel next to its owner.</summary>
+    public class FlyoutPanelToolForm : Form
+    {
+        private readonly Control owner;
+        private readonly FlyoutPanel flyoutPanel;
+        private readonly FlyoutPanelOptions options;
+
+        public FlyoutPanelToolForm(Control owner, FlyoutPanel flyoutPanel, FlyoutPanelOptions options)
+        {
+            this.owner = owner; this.flyoutPanel = flyoutPanel; this.options = options;
+            FormBorderStyle = FormBorderStyle.None; ShowInTaskbar = false; StartPosition = FormStartPosition.Manual;
+            Size = flyoutPanel.Size;
+        }
+
+        protected virtual bool CanDisplayFlyout(Form form) { return form != null && form.Visible; }
+        internal bool CanShow() { return CanDisplayFlyout(owner?.FindForm() ?? owner as Form); }
+
+        internal void ShowFlyout()
+        {
+            if (flyoutPanel.Parent != this) { flyoutPanel.Dock = DockStyle.Fill; flyoutPanel.Visible = true; Controls.Add(flyoutPanel); }
+            UpdateLocation();
+            var f = owner?.FindForm() ?? owner as Form;
+            if (!Visible) { if (f != null) Show(f); else Show(); }
+        }
+
+        /// <summary>Puts the window at the anchor corner of the owner, indented.</summary>
+        public void UpdateLocation()
+        {
+            if (owner == null) return;
+            var r = owner.RectangleToScreen(owner.ClientRectangle);
+            int h = options.HorzIndent, v = options.VertIndent;
+            switch (options.AnchorType)
+            {
+                case PopupToolWindowAnchor.TopRight: Location = new Point(r.Right - Width - h, r.Top + v); break;
+                case PopupToolWindowAnchor.BottomLeft: Location = new Point(r.Left + h, r.Bottom - Height - v); break;
+                case PopupToolWindowAnchor.BottomRight: Location = new Point(r.Right - Width - h, r.Bottom - Height - v); break;
+                case PopupToolWindowAnchor.Center: Location = new Point(r.Left + (r.Width - Width) / 2, r.Top + (r.Height - Height) / 2); break;
+                case PopupToolWindowAnchor.Manual: Location = options.Location; break;
+                default: Location = new Point(r.Left + h, r.Top + v); break;
+            }
+        }
+    }
+
+    public class FlyoutPanelControl : Panel
+    {
+        public FlyoutPanel FlyoutPanel { get; set; }
     }
 
     public class SuperToolTip

@@ -1,5 +1,6 @@
 // Stand-in for the native engine behind CAuthenticationWrapper (the C++ half of torsafen is not here): the members
-// of IAuthenticationClr that called into native code. 
+// of IAuthenticationClr that called into native code. Sign-in checks the user of users.xml; licence activation
+// is always refused; members no client path reaches throw NotSupportedException.
 using System;
 using System.Collections.Generic;
 using torsafen.FutureBiz;
@@ -8,29 +9,58 @@ namespace torsafen
 {
     public partial class CAuthenticationWrapper
     {
+        private IGlobalMsgNotify msgNotify;
+        private IUIProxyClr uiProxy;
+        private NativeSoftVersion softVersion;
+
+        private static string Decrypted(string text)
+        {
+            try
+            {
+                return Module1.Decrypt(text);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                return null;
+            }
+        }
+
         public void Init(IGlobalMsgNotify msgNotify, IUIProxyClr uiProxy)
         {
-            throw new NotSupportedException();
+            this.msgNotify = msgNotify;
+            this.uiProxy = uiProxy;
         }
 
         public NativeError InitService(NativeLoginFlag loginType)
         {
-            throw new NotSupportedException();
+            return new NativeError();
         }
 
         public NativeError Login(NativeLoginData loginData, ref NativeLoginRsp loginRsp)
         {
-            throw new NotSupportedException();
+            // The one user of users.xml; the password may come as typed or as the engine's encryption of it.
+            var user = StandInEngine.Users.Element("user");
+            string password = (string)user.Attribute("password");
+            if (loginData.userName != (string)user.Attribute("name") || (loginData.password != password && Decrypted(loginData.password) != password))
+            {
+                return new NativeError(NativeErrCode.EN_INVALID_ACCOUNT_OR_PASSWORD, "用户名或密码错误");
+            }
+            loginRsp = new NativeLoginRsp { userId = loginData.userName, name = (string)user.Attribute("displayName"), ip = "127.0.0.1", lastLoginTime = Module1.GetAuthenServerTime() };
+            return new NativeError();
         }
 
         public NativeError LoginOffline(string userName)
         {
-            throw new NotSupportedException();
+            return new NativeError();
         }
 
         public NativeError Exit()
         {
-            throw new NotSupportedException();
+            return new NativeError();
         }
 
         public void resetServiceChannels()
@@ -50,7 +80,8 @@ namespace torsafen
 
         public NativeError GetTradeAccountList(out List<TradeUser> tradeAccList)
         {
-            throw new NotSupportedException();
+            tradeAccList = StandInEngine.TradeUsers(NativeAccountStatus.AS_INIT);
+            return new NativeError();
         }
 
         public void RefreshAccountChannelCache()
@@ -60,12 +91,20 @@ namespace torsafen
 
         public NativeError GetAllBrokers(out List<Broker> brokerList)
         {
-            throw new NotSupportedException();
+            var a = StandInEngine.Account;
+            brokerList = new List<Broker> { new Broker { id = (string)a.Attribute("broker"), name = (string)a.Attribute("brokerName") } };
+            return new NativeError();
         }
 
         public NativeError GetTradeChannelsByBroker(Broker broker, out List<TradeChannel> tradeLineList)
         {
-            throw new NotSupportedException();
+            var a = StandInEngine.Account;
+            string[] address = ((string)a.Attribute("channel")).Split(':');
+            tradeLineList = new List<TradeChannel>
+            {
+                new TradeChannel { id = (string)a.Attribute("broker"), brokerId = broker.id, borker = broker.name, port = short.Parse(address[1]), serverList = new List<Server> { new Server { ip = address[0], line = broker.name } } }
+            };
+            return new NativeError();
         }
 
         public NativeError ImportTradeLoginUser(string path)
@@ -110,22 +149,23 @@ namespace torsafen
 
         public NativeError Activation(string license, string verType, NativeActivationType type)
         {
-            throw new NotSupportedException();
+            // There is no licence server here: activation is always refused.
+            return new NativeError(NativeErrCode.EN_FORBIDDEN, "激活失败: 无法连接授权服务");
         }
 
         public NativeError GetActivationInfo(string productId, ref NativeActivationInfo activationInfo)
         {
-            throw new NotSupportedException();
+            return new NativeError(NativeErrCode.EN_FORBIDDEN, "未激活");
         }
 
         public NativeSoftVersion GetSoftVersion()
         {
-            throw new NotSupportedException();
+            return softVersion;
         }
 
         public void SetSoftVersion(NativeSoftVersion softVersion)
         {
-            throw new NotSupportedException();
+            this.softVersion = softVersion;
         }
 
         public void GetSoftProduct(ref string brokerId, ref string brokerName)
@@ -145,7 +185,7 @@ namespace torsafen
 
         public bool isGuestUser()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         public NativeError RefreshAuthenFromServer(NativeReqUserPrivilegeField reqUserPrivilege)

@@ -87,7 +87,11 @@ namespace BriviVik.Entities.Enums
         /// <summary>
         /// 自定义
         /// </summary>
-        Custom = 4
+        Custom = 4,
+
+        // Members below are the ones the trade chart (010) reads.
+        BasedCurrMaxPricePercentage = 5,
+        Height = 6
     }
     /// <summary>
     /// This sets how an axis is labelled: not at all, in price, or as a percentage.
@@ -139,7 +143,12 @@ namespace BriviVik.Entities.Enums
         LineType_Hollow = 4 ,        // 空心柱
 
         [System.ComponentModel.Description("实心柱")]
-        LineType_Fill =5,         // 实心柱
+        LineType_Fill =5,
+
+        // Members below are the ones the trade chart (010) reads.
+        Dot = 6,
+        None = 7,
+        Custom = 8,         // 实心柱
     }
 
     /// <summary>
@@ -214,7 +223,43 @@ namespace BriviVik.Entities.Enums
         OpenShort = 11,
 
         [System.ComponentModel.Description("坐标轴线")]
-        AxisLine = 12
+        AxisLine = 12,
+
+        // Members below are the ones the trade chart (010) reads.
+        BaseLine = 13,
+        Description1 = 14,
+        Description2 = 15,
+        DescriptionOther = 16,
+        LatestPrice = 17,
+        Left = 18,
+        Line2 = 19,
+        Line3 = 20,
+        Line4 = 21,
+        Line5 = 22,
+        Line6 = 23,
+        Line8 = 24,
+        Line9 = 25,
+        Line10 = 26,
+        Line11 = 27,
+        MainIndex = 28,
+        Region = 29,
+        SubIndex = 30,
+        TimeScale = 31,
+        Title = 32,
+        vline = 33,
+        ltfBorderColor = 34,
+        ltfDownColor = 35,
+        ltfDropColor = 36,
+        ltfFill = 37,
+        ltfFont = 38,
+        ltfFontColor = 39,
+        ltfGuideTextColor = 40,
+        ltfLeftScaleFont = 41,
+        ltfParallelColor = 42,
+        ltfRaiseColor = 43,
+        ltfSpreadGreenColor = 44,
+        ltfSpreadRedColor = 45,
+        ltfUpColor = 46
     }
 
     /// <summary>
@@ -310,5 +355,21 @@ namespace BriviVik.Entities.Enums
         /// </summary>
         [System.ComponentModel.Description("分类")]
         CodeType = 11,
+
+        // Members below are the ones the trade chart (010) reads.
+        AvgPrice = 12,
+        CALL_INFO = 13,
+        CurrAmount = 14,
+        CurrClose = 15,
+        CurrVol = 16,
+        DayClose = 17,
+        DayHighPrice = 18,
+        DayLowPrice = 19,
+        LastTime = 20,
+        Price = 21,
+        dfAmount = 22,
+        dfOpenInterest = 23,
+        dfTextTitle = 24,
+        dfVolume = 25,
     }
 }

@@ -245,7 +245,7 @@ namespace ZenleTec.Modules.Entities.Account
             Category = category;
             ExchangeName = (int)category.ExchangeID == -1 ? string.Empty : tbnative.CNativeEnumConvert.ConvertToDescription(category.ExchangeID);
             Key = ExchangeName + "." + category.CategoryCode;
-            if (category.BigCategory == tbnative.NativeCategory.Option)
+            if (category.BigCategory == tbnative.NativeCategory.CategoryOptions)
             {
                 Key = "Options." + Key;
             }
@@ -265,7 +265,7 @@ namespace ZenleTec.Modules.Entities.Account
             {
                 IsRateEmpty = true;
             }
-            if (Rate != null && Rate.detail.modelType == tbnative.FeeModelType.by_money)
+            if (Rate != null && Rate.detail.modelType == tbnative.FeeModelType.Ratio)
             {
                 double times = 10000;
                 Rate.detail.open = Rate.detail.open * times;
@@ -276,7 +276,7 @@ namespace ZenleTec.Modules.Entities.Account
             {
                 IsMarginEmpty = true;
             }
-            if (Margin != null && Margin.detail.modelType == tbnative.FeeModelType.by_money)
+            if (Margin != null && Margin.detail.modelType == tbnative.FeeModelType.Ratio)
             {
                 double times = 100;
                 Margin.detail.longMargin = Margin.detail.longMargin * times;
@@ -304,13 +304,13 @@ namespace ZenleTec.Modules.Entities.Account
         {
             get
             {
-                return Margin.detail.modelType == tbnative.FeeModelType.by_num ?
+                return Margin.detail.modelType == tbnative.FeeModelType.Unit ?
                      ETradeSimulatorMarginFlag.AccountByNum : ETradeSimulatorMarginFlag.PercentOfTotalAccount;
             }
             set
             {
                 // Any value other than AccountByNum maps to by_money.
-                this.Margin.detail.modelType = value == ETradeSimulatorMarginFlag.AccountByNum ? tbnative.FeeModelType.by_num : tbnative.FeeModelType.by_money;
+                this.Margin.detail.modelType = value == ETradeSimulatorMarginFlag.AccountByNum ? tbnative.FeeModelType.Unit : tbnative.FeeModelType.Ratio;
                 IsMarginChanged = true;
             }
         }
@@ -345,12 +345,12 @@ namespace ZenleTec.Modules.Entities.Account
         {
             get
             {
-                return Rate.detail.modelType == tbnative.FeeModelType.by_num ?
+                return Rate.detail.modelType == tbnative.FeeModelType.Unit ?
                     ETradeSimulatorCommissionFlag.AccountByNum : ETradeSimulatorCommissionFlag.PercentOfTotalAccount;
             }
             set
             {
-                this.Rate.detail.modelType = value == ETradeSimulatorCommissionFlag.AccountByNum ? tbnative.FeeModelType.by_num : tbnative.FeeModelType.by_money;
+                this.Rate.detail.modelType = value == ETradeSimulatorCommissionFlag.AccountByNum ? tbnative.FeeModelType.Unit : tbnative.FeeModelType.Ratio;
                 IsRateChanged = true;
             }
         }

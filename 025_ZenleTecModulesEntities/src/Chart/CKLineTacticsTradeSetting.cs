@@ -261,7 +261,7 @@ namespace ZenleTec.Modules.Entities.Chart
                 case ETacticsGoodsMappingMode.None:
                     nativeMappingInfos.Add(new tbnative.NativeLayerMappingInfo()
                     {
-                        type = tbnative.NativeLayerMappingType.none,
+                        type = tbnative.NativeLayerMappingType.TO_NULL,
                         from_layer = 0,
                         to_code_rates = layerMappingCode.ToArray()
                     });
@@ -273,7 +273,7 @@ namespace ZenleTec.Modules.Entities.Chart
                     }
                     nativeMappingInfos.Add(new tbnative.NativeLayerMappingInfo()
                     {
-                        type = tbnative.NativeLayerMappingType.instrument,
+                        type = tbnative.NativeLayerMappingType.TO_INSTRUMENT,
                         from_layer = 0,
                         to_code_rates = layerMappingCode.ToArray()
                     });
@@ -281,7 +281,7 @@ namespace ZenleTec.Modules.Entities.Chart
                 case ETacticsGoodsMappingMode.D0ToMain:
                     nativeMappingInfos.Add(new tbnative.NativeLayerMappingInfo()
                     {
-                        type = tbnative.NativeLayerMappingType.main_instr,
+                        type = tbnative.NativeLayerMappingType.TO_MAIN_INSTRUMENT,
                         from_layer = 0,
                         to_code_rates = layerMappingCode.ToArray()
                     });
@@ -289,7 +289,7 @@ namespace ZenleTec.Modules.Entities.Chart
                 case ETacticsGoodsMappingMode.D0ToSecMain:
                     nativeMappingInfos.Add(new tbnative.NativeLayerMappingInfo()
                     {
-                        type = tbnative.NativeLayerMappingType.sec_main_instr,
+                        type = tbnative.NativeLayerMappingType.TO_SECOND_INSTRUMENT,
                         from_layer = 0,
                         to_code_rates = layerMappingCode.ToArray()
                     });

@@ -346,7 +346,7 @@ namespace ZenleTec.Modules.Entities.KChart
                         EDataSourceDisplayMode nOldDisplayMode = goods.GoodsSetting.Display;
                         GoodsSettingModel setting = htLayerGoods[goods.LayerIndex].GoodsSetting;
 
-                        if (nOldDisplayMode == EDataSourceDisplayMode.SystemDataDisplay)
+                        if (nOldDisplayMode == EDataSourceDisplayMode.On)
                         {
                             // 与原始合约参数对比
                             if (setting.DataRangeSetting.DataRange.CheckChange(goods.GoodsSetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term))
@@ -375,7 +375,7 @@ namespace ZenleTec.Modules.Entities.KChart
                         // so the user's show or hide choice survives.
                         goods.GoodsSetting.Display = nOldDisplayMode;
                         lsUpdatedTradeGoodsModel.Add(goods);
-                        if (goods.GoodsSetting.Display == EDataSourceDisplayMode.SystemDataDisplay)
+                        if (goods.GoodsSetting.Display == EDataSourceDisplayMode.On)
                         {
                             viewInfo.UserCount++;
                         }
@@ -412,7 +412,7 @@ namespace ZenleTec.Modules.Entities.KChart
                         // index was saved as displayed; otherwise it is hidden. Example: 3 formula
                         // layers were saved with only index 1 shown; after recompile 4 new layers
                         // arrive, so indices 1 and 3 are shown and 0 and 2 hidden.
-                        layerGoods.GoodsSetting.Display = viewInfo.UserCount < 1 && m_lsDisplayFormularLayerIndex.Count < 1 || nIndex >= m_nOldFormularLayerCount || m_lsDisplayFormularLayerIndex.Contains(nIndex) ? EDataSourceDisplayMode.SystemDataDisplay : EDataSourceDisplayMode.UserHideSystemDataDisplay;
+                        layerGoods.GoodsSetting.Display = viewInfo.UserCount < 1 && m_lsDisplayFormularLayerIndex.Count < 1 || nIndex >= m_nOldFormularLayerCount || m_lsDisplayFormularLayerIndex.Contains(nIndex) ? EDataSourceDisplayMode.On : EDataSourceDisplayMode.Off;
                         TradeGoodsModel goods = new TradeGoodsModel(layerGoods.GoodsSetting);
                         goods.ID = layerGoods.LayerId;
                         goods.LayerIndex = layerGoods.LayerId;
@@ -619,7 +619,7 @@ namespace ZenleTec.Modules.Entities.KChart
                 int n1 = layerindexlist.Count;
                 foreach (TradeGoodsModel goods in m_TradeGoodsList)
                 {
-                    if (goods.GoodsSetting.Display == EDataSourceDisplayMode.SystemDataDisplay)
+                    if (goods.GoodsSetting.Display == EDataSourceDisplayMode.On)
                     {
                         continue;
                     }

@@ -81,7 +81,7 @@ namespace ZenleTec.Modules.Entities.KChart
             }
         }
         /// <summary>
-        /// Market categories this template is the default for; NativeCategory.ALL is never added
+        /// Market categories this template is the default for; NativeCategory.UnknownCategory is never added
         /// through AppendDefault and is left out of the description.
         /// </summary>
         [XmlArray("DefaultCategorys")]
@@ -243,7 +243,7 @@ namespace ZenleTec.Modules.Entities.KChart
         {
             if (DefaultTemplate && DefaultCategorys.Count < 1)
             {
-                DefaultCategorys.Add(NativeCategory.FUTURES);
+                DefaultCategorys.Add(NativeCategory.CategoryFutures);
             }
 
             ResetTemplateDesc();
@@ -255,7 +255,7 @@ namespace ZenleTec.Modules.Entities.KChart
         /// </summary>
         public void ResetTemplateDesc()
         {
-            TemplateDesc = string.Join(",", DefaultCategorys.Where(c => c != NativeCategory.ALL).Select(d => torsafen.CNativeEnumConvert.ConvertToDescription(d)));
+            TemplateDesc = string.Join(",", DefaultCategorys.Where(c => c != NativeCategory.UnknownCategory).Select(d => torsafen.CNativeEnumConvert.ConvertToDescription(d)));
         }
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace ZenleTec.Modules.Entities.KChart
         /// </summary>
         public void AppendDefault(NativeCategory category)
         {
-            if (category == NativeCategory.ALL) return;
+            if (category == NativeCategory.UnknownCategory) return;
             DefaultCategorys.Add(category);
             DefaultTemplate = true;
             ResetTemplateDesc();
@@ -276,9 +276,9 @@ namespace ZenleTec.Modules.Entities.KChart
         /// </summary>
         public void RemoveDefault(NativeCategory category)
         {
-            if (category == NativeCategory.ALL) return;
+            if (category == NativeCategory.UnknownCategory) return;
             DefaultCategorys.Remove(category);
-            DefaultTemplate = DefaultCategorys.Exists(c => c != NativeCategory.ALL);
+            DefaultTemplate = DefaultCategorys.Exists(c => c != NativeCategory.UnknownCategory);
             ResetTemplateDesc();
         }
 

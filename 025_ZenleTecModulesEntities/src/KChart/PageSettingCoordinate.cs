@@ -13,7 +13,7 @@ namespace ZenleTec.Modules.Entities.KChart
         /// Defaults are arithmetic left axis, logarithmic right axis, range 0 to 100, axis width 50
         /// and right space 100.
         /// </summary>
-        private ECoordinateType leftCoordinateType = ECoordinateType.ARITHMETIC;
+        private ECoordinateType leftCoordinateType = ECoordinateType.Price;
 
         public ECoordinateType LeftCoordinateType
         {
@@ -24,7 +24,7 @@ namespace ZenleTec.Modules.Entities.KChart
             }
         }
 
-        private ECoordinateType rightCoordinateType = ECoordinateType.LOGARITHMIC;
+        private ECoordinateType rightCoordinateType = ECoordinateType.Percent;
 
         public ECoordinateType RightCoordinateType
         {

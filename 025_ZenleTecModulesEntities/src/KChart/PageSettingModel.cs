@@ -76,11 +76,11 @@ namespace ZenleTec.Modules.Entities.KChart
         {
             return new PageSettingCoordinate()
             {
-                LeftCoordinateType = ECoordinateType.Def,
+                LeftCoordinateType = ECoordinateType.Disable,
                 RightCoordinateType = ECoordinateType.Price,
                 AxisWidth = 80,
                 RightSpace = 50,
-                AxisType = EAxisType.Line
+                AxisType = EAxisType.Linear
             };
         }
 
@@ -96,7 +96,7 @@ namespace ZenleTec.Modules.Entities.KChart
             return new PageSettingLabel()
             {
                 FontSize = 9,
-                FStyle = LabelFontStyle.Regular,
+                FStyle = LabelFontStyle.Normal,
                 IsDeleteLine = false,
                 IsUnderLine = false,
                 FieldItemList = GetLabelFieldItemList()
@@ -113,11 +113,11 @@ namespace ZenleTec.Modules.Entities.KChart
             // UserFluctuationColor to true.
             return new List<LabelFieldItem>()
             {
-                new LabelFieldItem(){Field = EDisplayField.DecimalCode, IsChecked = true,UserFluctuationColor = false,
+                new LabelFieldItem(){Field = EDisplayField.CodeSeq, IsChecked = true,UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,255,255,255)},
                 new LabelFieldItem(){Field = EDisplayField.CodeName, IsChecked = true, UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,255,255,255)},
-                new LabelFieldItem(){Field = EDisplayField.Time, IsChecked = true,UserFluctuationColor = false,
+                new LabelFieldItem(){Field = EDisplayField.LastTime, IsChecked = true,UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,0,255,255)},
                 new LabelFieldItem(){Field = EDisplayField.Price, IsChecked = true, UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,255,255,0)},
@@ -127,11 +127,11 @@ namespace ZenleTec.Modules.Entities.KChart
                     WfFontColor=Color.FromArgb(255,255,0,0)},
                 new LabelFieldItem(){Field = EDisplayField.Low, IsChecked = true,UserFluctuationColor = true,
                     WfFontColor=Color.FromArgb(255,255,0,0)},
-                new LabelFieldItem(){Field = EDisplayField.Vol, IsChecked = true,UserFluctuationColor = false,
+                new LabelFieldItem(){Field = EDisplayField.CurrVol, IsChecked = true,UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,255,255,255)},
-                new LabelFieldItem(){Field = EDisplayField.Amt,  IsChecked = true, UserFluctuationColor = false,
+                new LabelFieldItem(){Field = EDisplayField.CurrAmount,  IsChecked = true, UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,255,255,255)},
-                new LabelFieldItem(){Field = EDisplayField.OpenPos, IsChecked = true, UserFluctuationColor = false,
+                new LabelFieldItem(){Field = EDisplayField.dfOpenInterest, IsChecked = true, UserFluctuationColor = false,
                     WfFontColor=Color.FromArgb(255,255,255,255)}
             };
         }

@@ -8,7 +8,7 @@ namespace ZenleTec.Modules.Entities.KChart
     /// </summary>
     public class BarPlotDs
     {
-        public BarPlotDs(double dealTime, NativePlotDataSeries[] plotDataSeries)
+        public BarPlotDs(double dealTime, NativeTBPlotData[] plotDataSeries)
         {
             this.DealTime = dealTime;
             this.PlotDataSeries = plotDataSeries;
@@ -19,7 +19,7 @@ namespace ZenleTec.Modules.Entities.KChart
         /// </summary>
         public double DealTime { get; private set; }
 
-        public NativePlotDataSeries[] PlotDataSeries { get; private set; }
+        public NativeTBPlotData[] PlotDataSeries { get; private set; }
     }
 
     /// <summary>

@@ -21,8 +21,8 @@ namespace ZenleTec.Modules.Entities.Rpt
                 {
                     case EBatchOptimizeState.Start:
                         return "运行中";
-                    case EBatchOptimizeState.NotStart:
-                    case EBatchOptimizeState.Finish:
+                    case EBatchOptimizeState.Stop:
+                    case EBatchOptimizeState.Stop:
                     default:
                         return "已停止";
                 }
@@ -45,7 +45,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         /// </summary>
         public bool EnableStop
         {
-            get { return BatchOptimizeState != EBatchOptimizeState.NotStart; }
+            get { return BatchOptimizeState != EBatchOptimizeState.Stop; }
         }
 
         public EBatchOptimizeState BatchOptimizeState

@@ -37,7 +37,7 @@ namespace ZenleTec.Modules.Entities.Rpt
             Desc = info.description;
             TypeDesc = info.valueType;
             var f = (NativeBasicDataPropFlag)info.flags;
-            isCanModify = (f & NativeBasicDataPropFlag.FLAG_USER) == NativeBasicDataPropFlag.FLAG_USER;
+            isCanModify = (f & NativeBasicDataPropFlag.DProp_User) == NativeBasicDataPropFlag.DProp_User;
             IsMultipleCode = info.isMultipleCode();
             IsSingleCode = info.isSingleCode();
             NativeInfo = info;

@@ -8,7 +8,7 @@ namespace ZenleTec.Modules.Entities.Rpt
     {
         public CDefaultOptimizeSetting()
         {
-            Target = NativeOptimizeFlag.GainRate;
+            Target = NativeOptimizeFlag.eGainLossRate;
             // One thread per logical processor by default.
             ThreadNum = CyvaNix.Common.NormalCommon.GetLogicalProcessorsCount();
             ShowNum = 5000;

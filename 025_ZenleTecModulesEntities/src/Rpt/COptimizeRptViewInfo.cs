@@ -38,7 +38,7 @@ namespace ZenleTec.Modules.Entities.Rpt
 
         public COptimizeRptViewInfo()
         {
-            TaskState = NativeOptimizeStatus.OPTIMIZE_STATUS_INIT;
+            TaskState = NativeOptimizeStatus.ARG_OPT_WAIT;
             CreateTime = DateTime.Now;
             // FinishedTime is a formatted string, and DateTime.MinValue marks a task that has not
             // finished.
@@ -133,7 +133,7 @@ namespace ZenleTec.Modules.Entities.Rpt
 
         public void Reset()
         {
-            TaskState = NativeOptimizeStatus.OPTIMIZE_STATUS_INIT;
+            TaskState = NativeOptimizeStatus.ARG_OPT_WAIT;
             CreateTime = DateTime.Now;
             FinishedTime = DateTime.MinValue.ToString("yyyy/MM/dd HH:mm:ss");
             bIsCancel = false;
@@ -335,7 +335,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 }
                 else
                 {
-                    return CNativeEnumConvert.ConvertToDescription(NativeOptimizeFlag.OPT_TARGET_BASE);
+                    return CNativeEnumConvert.ConvertToDescription(NativeOptimizeFlag.eNetProfit);
                 }
 
             }
@@ -397,7 +397,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 }
                 if (string.IsNullOrEmpty(Target))
                 {
-                    ntarget = (int)NativeOptimizeFlag.OPT_TARGET_BASE;
+                    ntarget = (int)NativeOptimizeFlag.eNetProfit;
                     return ntarget;
                 }
                 NativeOptimizeFlag natFlag;
@@ -415,7 +415,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 }
                 // An unknown name is cached as OPT_TARGET_BASE, so later changes to the user list
                 // will not re-resolve it.
-                ntarget = (int)NativeOptimizeFlag.OPT_TARGET_BASE;
+                ntarget = (int)NativeOptimizeFlag.eNetProfit;
                 return ntarget;
             }
             set
@@ -473,7 +473,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         public bool IsLoadingOrRunning
         {
             // True while a task is waiting, loading or running.
-            get { return TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_WAITING || TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_RUNNING || TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_LOADING; }
+            get { return TaskState == NativeOptimizeStatus.ARG_OPT_WAIT || TaskState == NativeOptimizeStatus.ARG_OPT_RUN || TaskState == NativeOptimizeStatus.ARG_OPT_KLINEDATA; }
         }
         [XmlIgnore]
         /// <summary>
@@ -510,11 +510,11 @@ namespace ZenleTec.Modules.Entities.Rpt
             {
                 // Cancelled and failed states also count as finished; the state description then
                 // appends the progress reached.
-                return TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_COMPLETE ||
-                  TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_USER_CANCEL ||
-                  TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_INIT_FAILED ||
-                  TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_LOAD_FAILED ||
-                  TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_DONE_BUT_FAILED;
+                return TaskState == NativeOptimizeStatus.ARG_OPT_OVER ||
+                  TaskState == NativeOptimizeStatus.ARG_OPT_CANCEL ||
+                  TaskState == NativeOptimizeStatus.ARG_OPT_DATAERROR ||
+                  TaskState == NativeOptimizeStatus.ARG_OPT_NODATA ||
+                  TaskState == NativeOptimizeStatus.ARG_OPT_RUNERROR;
             }
         }
         [XmlIgnore]
@@ -525,9 +525,9 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             get
             {
-                return TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_INIT_FAILED ||
-                  TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_LOAD_FAILED ||
-                  TaskState == NativeOptimizeStatus.OPTIMIZE_STATUS_DONE_BUT_FAILED;
+                return TaskState == NativeOptimizeStatus.ARG_OPT_DATAERROR ||
+                  TaskState == NativeOptimizeStatus.ARG_OPT_NODATA ||
+                  TaskState == NativeOptimizeStatus.ARG_OPT_RUNERROR;
             }
         }
         [XmlIgnore]

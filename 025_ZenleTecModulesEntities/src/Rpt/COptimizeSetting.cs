@@ -133,7 +133,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             List<string> userList = new List<string>();
             var tacticService = TacticService.Instance;
-            torsafen.CNativeStrategyKey key = new torsafen.CNativeStrategyKey { type = torsafen.NativeStrategyType.NTF_Formula };
+            torsafen.CNativeStrategyKey key = new torsafen.CNativeStrategyKey { type = torsafen.NativeStrategyType.EStrategyType_UserFormula };
             foreach (var item in Strategylist)
             {
                 key.strName = item.Key;
@@ -171,7 +171,7 @@ namespace ZenleTec.Modules.Entities.Rpt
             if (OptimizeFlagList == null)
             {
                 OptimizeFlagList = new List<KeyValuePair<int, string>>();
-                foreach (var item in NativeEnumCommon.NativeEnumToList(typeof(torsafen.NativeOptimizeFlag),EDesciptionType.AutoDescription))
+                foreach (var item in NativeEnumCommon.NativeEnumToList(typeof(torsafen.NativeOptimizeFlag),EDesciptionType.Desciption))
                 {
                     OptimizeFlagList.Add(new KeyValuePair<int,string>((int)(torsafen.NativeOptimizeFlag)(item.Key),item.Value));
                 }
@@ -203,7 +203,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 }
                 if (string.IsNullOrEmpty(Target))
                 {
-                    ntarget = (int)torsafen.NativeOptimizeFlag.GainRate;
+                    ntarget = (int)torsafen.NativeOptimizeFlag.eGainLossRate;
                     return ntarget;
                 }
                 torsafen.NativeOptimizeFlag targetTemp;
@@ -221,7 +221,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                     ntarget = GetMaxTargetCount()+index;
                     return ntarget;
                 }
-                ntarget = (int)torsafen.NativeOptimizeFlag.GainRate;
+                ntarget = (int)torsafen.NativeOptimizeFlag.eGainLossRate;
                 return ntarget;
             }
             set
@@ -254,8 +254,8 @@ namespace ZenleTec.Modules.Entities.Rpt
             Array list = Enum.GetValues(typeof(torsafen.NativeOptimizeFlag));
             if (target < 0)
             {
-               target= (int)torsafen.NativeOptimizeFlag.GainRate;
-               return torsafen.NativeOptimizeFlag.GainRate.ToString();
+               target= (int)torsafen.NativeOptimizeFlag.eGainLossRate;
+               return torsafen.NativeOptimizeFlag.eGainLossRate.ToString();
             }
 
             int standardcount = list.GetLength(0);
@@ -267,8 +267,8 @@ namespace ZenleTec.Modules.Entities.Rpt
             {
                 return users[target - standardcount];
             }
-            target=(int)torsafen.NativeOptimizeFlag.GainRate;
-            return torsafen.NativeOptimizeFlag.GainRate.ToString();
+            target=(int)torsafen.NativeOptimizeFlag.eGainLossRate;
+            return torsafen.NativeOptimizeFlag.eGainLossRate.ToString();
         }
         /// <summary>
         /// Same index scheme as GetTargetStr but returns the display description; out of range
@@ -290,7 +290,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                     return users[target - standardcount];
                 }
             }
-            return torsafen.CNativeEnumConvert.ConvertToDescription(torsafen.NativeOptimizeFlag.GainRate);
+            return torsafen.CNativeEnumConvert.ConvertToDescription(torsafen.NativeOptimizeFlag.eGainLossRate);
         }
         /// <summary>
         /// User target names are checked first, so a user target whose text equals a built-in

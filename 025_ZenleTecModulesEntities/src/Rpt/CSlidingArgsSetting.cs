@@ -16,7 +16,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         public CSlidingArgsSetting()
         {
             IsActitive = false;
-            SlidingUnitType = NativeSlidingUnitType.UNIT_MONTH;
+            SlidingUnitType = NativeSlidingUnitType.eMonth;
             SlidingUnitNums = 1;
             OptSegNums = 1;
             IsAddUp = false;
@@ -224,7 +224,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             // With UNIT_BAR the unit count is not checked, so zero or a negative value passes
             // validation.
-            if (SlidingUnitType != NativeSlidingUnitType.UNIT_BAR && SlidingUnitNums < 1)
+            if (SlidingUnitType != NativeSlidingUnitType.eBar && SlidingUnitNums < 1)
             {
                 return String.Format("单位样本时间数 必须大于0！");
             }
@@ -285,7 +285,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             if (IsActitive)
             {
-                AuthenService.PrivilegeDesc desc = AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PRIVILEGE_FUNCTION_SLIP_OPT);
+                AuthenService.PrivilegeDesc desc = AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_SLIDINGOPTIMIZE);
                 if ((!desc.Enable))
                 {
                     IsActitive = false;

@@ -193,8 +193,8 @@ namespace ZenleTec.Modules.Entities.Rpt
                     switch (plotItem.type)
                     {
                         // Text and reference content never produce rows.
-                        case NativeTBLDataType.DataType_Text:
-                        case NativeTBLDataType.DataType_Reference:
+                        case NativeTBLDataType.DataType_String:
+                        case NativeTBLDataType.DataType_NumericRef:
                             break;
                         case NativeTBLDataType.DataType_String:
                             var lsItemsStr = plotItem.content as List<string>;
@@ -206,7 +206,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                                     , lsItemsStr[intKeyCol], intKeyCol, lsItemsStr);
                             }
                             break;
-                        case NativeTBLDataType.DataType_Double:
+                        case NativeTBLDataType.DataType_Numeric:
                             var lsItemsDbl = plotItem.content as List<double>;
                             if (lsItemsDbl != null && lsItemsDbl.Count > 0 && intKeyCol < lsItemsDbl.Count)
                             {
@@ -217,7 +217,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                                     , lsItemsDbl);
                             }
                             break;
-                        case NativeTBLDataType.DataType_Long:
+                        case NativeTBLDataType.DataType_Integer:
                             var lsItemsLng = plotItem.content as List<long>;
                             if (lsItemsLng != null && lsItemsLng.Count > 0 && intKeyCol < lsItemsLng.Count)
                             {
@@ -254,7 +254,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                                 }
                             }
                             break;
-                        case NativeTBLDataType.DataType_Double2DArray:
+                        case NativeTBLDataType.DataType_Numeric2DArray:
                             var lsItemsDblAry = plotItem.content as List<List<double>>;
                             if (lsItemsDblAry != null)
                             {
@@ -268,7 +268,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                                 }
                             }
                             break;
-                        case NativeTBLDataType.DataType_Long2DArray:
+                        case NativeTBLDataType.DataType_Integer2DArray:
                             var lsItemsLngAry = plotItem.content as List<List<long>>;
                             if (lsItemsLngAry != null)
                             {

@@ -352,7 +352,7 @@ namespace ZenleTec.Modules.Entities.Rpt
             // 초기화도 처리함
             if (plotItem == null) return null;
             // A reset is recognised before anything else and carries no table content.
-            if (plotItem.nType == NativeTBPlotItemType.TB_PLT_IT_RESET)
+            if (plotItem.nType == NativeTBPlotItemType.PlotType_Reset)
             {
                 CyvaNix.Log.Logger.Debug("GetPlotData reset");
                 return new CStrategyQuotePlotData(sid, strategy) { IsRerun = true };
@@ -367,8 +367,8 @@ namespace ZenleTec.Modules.Entities.Rpt
             }
 
             // 포맷이 다르면 무시함
-            if ((plotItem.nType != NativeTBPlotItemType.TB_PLT_IT_TABLE
-                    && plotItem.nType != NativeTBPlotItemType.TB_PLT_IT_UNKNOWN)
+            if ((plotItem.nType != NativeTBPlotItemType.PlotType_Table
+                    && plotItem.nType != NativeTBPlotItemType.PlotType_UnKnown)
                 || (plotItem.item == null || plotItem.item.Count < 1))
             {
                 CyvaNix.Log.Logger.Debug(string.Format("GetPlotData not table:{0}", plotItem.nType));
@@ -432,7 +432,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                         // NONE or an unknown name is ignored.
                         if (strAlign == null || strAlign.Length != 2
                             || !Enum.TryParse(strAlign[1].Trim(), out EStrategyQuoteColAlign eColAlign)
-                            || eColAlign == EStrategyQuoteColAlign.NONE)
+                            || eColAlign == EStrategyQuoteColAlign.none)
                         {
                             break;
                         }
@@ -629,7 +629,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 // TB_PLT_IT_CONTROL의 내용을 전체 확인함
                 switch (plotItem.nType)
                 {
-                    case NativeTBPlotItemType.TB_PLT_IT_CONTROL:
+                    case NativeTBPlotItemType.PlotType_Button:
                         #region TB_PLT_IT_CONTROL
                         // 키가 비어있으면 중단함
                         if (string.IsNullOrEmpty(plotItem.key?.legend))
@@ -663,7 +663,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                         var tLst = new List<string>();
                         // A textbox takes one string; other controls take the non-empty items of a
                         // list.
-                        if (ctrlType == PlotControlType.TB_PLT_CONTROLTYPE_TEXTBOX)
+                        if (ctrlType == PlotControlType.Input)
                         {
                             if (!string.IsNullOrEmpty(ctrlValue.content as string))
                             {

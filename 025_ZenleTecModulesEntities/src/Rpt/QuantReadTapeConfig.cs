@@ -379,7 +379,7 @@ namespace ZenleTec.Modules.Entities.Rpt
           SetColDigitAction?.Invoke(colName, src.Digit);
         }
       }
-      if (src.Align != EStrategyQuoteColAlign.Null && col.Align != src.Align)
+      if (src.Align != EStrategyQuoteColAlign.none && col.Align != src.Align)
       {
         col.Align = src.Align;
         if (bRaisChanged)
@@ -652,12 +652,12 @@ namespace ZenleTec.Modules.Entities.Rpt
       {
         return false;
       }
-      if (lsPlotItems.Exists(c => c.nType == torsafen.NativeTBPlotItemType.TPI_TOOL_IFLAG))
+      if (lsPlotItems.Exists(c => c.nType == torsafen.NativeTBPlotItemType.PlotType_Icon))
       {
         this.dtChangeCells.Clear();
         return false;
       }
-      if (lsPlotItems.Exists(c => c.nType != torsafen.NativeTBPlotItemType.TPI_TOOL_QUADRUPLE || c.item == null || c.item.Count != 3 || c.item.Exists(d => "change-row".Equals(d.name))))
+      if (lsPlotItems.Exists(c => c.nType != torsafen.NativeTBPlotItemType.PlotType_ToolBar || c.item == null || c.item.Count != 3 || c.item.Exists(d => "change-row".Equals(d.name))))
       {
         return false;
       }

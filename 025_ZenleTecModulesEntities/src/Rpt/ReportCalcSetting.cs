@@ -49,7 +49,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         public ReportLatestSetting()
         {
             NValue = 1;
-            UnitType = NativeTimeUnitType.NT_DAY;
+            UnitType = NativeTimeUnitType.TU_Day;
         }
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace ZenleTec.Modules.Entities.Rpt
         { 
             get
             {
-                if (UnitType >= NativeTimeUnitType.NT_DAY)
-                    return ((int)UnitType) - (int)NativeTimeUnitType.NT_DAY;
+                if (UnitType >= NativeTimeUnitType.TU_Day)
+                    return ((int)UnitType) - (int)NativeTimeUnitType.TU_Day;
                 else
                     return 0;                    
             }
@@ -123,7 +123,7 @@ namespace ZenleTec.Modules.Entities.Rpt
             {
                 // No range check: the index is added to NT_DAY as is, so it must match the order
                 // of the unit enum.
-                UnitType = (NativeTimeUnitType.NT_DAY + value);
+                UnitType = (NativeTimeUnitType.TU_Day + value);
             }
         }
 
@@ -157,9 +157,9 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             switch (type)
             {
-                case NativeTimeUnitType.NT_WEEK:
+                case NativeTimeUnitType.TU_Week:
                     return "周";
-                case NativeTimeUnitType.NT_MONTH:
+                case NativeTimeUnitType.TU_Month:
                     return "月";
                 // Any unit other than week or month, including those below NT_DAY, is labelled as
                 // day.
@@ -176,9 +176,9 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             return new[]
                 {
-                    new ReportLatestSetting {UnitType = NativeTimeUnitType.NT_DAY},
-                    new ReportLatestSetting {UnitType = NativeTimeUnitType.NT_WEEK},
-                    new ReportLatestSetting {UnitType = NativeTimeUnitType.NT_MONTH},
+                    new ReportLatestSetting {UnitType = NativeTimeUnitType.TU_Day},
+                    new ReportLatestSetting {UnitType = NativeTimeUnitType.TU_Week},
+                    new ReportLatestSetting {UnitType = NativeTimeUnitType.TU_Month},
                 };
         }
 
@@ -192,10 +192,10 @@ namespace ZenleTec.Modules.Entities.Rpt
 
         private static NativeTimeUnitType getValidUnitType(NativeTimeUnitType utype)
         {
-            if (utype >= NativeTimeUnitType.NT_DAY)
+            if (utype >= NativeTimeUnitType.TU_Day)
                 return utype;
             else
-                return NativeTimeUnitType.NT_DAY;
+                return NativeTimeUnitType.TU_Day;
         }
     }
 
@@ -208,9 +208,9 @@ namespace ZenleTec.Modules.Entities.Rpt
         public ReportCalcSetting()
         {
             dInitCapital = 20000000.0;
-            eCalcType = NativeReportCalcType.eRCT_静态;
+            eCalcType = NativeReportCalcType.eFact;
             GroupMulItems = new List<ReportCalcGroupMulItem>();
-            eWeighType = NativeWeighType.eWT_等权;
+            eWeighType = NativeWeighType.eStaticWeigh;
             ReportSettingType = 0;
             LatestSettings = ReportLatestSetting.GetNewSettingsAry();
         }
@@ -311,11 +311,11 @@ namespace ZenleTec.Modules.Entities.Rpt
         [XmlIgnore]
         public bool IsCalcTypeSS
         {
-            get { return (eCalcType == NativeReportCalcType.eRCT_スス); }
+            get { return (eCalcType == NativeReportCalcType.eInvented); }
             set
             {
                 // false always selects the static mode, whatever mode was set before.
-                eCalcType = value ? NativeReportCalcType.eRCT_スス : NativeReportCalcType.eRCT_静态;
+                eCalcType = value ? NativeReportCalcType.eInvented : NativeReportCalcType.eFact;
                 RaisePropertyChanged("IsCalcTypeSS");
             }
         }
@@ -357,16 +357,16 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             // True only while the eRST_LatestChanged bit is set; the other bits are left
             // unchanged.
-            get { return (ReportSettingType & NativeReportSettingType.eRST_LatestChanged) == NativeReportSettingType.eRST_LatestChanged; }
+            get { return (ReportSettingType & NativeReportSettingType.RST_LASTESTTIME) == NativeReportSettingType.RST_LASTESTTIME; }
             set
             {
                 if (value)
                 {
-                    ReportSettingType |= NativeReportSettingType.eRST_LatestChanged;
+                    ReportSettingType |= NativeReportSettingType.RST_LASTESTTIME;
                 }
                 else
                 {
-                    ReportSettingType &= ~NativeReportSettingType.eRST_LatestChanged;
+                    ReportSettingType &= ~NativeReportSettingType.RST_LASTESTTIME;
                 }
             }
         }
@@ -604,7 +604,7 @@ namespace ZenleTec.Modules.Entities.Rpt
 
         public static bool IsEnableLatestSetting(int setting)
         {
-            return (setting & (int)NativeReportSettingType.eRST_LatestChanged) == (int)NativeReportSettingType.eRST_LatestChanged;
+            return (setting & (int)NativeReportSettingType.RST_LASTESTTIME) == (int)NativeReportSettingType.RST_LASTESTTIME;
         }
         /// <summary>
         /// Same bit handling as the overload for NativeCalcSetting below.
@@ -613,11 +613,11 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             if (enable)
             {
-                setting.eReportSettingType |= (int)NativeReportSettingType.eRST_LatestChanged;
+                setting.eReportSettingType |= (int)NativeReportSettingType.RST_LASTESTTIME;
             }
             else
             {
-                setting.eReportSettingType &= ~((int)NativeReportSettingType.eRST_LatestChanged);
+                setting.eReportSettingType &= ~((int)NativeReportSettingType.RST_LASTESTTIME);
             }
         }
 
@@ -625,11 +625,11 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             if (enable)
             {
-                setting.eReportSettingType |= (int)NativeReportSettingType.eRST_LatestChanged;
+                setting.eReportSettingType |= (int)NativeReportSettingType.RST_LASTESTTIME;
             }
             else
             {
-                setting.eReportSettingType &= ~((int)NativeReportSettingType.eRST_LatestChanged);
+                setting.eReportSettingType &= ~((int)NativeReportSettingType.RST_LASTESTTIME);
             }
         }
 

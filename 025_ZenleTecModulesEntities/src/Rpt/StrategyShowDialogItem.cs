@@ -173,13 +173,13 @@ namespace ZenleTec.Modules.Entities.Rpt
                     vals = null;
                     switch (cfgProperty.data.type)
                     {
-                        case NativeTBLDataType.BoolArray: vals = (cfgProperty.data.content as List<bool>)?.Select(c => c.ToString()).ToList(); break;
-                        case NativeTBLDataType.StringArray: vals = cfgProperty.data.content as List<string>; break;
-                        case NativeTBLDataType.LongArray: vals = (cfgProperty.data.content as List<long>)?.Select(c => c.ToString()).ToList(); break;
-                        case NativeTBLDataType.DoubleArray: vals = (cfgProperty.data.content as List<double>)?.Select(c => c.ToString()).ToList(); break;
-                        case NativeTBLDataType.String: vals = new List<string> { cfgProperty.data.content as string }; break;
-                        case NativeTBLDataType.Long: vals = new List<string> { ((long)cfgProperty.data.content).ToString() }; break;
-                        case NativeTBLDataType.Double: vals = new List<string> { ((double)cfgProperty.data.content).ToString() }; break;
+                        case NativeTBLDataType.DataType_BoolArray: vals = (cfgProperty.data.content as List<bool>)?.Select(c => c.ToString()).ToList(); break;
+                        case NativeTBLDataType.DataType_StringArray: vals = cfgProperty.data.content as List<string>; break;
+                        case NativeTBLDataType.DataType_IntegerArray: vals = (cfgProperty.data.content as List<long>)?.Select(c => c.ToString()).ToList(); break;
+                        case NativeTBLDataType.DataType_NumericArray: vals = (cfgProperty.data.content as List<double>)?.Select(c => c.ToString()).ToList(); break;
+                        case NativeTBLDataType.DataType_String: vals = new List<string> { cfgProperty.data.content as string }; break;
+                        case NativeTBLDataType.DataType_Integer: vals = new List<string> { ((long)cfgProperty.data.content).ToString() }; break;
+                        case NativeTBLDataType.DataType_Numeric: vals = new List<string> { ((double)cfgProperty.data.content).ToString() }; break;
                         default: vals = new List<string> { ""/*转换失败则置为空字符串*/ }; break;
                     }
 
@@ -272,7 +272,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         /// <summary>
         /// Shared result meaning the user cancelled, with an empty answer array.
         /// </summary>
-        public static readonly NativeShowDialogResult CancelResult = new NativeShowDialogResult() { type = NativeShowDialogRetType.cancel, dialogRet = new NativeShowDialogRet[] { } };
+        public static readonly NativeShowDialogResult CancelResult = new NativeShowDialogResult() { type = NativeShowDialogRetType.Dlg_Result_Cancel, dialogRet = new NativeShowDialogRet[] { } };
 
 
         /// <summary>
@@ -301,17 +301,17 @@ namespace ZenleTec.Modules.Entities.Rpt
                         var strVal = lsRetStrs[0];
                         switch (aryType)
                         {
-                            case NativeTBLDataType.Bool:
-                            case NativeTBLDataType.BoolArray:
-                                data.type = NativeTBLDataType.Bool; data.content = ctl_bool(strVal); break;
-                            case NativeTBLDataType.Double:
-                            case NativeTBLDataType.DoubleArray:
-                                data.type = NativeTBLDataType.Double; data.content = ctl_double(strVal); break;
-                            case NativeTBLDataType.Long:
-                            case NativeTBLDataType.LongArray:
-                                data.type = NativeTBLDataType.Long; data.content = ctl_long(strVal); break;
+                            case NativeTBLDataType.DataType_Bool:
+                            case NativeTBLDataType.DataType_BoolArray:
+                                data.type = NativeTBLDataType.DataType_Bool; data.content = ctl_bool(strVal); break;
+                            case NativeTBLDataType.DataType_Numeric:
+                            case NativeTBLDataType.DataType_NumericArray:
+                                data.type = NativeTBLDataType.DataType_Numeric; data.content = ctl_double(strVal); break;
+                            case NativeTBLDataType.DataType_Integer:
+                            case NativeTBLDataType.DataType_IntegerArray:
+                                data.type = NativeTBLDataType.DataType_Integer; data.content = ctl_long(strVal); break;
                             default:
-                                data.type = NativeTBLDataType.String; data.content = strVal; break;
+                                data.type = NativeTBLDataType.DataType_String; data.content = strVal; break;
                         }
                     }
                 }
@@ -320,9 +320,9 @@ namespace ZenleTec.Modules.Entities.Rpt
                     data.type = aryType;
                     switch (aryType)
                     {
-                        case NativeTBLDataType.BoolArray: data.content = lsRetStrs.Select(c => ctl_bool(c)).ToList(); break;
-                        case NativeTBLDataType.DoubleArray: data.content = lsRetStrs.Select(c => ctl_double(c)).ToList(); break;
-                        case NativeTBLDataType.LongArray: data.content = lsRetStrs.Select(c => ctl_long(c)).ToList(); break;
+                        case NativeTBLDataType.DataType_BoolArray: data.content = lsRetStrs.Select(c => ctl_bool(c)).ToList(); break;
+                        case NativeTBLDataType.DataType_NumericArray: data.content = lsRetStrs.Select(c => ctl_double(c)).ToList(); break;
+                        case NativeTBLDataType.DataType_IntegerArray: data.content = lsRetStrs.Select(c => ctl_long(c)).ToList(); break;
                         default: data.content = lsRetStrs; break;
                     }
                 }

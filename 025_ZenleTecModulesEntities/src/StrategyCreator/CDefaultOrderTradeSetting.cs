@@ -10,7 +10,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
     {
         public CDefaultOrderTradeSetting()
         {
-            PriceModel = torsafen.NativePriceMode.Latest;
+            PriceModel = torsafen.NativePriceMode.FROM_LASTPRICE;
             // Defaults: latest price, and at most 10 stocks entered.
             MaxEntry = 10;
         }

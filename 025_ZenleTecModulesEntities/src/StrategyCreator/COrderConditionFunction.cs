@@ -201,15 +201,15 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         public static torsafen.NativeConditionFunctionType ConvertToNativeFuncionType (EConditionFunctionType type)
         {
-            torsafen.NativeConditionFunctionType nativeType = torsafen.NativeConditionFunctionType.Original;
+            torsafen.NativeConditionFunctionType nativeType = torsafen.NativeConditionFunctionType.CF_UnKown;
             switch (type)
             {
                 case EConditionFunctionType.Number:
-                    nativeType = torsafen.NativeConditionFunctionType.Number;
+                    nativeType = torsafen.NativeConditionFunctionType.CF_Number;
                     break;
                 case EConditionFunctionType.Function:
                 case EConditionFunctionType.DrawLine:
-                    nativeType = torsafen.NativeConditionFunctionType.Function;
+                    nativeType = torsafen.NativeConditionFunctionType.CF_Function;
                     break;
                 case EConditionFunctionType.Strategy:
                 default:
@@ -226,8 +226,8 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             switch(ConditionFunctionType)
             {
-                case EConditionFunctionType.Indicator:
-                case EConditionFunctionType.Formular:
+                case EConditionFunctionType.Function:
+                case EConditionFunctionType.Strategy:
                     if (!string.IsNullOrEmpty(Name) && !lsFormulars.Contains(Name))
                         lsFormulars.Add(Name);
                     break;

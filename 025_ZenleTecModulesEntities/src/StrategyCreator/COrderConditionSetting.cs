@@ -14,7 +14,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
     {
         public COrderConditionSetting()
         {
-            OperatorType = torsafen.NativeOrderOperatorType.Invalid;
+            OperatorType = torsafen.NativeOrderOperatorType.EOrder_UnKnown;
             LeftValue = new COrderConditionFunction();
             RightValue = new COrderConditionFunction();
             SysFuncs = new List<COrderConditionFunction>();
@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 {
                     id = (uint)Seq,
                     leftValue = null,
-                    type = torsafen.NativeOrderOperatorType.Equal,
+                    type = torsafen.NativeOrderOperatorType.EOrder_EQ,
                     rightValue = SysFuncs.FirstOrDefault()?.ConvertToNative(),
                 };
             }

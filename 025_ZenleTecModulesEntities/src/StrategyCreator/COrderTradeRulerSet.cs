@@ -238,7 +238,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         public string ServiceChargeDesc
         {
             // Any flag other than Yuan is shown as the percent unit.
-            get { return CommissionFlag == ETradeSimulatorCommissionFlag.Yuan ? "元" : "%%"; }
+            get { return CommissionFlag == ETradeSimulatorCommissionFlag.PercentOfTotalAccount ? "元" : "%%"; }
         }
 
         [XmlAttribute]
@@ -362,7 +362,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 setCommission = EnableServiceCharge,
                 commissionDetail = new NativeCommissionRateDetail
                 {
-                    modelType = (CommissionFlag == ETradeSimulatorCommissionFlag.Yuan ? FeeModelType.ModelByYuan : FeeModelType.ModelByPercent),
+                    modelType = (CommissionFlag == ETradeSimulatorCommissionFlag.PercentOfTotalAccount ? FeeModelType.Unit : FeeModelType.Ratio),
                     open = CommissionOpen,
                     close = CommissionClose,
                     closeToday = CommissionCloseToday,

@@ -23,18 +23,18 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             MarketType = EStrategyCreatorMarketType.Future;
 
-            OrderMode = NativeOrderChangeMode.BuyIn;
+            OrderMode = NativeOrderChangeMode.PC_Buy;
 
-            PriceModel = NativePriceMode.TradePrice;
+            PriceModel = NativePriceMode.FROM_LASTPRICE;
             PriceValue = new COrderConditionFunction();
 
-            LeftPriceModel = NativePriceMode.TradePrice;
+            LeftPriceModel = NativePriceMode.FROM_LASTPRICE;
             LeftValue = new COrderConditionFunction();
 
-            RightPriceModel = NativePriceMode.TradePrice;
+            RightPriceModel = NativePriceMode.FROM_LASTPRICE;
             RightValue = new COrderConditionFunction();
 
-            VolumeType = NativeRuleVolumeModeType.AppointVol;
+            VolumeType = NativeRuleVolumeModeType.UserDefVolume;
             Volume = 1.0;
             // Set after VolumeType so the parameter name matches the default AppointVol rule,
             // giving "pTradeVolume".
@@ -152,17 +152,17 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 switch(MarketType)
                 {
                     case EStrategyCreatorMarketType.Stoke:
-                        return OrderMode == NativeOrderChangeMode.BuyIn ? "买入" : "卖出";
+                        return OrderMode == NativeOrderChangeMode.PC_Buy ? "买入" : "卖出";
                     case EStrategyCreatorMarketType.ScreenGoods:
                         return "选股";
                     default:
                         switch(OrderMode)
                         {
-                            case NativeOrderChangeMode.BuyIn:
+                            case NativeOrderChangeMode.PC_Buy:
                                 return "买入开仓";
-                            case NativeOrderChangeMode.BuyOut:
+                            case NativeOrderChangeMode.PC_BuyToCover:
                                 return "卖出平仓";
-                            case NativeOrderChangeMode.SellIn:
+                            case NativeOrderChangeMode.PC_SellShort:
                                 return "卖出开仓";
                             // Any mode not listed here, including SellOut, falls through to the
                             // buy-to-close label.
@@ -274,11 +274,11 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             // Slip and keep prices are two-sided: slip adds the right function to the left, keep
             // subtracts it. Other models use only PriceModel and PriceValue, and the left and
             // right pairs are ignored.
-            if(PriceModel == NativePriceMode.SlipPrice || PriceModel == NativePriceMode.KeepPrice)
+            if(PriceModel == NativePriceMode.FROM_BIDASK || PriceModel == NativePriceMode.FROM_OPENPRICE)
             {
                 priceRule = new CNativeExpressionSetting()
                 {
-                    type = PriceModel == NativePriceMode.SlipPrice ? NativeOrderOperatorType.ADD : NativeOrderOperatorType.SUB,
+                    type = PriceModel == NativePriceMode.FROM_BIDASK ? NativeOrderOperatorType.EOrder_Up : NativeOrderOperatorType.EOrder_Down,
 
                     leftValue = GetPriceFunction(LeftPriceModel, LeftValue),
                     rightValue = GetPriceFunction(RightPriceModel, RightValue)
@@ -288,7 +288,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             {
                 priceRule = new CNativeExpressionSetting()
                 {
-                    type = NativeOrderOperatorType.SINGLE,
+                    type = NativeOrderOperatorType.EOrder_System,
                     leftValue = null,
                     rightValue = GetPriceFunction(PriceModel, PriceValue)
                 };
@@ -296,14 +296,14 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             
             return new CNativeOrderTradeSetting()
             {
-                orderMode = bScreeenGoods ? NativeOrderChangeMode.ScreenGoods : OrderMode,
+                orderMode = bScreeenGoods ? NativeOrderChangeMode.PC_OptStock : OrderMode,
                 tbContext = Context,
                 price = Price,
 
                 priceRule = priceRule,
                 volRule = new CNativeExpressionSetting()
                 {
-                    type = NativeOrderOperatorType.SINGLE,
+                    type = NativeOrderOperatorType.EOrder_System,
                     leftValue = null,
                     rightValue = GetValueFunction()
                 },
@@ -327,11 +327,11 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             // value must be non-null; its conversion also supplies the fields that are kept for
             // built-in models.
             CNativeOrderConditionFunction res = value.ConvertToNative();
-            if (pModel == NativePriceMode.OwnFunction)
+            if (pModel == NativePriceMode.FROM_PLOTFUNC)
                 return res;
 
             res.arrayParams = new System.Collections.Generic.List<NativeStrategyParam>();
-            res.type = NativeConditionFunctionType.STRATEGY_FUNCTION;
+            res.type = NativeConditionFunctionType.CF_Function;
             res.name = CNativeEnumConvert.ConvertToName(pModel, OrderMode);
 
             return res;
@@ -350,27 +350,27 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             {
                 strategyParams.Add(new NativeStrategyParam() {
                     strName = VolumeParamName,
-                    dataType = NativeTBLDataType.TBL_TYPE_NUMBER,
+                    dataType = NativeTBLDataType.DataType_Numeric,
                     defaultValue = Volume.ToString(),
                     enumList = new string[] { }
                 });
             }
             // The per-position ratio rule also receives an unnamed boolean that is "false" for
             // sell modes and "true" for every other mode.
-            if(VolumeType == NativeRuleVolumeModeType.CurrentPosRateEveryOne)
+            if(VolumeType == NativeRuleVolumeModeType.UserPosRatio)
             {
                 strategyParams.Add(new NativeStrategyParam()
                 {
-                    dataType = NativeTBLDataType.TBL_TYPE_BOOL,
+                    dataType = NativeTBLDataType.DataType_Bool,
 
-                    defaultValue = (OrderMode == NativeOrderChangeMode.SellOut || OrderMode == NativeOrderChangeMode.SellIn) ? "false" : "true",
+                    defaultValue = (OrderMode == NativeOrderChangeMode.PC_Sell || OrderMode == NativeOrderChangeMode.PC_SellShort) ? "false" : "true",
                     enumList = new string[] { }
                 });
             }
              
             return new CNativeOrderConditionFunction()
             {
-                type = NativeConditionFunctionType.STRATEGY_FUNCTION,
+                type = NativeConditionFunctionType.CF_Function,
                 name = CNativeEnumConvert.ConvertToName(VolumeType),
                 num = Volume,
                 arrayParams = strategyParams
@@ -386,17 +386,17 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             switch(type)
             {
-                case NativeRuleVolumeModeType.Capital:
+                case NativeRuleVolumeModeType.FixedCapitalRatio:
                     return "pTradeCapitalRatio";
-                case NativeRuleVolumeModeType.Amount:
+                case NativeRuleVolumeModeType.FixedAmount:
                     return "pTradeAmount";
-                case NativeRuleVolumeModeType.Value:
+                case NativeRuleVolumeModeType.UserDefVolume:
                     return "pTradeMarketValue";
                 case NativeRuleVolumeModeType.Lever:
                     return "pTradeLever";
-                case NativeRuleVolumeModeType.CurrentPosRate:
+                case NativeRuleVolumeModeType.UserPosRatio:
                     return "pTradeRatio";
-                case NativeRuleVolumeModeType.CurrentPosRateEveryOne:
+                case NativeRuleVolumeModeType.UserPosRatio:
                     return "pTradePosRatio";
                 default:
                     return "pTradeVolume";
@@ -415,17 +415,17 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             switch (ruleType)
             {
                 case ETraderVolumeRule.Capital:
-                    return NativeRuleVolumeModeType.Capital;
+                    return NativeRuleVolumeModeType.FixedCapitalRatio;
                 case ETraderVolumeRule.Amount:
-                    return NativeRuleVolumeModeType.Amount;
+                    return NativeRuleVolumeModeType.FixedAmount;
                 case ETraderVolumeRule.Value:
-                    return NativeRuleVolumeModeType.Value;
+                    return NativeRuleVolumeModeType.UserDefVolume;
                 case ETraderVolumeRule.Lever:
                     return NativeRuleVolumeModeType.Lever;
                 case ETraderVolumeRule.CurrentPosRate:
-                    return NativeRuleVolumeModeType.CurrentPosRate;
+                    return NativeRuleVolumeModeType.UserPosRatio;
                 default:
-                    return NativeRuleVolumeModeType.AppointVol;
+                    return NativeRuleVolumeModeType.UserDefVolume;
             }
         }
 
@@ -435,8 +435,8 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         [XmlIgnore]
         public static System.Collections.Generic.Dictionary<NativeRuleVolumeModeType, string> PlaceOrderRuleTypeMap
-             = new System.Collections.Generic.Dictionary<NativeRuleVolumeModeType, string>() { { NativeRuleVolumeModeType.AppointVol, "" }, { NativeRuleVolumeModeType.CurrentPosVol, "" },
-                                                                      { NativeRuleVolumeModeType.Capital, "%" }, { NativeRuleVolumeModeType.Amount, "元" },
-                                                                      { NativeRuleVolumeModeType.Value, "元" }, { NativeRuleVolumeModeType.Lever, "倍" }, { NativeRuleVolumeModeType.RevokeRule, "" }, { NativeRuleVolumeModeType.CurrentPosRate, "%" }, { NativeRuleVolumeModeType.CurrentPosRateEveryOne, "%" } };
+             = new System.Collections.Generic.Dictionary<NativeRuleVolumeModeType, string>() { { NativeRuleVolumeModeType.UserDefVolume, "" }, { NativeRuleVolumeModeType.FixedOriginal, "" },
+                                                                      { NativeRuleVolumeModeType.FixedCapitalRatio, "%" }, { NativeRuleVolumeModeType.FixedAmount, "元" },
+                                                                      { NativeRuleVolumeModeType.UserDefVolume, "元" }, { NativeRuleVolumeModeType.Lever, "倍" }, { NativeRuleVolumeModeType.Unknown, "" }, { NativeRuleVolumeModeType.UserPosRatio, "%" }, { NativeRuleVolumeModeType.UserPosRatio, "%" } };
     }
 }

@@ -46,7 +46,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// buy.
         /// </summary>
         [XmlIgnore]
-        public bool IsBuy => OrderMode != NativeOrderChangeMode.BuyOut && OrderMode != NativeOrderChangeMode.SellIn;
+        public bool IsBuy => OrderMode != NativeOrderChangeMode.PC_BuyToCover && OrderMode != NativeOrderChangeMode.PC_SellShort;
 
         [XmlArray("ConditionItems"), XmlArrayItem("ConditionItem")]
         public List<COrderConditionSetting> ConditionItems { get; set; }
@@ -59,7 +59,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             return new CNativeOrderConditionSettingSet()
             {
-                conditionMode = bScreenGoods ? NativeOrderChangeMode.ScreenGoods : OrderMode,
+                conditionMode = bScreenGoods ? NativeOrderChangeMode.PC_OptStock : OrderMode,
                 conditionSetting = ConditionItems.Select(c => c.ConvertToNative()).ToList()
             };
         }

@@ -23,7 +23,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// <summary>
         /// 特殊处理 高频低频确认的类型 
         /// </summary>
-        public const NativeRuleStyleType RuleStyleTypeNoneHighFreq = NativeRuleStyleType.Trade | NativeRuleStyleType.CloseAll | NativeRuleStyleType.Report | NativeRuleStyleType.TradeOpen | NativeRuleStyleType.TradeClose;
+        public const NativeRuleStyleType RuleStyleTypeNoneHighFreq = NativeRuleStyleType.ERuleStyle_Trade | NativeRuleStyleType.ERuleStyle_Stock | NativeRuleStyleType.ERuleStyle_Report | NativeRuleStyleType.ERuleStyle_EntryOnly | NativeRuleStyleType.ERuleStyle_ExitOnly;
 
         /// <summary>
         /// 程序化类型策略
@@ -38,8 +38,8 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             // term and a sample value of 1 until a set or native property replaces them.
             NativeProperty = new CNativeTradeRuleProperty()
             {
-                RuleType = NativeTradeRuleType.User,
-                DataType = NativeRuleDataType.Idx,
+                RuleType = NativeTradeRuleType.ERule_UserModel,
+                DataType = NativeRuleDataType.ERuleDT_SINGLE,
                 VisualType = 1,
                 TermDesc = "10秒",
                 SampleValue = 1
@@ -56,7 +56,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             : this()
         {
             StrategyName = set.StrategyName;
-            ShowFlag = NativeRuleVisualType.Result;
+            ShowFlag = NativeRuleVisualType.ERuleVisual_List;
             Update(set);
         }
 
@@ -67,7 +67,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             // Auth type 3 sets both bits, so IsAuthCondition and IsAuthAuto are both true after an
             // update from a set.
             ExtProperty.AuthType = 3;
-            RuleType = NativeTradeRuleType.User;
+            RuleType = NativeTradeRuleType.ERule_UserModel;
             UpdateSetting(set);
         }
 
@@ -142,8 +142,8 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         public static List<NativeRuleVisualType> VisualEnums = new List<NativeRuleVisualType>
         {
-            NativeRuleVisualType.Tip, NativeRuleVisualType.Result, NativeRuleVisualType.WarningWindow,
-            NativeRuleVisualType.Sound, NativeRuleVisualType.Mail, NativeRuleVisualType.Message, NativeRuleVisualType.Handicap
+            NativeRuleVisualType.ERuleVisual_PosMenu, NativeRuleVisualType.ERuleVisual_List, NativeRuleVisualType.ERuleVisual_MonitorMenu,
+            NativeRuleVisualType.ERuleVisual_Trade, NativeRuleVisualType.ERuleVisual_Mobile, NativeRuleVisualType.ERuleVisual_Mobile, NativeRuleVisualType.ERuleVisual_BoardMenu
         };
 
         /// <summary>
@@ -153,9 +153,9 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         public static string GetVisualTypeDesc(NativeRuleVisualType eValue)
         {
             // 通用的先
-            if (eValue == NativeRuleVisualType.Null)
+            if (eValue == NativeRuleVisualType.ERuleVisual_None)
                 return "无";
-            if (eValue == NativeRuleVisualType.All)
+            if (eValue == NativeRuleVisualType.ERuleVisual_All)
                 return "全部";
 
             List<NativeRuleVisualType> items = new List<NativeRuleVisualType>(VisualEnums.Count);
@@ -205,7 +205,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         public bool IsSystem
         {
-            get { return RuleType == NativeTradeRuleType.System; }
+            get { return RuleType == NativeTradeRuleType.ERule_SystemModel; }
         }
 
         /// <summary>
@@ -330,21 +330,21 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
 
         public bool IsOnlyEntry()
         {
-            return this.RuleStyleType == NativeRuleStyleType.TradeOpen;
+            return this.RuleStyleType == NativeRuleStyleType.ERuleStyle_EntryOnly;
         }
 
         public bool IsOnlyExit()
         {
-            return this.RuleStyleType == NativeRuleStyleType.TradeClose;
+            return this.RuleStyleType == NativeRuleStyleType.ERuleStyle_ExitOnly;
         }
 
         public static bool IsStyleTrade(NativeRuleStyleType styleType)
         {
             switch (styleType)
             {
-                case NativeRuleStyleType.Trade:
-                case NativeRuleStyleType.TradeOpen:
-                case NativeRuleStyleType.TradeClose:
+                case NativeRuleStyleType.ERuleStyle_Trade:
+                case NativeRuleStyleType.ERuleStyle_EntryOnly:
+                case NativeRuleStyleType.ERuleStyle_ExitOnly:
                     return true;
                 default:
                     break;
@@ -357,7 +357,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         public static NativeRuleStyleType TradeStyles()
         {
-            return NativeRuleStyleType.Trade | NativeRuleStyleType.TradeOpen | NativeRuleStyleType.TradeClose;
+            return NativeRuleStyleType.ERuleStyle_Trade | NativeRuleStyleType.ERuleStyle_EntryOnly | NativeRuleStyleType.ERuleStyle_ExitOnly;
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// <summary>
         /// 是否报表
         /// </summary>
-        public bool EnableReport { get { return RuleStyleType == NativeRuleStyleType.Report; } }
+        public bool EnableReport { get { return RuleStyleType == NativeRuleStyleType.ERuleStyle_Report; } }
 
         /// <summary>
         /// 是否保留报表及标记
@@ -417,7 +417,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// <summary>
         /// 是否高频
         /// </summary>
-        public bool EnableHighFreq { get { return RuleStyleType == NativeRuleStyleType.Highfreq; } }
+        public bool EnableHighFreq { get { return RuleStyleType == NativeRuleStyleType.ERuleStyle_Freq; } }
 
         /// <summary>
         /// 模式类型
@@ -566,7 +566,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
 
         public static NativeModuleMode GetSuperModuleMode(CNativeExtendRuleProperty extProperty)
         {
-            return IsSuperAuth(extProperty) ? NativeModuleMode.SuperMode : NativeModuleMode.UserMode;
+            return IsSuperAuth(extProperty) ? NativeModuleMode.MM_SYSTEM : NativeModuleMode.MM_NORMEL;
         }
 
         public static bool IsSuperAuth(CNativeExtendRuleProperty extProperty)
@@ -648,11 +648,11 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 return true;
 
             // 检查特征交易权限 TradeSignalCondition
-            if (IsAuthCondition && !ZenleTec.Services.Authen.AuthenService.Instance.QryTradeAccountPrivilege(tradeUser, (int)brokerID, NativePrivilegeType.TradeSignalCondition).Enable)
+            if (IsAuthCondition && !ZenleTec.Services.Authen.AuthenService.Instance.QryTradeAccountPrivilege(tradeUser, (int)brokerID, NativePrivilegeType.PTA_CONDORDER).Enable)
                 return false;
 
             // 检查程序化交易权限 TradeSignalAuto
-            if (IsAuthAuto && !ZenleTec.Services.Authen.AuthenService.Instance.QryTradeAccountPrivilege(tradeUser, (int)brokerID, NativePrivilegeType.TradeSignalAuto).Enable)
+            if (IsAuthAuto && !ZenleTec.Services.Authen.AuthenService.Instance.QryTradeAccountPrivilege(tradeUser, (int)brokerID, NativePrivilegeType.PTA_PROCEDURALORDER).Enable)
                 return false;
 
             // The account check runs before the super-mode shortcut, so super mode never bypasses
@@ -675,7 +675,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// 判断是否自动模式交易的
         /// </summary>
         /// <returns></returns>
-        public static bool IsTradeAccountEnableAuto(int flag, List<string> limitAccounts, string tradeUser, uint brokerID, NativePrivilegeType privilegeType = NativePrivilegeType.TradeSignalAuto)
+        public static bool IsTradeAccountEnableAuto(int flag, List<string> limitAccounts, string tradeUser, uint brokerID, NativePrivilegeType privilegeType = NativePrivilegeType.PTA_PROCEDURALORDER)
         {
             // 检查交易账户的合法性。
             if (!CheckTradeAccountEnable(flag, limitAccounts, tradeUser, brokerID))
@@ -758,15 +758,15 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             switch (category)
             {
-                case torsafen.NativeCategory.Commodity:
-                case torsafen.NativeCategory.CommodityCombo:
+                case torsafen.NativeCategory.CategoryFutures:
+                case torsafen.NativeCategory.CategoryFutures:
                     return ZenleTec.Modules.Entities.StrategyCreator.EStrategyCreatorMarketType.Future;
-                case torsafen.NativeCategory.Options:
+                case torsafen.NativeCategory.CategoryOptions:
                     return ZenleTec.Modules.Entities.StrategyCreator.EStrategyCreatorMarketType.Options;
-                case torsafen.NativeCategory.Stock:
-                case torsafen.NativeCategory.Etf:
+                case torsafen.NativeCategory.CategoryStocks:
+                case torsafen.NativeCategory.CategoryFunds:
                     return ZenleTec.Modules.Entities.StrategyCreator.EStrategyCreatorMarketType.Stoke;
-                case torsafen.NativeCategory.Index:
+                case torsafen.NativeCategory.CategoryReserve9:
                 default:
                     return ZenleTec.Modules.Entities.StrategyCreator.EStrategyCreatorMarketType.ScreenGoods;
             }
@@ -854,11 +854,11 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             {
                 // Account, symbol and volume are required; a setting missing any of them is
                 // skipped.
-                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemAccount = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.StrArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.AccountID, c.Name));
+                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemAccount = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.DataType_StringArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.AccountID, c.Name));
                 if (itemAccount == null)
                     continue;
 
-                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemSymbol = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.StrArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.Symbol, c.Name));
+                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemSymbol = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.DataType_StringArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.Symbol, c.Name));
                 if (itemSymbol == null)
                     continue;
 
@@ -867,9 +867,9 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 if (itemVolume == null)
                     continue;
 
-                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemSide = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.StrArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeSide, c.Name));
-                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemMarketValue = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.Float && IsDefaultPatternParamName(EPatternDefaultParamEndName.NetMarketValue, c.Name));
-                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemPrice = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.Float && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradePrice, c.Name));
+                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemSide = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.DataType_StringArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeSide, c.Name));
+                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemMarketValue = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.DataType_Numeric && IsDefaultPatternParamName(EPatternDefaultParamEndName.NetMarketValue, c.Name));
+                ZenleTec.Modules.Entities.Tactic.CTacticsParameter itemPrice = item.Parameters.FirstOrDefault(c => c.DataType == torsafen.NativeTBLDataType.DataType_Numeric && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradePrice, c.Name));
 
                 items.Add(itemAccount);
                 items.Add(itemSymbol);
@@ -891,43 +891,43 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
 
         public static bool IsDefaultDateParam(torsafen.NativeTBLDataType type, string name)
         {
-            return type == NativeTBLDataType.DateTime && IsDefaultPatternParamName(EPatternDefaultParamEndName.Date, name);
+            return type == NativeTBLDataType.DataType_TimeStamp && IsDefaultPatternParamName(EPatternDefaultParamEndName.Date, name);
         }
 
         public static bool IsDefaultDateTimeParam(torsafen.NativeTBLDataType type, string name)
         {
-            return type == NativeTBLDataType.DateTime && IsDefaultPatternParamName(EPatternDefaultParamEndName.DateTime, name);
+            return type == NativeTBLDataType.DataType_TimeStamp && IsDefaultPatternParamName(EPatternDefaultParamEndName.DateTime, name);
         }
 
         public static bool IsDefaultCreateDateTimeParam(torsafen.NativeTBLDataType type, string name)
         {
-            return type == NativeTBLDataType.DateTime && IsDefaultPatternParamName(EPatternDefaultParamEndName.CreateDateTime, name);
+            return type == NativeTBLDataType.DataType_TimeStamp && IsDefaultPatternParamName(EPatternDefaultParamEndName.CreateDateTime, name);
         }
 
         public static bool IsDefaultTradeVolumeParam(torsafen.NativeTBLDataType type, string name, bool checkArray = false)
         {
-            return (checkArray ? type == NativeTBLDataType.Array : ZenleTec.Modules.Entities.Tactic.COptimizeParameter.IsNumricType(type)) && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeVolume, name);
+            return (checkArray ? type == NativeTBLDataType.DataType_Array : ZenleTec.Modules.Entities.Tactic.COptimizeParameter.IsNumricType(type)) && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeVolume, name);
         }
 
         public static bool IsDefaultSymbolParam(torsafen.NativeTBLDataType type, string name, bool checkArray = false)
         {
-            torsafen.NativeTBLDataType checkType = checkArray ? torsafen.NativeTBLDataType.StrArray : torsafen.NativeTBLDataType.Str;
+            torsafen.NativeTBLDataType checkType = checkArray ? torsafen.NativeTBLDataType.DataType_StringArray : torsafen.NativeTBLDataType.DataType_String;
             return type == checkType && IsDefaultPatternParamName(EPatternDefaultParamEndName.Symbol, name);
         }
 
         public static bool IsDefaultIndustryParam(torsafen.NativeTBLDataType type, string name)
         {
-            return type == NativeTBLDataType.StrArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.Industry, name);
+            return type == NativeTBLDataType.DataType_StringArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.Industry, name);
         }
 
         public static bool IsDefaultIndustryIDParam(torsafen.NativeTBLDataType type, string name)
         {
-            return type == NativeTBLDataType.StrArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.IndustryID, name);
+            return type == NativeTBLDataType.DataType_StringArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.IndustryID, name);
         }
 
         public static bool IsDefaultBasicDataKeyParam(torsafen.NativeTBLDataType type, string name)
         {
-            return type == NativeTBLDataType.StrArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.DicKey, name);
+            return type == NativeTBLDataType.DataType_StringArray && IsDefaultPatternParamName(EPatternDefaultParamEndName.DicKey, name);
         }
 
         public static bool IsDefaultPriceParam(torsafen.NativeTBLDataType type, string name)
@@ -949,7 +949,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
 
         public static bool IsDefaultSideParam(torsafen.NativeTBLDataType type, string name, bool checkArray = false)
         {
-            torsafen.NativeTBLDataType checkType = checkArray ? torsafen.NativeTBLDataType.StrArray : torsafen.NativeTBLDataType.Str;
+            torsafen.NativeTBLDataType checkType = checkArray ? torsafen.NativeTBLDataType.DataType_StringArray : torsafen.NativeTBLDataType.DataType_String;
             return type == checkType && IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeSide, name);
         }
 
@@ -958,8 +958,8 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             torsafen.NativeOrderChangeMode eSide = ZenleTec.Modules.Entities.StrategyCreator.CPatternItem.GetOrderSideFromValue(value);
             switch (eSide)
             {
-                case NativeOrderChangeMode.SellClose:
-                case NativeOrderChangeMode.BuyClose:
+                case NativeOrderChangeMode.PC_Sell:
+                case NativeOrderChangeMode.PC_BuyToCover:
                 case NativeOrderChangeMode.Unlock:
                     return true;
                 default:
@@ -974,13 +974,13 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             {
                 case "卖出平仓":
                 case "多头出场":
-                    return NativeOrderChangeMode.SellClose;
+                    return NativeOrderChangeMode.PC_Sell;
                 case "卖出开仓":
                 case "空头进场":
-                    return NativeOrderChangeMode.Sell;
+                    return NativeOrderChangeMode.PC_Sell;
                 case "买入平仓":
                 case "空头出场":
-                    return NativeOrderChangeMode.BuyClose;
+                    return NativeOrderChangeMode.PC_BuyToCover;
                 case "解锁":
                     return NativeOrderChangeMode.Unlock;
                 default:
@@ -988,7 +988,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             }
 
             // Any unrecognised text, including buy-open wording, maps to Open.
-            return NativeOrderChangeMode.Open;
+            return NativeOrderChangeMode.PC_Buy;
         }
         #endregion
     }

@@ -20,7 +20,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
     {
         public CPatternSet()
         {
-            DataType = NativeRuleDataType.NoSet;
+            DataType = NativeRuleDataType.ERuleDT_SINGLE;
             MarketType = EStrategyCreatorMarketType.Future;
             MaxTradeCount = 1;
             MaxTradeCountIsMust = true;
@@ -38,7 +38,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             // Set before RuleStyleType so that the style setter can still clear it if the style
             // does not allow a data source.
             EnableDataSource = true;
-            RuleStyleType = NativeRuleStyleType.Trade;
+            RuleStyleType = NativeRuleStyleType.ERuleStyle_Trade;
             PositionMonitor = true;
         }
         /// <summary>
@@ -82,7 +82,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             item.EnableTrade = CPatternItem.IsStyleTrade(RuleStyleType);
             item.PositionMonitor = item.EnableTrade && PositionMonitor;
             item.MulTradeAccount = item.EnableTrade && MulTradeAccount;
-            item.EnableReport = RuleStyleType == NativeRuleStyleType.Report;
+            item.EnableReport = RuleStyleType == NativeRuleStyleType.ERuleStyle_Report;
             item.ReportShared = item.EnableReport && ReportShared;
 
             item.EnableDataSource = EnableDataSource;
@@ -126,7 +126,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             BeginBar = src.BeginBar;
 
 
-            DataRangeSetting.DataRange.CopyFrom(src.DataRangeSetting.DataRange, EDataRangeCopyFlag.MarketType);
+            DataRangeSetting.DataRange.CopyFrom(src.DataRangeSetting.DataRange, EDataRangeCopyFlag.GoodsKey);
             DataRangeSetting.SampleValue = src.DataRangeSetting.SampleValue;
 
 
@@ -191,7 +191,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         [XmlAttribute]
         public bool EnableDataSource { get { return GetProperty(() => EnableDataSource); } set { SetProperty(() => EnableDataSource, value); } }
         [XmlIgnore]
-        public bool EnableDataSourceCanSetting { get { return RuleStyleType != NativeRuleStyleType.DataSource; } }
+        public bool EnableDataSourceCanSetting { get { return RuleStyleType != NativeRuleStyleType.ERuleStyle_Freq; } }
 
         [XmlAttribute]
         public NativeRuleStyleType RuleStyleType
@@ -222,7 +222,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         [XmlAttribute]
         public bool ReportShared { get { return GetProperty(() => ReportShared); } set { SetProperty(() => ReportShared, value); } }
         [XmlIgnore]
-        public bool ReportSharedCanSetting { get { return RuleStyleType == NativeRuleStyleType.Report; } }
+        public bool ReportSharedCanSetting { get { return RuleStyleType == NativeRuleStyleType.ERuleStyle_Report; } }
 
 
         [XmlAttribute]
@@ -248,7 +248,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                     if (CPatternItem.IsDefaultSideParam(param.DataType, param.Name, false))
                     {
                         var side = CPatternItem.GetOrderSideFromValue(param.Value);
-                        if (side == NativeOrderChangeMode.OpenSell || side == NativeOrderChangeMode.AutoPos)
+                        if (side == NativeOrderChangeMode.PC_SellShort || side == NativeOrderChangeMode.AutoPos)
                         {
                             bHasSet = true;
                         }
@@ -283,9 +283,9 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             DataRangeSetting dest = new DataRangeSetting(setting);
             dest.EnableSampleEndDate = false;
-            if (dest.RangeType != NativeDataRangeType.ByDate)
+            if (dest.RangeType != NativeDataRangeType.BEGINEND)
             {
-                dest.RangeType = NativeDataRangeType.ByDate;
+                dest.RangeType = NativeDataRangeType.BEGINEND;
                 dest.SampleStartDate = NormalCommon.UnixMillTimeToDateTime(lBeginTime);
 
             }

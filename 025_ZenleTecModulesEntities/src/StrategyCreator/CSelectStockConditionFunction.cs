@@ -221,7 +221,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                     return "0";
                 case ETacPlotType.PlotBool:
                     return "false";
-                case ETacPlotType.PlotTag:
+                case ETacPlotType.PlotString:
                 default:
                     break;
             }

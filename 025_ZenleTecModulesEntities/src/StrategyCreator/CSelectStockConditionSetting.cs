@@ -102,7 +102,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             {
                 switch (LeftValue.PlotType)
                 {
-                    case ETacPlotType.PlotTag:
+                    case ETacPlotType.PlotString:
                         return "字符串型";
                     case ETacPlotType.PlotBool:
                         return "布尔型";
@@ -181,7 +181,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             string strInit = GetSeqDesc(seq);
             switch(plotType)
             {
-                case ETacPlotType.PlotTag:
+                case ETacPlotType.PlotString:
                     return strInit + " != ''";
                 case ETacPlotType.PlotNumeric:
                     return strInit + " > 0";

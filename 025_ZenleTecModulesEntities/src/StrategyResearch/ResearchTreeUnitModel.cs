@@ -499,7 +499,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 				//是指数类型(公式生成的是指数)，否则是单边品种(主力、次主力)
 				//此处判断的是是否单边行情，因此指数公式图层添加的时候，设置flag等于1；国内期货逐步弃用，而国外期货交割月份有标识
 				//因此底层在添加公式图层的时候，flagtype能区分出单边行情类型
-				var source = layerSetting.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.LayerFlagTypePrincipal)
+				var source = layerSetting.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.LAYERFLAG_NONE)
 					? eTradeGoodsSource.User
 					: eTradeGoodsSource.Formular;
 

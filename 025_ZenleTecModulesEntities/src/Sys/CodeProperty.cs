@@ -45,7 +45,7 @@ namespace ZenleTec.Modules.Entities.Sys
         public CodeProperty()
         {
             NativeCodeProperty = new NativeCodeProperty();
-            NativeCodeProperty.region = NativeTimeZone.eTimeZoneCST;
+            NativeCodeProperty.region = NativeTimeZone.TZ_AS_SHANGHAI;
             NativeCodeProperty.futureProperty = new NativeFutureProperty();
 
             codeKey = new GoodsKey(NativeCodeProperty.codeId);
@@ -259,7 +259,7 @@ namespace ZenleTec.Modules.Entities.Sys
 
                 if (bOldStock != bNewStock)
                 {
-                    UnitType = bNewStock ? NativeQunantityUnitType.QUNATITYUNIT_BYSHARES : NativeQunantityUnitType.QUNATITYUNIT_BYMONEY;
+                    UnitType = bNewStock ? NativeQunantityUnitType.QU_SHARE : NativeQunantityUnitType.QU_HAND;
                 }
             }
         }
@@ -519,7 +519,7 @@ namespace ZenleTec.Modules.Entities.Sys
         /// </summary>
         public static bool IsRealRegion(NativeTimeZone region)
         {
-            if (region == NativeTimeZone.eTimeZoneNone || region == NativeTimeZone.eTimeZoneOthers)
+            if (region == NativeTimeZone.TZ_UNKNOWN || region == NativeTimeZone.TZ_UTC)
             {
                 return false;
             }

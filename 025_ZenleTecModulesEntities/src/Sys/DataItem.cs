@@ -61,7 +61,7 @@ namespace ZenleTec.Modules.Entities.Sys
             {
                 Name = categoryID.CategoryCode;
             }
-            else if (categoryID.BigCategory == NativeCategory.INDEX || categoryID.BigCategory == NativeCategory.COMMODITY)
+            else if (categoryID.BigCategory == NativeCategory.CategoryReserve9 || categoryID.BigCategory == NativeCategory.CategoryFutures)
             {
                 Name = categoryID.CategoryName;
             }

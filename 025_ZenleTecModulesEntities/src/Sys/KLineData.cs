@@ -26,19 +26,19 @@ namespace ZenleTec.Modules.Entities.Sys
             // These branches assume NativeTimeType values grow with period length. Tick is tested
             // first and day and longer next, so an hourly bar is not caught by the minute branch.
             // Periods below one minute show seconds.
-            if (type == NativeTimeType.eTickTime)
+            if (type == NativeTimeType.T1)
             {
                 Time = DateTime.ToString("yyyy/MM/dd HH:mm:ss:fff");
             }
-            else if (type >= NativeTimeType.e1Day)
+            else if (type >= NativeTimeType.D1)
             {
                 Time = DateTime.ToString("yyyy/MM/dd");
             }
-            else if (type >= NativeTimeType.e1Hour)
+            else if (type >= NativeTimeType.H1)
             {
                 Time = DateTime.ToString("yyyy/MM/dd HH");
             }
-            else if (type >= NativeTimeType.e1Min)
+            else if (type >= NativeTimeType.M1)
             {
                 Time = DateTime.ToString("yyyy/MM/dd HH:mm");
             }
@@ -138,7 +138,7 @@ namespace ZenleTec.Modules.Entities.Sys
 
             TimeSelectedType = ETimeSelectedType.Forward;
 
-            SelectedBigCategory=NativeCategory.eCategoryFutures;
+            SelectedBigCategory=NativeCategory.CategoryFutures;
         }
 
         public EDataDoing DataDoing { get; set; }
@@ -332,7 +332,7 @@ namespace ZenleTec.Modules.Entities.Sys
 
             TimeSelectedType = ETimeSelectedType.Forward;
 
-            SelectedBigCategory = NativeCategory.eCategoryFutures;
+            SelectedBigCategory = NativeCategory.CategoryFutures;
         }
 
         public DateTime StartDate { get; set; }

@@ -8,7 +8,7 @@ namespace ZenleTec.Modules.Entities.Sys
         {
             // Defaults to a range counted in days, 15 days. RefreshBarSamples is 100 and applies
             // to the bar count type.
-            RefreshType = torsafen.NativeRefreshType.REFRESH_DAY_NUMS;
+            RefreshType = torsafen.NativeRefreshType.eLatestDays;
             RefreshBarSamples = 100;
             RefreshDays = 15;
         }
@@ -66,7 +66,7 @@ namespace ZenleTec.Modules.Entities.Sys
             return new NativeRefreshRange()
             {
 
-                refresh_type = NativeRefreshType.REFRESH_DAY_NUMS,
+                refresh_type = NativeRefreshType.eLatestDays,
             };
 
         }

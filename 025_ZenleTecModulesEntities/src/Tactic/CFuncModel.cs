@@ -21,7 +21,7 @@ namespace ZenleTec.Modules.Entities.Tactic
         /// Backs Code, Author and TacticsType, so changing those properties changes the key
         /// returned by NativeStrategyKey.
         /// </summary>
-        private CNativeStrategyKey nativeStrategyKey = new CNativeStrategyKey() { author = string.Empty, strName = string.Empty, type = NativeStrategyType.NST_UNKNOWN };
+        private CNativeStrategyKey nativeStrategyKey = new CNativeStrategyKey() { author = string.Empty, strName = string.Empty, type = NativeStrategyType.EStrategyType_UNKNOWN };
 
         [XmlIgnore]
         public bool IsSourceInfoUpdated = false;
@@ -76,12 +76,12 @@ namespace ZenleTec.Modules.Entities.Tactic
             IsHasTradeFunc = nativeStrategy.HasTradeFunc();
             IsHasPickStokeFunc = nativeStrategy.HasPickStockFunc();
             IsCompile = nativeStrategy.IsCompiled();
-            TacticsCategory = nativeStrategy.IsFormula() ? ETacticsCategory.Formula : ETacticsCategory.Func;
+            TacticsCategory = nativeStrategy.IsFormula() ? ETacticsCategory.Formular : ETacticsCategory.Func;
             IsSrcCodeEmpty = nativeStrategy.IsNoContent();
             IsSrcCodeInvisible = nativeStrategy.IsInvisible();
             IsSightLess = false;
-            ShowMode = nativeStrategy.IsShowInMain() ? ETacticShowMode.Main : ETacticShowMode.Sub;
-            ScaleMode = nativeStrategy.IsShowAbsScale() ? ETacticScaleMode.Auto : ETacticScaleMode.Relative;
+            ShowMode = nativeStrategy.IsShowInMain() ? ETacticShowMode.Main : ETacticShowMode.Child;
+            ScaleMode = nativeStrategy.IsShowAbsScale() ? ETacticScaleMode.Relative : ETacticScaleMode.Relative;
             ChildSysFuncs = new List<CFuncModel>();
             ParentTactics = new List<CFuncModel>();
             IsHavePlotInfo = nativeStrategy.GetPlotInfo().Length != 0;
@@ -125,7 +125,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             IsSrcCodeInvisible = nativeStrategy.IsInvisible();
             IsSightLess = false;
             EncryType = nativeStrategy.IsEncrypted() ? ETacticEncry.True : ETacticEncry.False;
-            ScaleMode = nativeStrategy.IsShowAbsScale() ? ETacticScaleMode.Auto : ETacticScaleMode.Relative;
+            ScaleMode = nativeStrategy.IsShowAbsScale() ? ETacticScaleMode.Relative : ETacticScaleMode.Relative;
             IsHavePlotInfo = nativeStrategy.GetPlotInfo().Length != 0;
 
             GroupName = nativeStrategy.GetGroupName();
@@ -196,7 +196,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                 // An empty author on a user formula or function means the logged-in user wrote it.
                 if (string.IsNullOrEmpty(nativeStrategyKey.author))
                 {
-                    if (TacticsType == NativeStrategyType.NST_STRATEGY_USER || TacticsType == NativeStrategyType.NST_TACTIC_USER)
+                    if (TacticsType == NativeStrategyType.EStrategyType_UserFormula || TacticsType == NativeStrategyType.EStrategyType_UserFunction)
                     {
                         return AuthenService.Instance.UserName;
                     }
@@ -329,8 +329,8 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             get
             {
-                return TacticsType == NativeStrategyType.NST_TACTIC_USER || TacticsType == NativeStrategyType.NST_STRATEGY_USER
-                    || TacticsType == NativeStrategyType.NST_STRATEGY_MARKET || TacticsType == NativeStrategyType.NST_TACTIC_MARKET;
+                return TacticsType == NativeStrategyType.EStrategyType_UserFunction || TacticsType == NativeStrategyType.EStrategyType_UserFormula
+                    || TacticsType == NativeStrategyType.EStrategyType_EmbedFormula || TacticsType == NativeStrategyType.EStrategyType_UserDefsFunction;
             }
         }
 
@@ -384,12 +384,12 @@ namespace ZenleTec.Modules.Entities.Tactic
         /// </summary>
         public static bool IsReturnTypeNumric(NativeTBLReturnType rType)
         {
-            if(rType == NativeTBLReturnType.NTRT_BOOL ||
-                rType == NativeTBLReturnType.NTRT_NUMERIC)
+            if(rType == NativeTBLReturnType.ReturnType_Bool ||
+                rType == NativeTBLReturnType.ReturnType_Numeric)
             {
                 return true;
             }
-            return rType == NativeTBLReturnType.NTRT_UNKNOWN;
+            return rType == NativeTBLReturnType.ReturnType_VOID;
         }
 
         public static bool IsHaveRefOrSerParam(List<NativeStrategyParam> lsParams)
@@ -739,13 +739,13 @@ namespace ZenleTec.Modules.Entities.Tactic
             // Types not listed, including the market types, are described as system functions.
             switch (tacticType)
             {
-                case NativeStrategyType.NST_STRATEGY_USER:
+                case NativeStrategyType.EStrategyType_UserFormula:
                     return "用户公式";
-                case NativeStrategyType.NST_TACTIC_USER:
+                case NativeStrategyType.EStrategyType_UserFunction:
                     return "用户函数";
-                case NativeStrategyType.NST_TACTIC_BUILTIN:
+                case NativeStrategyType.EStrategyType_SysFunc:
                     return "内建";
-                case NativeStrategyType.NST_TACTIC_EMBED:
+                case NativeStrategyType.EStrategyType_EmbedFunction:
                     return "内建函数";
                 default:
                     return "系统函数";
@@ -761,11 +761,11 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             switch (tacticType)
             {
-                case NativeStrategyType.NST_TACTIC_BUILTIN:
-                case NativeStrategyType.NST_TACTIC_EMBED:
+                case NativeStrategyType.EStrategyType_SysFunc:
+                case NativeStrategyType.EStrategyType_EmbedFunction:
                     return "内建";
-                case NativeStrategyType.NST_STRATEGY_USER:
-                case NativeStrategyType.NST_TACTIC_USER:
+                case NativeStrategyType.EStrategyType_UserFormula:
+                case NativeStrategyType.EStrategyType_UserFunction:
                     return "用户";
                 default:
                     return "系统";

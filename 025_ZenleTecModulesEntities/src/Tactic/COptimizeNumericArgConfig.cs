@@ -20,7 +20,7 @@ namespace ZenleTec.Modules.Entities.Tactic
         /// </summary>
         public COptimizeNumericArgConfig()
         {
-            SequenceType = NativeSequenceType.SEQ_TYPE_LINEAR;
+            SequenceType = NativeSequenceType.ARITHMETIC_PROGRESSION;
             SequenceConfigValues = new List<double>();
         }
 
@@ -29,13 +29,13 @@ namespace ZenleTec.Modules.Entities.Tactic
         /// </summary>
         public COptimizeNumericArgConfig(double dMin,double dMax,double dStep)
         {
-            SequenceType = NativeSequenceType.SEQ_TYPE_LINEAR;
+            SequenceType = NativeSequenceType.ARITHMETIC_PROGRESSION;
             SequenceConfigValues = new List<double> {dMin, dMax, dStep};
         }
 
         public void Reset(double dMin, double dMax, double dStep)
         {
-            SequenceType = NativeSequenceType.SEQ_TYPE_LINEAR;
+            SequenceType = NativeSequenceType.ARITHMETIC_PROGRESSION;
             SequenceConfigValues = new List<double> { dMin, dMax, dStep };
         }
         /// <summary>
@@ -136,14 +136,14 @@ namespace ZenleTec.Modules.Entities.Tactic
             }
             switch (SequenceType)
             {
-                case NativeSequenceType.SEQ_TYPE_EXPONENTIAL:
-                case NativeSequenceType.SEQ_TYPE_FIBONACCI:
+                case NativeSequenceType.GEOMETRIC_PROGRESSION:
+                case NativeSequenceType.FIBONACCI_SEQUENCE:
                     StringBuilder sb = new StringBuilder();
                     sb.AppendFormat("{0},{1},", BeginSeq, EndSeq);
                     sb.Append(string.Join<double>(",", SequenceConfigValues));
                     StrConfigDesc = sb.ToString();
                     break;
-                case NativeSequenceType.SEQ_TYPE_PROGRESSIVE_1:
+                case NativeSequenceType.PERCENT_PROGRESSION:
                     {
                         // For the progressive type only entries 4 to 6 (min, max, step) are shown;
                         // with fewer than seven values the previous description is left as it was.
@@ -171,7 +171,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                 return true;
             // For the progressive type the first four entries (original, percent, count, digits)
             // are ignored, so only the computed min, max and step decide the difference.
-            int beginIndex = (SequenceType == NativeSequenceType.SEQ_TYPE_PROGRESSIVE_1) ? 4 : 0;
+            int beginIndex = (SequenceType == NativeSequenceType.PERCENT_PROGRESSION) ? 4 : 0;
             for (int i = beginIndex; i < nCount; ++i)
             {
                 // Values count as equal within 0.000001 to absorb floating-point noise.
@@ -179,7 +179,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                     return true;
             }
             // Begin and end indexes matter only for exponential and Fibonacci sequences.
-            if ((SequenceType == NativeSequenceType.SEQ_TYPE_EXPONENTIAL || SequenceType == NativeSequenceType.SEQ_TYPE_FIBONACCI) &&
+            if ((SequenceType == NativeSequenceType.GEOMETRIC_PROGRESSION || SequenceType == NativeSequenceType.FIBONACCI_SEQUENCE) &&
                 (BeginSeq != src.BeginSeq || EndSeq != src.EndSeq))
                 return true;
             return false;
@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             List<double> listValues = SequenceConfigValues;
             // Needs at least original, percent, count and digits; otherwise nothing is reset.
-            if (SequenceType != NativeSequenceType.SEQ_TYPE_PROGRESSIVE_1 || listValues.Count < 4)
+            if (SequenceType != NativeSequenceType.PERCENT_PROGRESSION || listValues.Count < 4)
                 return false;
             int nDigits = Convert.ToInt32(listValues[3]);
             // Range is original plus or minus the percent, e.g. 20 with 10% and 1 digit gives 18
@@ -231,19 +231,19 @@ namespace ZenleTec.Modules.Entities.Tactic
             List<double> listRet = new List<double>();
             switch (SequenceType)
             {
-                case NativeSequenceType.SEQ_TYPE_LINEAR:
+                case NativeSequenceType.ARITHMETIC_PROGRESSION:
                     if (SequenceConfigValues.Count >= 3)
                         listRet = SequenceConfigValues.GetRange(0, 3);
                     break;
-                case NativeSequenceType.SEQ_TYPE_EXPONENTIAL:
+                case NativeSequenceType.GEOMETRIC_PROGRESSION:
                     if (SequenceConfigValues.Count >= 2)
                         listRet = SequenceConfigValues.GetRange(0, 2);
                     break;
-                case NativeSequenceType.SEQ_TYPE_FIBONACCI:
+                case NativeSequenceType.FIBONACCI_SEQUENCE:
                     if (SequenceConfigValues.Count >= 1)
                         listRet = SequenceConfigValues.GetRange(0, 1);
                     break;
-                case NativeSequenceType.SEQ_TYPE_PROGRESSIVE_1:
+                case NativeSequenceType.PERCENT_PROGRESSION:
                     if (SequenceConfigValues.Count >= 7)
                         listRet = SequenceConfigValues.GetRange(0, 7);
                     break;

@@ -19,7 +19,7 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             StrategyName = string.Empty;
             StrategyAuthor = string.Empty;
-            DataType = NativeTBLDataType.NTDT_Double;
+            DataType = NativeTBLDataType.DataType_Numeric;
             Enums = new List<string>();
             NumericArgConfig = new COptimizeNumericArgConfig();
             // The config description depends on IsNumric, so DataType must be assigned before this
@@ -75,7 +75,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             }
             Orignal = dVal;
         }
-        public COptimizeParameter(string name, double orignal, string strnotes, List<string> enumlist, NativeTBLDataType type = NativeTBLDataType.NTDT_Double)
+        public COptimizeParameter(string name, double orignal, string strnotes, List<string> enumlist, NativeTBLDataType type = NativeTBLDataType.DataType_Numeric)
         {
             StrategyName = string.Empty;
             StrategyAuthor = string.Empty;
@@ -92,7 +92,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             string strategyName, string strategyAuthor,
             string name, double orignal,
             string strnotes, List<string> enumlist,
-           double dMin, double dMax, double dStep, bool enable, NativeTBLDataType type = NativeTBLDataType.NTDT_Double)
+           double dMin, double dMax, double dStep, bool enable, NativeTBLDataType type = NativeTBLDataType.DataType_Numeric)
         {
             StrategyName = strategyName;
             StrategyAuthor = strategyAuthor;
@@ -110,7 +110,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                     string strategyName, string strategyAuthor,
                     string name, double orignal,
                     string strnotes, List<string> enumlist,
-                    COptimizeNumericArgConfig numericArgConfig, bool enable, NativeTBLDataType type = NativeTBLDataType.NTDT_Double)
+                    COptimizeNumericArgConfig numericArgConfig, bool enable, NativeTBLDataType type = NativeTBLDataType.DataType_Numeric)
         {
             StrategyName = strategyName;
             StrategyAuthor = strategyAuthor;
@@ -142,8 +142,8 @@ namespace ZenleTec.Modules.Entities.Tactic
             else Enums = new List<string>();
             switch (DataType)
             {
-                case NativeTBLDataType.NTDT_Double:
-                case NativeTBLDataType.NTDT_Int:
+                case NativeTBLDataType.DataType_Numeric:
+                case NativeTBLDataType.DataType_Integer:
                     // EnabledOrignal is the inverse of EnabledStep, so this overwrites the
                     // is_optimize value assigned above for numeric types.
                     EnabledOrignal = src.arg_num.bOnlyChgInitValue;
@@ -152,7 +152,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                     // not taken from arg_string.
                     StrValue = GetOrignalString();
                     break;
-                case NativeTBLDataType.NTDT_Bool:
+                case NativeTBLDataType.DataType_Bool:
                     StrValue = src.arg_bool.ToString();
                     break;
                 default: StrValue = src.arg_string; break;
@@ -288,7 +288,7 @@ namespace ZenleTec.Modules.Entities.Tactic
         public static string GetNumricString(double value, NativeTBLDataType type)
         {
             decimal decimalValue = (decimal)value;
-            return decimalValue.ToString(type == NativeTBLDataType.NTDT_Int ? NormalCommon.GeDigitsFormatString(0, false) : NormalCommon.GeDigitsFormatString(6, false));
+            return decimalValue.ToString(type == NativeTBLDataType.DataType_Integer ? NormalCommon.GeDigitsFormatString(0, false) : NormalCommon.GeDigitsFormatString(6, false));
         }
 
         public static string GetDataTypeDesc(NativeTBLDataType type, List<string> enums)
@@ -296,11 +296,11 @@ namespace ZenleTec.Modules.Entities.Tactic
             string strType = string.Empty;
             switch (type)
             {
-                case NativeTBLDataType.NTDT_Int:
-                case NativeTBLDataType.NTDT_Double:
+                case NativeTBLDataType.DataType_Integer:
+                case NativeTBLDataType.DataType_Numeric:
                     strType = "数值型";
                     break;
-                case NativeTBLDataType.NTDT_Enum:
+                case NativeTBLDataType.DataType_Enum:
                     // Enum-typed parameters without enum items are shown as plain strings.
                     if (enums != null && enums.Count > 0)
                     {
@@ -308,7 +308,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                     }
                     else strType = "字符串";
                     break;
-                case NativeTBLDataType.NTDT_Bool:
+                case NativeTBLDataType.DataType_Bool:
                     return "布尔型";
                 default: strType = CNativeEnumConvert.ConvertToChName(type); break;
             }
@@ -324,8 +324,8 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             switch (type)
             {
-                case NativeTBLDataType.NTDT_Int:
-                case NativeTBLDataType.NTDT_Double:
+                case NativeTBLDataType.DataType_Integer:
+                case NativeTBLDataType.DataType_Numeric:
                     double dValue = 0.0;
                     if (!double.TryParse(value, out dValue))
                     {
@@ -342,7 +342,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                         return DefineHelper.Instance.TacParameterMin.ToString();
                     }
                     break;
-                case NativeTBLDataType.NTDT_Bool:
+                case NativeTBLDataType.DataType_Bool:
                     bool bResult;
                     // Throws if value is null, since ToLower is called before parsing.
                     if (!bool.TryParse(value.ToLower(), out bResult))
@@ -381,8 +381,8 @@ namespace ZenleTec.Modules.Entities.Tactic
             bool bNumric = false;
             switch (type)
             {
-                case NativeTBLDataType.NTDT_Double:
-                case NativeTBLDataType.NTDT_Int:
+                case NativeTBLDataType.DataType_Numeric:
+                case NativeTBLDataType.DataType_Integer:
                     bNumric = true;
                     break;
                 default: break;
@@ -417,14 +417,14 @@ namespace ZenleTec.Modules.Entities.Tactic
             info.arg_num = NumericArgConfig.ConvertToNative();
             switch (DataType)
             {
-                case NativeTBLDataType.NTDT_Double:
-                case NativeTBLDataType.NTDT_Int:
+                case NativeTBLDataType.DataType_Numeric:
+                case NativeTBLDataType.DataType_Integer:
                     // Overrides whatever flag ConvertToNative produced, so the engine always
                     // receives the current EnabledOrignal.
                     info.arg_num.bOnlyChgInitValue = EnabledOrignal;
                     info.arg_num.dInitValue = Orignal;
                     break;
-                case NativeTBLDataType.NTDT_Bool:
+                case NativeTBLDataType.DataType_Bool:
                     bool bResult = false;
                     // An unparsable StrValue is sent as false.
                     bool.TryParse(StrValue,out bResult);

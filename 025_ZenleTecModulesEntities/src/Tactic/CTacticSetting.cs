@@ -249,7 +249,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                         // parameter type is.
                         OriginalParamters.Add(new COptimizeParameter(
                             Master.Code, Master.Author, item.param.strName, dval, item.param.strNotes, item.param.enumList.ToList(),
-                            item.dMin, item.dMax, item.dStep, true, NativeTBLDataType.DTBL_TYPE_TA_REAL));
+                            item.dMin, item.dMax, item.dStep, true, NativeTBLDataType.DataType_Numeric));
                     }
                 }
 

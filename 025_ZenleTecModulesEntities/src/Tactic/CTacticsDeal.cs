@@ -75,22 +75,22 @@ namespace ZenleTec.Modules.Entities.Tactic
                 // An unknown native style leaves TradeLineStyle at its zero value.
                 switch (tacticstradeline.eLineStyle)
                 {
-                    case NativeLineStyle.LineType_Solid:
+                    case NativeLineStyle.ELineStyle_Solid:
                         TradeLineStyle = ETacticsLineStyle.LineType_Solid;
                         break;
-                    case NativeLineStyle.LineType_Dashed:
+                    case NativeLineStyle.ELineStyle_Dash:
                         TradeLineStyle = ETacticsLineStyle.LineType_Dashed;
                         break;
-                    case NativeLineStyle.LineType_Dash_PoZhe:
+                    case NativeLineStyle.ELineStyle_Broken:
                         TradeLineStyle = ETacticsLineStyle.LineType_Dash_PoZhe;
                         break;
-                    case NativeLineStyle.LineType_Dash_DianHua:
+                    case NativeLineStyle.ELineStyle_Dash_Dot:
                         TradeLineStyle = ETacticsLineStyle.LineType_Dash_DianHua;
                         break;
-                    case NativeLineStyle.LineType_Hollow:
+                    case NativeLineStyle.ELineStyle_Hollow:
                         TradeLineStyle = ETacticsLineStyle.LineType_Hollow;
                         break;
-                    case NativeLineStyle.LineType_Fill:
+                    case NativeLineStyle.ELineStyle_Fill:
                         TradeLineStyle = ETacticsLineStyle.LineType_Fill;
                         break;
                 }
@@ -111,22 +111,22 @@ namespace ZenleTec.Modules.Entities.Tactic
             switch (TradeLineStyle)
             {
                 case ETacticsLineStyle.LineType_Solid:
-                    _dealSetting.eLineStyle = NativeLineStyle.LineType_Solid;
+                    _dealSetting.eLineStyle = NativeLineStyle.ELineStyle_Solid;
                     break;
                 case ETacticsLineStyle.LineType_Dashed:
-                    _dealSetting.eLineStyle = NativeLineStyle.LineType_Dashed;
+                    _dealSetting.eLineStyle = NativeLineStyle.ELineStyle_Dash;
                     break;
                 case ETacticsLineStyle.LineType_Dash_PoZhe:
-                    _dealSetting.eLineStyle = NativeLineStyle.LineType_Dash_PoZhe;
+                    _dealSetting.eLineStyle = NativeLineStyle.ELineStyle_Broken;
                     break;
                 case ETacticsLineStyle.LineType_Dash_DianHua:
-                    _dealSetting.eLineStyle = NativeLineStyle.LineType_Dash_DianHua;
+                    _dealSetting.eLineStyle = NativeLineStyle.ELineStyle_Dash_Dot;
                     break;
                 case ETacticsLineStyle.LineType_Hollow:
-                    _dealSetting.eLineStyle = NativeLineStyle.LineType_Hollow;
+                    _dealSetting.eLineStyle = NativeLineStyle.ELineStyle_Hollow;
                     break;
                 case ETacticsLineStyle.LineType_Fill:
-                    _dealSetting.eLineStyle = NativeLineStyle.LineType_Fill;
+                    _dealSetting.eLineStyle = NativeLineStyle.ELineStyle_Fill;
                     break;
             }
             return _dealSetting;

@@ -67,22 +67,22 @@ namespace ZenleTec.Modules.Entities.Tactic
             {
                 switch (linetype.eLineStyle)
                 {
-                    case NativeLineStyle.LineType_Solid:
+                    case NativeLineStyle.ELineStyle_Solid:
                         LineStyle = ETacticsLineStyle.LineType_Solid;
                         break;
-                    case NativeLineStyle.LineType_Dashed:
+                    case NativeLineStyle.ELineStyle_Dash:
                         LineStyle = ETacticsLineStyle.LineType_Dashed;
                         break;
-                    case NativeLineStyle.LineType_Dash_PoZhe:
+                    case NativeLineStyle.ELineStyle_Broken:
                         LineStyle = ETacticsLineStyle.LineType_Dash_PoZhe;
                         break;
-                    case NativeLineStyle.LineType_Dash_DianHua:
+                    case NativeLineStyle.ELineStyle_Dash_Dot:
                         LineStyle = ETacticsLineStyle.LineType_Dash_DianHua;
                         break;
-                    case NativeLineStyle.LineType_Hollow:
+                    case NativeLineStyle.ELineStyle_Hollow:
                         LineStyle = ETacticsLineStyle.LineType_Hollow;
                         break;
-                    case NativeLineStyle.LineType_Fill:
+                    case NativeLineStyle.ELineStyle_Fill:
                         LineStyle = ETacticsLineStyle.LineType_Fill;
                         break;
                     // An unknown native style falls back to Solid.
@@ -94,16 +94,16 @@ namespace ZenleTec.Modules.Entities.Tactic
             {
                 switch (linetype.eLineType)
                 {
-                    case NativeLineType.LineType_Point:
+                    case NativeLineType.ELineType_Dot:
                         LineType = ETacticsLineType.Point;
                         break;
-                    case NativeLineType.LineType_Line:
+                    case NativeLineType.ELineType_Line:
                         LineType = ETacticsLineType.Line;
                         break;
-                    case NativeLineType.LineType_Bar:
+                    case NativeLineType.ELineType_Bar:
                         LineType = ETacticsLineType.Bar;
                         break;
-                    case NativeLineType.LineType_Cross:
+                    case NativeLineType.ELineType_Cross:
                         LineType = ETacticsLineType.Cross;
                         break;
                     default:
@@ -119,26 +119,26 @@ namespace ZenleTec.Modules.Entities.Tactic
                 // property's zero value, not by the parameterless constructor.
                 switch (linetype.eShowType)
                 {
-                    case NativePlotShowType.ShowType_None:
+                    case NativePlotShowType.EPlotShowType_None:
                         ShowType = ETacShowType.ShowType_None;
                         break;
-                    case NativePlotShowType.ShowType_Default:
+                    case NativePlotShowType.EPlotShowType_Default:
                         ShowType = ETacShowType.ShowType_Default;
                         break;
-                    case NativePlotShowType.ShowType_Specific:
+                    case NativePlotShowType.EPlotShowType_Specific:
                         ShowType = ETacShowType.ShowType_Specific;
                         break;
                 }
 
                 switch (linetype.ePlotType)
                 {
-                    case NativePlotType.PlotString:
+                    case NativePlotType.EPlotType_String:
                         PlotType = ETacPlotType.PlotString;
                         break;
-                    case NativePlotType.PlotNumeric:
+                    case NativePlotType.EPlotType_Numeric:
                         PlotType = ETacPlotType.PlotNumeric;
                         break;
-                    case NativePlotType.PlotBool:
+                    case NativePlotType.EPlotType_Bool:
                         PlotType = ETacPlotType.PlotBool;
                         break;
                     default:
@@ -169,22 +169,22 @@ namespace ZenleTec.Modules.Entities.Tactic
             switch (LineStyle)
             {
                 case ETacticsLineStyle.LineType_Solid:
-                    _plotTypeSetting.eLineStyle = NativeLineStyle.LineType_Solid;
+                    _plotTypeSetting.eLineStyle = NativeLineStyle.ELineStyle_Solid;
                     break;
                 case ETacticsLineStyle.LineType_Dashed:
-                    _plotTypeSetting.eLineStyle = NativeLineStyle.LineType_Dashed;
+                    _plotTypeSetting.eLineStyle = NativeLineStyle.ELineStyle_Dash;
                     break;
                 case ETacticsLineStyle.LineType_Dash_PoZhe:
-                    _plotTypeSetting.eLineStyle = NativeLineStyle.LineType_Dash_PoZhe;
+                    _plotTypeSetting.eLineStyle = NativeLineStyle.ELineStyle_Broken;
                     break;
                 case ETacticsLineStyle.LineType_Dash_DianHua:
-                    _plotTypeSetting.eLineStyle = NativeLineStyle.LineType_Dash_DianHua;
+                    _plotTypeSetting.eLineStyle = NativeLineStyle.ELineStyle_Dash_Dot;
                     break;
                 case ETacticsLineStyle.LineType_Hollow:
-                    _plotTypeSetting.eLineStyle = NativeLineStyle.LineType_Hollow;
+                    _plotTypeSetting.eLineStyle = NativeLineStyle.ELineStyle_Hollow;
                     break;
                 case ETacticsLineStyle.LineType_Fill:
-                    _plotTypeSetting.eLineStyle = NativeLineStyle.LineType_Fill;
+                    _plotTypeSetting.eLineStyle = NativeLineStyle.ELineStyle_Fill;
                     break;
             }
 
@@ -195,55 +195,55 @@ namespace ZenleTec.Modules.Entities.Tactic
             switch (LineType)
             {
                 case ETacticsLineType.Line:
-                    _plotTypeSetting.eLineType = NativeLineType.LineType_Line;
+                    _plotTypeSetting.eLineType = NativeLineType.ELineType_Line;
                         break;
                 case ETacticsLineType.Bar:
-                    _plotTypeSetting.eLineType = NativeLineType.LineType_Bar;
+                    _plotTypeSetting.eLineType = NativeLineType.ELineType_Bar;
                     break;
                 case ETacticsLineType.Point:
-                    _plotTypeSetting.eLineType = NativeLineType.LineType_Point;
+                    _plotTypeSetting.eLineType = NativeLineType.ELineType_Dot;
                     break;
                 case ETacticsLineType.Cross:
-                    _plotTypeSetting.eLineType = NativeLineType.LineType_Cross;
+                    _plotTypeSetting.eLineType = NativeLineType.ELineType_Cross;
                     break;
                 case ETacticsLineType.Hide:
-                    _plotTypeSetting.eLineType = NativeLineType.LineType_Line;
+                    _plotTypeSetting.eLineType = NativeLineType.ELineType_Line;
                     _plotTypeSetting.isShow = false;
                     break;
                 default:
-                    _plotTypeSetting.eLineType = NativeLineType.LineType_Line;
+                    _plotTypeSetting.eLineType = NativeLineType.ELineType_Line;
                     break;
             }
 
             switch (ShowType)
             {
                 case ETacShowType.ShowType_None:
-                    _plotTypeSetting.eShowType = NativePlotShowType.ShowType_None;
+                    _plotTypeSetting.eShowType = NativePlotShowType.EPlotShowType_None;
                     break;
                 case ETacShowType.ShowType_Default:
-                    _plotTypeSetting.eShowType = NativePlotShowType.ShowType_Default;
+                    _plotTypeSetting.eShowType = NativePlotShowType.EPlotShowType_Default;
                     break;
                 case ETacShowType.ShowType_Specific:
-                    _plotTypeSetting.eShowType = NativePlotShowType.ShowType_Specific;
+                    _plotTypeSetting.eShowType = NativePlotShowType.EPlotShowType_Specific;
                     break;
                 default:
-                    _plotTypeSetting.eShowType = NativePlotShowType.ShowType_None;
+                    _plotTypeSetting.eShowType = NativePlotShowType.EPlotShowType_None;
                     break;
             }
 
             switch (PlotType)
             {
                 case ETacPlotType.PlotBool:
-                    _plotTypeSetting.ePlotType = NativePlotType.PlotBool;
+                    _plotTypeSetting.ePlotType = NativePlotType.EPlotType_Bool;
                     break;
                 case ETacPlotType.PlotNumeric:
-                    _plotTypeSetting.ePlotType = NativePlotType.PlotNumeric     ;
+                    _plotTypeSetting.ePlotType = NativePlotType.EPlotType_Numeric     ;
                     break;
                 case ETacPlotType.PlotString:
-                    _plotTypeSetting.ePlotType = NativePlotType.PlotString;
+                    _plotTypeSetting.ePlotType = NativePlotType.EPlotType_String;
                     break;
                 default:
-                    _plotTypeSetting.ePlotType = NativePlotType.PlotNumeric;
+                    _plotTypeSetting.ePlotType = NativePlotType.EPlotType_Numeric;
                     break;
             }
 

@@ -24,7 +24,7 @@ namespace ZenleTec.Modules.Entities.Tactic
 
         public CTacticsParameter()
         {
-            DataType = NativeTBLDataType.DTBL_TYPE_TA_REAL;
+            DataType = NativeTBLDataType.DataType_Numeric;
             Enums = new List<string>();
         }
         public CTacticsParameter(CTacticsParameter src)
@@ -166,7 +166,7 @@ namespace ZenleTec.Modules.Entities.Tactic
 
         public List<string> GetEnumValues()
         {
-            if (Enums.Count == 0 && DataType == NativeTBLDataType.DTBL_TYPE_TA_BOOL)
+            if (Enums.Count == 0 && DataType == NativeTBLDataType.DataType_Bool)
             {
                 return LsBoolEnums;
             }

@@ -52,32 +52,32 @@ namespace ZenleTec.Modules.Entities.Tactic
             //根据接口返回值设置图形上显示的信号类型
             switch (symblesetting.eShowType)
             {
-                case NativeSignalShowType.ShowType_None:
+                case NativeSignalShowType.ESignalShowType_None:
                     Flag = ETacticsSignalFlag.None;
                     break;
-                case NativeSignalShowType.ShowType_Name:
+                case NativeSignalShowType.ESignalShowType_Name:
                     Flag = ETacticsSignalFlag.ShowName;
                     break;
-                case NativeSignalShowType.ShowType_TradeNum:
+                case NativeSignalShowType.ESignalShowType_Volume:
                     Flag = ETacticsSignalFlag.ShowTradeNum;
                     break;
-                case NativeSignalShowType.ShowType_All:
+                case NativeSignalShowType.ESignalShowType_All:
                     Flag = ETacticsSignalFlag.ShowAll;
                     break;
             }
             //根据接口返回值设置信号类型
             switch (symblesetting.eSignalType)
             {
-                case NativeSignalType.Signal_Buy:
+                case NativeSignalType.Buy:
                     SymbleID = ETacticsSymbleType.Buy;
                     break;
-                case NativeSignalType.Signal_Sale:
+                case NativeSignalType.Sell:
                     SymbleID = ETacticsSymbleType.Sell;
                     break;
-                case NativeSignalType.Signal_SellShort:
+                case NativeSignalType.SellShort:
                     SymbleID = ETacticsSymbleType.SellShort;
                     break;
-                case NativeSignalType.Signal_BuyToCover:
+                case NativeSignalType.BuyToCover:
                     SymbleID = ETacticsSymbleType.BuyToCover;
                     break;
             }
@@ -107,32 +107,32 @@ namespace ZenleTec.Modules.Entities.Tactic
             switch (Flag)
             {
                 case ETacticsSignalFlag.None:
-                    symblesetting.eShowType = NativeSignalShowType.ShowType_None;
+                    symblesetting.eShowType = NativeSignalShowType.ESignalShowType_None;
                     break;
                 case ETacticsSignalFlag.ShowName:
-                    symblesetting.eShowType = NativeSignalShowType.ShowType_Name;
+                    symblesetting.eShowType = NativeSignalShowType.ESignalShowType_Name;
                     break;
                 case ETacticsSignalFlag.ShowTradeNum:
-                    symblesetting.eShowType = NativeSignalShowType.ShowType_TradeNum;
+                    symblesetting.eShowType = NativeSignalShowType.ESignalShowType_Volume;
                     break;
                 case ETacticsSignalFlag.ShowAll:
-                    symblesetting.eShowType = NativeSignalShowType.ShowType_All;
+                    symblesetting.eShowType = NativeSignalShowType.ESignalShowType_All;
                     break;
             }
 
             switch (SymbleID)
             {
                 case ETacticsSymbleType.Buy:
-                    symblesetting.eSignalType = NativeSignalType.Signal_Buy;
+                    symblesetting.eSignalType = NativeSignalType.Buy;
                     break;
                 case ETacticsSymbleType.Sell:
-                    symblesetting.eSignalType = NativeSignalType.Signal_Sale;
+                    symblesetting.eSignalType = NativeSignalType.Sell;
                     break;
                 case ETacticsSymbleType.SellShort:
-                    symblesetting.eSignalType = NativeSignalType.Signal_SellShort;
+                    symblesetting.eSignalType = NativeSignalType.SellShort;
                     break;
                 case ETacticsSymbleType.BuyToCover:
-                    symblesetting.eSignalType = NativeSignalType.Signal_BuyToCover;
+                    symblesetting.eSignalType = NativeSignalType.BuyToCover;
                     break;
             }
 

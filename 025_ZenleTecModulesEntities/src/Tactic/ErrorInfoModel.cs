@@ -31,7 +31,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             if (string.IsNullOrEmpty(Author))
             {
                 // Block and public strategies with no author are attributed to the current user.
-                if (TacticType == NativeStrategyType.NSTP_BLOCK || TacticType == NativeStrategyType.NSTP_PUBLIC)
+                if (TacticType == NativeStrategyType.EStrategyType_UserDefsFunction || TacticType == NativeStrategyType.EStrategyType_EmbedFormula)
                 {
                     Author = AuthenService.Instance.UserName;
                 }

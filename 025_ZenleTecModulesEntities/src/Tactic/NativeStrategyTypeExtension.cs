@@ -13,10 +13,10 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             // Only these four types count as functions; any other value, including the formula
             // types, returns false.
-            return nativeStrategyType == NativeStrategyType.NST_INDEX_FUNC ||
-                nativeStrategyType == NativeStrategyType.NST_FORCE_STG_FUNC ||
-                nativeStrategyType == NativeStrategyType.NST_FST_FUNC ||
-                nativeStrategyType == NativeStrategyType.NST_STG_FUNC;
+            return nativeStrategyType == NativeStrategyType.EStrategyType_EmbedFunction ||
+                nativeStrategyType == NativeStrategyType.EStrategyType_MyLanguageFunction ||
+                nativeStrategyType == NativeStrategyType.EStrategyType_UserEventFunction ||
+                nativeStrategyType == NativeStrategyType.EStrategyType_UserFunction;
         }
 
         /// <summary>
@@ -28,10 +28,10 @@ namespace ZenleTec.Modules.Entities.Tactic
         {
             // Only these four types count as formulas; a type is never both a function and a
             // formula, but may be neither.
-            return nativeStrategyType == NativeStrategyType.NST_INDEX_FORM ||
-                nativeStrategyType == NativeStrategyType.NST_FORCE_STG_FORM ||
-                nativeStrategyType == NativeStrategyType.NST_FST_FORM ||
-                nativeStrategyType == NativeStrategyType.NST_STG_FORM;
+            return nativeStrategyType == NativeStrategyType.EStrategyType_EmbedFormula ||
+                nativeStrategyType == NativeStrategyType.EStrategyType_MyLanguageStrategy ||
+                nativeStrategyType == NativeStrategyType.EStrategyType_UserEventFormula ||
+                nativeStrategyType == NativeStrategyType.EStrategyType_UserFormula;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             {
                 // Same author fallback as ErrorInfoModel, so rows from both lists show the same
                 // author.
-                if (TacticType == NativeStrategyType.NSTP_BLOCK || TacticType == NativeStrategyType.NSTP_PUBLIC)
+                if (TacticType == NativeStrategyType.EStrategyType_UserDefsFunction || TacticType == NativeStrategyType.EStrategyType_EmbedFormula)
                 {
                     Author = AuthenService.Instance.UserName;
                 }

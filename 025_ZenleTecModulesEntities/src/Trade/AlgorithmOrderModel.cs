@@ -148,7 +148,7 @@ namespace ZenleTec.Modules.Entities.Trade
             Account = new InvestorAccountID(src.id);
             GoodsKey = new GoodsKey(src.codeId);
             // Any side other than Sell, including unknown values, is treated as Buy.
-            eBuyOrSell = src.side == torsafen.NativeSide.Sell ? EBuySellMode.Sell : EBuySellMode.Buy;
+            eBuyOrSell = src.side == torsafen.NativeSide.S_SELL ? EBuySellMode.Sell : EBuySellMode.Buy;
             eEntryOrExit = src.combOffsetFlag;
             eRunState = src.status;
             eAccelerateExtend = src.speed;
@@ -397,8 +397,8 @@ namespace ZenleTec.Modules.Entities.Trade
 
             // Only fully or partly cancelled orders count their unfilled remainder as cancelled.
             // For example, 5 ordered and 2 filled gives 3 cancelled.
-            if (eRunState == torsafen.NativeOrderStatus.Canceled ||
-                eRunState == torsafen.NativeOrderStatus.PartFilledPartCancel)
+            if (eRunState == torsafen.NativeOrderStatus.OS_CANCELED ||
+                eRunState == torsafen.NativeOrderStatus.OS_CANCELED_FILL)
             {
                 CancelNum = OrderNum - SucceedNum;
             }
@@ -430,8 +430,8 @@ namespace ZenleTec.Modules.Entities.Trade
 
             // Uses the same status test as CancelNum, so bCanceled is true exactly when CancelNum
             // may be non-zero.
-            bCanceled = (src.status == torsafen.NativeOrderStatus.Canceled ||
-                src.status == torsafen.NativeOrderStatus.PartFilledPartCancel) ? true : false;
+            bCanceled = (src.status == torsafen.NativeOrderStatus.OS_CANCELED ||
+                src.status == torsafen.NativeOrderStatus.OS_CANCELED_FILL) ? true : false;
         }
     }
 

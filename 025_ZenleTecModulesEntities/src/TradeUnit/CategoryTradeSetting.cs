@@ -125,8 +125,8 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // A MarginFlag of 0 means the native model; any other value means the proxy model. The
             // flag comes from the category entry if one is found, otherwise from the system
             // default.
-            FeeModelType modelType = (x == null) ? (((int)DefaultTradeSetting.MarginFlag == 0) ? FeeModelType.TYPE_FEEMODEL_NATIVE : FeeModelType.TYPE_FEEMODEL_PROXY) : (((int)x.DefaultTradeSetting.MarginFlag == 0) ? FeeModelType.TYPE_FEEMODEL_NATIVE : FeeModelType.TYPE_FEEMODEL_PROXY);
-            if (modelType == FeeModelType.TYPE_FEEMODEL_PROXY)
+            FeeModelType modelType = (x == null) ? (((int)DefaultTradeSetting.MarginFlag == 0) ? FeeModelType.UnknownType : FeeModelType.UnknownType) : (((int)x.DefaultTradeSetting.MarginFlag == 0) ? FeeModelType.UnknownType : FeeModelType.UnknownType);
+            if (modelType == FeeModelType.UnknownType)
             {
                 // The proxy model stores a percentage. For example, 12 becomes 0.12.
                 marginratedetail.longMargin = longMargin / 100.0;

@@ -39,17 +39,17 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // turn it off.
             switch (nativeEntrustmentDeviation.type)
             {
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_NO:
+                case NativeEntrustmentDeviationType.FROM_NULL:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_OPP;
                     EnableMarketPrice = false;
                     break;
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_OWN:
+                case NativeEntrustmentDeviationType.FROM_BIDASK:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_OPP;
                     break;
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_LATEST:
+                case NativeEntrustmentDeviationType.FROM_LASTPRICE:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_LATEST;
                     break;
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_SPECIFY:
+                case NativeEntrustmentDeviationType.FROM_CODEPRICE:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_SPECIFY;
                     break;
                 default:
@@ -71,17 +71,17 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             this.EnableMarketPrice = true;
             switch (nativeEntrustmentDeviation.type)
             {
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_NO:
+                case NativeEntrustmentDeviationType.FROM_NULL:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_OPP;
                     EnableMarketPrice = false;
                     break;
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_OWN:
+                case NativeEntrustmentDeviationType.FROM_BIDASK:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_OPP;
                     break;
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_LATEST:
+                case NativeEntrustmentDeviationType.FROM_LASTPRICE:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_LATEST;
                     break;
-                case NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_SPECIFY:
+                case NativeEntrustmentDeviationType.FROM_CODEPRICE:
                     OrderPriceType = EOrderPriceType.ORDER_PRICE_SPECIFY;
                     break;
                 default:
@@ -151,11 +151,11 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             NativeEntrustmentDeviation nativeEntrustmentDeviation = new NativeEntrustmentDeviation();
             if (EnableMarketPrice)
             {
-                nativeEntrustmentDeviation.type = NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_OWN;
+                nativeEntrustmentDeviation.type = NativeEntrustmentDeviationType.FROM_BIDASK;
             }           
             else
             {
-                nativeEntrustmentDeviation.type = NativeEntrustmentDeviationType.ENTRUSTMENT_DEVIATION_NO;
+                nativeEntrustmentDeviation.type = NativeEntrustmentDeviationType.FROM_NULL;
             }
             
             nativeEntrustmentDeviation.deviation = MarketStep;

@@ -45,16 +45,16 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             NativeLayerMappingType layer = nativeDeviationMapping.map_type;
             switch (layer)
             {
-                case NativeLayerMappingType.NONE_LAYER_MAPPING:
+                case NativeLayerMappingType.TO_NULL:
                     MappingMode = ETacticsGoodsMappingMode.None;
                     break;
-                case NativeLayerMappingType.D0_TO_UNDER_LAY_CODE:
+                case NativeLayerMappingType.TO_INSTRUMENT:
                     MappingMode = ETacticsGoodsMappingMode.D0ToGoods;
                     break;
-                case NativeLayerMappingType.D0_TO_SEC_MAIN_LAY:
+                case NativeLayerMappingType.TO_SECOND_INSTRUMENT:
                     MappingMode = ETacticsGoodsMappingMode.D0ToMain;
                     break;
-                case NativeLayerMappingType.D0_TO_MAIN_LAY:
+                case NativeLayerMappingType.TO_MAIN_INSTRUMENT:
                     MappingMode = ETacticsGoodsMappingMode.D0ToSecMain;
                     break;
                 default:
@@ -77,16 +77,16 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             switch (nativeDeviationMapping.map_type)
             {
-                case NativeLayerMappingType.NONE_LAYER_MAPPING:
+                case NativeLayerMappingType.TO_NULL:
                     MappingMode = ETacticsGoodsMappingMode.None;
                     break;
-                case NativeLayerMappingType.D0_TO_UNDER_LAY_CODE:
+                case NativeLayerMappingType.TO_INSTRUMENT:
                     MappingMode = ETacticsGoodsMappingMode.D0ToGoods;
                     break;
-                case NativeLayerMappingType.D0_TO_SEC_MAIN_LAY:
+                case NativeLayerMappingType.TO_SECOND_INSTRUMENT:
                     MappingMode = ETacticsGoodsMappingMode.D0ToMain;
                     break;
-                case NativeLayerMappingType.D0_TO_MAIN_LAY:
+                case NativeLayerMappingType.TO_MAIN_INSTRUMENT:
                     MappingMode = ETacticsGoodsMappingMode.D0ToSecMain;
                     break;
                 default:
@@ -124,19 +124,19 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             switch (MappingMode)
             {
                 case ETacticsGoodsMappingMode.None:
-                    nativeDeviationMapping.map_type = NativeLayerMappingType.NONE_LAYER_MAPPING;
+                    nativeDeviationMapping.map_type = NativeLayerMappingType.TO_NULL;
                     break;
                 case ETacticsGoodsMappingMode.D0ToGoods:
-                    nativeDeviationMapping.map_type = NativeLayerMappingType.D0_TO_UNDER_LAY_CODE;
+                    nativeDeviationMapping.map_type = NativeLayerMappingType.TO_INSTRUMENT;
                     break;
                 case ETacticsGoodsMappingMode.D0ToMain:
-                    nativeDeviationMapping.map_type = NativeLayerMappingType.D0_TO_SEC_MAIN_LAY;
+                    nativeDeviationMapping.map_type = NativeLayerMappingType.TO_SECOND_INSTRUMENT;
                     break;
                 case ETacticsGoodsMappingMode.D0ToSecMain:
-                    nativeDeviationMapping.map_type = NativeLayerMappingType.D0_TO_MAIN_LAY;
+                    nativeDeviationMapping.map_type = NativeLayerMappingType.TO_MAIN_INSTRUMENT;
                     break;
                 default:
-                    nativeDeviationMapping.map_type = NativeLayerMappingType.NONE_LAYER_MAPPING;
+                    nativeDeviationMapping.map_type = NativeLayerMappingType.TO_NULL;
                     break;
             }
             nativeDeviationMapping.to_code_rates = new NativeInstrumentRate[MappingGoods.Count];
@@ -158,19 +158,19 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             switch (MappingMode)
             {
                 case ETacticsGoodsMappingMode.None:
-                    nativeLayerMapping.type = NativeLayerMappingType.NONE_LAYER_MAPPING;
+                    nativeLayerMapping.type = NativeLayerMappingType.TO_NULL;
                     break;
                 case ETacticsGoodsMappingMode.D0ToGoods:
-                    nativeLayerMapping.type = NativeLayerMappingType.D0_TO_UNDER_LAY_CODE;
+                    nativeLayerMapping.type = NativeLayerMappingType.TO_INSTRUMENT;
                     break;
                 case ETacticsGoodsMappingMode.D0ToMain:
-                    nativeLayerMapping.type = NativeLayerMappingType.D0_TO_SEC_MAIN_LAY;
+                    nativeLayerMapping.type = NativeLayerMappingType.TO_SECOND_INSTRUMENT;
                     break;
                 case ETacticsGoodsMappingMode.D0ToSecMain:
-                    nativeLayerMapping.type = NativeLayerMappingType.D0_TO_MAIN_LAY;
+                    nativeLayerMapping.type = NativeLayerMappingType.TO_MAIN_INSTRUMENT;
                     break;
                 default:
-                    nativeLayerMapping.type = NativeLayerMappingType.NONE_LAYER_MAPPING;
+                    nativeLayerMapping.type = NativeLayerMappingType.TO_NULL;
                     break;
             }
             nativeLayerMapping.to_code_rates = new NativeInstrumentRate[MappingGoods.Count];

@@ -40,7 +40,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // Native Percent maps to the FeeOfContract flag, shown in yuan, and keeps its value;
             // any other model type is scaled by 100 to the percent shown with the
             // PercentOfTotalAccount flag, so 0.1 becomes 10.
-            if (src.marginRate.modelType == FeeModelType.Percent)
+            if (src.marginRate.modelType == FeeModelType.Ratio)
             {
                 LongMargin = src.marginRate.longMargin;
                 ShortMargin = src.marginRate.shortMargin;
@@ -52,10 +52,10 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             }
             // This pairing must stay the inverse of CopyToNative, or a round trip flips the margin
             // mode.
-            MarginFlag = src.marginRate.modelType == FeeModelType.Percent ? ETradeSimulatorMarginFlag.FeeOfContract : ETradeSimulatorMarginFlag.PercentOfTotalAccount;
+            MarginFlag = src.marginRate.modelType == FeeModelType.Ratio ? ETradeSimulatorMarginFlag.AccountByNum : ETradeSimulatorMarginFlag.PercentOfTotalAccount;
             // Native Percent maps to Unit, shown in yuan, and anything else maps to
             // PercentOfTotalAccount; CopyToNative reverses this mapping.
-            CommissionFlag = src.commissionRate.modelType == FeeModelType.Percent ? ETradeSimulatorCommissionFlag.Unit : ETradeSimulatorCommissionFlag.PercentOfTotalAccount;
+            CommissionFlag = src.commissionRate.modelType == FeeModelType.Ratio ? ETradeSimulatorCommissionFlag.AccountByNum : ETradeSimulatorCommissionFlag.PercentOfTotalAccount;
             CommissionOpen = src.commissionRate.open;
             CommissionClose = src.commissionRate.close;
             CommissionCloseToday = src.commissionRate.closeToday;
@@ -90,7 +90,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             // Same conversion as the native-converting constructor; change both together.
             CurrentPercent = (int)(src.dInterestRate * 100.0);
-            if (src.marginRate.modelType == FeeModelType.Percent)
+            if (src.marginRate.modelType == FeeModelType.Ratio)
             {
                 LongMargin = src.marginRate.longMargin;
                 ShortMargin = src.marginRate.shortMargin;
@@ -100,8 +100,8 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                 LongMargin = src.marginRate.longMargin * 100.0;
                 ShortMargin = src.marginRate.shortMargin * 100.0;
             }
-            MarginFlag = src.marginRate.modelType == FeeModelType.Percent ? ETradeSimulatorMarginFlag.FeeOfContract : ETradeSimulatorMarginFlag.PercentOfTotalAccount;
-            CommissionFlag = src.commissionRate.modelType == FeeModelType.Percent ? ETradeSimulatorCommissionFlag.Unit : ETradeSimulatorCommissionFlag.PercentOfTotalAccount;
+            MarginFlag = src.marginRate.modelType == FeeModelType.Ratio ? ETradeSimulatorMarginFlag.AccountByNum : ETradeSimulatorMarginFlag.PercentOfTotalAccount;
+            CommissionFlag = src.commissionRate.modelType == FeeModelType.Ratio ? ETradeSimulatorCommissionFlag.AccountByNum : ETradeSimulatorCommissionFlag.PercentOfTotalAccount;
             CommissionOpen = src.commissionRate.open;
             CommissionClose = src.commissionRate.close;
             CommissionCloseToday = src.commissionRate.closeToday;
@@ -229,7 +229,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             get
             {
                 // Unit label next to the margin inputs: yuan per contract, otherwise percent.
-                return this.MarginFlag == ETradeSimulatorMarginFlag.FeeOfContract ? "元" : "%";
+                return this.MarginFlag == ETradeSimulatorMarginFlag.AccountByNum ? "元" : "%";
             }
         }
 
@@ -243,7 +243,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 // Commission values that are not per unit are shown per ten thousand ("%%"), not
                 // per hundred.
-                return this.CommissionFlag == ETradeSimulatorCommissionFlag.Unit ? "元" : "%%";
+                return this.CommissionFlag == ETradeSimulatorCommissionFlag.AccountByNum ? "元" : "%%";
             }
         }
 
@@ -303,8 +303,8 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             // Reverse of the read mapping: FeeOfContract goes to native Percent with the value
             // unchanged, and PercentOfTotalAccount goes to Fee divided by 100, so 10 becomes 0.1.
-            dest.modelType = (this.MarginFlag == ETradeSimulatorMarginFlag.FeeOfContract) ? FeeModelType.Percent : FeeModelType.Fee;
-            if (dest.modelType == FeeModelType.Fee)
+            dest.modelType = (this.MarginFlag == ETradeSimulatorMarginFlag.AccountByNum) ? FeeModelType.Ratio : FeeModelType.Unit;
+            if (dest.modelType == FeeModelType.Unit)
             {
                 dest.longMargin = this.LongMargin / 100;
                 dest.shortMargin = this.ShortMargin / 100;
@@ -326,7 +326,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             dest.dInterestRate = CurrentPercent / 100.0;
             // Commission values pass through unscaled in both directions; only the model type is
             // mapped.
-            dest.commissionRate = new NativeCommissionRateDetail() { open = CommissionOpen, close = CommissionClose, closeToday = CommissionCloseToday, modelType = (this.CommissionFlag == ETradeSimulatorCommissionFlag.Unit) ? FeeModelType.Percent : FeeModelType.Fee };
+            dest.commissionRate = new NativeCommissionRateDetail() { open = CommissionOpen, close = CommissionClose, closeToday = CommissionCloseToday, modelType = (this.CommissionFlag == ETradeSimulatorCommissionFlag.AccountByNum) ? FeeModelType.Ratio : FeeModelType.Unit };
             dest.nSlippageType = (int)SlipPointMode;
             dest.dSlippage = SlipPointValue;
         }

@@ -192,7 +192,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                         }
                         else if (this.RunStatu != EPatternRunStatu.Complete)
                         {
-                            this.RunStatu = this.RunStatu == EPatternRunStatu.Running ? EPatternRunStatu.Suspend : EPatternRunStatu.Wait;
+                            this.RunStatu = this.RunStatu == EPatternRunStatu.Running ? EPatternRunStatu.Wait : EPatternRunStatu.Wait;
                         }
                     }
                     else

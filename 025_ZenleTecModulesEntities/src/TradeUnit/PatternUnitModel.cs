@@ -33,7 +33,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             NativeLoadStatus = NativeLoadStatus.NativeLoadStatus_Idle;
             OrderManager = new CPatternOrderManager();
             HighFreqManager = new CPatternHighFreqManager();
-            PatternDataType = NativeRuleDataType.NativeRuleDataType_Daily;
+            PatternDataType = NativeRuleDataType.ERuleDT_BATCH;
             PatternSample = 10;
             EnablePatternTrade = true;
             EnablePatternDataSource = true;
@@ -54,7 +54,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             NativeLoadStatus = NativeLoadStatus.NativeLoadStatus_Idle;
             OrderManager = new CPatternOrderManager();
             HighFreqManager = new CPatternHighFreqManager();
-            PatternDataType = NativeRuleDataType.NativeRuleDataType_Daily;
+            PatternDataType = NativeRuleDataType.ERuleDT_BATCH;
             PatternSample = 10;
             EnablePatternTrade = true;
             EnablePatternDataSource = true;

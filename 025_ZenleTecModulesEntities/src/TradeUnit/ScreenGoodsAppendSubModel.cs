@@ -170,19 +170,19 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             var termss = new List<DataRange>();
             if (EnableTermM1)
             {
-                termss.Add(new DataRange { Term = ETerm.Min, NValue = 1 });
+                termss.Add(new DataRange { Term = ETerm.Minitus, NValue = 1 });
             }
             if (EnableTermM5)
             {
-                termss.Add(new DataRange { Term = ETerm.Min, NValue = 5 });
+                termss.Add(new DataRange { Term = ETerm.Minitus, NValue = 5 });
             }
             if (EnableTermM15)
             {
-                termss.Add(new DataRange { Term = ETerm.Min, NValue = 15 });
+                termss.Add(new DataRange { Term = ETerm.Minitus, NValue = 15 });
             }
             if (EnableTermM30)
             {
-                termss.Add(new DataRange { Term = ETerm.Min, NValue = 30 });
+                termss.Add(new DataRange { Term = ETerm.Minitus, NValue = 30 });
             }
             if (EnableTermH1)
             {
@@ -301,12 +301,12 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             switch (DataRange.RangeType)
             {
-                case NativeDataRangeType.Value:
+                case NativeDataRangeType.SAMPLESIZE:
                     {
                         SampleValue = DataRange.RangeValue;
                     }
                     break;
-                case NativeDataRangeType.Unit:
+                case NativeDataRangeType.SAMPLESIZE:
                     {
                         SampleUnitValue = DataRange.RangeValue;
                         SampleRangeUnit = (ERangeUnit)DataRange.RangeUnit;
@@ -314,7 +314,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                     break;
                 // Any type other than Value or Unit is handled as a date interval: RangeValue
                 // holds the start and RangeUnit the end.
-                default:// NativeDataRangeType.Date
+                default:// NativeDataRangeType.BEGINEND
                     {
                         SampleStartDate = CyvaNix.Common.NormalCommon.Timett_With_Mill_Data(DataRange.RangeValue);
                         // In Date mode RangeUnit holds the end time, and 0 means the end is open,
@@ -344,13 +344,13 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // and are lost from DataRange when saved.
             switch (DataRange.RangeType)
             {
-                case NativeDataRangeType.Value:
+                case NativeDataRangeType.SAMPLESIZE:
                     {
                         DataRange.RangeValue = SampleValue;
                     }
                     break;
 
-                case NativeDataRangeType.Unit:
+                case NativeDataRangeType.SAMPLESIZE:
                     {
                         DataRange.RangeValue = SampleUnitValue;
                         DataRange.RangeUnit = (long)SampleRangeUnit;
@@ -401,7 +401,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             };
             // Date mode gives both a text and a millisecond Unix time for each end; without an
             // enabled end date the end is the time of this call.
-            if (RangeType == NativeDataRangeType.Date)
+            if (RangeType == NativeDataRangeType.BEGINEND)
             {
                 result.StartDate = getTimeDesc(SampleStartDate, secDesc);
                 result.EndDate = getTimeDesc(EnableSampleEndDate ? SampleEndDate : System.DateTime.Now, secDesc);
@@ -409,7 +409,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                 result.BeginTime = CyvaNix.Common.NormalCommon.DateTimeToUnixMillTime(SampleStartDate);
                 result.EndTime = CyvaNix.Common.NormalCommon.DateTimeToUnixMillTime(EnableSampleEndDate ? SampleEndDate : System.DateTime.Now);
             }
-            else if (RangeType == NativeDataRangeType.Value)
+            else if (RangeType == NativeDataRangeType.SAMPLESIZE)
             {
                 // Value mode fills only BarCount, which replaces the barcount argument; StartDate
                 // stays null, so StrDateRange is empty.
@@ -479,11 +479,11 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         [XmlIgnore]
         public bool IsRangeDate
         {
-            get { return RangeType == NativeDataRangeType.Date; }
+            get { return RangeType == NativeDataRangeType.BEGINEND; }
             set
             {
                 // Clearing this flag always switches to Value mode, never to Unit.
-                RangeType = value ? NativeDataRangeType.Date : NativeDataRangeType.Value;
+                RangeType = value ? NativeDataRangeType.BEGINEND : NativeDataRangeType.SAMPLESIZE;
             }
         }
 

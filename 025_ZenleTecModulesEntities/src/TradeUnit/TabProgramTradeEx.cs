@@ -96,7 +96,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 // This reads SummaryType and PointedValue through Option. If Option is replaced
                 // from another thread, this lock does not guard it.
-                if (this.SummaryType == EDaySummaryType.All)
+                if (this.SummaryType == EDaySummaryType.ALL)
                 {
                     // Both branches build a new set, so callers may change the result without
                     // taking objLock.
@@ -247,28 +247,28 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             string result = string.Empty;
             switch (closeFlag)
             {
-                case NativeCloseFlag.NC_FLAG_INVALID:
+                case NativeCloseFlag.COMBOFFSET_UNKNOWN:
                     result = "未知";
                     break;
-                case NativeCloseFlag.NC_FLAG_OPEN:
+                case NativeCloseFlag.COMBOFFSET_OPEN:
                     result = "开仓";
                     break;
-                case NativeCloseFlag.NC_FLAG_OPENAUTO:
+                case NativeCloseFlag.COMBOFFSET_OPEN_AUTO:
                     result = "开仓自动";
                     break;
-                case NativeCloseFlag.NC_FLAG_OPENCLOSEAUTO:
+                case NativeCloseFlag.COMBOFFSET_AUTO_OPEN_CLOSE:
                     result = "自动开平";
                     break;
-                case NativeCloseFlag.NC_FLAG_CLOSE:
+                case NativeCloseFlag.COMBOFFSET_CLOSE:
                     result = "平仓";
                     break;
-                case NativeCloseFlag.NC_FLAG_CLOSETODAY:
+                case NativeCloseFlag.COMBOFFSET_CLOSE_TODAY:
                     result = "平今仓";
                     break;
-                case NativeCloseFlag.NC_FLAG_CLOSEHISTORY:
+                case NativeCloseFlag.COMBOFFSET_CLOSE_YESTERDAY:
                     result = "平昨仓";
                     break;
-                case NativeCloseFlag.NC_FLAG_CLOSEAUTO:
+                case NativeCloseFlag.COMBOFFSET_CLOSE_AUTO:
                     result = "平仓自动";
                     break;
                 default:
@@ -284,13 +284,13 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             string result = string.Empty;
             switch (side)
             {
-                case NativeSide.NS_SIDE_INVALID:
+                case NativeSide.S_UNKNOWN:
                     result = "未知";
                     break;
-                case NativeSide.NS_SIDE_BUY:
+                case NativeSide.S_BUY:
                     result = "买";
                     break;
-                case NativeSide.NS_SIDE_SELL:
+                case NativeSide.S_SELL:
                     result = "卖";
                     break;
                 default:
@@ -434,7 +434,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 // Index categories also carry BigCategory in the key. This keeps them apart from
                 // other categories that share the same exchange and category code.
-                if (categoryID.BigCategory == NativeCategory.NC_Category_INDEX)//指数直接IF和SE
+                if (categoryID.BigCategory == NativeCategory.CategoryReserve9)//指数直接IF和SE
                     return string.Format("{0}_{1}_{2}", categoryID.ExchangeID, categoryID.CategoryCode, categoryID.BigCategory);
                 return string.Format("{0}_{1}", categoryID.ExchangeID, categoryID.CategoryCode);
             }

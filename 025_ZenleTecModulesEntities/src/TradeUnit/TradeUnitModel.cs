@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                         },
                         KChartGoodsDataSetting = new KChartGoodsDataSetting(item.dataRange.flag, item.layerFlag),
                         TradeSetting = new GoodsTradeSetting(item.instrumentTradeSetting),
-                        Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eLayerFlagEntity) ? eTradeGoodsSource.User : eTradeGoodsSource.External,
+                        Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eLayerFlagEntity) ? eTradeGoodsSource.User : eTradeGoodsSource.User,
                     };
                     // The sample setting is derived only after DataRange is assigned, and the
                     // description is refreshed after that.
@@ -265,7 +265,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                             },
                             KChartGoodsDataSetting = new KChartGoodsDataSetting(item.dataRange.flag, item.layerFlag),
                             TradeSetting = new GoodsTradeSetting(item.instrumentTradeSetting),
-                            Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eLayerFlagEntity) ? eTradeGoodsSource.User : eTradeGoodsSource.External,
+                            Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eLayerFlagEntity) ? eTradeGoodsSource.User : eTradeGoodsSource.User,
                         };
                         goodsModel.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
                         goodsModel.RefreshDesc();

@@ -290,9 +290,9 @@ namespace ZenleTec.Services.GoodsProperty
 
         public static bool IsCategoryStock(NativeCategory category)
         {
-            // HKStock and SZOption are treated as stock-like categories here and in the category
+            // Domestic and foreign stocks are treated as stock-like categories here and in the category
             // lookups further down.
-            return category == NativeCategory.HKStock || category == NativeCategory.SZOption;
+            return category == NativeCategory.CategoryForeignStocks || category == NativeCategory.CategoryStocks;
         }
 
         public string GetCodeProperty(GoodsKey source_codeid, ref NativeCodeProperty codeproperty)
@@ -326,7 +326,7 @@ namespace ZenleTec.Services.GoodsProperty
              // Futures codes ending in 000, 888 or 999 count as enabled without asking the native
              // layer, so these derived codes stay usable even where CanTrade would refuse them.
              // IsGoodsCanTrade has no such shortcut.
-             if(codeid.Category == NativeCategory.Futures && (codeid.Goods.EndsWith("000") || codeid.Goods.EndsWith("888") || codeid.Goods.EndsWith("999")))
+             if(codeid.Category == NativeCategory.CategoryFutures && (codeid.Goods.EndsWith("000") || codeid.Goods.EndsWith("888") || codeid.Goods.EndsWith("999")))
                 return true;  
             return m_NativeCodeProperty.CanTrade(codeid.ConvertToCodeID());
         }
@@ -349,7 +349,7 @@ namespace ZenleTec.Services.GoodsProperty
         public bool Is000Or888Goods(GoodsKey goodsKey)
         {
             // Unlike IsGoodsEnable, 999 codes are not counted here.
-            return goodsKey.Category == NativeCategory.Futures && (goodsKey.Goods.EndsWith("000") || goodsKey.Goods.EndsWith("888"));
+            return goodsKey.Category == NativeCategory.CategoryFutures && (goodsKey.Goods.EndsWith("000") || goodsKey.Goods.EndsWith("888"));
         }
 
         public string GetMainCodeID(GoodsKey source_codeid, GoodsKey main_codeid)
@@ -386,7 +386,7 @@ namespace ZenleTec.Services.GoodsProperty
             // Non-futures and codes that already end in the wanted suffix are returned unchanged
             // with no error, so the call is idempotent: passing a 000 code with is000 true gives
             // back the same code.
-            if (source_codeid.Category != NativeCategory.Futures || source_codeid.Goods.EndsWith(strEndWord))
+            if (source_codeid.Category != NativeCategory.CategoryFutures || source_codeid.Goods.EndsWith(strEndWord))
             {
                 main_codeid.CopyFrom(source_codeid);
                 return string.Empty;
@@ -396,7 +396,7 @@ namespace ZenleTec.Services.GoodsProperty
             // For this exchange the code is first swapped for its main contract before the
             // category is looked up; if that lookup fails the source code is copied out and no
             // error is returned.
-            if (refineCode.Category == NativeCategory.Futures && refineCode.Exchange == NativeExchange.DalianTest)
+            if (refineCode.Category == NativeCategory.CategoryFutures && refineCode.Exchange == NativeExchange.DCE)
             {
                 NativeCodeID tempID = new NativeCodeID();
                 if (m_NativeCodeProperty.GetMainCodeID(refineCode.ConvertToCodeID(), ref tempID).Succcess)
@@ -420,7 +420,7 @@ namespace ZenleTec.Services.GoodsProperty
             // holds only the error from the list call, so an empty string does not prove a match
             // was found.
             List<NativeCodeID> it = new List<NativeCodeID>();
-            stdStr = ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetCodesByCategoryid(categoryid, NativeCodeIDType.Code, it));
+            stdStr = ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetCodesByCategoryid(categoryid, NativeCodeIDType.kAll, it));
             // Find returns the default NativeCodeID when nothing matches, which is why the code
             // string is tested for emptiness instead of the result itself.
             NativeCodeID codeid = it.Find(c => c.code.EndsWith(strEndWord));
@@ -434,7 +434,7 @@ namespace ZenleTec.Services.GoodsProperty
         public string GetMain999CodeID(GoodsKey source_codeid, GoodsKey main_codeid)
         {
             string strEndWord = "999";
-            if (source_codeid.Category != NativeCategory.Futures || source_codeid.Goods.EndsWith(strEndWord))
+            if (source_codeid.Category != NativeCategory.CategoryFutures || source_codeid.Goods.EndsWith(strEndWord))
             {
                 main_codeid.CopyFrom(source_codeid);
                 return string.Empty;
@@ -450,9 +450,9 @@ namespace ZenleTec.Services.GoodsProperty
             // The category found for the source code is redirected to this exchange before the 999
             // code is searched, so the result comes from that exchange's list rather than the
             // source code's own exchange.
-            categoryid.ExchangeID = NativeExchange.DalianTest;
+            categoryid.ExchangeID = NativeExchange.DCE;
             List<NativeCodeID> it = new List<NativeCodeID>();
-            stdStr = ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetCodesByCategoryid(categoryid, NativeCodeIDType.Code, it));
+            stdStr = ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetCodesByCategoryid(categoryid, NativeCodeIDType.kAll, it));
             NativeCodeID codeid = it.Find(c => c.code.EndsWith(strEndWord));
             if (!string.IsNullOrEmpty(codeid.code))
             {
@@ -477,9 +477,9 @@ namespace ZenleTec.Services.GoodsProperty
         {
             switch(bigCategory)
             {
-                case torsafen.NativeCategory.Futures:
-                case torsafen.NativeCategory.Option:
-                case torsafen.NativeCategory.ForeignIndex:
+                case torsafen.NativeCategory.CategoryFutures:
+                case torsafen.NativeCategory.CategoryOptions:
+                case torsafen.NativeCategory.CategoryForeignFutures:
                     return true;
             }
 
@@ -489,7 +489,7 @@ namespace ZenleTec.Services.GoodsProperty
         public List<NativeCategory> GetBigCategoriesHaveCategory()
         {
             //代码之前和sql语句绑定了
-            return new List<NativeCategory> { NativeCategory.Futures, NativeCategory.ForeignIndex, NativeCategory.Option };
+            return new List<NativeCategory> { NativeCategory.CategoryFutures, NativeCategory.CategoryForeignFutures, NativeCategory.CategoryOptions };
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace ZenleTec.Services.GoodsProperty
         /// </summary>
         public bool IsBigCategoryCodeStartLetter(NativeCategory bigCategory)
         {
-            if (bigCategory == NativeCategory.Futures || bigCategory == NativeCategory.ForeignIndex)
+            if (bigCategory == NativeCategory.CategoryFutures || bigCategory == NativeCategory.CategoryForeignFutures)
                 return true;
 
             return false;
@@ -530,7 +530,7 @@ namespace ZenleTec.Services.GoodsProperty
             {
                 // The category's own exchange wins; the code's exchange is used only when the
                 // category exchange is Unknown.
-                if (codeprop.categoryExch == NativeExchange.Unknown)
+                if (codeprop.categoryExch == NativeExchange.UnknownExchange)
                 {
                     categoryid.ExchangeID = codeprop.codeId.exch;
                 }
@@ -544,7 +544,7 @@ namespace ZenleTec.Services.GoodsProperty
 
             // For options a name derived from the child contract replaces the category name, but
             // only when the lookup worked and gave a category code.
-            if (goods.Category == NativeCategory.Option && string.IsNullOrEmpty(stdStr) && !string.IsNullOrEmpty(categoryid.CategoryCode))
+            if (goods.Category == NativeCategory.CategoryOptions && string.IsNullOrEmpty(stdStr) && !string.IsNullOrEmpty(categoryid.CategoryCode))
             {
                 NativeCodeID codeID = codeprop.codeId;
                 NativeCodeName codename = BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.ContractPropertyData.ReadCodeName(codeID);
@@ -571,7 +571,7 @@ namespace ZenleTec.Services.GoodsProperty
         {
             // Returns null only for an Unknown category; every other case yields a non-null id,
             // built from the goods key itself when the native lookup fails or does not apply.
-            if (goods.Category == NativeCategory.Unknown)
+            if (goods.Category == NativeCategory.UnknownCategory)
                 return null;
 
             //商品在代码中有配置,但是dll中没配置
@@ -606,7 +606,7 @@ namespace ZenleTec.Services.GoodsProperty
         }
         public string GetAllCategoryIdByCodeId(GoodsKey goods, ref NativeCategoryID categoryid, bool isGetName=false)
         {
-            if (goods.Category == NativeCategory.Unknown)
+            if (goods.Category == NativeCategory.UnknownCategory)
                 return "大类错误";
 
             if(IsBigCategoryHaveCategory(goods.Category))
@@ -631,7 +631,7 @@ namespace ZenleTec.Services.GoodsProperty
             }
             else
             {
-                if (goods.Category == NativeCategory.HKStock || goods.Category == NativeCategory.SZOption)
+                if (goods.Category == NativeCategory.CategoryForeignStocks || goods.Category == NativeCategory.CategoryStocks)
                 {
                     // Classification id as text becomes the category code; the name is left null.
                     int classificationID = GoodsPropertyService.Instance.GetCodeClassificationID(goods.ConvertToCodeID());
@@ -706,7 +706,7 @@ namespace ZenleTec.Services.GoodsProperty
         /// <returns></returns>
         public string GetCategoryNameByID(NativeCategoryID categoryid)
         {
-            if (categoryid.BigCategory == NativeCategory.Unknown)
+            if (categoryid.BigCategory == NativeCategory.UnknownCategory)
                 return string.Empty;
 
             // For stock-like categories the code must be a numeric classification id; text codes
@@ -724,13 +724,13 @@ namespace ZenleTec.Services.GoodsProperty
             }
 
             //期权用期货的获取方式
-            if (categoryid.BigCategory == NativeCategory.Option)
+            if (categoryid.BigCategory == NativeCategory.CategoryOptions)
             {
                 // A new object is built so the caller's category id is not modified when options
                 // are looked up as futures.
                 categoryid = new NativeCategoryID
                     {
-                        BigCategory = NativeCategory.Futures,
+                        BigCategory = NativeCategory.CategoryFutures,
                         ExchangeID = categoryid.ExchangeID,
                         CategoryCode = categoryid.CategoryCode
                     };
@@ -743,10 +743,10 @@ namespace ZenleTec.Services.GoodsProperty
                 return string.Empty;
 
             // 如果从主力合约中取不到，直接拿category下的第一个
-            if (codeid==null || codeid.Category == NativeCategory.Unknown)
+            if (codeid==null || codeid.Category == NativeCategory.UnknownCategory)
             {
                 List<NativeCodeID> codeids = new List<NativeCodeID>();
-                m_NativeCodeProperty.GetCodesByCategoryid(categoryid, NativeCodeIDType.Category, codeids);
+                m_NativeCodeProperty.GetCodesByCategoryid(categoryid, NativeCodeIDType.kAllValid, codeids);
                 if (codeids.Count > 0)
                     codeid = new GoodsKey(codeids[0]);
             }

@@ -84,7 +84,7 @@ namespace ZenleTec.Services.Tactic
             // updateAuthors list is left untouched in that case.
             if (inited)
             {
-                Log.Logger.Info("公式系统：已初始化过，无需再次执行");
+                CyvaNix.Log.Logger.Info("公式系统：已初始化过，无需再次执行");
                 return new NativeError();
             }
             var err = m_TacticNativeProxy.Init(sdkPath, userPath, userName, ref updateAuthors);
@@ -201,7 +201,8 @@ namespace ZenleTec.Services.Tactic
         public Dictionary<string, string> GetAllSystemFuncAndDeclare()
         {
             Dictionary<string, string> mapFuncDeclares = new Dictionary<string, string>();
-            m_TacticNativeProxy.GetAllSystemFunctions(mapFuncDeclares);
+            foreach (CNativeStrategyDeclare func in GetAllSystemFunc())
+                mapFuncDeclares[func.strName] = func.strCommentary;
             return mapFuncDeclares;
         }
 
@@ -235,24 +236,24 @@ namespace ZenleTec.Services.Tactic
         {
             // The two booleans pick the search space. Both set gives USER; only functions gives
             // USERFUNCTION; only formulas gives USERFORMULA; neither gives NONE.
-            NativeQuerySpaceType spaceType = NativeQuerySpaceType.NATIVE_QUERYSPACE_NONE;
+            NativeQuerySpaceType spaceType = NativeQuerySpaceType.ENone_File;
             if (bUserFunc)
             {
-                spaceType = bUserFormula ? NativeQuerySpaceType.NATIVE_QUERYSPACE_USER : NativeQuerySpaceType.NATIVE_QUERYSPACE_USERFUNCTION;
+                spaceType = bUserFormula ? NativeQuerySpaceType.EAll_File : NativeQuerySpaceType.EFunction_File;
             }
             else
             {
-                spaceType = bUserFormula ? NativeQuerySpaceType.NATIVE_QUERYSPACE_USERFORMULA : NativeQuerySpaceType.NATIVE_QUERYSPACE_NONE;
+                spaceType = bUserFormula ? NativeQuerySpaceType.EFormula_File : NativeQuerySpaceType.ENone_File;
             }
 
-            NativeQueryFlagType flag = NativeQueryFlagType.NATIVE_QUERYFLAGTYPE_NONE;
+            NativeQueryFlagType flag = NativeQueryFlagType.EQuery_Nomal;
             if (bAllWord)
             {
-                flag = bDiffCase ? NativeQueryFlagType.NATIVE_QUERYFLAGTYPE_MATCHALLWORD : NativeQueryFlagType.NATIVE_QUERYFLAGTYPE_MATCHALLWORD_UPPERLOWER;
+                flag = bDiffCase ? NativeQueryFlagType.EQuery_Whole : NativeQueryFlagType.EQuery_WholeIcase;
             }
             else
             {
-                flag = bDiffCase ? NativeQueryFlagType.NATIVE_QUERYFLAGTYPE_NONE : NativeQueryFlagType.NATIVE_QUERYFLAGTYPE_UPPERLOWER;
+                flag = bDiffCase ? NativeQueryFlagType.EQuery_Nomal : NativeQueryFlagType.EQuery_Icase;
             }
             return ErrorMsg.GetFormatErrorMsg(m_TacticNativeProxy.QueryKeyWordAllFiles(keyWord, spaceType, flag, queryResults));
         }
@@ -547,7 +548,7 @@ namespace ZenleTec.Services.Tactic
         {
             // bHideCode selects NOCODE, and otherwise NOT_ANYTHING is passed.
             // ExportFormulasWithoutContent below uses a third option, NOTUSEABLE.
-            return ErrorMsg.GetFormatErrorMsg(m_TacticNativeProxy.ExportStrategyToFile(array_function, array_formula, exportPath, bHideCode ? NativeOptionExportType.NATIVE_OPETIONEXPORTTYPE_NOCODE : NativeOptionExportType.NATIVE_OPETIONEXPORTTYPE_NOT_ANYTHING));
+            return ErrorMsg.GetFormatErrorMsg(m_TacticNativeProxy.ExportStrategyToFile(array_function, array_formula, exportPath, bHideCode ? NativeOptionExportType.EOption_NoContent : NativeOptionExportType.EOption_None));
         }
 
         /// <summary>
@@ -559,7 +560,7 @@ namespace ZenleTec.Services.Tactic
         /// <returns></returns>
         public string ExportFormulasWithoutContent(List<CNativeStrategyKey> array_function, List<CNativeStrategyKey> array_formula, string exportPath)
         {
-            return ErrorMsg.GetFormatErrorMsg(m_TacticNativeProxy.ExportStrategyToFile(array_function, array_formula, exportPath, NativeOptionExportType.NATIVE_OPETIONEXPORTTYPE_NOTUSEABLE));
+            return ErrorMsg.GetFormatErrorMsg(m_TacticNativeProxy.ExportStrategyToFile(array_function, array_formula, exportPath, NativeOptionExportType.EOption_Invisible));
         }
         #endregion
 
@@ -765,7 +766,7 @@ namespace ZenleTec.Services.Tactic
             if (item != null)
                 return item.RuleType;
 
-            return NativeTradeRuleType.NATIVE_TRADERULETYPE_NONE;
+            return NativeTradeRuleType.ERule_Unknown;
         }
 
         public NativeRuleAuthorityType GetRuleAuthType(string code, string author)
@@ -777,7 +778,7 @@ namespace ZenleTec.Services.Tactic
             {
                 return (NativeRuleAuthorityType)(item.ExtProperty.AuthType);
             }
-            return NativeRuleAuthorityType.NATIVE_TRADERULEAUTH_NONE;
+            return NativeRuleAuthorityType.ERuleAuthority_Unknown;
         }
 
         public torsafen.CNativeTradeRuleProperty GetTradeRuleProerty(string code, bool isPattern, string author = "")
@@ -804,7 +805,7 @@ namespace ZenleTec.Services.Tactic
             // Discretion rules are replaced by author, strategy name and type, taken from
             // item.ExtProperty and item. Every other rule type, and a null item, go to
             // ReplaceModelRulerSetting with the whole item.
-            if (item != null && item.RuleType == NativeTradeRuleType.NATIVE_TRADERULETYPE_DISCRETION)
+            if (item != null && item.RuleType == NativeTradeRuleType.ERule_UserModel)
             {
                 // item.ExtProperty is dereferenced without a null check, so a discretion rule must
                 // carry an ExtProperty.
@@ -852,7 +853,7 @@ namespace ZenleTec.Services.Tactic
             NativeError err = m_TacticNativeProxy.ImportRuleCondition(fileName, ref extraInfo, ref property, ref newIds, spi);
 
             //导入成功，返回该规则引用脚本的ID
-            if (err.no == NativeErrCode.NATIVE_NONE)
+            if (err.no == NativeErrCode.EN_OK)
             {
                 // On success the referenced script IDs are appended to the caller's list, not
                 // replacing it. An empty string means success.
@@ -901,7 +902,7 @@ namespace ZenleTec.Services.Tactic
 
             // ReadFinished is set only on NATIVE_NONE. The note is returned in both cases, so a
             // non-empty return does not by itself mean failure here.
-            if (err.no == NativeErrCode.NATIVE_NONE)
+            if (err.no == NativeErrCode.EN_OK)
             {
                 signedStrategyInfo.ReadFinished = true;
             }
@@ -922,7 +923,7 @@ namespace ZenleTec.Services.Tactic
 
             // Unlike ReadStrategyFromSignedFile, success here returns an empty string. Only a
             // failure returns the engine note.
-            if (err.no == NativeErrCode.NATIVE_NONE)
+            if (err.no == NativeErrCode.EN_OK)
             {
                 signedStrategyInfo.ReadFinished = true;
                 return string.Empty;
@@ -945,7 +946,7 @@ namespace ZenleTec.Services.Tactic
             NativeError err = m_TacticNativeProxy.ImportStrategyWithSpi(signedStrategyInfo.Author, signedStrategyInfo.Funcs, signedStrategyInfo.Formulars, signedStrategyInfo.MapFunctionRelations, ref idList, spi);
             signedStrategyInfo.Msg = err.note;
 
-            if (err.no == NativeErrCode.NATIVE_NONE)
+            if (err.no == NativeErrCode.EN_OK)
             {
                 // ImportFinished and the ID hand-off happen only on success. A failed import
                 // leaves IDList unchanged and returns the note.

@@ -65,7 +65,7 @@ namespace ZenleTec.Services.Trade
         public bool IsLoginOrLogoutStatus(NativeAccountStatus status)
         {
             // Both a local login and a confirmed logout count as the same group of states here.
-            return status == NativeAccountStatus.NAS_LOCAL_LOGINED || status == NativeAccountStatus.NAS_CONFIRMLOGOUTED;
+            return status == NativeAccountStatus.AS_LOGINED || status == NativeAccountStatus.AS_LOGOUT;
         }
 
         //外部不要调用此接口
@@ -81,7 +81,7 @@ namespace ZenleTec.Services.Trade
             foreach (NativeInvestorAccountID nativeAccountId in m_TradeNativeProxy.GetAllInvestorAccountID())
             {
                 //检查该账号是否具有当日交易权限   查看该子账户权限 是否有交易的权限
-                if (AuthenService.Instance.QryTradeAccountPrivilege(nativeAccountId.UserCode, nativeAccountId.BrokerCode.id, NativePrivilegeType.NPT_EnableAutoTraderPrivilege, false).Enable)
+                if (AuthenService.Instance.QryTradeAccountPrivilege(nativeAccountId.UserCode, nativeAccountId.BrokerCode.id, NativePrivilegeType.PTA_PROCEDURALORDER, false).Enable)
                 {
                     InvestorAccountID temp = new InvestorAccountID(nativeAccountId);
                     temp.bLogined = true;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace torsafen.FutureBiz
@@ -59,7 +60,8 @@ namespace torsafen.FutureBiz
         public Direct direct;
         public PositionType psType;
         public AimType aimType;
-        public int orederSource;
+        public Direct directType;
+        public string orederSource;
         public double price;
         public double tradePrice;
         public double theoryPrice;
@@ -67,8 +69,8 @@ namespace torsafen.FutureBiz
         public long tradeVolume;
         public long fillAmount;
         public double commissionCharge;
-        public int tradeDate;
-        public int tradeTime;
+        public string tradeDate;
+        public DateTime tradeTime;
     }
 
     /// <summary>
@@ -79,6 +81,7 @@ namespace torsafen.FutureBiz
         public long total;
         public long today;
         public long availablePosition;
+        public long coverPosition;
         public double avgPrice;
     }
 
@@ -132,6 +135,7 @@ namespace torsafen.FutureBiz
     public class CancelOrderRsp
     {
         public NativeTradeAccountID tradeAcc;
+        public string sysOrderId;
         public NativeCodeID codeId;
         public string localOrderNo;
     }
@@ -161,6 +165,7 @@ namespace torsafen.FutureBiz
     public class BankCardClr
     {
         public string BankID;
+        public string BankBrchID;
         public string BankAccount;
         public string BankName;
         public string AccountName;
@@ -172,6 +177,13 @@ namespace torsafen.FutureBiz
     public class AccountregisterFieldClr
     {
         public List<BankCardClr> bankCards = new List<BankCardClr>();
+        public string AccountID;
+        public string BankAccount;
+        public string BankBranchID;
+        public string BankID;
+        public string BrokerBranchID;
+        public string BrokerID;
+        public string CurrencyID;
     }
 
     /// <summary>
@@ -180,6 +192,8 @@ namespace torsafen.FutureBiz
     public class NotifyTransferSerialFieldClr
     {
         public List<TransferFieldClr> transfers = new List<TransferFieldClr>();
+        public string BankAccount;
+        public string PlateSerial;
     }
 }
 

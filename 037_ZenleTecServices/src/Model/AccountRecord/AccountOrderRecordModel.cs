@@ -361,36 +361,36 @@ namespace ZenleTec.Services.Model.AccountRecord
                 ETradeMarketMode mode = ETradeMarketMode.Buy;
                 switch (SerSide)
                 {
-                    case NativeSide.SIDE_BUY:
+                    case NativeSide.S_BUY:
                         // A buy that opens is Buy. A buy with any close flag (close, close
                         // yesterday, close today, forced close) covers a short. For example,
                         // SIDE_BUY with POSITION_EFFECT_CLOSE_TODAY gives BuyToCover.
                         switch (SerCloseFlag)
                         {
-                            case NativeCloseFlag.POSITION_EFFECT_OPEN:
+                            case NativeCloseFlag.COMBOFFSET_OPEN:
                                 mode = ETradeMarketMode.Buy;
                                 break;
-                            case NativeCloseFlag.POSITION_EFFECT_CLOSE:
-                            case NativeCloseFlag.POSITION_EFFECT_CLOSE_YESTERDAY:
-                            case NativeCloseFlag.POSITION_EFFECT_CLOSE_TODAY:
-                            case NativeCloseFlag.POSITION_EFFECT_FORCE_CLOSE:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE_YESTERDAY:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE_TODAY:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE_AUTO:
                                 mode = ETradeMarketMode.BuyToCover;
                                 break;
                         }
                         break;
-                    case NativeSide.SIDE_SELL:
+                    case NativeSide.S_SELL:
                         // A sell that opens is SellShort. A sell with any close flag closes a
                         // long. For example, SIDE_SELL with POSITION_EFFECT_FORCE_CLOSE gives
                         // Sell.
                         switch (SerCloseFlag)
                         {
-                            case NativeCloseFlag.POSITION_EFFECT_OPEN:
+                            case NativeCloseFlag.COMBOFFSET_OPEN:
                                 mode = ETradeMarketMode.SellShort;
                                 break;
-                            case NativeCloseFlag.POSITION_EFFECT_CLOSE_YESTERDAY:
-                            case NativeCloseFlag.POSITION_EFFECT_CLOSE_TODAY:
-                            case NativeCloseFlag.POSITION_EFFECT_FORCE_CLOSE:
-                            case NativeCloseFlag.POSITION_EFFECT_CLOSE:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE_YESTERDAY:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE_TODAY:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE_AUTO:
+                            case NativeCloseFlag.COMBOFFSET_CLOSE:
                                 mode = ETradeMarketMode.Sell;
                                 break;
                         }

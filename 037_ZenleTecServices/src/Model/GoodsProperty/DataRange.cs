@@ -36,7 +36,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
         public DataRange()
         {
             GoodsKey = new GoodsKey();
-            RangeType = NativeDataRangeType.BarCount;
+            RangeType = NativeDataRangeType.SAMPLESIZE;
             RangeValue = 1000;
             RangeUnit = 0;
 
@@ -388,21 +388,21 @@ namespace ZenleTec.Services.Model.GoodsProperty
             get
             { switch (RangeType)
                 {
-                    case NativeDataRangeType.BarCount:
+                    case NativeDataRangeType.SAMPLESIZE:
                         return string.Format("样本数{0}", RangeValue);
-                    case NativeDataRangeType.BarDate:
+                    case NativeDataRangeType.SPECIALCYCLE:
                         {
-                            if (RangeUnit == (long)E_DATARANGE_UNIT.EDRU_Day)
+                            if (RangeUnit == (long)ERangeUnit.Day)
                                 return string.Format("{0}天", RangeValue);
-                            else if (RangeUnit == (long)E_DATARANGE_UNIT.EDRU_Week)
+                            else if (RangeUnit == (long)ERangeUnit.Week)
                                 return string.Format("{0}周", RangeValue);
-                            else if (RangeUnit == (long)E_DATARANGE_UNIT.EDRU_Month)
+                            else if (RangeUnit == (long)ERangeUnit.Month)
                                 return string.Format("{0}月", RangeValue);
-                            else if (RangeUnit == (long)E_DATARANGE_UNIT.EDRU_Year)
+                            else if (RangeUnit == (long)ERangeUnit.Year)
                                 return string.Format("{0}年", RangeValue);
                             return string.Empty;
                         }
-                    case NativeDataRangeType.DataRange:
+                    case NativeDataRangeType.BEGINEND:
                         {
                             // RangeUnit 0 means no end time, so only "start-" is shown.
                             if ( RangeUnit==0)
@@ -615,7 +615,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             
                 
            
-            if (RangeType == NativeDataRangeType.BarCount)
+            if (RangeType == NativeDataRangeType.SAMPLESIZE)
             {
                 // A bar-count request sends RangeUnit 0. A count of 0 requests the
                 // SuperQueryBaseLayer flag instead of a fixed number of bars.
@@ -640,7 +640,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
 
             // A date range with an end time also uses the recorded data. This is skipped when
             // bNotUpdate is set because that flag was already added.
-            if (!bNotUpdate && RangeType == NativeDataRangeType.DataRange && RangeUnit  > 0)
+            if (!bNotUpdate && RangeType == NativeDataRangeType.BEGINEND && RangeUnit  > 0)
             {
                 flag |= NativeQuoteFlagType.QUOTEFLAG_NO_REALTIME;
             }
@@ -688,12 +688,12 @@ namespace ZenleTec.Services.Model.GoodsProperty
                 {
                     case EKCutTradeTimeFlag.Normal:
                         {
-                            flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL;
+                            flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT;
                         }
                         break;
                     case EKCutTradeTimeFlag.Distant:
                         {
-                            flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT;
+                            flag |= NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL;
                         }
                         break;
                 }

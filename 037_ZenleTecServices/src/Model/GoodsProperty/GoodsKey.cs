@@ -19,8 +19,8 @@ namespace ZenleTec.Services.Model.GoodsProperty
         public GoodsKey()
         {
             Goods = "IF888";
-            Category = NativeCategory.Future;
-            Exchange = NativeExchange.CFFEX;
+            Category = NativeCategory.CategoryFutures;
+            Exchange = NativeExchange.CFFE;
             nCodeID = 0;
         }
 
@@ -102,7 +102,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
 
         public static bool IsExchangeTBMarket(NativeExchange exchange)
         {
-            return (exchange == NativeExchange.TBSpotMetal || exchange == NativeExchange.TBSpotSilver );
+            return (exchange == NativeExchange.SGE || exchange == NativeExchange.BOCE );
         }
         #endregion
 

@@ -213,11 +213,11 @@ namespace ZenleTec.Services.Model.GoodsProperty
             if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
                 == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
             {
-                KCutTradeTimeFlag = EKCutTradeTimeFlag.Distant;
+                KCutTradeTimeFlag = EKCutTradeTimeFlag.Normal;
             }else if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
                 == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
              {
-                KCutTradeTimeFlag = EKCutTradeTimeFlag.Normal;
+                KCutTradeTimeFlag = EKCutTradeTimeFlag.Distant;
             }else
             {
                 KCutTradeTimeFlag = EKCutTradeTimeFlag.Include;

@@ -28,11 +28,11 @@ namespace ZenleTec.Services.Model.NativeSpi
         /// Returned unchanged when ConflictFunc is null. It is initially Select, or otherwise
         /// whatever the last answer was.
         /// </summary>
-        private NativeRuleCoverType m_LastCoverType = NativeRuleCoverType.NativeRuleCoverTypeCoverSelect;
+        private NativeRuleCoverType m_LastCoverType = NativeRuleCoverType.ECover_UnKnown;
 
         public bool IsCancel
         {
-            get { return m_LastCoverType == NativeRuleCoverType.NativeRuleCoverTypeCoverCancel; }
+            get { return m_LastCoverType == NativeRuleCoverType.ECover_NotCover; }
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace ZenleTec.Services.Model.NativeSpi
         /// </summary>
         public void ResetLastCoverType()
         {
-            m_LastCoverType = NativeRuleCoverType.NativeRuleCoverTypeCoverSelect;
+            m_LastCoverType = NativeRuleCoverType.ECover_UnKnown;
         }
 
         public override NativeRuleCoverType onConflict(List<string> tip)

@@ -130,7 +130,7 @@ namespace BriviVik.Modules.Model.Templates
         /// <summary>
         /// 商品分类
         /// </summary>
-        public NativeCategory Category { get; set; } = NativeCategory.CategoryUndefined;
+        public NativeCategory Category { get; set; } = NativeCategory.UnknownCategory;
 
         /// <summary>
         /// 商品分类名称
@@ -140,7 +140,7 @@ namespace BriviVik.Modules.Model.Templates
         /// <summary>
         /// 交易所
         /// </summary>
-        public NativeExchange Exchange { get; set; } = NativeExchange.NULL;
+        public NativeExchange Exchange { get; set; } = NativeExchange.UnknownExchange;
 
         /// <summary>
         /// 交易所名称
@@ -150,7 +150,7 @@ namespace BriviVik.Modules.Model.Templates
             // When Exchange is NULL the item stands for every exchange, shown as "默认".
             get
             {
-                if (Exchange != NativeExchange.NULL)
+                if (Exchange != NativeExchange.UnknownExchange)
                     return CNativeEnumConvert.ConvertToDescription(Exchange);
                 return "默认";
             } // get
@@ -182,7 +182,7 @@ namespace BriviVik.Modules.Model.Templates
                     // when there is no classify id, and "category-exchange-classify" otherwise.
                     // With a classify id but an empty ClassifyName the cache stays empty and the
                     // text is rebuilt on every read.
-                    if (Exchange == NativeExchange.NULL)
+                    if (Exchange == NativeExchange.UnknownExchange)
                         strShow = CategoryName;
                     else if (string.IsNullOrEmpty(ClassifyID))
                         strShow = CategoryName + "-" +

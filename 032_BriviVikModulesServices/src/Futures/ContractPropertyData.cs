@@ -1,0 +1,74 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using BriviVik.Modules.Entities;
+using torsafen;
+
+namespace BriviVik.Modules.Services.Futures
+{
+    /// <summary>
+    /// 合约属性:按内码缓存从原生合约属性服务取得的合约
+    /// </summary>
+    public class ContractPropertyData
+    {
+        private readonly ConcurrentDictionary<long, ContractPropertyEntity> propertyDic = new ConcurrentDictionary<long, ContractPropertyEntity>();
+
+        /// <summary>
+        /// 国内期货交易所
+        /// </summary>
+        public static bool IsInlandFuturesExchangePlace(NativeExchange exchange)
+        {
+            return exchange == NativeExchange.SHFE || exchange == NativeExchange.DCE || exchange == NativeExchange.ZCE
+                || exchange == NativeExchange.CFFE || exchange == NativeExchange.INE;
+        }
+
+        /// <summary>
+        /// 取合约属性，未缓存时向原生服务查询；查不到返回null
+        /// </summary>
+        public ContractPropertyEntity GetContractPropertyEntity(long codeId, bool isGetIndex = true, bool isIncludeFee = true)
+        {
+            ContractPropertyEntity entity;
+            if (propertyDic.TryGetValue(codeId, out entity))
+            {
+                return entity;
+            }
+            NativeCodeProperty codeProperty = new NativeCodeProperty();
+            NativeCodeID nCodeId = new NativeCodeID() { id = codeId };
+            if (!DataManager.Instance.NativeCodeProperty.GetCodePropertyByCodeid(nCodeId, ref codeProperty).Succcess)
+            {
+                return null;
+            }
+            return propertyDic.GetOrAdd(codeId, new ContractPropertyEntity(codeProperty));
+        }
+
+        public NativeCodeID GetCodeID(string codeExchange)
+        {
+            NativeCodeProperty codeProperty = new NativeCodeProperty();
+            if (!DataManager.Instance.NativeCodeProperty.GetCodePropertyByCodeExchange(codeExchange, ref codeProperty).Succcess)
+            {
+                return new NativeCodeID();
+            }
+            ContractPropertyEntity entity = propertyDic.GetOrAdd(codeProperty.codeId.id, new ContractPropertyEntity(codeProperty));
+            return entity.CodeID;
+        }
+
+        public List<NativeCodeID> GetCodeIDs(List<long> codeIds)
+        {
+            return codeIds.Select(id => id.GetCodeID()).ToList();
+        }
+
+        public string GetCodeIDSymbolName(NativeCodeID codeId)
+        {
+            ContractPropertyEntity entity = GetContractPropertyEntity(codeId.id);
+            return entity != null ? entity.StrSymbolName : codeId.code;
+        }
+
+        /// <summary>
+        /// 已取得的某类合约
+        /// </summary>
+        public List<ContractPropertyEntity> GetContractPropertyList(NativeCategory category)
+        {
+            return propertyDic.Values.Where(c => c.CodeID.category == category).ToList();
+        }
+    }
+}

@@ -1,0 +1,151 @@
+// Stand-in for the native engine of torsafen (the C++ half is not here): the state the wrappers share.
+// Settings and data are read from the torsafen.Engine folder beside torsafen.dll (copied there from
+// stubs/torsafen.Engine/data): users.xml (the sign-in user and the one simulated trade account),
+// market.xml (quote channel and contracts), ticks.csv and bars_<code>.csv. Every address in them is on
+// this machine.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace torsafen
+{
+    internal static class StandInEngine
+    {
+        internal static readonly string DataDir = Path.Combine(Path.GetDirectoryName(typeof(StandInEngine).Assembly.Location), "torsafen.Engine");
+
+        private static XElement users;
+        private static XElement market;
+        private static List<Contract> contracts;
+
+        internal static XElement Users { get { return users ?? (users = XElement.Load(Path.Combine(DataDir, "users.xml"))); } }
+        internal static XElement Market { get { return market ?? (market = XElement.Load(Path.Combine(DataDir, "market.xml"))); } }
+        internal static XElement Account { get { return Users.Element("account"); } }
+
+        internal static double Num(XElement e, string name)
+        {
+            return double.Parse((string)e.Attribute(name), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A contract of market.xml with its tick rows; Last is the quote most recently pushed.</summary>
+        internal class Contract
+        {
+            public NativeCodeID CodeId;
+            public string Name;
+            public double MinMove;
+            public double Multiplier;
+            public double Margin;
+            public List<string[]> Ticks = new List<string[]>();
+            public int Next;
+            public NativeTickDeepLevel Last;
+        }
+
+        internal static List<Contract> Contracts
+        {
+            get
+            {
+                if (contracts == null)
+                {
+                    var rows = File.ReadAllLines(Path.Combine(DataDir, "ticks.csv")).Where(l => l.Length > 0).Select(l => l.Split(',')).ToList();
+                    contracts = Market.Elements("contract").Select(e => new Contract
+                    {
+                        CodeId = new NativeCodeID((string)e.Attribute("code"), (NativeExchange)Enum.Parse(typeof(NativeExchange), (string)e.Attribute("exch")), (long)Num(e, "id")),
+                        Name = (string)e.Attribute("name"),
+                        MinMove = Num(e, "minMove"),
+                        Multiplier = Num(e, "multiplier"),
+                        Margin = Num(e, "margin"),
+                    }).ToList();
+                    foreach (var c in contracts)
+                        c.Ticks = rows.Where(r => r[0] == c.CodeId.code).ToList();
+                }
+                return contracts;
+            }
+        }
+
+        internal static Contract Find(NativeCodeID codeId)
+        {
+            return Contracts.FirstOrDefault(c => c.CodeId.id == codeId.id || (codeId.id == 0 && c.CodeId.code == codeId.code));
+        }
+
+        /// <summary>
+        /// Moves the contract to its next tick row (the rows repeat) and returns it as a quote; open, high,
+        /// low and total volume run over the ticks pushed so far.
+        /// </summary>
+        internal static NativeTickDeepLevel NextTick(Contract c)
+        {
+            lock (c)
+            {
+                string[] row = c.Ticks[c.Next++ % c.Ticks.Count];
+                double last = double.Parse(row[1], CultureInfo.InvariantCulture);
+                long vol = long.Parse(row[4]);
+                var prev = c.Last;
+                c.Last = new NativeTickDeepLevel
+                {
+                    id = c.CodeId.id,
+                    status = 4,
+                    last = last,
+                    open = prev == null ? last : prev.open,
+                    high = prev == null ? last : Math.Max(prev.high, last),
+                    low = prev == null ? last : Math.Min(prev.low, last),
+                    preClosePrice = prev == null ? last : prev.preClosePrice,
+                    tickVol = vol,
+                    totalVol = (prev == null ? 0 : prev.totalVol) + vol,
+                    time = Module1.GetAuthenServerTime(),
+                    bidAsks = new List<NativeBidAsk> { new NativeBidAsk { bid = double.Parse(row[2], CultureInfo.InvariantCulture), ask = double.Parse(row[3], CultureInfo.InvariantCulture), bidVol = 10, askVol = 10 } },
+                };
+                c.Last.tickChg = last - c.Last.preClosePrice;
+                return c.Last;
+            }
+        }
+
+        /// <summary>The quote the contract stands at: the last one pushed, or its first tick row.</summary>
+        internal static NativeTickDeepLevel Quote(Contract c)
+        {
+            return c.Last ?? NextTick(c);
+        }
+
+        /// <summary>One-minute bars of bars_&lt;code&gt;.csv (time yyyyMMddHHmm, open, high, low, close, volume).</summary>
+        internal static List<NativeKLineData> Bars(NativeCodeID codeId)
+        {
+            string file = Path.Combine(DataDir, "bars_" + codeId.code + ".csv");
+            if (!File.Exists(file))
+                return new List<NativeKLineData>();
+            return File.ReadAllLines(file).Where(l => l.Length > 0).Select(l => l.Split(',')).Select(r => new NativeKLineData
+            {
+                Time = long.Parse(r[0]),
+                OpenPrice = double.Parse(r[1], CultureInfo.InvariantCulture),
+                HighPrice = double.Parse(r[2], CultureInfo.InvariantCulture),
+                LowPrice = double.Parse(r[3], CultureInfo.InvariantCulture),
+                ClosePrice = double.Parse(r[4], CultureInfo.InvariantCulture),
+                Vol = long.Parse(r[5]),
+            }).ToList();
+        }
+
+        /// <summary>The simulated trade account of users.xml as the account lists report it.</summary>
+        internal static List<TradeUser> TradeUsers(NativeAccountStatus status)
+        {
+            var a = Account;
+            string tradeId = (string)a.Attribute("tradeId");
+            return new List<TradeUser>
+            {
+                new TradeUser
+                {
+                    accountIndex = LoginId, logInUser = tradeId, investor = tradeId, broker = (string)a.Attribute("broker"),
+                    ComdId = (string)a.Attribute("broker"), AccName = (string)a.Attribute("brokerName"), tradeChannelId = (string)a.Attribute("broker"),
+                    tradeServerAddr = (string)a.Attribute("channel"), enable = true, status = status, marketType = NativeMarketType.CHNFutureMarket,
+                }
+            };
+        }
+
+        internal static NativeInterLoginId LoginId
+        {
+            get
+            {
+                string tradeId = (string)Account.Attribute("tradeId");
+                return new NativeInterLoginId(tradeId, tradeId.GetHashCode());
+            }
+        }
+    }
+}
