@@ -1,21 +1,104 @@
 // Stand-in for the native engine behind CTradeCenterWrapper (the C++ half of torsafen is not here): the members
-// of ITradeCenterClr that called into native code. 
+// of ITradeCenterClr that called into native code. One simulated account of users.xml; orders fill at the
+// quoted price and are reported through the trade data callback; members no client path reaches throw
+// NotSupportedException.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using torsafen.FutureBiz;
 
 namespace torsafen
 {
     internal partial class CTradeCenterWrapper
     {
+        private ITradeDataCallbackClr callback;
+        private NativeAccountStatus status = NativeAccountStatus.AS_INIT;
+        private readonly Dictionary<long, FutureBiz.PositionSizeRecord> positions = new Dictionary<long, FutureBiz.PositionSizeRecord>();
+        private double closeProfit;
+        private int orderCount;
+
+        private static void Reply(Action reply)
+        {
+            System.Threading.Tasks.Task.Run(reply);
+        }
+
+        private NativeTradeAccountID AccountId()
+        {
+            var id = StandInEngine.LoginId;
+            return new NativeTradeAccountID(id, id.id, (string)StandInEngine.Account.Attribute("brokerName"), id.hashCode, NativeMarketType.CHNFutureMarket);
+        }
+
+        /// <summary>Balance is the starting capital plus closed profit; the margin is held on open positions at their average price.</summary>
+        private Capital Capital()
+        {
+            lock (positions)
+            {
+                double margin = positions.Values.Sum(p =>
+                {
+                    var c = StandInEngine.Contracts.First(x => x.CodeId.id == p.codeId.id);
+                    return (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
+                });
+                double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit;
+                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit };
+            }
+        }
+
+        /// <summary>
+        /// The order is accepted and filled whole at the contract's quoted price: order, fill, position and
+        /// capital are reported in that order. Buy opens long or covers short; sell opens short or covers long.
+        /// </summary>
+        private void Fill(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract)
+        {
+            var detail = placeOrder.detail;
+            string orderNo = System.Threading.Interlocked.Increment(ref orderCount).ToString();
+            var order = new FutureBiz.Order { tradeAcc = AccountId(), codeId = contract.CodeId, orderNo = orderNo, localOrderNo = orderNo, status = OrderStatus.Unfilled, detail = detail, quantity = placeOrder.quantity };
+            callback.OnAddOrder(order);
+
+            double price = StandInEngine.Quote(contract).last;
+            order.status = OrderStatus.Filled;
+            order.fillAmount = placeOrder.quantity;
+            callback.OnAddOrder(order);
+            callback.OnAddTrade(new FutureBiz.Trade
+            {
+                tradeAcc = order.tradeAcc, codeId = contract.CodeId, tradeNo = orderNo, orderSysID = orderNo, userOrderLocalID = orderNo, direct = detail.direct, directType = detail.direct,
+                psType = detail.psType, aimType = detail.aimType, price = detail.price, tradePrice = price, volume = placeOrder.quantity, tradeVolume = placeOrder.quantity,
+                fillAmount = placeOrder.quantity, tradeDate = DateTime.Now.ToString("yyyyMMdd"), tradeTime = DateTime.Now,
+            });
+
+            FutureBiz.PositionSizeRecord ps;
+            lock (positions)
+            {
+                if (!positions.TryGetValue(contract.CodeId.id, out ps))
+                    positions[contract.CodeId.id] = ps = new FutureBiz.PositionSizeRecord { tradeAcc = order.tradeAcc, codeId = contract.CodeId };
+                bool buy = detail.direct == Direct.Buy;
+                var side = detail.psType == PositionType.Open ? (buy ? ps.Long : ps.Short) : (buy ? ps.Short : ps.Long);
+                if (detail.psType == PositionType.Open)
+                {
+                    side.avgPrice = (side.avgPrice * side.total + price * placeOrder.quantity) / (side.total + placeOrder.quantity);
+                    side.total += placeOrder.quantity;
+                    side.today += placeOrder.quantity;
+                }
+                else
+                {
+                    long volume = Math.Min(side.total, placeOrder.quantity);
+                    closeProfit += (buy ? side.avgPrice - price : price - side.avgPrice) * volume * contract.Multiplier;
+                    side.total -= volume;
+                    side.today = Math.Min(side.today, side.total);
+                }
+                side.availablePosition = side.total;
+            }
+            callback.OnAddPositionsize(ps);
+            callback.OnAddAccount(Capital());
+        }
+
         public void release()
         {
-            throw new NotSupportedException();
+
         }
 
         public void SetTradeDataCallback(ITradeDataCallbackClr pCallback)
         {
-            throw new NotSupportedException();
+            callback = pCallback;
         }
 
         public CallResult GetCommissionRate(NativeTradeAccountID tradeAccount, NativeCodeID codeId, out NativeCommissionRate rate)
@@ -50,22 +133,49 @@ namespace torsafen
 
         public CallResult GetAuthenAccountList(out List<TradeUser> tradeAccList)
         {
-            throw new NotSupportedException();
+            tradeAccList = StandInEngine.TradeUsers(status);
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult GetAccountList(out List<TradeUser> tradeAccList)
         {
-            throw new NotSupportedException();
+            tradeAccList = StandInEngine.TradeUsers(status);
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult Login(List<TradeUserLogin> users)
         {
-            throw new NotSupportedException();
+            // Replies come afterwards on another thread, as from the counter: login result, status, capital.
+            foreach (var user in users)
+            {
+                bool ok = user.accountIndex.id == StandInEngine.LoginId.id && user.psw == (string)StandInEngine.Account.Attribute("password");
+                Reply(() =>
+                {
+                    if (ok)
+                    {
+                        status = NativeAccountStatus.AS_LOGINED;
+                        callback.OnUserLogin(user.accountIndex, new RspResult());
+                        callback.OnUserDetailStatus(user.accountIndex, status);
+                        callback.OnAddAccount(Capital());
+                    }
+                    else
+                    {
+                        callback.OnUserLogin(user.accountIndex, new RspResult { errCode = (int)NativeErrCode.EN_INVALID_ACCOUNT_OR_PASSWORD, errMsg = "资金账号或密码错误" });
+                        callback.OnUserDetailStatus(user.accountIndex, NativeAccountStatus.AS_LOGIN_FAILED);
+                    }
+                });
+            }
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult Logout(List<NativeInterLoginId> users)
         {
-            throw new NotSupportedException();
+            status = NativeAccountStatus.AS_LOGOUT;
+            foreach (var user in users)
+            {
+                Reply(() => callback.OnUserLogout(user, new RspResult()));
+            }
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult CheckLogin(TradeUserLogin user, out NativeInvestorRsp investor)
@@ -80,22 +190,37 @@ namespace torsafen
 
         public CallResult ReqPlaceOrder(List<FutureBiz.PlaceOrder> orders, FutureBiz.ImplementRule implementRule)
         {
-            throw new NotSupportedException();
+            return ReqPlaceOrder(orders);
         }
 
         public CallResult ReqPlaceOrder(List<FutureBiz.PlaceOrder> orders)
         {
-            throw new NotSupportedException();
+            foreach (var order in orders)
+            {
+                var result = ReqPlaceOrder(order);
+                if (!result.Succcess)
+                    return result;
+            }
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqPlaceOrder(FutureBiz.PlaceOrder order)
         {
-            throw new NotSupportedException();
+            var contract = StandInEngine.Find(order.detail.codeId);
+            if (status != NativeAccountStatus.AS_LOGINED)
+                return new CallResult((int)NativeErrCode.EN_NOT_CONNECT, "资金账号未登录");
+            if (contract == null)
+                return new CallResult((int)NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + order.detail.codeId.code);
+            Reply(() => Fill(order, contract));
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqCancelOrder(FutureBiz.CancelOrder cancelOrder)
         {
-            throw new NotSupportedException();
+            // Orders fill as they are accepted, so nothing is left to cancel.
+            Reply(() => callback.OnRspCancelOrder(new FutureBiz.CancelOrderRsp { tradeAcc = cancelOrder.tradeAcc, codeId = cancelOrder.codeId, localOrderNo = cancelOrder.localOrderNo, sysOrderId = cancelOrder.localOrderNo },
+                new RspResult { errCode = -1, errMsg = "委托已成交, 不能撤单" }));
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqCrashReturn(FutureBiz.PlaceCrashReturn placeCrashReturn)
@@ -150,12 +275,12 @@ namespace torsafen
 
         public NativeAccountStatus Status(NativeTradeAccountID userId)
         {
-            throw new NotSupportedException();
+            return status;
         }
 
         public int GetAccountIndex(String accountId, String comdId)
         {
-            throw new NotSupportedException();
+            return StandInEngine.LoginId.hashCode;
         }
 
         public CallResult GetSourcePosition(NativeTradeAccountID tradeAccount, NativeCodeID codeId, out List<FutureBiz.NativeSourcePosition> positionList)

@@ -21,7 +21,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 {
                     case EBatchOptimizeState.Start:
                         return "运行中";
-                    case EBatchOptimizeState.Stop:
+                    case EBatchOptimizeState.Pause:
                     case EBatchOptimizeState.Stop:
                     default:
                         return "已停止";
@@ -45,7 +45,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         /// </summary>
         public bool EnableStop
         {
-            get { return BatchOptimizeState != EBatchOptimizeState.Stop; }
+            get { return BatchOptimizeState != EBatchOptimizeState.Pause; }
         }
 
         public EBatchOptimizeState BatchOptimizeState

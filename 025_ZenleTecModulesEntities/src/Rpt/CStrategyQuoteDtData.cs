@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                     switch (plotItem.type)
                     {
                         // Text and reference content never produce rows.
-                        case NativeTBLDataType.DataType_String:
+                        case NativeTBLDataType.DataType_StringRef:
                         case NativeTBLDataType.DataType_NumericRef:
                             break;
                         case NativeTBLDataType.DataType_String:

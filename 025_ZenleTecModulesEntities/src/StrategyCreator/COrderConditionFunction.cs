@@ -226,7 +226,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             switch(ConditionFunctionType)
             {
-                case EConditionFunctionType.Function:
+                case EConditionFunctionType.DrawLine:
                 case EConditionFunctionType.Strategy:
                     if (!string.IsNullOrEmpty(Name) && !lsFormulars.Contains(Name))
                         lsFormulars.Add(Name);

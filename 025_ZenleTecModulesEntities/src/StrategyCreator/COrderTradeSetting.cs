@@ -357,7 +357,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             }
             // The per-position ratio rule also receives an unnamed boolean that is "false" for
             // sell modes and "true" for every other mode.
-            if(VolumeType == NativeRuleVolumeModeType.UserPosRatio)
+            if(VolumeType == NativeRuleVolumeModeType.UserDefRatio)
             {
                 strategyParams.Add(new NativeStrategyParam()
                 {
@@ -390,13 +390,13 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                     return "pTradeCapitalRatio";
                 case NativeRuleVolumeModeType.FixedAmount:
                     return "pTradeAmount";
-                case NativeRuleVolumeModeType.UserDefVolume:
+                case NativeRuleVolumeModeType.MarketValue:
                     return "pTradeMarketValue";
                 case NativeRuleVolumeModeType.Lever:
                     return "pTradeLever";
                 case NativeRuleVolumeModeType.UserPosRatio:
                     return "pTradeRatio";
-                case NativeRuleVolumeModeType.UserPosRatio:
+                case NativeRuleVolumeModeType.UserDefRatio:
                     return "pTradePosRatio";
                 default:
                     return "pTradeVolume";
@@ -419,7 +419,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 case ETraderVolumeRule.Amount:
                     return NativeRuleVolumeModeType.FixedAmount;
                 case ETraderVolumeRule.Value:
-                    return NativeRuleVolumeModeType.UserDefVolume;
+                    return NativeRuleVolumeModeType.MarketValue;
                 case ETraderVolumeRule.Lever:
                     return NativeRuleVolumeModeType.Lever;
                 case ETraderVolumeRule.CurrentPosRate:
@@ -437,6 +437,6 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         public static System.Collections.Generic.Dictionary<NativeRuleVolumeModeType, string> PlaceOrderRuleTypeMap
              = new System.Collections.Generic.Dictionary<NativeRuleVolumeModeType, string>() { { NativeRuleVolumeModeType.UserDefVolume, "" }, { NativeRuleVolumeModeType.FixedOriginal, "" },
                                                                       { NativeRuleVolumeModeType.FixedCapitalRatio, "%" }, { NativeRuleVolumeModeType.FixedAmount, "元" },
-                                                                      { NativeRuleVolumeModeType.UserDefVolume, "元" }, { NativeRuleVolumeModeType.Lever, "倍" }, { NativeRuleVolumeModeType.Unknown, "" }, { NativeRuleVolumeModeType.UserPosRatio, "%" }, { NativeRuleVolumeModeType.UserPosRatio, "%" } };
+                                                                      { NativeRuleVolumeModeType.MarketValue, "元" }, { NativeRuleVolumeModeType.Lever, "倍" }, { NativeRuleVolumeModeType.Unknown, "" }, { NativeRuleVolumeModeType.UserPosRatio, "%" }, { NativeRuleVolumeModeType.UserDefRatio, "%" } };
     }
 }

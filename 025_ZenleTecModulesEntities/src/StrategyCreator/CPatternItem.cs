@@ -759,7 +759,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             switch (category)
             {
                 case torsafen.NativeCategory.CategoryFutures:
-                case torsafen.NativeCategory.CategoryFutures:
+                case torsafen.NativeCategory.CategoryForeignFutures:
                     return ZenleTec.Modules.Entities.StrategyCreator.EStrategyCreatorMarketType.Future;
                 case torsafen.NativeCategory.CategoryOptions:
                     return ZenleTec.Modules.Entities.StrategyCreator.EStrategyCreatorMarketType.Options;

@@ -306,7 +306,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                         SampleValue = DataRange.RangeValue;
                     }
                     break;
-                case NativeDataRangeType.SAMPLESIZE:
+                case NativeDataRangeType.SPECIALCYCLE:
                     {
                         SampleUnitValue = DataRange.RangeValue;
                         SampleRangeUnit = (ERangeUnit)DataRange.RangeUnit;
@@ -350,7 +350,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                     }
                     break;
 
-                case NativeDataRangeType.SAMPLESIZE:
+                case NativeDataRangeType.SPECIALCYCLE:
                     {
                         DataRange.RangeValue = SampleUnitValue;
                         DataRange.RangeUnit = (long)SampleRangeUnit;

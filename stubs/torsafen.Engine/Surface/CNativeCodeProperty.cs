@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -28,7 +29,9 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:121
         public torsafen.NativeError GetAllCodeID(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeID> arg1)
         {
-            throw new NotSupportedException();
+            // The contracts of the engine stand-in (market.xml).
+            arg1.AddRange(StandInEngine.Contracts.Select(c => c.CodeId));
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:169
@@ -100,7 +103,11 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:691
         public void GetCodePropertyByID(long arg0, ref torsafen.NativeCodeProperty arg1)
         {
-            throw new NotSupportedException();
+            var c = StandInEngine.Contracts.FirstOrDefault(x => x.CodeId.id == arg0);
+            if (c != null)
+            {
+                arg1 = new NativeCodeProperty { codeId = c.CodeId, symbolName = c.Name, priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin };
+            }
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:423, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:455
@@ -136,7 +143,13 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:466, 024_BriviVikModulesEntities/src/Services/CodePropertyExtensions.cs:12
         public torsafen.NativeError GetMinMovePriceByCodeid(torsafen.NativeCodeID arg0, ref double arg1)
         {
-            throw new NotSupportedException();
+            var c = StandInEngine.Find(arg0);
+            if (c == null)
+            {
+                return new NativeError(NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + arg0.code);
+            }
+            arg1 = c.MinMove;
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:307

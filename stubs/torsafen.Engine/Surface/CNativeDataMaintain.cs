@@ -14,9 +14,19 @@ namespace torsafen
         }
 
         // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:64
-        public torsafen.NativeError DownLoadData(System.Collections.Generic.List<torsafen.NativeMDQuery> arg0, System.Collections.Generic.List<torsafen.NativeTimeType> arg1, object arg2, int arg3)
+        public torsafen.NativeError DownLoadData(System.Collections.Generic.List<torsafen.NativeMDQuery> arg0, System.Collections.Generic.List<torsafen.NativeTimeType> arg1, CNativeDataMaintainSpi arg2, int arg3)
         {
-            throw new NotSupportedException();
+            // The bars of the engine stand-in (bars_<code>.csv) are handed to the callback as they are, for
+            // every period asked.
+            for (int i = 0; i < arg0.Count; i++)
+            {
+                foreach (var timeType in arg1)
+                {
+                    arg2.OnLocalKline(arg3, arg0[i].codeID, timeType, StandInEngine.Bars(arg0[i].codeID), new NativeError());
+                    arg2.OnDownLoadData(arg3, arg0[i].codeID, timeType, i == arg0.Count - 1, new NativeError());
+                }
+            }
+            return new NativeError();
         }
 
         // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:63, 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:89

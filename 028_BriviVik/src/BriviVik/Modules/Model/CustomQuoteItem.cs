@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using torsafen;
 
 namespace BriviVik.Modules.Model

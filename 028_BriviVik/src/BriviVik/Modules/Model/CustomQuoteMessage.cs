@@ -1,5 +1,4 @@
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using torsafen;
 
 namespace BriviVik.Modules.Model

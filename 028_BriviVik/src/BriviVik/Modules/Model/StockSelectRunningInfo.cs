@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;

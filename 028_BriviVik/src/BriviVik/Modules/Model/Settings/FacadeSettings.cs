@@ -1,12 +1,12 @@
-using BriviVik.Common;
-
 namespace BriviVik.Modules.Model.Settings
 {
+	using BriviVik.Common;
+
 	public class FacadeSettings
 	{
 		public FacadeSettings()
 		{
-			SysThemeType = ThemeType.BlackRed;
+			SysThemeType = ThemeType.Default;
 		}
 
 		public ThemeType SysThemeType { get; set; }

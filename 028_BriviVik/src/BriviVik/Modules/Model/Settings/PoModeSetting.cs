@@ -1,5 +1,6 @@
 using BriviVik.Modules.Entities;
 using torsafen;
+using FutureBiz = torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Model.Settings
 {

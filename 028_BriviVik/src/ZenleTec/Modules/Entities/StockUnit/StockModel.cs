@@ -4,13 +4,12 @@ using System.Xml.Serialization;
 using System;
 using CyvaNix.Common;
 using BriviVik.Modules.Entities;
-using TBNativeProxy.Type;
-using tbnative=TBNativeProxy.Interface;
+using torsafen;
+using tbnative=torsafen;
 using System.Text;
 using System.Linq;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Entities.Tactic;
-using ZenleTec.Modules.Entities.Interface;
 using ZenleTec.Modules.Entities.StrategyCreator;
 
 namespace ZenleTec.Modules.Entities.StockUnit
