@@ -1,0 +1,80 @@
+using System;
+using torsafen;
+using torsafen.FutureBiz;
+
+namespace BriviVik.Modules.Entities
+{
+    /// <summary>
+    /// 下单面板的一行：一个账户在一个合约上的持仓、资金和本次下单数量；
+    /// 账户与合约相同即视为同一行
+    /// </summary>
+    public class TradeAccPositionEntity : ObservableEntity
+    {
+        public TradeAccPositionEntity(NativeTradeAccountID tradeAcc)
+        {
+            TradeAcc = tradeAcc;
+        }
+
+        public TradeAccPositionEntity(NativeTradeAccountID tradeAcc, NativeCodeID codeId) : this(tradeAcc)
+        {
+            CodeId = codeId;
+        }
+
+        public NativeTradeAccountID TradeAcc { get; set; }
+        public string TradeId => TradeAcc == null ? string.Empty : TradeAcc.tradeId;
+        public NativeCodeID CodeId { get; set; }
+        public bool IsChecked { get; set; }
+        public bool IsStockAccount { get; set; }
+
+        // 本次下单
+        public long Quantity { get; set; }
+        public double MultipleValue { get; set; } = 1;
+        public Direct Direct { get; set; }
+        public PositionType PsType { get; set; }
+        public double OrderMarketValue { get; set; }
+        public double OrderLever { get; set; }
+        public long MaxOpen { get; set; }
+
+        /// <summary>
+        /// 按账户倍数放大前的数量
+        /// </summary>
+        public long GetOriginalQuantity()
+        {
+            return MultipleValue == 0 ? Quantity : (long)Math.Round(Quantity / MultipleValue);
+        }
+
+        // 持仓
+        public long LongTotal { get; set; }
+        public long ShortTotal { get; set; }
+        public long LongTodayPosition { get; set; }
+        public long ShortTodayPosition { get; set; }
+        public long LongAvailablePosition { get; set; }
+        public long ShortAvailablePosition { get; set; }
+        public long NetPosition { get; set; }
+        public double NetMarketValue { get; set; }
+        public double NetLever { get; set; }
+        public double TodayProfit { get; set; }
+        public double AvailbaleTrade { get; set; }
+
+        // 股票与信用账户：可买、可卖、持券、可还
+        public long BuyQuantity { get; set; }
+        public long SellQuantity { get; set; }
+        public long SecuritiesQuantity { get; set; }
+        public long KeHuanQuantity { get; set; }
+        public long ReturnedQuantity { get; set; }
+        public long NeedReturnQuantity { get; set; }
+        public double ReturnedFunds { get; set; }
+        public double NeedReturnFunds { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as TradeAccPositionEntity;
+            return other != null && Equals(TradeAcc, other.TradeAcc) && CodeId.Equals(other.CodeId);
+        }
+
+        public override int GetHashCode()
+        {
+            return (TradeAcc == null ? 0 : TradeAcc.GetHashCode()) ^ CodeId.GetHashCode();
+        }
+    }
+}
