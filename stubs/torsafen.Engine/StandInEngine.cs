@@ -14,7 +14,7 @@ namespace torsafen
 {
     internal static class StandInEngine
     {
-        internal static readonly string DataDir = Path.Combine(Path.GetDirectoryName(typeof(StandInEngine).Assembly.Location), "torsafen.Engine");
+        internal static readonly string DataDir = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StandInEngine).Assembly.CodeBase).LocalPath), "torsafen.Engine");
 
         private static XElement users;
         private static XElement market;

@@ -21,7 +21,7 @@ namespace Tests.Torsafen
         public void SignInChecksUserAndPassword()
         {
             IAuthenticationClr authen = new CAuthenticationWrapper();
-            Assert.True(authen.InitService(NativeLoginFlag.NORMAL_LOGIN_FLAG).Succcess);
+            Assert.True(authen.InitService(NativeLoginFlag.L_ONLINE).Succcess);
 
             NativeLoginRsp rsp = null;
             var wrong = authen.Login(new NativeLoginData { userName = "demo", password = "wrong" }, ref rsp);

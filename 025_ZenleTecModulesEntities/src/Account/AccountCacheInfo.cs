@@ -77,7 +77,7 @@ namespace ZenleTec.Modules.Entities.Account
                 // The result is cached before use, so later SetCapital calls reuse it without
                 // another query.
                 resetCapSimulatorEnable(m_privilegeQryResult = ZenleTec.Services.Authen.AuthenService.Instance.QryTradeAccountPrivilege(
-                            Account.tradeId, comdId, tbnative.NativePrivilegeType.sim_main_inner));
+                            Account.tradeId, comdId, tbnative.NativePrivilegeType.PSA_SIMULATOR_EDIT));
             }
         }
 

@@ -218,8 +218,8 @@ namespace ZenleTec.Modules.Entities.KChart
         {
             get
             {
-                return (AutoTradeStatus == torsafen.NativeLoadStatus.StartSimulateTrade
-                    || AutoTradeStatus == torsafen.NativeLoadStatus.StartAutoTrade);
+                return (AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE
+                    || AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_AUTO_TRADE);
             }
         }
         public bool IsStatuLoaded
@@ -227,7 +227,7 @@ namespace ZenleTec.Modules.Entities.KChart
             get
             {
                 // Relies on the enum order: any status after ConfigStrategy counts as loaded.
-                return ((int)AutoTradeStatus > (int)torsafen.NativeLoadStatus.ConfigStrategy);
+                return ((int)AutoTradeStatus > (int)torsafen.NativeLoadStatus.LS_FLAG_ONINIT);
             }
         }
 
@@ -359,10 +359,10 @@ namespace ZenleTec.Modules.Entities.KChart
 
                         // 目前只有系统指标(如成交量)才是1日，60min，1min, 此时需要设置可以修改N值
                         if (setting.DataRangeSetting.DataRange.NValue == 1 &&
-                            (setting.DataRangeSetting.DataRange.Term == EDataRangeTerm.DAY1 ||
-                             setting.DataRangeSetting.DataRange.Term == EDataRangeTerm.HOUR1 ||
-                             setting.DataRangeSetting.DataRange.Term == EDataRangeTerm.MIN1)
-                            || (setting.DataRangeSetting.DataRange.Term == EDataRangeTerm.SEC1 &&
+                            (setting.DataRangeSetting.DataRange.Term == ETerm.Day ||
+                             setting.DataRangeSetting.DataRange.Term == ETerm.Hour ||
+                             setting.DataRangeSetting.DataRange.Term == ETerm.Minitus)
+                            || (setting.DataRangeSetting.DataRange.Term == ETerm.Seconds &&
                             setting.DataRangeSetting.DataRange.NValue == 10))
                         {
                             // For these fixed periods (N=1 day, hour, minute, or 10 seconds) the

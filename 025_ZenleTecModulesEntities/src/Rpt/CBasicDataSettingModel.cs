@@ -63,7 +63,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         public bool IsDesQuery
         {
             get { return (QueryType == EBasicQueryType.Des); }
-            set { QueryType = value ? EBasicQueryType.Des : EBasicQueryType.DT; }
+            set { QueryType = value ? EBasicQueryType.Des : EBasicQueryType.Slice; }
         }
 
         #region 数据查询时间段 切片[为进去时代码表的时间]  回报时时段，一次下载，可本地筛选

@@ -414,15 +414,15 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         {
             switch (ruleType)
             {
-                case ETraderVolumeRule.Capital:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     return NativeRuleVolumeModeType.FixedCapitalRatio;
-                case ETraderVolumeRule.Amount:
+                case ETraderVolumeRule.FixedAmount:
                     return NativeRuleVolumeModeType.FixedAmount;
-                case ETraderVolumeRule.Value:
+                case ETraderVolumeRule.UserDefVolume:
                     return NativeRuleVolumeModeType.MarketValue;
                 case ETraderVolumeRule.Lever:
                     return NativeRuleVolumeModeType.Lever;
-                case ETraderVolumeRule.CurrentPosRate:
+                case ETraderVolumeRule.UserPosRatio:
                     return NativeRuleVolumeModeType.UserPosRatio;
                 default:
                     return NativeRuleVolumeModeType.UserDefVolume;

@@ -197,7 +197,7 @@ namespace ZenleTec.Modules.Entities.Trade
         {
             // The index is counted from 1 relative to Min: column 1 maps to Min, column 2 to Min +
             // 1. The split-order comparer counts from 0 instead.
-            eSortingColumn = EOriginalSortedColumn.Min + columnIndex - 1;
+            eSortingColumn = EOriginalSortedColumn.Index + columnIndex - 1;
             bSortingDirection = direction;
         }
 
@@ -456,7 +456,7 @@ namespace ZenleTec.Modules.Entities.Trade
         public CAlgorithmSplitedOrderComparer(int columnIndex, bool direction)
         {
             // Here the index is counted from 0: column 0 maps to Min.
-            eSortingColumn = ESplitedSortedColumn.Min + columnIndex;
+            eSortingColumn = ESplitedSortedColumn.SubIndex + columnIndex;
             bSortingDirection = direction;
         }
 

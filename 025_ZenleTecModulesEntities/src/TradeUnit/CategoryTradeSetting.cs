@@ -222,7 +222,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             }
             else if (categoryID != null && categoryID.BigCategory != (NativeCategory)(-1))
             {
-                if (flag == ESetCategoryTradeSettingFlag.OnlyCurrent)
+                if (flag == ESetCategoryTradeSettingFlag.Category)
                 {
                     string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == (NativeExchange)(-1) ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
                     CategoryTradeSetting categoryTradeSetting = CategoryTradeSettings.Find(delegate (CategoryTradeSetting c)

@@ -88,7 +88,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             AlgoTradeSetting.UpdateTemplateSetting(layerSetting.algoSetting);
 
             // A single-quote layer flag maps to User, and anything else maps to Strategy.
-            Source = layerSetting.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.SingleQuote) ? eTradeGoodsSource.User : eTradeGoodsSource.Formular;
+            Source = layerSetting.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.LAYERFLAG_NO_QUOTEREUSE) ? eTradeGoodsSource.User : eTradeGoodsSource.Formular;
         }
 
         /// <summary>

@@ -155,7 +155,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         public void UpdateStatus(NativeLoadStatus statu, string note)
         {
             AutoTradeStatus = statu;
-            if (statu != NativeLoadStatus.NATIVE_STRATEGY_STATUS_OFF || !string.IsNullOrEmpty(note))
+            if (statu != NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE || !string.IsNullOrEmpty(note))
             {
                 AutoTradeStatusNote = note;
             }
@@ -165,7 +165,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             get
             {
-                return this.DataObject != null ? DataObject.NativeLoadStatus : NativeLoadStatus.NATIVE_STRATEGY_STATUS_OFF;
+                return this.DataObject != null ? DataObject.NativeLoadStatus : NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
             }
             set
             {
@@ -182,11 +182,11 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                     // Running into Suspend or everything else into Wait.
                     if (IsStatuWait)
                     {
-                        if (value == NativeLoadStatus.NATIVE_STRATEGY_STATUS_SUCCEED)
+                        if (value == NativeLoadStatus.LS_FLAG_FINISH)
                         {
                             this.RunStatu = EPatternRunStatu.Complete;
                         }
-                        else if (value == NativeLoadStatus.NATIVE_STRATEGY_STATUS_FAULT)
+                        else if (value == NativeLoadStatus.LS_FLAG_ERROR)
                         {
                             this.RunStatu = EPatternRunStatu.Error;
                         }
@@ -329,25 +329,25 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             switch (AutoTradeStatus)
             {
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_CONNECT_DISCONNECT:
+                case NativeLoadStatus.LS_FLAG_NO_ACCOUNT:
                     // A single space rather than empty, so RunStatuDesc takes the native status
                     // branch.
                     this.StatusEx = " ";
                     break;
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_CONNECTWAITINGLOGIN:
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_AUTORUNNING:
-                case NativeLoadStatus.NATIVE_STRATEGY_PRICE_UPDATA_START:
+                case NativeLoadStatus.LS_FLAG_ONINIT:
+                case NativeLoadStatus.LS_FLAG_TRADE_CONFIRM:
+                case NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING:
                     this.StatusEx = this.StatusProcess;
                     break;
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_RUNNING:
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_WAITING:
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_PENDING:
+                case NativeLoadStatus.LS_FLAG_LOCK_RUN:
+                case NativeLoadStatus.LS_FLAG_TO_RUN:
+                case NativeLoadStatus.LS_FLAG_GOODS_LOADING:
                     this.StatusEx = string.Empty;
                     break;
                 // OFF and ON clear progress text on the unit and on every child row. The Goods
                 // loop runs under objLock.
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_OFF:
-                case NativeLoadStatus.NATIVE_STRATEGY_STATUS_ON:
+                case NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE:
+                case NativeLoadStatus.LS_FLAG_AUTO_TRADE:
                     this.StatusEx = string.Empty;
 
                     this.Progress = string.Empty;

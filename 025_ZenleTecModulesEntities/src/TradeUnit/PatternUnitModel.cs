@@ -30,7 +30,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // instance rather than shared.
             StrategyTradeSetting = new CTradeUnitStrategyTradeSetting(this);
             ProgramTradeSetting = new CProgramTradeSetting();
-            NativeLoadStatus = NativeLoadStatus.NativeLoadStatus_Idle;
+            NativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
             OrderManager = new CPatternOrderManager();
             HighFreqManager = new CPatternHighFreqManager();
             PatternDataType = NativeRuleDataType.ERuleDT_BATCH;
@@ -51,7 +51,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             RefUnitID = "";
             StrategyTradeSetting = new CTradeUnitStrategyTradeSetting(this);
             ProgramTradeSetting = new CProgramTradeSetting();
-            NativeLoadStatus = NativeLoadStatus.NativeLoadStatus_Idle;
+            NativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
             OrderManager = new CPatternOrderManager();
             HighFreqManager = new CPatternHighFreqManager();
             PatternDataType = NativeRuleDataType.ERuleDT_BATCH;
@@ -101,7 +101,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 foreach (var tradeGoods in src.Goods)
                 {
-                    if(tradeGoods.Source == etradegoodssource.etradegoodssource_user)
+                    if(tradeGoods.Source == eTradeGoodsSource.User)
                         Goods.Add(new TradeGoodsModel(tradeGoods));
                 }
 
@@ -163,7 +163,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             Goods = new List<TradeGoodsModel>();
             foreach (var tradeGoods in src.Goods)
             {
-                if (tradeGoods.Source == etradegoodssource.etradegoodssource_user)
+                if (tradeGoods.Source == eTradeGoodsSource.User)
                     Goods.Add(tradeGoods);
             }
             Formulars = new List<TradeFormularModel>();
@@ -258,7 +258,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             set
             {
                 nativeLoadStatus = value;
-                if (value != NativeLoadStatus.NativeLoadStatus_Idle)
+                if (value != NativeLoadStatus.LS_FLAG_TO_RUN)
                 {
                     IsSampleRangeSetting = false;
                 }
@@ -274,7 +274,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             // Relies on the declared order of NativeLoadStatus: true strictly between DataPrepare
             // and Done. Reordering the enum changes this and the checks below.
-            get { return NativeLoadStatus > NativeLoadStatus.NativeLoadStatus_DataPrepare && NativeLoadStatus < NativeLoadStatus.NativeLoadStatus_Done; }
+            get { return NativeLoadStatus > NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING && NativeLoadStatus < NativeLoadStatus.LS_FLAG_FINISH; }
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             // True before AsyedTactic or at or after Done. This range overlaps the loading and
             // loaded ranges, depending on where AsyedTactic falls in the enum.
-            get { return NativeLoadStatus < NativeLoadStatus.NativeLoadStatus_AsyedTactic || NativeLoadStatus >= NativeLoadStatus.NativeLoadStatus_Done; }
+            get { return NativeLoadStatus < NativeLoadStatus.LS_FLAG_FORMULAR_LOADING || NativeLoadStatus >= NativeLoadStatus.LS_FLAG_FINISH; }
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             // Inclusive range from OrderLoad through DataPrepare, so it meets IsStatuLoaded with
             // no gap and no overlap.
-            get { return NativeLoadStatus >= NativeLoadStatus.NativeLoadStatus_OrderLoad && NativeLoadStatus <= NativeLoadStatus.NativeLoadStatus_DataPrepare; }
+            get { return NativeLoadStatus >= NativeLoadStatus.LS_FLAG_GOODS_LOADING && NativeLoadStatus <= NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING; }
         }
 
         /// <summary>
@@ -306,7 +306,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         public bool IsStatuAuto
         {
             // Paused counts as automatic as well as Running.
-            get { return (NativeLoadStatus == NativeLoadStatus.NativeLoadStatus_Running || NativeLoadStatus == NativeLoadStatus.NativeLoadStatus_Paused); }
+            get { return (NativeLoadStatus == NativeLoadStatus.LS_FLAG_AUTO_TRADE || NativeLoadStatus == NativeLoadStatus.LS_FLAG_LOCK_TRADE); }
         }
 
         /// <summary>

@@ -154,7 +154,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             get
             {
                 // With no unit this reports waiting-to-start instead of failing.
-                return (null != DataObject) ? DataObject.NativeLoadStatus : NativeLoadStatus.STATUS_WAITING_START;
+                return (null != DataObject) ? DataObject.NativeLoadStatus : NativeLoadStatus.LS_FLAG_TO_RUN;
             }
             set
             {
@@ -258,18 +258,18 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             switch (AutoTradeStatus)
             {
-                case NativeLoadStatus.STATUS_ANALYSISING:
-                case NativeLoadStatus.STATUS_RUNNING:
-                case NativeLoadStatus.STATUS_TEST_RUNNING:
+                case NativeLoadStatus.LS_FLAG_FORMULAR_LOADING:
+                case NativeLoadStatus.LS_FLAG_AUTO_TRADE:
+                case NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE:
                     StatusEx = this.StatusProcess;
                     break;
-                case NativeLoadStatus.STATUS_STOPING:
-                case NativeLoadStatus.STATUS_STOPED:
-                case NativeLoadStatus.STATUS_ERROR:
+                case NativeLoadStatus.LS_FLAG_LOCK_TRADE:
+                case NativeLoadStatus.LS_FLAG_FINISH:
+                case NativeLoadStatus.LS_FLAG_ERROR:
                     StatusEx = this.IgnoreOption;
                     break;
-                case NativeLoadStatus.STATUS_WAITING_START:
-                case NativeLoadStatus.STATUS_LOADING:
+                case NativeLoadStatus.LS_FLAG_TO_RUN:
+                case NativeLoadStatus.LS_FLAG_GOODS_LOADING:
                     {
                         StatusEx = string.Empty;
                         this.Progress = string.Empty;
@@ -692,7 +692,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         /// Each sub-item keeps its own status here and does not read it through the unit as the
         /// unit model does.
         /// </summary>
-        private NativeLoadStatus autoTradeStatus = NativeLoadStatus.STATUS_WAITING_START;
+        private NativeLoadStatus autoTradeStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
 
         /// <summary>
         /// 自动交易进程状态   由引擎返回的状态

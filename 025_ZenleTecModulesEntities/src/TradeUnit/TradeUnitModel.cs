@@ -33,7 +33,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // this instance.
             StrategyTradeSetting = new CTradeUnitStrategyTradeSetting(this);
             ProgramTradeSetting = new CProgramTradeSetting();
-            NativeLoadStatus = NativeLoadStatus.eNone;
+            NativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
         }
         public TradeUnitModel(int id)
         {
@@ -44,7 +44,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             RefUnitID = "";
             StrategyTradeSetting = new CTradeUnitStrategyTradeSetting(this);
             ProgramTradeSetting = new CProgramTradeSetting();
-            NativeLoadStatus = NativeLoadStatus.eNone;
+            NativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
         }
         /// <summary>
         /// Deep copy: goods and formulars are cloned, and RefUnitID is reset so the copy does not
@@ -174,7 +174,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         /// </summary>
         public TradeUnitModel(NativeOptTaskProfile taskArg, Rpt.COptimizeSetting optimizeSetting, String group, String name)
         {
-            NativeLoadStatus = NativeLoadStatus.eNone;
+            NativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
             Expand = false;
             RefUnitID = "";
             GroupName = group;
@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                         },
                         KChartGoodsDataSetting = new KChartGoodsDataSetting(item.dataRange.flag, item.layerFlag),
                         TradeSetting = new GoodsTradeSetting(item.instrumentTradeSetting),
-                        Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eLayerFlagEntity) ? eTradeGoodsSource.User : eTradeGoodsSource.User,
+                        Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.LAYERFLAG_USER_SET) ? eTradeGoodsSource.User : eTradeGoodsSource.User,
                     };
                     // The sample setting is derived only after DataRange is assigned, and the
                     // description is refreshed after that.
@@ -244,7 +244,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         public TradeUnitModel(CNativeTradeSolution solution)
 			: base(solution.GetName())
 		{
-            NativeLoadStatus = NativeLoadStatus.eNone;
+            NativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
             Expand = false;
             RefUnitID = "";
             Goods = new List<TradeGoodsModel>();
@@ -265,7 +265,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                             },
                             KChartGoodsDataSetting = new KChartGoodsDataSetting(item.dataRange.flag, item.layerFlag),
                             TradeSetting = new GoodsTradeSetting(item.instrumentTradeSetting),
-                            Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eLayerFlagEntity) ? eTradeGoodsSource.User : eTradeGoodsSource.User,
+                            Source = item.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.LAYERFLAG_USER_SET) ? eTradeGoodsSource.User : eTradeGoodsSource.User,
                         };
                         goodsModel.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
                         goodsModel.RefreshDesc();
@@ -334,7 +334,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         /// <summary>
         /// Any status other than eNone clears IsSampleRangeSetting.
         /// </summary>
-        NativeLoadStatus nativeLoadStatus = NativeLoadStatus.eNone;
+        NativeLoadStatus nativeLoadStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
         [XmlIgnore]
         public NativeLoadStatus NativeLoadStatus
         {
@@ -343,7 +343,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 nativeLoadStatus = value;
 
-                if (value != NativeLoadStatus.eNone)
+                if (value != NativeLoadStatus.LS_FLAG_TO_RUN)
                 {
                     IsSampleRangeSetting = false;
                 }
@@ -357,7 +357,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 // These checks rely on the enum's declared order: loaded is anything after
                 // eFinished, and loading is eDoing through eFinished inclusive.
-                return NativeLoadStatus > NativeLoadStatus.eFinished;
+                return NativeLoadStatus > NativeLoadStatus.LS_FLAG_FORMULAR_LOADED;
             }
         }
 
@@ -366,7 +366,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             get
             {
-                return NativeLoadStatus < NativeLoadStatus.eWaitingConnectComplete; ;
+                return NativeLoadStatus < NativeLoadStatus.LS_FLAG_ONINIT; ;
             }
         }
 
@@ -375,7 +375,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             get
             {
-                return NativeLoadStatus >= NativeLoadStatus.eDoing && NativeLoadStatus <= NativeLoadStatus.eFinished;
+                return NativeLoadStatus >= NativeLoadStatus.LS_FLAG_GOODS_LOADING && NativeLoadStatus <= NativeLoadStatus.LS_FLAG_FORMULAR_LOADED;
             }
         }
 
@@ -384,7 +384,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             get
             {
-                return NativeLoadStatus == NativeLoadStatus.eAutoBegainTrade || NativeLoadStatus == NativeLoadStatus.eAutoWaitingClose;
+                return NativeLoadStatus == NativeLoadStatus.LS_FLAG_AUTO_TRADE || NativeLoadStatus == NativeLoadStatus.LS_FLAG_TRADE_CONFIRM;
             }
         }
 

@@ -8,7 +8,6 @@ using torsafen;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services.Futures;
 
-using ChnCharInfo;
 
 namespace BriviVik.Modules.Services.DAL
 {

@@ -32,7 +32,7 @@ namespace BriviVik.Modules.Model
             ModuleControlName = string.Empty;
             GroupIds = new List<GroupID>();
             IsEnabled = true;
-            PrivilegeType = NativePrivilegeType.NativePrivilegeType_None;
+            PrivilegeType = NativePrivilegeType.Unknown;
         }
 
         /// <summary>
@@ -192,9 +192,8 @@ namespace BriviVik.Modules.Model
             // A missing import setting means no restriction, so the UI stays editable.
             if (settting == null)
                 return true;
-            int permissions = (int)NativeLoginPermissions.NativeLoginPermissions_Modify;
-            // Editing is allowed only when the Modify bit is not fully set in flag.
-            return (settting.flag & permissions) != permissions;
+            // Editing is allowed only when the no-editing bit is not set in flag.
+            return !settting.isNoEditing();
         }
 
         /// <summary>
@@ -202,9 +201,8 @@ namespace BriviVik.Modules.Model
         /// </summary>
         public static bool IsSigned(NativeImportSetting settting)
         {
-            int permissions = (int)NativeLoginPermissions.NativeLoginPermissions_Signed;
             // Unlike IsUICanModify, a null setting counts as not signed.
-            return settting != null && (settting.flag & permissions) == permissions;
+            return settting != null && settting.isSigned();
         }
 
         /// <summary>
@@ -222,15 +220,15 @@ namespace BriviVik.Modules.Model
         public static NativeModuleMode GetSuperModuleMode(NativeImportSetting settting)
         {
             if (!IsSuperAuth(settting))
-                return NativeModuleMode.NativeModuleMode_Normal;
+                return NativeModuleMode.MM_NORMEL;
 
-            return NativeModuleMode.NativeModuleMode_LimitTradePack;
+            return NativeModuleMode.MM_SYSTEM;
         }
 
         /// <summary>
         /// 交易账号是否启用(自动判断)
         /// </summary>
-        public static bool IsTradeAccountEnableAuto(NativeImportSetting settting, string tradeUser, uint brokerID, NativePrivilegeType privilegeType = NativePrivilegeType.NativePrivilegeType_SettingSys | NativePrivilegeType.NativePrivilegeType_OrderInsert)
+        public static bool IsTradeAccountEnableAuto(NativeImportSetting settting, string tradeUser, uint brokerID, NativePrivilegeType privilegeType = NativePrivilegeType.PTA_PROCEDURALORDER)
         {
             // A null setting is passed on as flag 0 and a null account list.
             return CPatternItem.IsTradeAccountEnableAuto(settting != null ? settting.flag : 0, settting?.accountList, tradeUser, brokerID, privilegeType);

@@ -17,10 +17,10 @@ namespace BriviVik.Modules.Model
             // Only these four rules are offered for stock order entry.
             List<ETraderVolumeRule> volumeRules = new List<ETraderVolumeRule>
             {
-                ETraderVolumeRule.NormalRatio,
-                ETraderVolumeRule.NormalVolume,
-                ETraderVolumeRule.NormalAmount,
-                ETraderVolumeRule.TargetDownMargin
+                ETraderVolumeRule.UserDefRatio,
+                ETraderVolumeRule.UserDefVolume,
+                ETraderVolumeRule.MarketValue,
+                ETraderVolumeRule.Lever
             };
             return volumeRules.ToArray();
         }
@@ -35,42 +35,42 @@ namespace BriviVik.Modules.Model
                 case ETraderVolumeRule.QuickPaicang1Volume:
                 case ETraderVolumeRule.QuickPaicang2Volume:
                 case ETraderVolumeRule.QuickPaicang3Volume:
-                    return ETraderVolumeRule.QuickCombDataVolume;
+                    return ETraderVolumeRule.UnderWeightByPercent;
 
-                case ETraderVolumeRule.QuickPaicang1Ratio:
-                case ETraderVolumeRule.QuickPaicang2Ratio:
-                case ETraderVolumeRule.QuickPaicang3Ratio:
-                    return ETraderVolumeRule.QuickCombDataRatio;
+                case ETraderVolumeRule.OverWeightByPercentNet:
+                case ETraderVolumeRule.OverWeightByPercentLong:
+                case ETraderVolumeRule.OverWeightByPercentShort:
+                    return ETraderVolumeRule.OverWeightByPercent;
 
-                case ETraderVolumeRule.HalfPaicang1Volume:
-                case ETraderVolumeRule.HalfPaicang2Volume:
-                case ETraderVolumeRule.HalfPaicang3Volume:
-                    return ETraderVolumeRule.QuickCombDataVolume;
+                case ETraderVolumeRule.UnderWeightByPercentNet:
+                case ETraderVolumeRule.UnderWeightByPercentLong:
+                case ETraderVolumeRule.UnderWeightByPercentShort:
+                    return ETraderVolumeRule.UnderWeightByPercent;
 
-                case ETraderVolumeRule.HalfPaicang1Ratio:
-                case ETraderVolumeRule.HalfPaicang2Ratio:
-                case ETraderVolumeRule.HalfPaicang3Ratio:
-                    return ETraderVolumeRule.HalfPaicang4Volume;
+                case ETraderVolumeRule.BackhandByPercentNet:
+                case ETraderVolumeRule.BackhandByPercentLong:
+                case ETraderVolumeRule.BackhandByPercentShort:
+                    return ETraderVolumeRule.BackhandByPercent;
 
-                case ETraderVolumeRule.Paipan1:
-                case ETraderVolumeRule.Paipan2:
-                case ETraderVolumeRule.Paipan3:
-                case ETraderVolumeRule.Paipan4:
-                case ETraderVolumeRule.Paipan5:
-                case ETraderVolumeRule.Paipan6:
-                case ETraderVolumeRule.Paipan7:
-                case ETraderVolumeRule.Paipan8:
-                case ETraderVolumeRule.StockDataTargetAmount:
-                case ETraderVolumeRule.FutureDataRoll:
-                case ETraderVolumeRule.FutureDataCustom:
-                case ETraderVolumeRule.StockDataAdjustCustomVolume:
-                    return ETraderVolumeRule.SubConvertFutureData;
+                case ETraderVolumeRule.AdjustByNetPosition:
+                case ETraderVolumeRule.AdjustByNetPositionLong:
+                case ETraderVolumeRule.AdjustByNetPositionShort:
+                case ETraderVolumeRule.AdjustByNetLever:
+                case ETraderVolumeRule.AdjustByNetLeverLong:
+                case ETraderVolumeRule.AdjustByNetLeverShort:
+                case ETraderVolumeRule.AdjustByRiskRatio:
+                case ETraderVolumeRule.AdjustByDeposit:
+                case ETraderVolumeRule.AdjustByTotalMarket:
+                case ETraderVolumeRule.AdjustByMarketLong:
+                case ETraderVolumeRule.AdjustByMarketShort:
+                case ETraderVolumeRule.AdjustByCustom:
+                    return ETraderVolumeRule.Adjust;
 
-                case ETraderVolumeRule.TopSubConvertVolume:
-                case ETraderVolumeRule.TopSubConvertRatio:
-                case ETraderVolumeRule.CurrPos_CancelAll:
-                case ETraderVolumeRule.StockDataAdjustCustomAmount:
-                    return ETraderVolumeRule.TopSubConvertPaipan;
+                case ETraderVolumeRule.AdjustAccByMargin:
+                case ETraderVolumeRule.AdjustAccByRisk:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
+                case ETraderVolumeRule.AdjustAccByCustom:
+                    return ETraderVolumeRule.AdjustAcc;
                 default:
                     return rule;
             }
@@ -83,16 +83,16 @@ namespace BriviVik.Modules.Model
         {
             switch (rule)
             {
-                case ETraderVolumeRule.StockDataTargetVolume:
-                case ETraderVolumeRule.StockDataTargetRatio:
-                case ETraderVolumeRule.StockDataTargetAmount:
-                case ETraderVolumeRule.StockDataAdjustCustomVolume:
-                    return ETraderVolumeRule.SubConvertFutureData;
+                case ETraderVolumeRule.AdjustByPosition:
+                case ETraderVolumeRule.AdjustByLever:
+                case ETraderVolumeRule.AdjustByTotalMarket:
+                case ETraderVolumeRule.AdjustByCustom:
+                    return ETraderVolumeRule.Adjust;
 
-                case ETraderVolumeRule.TopSubCancelVolume:
-                case ETraderVolumeRule.CurrPos_CancelAll:
-                case ETraderVolumeRule.StockDataAdjustCustomAmount:
-                    return ETraderVolumeRule.TopSubConvertPaipan;
+                case ETraderVolumeRule.AdjustAccByLever:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
+                case ETraderVolumeRule.AdjustAccByCustom:
+                    return ETraderVolumeRule.AdjustAcc;
                 default:
                     return rule;
             }
@@ -126,7 +126,7 @@ namespace BriviVik.Modules.Model
         {
             var ruleType = rule.RuleType();
             // Ratio and RatioOnly both count, though they offer different presets.
-            return ruleType == ETraderVolumeRuleType.Ratio || ruleType == ETraderVolumeRuleType.RatioOnly;
+            return ruleType == ETraderVolumeRuleType.Ratio || ruleType == ETraderVolumeRuleType.RiskRatio;
         }
 
         /// <summary>
@@ -142,36 +142,36 @@ namespace BriviVik.Modules.Model
         public static bool IsAnyCustom(this ETraderVolumeRule rule)
         {
             // Also covers the place-order custom rule, unlike IsAdjustCustom.
-            return rule == ETraderVolumeRule.StockDataAdjustCustomPlaceOrder ||
-                   rule == ETraderVolumeRule.StockDataAdjustCustomVolume ||
-                   rule == ETraderVolumeRule.StockDataAdjustCustomAmount;
+            return rule == ETraderVolumeRule.Custom ||
+                   rule == ETraderVolumeRule.AdjustByCustom ||
+                   rule == ETraderVolumeRule.AdjustAccByCustom;
         }
         public static bool IsAdjustCustom(this ETraderVolumeRule rule)
         {
-            return rule == ETraderVolumeRule.StockDataAdjustCustomVolume ||
-                   rule == ETraderVolumeRule.StockDataAdjustCustomAmount;
+            return rule == ETraderVolumeRule.AdjustByCustom ||
+                   rule == ETraderVolumeRule.AdjustAccByCustom;
         }
         public static bool IsAdjustRoot(this ETraderVolumeRule rule)
         {
             // The two base rules the futures and stock mappings fold into.
-            return rule == ETraderVolumeRule.SubConvertFutureData ||
-                   rule == ETraderVolumeRule.TopSubConvertPaipan;
+            return rule == ETraderVolumeRule.Adjust ||
+                   rule == ETraderVolumeRule.AdjustAcc;
         }
 
         public static bool IsAdjustAcc(this ETraderVolumeRule rule)
         {
             // Depends on enum declaration order between these two members; a member inserted
             // between them joins this set.
-            return ETraderVolumeRule.TopSubConvertPaipan <= rule &&
-                   rule <= ETraderVolumeRule.StockDataAdjustCustomAmount;
+            return ETraderVolumeRule.AdjustAcc <= rule &&
+                   rule <= ETraderVolumeRule.AdjustAccByCustom;
         }
 
         public static bool IsIgnoreCode(this ETraderVolumeRule rule)
         {
             // Same range idea as IsAdjustAcc but ends at CurrPos_CancelAll, so it also depends on
             // enum order.
-            return ETraderVolumeRule.TopSubConvertPaipan <= rule &&
-                   rule <= ETraderVolumeRule.CurrPos_CancelAll;
+            return ETraderVolumeRule.AdjustAcc <= rule &&
+                   rule <= ETraderVolumeRule.AdjustAccByTotalMarket;
         }
 
         public static ETraderVolumeRuleType RuleType(this ETraderVolumeRule rule)
@@ -180,51 +180,51 @@ namespace BriviVik.Modules.Model
             // listed falls to Volume.
             switch (rule)
             {
-                case ETraderVolumeRule.TargetDownMargin:
-                case ETraderVolumeRule.Paipan4:
-                case ETraderVolumeRule.Paipan5:
-                case ETraderVolumeRule.Paipan6:
-                case ETraderVolumeRule.StockDataTargetRatio:
-                case ETraderVolumeRule.TopSubCancelVolume:
+                case ETraderVolumeRule.Lever:
+                case ETraderVolumeRule.AdjustByNetLever:
+                case ETraderVolumeRule.AdjustByNetLeverLong:
+                case ETraderVolumeRule.AdjustByNetLeverShort:
+                case ETraderVolumeRule.AdjustByLever:
+                case ETraderVolumeRule.AdjustAccByLever:
                     return ETraderVolumeRuleType.Lever;
 
-                case ETraderVolumeRule.NormalRatio:
-                case ETraderVolumeRule.QuickCombStockDataVolume:
-                case ETraderVolumeRule.QuickCombStockDataRatio:
+                case ETraderVolumeRule.UserDefRatio:
+                case ETraderVolumeRule.AvailableBuyVolume:
+                case ETraderVolumeRule.AvailableSellVolume:
                 case ETraderVolumeRule.QuickPaicang1Volume:
                 case ETraderVolumeRule.QuickPaicang2Volume:
                 case ETraderVolumeRule.QuickPaicang3Volume:
-                case ETraderVolumeRule.QuickCombDataVolumeFull:
-                case ETraderVolumeRule.QuickCombDataRatioFull:
-                case ETraderVolumeRule.QuickCombStockDataPercent:
-                case ETraderVolumeRule.QuickCombDataRatio:
-                case ETraderVolumeRule.QuickPaicang1Ratio:
-                case ETraderVolumeRule.QuickPaicang2Ratio:
-                case ETraderVolumeRule.QuickPaicang3Ratio:
-                case ETraderVolumeRule.QuickCombDataVolume:
-                case ETraderVolumeRule.HalfPaicang1Volume:
-                case ETraderVolumeRule.HalfPaicang2Volume:
-                case ETraderVolumeRule.HalfPaicang3Volume:
-                case ETraderVolumeRule.HalfPaicang4Volume:
-                case ETraderVolumeRule.HalfPaicang1Ratio:
-                case ETraderVolumeRule.HalfPaicang2Ratio:
-                case ETraderVolumeRule.HalfPaicang3Ratio:
+                case ETraderVolumeRule.AvailableCloseNet:
+                case ETraderVolumeRule.AvailableCloseShort:
+                case ETraderVolumeRule.AvailableOpenVolume:
+                case ETraderVolumeRule.OverWeightByPercent:
+                case ETraderVolumeRule.OverWeightByPercentNet:
+                case ETraderVolumeRule.OverWeightByPercentLong:
+                case ETraderVolumeRule.OverWeightByPercentShort:
+                case ETraderVolumeRule.UnderWeightByPercent:
+                case ETraderVolumeRule.UnderWeightByPercentNet:
+                case ETraderVolumeRule.UnderWeightByPercentLong:
+                case ETraderVolumeRule.UnderWeightByPercentShort:
+                case ETraderVolumeRule.BackhandByPercent:
+                case ETraderVolumeRule.BackhandByPercentNet:
+                case ETraderVolumeRule.BackhandByPercentLong:
+                case ETraderVolumeRule.BackhandByPercentShort:
                     return ETraderVolumeRuleType.Ratio;
 
-                case ETraderVolumeRule.Target:
-                case ETraderVolumeRule.Paipan7:
-                case ETraderVolumeRule.TopSubConvertRatio:
-                    return ETraderVolumeRuleType.RatioOnly;
+                case ETraderVolumeRule.FixedCapitalRatio:
+                case ETraderVolumeRule.AdjustByRiskRatio:
+                case ETraderVolumeRule.AdjustAccByRisk:
+                    return ETraderVolumeRuleType.RiskRatio;
 
-                case ETraderVolumeRule.DownMargin:
-                case ETraderVolumeRule.NormalAmount:
-                case ETraderVolumeRule.Strategy:
-                case ETraderVolumeRule.Paipan8:
-                case ETraderVolumeRule.StockDataTargetAmount:
-                case ETraderVolumeRule.FutureDataRoll:
-                case ETraderVolumeRule.FutureDataCustom:
-                case ETraderVolumeRule.TopSubConvertVolume:
-                case ETraderVolumeRule.CurrPos_CancelAll:
+                case ETraderVolumeRule.FixedAmount:
+                case ETraderVolumeRule.MarketValue:
+                case ETraderVolumeRule.Equity:
+                case ETraderVolumeRule.AdjustByDeposit:
+                case ETraderVolumeRule.AdjustByTotalMarket:
+                case ETraderVolumeRule.AdjustByMarketLong:
+                case ETraderVolumeRule.AdjustByMarketShort:
+                case ETraderVolumeRule.AdjustAccByMargin:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
                     return ETraderVolumeRuleType.Amount;
                 default:
                     return ETraderVolumeRuleType.Volume;
@@ -235,10 +235,10 @@ namespace BriviVik.Modules.Model
         {
             // Two enum ranges turn the setting off; adding a member inside either range changes
             // the result for it.
-            if ((ETraderVolumeRule.QuickCancelCurSubject <= rule &&
-                 rule <= ETraderVolumeRule.QuickCombDataRatioFull) ||
-                (ETraderVolumeRule.QuickCombDataRatio <= rule &&
-                 rule <= ETraderVolumeRule.StockDataAdjustCustomAmount))
+            if ((ETraderVolumeRule.AvailableCloseVolume <= rule &&
+                 rule <= ETraderVolumeRule.AvailableCloseShort) ||
+                (ETraderVolumeRule.OverWeightByPercent <= rule &&
+                 rule <= ETraderVolumeRule.AdjustAccByCustom))
             {
                 return false;
             }
@@ -251,50 +251,50 @@ namespace BriviVik.Modules.Model
             // Label shown for the rule; unlisted rules read as a plain order.
             switch (rule)
             {
-                case ETraderVolumeRule.QuickCombDataRatio:
-                case ETraderVolumeRule.QuickPaicang1Ratio:
-                case ETraderVolumeRule.QuickPaicang2Ratio:
-                case ETraderVolumeRule.QuickPaicang3Ratio:
+                case ETraderVolumeRule.OverWeightByPercent:
+                case ETraderVolumeRule.OverWeightByPercentNet:
+                case ETraderVolumeRule.OverWeightByPercentLong:
+                case ETraderVolumeRule.OverWeightByPercentShort:
                     return "加仓";
 
-                case ETraderVolumeRule.QuickCombDataVolume:
-                case ETraderVolumeRule.HalfPaicang1Volume:
-                case ETraderVolumeRule.HalfPaicang2Volume:
-                case ETraderVolumeRule.HalfPaicang3Volume:
+                case ETraderVolumeRule.UnderWeightByPercent:
+                case ETraderVolumeRule.UnderWeightByPercentNet:
+                case ETraderVolumeRule.UnderWeightByPercentLong:
+                case ETraderVolumeRule.UnderWeightByPercentShort:
                     return "减仓";
 
-                case ETraderVolumeRule.HalfPaicang4Volume:
-                case ETraderVolumeRule.HalfPaicang1Ratio:
-                case ETraderVolumeRule.HalfPaicang2Ratio:
-                case ETraderVolumeRule.HalfPaicang3Ratio:
+                case ETraderVolumeRule.BackhandByPercent:
+                case ETraderVolumeRule.BackhandByPercentNet:
+                case ETraderVolumeRule.BackhandByPercentLong:
+                case ETraderVolumeRule.BackhandByPercentShort:
                     return "反手";
 
-                case ETraderVolumeRule.SubConvertFutureData:
-                case ETraderVolumeRule.Paipan1:
-                case ETraderVolumeRule.Paipan2:
-                case ETraderVolumeRule.Paipan3:
-                case ETraderVolumeRule.StockDataTargetVolume:
-                case ETraderVolumeRule.Paipan4:
-                case ETraderVolumeRule.Paipan5:
-                case ETraderVolumeRule.Paipan6:
-                case ETraderVolumeRule.StockDataTargetRatio:
-                case ETraderVolumeRule.Paipan7:
-                case ETraderVolumeRule.Paipan8:
-                case ETraderVolumeRule.StockDataTargetAmount:
-                case ETraderVolumeRule.FutureDataRoll:
-                case ETraderVolumeRule.FutureDataCustom:
-                case ETraderVolumeRule.StockDataAdjustCustomVolume:
+                case ETraderVolumeRule.Adjust:
+                case ETraderVolumeRule.AdjustByNetPosition:
+                case ETraderVolumeRule.AdjustByNetPositionLong:
+                case ETraderVolumeRule.AdjustByNetPositionShort:
+                case ETraderVolumeRule.AdjustByPosition:
+                case ETraderVolumeRule.AdjustByNetLever:
+                case ETraderVolumeRule.AdjustByNetLeverLong:
+                case ETraderVolumeRule.AdjustByNetLeverShort:
+                case ETraderVolumeRule.AdjustByLever:
+                case ETraderVolumeRule.AdjustByRiskRatio:
+                case ETraderVolumeRule.AdjustByDeposit:
+                case ETraderVolumeRule.AdjustByTotalMarket:
+                case ETraderVolumeRule.AdjustByMarketLong:
+                case ETraderVolumeRule.AdjustByMarketShort:
+                case ETraderVolumeRule.AdjustByCustom:
                     return "合约调仓至";
 
-                case ETraderVolumeRule.TopSubConvertPaipan:
-                case ETraderVolumeRule.TopSubConvertVolume:
-                case ETraderVolumeRule.TopSubConvertRatio:
-                case ETraderVolumeRule.TopSubCancelVolume:
-                case ETraderVolumeRule.CurrPos_CancelAll:
-                case ETraderVolumeRule.StockDataAdjustCustomAmount:
+                case ETraderVolumeRule.AdjustAcc:
+                case ETraderVolumeRule.AdjustAccByMargin:
+                case ETraderVolumeRule.AdjustAccByRisk:
+                case ETraderVolumeRule.AdjustAccByLever:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
+                case ETraderVolumeRule.AdjustAccByCustom:
                     return "账户调仓至";
 
-                case ETraderVolumeRule.StockDataAdjustCustomPlaceOrder:
+                case ETraderVolumeRule.Custom:
                     return "自定义下单";
 
                 default:
@@ -310,7 +310,7 @@ namespace BriviVik.Modules.Model
         public static bool IsNeedAccount(this ETraderVolumeRule rule)
         {
             // Only these two rules show the account capital value.
-            return rule == ETraderVolumeRule.Target || rule == ETraderVolumeRule.TargetDownMargin;
+            return rule == ETraderVolumeRule.FixedCapitalRatio || rule == ETraderVolumeRule.Lever;
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace BriviVik.Modules.Model
                         new Tuple<EStockRatioType, string, bool>(EStockRatioType.NumRatioTypeAll, "100%", true),
                     };
 
-                case ETraderVolumeRuleType.RatioOnly:
+                case ETraderVolumeRuleType.RiskRatio:
                     return new Tuple<EStockRatioType, string, bool>[]
                     {
                         new Tuple<EStockRatioType, string, bool>(EStockRatioType.NumRatioType1, "1%", false),
@@ -470,7 +470,7 @@ namespace BriviVik.Modules.Model
             {
                 return etraderRuleType;
             }
-            return ETraderVolumeRule.AssoCurrentContractVolums_14;
+            return ETraderVolumeRule.Unknown;
         }
     }
 }

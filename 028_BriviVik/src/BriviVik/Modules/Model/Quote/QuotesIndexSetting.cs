@@ -18,7 +18,7 @@ namespace BriviVik.Modules.Model.Quote
 			DataRangeSetting = new DataRangeSetting();
 
 			// New settings default to the Day0 term.
-			DataRangeSetting.DataRange.Term = ETerm.Day0;
+			DataRangeSetting.DataRange.Term = ETerm.Day;
 
 			KChartGoodsDataSetting = new KChartGoodsDataSetting();
 
@@ -105,13 +105,13 @@ namespace BriviVik.Modules.Model.Quote
 		{
 			Name = name;
 			Type = type;
-			if (type == NativePlotType.TRACE)
+			if (type == NativePlotType.EPlotType_Numeric)
 			{
 				Format = format;
 			}
 			else
 			{
-				Format = EPlotValueFormat.None;
+				Format = EPlotValueFormat.EPlotValueFormat_None;
 			}
 		}
 
@@ -126,7 +126,7 @@ namespace BriviVik.Modules.Model.Quote
 		public NativePlotType Type { get; set; }
 
 		/// <summary>格式</summary>
-		public EPlotValueFormat Format { get; set; } = EPlotValueFormat.Auto;
+		public EPlotValueFormat Format { get; set; } = EPlotValueFormat.EPlotValueFormat_N2;
 	}
 
 	public class TacticIndex
@@ -186,9 +186,9 @@ namespace BriviVik.Modules.Model.Quote
 				valueType = value;
 				switch (value)
 				{
-					case NativePlotType.TRACE: Format = EPlotValueFormat.Auto; break;
-					case NativePlotType.STICK:
-					default: Format = EPlotValueFormat.None; break;
+					case NativePlotType.EPlotType_Numeric: Format = EPlotValueFormat.EPlotValueFormat_N2; break;
+					case NativePlotType.EPlotType_String:
+					default: Format = EPlotValueFormat.EPlotValueFormat_None; break;
 				}
 			}
 		}
@@ -196,7 +196,7 @@ namespace BriviVik.Modules.Model.Quote
 		/// <summary>
 		/// Value格式
 		/// </summary>
-		public EPlotValueFormat Format { get; set; } = EPlotValueFormat.Auto;
+		public EPlotValueFormat Format { get; set; } = EPlotValueFormat.EPlotValueFormat_N2;
 
 		/// <summary>转换成FormulaVarItem</summary>
 		public FormulaVarItem ConvertTo()

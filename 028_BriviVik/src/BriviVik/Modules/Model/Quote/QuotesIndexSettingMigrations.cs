@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -50,7 +51,7 @@ namespace BriviVik.Modules.Model.Quote
 
 				// Each V1 name becomes a TRACE var with Auto format, which replaces any existing
 				// Vars.
-				item.Vars = names.Select(x => new FormulaVarItem(x, NativePlotType.TRACE, EPlotValueFormat.Auto)).ToList();
+				item.Vars = names.Select(x => new FormulaVarItem(x, NativePlotType.EPlotType_Numeric, EPlotValueFormat.EPlotValueFormat_N2)).ToList();
 			}
 
 			return true;

@@ -44,20 +44,20 @@ namespace BriviVik.Modules.Model.Quote
 		public NativeTimeType GetNativeTimeType()
 		{
 			//默认为1分钟图
-			var timeType = NativeTimeType.MIN;
+			var timeType = NativeTimeType.M1;
 			// Any term not listed falls back to 1 minute.
 			switch (BaseTerm)
 			{
 				case IndexBaseTerm.Minutes1:
 					break;
 				case IndexBaseTerm.Minutes5:
-					timeType = NativeTimeType.MIN5;
+					timeType = NativeTimeType.M5;
 					break;
 				case IndexBaseTerm.Minutes15:
-					timeType = NativeTimeType.MIN15;
+					timeType = NativeTimeType.M15;
 					break;
 				case IndexBaseTerm.Minutes30:
-					timeType = NativeTimeType.MIN30;
+					timeType = NativeTimeType.M30;
 					break;
 			}
 			return timeType;

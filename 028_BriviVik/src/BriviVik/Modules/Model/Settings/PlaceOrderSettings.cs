@@ -105,11 +105,11 @@ namespace BriviVik.Modules.Model.Settings
 		{
 			switch (PlaceOrderRuleTypeList.RuleType(rule))
 			{
-				case ETraderVolumeRuleType.Leveraged:
+				case ETraderVolumeRuleType.Lever:
 					return PlaceOrderRuleTypeList.Value(EStockRatioType.Lever_3);
-				case ETraderVolumeRuleType.Number:
+				case ETraderVolumeRuleType.Volume:
 					return PlaceOrderRuleTypeList.Value(EStockRatioType.NumRatioTypeAll);
-				case ETraderVolumeRuleType.Scale:
+				case ETraderVolumeRuleType.Ratio:
 					return PlaceOrderRuleTypeList.Value(EStockRatioType.NumRatioType10);
 				case ETraderVolumeRuleType.Amount:
 					return PlaceOrderRuleTypeList.Value(EStockRatioType.Amount100);

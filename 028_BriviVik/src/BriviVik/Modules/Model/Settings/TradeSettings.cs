@@ -212,7 +212,7 @@ namespace BriviVik.Modules.Model.Settings
             AppointPriceOffset = 0,
             OpponentPriceOffset = 2,
             RestingPriceOffset = 0,
-            PlaceOrderRuleType = ETraderVolumeRule.PercentOfAccount,
+            PlaceOrderRuleType = ETraderVolumeRule.UserDefRatio,
             PlaceOrderRuleValue = 1
         };
 
@@ -246,7 +246,7 @@ namespace BriviVik.Modules.Model.Settings
             AppointPriceOffset = 0,
             OpponentPriceOffset = 2,
             RestingPriceOffset = 0,
-            PlaceOrderRuleType = ETraderVolumeRule.PercentOfAccount,
+            PlaceOrderRuleType = ETraderVolumeRule.UserDefRatio,
             PlaceOrderRuleValue = 100
         };
 

@@ -379,14 +379,14 @@ namespace ZenleTec.Modules.Entities.StockUnit
 
                     switch (condi.Left.ConditionFunctionType)
                     {
-                        case EConditionFunctionType.Constant:
+                        case EConditionFunctionType.Number:
                             // Constants show two decimals, so 3.14159 becomes "3.14".
                             leftdesc = string.Format("{0:F2}", condi.Left.Num);
                             break;
-                        case EConditionFunctionType.TacticPlot:
+                        case EConditionFunctionType.Strategy:
                             leftdesc = string.Format("{0}.{1}", condi.Left.Code, condi.Left.PlotName);
                             break;
-                        case EConditionFunctionType.FindPoint:
+                        case EConditionFunctionType.DrawLine:
                             // Find-point elements show only the plot name, with no code prefix.
                             leftdesc = condi.Left.PlotName;
                             break;
@@ -396,13 +396,13 @@ namespace ZenleTec.Modules.Entities.StockUnit
                     }
                     switch (condi.Right.ConditionFunctionType)
                     {
-                        case EConditionFunctionType.Constant:
+                        case EConditionFunctionType.Number:
                             rightdesc = string.Format("{0:F2}", condi.Right.Num);
                             break;
-                        case EConditionFunctionType.TacticPlot:
+                        case EConditionFunctionType.Strategy:
                             rightdesc = string.Format("{0}.{1}", condi.Right.Code, condi.Right.PlotName);
                             break;
-                        case EConditionFunctionType.FindPoint:
+                        case EConditionFunctionType.DrawLine:
                             rightdesc = condi.Right.PlotName;
                             break;
                         default:
@@ -536,7 +536,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         /// 系数类型
         /// </summary>
         [XmlAttribute]
-        public EConditionFunctionType ConditionFunctionType { get; set; } = EConditionFunctionType.TacticPlot;
+        public EConditionFunctionType ConditionFunctionType { get; set; } = EConditionFunctionType.Strategy;
 
         public void CopyFrom(ScreenTacticsCondiElement src)
         {
@@ -580,7 +580,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
             get
             {
                 // A constant never counts as unset, even when Num is zero.
-                if (ConditionFunctionType == EConditionFunctionType.Constant)
+                if (ConditionFunctionType == EConditionFunctionType.Number)
                 {
                     return false;
                 }
@@ -594,7 +594,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         /// <returns></returns>
         public string GetNameDesc()
         {
-            if (ConditionFunctionType == EConditionFunctionType.Constant)
+            if (ConditionFunctionType == EConditionFunctionType.Number)
             {
                 // This uses the current culture and full precision, unlike the two-decimal form in
                 // the collection's Desc.

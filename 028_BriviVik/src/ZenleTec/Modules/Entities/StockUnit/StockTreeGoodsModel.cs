@@ -292,15 +292,15 @@ namespace ZenleTec.Modules.Entities.StockUnit
         /// </summary>
         private void HandleStatusUpdateNotify(int seq, NativeAutoTradeStatus status)
         {
-            if (status.loadStatus == NativeLoadStatus.TradeSimulating
-                || status.loadStatus == NativeLoadStatus.TradeTesting
-                || status.loadStatus == NativeLoadStatus.TradeRunning)
+            if (status.loadStatus == NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE
+                || status.loadStatus == NativeLoadStatus.LS_FLAG_TRADE_CONFIRM
+                || status.loadStatus == NativeLoadStatus.LS_FLAG_AUTO_TRADE)
             {
                 StatusProcess = $"{status.tradeFlag}%";
                 if (seq != -1)
-                    Status = $"{status.loadStatus.ConvertToDescription()}({status.tradeFlag}%)---公式组:{seq}";
+                    Status = $"{status.loadStatus.GetDescription()}({status.tradeFlag}%)---公式组:{seq}";
                 else
-                    Status = $"{status.loadStatus.ConvertToDescription()}({status.tradeFlag}%)";
+                    Status = $"{status.loadStatus.GetDescription()}({status.tradeFlag}%)";
                 return;
             }
             Status = string.Empty;
@@ -504,7 +504,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
             m_GoodsModel.StartDate = StartTime = NormalCommon.UnixMillTimeToSecFormatString(tradeUnitSourceData.beginTime);
             // With a ByCount range the end date is left as it was; only other range types take the
             // end time from the data.
-            if (m_GoodsModel.GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.ByCount)
+            if (m_GoodsModel.GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.SAMPLESIZE)
             {
                 m_GoodsModel.EndDate = EndTime = NormalCommon.UnixMillTimeToSecFormatString(tradeUnitSourceData.endTime);
             }
@@ -521,7 +521,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
 
             // Same ByCount rule as in the data progress handler, but here UpdateTime takes the
             // quote's own end date.
-            if (m_GoodsModel.GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.ByCount)
+            if (m_GoodsModel.GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.SAMPLESIZE)
             {
                 m_GoodsModel.EndDate = EndTime = model.EndDate;
             }

@@ -149,7 +149,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
             // GoodsSettingModel must come with those filled.
             GoodsSetting = new GoodsSettingModel();
             LastPrice = 0.0;
-            GoodsType = eScreenGoodsType.QuotesGoods;
+            GoodsType = eScreenGoodsType.Goods;
             LayerID = -1;
             Plate = new StockPlateGoodsModel();
             Childs = new List<StockGoodsModel>();
@@ -160,7 +160,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         /// </summary>
         /// <param name="goodsSettingModel"></param>
         public StockGoodsModel(GoodsSettingModel goodsSettingModel)
-            : this(goodsSettingModel, eScreenGoodsType.QuotesGoods, null, ELayerCreateFlag.Multi)
+            : this(goodsSettingModel, eScreenGoodsType.Goods, null, ELayerCreateFlag.Multi)
         {
 
         }
@@ -294,7 +294,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
             int IDIndex = 1;
             // For quote goods the next ID follows the children only; for plate goods it follows
             // the largest ID among both children and plate goods.
-            if (GoodsType == eScreenGoodsType.QuotesGoods)
+            if (GoodsType == eScreenGoodsType.Goods)
             {
                 if (Childs.Count != 0)
                     IDIndex = Childs.Max(c => c.ID) + 1;
@@ -449,7 +449,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
                 UpdateTime = string.Empty;
                 return;
             }
-            if (GoodsType == eScreenGoodsType.QuotesGoods)
+            if (GoodsType == eScreenGoodsType.Goods)
             {
                 Code = m_GoodsSetting.DataRangeSetting.DataRange.GoodsKey.Goods;
 
@@ -473,8 +473,8 @@ namespace ZenleTec.Modules.Entities.StockUnit
             // The chosen display name is written back into the setting so it travels with it.
             m_GoodsSetting.GoodsName = Abbr;
             TermDesc = m_GoodsSetting.DataRangeSetting.DataRange.TermDesc;
-            StartDate = m_GoodsSetting.DataRangeSetting.SampleStartDate.DateTimeToSecFormatString();
-            EndDate = m_GoodsSetting.DataRangeSetting.SampleEndDate.DateTimeToSecFormatString();
+            StartDate = NormalCommon.DateTimeToSecFormatString(m_GoodsSetting.DataRangeSetting.SampleStartDate);
+            EndDate = NormalCommon.DateTimeToSecFormatString(m_GoodsSetting.DataRangeSetting.SampleEndDate);
             CodeType = GoodsPropertyService.Instance.GetCodeTypeByCodeID(m_GoodsSetting.DataRangeSetting.DataRange.GoodsKey);
 
         }
@@ -589,7 +589,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         {
             Dictionary<int, StockGoodsModel> goodsDic = new Dictionary<int, StockGoodsModel>();
 
-            if (GoodsType == eScreenGoodsType.QuotesGoods)
+            if (GoodsType == eScreenGoodsType.Goods)
             {
                 // For quote goods the keys are LayerIDs and Add throws on a duplicate, including
                 // two items still at the default -1.
@@ -927,7 +927,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         {
             // The designed total grows by the plate's unit count, for example 1 in multi-layer
             // mode or the plate size in single-layer mode.
-            if (stockGoodsModel.GoodsType == eScreenGoodsType.QuotesPlateGoods)
+            if (stockGoodsModel.GoodsType == eScreenGoodsType.Plate)
                 DesignTradeUnitCount += stockGoodsModel.Plate.UnitCount;
             else
                 DesignTradeUnitCount += 1;
@@ -944,7 +944,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         {
             // The count is reduced even if the item is not in Childs, so pass only items that were
             // added.
-            if (stockGoodsModel.GoodsType == eScreenGoodsType.QuotesPlateGoods)
+            if (stockGoodsModel.GoodsType == eScreenGoodsType.Plate)
                 DesignTradeUnitCount -= stockGoodsModel.Plate.UnitCount;
             else
                 DesignTradeUnitCount -= 1;
@@ -963,7 +963,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
                 return null;
             var model = Childs[index];
             this.Childs.RemoveAt(index);
-            if (model.GoodsType == eScreenGoodsType.QuotesPlateGoods)
+            if (model.GoodsType == eScreenGoodsType.Plate)
                 DesignTradeUnitCount -= model.Plate.UnitCount;
             else
                 DesignTradeUnitCount -= 1;

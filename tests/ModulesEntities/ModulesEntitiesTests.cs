@@ -1,0 +1,52 @@
+using BriviVik.Modules.Entities;
+using torsafen;
+using torsafen.FutureBiz;
+using Xunit;
+
+namespace Tests.ModulesEntities
+{
+    public class ModulesEntitiesTests
+    {
+        // The account list shows an account as signed in once the engine has logged it in or later.
+        [Fact]
+        public void LoginStatusFollowsEngineAccountStatus()
+        {
+            Assert.Equal(ETradeUserLoginStatu.Logined, TradeUserEntity.ConverToLoginStatu(NativeAccountStatus.AS_ON_SERVICE));
+            Assert.Equal(ETradeUserLoginStatu.UnLogined, TradeUserEntity.ConverToLoginStatu(NativeAccountStatus.AS_LOGOUT));
+            Assert.Equal(ETradeUserLoginStatu.LoginOrLogouting, TradeUserEntity.ConverToLoginStatu(NativeAccountStatus.AS_CONNCTING));
+        }
+
+        // An order row shows what is still open: ordered minus filled.
+        [Fact]
+        public void OrderRowShowsRemainingVolume()
+        {
+            var order = new Order { localOrderNo = "12", quantity = 5, fillAmount = 2, detail = new PlaceOrderData { direct = Direct.Sell } };
+            var entity = new OrderEntity(order);
+
+            Assert.Equal(3, entity.SurplusVolume);
+            Assert.Equal(12, entity.Index);
+            Assert.Equal(Direct.Sell, entity.Direct);
+        }
+
+        // The place-order panel keeps one row per account and contract.
+        [Fact]
+        public void AccountPositionRowsMatchOnAccountAndContract()
+        {
+            var acc = new NativeTradeAccountID { tradeId = "8001" };
+            var rb = new NativeCodeID { code = "rb2501" };
+            var row = new TradeAccPositionEntity(acc, rb) { Quantity = 3 };
+
+            Assert.True(row.Equals(new TradeAccPositionEntity(acc, rb)));
+            Assert.False(row.Equals(new TradeAccPositionEntity(acc, new NativeCodeID { code = "hc2501" })));
+        }
+
+        // Margin and securities sides count with buy and sell.
+        [Fact]
+        public void CreditDirectionsCountAsBuyOrSell()
+        {
+            Assert.True(Direct.MarginBuying.IsBuy());
+            Assert.True(Direct.ShortSelling.IsSell());
+            Assert.False(Direct.ReturnFund.IsBuy() || Direct.ReturnFund.IsSell());
+        }
+    }
+}
