@@ -1,6 +1,5 @@
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Model.Trade;
 using ZenleTec.Services.Model.Trade;
 using ZenleTec.Services.Trade;
 using torsafen;

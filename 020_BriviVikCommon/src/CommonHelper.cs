@@ -969,19 +969,19 @@ namespace BriviVik.Common
         /// <param name="preSettlePrice"></param>
         /// <param name="openPrice"></param>
         /// <param name="userValueType"></param>
-        public static double GetPrePrice(double preClosePrice, double preSettlePrice, double openPrice, CenterValueTypeEnum userValueType = CenterValueTypeEnum.CenterValueTypePreSettlePrice)
+        public static double GetPrePrice(double preClosePrice, double preSettlePrice, double openPrice, CenterValueTypeEnum userValueType = CenterValueTypeEnum.SETTLEPRICE)
         {
             double prePrice = 0.0;
             // An unlisted value type leaves the reference price at 0.
             switch(userValueType)
             {
-                case CenterValueTypeEnum.CenterValueTypePreClosePrice:
+                case CenterValueTypeEnum.CLOSEPRICE:
                     prePrice = preClosePrice;
                     break;
-                case CenterValueTypeEnum.CenterValueTypePreSettlePrice:
+                case CenterValueTypeEnum.SETTLEPRICE:
                     prePrice = preSettlePrice;
                     break;
-                case CenterValueTypeEnum.CenterValueTypeOpenPrice:
+                case CenterValueTypeEnum.OPENPRICE:
                     prePrice = openPrice;
                     break;
             }
@@ -989,7 +989,7 @@ namespace BriviVik.Common
         }
 
         public static decimal GetFluction(NativeCodeID codeID, double last, double preClosePrice, double preSettlePrice,
-            double openPrice, CenterValueTypeEnum userValueType = CenterValueTypeEnum.CenterValueTypePreSettlePrice)
+            double openPrice, CenterValueTypeEnum userValueType = CenterValueTypeEnum.SETTLEPRICE)
         {
             var prePrice = GetPrePrice(preClosePrice, preSettlePrice, openPrice, userValueType);
             var tick = codeID.GetTickDeepLevelEntity();
@@ -1009,7 +1009,7 @@ namespace BriviVik.Common
         }
 
         public static decimal GetFluctionSpread(NativeCodeID codeID, double last, double preClosePrice, double preSettlePrice,
-            double openPrice, CenterValueTypeEnum userValueType = CenterValueTypeEnum.CenterValueTypePreSettlePrice)
+            double openPrice, CenterValueTypeEnum userValueType = CenterValueTypeEnum.SETTLEPRICE)
         {
             var prePrice = GetPrePrice(preClosePrice, preSettlePrice, openPrice, userValueType);
             var tick = codeID.GetTickDeepLevelEntity();

@@ -5,7 +5,6 @@ using System.Reflection;
 using BriviVik.Common.Properties;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Modules.Interfaces.TradeUnit.Quote;
 using torsafen;
 
 namespace BriviVik.Common

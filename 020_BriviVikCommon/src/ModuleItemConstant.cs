@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
-using Tbs.Shell.TBTrader.Common;
 using torsafen;
 using BriviVik.Common.Properties;
-using BriviVik.Entities.EntitiesEx;
-using BriviVik.Framework.Event;
-using BriviVik.Framework.Message;
 using BriviVik.Modules.Model;
 using CyvaNix;
 
@@ -59,8 +55,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "xitongjichu_message",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/message.png",
 			ModulePhoto = Resources.message,
-			Width = 950.0,
-			Height = 600.0
+			Width = 950,
+			Height = 600
 		};
 
 		public static readonly ModuleItem QueryHistoryMsgUC = new ModuleItem
@@ -70,8 +66,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "xitongjichu_message",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/message.png",
 			ModulePhoto = Resources.message,
-			Width = 950.0,
-			Height = 600.0
+			Width = 950,
+			Height = 600
 		};
 
 		/// <summary>
@@ -155,8 +151,8 @@ namespace BriviVik.Common
 			ModuleTitle = "行情数据",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_24_32.png",
 			ModulePhoto = Resources.nav_04_32,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem GroupExchQuote = new ModuleItem
@@ -165,8 +161,8 @@ namespace BriviVik.Common
 			ModuleTitle = "交易所行情",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem GroupCustomQuote = new ModuleItem
@@ -175,8 +171,8 @@ namespace BriviVik.Common
 			ModuleTitle = "自选组行情",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		/// <summary>
@@ -190,8 +186,8 @@ namespace BriviVik.Common
 			ModuleTitle = "显示持仓",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_19_32.png",
 			ModulePhoto = Resources.nav_19_32,
-			Width = 1200.0,
-			Height = 450.0
+			Width = 1200,
+			Height = 450
 		};
 
 		/// <summary>
@@ -203,8 +199,8 @@ namespace BriviVik.Common
 			ModuleClass = "DalnoTia.Modules.Account.View.Group.ComprehensiveQuery,DalnoTia.Modules.Account",
 			ModuleTitle = "账户查询",
 			HelpKeyWord = "zhanghuheganggan_accounttestanaly",
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static readonly ModuleItem AccountPages = new ModuleItem
@@ -215,8 +211,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuhelishi_accounttestanaly",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_32_32.png",
 			ModulePhoto = Resources.nav_32_32,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static readonly ModuleItem TradeSimulator = new ModuleItem
@@ -227,8 +223,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moniguitai_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_32_32.png",
 			ModulePhoto = Resources.nav_32_32,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		/// <summary>
@@ -242,8 +238,8 @@ namespace BriviVik.Common
 			ModuleTitle = "高频分析",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_33_32.png",
 			ModulePhoto = Resources.nav_33_32,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static ModuleItem AccountManage = new ModuleItem
@@ -253,8 +249,8 @@ namespace BriviVik.Common
 			ModuleTitle = "账户管理",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_31_32.png",
 			ModulePhoto = Resources.nav_31_32,
-			Width = 1200.0,
-			Height = 450.0
+			Width = 1200,
+			Height = 450
 		};
 
 		/// <summary>
@@ -268,8 +264,8 @@ namespace BriviVik.Common
 			ModuleTitle = "账户管理",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_31_32.png",
 			ModulePhoto = Resources.nav_31_32,
-			Width = 1200.0,
-			Height = 450.0
+			Width = 1200,
+			Height = 450
 		};
 
 		/// <summary>
@@ -286,8 +282,8 @@ namespace BriviVik.Common
 			ModuleTitle = "综合下单",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/place_order_32.png",
 			ModulePhoto = Resources.place_order_32,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static readonly ModuleItem HandicapOrderGroup = new ModuleItem
@@ -297,8 +293,8 @@ namespace BriviVik.Common
 			ModuleTitle = "盘口下单",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/place_order_32.png",
 			ModulePhoto = Resources.place_order_32,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		/// <summary>
@@ -314,8 +310,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			PrivilegeType = (NativePrivilegeType)112,
 			IsAllowShowCopy = false,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static readonly ModuleItem BlackAndWhiteName = new ModuleItem
@@ -326,8 +322,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "heibaimingdan_tradelogin",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_12_24.png",
 			ModulePhoto = Resources.bar_12_24,
-			Width = 800.0,
-			Height = 540.0
+			Width = 800,
+			Height = 540
 		};
 
 		public static readonly ModuleItem TradeLogin = new ModuleItem
@@ -338,8 +334,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_tradelogin",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_12_24.png",
 			ModulePhoto = Resources.bar_12_24,
-			Width = 1200.0,
-			Height = 540.0
+			Width = 1200,
+			Height = 540
 		};
 
 		/// <summary>
@@ -360,8 +356,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem QuoteUC = new ModuleItem
@@ -377,8 +373,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem Quotes = new ModuleItem
@@ -390,8 +386,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem IndexQuotesGroup = new ModuleItem
@@ -403,8 +399,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/T_quote_32.png",
 			ModulePhoto = Resources.nav_04_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem OptionQuotesGroup = new ModuleItem
@@ -416,8 +412,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/T_quote_32.png",
 			ModulePhoto = Resources.T_quote_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		public static readonly ModuleItem OptionQuotes = new ModuleItem
@@ -429,8 +425,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/T_quote_32.png",
 			ModulePhoto = Resources.T_quote_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 400.0
+			Width = 1200,
+			Height = 400
 		};
 
 		/// <summary>
@@ -453,8 +449,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_05_32.png",
 			ModulePhoto = Resources.nav_05_32,
 			PrivilegeType = (NativePrivilegeType)114,
-			Width = 1000.0,
-			Height = 600.0
+			Width = 1000,
+			Height = 600
 		};
 
 		/// <summary>
@@ -475,8 +471,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_06_32.png",
 			ModulePhoto = Resources.nav_06_32,
 			PrivilegeType = (NativePrivilegeType)108,
-			Width = 1000.0,
-			Height = 600.0
+			Width = 1000,
+			Height = 600
 		};
 
 		public static readonly ModuleItem BlankChart = new ModuleItem
@@ -488,8 +484,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/blank_chart_32.png",
 			ModulePhoto = Resources.blank_chart_32,
 			PrivilegeType = (NativePrivilegeType)114,
-			Width = 1000.0,
-			Height = 600.0
+			Width = 1000,
+			Height = 600
 		};
 
 		/// <summary>
@@ -507,8 +503,8 @@ namespace BriviVik.Common
 			ModuleTitle = "成交明细",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_07_32.png",
 			ModulePhoto = Resources.nav_07_32,
-			Width = 1200.0,
-			Height = 710.0
+			Width = 1200,
+			Height = 710
 		};
 
 		public static readonly ModuleItem DealDetails = new ModuleItem
@@ -523,8 +519,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "fenshitu_handicap",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_08_32.png",
 			ModulePhoto = Resources.nav_08_32,
-			Width = 250.0,
-			Height = 710.0
+			Width = 250,
+			Height = 710
 		};
 
 		/// <summary>
@@ -543,8 +539,8 @@ namespace BriviVik.Common
 			ModuleTitle = "虚拟盘口",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_09_32.png",
 			ModulePhoto = Resources.nav_09_32,
-			Width = 250.0,
-			Height = 710.0
+			Width = 250,
+			Height = 710
 		};
 
 		public static readonly ModuleItem TickDetails = new ModuleItem
@@ -558,8 +554,8 @@ namespace BriviVik.Common
 			ModuleTitle = "分笔成交明细",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_07_32.png",
 			ModulePhoto = Resources.nav_07_32,
-			Width = 250.0,
-			Height = 710.0
+			Width = 250,
+			Height = 710
 		};
 
 		public static readonly ModuleItem TradeQuickOrder = new ModuleItem
@@ -570,8 +566,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_quickorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_10_32.png",
 			ModulePhoto = Resources.nav_10_32,
-			Width = 420.0,
-			Height = 430.0
+			Width = 420,
+			Height = 430
 		};
 
 		public static readonly ModuleItem NormalPlaceOrder = new ModuleItem
@@ -582,8 +578,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_ordinaryorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_11_32.png",
 			ModulePhoto = Resources.nav_11_32,
-			Width = 295.0,
-			Height = 320.0
+			Width = 295,
+			Height = 320
 		};
 
 		public static readonly ModuleItem FutureTraderPlaceOrder = new ModuleItem
@@ -594,8 +590,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "qihuojiaoyishi_ordinaryorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_11_32.png",
 			ModulePhoto = Resources.nav_11_32,
-			Width = 295.0,
-			Height = 288.0
+			Width = 295,
+			Height = 288
 		};
 
 		public static readonly ModuleItem StockNormalPlaceOrder = new ModuleItem
@@ -606,8 +602,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_ordinaryorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_11_32.png",
 			ModulePhoto = Resources.nav_11_32,
-			Width = 295.0,
-			Height = 360.0
+			Width = 295,
+			Height = 360
 		};
 
 		public static readonly ModuleItem StockTraderPlaceOrder = new ModuleItem
@@ -618,8 +614,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "gupiaojiaoyishi_ordinaryorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_11_32.png",
 			ModulePhoto = Resources.nav_11_32,
-			Width = 295.0,
-			Height = 285.0
+			Width = 295,
+			Height = 285
 		};
 
 		public static readonly ModuleItem SuperOrder = new ModuleItem
@@ -630,8 +626,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_superorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/bar_42_32.png",
 			ModulePhoto = Resources.bar_42_32,
-			Width = 1280.0,
-			Height = 594.0
+			Width = 1280,
+			Height = 594
 		};
 
 		public static readonly ModuleItem HandicapOrder = new ModuleItem
@@ -642,8 +638,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_handicaporder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_12_32.png",
 			ModulePhoto = Resources.nav_12_32,
-			Width = 355.0,
-			Height = 790.0
+			Width = 355,
+			Height = 790
 		};
 
 		public static readonly ModuleItem HandicapPlaceOrder = new ModuleItem
@@ -654,8 +650,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_handicaporder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_12_32.png",
 			ModulePhoto = Resources.nav_12_32,
-			Width = 500.0,
-			Height = 790.0
+			Width = 500,
+			Height = 790
 		};
 
 		public static readonly ModuleItem BatchOrder = new ModuleItem
@@ -666,8 +662,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_batchorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_13_32.png",
 			ModulePhoto = Resources.nav_13_32,
-			Width = 1260.0,
-			Height = 400.0
+			Width = 1260,
+			Height = 400
 		};
 
 		public static readonly ModuleItem ModePlaceOrder = new ModuleItem
@@ -678,8 +674,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_modeorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_15_32.png",
 			ModulePhoto = Resources.nav_15_32,
-			Width = 1200.0,
-			Height = 400.0,
+			Width = 1200,
+			Height = 400,
 			IsPlatformTypeLimit = true
 		};
 
@@ -691,8 +687,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_contracttransfer",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_16_32.png",
 			ModulePhoto = Resources.nav_16_32,
-			Width = 410.0,
-			Height = 370.0,
+			Width = 410,
+			Height = 370,
 			IsPlatformTypeLimit = true
 		};
 
@@ -704,8 +700,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_accounttransfer",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_17_32.png",
 			ModulePhoto = Resources.nav_17_32,
-			Width = 410.0,
-			Height = 290.0,
+			Width = 410,
+			Height = 290,
 			IsPlatformTypeLimit = true
 		};
 
@@ -716,8 +712,8 @@ namespace BriviVik.Common
 			ModuleTitle = "专业下单板",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_30_32.png",
 			ModulePhoto = Resources.nav_30_32,
-			Width = 260.0,
-			Height = 420.0
+			Width = 260,
+			Height = 420
 		};
 
 		/// <summary>
@@ -732,9 +728,9 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_traderorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_30_32.png",
 			ModulePhoto = Resources.nav_30_32,
-			Width = 535.0,
+			Width = 535,
 			IsCloseAsHide = true,
-			Height = 360.0
+			Height = 360
 		};
 
 		public static readonly ModuleItem MarginOrder = new ModuleItem
@@ -745,9 +741,9 @@ namespace BriviVik.Common
 			HelpKeyWord = "rongzirongquan_traderorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_30_32.png",
 			ModulePhoto = Resources.nav_30_32,
-			Width = 410.0,
+			Width = 410,
 			IsCloseAsHide = true,
-			Height = 360.0
+			Height = 360
 		};
 
 		public static readonly ModuleItem RiskControlPlaceOrder = new ModuleItem
@@ -757,8 +753,8 @@ namespace BriviVik.Common
 			ModuleTitle = "风控下单",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_30_32.png",
 			ModulePhoto = Resources.nav_30_32,
-			Width = 760.0,
-			Height = 350.0,
+			Width = 760,
+			Height = 350,
 			IsPlatformTypeLimit = true
 		};
 
@@ -770,9 +766,9 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_traderorder",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_30_32.png",
 			ModulePhoto = Resources.nav_30_32,
-			Width = 1200.0,
+			Width = 1200,
 			IsCloseAsHide = true,
-			Height = 350.0
+			Height = 350
 		};
 
 		public static readonly ModuleItem AccountList = new ModuleItem
@@ -787,8 +783,8 @@ namespace BriviVik.Common
 			},
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_18_32.png",
 			ModulePhoto = Resources.nav_18_32,
-			Width = 1000.0,
-			Height = 400.0
+			Width = 1000,
+			Height = 400
 		};
 
 		public static readonly ModuleItem PositionList = new ModuleItem
@@ -799,8 +795,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_catpositionlist",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_19_32.png",
 			ModulePhoto = Resources.nav_19_32,
-			Width = 1000.0,
-			Height = 400.0
+			Width = 1000,
+			Height = 400
 		};
 
 		public static readonly ModuleItem OrderList = new ModuleItem
@@ -811,8 +807,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_delegationlist",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_20_32.png",
 			ModulePhoto = Resources.nav_20_32,
-			Width = 1000.0,
-			Height = 400.0
+			Width = 1000,
+			Height = 400
 		};
 
 		public static readonly ModuleItem TradeList = new ModuleItem
@@ -823,8 +819,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_dealslist",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_21_32.png",
 			ModulePhoto = Resources.nav_21_32,
-			Width = 1000.0,
-			Height = 400.0
+			Width = 1000,
+			Height = 400
 		};
 
 		public static readonly ModuleItem OrderTradeList = new ModuleItem
@@ -835,8 +831,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_delegationlist",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_36_32.png",
 			ModulePhoto = Resources.nav_36_32,
-			Width = 1000.0,
-			Height = 400.0
+			Width = 1000,
+			Height = 400
 		};
 
 		public static readonly ModuleItem CodeTypePositionList = new ModuleItem
@@ -847,8 +843,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_catpositionlist",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_22_32.png",
 			ModulePhoto = Resources.nav_22_32,
-			Width = 1000.0,
-			Height = 400.0
+			Width = 1000,
+			Height = 400
 		};
 
 		public static readonly ModuleItem AccountAnalysis = new ModuleItem
@@ -859,8 +855,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_accountanalysis",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_24_32.png",
 			ModulePhoto = Resources.nav_24_32,
-			Width = 1080.0,
-			Height = 720.0
+			Width = 1080,
+			Height = 720
 		};
 
 		public static readonly ModuleItem TradeFinishedDetail = new ModuleItem
@@ -870,8 +866,8 @@ namespace BriviVik.Common
 			ModuleTitle = "成交提示",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_21_32.png",
 			ModulePhoto = Resources.nav_21_32,
-			Width = 880.0,
-			Height = 600.0
+			Width = 880,
+			Height = 600
 		};
 
 		public static readonly ModuleItem TacticView = new ModuleItem
@@ -882,8 +878,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "gongshijichu_formulamanage",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_25_32.png",
 			ModulePhoto = Resources.nav_25_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -898,8 +894,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "gongshijichu_formulamanage",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_25_32.png",
 			ModulePhoto = Resources.nav_25_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -911,8 +907,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celueyouhua_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_26_32.png",
 			ModulePhoto = Resources.nav_26_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)111,
 			IsPlatformTypeLimit = true
@@ -926,8 +922,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "jichushujuzhongxin_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_26_32.png",
 			ModulePhoto = Resources.nav_26_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -939,8 +935,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celueshengchengqi_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -952,8 +948,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moshieshengchengqi_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -965,8 +961,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shengchengqi_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -978,8 +974,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celuexuangu_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)173
 		};
@@ -992,8 +988,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shijianfasongguanli_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/SendEvents24.png",
 			ModulePhoto = Resources.SendEvents24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -1005,8 +1001,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celuexuangu_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_15_32.png",
 			ModulePhoto = Resources.bar_15_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)133,
 			IsPlatformTypeLimit = true
@@ -1024,8 +1020,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celueyunxinguanli_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_27_32.png",
 			ModulePhoto = Resources.nav_27_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1038,8 +1034,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celueyanjiu_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_14_32.png",
 			ModulePhoto = Resources.bar_14_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)128,
 			IsPlatformTypeLimit = true
@@ -1053,8 +1049,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celjiaoyi_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_27_32.png",
 			ModulePhoto = Resources.nav_27_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1067,8 +1063,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moshijiankongzujian_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -1080,8 +1076,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moshiyunxing_monitorconstitute",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -1093,8 +1089,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moshiyunxingliebiao_monitormodrun",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_15_32.png",
 			ModulePhoto = Resources.nav_15_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsPlatformTypeLimit = true
 		};
 
@@ -1106,8 +1102,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moshigaopinjiaoyi_monitoralgoagent",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsPlatformTypeLimit = true
 		};
 
@@ -1119,8 +1115,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "suanfadaili_monitorconstitute",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -1132,8 +1128,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celjiaoyi_positionmonitor",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)109,
 			IsPlatformTypeLimit = true
@@ -1147,8 +1143,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shoudongjiaoyi_center",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_29_32.png",
 			ModulePhoto = Resources.nav_29_32,
-			Width = 1000.0,
-			Height = 900.0,
+			Width = 1000,
+			Height = 900,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1161,8 +1157,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celjiaoyi_tradeassistant",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_07_01_32.png",
 			ModulePhoto = Resources.bar_07_01_32,
-			Width = 650.0,
-			Height = 604.0,
+			Width = 650,
+			Height = 604,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)106,
 			IsPlatformTypeLimit = true
@@ -1176,8 +1172,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "jiaoyisuopeiming_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_07_01_32.png",
 			ModulePhoto = Resources.bar_07_01_32,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsAllowShowCopy = false
 		};
 
@@ -1189,8 +1185,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "shishizijinquxian_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/capitalcurve_32.png",
 			ModulePhoto = Resources.capitalcurve_32,
-			Width = 1000.0,
-			Height = 600.0,
+			Width = 1000,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1203,8 +1199,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celuetongjibaobiao_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_34_32.png",
 			ModulePhoto = Resources.nav_34_32,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1217,8 +1213,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "jiankongqipages_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1231,8 +1227,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "moshijiankongpages_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1245,8 +1241,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "celuetongjibaobiao_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/TacticSummaryRptView32.png",
 			ModulePhoto = Resources.TacticSummaryRptView32,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1259,8 +1255,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "lianghuakanpan_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_35_32.png",
 			ModulePhoto = Resources.nav_35_32,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)153,
 			IsPlatformTypeLimit = true
@@ -1280,8 +1276,8 @@ namespace BriviVik.Common
 			ModuleTitle = "交易助手",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_07_01_32.png",
 			ModulePhoto = Resources.bar_07_01_32,
-			Width = 1200.0,
-			Height = 690.0,
+			Width = 1200,
+			Height = 690,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)106,
 			IsPlatformTypeLimit = true
@@ -1300,8 +1296,8 @@ namespace BriviVik.Common
 			ModuleTitle = "行情报价",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/place_order_32.png",
 			ModulePhoto = Resources.place_order_32,
-			Width = 1200.0,
-			Height = 500.0,
+			Width = 1200,
+			Height = 500,
 			IsAllowShowCopy = false,
 			IsCloseNotPopSave = true
 		};
@@ -1316,8 +1312,8 @@ namespace BriviVik.Common
 			ModuleTitle = "盘口下单",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/place_order_32.png",
 			ModulePhoto = Resources.place_order_32,
-			Width = 1200.0,
-			Height = 500.0,
+			Width = 1200,
+			Height = 500,
 			IsAllowShowCopy = false,
 			IsCloseNotPopSave = true
 		};
@@ -1332,8 +1328,8 @@ namespace BriviVik.Common
 			ModuleTitle = "公式管理",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_25_32.png",
 			ModulePhoto = Resources.nav_25_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsCloseAsHide = true,
 			IsAllowShowCopy = false
 		};
@@ -1348,8 +1344,8 @@ namespace BriviVik.Common
 			ModuleTitle = "个股资料",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_25_32.png",
 			ModulePhoto = Resources.nav_25_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsCloseAsHide = true,
 			IsAllowShowCopy = false
 		};
@@ -1364,8 +1360,8 @@ namespace BriviVik.Common
 			ModuleTitle = "策略优化",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_26_32.png",
 			ModulePhoto = Resources.nav_26_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)111,
 			IsPlatformTypeLimit = true
@@ -1385,8 +1381,8 @@ namespace BriviVik.Common
 			ModuleTitle = "策略运行管理",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_27_32.png",
 			ModulePhoto = Resources.nav_27_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1401,8 +1397,8 @@ namespace BriviVik.Common
 			ModuleTitle = "策略生成器",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -1416,8 +1412,8 @@ namespace BriviVik.Common
 			ModuleTitle = "模式生成器",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -1431,8 +1427,8 @@ namespace BriviVik.Common
 			ModuleTitle = "生成器",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -1451,8 +1447,8 @@ namespace BriviVik.Common
 			ModuleTitle = ModuleItemConstant.SelectStockView.ModuleTitle,
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_34_24.png",
 			ModulePhoto = Resources.bar_34_24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false,
 			PrivilegeType = ModuleItemConstant.SelectStockView.PrivilegeType
 		};
@@ -1467,8 +1463,8 @@ namespace BriviVik.Common
 			ModuleTitle = "事件发送器",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/SendEvents24.png",
 			ModulePhoto = Resources.SendEvents24,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			IsAllowShowCopy = false
 		};
 
@@ -1482,8 +1478,8 @@ namespace BriviVik.Common
 			ModuleTitle = "数据中心",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_26_32.png",
 			ModulePhoto = Resources.nav_26_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false
 		};
 
@@ -1494,8 +1490,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "dingshibaogao_sys",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/bar_12_24.png",
 			ModulePhoto = Resources.bar_12_24,
-			Width = 600.0,
-			Height = 440.0
+			Width = 600,
+			Height = 440
 		};
 
 		public static ModuleItem ScreenGoodsPage = new ModuleItem
@@ -1508,8 +1504,8 @@ namespace BriviVik.Common
 			ModuleTitle = "策略雷达",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_27_32.png",
 			ModulePhoto = Resources.nav_27_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)133,
 			IsPlatformTypeLimit = true
@@ -1525,8 +1521,8 @@ namespace BriviVik.Common
 			ModuleTitle = "策略研究",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_27_32.png",
 			ModulePhoto = Resources.nav_27_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)128,
 			IsPlatformTypeLimit = true
@@ -1545,8 +1541,8 @@ namespace BriviVik.Common
 			ModuleTitle = ModuleItemConstant.PatternPagesView.ModuleTitle,
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false
 		};
 
@@ -1563,8 +1559,8 @@ namespace BriviVik.Common
 			ModuleTitle = ModuleItemConstant.PatternHighFreqConstituteUC.ModuleTitle,
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false
 		};
 
@@ -1578,8 +1574,8 @@ namespace BriviVik.Common
 			ModuleTitle = "头寸监控",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)109,
 			IsPlatformTypeLimit = true
@@ -1595,8 +1591,8 @@ namespace BriviVik.Common
 			ModuleTitle = "策略监控",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_34_32.png",
 			ModulePhoto = Resources.nav_34_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1611,8 +1607,8 @@ namespace BriviVik.Common
 			ModuleTitle = "监控器",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1627,8 +1623,8 @@ namespace BriviVik.Common
 			ModuleTitle = "模式监控器",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
 			ModulePhoto = Resources.nav_28_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1643,8 +1639,8 @@ namespace BriviVik.Common
 			ModuleTitle = "量化看盘",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_35_32.png",
 			ModulePhoto = Resources.nav_35_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			PrivilegeType = (NativePrivilegeType)153,
 			IsPlatformTypeLimit = true
@@ -1660,8 +1656,8 @@ namespace BriviVik.Common
 			ModuleTitle = "算法中心",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_29_32.png",
 			ModulePhoto = Resources.nav_29_32,
-			Width = 1200.0,
-			Height = 900.0,
+			Width = 1200,
+			Height = 900,
 			IsAllowShowCopy = false,
 			IsPlatformTypeLimit = true
 		};
@@ -1680,8 +1676,8 @@ namespace BriviVik.Common
 			ModuleTitle = "高频分析",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Toolbar/bar_33_32.png",
 			ModulePhoto = Resources.nav_33_32,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static ModuleItem AccountAnalysisPage = new ModuleItem
@@ -1695,8 +1691,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_accountanalysis",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_24_32.png",
 			ModulePhoto = Resources.nav_24_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false
 		};
 
@@ -1711,8 +1707,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuhelishi_accounttestanaly",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_32_32.png",
 			ModulePhoto = Resources.nav_32_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsCloseNotPopSave = true
 		};
 
@@ -1729,8 +1725,8 @@ namespace BriviVik.Common
 			ModuleTitle = ModuleItemConstant.TradeSimulator.ModuleTitle,
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_32_32.png",
 			ModulePhoto = Resources.nav_32_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsCloseNotPopSave = true
 		};
@@ -1746,8 +1742,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "hangqingbaojia_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsCloseNotPopSave = true,
 			PrivilegeType = (NativePrivilegeType)112
@@ -1765,8 +1761,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/T_quote_32.png",
 			ModulePhoto = Resources.T_quote_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false
 		};
 
@@ -1782,8 +1778,8 @@ namespace BriviVik.Common
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_04_32.png",
 			ModulePhoto = Resources.nav_04_32,
 			PrivilegeType = (NativePrivilegeType)112,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false,
 			IsCloseNotPopSave = true
 		};
@@ -1803,8 +1799,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "xitongyingyong_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/system_app_16.png",
 			IsAllowShowCopy = false,
-			Width = 1200.0,
-			Height = 650.0
+			Width = 1200,
+			Height = 650
 		};
 
 		public static readonly ModuleItem UserWorkspacesPage = new ModuleItem
@@ -1818,8 +1814,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "xitongyingyong_home",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/ToolBar/system_app_16.png",
 			ModulePhoto = Resources.system_app_16,
-			Width = 1200.0,
-			Height = 650.0,
+			Width = 1200,
+			Height = 650,
 			IsAllowShowCopy = false
 		};
 
@@ -1851,8 +1847,8 @@ namespace BriviVik.Common
 			ModuleClass = "ZenleTec.Modules.Rpt.Views.BasicDataQueryResultView,BriviVik.Modules.Rpt.DC",
 			ModuleTitle = "基础数据查询结果",
 			HelpKeyWord = "jichushujuchaxun_rst",
-			Width = 1120.0,
-			Height = 600.0
+			Width = 1120,
+			Height = 600
 		};
 
 		public static readonly ModuleItem SlidingOptimizeResulView = new ModuleItem
@@ -1860,8 +1856,8 @@ namespace BriviVik.Common
 			ModuleClass = "ZenleTec.Modules.Rpt.Views.SlidingOptimizeResultUC,BriviVik.Modules.Rpt",
 			ModuleTitle = "递进优化结果",
 			HelpKeyWord = "yidongchuangkouyouhua_rst",
-			Width = 1120.0,
-			Height = 600.0,
+			Width = 1120,
+			Height = 600,
 			IsPlatformTypeLimit = true
 		};
 
@@ -1873,8 +1869,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "touzizuhebaogao_rpt",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_24_32.png",
 			ModulePhoto = Resources.nav_24_32,
-			Width = 1200.0,
-			Height = 760.0
+			Width = 1200,
+			Height = 760
 		};
 
 		public static readonly ModuleItem MulStrategyReportsView = new ModuleItem
@@ -1886,8 +1882,8 @@ namespace BriviVik.Common
 			IsCloseNotSave = true,
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_24_32.png",
 			ModulePhoto = Resources.nav_24_32,
-			Width = 1200.0,
-			Height = 760.0,
+			Width = 1200,
+			Height = 760,
 			PrivilegeType = (NativePrivilegeType)110
 		};
 
@@ -1918,8 +1914,8 @@ namespace BriviVik.Common
 			ModuleClass = "BriviVik.Modules.TradeUnit.Views.TradeUnitTimeApplyHistoryUC,BriviVik.Modules.TradeUnit",
 			ModuleTitle = "定时优化应用参数记录",
 			HelpKeyWord = "yingyongcanshu_rpt",
-			Width = 1120.0,
-			Height = 600.0,
+			Width = 1120,
+			Height = 600,
 			IsPlatformTypeLimit = true
 		};
 
@@ -1929,8 +1925,8 @@ namespace BriviVik.Common
 			ModuleTitle = "详细报告",
 			HelpKeyWord = "celuebaobiao_rpt",
 			IsCloseNotSave = true,
-			Width = 1200.0,
-			Height = 600.0
+			Width = 1200,
+			Height = 600
 		};
 
 		public static readonly ModuleItem OptimizeResultView = new ModuleItem
@@ -1939,8 +1935,8 @@ namespace BriviVik.Common
 			ModuleTitle = "参数优化报告",
 			HelpKeyWord = "celueyouhuajie_rpt",
 			IsCloseNotSave = true,
-			Width = 1200.0,
-			Height = 600.0,
+			Width = 1200,
+			Height = 600,
 			IsPlatformTypeLimit = true
 		};
 
@@ -1949,8 +1945,8 @@ namespace BriviVik.Common
 			ModuleClass = "BelriVia.Core.View.Setting,BelriVia.Core",
 			ModuleTitle = "系统设置",
 			HelpKeyWord = "xitongjichu_systemset",
-			Width = 720.0,
-			Height = 500.0
+			Width = 720,
+			Height = 500
 		};
 
 		public static readonly ModuleItem QuoteServerUC = new ModuleItem
@@ -1960,8 +1956,8 @@ namespace BriviVik.Common
 			HelpKeyWord = "xitongjichu_quoteset",
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/ServerConnecting.png",
 			ModulePhoto = Resources.ServerConnecting,
-			Width = 800.0,
-			Height = 480.0
+			Width = 800,
+			Height = 480
 		};
 
 		/// <summary>

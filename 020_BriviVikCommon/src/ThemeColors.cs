@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using CommonLib;
 using DevExpress.Mvvm;
 using BriviVik.Common.Theme;
 using CyvaNix.Common;

@@ -31,6 +31,7 @@ namespace BriviVik.Modules.Entities
         public int NPriceExponent => NativeCodeProperty.decDigits;
         public double FBigPointValue => NativeCodeProperty.bigPointValue;
         public int NContractUnit => NativeCodeProperty.contractUnit;
+        public int HandShares => NativeCodeProperty.handShares;
         public double FMarginRate => NativeCodeProperty.marginRate;
         // 最小变动价位 = 最小变动单位 / 报价放大倍数
         public double PriceTick => NativeCodeProperty.priceScale == 0 ? 0 : NativeCodeProperty.minMove / NativeCodeProperty.priceScale;
@@ -43,6 +44,7 @@ namespace BriviVik.Modules.Entities
         // 到期日：引擎给出的是 Unix 毫秒
         public DateTime ExpiredDate => NativeCodeProperty.futureProperty == null ? DateTime.MinValue : CyvaNix.Common.NormalCommon.UnixMillTimeToDateTime(NativeCodeProperty.futureProperty.expiredUtcTime);
         public string StrRelativeCode { get; set; }
+        public string TargetName { get; set; }
         public NativeCodeID? TargetCodeID { get; set; }
         public string OptionPairID { get; set; }
         public bool OptionIsAOrM { get; set; }

@@ -76,6 +76,7 @@ namespace BriviVik.Modules.Entities
         public string TradeInvestor { get; set; }
         public string LoginUser { get; set; }
         public NativeCodeID CodeID { get; set; }
+        public string Code => CodeID.code;
         public string CodeSymbolName { get; set; }
         public string OrderNo { get; set; }
         public string LocalOrderNo { get; set; }

@@ -21,7 +21,15 @@ namespace BriviVik.Modules.Entities
         public PlaceOrder PO { get; set; }
 
         public NativeTradeAccountID TradeAcc => PO.tradeAcc;
-        public string TradeId => PO.tradeAcc == null ? string.Empty : PO.tradeAcc.tradeId;
+
+        private string tradeId;
+
+        // 汇总行自填账户栏，否则取下单账户
+        public string TradeId
+        {
+            get { return tradeId ?? (PO.tradeAcc == null ? string.Empty : PO.tradeAcc.tradeId); }
+            set { tradeId = value; }
+        }
 
         public NativeCodeID CodeId
         {

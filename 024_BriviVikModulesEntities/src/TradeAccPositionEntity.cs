@@ -46,12 +46,13 @@ namespace BriviVik.Modules.Entities
         // 持仓
         public long LongTotal { get; set; }
         public long ShortTotal { get; set; }
-        public long LongTodayPosition { get; set; }
-        public long ShortTodayPosition { get; set; }
+        public double LongTodayPosition { get; set; }
+        public double ShortTodayPosition { get; set; }
         public long LongAvailablePosition { get; set; }
         public long ShortAvailablePosition { get; set; }
         public long NetPosition { get; set; }
         public double NetMarketValue { get; set; }
+        public double TotalMarketValue { get; set; }
         public double NetLever { get; set; }
         public double TodayProfit { get; set; }
         public double AvailbaleTrade { get; set; }

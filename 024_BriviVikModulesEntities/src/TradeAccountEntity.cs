@@ -8,7 +8,7 @@ namespace BriviVik.Modules.Entities
     /// </summary>
     public class TradeAccountEntity : ObservableEntity, ICloneable
     {
-        private readonly NativeTradeAccountID tradeAccount;
+        private NativeTradeAccountID tradeAccount;
 
         private string tradeId;
         private string tradeInvestor;
@@ -18,9 +18,17 @@ namespace BriviVik.Modules.Entities
 
         public TradeAccountEntity(NativeTradeAccountID tradeAccount)
         {
+            SetTradeAccount(tradeAccount);
+        }
+
+        /// <summary>
+        /// 账户标识刷新时，账号和投资者名随之更新
+        /// </summary>
+        public void SetTradeAccount(NativeTradeAccountID tradeAccount)
+        {
             this.tradeAccount = tradeAccount;
-            tradeId = tradeAccount?.tradeId;
-            tradeInvestor = tradeAccount?.userName;
+            TradeId = tradeAccount?.tradeId;
+            TradeInvestor = tradeAccount?.userName;
         }
 
         public NativeTradeAccountID GetTradeAccount()

@@ -758,6 +758,22 @@ namespace BriviVik.Modules.Entities
             return this.AccountIndex.GetHashCode();
         }
 
+        /// <summary>
+        /// 日志用的账户简述：期货公司、经纪商和登录账号，不含密码
+        /// </summary>
+        public string GetSimpleInfo()
+        {
+            return string.Format("[{0} {1} {2}]", this.ComdId, this.Broker, this.LogInUser);
+        }
+
+        /// <summary>
+        /// 日志用的账户详述：简述加交易通道、地址、市场和类型，不含密码
+        /// </summary>
+        public string GetDetailInfo()
+        {
+            return string.Format("{0} 通道:{1} 地址:{2} 市场:{3} 类型:{4}", this.GetSimpleInfo(), this.TradeChannelId, this.TradeServerDesc, this.MarketType, this.TradeType);
+        }
+
         public static ETradeUserLoginStatu ConverToLoginStatu(torsafen.NativeAccountStatus statu)
         {
             // Any status not named below maps to LoginOrLogouting.

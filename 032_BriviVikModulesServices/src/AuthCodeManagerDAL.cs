@@ -1,4 +1,5 @@
 using System;
+using CyvaNix.Log;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -73,7 +74,7 @@ namespace BriviVik.Modules.Services
                catch (Exception ex)
                {
                     // Failures are logged and not rethrown.
-                    Log.Logger.Error(ex.Message);
+                    Logger.Error(ex.Message);
                }
           }
 
@@ -246,7 +247,7 @@ namespace BriviVik.Modules.Services
                }
                catch (Exception ex)
                {
-                    Log.Logger.Error(ex.Message);
+                    Logger.Error(ex.Message);
                     return null;
                }
 
@@ -281,7 +282,7 @@ namespace BriviVik.Modules.Services
                catch (Exception ex)
                {
                     // Errors here are logged at warning level.
-                    Log.Logger.Warn(ex.Message);
+                    Logger.Warn(ex.Message);
                     return Enumerable.Empty<AuthCodeInfo>();
                }
           }
@@ -342,7 +343,7 @@ namespace BriviVik.Modules.Services
                }
                catch (Exception ex)
                {
-                    Log.Logger.Error(ex.Message);
+                    Logger.Error(ex.Message);
                     return new CallResult(-1, ex.Message);
                }
           }

@@ -144,8 +144,8 @@ namespace BriviVik.Modules.Services
         public static bool IsStockContract(this torsafen.NativeCategory category)
         {
             // NC_NoCategory counts as stock.
-            return category == torsafen.NativeCategory.NC_Share ||
-                    category == torsafen.NativeCategory.NC_NoCategory;
+            return category == torsafen.NativeCategory.CategoryStocks ||
+                    category == torsafen.NativeCategory.UnknownCategory;
         }
 
         /// <summary>
@@ -156,8 +156,8 @@ namespace BriviVik.Modules.Services
         public static bool IsFutureContract(this torsafen.NativeCategory category)
         {
             // Exact negation of IsStockContract for a category.
-            return category != torsafen.NativeCategory.NC_Share &&
-                    category != torsafen.NativeCategory.NC_NoCategory;
+            return category != torsafen.NativeCategory.CategoryStocks &&
+                    category != torsafen.NativeCategory.UnknownCategory;
         }
         /// <summary>
         /// 是都是ＴＢ评估指数类
@@ -177,8 +177,8 @@ namespace BriviVik.Modules.Services
         /// <returns></returns>
         public static bool IsStockContract(this torsafen.NativeCodeID codeId)
         {
-            return codeId.category == torsafen.NativeCategory.NC_Share ||
-                    codeId.category == torsafen.NativeCategory.NC_NoCategory;
+            return codeId.category == torsafen.NativeCategory.CategoryStocks ||
+                    codeId.category == torsafen.NativeCategory.UnknownCategory;
         }
 
         /// <summary>
@@ -190,8 +190,8 @@ namespace BriviVik.Modules.Services
         {
             // Unlike the category overload, an ID with an empty code counts as a future whatever
             // its category.
-            return (codeId.category != torsafen.NativeCategory.NC_Share &&
-                    codeId.category != torsafen.NativeCategory.NC_NoCategory) || string.IsNullOrEmpty(codeId.code);
+            return (codeId.category != torsafen.NativeCategory.CategoryStocks &&
+                    codeId.category != torsafen.NativeCategory.UnknownCategory) || string.IsNullOrEmpty(codeId.code);
         }
 
         public static TimeSpan GetLocalTimeOffset(this torsafen.NativeCodeID codeId)

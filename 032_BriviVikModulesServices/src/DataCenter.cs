@@ -21,6 +21,7 @@ namespace BriviVik.Modules.Services
         public CapitalData CapitalData { get; } = new CapitalData();
         public OrderData OrderData { get; } = new OrderData();
         public TradeData TradeData { get; } = new TradeData();
+        public PositionSizeData PsData { get; } = new PositionSizeData();
         public BankInfoData BankInfoData { get; } = new BankInfoData();
         public TokenEventPasser TokenEventPasser { get; } = new TokenEventPasser();
 

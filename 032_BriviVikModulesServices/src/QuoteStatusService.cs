@@ -21,16 +21,16 @@ namespace BriviVik.Modules.Services
           public void onError(string quoteChannelName, NativeError error)
           {
                // Shows only the error note; the channel name is not included.
-               ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NotifyWindow, ENotifyMsgLevel.Operation, error.note);
+               ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_QUOTE_CONNECT, ENotifyMsgLevel.Prompt, error.note);
           }
 
           public void onStatus(NativeQuoteChannel quoteChannel, NativeError error)
           {
                // Message is "name,status description".
                string msg = quoteChannel.name + "," + CNativeEnumConvert.ConvertToDescription(quoteChannel.status);
-               ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NotifyWindow, ENotifyMsgLevel.Operation, msg);
+               ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_QUOTE_CONNECT, ENotifyMsgLevel.Prompt, msg);
                // Any status other than Connected is handled as a disconnect.
-               if (quoteChannel.status == NativeServerStatus.Connected)
+               if (quoteChannel.status == NativeServerStatus.kConnect)
                {
                     this.OnConnected(quoteChannel, error);
                }

@@ -1,4 +1,5 @@
 using System;
+using CyvaNix.Log;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -40,7 +41,7 @@ namespace BriviVik.Modules.Services
             // Without any channel there is nothing to fall back to, so login cannot be built.
             if (csl.IsNullOrEmpty())
             {
-                CyvaNix.Log.Logger.Error("无法获取经纪商的交易通道: " + tradeUser.ComdId + " " + tradeUser.Broker);
+                CyvaNix.Logger.Error("无法获取经纪商的交易通道: " + tradeUser.ComdId + " " + tradeUser.Broker);
                 tradeChannel = null;
                 return false;
             }
@@ -51,7 +52,7 @@ namespace BriviVik.Modules.Services
             if (tradeChannel == null)
             {
                 tradeChannel = csl.FirstOrDefault();
-                CyvaNix.Log.Logger.Error("无法获取指定交易通道：" + tradeUser.TradeChannelId + "，改用默认第一个 " + DebugOuputs.GetSimpleInfo(tradeChannel));
+                CyvaNix.Logger.Error("无法获取指定交易通道：" + tradeUser.TradeChannelId + "，改用默认第一个 " + DebugOuputs.GetSimpleInfo(tradeChannel));
             }
 
             return true;
@@ -62,7 +63,7 @@ namespace BriviVik.Modules.Services
             // With no server list the account's current server is kept as is.
             if(csl.IsNullOrEmpty())
             {
-                CyvaNix.Log.Logger.Warn("获取的交易地址列表为空，改用 " + DebugOuputs.GetSimpleInfo(oldServer));
+                CyvaNix.Logger.Warn("获取的交易地址列表为空，改用 " + DebugOuputs.GetSimpleInfo(oldServer));
                 return oldServer;
             }
 
@@ -73,7 +74,7 @@ namespace BriviVik.Modules.Services
             if(rs == null)
             {
                 rs = csl.FirstOrDefault();
-                CyvaNix.Log.Logger.Warn("无法获取指定的交易地址，改用默认第一个 " + DebugOuputs.GetSimpleInfo(rs));
+                CyvaNix.Logger.Warn("无法获取指定的交易地址，改用默认第一个 " + DebugOuputs.GetSimpleInfo(rs));
             }
 
             return rs;

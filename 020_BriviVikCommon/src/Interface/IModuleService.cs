@@ -5,23 +5,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using BriviVik;
-using BriviVik.BaseForm;
-using BriviVik.Common.ThirdReference;
 using BriviVik.Entities;
-using BriviVik.Entities.Rpt;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Entities.Insert;
-using BriviVik.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Services.NativeFunctions;
-using BriviVik.Modules.Services.NativeListener;
-using BriviVik.Services;
-using BriviVik.Services.Model;
-using BriviVik.UI.ContratChart.Models;
-using BriviVik.ViewModels;
-using TBUsefulHelper;
 using DevExpress.XtraPivotGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using ZenleTec.Modules.Entities.Rpt;
@@ -29,11 +18,8 @@ using ZenleTec.Services.Model;
 using ZenleTec.Services.Model.Authen;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Trade;
-using BriviVik.Modules.Entities.TradeAccount;
-using BriviVik.BaseForm.Entities;
 using BriviVik.Modules.Model.Templates;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.OrderStream;
 
 namespace BriviVik.Common.Interface
 {
@@ -199,7 +185,7 @@ namespace BriviVik.Common.Interface
 		/// choice after the returned form closes.
 		/// </summary>
 		Form ShowConfirmPlaceOrder(object viewModel, PlaceOrderPane placeOrderPane, out IConfirmPlaceOrder confirmOrderUc);
-		void ShowKChartUserControl(TradeUnitModel tradeuit, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType quoteType = ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.TradeQuoteType_All, bool withUnit = false);
+		void ShowKChartUserControl(TradeUnitModel tradeuit, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType quoteType = ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting, bool withUnit = false);
 		/// <summary>
 		/// orderFunc builds each temporary pattern order and returns its identifier string.
 		/// </summary>
@@ -277,7 +263,7 @@ namespace BriviVik.Common.Interface
 		bool ShowWarningOnStartAutoTradeView(string title = "自动交易", Form fm = null);
 		void ShowTradeRiskManagerView(Form fm = null);                                                         // 交易风控对话框
 
-		CPatternItem ShowPatternItemsSelectUC(CPatternItem currentItem, bool isHighFreq = false, torsafen.NativeRuleVisualType visualType = torsafen.NativeRuleVisualType.visual_type_trace);
+		CPatternItem ShowPatternItemsSelectUC(CPatternItem currentItem, bool isHighFreq = false, torsafen.NativeRuleVisualType visualType = torsafen.NativeRuleVisualType.ERuleVisual_Trade);
 
 		bool ShowPatternSettingUC(CPatternItem patternItem, CPatternSet set, bool bReadOnly = false);
 

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using torsafen;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
-using ZenleTec.Services.Quote;
 using CyvaNix.Log;
 
 namespace BriviVik.Common.Quote

@@ -1,15 +1,8 @@
 using System.Windows.Forms;
 
-using BriviVik.Common.Components.ModuleItemActions;
 using BriviVik.Common.Interface;
-using BriviVik.Config;
 using BriviVik.Entities;
-using BriviVik.ExportComponents;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Services.DataStorages;
-using BriviVik.Views;
-using TBUsefulHelper;
 
 namespace BriviVik.Common.Services
 {

@@ -97,6 +97,18 @@ namespace BriviVik.Common.Services
             WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(WorkspaceMode.User, succssfilelist);
         }
 
+        /// <summary>
+        /// 导入一个旧工作区文件(XML及同名DAT),迁移为用户签名工作区.
+        /// </summary>
+        public void Import(string filename)
+        {
+            string basePath = Path.GetFullPath(SystemConfig.CustomPagePath);
+            var pageSetting = new WorkSpaceSetting() { Name = Path.GetFileNameWithoutExtension(filename), XmlFile = filename, DatFile = Path.ChangeExtension(filename, ".DAT") };
+            List<String> succssfilelist = new List<string>();
+            Migrate(false, basePath, pageSetting, filename, ref succssfilelist);
+            WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(WorkspaceMode.User, succssfilelist);
+        }
+
         public void Migrate(bool issystem, string basePath, WorkSpaceSetting pageSetting, string zipfile, ref List<String> listSuccessFile)
         {
             string title = pageSetting.Name;

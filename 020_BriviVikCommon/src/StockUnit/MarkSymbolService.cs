@@ -4,15 +4,12 @@ using ZenleTec.Modules.Interfaces.Common;
 using System.Collections.Generic;
 using BriviVik.Modules.Services;
 using torsafen;
-using ZenleTec.Modules.Entities.Common;
 using System.Threading;
 using ZenleTec.Modules.Entities.StockUnit;
 using System.Threading.Tasks;
 using ZenleTec.Services;
 using Microsoft.Practices.ServiceLocation;
-using BriviVik.Services.Model.StockUnit;
 using CyvaNix;
-using ZenleTec.Modules.Interfaces.DataProcess;
 
 using DevExpress.Mvvm;
 using ZenleTec.Modules.Interfaces.TradeUnit;

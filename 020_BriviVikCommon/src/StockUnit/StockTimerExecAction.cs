@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BriviVik.Common.CustomQuote;
 using BriviVik.Common.Quote;
-using BriviVik.Entities.Quote;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services.GoodsProperty;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Diagnostics;
-using BriviVik.Common.Enums;
-using BriviVik.Common.Utils;
 using ZenleTec.Modules.Entities.StockUnit;
 using System.Collections.Concurrent;
 using CyvaNix;

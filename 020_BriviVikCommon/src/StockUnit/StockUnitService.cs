@@ -1,3 +1,4 @@
+using ZenleTec.Services.Model.SolutionProperty;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
@@ -11,10 +12,8 @@ using System.ComponentModel;
 using CyvaNix.Log;
 using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Services.Model.SolutionProperty;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Modules.Entities.Tactic;
-using ZenleTec.Services.EntitiesEx;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using BriviVik.Common.CustomQuote;
 using BriviVik.Common.Quote;
 using BriviVik.Entities;
-using ZenleTec = ZenleTec.Services;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.TradeUnit;
 using cyvanix = CyvaNix.Common;
@@ -18,19 +17,6 @@ using ZenleTec.Services.GoodsProperty;
 namespace BriviVik.Common.StockUnit
 {
     using ZenleTec.Modules.Entities.Rpt;
-
-    /// <summary>
-    /// Callbacks a caller registers before the job runs. Each Registor call replaces the previous
-    /// handler rather than adding one.
-    /// </summary>
-    public interface IStockUnitAction
-    {
-        void RegistorProgressNotify(Action<StockUnitProgressEventArgs> actionProgressNotify);
-        void RegistorDataUpdateNotify(Action<StockUnitDataEventArgs> actionDataUpdateNotify);
-        void RegistorStatusUpdateNotify(Action<StockUnitStatusEventArgs> actionStatusUpdateNotify);
-        void RegistorCompleteNotify(Action<StockUnitCompleteEventArgs> actionCompleteNotify);
-        void RegistorLayerUpdateNotify(Action<TradeUnitRecreateTradeGoodsInfo> actionLayerUpdateNotify);
-    }
 
     internal class StockUnitExecuteCompleteEventArgs : EventArgs
     {

@@ -1,5 +1,4 @@
 using ZenleTec.Modules.Entities.StockUnit;
-using ZenleTec.Services.Model.Charts.Drawing;
 
 namespace BriviVik.Common.StockUnit
 {

@@ -1,8 +1,6 @@
 using System;
 using torsafen;
-using ZenleTec.Modules.Entities.Model.Charts;
 using ZenleTec.Modules.Entities.StockUnit;
-using ZenleTec.Services.Model.Charts.Drawing;
 using CyvaNix;
 
 namespace BriviVik.Common.StockUnit

@@ -38,7 +38,7 @@ namespace ZenleTec.Modules.Entities.KChart
         public string FieldDesc
         {
             get
-            { return field.GetDescription(); }
+            { return this.field.GetDescription(); }
         }
 
         private bool userFluctuationColor = false;

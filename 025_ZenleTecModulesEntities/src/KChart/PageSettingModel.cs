@@ -158,13 +158,13 @@ namespace ZenleTec.Modules.Entities.KChart
             // Background sets no FontSize. The bar and shadow items set LineStyle to null
             // explicitly.
             List<LineTextFieldItem> fieldList = new List<LineTextFieldItem>();
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.Background, WfFontColor = Color.FromArgb(255, 11, 11, 11) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.Axis, FontSize = 9, WfFontColor = Color.FromArgb(255, 255, 255, 255) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.MiddleAxis, FontSize = 9, WfFontColor = Color.FromArgb(255, 255, 255, 0) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.Grid, FontSize = 9, WfFontColor = Color.FromArgb(255, 255, 255, 255) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.Backgroud, WfFontColor = Color.FromArgb(255, 11, 11, 11) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.AxisLine, FontSize = 9, WfFontColor = Color.FromArgb(255, 255, 255, 255) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.BaseLine, FontSize = 9, WfFontColor = Color.FromArgb(255, 255, 255, 0) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.PriceGridLine, FontSize = 9, WfFontColor = Color.FromArgb(255, 255, 255, 255) });
             fieldList.Add(new LineTextFieldItem()
             {
-                LineTextField = ELineTextField.AverageLine,
+                LineTextField = ELineTextField.Line2,
                 LineWidth = 1,
                 LineStyle = new float[] { 3, 2, 3, 2 },
                 IsCustomColor = true,
@@ -172,7 +172,7 @@ namespace ZenleTec.Modules.Entities.KChart
             });
             fieldList.Add(new LineTextFieldItem()
             {
-                LineTextField = ELineTextField.AshLine,
+                LineTextField = ELineTextField.Line3,
                 LineWidth = 1,
                 LineStyle = new float[] { 3, 2, 3, 2 },
                 IsCustomColor = true,
@@ -182,24 +182,24 @@ namespace ZenleTec.Modules.Entities.KChart
             // keeps that property's default.
             fieldList.Add(new LineTextFieldItem()
             {
-                LineTextField = ELineTextField.BuyLine,
+                LineTextField = ELineTextField.OpenLong,
                 LineWidth = 1,
                 LineStyle = new float[] { 3, 2, 3, 2 },
                 WfFontColor = Color.FromArgb(255, 0, 255, 255)
             });
             fieldList.Add(new LineTextFieldItem()
             {
-                LineTextField = ELineTextField.SellLine,
+                LineTextField = ELineTextField.OpenShort,
                 LineWidth = 1,
                 LineStyle = new float[] { 3, 2, 3, 2 },
                 IsCustomColor = true,
                 WfFontColor = Color.FromArgb(255, 255, 0, 0)
             });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.PositiveBar, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 60, 60, 60) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.NegativeBar, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 0, 255, 255) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.PositiveCloudBar, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 0, 255, 0) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.NegativeCloudBar, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 0, 0, 255) });
-            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.HLShadow, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 60, 60, 60) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.ltfRaiseColor, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 60, 60, 60) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.ltfDropColor, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 0, 255, 255) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.ltfUpColor, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 0, 255, 0) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.ltfDownColor, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 0, 0, 255) });
+            fieldList.Add(new LineTextFieldItem() { LineTextField = ELineTextField.ltfParallelColor, LineWidth = 1, LineStyle = null, WfFontColor = Color.FromArgb(255, 60, 60, 60) });
             return fieldList;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using DevExpress.Mvvm.Native;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services;

@@ -201,7 +201,7 @@ namespace ZenleTec.Modules.Entities.Rpt
 
     /// <summary>
     /// Report calculation settings bound to the UI; LatestSettings must always hold three entries,
-    /// matching native n1, n2 and n3.
+    /// matching native LatestSetting1, LatestSetting2 and LatestSetting3.
     /// </summary>
     public class ReportCalcSetting : BindableBase
     {
@@ -255,9 +255,9 @@ namespace ZenleTec.Modules.Entities.Rpt
 
             LatestSettings =  new []
                 {
-                    new ReportLatestSetting(src.n1),
-                    new ReportLatestSetting(src.n2),
-                    new ReportLatestSetting(src.n3)
+                    new ReportLatestSetting(src.LatestSetting1),
+                    new ReportLatestSetting(src.LatestSetting2),
+                    new ReportLatestSetting(src.LatestSetting3)
                 };
         }
 
@@ -392,9 +392,9 @@ namespace ZenleTec.Modules.Entities.Rpt
         public static List<string> GetLatestSettingKeys(NativeCalcSetting calcSetting)
         {
             List<string> lsCols = new List<string>(9);
-            ReportLatestSetting.AddColNames(lsCols, calcSetting.n1.value, calcSetting.n1.unit);
-            ReportLatestSetting.AddColNames(lsCols, calcSetting.n2.value, calcSetting.n2.unit);
-            ReportLatestSetting.AddColNames(lsCols, calcSetting.n3.value, calcSetting.n3.unit);
+            ReportLatestSetting.AddColNames(lsCols, calcSetting.LatestSetting1.value, calcSetting.LatestSetting1.unit);
+            ReportLatestSetting.AddColNames(lsCols, calcSetting.LatestSetting2.value, calcSetting.LatestSetting2.unit);
+            ReportLatestSetting.AddColNames(lsCols, calcSetting.LatestSetting3.value, calcSetting.LatestSetting3.unit);
             return lsCols;
         }
 
@@ -513,9 +513,9 @@ namespace ZenleTec.Modules.Entities.Rpt
                 dMaxCash = dInitCapital,
                 eCalcType = eCalcType,
                 eReportSettingType = (int)ReportSettingType,
-                n1 = LatestSettings[0].ConvertToNative(),
-                n2 = LatestSettings[1].ConvertToNative(),
-                n3 = LatestSettings[2].ConvertToNative(),
+                LatestSetting1 = LatestSettings[0].ConvertToNative(),
+                LatestSetting2 = LatestSettings[1].ConvertToNative(),
+                LatestSetting3 = LatestSettings[2].ConvertToNative(),
                 weightSetting = new NativeWeightSetting
                 {
                     eWeighType = eWeighType,
@@ -533,9 +533,9 @@ namespace ZenleTec.Modules.Entities.Rpt
                 // Only the enable bit is taken here; the full flag word is copied later unless
                 // bOnlyDefault.
                 EnableLatestSettings = IsEnableLatestSetting(src.eReportSettingType);
-                LatestSettings[0].CopyFrom(src.n1);
-                LatestSettings[1].CopyFrom(src.n2);
-                LatestSettings[2].CopyFrom(src.n3);
+                LatestSettings[0].CopyFrom(src.LatestSetting1);
+                LatestSettings[1].CopyFrom(src.LatestSetting2);
+                LatestSettings[2].CopyFrom(src.LatestSetting3);
             }
             if (!bOnlyDefault)
             {
@@ -555,9 +555,9 @@ namespace ZenleTec.Modules.Entities.Rpt
                 dest.dMaxCash = dInitCapital;
                 dest.eCalcType = eCalcType;
                 SetEnableLatestSetting(dest, EnableLatestSettings);
-                LatestSettings[0].CopyTo(dest.n1);
-                LatestSettings[1].CopyTo(dest.n2);
-                LatestSettings[2].CopyTo(dest.n3);
+                LatestSettings[0].CopyTo(dest.LatestSetting1);
+                LatestSettings[1].CopyTo(dest.LatestSetting2);
+                LatestSettings[2].CopyTo(dest.LatestSetting3);
             }
             if (!bOnlyDefault)
             {
@@ -596,9 +596,9 @@ namespace ZenleTec.Modules.Entities.Rpt
             dest.eCalcType = setting.eCalcType;
             dest.eReportSettingType = setting.eReportSettingType;
             dest.eReportFlag = setting.eReportFlag;
-            CopyLatestSetting(setting.n1, dest.n1);
-            CopyLatestSetting(setting.n2, dest.n2);
-            CopyLatestSetting(setting.n3, dest.n3);
+            CopyLatestSetting(setting.LatestSetting1, dest.LatestSetting1);
+            CopyLatestSetting(setting.LatestSetting2, dest.LatestSetting2);
+            CopyLatestSetting(setting.LatestSetting3, dest.LatestSetting3);
             return dest;
         }
 
@@ -649,9 +649,9 @@ namespace ZenleTec.Modules.Entities.Rpt
                 dMaxCash = dInitCapital,
                 eCalcType = eCalcType,
                 eReportSettingType = (int)ReportSettingType,
-                n1 = LatestSettings[0].ConvertToNative(),
-                n2 = LatestSettings[1].ConvertToNative(),
-                n3 = LatestSettings[2].ConvertToNative(),
+                LatestSetting1 = LatestSettings[0].ConvertToNative(),
+                LatestSetting2 = LatestSettings[1].ConvertToNative(),
+                LatestSetting3 = LatestSettings[2].ConvertToNative(),
             };
         }
 
@@ -660,9 +660,9 @@ namespace ZenleTec.Modules.Entities.Rpt
             dInitCapital = src.dMaxCash;
             eCalcType = src.eCalcType;
             ReportSettingType = (NativeReportSettingType)src.eReportSettingType;
-            LatestSettings[0].CopyFrom(src.n1);
-            LatestSettings[1].CopyFrom(src.n2);
-            LatestSettings[2].CopyFrom(src.n3);
+            LatestSettings[0].CopyFrom(src.LatestSetting1);
+            LatestSettings[1].CopyFrom(src.LatestSetting2);
+            LatestSettings[2].CopyFrom(src.LatestSetting3);
         }
 
         public void CopyTo(NativeReportSetting dest)
@@ -670,9 +670,9 @@ namespace ZenleTec.Modules.Entities.Rpt
             dest.dMaxCash = dInitCapital;
             dest.eCalcType = eCalcType;
             dest.eReportSettingType = (int)ReportSettingType;
-            LatestSettings[0].CopyTo(dest.n1);
-            LatestSettings[1].CopyTo(dest.n2);
-            LatestSettings[2].CopyTo(dest.n3);
+            LatestSettings[0].CopyTo(dest.LatestSetting1);
+            LatestSettings[1].CopyTo(dest.LatestSetting2);
+            LatestSettings[2].CopyTo(dest.LatestSetting3);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
 
             item.EnableDataSource = EnableDataSource;
             item.BaseTerm = (uint)DataRangeSetting.DataRange.Term;
-            item.TermNValue = DataRangeSetting.DataRange.NValue;
+            item.TermNValue = (uint)DataRangeSetting.DataRange.NValue;
             item.SampleValue = DataRangeSetting.SampleValue;
             item.SignalBeginBar = BeginBar;
             item.SignalOpenTimes = MaxTradeCount;
@@ -158,7 +158,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             }
 
             BeginBar = property.ExtProperty.SignalBeginBar;
-            DataRangeSetting.DataRange.Term = DataRangeSetting.DataRange.ConvertToETerm((uint)property.ExtProperty.Term, (uint)(property.ExtProperty.NormalTerm ? 256 : 0));
+            DataRangeSetting.DataRange.Term = DataRangeSetting.DataRange.ConvertToETerm((uint)property.ExtProperty.Term, (int)(property.ExtProperty.NormalTerm ? 256 : 0));
             // The term now comes from the native property, so the original data range is no longer
             // used.
             IsUseOriginDataRange = false;

@@ -65,7 +65,7 @@ namespace BriviVik.Modules.Services.Common
                     dtServerConnectMarketTimes.TryAdd(serverType, lsMarketCount);
                 }
                 //该服务器已连接，则记录占用情况，否则不占用
-                if (qc.status == NativeServerStatus.NativeServerStatusConnected)
+                if (qc.status == NativeServerStatus.kConnect)
                 {
                     foreach (var nativeMarketType in qc.supportMarkets)
                     {
@@ -121,7 +121,7 @@ namespace BriviVik.Modules.Services.Common
             // ignoreRealTime set, the real-time type is skipped.
             foreach (var qc in m_lsCheckConnectServerTypes)
             {
-                if (ignoreRealTime && qc == NativeServiceType.NativeServiceTypeRealtimeQuote)
+                if (ignoreRealTime && qc == NativeServiceType.kRealTime)
                 {
                     //忽略实时行情
                     continue;
@@ -173,7 +173,7 @@ namespace BriviVik.Modules.Services.Common
         private bool m_bNeedRefreshConnectStatus = true;
 
         //检查连接情况的服务类型集合
-        private List<NativeServiceType> m_lsCheckConnectServerTypes = new List<NativeServiceType>() { NativeServiceType.NativeServiceTypeRealtimeQuote, NativeServiceType.NativeServiceTypeHistoricalQuote, NativeServiceType.NativeServiceTypeDepthQuote };
+        private List<NativeServiceType> m_lsCheckConnectServerTypes = new List<NativeServiceType>() { NativeServiceType.kRealTime, NativeServiceType.kHistory, NativeServiceType.NativeServiceTypeDepthQuote };
 
         private ConcurrentDictionary<NativeMarketType, bool> isFirstConnected = new ConcurrentDictionary<NativeMarketType, bool>();
     }

@@ -1,4 +1,5 @@
 using System;
+using CyvaNix.Log;
 using System.Collections.Generic;
 using BriviVik.Modules.Services.Futures;
 using torsafen;
@@ -21,21 +22,21 @@ namespace BriviVik.Modules.Services.Common
             {
                 if (!nativeError.Succcess)
                 {
-                    CyvaNix.Log.Logger.Error($"{nameof(OnEvent)} {systemEventType} {nativeError.note}({nativeError.no})");
+                    CyvaNix.Logger.Error($"{nameof(OnEvent)} {systemEventType} {nativeError.note}({nativeError.no})");
                 }
             }
 
             switch (systemEventType)
             {
-                case NativeSystemEventType.NativeSystemEventTypeSoftLogin:
+                case NativeSystemEventType.SE_AfterSoftLogin:
                     AfterSoftLogin(reqId, nativeError);
                     break;
-                case NativeSystemEventType.NativeSystemEventTypeSoftReset:
+                case NativeSystemEventType.SE_SoftReset:
                     // SoftResetOther differs from SoftReset only by the flag passed to
                     // RspSoftReset.
                     OnReset(nativeError, false);
                     break;
-                case NativeSystemEventType.NativeSystemEventTypeSoftResetOther:
+                case NativeSystemEventType.SE_SoftResetOther:
                     OnReset(nativeError, true);
                     break;
             }

@@ -244,7 +244,7 @@ namespace BriviVik.Modules.Services.DAL
             {
                 // Failures are shown on the desktop client and also returned to the app. The same
                 // pattern is used by every request handler below.
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -263,7 +263,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -282,7 +282,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -346,7 +346,7 @@ namespace BriviVik.Modules.Services.DAL
                     {
                         if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec && this.ShowPositionMonitorFunc != null)
                         {
-                            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.CommondRep, ENotifyMsgLevel.NonIssue, "移动一键打开头寸监控...");
+                            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, "移动一键打开头寸监控...");
                             var ret = this.ShowPositionMonitorFunc();
                             // A non-empty string returned by the monitor handler is passed back to
                             // the app through errorMsg, together with any real errors.
@@ -388,21 +388,21 @@ namespace BriviVik.Modules.Services.DAL
                                 case "open":
                                     if (this.WorkSpaceOpenAction != null)
                                     {
-                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.NonIssue, string.Format("移动一键打开工作区[{0}]", cmdName));
+                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键打开工作区[{0}]", cmdName));
                                         wksOpenList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
                                 case "close":
                                     if (this.WorkSpaceCloseAction != null)
                                     {
-                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.NonIssue, string.Format("移动一键关闭工作区[{0}]", cmdName));
+                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键关闭工作区[{0}]", cmdName));
                                         wksCloseList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
                                 case "closenosave":
                                     if (this.WorkSpaceCloseNoSaveAction != null)
                                     {
-                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.NonIssue, string.Format("移动一键关闭工作区[{0}]， 不保存修改.", cmdName));
+                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键关闭工作区[{0}]， 不保存修改.", cmdName));
                                         wksCloseNoSaveList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
@@ -411,14 +411,14 @@ namespace BriviVik.Modules.Services.DAL
                                 case "starttrade":
                                     if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec && this.WorkSpaceStartAutoAction != null)
                                     {
-                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.NonIssue, string.Format("移动一键启动工作区自动交易[{0}]", cmdName));
+                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键启动工作区自动交易[{0}]", cmdName));
                                         wksStartAutoList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
                                 case "stoptrade":
                                     if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec && this.WorkSpaceStopAutoAction != null)
                                     {
-                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.NonIssue, string.Format("移动一键停止工作区自动交易[{0}]", cmdName));
+                                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键停止工作区自动交易[{0}]", cmdName));
                                         wksStopAutoList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
@@ -484,7 +484,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -510,7 +510,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -536,7 +536,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -561,7 +561,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -587,7 +587,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -606,7 +606,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -657,7 +657,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -681,7 +681,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -708,7 +708,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -735,7 +735,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -762,7 +762,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -792,7 +792,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -828,7 +828,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -847,7 +847,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -903,7 +903,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -927,7 +927,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -964,7 +964,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
 
             }
@@ -990,7 +990,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -1013,7 +1013,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -1036,7 +1036,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }
@@ -1059,7 +1059,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
 
             }
@@ -1107,7 +1107,7 @@ namespace BriviVik.Modules.Services.DAL
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Error, ENotifyMsgLevel.High, ex.Message);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Error, ex.Message);
                 rspMsg.errorMsg = ex.Message;
             }
         }

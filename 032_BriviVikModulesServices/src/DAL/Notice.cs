@@ -1,6 +1,7 @@
 using DevExpress.Mvvm;
 using Newtonsoft.Json;
 using System;
+using CyvaNix.Log;
 using System.Collections.Generic;
 using System.Linq;
 using CyvaNix;
@@ -197,14 +198,14 @@ namespace BriviVik.Modules.Services.DAL
 					}
 					catch (Exception ex)
 					{
-						CyvaNix.Log.Logger.FatalError($"{"公告"}：{ex}");
+						CyvaNix.Logger.FatalError($"{"公告"}：{ex}");
 					}
 				});
 			}
 			catch (Exception ex)
 			{
 				var content = $"处理{"公告"}时发生异常：" + e.Json + Environment.NewLine + ex.ToString();
-				ClientMessage.Error("公告", ENotifyMsgType.NotifyMsgError_General, content);
+				ClientMessage.Error("公告", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, content);
 			}
 		}
 	}

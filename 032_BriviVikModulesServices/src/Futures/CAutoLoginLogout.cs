@@ -76,7 +76,7 @@ namespace BriviVik.Modules.Services.Futures
                 var loginTag = GetLoginTag(now);
                 if (this.hsFutureHistoryLogout.Contains(loginTag))
                 {
-                    Log.Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.Future)}) 已触发，不再触发。设定登出时间：{(LogoutTime1)} {(LogoutTime2)}");
+                    Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.CHNFutureMarket)}) 已触发，不再触发。设定登出时间：{(LogoutTime1)} {(LogoutTime2)}");
                 }
                 else
                 {
@@ -87,8 +87,8 @@ namespace BriviVik.Modules.Services.Futures
 
                     // 执行登出
                     Task.Run(() => {
-                        Log.Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.Future)}) 满足定时登出时间要求。设定登出时间：{(LogoutTime1)} {(LogoutTime2)}");
-                        this.AutoLogout(NativeMarketType.Future);
+                        Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.CHNFutureMarket)}) 满足定时登出时间要求。设定登出时间：{(LogoutTime1)} {(LogoutTime2)}");
+                        this.AutoLogout(NativeMarketType.CHNFutureMarket);
                     });
                 }
             }
@@ -99,7 +99,7 @@ namespace BriviVik.Modules.Services.Futures
                 var loginTag = GetLoginTag(now);
                 if (this.hsStockHistoryLogout.Contains(loginTag))
                 {
-                    Log.Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.Stock)}) 已触发，不再触发。设定登出时间：{(StockLogoutTime)}");
+                    Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.CHNStockMarket)}) 已触发，不再触发。设定登出时间：{(StockLogoutTime)}");
                 }
                 else
                 {
@@ -108,8 +108,8 @@ namespace BriviVik.Modules.Services.Futures
 
                     // 执行登出
                     Task.Run(() => {
-                        Log.Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.Stock)}) 满足定时登出时间要求。设定登出时间：{(StockLogoutTime)}");
-                        this.AutoLogout(NativeMarketType.Stock);
+                        Logger.Info($"定时登出({DebugOuputs.ConvertToString(NativeMarketType.CHNStockMarket)}) 满足定时登出时间要求。设定登出时间：{(StockLogoutTime)}");
+                        this.AutoLogout(NativeMarketType.CHNStockMarket);
                     });
                 }
             }
@@ -120,7 +120,7 @@ namespace BriviVik.Modules.Services.Futures
                 var loginTag = GetLoginTag(now);
                 if (hsFutrueHistoryLogin.Contains(loginTag))
                 {
-                    Log.Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.Future)}) 已触发，不再触发。设定登录时间：{(LoginTime1)} {(LoginTime2)}");
+                    Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.CHNFutureMarket)}) 已触发，不再触发。设定登录时间：{(LoginTime1)} {(LoginTime2)}");
                 }
                 else
                 {
@@ -129,8 +129,8 @@ namespace BriviVik.Modules.Services.Futures
                     // 执行登录
                     Task.Run(() =>
                     {
-                        Log.Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.Future)}) 满足定时登录时间要求。设定登录时间：{(LoginTime1)} {(LoginTime2)}");
-                        this.AutoLogin(NativeMarketType.Future);
+                        Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.CHNFutureMarket)}) 满足定时登录时间要求。设定登录时间：{(LoginTime1)} {(LoginTime2)}");
+                        this.AutoLogin(NativeMarketType.CHNFutureMarket);
                     });
                 }
             }
@@ -140,7 +140,7 @@ namespace BriviVik.Modules.Services.Futures
                 var loginTag = GetLoginTag(now);
                 if (hsStockHistoryLogin.Contains(loginTag))
                 {
-                    Log.Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.Stock)}) 已触发，不再触发。设定登录时间：{(StockLoginTime)}");
+                    Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.CHNStockMarket)}) 已触发，不再触发。设定登录时间：{(StockLoginTime)}");
                 }
                 else
                 {
@@ -149,8 +149,8 @@ namespace BriviVik.Modules.Services.Futures
                     // 执行登录
                     Task.Run(() =>
                     {
-                        Log.Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.Stock)}) 满足定时登录时间要求。设定登录时间：{(StockLoginTime)}");
-                        this.AutoLogin(NativeMarketType.Stock);
+                        Logger.Info($"定时登录({DebugOuputs.ConvertToString(NativeMarketType.CHNStockMarket)}) 满足定时登录时间要求。设定登录时间：{(StockLoginTime)}");
+                        this.AutoLogin(NativeMarketType.CHNStockMarket);
                     });
                 }
             }
@@ -238,7 +238,7 @@ namespace BriviVik.Modules.Services.Futures
                 this.autoLoginList = this.GetTradeUserListByAutoStatus();
                 if (this.autoLoginList == null || this.autoLoginList.Count == 0)
                 {
-                    Log.Logger.Info($"{logHeader} 获取账户数为0，无需定时登出");
+                    Logger.Info($"{logHeader} 获取账户数为0，无需定时登出");
                     return false;
                 }
                 var logoutUserList = new List<TradeUser>();
@@ -254,24 +254,24 @@ namespace BriviVik.Modules.Services.Futures
                         ++autoLoginAccCount;
                         if (tradeUser.TradeUser.marketType != marketType)
                         {
-                            Log.Logger.Info(GetAccountLogHeader() + " 不满足市场类型，已被过滤");
+                            Logger.Info(GetAccountLogHeader() + " 不满足市场类型，已被过滤");
                             continue;
                         }
                         logoutUserList.Add(tradeUser.TradeUser);
-                        Log.Logger.Info(GetAccountLogHeader());
+                        Logger.Info(GetAccountLogHeader());
                     }
                 }
 
                 if (logoutUserList.Count == 0)
                 {
-                    Log.Logger.Warn($"{logHeader} 执行账户数为0，无需定时登出");
+                    Logger.Warn($"{logHeader} 执行账户数为0，无需定时登出");
                     // The user is prompted when accounts exist but none is set for this market.
-                    ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, $"{logHeader} 没有设定相应账户，无需定时登出");
+                    ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, $"{logHeader} 没有设定相应账户，无需定时登出");
                     return false;
                 }
 
-                Log.Logger.Info($"{logHeader} 账户执行统计： {logoutUserList.Count}/{this.autoLoginList.Count}");
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, $"{logHeader} 开始");
+                Logger.Info($"{logHeader} 账户执行统计： {logoutUserList.Count}/{this.autoLoginList.Count}");
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, $"{logHeader} 开始");
 
                 this.ShowTradeUserCaptialInfo(logoutUserList);
 
@@ -279,13 +279,13 @@ namespace BriviVik.Modules.Services.Futures
                 // shown are from before logout.
                 var callResult = DataManager.Instance.TradeDataCallback.LogoutTradeUsers(logoutUserList);
 
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, $"{logHeader} 结束");
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, $"{logHeader} 结束");
                 return callResult.Succcess;
 
             }
             catch (Exception ex)
             {
-                Log.Logger.Info(logHeader + " 定时登出异常: " + ex.Message);
+                Logger.Info(logHeader + " 定时登出异常: " + ex.Message);
             }
             return false;
         }
@@ -302,7 +302,7 @@ namespace BriviVik.Modules.Services.Futures
                 var moduleTradeUserEntityList = TradeUserData.GetTradeUserEntityList(false);
                 if (moduleTradeUserEntityList == null || moduleTradeUserEntityList.Count == 0)
                 {
-                    Log.Logger.Info($"{nameof(CAutoLoginLogout)} 获取定时登录登出账户缓存失败：{(moduleTradeUserEntityList == null ? -1 : 0)}");
+                    Logger.Info($"{nameof(CAutoLoginLogout)} 获取定时登录登出账户缓存失败：{(moduleTradeUserEntityList == null ? -1 : 0)}");
                     // Returns null or an empty list as received. AutoLogin and AutoLogout treat
                     // both as "nothing to do".
                     return moduleTradeUserEntityList;
@@ -323,12 +323,12 @@ namespace BriviVik.Modules.Services.Futures
                         }
                     }
                 }
-                Log.Logger.Info($"{nameof(CAutoLoginLogout)} 获取定时登录登出账户列表数：{(moduleTradeUserEntityList.Count)}");
+                Logger.Info($"{nameof(CAutoLoginLogout)} 获取定时登录登出账户列表数：{(moduleTradeUserEntityList.Count)}");
                 return moduleTradeUserEntityList;
             }
             catch (Exception ex)
             {
-                Log.Logger.Info("CAutoLoginLogout 获取定时登录登出账户列表失败：" + ex.Message);
+                Logger.Info("CAutoLoginLogout 获取定时登录登出账户列表失败：" + ex.Message);
                 // Any failure, including a missing or malformed file, yields an empty list, so no
                 // account is acted on.
                 return new List<TradeUserEntity>();
@@ -366,7 +366,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                 }
                 if (!string.IsNullOrEmpty(userInfo))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_TRADE, ENotifyMsgLevel.NML_WARN, userInfo, 2, ENotifyMsgId.NMID_NO_OPER);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.NML_WARN, userInfo, 2, ENotifyMsgId.NMID_NO_OPER);
                 }
             }
         }
@@ -403,7 +403,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                 this.autoLoginList = this.GetTradeUserListByAutoStatus();
                 if (this.autoLoginList == null || this.autoLoginList.Count == 0)
                 {
-                    Log.Logger.Info(logHeader + " 账户数为0，无需定时登录");
+                    Logger.Info(logHeader + " 账户数为0，无需定时登录");
                     return false;
                 }
                 List<TradeUserLogin> tulList = new List<TradeUserLogin>();
@@ -418,7 +418,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                         ++autoLoginAccCount;
                         if (tradeUser.TradeUser.marketType != marketType)
                         {
-                            Log.Logger.Info(GetAccountHeader() + " 不满足市场类型，已被过滤");
+                            Logger.Info(GetAccountHeader() + " 不满足市场类型，已被过滤");
                             continue;
                         }
 
@@ -428,7 +428,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                         {
                             var notInput = GetAccountHeader() + " 密码为空，无法登录";
                             errorMsg.Add(notInput);
-                            Log.Logger.Error(notInput);
+                            Logger.Error(notInput);
                             continue;
                         }
 
@@ -439,39 +439,39 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                         {
                             tulList.Add(tul);
                             string GetAccountHeader2() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {DebugOuputs.GetSimpleInfo(tul)}";
-                            Log.Logger.Info(GetAccountHeader2());
+                            Logger.Info(GetAccountHeader2());
                         }
                     }
                 }
 
                 if (tulList.Count == 0)
                 {
-                    Log.Logger.Warn(logHeader + " 执行账号数为0，无需定时登录");
+                    Logger.Warn(logHeader + " 执行账号数为0，无需定时登录");
                     foreach (var it in errorMsg)
                     {
-                        ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, it);
+                        ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, it);
                     }
                     return false;
                 }
 
-                Log.Logger.Info($"{logHeader} 账户执行统计：{tulList.Count}/{this.autoLoginList.Count}");
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, $"{logHeader} 开始");
+                Logger.Info($"{logHeader} 账户执行统计：{tulList.Count}/{this.autoLoginList.Count}");
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, $"{logHeader} 开始");
                 foreach (var it in errorMsg)
                 {
-                    ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, it);
+                    ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, it);
                 }
 
                 // All eligible accounts go in one call, and a single success flag is returned for
                 // the batch.
                 var callResult = DataManager.Instance.TradeCenterClr.Login(tulList);
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.NMT_TRADE, $"{logHeader} 结束");
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_TRADE, $"{logHeader} 结束");
 
                 return callResult.Succcess;
 
             }
             catch (Exception ex)
             {
-                Log.Logger.Info(logHeader + " 定时登录异常：" + ex.Message);
+                Logger.Info(logHeader + " 定时登录异常：" + ex.Message);
             }
             return false;
         }

@@ -302,7 +302,7 @@ namespace BriviVik.Modules.Services.Futures
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("通道查询失败", ENotifyMsgType.MST_WARNING, ENotifyMsgLevel.MSL_HIGH, cr.note);
+                        ClientMessage.ShowMessage("通道查询失败", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, cr.note);
                     }
                 }
 
@@ -349,7 +349,7 @@ namespace BriviVik.Modules.Services.Futures
             if (isCydaVik == true)
             {
                 NativeCommon.setSystemEventMarketPrivilege((int)SystemEventPrivilege.IsCydaVik);
-                NativeCommon.setSystemEventMaskType((int)NativeSystemEventType.SystemEvent_Mobile_Notification);
+                NativeCommon.setSystemEventMaskType((int)NativeSystemEventType.SE_MsgNotify);
             }
             this.SubscribeAll();
             this.ReqNativeSystemEvent(NativeSystemEventType.SystemEvent_Access_Login_Cache, 1);
@@ -358,7 +358,7 @@ namespace BriviVik.Modules.Services.Futures
         public void ReqSoftReset(bool isResetOther)
         {
             // Soft reset is retried up to 3 times with 60000 ms between tries.
-            this.ReqNativeSystemEvent(isResetOther ? NativeSystemEventType.SystemEvent_SoftReset_Others : NativeSystemEventType.SystemEvent_SoftReset_Default, 3, 60000);
+            this.ReqNativeSystemEvent(isResetOther ? NativeSystemEventType.SE_SoftResetOther : NativeSystemEventType.SE_SoftReset, 3, 60000);
         }
         public void RspSoftReset(bool bResetOther)
         {
@@ -599,7 +599,7 @@ namespace BriviVik.Modules.Services.Futures
         private void ProcessCallResult(CallResult cr)
         {
             if (!cr.Succcess && !string.IsNullOrEmpty(cr.errMsg))
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.MST_ERROR, ENotifyMsgLevel.MSL_NOTIFY, cr.errMsg);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, cr.errMsg);
         }
 
         #endregion

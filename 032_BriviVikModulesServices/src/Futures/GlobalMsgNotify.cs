@@ -16,14 +16,14 @@ namespace BriviVik.Modules.Services.Futures
         /// </summary>
         public void OnStatus(ENotifyMsgType type, ENotifyMsgLevel level, string note, ENotifyMsgId id, int terminalType)
         {
-            if (type == ENotifyMsgType.MST_SOFT_INIT_MESSAGE)
+            if (type == ENotifyMsgType.G_MSG_SOFT_INIT)
             {
                 if (SoftInitMsgAction != null)
                 {
                     SoftInitMsgAction(note);
                 }
             }
-            else if (type == ENotifyMsgType.MST_I_AM_A_MACHINE)
+            else if (type == ENotifyMsgType.G_MSG_AUTHEN_MACHINECODE)
             {
                 if (AuthenMachineCode != null)
                 {

@@ -86,7 +86,7 @@ namespace BriviVik.Modules.Services.Futures
                     var temp = TickDics[key];
                     foreach (string subKey in temp.Keys)
                     {
-                        var lsTemp = temp[subKey].Values.Where(it => (isInlandFuture && it.CodeID.category == NativeCategory.NC_Spot) || (!isInlandFuture && it.CodeID.category == NativeCategory.NC_Okdt));
+                        var lsTemp = temp[subKey].Values.Where(it => (isInlandFuture && it.CodeID.category == NativeCategory.CategorySpotTrans) || (!isInlandFuture && it.CodeID.category == NativeCategory.CategoryForeignFutures));
                         tickLst.AddRange(lsTemp);
                     }
                 }

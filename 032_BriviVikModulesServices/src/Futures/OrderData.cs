@@ -1,4 +1,5 @@
 using System;
+using CyvaNix.Log;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -151,7 +152,7 @@ namespace BriviVik.Modules.Services.Futures {
                     }
                 }
             } else {
-                Log.Logger.Warn(string.Format("AddOrUpdateOrderTrade: NoOrder, Code:{0}, Index;{1}, OrderSysID:{2}, TradeId:{3}, TradeNo:{4}, UserOrderLocalID:{5}, Price:{6}, TradePrice:{7}, Volume:{8},  TradeVolume:{9}",
+                Logger.Warn(string.Format("AddOrUpdateOrderTrade: NoOrder, Code:{0}, Index;{1}, OrderSysID:{2}, TradeId:{3}, TradeNo:{4}, UserOrderLocalID:{5}, Price:{6}, TradePrice:{7}, Volume:{8},  TradeVolume:{9}",
                     newTrade.Code, newTrade.Index, newTrade.OrderSysID, newTrade.TradeId, newTrade.TradeNo, newTrade.UserOrderLocalID,
                     newTrade.Price, newTrade.TradePrice, newTrade.Volume, newTrade.TradeVolume));
             }

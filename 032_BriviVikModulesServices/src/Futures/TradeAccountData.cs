@@ -163,7 +163,7 @@ namespace BriviVik.Modules.Services.Futures
             {
                 // Callers never get null here; an unknown login yields an account with empty
                 // strings, zeros and Undefined market type.
-                return new NativeTradeAccountID(new NativeInterLoginId("", 0), "", "", 0, NativeMarketType.Undefined);
+                return new NativeTradeAccountID(new NativeInterLoginId("", 0), "", "", 0, NativeMarketType.UnknowMarket);
             }
         }
 
@@ -200,7 +200,7 @@ namespace BriviVik.Modules.Services.Futures
         /// <summary>
         /// Option accounts count as stock accounts here along with A-share accounts.
         /// </summary>
-        public static bool IsStockAccount(NativeTradeAccountID tradeAccount) { return tradeAccount.marketType == NativeMarketType.ASHARE || tradeAccount.marketType == NativeMarketType.OPT; }
+        public static bool IsStockAccount(NativeTradeAccountID tradeAccount) { return tradeAccount.marketType == NativeMarketType.CHNStockMarket || tradeAccount.marketType == NativeMarketType.CHNOptionMarket; }
 
         public List<NativeTradeAccountID> GetStockTradeAccountIDs()
         {

@@ -88,16 +88,16 @@ namespace BriviVik.Modules.Services.Futures {
 		/// <summary> 修改密码响应 </summary>
 		public void OnChangePassword(NativeInterLoginId uniTradeAccId, RspResult rspResult) {
 			if(rspResult.errCode == 0) {
-				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Trade, ENotifyMsgLevel.ENotifyMsgLevel_info, $"{uniTradeAccId.id}: 密码修改成功");
+				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, $"{uniTradeAccId.id}: 密码修改成功");
 			} else {
-				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Trade, ENotifyMsgLevel.ENotifyMsgLevel_error, $"{uniTradeAccId.id}: 密码修改失败,{rspResult.errMsg}");
+				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"{uniTradeAccId.id}: 密码修改失败,{rspResult.errMsg}");
 			}
 		}
 
 		/// <summary> 连接成功 </summary>
 		public void OnConnected(NativeInterLoginId accID) {
 			Logger.Info($"TradeDataCallback.OnConnected({accID.hashCode}, {accID.id}) 连接成功!");
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_TradeServer, ENotifyMsgLevel.ENotifyMsgLevel_info, accID.id + ": 连接成功");
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_CONNECT, ENotifyMsgLevel.Info, accID.id + ": 连接成功");
 			SoundHelper.PlaySound(SoundIDs.Trade_Connect);
 		}
 
@@ -119,7 +119,7 @@ namespace BriviVik.Modules.Services.Futures {
 				DataCenter.TradeUserData.RemoveDisConnectedUser(uniTradeAccId);
 				ClearUserDataByIndex(uniTradeAccId);
 			}
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_TradeServer, ENotifyMsgLevel.ENotifyMsgLevel_info, reason);
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_CONNECT, ENotifyMsgLevel.Info, reason);
 			SoundHelper.PlaySound(SoundIDs.Trade_DisConnect);
 		}
 
@@ -138,7 +138,7 @@ namespace BriviVik.Modules.Services.Futures {
 				hasAccountLogin = true;
 				SoundHelper.PlaySound(SoundIDs.Trade_Login);
 			}
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_TradeServer, rspRsult.errCode == 0 ? ENotifyMsgLevel.ENotifyMsgLevel_info : ENotifyMsgLevel.ENotifyMsgLevel_error, rspRsult.errMsg);
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_CONNECT, rspRsult.errCode == 0 ? ENotifyMsgLevel.Info : ENotifyMsgLevel.Error, rspRsult.errMsg);
 		}
 
 		/// <summary> 登出成功 </summary>
@@ -154,7 +154,7 @@ namespace BriviVik.Modules.Services.Futures {
 				DataCenter.TradeUserData.ChangeTradeUserStatus(tradeAccId, false);
 				ClearUserDataByIndex(tradeAccId);
 			}
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_TradeServer, rspResult.errCode == 0 ? ENotifyMsgLevel.ENotifyMsgLevel_info : ENotifyMsgLevel.ENotifyMsgLevel_error, tradeAccId.id + ": 登出成功");
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_CONNECT, rspResult.errCode == 0 ? ENotifyMsgLevel.Info : ENotifyMsgLevel.Error, tradeAccId.id + ": 登出成功");
 			SoundHelper.PlaySound(SoundIDs.LoginOut);
 		}
 
@@ -217,7 +217,7 @@ namespace BriviVik.Modules.Services.Futures {
 		/// <summary> 报单返回 </summary>
 		public void OnRspInsertOrder(PlaceOrder placeOrder, RspResult rspResult) {
 			if(rspResult.errCode != 0) {
-				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Order, ENotifyMsgLevel.ENotifyMsgLevel_info, $"合约[{placeOrder.detail.codeId.code}] 数量:[{placeOrder.quantity}] {rspResult.errMsg}({rspResult.errCode})");
+				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Info, $"合约[{placeOrder.detail.codeId.code}] 数量:[{placeOrder.quantity}] {rspResult.errMsg}({rspResult.errCode})");
 				SoundHelper.PlaySound(SoundIDs.Trade_Error);
 				return;
 			}
@@ -227,7 +227,7 @@ namespace BriviVik.Modules.Services.Futures {
 		/// <summary> 撤单返回 </summary>
 		public void OnRspCancelOrder(CancelOrderRsp cancelOrder, RspResult rspRsult) {
 			if(rspRsult.errCode != 0) {
-				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Order, ENotifyMsgLevel.ENotifyMsgLevel_info, $"委托单[{cancelOrder.sysOrderId}] {rspRsult.errMsg}({rspRsult.errCode})");
+				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Info, $"委托单[{cancelOrder.sysOrderId}] {rspRsult.errMsg}({rspRsult.errCode})");
 				SoundHelper.PlaySound(SoundIDs.Trade_Error);
 				return;
 			}
@@ -241,7 +241,7 @@ namespace BriviVik.Modules.Services.Futures {
 		/// <param name="uniTradeAccId"> 交易账户唯一标识 </param>
 		/// <param name="error"> 错误信息 </param>
 		public void OnRspError(NativeInterLoginId uniTradeAccId, RspResult error) {
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Order, ENotifyMsgLevel.ENotifyMsgLevel_error, $"{error.errMsg}");
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Error, $"{error.errMsg}");
 			SoundHelper.PlaySound(SoundIDs.Error);
 			if(error.errCode == ChangePwdErrorNo) {
 				Task.Run(() => {
@@ -307,11 +307,11 @@ namespace BriviVik.Modules.Services.Futures {
 		}
 
 		public void OnRspFromFutureToBankByFuture(RspResult error) {
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Order, ENotifyMsgLevel.ENotifyMsgLevel_info, $"{"[银期转账]保证金->银行卡:" + error.errMsg}({error.errCode})");
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Info, $"{"[银期转账]保证金->银行卡:" + error.errMsg}({error.errCode})");
 		}
 
 		public void OnRspFromBankToFutureByFuture(RspResult error) {
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Order, ENotifyMsgLevel.ENotifyMsgLevel_info, $"{"[银期转账]银行卡->保证金:" + error.errMsg}({error.errCode})");
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Info, $"{"[银期转账]银行卡->保证金:" + error.errMsg}({error.errCode})");
 		}
 
 		public void OnRspQueryBankBalanceByFuture(RspResult error) {
@@ -319,7 +319,7 @@ namespace BriviVik.Modules.Services.Futures {
 				// On success errMsg carries the balance text rather than an error message.
 				DataCenter.BankInfoData.SetBankBalance(error.errMsg);
 			} else {
-				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_Order, ENotifyMsgLevel.ENotifyMsgLevel_error, $"{"[银期转账]查询银行卡余额:" + error.errMsg}({error.errCode})");
+				ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Error, $"{"[银期转账]查询银行卡余额:" + error.errMsg}({error.errCode})");
 			}
 		}
 
@@ -335,7 +335,7 @@ namespace BriviVik.Modules.Services.Futures {
 			Logger.Info($"TradeDataCallback.OnPassiveDisconnected({uniTradeAccId.hashCode}, {uniTradeAccId.id}) reason:{reason}");
 			// Unlike OnDisconnected, this sets the user status to true.
 			DataCenter.TradeUserData.ChangeTradeUserStatus(uniTradeAccId, true);
-			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.msg_TradeServer, ENotifyMsgLevel.ENotifyMsgLevel_error, reason);
+			ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_CONNECT, ENotifyMsgLevel.Error, reason);
 			SoundHelper.PlaySound(SoundIDs.Trade_DisConnect);
 		}
 
@@ -563,7 +563,7 @@ namespace BriviVik.Modules.Services.Futures {
 		/// <summary> 添加委托记录 </summary>
 		/// <param name="order"> 委托记录 </param>
 		public void OnAddOrder(Order order) {
-			if(order.status == OrderStatus.Order_Save) {
+			if(order.status == OrderStatus.Uncommitted) {
 				if(!string.IsNullOrEmpty(order.orderNo)) {
 					// A send sound plays only for order numbers not in htSendOrder. Entries are
 					// removed on cancel or on the reverse status.
@@ -571,7 +571,7 @@ namespace BriviVik.Modules.Services.Futures {
 						SoundHelper.PlaySound(SoundIDs.Trade_SendOrder);
 					}
 				}
-			} else if(order.status == OrderStatus.Order_sCancel || order.status == OrderStatus.Order_Cancel) {
+			} else if(order.status == OrderStatus.Order_sCancel || order.status == OrderStatus.Cancelled) {
 				SoundHelper.PlaySound(SoundIDs.Trade_SendCancelOrder);
 				htSendOrder.Remove(order.orderNo);
 			} else if(order.status == OrderStatus.Order_Punished) {

@@ -1,4 +1,5 @@
 using System;
+using CyvaNix.Log;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,7 +65,7 @@ namespace BriviVik.Modules.Services.Futures
             {
                 // On failure the empty result is returned and DtTradeUsers is left untouched, so
                 // callers still see the previous account list.
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.IMPORT, ENotifyMsgLevel.ERROR, $"获取交易账户列表出错：{rsl.errMsg}");
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"获取交易账户列表出错：{rsl.errMsg}");
             }
             // The whole dictionary reference is swapped rather than edited in place. Readers
             // holding the old instance keep a consistent snapshot.
@@ -90,7 +91,7 @@ namespace BriviVik.Modules.Services.Futures
         {
             // The status map is updated before the event fires, so handlers that query login state
             // see the new value.
-            ChangeTradeUserStatus(interLoginId, status ? ETradeUserLoginStatu.LOGIN : ETradeUserLoginStatu.LOGOUT);
+            ChangeTradeUserStatus(interLoginId, status ? ETradeUserLoginStatu.Logined : ETradeUserLoginStatu.UnLogined);
             if (TradeUserDataChanged != null)
             {
                 TradeUserDataChanged(this, new TradeUserDataArgs { NativeInterLoginId = interLoginId, IsLogin = status });
@@ -118,7 +119,7 @@ namespace BriviVik.Modules.Services.Futures
 
         public void ChangeTradeUserStatus(NativeInterLoginId interLoginId, ETradeUserLoginStatu status)
         {
-            CyvaNix.Log.Logger.Info($"TradeUserData.ChangeTradeUserStatus({interLoginId.hashCode}, {interLoginId.id}), Status:{status}.....");
+            CyvaNix.Logger.Info($"TradeUserData.ChangeTradeUserStatus({interLoginId.hashCode}, {interLoginId.id}), Status:{status}.....");
             // The check-then-set is not atomic, but both branches leave status stored for the id.
             if (s_tradeUserStatuDic.ContainsKey(interLoginId))
                 s_tradeUserStatuDic[interLoginId] = status;
@@ -134,7 +135,7 @@ namespace BriviVik.Modules.Services.Futures
         {
             // With no recorded accounts, everything counts as logged out.
             if (s_tradeUserStatuDic.Count == 0) return true;
-            return s_tradeUserStatuDic.Values.All(c => c == ETradeUserLoginStatu.LOGOUT);
+            return s_tradeUserStatuDic.Values.All(c => c == ETradeUserLoginStatu.UnLogined);
         }
 
 
@@ -149,12 +150,12 @@ namespace BriviVik.Modules.Services.Futures
             // LOGIN; any other state returns false, so a second concurrent logout does not start.
             if (!s_tradeUserStatuDic.ContainsKey(interLoginId))
             {
-                s_tradeUserStatuDic.TryAdd(interLoginId, ETradeUserLoginStatu.LOGOUTING);
+                s_tradeUserStatuDic.TryAdd(interLoginId, ETradeUserLoginStatu.LoginOrLogouting);
                 return true;
             }
-            if (s_tradeUserStatuDic[interLoginId] == ETradeUserLoginStatu.LOGIN)
+            if (s_tradeUserStatuDic[interLoginId] == ETradeUserLoginStatu.Logined)
             {
-                s_tradeUserStatuDic[interLoginId] = ETradeUserLoginStatu.LOGOUTING;
+                s_tradeUserStatuDic[interLoginId] = ETradeUserLoginStatu.LoginOrLogouting;
                 return true;
             }
             return false;
@@ -170,7 +171,7 @@ namespace BriviVik.Modules.Services.Futures
                 // Only accounts still in LOGOUTING are touched; ids in any other state are left as
                 // they are. This path sets them to LOGOUT and raises TradeUserDataChanged with
                 // IsLogin false.
-                if (s_tradeUserStatuDic.ContainsKey(item) && s_tradeUserStatuDic[item] == ETradeUserLoginStatu.LOGOUTING)
+                if (s_tradeUserStatuDic.ContainsKey(item) && s_tradeUserStatuDic[item] == ETradeUserLoginStatu.LoginOrLogouting)
                 {
                     this.ChangeTradeUserStatus(item, false);
                 }
@@ -186,7 +187,7 @@ namespace BriviVik.Modules.Services.Futures
             {
                 // A logout that fails from LOGOUTING reverts the account to LOGIN and raises the
                 // change event with IsLogin true.
-                if (s_tradeUserStatuDic.ContainsKey(item) && s_tradeUserStatuDic[item] == ETradeUserLoginStatu.LOGOUTING)
+                if (s_tradeUserStatuDic.ContainsKey(item) && s_tradeUserStatuDic[item] == ETradeUserLoginStatu.LoginOrLogouting)
                 {
                     this.ChangeTradeUserStatus(item, true);
                 }
@@ -232,7 +233,7 @@ namespace BriviVik.Modules.Services.Futures
         {
             // The lookup goes by the account's userId. Only an explicit LOGIN counts; LOGOUTING
             // and missing ids return false.
-            if(s_tradeUserStatuDic.TryGetValue(accountIndex.userId, out var loginStatu) && loginStatu == ETradeUserLoginStatu.LOGIN)
+            if(s_tradeUserStatuDic.TryGetValue(accountIndex.userId, out var loginStatu) && loginStatu == ETradeUserLoginStatu.Logined)
             {
                 return true;
             }
@@ -303,7 +304,7 @@ namespace BriviVik.Modules.Services.Futures
             {
                 return GetTradeUser(loginId.id);
             }
-            if (flag.HasFlag(NativeTradingDataReqFlag.RQF_SIMULATE))
+            if (flag.HasFlag(NativeTradingDataReqFlag.TDR_Simulator))
             {
                 return GetSimltTradeUser(loginId.id);
             }

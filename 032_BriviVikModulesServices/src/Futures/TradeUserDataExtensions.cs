@@ -33,7 +33,7 @@ namespace BriviVik.Modules.Services.Futures
                 case NativeAccountStatus.AS_OFFLINE:
                 case NativeAccountStatus.AS_MODIFIED:
                 case NativeAccountStatus.AS_LOGOUTING:
-                case NativeAccountStatus.AS_LOGOUTED:
+                case NativeAccountStatus.AS_LOGOUT:
                 case NativeAccountStatus.AS_ERROR:
                 case NativeAccountStatus.AS_SEND_FAILED:
                     return false;
@@ -58,7 +58,7 @@ namespace BriviVik.Modules.Services.Futures
 
         public static bool IsOnService(this TradeUserEntity user)
         {
-            return user.AccountStatus == NativeAccountStatus.AS_SERVICE;
+            return user.AccountStatus == NativeAccountStatus.AS_ON_SERVICE;
         }
 
         [Obsolete("该方法存在未知风险，仅通过判断状态是否为`AS_NULL`来判断账户是否在线")]

@@ -65,7 +65,7 @@ namespace BriviVik.Modules.Services.Option
         public static double GetAssetType(NativeCodeID codeID)
         {
             double aType = 1;
-            if(codeID.category ==NativeCategory.NC_Stock)
+            if(codeID.category ==NativeCategory.CategoryStocks)
             {
                 aType = 3;
             }
@@ -124,7 +124,7 @@ namespace BriviVik.Modules.Services.Option
         public static double Intrinsic(double assetPr, double strikePr, NativeOptionType optionType)
         {
             double resultPrice = 0;
-            if (optionType == NativeOptionType.NOT_Call)
+            if (optionType == NativeOptionType.OT_Call)
             {
                 resultPrice = assetPr - strikePr;
             }

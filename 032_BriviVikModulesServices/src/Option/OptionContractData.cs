@@ -25,7 +25,7 @@ namespace BriviVik.Modules.Services.Option
             // Rebuilt from scratch on each call, so contracts that expired since the last call
             // drop out.
             optionDic.Clear();
-            optContracts = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.NC_O);
+            optContracts = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.CategoryOptions);
             foreach(var contract in optContracts)
             {
                 // Expired contracts are left out, so no lookup below can return them.

@@ -36,11 +36,11 @@ namespace BriviVik.Modules.Services.Option
                 TShapeTickEntities.RaiseListChangedEvents = false;
                 // With isFindByAll the partner is searched among all option contracts, though rows
                 // are still built only from optPropertyList.
-                List<ContractPropertyEntity> lst = isFindByAll ? DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.NC_O) : optPropertyList;
+                List<ContractPropertyEntity> lst = isFindByAll ? DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.CategoryOptions) : optPropertyList;
 
                 foreach (var item in optPropertyList)
                 {
-                    if (item != null && item.CodeID.category == NativeCategory.NC_O)
+                    if (item != null && item.CodeID.category == NativeCategory.CategoryOptions)
                     {
                         var price = item.NativeCodeProperty.optionProperty.strikePrice;
                         var optTargetSymbol = item.NativeCodeProperty.futureProperty.relativeSymbol;
@@ -58,7 +58,7 @@ namespace BriviVik.Modules.Services.Option
                             {
                                 // Constructor order is call first, put second, whichever side was
                                 // found first.
-                                if (item.NativeCodeProperty.optionProperty.opType == NativeOptionType.NOT_CALL)
+                                if (item.NativeCodeProperty.optionProperty.opType == NativeOptionType.OT_Call)
                                 {
                                     tShapeTickEntity = new TShapeTickEntity(pid, tick, anotherTick);
                                 }
@@ -90,7 +90,7 @@ namespace BriviVik.Modules.Services.Option
             {
                 foreach (var item in list)
                 {
-                    if (item.CodeID.category != NativeCategory.NC_O)
+                    if (item.CodeID.category != NativeCategory.CategoryOptions)
                         continue;
 
                     if (item.CodeID.Equals(tickEntity.CodeID))

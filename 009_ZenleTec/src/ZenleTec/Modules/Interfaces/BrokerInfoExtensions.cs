@@ -33,7 +33,7 @@ namespace ZenleTec.Modules.Interfaces
         {
             // Tests whether one bit of the native property mask is set; the result is true when
             // any bit of versionProperty overlaps the mask.
-            Int32 currFlag = (Int32)(((NativeVersion)brokerInfo.SoftVersion).softVerProperty);
+            Int32 currFlag = (Int32)(((NativeSoftVersion)brokerInfo.SoftVersion).softVerProperty);
             return (currFlag & (Int32)versionProperty) != 0;
         }
 
@@ -44,7 +44,7 @@ namespace ZenleTec.Modules.Interfaces
         /// <returns></returns>
         public static bool IsVerifySignature(this IBrokerInfo brokerInfo)
         {
-            return TestVersionPropertyFlag(brokerInfo, NativeVersionProperty.BI_VERSIONPROP_VERIFYSIGNATURE);
+            return TestVersionPropertyFlag(brokerInfo, NativeVersionProperty.VerifySignature);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace ZenleTec.Modules.Interfaces
         /// <returns></returns>
         public static bool BrokerCommFuncDisabled(this IBrokerInfo brokerInfo)
         {
-            return TestVersionPropertyFlag(brokerInfo, NativeVersionProperty.BI_VERSIONPROP_BROKER_COMFUNC_DISABLED);
+            return TestVersionPropertyFlag(brokerInfo, NativeVersionProperty.BrokerCommFuncDisable);
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace ZenleTec.Modules.Interfaces
         /// <returns></returns>
         public static bool IsSingleProcess(this IBrokerInfo brokerInfo)
         {
-            return TestVersionPropertyFlag(brokerInfo, NativeVersionProperty.BI_VERSIONPROP_SINGLE_PROCESS);
+            return TestVersionPropertyFlag(brokerInfo, NativeVersionProperty.SingleProcess);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace ZenleTec.Modules.Interfaces
                 case BrokerType.SmartFutr000:
                 case BrokerType.SmartStk000:
                 default:
-                    return NativeVersionType.VersionType_VIP;
+                    return NativeVersionType.Full;
             }
         }
 
@@ -197,13 +197,13 @@ namespace ZenleTec.Modules.Interfaces
             switch (brokerInfo.Type)
             {
                 case BrokerType.SmartFutr000:
-                    return NativePlatformType.BI_PLATFORMTYPE_TBFUTURE;
+                    return NativePlatformType.TBSmartFutr;
                 case BrokerType.SmartStk000:
-                    return NativePlatformType.BI_PLATFORMTYPE_TBSTOCK;
+                    return NativePlatformType.TBSmartStk;
                 case BrokerType.Terminal:
-                    return NativePlatformType.BI_PLATFORMTYPE_TERMINAL;
+                    return NativePlatformType.CydaVik;
                 default:
-                    return NativePlatformType.BI_PLATFORMTYPE_ZENLETEC;
+                    return NativePlatformType.ZenleTec;
             }
         }
         /// <summary>

@@ -11,32 +11,32 @@ namespace ZenleTec.Modules.Interfaces
         /// Shared preset terms. They are mutable bindable objects, so setting properties on a
         /// preset changes it for every user of that preset.
         /// </summary>
-        public static readonly CGoodsTerm T1Term = new CGoodsTerm(ETerm.Term_Tick, 1, false);
-        public static readonly CGoodsTerm S10Term = new CGoodsTerm(ETerm.Term_S, 10, false);
+        public static readonly CGoodsTerm T1Term = new CGoodsTerm(ETerm.Tick, 1, false);
+        public static readonly CGoodsTerm S10Term = new CGoodsTerm(ETerm.Seconds, 10, false);
         /// <summary>
         /// N-terms use a TValue of -1 with EnableNValue set; Equals ignores TValue for these.
         /// </summary>
-        public static readonly CGoodsTerm NSTerm = new CGoodsTerm(ETerm.Term_S, -1, true);
+        public static readonly CGoodsTerm NSTerm = new CGoodsTerm(ETerm.Seconds, -1, true);
 
-        public static readonly CGoodsTerm M1Term = new CGoodsTerm(ETerm.Term_M, 1, false);
-        public static readonly CGoodsTerm M5Term = new CGoodsTerm(ETerm.Term_M, 5, false);
-        public static readonly CGoodsTerm M15Term = new CGoodsTerm(ETerm.Term_M, 15, false);
-        public static readonly CGoodsTerm M30Term = new CGoodsTerm(ETerm.Term_M, 30, false);
-        public static readonly CGoodsTerm H1Term = new CGoodsTerm(ETerm.Term_H, 1, false);
-        public static readonly CGoodsTerm H4Term = new CGoodsTerm(ETerm.Term_H, 4, false);
-        public static readonly CGoodsTerm NMTerm = new CGoodsTerm(ETerm.Term_M, -1, true);
+        public static readonly CGoodsTerm M1Term = new CGoodsTerm(ETerm.Minitus, 1, false);
+        public static readonly CGoodsTerm M5Term = new CGoodsTerm(ETerm.Minitus, 5, false);
+        public static readonly CGoodsTerm M15Term = new CGoodsTerm(ETerm.Minitus, 15, false);
+        public static readonly CGoodsTerm M30Term = new CGoodsTerm(ETerm.Minitus, 30, false);
+        public static readonly CGoodsTerm H1Term = new CGoodsTerm(ETerm.Hour, 1, false);
+        public static readonly CGoodsTerm H4Term = new CGoodsTerm(ETerm.Hour, 4, false);
+        public static readonly CGoodsTerm NMTerm = new CGoodsTerm(ETerm.Minitus, -1, true);
 
-        public static readonly CGoodsTerm D1Term = new CGoodsTerm(ETerm.Term_D, 1, false);
-        public static readonly CGoodsTerm NDTerm = new CGoodsTerm(ETerm.Term_D, -1, true);
-        public static readonly CGoodsTerm W1Term = new CGoodsTerm(ETerm.Term_W, 1, false);
-        public static readonly CGoodsTerm MNTerm = new CGoodsTerm(ETerm.Term_MN, 1, false);
+        public static readonly CGoodsTerm D1Term = new CGoodsTerm(ETerm.Day, 1, false);
+        public static readonly CGoodsTerm NDTerm = new CGoodsTerm(ETerm.Day, -1, true);
+        public static readonly CGoodsTerm W1Term = new CGoodsTerm(ETerm.Week, 1, false);
+        public static readonly CGoodsTerm MNTerm = new CGoodsTerm(ETerm.Month, 1, false);
 
         /// <summary>
         /// The default term is Tick with a value of 0, which differs from T1Term in TValue.
         /// </summary>
         public CGoodsTerm()
         {
-            this.Term = ETerm.Term_Tick;
+            this.Term = ETerm.Tick;
             this.TValue = 0;
             this.EnableNValue = false;
         }
@@ -83,7 +83,7 @@ namespace ZenleTec.Modules.Interfaces
         }
 
         /// <summary>
-        /// N-terms compare by Term alone. For example, NMTerm equals new CGoodsTerm(Term_M, 5,
+        /// N-terms compare by Term alone. For example, NMTerm equals new CGoodsTerm(Minitus, 5,
         /// true), but M5Term does not equal M15Term.
         /// </summary>
         public override bool Equals(object obj)

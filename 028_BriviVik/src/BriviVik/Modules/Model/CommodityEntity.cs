@@ -51,7 +51,7 @@ namespace BriviVik.Modules.Model
             this.contractPropertyEntity = contractPropertyEntity;
             Code = contractPropertyEntity.Code;
             StrSymbolName = contractPropertyEntity.StrSymbolName;
-            Exch = contractPropertyEntity.Exch;
+            Exch = contractPropertyEntity.CodeID.exch;
             // Multiplier is contract unit times big point value, e.g. NContractUnit 10 and
             // FBigPointValue 1 give 10.
             ContractValue = contractPropertyEntity.NContractUnit * contractPropertyEntity.FBigPointValue;

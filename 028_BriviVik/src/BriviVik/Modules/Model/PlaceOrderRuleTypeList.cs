@@ -32,9 +32,9 @@ namespace BriviVik.Modules.Model
             // rule; unlisted rules map to themselves.
             switch (rule)
             {
-                case ETraderVolumeRule.QuickPaicang1Volume:
-                case ETraderVolumeRule.QuickPaicang2Volume:
-                case ETraderVolumeRule.QuickPaicang3Volume:
+                case ETraderVolumeRule.AvailableCloseNet:
+                case ETraderVolumeRule.AvailableCloseLong:
+                case ETraderVolumeRule.AvailableCloseShort:
                     return ETraderVolumeRule.UnderWeightByPercent;
 
                 case ETraderVolumeRule.OverWeightByPercentNet:
@@ -125,7 +125,7 @@ namespace BriviVik.Modules.Model
         public static bool IsRatio(this ETraderVolumeRule rule)
         {
             var ruleType = rule.RuleType();
-            // Ratio and RatioOnly both count, though they offer different presets.
+            // Ratio and RiskRatio both count, though they offer different presets.
             return ruleType == ETraderVolumeRuleType.Ratio || ruleType == ETraderVolumeRuleType.RiskRatio;
         }
 
@@ -189,14 +189,14 @@ namespace BriviVik.Modules.Model
                     return ETraderVolumeRuleType.Lever;
 
                 case ETraderVolumeRule.UserDefRatio:
+                case ETraderVolumeRule.UserPosRatio:
+                case ETraderVolumeRule.AvailableOpenVolume:
+                case ETraderVolumeRule.AvailableCloseNet:
+                case ETraderVolumeRule.AvailableCloseLong:
+                case ETraderVolumeRule.AvailableCloseShort:
                 case ETraderVolumeRule.AvailableBuyVolume:
                 case ETraderVolumeRule.AvailableSellVolume:
-                case ETraderVolumeRule.QuickPaicang1Volume:
-                case ETraderVolumeRule.QuickPaicang2Volume:
-                case ETraderVolumeRule.QuickPaicang3Volume:
-                case ETraderVolumeRule.AvailableCloseNet:
-                case ETraderVolumeRule.AvailableCloseShort:
-                case ETraderVolumeRule.AvailableOpenVolume:
+                case ETraderVolumeRule.AvailableFunds:
                 case ETraderVolumeRule.OverWeightByPercent:
                 case ETraderVolumeRule.OverWeightByPercentNet:
                 case ETraderVolumeRule.OverWeightByPercentLong:
@@ -236,7 +236,7 @@ namespace BriviVik.Modules.Model
             // Two enum ranges turn the setting off; adding a member inside either range changes
             // the result for it.
             if ((ETraderVolumeRule.AvailableCloseVolume <= rule &&
-                 rule <= ETraderVolumeRule.AvailableCloseShort) ||
+                 rule <= ETraderVolumeRule.AvailableSellVolume) ||
                 (ETraderVolumeRule.OverWeightByPercent <= rule &&
                  rule <= ETraderVolumeRule.AdjustAccByCustom))
             {
@@ -456,12 +456,12 @@ namespace BriviVik.Modules.Model
         public static PlaceOrderRuleType ConvertToNativeRuleType(this ETraderVolumeRule rule)
         {
             // Converts by member name, so both enums must keep matching names; an unknown name
-            // falls back to NormalVolume.
+            // falls back to UserDefVolume.
             if (Enum.TryParse(rule.ToString(), out PlaceOrderRuleType etraderRuleType))
             {
                 return etraderRuleType;
             }
-            return PlaceOrderRuleType.NormalVolume;
+            return PlaceOrderRuleType.UserDefVolume;
         }
         public static ETraderVolumeRule ConvertToTraderVolumeRule(this PlaceOrderRuleType rule)
         {

@@ -286,8 +286,8 @@ namespace BriviVik.Modules.Model
             PsEntity = pse;
             SetPlaceOrderInfo(BullPlaceOrder, pse);
             SetPlaceOrderInfo(BearPlaceOrder, pse);
-            BullPlaceOrder.Direct = Direct.BUY;
-            BearPlaceOrder.Direct = Direct.SELL;
+            BullPlaceOrder.Direct = Direct.Buy;
+            BearPlaceOrder.Direct = Direct.Sell;
             // A zero available position falls back to a quantity of 1, so the entry box never
             // starts at 0. Example: 3 available gives 3, and 0 available gives 1.
             LongQuantity = pse.LongAvailablePosition != 0 ? pse.LongAvailablePosition : 1;
@@ -306,8 +306,8 @@ namespace BriviVik.Modules.Model
         /// </summary>
         private void SetPlaceOrderInfo(PlaceOrderEntity poe, PositionSizeEntity pse)
         {
-            poe.PsType = PositionType.POSITION_T;
-            poe.PO.detail.orderPriceType = OrderPriceType.当前价;
+            poe.PsType = PositionType.OpenAuto;
+            poe.PO.detail.orderPriceType = OrderPriceType.OT_LIMIT;
             poe.PO.tradeAcc = pse.GetPositionSizeInfo().tradeAcc;
             poe.CodeId = pse.CodeID;
         }

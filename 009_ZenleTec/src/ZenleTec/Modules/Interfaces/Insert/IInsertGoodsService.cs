@@ -14,7 +14,7 @@ namespace ZenleTec.Modules.Interfaces.Insert
 
 		ESearchType SearchType { get; }
 
-		void SetSearchType(ESearchType type = ESearchType.Default);
+		void SetSearchType(ESearchType type = ESearchType.Goods);
 
 		void SetCustomStrategys(List<CFuncModel> lsStrategys);
 

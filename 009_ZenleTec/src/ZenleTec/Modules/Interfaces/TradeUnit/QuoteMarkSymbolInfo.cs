@@ -76,7 +76,7 @@ namespace ZenleTec.Modules.Interfaces.TradeUnit
         /// <remarks>
         /// <see cref="ScreenResultCustQuoteDataAddMode"/>
         /// </remarks>
-        public ScreenResultCustQuoteDataAddMode CustQuoteDataAddMode { get; set; } = ScreenResultCustQuoteDataAddMode.前一根K线;
+        public ScreenResultCustQuoteDataAddMode CustQuoteDataAddMode { get; set; } = ScreenResultCustQuoteDataAddMode.Append;
 
         /// <summary>
         /// 推送手机的备注ID

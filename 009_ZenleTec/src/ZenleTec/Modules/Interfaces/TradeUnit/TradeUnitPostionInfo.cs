@@ -64,7 +64,7 @@ namespace ZenleTec.Modules.Interfaces.TradeUnit
             }
 
             // An unknown code id reads as unlocked.
-            return ETradeUnitGoodsPostionStatus.未锁定;
+            return ETradeUnitGoodsPostionStatus.None;
         }
 
         /// <summary>

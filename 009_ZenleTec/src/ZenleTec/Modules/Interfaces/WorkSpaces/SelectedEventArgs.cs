@@ -10,7 +10,7 @@ namespace ZenleTec.Modules.Interfaces.WorkSpaces
     {
         public SelectedEventArgs()
         {
-            FuncationType = EFuncationType.请选择;
+            FuncationType = EFuncationType.None;
         }
 
         public SelectedEventArgs(bool isSelected, EFuncationType type)

@@ -60,9 +60,9 @@ namespace BriviVik.Modules.Model.Settings
                 // is overwritten. CoverDirect is always the opposite of OpenDirect: Buy opens,
                 // Sale covers.
                 EnableOpenBuy = openDirect == FutureBiz.Direct.Buy;
-                EnableOpenSell = openDirect == FutureBiz.Direct.Sale;
+                EnableOpenSell = openDirect == FutureBiz.Direct.Sell;
                 EnableCoverBuy = CoverDirect == FutureBiz.Direct.Buy;
-                EnableCoverSell = CoverDirect == FutureBiz.Direct.Sale;
+                EnableCoverSell = CoverDirect == FutureBiz.Direct.Sell;
                 RaisePropertyChanged("OpenDirect");
                 RaisePropertyChanged("CoverDirect");
             }
@@ -104,7 +104,7 @@ namespace BriviVik.Modules.Model.Settings
             get
             {
                 // This is derived and has no setter; any direction other than Buy gives Buy.
-                return openDirect == FutureBiz.Direct.Buy ? FutureBiz.Direct.Sale : FutureBiz.Direct.Buy;
+                return openDirect == FutureBiz.Direct.Buy ? FutureBiz.Direct.Sell : FutureBiz.Direct.Buy;
             }
         }
 
