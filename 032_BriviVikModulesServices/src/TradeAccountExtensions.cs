@@ -1,5 +1,4 @@
 using System;
-using CyvaNix.Log;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -41,7 +40,7 @@ namespace BriviVik.Modules.Services
             // Without any channel there is nothing to fall back to, so login cannot be built.
             if (csl.IsNullOrEmpty())
             {
-                CyvaNix.Logger.Error("无法获取经纪商的交易通道: " + tradeUser.ComdId + " " + tradeUser.Broker);
+                CyvaNix.Log.Logger.Error("无法获取经纪商的交易通道: " + tradeUser.ComdId + " " + tradeUser.Broker);
                 tradeChannel = null;
                 return false;
             }
@@ -52,7 +51,7 @@ namespace BriviVik.Modules.Services
             if (tradeChannel == null)
             {
                 tradeChannel = csl.FirstOrDefault();
-                CyvaNix.Logger.Error("无法获取指定交易通道：" + tradeUser.TradeChannelId + "，改用默认第一个 " + DebugOuputs.GetSimpleInfo(tradeChannel));
+                CyvaNix.Log.Logger.Error("无法获取指定交易通道：" + tradeUser.TradeChannelId + "，改用默认第一个 " + DebugOuputs.GetSimpleInfo(tradeChannel));
             }
 
             return true;
@@ -63,7 +62,7 @@ namespace BriviVik.Modules.Services
             // With no server list the account's current server is kept as is.
             if(csl.IsNullOrEmpty())
             {
-                CyvaNix.Logger.Warn("获取的交易地址列表为空，改用 " + DebugOuputs.GetSimpleInfo(oldServer));
+                CyvaNix.Log.Logger.Warn("获取的交易地址列表为空，改用 " + DebugOuputs.GetSimpleInfo(oldServer));
                 return oldServer;
             }
 
@@ -74,7 +73,7 @@ namespace BriviVik.Modules.Services
             if(rs == null)
             {
                 rs = csl.FirstOrDefault();
-                CyvaNix.Logger.Warn("无法获取指定的交易地址，改用默认第一个 " + DebugOuputs.GetSimpleInfo(rs));
+                CyvaNix.Log.Logger.Warn("无法获取指定的交易地址，改用默认第一个 " + DebugOuputs.GetSimpleInfo(rs));
             }
 
             return rs;

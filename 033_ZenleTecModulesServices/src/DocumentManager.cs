@@ -26,7 +26,7 @@ namespace ZenleTec.Modules.Services
         /// </summary>
         public string GetDocumentKey(INavigationItem navitem)
         {
-            if (navitem.DocuemtnType == EDocumentType.Navigation)//导航
+            if (navitem.DocuemtnType == EDocumentType.WorkSheet)//导航
             {
                 if (!navitem.Info.MultiInstance) //单实例
                 {

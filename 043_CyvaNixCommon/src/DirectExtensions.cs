@@ -1,5 +1,7 @@
+using torsafen.FutureBiz;
+
 // ReSharper disable once CheckNamespace
-namespace torsafen.FutureBiz
+namespace System
 {
     /// <summary>
     /// 买卖方向的归类：融资买入、买券还券算买，融券卖出、卖券还款算卖

@@ -1,3 +1,4 @@
+using System;
 using BriviVik.Modules.Entities;
 using torsafen;
 using torsafen.FutureBiz;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BelriVia.Core.View;
-using LanroVik.UserControls.PopAlert;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;

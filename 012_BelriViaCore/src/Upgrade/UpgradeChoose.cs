@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Services;
-using TBNativeProxy;
 using CyvaNix.Log;
 using DevExpress.Mvvm;
 

@@ -1,5 +1,4 @@
 using System;
-using CyvaNix.Log;
 using System.Collections.Generic;
 using BriviVik.Modules.Services.Futures;
 using torsafen;
@@ -22,7 +21,7 @@ namespace BriviVik.Modules.Services.Common
             {
                 if (!nativeError.Succcess)
                 {
-                    CyvaNix.Logger.Error($"{nameof(OnEvent)} {systemEventType} {nativeError.note}({nativeError.no})");
+                    CyvaNix.Log.Logger.Error($"{nameof(OnEvent)} {systemEventType} {nativeError.note}({nativeError.no})");
                 }
             }
 

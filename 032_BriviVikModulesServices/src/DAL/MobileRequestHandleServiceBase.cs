@@ -39,7 +39,7 @@ namespace BriviVik.Modules.Services.DAL
 		{
 			e.Reply.content = content;
 			e.Reply.errorMsg = err;
-			if (!string.IsNullOrWhiteSpace(err)) CyvaNix.Logger.Error(err);
+			if (!string.IsNullOrWhiteSpace(err)) CyvaNix.Log.Logger.Error(err);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using DevExpress.Mvvm;
 using Newtonsoft.Json;
 using System;
-using CyvaNix.Log;
 using System.Collections.Generic;
 using System.Linq;
 using CyvaNix;
@@ -198,7 +197,7 @@ namespace BriviVik.Modules.Services.DAL
 					}
 					catch (Exception ex)
 					{
-						CyvaNix.Logger.FatalError($"{"公告"}：{ex}");
+						CyvaNix.Log.Logger.FatalError($"{"公告"}：{ex}");
 					}
 				});
 			}

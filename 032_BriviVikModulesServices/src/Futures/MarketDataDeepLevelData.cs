@@ -382,13 +382,13 @@ namespace BriviVik.Modules.Services.Futures
             // still created and returned.
             switch (quoteCustomField)
             {
-                case QuoteCustomField.第一列自定义:
+                case QuoteCustomField.CustomField1:
                     codeCustomTypeEntity.CustomField1 = typeValue;
                     break;
-                case QuoteCustomField.第二列自定义:
+                case QuoteCustomField.CustomField2:
                     codeCustomTypeEntity.CustomField2 = typeValue;
                     break;
-                case QuoteCustomField.第三列自定义:
+                case QuoteCustomField.CustomField3:
                     codeCustomTypeEntity.CustomField3 = typeValue;
                     break;
             }

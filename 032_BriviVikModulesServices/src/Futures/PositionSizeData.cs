@@ -52,7 +52,7 @@ namespace BriviVik.Modules.Services.Futures
                     (key, old) => { old.SetPositionSizeInfo(ps); return old; });
                 list.Add(entity);
             }
-            RaiseChanged(list, DataCollectionChangedAction.Add);
+            RaiseChanged(list, DataCollectionChangedAction.AddOrUpdate);
         }
 
         public void DelPositionSize(IEnumerable<PositionSizeRecord> psList)
@@ -74,7 +74,7 @@ namespace BriviVik.Modules.Services.Futures
         {
             if (positionSizeEntityDic.IsEmpty)
                 return;
-            PositionSizeDataChanged?.Invoke(this, new PositionSizeDataArgs { ChangedPSEList = GetPositionList(), Action = DataCollectionChangedAction.Update });
+            PositionSizeDataChanged?.Invoke(this, new PositionSizeDataArgs { ChangedPSEList = GetPositionList(), Action = DataCollectionChangedAction.AddOrUpdate });
         }
 
         //返回快照，调用方可随意枚举

@@ -1,5 +1,4 @@
 using System;
-using CyvaNix.Log;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -216,7 +215,7 @@ namespace BriviVik.Modules.Services.Futures
                     }
                     else // 经常验证数据的存在性，以防其它地方引起数据不一致
                     {
-                        CyvaNix.Logger.Warn("GetTradeListEx：发现潜在的数据丢失！");
+                        CyvaNix.Log.Logger.Warn("GetTradeListEx：发现潜在的数据丢失！");
                     }
                 }
 

@@ -1,5 +1,4 @@
 using System;
-using CyvaNix.Log;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,7 +118,7 @@ namespace BriviVik.Modules.Services.Futures
 
         public void ChangeTradeUserStatus(NativeInterLoginId interLoginId, ETradeUserLoginStatu status)
         {
-            CyvaNix.Logger.Info($"TradeUserData.ChangeTradeUserStatus({interLoginId.hashCode}, {interLoginId.id}), Status:{status}.....");
+            CyvaNix.Log.Logger.Info($"TradeUserData.ChangeTradeUserStatus({interLoginId.hashCode}, {interLoginId.id}), Status:{status}.....");
             // The check-then-set is not atomic, but both branches leave status stored for the id.
             if (s_tradeUserStatuDic.ContainsKey(interLoginId))
                 s_tradeUserStatuDic[interLoginId] = status;

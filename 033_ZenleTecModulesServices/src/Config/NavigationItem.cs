@@ -82,7 +82,7 @@ namespace ZenleTec.Modules.Services.Config
             this.Seq = 0;
             this.FuncModel = null;
             this.Layout = null;
-            this.DocuemtnType = EDocumentType.交易工作区;
+            this.DocuemtnType = EDocumentType.WorkSheet;
 
             this.OpenCommand =  new DelegateCommand(OnOpenCommand);
         }

@@ -11,21 +11,16 @@ using System.Windows.Forms;
 using BelriVia.Core.View.Bind;
 using BelriVia.Core.ViewModel.Base;
 using LanroVik.Common;
-using LanroVik.Command;
 
-using TBNative.Domain.Futures;
 using BriviVik.Common;
-using BriviVik.Common.Interface;
 using BriviVik.Entities.SoftUser;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities.Bind;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Common;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Utility;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Services.Authen;
-using CyvaNix.Common;
 using CyvaNix.Log;
 
 namespace BelriVia.Core.View.Base

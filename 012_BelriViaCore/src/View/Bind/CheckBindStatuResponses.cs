@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BriviVik.Modules.Entities.LogicView.Bind;
 
 namespace BelriVia.Core.View.Bind
 {

@@ -11,8 +11,6 @@ using torsafen;
 using CyvaNix.Common;
 using BriviVik.Modules.Entities.Bind;
 using BriviVik.Modules.Common;
-using BriviVik.Common.Settings;
-using BriviVik.Modules.Entities.LogicView.Bind;
 using Microsoft.Practices.ServiceLocation;
 using System.Threading.Tasks;
 using System.Security.Cryptography;

@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
-using BelriVia.Core.DAO;
-using BelriVia.Core.Entities;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Model;
-using TBNativeProxy;
 
 namespace BelriVia.Core.View.SubItems
 {

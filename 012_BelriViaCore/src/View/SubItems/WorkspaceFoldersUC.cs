@@ -9,8 +9,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using BelriVia.Core.EditForm;
-using BelriVia.Core.Helper;
 using LanroVik.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Model;

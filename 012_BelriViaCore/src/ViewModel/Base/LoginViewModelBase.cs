@@ -10,13 +10,9 @@ using System.Windows.Forms;
 using BelriVia.Core.View.Base;
 using BelriVia.Core.View.Bind;
 using BelriVia.Core.View.Page;
-using LanroVik.Resources.Utils;
 using BriviVik.Base.Controls;
 using BriviVik.Common;
 using BriviVik.Common.Common;
-using BriviVik.Common.SysGlobals;
-using BriviVik.Entities.Futures;
-using BriviVik.Entities.Position;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities.Bind;
 using BriviVik.Modules.Interfaces;
@@ -28,7 +24,6 @@ using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Account;
 using CyvaNix.Common;
 using CyvaNix.Log;
-using CyvaNix.Win32;
 using BriviVik.Entities.SoftUser;
 
 namespace BelriVia.Core.ViewModel.Base

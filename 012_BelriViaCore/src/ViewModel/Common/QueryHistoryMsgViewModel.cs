@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using DevExpress.Mvvm;
 using BelriVia.Core.Interface;
-using LanroVik.WavetideDynamicLabel;
 using BriviVik.Common;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;

@@ -101,7 +101,7 @@ namespace BriviVik.Modules.Common.ViewModels
                 this.CqiList.Add(this.CurrentCqi);
             }
             //关闭当前窗口
-            ClientHelper.CloseWindow((UserControl)this.nd, DialogResult.OK);
+            ClientHelper.CloseWindow((UserControl)this.view, DialogResult.OK);
         }
     }
 }

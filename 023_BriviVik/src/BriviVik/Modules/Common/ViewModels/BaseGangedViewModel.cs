@@ -277,9 +277,9 @@ namespace BriviVik.Modules.Common.ViewModels
         protected virtual int GetPageCode()
         {
             int pageCode = 0;
-            if (nd != null)
+            if (view != null)
             {
-                pageCode = nd.GetPageCode();
+                pageCode = view.GetPageCode();
             }
             return pageCode;
         }
@@ -497,12 +497,12 @@ namespace BriviVik.Modules.Common.ViewModels
             }
             SubGangedViewModelList.Clear();
 
-            var cleanupView = this.nd as ICleanup;
+            var cleanupView = this.view as ICleanup;
             if (cleanupView != null)
             {
                 cleanupView.Cleanup();
             }
-            this.nd = null;
+            this.view = null;
 
             //移除索引中关联的联动消息对象
             foreach (var pageGangedMegs in currentGangedMsgs.Values)
@@ -530,7 +530,7 @@ namespace BriviVik.Modules.Common.ViewModels
         {
             base.ZoomWindow();
 
-            this.nd?.ZoomWindow(false);
+            this.view?.ZoomWindow(false);
         }
 
         public void SetGroupIds(List<GroupID> groupIDs)

@@ -108,7 +108,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             catch (Exception exception)
             {
                 // Any failure is logged and swallowed so sizing can never break the caller.
-                Log.Logger.Error(exception.ToString());
+                CyvaNix.Log.Logger.Error(exception.ToString());
             }
         }
 
@@ -339,7 +339,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 {
                     // Columns missing from the config are appended, so the next save includes
                     // them.
-                    Log.Logger.Warn($"Account Layout Column:{col.FieldName}({col.Caption}) don't exist in layout config file.");
+                    CyvaNix.Log.Logger.Warn($"Account Layout Column:{col.FieldName}({col.Caption}) don't exist in layout config file.");
                     layoutConfig.Metadatas.Add(new TreeListColumnMetadata
                     {
                         Caption = col.Caption,
@@ -505,7 +505,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }
                 else
                 {
-                    Log.Logger.Warn($"Account Layout Column:{col.FieldName}({col.Caption}) don't exist in layout config file.");
+                    CyvaNix.Log.Logger.Warn($"Account Layout Column:{col.FieldName}({col.Caption}) don't exist in layout config file.");
                     layoutConfig.Metadatas.Add(new TreeListColumnMetadata
                     {
                         Caption = col.Caption,

@@ -872,7 +872,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (CheckedAccounts == null || CheckedAccounts.IsEmpty())
             {
                 var msg = "请勾选`账户`后再查询";
-                Log.Logger.Warn(msg);
+                CyvaNix.Log.Logger.Warn(msg);
                 if (alert)
                 {
                     this.AlertError(msg);
@@ -886,7 +886,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (CheckedSources == null || CheckedSources.IsEmpty())
                 {
                     var msg = "请勾选`操作源`后再查询";
-                    Log.Logger.Warn(msg);
+                    CyvaNix.Log.Logger.Warn(msg);
                     if (alert)
                     {
                         this.AlertError(msg);
@@ -896,7 +896,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (CheckedCodes == null || CheckedCodes.IsEmpty())
                 {
                     var msg = "请勾选`品种`和`商品`后再查询";
-                    Log.Logger.Warn(msg);
+                    CyvaNix.Log.Logger.Warn(msg);
                     if (alert)
                     {
                         this.AlertError(msg);
@@ -908,7 +908,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (this.StartTime.Date > StopTime.Date)
             {
                 var msg = "查询的起始时间不能大于结束时间";
-                Log.Logger.Warn(msg);
+                CyvaNix.Log.Logger.Warn(msg);
                 if (alert)
                 {
                     this.AlertError(msg);
@@ -1085,7 +1085,7 @@ namespace ZenleTec.Modules.Rpt.Views
         public void ResetSkipCache(IEnumerable<string> tradeIds)
         {
             // The log lists every trade id being reset, joined by "| ".
-            Log.Logger.Info($"用户清除账户的下载记录：{string.Join("| ", tradeIds.Select(x => $"{x }"))}");
+            CyvaNix.Log.Logger.Info($"用户清除账户的下载记录：{string.Join("| ", tradeIds.Select(x => $"{x }"))}");
             switch (this.selectedSourceMode)
             {
                 // The cache to clear depends on the source mode. Modes not listed here clear

@@ -48,7 +48,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             // Caps the end at the day before the last trade date, whose data may still be
             // importing; e.g. last trade date 10th gives end at most the 9th.
             end = end.MinByDate(tn);
-            Log.Logger.Info("Can 方法中 调整后下载起始结束时间段：" + begin.ToDateString() + " - " + end.ToDateString());
+            CyvaNix.Log.Logger.Info("Can 方法中 调整后下载起始结束时间段：" + begin.ToDateString() + " - " + end.ToDateString());
             // False means the capped range is empty and nothing should be downloaded.
             return begin <= end;
         }
@@ -96,7 +96,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             // No recorded date at or before endDate, so nothing is appended.
             if (endIndex == -1)   //如果没有小于或等于下载结束时间
             {
-                Log.Logger.Warn("没有在记录中找到小于等于endDate: " + endDate.ToDateString() + " 的日期");
+                CyvaNix.Log.Logger.Warn("没有在记录中找到小于等于endDate: " + endDate.ToDateString() + " 的日期");
                 return;
             }
 
@@ -108,7 +108,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             //
             if (endDateRecorded != endDate)
             {
-                Log.Logger.Info("不满足条件1，不添加额外的下载日期");
+                CyvaNix.Log.Logger.Info("不满足条件1，不添加额外的下载日期");
                 return;
             }
 
@@ -135,7 +135,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             // The newest recorded date has data, so there is no empty tail.
             if (endTailRecordIndex == -1)
             {
-                Log.Logger.Info("不满足条件2，尾部没有无数据记录，不进行补充下载");
+                CyvaNix.Log.Logger.Info("不满足条件2，尾部没有无数据记录，不进行补充下载");
                 return;
             }
 
@@ -146,12 +146,12 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
 
             //判断实际最新交易日和记录是不是一致
             var lastTrade = tradeDateValidator.GetLastTradeDate();
-            Log.Logger.Info($"当前时间：{DateTime.Now} 最新交易日时间：{lastTrade.ToDateString()}");
+            CyvaNix.Log.Logger.Info($"当前时间：{DateTime.Now} 最新交易日时间：{lastTrade.ToDateString()}");
 
             //condition 3.1 如果当时没有交易，记录中的时刻是最新的了
             if (lastTrade <= endDateRecorded)
             {
-                Log.Logger.Info("条件3.1满足，无需额外补充下载。最新交易日：" + lastTrade.ToDateString() + "，无数据最后一天：" + endDateRecorded.ToDateString());
+                CyvaNix.Log.Logger.Info("条件3.1满足，无需额外补充下载。最新交易日：" + lastTrade.ToDateString() + "，无数据最后一天：" + endDateRecorded.ToDateString());
                 return;
             }
 
@@ -162,7 +162,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             //condition 3.2.1 下个交易日已经下载过，不需要继续下载处理
             if (step1ExcludeDates.Contains(tNext))
             {
-                Log.Logger.Info("3.2.1 TNext=Min(下一交易日，最新交易日)=" + tNext.ToDateString() + " 有下载记录，退出，不补充下载");
+                CyvaNix.Log.Logger.Info("3.2.1 TNext=Min(下一交易日，最新交易日)=" + tNext.ToDateString() + " 有下载记录，退出，不补充下载");
                 return;
             }
 
@@ -172,7 +172,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             //the rest adds
             step2ExtraAppendDates = new HashSet<DateTime>(dates);
 
-            Log.Logger.Info("自动添加了额外的下载日期：" + string.Join("| ", step2ExtraAppendDates.Select(x => x.ToDateString())));
+            CyvaNix.Log.Logger.Info("自动添加了额外的下载日期：" + string.Join("| ", step2ExtraAppendDates.Select(x => x.ToDateString())));
             return;
         }
     }

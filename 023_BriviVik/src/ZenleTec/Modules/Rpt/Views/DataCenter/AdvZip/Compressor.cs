@@ -13,7 +13,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.AdvZip
 
         public static Compressor Create(string filePath, string token)
         {
-            Log.Logger.Info("正在创建.tb.zip文件：" + filePath);
+            CyvaNix.Log.Logger.Info("正在创建.tb.zip文件：" + filePath);
             return new Compressor(ZipFile.Create(filePath), token);
         }
 

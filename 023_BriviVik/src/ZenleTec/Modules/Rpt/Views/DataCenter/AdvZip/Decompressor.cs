@@ -42,7 +42,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.AdvZip
             }
             catch
             {
-                Log.Logger.Info("实例化Decompressor时发生异常，已主动Close流");
+                CyvaNix.Log.Logger.Info("实例化Decompressor时发生异常，已主动Close流");
                 this.zipFile?.Close();
                 throw;
             }
@@ -95,7 +95,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.AdvZip
             }
             catch (Exception e)
             {
-                Log.Logger.Info(e.ToString());
+                CyvaNix.Log.Logger.Info(e.ToString());
                 return false;
             }
         }

@@ -58,7 +58,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
             linkedCts.Token.Register(() =>
             {
                 StopListen();
-                Log.Logger.Warn($"尝试获取交易账户 {account.tradeId} 的token时超时");
+                CyvaNix.Log.Logger.Warn($"尝试获取交易账户 {account.tradeId} 的token时超时");
                 tcs.TrySetCanceled();
             });
             return tcs.Task;

@@ -114,11 +114,11 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
             if (closeForm)
             {
                 Close();
-                Log.Logger.Info($"账户：{userName} 登录成功，已自动关闭登录窗口");
+                CyvaNix.Log.Logger.Info($"账户：{userName} 登录成功，已自动关闭登录窗口");
             }
             else
             {
-                Log.Logger.Info($"账户：{userName} 登录成功");
+                CyvaNix.Log.Logger.Info($"账户：{userName} 登录成功");
             }
             raisedLoginSucceed = true;
         }

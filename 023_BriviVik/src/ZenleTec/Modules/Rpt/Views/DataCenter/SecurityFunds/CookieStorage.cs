@@ -17,7 +17,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         }
         public void AddOrUpdate(string tradeId,Cookie cookie)
         {
-            Log.Logger.Info($"添加或更新交易账户凭证：{tradeId}");
+            CyvaNix.Log.Logger.Info($"添加或更新交易账户凭证：{tradeId}");
             // The latest cookie for a trade id replaces any earlier one. A null trade id throws
             // from the dictionary.
             cookies.AddOrUpdate(tradeId, cookie, (x, y) => { return cookie; });
@@ -25,7 +25,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         public bool TryGet(string tradeId,out Cookie cookie)
         {
             bool succeed = cookies.TryGetValue(tradeId, out cookie);
-            Log.Logger.Info(succeed ? $"获取到交易账户{tradeId}的登录凭证" : $"未获取到交易账户{tradeId}的登录凭证");
+            CyvaNix.Log.Logger.Info(succeed ? $"获取到交易账户{tradeId}的登录凭证" : $"未获取到交易账户{tradeId}的登录凭证");
             return succeed;
         }
         public static CookieStorage Instance { get; } = new CookieStorage();

@@ -9,7 +9,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         public static void CompleteAdv(this IProgressControl control, string title)
         {
             var msg = title + "进度：100%";
-            Log.Logger.Info(msg);
+            CyvaNix.Log.Logger.Info(msg);
             control.Complete(msg);
         }
 
@@ -21,19 +21,19 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
 
         public static void ApplyWithLog(this IProgressControl control, double value, string text)
         {
-            Log.Logger.Info(text);
+            CyvaNix.Log.Logger.Info(text);
             control.Apply(value, text);
         }
 
         public static void ApplyWithLog(this IProgressControl control, string text)
         {
-            Log.Logger.Info(text);
+            CyvaNix.Log.Logger.Info(text);
             control.Apply(0, text);
         }
 
         public static void FailApplyWithLog(this IProgressControl control, string text)
         {
-            Log.Logger.Error(text);
+            CyvaNix.Log.Logger.Error(text);
             control.Apply(0, text);
         }
     }
