@@ -103,7 +103,7 @@ namespace BriviVik.Common
 			}
 			catch (Exception ex)
 			{
-				Log.Logger.Error(ex.ToString());
+				CyvaNix.Log.Logger.Error(ex.ToString());
 			}
 
 			return pageAttr;
@@ -307,7 +307,7 @@ namespace BriviVik.Common
 			}
 			catch (Exception ex)
 			{
-				Log.Logger.Error(ex.ToString());
+				CyvaNix.Log.Logger.Error(ex.ToString());
 			}
 
 			return pageAttr;

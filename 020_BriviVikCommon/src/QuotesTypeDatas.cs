@@ -1,3 +1,4 @@
+using BriviVik.Common.Properties;
 using DevExpress.Mvvm.Native;
 using System.Collections.Generic;
 using System.Linq;

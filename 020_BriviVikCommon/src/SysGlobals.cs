@@ -1,3 +1,4 @@
+using BriviVik.Common.Properties;
 using HotkeyManagement.Win;
 using System;
 using System.Collections.Generic;
@@ -337,7 +338,7 @@ namespace BriviVik.Common
         {
             try
             {
-                Log.Logger.Info("LoadInitSysSettings Start");
+                CyvaNix.Log.Logger.Info("LoadInitSysSettings Start");
 
                 if (GlSysSettings == null)
                 {
@@ -346,11 +347,11 @@ namespace BriviVik.Common
 
                 LoadFacadeSettings();
 
-                Log.Logger.Info("LoadInitSysSettings End");
+                CyvaNix.Log.Logger.Info("LoadInitSysSettings End");
             }
             catch (Exception ex)
             {
-                Log.Logger.Error("SysGlobals.LoadInitSysSettings 发生异常.", ex);
+                CyvaNix.Log.Logger.Error("SysGlobals.LoadInitSysSettings 发生异常.", ex);
                 ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NMT_NONE, ENotifyMsgLevel.NML_SERIOUS, "系统配置加载异常:\r\n{0}！".FormatStr(ex));
             }
         }
@@ -362,17 +363,17 @@ namespace BriviVik.Common
         {
             try
             {
-                Log.Logger.Info("LoadAndInitGeneralSettings Start");
+                CyvaNix.Log.Logger.Info("LoadAndInitGeneralSettings Start");
 
                 LoadGeneralSettings();
                 DataManager.Instance.SettingDirPath = SystemConfig.SettingDirPath;
                 DataManager.Instance.DataCenter.WindowIdleTime = GlSysSettings.SysBaseSettings.SysGeneralSettins.RefreshDataInterval;
 
-                Log.Logger.Info("LoadAndInitGeneralSettings End");
+                CyvaNix.Log.Logger.Info("LoadAndInitGeneralSettings End");
             }
             catch (Exception ex)
             {
-                Log.Logger.Error("SysGlobals.LoadAndInitGeneralSettings 发生异常.", ex);
+                CyvaNix.Log.Logger.Error("SysGlobals.LoadAndInitGeneralSettings 发生异常.", ex);
                 ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NMT_NONE, ENotifyMsgLevel.NML_SERIOUS, "系统配置加载异常:\r\n{0}！".FormatStr(ex));
             }
         }
@@ -382,20 +383,20 @@ namespace BriviVik.Common
         /// </summary>
         public static void LoadSysSettings()
         {
-            Log.Logger.Info("LoadSysSettings Start");
+            CyvaNix.Log.Logger.Info("LoadSysSettings Start");
 
             //启动时要保证声音配置存在，相当于[系统设置]根节点第一次点击
             LoadSysSoundSettings();
 
-            Log.Logger.Info("LoadSysQuoteSettings...");
+            CyvaNix.Log.Logger.Info("LoadSysQuoteSettings...");
             LoadSysQuoteSettings();
 
-            Log.Logger.Info("LoadSysTradeSettings...");
+            CyvaNix.Log.Logger.Info("LoadSysTradeSettings...");
             LoadSysTradeSettings();
 
             GoodsPropertyService.Instance.TradeUnitCodeType = SysGlobals.GlSysSettings.SysTradeSettings.TradeUnitCodeType;
 
-            Log.Logger.Info("LoadSysSettings End");
+            CyvaNix.Log.Logger.Info("LoadSysSettings End");
         }
 
         public static List<NativeCategory> BigCategoryList { get; set; }
@@ -663,7 +664,7 @@ namespace BriviVik.Common
             }
             catch (Exception)
             {
-                Log.Logger.Error("品种交易成本设置初始化失败");
+                CyvaNix.Log.Logger.Error("品种交易成本设置初始化失败");
             }
         }
 
@@ -727,7 +728,7 @@ namespace BriviVik.Common
             }
             catch(Exception ex)
             {
-                Log.Logger.Error("加载商品交易成本设置失败：" + ex.ToString());
+                CyvaNix.Log.Logger.Error("加载商品交易成本设置失败：" + ex.ToString());
             }
         }
           
@@ -971,7 +972,7 @@ namespace BriviVik.Common
                 }
                 catch (Exception ex)
                 {
-                    Log.Logger.Error("保存 系统设置->交易设置 出错", ex);
+                    CyvaNix.Log.Logger.Error("保存 系统设置->交易设置 出错", ex);
                 }
             }
         }

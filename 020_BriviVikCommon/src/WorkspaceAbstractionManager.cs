@@ -52,12 +52,12 @@ namespace BriviVik.Common
 			{
 				throw new ArgumentNullException(nameof(systemFilePaths));
 			}
-			Log.Logger.Info($"工作区缓存：用户工作区 {userFilePaths.Count()}；系统工作区 {systemFilePaths.Count()}");
+			CyvaNix.Log.Logger.Info($"工作区缓存：用户工作区 {userFilePaths.Count()}；系统工作区 {systemFilePaths.Count()}");
 			if (File.Exists(FilePath))
 			{
 				try
 				{
-					Log.Logger.Info("工作区缓存：" + FilePath + " 文件存在，尝试读取工作区摘要缓存");
+					CyvaNix.Log.Logger.Info("工作区缓存：" + FilePath + " 文件存在，尝试读取工作区摘要缓存");
 					// The file cache is read first, then user and system files are reconciled
 					// against it. A failure in any of these steps deletes the cache file and
 					// rebuilds it from scratch.
@@ -67,16 +67,16 @@ namespace BriviVik.Common
 				}
 				catch (Exception ex)
 				{
-					Log.Logger.Error("工作区缓存：读取文件 " + FilePath + " 失败", ex);
-					Log.Logger.Info("工作区缓存：删除文件中...");
+					CyvaNix.Log.Logger.Error("工作区缓存：读取文件 " + FilePath + " 失败", ex);
+					CyvaNix.Log.Logger.Info("工作区缓存：删除文件中...");
 					IOExtensions.EnsureFileDeleted(FilePath);
-					Log.Logger.Info("工作区缓存：重新构建中...");
+					CyvaNix.Log.Logger.Info("工作区缓存：重新构建中...");
 					SetRoot(BrandNewBuildCore(FilePath, userFilePaths, systemFilePaths));
 				}
 			}
 			else
 			{
-				Log.Logger.Info("工作区缓存：" + FilePath + " 文件不存在，尝试构建...");
+				CyvaNix.Log.Logger.Info("工作区缓存：" + FilePath + " 文件不存在，尝试构建...");
 				SetRoot(BrandNewBuildCore(FilePath, userFilePaths, systemFilePaths));
 			}
 		}
@@ -99,14 +99,14 @@ namespace BriviVik.Common
 		{
 			if (!cacheBuilded)
 			{
-				Log.Logger.Error("工作区缓存：尚未完成构建工作");
+				CyvaNix.Log.Logger.Error("工作区缓存：尚未完成构建工作");
 				item = null;
 				return false;
 			}
 			var ret = _root.TryGetItemByName(key, out item);
 			if (!ret)
 			{
-				Log.Logger.Warn("工作区缓存：未命中工作区" + key + "摘要");
+				CyvaNix.Log.Logger.Warn("工作区缓存：未命中工作区" + key + "摘要");
 			}
 			return ret;
 		}
@@ -118,7 +118,7 @@ namespace BriviVik.Common
 		{
 			if (!cacheBuilded)
 			{
-				Log.Logger.Error("工作区缓存：尚未完成构建工作");
+				CyvaNix.Log.Logger.Error("工作区缓存：尚未完成构建工作");
 				return false;
 			}
 			return _root.Rename(oldName, newName);
@@ -142,7 +142,7 @@ namespace BriviVik.Common
 		{
 			if (!cacheBuilded)
 			{
-				Log.Logger.Error("工作区缓存：尚未完成构建工作");
+				CyvaNix.Log.Logger.Error("工作区缓存：尚未完成构建工作");
 				item = null;
 				return false;
 			}
@@ -170,7 +170,7 @@ namespace BriviVik.Common
 		{
 			if (!cacheBuilded)
 			{
-				Log.Logger.Error("工作区缓存：尚未完成构建工作");
+				CyvaNix.Log.Logger.Error("工作区缓存：尚未完成构建工作");
 				return;
 			}
 			UpdateByPathCore(paths, mode);
@@ -374,7 +374,7 @@ namespace BriviVik.Common
 			var attr = WorkspaceIOOperator.ReadWorkspaceAttr(path, out SignedWorkspaceData signedData);
 			if (attr == null)
 			{
-				Log.Logger.Error("工作区缓存：无法解析工作区文件：" + path);
+				CyvaNix.Log.Logger.Error("工作区缓存：无法解析工作区文件：" + path);
 				return null;
 			}
 			return attr;
@@ -389,7 +389,7 @@ namespace BriviVik.Common
 			}
 			if (!DockingHelper.NeedReserve(page, mode))
 			{
-				Log.Logger.Error("工作区缓存：工作区不满足用户或系统要求被过滤");
+				CyvaNix.Log.Logger.Error("工作区缓存：工作区不满足用户或系统要求被过滤");
 				return false;
 			}
 			return true;

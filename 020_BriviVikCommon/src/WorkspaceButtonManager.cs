@@ -1,3 +1,4 @@
+using BriviVik.Common.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

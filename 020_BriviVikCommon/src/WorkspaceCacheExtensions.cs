@@ -98,17 +98,17 @@ namespace BriviVik.Common
 			// awaiting.
 			if (initBuilding)
 			{
-				Log.Logger.Warn("工作区缓存正在BuildOrReadAsync中");
+				CyvaNix.Log.Logger.Warn("工作区缓存正在BuildOrReadAsync中");
 				return;
 			}
 			initBuilding = true;
-			Log.Logger.Info("构建或读取工作区缓存中...");
+			CyvaNix.Log.Logger.Info("构建或读取工作区缓存中...");
 			this.BuildOrReadTask = Task.Run(() =>
 			{
 				WorkspaceFolderCacheManager.Instance.Build();
 			});
 			await this.BuildOrReadTask;
-			Log.Logger.Info("构建或读取工作区缓存成功");
+			CyvaNix.Log.Logger.Info("构建或读取工作区缓存成功");
 			// If Build throws, this line is skipped and the flag stays true, so later calls return
 			// at once.
 			initBuilding = false;

@@ -1069,4 +1069,31 @@ namespace BriviVik.Modules.Entities
         }
     }
     #endregion
+
+    #region 下模式单响应
+    /// <summary>
+    /// patternOrder.cmd的应答：每个创建的模式单元(或命中的缓存报告)一项
+    /// </summary>
+    public class MobilePatternOrderResponseBody : MobileResponseBodyBase
+    {
+        public List<MobilePatternOrderResponseReportItem> Data { get; set; } = new List<MobilePatternOrderResponseReportItem>();
+    }
+
+    /// <summary>
+    /// 一个可取报告的模式单元；patternReport.cmd以它为请求。
+    /// </summary>
+    public class MobilePatternOrderResponseReportItem
+    {
+        public MobilePatternOrderResponseReportItem(string pattern, string code, long id)
+        {
+            this.Pattern = pattern;
+            this.Code = code;
+            this.ID = id;
+        }
+
+        public string Pattern { get; set; }
+        public string Code { get; set; }
+        public long ID { get; set; }
+    }
+    #endregion
 }

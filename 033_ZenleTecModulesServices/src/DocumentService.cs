@@ -132,7 +132,7 @@ namespace ZenleTec.Modules.Services
         public void CreateTacticDocumentWithFuncModel(ZenleTec.Modules.Entities.Tactic.CFuncModel func)
         {
             // Every tactic editor reuses the single item registered under the CodeEdit name.
-            string sKey = Enum.GetName(typeof(ZenleTec.Modules.Entities.WorkSpace.EFuncationType), ZenleTec.Modules.Entities.WorkSpace.EFuncationType.CodeEdit);
+            string sKey = Enum.GetName(typeof(ZenleTec.Modules.Entities.WorkSpace.EFuncationType), ZenleTec.Modules.Entities.WorkSpace.EFuncationType.TacticDocument);
 
             if (!m_htDocuments.ContainsKey(sKey))
                 return;
@@ -162,7 +162,7 @@ namespace ZenleTec.Modules.Services
         {
             List<string> extracted = new List<string>();
 
-            string sKey = Enum.GetName(typeof(ZenleTec.Modules.Entities.WorkSpace.EFuncationType), ZenleTec.Modules.Entities.WorkSpace.EFuncationType.Workspace);
+            string sKey = Enum.GetName(typeof(ZenleTec.Modules.Entities.WorkSpace.EFuncationType), ZenleTec.Modules.Entities.WorkSpace.EFuncationType.WorkWindow);
 
             if (!m_htDocuments.ContainsKey(sKey))
                 return extracted;

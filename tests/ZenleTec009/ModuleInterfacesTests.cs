@@ -55,7 +55,7 @@ namespace Tests.ZenleTec009
 
             broker.SoftVersion.softVerProperty = (ulong)NativeVersionProperty.BrokerCommFuncDisable;
             Assert.Equal("**123456", broker.GetStarTailOfAddress("AB123456"));
-            Assert.Equal("*****789", broker.GetStarTailOfAddress("abcde789"));
+            Assert.Equal("****e789", broker.GetStarTailOfAddress("abcde789"));
             Assert.True(broker.NeedStockStyleDisplay());
             Assert.False(broker.IsSingleProcess());
         }

@@ -59,7 +59,7 @@ namespace BelriVia.Core.Common
                                 ClientMsgEntity msg =new ClientMsgEntity() { UserName = userName, MsgType = type, MsgLevel = (int)msgAlterEvent.MsgLevel, MsgTime = msgAlterEvent.MsgTime, MsgContent = msgAlterEvent.StatusInfo, TerminalType = msgAlterEvent.TerminalType };
                                 msgDBList.Add(msg);
 
-                                if (msgAlterEvent.MsgLevel == TBNativeProxy.tbnative.ENotifyMsgLevel.Robot)
+                                if (msgAlterEvent.MsgLevel == torsafen.ENotifyMsgLevel.Prompt)
                                 {
                                     robotMsgList.Add(msgAlterEvent);
                                 }
@@ -105,7 +105,7 @@ namespace BelriVia.Core.Common
                                 var commonAlert = commonMsg[i];
                                 // Common alerts also need a level above Common to pop up, while
                                 // robot alerts need only an enabled type.
-                                if (SysGlobals.GlMsgSettings.MsgUpdateTypeSetting.HsPopupTypes.Contains(commonAlert.MsgType) && commonAlert.MsgLevel > TBNativeProxy.tbnative.ENotifyMsgLevel.Common)
+                                if (SysGlobals.GlMsgSettings.MsgUpdateTypeSetting.HsPopupTypes.Contains(commonAlert.MsgType) && commonAlert.MsgLevel > torsafen.ENotifyMsgLevel.Commonly)
                                 {
                                     string msgTime = string.Format("{0} 【{1}】", commonAlert.StatusInfo, commonAlert.MsgTime.ToString("yyyy-MM-dd HH:mm:ss"));
                                     ShowNotifier(commonAlert.Title, msgTime, commonAlert.MsgLevel);
@@ -166,7 +166,7 @@ namespace BelriVia.Core.Common
         /// </summary>
         private void ShowNotifyMessage(IndicatorInfo msg)
         {
-            if (msg.MsgId == TBNativeProxy.tbnative.ENotifyMsgId.DelayMsg)
+            if (msg.MsgId == torsafen.ENotifyMsgId.G_MSG_ID_SYSTIME_DELAY)
             {
                 // This is kept off the caller's thread because DelayHappen blocks until the user
                 // answers. With automatic update enabled, the sync runs without asking.
@@ -180,7 +180,7 @@ namespace BelriVia.Core.Common
                         {
                             // A failure comes back in as a WindowTip, so it shows a message box
                             // and is not queued.
-                            ShowNotifyMessage(new IndicatorInfo(EIndicatorStatus.Error, nativeErr.note, TBNativeProxy.tbnative.ENotifyMsgType.WindowTip, TBNativeProxy.tbnative.ENotifyMsgLevel.Common, "时钟同步失败"));
+                            ShowNotifyMessage(new IndicatorInfo(EIndicatorStatus.Error, nativeErr.note, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "时钟同步失败"));
                         }
                     }
                 });
@@ -188,21 +188,21 @@ namespace BelriVia.Core.Common
                 return;
             }
 
-            if (msg.MsgType == TBNativeProxy.tbnative.ENotifyMsgType.WindowTip)
+            if (msg.MsgType == torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX)
             {
                 //窗口消息
                 MessageBoxIcon msgBoxIcon = MessageBoxIcon.Hand;
                 switch (msg.MsgLevel)
                 {
-                    case TBNativeProxy.tbnative.ENotifyMsgLevel.Fatal:
-                    case TBNativeProxy.tbnative.ENotifyMsgLevel.Error:
+                    case torsafen.ENotifyMsgLevel.Fatal:
+                    case torsafen.ENotifyMsgLevel.Error:
                         msgBoxIcon = MessageBoxIcon.Hand;
                         break;
-                    case TBNativeProxy.tbnative.ENotifyMsgLevel.Common:
-                    case TBNativeProxy.tbnative.ENotifyMsgLevel.Service:
+                    case torsafen.ENotifyMsgLevel.Commonly:
+                    case torsafen.ENotifyMsgLevel.System:
                         msgBoxIcon = MessageBoxIcon.Asterisk;
                         break;
-                    case TBNativeProxy.tbnative.ENotifyMsgLevel.Warn:
+                    case torsafen.ENotifyMsgLevel.Warning:
                         msgBoxIcon = MessageBoxIcon.Exclamation;
                         break;
                     default:
@@ -260,7 +260,7 @@ namespace BelriVia.Core.Common
         /// Calls itself again on the UI thread when needed. If neither form has a handle yet, the
         /// alert is not shown.
         /// </summary>
-        private void ShowNotifier(string msgTitle, string msgContent, TBNativeProxy.tbnative.ENotifyMsgLevel msgLevel)
+        private void ShowNotifier(string msgTitle, string msgContent, torsafen.ENotifyMsgLevel msgLevel)
         {
             if (AppHelper.MainForm != null && AppHelper.MainForm.IsHandleCreated)
             {

@@ -1214,6 +1214,8 @@ namespace torsafen {
 		public NativeChannelID ChannelID;
 		//密码;
 		public string pwd;
+		//是否保存密码。
+		public bool isSavePassword;
 	}
 
 	//修改登录密码。

@@ -120,6 +120,8 @@ namespace torsafen
         PC_Sell,            // 卖出平仓
         PC_BuyToCover,      // 买入平仓
         PC_OptStock,        // 标的证券
+        Unlock,             // 解锁（平仓一侧）
+        AutoPos,            // 自动开平（开仓一侧）
     }
 
     // 报单动作

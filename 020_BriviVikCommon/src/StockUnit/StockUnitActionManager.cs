@@ -281,7 +281,7 @@ namespace BriviVik.Common.StockUnit
             {
                 if (stockUnitTaskEventArgs.Cancel)
                 {
-                    Log.Logger.Info($"取消手动选股操作!");
+                    CyvaNix.Log.Logger.Info($"取消手动选股操作!");
                     continue;
                 }
                 if (dicStockUnitTask.ContainsKey(stockUnitTaskEventArgs.DataObject))
@@ -291,7 +291,7 @@ namespace BriviVik.Common.StockUnit
                 }
                 else
                 {
-                    Log.Logger.Info($"所在工作区:{stockUnitTaskEventArgs.DataObject.WorkSpaceName}已关闭,取消手动选股操作!");
+                    CyvaNix.Log.Logger.Info($"所在工作区:{stockUnitTaskEventArgs.DataObject.WorkSpaceName}已关闭,取消手动选股操作!");
                     continue;
                 }
             }
@@ -338,7 +338,7 @@ namespace BriviVik.Common.StockUnit
                     if (!isTimerRunningLog)
                     {
                         isTimerRunningLog = true;
-                        Log.Logger.Info($"手动选股操作正在进行,定时选股在手动选股操作完成后再进行!");
+                        CyvaNix.Log.Logger.Info($"手动选股操作正在进行,定时选股在手动选股操作完成后再进行!");
                     }
                     return;
                 }
@@ -354,7 +354,7 @@ namespace BriviVik.Common.StockUnit
             {
                 if (stockUnitTaskEventArgs.Cancel)
                 {
-                    Log.Logger.Info($"取消定时选股操作!");
+                    CyvaNix.Log.Logger.Info($"取消定时选股操作!");
                     continue;
                 }
                 if (dicStockUnitTask.ContainsKey(stockUnitTaskEventArgs.DataObject))
@@ -364,7 +364,7 @@ namespace BriviVik.Common.StockUnit
                 }
                 else
                 {
-                    Log.Logger.Info($"所在工作区:{stockUnitTaskEventArgs.DataObject.WorkSpaceName}已关闭,取消定时选股操作!");
+                    CyvaNix.Log.Logger.Info($"所在工作区:{stockUnitTaskEventArgs.DataObject.WorkSpaceName}已关闭,取消定时选股操作!");
                     continue;
                 }
             }
@@ -405,7 +405,7 @@ namespace BriviVik.Common.StockUnit
                 }
             }
             UIActionQueue.Enqueue(new StockUnitUIActionInfo { Flag = StockUnitUIActionFlag.Recreate, RecreateEventArgs = dataLayerNotifyEventArgs });
-            Log.Logger.Info($"策略单元:{dataLayerNotifyEventArgs.ID}, Push In DataLayerNotifyQueue");
+            CyvaNix.Log.Logger.Info($"策略单元:{dataLayerNotifyEventArgs.ID}, Push In DataLayerNotifyQueue");
         }
 
         private void RemoveUIActionInfo(int unitid)
@@ -451,7 +451,7 @@ namespace BriviVik.Common.StockUnit
                 }
             }
             UIActionQueue.Enqueue(new StockUnitUIActionInfo { Flag = StockUnitUIActionFlag.Complete, CompleteEventArgs = completeEventArgs });
-            Log.Logger.Info($"策略单元:{completeEventArgs.Mapping.ID}, Push In ExecNotifyQueue");
+            CyvaNix.Log.Logger.Info($"策略单元:{completeEventArgs.Mapping.ID}, Push In ExecNotifyQueue");
         }
         /// <summary>
         /// Same supersede rule as the layer updates: only the newest data update per unit ID is

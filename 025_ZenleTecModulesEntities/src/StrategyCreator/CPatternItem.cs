@@ -786,14 +786,14 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
             return name.EndsWith(nameType.ToString(), true, null) || name.EndsWith(string.Format("{0}s", nameType), true, null);
         }
 
-        public static bool IsDefaultHideOrVolumeParam(ZenleTec.Modules.Entities.Tactic.CTacticsParameter tacticsParameter, BriviVik.Modules.Entities.ETraderVolumeRule ruleType = BriviVik.Modules.Entities.ETraderVolumeRule.None)
+        public static bool IsDefaultHideOrVolumeParam(ZenleTec.Modules.Entities.Tactic.CTacticsParameter tacticsParameter, BriviVik.Modules.Entities.ETraderVolumeRule ruleType = BriviVik.Modules.Entities.ETraderVolumeRule.Unknown)
         {
             return IsDefaultHideParam(tacticsParameter) || IsDefaultVolumeParam(tacticsParameter.DataType, tacticsParameter.Name, ruleType);
         }
 
-        public static bool IsDefaultVolumeParam(torsafen.NativeTBLDataType type, string name, BriviVik.Modules.Entities.ETraderVolumeRule ruleType = BriviVik.Modules.Entities.ETraderVolumeRule.None)
+        public static bool IsDefaultVolumeParam(torsafen.NativeTBLDataType type, string name, BriviVik.Modules.Entities.ETraderVolumeRule ruleType = BriviVik.Modules.Entities.ETraderVolumeRule.Unknown)
         {
-            if (ruleType == BriviVik.Modules.Entities.ETraderVolumeRule.None)
+            if (ruleType == BriviVik.Modules.Entities.ETraderVolumeRule.Unknown)
                 return IsDefaultTradeVolumeParam(type, name);
 
             // With a volume rule, only the exact parameter name for that rule, ignoring case, and

@@ -77,7 +77,7 @@ namespace ZenleTec.Services.Authen
             return ToQryResult(Authen.QryUserPrivilege(privilegeType));
         }
 
-        public PrivilegeQryResult QryTradeAccountPrivilege(string tradeId, long comdId, NativePrivilegeType privilegeType, bool qryNext)
+        public PrivilegeQryResult QryTradeAccountPrivilege(string tradeId, long comdId, NativePrivilegeType privilegeType, bool qryNext = false)
         {
             return ToQryResult(Authen.QryTradeAccountPrivilege(tradeId, (int)comdId, privilegeType, qryNext));
         }

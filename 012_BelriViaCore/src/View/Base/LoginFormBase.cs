@@ -13,6 +13,7 @@ using BelriVia.Core.ViewModel.Base;
 using LanroVik.Common;
 
 using BriviVik.Common;
+using BriviVik.Common.Interface;
 using BriviVik.Entities.SoftUser;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities.Bind;
@@ -21,6 +22,7 @@ using BriviVik.Modules.Services.Common;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Services.Authen;
+using CyvaNix.Common;
 using CyvaNix.Log;
 
 namespace BelriVia.Core.View.Base

@@ -49,6 +49,8 @@ using ZenleTec.Services.Authen;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Interfaces.Sys;
 using BriviVik.Common.CustomQuote;
+using ThemeType = BriviVik.Common.ThemeType;
+using CaptionButton = LanroVik.Forms.CaptionButton;
 
 namespace BelriVia.Core.View.Base
 {
@@ -127,7 +129,7 @@ namespace BelriVia.Core.View.Base
                 UseLocation = true,
                 Font = this.BarFont,
                 TextColor = this.BarColor,
-                Type = CaptionButtonType.Normal_54x25,
+                Type = CaptionButtonType.ImageBeforeText,
                 StringFormat = StringFormatOfSmlButton,
                 NormalState = bitmap,
                 Size = new Size(width, height),
@@ -158,7 +160,7 @@ namespace BelriVia.Core.View.Base
                 UseLocation = true,
                 Font = this.BarFont,
                 TextColor = this.BarColor,
-                Type = CaptionButtonType.Normal_54x50,
+                Type = CaptionButtonType.ImageAboveText,
                 StringFormat = StringFormatOfBigButton,
                 NormalState = bitmap,
                 Size = new Size(width, height),
@@ -930,6 +932,14 @@ namespace BelriVia.Core.View.Base
         }
 
         public virtual void ShowAddModulesForm(Form owner)
+        {
+        }
+
+        public virtual void HideModulesBox()
+        {
+        }
+
+        public virtual void SaveWorkspace(Form formPage, bool notPopSave)
         {
         }
 
@@ -1907,7 +1917,7 @@ namespace BelriVia.Core.View.Base
         {
             switch (themeType)
             {
-                case ThemeType.DarkBlue:
+                case ThemeType.Dark:
                     this.BackColor = Color.FromArgb(38, 38, 38);
                     this.MenuBackColor = Color.FromArgb(56, 56, 56);
                     this.MenuChecedOverColor = this.MenuForeColor = Color.FromArgb(240, 240, 240);
@@ -1917,7 +1927,7 @@ namespace BelriVia.Core.View.Base
                     this.BarColor = Color.FromArgb(180, 180, 180);
                     this.BorderBrush = new SolidBrush(Color.FromArgb(15, 15, 15));
                     break;
-                case ThemeType.LightBlue:
+                case ThemeType.White:
                     this.BackColor = Color.FromArgb(240, 240, 240);
                     this.MenuBackColor = Color.FromArgb(204, 204, 204);
                     this.MenuForeColor = Color.FromArgb(30, 30, 30);
@@ -1946,7 +1956,7 @@ namespace BelriVia.Core.View.Base
         /// </summary>
         private void SetStatusBarStyle(ThemeType themeType)
         {
-            if (themeType == ThemeType.DarkBlue)
+            if (themeType == ThemeType.Dark)
             {
                 isDarkText = false;
                 this.StatusForeColor = this.TitleColor = Color.FromArgb(221, 221, 221);
@@ -1971,13 +1981,13 @@ namespace BelriVia.Core.View.Base
             bool isWhite = false;
             switch (themeType)
             {
-                case ThemeType.DarkBlue:
+                case ThemeType.Dark:
                     backColorOver = Color.FromArgb(64, 64, 64);
                     backColorPress = Color.FromArgb(80, 80, 80);
                     textDisableColor = Color.FromArgb(112, 112, 112);
                     sepColor = Color.FromArgb(120, 120, 120);
                     break;
-                case ThemeType.LightBlue:
+                case ThemeType.White:
                     isWhite = true;
                     backColorOver = Color.FromArgb(208, 208, 208);
                     backColorPress = Color.FromArgb(192, 192, 192);
@@ -2051,7 +2061,7 @@ namespace BelriVia.Core.View.Base
         {
             if (this.defaultForm != null && this.xtraTabbedMdiManager1.Pages.Count > 0)
             {
-                this.xtraTabbedMdiManager1.Pages[this.defaultForm].Image = (System.Drawing.Image)(themeType == ThemeType.DarkBlue
+                this.xtraTabbedMdiManager1.Pages[this.defaultForm].Image = (System.Drawing.Image)(themeType == ThemeType.Dark
                     ? BriviVik.Common.Resources.home_w : BriviVik.Common.Resources.home_b);
             }
         }
@@ -2194,7 +2204,7 @@ namespace BelriVia.Core.View.Base
         {
             button.Size.Width = width;
             button.Size.Height = Win32Helper.DpiH(50);
-            button.Type = CaptionButtonType.Normal_54x50;
+            button.Type = CaptionButtonType.ImageAboveText;
 
             button.StringFormat = new StringFormat() { Alignment = StringAlignment.Center };
             button.ImageMargin = new Padding(0, -8, 0, 0);
@@ -2221,7 +2231,7 @@ namespace BelriVia.Core.View.Base
                 TextPressColor = this.MenuChecedOverColor,
                 BackColorOver = this.TitleBackColor,
                 BackColorPress = this.TitleBackColor,
-                Type = CaptionButtonType.Normal_40x25,
+                Type = CaptionButtonType.Text,
                 ToolTipText = toolTip,
                 Size = new Size(width, Win32Helper.DpiH(25)),
                 Margin = new Padding(0, 1, 1, 0)

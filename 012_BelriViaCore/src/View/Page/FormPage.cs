@@ -925,7 +925,7 @@ namespace BelriVia.Core.View.Page
         public virtual void Cleanup()
         {
         }
-        public void SetTheme(ThemeType themeType)
+        public void SetTheme(BriviVik.Common.ThemeType themeType)
         {
             this.BackColor = ThemeColors.GetBackColor(themeType);
         }

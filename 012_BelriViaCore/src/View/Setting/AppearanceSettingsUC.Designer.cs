@@ -258,10 +258,10 @@ namespace BelriVia.Core.View.Setting
         {
             switch (this.SysThemeType)
             {
-                case BriviVik.Common.ThemeType.Fluent_Dark_Blue:
+                case BriviVik.Common.ThemeType.Dark:
                     this.rdBlack.Checked = true;
                     break;
-                case BriviVik.Common.ThemeType.Fluent_Design_Blue:
+                case BriviVik.Common.ThemeType.White:
                     this.rdWhite.Checked = true;
                     break;
                 default:
@@ -290,14 +290,14 @@ namespace BelriVia.Core.View.Setting
         /// <returns>主题</returns>
         private BriviVik.Common.ThemeType GetThemeType()
         {
-            BriviVik.Common.ThemeType themeType = BriviVik.Common.ThemeType.Fluent_Design_Blue;
+            BriviVik.Common.ThemeType themeType = BriviVik.Common.ThemeType.White;
             if (this.rdBlack.Checked)
             {
-                themeType = BriviVik.Common.ThemeType.Fluent_Dark_Blue;
+                themeType = BriviVik.Common.ThemeType.Dark;
             }
             else if (this.rdWhite.Checked)
             {
-                themeType = BriviVik.Common.ThemeType.Fluent_Design_Blue;
+                themeType = BriviVik.Common.ThemeType.White;
             }
             else if (this.rdDefault.Checked)
             {

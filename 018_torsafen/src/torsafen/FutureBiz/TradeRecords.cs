@@ -26,7 +26,8 @@ namespace torsafen.FutureBiz
         public double price;
         public long insertTime;
         public OrderPriceType orderPriceType;
-        public int orderSource;
+        public string orderSource;
+        public int offset;
         public AimType aimType;
         public NativeInstructionType instructionType;
         public List<NativeCodeID> fillCodeIds = new List<NativeCodeID>();
@@ -97,15 +98,12 @@ namespace torsafen.FutureBiz
     }
 
     /// <summary>
-    /// Position as the counter reports it, one line per open date.
+    /// Position of one account held for one source (unit or strategy that opened it).
     /// </summary>
     public class NativeSourcePosition
     {
-        public NativeCodeID codeId;
-        public Direct direct;
-        public long volume;
-        public double price;
-        public int openDate;
+        public string createSource;
+        public PositionSizeRecord record = new PositionSizeRecord();
     }
 
     /// <summary>

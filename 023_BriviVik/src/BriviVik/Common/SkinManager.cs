@@ -5,7 +5,6 @@ using DevExpress.Utils.Win;
 using DevExpress.UserSkins;
 using DevExpress.XtraBars;
 using DevExpress.XtraTabbedMdi;
-using JaldalioCommon;
 
 namespace BriviVik.Common
 {

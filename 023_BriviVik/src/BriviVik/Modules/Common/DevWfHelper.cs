@@ -31,7 +31,6 @@ using BriviVik.Modules.Common.Model;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Services.PopupContents;
 using CyvaNix.Common;
 using CyvaNix.Log;
 

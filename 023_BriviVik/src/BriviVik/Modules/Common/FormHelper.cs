@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Entities.TreeModel;
 using BriviVik.Modules.Common.Interface;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Model.Settings;

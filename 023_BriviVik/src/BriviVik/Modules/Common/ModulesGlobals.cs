@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Entities.TreeModel;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Model.Settings;
 using CyvaNix.Common;

@@ -6,12 +6,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using BriviVik.Common;
-using BriviVik.Common.InfoTip;
-using BriviVik.Modules.Common.Navigation;
 using BriviVik.Modules.Interfaces;
 using ZenleTec.Services.Model.NativeSpi;
 using ZenleTec.Services.Tactic;
-using WeifenLuo.WinFormsUI.Docking;
+using BriviVik.Modules.Common.Forms;
 
 namespace CalvaVia.View.Common
 {

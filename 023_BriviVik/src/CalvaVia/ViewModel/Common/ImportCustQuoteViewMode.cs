@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.CustomQuote;
 using BriviVik.Common.Interface;
-using BriviVik.Modules.Common.Navigation;
-using BriviVik.Modules.Common.Services;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Interfaces;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BriviVik.Common.SysGlobals;
+using static BriviVik.Common.SysGlobals;
 
 namespace BriviVik.Modules.Common.Common
 {

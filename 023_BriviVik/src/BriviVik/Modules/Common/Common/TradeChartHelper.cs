@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using BriviVik.Common;
-using BriviVik.Common.SysGlobals;
+using static BriviVik.Common.SysGlobals;
 using ZenleTec.Modules.Entities.KChart;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;

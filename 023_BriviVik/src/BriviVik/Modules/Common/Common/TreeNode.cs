@@ -9,7 +9,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList.Columns;
 using torsafen;
 using BriviVik.Common;
-using BriviVik.Common.SysGlobals;
+using static BriviVik.Common.SysGlobals;
 
 namespace BriviVik.Modules.Common.Common
 {

@@ -5,7 +5,6 @@ using DevExpress.Data;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using ZenleTec.Main.ClientMessages;
 namespace BriviVik.Modules.Common.DevExpressEx
 {
     /// <summary>

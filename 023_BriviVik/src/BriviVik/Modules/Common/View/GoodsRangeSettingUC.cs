@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using BriviVik.Modules.Common.ViewModels;
-using tbnative = BriviVik.Services.TBNative;
+using tbnative = torsafen;
 
 namespace BriviVik.Modules.Common.View
 {
@@ -108,13 +108,13 @@ namespace BriviVik.Modules.Common.View
 		{
 			switch (ViewModel.DataRangeSetting.RangeType)
 			{
-				case tbnative.NativeDataRangeType.SAMPLE:
+				case tbnative.NativeDataRangeType.SAMPLESIZE:
 					rbSample.Checked = true;
 					break;
-				case tbnative.NativeDataRangeType.SINCE:
+				case tbnative.NativeDataRangeType.SPECIALCYCLE:
 					rbSince.Checked = true;
 					break;
-				// Any RangeType besides SAMPLE and SINCE shows as the date range.
+				// Any RangeType besides SAMPLESIZE and SPECIALCYCLE shows as the date range.
 				default:
 					rbDate.Checked = true;
 					break;
@@ -136,13 +136,13 @@ namespace BriviVik.Modules.Common.View
 			switch (rb.Name)
 			{
 				case "rbSample":
-					ViewModel.DataRangeSetting.RangeType = tbnative.NativeDataRangeType.SAMPLE;
+					ViewModel.DataRangeSetting.RangeType = tbnative.NativeDataRangeType.SAMPLESIZE;
 					break;
 				case "rbSince":
-					ViewModel.DataRangeSetting.RangeType = tbnative.NativeDataRangeType.SINCE;
+					ViewModel.DataRangeSetting.RangeType = tbnative.NativeDataRangeType.SPECIALCYCLE;
 					break;
 				case "rbDate":
-					ViewModel.DataRangeSetting.RangeType = tbnative.NativeDataRangeType.DATE;
+					ViewModel.DataRangeSetting.RangeType = tbnative.NativeDataRangeType.BEGINEND;
 					break;
 			}
 		}

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Base.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;

@@ -3,7 +3,6 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
-using TradeQuotesManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

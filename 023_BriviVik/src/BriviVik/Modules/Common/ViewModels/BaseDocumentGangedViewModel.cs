@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using DevExpress.Mvvm;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.WorkSpace;
 using ZenleTec.Modules.Interfaces;

@@ -1,11 +1,8 @@
 using BriviVik.Modules.Common.Common;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx.ViewModels;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
-using BriviVik.Services.Config;
 using torsafen;
-using ZenleTec.Modules.Enum;
 
 namespace BriviVik.Modules.Common.ViewModels
 {

@@ -6,7 +6,6 @@ using torsafen;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using BriviVik.Modules.Common.Views;
 
 namespace BriviVik.Modules.Common.ViewModels
 {

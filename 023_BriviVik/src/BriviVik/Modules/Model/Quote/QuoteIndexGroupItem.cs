@@ -1,7 +1,6 @@
 using DevExpress.Mvvm;
 using System;
 using System.Collections.Generic;
-using BriviVik.Modules.Quant.Interface.TacticEngine;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces.Tactic;
 using DalnoTia.Modules.Quote.Services;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using LanroVik.Base.Singleton;
 using BriviVik.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Model;

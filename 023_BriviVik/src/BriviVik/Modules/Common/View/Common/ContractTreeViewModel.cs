@@ -13,9 +13,7 @@ namespace BriviVik.Modules.Common.View.Common
     using BriviVik.Modules.Entities;
     using BriviVik.Modules.Model;
     using BriviVik.Modules.Services;
-    using BriviVik.Modules.Services.CodeID;
     using BriviVik.Modules.Services.Futures;
-    using BriviVik.Modules.Services.Quotes;
     using Log = CyvaNix.Log;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Interface;
-using BriviVik.Common.View;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;

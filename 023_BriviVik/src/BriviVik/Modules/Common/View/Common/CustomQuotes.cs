@@ -10,7 +10,6 @@ using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Common.View;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;

@@ -12,7 +12,6 @@ using torsafen;
 using BriviVik.Common;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
-using BriviVik.Services;
 using ZenleTec.Modules.Interfaces;
 using CyvaNix.Common;
 using System.Windows.Forms;

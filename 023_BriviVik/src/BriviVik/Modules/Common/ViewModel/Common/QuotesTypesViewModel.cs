@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DevExpress.Mvvm;
-using TBCommon;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
-using TBCommon;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using LanroVik;
-using LanroVik.CommandWrapper;
 using BriviVik.Common;
 using BriviVik.Modules.Common.ViewModel.Common;
 using CyvaNix.Common;

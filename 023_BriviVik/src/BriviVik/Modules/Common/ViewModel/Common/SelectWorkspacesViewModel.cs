@@ -4,7 +4,6 @@ using ZenleTec.Modules.Interfaces;
 using DevExpress.XtraGrid.Columns;
 using ZenleTec.Modules.Entities.TradeUnit;
 using System.ComponentModel;
-using ZenleTec.Services.BLL;
 
 namespace BriviVik.Modules.Common.ViewModel.Common
 {

@@ -5,7 +5,6 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Forms;
 using LanroVik;
-using LanroVik.CommandWrapper;
 using torsafen;
 using BriviVik.Common.Common;
 using CyvaNix.Common;

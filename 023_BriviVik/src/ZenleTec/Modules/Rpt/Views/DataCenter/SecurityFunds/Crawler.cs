@@ -16,7 +16,6 @@ using MiniBlinkPinvoke;
 using BriviVik.Base;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Properties;
-using TBService;
 using CyvaNix.Common;
 namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
 {

@@ -10,7 +10,6 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
     using System.Windows.Forms.Controls;
     using BriviVik.Common;
     using BriviVik.Common.Interface;
-    using BriviVik.Common.Interface.ModuleService;
     using BriviVik.Modules.Common;
     using BriviVik.Modules.Common.DataCenter.TradeData;
     using BriviVik.Modules.Services.Futures;

@@ -1,5 +1,4 @@
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.Tb.Rpt.Info;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules;
 using ZenleTec.Modules.Rpt;

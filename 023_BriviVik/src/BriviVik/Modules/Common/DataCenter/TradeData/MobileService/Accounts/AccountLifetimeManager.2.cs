@@ -1,4 +1,3 @@
-using BriviVik.Modules.Entities.Tb.Rpt.Info;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using System;

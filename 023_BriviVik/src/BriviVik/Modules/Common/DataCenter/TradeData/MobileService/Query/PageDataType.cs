@@ -1,8 +1,5 @@
-using BriviVik.Common.Entity;
 using BriviVik.Modules.Common.DataCenter.TradeData;
-using BriviVik.Modules.Common.Util;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 
 namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Query
 {
