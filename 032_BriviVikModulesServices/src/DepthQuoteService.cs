@@ -23,15 +23,15 @@ namespace BriviVik.Modules.Services
           public void onHistoryPeriod(NativeDatePeriod datePeriod)
           {
                // A period whose begin and end are both int.MaxValue clears the setting: subscribe
-               // type becomes NotSet and the section date becomes MinValue.
+               // type becomes Realtime and the section date becomes MinValue.
                if (datePeriod.begin == datePeriod.end && datePeriod.begin == int.MaxValue)
                {
-                    dataCenter.DatePeriodSetting.QuoteSubscribeType = Entities.Settings.EQuoteSubscribeType.NotSet;
+                    dataCenter.DatePeriodSetting.QuoteSubscribeType = Entities.Settings.EQuoteSubscribeType.Realtime;
                     dataCenter.DatePeriodSetting.SectionDate = DateTime.MinValue;
                }
-               else if (dataCenter.DatePeriodSetting.QuoteSubscribeType == Entities.Settings.EQuoteSubscribeType.TriggerDay)
+               else if (dataCenter.DatePeriodSetting.QuoteSubscribeType == Entities.Settings.EQuoteSubscribeType.Section)
                {
-                    // In TriggerDay mode only the begin date is used, as the section date.
+                    // In Section mode only the begin date is used, as the section date.
                     dataCenter.DatePeriodSetting.SectionDate = NormalCommon.GetDateFromNDate(datePeriod.begin);
                }
                else

@@ -106,7 +106,7 @@ namespace ZenleTec.Modules.Services
                 // everything has to be recompiled.
                 NativeError err = TacticService.Instance.Init(AppConfig.Instance.FormulaConfigPath, 
                     AppConfig.Instance.CurrentUserFormulaConfigPath, AppConfig.Instance.User.Code, ref versionList);
-                if (err.no != NativeErrCode.NATIVE_CODE_OK)
+                if (err.no != NativeErrCode.EN_OK)
                 {
                     msg = err.note;
                 }
@@ -200,7 +200,7 @@ namespace ZenleTec.Modules.Services
                 }
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Common, ENotifyMsgLevel.Middle, msg);
+                    CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Prompt, msg);
                 }
                 ShowProcessInfo("初始化公式列表...");
                 ServiceLocator.Current.GetInstance<ITacticManagerService>().Init();
@@ -335,7 +335,7 @@ namespace ZenleTec.Modules.Services
                         return string.Empty;
                     }
                     // Restricts read-tape replay when the user lacks the run-read-tape privilege.
-                    if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.NATIVE_PRIVILEGE_TYPE_RUN_QUANT_READ_TAPE).Enable)
+                    if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_QUANTPOSITION).Enable)
                     {
                         ServiceLocator.Current.GetInstance<IQuantReadTapeManagerService>().IsLimitUser = true;
                     }
@@ -345,7 +345,7 @@ namespace ZenleTec.Modules.Services
                     {
                         return string.Empty;
                     }
-                    if (AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.NATIVE_PRIVILEGE_TYPE_RUN_TRADENASSITANT_SETTING).Enable)
+                    if (AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_TRADEHELPER).Enable)
                     {
                         ShowProcessInfo("初始化交易助手...");
                         ServiceLocator.Current.GetInstance<ITradeAssistantService>().InitSettingToCore();

@@ -25,7 +25,7 @@ namespace ZenleTec.Modules.Services
         public int MaxValue { get; private set; }
         public void InitMaxValue()
         {
-            ZenleTec.Services.Model.Authen.PrivilegeQryResult maxGoods = ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.MaxGoods);
+            ZenleTec.Services.Model.Authen.PrivilegeQryResult maxGoods = ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PSA_REALSUBSCRIBE);
             MaxValue = maxGoods.Enable ? (int)maxGoods.Value : 200;
         }
 

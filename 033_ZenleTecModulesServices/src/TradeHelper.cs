@@ -195,7 +195,7 @@ namespace ZenleTec.Modules.Services
             orderReq.SrourceID = new torsafen.NativeSourceID();
             orderReq.SrourceID.id = (int)CreateSource;
             orderReq.SrourceID.name = CreateSource.GetDesciption();
-            orderReq.type = torsafen.NativePriceType.Limit;
+            orderReq.type = torsafen.NativePriceType.OT_LIMIT;
             orderReq.theoryPrice = CompetitorPrice;
 
             orderReq.price = OrderPrice;

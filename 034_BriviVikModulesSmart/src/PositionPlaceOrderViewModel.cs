@@ -17,7 +17,6 @@ using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Model;
 using ZenleTec.Modules.Trade.Services;
 using DalnoTia.Modules.Trader.Interface;
-using DalnoTia.Modules.Trader.Manager;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 

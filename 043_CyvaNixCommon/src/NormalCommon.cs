@@ -31,7 +31,7 @@ namespace CyvaNix.Common
 
         #region 时间
 
-        public static DateTime UnixMillTimeToDateTime(long millTime)
+        public static DateTime UnixMillTimeToDateTime(this long millTime)
         {
             return UnixEpoch.AddMilliseconds(millTime).ToLocalTime();
         }
@@ -41,12 +41,12 @@ namespace CyvaNix.Common
             return (long)(time.ToUniversalTime() - UnixEpoch).TotalMilliseconds;
         }
 
-        public static string UnixMillTimeToDateFormatString(long millTime, bool bSplit = true)
+        public static string UnixMillTimeToDateFormatString(this long millTime, bool bSplit = true)
         {
             return DateTimeToDateFormatString(UnixMillTimeToDateTime(millTime), bSplit);
         }
 
-        public static string UnixMillTimeToSecFormatString(long millTime, bool bSplit = true)
+        public static string UnixMillTimeToSecFormatString(this long millTime, bool bSplit = true)
         {
             return DateTimeToSecFormatString(UnixMillTimeToDateTime(millTime), bSplit);
         }
@@ -137,7 +137,7 @@ namespace CyvaNix.Common
         /// <summary>
         /// UTC 毫秒转为 yyyyMMdd
         /// </summary>
-        public static string UnitMillTimeToTimeTtDateString(long millTime)
+        public static string UnitMillTimeToTimeTtDateString(this long millTime)
         {
             return DateTimeToDateFormatString(UnixMillTimeToDateTime(millTime), false);
         }

@@ -26,7 +26,7 @@ namespace torsafen
         }
 
         /// <summary>The [Description] of a value, else its name.</summary>
-        public static string ConvertToDescription(Enum value)
+        public static string ConvertToDescription(this Enum value)
         {
             var field = value.GetType().GetField(value.ToString());
             var attrs = field == null ? null : (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);

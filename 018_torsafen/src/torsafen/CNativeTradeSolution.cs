@@ -45,6 +45,25 @@ namespace torsafen
         }
     }
 
+    /// <summary>
+    /// Batch optimisation: a queue of optimisation tasks, each reported by task id through a
+    /// CNativeMultiArgOptimizeSpi; the tasks and reports are kept under the optimisation-report folder.
+    /// </summary>
+    public partial class CNativeMultiArgOptimize : IDisposable
+    {
+        private readonly string m_optimizeRptArgs;
+
+        public CNativeMultiArgOptimize(string optimizeRptArgs)
+        {
+            m_optimizeRptArgs = optimizeRptArgs;
+        }
+
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+
     /// <summary>Report of a combination (portfolio) of strategy reports.</summary>
     public partial class CNativeReportCombo : IDisposable
     {

@@ -285,7 +285,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             if (IsActitive)
             {
-                AuthenService.PrivilegeDesc desc = AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_SLIDINGOPTIMIZE);
+                ZenleTec.Services.Model.Authen.PrivilegeQryResult desc = AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_SLIDINGOPTIMIZE);
                 if ((!desc.Enable))
                 {
                     IsActitive = false;

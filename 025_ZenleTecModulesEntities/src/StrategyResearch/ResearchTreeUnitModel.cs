@@ -42,7 +42,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 			this.GroupName = tradeunit.GroupName;
 			this.UnitName = tradeunit.UnitName;
 			this.TotalNum = tradeunit.OptimizeViewInfo.TotalNum;
-			this.TaskStateDesc = tradeunit.UnitStatus.GetDesciption();
+			this.TaskStateDesc = NormalCommon.GetDesciption(tradeunit.UnitStatus);
 
 			this.Goods = new ObservableCollection<ResearchTreeGoodsModel>();
 			//交易单元=主体+子项

@@ -553,10 +553,10 @@ namespace ZenleTec.Modules.Entities.Sys
             {
                 return string.Empty;
             }
-            // BaseLocalOffset is in milliseconds. The sign is printed separately because the
+            // BaseLocalOffset is in whole hours. The sign is printed separately because the
             // components of a negative TimeSpan are negative and d2 would not place the '-'
-            // correctly. For example, -28800000 gives "-08:00:00".
-            TimeSpan timeSpan = new TimeSpan(Math.Abs(CNativeEnumConvert.BaseLocalOffset(region))*TimeSpan.TicksPerMillisecond);
+            // correctly. For example, -8 gives "-08:00:00".
+            TimeSpan timeSpan = new TimeSpan(Math.Abs(CNativeEnumConvert.BaseLocalOffset(region))*TimeSpan.TicksPerHour);
             if (CNativeEnumConvert.BaseLocalOffset(region) < 0)
             {
                 return string.Format("-{0:d2}:{1:d2}:{2:d2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);

@@ -175,7 +175,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             for (int i = beginIndex; i < nCount; ++i)
             {
                 // Values count as equal within 0.000001 to absorb floating-point noise.
-                if (!(SequenceConfigValues[i] - src.SequenceConfigValues[i]).IsZero(0.000001d))
+                if (!NormalCommon.IsZero(SequenceConfigValues[i] - src.SequenceConfigValues[i], 0.000001d))
                     return true;
             }
             // Begin and end indexes matter only for exponential and Fibonacci sequences.
@@ -199,8 +199,8 @@ namespace ZenleTec.Modules.Entities.Tactic
             // Range is original plus or minus the percent, e.g. 20 with 10% and 1 digit gives 18
             // to 22.
             double dTempDiff = dOrignal * listValues[1] / 100;
-            double v1 = (dOrignal - dTempDiff).GetDoubleRound(nDigits);
-            double v2 = (dOrignal + dTempDiff).GetDoubleRound(nDigits);
+            double v1 = NormalCommon.GetDoubleRound(dOrignal - dTempDiff, nDigits);
+            double v2 = NormalCommon.GetDoubleRound(dOrignal + dTempDiff, nDigits);
             double dMax = Math.Max(v1, v2);
             double dMin = Math.Min(v1, v2);
             // Splits the range into count-1 gaps, e.g. 18 to 22 with count 5 gives step 1; a count
@@ -212,10 +212,10 @@ namespace ZenleTec.Modules.Entities.Tactic
             if (dStep < maxStep)
                 dStep = maxStep;
             else
-                dStep = dStep.GetDoubleRound(nDigits);
+                dStep = NormalCommon.GetDoubleRound(dStep, nDigits);
 
             // Rebuilt as seven entries: original, percent, count, digits, min, max, step.
-            SequenceConfigValues = new List<double> { dOrignal, listValues[1], listValues[2], nDigits, dMin, dMax, dStep.GetDoubleRound(6) };
+            SequenceConfigValues = new List<double> { dOrignal, listValues[1], listValues[2], nDigits, dMin, dMax, NormalCommon.GetDoubleRound(dStep, 6) };
             return true;
         }
 

@@ -349,7 +349,7 @@ namespace ZenleTec.Modules.Entities.Trade
         {
             MobileStrategyMonitorGoods data = new MobileStrategyMonitorGoods()
             {
-                CodeID =GoodsKey.ConvertToCodeID(),
+                CodeID =GoodsKey.ConvertToCodeID().id,
                 Code =Code,
                 Name =Name,
                 Category =Category,

@@ -713,14 +713,14 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // are left as they are.
             if (info.Times == Times) return result;
             Times = info.Times;
-            LastTime = info.LastTime.DateTimeToTimeFormatString();
+            LastTime = NormalCommon.DateTimeToTimeFormatString(info.LastTime);
             LastResult = info.LastResult;
             var history = info.LastApplyHistory;
             // A new optimization result may have no new order history. This still returns true,
             // because the result fields changed above.
             if (history == null || history.Times == ApplyTimes) return true;
             ApplyTimes = history.Times;
-            ApplyTime = history.LastTime.DateTimeToTimeFormatString();
+            ApplyTime = NormalCommon.DateTimeToTimeFormatString(history.LastTime);
             PrePosition = history.PrePosition;
             return true;
         }

@@ -173,7 +173,7 @@ namespace BriviVik.Modules.Services.Common
         private bool m_bNeedRefreshConnectStatus = true;
 
         //检查连接情况的服务类型集合
-        private List<NativeServiceType> m_lsCheckConnectServerTypes = new List<NativeServiceType>() { NativeServiceType.kRealTime, NativeServiceType.kHistory, NativeServiceType.NativeServiceTypeDepthQuote };
+        private List<NativeServiceType> m_lsCheckConnectServerTypes = new List<NativeServiceType>() { NativeServiceType.kRealTime, NativeServiceType.kHistory, NativeServiceType.kStockSnap };
 
         private ConcurrentDictionary<NativeMarketType, bool> isFirstConnected = new ConcurrentDictionary<NativeMarketType, bool>();
     }

@@ -366,7 +366,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                 }
                 if (!string.IsNullOrEmpty(userInfo))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.NML_WARN, userInfo, 2, ENotifyMsgId.NMID_NO_OPER);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, userInfo, 2, ENotifyMsgId.G_MSG_ID_DEFAULT);
                 }
             }
         }

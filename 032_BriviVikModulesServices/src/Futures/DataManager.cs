@@ -352,7 +352,7 @@ namespace BriviVik.Modules.Services.Futures
                 NativeCommon.setSystemEventMaskType((int)NativeSystemEventType.SE_MsgNotify);
             }
             this.SubscribeAll();
-            this.ReqNativeSystemEvent(NativeSystemEventType.SystemEvent_Access_Login_Cache, 1);
+            this.ReqNativeSystemEvent(NativeSystemEventType.SE_AfterSoftLogin, 1);
         }
 
         public void ReqSoftReset(bool isResetOther)

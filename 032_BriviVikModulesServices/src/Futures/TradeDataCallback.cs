@@ -571,15 +571,15 @@ namespace BriviVik.Modules.Services.Futures {
 						SoundHelper.PlaySound(SoundIDs.Trade_SendOrder);
 					}
 				}
-			} else if(order.status == OrderStatus.Order_sCancel || order.status == OrderStatus.Cancelled) {
+			} else if(order.status == OrderStatus.PartiallyCancelled || order.status == OrderStatus.Cancelled) {
 				SoundHelper.PlaySound(SoundIDs.Trade_SendCancelOrder);
 				htSendOrder.Remove(order.orderNo);
-			} else if(order.status == OrderStatus.Order_Punished) {
+			} else if(order.status == OrderStatus.PartiallyFilled) {
 				SoundHelper.PlaySound(SoundIDs.Trade_Success);
-			} else if(order.status == OrderStatus.Order_PunishedReverse) {
+			} else if(order.status == OrderStatus.Filled) {
 				SoundHelper.PlaySound(SoundIDs.Trade_Success);
 				htSendOrder.Remove(order.orderNo);
-			} else if(order.status == OrderStatus.Order_Rejected) {
+			} else if(order.status == OrderStatus.SysCancelled) {
 				SoundHelper.PlaySound(SoundIDs.Trade_Error);
 			}
 			// Every order is queued whatever its status. The branches above only pick sounds.

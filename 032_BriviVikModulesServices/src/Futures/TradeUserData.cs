@@ -297,9 +297,9 @@ namespace BriviVik.Modules.Services.Futures
 
         public static TradeUserEntity GetTradeUser(NativeInterLoginId loginId, NativeTradingDataReqFlag flag)
         {
-            // RQF_TGW_ID is compared for equality, not as a flag. Combined flags fall through to
-            // the RQF_SIMULATE check or to the exact-key lookup.
-            if (flag == NativeTradingDataReqFlag.RQF_TGW_ID)
+            // TDR_Import (records known only by trade ID) is compared for equality, not as a flag.
+            // Combined flags fall through to the TDR_Simulator check or to the exact-key lookup.
+            if (flag == NativeTradingDataReqFlag.TDR_Import)
             {
                 return GetTradeUser(loginId.id);
             }

@@ -30,12 +30,11 @@ namespace BriviVik.Modules.Services.Futures
             switch (user.AccountStatus)
             {
                 case NativeAccountStatus.AS_NULL:
-                case NativeAccountStatus.AS_OFFLINE:
-                case NativeAccountStatus.AS_MODIFIED:
-                case NativeAccountStatus.AS_LOGOUTING:
+                case NativeAccountStatus.AS_DISCONNCTED:
+                case NativeAccountStatus.AS_AUTHENTCATE_FAILED:
                 case NativeAccountStatus.AS_LOGOUT:
-                case NativeAccountStatus.AS_ERROR:
-                case NativeAccountStatus.AS_SEND_FAILED:
+                case NativeAccountStatus.AS_LOGIN_FAILED:
+                case NativeAccountStatus.AS_CONNCT_FAILED:
                     return false;
                 default:
                     return true;

@@ -163,17 +163,17 @@ namespace BriviVik.Modules.Services.Option
             }
             for (int i = 0; i < TShapeTickEntities.Count; i++)
             {
-                TShapeTickEntities[i].eStrikePriceType = StrikePriceType.OTM;
+                TShapeTickEntities[i].eStrikePriceType = StrikePriceType.Normal;
                 // Rows down to the chosen index count as in the money; with descending strikes
                 // these are the higher strikes.
                 TShapeTickEntities[i].InTheMoney = i <= atmIndex; 
             }
             // The row after the chosen one is marked at the money and the chosen one in the money;
-            // when the chosen row is last, every row stays OTM.
+            // when the chosen row is last, every row stays Normal.
             if (TShapeTickEntities.Count > atmIndex + 1)
             {
-                TShapeTickEntities[atmIndex + 1].eStrikePriceType = StrikePriceType.ATM;
-                TShapeTickEntities[atmIndex ].eStrikePriceType = StrikePriceType.ITM;
+                TShapeTickEntities[atmIndex + 1].eStrikePriceType = StrikePriceType.MaxOfLess;
+                TShapeTickEntities[atmIndex ].eStrikePriceType = StrikePriceType.MinOfGreater;
             }
             
         }

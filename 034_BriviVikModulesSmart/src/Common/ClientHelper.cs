@@ -5,16 +5,12 @@ using BriviVik.Common;
 using torsafen;
 using ZenleTec.Services;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Entities.Enums;
 using BriviVik.Modules.Services;
 using DevExpress.XtraEditors;
-using BriviVik.TradeService.Model;
-using BriviVik.Modules.Common.TradeMessage;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Services.Model.TradeAccount;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
-using CyvaNix.TBExtension;
 using DevExpress.Utils.Serializing.Helpers;
 
 namespace BriviVik.Modules.Smart.Common

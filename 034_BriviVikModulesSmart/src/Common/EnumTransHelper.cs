@@ -1,20 +1,12 @@
 using DevExpress.XtraGrid.Columns;
 using torsafen;
-using BriviVik.Modules.Entities.CrafSign;
-using BriviVik.Modules.Entities.Vm;
-using BriviVik.Modules.Entities.Enums;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.Common;
-using BriviVik.Modules.Model.AppSkins;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Entities.Dynamic;
 using BriviVik.Modules.Model.Settings;
 using BriviVik.Modules.Services.Futures;
 using SELREREX.TradeChart;
 using static BriviVik.Modules.Services.Futures.TradeMessageData;
-using BriviVik.TradeService.Model;
-using BriviVik.Modules.Services.Futures.QuoteData;
 using ZenleTec.Services.Model.TradeAccount;
 using ZenleTec.Services.Model.Trade;
 

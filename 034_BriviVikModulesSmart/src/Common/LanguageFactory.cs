@@ -3,7 +3,6 @@ using System.Threading;
 using System.Globalization;
 using System.Resources;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Common.Attributes;
 
 namespace BriviVik.Modules.Smart.Common
 {

@@ -2,7 +2,6 @@ using BriviVik.Modules.Entities;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Model;
 using DalnoTia.Modules.Trader.Interface;
-using BriviVik.Modules.Common.Entities;
 
 namespace BriviVik.Modules.Smart.Interface
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using TB.ComponentModel;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Interface;
-using BriviVik.Modules.Services.Biz;
 using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Smart.Interface

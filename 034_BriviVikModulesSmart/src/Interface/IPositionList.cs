@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
-using DalnoTia.Modules.Trader.Entities;
 using torsafen;
 
 namespace BriviVik.Modules.Smart.Interface

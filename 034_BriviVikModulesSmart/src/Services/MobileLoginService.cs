@@ -10,7 +10,6 @@ namespace BriviVik.Modules.Smart.Services
     using torsafen;
     using BriviVik.Common.Interface;
     using BriviVik.Modules.Entities;
-    using BriviVik.Modules.Service;
     using BriviVik.Modules.Services;
     using BriviVik.Modules.Services.DAL;
     using BriviVik.Modules.Services.Futures;

@@ -18,7 +18,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using CyvaNix.Common;
-using CyvaNix.Request;
 
 namespace BriviVik.Modules.Smart.ViewModels
 {

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using BriviVik.Base.Utils;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Trade;
 using DevExpress.Mvvm;
 using DevExpress.Data;
 using BriviVik.Modules.Common.ViewModels;

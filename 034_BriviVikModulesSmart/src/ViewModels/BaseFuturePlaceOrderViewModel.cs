@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx.Reference;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.QuickTradeBoard;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.StrategyCreator;
@@ -15,7 +13,6 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.Model;
 using DalnoTia.Modules.Trader.Services;
 using DalnoTia.Modules.Trader.ViewModel;
-using BriviVik.Modules.EntitiesEx.OptionalStrategy;
 using System.Collections.Concurrent;
 
 namespace BriviVik.Modules.Smart.ViewModels

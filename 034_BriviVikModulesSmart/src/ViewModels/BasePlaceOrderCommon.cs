@@ -9,13 +9,9 @@ using torsafen;
 using torsafen.FutureBiz;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Model;
-using BriviVik.Modules.Common.Entities;
 using BriviVik.Modules.Common.Interface;
-using BriviVik.Modules.Common.Locale;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Futures;
@@ -27,15 +23,11 @@ using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.Common;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
-using ZenleTec.Modules.Interfaces.Tick;
 using ZenleTec.Modules.Interfaces.Trade;
 using ZenleTec.Modules.Trade.Views;
 using ZenleTec.Modules.Trade.Views.TradeCenter;
-using ZenleTec.Modules.Trade.Views.TradeCenter.Entities;
-using CyvaNix.Encode;
 using BriviVik.Modules.Common;
 using DevExpress.Mvvm;
-using BriviVik.Model.DataCenter;
 
 namespace BriviVik.Modules.Smart.ViewModels
 {

@@ -19,7 +19,6 @@ using BriviVik.Modules.Smart.Common;
 using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Model;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using BriviVik.Modules.Trade.Services;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -32,7 +31,6 @@ using DalnoTia.Modules.Smart.Services;
 using CyvaNix.Common;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Modules.Entities.Tactic;
-using BriviVik.Modules.Entities.EntitiesEx;
 using ZenleTec.Modules.Entities.Insert;
 using BriviVik.Modules.Services;
 

@@ -2,7 +2,6 @@ using System.IO.Compression;
 using System.Windows.Forms;
 
 using torsafen;
-using BriviVik.Modules.Entities.KeyCode;
 using BriviVik.Modules.Entities;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Drawing.Imaging;

@@ -14,7 +14,6 @@ using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Services.Service;
 using CyvaNix.Common;
 using CyvaNix.Log;
 

@@ -9,10 +9,7 @@ using torsafen;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Entities;
 using System.ComponentModel;
-using BriviVik.Modules.Entities.Enum;
-using BriviVik.Modules.Interfaces.Services.Authen;
 using Microsoft.Practices.ServiceLocation;
-using BriviVik.Modules.Entities.KeyCode;
 using ZenleTec.Services.Authen;
 using BriviVik.Common;
 

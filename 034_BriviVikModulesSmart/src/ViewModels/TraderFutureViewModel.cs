@@ -4,14 +4,10 @@ using System.Linq;
 using DevExpress.Mvvm;
 using System.Windows.Threading;
 using DevExpress.Mvvm.POCO;
-using TB.ComponentModel;
 
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Base;
 using DevExpress.Data;
-using QuasaTec;
-using BriviVik.Services;
 using BriviVik.Common;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Common;
@@ -22,10 +18,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using BriviVik.Modules.Model;
 using DalnoTia.Modules.Trader.Interface;
-using BriviVik.Modules.Trade.Service;
 using DalnoTia.Modules.Trader.ViewModel;
-using BriviVik.Modules.Trade.Interface;
-using DalnoTia.Modules.Trader.Comm;
 using DalnoTia.Modules.Trader;
 
 namespace BriviVik.Modules.Smart.ViewModels

@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -34,7 +35,12 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:390
         public torsafen.NativeError ChangeStrategyNameAndRemark(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
         {
-            throw new NotSupportedException();
+            var e = StrategyStore.Find(arg0);
+            if (e == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            e.Name = arg1;
+            e.Remark = arg2;
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:696
@@ -46,7 +52,11 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:341
         public NativeError CheckLegalForm(string arg0, string arg1)
         {
-            throw new NotSupportedException();
+            var e = StrategyStore.Find(new CNativeStrategyKey { author = arg0, strName = arg1, type = NativeStrategyType.EStrategyType_UserFormula })
+                ?? StrategyStore.Find(new CNativeStrategyKey { author = arg0, strName = arg1, type = NativeStrategyType.EStrategyType_UserFunction });
+            if (e == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, arg1 + " 不存在");
+            return e.Compiled ? new NativeError() : new NativeError((NativeErrCode)(-1), arg1 + " 需要重新编译");
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:647
@@ -70,37 +80,42 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:505
         public torsafen.NativeError CompileAllFormula(string arg0, object arg1)
         {
-            throw new NotSupportedException();
+            return CompileEach(StrategyStore.All(arg0, false).Select(s => s.GetKey()).ToList(), arg1 as CNativeCompilerSpi);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:500
         public torsafen.NativeError CompileAllFunction(string arg0, object arg1)
         {
-            throw new NotSupportedException();
+            return CompileEach(StrategyStore.All(arg0, true).Select(s => s.GetKey()).ToList(), arg1 as CNativeCompilerSpi);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:475
         public torsafen.NativeError CompileFormula(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1)
         {
-            throw new NotSupportedException();
+            return StrategyStore.Compile(arg0, arg1);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:491
         public torsafen.NativeError CompileFormulaInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2)
         {
-            throw new NotSupportedException();
+            return CompileEach(arg1, arg2);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:486
         public torsafen.NativeError CompileFunctionInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
         {
-            throw new NotSupportedException();
+            var err = CompileEach(arg1, arg2);
+            CompileEach(arg3, arg2);
+            return err;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:470
         public torsafen.NativeError CompileFunctionWithAffected(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2)
         {
-            throw new NotSupportedException();
+            var err = StrategyStore.Compile(arg0, arg1);
+            foreach (var key in arg2 ?? new List<CNativeStrategyKey>())
+                StrategyStore.Compile(key, arg1);
+            return err;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:714
@@ -118,13 +133,13 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:359
         public torsafen.NativeError DeleteFormula(torsafen.CNativeStrategyKey arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            return Delete(arg0);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:354
         public torsafen.NativeError DeleteFunction(torsafen.CNativeStrategyKey arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, bool arg2)
         {
-            throw new NotSupportedException();
+            return Delete(arg0);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:616
@@ -172,13 +187,13 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:116
         public void GetAllFormulas(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
         {
-            throw new NotSupportedException();
+            arg1.AddRange(StrategyStore.All(arg0, false));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:111
         public void GetAllFunctions(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
         {
-            throw new NotSupportedException();
+            arg1.AddRange(StrategyStore.All(arg0, true));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:758
@@ -196,13 +211,15 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:514
         public System.Collections.Generic.List<string> GetAuthors()
         {
-            throw new NotSupportedException();
+            lock (StrategyStore.Entries)
+                return StrategyStore.Entries.Select(e => e.Key.author).Distinct().ToList();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:226
         public string GetContent(torsafen.CNativeStrategyKey arg0)
         {
-            throw new NotSupportedException();
+            var e = StrategyStore.Find(arg0);
+            return e == null ? string.Empty : e.Content;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
@@ -250,7 +267,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:320
         public torsafen.CNativeStrategy GetStrategy(torsafen.CNativeStrategyKey arg0)
         {
-            throw new NotSupportedException();
+            return StrategyStore.Wrap(StrategyStore.Find(arg0));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:667
@@ -310,7 +327,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
         public NativeError Init(string arg0, string arg1, string arg2, ref System.Collections.Generic.List<string> arg3)
         {
-            throw new NotSupportedException();
+            StrategyStore.UserName = arg2 ?? string.Empty;
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:676
@@ -334,7 +352,10 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:298
         public torsafen.NativeError NewFormula(string arg0, string arg1, string arg2, bool arg3, ref torsafen.CNativeStrategyKey arg4)
         {
-            throw new NotSupportedException();
+            var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFormula, arg0, arg1, arg2, ref arg4);
+            if (err.Succcess)
+                StrategyStore.Find(arg4).ShowInMain = arg3;
+            return err;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
@@ -346,7 +367,10 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
         public torsafen.NativeError NewFunction(string arg0, string arg1, string arg2, torsafen.NativeTBLReturnType arg3, ref torsafen.CNativeStrategyKey arg4)
         {
-            throw new NotSupportedException();
+            var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFunction, arg0, arg1, arg2, ref arg4);
+            if (err.Succcess)
+                StrategyStore.Find(arg4).ReturnType = arg3;
+            return err;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
@@ -412,7 +436,13 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:369
         public torsafen.NativeError SaveStrategy(torsafen.CNativeStrategyKey arg0, string arg1)
         {
-            throw new NotSupportedException();
+            var e = StrategyStore.Find(arg0);
+            if (e == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            e.Content = arg1 ?? string.Empty;
+            e.Compiled = false;
+            e.Modified = DateTimeOffset.Now.ToUnixTimeSeconds();
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:686
@@ -424,7 +454,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:100
         public torsafen.NativeError SetSeriesVarMaxLength(bool arg0, ulong arg1)
         {
-            throw new NotSupportedException();
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:637
@@ -461,6 +491,29 @@ namespace torsafen
         public torsafen.NativeError UpdateTradeLineSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeTradeLineSetting arg1)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>Compiles each strategy; the result is the first failure, else success.</summary>
+        private static NativeError CompileEach(List<CNativeStrategyKey> keys, CNativeCompilerSpi spi)
+        {
+            var result = new NativeError();
+            foreach (var key in keys ?? new List<CNativeStrategyKey>())
+            {
+                var err = StrategyStore.Compile(key, spi);
+                if (result.Succcess)
+                    result = err;
+            }
+            return result;
+        }
+
+        private static NativeError Delete(CNativeStrategyKey key)
+        {
+            var e = StrategyStore.Find(key);
+            if (e == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            lock (StrategyStore.Entries)
+                StrategyStore.Entries.Remove(e);
+            return new NativeError();
         }
     }
 }

@@ -62,7 +62,7 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Rpt/COptimizeSetting.cs:144
-        public object GetOptimizeTargets()
+        public string[] GetOptimizeTargets()
         {
             throw new NotSupportedException();
         }
@@ -92,7 +92,7 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:240, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/SetParamRangeViewModel.cs:159
-        public object GetStrategyParamOptimize()
+        public torsafen.NativeStrategyParamOptimize[] GetStrategyParamOptimize()
         {
             throw new NotSupportedException();
         }
@@ -110,7 +110,7 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:268, 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:174
-        public object GetTradeLineSettingInfo()
+        public torsafen.NativeTradeLineSetting GetTradeLineSettingInfo()
         {
             throw new NotSupportedException();
         }

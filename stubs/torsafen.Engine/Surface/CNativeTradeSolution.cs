@@ -79,8 +79,14 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:105, 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:281
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:105
         public void GetTradeSetting(ref torsafen.NativeStrategyArgParam[] arg0)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:280
+        public void GetTradeSetting(ref torsafen.NativeStrategyTradeSetting arg0)
         {
             throw new NotSupportedException();
         }

@@ -3762,8 +3762,8 @@ namespace BelriVia.Core.View.Base
                                     noticeText.Visible = true;
                                     break;
                                 }
-                            case NotifyDataTypeConsts.NotifyDataType.Url:
-                            case NotifyDataTypeConsts.NotifyDataType.Html:
+                            case NotifyDataTypeConsts.NotifyDataType.TextLinkUrl:
+                            case NotifyDataTypeConsts.NotifyDataType.BrowserUrl:
                             case NotifyDataTypeConsts.NotifyDataType.Image:
                                 {
                                     int width, height;

@@ -194,7 +194,7 @@ namespace BelriVia.Core.View.Bind
             IsPhoneBinded = !string.IsNullOrEmpty(m_phoneShow);
 
 
-            m_wechartSocial = DefineHelper.Instance.BindInfo.GetBindSocial(LoginTypeE.WeChart);
+            m_wechartSocial = DefineHelper.Instance.BindInfo.GetBindSocial(UserBindInfo.WechartTypeValue);
             IsWechartBinded = !string.IsNullOrEmpty(m_wechartSocial);
             // "N0" adds thousands separators and no decimals, e.g. 1234567 becomes "1,234,567".
             AssetCredit = CyvaNix.Common.DefineHelper.Instance.BindInfo.AssetCredit.ToString("N0");
@@ -418,7 +418,7 @@ namespace BelriVia.Core.View.Bind
             }
             // The local cache is set before the refresh, because refreshBindStatus reads only from
             // BindInfo.
-            DefineHelper.Instance.BindInfo.DtUserBindSocials[LoginTypeE.WeChart] = qrinfoNew.unionid;
+            DefineHelper.Instance.BindInfo.DtUserBindSocials[UserBindInfo.WechartTypeValue] = qrinfoNew.unionid;
             m_userService.RefreshChcheWechatName();
             refreshBindStatus();
             MessageBox.Show("微信换绑成功", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -441,7 +441,7 @@ namespace BelriVia.Core.View.Bind
                 return;
             }
 
-            DefineHelper.Instance.BindInfo.DtUserBindSocials[LoginTypeE.WeChart] = qrinfo.unionid;
+            DefineHelper.Instance.BindInfo.DtUserBindSocials[UserBindInfo.WechartTypeValue] = qrinfo.unionid;
             m_userService.RefreshChcheWechatName();
             refreshBindStatus();
         }

@@ -82,7 +82,7 @@ namespace BriviVik.Modules.Services.Option.CalcProbability
                 // property. FindMinValidDays skips target orders.
                 var liveTick = it.GetCheckableWrappedTick().ExternWrappedTick;
                 var cp = liveTick.GetContractProperty();
-                var direct = (it.Direct == ChooseBuySellType.BUY || it.Direct == ChooseBuySellType.BUYCLOSE)
+                var direct = (it.Direct == ChooseBuySellType.CALL_BUY || it.Direct == ChooseBuySellType.PUT_BUY || it.Direct == ChooseBuySellType.Buy_Target)
                     ? 1.0
                     : -1.0;
 

@@ -1,14 +1,12 @@
 using DevExpress.Mvvm;
 using System.Linq;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Smart.Interface;
-using BriviVik.Services;
 using CyvaNix.Common;
 
 namespace BriviVik.Modules.Smart.ViewModels.Common

@@ -93,7 +93,7 @@ namespace BriviVik.Modules.Services
             if (msgs.Any() == false) return;
             // A message is sent only if it has a type, that type is enabled in the settings, and
             // it is not aimed at the native terminal. The list is materialised before any send.
-            foreach (var appMessageClr in msgs.Where(x => x.MsgType.HasValue && SettingContains((ENotifyMsgType) x.MsgType.Value) && x.TerminalType != (int) NativeTerminalType.NtyNative)
+            foreach (var appMessageClr in msgs.Where(x => x.MsgType.HasValue && SettingContains((ENotifyMsgType) x.MsgType.Value) && x.TerminalType != (int) NativeTerminalType.TT_Local)
                 .Select(x => CreateDefaultMessage(new MobileMsgResponseDataItem(x, (ENotifyMsgType) x.MsgType.Value), x.TerminalType)).ToArray())
             {
                 mobileService.pushMessage(appMessageClr);
@@ -108,7 +108,7 @@ namespace BriviVik.Modules.Services
 		private bool SettingContains(ENotifyMsgType type)
         {
             // Settings decide which notification types reach the phone. Screening events are gated
-            // through the NmtPublish type.
+            // through the strategy-alert (G_MSG_STRATEGY_ALERT) type.
             return setting.HsUpdateTypes.Contains(type);
         }
 
@@ -202,7 +202,7 @@ namespace BriviVik.Modules.Services
         /// </summary>
         public void PushStockPick(IEnumerable<ScreenGoodsResultModel> goods)
         {
-            // Unlike the event variants, this path is not gated by the NmtPublish setting.
+            // Unlike the event variants, this path is not gated by the strategy-alert setting.
             PushCore(goods, EventPublishTopic);
         }
 
@@ -213,7 +213,7 @@ namespace BriviVik.Modules.Services
         {
             // Screening events are forwarded only when publish notifications are enabled in the
             // settings.
-            if (SettingContains(ENotifyMsgType.NmtPublish)) 
+            if (SettingContains(ENotifyMsgType.G_MSG_STRATEGY_ALERT)) 
             {
                 PushCore(goods, EventPublishTopic);
             }
@@ -224,7 +224,7 @@ namespace BriviVik.Modules.Services
         /// </summary>
         public void PushStockPickExOnEvent(IEnumerable<ScreenGoodsResultModel> goods)
         {
-            if (SettingContains(ENotifyMsgType.NmtPublish))
+            if (SettingContains(ENotifyMsgType.G_MSG_STRATEGY_ALERT))
             {
                 // Uses the multi-task topic, whose results are grouped by task and marked with
                 // override and finished flags.
@@ -302,7 +302,7 @@ namespace BriviVik.Modules.Services
             private TimeSpan GetMinPeriod(string topic)
             {
                 // The privilege value is taken as a number of seconds.
-                return TimeSpan.FromSeconds((double)AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.NptScreenTimeInterval).Value);
+                return TimeSpan.FromSeconds((double)AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_WECHAT_INTERVAL).Value);
             }
 
             private bool TryPopBody(TopicBody body)
@@ -380,7 +380,7 @@ namespace BriviVik.Modules.Services
                                 {
                                     // Screening results are always addressed to the phone
                                     // terminal, whatever terminal the source used.
-                                    service.mobileService.pushMessage(CreateMessageBody(body.Topic, sendbody, NativeTerminalType.NtyPhone));
+                                    service.mobileService.pushMessage(CreateMessageBody(body.Topic, sendbody, NativeTerminalType.TT_App));
                                 }
                             }
                         }
@@ -393,7 +393,7 @@ namespace BriviVik.Modules.Services
                         // become three messages of 50, 50 and 20.
                         for (var i = 0; i < count; i += 50)
                         {
-                            service.mobileService.pushMessage(CreateMessage(body.Topic, list.GetRange(i, Math.Min(count - i, 50)), NativeTerminalType.NtyPhone));
+                            service.mobileService.pushMessage(CreateMessage(body.Topic, list.GetRange(i, Math.Min(count - i, 50)), NativeTerminalType.TT_App));
                         }
                     }
                     return true;

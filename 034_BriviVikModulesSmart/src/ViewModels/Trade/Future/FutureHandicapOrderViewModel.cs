@@ -14,7 +14,6 @@ using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Model;
-using BriviVik.Services.Base;
 
 using torsafen;
 using torsafen.FutureBiz;

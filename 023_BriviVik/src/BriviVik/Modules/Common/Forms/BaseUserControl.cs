@@ -16,6 +16,8 @@ using BriviVik.Modules.Model;
 using BriviVik.Modules.Common.ViewModels;
 using ZenleTec.Services.Authen;
 using torsafen;
+// ThemeColors sends BriviVik.Common.ThemeType on ThemeSettingChanged; the Model enum of the same name is another one.
+using ThemeType = BriviVik.Common.ThemeType;
 
 namespace BriviVik.Modules.Common.Forms
 {

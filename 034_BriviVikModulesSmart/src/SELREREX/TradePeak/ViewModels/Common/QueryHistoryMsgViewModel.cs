@@ -8,7 +8,6 @@ using torsafen;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Smart.Interface;
-using BriviVik.Modules.Smart.View.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Smart.ViewModels.Common;
 using BriviVik.Modules.Services;
