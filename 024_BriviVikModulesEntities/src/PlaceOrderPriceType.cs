@@ -71,6 +71,36 @@ namespace BriviVik.Modules.Entities
         [Description("最优价转限价(中金所)")]
         OtFutrOneLevelToLimit = 23,
 
+        // 下单面板价格选项(BriviVik.Modules.Model.PlaceOrderPriceTypeList)
+        [Description("本方高价")]
+        MyTopPrice = 24,
+        [Description("本方低价")]
+        MyBottomPrice = 25,
+        [Description("中间价")]
+        Midrange = 26,
+        [Description("均价")]
+        Average = 27,
+        [Description("涨停价即时")]
+        TopIns = 28,
+        [Description("跌停价即时")]
+        BottomIns = 29,
+        [Description("右侧即时")]
+        RIns = 30,
+        [Description("左侧即时")]
+        LIns = 31,
+        [Description("可卖0")]
+        SellAble0 = 32,
+        [Description("可卖3")]
+        SellAble3 = 33,
+        [Description("可卖6")]
+        SellAble6 = 34,
+        [Description("可卖9")]
+        SellAble9 = 35,
+        [Description("可买3")]
+        BusyAble3 = 36,
+        [Description("可买6")]
+        BusyAble6 = 37,
+
     }
 
     /// <summary>

@@ -178,7 +178,7 @@ namespace BriviVik.Modules.Services
             foreach (var deal in deals) //总账户时，to_Capital不能保证为最新的，现根据deals统计
             {
                 // Only deals that change a position are counted.
-                if (deal.Direct.IsPosChange())
+                if (deal.Direct.IsBuy() || deal.Direct.IsSell())
                 {
                     KeyValuePair<long, long> kv = new KeyValuePair<long, long>(deal.TradeAccount.hashCode, deal.CodeID.id);
                     if (!map.ContainsKey(kv))

@@ -69,7 +69,7 @@ namespace BriviVik.Modules.Services
             SQLiteParameter[] parm = new SQLiteParameter[]
             {
                 new SQLiteParameter("@UserName", userName),
-                new SQLiteParameter("@OperateType", (int)OperateType.Open),
+                new SQLiteParameter("@OperateType", DbType.Int32) { Value = (int)OperateType.Open },
                 new SQLiteParameter("@BeginTime", date.Date),
                 new SQLiteParameter("@EndTime", date.Date.AddDays(1)),
             };

@@ -24,6 +24,9 @@ namespace torsafen
         internal static XElement Market { get { return market ?? (market = XElement.Load(Path.Combine(DataDir, "market.xml"))); } }
         internal static XElement Account { get { return Users.Element("account"); } }
 
+        /// <summary>Every fill of the simulated account, with the account's closed profit after it.</summary>
+        internal static readonly List<KeyValuePair<FutureBiz.Trade, double>> Fills = new List<KeyValuePair<FutureBiz.Trade, double>>();
+
         internal static double Num(XElement e, string name)
         {
             return double.Parse((string)e.Attribute(name), CultureInfo.InvariantCulture);

@@ -58,12 +58,13 @@ namespace torsafen
             order.status = OrderStatus.Filled;
             order.fillAmount = placeOrder.quantity;
             callback.OnAddOrder(order);
-            callback.OnAddTrade(new FutureBiz.Trade
+            var trade = new FutureBiz.Trade
             {
                 tradeAcc = order.tradeAcc, codeId = contract.CodeId, tradeNo = orderNo, orderSysID = orderNo, userOrderLocalID = orderNo, direct = detail.direct, directType = detail.direct,
                 psType = detail.psType, aimType = detail.aimType, price = detail.price, tradePrice = price, volume = placeOrder.quantity, tradeVolume = placeOrder.quantity,
                 fillAmount = placeOrder.quantity, tradeDate = DateTime.Now.ToString("yyyyMMdd"), tradeTime = DateTime.Now,
-            });
+            };
+            callback.OnAddTrade(trade);
 
             FutureBiz.PositionSizeRecord ps;
             lock (positions)
@@ -86,6 +87,8 @@ namespace torsafen
                     side.today = Math.Min(side.today, side.total);
                 }
                 side.availablePosition = side.total;
+                lock (StandInEngine.Fills)
+                    StandInEngine.Fills.Add(new KeyValuePair<FutureBiz.Trade, double>(trade, closeProfit));
             }
             callback.OnAddPositionsize(ps);
             callback.OnAddAccount(Capital());

@@ -5,7 +5,9 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         /// <summary>
         /// Where the trade goods come from. User is 0.
         /// </summary>
+        None = -1,//无来源
         User = 0,//界面设置方式
-        Formular = 1//YY码设置方式
+        Formular = 1,//YY码设置方式
+        Plate = 2//板块(无品种设置)
     }
 }

@@ -6,6 +6,7 @@ using CyvaNix.Common;
 using torsafen;
 
 using BriviVik.Modules.Entities;
+using BriviVik.Modules.Entities.Mobile;
 using BriviVik.Modules.Services.Futures;
 
 
@@ -28,13 +29,13 @@ namespace BriviVik.Modules.Services.DAL
         #region "mobile CMD 工作空间命令请求函数"
         /// <summary>
         /// Returns the commands the mobile app may offer. The position-monitor entry is listed only
-        /// when IsQuasaTec is false, the same condition requestCmd checks before it runs that
+        /// when IsTBSmart is false, the same condition requestCmd checks before it runs that
         /// command.
         /// </summary>
         private void requestCmdList(string reqJson, AppMessageClr rspMsg)
         {
             MobileCmdListResponseBody msg = new MobileCmdListResponseBody();
-            if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec)
+            if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart)
             {
                 msg.Data.Add(new MobileCmdListResponseDataItem()
                 {
@@ -43,7 +44,7 @@ namespace BriviVik.Modules.Services.DAL
                 });
             }
             // Only the Data list is serialized, not the whole response body, so the app receives a
-            // bare JSON array. When IsQuasaTec is true, that array is empty.
+            // bare JSON array. When IsTBSmart is true, that array is empty.
             rspMsg.content = JsonConvert.SerializeObject(msg.Data);
             return;
         }
@@ -340,11 +341,11 @@ namespace BriviVik.Modules.Services.DAL
                         continue;
                     }
                     // This command has no group or workspace part, so it is handled before prefix
-                    // parsing. When IsQuasaTec is true or no handler is set, it is skipped without
+                    // parsing. When IsTBSmart is true or no handler is set, it is skipped without
                     // any report.
                     if (cmd == "cmd.monitor.open")      //打开监控台无需组名、工作空间名称
                     {
-                        if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec && this.ShowPositionMonitorFunc != null)
+                        if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart && this.ShowPositionMonitorFunc != null)
                         {
                             ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, "移动一键打开头寸监控...");
                             var ret = this.ShowPositionMonitorFunc();
@@ -406,17 +407,17 @@ namespace BriviVik.Modules.Services.DAL
                                         wksCloseNoSaveList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
-                                // Starting and stopping auto trading is withheld when IsQuasaTec
+                                // Starting and stopping auto trading is withheld when IsTBSmart
                                 // is true. The same flag is checked again at dispatch below.
                                 case "starttrade":
-                                    if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec && this.WorkSpaceStartAutoAction != null)
+                                    if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart && this.WorkSpaceStartAutoAction != null)
                                     {
                                         ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键启动工作区自动交易[{0}]", cmdName));
                                         wksStartAutoList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
                                     }
                                     break;
                                 case "stoptrade":
-                                    if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec && this.WorkSpaceStopAutoAction != null)
+                                    if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart && this.WorkSpaceStopAutoAction != null)
                                     {
                                         ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MOBILE_APP, ENotifyMsgLevel.Commonly, string.Format("移动一键停止工作区自动交易[{0}]", cmdName));
                                         wksStopAutoList.Add(new MobileWorkSpaceReqCmdItem(grp, wksName));
@@ -452,7 +453,7 @@ namespace BriviVik.Modules.Services.DAL
                 {
                     WorkSpaceCloseNoSaveAction(wksCloseNoSaveList);
                 }
-                if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec)
+                if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart)
                 {
                     if (wksStartAutoList.Count > 0 && this.WorkSpaceStartAutoAction != null)
                     {
@@ -773,9 +774,9 @@ namespace BriviVik.Modules.Services.DAL
         {
             try
             {
-                // When IsQuasaTec is true, this feature is refused with a fixed message instead of
+                // When IsTBSmart is true, this feature is refused with a fixed message instead of
                 // being left empty.
-                if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec)
+                if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart)
                 {
                     if (this.GetMonitorSettingAction != null)
                     {
@@ -805,7 +806,7 @@ namespace BriviVik.Modules.Services.DAL
             {
                 // The same refusal happens before reqJson is parsed, so malformed input gets the
                 // unsupported message instead of a parse error.
-                if (!CyvaNix.Common.DefineHelper.Instance.IsQuasaTec)
+                if (!CyvaNix.Common.DefineHelper.Instance.IsTBSmart)
                 {
                     MonitorSettingDataItem req = (MonitorSettingDataItem)JsonHelper.DeserializeObject(reqJson, typeof(MonitorSettingDataItem));
                     if (req == null)

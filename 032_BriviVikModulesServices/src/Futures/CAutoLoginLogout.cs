@@ -247,7 +247,7 @@ namespace BriviVik.Modules.Services.Futures
                 {
                     // The counter counts auto-login accounts seen so far, including those filtered
                     // out by market type, so it is not the count actually logged out.
-                    string GetAccountLogHeader() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {DebugOuputs.GetSimpleInfo(tradeUser)}";
+                    string GetAccountLogHeader() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {tradeUser.GetSimpleInfo()}";
 
                     if (tradeUser.IsAutoLogin)
                     {
@@ -411,7 +411,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                 var errorMsg = new List<string>();
                 foreach (TradeUserEntity tradeUser in this.autoLoginList)
                 {
-                    string GetAccountHeader() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {DebugOuputs.GetSimpleInfo(tradeUser)}";
+                    string GetAccountHeader() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {tradeUser.GetSimpleInfo()}";
 
                     if (tradeUser.IsAutoLogin)
                     {
@@ -438,7 +438,7 @@ tradeUserInfo.logInUser, capitalEntity.FutureBalance, capitalEntity.ProfitRatio,
                         if (tradeUser.TryGetLoginBody(out tul))
                         {
                             tulList.Add(tul);
-                            string GetAccountHeader2() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {DebugOuputs.GetSimpleInfo(tul)}";
+                            string GetAccountHeader2() => $"{logHeader} {autoLoginAccCount}/{this.autoLoginList.Count}: {tul.GetSimpleInfo()}";
                             Logger.Info(GetAccountHeader2());
                         }
                     }

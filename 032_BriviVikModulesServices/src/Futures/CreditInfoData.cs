@@ -17,12 +17,12 @@ namespace BriviVik.Modules.Services.Futures
             if (tradeAccIds == null)
                 return list;
 
-            // One response object is reused across accounts; it is passed by ref so the native
-            // call may refill or replace it each iteration.
+            // One response variable is reused across accounts; the native call fills it anew each
+            // iteration.
             NativeCreditInfoRsp rsp = new NativeCreditInfoRsp();
             foreach (NativeTradeAccountID id in tradeAccIds)
             {
-                DataManager.Instance.TradeCenterClr.GetCreditInfos(id, ref rsp);
+                DataManager.Instance.TradeCenterClr.GetCreditInfos(id, out rsp);
                 if (rsp != null && rsp.creditInfos != null)
                 {
                     foreach (NativeCreditInfo nci in rsp.creditInfos)
@@ -51,7 +51,7 @@ namespace BriviVik.Modules.Services.Futures
             {
                 if (dic.ContainsKey(id))
                     continue;
-                DataManager.Instance.TradeCenterClr.GetCreditInfos(id, ref rsp);
+                DataManager.Instance.TradeCenterClr.GetCreditInfos(id, out rsp);
                 if (rsp != null && rsp.creditInfos != null && rsp.creditInfos.Count > 0)
                 {
                     var ci = new CreditInfoEntity(rsp.creditInfos[0]);

@@ -60,7 +60,7 @@ namespace BriviVik.Modules.Services.Option
 
 
         /// <summary>
-        /// Stock maps to 3, bullion to 4, and every other category to 1.
+        /// Stock maps to 3, spot (bullion) to 4, and every other category to 1.
         /// </summary>
         public static double GetAssetType(NativeCodeID codeID)
         {
@@ -69,7 +69,7 @@ namespace BriviVik.Modules.Services.Option
             {
                 aType = 3;
             }
-            else if(codeID.category ==NativeCategory.NC_Bullion)
+            else if(codeID.category ==NativeCategory.CategorySpotTrans)
             {
                 aType = 4;
             }
@@ -92,8 +92,8 @@ namespace BriviVik.Modules.Services.Option
             NativeOptionType opType = pe.NativeCodeProperty.optionProperty.opType;
             NativeOptionStyle opStyle = pe.NativeCodeProperty.optionProperty.opStyle;
 
-            double reserve = 0;
-            double reserve1= 0;
+            int reserve = 0;
+            int reserve1= 0;
 
             double aType = GetAssetType(pe.CodeID);
             double strikePrice = 0;

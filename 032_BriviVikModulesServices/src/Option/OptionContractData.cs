@@ -31,23 +31,23 @@ namespace BriviVik.Modules.Services.Option
                 // Expired contracts are left out, so no lookup below can return them.
                 if (contract.IsExpired) continue;
 
-                if (!optionDic.ContainsKey(contract.Exch))
-                    optionDic[contract.Exch] = new Dictionary<ContractCategory, Dictionary<TargetInfo, Dictionary<ContractExpiredInfo, List<ContractPropertyEntity>>>>();
+                if (!optionDic.ContainsKey(contract.CodeID.exch))
+                    optionDic[contract.CodeID.exch] = new Dictionary<ContractCategory, Dictionary<TargetInfo, Dictionary<ContractExpiredInfo, List<ContractPropertyEntity>>>>();
 
-                var category = new ContractCategory(contract.Exch, contract.Category);
-                if (!optionDic[contract.Exch].ContainsKey(category))
-                    optionDic[contract.Exch][category] = new Dictionary<TargetInfo, Dictionary<ContractExpiredInfo, List<ContractPropertyEntity>>>();
+                var category = new ContractCategory(contract.CodeID.exch, contract.Category);
+                if (!optionDic[contract.CodeID.exch].ContainsKey(category))
+                    optionDic[contract.CodeID.exch][category] = new Dictionary<TargetInfo, Dictionary<ContractExpiredInfo, List<ContractPropertyEntity>>>();
 
                 var target = GetRelativeTarget(contract);
-                if (!optionDic[contract.Exch][category].ContainsKey(target))
-                    optionDic[contract.Exch][category][target] = new Dictionary<ContractExpiredInfo, List<ContractPropertyEntity>>();
+                if (!optionDic[contract.CodeID.exch][category].ContainsKey(target))
+                    optionDic[contract.CodeID.exch][category][target] = new Dictionary<ContractExpiredInfo, List<ContractPropertyEntity>>();
 
                 // Expiry key strips the category text out of CategoryEx, so only the expiry-type
                 // suffix remains alongside the expiry date string.
                 var expiredDate = new ContractExpiredInfo(contract.CategoryEx?.Replace(category.Category, string.Empty), contract.StrExpiredDate);
-                if (!optionDic[contract.Exch][category][target].ContainsKey(expiredDate))
-                    optionDic[contract.Exch][category][target][expiredDate] = new List<ContractPropertyEntity>();
-                optionDic[contract.Exch][category][target][expiredDate].Add(contract);
+                if (!optionDic[contract.CodeID.exch][category][target].ContainsKey(expiredDate))
+                    optionDic[contract.CodeID.exch][category][target][expiredDate] = new List<ContractPropertyEntity>();
+                optionDic[contract.CodeID.exch][category][target][expiredDate].Add(contract);
             }
         }
 
@@ -173,10 +173,10 @@ namespace BriviVik.Modules.Services.Option
         public bool GetContractTarget(ContractPropertyEntity contract, ref NativeExchange exch, ref ContractCategory contractCategory,
             ref TargetInfo target, ref ContractExpiredInfo expiredDate)
         {
-            if(contract!=null && optionDic.ContainsKey(contract.Exch)){
-                exch = contract.Exch;
-                var dic1 = optionDic[contract.Exch];
-                var category = new ContractCategory(contract.Exch, contract.Category);
+            if(contract!=null && optionDic.ContainsKey(contract.CodeID.exch)){
+                exch = contract.CodeID.exch;
+                var dic1 = optionDic[contract.CodeID.exch];
+                var category = new ContractCategory(contract.CodeID.exch, contract.Category);
                 if (dic1.ContainsKey(category))
                 {
                     // Hands back the stored key instance rather than the freshly built equal one.

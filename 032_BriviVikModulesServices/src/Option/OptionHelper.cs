@@ -75,7 +75,7 @@ namespace BriviVik.Modules.Services.Option
 
             day = cce.ValidDays;
             // Item1 is the last price and Item2 the last-or-mid price of the underlying.
-            ContractPropertyCalc.Calc(contractProperty, day, tmp.Item1, tmp.Item2, cce.Volatility, out royalty, out delta, out gamma, out vega, out theta, out rho);
+            ContractPropertyCalc.Calc(contractProperty, day, tmp.Item1, tmp.Item2, cce.Volatility, ref royalty, ref delta, ref gamma, ref vega, ref theta, ref rho);
             // Per-contract Greeks are scaled by the position size, so a negative Number flips
             // every sign.
             cce.Delta = delta * cce.Number;

@@ -7,10 +7,10 @@ using BriviVik.Common;
 using torsafen;
 using ZenleTec.Services;
 using BriviVik.Modules.Model;
+using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
 using DevExpress.XtraEditors;
 using BriviVik.Modules.Services.Futures;
-using static BriviVik.Modules.Services.Futures.TradeMessageData;
 using ZenleTec.Services.Model.TradeAccount;
 using BriviVik.Modules.Model.Settings;
 

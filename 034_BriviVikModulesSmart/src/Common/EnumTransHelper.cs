@@ -1,12 +1,12 @@
 using DevExpress.XtraGrid.Columns;
 using torsafen;
+using FutureBiz = torsafen.FutureBiz;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Model.Settings;
 using BriviVik.Modules.Services.Futures;
 using SELREREX.TradeChart;
-using static BriviVik.Modules.Services.Futures.TradeMessageData;
 using ZenleTec.Services.Model.TradeAccount;
 using ZenleTec.Services.Model.Trade;
 

@@ -1580,7 +1580,7 @@ namespace BriviVik.Modules.Smart.Common
             if (codeId.category == NativeCategory.Future)
             {
                 double rate = 0;
-                Margin entity;
+                NativeMarginRate entity;
                 if (DataManager.Instance.TradeCenterClr.GetQryMargin(tradeAcc, codeId, out entity).Succcess && entity != null)
                 {
                     if (entity.modelType != FeeModelType.makeMoney)

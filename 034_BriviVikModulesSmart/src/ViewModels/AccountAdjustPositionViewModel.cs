@@ -1,5 +1,6 @@
 using DevExpress.Mvvm;
 using torsafen;
+using FutureBiz = torsafen.FutureBiz;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
@@ -290,7 +291,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 var rtnResult = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, OpenImplementRule);
                 if (rtnResult.errCode == 0)
                 {
-                    this.OnClosingRequest(new DialogEventArgs(true));
+                    this.OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
                 }
                 else
                 {

@@ -66,7 +66,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public DelegateCommand CancelWindowCmd => cancelWindowCmd ?? (cancelWindowCmd = new DelegateCommand(() =>
         {
-            OnClosingRequest(new Common.DialogEventArgs(true));
+            OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
         }));
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
             }
             // The dialog closes after an add attempt, including when no entry matched.
-            OnClosingRequest(new Common.DialogEventArgs(true));
+            OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
         }
     }
 }

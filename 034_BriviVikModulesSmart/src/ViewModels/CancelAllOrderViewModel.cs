@@ -225,11 +225,11 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// <summary>
         /// 该属性用于返回与界面绑定的保存登入交易账号信息的ObservableCollection<BriviVik.Modules.Model.TradeAccountInfo>类型的对象;
         /// </summary>
-        public ObservableCollection< Model.TradeAccountInfo > TradeAccountInfoList
+        public ObservableCollection<TradeAccountInfo> TradeAccountInfoList
         {
             get
             {
-                return tradeAccountInfoList ?? (tradeAccountInfoList = new ObservableCollection< Model.TradeAccountInfo >());
+                return tradeAccountInfoList ?? (tradeAccountInfoList = new ObservableCollection<TradeAccountInfo>());
             }
 
             set
@@ -241,7 +241,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// <summary>
         /// 与界面绑定的TradeAccountInfoList型的list对象;
         /// </summary>
-        private ObservableCollection< Model.TradeAccountInfo > tradeAccountInfoList;
+        private ObservableCollection<TradeAccountInfo> tradeAccountInfoList;
 
         /// <summary>
         /// 该属性用于返回与界面绑定的委托信息属性

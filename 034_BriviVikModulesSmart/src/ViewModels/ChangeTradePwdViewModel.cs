@@ -82,7 +82,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public DelegateCommand CancelWindowCmd => cancelWindowCmd ?? (cancelWindowCmd = new DelegateCommand(() =>
         {
-            OnClosingRequest(new Common.DialogEventArgs(true));
+            OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
         }));
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // Writes the updated account back to the native side before the dialog closes.
                 TradeUser.UpdateToClr(true);
 
-                OnClosingRequest(new Common.DialogEventArgs(true));
+                OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
             }
             else
             {

@@ -225,7 +225,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         public void ExportCsvCmdExecute()
         {
             // With no account selected the suggested file name starts directly with "_".
-            var csvFileName = ClientHelper.GetFileDialogFileName(CurrentTradeAcc?.TradeAccountEntity?.TradeId + "_商品属性.csv",
+            var csvFileName = BriviVik.Modules.Common.ClientHelper.GetFileDialogFileName(CurrentTradeAcc?.TradeAccountEntity?.TradeId + "_商品属性.csv",
                                                       "csv", "*.csv|*.csv|所有(*.*)|*.*", ExportType.Export, "", false);
             if (!string.IsNullOrEmpty(csvFileName))
             {

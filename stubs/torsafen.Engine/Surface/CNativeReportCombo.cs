@@ -144,7 +144,16 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:270, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:473
         public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
         {
-            throw new NotSupportedException();
+            // The stand-in has one data source, the simulated account: its report is sent to the spi at once.
+            var spi = arg2 as CNativeReportComboSpi;
+            if (spi != null)
+            {
+                var report = new CNativePerformReport(arg1);
+                report.calcReport();
+                spi.onPerformReport(report);
+                spi.onFinishMsg(new NativeError());
+            }
+            return new NativeError();
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:230

@@ -2,183 +2,192 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace torsafen
 {
     partial class CNativeStrategy
     {
+        /// <summary>The entry of the stand-in store this strategy points at (by its id).</summary>
+        private StrategyStore.Entry Entry
+        {
+            get { return StrategyStore.Find(GetID()); }
+        }
+
         // 025_ZenleTecModulesEntities/src/Tactic/TacticImport.cs:94, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:54
         public string GetCode()
         {
-            throw new NotSupportedException();
+            return Entry.Key.strName;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:62, 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2738
         public string GetContent()
         {
-            throw new NotSupportedException();
+            return Entry.Content;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:66, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:114
         public long GetCreateDateTime()
         {
-            throw new NotSupportedException();
+            return Entry.Created;
         }
 
         // 030_ZenleTecModulesRpt/src/Services/StrategyCreatorService.cs:174, 023_BriviVik/src/BriviVik/Modules/Common/ClientHelper.cs:1165
         public string[] GetDependPlotFormulas()
         {
-            throw new NotSupportedException();
+            return new string[0];
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:55, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:106
         public torsafen.CNativeStrategyExtend GetExtendInfo()
         {
-            throw new NotSupportedException();
+            return new CNativeStrategyExtend { verify = true, author = Entry.Key.author, strategyName = Entry.Key.strName };
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:89, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:131
         public string GetGroupName()
         {
-            throw new NotSupportedException();
+            return Entry.Group;
         }
 
         // 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/FuncInsightService.cs:138
         public torsafen.CNativeStrategyKey GetKey()
         {
-            throw new NotSupportedException();
+            var key = Entry.Key;
+            return new CNativeStrategyKey { author = key.author, strName = key.strName, type = key.type };
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:67, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:115
         public long GetModifyDateTime()
         {
-            throw new NotSupportedException();
+            return Entry.Modified;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/TacticImport.cs:95, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:68
         public string GetName()
         {
-            throw new NotSupportedException();
+            return Entry.Name;
         }
 
         // 025_ZenleTecModulesEntities/src/Rpt/COptimizeSetting.cs:144
         public string[] GetOptimizeTargets()
         {
-            throw new NotSupportedException();
+            return new string[0];
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:256, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:87
         public torsafen.NativePlotSetting[] GetPlotInfo()
         {
-            throw new NotSupportedException();
+            return new NativePlotSetting[0];
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:69
         public string GetRemark()
         {
-            throw new NotSupportedException();
+            return Entry.Remark;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:261, 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:167
         public torsafen.NativeSignalSetting[] GetSignalSettingInfo()
         {
-            throw new NotSupportedException();
+            return new NativeSignalSetting[0];
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:234, 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:155
         public torsafen.NativeStrategyParam[] GetStrategyParam()
         {
-            throw new NotSupportedException();
+            return new NativeStrategyParam[0];
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:240, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/SetParamRangeViewModel.cs:159
         public torsafen.NativeStrategyParamOptimize[] GetStrategyParamOptimize()
         {
-            throw new NotSupportedException();
+            return new NativeStrategyParamOptimize[0];
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:73, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:119
         public torsafen.NativeStrategyType GetStrategyType()
         {
-            throw new NotSupportedException();
+            return Entry.Key.type;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:75
         public torsafen.NativeTBLReturnType GetTBLReturnType()
         {
-            throw new NotSupportedException();
+            return Entry.ReturnType;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:268, 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:174
         public torsafen.NativeTradeLineSetting GetTradeLineSettingInfo()
         {
-            throw new NotSupportedException();
+            return Entry.TradeLine;
         }
 
         // 030_ZenleTecModulesRpt/src/Services/StockSelectService.cs:752
         public bool HasCheckPickStockFunc()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:77, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:122
         public bool HasPickStockFunc()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:76, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:121
         public bool HasTradeFunc()
         {
-            throw new NotSupportedException();
+            return Regex.IsMatch(Entry.Content, @"\b(Buy|Sell|SellShort|BuyToCover)\s*\(", RegexOptions.IgnoreCase);
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:78, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:123
         public bool IsCompiled()
         {
-            throw new NotSupportedException();
+            return Entry.Compiled;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:63, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:127
         public bool IsEncrypted()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/TacticImport.cs:96, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:81
         public bool IsInvisible()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:80, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:124
         public bool IsNoContent()
         {
-            throw new NotSupportedException();
+            return string.IsNullOrWhiteSpace(Entry.Content);
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:71, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:117
         public bool IsOrderLineFormula()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:84, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:128
         public bool IsShowAbsScale()
         {
-            throw new NotSupportedException();
+            return false;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:83
         public bool IsShowInMain()
         {
-            throw new NotSupportedException();
+            return Entry.ShowInMain;
         }
 
         // 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2743, 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2762
         public void SetContent(string arg0)
         {
-            throw new NotSupportedException();
+            Entry.Content = arg0 ?? string.Empty;
+            Entry.Compiled = false;
         }
 
         // 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:203, 023_BriviVik/src/BriviVik/Modules/KChart/Views/TacticParamItemsViewModel.cs:588
@@ -202,7 +211,7 @@ namespace torsafen
         // 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:235, 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:624
         public void UpdateTradeLineSettingInfo(torsafen.NativeTradeLineSetting arg0)
         {
-            throw new NotSupportedException();
+            Entry.TradeLine = arg0;
         }
     }
 }

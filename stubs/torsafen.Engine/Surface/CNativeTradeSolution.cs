@@ -2,11 +2,52 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
     partial class CNativeTradeSolution
     {
+        // The stand-in solution: its instruments by layer, answered with the one-minute bars of
+        // bars_<code>.csv (the last RangeValue of them for a SAMPLESIZE range), and its strategies.
+        private static readonly Dictionary<int, CNativeTradeSolution> s_solutions = new Dictionary<int, CNativeTradeSolution>();
+        private readonly int m_id;
+        private readonly Dictionary<int, NativeDataRange> m_layers = new Dictionary<int, NativeDataRange>();
+        private readonly List<NativeStrategyInfo> m_strategies = new List<NativeStrategyInfo>();
+        private NativeGroupKey m_name;
+        private NativeStrategyTradeSetting m_tradeSetting;
+        private CNativeTradeSolutionObserver m_observer;
+
+        public CNativeTradeSolution()
+        {
+            lock (s_solutions)
+            {
+                m_id = s_solutions.Count == 0 ? 1 : s_solutions.Keys.Max() + 1;
+                s_solutions[m_id] = this;
+            }
+        }
+
+        private static List<NativeKLineData> LayerBars(NativeDataRange range)
+        {
+            var contract = StandInEngine.Find(range.CodeID);
+            var bars = contract == null ? new List<NativeKLineData>() : StandInEngine.Bars(contract.CodeId);
+            if (range.RangeType == NativeDataRangeType.SAMPLESIZE && range.RangeValue > 0 && range.RangeValue < bars.Count)
+                bars = bars.Skip(bars.Count - (int)range.RangeValue).ToList();
+            return bars;
+        }
+
+        /// <summary>Sends the bars of the layer to the observer; false if there is no such layer.</summary>
+        private bool PushBars(int layer)
+        {
+            NativeDataRange range;
+            if (!m_layers.TryGetValue(layer, out range))
+                return false;
+            var bars = LayerBars(range).ToArray();
+            if (m_observer != null)
+                m_observer.OnKlineDataUpdate((ulong)layer, range.CodeID, range.Term, 0, bars, (ulong)bars.Length);
+            return true;
+        }
+
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:301
         public void AssignmentCodeSeq(int arg0, ref System.Collections.Generic.List<int> arg1)
         {
@@ -16,7 +57,8 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:522
         public bool DeleteAllStrategy()
         {
-            throw new NotSupportedException();
+            m_strategies.Clear();
+            return true;
         }
 
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:331
@@ -52,13 +94,17 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:420, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:437
         public bool GetLayerData(int arg0, ref System.Collections.Generic.List<torsafen.NativeKLineData> arg1)
         {
-            throw new NotSupportedException();
+            NativeDataRange range;
+            if (!m_layers.TryGetValue(arg0, out range))
+                return false;
+            arg1 = LayerBars(range);
+            return true;
         }
 
         // 006_ZenleTecModulesRptViews/src/GeneralEventManagerViewModel.cs:343, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:200
         public NativeGroupKey GetName()
         {
-            throw new NotSupportedException();
+            return m_name;
         }
 
         // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:205
@@ -76,7 +122,8 @@ namespace torsafen
         // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:289, 027_BriviVikModulesKChart/src/Views/Chart/TimeSharingChartViewModel.cs:950
         public bool GetStrategySetting(ref System.Collections.Generic.List<torsafen.NativeStrategyInfo> arg0)
         {
-            throw new NotSupportedException();
+            arg0 = new List<NativeStrategyInfo>(m_strategies);
+            return true;
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:105
@@ -88,25 +135,31 @@ namespace torsafen
         // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:280
         public void GetTradeSetting(ref torsafen.NativeStrategyTradeSetting arg0)
         {
-            throw new NotSupportedException();
+            arg0 = m_tradeSetting;
         }
 
         // 025_ZenleTecModulesEntities/src/Rpt/CStrategyQuotePlotData.cs:722, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/QuantReadTapeModel.cs:211
         public static torsafen.CNativeTradeSolution GetTradeSolution(int arg0)
         {
-            throw new NotSupportedException();
+            CNativeTradeSolution solution;
+            lock (s_solutions)
+                return s_solutions.TryGetValue(arg0, out solution) ? solution : null;
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:101, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:171
         public int ID()
         {
-            throw new NotSupportedException();
+            return m_id;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:31, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:361
         public torsafen.NativeError InsertInstrument(torsafen.NativeDataRange arg0, torsafen.NativeInstrumentTradeSetting arg1, int arg2)
         {
-            throw new NotSupportedException();
+            if (StandInEngine.Find(arg0.CodeID) == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "没有该合约的数据");
+            m_layers[arg2] = arg0;
+            PushBars(arg2);
+            return new NativeError();
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:86
@@ -118,7 +171,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/Chart/ChartService.cs:209, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:458
         public bool InsertStrategy(torsafen.NativeStrategyInfo arg0)
         {
-            throw new NotSupportedException();
+            m_strategies.Add(arg0);
+            return true;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:550
@@ -130,31 +184,32 @@ namespace torsafen
         // 037_ZenleTecServices/src/Chart/ChartService.cs:245, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:158
         public bool ReFreshData(int arg0, torsafen.NativeRefreshRange arg1)
         {
-            throw new NotSupportedException();
+            return PushBars(arg0);
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:85, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:67
         public void RegObserver(object arg0)
         {
-            throw new NotSupportedException();
+            m_observer = arg0 as CNativeTradeSolutionObserver;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:367, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:484
         public bool RemoveAllInstrument()
         {
-            throw new NotSupportedException();
+            m_layers.Clear();
+            return true;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:399, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:203
         public bool RemoveInstrument(System.Collections.Generic.List<int> arg0)
         {
-            throw new NotSupportedException();
+            return arg0.All(m_layers.Remove);
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:215, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:490
         public bool RemoveStrategy(string arg0)
         {
-            throw new NotSupportedException();
+            return m_strategies.RemoveAll(s => s.name == arg0) > 0;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:176
@@ -166,7 +221,12 @@ namespace torsafen
         // 013_CalvaVia/src/View/Base/BaseMainForm.cs:252
         public static void ResetAllTradeSolution()
         {
-            throw new NotSupportedException();
+            lock (s_solutions)
+                foreach (var solution in s_solutions.Values)
+                {
+                    solution.m_layers.Clear();
+                    solution.m_strategies.Clear();
+                }
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:620
@@ -184,7 +244,10 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:336, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:128
         public bool SetDataRange(int arg0, torsafen.NativeDataRange arg1)
         {
-            throw new NotSupportedException();
+            if (!m_layers.ContainsKey(arg0))
+                return false;
+            m_layers[arg0] = arg1;
+            return PushBars(arg0);
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:705
@@ -214,7 +277,7 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.5.cs:114, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.5.cs:134
         public void SetName(torsafen.NativeGroupKey arg0)
         {
-            throw new NotSupportedException();
+            m_name = arg0;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:801
@@ -262,7 +325,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Chart/ChartService.cs:300, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:597
         public void SetTradeSetting(torsafen.NativeStrategyTradeSetting arg0)
         {
-            throw new NotSupportedException();
+            m_tradeSetting = arg0;
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:570

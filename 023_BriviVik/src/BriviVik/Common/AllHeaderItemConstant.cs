@@ -185,7 +185,7 @@ namespace BriviVik.Common
             headerItems.Add(gcAbstractPrice.FieldName, gcAbstractPrice);
             // Registered under Default only after every Add above has succeeded. A failed
             // constructor therefore never leaves a half-filled table in dicHeaderItems.
-            dicHeaderItems.Add(EHeaderTemplateType.Default, headerItems);
+            dicHeaderItems.Add(EHeaderTemplateType.HTQuote, headerItems);
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace BriviVik.Common
                 {
                     return Skin_Name_Dark;
                 }
-                case ThemeType.Light:
+                case ThemeType.White:
                 default:
                 {
                     return Skin_Name_White;

@@ -1065,7 +1065,7 @@ namespace BriviVik.Modules.Common
             lsErrorCodes.RemoveAll(c => lsOldSettings.Contains(c));
             if (lsErrorCodes.Count > 0)
             {
-                ClientMessage.ShowMessage("公式添加", ENotifyMsgType.Time, ENotifyMsgLevel.Error, string.Format("以下依赖公式不存在或未编译，自动添加失败：{0}", lsErrorCodes));
+                ClientMessage.ShowMessage("公式添加", ENotifyMsgType.G_MSG_COMPILER, ENotifyMsgLevel.Error, string.Format("以下依赖公式不存在或未编译，自动添加失败：{0}", lsErrorCodes));
             }
 
             //剔除原来已经存在的公式
@@ -1186,7 +1186,7 @@ namespace BriviVik.Modules.Common
                     {
                         author = author,
                         strName = formulaName,
-                        type = NativeStrategyType.CNST_PLOT_FORMULA
+                        type = NativeStrategyType.EStrategyType_UserFormula
                     };
                     if (!lsErrorCodes.Contains(key))
                     {

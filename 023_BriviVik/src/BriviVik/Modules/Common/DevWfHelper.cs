@@ -764,7 +764,7 @@ namespace BriviVik.Modules.Common
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(@"错误", torsafen.ENotifyMsgType.提示, torsafen.ENotifyMsgLevel.重要, @"导出文件失败, 请检查是否有其他程序正在使用该文件！" + Environment.NewLine + ex.Message);
+                ClientMessage.ShowMessage(@"错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, @"导出文件失败, 请检查是否有其他程序正在使用该文件！" + Environment.NewLine + ex.Message);
             }
             finally
             {

@@ -7,5 +7,6 @@ namespace BriviVik.Modules.Common
     {
         String = 0,
         Numberic,
+        Date,
     }
 }

@@ -9,7 +9,7 @@ namespace DalnoTia.Modules.Common
 {
     public class QuoteHeaderTemplateManager
     {
-        public static EHeaderTemplateType Type => EHeaderTemplateType.QuoteHeader;
+        public static EHeaderTemplateType Type => EHeaderTemplateType.HTQuote;
 
         /// <summary>
         /// The static constructor copies the default templates into the user directory the first

@@ -13,7 +13,7 @@ namespace BriviVik.Modules.Model
         {
             List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
             {
-                PlaceOrderPriceType.Top,PlaceOrderPriceType.Bottom,PlaceOrderPriceType.Midrange,PlaceOrderPriceType.Average,PlaceOrderPriceType.LastPrice,
+                PlaceOrderPriceType.UpperLimitPrice,PlaceOrderPriceType.LowerLimitPrice,PlaceOrderPriceType.Midrange,PlaceOrderPriceType.Average,PlaceOrderPriceType.LastPrice,
             };
             return list.ToArray();
         }
@@ -23,7 +23,7 @@ namespace BriviVik.Modules.Model
             {
                 PlaceOrderPriceType.MyTopPrice,
                 PlaceOrderPriceType.Midrange,
-                PlaceOrderPriceType.OpposingPrice, //对价
+                PlaceOrderPriceType.OpponentPrice, //对价
             };
             return list.ToArray();
         }
@@ -34,13 +34,13 @@ namespace BriviVik.Modules.Model
                 PlaceOrderPriceType.MyTopPrice,
                 PlaceOrderPriceType.MyBottomPrice,
                 PlaceOrderPriceType.Midrange,
-                PlaceOrderPriceType.OpposingPrice
+                PlaceOrderPriceType.OpponentPrice
             };
 
             if (withAppointPrice)
             {
                 // The specified price goes first when it is included.
-                list.Insert(0, PlaceOrderPriceType.Specify);
+                list.Insert(0, PlaceOrderPriceType.AppointPrice);
             }
 
             return list.ToArray();
@@ -53,17 +53,17 @@ namespace BriviVik.Modules.Model
         {
             List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
             {
-                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.AppointPrice,
                 PlaceOrderPriceType.MyTopPrice,
                 PlaceOrderPriceType.MyBottomPrice,
                 PlaceOrderPriceType.Midrange,
-                PlaceOrderPriceType.Top,
+                PlaceOrderPriceType.UpperLimitPrice,
                 PlaceOrderPriceType.LastPrice,
                 PlaceOrderPriceType.TopIns,
                 PlaceOrderPriceType.BottomIns,
                 PlaceOrderPriceType.RIns,
                 PlaceOrderPriceType.LIns,
-                PlaceOrderPriceType.OpposingPrice
+                PlaceOrderPriceType.OpponentPrice
             };
 
             return list.ToArray();
@@ -72,7 +72,7 @@ namespace BriviVik.Modules.Model
         {
             List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
             {
-                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.AppointPrice,
                 PlaceOrderPriceType.MyTopPrice,
                 PlaceOrderPriceType.MyBottomPrice,
                 PlaceOrderPriceType.Midrange
@@ -84,7 +84,7 @@ namespace BriviVik.Modules.Model
         {
             List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
             {
-                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.AppointPrice,
                 PlaceOrderPriceType.Midrange
             };
 
@@ -95,10 +95,10 @@ namespace BriviVik.Modules.Model
         {
             List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
             {
-                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.AppointPrice,
                 PlaceOrderPriceType.MyTopPrice,
                 PlaceOrderPriceType.Midrange,
-                PlaceOrderPriceType.OpposingPrice
+                PlaceOrderPriceType.OpponentPrice
             };
 
             return list.ToArray();
@@ -111,11 +111,11 @@ namespace BriviVik.Modules.Model
         {
             List<PlaceOrderPriceType> list = new List<PlaceOrderPriceType>()
             {
-                PlaceOrderPriceType.Specify,
+                PlaceOrderPriceType.AppointPrice,
                 PlaceOrderPriceType.MyTopPrice,
                 PlaceOrderPriceType.Midrange,
-                PlaceOrderPriceType.OpposingPrice,
-                PlaceOrderPriceType.Top,
+                PlaceOrderPriceType.OpponentPrice,
+                PlaceOrderPriceType.UpperLimitPrice,
                 PlaceOrderPriceType.LastPrice,
                 PlaceOrderPriceType.SellAble0,
                 PlaceOrderPriceType.SellAble3,

@@ -91,10 +91,10 @@ namespace BriviVik.Modules.Model
         /// </summary>
         public bool PriceOffsetDisable
         {
-            get { return SelectedPlaceOrderPriceType != PlaceOrderPriceType.限价价格 && SelectedPlaceOrderPriceType != PlaceOrderPriceType.对手价格; }
+            get { return SelectedPlaceOrderPriceType != PlaceOrderPriceType.AppointPrice && SelectedPlaceOrderPriceType != PlaceOrderPriceType.OpponentPrice; }
         }
 
-        private PlaceOrderPriceType selectedPlaceOrderPriceType = PlaceOrderPriceType.不设置;
+        private PlaceOrderPriceType selectedPlaceOrderPriceType = PlaceOrderPriceType.UnknownType;
         public PlaceOrderPriceType SelectedPlaceOrderPriceType
         {
             get { return selectedPlaceOrderPriceType; }
@@ -103,11 +103,11 @@ namespace BriviVik.Modules.Model
                 selectedPlaceOrderPriceType = value;
                 RaisePropertyChanged("SelectedPlaceOrderPriceType");
                 // Only the limit price type shows a typed-in price.
-                PoPriceVisible = (value == PlaceOrderPriceType.限价价格 ? true : false);
+                PoPriceVisible = (value == PlaceOrderPriceType.AppointPrice ? true : false);
 
                 // Limit and counterparty prices take no offset, so any earlier offset is reset to
                 // zero for both orders.
-                if (selectedPlaceOrderPriceType == PlaceOrderPriceType.限价价格 || selectedPlaceOrderPriceType == PlaceOrderPriceType.对手价格)
+                if (selectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice || selectedPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice)
                 {
                     PoEntityOffset = 0;
                 }

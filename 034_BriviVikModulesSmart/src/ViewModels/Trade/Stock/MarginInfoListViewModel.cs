@@ -114,12 +114,12 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 
         private void OkCmdExecute()
         {
-            OnClosingRequest(new Common.DialogEventArgs(true));
+            OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
         }
 
         private void CancelCmdExecute()
         {
-            OnClosingRequest(new Common.DialogEventArgs(false));
+            OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(false));
         }
     }
 }

@@ -32,22 +32,22 @@ namespace BriviVik.Modules.Common.Common
             string timeFormat = "";
             switch (tType)
             {
-                case NativeTimeType.NTT_HS:
+                case NativeTimeType.T1:
                     timeFormat = " HH:mm:ss.fff";
                     break;
-                case NativeTimeType.NTT_SECOND:
+                case NativeTimeType.S10:
                     timeFormat = " HH:mm:ss";
                     break;
-                case NativeTimeType.NTT_MIN:
-                case NativeTimeType.NTT_MIN5:
-                case NativeTimeType.NTT_MIN15:
-                case NativeTimeType.NTT_MIN30:
-                case NativeTimeType.NTT_HOUR:
-                case NativeTimeType.NTT_DAY:
+                case NativeTimeType.M1:
+                case NativeTimeType.M5:
+                case NativeTimeType.M15:
+                case NativeTimeType.M30:
+                case NativeTimeType.H1:
+                case NativeTimeType.D1:
                     timeFormat = " HH:mm";
                     break;
-                case NativeTimeType.NTT_WEEK:
-                case NativeTimeType.NTT_MON:
+                case NativeTimeType.W1:
+                case NativeTimeType.MON1:
                 default:
                     timeFormat = "";
                     break;

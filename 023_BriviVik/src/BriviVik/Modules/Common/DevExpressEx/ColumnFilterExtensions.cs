@@ -98,7 +98,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                                 // pair maps a grid field to the field name used in the message:
                                 // TradeId to AccountDesc, Code to GoodsCode.
                                 gridView.HandleMultiColumnFilterConditionEq(isHostory
-                                    , DalnoTia.Modules.Entities.Account.ECellFilterOpearateObject.Cross
+                                    , DalnoTia.Modules.Entities.Account.ECellFilterOpearateObject.Pattern
                                     , new List<Tuple<string, string>>
                                     {
                                     new Tuple<string, string>("TradeId","AccountDesc")
@@ -114,7 +114,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                             bbiFilterCellConditionNeq.ItemClick += (o, e) =>
                             {
                                 gridView.HandleMultiColumnFilterConditionNeq(isHostory
-                                    , DalnoTia.Modules.Entities.Account.ECellFilterOpearateObject.Cross
+                                    , DalnoTia.Modules.Entities.Account.ECellFilterOpearateObject.Pattern
                                     , new List<Tuple<string, string>>
                                     {
                                     new Tuple<string, string>("TradeId","AccountDesc")
@@ -259,11 +259,11 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     // item is the target field name, not the grid field name.
                     if (string.Compare(fieldName.Item1, "TradeId") == 0)
                     {
-                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Like, fieldName.Item2));
+                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Contains, fieldName.Item2));
                     }
                     else
                     {
-                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Eq, fieldName.Item2));
+                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.EQ, fieldName.Item2));
                     }
                 }
             }
@@ -336,11 +336,11 @@ namespace BriviVik.Modules.Common.DevExpressEx
                 {
                     if (string.Compare(fieldName.Item1, "TradeId") == 0)
                     {
-                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Like, fieldName.Item2));
+                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Contains, fieldName.Item2));
                     }
                     else
                     {
-                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Eq, fieldName.Item2));
+                        filterGridColumns.Add(new Tuple<GridColumn, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode, string>(column, DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.EQ, fieldName.Item2));
                     }
                 }
             }
@@ -400,7 +400,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = gridView.PageCode(),
                     IsHistory = isHostory,
                     FieldName = gridView.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Eq,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.EQ,
                     FilterText = gridView.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(gridView),
                     FilterObject = filterOpearateObject
@@ -475,7 +475,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = gridView.PageCode(),
                     IsHistory = isHostory,
                     FieldName = gridView.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Ne,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
                     FilterText = gridView.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(gridView),
                     FilterObject = filterOpearateObject
@@ -518,7 +518,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = gridView.PageCode(),
                     IsHistory = isHostory,
                     FieldName = gridView.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Ne,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
                     FilterText = gridView.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(gridView),
                     FilterObject = filterOpearateObject
@@ -548,7 +548,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = gridView.PageCode(),
                     IsHistory = isHostory,
                     FieldName = gridView.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Ne,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
                     FilterText = gridView.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(gridView),
                     FilterObject = filterOpearateObject
@@ -568,7 +568,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                 PageCode = gridView.PageCode(),
                 IsHistory = isHostory,
                 FieldName = string.Empty,
-                FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Eq,
+                FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.EQ,
                 FilterText = string.Empty
             };
             Messenger.Default.Send(message);
@@ -893,7 +893,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = treeList.PageCode(),
                     IsHistory = isHostory,
                     FieldName = treeList.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Eq,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.EQ,
                     FilterText = treeList.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(treeList),
                     FilterObject = filterOpearateObject
@@ -981,7 +981,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = treeList.PageCode(),
                     IsHistory = isHostory,
                     FieldName = treeList.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Ne,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
                     FilterText = treeList.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(treeList),
                     FilterObject = filterOpearateObject
@@ -1025,7 +1025,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = treeList.PageCode(),
                     IsHistory = isHostory,
                     FieldName = treeList.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Ne,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
                     FilterText = treeList.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(treeList),
                     FilterObject = filterOpearateObject
@@ -1055,7 +1055,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = treeList.PageCode(),
                     IsHistory = isHostory,
                     FieldName = treeList.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Ne,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
                     FilterText = treeList.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(treeList),
                     FilterObject = filterOpearateObject
@@ -1075,7 +1075,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                 PageCode = treeList.PageCode(),
                 IsHistory = isHostory,
                 FieldName = string.Empty,
-                FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.Eq,
+                FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.EQ,
                 FilterText = string.Empty
             };
             Messenger.Default.Send(message);

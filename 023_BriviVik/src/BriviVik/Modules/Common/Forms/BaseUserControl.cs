@@ -945,7 +945,7 @@ namespace BriviVik.Modules.Common.Forms
             // the theme, with theme_2 using the dark back colour.
             if (this.Padding == new Padding(1))
             {
-                var color = SysGlobals.GlSysSettings.SysFacadeSettings.SysThemeType == ThemeType.theme_2
+                var color = SysGlobals.GlSysSettings.SysFacadeSettings.SysThemeType == ThemeType.Dark
                                 ? ThemeColors.BackColorDark
                                 : Color.LightGray;
                 ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle, color, ButtonBorderStyle.Solid);

@@ -544,7 +544,7 @@ namespace BriviVik.Modules.Common.ViewModel
                 // open.
                 if (ischecked.All(it => !it))
                 {
-                    ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.typToastMessage, torsafen.ENotifyMsgLevel.levelWarning, "请勾选要修改的标记或备注方式");
+                    ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "请勾选要修改的标记或备注方式");
                     return;
                 }
                 foreach (var item in this.ticks)

@@ -83,14 +83,14 @@ namespace BriviVik.Modules.Common.ViewModels
 
             if (CurrentCqi != null && string.IsNullOrEmpty(CurrentCqi.Title))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Warning, torsafen.ENotifyMsgType.NOTIFY_MSG_TYPE_BOUNCE,
-                    torsafen.ENotifyMsgLevel.Enm_NotifyMsgLevel_Primary, "请填写自定义行情名称!");
+                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Warning, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    torsafen.ENotifyMsgLevel.Prompt, "请填写自定义行情名称!");
                 return;
             }
             else if (isContain)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Error, torsafen.ENotifyMsgType.NOTIFY_MSG_TYPE_BOUNCE,
-                    torsafen.ENotifyMsgLevel.Enm_NotifyMsgLevel_Warning, "已存在相同名称的自定义行情，请重新命名!");
+                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Error, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    torsafen.ENotifyMsgLevel.Warning, "已存在相同名称的自定义行情，请重新命名!");
                 return;
             }
             // Only new items are appended. Edits change CurrentCqi in place, and that object is

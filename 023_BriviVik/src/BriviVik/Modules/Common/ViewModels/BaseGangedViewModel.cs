@@ -83,7 +83,7 @@ namespace BriviVik.Modules.Common.ViewModels
         {
             if (SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.EnableGangedMsg)
             {
-                RegisterGangedGroup(GroupID.GroupID1);
+                RegisterGangedGroup(GroupID.GangedGroup1);
             }
 
             GetPageCode();
@@ -298,7 +298,7 @@ namespace BriviVik.Modules.Common.ViewModels
             // changes to it are then cloned on send.
             GangedMsg gangedMsg = GetGangedMsg();
             gangedMsg.ContractCodeId = codeId;
-            gangedMsg.GangedType = GangedType.Contract;
+            gangedMsg.GangedType = GangedType.CodeID;
             if (useExtra)
             {
                 gangedMsg.Extra = extraObj;

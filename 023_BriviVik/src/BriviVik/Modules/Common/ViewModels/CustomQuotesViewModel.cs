@@ -335,7 +335,7 @@ namespace BriviVik.Modules.Common.ViewModels
 
             if (SelectedCustomQuoteItem == null)
 			{
-				ClientMessage.ShowMessage("提示", ENotifyMsgType.MT_MB_OK, ENotifyMsgLevel.ML_HIGH, "请先选取二级板块");
+				ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请先选取二级板块");
 				return;
 			}
 
@@ -425,7 +425,7 @@ namespace BriviVik.Modules.Common.ViewModels
 			{
 				if (group.Name == text)
 				{
-					ClientMessage.ShowMessage(BriviVik.Common.Resources.Error, ENotifyMsgType.MT_MB_OK, ENotifyMsgLevel.ML_ERROR1, $"已经存在一级板块名称“{text}”。");
+					ClientMessage.ShowMessage(BriviVik.Common.Resources.Error, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"已经存在一级板块名称“{text}”。");
 					return false;
 				}
 			}
@@ -552,7 +552,7 @@ namespace BriviVik.Modules.Common.ViewModels
 				// The default sub-board can never be removed from here.
 				if (SelectedCustomQuoteItem.ID == QuotesTypeHelper.DefaultCustomQuoteID)
 				{
-					ClientMessage.ShowMessage("提示", ENotifyMsgType.MT_MB_OK, ENotifyMsgLevel.ML_HIGH, $"自定义行情删除失败:{"不能删除默认自定义行情"}!");
+					ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, $"自定义行情删除失败:{"不能删除默认自定义行情"}!");
 					return;
 				}
 

@@ -92,7 +92,7 @@ namespace BriviVik.Modules.Common.ViewModels
             ESettingTerm term = ESettingTerm.Tick; int nValue = 3;
             switch (DataRangeSetting.DataRange.Term)
             {
-                case ETerm.TickTerm:
+                case ETerm.Tick:
                     // When the custom count is switched on, the custom choice is kept even if the
                     // count equals a preset, so 10 ticks with EnableNValue on stays SN and not
                     // S10.
@@ -115,7 +115,7 @@ namespace BriviVik.Modules.Common.ViewModels
                         }
                     }
                     break;
-                case ETerm.MinTerm:
+                case ETerm.Minitus:
                     if (DataRangeSetting.DataRange.EnableNValue)
                     {
                         term = ESettingTerm.MN;
@@ -144,13 +144,13 @@ namespace BriviVik.Modules.Common.ViewModels
                         }
                     }
                     break;
-                case ETerm.HourTerm:
+                case ETerm.Hour:
                     // Hours have no custom choice. Any count other than 4 falls back to H1, so a
                     // stored 2-hour term shows as H1 and is saved as count 1 if the user then
                     // changes the term.
                     term = DataRangeSetting.DataRange.NValue == 4 ? ESettingTerm.H4 : ESettingTerm.H1;
                     break;
-                case ETerm.DayTerm:
+                case ETerm.Day:
                     if (DataRangeSetting.DataRange.EnableNValue)
                     {
                         term = ESettingTerm.DN;
@@ -171,10 +171,10 @@ namespace BriviVik.Modules.Common.ViewModels
                     }
                     break;
                 // Week and month ignore the stored count. Saving them writes a count of 1.
-                case ETerm.WeekTerm:
+                case ETerm.Week:
                     term = ESettingTerm.Week;
                     break;
-                case ETerm.MonthTerm:
+                case ETerm.Month:
                     term = ESettingTerm.Month;
                     break;
             }
@@ -207,43 +207,43 @@ namespace BriviVik.Modules.Common.ViewModels
             switch (CurrentTerm)
             {
                 case ESettingTerm.S10:
-                    term = ETerm.TickTerm; nValue = 10;
+                    term = ETerm.Tick; nValue = 10;
                     break;
                 case ESettingTerm.SN:
-                    term = ETerm.TickTerm; nValue = CurrentNValue;
+                    term = ETerm.Tick; nValue = CurrentNValue;
                     break;
                 case ESettingTerm.M1:
-                    term = ETerm.MinTerm;
+                    term = ETerm.Minitus;
                     break;
                 case ESettingTerm.M5:
-                    term = ETerm.MinTerm; nValue = 5;
+                    term = ETerm.Minitus; nValue = 5;
                     break;
                 case ESettingTerm.M15:
-                    term = ETerm.MinTerm; nValue = 15;
+                    term = ETerm.Minitus; nValue = 15;
                     break;
                 case ESettingTerm.M30:
-                    term = ETerm.MinTerm; nValue = 30;
+                    term = ETerm.Minitus; nValue = 30;
                     break;
                 case ESettingTerm.H1:
-                    term = ETerm.HourTerm;
+                    term = ETerm.Hour;
                     break;
                 case ESettingTerm.H4:
-                    term = ETerm.HourTerm; nValue = 4;
+                    term = ETerm.Hour; nValue = 4;
                     break;
                 case ESettingTerm.MN:
-                    term = ETerm.MinTerm; nValue = CurrentNValue;
+                    term = ETerm.Minitus; nValue = CurrentNValue;
                     break;
                 case ESettingTerm.D1:
-                    term = ETerm.DayTerm;
+                    term = ETerm.Day;
                     break;
                 case ESettingTerm.DN:
-                    term = ETerm.DayTerm; nValue = CurrentNValue;
+                    term = ETerm.Day; nValue = CurrentNValue;
                     break;
                 case ESettingTerm.Week:
-                    term = ETerm.WeekTerm;
+                    term = ETerm.Week;
                     break;
                 case ESettingTerm.Month:
-                    term = ETerm.MonthTerm;
+                    term = ETerm.Month;
                     break;
                 default:
                     break;

@@ -47,10 +47,10 @@ namespace BriviVik.Modules.KChart.Views
             {
                 switch (ViewModel.AddType)
                 {
-                    case TradeUnit.EAddType.CoverType:
+                    case TradeUnit.EAddType.Cover:
                         rbCover.Checked = true;
                         break;
-                    case TradeUnit.EAddType.RemoveType:
+                    case TradeUnit.EAddType.Delete:
                         rbRemove.Checked = true;
                         break;
                     // Any other value leaves rbAppend checked, its designer default.
@@ -88,15 +88,15 @@ namespace BriviVik.Modules.KChart.Views
             {
                 if (rbCover.Checked)
                 {
-                    ViewModel.AddType = TradeUnit.EAddType.CoverType;
+                    ViewModel.AddType = TradeUnit.EAddType.Cover;
                 }
                 else if (rbRemove.Checked)
                 {
-                    ViewModel.AddType = TradeUnit.EAddType.RemoveType;
+                    ViewModel.AddType = TradeUnit.EAddType.Delete;
                 }
                 else
                 {
-                    ViewModel.AddType = TradeUnit.EAddType.AddType;
+                    ViewModel.AddType = TradeUnit.EAddType.Add;
                 }
             }
 
@@ -126,7 +126,7 @@ namespace BriviVik.Modules.KChart.Views
         }
 
         public void Reset(List<TradeUnitIDNamePair> lsPairs, bool bTactic,
-            TradeUnit.EAddType addType = TradeUnit.EAddType.AddType, bool bAddVisible = true)
+            TradeUnit.EAddType addType = TradeUnit.EAddType.Add, bool bAddVisible = true)
         {
             AddType = addType;
             AddTypeVisible = bAddVisible;

@@ -573,7 +573,7 @@ namespace BriviVik.Modules.KChart.Views
             var tacticSettings = this.ReadTacticBySelectedParam();
             if(tacticSettings.Count < 1)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.emnmtClick, torsafen.ENotifyMsgLevel.NMT_HighWarn, "请勾选需要设为默认的参数！");
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "请勾选需要设为默认的参数！");
                 return;
             }
             
@@ -587,7 +587,7 @@ namespace BriviVik.Modules.KChart.Views
                 TacticService.Instance.UpdateFormulaParameters(item.Master.NativeStrategyKey, nwParamList);
                 item.Master.NativeStrategy.UpdateParam(nwParamList.ToArray());
             }
-            CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.emnmtClick, torsafen.ENotifyMsgLevel.NLL_Normal, "勾选的参数设定默认值成功！");
+            CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "勾选的参数设定默认值成功！");
         }
 
         /// <summary>
@@ -603,7 +603,7 @@ namespace BriviVik.Modules.KChart.Views
             var selcets = GetTacticParams();
             if (selcets.Count < 1)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.emnmtClick, torsafen.ENotifyMsgLevel.NMT_HighWarn, "请勾选需要恢复默认的参数！");
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "请勾选需要恢复默认的参数！");
                 return new List<CTacticSetting>();
             }
             ResetNumricParams();

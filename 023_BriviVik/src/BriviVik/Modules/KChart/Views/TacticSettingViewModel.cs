@@ -38,7 +38,7 @@ namespace BriviVik.Modules.KChart.Views
             InitCommands();
             MaxBackTraceBars = 0;
             RecentMaxBackTraceBars = 0;
-            AddType = EAddType.MainFigure;
+            AddType = EAddType.Add;
         }
         bool hideTradeVolume = false;
         bool useNameDesc = false;
@@ -105,7 +105,7 @@ namespace BriviVik.Modules.KChart.Views
         void Init(List<CTacticSetting> lsFormulars, CTacticTradeSetting tradeSetting, int maxBarBack, int recentMaxBarBack,bool hideTradeVolume= false,bool useNameDesc = false)
         {
             EnableSetTradeUnit = false;
-            AddType = EAddType.MainFigure;
+            AddType = EAddType.Add;
             // Both flags are kept because RestoreDefault and import call Init on the parameter
             // list again and need the same display options.
             this.hideTradeVolume = hideTradeVolume;
@@ -338,7 +338,7 @@ namespace BriviVik.Modules.KChart.Views
             var exportedParamList = TacticParamItemsViewModel.GetSelectedTacticParams();
             if (exportedParamList.Count < 1)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Normal, "请勾选需要导入的参数！");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "请勾选需要导入的参数！");
                 return;
             }
             OpenFileDialog fd = new OpenFileDialog();
@@ -357,15 +357,15 @@ namespace BriviVik.Modules.KChart.Views
             var strResult = MatchToExportedParams(fd.FileName, exportedParamList, out HashSet<string> successTacticHs);
             if (!string.IsNullOrEmpty(strResult))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Normal, strResult);
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, strResult);
                 return;
             }
             if (successTacticHs.IsEmpty())
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Tip, "当前公式列表中，没有符合匹配原则:公式,名称,说明,类型,值的参数！");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "当前公式列表中，没有符合匹配原则:公式,名称,说明,类型,值的参数！");
                 return;
             }
-            ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Tip, "符合匹配原则:公式,名称,说明,类型,值的参数导入成功！");
+            ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "符合匹配原则:公式,名称,说明,类型,值的参数导入成功！");
         }
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace BriviVik.Modules.KChart.Views
             var exportedParamList = TacticParamItemsViewModel.GetSelectedTacticParams();
             if (exportedParamList.Count < 1)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Normal, "请勾选需要导出的参数！");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "请勾选需要导出的参数！");
                 return;
             }
             SaveFileDialog fd = new SaveFileDialog();
@@ -413,7 +413,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(fd.FileName);
             ExportTacticParams(fd.FileName, exportedParamList);
-            ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Tip, "导出成功！");
+            ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "导出成功！");
         }
     
         /// <summary>
@@ -434,12 +434,12 @@ namespace BriviVik.Modules.KChart.Views
             var lstTacticsParameters = TacticParamItemsViewModel.RestoreDefault();
             if (lstTacticsParameters.Count == 0) { return; }
             TacticParamItemsViewModel.Init(lstTacticsParameters, hideTradeVolume, useNameDesc, useNameDesc, useNameDesc);
-            ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_Modal, torsafen.ENotifyMsgLevel.ENML_Tip, "勾选的参数恢复默认值成功！");
+            ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "勾选的参数恢复默认值成功！");
         }
 
         private void AddTactic()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.Stock, insertTacticService_Inserted);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Tactic, insertTacticService_Inserted);
         }
 
         private void insertTacticService_Inserted(object sender, InsertedEventArgs e)

@@ -33,7 +33,7 @@ namespace DalnoTia.Modules.Quote.Services
             return TemplateColumnItem.CreatePredefinedItem(ColumnFieldType.IndexData, 
                     snap.ColumnCaption.Value,
                     snap.FieldName.Value,
-                    EHeaderHorzAlignment.near,
+                    EHeaderHorzAlignment.Near,
                     EFixedStyle.None, 
                     true, 
                     200,

@@ -26,15 +26,15 @@ namespace ZenleTec.Modules.Rpt.Views {
         public static RecordType Parse(NativeTradingDataReqFlag flag)
             => All.First(x => x.Value == flag);
 
-        public static readonly RecordType Trade = new RecordType("成交记录", NativeTradingDataReqFlag.TRADING_DATA_REQ_TRD);
-        public static readonly RecordType Capital = new RecordType("账户权益", NativeTradingDataReqFlag.TRADING_DATA_REQ_CAPITAL);
-        public static readonly RecordType Position = new RecordType("商品持仓", NativeTradingDataReqFlag.TRADING_DATA_REQ_COMM);
-        public static readonly RecordType Order = new RecordType("委托记录", NativeTradingDataReqFlag.TRADING_DATA_REQ_ORD);
+        public static readonly RecordType Trade = new RecordType("成交记录", NativeTradingDataReqFlag.TDR_Fill);
+        public static readonly RecordType Capital = new RecordType("账户权益", NativeTradingDataReqFlag.TDR_Capital);
+        public static readonly RecordType Position = new RecordType("商品持仓", NativeTradingDataReqFlag.TDR_Pos);
+        public static readonly RecordType Order = new RecordType("委托记录", NativeTradingDataReqFlag.TDR_Order);
         /// <summary>
         /// Misc requests all four record kinds at once and is reachable only through All or Parse,
         /// since no per-source list includes it.
         /// </summary>
-        public static readonly RecordType Misc = new RecordType("4个", NativeTradingDataReqFlag.TRADING_DATA_REQ_CAPITAL | NativeTradingDataReqFlag.TRADING_DATA_REQ_COMM | NativeTradingDataReqFlag.TRADING_DATA_REQ_ORD | NativeTradingDataReqFlag.TRADING_DATA_REQ_TRD);
+        public static readonly RecordType Misc = new RecordType("4个", NativeTradingDataReqFlag.TDR_Capital | NativeTradingDataReqFlag.TDR_Pos | NativeTradingDataReqFlag.TDR_Order | NativeTradingDataReqFlag.TDR_Fill);
 
         /// <summary>
         /// These lists must stay below the instance fields, because static initializers run in text

@@ -29,11 +29,11 @@ namespace ZenleTec.Modules.Rpt.Views {
         public static SourceMode ParseFromSolidValue(int solidValue)
             => All.First(x => x.SolidValue == solidValue);
 
-        public static readonly SourceMode Import = new SourceMode(NativeTradingDataReqFlag.TRADING_DATA_REQ_FROM_IMPORT, 1);
-        public static readonly SourceMode Local = new SourceMode(NativeTradingDataReqFlag.TRADING_DATA_REQ_FROM_LOCAL_DB, 2);
-        public static readonly SourceMode Stock = new SourceMode(NativeTradingDataReqFlag.TRADING_DATA_REQ_FROM_STK_TRD, 3);
-        public static readonly SourceMode Simulator = new SourceMode(NativeTradingDataReqFlag.TRADING_DATA_REQ_FROM_LOCAL, 4, "本地模拟");
-        public static readonly SourceMode Cloud = new SourceMode(NativeTradingDataReqFlag.TRADING_DATA_REQ_FROM_REMOTE, 5, "模拟柜台");
+        public static readonly SourceMode Import = new SourceMode(NativeTradingDataReqFlag.TDR_Import, 1);
+        public static readonly SourceMode Local = new SourceMode(NativeTradingDataReqFlag.TDR_Local, 2);
+        public static readonly SourceMode Stock = new SourceMode(NativeTradingDataReqFlag.TDR_StkHistory, 3);
+        public static readonly SourceMode Simulator = new SourceMode(NativeTradingDataReqFlag.TDR_Simulator, 4, "本地模拟");
+        public static readonly SourceMode Cloud = new SourceMode(NativeTradingDataReqFlag.TDR_Cloud, 5, "模拟柜台");
 
         /// <summary>
         /// All must be declared after the instances, because static initializers run in text order.

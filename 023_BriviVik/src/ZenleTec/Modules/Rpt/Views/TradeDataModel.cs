@@ -34,7 +34,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         public TradeAccountInfo AccountListSummary { get; } = new TradeAccountInfo
         {
-            TradeAccountEntity = new TradeAccountEntity(new NativeTradeAccountID(new NativeInterLoginId(string.Empty, 0), string.Empty, string.Empty, 0, NativeMarketType.EmTrade)),
+            TradeAccountEntity = new TradeAccountEntity(new NativeTradeAccountID(new NativeInterLoginId(string.Empty, 0), string.Empty, string.Empty, 0, NativeMarketType.UnknowMarket)),
             TradeUserEntity = new TradeUserEntity(),
             CapitalEntity = new CapitalEntity()
         };
@@ -343,7 +343,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     if (!parseResult.Succeed)
                     {
                         ++stat.FailCount;
-                        ClientMessage.ShowMessage("交易数据导入", ENotifyMsgType.Custom, ENotifyMsgLevel.Error,
+                        ClientMessage.ShowMessage("交易数据导入", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error,
                             $"{Path.GetFileName(path)} 解析错误：{parseResult.Error}");
                         progressHelper.CompletePayload("TradeDataUC", countProgressor.Trigger(1));
                     }
@@ -359,7 +359,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         var rtn = DataManager.Instance.TradeCenterClr.Import(new List<NativeTradingData>() { parseResult.Data });
                         if (!rtn.Succcess)
                         {
-                            ClientMessage.ShowMessage("交易数据导入", ENotifyMsgType.Custom, ENotifyMsgLevel.Error,
+                            ClientMessage.ShowMessage("交易数据导入", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error,
                                 $"{Path.GetFileName(path)} 导入错误：{rtn.errMsg}");
                             ++stat.FailCount;
                         }
@@ -859,7 +859,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 var recordType = RecordType.Parse(this.SelectedRecordType);
                 if (recordType == RecordType.Capital || recordType == RecordType.Position)
                 {
-                    return NativeTradingDataReqFlag.LoadSettlement;
+                    return NativeTradingDataReqFlag.TDR_Calc;
                 }
 
                 return 0;
@@ -971,7 +971,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     token.ThrowIfCancellationRequested();
                     if (!this.TryQuery(section, out var data, out var err))
                     {
-                        ClientMessage.ShowMessage("交易数据查询", ENotifyMsgType.Custom, ENotifyMsgLevel.Error,
+                        ClientMessage.ShowMessage("交易数据查询", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error,
                             err);
                         exRst = true;
                         // A failed section skips its progress step, so the bar may not reach full.

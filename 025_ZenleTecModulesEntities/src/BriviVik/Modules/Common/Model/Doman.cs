@@ -6,7 +6,12 @@ namespace BriviVik.Modules.Common.Model
     {
         Predefined,
         Index,
-        TmpIndex
+        TmpIndex,
+        None,
+        Local,
+        DataPacket,
+        Normal,
+        BasicQuantData
     }
 
     public enum EHeaderTemplateType

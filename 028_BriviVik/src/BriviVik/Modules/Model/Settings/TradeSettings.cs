@@ -200,13 +200,13 @@ namespace BriviVik.Modules.Model.Settings
         private PlaceOrderSettings placeOrderSettings = new PlaceOrderSettings
         {
             IsStock = false,
-            PlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            PlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             Offset = 0,
-            AdjustPlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            AdjustPlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             AdjustOffset = 2,
-            OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             OpenTiggerOffset = 2,
-            CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             CoverTiggerOffset = 2,
             LastPriceOffset = 2,
             AppointPriceOffset = 0,
@@ -234,13 +234,13 @@ namespace BriviVik.Modules.Model.Settings
         private PlaceOrderSettings stockOrderSettings = new PlaceOrderSettings
         {
             IsStock = true,
-            PlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            PlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             Offset = 0,
-            AdjustPlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            AdjustPlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             AdjustOffset = 2,
-            OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             OpenTiggerOffset = 2,
-            CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             CoverTiggerOffset = 2,
             LastPriceOffset = 2,
             AppointPriceOffset = 0,
@@ -271,7 +271,7 @@ namespace BriviVik.Modules.Model.Settings
         /// </summary>
         private PlaceOrderSettings quickOrderSettings = new PlaceOrderSettings()
         {
-            PlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            PlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             Offset = 2
         };
 
@@ -289,7 +289,7 @@ namespace BriviVik.Modules.Model.Settings
 
         private PlaceOrderSettings stockQuickOrderSettings = new PlaceOrderSettings()
         {
-            PlaceOrderPriceType = PlaceOrderPriceType.LastPlus2,
+            PlaceOrderPriceType = PlaceOrderPriceType.LastPrice,
             Offset = 2
         };
 

@@ -40,6 +40,26 @@ namespace ZenleTec.Modules.Entities.StockUnit
     public class ScreenExecTacticsGroup
     {
         public ScreenTacticsGroup TacticsGroup { get; set; }
+
+        /// <summary>
+        /// 公式标记的品种
+        /// </summary>
+        public List<torsafen.NativeCodeID> MarkSymbols { get; } = new List<torsafen.NativeCodeID>();
+
+        /// <summary>
+        /// 每个条件选出的品种，一次调用一项
+        /// </summary>
+        public List<List<torsafen.NativeCodeID>> PlotSymbols { get; } = new List<List<torsafen.NativeCodeID>>();
+
+        public void UpdateMarkSymbol(List<torsafen.NativeCodeID> listMarkSymbol)
+        {
+            MarkSymbols.AddRange(listMarkSymbol);
+        }
+
+        public void UpdatePlotSymbol(List<torsafen.NativeCodeID> listPlotSymbol)
+        {
+            PlotSymbols.Add(listPlotSymbol);
+        }
     }
 
     /// <summary>

@@ -343,7 +343,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
             List<ENotifyMsgType> selList = (from it in MsgTypeList
                                             where it.Selected
                                             select it.MsgType).ToList();
-            CyvaNix.Common.Serializer.XmlSerializerToFile(selList, SystemConfig.MsgCenterSettingsFile);
+            BriviVik.Common.Serializer.XmlSerializerToFile(selList, SystemConfig.MsgCenterSettingsFile);
 
             // Saving also reloads the list, so a filter change refreshes the grid.
             LoadInitData();
@@ -351,7 +351,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
 
         List<ENotifyMsgType> GetMsgCenterSettings()
         {
-            return CyvaNix.Common.Serializer.XmlDeserializerFromFile<List<ENotifyMsgType>>(SystemConfig.MsgCenterSettingsFile);
+            return BriviVik.Common.Serializer.XmlDeserializerFromFile<List<ENotifyMsgType>>(SystemConfig.MsgCenterSettingsFile);
         }
         #endregion
 

@@ -459,7 +459,7 @@ namespace BriviVik.Modules.Common.View.Common
                 {
                     var quotesType = new QuotesType()
                     {
-                        Type = EQuotesType.USER_DEFINE,
+                        Type = EQuotesType.Custom,
                         CustomGroup = typeCustomItem.GroupName,
                         CustomQuotesID = typeCustomItem.ID,
                         Title = typeCustomItem.Title                        

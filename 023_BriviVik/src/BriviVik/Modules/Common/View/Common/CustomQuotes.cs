@@ -183,7 +183,7 @@ namespace BriviVik.Modules.Common.View.Common
             // In editing mode every key goes to the keyboard-insert helper, which decides whether
             // the key is consumed. The large search layout is used only when the hosting form is
             // modal.
-            return ClientHelper.ShowInsertGoodsTactic(keyData,ESearchType.Hint, InsertGoodsService_Inserted, false, serarchLargeMode);
+            return ClientHelper.ShowInsertGoodsTactic(keyData,ESearchType.ValidGoods, InsertGoodsService_Inserted, false, serarchLargeMode);
         }
 
         #region 事件
@@ -425,7 +425,7 @@ namespace BriviVik.Modules.Common.View.Common
         {
             if (!ValidateCustomQuoteItem()) return;
             
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.Hint, InsertGoodsService_Inserted, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.ValidGoods, InsertGoodsService_Inserted, true, true);
         }
 
         private void InsertGoodsService_Inserted(object sender, InsertedEventArgs e)
@@ -518,7 +518,7 @@ namespace BriviVik.Modules.Common.View.Common
             // second-level board selected.
             if (ViewModel != null && ViewModel.SelectedCustomQuoteItem == null)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.EMT_Window, ENotifyMsgLevel.ENL_NORMAL, "请先选取二级板块");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "请先选取二级板块");
                 return false;
             }
             return true;

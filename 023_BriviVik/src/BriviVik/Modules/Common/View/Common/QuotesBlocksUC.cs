@@ -284,7 +284,7 @@ namespace BriviVik.Modules.Common.View.Common
 
             if (hasData == false)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.nmtPrompt, torsafen.ENotifyMsgLevel.nmlWarning, "请选取一个板块。");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "请选取一个板块。");
                 return;
             }
 
@@ -383,7 +383,7 @@ namespace BriviVik.Modules.Common.View.Common
 
             // The editor opens on the selected block's group only when that block is a custom
             // block.
-            if (ViewModel.SelectedBlockL3?.Type == EQuotesType.ltCustom)
+            if (ViewModel.SelectedBlockL3?.Type == EQuotesType.Custom)
             {
                 ctrl.SelectedCustomQuote = new CustomQuoteItem()
                 {

@@ -332,7 +332,7 @@ namespace BriviVik.Modules.Common.View.Common
 
             var customQuoteType = new QuotesType
             {
-                Type = EQuotesType.MyQuotes,
+                Type = EQuotesType.Custom,
                 Title = BriviVik.Common.Properties.Resource.QuotesTypeCustom,
                 ParentID = parent,
             };
@@ -350,7 +350,7 @@ namespace BriviVik.Modules.Common.View.Common
             {
                 var groupType = new QuotesType()
                 {
-                    Type = EQuotesType.MyQuotes,
+                    Type = EQuotesType.Custom,
                     CustomGroup = quoteGroup.Name,
                     Title = quoteGroup.Name,
                     ParentID = customQuoteType
@@ -369,12 +369,12 @@ namespace BriviVik.Modules.Common.View.Common
                         // Items are de-duplicated by CustomQuotesID across every group built so
                         // far, so an item in several groups appears only under the first group by
                         // sorted name.
-                        var itemType = quotesTypeList.Find(it => it.Type == EQuotesType.MyQuotes && it.CustomQuotesID == customQuote.ID);
+                        var itemType = quotesTypeList.Find(it => it.Type == EQuotesType.Custom && it.CustomQuotesID == customQuote.ID);
                         if (itemType == null)
                         {
                             itemType = new QuotesType()
                             {
-                                Type = EQuotesType.MyQuotes,
+                                Type = EQuotesType.Custom,
                                 CustomGroup = customQuote.GroupName,
                                 CustomQuotesID = customQuote.ID,
                                 ParentID = groupType,
@@ -478,8 +478,8 @@ namespace BriviVik.Modules.Common.View.Common
                 if (CheckedQuotesTypes.Count <= 0)
                 {
                     ClientMessage.ShowMessage("提示",
-                        ENotifyMsgType.MsgBox,
-                        ENotifyMsgLevel.Warnning,
+                        ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Warning,
                         "需要至少保留一个行情板块。");
                     return;
                 }
@@ -510,8 +510,8 @@ namespace BriviVik.Modules.Common.View.Common
                 if (isPrompt)
                 {
                     ClientMessage.ShowMessage("提示",
-                        ENotifyMsgType.MsgBox,
-                        ENotifyMsgLevel.Warnning,
+                        ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Warning,
                         "请选取一个板块节点。");
                 }
                 return false;
@@ -562,9 +562,9 @@ namespace BriviVik.Modules.Common.View.Common
                 return;
 
             var quotesType = this.treeView1.SelectedNode.Tag as QuotesType;
-            if (quotesType == null || quotesType.Type != EQuotesType.MyQuotes)
+            if (quotesType == null || quotesType.Type != EQuotesType.Custom)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MsgBox, ENotifyMsgLevel.Warnning, "请先选择一级或同级的自定义行情板块");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请先选择一级或同级的自定义行情板块");
                 return;
             }
             string viewTitle = "添加二级板块";
@@ -572,7 +572,7 @@ namespace BriviVik.Modules.Common.View.Common
             var groupTitle = quotesType.Title;
             // For an item node, its group's title names the target group. That title must equal a
             // Name in CustomQuoteList for its items to be found.
-            if (quotesType.ParentID != null && quotesType.ParentID.Type == EQuotesType.MyQuotes)
+            if (quotesType.ParentID != null && quotesType.ParentID.Type == EQuotesType.Custom)
             {
                 groupTitle = quotesType.ParentID.Title;
             }

@@ -170,7 +170,7 @@ namespace BriviVik.Modules.Common.View.Common
             InitializeComponent();
 
             insertGoodsService = ServiceLocator.Current.GetInstance<IInsertGoodsService>();
-            insertGoodsService.SetSearchType(ESearchType.ST_ADD);
+            insertGoodsService.SetSearchType(ESearchType.ValidGoods);
             allSearchIemList = insertGoodsService.GetAllSearchItems();
             // Only the designer column is shown, and CellFormatting fills it.
             this.dgvItems.AutoGenerateColumns = false;

@@ -150,7 +150,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
             get
             {
                 // Editing is allowed only for a user channel that is not currently connected.
-                return SelectedServer == null || !SelectedServer.IsUserChannel || SelectedServer.Status == NativeServerStatus.NativeSS_Connected ? false : true;
+                return SelectedServer == null || !SelectedServer.IsUserChannel || SelectedServer.Status == NativeServerStatus.kConnect ? false : true;
             }
         }
 
@@ -173,7 +173,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
         {
             get
             {
-                return SelectedServer == null || !SelectedServer.IsUserChannel || SelectedServer.Status == NativeServerStatus.NativeSS_Connected ? false : true;
+                return SelectedServer == null || !SelectedServer.IsUserChannel || SelectedServer.Status == NativeServerStatus.kConnect ? false : true;
             }
         }
 
@@ -253,7 +253,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
                 {
                     // The native side receives the full market list with the new channel last, not
                     // just the one addition.
-                    List<NativeQuoteChannel> newservers = ServerList.Where(c => c.ServerType == NativeServiceType.NST_Market).ToList().Select(c => c.GetQuoteServer()).ToList();
+                    List<NativeQuoteChannel> newservers = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList().Select(c => c.GetQuoteServer()).ToList();
                     newservers.Add(uc.Server);
                     DataManager.Instance.MarketDataCenter.addServer(newservers);
                 }
@@ -266,7 +266,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
             var serverentity = new ServerEntity(uc.Server);
             // New market channels go before the first non-market entry, so market feeds stay
             // grouped at the top.
-            var index2 = ServerList.FindIndex(c => c.ServerType != NativeServiceType.NST_Market);
+            var index2 = ServerList.FindIndex(c => c.ServerType != NativeServiceType.kRealTime);
             if (index2 >= 0)
             {
                 ServerList.Insert(index2, serverentity);
@@ -312,7 +312,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
                         ServerList.Remove(SelectedServer);
                     }
 
-                    List<ServerEntity> selectServerlist = ServerList.Where(c => c.ServerType == NativeServiceType.NST_Market).ToList();
+                    List<ServerEntity> selectServerlist = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
                     // The selected channel's position among market entries decides where the
                     // edited channel goes in the list sent to addServer.
                     int MoveToID = selectServerlist.IndexOf(SelectedServer);
@@ -329,7 +329,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
 
         private void MoveServerCmdExecute()
         {
-            List<ServerEntity> selectServerlist = ServerList.Where(c => c.ServerType == NativeServiceType.NST_Market).ToList();
+            List<ServerEntity> selectServerlist = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
             int MoveToID = selectServerlist.IndexOf(SelectedServer);
 
             var uc = new QuoteServerMove();
@@ -345,7 +345,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
 
             // Non-market entries are put back after the reordered market list, keeping market
             // feeds first.
-            List<ServerEntity> selectServerlist2 = ServerList.Where(c => c.ServerType != NativeServiceType.NST_Market).ToList();
+            List<ServerEntity> selectServerlist2 = ServerList.Where(c => c.ServerType != NativeServiceType.kRealTime).ToList();
 
             ServerList.Clear();
             foreach (var item in uc.ServerList)
@@ -368,7 +368,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
             {
                 // Only market-type channels are written; news entries are never saved. Write
                 // errors are ignored.
-                Serializer.XmlSerializerToFile<List<NativeQuoteChannel>>(ServerList.Where(c => c.ServerType == NativeServiceType.NST_Market).ToList().Select(c => c.GetQuoteServer()).ToList(), SystemConfig.QuoteServerListFile);
+                Serializer.XmlSerializerToFile<List<NativeQuoteChannel>>(ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList().Select(c => c.GetQuoteServer()).ToList(), SystemConfig.QuoteServerListFile);
             }
             catch { }
         }
@@ -383,10 +383,10 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
                 return;
 
             // 资讯服务
-            if (server.serviceType == NativeServiceType.NST_News)
+            if (server.serviceType == NativeServiceType.kNews)
             {
                 // Switching to the news source that is already connected does nothing.
-                if (server.status == NativeServerStatus.NativeSS_Connected)
+                if (server.status == NativeServerStatus.kConnect)
                     return;
 
                 bool IsSwitch = false;
@@ -407,7 +407,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
             }
 
             // 行情源
-            if (server.status == NativeServerStatus.NativeSS_Connected && server.serviceType != NativeServiceType.NST_Market)
+            if (server.status == NativeServerStatus.kConnect && server.serviceType != NativeServiceType.kRealTime)
                 return;
 
             bool IsSwitchQuote = false;
@@ -422,7 +422,7 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
                 {
                     // The state is read before switching; only a switch on a connected source
                     // waits 2000 ms and then reloads.
-                    var IsConnected = server.status == NativeServerStatus.NativeSS_Connected;
+                    var IsConnected = server.status == NativeServerStatus.kConnect;
                     DataManager.Instance.MarketDataCenter.switchServer(server);
                     if (IsConnected)
                     {

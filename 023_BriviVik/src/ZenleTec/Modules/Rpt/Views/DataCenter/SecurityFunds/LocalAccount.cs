@@ -55,7 +55,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                         id = x.ComdId,
                         name = x.broker
                     });
-                    return channels.Any(y => y.counterType == NativeTellerType.kZSEStockDevice);
+                    return channels.Any(y => y.counterType == NativeTellerType.kTBSZSTK);
                 })
                 .ToArray();
             var accounts = TradeService
@@ -85,7 +85,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                         id = x.ComdId,
                         name = x.broker
                     });
-                    return channels.Any(y => y.counterType == NativeTellerType.kSIMLTBackTest);
+                    return channels.Any(y => y.counterType == NativeTellerType.kLocal);
                 })
                 .ToArray();
             var accounts = TradeService
@@ -115,7 +115,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                         id = x.ComdId,
                         name = x.broker
                     });
-                    return channels.Any(y => y.counterType == NativeTellerType.kCloud);
+                    return channels.Any(y => y.counterType == NativeTellerType.kTBCloud);
                 })
                 .ToArray();
             var accounts = TradeService
@@ -135,8 +135,8 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
             // HasFlag is used so a combined market type counts as future when either future flag
             // is set.
             return
-                m.HasFlag(NativeMarketType.kFuture) ||
-                m.HasFlag(NativeMarketType.kFutureTrader);
+                m.HasFlag(NativeMarketType.CHNFutureMarket) ||
+                m.HasFlag(NativeMarketType.GlobalMarket);
         }
 
         internal static bool IsOTC(TradeUser u)

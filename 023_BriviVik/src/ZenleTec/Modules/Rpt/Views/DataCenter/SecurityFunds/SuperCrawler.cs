@@ -175,7 +175,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                 {
                     ClientMessage.Warn(
                             "保监中心",
-                        torsafen.ENotifyMsgType.emtAssit,
+                        torsafen.ENotifyMsgType.G_MSG_TRADE_HELPER,
                             "实际登录的账户：" + item.Account + " 与预期账户：" + this.TargetTradeId + " 不符");
                 }
 

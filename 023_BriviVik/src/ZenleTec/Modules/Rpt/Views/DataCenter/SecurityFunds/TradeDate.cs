@@ -39,7 +39,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         public static DateTime GetLastTradeDate(string codeExch)
         {
             return CNativeEnumConvert.getTradingDay(codeExch, NormalCommon.DateTimeToUnixMillTime(DateTime.Now),
-                NativeTrdDayDirction.kPreTradingDayorLast).ToTime();
+                NativeTrdDayDirction.DR_BACKWARD).ToTime();
         }
 
         public static bool IsTradingDate(string codeExch, DateTime date)
@@ -48,7 +48,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
             // Asks for the trading day on or before the date; the date is a trading day only when
             // that answer is the date itself.
             int tradingday = CNativeEnumConvert.getTradingDay(codeExch, NormalCommon.DateTimeToUnixMillTime(date),
-                NativeTrdDayDirction.kPreTradingDayorLast);
+                NativeTrdDayDirction.DR_BACKWARD);
             return tradingday.ToTime() == date;
         }
 

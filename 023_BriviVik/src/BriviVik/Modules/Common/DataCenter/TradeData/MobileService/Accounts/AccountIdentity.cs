@@ -117,7 +117,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Accounts
             catch (Exception ex)
             {
                 Logger.Error("移动端账户历史(账户列表)：获取出错，" + ex.ToString());
-                ClientMessage.Fatal("移动端账户历史(账户列表)", ENotifyMsgType.NMT_WARN, ex.Message);
+                ClientMessage.Fatal("移动端账户历史(账户列表)", ENotifyMsgType.G_MSG_MOBILE_APP, ex.Message);
 
                 // On any failure a reply with empty groups is still published, so polling ends
                 // with an empty list instead of waiting forever. Clouds is not set here.

@@ -146,7 +146,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Query
             catch (Exception ex)
             {
                 Logger.Error("移动端账户历史(数据)：查询出错，" + ex.ToString());
-                ClientMessage.Fatal("移动端账户历史(数据)", ENotifyMsgType.Fatal_UFT, ex.Message);
+                ClientMessage.Fatal("移动端账户历史(数据)", ENotifyMsgType.G_MSG_MOBILE_APP, ex.Message);
                 // On failure wholeData still becomes non-null, so pollers get empty results
                 // instead of "not ready" forever.
                 Interlocked.Exchange(ref wholeData, QueryData.Empty);
