@@ -90,8 +90,9 @@ namespace DumpSender.Create
                         // The metadata entry is written last, after all file entries have been
                         // attempted.
                         PackMetadata(zipArchive);
-                        tcs.TrySetResult(true);
                     }
+                    // Only after the archive is disposed is its central directory written and the file closed.
+                    tcs.TrySetResult(true);
                 }
                 catch (Exception ex)
                 {

@@ -1,12 +1,8 @@
-namespace BriviVik.Modules.Model {
-    public enum ThemeType {
-        Default,
-        Dark,
-        Tint,
-    }
-}
-
 namespace BriviVik.Modules.Model.Settings {
+    // ThemeType is BriviVik.Common's (Default, Dark, White); this part kept a second copy of it
+    // with White named Tint.
+    using BriviVik.Common;
+
     public class ThemeSettings {
         /// <summary>
         /// A new settings object always starts on the Default theme.

@@ -202,7 +202,7 @@ namespace BriviVik.Modules.Common.View.Common
 
                         var contractNames = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeNameListByCategoryid(
                             new NativeCategoryID {ExchangeID = exch, BigCategory = tradeCat.Catalog, CategoryCode = tradeCat.CategoryID},
-                            NativeCodeIDType.STK);
+                            NativeCodeIDType.kAllValid);
 
                         //CFFEX期货合约直接挂在交易所下
                         if (exch == NativeExchange.CFFEX && category == NativeCategory.FUTURES)
@@ -281,7 +281,7 @@ namespace BriviVik.Modules.Common.View.Common
                 {
                     // Contracts here are not checked against or recorded in sameCodeIDDict.
                     var contractsInEchange = DataManager.Instance.DataCenter.ContractPropertyData.GetContractNameListByExchange(exch, parentTree.CodeID.category,
-                        NativeCodeIDType.STK);
+                        NativeCodeIDType.kAllValid);
                     foreach (NativeCodeName codeName in contractsInEchange)
                     {
                         if (codeName.CodeID.id >= -1000L && codeName.CodeID.id <= 0L)

@@ -32,7 +32,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
         /// <summary>
         /// Starts at, and can only ever hold, 唯一品种, because the setter ignores every other value.
         /// </summary>
-        private NativeWeighType weightType = NativeWeighType.唯一品种;
+        private NativeWeighType weightType = NativeWeighType.eNotWeigh;
 
         #endregion
 
@@ -95,7 +95,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
             set
             {
                 // Any other weight type is dropped silently without raising a change notification.
-                if (value != NativeWeighType.唯一品种)
+                if (value != NativeWeighType.eNotWeigh)
                     return;
 
                 weightType = value;
@@ -376,7 +376,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
         {
             // Starts in rename mode, so the dialog has a defined operation before the user picks
             // one.
-            UnitRenameFlag = ZenleTec.Modules.Entities.TradeUnit.EUnitRenameFlag.重命名;
+            UnitRenameFlag = ZenleTec.Modules.Entities.TradeUnit.EUnitRenameFlag.Custom;
         }
         /// <summary>
         /// 修正字符串

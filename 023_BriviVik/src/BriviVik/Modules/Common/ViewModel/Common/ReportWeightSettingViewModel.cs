@@ -106,7 +106,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
     public class ReportWeightSettingViewModel : TBViewModel, IDocumentContent
     {
         #region  成员变量
-        private NativeWeighType weightType = NativeWeighType.Average;
+        private NativeWeighType weightType = NativeWeighType.eStaticWeigh;
         #endregion
         #region  构造函数
         public ReportWeightSettingViewModel()
@@ -154,7 +154,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
             TotalCapital = capital;
             // The WeightType setter accepts only Average, so with the default field value this
             // branch never runs here and the weights passed in are kept.
-            if(WeightType == NativeWeighType.Equal)
+            if(WeightType == NativeWeighType.eNotWeigh)
             {
                 ResetWeights();
                 return;
@@ -184,7 +184,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
         /// </summary>
         public void ResetWeights()
         {
-            WeightType = NativeWeighType.Average;
+            WeightType = NativeWeighType.eStaticWeigh;
             foreach (var info in WeightInfo)
             {
                 info.Weight = 1;
@@ -252,7 +252,7 @@ namespace BriviVik.Modules.Common.ViewModel.Common
             get { return weightType; }
             set
             {
-                if (value != NativeWeighType.Average)
+                if (value != NativeWeighType.eStaticWeigh)
                 {
                     return;
                 }
