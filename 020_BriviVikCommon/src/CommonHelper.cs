@@ -54,63 +54,63 @@ namespace BriviVik.Common
         {
             new GroupEntity
             {
-                ID = GroupID.Group1,
+                ID = GroupID.GangedGroup1,
                 IdStr = "1",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 240, 128, 128)
             },
             new GroupEntity
             {
-                ID = GroupID.Group2,
+                ID = GroupID.GangedGroup2,
                 IdStr = "2",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 0, 128, 0)
             },
             new GroupEntity
             {
-                ID = GroupID.Group3,
+                ID = GroupID.GangedGroup3,
                 IdStr = "3",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 255, 140, 0)
             },
             new GroupEntity
             {
-                ID = GroupID.Group4,
+                ID = GroupID.GangedGroup4,
                 IdStr = "4",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 255, 0, 0)
             },
             new GroupEntity
             {
-                ID = GroupID.Group5,
+                ID = GroupID.GangedGroup5,
                 IdStr = "5",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 153, 50, 204)
             },
             new GroupEntity
             {
-                ID = GroupID.Group6,
+                ID = GroupID.GangedGroup6,
                 IdStr = "6",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 50, 205, 50)
             },
             new GroupEntity
             {
-                ID = GroupID.Group7,
+                ID = GroupID.GangedGroup7,
                 IdStr = "7",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 30, 144, 255)
             },
             new GroupEntity
             {
-                ID = GroupID.Group8,
+                ID = GroupID.GangedGroup8,
                 IdStr = "8",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 160, 82, 45)
             },
             new GroupEntity
             {
-                ID = GroupID.Group9,
+                ID = GroupID.GangedGroup9,
                 IdStr = "9",
                 Title = Resources.GangedGroupTitle,
                 GpColor = Color.FromArgb(255, 218, 112, 214)
@@ -125,11 +125,10 @@ namespace BriviVik.Common
         /// </summary>
         public static List<NativeExchange> InlandFuturesExchangePlaces = new List<NativeExchange>()
         {
-            NativeExchange.CNU,
             NativeExchange.DCE,
-            NativeExchange.CZC,
+            NativeExchange.ZCE,
             NativeExchange.SHFE,
-            NativeExchange.CFFEX,
+            NativeExchange.CFFE,
             NativeExchange.INE,
         };
 
@@ -138,8 +137,8 @@ namespace BriviVik.Common
         /// </summary>
         public static List<NativeExchange> InlandStocksExchangePlaces = new List<NativeExchange>()
         {
-            NativeExchange.XSHE,
-            NativeExchange.XSHG,
+            NativeExchange.SZSE,
+            NativeExchange.SSE,
         };
 
         /// <summary>
@@ -152,13 +151,13 @@ namespace BriviVik.Common
             NativeExchange.NYMEX,
             NativeExchange.COMEX,
             NativeExchange.SGX,
-            NativeExchange.HKFE,
-            NativeExchange.HSI,
+            NativeExchange.HKEX,
+            NativeExchange.HKEX,
             NativeExchange.EUREX,
             NativeExchange.LME,
             NativeExchange.OSE,
             NativeExchange.TOCOM,
-            NativeExchange.BURSA,
+            NativeExchange.BMD,
         };
 
         /// <summary>
@@ -168,15 +167,15 @@ namespace BriviVik.Common
         {
             {FutureBiz.Direct.Buy, "买入"},
             {FutureBiz.Direct.Sell, "卖出"},
-            {FutureBiz.Direct.MarginBuy, "融资买入"},
-            {FutureBiz.Direct.ShortSell, "融券卖出"},
-            {FutureBiz.Direct.BuyRedempt, "买券还券"},
-            {FutureBiz.Direct.SellRedempt, "卖券还款"},
-            {FutureBiz.Direct.RedemptByStock, "现券还券"},
-            {FutureBiz.Direct.RedemptByCash, "现金还款"},
-            {FutureBiz.Direct.BonusShare, "送股"},
-            {FutureBiz.Direct.RightsShare, "配股"},
-            {FutureBiz.Direct.Unknown, ""}
+            {FutureBiz.Direct.MarginBuying, "融资买入"},
+            {FutureBiz.Direct.ShortSelling, "融券卖出"},
+            {FutureBiz.Direct.SecurityReimbursement, "买券还券"},
+            {FutureBiz.Direct.SellingReimbursement, "卖券还款"},
+            {FutureBiz.Direct.ReturnSec, "现券还券"},
+            {FutureBiz.Direct.ReturnFund, "现金还款"},
+            {FutureBiz.Direct.ScripIssue, "送股"},
+            {FutureBiz.Direct.RationShare, "配股"},
+            {FutureBiz.Direct.UnknownDirect, ""}
         };
 
         private static Dictionary<FutureBiz.PositionType, string> TBPositionTyepMap = new Dictionary<FutureBiz.PositionType, string>
@@ -186,8 +185,8 @@ namespace BriviVik.Common
             {FutureBiz.PositionType.CoverToday, Resources.PTCoverToday},
             {FutureBiz.PositionType.CoverCloseYesterday, Resources.PTCoverCloseYesterday},
             {FutureBiz.PositionType.CoverAutoOpenClose, Resources.PTCoverAutoOpenClose},
-            {FutureBiz.PositionType.AutoOpen, Resources.PTOpen},
-            {FutureBiz.PositionType.Unknown, Resources.UnknownPositionType}
+            {FutureBiz.PositionType.OpenAuto, Resources.PTOpen},
+            {FutureBiz.PositionType.UnknownPositionType, Resources.UnknownPositionType}
         };
 
         private static Dictionary<FutureBiz.OrderStatus, string> TBOrderStatusMap = new Dictionary<FutureBiz.OrderStatus, string>
@@ -209,7 +208,7 @@ namespace BriviVik.Common
                 {FutureBiz.AimType.Speculate, Resources.Speculate},
                 {FutureBiz.AimType.Arbitrage, Resources.Arbitrage},
                 {FutureBiz.AimType.MarketMaker, Resources.MarketMaker},
-                {FutureBiz.AimType.Unknown, Resources.UnknownAimType}
+                {FutureBiz.AimType.UnknownAimType, Resources.UnknownAimType}
             };
 
         /// <summary>
@@ -217,15 +216,15 @@ namespace BriviVik.Common
         /// </summary>
         private static Dictionary<NativeFutureType, string> dealFutureTypeMap = new Dictionary<NativeFutureType, string>
         {
-            {NativeFutureType.DoubleOpen, "双开"},
-            {NativeFutureType.DoubleClose, "双平"},
-            {NativeFutureType.MultExchange, "多换"},
-            {NativeFutureType.EmptyExchange, "空换"},
-            {NativeFutureType.MultOpen, "多开"},
-            {NativeFutureType.EmptyOpen, "空开"},
-            {NativeFutureType.MultClose, "多平"},
-            {NativeFutureType.EmptyClose, "空平"},
-            {NativeFutureType.Unknown, "未知"}
+            {NativeFutureType.FT_DOUBLE_OPEN, "双开"},
+            {NativeFutureType.FT_DOUBLE_CLOSE, "双平"},
+            {NativeFutureType.FT_LONG_CHANGE, "多换"},
+            {NativeFutureType.FT_SHORT_CHANGE, "空换"},
+            {NativeFutureType.FT_LONG_OPEN, "多开"},
+            {NativeFutureType.FT_SHORT_OPEN, "空开"},
+            {NativeFutureType.FT_LONG_CLOSE, "多平"},
+            {NativeFutureType.FT_SHORT_CLOSE, "空平"},
+            {NativeFutureType.FT_UNKNOWN, "未知"}
         };
 
         /// <summary>
@@ -234,25 +233,25 @@ namespace BriviVik.Common
         private static Dictionary<PlaceOrderPriceType, string> placeOrderPriceTypeMap =
             new Dictionary<PlaceOrderPriceType, string>
             {
-                {PlaceOrderPriceType.LimitUp, "涨停价"},
-                {PlaceOrderPriceType.Buy1, "买一价"},
-                {PlaceOrderPriceType.Latest, "最新价"},
-                {PlaceOrderPriceType.Sell1, "卖一价"},
-                {PlaceOrderPriceType.LimitDown, "跌停价"},
-                {PlaceOrderPriceType.PointPrice, "指定价"},
-                {PlaceOrderPriceType.Opponent, "对手价"},
-                {PlaceOrderPriceType.InActive, "挂单价"},
+                {PlaceOrderPriceType.UpperLimitPrice, "涨停价"},
+                {PlaceOrderPriceType.BidOnePrice, "买一价"},
+                {PlaceOrderPriceType.LastPrice, "最新价"},
+                {PlaceOrderPriceType.AskOnePrice, "卖一价"},
+                {PlaceOrderPriceType.LowerLimitPrice, "跌停价"},
+                {PlaceOrderPriceType.AppointPrice, "指定价"},
+                {PlaceOrderPriceType.OpponentPrice, "对手价"},
+                {PlaceOrderPriceType.RestingPrice, "挂单价"},
                 {PlaceOrderPriceType.MarketPrice, "市价"},
-                {PlaceOrderPriceType.Best, "本方最优价(深)"},
-                {PlaceOrderPriceType.Opponent2, "对手最优价(深)"},
-                {PlaceOrderPriceType.Five, "最优五档即时成交剩余撤单(沪深)"},
-                {PlaceOrderPriceType.LimitOfficial, "最优五档即时成交剩余转限价(沪深)"},
-                {PlaceOrderPriceType.FullOrCancel, "全成交或撤单(深)"},
-                {PlaceOrderPriceType.FixedPrice, "盘后固定价交易(沪)"},
-                {PlaceOrderPriceType.FiveMarketPrice, "五档市价(中金所)"},
-                {PlaceOrderPriceType.FiveOfficial, "五档市价转限价(中金所)"},
-                {PlaceOrderPriceType.BestPrice, "最优价(中金所)"},
-                {PlaceOrderPriceType.BestOfficial, "最优价转限价(中金所)"}
+                {PlaceOrderPriceType.OtStkOwnBest, "本方最优价(深)"},
+                {PlaceOrderPriceType.OtStkOpponetBest, "对手最优价(深)"},
+                {PlaceOrderPriceType.OtStkBestToCancel, "最优五档即时成交剩余撤单(沪深)"},
+                {PlaceOrderPriceType.OtStkBestToLimit, "最优五档即时成交剩余转限价(沪深)"},
+                {PlaceOrderPriceType.OtStkTotalFilledOrCancel, "全成交或撤单(深)"},
+                {PlaceOrderPriceType.OtStkFixPrice, "盘后固定价交易(沪)"},
+                {PlaceOrderPriceType.OtFutrFiveLevelToCancel, "五档市价(中金所)"},
+                {PlaceOrderPriceType.OtFutrFiveLevelToLimit, "五档市价转限价(中金所)"},
+                {PlaceOrderPriceType.OtFutrOneLevelToCancel, "最优价(中金所)"},
+                {PlaceOrderPriceType.OtFutrOneLevelToLimit, "最优价转限价(中金所)"}
             };
 
         private static readonly HashSet<FutureBiz.OrderStatus> canCancelOrderStatus = new HashSet<FutureBiz.OrderStatus>
@@ -269,49 +268,49 @@ namespace BriviVik.Common
         public static Dictionary<ETraderVolumeRule, string> placeOrderRuleTypeMap =
             new Dictionary<ETraderVolumeRule, string>
             {
-                { ETraderVolumeRule.PRT_BY_VOLUME, "股" },
-                { ETraderVolumeRule.PRT_BY_MARGIN, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE_MARGIN_ADD, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE, "元" },
-                { ETraderVolumeRule.PRT_BY_MARGIN_ADD, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE_OPEN, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE_ADD, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE_BUY, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE_SELL, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_VALUE_CLOSE, "元" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS, "倍" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BOTH, "倍" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BUY, "倍" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BOTH_NET, "倍" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BUY_NET, "倍" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS_SELL_NET, "倍" },
-                { ETraderVolumeRule.PRT_BY_POSITION_LEVERS_OPEN, "" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE, "%" },
-                { ETraderVolumeRule.PRT_BY_CAPTIAL, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_ADD, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_ADD, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_ADD, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_ADD, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_REDUCE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_REDUCE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_REDUCE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_REDUCE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_EXCHANGE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_EXCHANGE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_EXCHANGE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_EXCHANGE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_AVAILABLE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_USABLE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_AVAILABLE, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BUY, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_SELL, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BOTH_OPEN, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BOTH_NET, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BUY_NET, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_SELL_NET, "%" },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_USABLE_CUSTOM, " " },
-                { ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_ADD_CUSTOM, " " }
+                { ETraderVolumeRule.UserDefVolume, "股" },
+                { ETraderVolumeRule.FixedAmount, "元" },
+                { ETraderVolumeRule.AdjustAccByMargin, "元" },
+                { ETraderVolumeRule.MarketValue, "元" },
+                { ETraderVolumeRule.Equity, "元" },
+                { ETraderVolumeRule.AdjustByDeposit, "元" },
+                { ETraderVolumeRule.AdjustByTotalMarket, "元" },
+                { ETraderVolumeRule.AdjustByMarketLong, "元" },
+                { ETraderVolumeRule.AdjustByMarketShort, "元" },
+                { ETraderVolumeRule.AdjustAccByTotalMarket, "元" },
+                { ETraderVolumeRule.Lever, "倍" },
+                { ETraderVolumeRule.AdjustByLever, "倍" },
+                { ETraderVolumeRule.AdjustAccByLever, "倍" },
+                { ETraderVolumeRule.AdjustByNetLever, "倍" },
+                { ETraderVolumeRule.AdjustByNetLeverLong, "倍" },
+                { ETraderVolumeRule.AdjustByNetLeverShort, "倍" },
+                { ETraderVolumeRule.Adjust, "" },
+                { ETraderVolumeRule.FixedCapitalRatio, "%" },
+                { ETraderVolumeRule.UserDefRatio, "%" },
+                { ETraderVolumeRule.UserPosRatio, "%" },
+                { ETraderVolumeRule.OverWeightByPercent, "%" },
+                { ETraderVolumeRule.OverWeightByPercentNet, "%" },
+                { ETraderVolumeRule.OverWeightByPercentLong, "%" },
+                { ETraderVolumeRule.OverWeightByPercentShort, "%" },
+                { ETraderVolumeRule.UnderWeightByPercent, "%" },
+                { ETraderVolumeRule.UnderWeightByPercentNet, "%" },
+                { ETraderVolumeRule.UnderWeightByPercentLong, "%" },
+                { ETraderVolumeRule.UnderWeightByPercentShort, "%" },
+                { ETraderVolumeRule.BackhandByPercent, "%" },
+                { ETraderVolumeRule.BackhandByPercentNet, "%" },
+                { ETraderVolumeRule.BackhandByPercentLong, "%" },
+                { ETraderVolumeRule.BackhandByPercentShort, "%" },
+                { ETraderVolumeRule.AdjustByRiskRatio, "%" },
+                { ETraderVolumeRule.AdjustAccByRisk, "%" },
+                { ETraderVolumeRule.AvailableFunds, "%" },
+                { ETraderVolumeRule.AvailableBuyVolume, "%" },
+                { ETraderVolumeRule.AvailableSellVolume, "%" },
+                { ETraderVolumeRule.AvailableOpenVolume, "%" },
+                { ETraderVolumeRule.AvailableCloseNet, "%" },
+                { ETraderVolumeRule.AvailableCloseLong, "%" },
+                { ETraderVolumeRule.AvailableCloseShort, "%" },
+                { ETraderVolumeRule.AdjustAccByCustom, " " },
+                { ETraderVolumeRule.AdjustByCustom, " " }
             };
 
         #endregion
@@ -419,7 +418,7 @@ namespace BriviVik.Common
                 // If any second-level type is a custom group item, the custom quote lookup is done
                 // once per code below rather than for each type.
                 isCustomQuotes =
-                    quotesCustomFieldSetting.SecondQuoteTypes.Any(it => it.Type == EQuotesType.CustomGroupItem);
+                    quotesCustomFieldSetting.SecondQuoteTypes.Any(it => it.Type == EQuotesType.Custom);
             }
 
             List<NativeSecData> customQuotesByCodes = null;
@@ -462,7 +461,7 @@ namespace BriviVik.Common
                             foreach (var secondQuoteType in secondStepTypes)
                             {
                                 NativeSecData itemEx = null;
-                                if (isCustomQuotes && secondQuoteType.Type == EQuotesType.CustomGroupItem)
+                                if (isCustomQuotes && secondQuoteType.Type == EQuotesType.Custom)
                                 {
                                     // A custom group item is matched against the group name,
                                     // because GetCustomQuotesByCode stores the group name in
@@ -719,13 +718,13 @@ namespace BriviVik.Common
             string tempLangStr = "zh-CN";
             switch (language)
             {
-                case Language.SimpliedChinese:
+                case Language.Chinese:
                     tempLangStr = "zh-CN";
                     break;
                 case Language.English:
                     tempLangStr = "en";
                     break;
-                case Language.TraditionalChinese:
+                case Language.Traditional:
                     tempLangStr = "zh-TW";
                     break;
             }
@@ -1540,7 +1539,7 @@ namespace BriviVik.Common
 
             switch (value)
             {
-                case NativeTimeType.Tick:
+                case NativeTimeType.T1:
                     //卖出 = 最高
                     result = orgTxt;
                     // Only in Tick view are "最高" and "最低" relabelled as ask and bid. Other texts
@@ -1601,27 +1600,27 @@ namespace BriviVik.Common
             string result = string.Empty;
             switch (timeSpan)
             {
-                case TradeTimeSpan.TRADE_TS_MINUTE:
+                case TradeTimeSpan.Min1:
                     result = "分";
                     break;
 
-                case TradeTimeSpan.TRADE_TS_DAY:
+                case TradeTimeSpan.Day1:
                     result = "日";
                     break;
 
-                case TradeTimeSpan.TRADE_TS_WEEK:
+                case TradeTimeSpan.Week1:
                     result = "周";
                     break;
 
-                case TradeTimeSpan.TRADE_TS_MONTH:
+                case TradeTimeSpan.Month1:
                     result = "月";
                     break;
 
-                case TradeTimeSpan.TRADE_TS_SEASON:
+                case TradeTimeSpan.Month3:
                     result = "季";
                     break;
 
-                case TradeTimeSpan.TRADE_TS_YEAR:
+                case TradeTimeSpan.Year1:
                     result = "年";
                     break;
                 default:
@@ -1638,11 +1637,11 @@ namespace BriviVik.Common
 
             switch (tType)
             {
-                case NativeTimeType.Tick:
+                case NativeTimeType.T1:
                     result = "Tick";
                     break;
 
-                case NativeTimeType.SS10:
+                case NativeTimeType.S10:
                     result = "10秒";
                     break;
 
@@ -1682,9 +1681,6 @@ namespace BriviVik.Common
                     result = isAbbr ? "月线" : "1月";
                     break;
 
-                case NativeTimeType.Custom:
-                    result = "自定义";
-                    break;
             }
 
             return result;
@@ -1831,11 +1827,11 @@ namespace BriviVik.Common
             string text = "未知";
             switch (fs)
             {
-                case TBFontSize.Max:
+                case TBFontSize.Maximum:
                     text = "最大";
                     break;
 
-                case TBFontSize.Larger:
+                case TBFontSize.More:
                     text = "较大";
                     break;
 
@@ -1843,11 +1839,11 @@ namespace BriviVik.Common
                     text = "中";
                     break;
 
-                case TBFontSize.Small:
+                case TBFontSize.Less:
                     text = "较小";
                     break;
 
-                case TBFontSize.Min:
+                case TBFontSize.Minimum:
                     text = "最小";
                     break;
             }
@@ -1877,7 +1873,7 @@ namespace BriviVik.Common
             {
                 // Names are compared as text so that Unknown is skipped. Enum aliases that share a
                 // value are parsed to the same member, so they can repeat.
-                if (item != NativeExchange.Unknown.ToString())
+                if (item != NativeExchange.UnknownExchange.ToString())
                 {
                     NativeExchange tmpExch = (NativeExchange)Enum.Parse(typeof(NativeExchange), item);
                     exchs.Add(tmpExch);
@@ -1967,7 +1963,7 @@ namespace BriviVik.Common
             // Open and AutoOpen share the same text, so the reverse lookup returns whichever is
             // enumerated last.
             var result = TBPositionTyepMap.Where(x => x.Value == positionTypeText);
-            FutureBiz.PositionType positionType = FutureBiz.PositionType.Unknown;
+            FutureBiz.PositionType positionType = FutureBiz.PositionType.UnknownPositionType;
             foreach (var item in result)
             {
                 positionType = item.Key;
@@ -2006,7 +2002,7 @@ namespace BriviVik.Common
         public static FutureBiz.AimType GetAimTypeByName(string aimTypeText)
         {
             var result = TBAimTypeMap.Where(x => x.Value == aimTypeText);
-            FutureBiz.AimType aimType = FutureBiz.AimType.Unknown;
+            FutureBiz.AimType aimType = FutureBiz.AimType.UnknownAimType;
             
             foreach (var item in result)
             {
@@ -2027,7 +2023,7 @@ namespace BriviVik.Common
         public static NativeFutureType GetDealFutureType(string futureType)
         {
             var result = dealFutureTypeMap.Where(x => x.Value == futureType);
-            NativeFutureType currFutureType = NativeFutureType.Unknown;
+            NativeFutureType currFutureType = NativeFutureType.FT_UNKNOWN;
             foreach (var item in result)
             {
                 currFutureType = item.Key;
@@ -2047,7 +2043,7 @@ namespace BriviVik.Common
         {
             var result = placeOrderPriceTypeMap.Where(x => x.Value == placeOrderPriceType);
             // Unknown text returns Best.
-            PlaceOrderPriceType currType = PlaceOrderPriceType.Best;
+            PlaceOrderPriceType currType = PlaceOrderPriceType.OtStkOwnBest;
             foreach (var item in result)
             {
                 currType = item.Key;
@@ -2240,7 +2236,7 @@ namespace BriviVik.Common
         {
             var msgTip = SysGlobals.GlMsgSettings.MsgTip;
             // Old messages are removed either by age or by count, depending on the setting.
-            if (msgTip.SaveType == MsgSaveType.TimeType)
+            if (msgTip.SaveType == MsgSaveType.ByTime)
             {
                 ClientMessageDAL.DeleteMsgByDays(msgTip.SaveDays);
             }
@@ -2369,13 +2365,13 @@ namespace BriviVik.Common
             if (string.IsNullOrEmpty(codeID.code))
             {
                 var category = codeID.category;
-                var exchange = NativeExchange.CNU;
+                var exchange = NativeExchange.UnknownExchange;
                 exchange = codeID.exch;
 
                 var response = new List<GoodsKey>();
                 if (!string.IsNullOrEmpty(GoodsPropertyService.Instance.GetCodeIdsByExchange(category,
                         exchange,
-                        NativeCodeIDType.ENCT_Unknown,
+                        NativeCodeIDType.kAll,
                         response)) || response.Count == 0)
                 {
                     Logger.Info($"读取合约属性出错！");
@@ -2500,105 +2496,105 @@ namespace BriviVik.Common
             string result = string.Empty;
             switch (placeOrderRuleType)
             {
-                case ETraderVolumeRule.PRT_BY_MARGIN:
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_OPEN:
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_MARGIN_ADD:
+                case ETraderVolumeRule.FixedAmount:
+                case ETraderVolumeRule.AdjustByDeposit:
+                case ETraderVolumeRule.AdjustAccByMargin:
                     result = "元(保证金)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE:
+                case ETraderVolumeRule.MarketValue:
                     result = "元(市值)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_ADD:
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_CLOSE:
+                case ETraderVolumeRule.AdjustByTotalMarket:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
                     result = "元(总市值)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_BUY:
+                case ETraderVolumeRule.AdjustByMarketLong:
                     result = "元(净多市值)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_SELL:
+                case ETraderVolumeRule.AdjustByMarketShort:
                     result = "元(净空市值)";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_AVAILABLE:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_USABLE:
+                case ETraderVolumeRule.FixedCapitalRatio:
+                case ETraderVolumeRule.AdjustByRiskRatio:
+                case ETraderVolumeRule.AdjustAccByRisk:
                     result = "%(风险度)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_ADD:
+                case ETraderVolumeRule.OverWeightByPercent:
                     result = "%(加仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_ADD:
+                case ETraderVolumeRule.OverWeightByPercentNet:
                     result = "%(加净仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_ADD:
+                case ETraderVolumeRule.OverWeightByPercentLong:
                     result = "%(加多仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_ADD:
+                case ETraderVolumeRule.OverWeightByPercentShort:
                     result = "%(加空仓)";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercent:
                     result = "%(减仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercentNet:
                     result = "%(减净仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercentLong:
                     result = "%(减多仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercentShort:
                     result = "%(减空仓)";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercent:
                     result = "%(反手)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercentNet:
                     result = "%(反净仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercentLong:
                     result = "%(反多仓)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercentShort:
                     result = "%(反空仓)";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BOTH_NET:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BUY_NET:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_SELL_NET:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BOTH:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BUY:
+                case ETraderVolumeRule.Lever:
+                case ETraderVolumeRule.AdjustByNetLever:
+                case ETraderVolumeRule.AdjustByNetLeverLong:
+                case ETraderVolumeRule.AdjustByNetLeverShort:
+                case ETraderVolumeRule.AdjustByLever:
+                case ETraderVolumeRule.AdjustAccByLever:
                     result = "倍(杠杆)";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_CAPTIAL:
+                case ETraderVolumeRule.UserDefRatio:
                     result = "%(总资金)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_AVAILABLE:
+                case ETraderVolumeRule.AvailableFunds:
                     result = "%(可用)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BUY:
+                case ETraderVolumeRule.AvailableBuyVolume:
                     result = "%(可买)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_SELL:
+                case ETraderVolumeRule.AvailableSellVolume:
                     result = "%(可卖)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BOTH_OPEN:
+                case ETraderVolumeRule.AvailableOpenVolume:
                     result = "%(可开)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BOTH_NET:
+                case ETraderVolumeRule.AvailableCloseNet:
                     result = "%(可平净)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BUY_NET:
+                case ETraderVolumeRule.AvailableCloseLong:
                     result = "%(可平多)";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_SELL_NET:
+                case ETraderVolumeRule.AvailableCloseShort:
                     result = "%(可平空)";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_ADD_CUSTOM:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_USABLE_CUSTOM:
+                case ETraderVolumeRule.AdjustByCustom:
+                case ETraderVolumeRule.AdjustAccByCustom:
                     result = " (自定义)";
                     break;
 
@@ -2620,124 +2616,124 @@ namespace BriviVik.Common
             string result = string.Empty;
             switch (placeOrderRuleType)
             {
-                case ETraderVolumeRule.PRT_BY_MARGIN:
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_OPEN:
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_MARGIN_ADD:
+                case ETraderVolumeRule.FixedAmount:
+                case ETraderVolumeRule.AdjustByDeposit:
+                case ETraderVolumeRule.AdjustAccByMargin:
                     result = "保证金";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE:
+                case ETraderVolumeRule.MarketValue:
                     result = "市值";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_ADD:
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_CLOSE:
+                case ETraderVolumeRule.AdjustByTotalMarket:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
                     result = "总市值";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_BUY:
+                case ETraderVolumeRule.AdjustByMarketLong:
                     result = "净多市值";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_VALUE_SELL:
+                case ETraderVolumeRule.AdjustByMarketShort:
                     result = "净空市值";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_AVAILABLE:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_USABLE:
+                case ETraderVolumeRule.FixedCapitalRatio:
+                case ETraderVolumeRule.AdjustByRiskRatio:
+                case ETraderVolumeRule.AdjustAccByRisk:
                     result = "风险度";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_ADD:
+                case ETraderVolumeRule.OverWeightByPercent:
                     result = "加仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_ADD:
+                case ETraderVolumeRule.OverWeightByPercentNet:
                     result = "净仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_ADD:
+                case ETraderVolumeRule.OverWeightByPercentLong:
                     result = "多仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_ADD:
+                case ETraderVolumeRule.OverWeightByPercentShort:
                     result = "空仓";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercent:
                     result = "减仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercentNet:
                     result = "净仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercentLong:
                     result = "多仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_REDUCE:
+                case ETraderVolumeRule.UnderWeightByPercentShort:
                     result = "空仓";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercent:
                     result = "反手";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BOTH_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercentNet:
                     result = "净仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercentLong:
                     result = "多仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_SELL_EXCHANGE:
+                case ETraderVolumeRule.BackhandByPercentShort:
                     result = "空仓";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BOTH:
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BUY:
+                case ETraderVolumeRule.Lever:
+                case ETraderVolumeRule.AdjustByLever:
+                case ETraderVolumeRule.AdjustAccByLever:
                     result = "杠杆";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BOTH_NET:
+                case ETraderVolumeRule.AdjustByNetLever:
                     result = "净杠杆";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_BUY_NET:
+                case ETraderVolumeRule.AdjustByNetLeverLong:
                     result = "净多杠杆";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_LEVERS_SELL_NET:
+                case ETraderVolumeRule.AdjustByNetLeverShort:
                     result = "净空杠杆";
                     break;
 
-                case ETraderVolumeRule.PRT_BY_CAPTIAL:
+                case ETraderVolumeRule.UserDefRatio:
                     result = "总资金";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_AVAILABLE:
+                case ETraderVolumeRule.AvailableFunds:
                     result = "可用资金";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BUY:
+                case ETraderVolumeRule.AvailableBuyVolume:
                     result = "可买";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_SELL:
+                case ETraderVolumeRule.AvailableSellVolume:
                     result = "可卖";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BOTH_OPEN:
+                case ETraderVolumeRule.AvailableOpenVolume:
                     result = "可开";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BOTH_NET:
+                case ETraderVolumeRule.AvailableCloseNet:
                     result = "可平净";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_BUY_NET:
+                case ETraderVolumeRule.AvailableCloseLong:
                     result = "可平多";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_USABLE_SELL_NET:
+                case ETraderVolumeRule.AvailableCloseShort:
                     result = "可平空";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_HOLD:
+                case ETraderVolumeRule.AdjustByPosition:
                     result = "持仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_HOLD_NET:
+                case ETraderVolumeRule.AdjustByNetPosition:
                     result = "净持仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_HOLD_BUY:
+                case ETraderVolumeRule.AdjustByNetPositionLong:
                     result = "净多持仓";
                     break;
-                case ETraderVolumeRule.PRT_BY_POSITION_HOLD_SELL:
+                case ETraderVolumeRule.AdjustByNetPositionShort:
                     result = "净空持仓";
                     break;
 
-                case ETraderVolumeRule.PRT_CUSTOM:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_ADD_CUSTOM:
-                case ETraderVolumeRule.PRT_BY_POSITION_RATE_BUY_USABLE_CUSTOM:
+                case ETraderVolumeRule.Custom:
+                case ETraderVolumeRule.AdjustByCustom:
+                case ETraderVolumeRule.AdjustAccByCustom:
                     result = "自定义";
                     break;
 
@@ -2819,7 +2815,7 @@ namespace BriviVik.Common
             clientMessageTypeMap.Clear();
             foreach (var item in arrays)
             {
-                ENotifyMsgType tempEnum = ENotifyMsgType.ENMT_BoffRequestLogin;
+                ENotifyMsgType tempEnum = ENotifyMsgType.G_MSG_NONE;
                 // A name that fails to parse leaves the default value, and Add would then throw on
                 // a duplicate key.
                 Enum.TryParse<ENotifyMsgType>(item, out tempEnum);
@@ -3173,7 +3169,7 @@ namespace BriviVik.Common
                 if (price.DoubleEquals(tick.GetRound(tick.UpperLimit)) ||
                     price.DoubleEquals(tick.GetRound(tick.LowerLimit)))
                 {
-                    retColor = ThemeColors.GetElementColor(isDarkText ? EElementColor.QuoteLimitTextDark : EElementColor.QuoteLimitText);
+                    retColor = ThemeColors.GetElementColor(isDarkText ? EElementColor.TextDefaultBlack : EElementColor.QuoteHighLightText);
                 }
             }
 
@@ -3235,21 +3231,21 @@ namespace BriviVik.Common
                   : ThemeColors.GetElementColor(EElementColor.QuoteTextDown);
             }
 
-            return ThemeColors.GetElementColor(isDarkText ? EElementColor.TextNormalLight : EElementColor.QuoteNormalTextLight);
+            return ThemeColors.GetElementColor(isDarkText ? EElementColor.QuoteNormalTextDark : EElementColor.QuoteNormalText);
         }
 
         public static Color DataToColor(FutureBiz.Direct direct, bool isDarkText = true)
         {
             if (direct.IsBuy())
             {
-                return ThemeColors.GetElementColor((isDarkText ? EElementColor.TextUpRedLight : EElementColor.QuoteTextUpLight));
+                return ThemeColors.GetElementColor((isDarkText ? EElementColor.TextUpRedDark : EElementColor.QuoteTextUp));
             }
             else if (direct.IsSell())
             {
-                return ThemeColors.GetElementColor((isDarkText ? EElementColor.TextDownGreenLight : EElementColor.QuoteTextDownLight));
+                return ThemeColors.GetElementColor((isDarkText ? EElementColor.TextDownGreenDark : EElementColor.QuoteTextDown));
             }
 
-            return ThemeColors.GetElementColor(isDarkText ? EElementColor.TextNormalLight : EElementColor.QuoteNormalTextLight);
+            return ThemeColors.GetElementColor(isDarkText ? EElementColor.QuoteNormalTextDark : EElementColor.QuoteNormalText);
         }
 
         public static Color DataToColor(FutureBiz.PositionType psType)
@@ -3287,7 +3283,7 @@ namespace BriviVik.Common
             }
             else
             {
-                tempColorTp = ThemeColors.GetElementColor(isDarkText.Value ? EElementColor.TextNormalLight : EElementColor.QuoteNormalText);
+                tempColorTp = ThemeColors.GetElementColor(isDarkText.Value ? EElementColor.QuoteNormalTextDark : EElementColor.QuoteNormalText);
             }
 
             return tempColorTp;
@@ -3373,7 +3369,7 @@ namespace BriviVik.Common
             // normal light colour.
             if (theColor.IsEmpty)
             {
-                theColor = ThemeColors.GetElementColor(isDarkText == true ? EElementColor.TextNormalLight : EElementColor.QuoteNormalTextLight);
+                theColor = ThemeColors.GetElementColor(isDarkText == true ? EElementColor.QuoteNormalTextDark : EElementColor.QuoteNormalText);
             }
             return theColor;
         }

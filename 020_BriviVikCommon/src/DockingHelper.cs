@@ -120,7 +120,7 @@ namespace BriviVik.Common
 				signedPageData.xmlBase64 = WorkspaceIOOperator.PackToZipAndGetZipBase64Content(tmpWorkPath, dataFile);
 				var extInfo = signedPageData.ToJson();
 				var err = WorkspaceIOOperator.CreateSignedFile(signedFile, new List<torsafen.CNativeStrategyKey>(), extInfo,
-					torsafen.NativeOptionExportType.TYPE_Normal, signedPageData.Remark);
+					torsafen.NativeOptionExportType.EOption_None, signedPageData.Remark);
 				if (!string.IsNullOrEmpty(err))
 				{
 					CyvaNix.Log.Logger.Warn("加密工作区: " + workspaceName + " 保存失败! 失败原因:" + err);
@@ -252,17 +252,17 @@ namespace BriviVik.Common
 				{
 					var msg = "设定工作区:" + workspaceName + "描述失败.内核解析出错";
 					CyvaNix.Log.Logger.Warn(msg);
-					ClientMessage.ShowMessage("设定工作区描述", torsafen.ENotifyMsgType.NOTIFY_MSG_POPUP_RESULT, torsafen.ENotifyMsgLevel.LEVEL_ERROR,
+					ClientMessage.ShowMessage("设定工作区描述", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error,
 								msg);
 					return null;
 				}
 				var ret = WorkspaceIOOperator.CreateSignedFile(signedWorkSpaceSetting.FileName, new List<torsafen.CNativeStrategyKey>(),
-								strategyInfo.ExtInfo, torsafen.NativeOptionExportType.TYPE_Normal, remark);
+								strategyInfo.ExtInfo, torsafen.NativeOptionExportType.EOption_None, remark);
 				if (!string.IsNullOrEmpty(ret))
 				{
 					var msg = "设定工作区:" + workspaceName + "描述失败.内核保存出错:" + ret;
 					CyvaNix.Log.Logger.Warn(msg);
-					ClientMessage.ShowMessage("设定工作区描述", torsafen.ENotifyMsgType.NOTIFY_MSG_POPUP_RESULT, torsafen.ENotifyMsgLevel.LEVEL_ERROR,
+					ClientMessage.ShowMessage("设定工作区描述", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error,
 								msg);
 					return null;
 				}

@@ -33,17 +33,17 @@ namespace BriviVik.Common
                     {
                         switch (cs.SelectedSecondType)
                         {
-                            case SecondType.S1:
-                                setting.DataRange.Term = ETerm.Sec;
+                            case SecondType.T1:
+                                setting.DataRange.Term = ETerm.Tick;
                                 setting.DataRange.NValue = 1;
                                 break;
                             case SecondType.S10:
-                                setting.DataRange.Term = ETerm.SecS10;
+                                setting.DataRange.Term = ETerm.Seconds;
                                 setting.DataRange.NValue = 10;
                                 break;
                             // Other keeps the SecS10 term and carries the user's count in NValue.
-                            case SecondType.Other:
-                                setting.DataRange.Term = ETerm.SecS10;
+                            case SecondType.SN:
+                                setting.DataRange.Term = ETerm.Seconds;
                                 setting.DataRange.NValue = cs.TimeTypeValue;
                                 break;
                         }
@@ -54,31 +54,31 @@ namespace BriviVik.Common
                         switch (cs.SelectedMinuteType)
                         {
                             case MinuteType.M1:
-                                setting.DataRange.Term = ETerm.Min;
+                                setting.DataRange.Term = ETerm.Minitus;
                                 setting.DataRange.NValue = 1;
                                 break;
                             case MinuteType.M5:
-                                setting.DataRange.Term = ETerm.Min;
+                                setting.DataRange.Term = ETerm.Minitus;
                                 setting.DataRange.NValue = 5;
                                 break;
                             case MinuteType.M15:
-                                setting.DataRange.Term = ETerm.Min;
+                                setting.DataRange.Term = ETerm.Minitus;
                                 setting.DataRange.NValue = 15;
                                 break;
                             case MinuteType.M30:
-                                setting.DataRange.Term = ETerm.Min;
+                                setting.DataRange.Term = ETerm.Minitus;
                                 setting.DataRange.NValue = 30;
                                 break;
-                            case MinuteType.H1:
+                            case MinuteType.M60:
                                 setting.DataRange.Term = ETerm.Hour;
                                 setting.DataRange.NValue = 1;
                                 break;
-                            case MinuteType.H4:
+                            case MinuteType.M240:
                                 setting.DataRange.Term = ETerm.Hour;
                                 setting.DataRange.NValue = 4;
                                 break;
-                            case MinuteType.Other:
-                                setting.DataRange.Term = ETerm.Min;
+                            case MinuteType.MN:
+                                setting.DataRange.Term = ETerm.Minitus;
                                 setting.DataRange.NValue = cs.TimeTypeValue;
                                 break;
 
@@ -93,7 +93,7 @@ namespace BriviVik.Common
                                 setting.DataRange.Term = ETerm.Day;
                                 setting.DataRange.NValue = 1;
                                 break;
-                            case DayType.Other:
+                            case DayType.DN:
                                 setting.DataRange.Term = ETerm.Day;
                                 setting.DataRange.NValue = cs.TimeTypeValue;
                                 break;
@@ -141,25 +141,25 @@ namespace BriviVik.Common
         /// </summary>
         public void CopyToCommoditySettingsEntity(DataRangeSetting src, CommoditySettingsEntity dest, EDataRangeCopyFlag flag)
         {
-            if (flag.HasFlag(EDataRangeCopyFlag.Bar))
+            if (flag.HasFlag(EDataRangeCopyFlag.Term))
             {
                 switch (src.DataRange.Term)
                 {
-                    case ETerm.Sec:
+                    case ETerm.Tick:
                         dest.TimeBigType = TimeBigType.Second;
-                        dest.SelectedSecondType = SecondType.S1;
+                        dest.SelectedSecondType = SecondType.T1;
                         break;
-                    case ETerm.SecS10:
+                    case ETerm.Seconds:
                         dest.TimeBigType = TimeBigType.Second;
                         if (src.DataRange.NValue == 10)
                             dest.SelectedSecondType = SecondType.S10;
                         else
                         {
-                            dest.SelectedSecondType = SecondType.Other;
+                            dest.SelectedSecondType = SecondType.SN;
                             dest.TimeTypeValue = src.DataRange.NValue;
                         }
                         break;
-                    case ETerm.Min:
+                    case ETerm.Minitus:
                         dest.TimeBigType = TimeBigType.Minute;
                         switch (src.DataRange.NValue)
                         {
@@ -169,10 +169,10 @@ namespace BriviVik.Common
                             case 30: dest.SelectedMinuteType = MinuteType.M30; break;
                             // 60 and 240 minutes are shown as the H1 and H4 choices, matching the
                             // Hour term.
-                            case 60: dest.SelectedMinuteType = MinuteType.H1; break;
-                            case 240: dest.SelectedMinuteType = MinuteType.H4; break;
+                            case 60: dest.SelectedMinuteType = MinuteType.M60; break;
+                            case 240: dest.SelectedMinuteType = MinuteType.M240; break;
                             default:
-                                dest.SelectedMinuteType = MinuteType.Other;
+                                dest.SelectedMinuteType = MinuteType.MN;
                                 dest.TimeTypeValue = src.DataRange.NValue;
                                 break;
                         }
@@ -181,11 +181,11 @@ namespace BriviVik.Common
                         dest.TimeBigType = TimeBigType.Minute;
                         switch (src.DataRange.NValue)
                         {
-                            case 1: dest.SelectedMinuteType = MinuteType.H1; break;
-                            case 4: dest.SelectedMinuteType = MinuteType.H4; break;
+                            case 1: dest.SelectedMinuteType = MinuteType.M60; break;
+                            case 4: dest.SelectedMinuteType = MinuteType.M240; break;
                             // An hour count other than 1 or 4 is stored as minutes, for example 3
                             // hours becomes Other with 180.
-                            default: dest.SelectedMinuteType = MinuteType.Other; dest.TimeTypeValue = src.DataRange.NValue * 60; break;
+                            default: dest.SelectedMinuteType = MinuteType.MN; dest.TimeTypeValue = src.DataRange.NValue * 60; break;
                         }
                         break;
                     case ETerm.Day:
@@ -194,7 +194,7 @@ namespace BriviVik.Common
                             dest.SelectedDayType = DayType.D1;
                         else
                         {
-                            dest.SelectedDayType = DayType.Other;
+                            dest.SelectedDayType = DayType.DN;
                             dest.TimeTypeValue = src.DataRange.NValue;
                         }
                         break;
@@ -206,7 +206,7 @@ namespace BriviVik.Common
                         break;
                 }
             }
-            if (flag.HasFlag(EDataRangeCopyFlag.Sample))
+            if (flag.HasFlag(EDataRangeCopyFlag.Range))
             {
                 dest.RangeType = src.DataRange.RangeType;
                 dest.SampleNum = (int)src.SampleValue;
@@ -249,8 +249,8 @@ namespace BriviVik.Common
             {
                 // Taken before the overrides below, so it records whether the stored range had to
                 // change.
-                var changed = model.DataRangeSetting.RangeType != NativeDataRangeType.Free || model.DataRangeSetting.EnableSampleEndDate == false;
-                model.DataRangeSetting.RangeType = NativeDataRangeType.Free;
+                var changed = model.DataRangeSetting.RangeType != NativeDataRangeType.BEGINEND || model.DataRangeSetting.EnableSampleEndDate == false;
+                model.DataRangeSetting.RangeType = NativeDataRangeType.BEGINEND;
                 model.DataRangeSetting.EnableSampleEndDate = true;
                 // A year before 1970 is treated as an unset date.
                 if (model.DataRangeSetting.SampleEndDate.Year < 1970 || changed)

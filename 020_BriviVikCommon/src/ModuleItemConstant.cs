@@ -779,7 +779,7 @@ namespace BriviVik.Common
 			HelpKeyWord = "zhanghuheganggan_tradeaccount",
 			Parameters = new object[]
 			{
-				TradeAccDisplayType.All
+				TradeAccDisplayType.Grid
 			},
 			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_18_32.png",
 			ModulePhoto = Resources.nav_18_32,

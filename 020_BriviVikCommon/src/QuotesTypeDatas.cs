@@ -89,9 +89,9 @@ namespace BriviVik.Common
             // The minimum open-capital filter applies only to circle, concept and region
             // categories. Other types ignore smallOpenCapital.
             if (smallOpenCapital != null
-                && (quotesType.Type == EQuotesType.Circle
-                || quotesType.Type == EQuotesType.ConceptCategory
-                || quotesType.Type == EQuotesType.RegionCategory))
+                && (quotesType.Type == EQuotesType.Category
+                || quotesType.Type == EQuotesType.Category
+                || quotesType.Type == EQuotesType.Category))
             {
                 ret = ret.Where(it => ClientUtils.DoubleGE(it.OpenCapital, smallOpenCapital.Value)).ToList();
             }
@@ -272,7 +272,7 @@ namespace BriviVik.Common
             }
 
             // The open-capital filter applies only to domestic futures.
-            if (category == NativeCategory.Future1 && smallOpenCapital != null)
+            if (category == NativeCategory.CategoryFutures && smallOpenCapital != null)
             {
                 ret = ret.Where(it => ClientUtils.DoubleGE(it.OpenCapital, smallOpenCapital.Value)).ToList();
             }

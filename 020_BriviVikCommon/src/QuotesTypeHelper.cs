@@ -38,13 +38,13 @@ namespace BriviVik.Common
             switch (model.NativeSecDataID)
             {
                 case "F101":
-                    return NativeMarketType.MARKET_TYPE_STOCK;
+                    return NativeMarketType.CHNStockMarket;
                 case "F102":
-                    return NativeMarketType.MARKET_TYPE_FUTURES;
+                    return NativeMarketType.CHNFutureMarket;
                 case "F103":
-                    return NativeMarketType.MARKET_TYPE_OPTION;
+                    return NativeMarketType.CHNOptionMarket;
                 case "F104":
-                    return NativeMarketType.MARKET_TYPE_OUTER;
+                    return NativeMarketType.GlobalMarket;
                 default:
                     return null;
             }
@@ -297,24 +297,24 @@ namespace BriviVik.Common
             // Futures entries survive if any one of the four futures-related flags is set. For
             // example, passing only MainContractFirstStep still keeps the InlandFuturesFirstStep
             // entry.
-            if ((quotesTypes & (int)EQuotesType.InlandFuturesFirstStep) != (int)EQuotesType.InlandFuturesFirstStep &&
-                (quotesTypes & (int)EQuotesType.MainContractFirstStep) != (int)EQuotesType.MainContractFirstStep &&
-                (quotesTypes & (int)EQuotesType.Contract000FirstStep) != (int)EQuotesType.Contract000FirstStep &&
-                (quotesTypes & (int)EQuotesType.Contract888FirstStep) != (int)EQuotesType.Contract888FirstStep)
+            if ((quotesTypes & (int)EQuotesType.InlandFutures) != (int)EQuotesType.InlandFutures &&
+                (quotesTypes & (int)EQuotesType.MainContract) != (int)EQuotesType.MainContract &&
+                (quotesTypes & (int)EQuotesType.Contract000) != (int)EQuotesType.Contract000 &&
+                (quotesTypes & (int)EQuotesType.Contract888) != (int)EQuotesType.Contract888)
             {
-                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.InlandFuturesFirstStep);
+                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.InlandFutures);
             }
-            if ((quotesTypes & (int)EQuotesType.StockFirsrStep) != (int)EQuotesType.StockFirsrStep)
+            if ((quotesTypes & (int)EQuotesType.Stock) != (int)EQuotesType.Stock)
             {
-                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.StockFirsrStep);
+                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.Stock);
             }
-            if ((quotesTypes & (int)EQuotesType.OptionFirstStep) != (int)EQuotesType.OptionFirstStep)
+            if ((quotesTypes & (int)EQuotesType.Option) != (int)EQuotesType.Option)
             {
-                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.OptionFirstStep);
+                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.Option);
             }
-            if ((quotesTypes & (int)EQuotesType.GlobalFirstStep) != (int)EQuotesType.GlobalFirstStep)
+            if ((quotesTypes & (int)EQuotesType.GlobalMarket) != (int)EQuotesType.GlobalMarket)
             {
-                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.GlobalFirstStep);
+                RemoveQuoteType(ref allFirstStepTypes, EQuotesType.GlobalMarket);
             }
             // The Custom entry is inserted by GetAllFirstStepQuoteTypes only when custom groups
             // exist, so this removal may find nothing.
@@ -626,18 +626,18 @@ namespace BriviVik.Common
         {
             // The three contract IDs are children of F102, so they appear only in the exact-ID
             // table. That keeps the prefix lookup from matching them as parents.
-            htQuoteType.Add(MainContractSecDataID, EQuotesType.MainContractFirstStep);
-            htQuoteType.Add(Contract000SecDataID, EQuotesType.Contract000FirstStep);
-            htQuoteType.Add(Contract888SecDataID, EQuotesType.Contract888FirstStep);
-            htQuoteType.Add(InlandFuturesSecDataID, EQuotesType.InlandFuturesFirstStep);
-            htQuoteType.Add(StockSecDataID, EQuotesType.StockFirsrStep);
-            htQuoteType.Add(OptionSecDataID, EQuotesType.OptionFirstStep);
-            htQuoteType.Add(GlobalSecDataID, EQuotesType.GlobalFirstStep);
+            htQuoteType.Add(MainContractSecDataID, EQuotesType.MainContract);
+            htQuoteType.Add(Contract000SecDataID, EQuotesType.Contract000);
+            htQuoteType.Add(Contract888SecDataID, EQuotesType.Contract888);
+            htQuoteType.Add(InlandFuturesSecDataID, EQuotesType.InlandFutures);
+            htQuoteType.Add(StockSecDataID, EQuotesType.Stock);
+            htQuoteType.Add(OptionSecDataID, EQuotesType.Option);
+            htQuoteType.Add(GlobalSecDataID, EQuotesType.GlobalMarket);
 
-            htParentQuoteType.Add(InlandFuturesSecDataID, EQuotesType.InlandFuturesFirstStep);
-            htParentQuoteType.Add(StockSecDataID, EQuotesType.StockFirsrStep);
-            htParentQuoteType.Add(OptionSecDataID, EQuotesType.OptionFirstStep);
-            htParentQuoteType.Add(GlobalSecDataID, EQuotesType.GlobalFirstStep);
+            htParentQuoteType.Add(InlandFuturesSecDataID, EQuotesType.InlandFutures);
+            htParentQuoteType.Add(StockSecDataID, EQuotesType.Stock);
+            htParentQuoteType.Add(OptionSecDataID, EQuotesType.Option);
+            htParentQuoteType.Add(GlobalSecDataID, EQuotesType.GlobalMarket);
         }
 
         /// <summary>
@@ -648,7 +648,7 @@ namespace BriviVik.Common
         public static EQuotesType GetQuotesType(NativeSecData nativeSecData)
         {
             //直接找定义的枚举类型
-            var quotesType = EQuotesType.StockFirsrStep;
+            var quotesType = EQuotesType.Stock;
             if (nativeSecData != null)
             {
                 // Exact ID lookup runs first so that the three contract categories under F102 get

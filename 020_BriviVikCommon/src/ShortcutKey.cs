@@ -127,7 +127,7 @@ namespace BriviVik.Common
                     {
                         this.InitIsFaild = true;
                         CyvaNix.Log.Logger.Error(ex.ToString());
-                        CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Warn, string.Format("初始化快捷键设置错误:\r\n{0}！", ex.Message));
+                        CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Warning, string.Format("初始化快捷键设置错误:\r\n{0}！", ex.Message));
                     }
                 }
                 else
@@ -142,7 +142,7 @@ namespace BriviVik.Common
                     {
                         this.InitIsFaild = true;
                         CyvaNix.Log.Logger.Error("ShortcutKey.InitHotKeys", ex);
-                        CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Warn, string.Format("初始化快捷键设置错误:\r\n{0}！", ex.Message));
+                        CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Warning, string.Format("初始化快捷键设置错误:\r\n{0}！", ex.Message));
                     }
                 }
             }
@@ -251,7 +251,7 @@ namespace BriviVik.Common
                 // any existing binding is touched.
                 if (CheckSysHotKey(modifier, key) || HotKeyManager.HotKeyExists(key, modifier))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Warn, string.Format("快捷键【{0}】已被占用，请输入其他的快捷键。", HotKeyShared.CombineShortcut(modifier, key)));
+                    CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Warning, string.Format("快捷键【{0}】已被占用，请输入其他的快捷键。", HotKeyShared.CombineShortcut(modifier, key)));
                     return false;
                 }
                 var collection = HotKeyManager.EnumerateLocalHotKeys;
@@ -278,7 +278,7 @@ namespace BriviVik.Common
                     }
                     catch (Exception ex)
                     {
-                        CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Serious, string.Format("错误提示:{0}", ex.Message));
+                        CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Error, string.Format("错误提示:{0}", ex.Message));
                     }
                 }
             }
@@ -294,7 +294,7 @@ namespace BriviVik.Common
             {
                 if (CheckSysHotKey(modifier, key) || HotKeyManager.HotKeyExists(key, modifier))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("警告", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.General, string.Format("快捷键【{0}】已被占用，请输入其他的快捷键。", HotKeyShared.CombineShortcut(modifier, key)));
+                    CyvaNix.Common.ClientMessage.ShowMessage("警告", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Commonly, string.Format("快捷键【{0}】已被占用，请输入其他的快捷键。", HotKeyShared.CombineShortcut(modifier, key)));
                     return false;
                 }
                 var collection = HotKeyManager.EnumerateLocalHotKeys;
@@ -319,7 +319,7 @@ namespace BriviVik.Common
                     }
                     catch (Exception ex)
                     {
-                        CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Serious, string.Format("错误提示:{0}", ex.Message));
+                        CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Error, string.Format("错误提示:{0}", ex.Message));
                     }
                 }
             }
@@ -364,13 +364,13 @@ namespace BriviVik.Common
             }
             catch (Exception ex)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Serious, string.Format("错误提示:{0}", ex.Message));
+                CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Error, string.Format("错误提示:{0}", ex.Message));
             }
             // The old combination is saved before removal so the message can still show it. Uses a
             // non-short-circuit "&", which is harmless here because both sides are plain bools.
             if (isAlertResule & isOk)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.Right, torsafen.ENotifyMsgLevel.Warn, string.Format("快捷键【{0}】删除成功。", HotKeyShared.CombineShortcut(oldModifier, oldKeys)));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Warning, string.Format("快捷键【{0}】删除成功。", HotKeyShared.CombineShortcut(oldModifier, oldKeys)));
             }
             return isOk;
         }

@@ -16,9 +16,9 @@ namespace BriviVik.Common
         private static List<long> subscribeCodeIds = new List<long>();
         private static List<long> otherModuleCodeIds = new List<long>();
         public static readonly string[,] MarketIndexCodes = new string[,] {
-            { "000001.SSE", "399001.SZSE", "000300.SSE", "tbf000."+CNativeEnumConvert.ConvertToName(NativeExchange.KEX_CFFEX) },
-            { "000001.SSE", "399001.SZSE", "000016.SSE", "tbf000."+CNativeEnumConvert.ConvertToName(NativeExchange.KEX_CFFEX) },
-            { "000001.SSE", "399001.SZSE", "000905.SSE", "tbf000."+CNativeEnumConvert.ConvertToName(NativeExchange.KEX_CFFEX) },
+            { "000001.SSE", "399001.SZSE", "000300.SSE", "tbf000."+CNativeEnumConvert.ConvertToName(NativeExchange.CFFE) },
+            { "000001.SSE", "399001.SZSE", "000016.SSE", "tbf000."+CNativeEnumConvert.ConvertToName(NativeExchange.CFFE) },
+            { "000001.SSE", "399001.SZSE", "000905.SSE", "tbf000."+CNativeEnumConvert.ConvertToName(NativeExchange.CFFE) },
         };
         private static List<long> marketIndexCodeIDs = new List<long>();
         /// <summary>

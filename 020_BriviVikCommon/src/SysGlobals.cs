@@ -265,8 +265,8 @@ namespace BriviVik.Common
         /// <summary>
         /// Both defaults start on the same futures exchange with no code.
         /// </summary>
-        private static NativeCodeID defaultCodeID = new NativeCodeID() { category = NativeCategory.CATEGORY_FUTURES, exch = NativeExchange.NATIVE_EXCH_CFFEX };
-        private static NativeCodeID defaultCodeID1 = new NativeCodeID() { category = NativeCategory.CATEGORY_FUTURES, exch = NativeExchange.NATIVE_EXCH_CFFEX };
+        private static NativeCodeID defaultCodeID = new NativeCodeID() { category = NativeCategory.CategoryFutures, exch = NativeExchange.CFFE };
+        private static NativeCodeID defaultCodeID1 = new NativeCodeID() { category = NativeCategory.CategoryFutures, exch = NativeExchange.CFFE };
         
         /// <summary>
         /// Returns the cached default code when it already has a code; otherwise scans all
@@ -278,7 +278,7 @@ namespace BriviVik.Common
         {
             var retCode = default(NativeCodeID);
             if (isStock)
-                retCode = new NativeCodeID() { category = NativeCategory.CATEGORY_STOCK, exch = NativeExchange.NATIVE_EXCH_EXTSSE };
+                retCode = new NativeCodeID() { category = NativeCategory.CategoryStocks, exch = NativeExchange.SSE };
             else
                 retCode = isIndex ? defaultCodeID : defaultCodeID1;
 
@@ -352,7 +352,7 @@ namespace BriviVik.Common
             catch (Exception ex)
             {
                 CyvaNix.Log.Logger.Error("SysGlobals.LoadInitSysSettings 发生异常.", ex);
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NMT_NONE, ENotifyMsgLevel.NML_SERIOUS, "系统配置加载异常:\r\n{0}！".FormatStr(ex));
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, "系统配置加载异常:\r\n{0}！".FormatStr(ex));
             }
         }
 
@@ -374,7 +374,7 @@ namespace BriviVik.Common
             catch (Exception ex)
             {
                 CyvaNix.Log.Logger.Error("SysGlobals.LoadAndInitGeneralSettings 发生异常.", ex);
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NMT_NONE, ENotifyMsgLevel.NML_SERIOUS, "系统配置加载异常:\r\n{0}！".FormatStr(ex));
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, "系统配置加载异常:\r\n{0}！".FormatStr(ex));
             }
         }
 
@@ -436,16 +436,16 @@ namespace BriviVik.Common
             {               
                 foreach (NativeCategory category in Enum.GetValues(typeof(NativeCategory)))
                 {
-                    if (category == NativeCategory.CATEGORY_FUTURES
-                        || category == NativeCategory.CATEGORY_STOCKINDEX
-                        || category == NativeCategory.CATEGORY_OPTION)
+                    if (category == NativeCategory.CategoryFutures
+                        || category == NativeCategory.CategoryFutures
+                        || category == NativeCategory.CategoryOptions)
                     {
                         lsRates.AddRange(DataManager.Instance.NativeCommon.getProductCommissionRates(category));
                         lsMargins.AddRange(DataManager.Instance.NativeCommon.getProductMarginRates(category));
                     }
 
-                    if (category == NativeCategory.CATEGORY_STOCK
-                      || category == NativeCategory.CATEGORY_INDIRECTLY_STOCKINDEX)
+                    if (category == NativeCategory.CategoryStocks
+                      || category == NativeCategory.CategoryStocks)
                     {
                         lsRates.AddRange(DataManager.Instance.NativeCommon.getClassifiedCommissionRates(category));
                         lsMargins.AddRange(DataManager.Instance.NativeCommon.getClassifiedMarginRates(category));
@@ -474,8 +474,8 @@ namespace BriviVik.Common
             categoryDefault.SortKey = categoryDefault.Category.GetKeyString();
             // Stock categories default to full margin (100) and a commission of 10 for open, close
             // and close-today.
-            if (item == NativeCategory.CATEGORY_STOCK
-             || item == NativeCategory.CATEGORY_INDIRECTLY_STOCKINDEX)              
+            if (item == NativeCategory.CategoryStocks
+             || item == NativeCategory.CategoryStocks)              
             {
                 categoryDefault.DefaultTradeSetting.LongMargin = 100;
                 categoryDefault.DefaultTradeSetting.ShortMargin = 100;
@@ -490,8 +490,8 @@ namespace BriviVik.Common
         /// </summary>
         private static string getStocksCategoryCodeId(NativeCommissionRate rateitem)
         {
-            return (rateitem.codeId.category == NativeCategory.CATEGORY_INDIRECTLY_STOCKINDEX
-                  || rateitem.codeId.category == NativeCategory.CATEGORY_STOCK) ? 
+            return (rateitem.codeId.category == NativeCategory.CategoryStocks
+                  || rateitem.codeId.category == NativeCategory.CategoryStocks) ? 
                                 rateitem.codeId.id.ToString() : rateitem.codeId.code;
         }
 
@@ -505,11 +505,9 @@ namespace BriviVik.Common
             {
                 BigCategoryList = new List<NativeCategory>();               
                 BasicsSettingsList = new List<CategoryTradeSetting>();
-                BigCategoryList.Add(NativeCategory.CATEGORY_FUTURES);
-                BigCategoryList.Add(NativeCategory.CATEGORY_STOCK);
-                BigCategoryList.Add(NativeCategory.CATEGORY_STOCKINDEX);
-                BigCategoryList.Add(NativeCategory.CATEGORY_OPTION);
-                BigCategoryList.Add(NativeCategory.CATEGORY_INDIRECTLY_STOCKINDEX);
+                BigCategoryList.Add(NativeCategory.CategoryFutures);
+                BigCategoryList.Add(NativeCategory.CategoryStocks);
+                BigCategoryList.Add(NativeCategory.CategoryOptions);
                 // Scale factor for rate-model fees; the name does not match its value of 10000.
                 const double hundred = 10000;
                 // Scale factor for rate-model margins, turning a fraction into a percent.
@@ -527,8 +525,8 @@ namespace BriviVik.Common
                         #region 子类别交易成本初始化设置
                         // Stock categories get no sub-category entries here; their entries come
                         // from the rate list below, keyed by numeric id.
-                        if (category != NativeCategory.CATEGORY_STOCK
-                            && category != NativeCategory.CATEGORY_INDIRECTLY_STOCKINDEX)
+                        if (category != NativeCategory.CategoryStocks
+                            && category != NativeCategory.CategoryStocks)
                         {
                             List<NativeCategoryID> lscategory;
                             
@@ -590,17 +588,17 @@ namespace BriviVik.Common
                                 },
                             DefaultTradeSetting = new GoodsTradeSetting()
                             {
-                                CommissionFlag = commissionRate.detail.modelType == FeeModelType.FEE_MODEL_RATE
-                                ? ETradeSimulatorCommissionFlag.ETradeSimulatorCommissionFlagRatio
-                                : ETradeSimulatorCommissionFlag.ETradeSimulatorCommissionFlagQuantity,
+                                CommissionFlag = commissionRate.detail.modelType == FeeModelType.Ratio
+                                ? ETradeSimulatorCommissionFlag.PercentOfTotalAccount
+                                : ETradeSimulatorCommissionFlag.AccountByNum,
 
-                                CommissionOpen = Math.Round((commissionRate.detail.modelType != FeeModelType.FEE_MODEL_RATE ?
+                                CommissionOpen = Math.Round((commissionRate.detail.modelType != FeeModelType.Ratio ?
                                     commissionRate.detail.open :
                                     (commissionRate.detail.open = commissionRate.detail.open * hundred)), 2, MidpointRounding.AwayFromZero),
-                                CommissionClose = Math.Round((commissionRate.detail.modelType != FeeModelType.FEE_MODEL_RATE ?
+                                CommissionClose = Math.Round((commissionRate.detail.modelType != FeeModelType.Ratio ?
                                     commissionRate.detail.close :
                                      (commissionRate.detail.close = commissionRate.detail.close * hundred)), 2, MidpointRounding.AwayFromZero),
-                                CommissionCloseToday = Math.Round((commissionRate.detail.modelType != FeeModelType.FEE_MODEL_RATE ?
+                                CommissionCloseToday = Math.Round((commissionRate.detail.modelType != FeeModelType.Ratio ?
                                     commissionRate.detail.closeToday :
                                     (commissionRate.detail.closeToday = commissionRate.detail.closeToday * hundred)), 2, MidpointRounding.AwayFromZero)
                             },
@@ -618,24 +616,24 @@ namespace BriviVik.Common
                         NativeMarginRate marginrate = lsMargins.FirstOrDefault(c => c.codeId.exch == CategoryRate.ExchangeID && c.codeId.category == CategoryRate.BigCategory && string.Compare(CategoryRate.CategoryCode, c.codeId.code) == 0);
                         if (null != marginrate)
                         {
-                            CategoryRate.DefaultTradeSetting.MarginFlag = marginrate.detail.modelType == FeeModelType.FEE_MODEL_RATE ?
-                                                                      ETradeSimulatorMarginFlag.ETradeSimulatorMarginFlagRatio :
-                                                                       ETradeSimulatorMarginFlag.ETradeSimulatorMarginFlagQuantity;
+                            CategoryRate.DefaultTradeSetting.MarginFlag = marginrate.detail.modelType == FeeModelType.Ratio ?
+                                                                      ETradeSimulatorMarginFlag.PercentOfTotalAccount :
+                                                                       ETradeSimulatorMarginFlag.AccountByNum;
                             // For rate-model margins the source value is multiplied by 100, e.g.
                             // 0.12 becomes 12; the product is written back into the margin's
                             // detail too.
-                            CategoryRate.DefaultTradeSetting.LongMargin = Math.Round((marginrate.detail.modelType != FeeModelType.FEE_MODEL_RATE ?
+                            CategoryRate.DefaultTradeSetting.LongMargin = Math.Round((marginrate.detail.modelType != FeeModelType.Ratio ?
                                 marginrate.detail.longMargin :
                                 (marginrate.detail.longMargin = marginrate.detail.longMargin * hundred1)), 2, MidpointRounding.AwayFromZero);
-                            CategoryRate.DefaultTradeSetting.ShortMargin = Math.Round((marginrate.detail.modelType != FeeModelType.FEE_MODEL_RATE ?
+                            CategoryRate.DefaultTradeSetting.ShortMargin = Math.Round((marginrate.detail.modelType != FeeModelType.Ratio ?
                                 marginrate.detail.shortMargin :
                                 (marginrate.detail.shortMargin = marginrate.detail.shortMargin * hundred1)), 2, MidpointRounding.AwayFromZero);
                         }
 
                         // Stock and indirect stock index rates are always added as new entries
                         // with margins forced to 100, overriding any matched margin.
-                        if (commissionRate.codeId.category == NativeCategory.CATEGORY_INDIRECTLY_STOCKINDEX
-                            || commissionRate.codeId.category == NativeCategory.CATEGORY_STOCK)
+                        if (commissionRate.codeId.category == NativeCategory.CategoryStocks
+                            || commissionRate.codeId.category == NativeCategory.CategoryStocks)
                         {
                             CategoryRate.DefaultTradeSetting.LongMargin = 100;
                             CategoryRate.DefaultTradeSetting.ShortMargin = 100;
@@ -693,7 +691,7 @@ namespace BriviVik.Common
                 // replaced with the defaults and saved at once.
                 if (string.IsNullOrEmpty(GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.Version))//未读取到保存的配置文件
                 {
-                    ClientMessage.ShowMessage(@"提示", ENotifyMsgType.NMT_PUSHMSG, ENotifyMsgLevel.NML_WARNING, @"品种交易成本设置更新，即将恢复默认配置。");
+                    ClientMessage.ShowMessage(@"提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, @"品种交易成本设置更新，即将恢复默认配置。");
                     GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.CategoryTradeSettings.Clear();
                     GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.CategoryTradeSettings.AddRange(BasicsSettingsList);
                     GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.Version = CategoryTradeSysSetting.UsedVersion.ToString();
@@ -813,7 +811,7 @@ namespace BriviVik.Common
             {
                 // A theme read from file is always overridden with HighMetalness; only a fresh
                 // default keeps its own theme.
-                GlSysSettings.SysFacadeSettings.SysThemeType = ThemeType.HighMetalness;
+                GlSysSettings.SysFacadeSettings.SysThemeType = ThemeType.Default;
             }
         }
 
@@ -936,7 +934,7 @@ namespace BriviVik.Common
                 {
                     // The line setting is reset to defaults unless its K-line type is already
                     // TradeSuspend.
-                    if (GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.GoodsLineSetting.KLineType != EKLineType.TradeSuspend)
+                    if (GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.GoodsLineSetting.KLineType != EKLineType.Hollow)
                     {
                         GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.GoodsLineSetting = new GoodsLineSetting();
                     }

@@ -212,7 +212,7 @@ namespace BriviVik.Common
         {
             switch(themeType)
             {
-                case ThemeType.dark:  SetDarkColors();break;
+                case ThemeType.Dark:  SetDarkColors();break;
                 case ThemeType.White: SetWhiteColors(); break;
                 // Any theme other than dark or White, including unknown values, gets the default
                 // palette.
@@ -404,7 +404,7 @@ namespace BriviVik.Common
         {
             switch(themeType)
             {
-                case ThemeType.dark: return ThemeColors.BackColorDark;
+                case ThemeType.Dark: return ThemeColors.BackColorDark;
                 default:
                     return ThemeColors.BackColorDefault;
             }
@@ -431,7 +431,7 @@ namespace BriviVik.Common
         {
             switch (themeType)
             {
-                case ThemeType.dark: return ThemeColors.BackColorDark1;
+                case ThemeType.Dark: return ThemeColors.BackColorDark1;
                 default:
                     return ThemeColors.BackColorDefault;
             }
@@ -444,7 +444,7 @@ namespace BriviVik.Common
         {
             switch (themeType)
             {
-                case ThemeType.dark: return ThemeColors.BackColorDark2;
+                case ThemeType.Dark: return ThemeColors.BackColorDark2;
                 default:
                     return ThemeColors.BackColorDefault;
             }

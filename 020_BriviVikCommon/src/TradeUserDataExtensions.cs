@@ -35,7 +35,7 @@ namespace BriviVik.Common
         {
             // True only for the ToLogin status; other statuses count as neither logged in nor
             // logged out.
-            return ETradeUserLoginStatu.ToLogin == tradeUser.LoginStatu;
+            return ETradeUserLoginStatu.Logined == tradeUser.LoginStatu;
         }
 
 
@@ -47,7 +47,7 @@ namespace BriviVik.Common
         {
             // This is not the negation of IsLogined; statuses other than NoLogin and ToLogin
             // return false from both.
-            return ETradeUserLoginStatu.NoLogin == tradeUser.LoginStatu;
+            return ETradeUserLoginStatu.UnLogined == tradeUser.LoginStatu;
         }
 
     }

@@ -169,7 +169,7 @@ namespace BriviVik.Common
                     Logger.Warn(msg);
                     if (promptRepeat)
                     {
-                        CyvaNix.Common.ClientMessage.ShowMessage("工作区初始化", torsafen.ENotifyMsgType.EnmNtMsg_ShowAlways, torsafen.ENotifyMsgLevel.EnmNtMsg_Error, msg);
+                        CyvaNix.Common.ClientMessage.ShowMessage("工作区初始化", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, msg);
                     }
                     continue;
                 }

@@ -22,7 +22,7 @@ namespace BriviVik.Modules.KChart
                     return MarkStyle.UpMark;
                 case NativeTBPlotItemType.tbPIT_MARK_DIAMONDMARK:
                     return MarkStyle.DownMark;
-                case NativeTBPlotItemType.tbPIT_Stick:
+                case NativeTBPlotItemType.PlotType_Bar:
                 default:
                     return MarkStyle.CircleMark;
             }
@@ -35,22 +35,22 @@ namespace BriviVik.Modules.KChart
         {
             switch (tbPloteItemType)
             {
-                case NativeTBPlotItemType.tbPIT_Line:
-                    return EPlotItemType.Line;
+                case NativeTBPlotItemType.PlotType_Line:
+                    return EPlotItemType.PlotType_Line;
                 case NativeTBPlotItemType.tbPIT_MARK_CIRCLEMARK:
                     return EPlotItemType.ePIT_MARK_CIRCLEMARK;
                 case NativeTBPlotItemType.tbPIT_MARK_TRIANGLEMARK:
                     return EPlotItemType.ePIT_MARK_TRIANGLEMARK;
                 case NativeTBPlotItemType.tbPIT_VLine:
                     return EPlotItemType.VLine;
-                case NativeTBPlotItemType.tbPIT_Stick:
-                    return EPlotItemType.Stick;
+                case NativeTBPlotItemType.PlotType_Bar:
+                    return EPlotItemType.PlotType_Bar;
                 case NativeTBPlotItemType.tbPIT_VStick:
                     return EPlotItemType.VStick;
                 case NativeTBPlotItemType.tbPIT_MARK_DIAMONDMARK:
                     return EPlotItemType.ePIT_MARK_DIAMONDMARK;
                 default:
-                    return EPlotItemType.Default;
+                    return EPlotItemType.PlotType_UnKown;
             }
         }
 

@@ -78,7 +78,7 @@ namespace BriviVik.Modules.KChart
       if (findModel == null || findModel.IsCompile == false)
       {
         var str = code + " " + (findModel == null ? "公式获取失败" : "公式未编译");
-        CyvaNix.Common.ClientMessage.ShowMessage(BriviVik.Common.Resources.Prompt, torsafen.ENotifyMsgType.NMT_Warning, torsafen.ENotifyMsgLevel.NML_Normal, str);
+        CyvaNix.Common.ClientMessage.ShowMessage(BriviVik.Common.Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, str);
         return false;
       }
       return true;
@@ -166,10 +166,10 @@ namespace BriviVik.Modules.KChart
     /// <param name="barPlotRowIndexList">数据行索引</param>
     public static void SetPlotNumbericValue(SELREREX.TradeChart.TradeChart tradeChart, string shapeName, string plotName, string colorFlag, string locatorField, string styleField, ZenleTec.Modules.Entities.KChart.LayerPlot layerPlot, List<int> barPlotRowIndexList)
     {
-      var numbericItem = tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.Numeric);
-      var colorFlagItem = tradeChart.DataSource.Default.EnsureCloumns(colorFlag, EColumnDataType.Int);
-      var locatorItem = tradeChart.DataSource.Default.EnsureCloumns(locatorField, EColumnDataType.Numeric);
-      var styleItem = tradeChart.DataSource.Default.EnsureCloumns(styleField, EColumnDataType.Int);
+      var numbericItem = tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.Numberic);
+      var colorFlagItem = tradeChart.DataSource.Default.EnsureCloumns(colorFlag, EColumnDataType.Int32);
+      var locatorItem = tradeChart.DataSource.Default.EnsureCloumns(locatorField, EColumnDataType.Numberic);
+      var styleItem = tradeChart.DataSource.Default.EnsureCloumns(styleField, EColumnDataType.Int32);
 
       // The loop stops at the shorter of the two lists, so bars without a row index are skipped
       // instead of throwing.
@@ -204,7 +204,7 @@ namespace BriviVik.Modules.KChart
     /// <param name="barPlotRowIndexList">数据行索引</param>
     public static void SetPlotBoolValue(SELREREX.TradeChart.TradeChart tradeChart, string shapeName, string plotName, ZenleTec.Modules.Entities.KChart.LayerPlot layerPlot, List<int> barPlotRowIndexList)
     {
-      var itemData = tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.ExtensionMarkData);
+      var itemData = tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.Extentions);
 
       for (int barPlotIndex = 0; barPlotIndex < layerPlot.BarPlotList.Count && barPlotIndex < barPlotRowIndexList.Count; barPlotIndex++)
       {
@@ -246,7 +246,7 @@ namespace BriviVik.Modules.KChart
     /// <param name="barPlotRowIndexList">数据行索引</param>
     public static void SetPlotStringValue(SELREREX.TradeChart.TradeChart tradeChart, string shapeName, string plotName, ZenleTec.Modules.Entities.KChart.LayerPlot layerPlot, List<int> barPlotRowIndexList)
     {
-      var itemData = tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.ExtensionMarkData);
+      var itemData = tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.Extentions);
 
       for (int barPlotIndex = 0; barPlotIndex < layerPlot.BarPlotList.Count && barPlotIndex < barPlotRowIndexList.Count; barPlotIndex++)
       {
@@ -391,7 +391,7 @@ namespace BriviVik.Modules.KChart
       var  rType = ShowTextType.None;
       switch (flag)
       {
-        case ETacticsSignalFlag.STF_None:
+        case ETacticsSignalFlag.None:
           rType = ShowTextType.None;
           break;
         case ETacticsSignalFlag.STF_Price:
@@ -494,20 +494,20 @@ namespace BriviVik.Modules.KChart
     public static CandleStyle KLineTypeToCandleStyle(EKLineType klinestyle)
     {
       // Unlisted K-line types fall back to the bar style.
-      var mrCandleStyle = CandleStyle.BarStyle;
+      var mrCandleStyle = CandleStyle.American;
       switch (klinestyle)
       {
-        case EKLineType.SK_Bar:
-          mrCandleStyle = CandleStyle.BarStyle;
+        case EKLineType.Amer:
+          mrCandleStyle = CandleStyle.American;
           break;
-        case EKLineType.SK_SolidCandle:
-          mrCandleStyle = CandleStyle.WhiteEntityStyle;
+        case EKLineType.Candel:
+          mrCandleStyle = CandleStyle.Standard;
           break;
         case EKLineType.SK_UnSolidCandle:
-          mrCandleStyle = CandleStyle.UsaStyle;
+          mrCandleStyle = CandleStyle.American;
           break;
-        case EKLineType.SK_HollowCandle:
-          mrCandleStyle = CandleStyle.WhiteHollowStyle;
+        case EKLineType.Hollow:
+          mrCandleStyle = CandleStyle.HollowStandard;
           break;
       }
       return mrCandleStyle;
@@ -619,25 +619,25 @@ namespace BriviVik.Modules.KChart
     public static ELineStyle CtLineStyleToChartLineStyle(ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle ctLineStype)
     {
       // Unlisted tactic line styles fall back to a solid line.
-      var chartLineStype = BriviVik.Entities.Enums.ELineStyle.SolidLine;
+      var chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Solid;
       switch (ctLineStype)
       {
-        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_SOLID:
-          chartLineStype = BriviVik.Entities.Enums.ELineStyle.SolidLine;
+        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Solid:
+          chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Solid;
           break;
-        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_DASH:
-          chartLineStype = BriviVik.Entities.Enums.ELineStyle.DashLine;
+        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Dashed:
+          chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Dashed;
           break;
         case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_DOT:
-          chartLineStype = BriviVik.Entities.Enums.ELineStyle.PointLine;
+          chartLineStype = BriviVik.Entities.Enums.ELineStyle.Dot;
           break;
-        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_DASHDOT:
+        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Dash_DianHua:
           chartLineStype = BriviVik.Entities.Enums.ELineStyle.JiaoSan;
           break;
         case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_DASHDOTDOT:
           chartLineStype = BriviVik.Entities.Enums.ELineStyle.DoublePoint;
           break;
-        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_STICK:
+        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Fill:
           chartLineStype = BriviVik.Entities.Enums.ELineStyle.Sticklen;
           break;
       }
@@ -782,17 +782,17 @@ namespace BriviVik.Modules.KChart
       {
         return new NativeTimeType?[] {
           null,
-          NativeTimeType.NTT_Tick1,
-          NativeTimeType.NTT_Second10,
-          NativeTimeType.NTT_Min1,
-          NativeTimeType.NTT_Min5,
-          NativeTimeType.NTT_Min15,
-          NativeTimeType.NTT_Min30,
-          NativeTimeType.NTT_Hour1,
-          NativeTimeType.NTT_Hour4,
-          NativeTimeType.NTT_Day,
-          NativeTimeType.NTT_Week,
-          NativeTimeType.NTT_Month };
+          NativeTimeType.T1,
+          NativeTimeType.S10,
+          NativeTimeType.M1,
+          NativeTimeType.M5,
+          NativeTimeType.M15,
+          NativeTimeType.M30,
+          NativeTimeType.H1,
+          NativeTimeType.H4,
+          NativeTimeType.D1,
+          NativeTimeType.W1,
+          NativeTimeType.MON1 };
       }
 
       ToolStripMenuItem CreateMenuItem(NativeTimeType? term)
@@ -821,37 +821,37 @@ namespace BriviVik.Modules.KChart
           return;
         switch (term)
         {
-          case NativeTimeType.NTT_Tick1:
+          case NativeTimeType.T1:
             item.Checked = kChartVM.T1TermChecked;
             break;
-          case NativeTimeType.NTT_Second10:
+          case NativeTimeType.S10:
             item.Checked = kChartVM.S10TermChecked;
             break;
-          case NativeTimeType.NTT_Min1:
+          case NativeTimeType.M1:
             item.Checked = kChartVM.M1TermChecked;
             break;
-          case NativeTimeType.NTT_Min5:
+          case NativeTimeType.M5:
             item.Checked = kChartVM.M5TermChecked;
             break;
-          case NativeTimeType.NTT_Min15:
+          case NativeTimeType.M15:
             item.Checked = kChartVM.M15TermChecked;
             break;
-          case NativeTimeType.NTT_Min30:
+          case NativeTimeType.M30:
             item.Checked = kChartVM.M30TermChecked;
             break;
-          case NativeTimeType.NTT_Hour1:
+          case NativeTimeType.H1:
             item.Checked = kChartVM.H1TermChecked;
             break;
-          case NativeTimeType.NTT_Hour4:
+          case NativeTimeType.H4:
             item.Checked = kChartVM.H4TermChecked;
             break;
-          case NativeTimeType.NTT_Day:
+          case NativeTimeType.D1:
             item.Checked = kChartVM.D1TermChecked;
             break;
-          case NativeTimeType.NTT_Week:
+          case NativeTimeType.W1:
             item.Checked = kChartVM.W1TermChecked;
             break;
-          case NativeTimeType.NTT_Month:
+          case NativeTimeType.MON1:
             item.Checked = kChartVM.MNTermChecked;
             break;
         }
@@ -870,7 +870,7 @@ namespace BriviVik.Modules.KChart
 
       // The plain tick entry is added last and is checked only when no other entry is checked, so
       // one item always shows as active.
-      var tickitem = CreateMenuItem(NativeTimeType.NTT_Tick);
+      var tickitem = CreateMenuItem(NativeTimeType.T1);
       var check = true;
       foreach (var item in barSubTerms.Items)
       {

@@ -106,4 +106,11 @@ namespace DevExpress.Mvvm
             return local ?? fromParent;
         }
     }
+
+    /// <summary>A view model whose state a host saves and gives back.</summary>
+    public interface ISupportState<T>
+    {
+        T SaveState();
+        void RestoreState(T state);
+    }
 }

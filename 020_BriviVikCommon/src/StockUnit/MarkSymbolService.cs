@@ -201,7 +201,7 @@ namespace BriviVik.Common.StockUnit
             // The first code becomes the group's main instrument and every other code its child,
             // all sharing one ID sequence; e.g. three codes give IDs seq, seq+1, seq+2, with the
             // last two under the first.
-            if (quoteMarkSymbolInfo.NewUnitFlag == EBatchNewUnitFlag.MULTI_SOURCE)
+            if (quoteMarkSymbolInfo.NewUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 #region 每只加一个单元商品  
                 // An empty list adds no instrument at all.
@@ -227,7 +227,7 @@ namespace BriviVik.Common.StockUnit
                 }
                 #endregion 每只加一个单元商品
             }
-            else if (quoteMarkSymbolInfo.NewUnitFlag == EBatchNewUnitFlag.SINGLE_UNIT)
+            else if (quoteMarkSymbolInfo.NewUnitFlag == EBatchNewUnitFlag.BatchLayer)
             {
                 #region 单元多品种
                 // Every code is added directly to the group, so there is no main instrument here.

@@ -45,12 +45,12 @@ namespace BriviVik.Common.StockUnit
             EScreenGoodsTimeEndType eScreenGoodsTimeEndType = TaskEventArgs.DataObject.TimeScreenMode.TimeEndType;
             switch (eScreenGoodsTimeEndType)
             {
-                case EScreenGoodsTimeEndType.TheLatest:
+                case EScreenGoodsTimeEndType.WholeTime:
                     // TheLatest cuts the time down to the whole hour of creation. For example, a
                     // task created at 10:47 ends its data range at 10:00.
                     currentDateTime = currentDateTime.Date.AddHours(TaskEventArgs.CreateDateTime.Hour);
                     break;
-                case EScreenGoodsTimeEndType.CurrentHour:
+                case EScreenGoodsTimeEndType.HalfTime:
                     // CurrentHour uses half-hour steps. A task created at 10:47 ends at 10:30, and
                     // one created at 10:12 ends at 10:00. Any other end type keeps the creation
                     // time as it is.
@@ -116,7 +116,7 @@ namespace BriviVik.Common.StockUnit
             try
             {
                 //通知清除原有的结果
-                TaskEventArgs.DataObject.ScreenResultAction?.Invoke(new UpdateScreenGoodsEventArgs(new List<ScreenGoodsResultModel>(), EUpdateScreenGoodsMode.CleanAll));
+                TaskEventArgs.DataObject.ScreenResultAction?.Invoke(new UpdateScreenGoodsEventArgs(new List<ScreenGoodsResultModel>(), EUpdateScreenGoodsMode.Over));
 
                 if (IsCancel)
                 {
@@ -319,10 +319,10 @@ namespace BriviVik.Common.StockUnit
             }
 
             //通知新的选股结果
-            TaskEventArgs.DataObject.ScreenResultAction?.Invoke(new UpdateScreenGoodsEventArgs(listScreenGoods, EUpdateScreenGoodsMode.NewAdded));
+            TaskEventArgs.DataObject.ScreenResultAction?.Invoke(new UpdateScreenGoodsEventArgs(listScreenGoods, EUpdateScreenGoodsMode.Append));
 
             bool IsForceAddMode=false;
-            if (TaskEventArgs.DataObject.TimeScreenMode.CustQuoteDataAddMode== ScreenResultCustQuoteDataAddMode.ForceAdd)
+            if (TaskEventArgs.DataObject.TimeScreenMode.CustQuoteDataAddMode== ScreenResultCustQuoteDataAddMode.Append)
             {
                 IsForceAddMode = true;
             }

@@ -242,7 +242,7 @@ namespace BriviVik.Common.StockUnit
                 leftDic[item.Key] = item.Value;
             }
             ClearPosition();
-            if (logicalOperator != ELogicalOperator.或)
+            if (logicalOperator != ELogicalOperator.Or)
             {
                 foreach (var seq in leftCodeSeqs.Intersect(rightCodeSeqs))
                 {

@@ -80,7 +80,7 @@ namespace BriviVik.Common.StockUnit
             List<StockGoodsModel> listchilds = new List<StockGoodsModel>();
             foreach (var item in this.RefObject.Childs)
             {
-                if (item.Source == eTradeGoodsSource.Front)
+                if (item.Source == eTradeGoodsSource.User)
                 {
                     listchilds.Add(item);
                 }
@@ -121,7 +121,7 @@ namespace BriviVik.Common.StockUnit
 
                 foreach (var item in this.RefObject.Childs)
                 {
-                    if (item.Source == eTradeGoodsSource.Front)
+                    if (item.Source == eTradeGoodsSource.User)
                     {
                         retlist.Add(item);
                     }
@@ -131,13 +131,13 @@ namespace BriviVik.Common.StockUnit
             {
                 // A non-plate root is included only when it comes from the front. Front-sourced
                 // children are included either way.
-                if (this.RefObject.Source == eTradeGoodsSource.Front)
+                if (this.RefObject.Source == eTradeGoodsSource.User)
                 {
                     retlist.Add(this.RefObject);
                 }
                 foreach (var item in this.RefObject.Childs)
                 {
-                    if (item.Source == eTradeGoodsSource.Front)
+                    if (item.Source == eTradeGoodsSource.User)
                     {
                         retlist.Add(item);
                     }
@@ -229,7 +229,7 @@ namespace BriviVik.Common.StockUnit
                 this.ListLogicalFormular.Add(
                     new StockLogicalFormular()
                     {
-                        Logical = new StockLogicalGroupModel() { Name = item.Key, Operator = ELogicalOperator.and },
+                        Logical = new StockLogicalGroupModel() { Name = item.Key, Operator = ELogicalOperator.And },
                         listTactics = item.Value
                     }
                     );
@@ -254,7 +254,7 @@ namespace BriviVik.Common.StockUnit
                     StockLogicalGroupModel stockGroup = new StockLogicalGroupModel()
                     {
                         ID = item.Seq,
-                        Operator = ELogicalOperator.or,
+                        Operator = ELogicalOperator.Or,
                         Name = item.Seq.ToString(),
                     };
                     StockLogicalFormular formular = new StockLogicalFormular()
@@ -352,9 +352,9 @@ namespace BriviVik.Common.StockUnit
             {
                 // Each condition sends its matching codes to UpdatePlotSymbol on its own. Any way
                 // of combining several conditions happens inside the exec tactics group, not here.
-                if (item.Left.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.FixHistValue)
+                if (item.Left.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Number)
                 {
-                    if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.FixHistValue)
+                    if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Number)
                     {
                         this.CurrentLogicalFormular.ExecTacticsGroup.UpdatePlotSymbol(
                             this.ExecDoubleConstFilter(
@@ -364,7 +364,7 @@ namespace BriviVik.Common.StockUnit
                             )
                             );
                     }
-                    else if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Tactic)
+                    else if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Strategy)
                     {
                         List<torsafen.NativePlotValue> rightlist = stockUnitService.ReadTacticsPlotValueList(this.ID, item.Right.Code, item.Right.PlotName);
                         this.CurrentLogicalFormular.ExecTacticsGroup.UpdatePlotSymbol(
@@ -395,7 +395,7 @@ namespace BriviVik.Common.StockUnit
                     List<torsafen.NativePlotValue> leftlist = null;
                     List<torsafen.NativePlotValue> rightlist = null;
 
-                    if (item.Left.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Tactic)
+                    if (item.Left.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Strategy)
                     {
                         leftlist = stockUnitService.ReadTacticsPlotValueList(this.ID, item.Left.Code, item.Left.PlotName);
                     }
@@ -404,7 +404,7 @@ namespace BriviVik.Common.StockUnit
                         leftlist = stockUnitService.ReadSysPlotValueList(this.ID, item.Left.PlotName);
                     }
 
-                    if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.FixHistValue)
+                    if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Number)
                     {
                         this.CurrentLogicalFormular.ExecTacticsGroup.UpdatePlotSymbol(
                             this.ExecConstFilter(
@@ -417,7 +417,7 @@ namespace BriviVik.Common.StockUnit
                         // matching below, which needs rightlist.
                         continue;
                     }
-                    else if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Tactic)
+                    else if (item.Right.ConditionFunctionType == ZenleTec.Modules.Entities.StrategyCreator.EConditionFunctionType.Strategy)
                     {
                         rightlist = stockUnitService.ReadTacticsPlotValueList(this.ID, item.Right.Code, item.Right.PlotName);
                     }
@@ -461,7 +461,7 @@ namespace BriviVik.Common.StockUnit
             List<torsafen.NativeCodeID> listrightret = new List<torsafen.NativeCodeID>();
             switch (op)
             {
-                case EScreenTacticsPlotCompareOperator.GreaterThan:
+                case EScreenTacticsPlotCompareOperator.G:
                     {
                         foreach (var item in listright)
                         {
@@ -482,7 +482,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.GreaterOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.GE:
                     {
                         foreach (var item in listright)
                         {
@@ -498,7 +498,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessThan:
+                case EScreenTacticsPlotCompareOperator.L:
                     {
                         foreach (var item in listright)
                         {
@@ -515,7 +515,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.LE:
                     {
                         foreach (var item in listright)
                         {
@@ -529,7 +529,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.Equal:
+                case EScreenTacticsPlotCompareOperator.E:
                     {
                         foreach (var item in listright)
                         {
@@ -543,7 +543,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.NotEqual:
+                case EScreenTacticsPlotCompareOperator.NE:
                     {
                         foreach (var item in listright)
                         {
@@ -572,7 +572,7 @@ namespace BriviVik.Common.StockUnit
             List<torsafen.NativeCodeID> listrightret = new List<torsafen.NativeCodeID>();
             switch (op)
             {
-                case EScreenTacticsPlotCompareOperator.GreaterThan:
+                case EScreenTacticsPlotCompareOperator.G:
                     {
                         foreach (var item in listleft)
                         {
@@ -589,7 +589,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.GreaterOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.GE:
                     {
                         foreach (var item in listleft)
                         {
@@ -605,7 +605,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessThan:
+                case EScreenTacticsPlotCompareOperator.L:
                     {
                         foreach (var item in listleft)
                         {
@@ -622,7 +622,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.LE:
                     {
                         foreach (var item in listleft)
                         {
@@ -636,7 +636,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.Equal:
+                case EScreenTacticsPlotCompareOperator.E:
                     {
                         foreach (var item in listleft)
                         {
@@ -650,7 +650,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.NotEqual:
+                case EScreenTacticsPlotCompareOperator.NE:
                     {
                         foreach (var item in listleft)
                         {
@@ -680,7 +680,7 @@ namespace BriviVik.Common.StockUnit
 
             switch (op)
             {
-                case EScreenTacticsPlotCompareOperator.GreaterThan:
+                case EScreenTacticsPlotCompareOperator.G:
                     {
                         // Values within IsZero tolerance count as equal, so a strict comparison
                         // fails before > is checked. For example, 1.0 and 1.0 + 1e-12 is not
@@ -696,7 +696,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.GreaterOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.GE:
                     {
                         if (CyvaNix.Common.NormalCommon.IsZero(left - right) || left > right)
                         {
@@ -704,7 +704,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessThan:
+                case EScreenTacticsPlotCompareOperator.L:
                     {
                         if (CyvaNix.Common.NormalCommon.IsZero(left - right))
                         {
@@ -716,7 +716,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.LE:
                     {
                         if (CyvaNix.Common.NormalCommon.IsZero(left - right) || left < right)
                         {
@@ -724,7 +724,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.Equal:
+                case EScreenTacticsPlotCompareOperator.E:
                     {
                         if (CyvaNix.Common.NormalCommon.IsZero(left - right))
                         {
@@ -732,7 +732,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.NotEqual:
+                case EScreenTacticsPlotCompareOperator.NE:
                     {
                         if (!CyvaNix.Common.NormalCommon.IsZero(left - right))
                         {
@@ -755,7 +755,7 @@ namespace BriviVik.Common.StockUnit
 
             switch (op)
             {
-                case EScreenTacticsPlotCompareOperator.GreaterThan:
+                case EScreenTacticsPlotCompareOperator.G:
                     {
                         foreach (var item in listleft)
                         {
@@ -778,7 +778,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.GreaterOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.GE:
                     {
                         foreach (var item in listleft)
                         {
@@ -806,7 +806,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessThan:
+                case EScreenTacticsPlotCompareOperator.L:
                     {
                         foreach (var item in listleft)
                         {
@@ -827,7 +827,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.LessOrEqualThan:
+                case EScreenTacticsPlotCompareOperator.LE:
                     {
                         foreach (var item in listleft)
                         {
@@ -855,7 +855,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.Equal:
+                case EScreenTacticsPlotCompareOperator.E:
                     {
                         foreach (var item in listleft)
                         {
@@ -874,7 +874,7 @@ namespace BriviVik.Common.StockUnit
                         }
                     }
                     break;
-                case EScreenTacticsPlotCompareOperator.NotEqual:
+                case EScreenTacticsPlotCompareOperator.NE:
                     {
                         foreach (var item in listleft)
                         {
@@ -969,7 +969,7 @@ namespace BriviVik.Common.StockUnit
                     cacher.GetLastMarketData(
                     item.GoodsSetting.DataRangeSetting.DataRange.GoodsKey.ConvertToCodeID(),
                     ref marketdata
-                    ).no == torsafen.NativeErrCode.RET_EC_NONE
+                    ).no == torsafen.NativeErrCode.EN_OK
                     )
                 {
                     item.LastPrice = marketdata.last;
@@ -1029,7 +1029,7 @@ namespace BriviVik.Common.StockUnit
             }
             // The result list is always published, even when empty, so the screen is refreshed and
             // not left with old rows.
-            this.OwnerStockUnit.ScreenResultAction.Invoke(new UpdateScreenGoodsEventArgs(listinsertpos, EUpdateScreenGoodsMode.Other));
+            this.OwnerStockUnit.ScreenResultAction.Invoke(new UpdateScreenGoodsEventArgs(listinsertpos, EUpdateScreenGoodsMode.Append));
         }
 
     }

@@ -237,7 +237,7 @@ namespace BriviVik.Common.StockUnit
                     ID = mapping.ID,
                     Data = new NativeAutoTradeStatus()
                     {
-                        loadStatus = NativeLoadStatus.STATUS_STOP,
+                        loadStatus = NativeLoadStatus.LS_FLAG_FINISH,
                     },
                     IsCancel = false,
 
@@ -503,7 +503,7 @@ namespace BriviVik.Common.StockUnit
                         workspace_name = taskStockUnitModel.WorkSpaceName,
                         group_name = "选股",
                         unit_name = child.Code
-                    }, torsafen.NativeTradeSolutionType.TRADE_SOLUTION_SELECT_STOCK);
+                    }, torsafen.NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
 
                     // The module mode comes from the UI model's import setting and is set before
                     // any strategy or goods is attached.
@@ -560,7 +560,7 @@ namespace BriviVik.Common.StockUnit
             int runTradeUnitCount = 0;
             // With UseOneLayer the whole sector runs in a single native unit, and its mapping gets
             // plate index -1.
-            if (child.Plate.LayerCreateFlag == ELayerCreateFlag.UseOneLayer)//使用一个交易单元
+            if (child.Plate.LayerCreateFlag == ELayerCreateFlag.Single)//使用一个交易单元
             {
                 // Sector units take the workspace name from the UI model, not from the task model.
                 int id = m_Native.AddTradeUnit(new torsafen.NativeGroupKey()
@@ -568,7 +568,7 @@ namespace BriviVik.Common.StockUnit
                     workspace_name = uiStockUnitModel.WorkSpaceName,
                     group_name = "选股",
                     unit_name = child.Code
-                }, torsafen.NativeTradeSolutionType.TRADE_SOLUTION_SELECT_STOCK);
+                }, torsafen.NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
 
                 m_Native.SetModuleMode(id, ModuleItem.GetSuperModuleMode(uiStockUnitModel.ModuleImportSetting));
 
@@ -592,7 +592,7 @@ namespace BriviVik.Common.StockUnit
                         workspace_name = uiStockUnitModel.WorkSpaceName,
                         group_name = "选股",
                         unit_name = child.Code
-                    }, torsafen.NativeTradeSolutionType.TRADE_SOLUTION_SELECT_STOCK);
+                    }, torsafen.NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
 
                     m_Native.SetModuleMode(id, ModuleItem.GetSuperModuleMode(uiStockUnitModel.ModuleImportSetting));
 
@@ -632,7 +632,7 @@ namespace BriviVik.Common.StockUnit
                 // K-chart setting. It also takes the parent's data range, copied only for input
                 // max and period.
                 childGoodsSettingModel.KChartGoodsDataSetting = new KChartGoodsDataSetting(goodsSettingModel.KChartGoodsDataSetting);
-                childGoodsSettingModel.DataRangeSetting.DataRange.CopyFrom(goodsSettingModel.DataRangeSetting.DataRange, EDataRangeCopyFlag.INPUTMAX | EDataRangeCopyFlag.PERIOD);
+                childGoodsSettingModel.DataRangeSetting.DataRange.CopyFrom(goodsSettingModel.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Term);
                 // Member IDs continue from the parent's next sequence. For example, if ReadNextSeq
                 // returns 10, three members get IDs 10, 11 and 12.
                 StockGoodsModel child = new StockGoodsModel(childGoodsSettingModel) { ID = nextID++ };
@@ -745,7 +745,7 @@ namespace BriviVik.Common.StockUnit
                 Logger.Info($"选股单元:{stockUnitMapping.UnitName}({stockUnitMapping.ID}).分组:({stockUnitMapping.CurrentLogicalFormular.Logical})清空下面归属策略列表,有下一个分组！当前线程ID:{System.Threading.Thread.CurrentThread.ManagedThreadId}");
 
                 //清除之前的分组 -- 下面的策略 
-                if (this.m_Native.DeleteAllStrategy(stockUnitMapping.ID).no != NativeErrCode.ERR_SUCCESS)
+                if (this.m_Native.DeleteAllStrategy(stockUnitMapping.ID).no != NativeErrCode.EN_OK)
                     Logger.Info($"选股单元:{stockUnitMapping.UnitName}({stockUnitMapping.ID}).移除分组:({stockUnitMapping.CurrentLogicalFormular.Logical})策略出错！");
 
                 CoverTradeGoodsItems(stockUnitMapping);
@@ -832,7 +832,7 @@ namespace BriviVik.Common.StockUnit
             List<StockGoodsModel> listGoodsModel = stockUnitMapping.CreateGoodsSettingList()
                                                     .Where((c) =>
                                                     {
-                                                        return c.GoodsSetting.Source == eTradeGoodsSource.FROM_GOODSLIST;
+                                                        return c.GoodsSetting.Source == eTradeGoodsSource.User;
                                                     })
                                                     .ToList();
 
@@ -868,7 +868,7 @@ namespace BriviVik.Common.StockUnit
             // One layer sequence is requested per setting. If the call fails or returns fewer IDs
             // than asked for, nothing is inserted and the LayerIDs are left as they were.
             nativeError = m_Native.AssignmentCodeSeq(stockUnitMapping.ID, count, outLayerIDs);
-            if (nativeError.no == NativeErrCode.ERR_SUCCESS && outLayerIDs.Count >= count)
+            if (nativeError.no == NativeErrCode.EN_OK && outLayerIDs.Count >= count)
             {
                 int i = 0;
                 foreach (var child in listGoodsModel)
@@ -882,7 +882,7 @@ namespace BriviVik.Common.StockUnit
                 nativeError = m_Native.InsertInstrument(stockUnitMapping.ID, goodsSettingList, outLayerIDs);
                 // If the insert fails, every layer is reset to -1 so no goods points at a layer
                 // that was not created.
-                if (nativeError.no != NativeErrCode.ERR_SUCCESS)
+                if (nativeError.no != NativeErrCode.EN_OK)
                 {
                     foreach (var child in listGoodsModel)
                     {
@@ -903,7 +903,7 @@ namespace BriviVik.Common.StockUnit
             List<StockGoodsModel> listGoodsModel = stockUnitMapping.CreateGoodsSettingList()
                                                     .Where((c) =>
                                                     {
-                                                        return c.GoodsSetting.Source == eTradeGoodsSource.FROM_GOODSLIST;
+                                                        return c.GoodsSetting.Source == eTradeGoodsSource.User;
                                                     })
                                                     .ToList();
 
@@ -937,7 +937,7 @@ namespace BriviVik.Common.StockUnit
             int count = goodsSettingList.Count;
             List<int> outLayerIDs = new List<int>(count);
             nativeError = m_Native.AssignmentCodeSeq(stockUnitMapping.ID, count, outLayerIDs);
-            if (nativeError.no == NativeErrCode.ERR_SUCCESS && outLayerIDs.Count >= count)
+            if (nativeError.no == NativeErrCode.EN_OK && outLayerIDs.Count >= count)
             {
                 int i = 0;
                 foreach (var child in listGoodsModel)
@@ -946,7 +946,7 @@ namespace BriviVik.Common.StockUnit
                     i++;
                 }
                 nativeError = m_Native.InsertInstrument(stockUnitMapping.ID, goodsSettingList, outLayerIDs);
-                if (nativeError.no != NativeErrCode.ERR_SUCCESS)
+                if (nativeError.no != NativeErrCode.EN_OK)
                 {
                     foreach (var child in listGoodsModel)
                     {
@@ -966,7 +966,7 @@ namespace BriviVik.Common.StockUnit
             // returned, so callers that only test ERR_SUCCESS will see this as not plain success.
             StockLogicalFormular logicalformular = stockUnitMapping.NextLogicalFormular();
             if (logicalformular == null)
-                return new NativeError() { no = NativeErrCode.ERR_SUCCESS_LIST_IS_EMPTY, note = "没有可执行的策略分组" };
+                return new NativeError() { no = NativeErrCode.EN_NOT_EXIST, note = "没有可执行的策略分组" };
 
             List<CTacticSetting> tacticsList = logicalformular.listTactics;
             List<NativeStrategyInfo> listInfo = new List<NativeStrategyInfo>();

@@ -403,10 +403,10 @@ namespace BriviVik.Common.StockUnit
             // watchlist or a quote mark, and may also be pushed to mobile.
             if (TaskEventArgs.DataObject.QuoteMarkSetting != null)
             {
-                if (TaskEventArgs.DataObject.QuoteMarkSetting.ScreenResultOutMode == ScreenResultOutMode.自选)
+                if (TaskEventArgs.DataObject.QuoteMarkSetting.ScreenResultOutMode == ScreenResultOutMode.CustomQuote)
                 {
                     bool isReplace = false;
-                    if (TaskEventArgs.DataObject.QuoteMarkSetting.CustQuoteDataAddMode == ScreenResultCustQuoteDataAddMode.覆盖)
+                    if (TaskEventArgs.DataObject.QuoteMarkSetting.CustQuoteDataAddMode == ScreenResultCustQuoteDataAddMode.Cover)
                     {
                         isReplace = true;
                     }
@@ -435,7 +435,7 @@ namespace BriviVik.Common.StockUnit
             }
             else
             {
-                TaskEventArgs.DataObject.ScreenResultAction?.Invoke(new UpdateScreenGoodsEventArgs(screenGoodsResults, EUpdateScreenGoodsMode.Replace));
+                TaskEventArgs.DataObject.ScreenResultAction?.Invoke(new UpdateScreenGoodsEventArgs(screenGoodsResults, EUpdateScreenGoodsMode.Over));
             }
         }
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace BriviVik.Common
@@ -39,8 +40,10 @@ namespace BriviVik.Common
         }
 
         /// <summary>
-        /// Reads an object whose root element has the given name; a missing file gives the default.
-        /// The flag is the one the file was written with; reading accepts either form.
+        /// Reads the object from the first element with the given name: the document root, or an
+        /// element inside it (a workspace layout is written wrapped in an "App" element). A missing
+        /// file, or one without that element, gives the default. The flag is the one the file was
+        /// written with; reading accepts either form.
         /// </summary>
         public static T Deserialize<T>(string filename, string rootName, bool omitNamespaces = false)
         {
@@ -49,9 +52,9 @@ namespace BriviVik.Common
                 return default(T);
             }
             var serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(rootName));
-            using (var reader = new StreamReader(filename, Encoding.UTF8))
+            using (var reader = XmlReader.Create(filename))
             {
-                return (T)serializer.Deserialize(reader);
+                return reader.ReadToFollowing(rootName) ? (T)serializer.Deserialize(reader) : default(T);
             }
         }
     }

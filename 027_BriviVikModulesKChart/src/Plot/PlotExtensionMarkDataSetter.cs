@@ -81,7 +81,7 @@ namespace BriviVik.Modules.KChart.Plot
                 }
                 return;
             }
-            if (plotItem.PlotType == NativeTBPlotItemType.EPLOT_ITEM_DRAW_BUTT)
+            if (plotItem.PlotType == NativeTBPlotItemType.PlotType_Button)
             {
                 if (plotItem.StrData == null) return;
                 var exMarkShape = tradeChart.GetShape(shapeName) as ExtensionMarkShape;
@@ -177,7 +177,7 @@ namespace BriviVik.Modules.KChart.Plot
                         if (strData != null)
                             markData.FormatingText = strData;
                         break;
-                    case NativeTBPlotItemType.EPLOT_ITEM_ICON:
+                    case NativeTBPlotItemType.PlotType_Icon:
                         if (strData != null)
                         {
                             // The icon key comes from StrData. The y value is shown as red/green
@@ -190,7 +190,7 @@ namespace BriviVik.Modules.KChart.Plot
                             markData.FormatTextType = ExtensionMarkData.DrawTextType.RedGreen;
                         }
                         break;
-                    case NativeTBPlotItemType.EPLOT_ITEM_DRAW_BUTT:
+                    case NativeTBPlotItemType.PlotType_Button:
                         if (strData != null)
                         {
                             SetPlotButtonData(ref markData, strData);

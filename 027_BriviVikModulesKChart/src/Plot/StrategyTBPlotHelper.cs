@@ -444,7 +444,7 @@ namespace BriviVik.Modules.KChart.Plot
             {
                 // A missing x-format resets XType to None. A missing y-format leaves YType
                 // unchanged.
-                wrapTBPlotItem.XType = XScaleType.None;
+                wrapTBPlotItem.XType = XScaleType.Unkown;
             }
             var nyFormat = plotItem.item.Where(it => it.name == YFormat)?.FirstOrDefault();
             if (nyFormat != null)
@@ -463,20 +463,20 @@ namespace BriviVik.Modules.KChart.Plot
         /// </summary>
         private XScaleType GetScaleType(string format)
         {
-            XScaleType type = XScaleType.Integer;
+            XScaleType type = XScaleType.Number;
             switch (format)
             {
                 case XFormatTime:
                     type = XScaleType.Date;
                     break;
                 case XFormatNumber:
-                    type = XScaleType.Integer;
+                    type = XScaleType.Number;
                     break;
                 case XFormatNumberS:
                     type = XScaleType.Float;
                     break;
                 default:
-                    type = XScaleType.None;
+                    type = XScaleType.Unkown;
                     break;
             }
             return type;
@@ -495,7 +495,7 @@ namespace BriviVik.Modules.KChart.Plot
             float? value = null;
             if (bottomItem != null)
             {
-                OverriedCoordinateType ocType = OverriedCoordinateType.Ratio;
+                OverriedCoordinateType ocType = OverriedCoordinateType.Percent;
                 AnalysisOcInfo(bottomItem, ref ocType, ref value);
                 wrapTBPlotItem.BottomOcType = ocType;
                 wrapTBPlotItem.MaringinBottom = value;
@@ -503,7 +503,7 @@ namespace BriviVik.Modules.KChart.Plot
 
             if (topItem != null)
             {
-                OverriedCoordinateType ocType = OverriedCoordinateType.Ratio;
+                OverriedCoordinateType ocType = OverriedCoordinateType.Percent;
                 AnalysisOcInfo(topItem, ref ocType, ref value);
                 wrapTBPlotItem.TopOcType = ocType;
                 wrapTBPlotItem.MaringinTop = value;
@@ -609,11 +609,11 @@ namespace BriviVik.Modules.KChart.Plot
                 // unknown words give Candle, and once as a line style enum name.
                 if (nstyle.content != null)
                 {
-                    var klineType = EKLineType.Candle;
+                    var klineType = EKLineType.Candel;
                     switch (nstyle.content.ToString().ToLower())
                     {
                         case "candel":
-                            klineType = EKLineType.Candle;
+                            klineType = EKLineType.Candel;
                             break;
                         case "hollow":
                             klineType = EKLineType.Hollow;
@@ -627,7 +627,7 @@ namespace BriviVik.Modules.KChart.Plot
                     }
                     wrapTBPlotItem.PlotItemStyle.KlineStyle = klineType;
                 }
-                ETacticsLineStyle eLineStyle = ETacticsLineStyle.Normal;
+                ETacticsLineStyle eLineStyle = ETacticsLineStyle.LineType_Solid;
                 // Enum.TryParse without ignoreCase needs the exact member name or a number, so
                 // "normal" does not match.
                 if (nstyle.content != null && Enum.TryParse(nstyle.content.ToString(), out eLineStyle))
@@ -645,27 +645,27 @@ namespace BriviVik.Modules.KChart.Plot
             var nLineType = plotItem.item.Where(it => it.name == LineType)?.FirstOrDefault();
             if (nLineType != null)
             {
-                NativeLineType lineTyep = NativeLineType.None;
+                NativeLineType lineTyep = NativeLineType.ELineType_Hide;
                 // Unknown or unparsable line types leave LineType unchanged. Parsed values that
                 // are not listed map to None.
                 if (nLineType.content != null && Enum.TryParse<NativeLineType>(nLineType.content.ToString(), out lineTyep))
                 {
                     switch (lineTyep)
                     {
-                        case NativeLineType.Solid:
-                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Solid;
+                        case NativeLineType.ELineType_Line:
+                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Line;
                             break;
-                        case NativeLineType.None:
-                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.None;
+                        case NativeLineType.ELineType_Hide:
+                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Hide;
                             break;
                         case NativeLineType.Segmented:
                             wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Segmented;
                             break;
-                        case NativeLineType.Dot:
-                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Dot;
+                        case NativeLineType.ELineType_Dot:
+                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Point;
                             break;
                         default:
-                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.None;
+                            wrapTBPlotItem.PlotItemStyle.LineType = ETacticsLineType.Hide;
                             break;
                     }
                 }
@@ -1117,7 +1117,7 @@ namespace BriviVik.Modules.KChart.Plot
             float val = .0f;
             if (!string.IsNullOrEmpty(strMargin) && strMargin.Contains(PercentTag))
             {
-                ocType = OverriedCoordinateType.Ratio;
+                ocType = OverriedCoordinateType.Percent;
                 // Trim removes '%' only at the ends, so "20%" becomes "20".
                 strMargin = strMargin.Trim('%');
                 if (float.TryParse(strMargin, out val))
@@ -1127,7 +1127,7 @@ namespace BriviVik.Modules.KChart.Plot
             }
             else
             {
-                ocType = OverriedCoordinateType.Absolute;
+                ocType = OverriedCoordinateType.Value;
                 if (float.TryParse(strMargin, out val))
                 {
                     value = val;
@@ -1222,7 +1222,7 @@ namespace BriviVik.Modules.KChart.Plot
         private bool CanOverried(NativeTBPlotItemType plotItemType)
         {
             bool result = true;
-            if (plotItemType == NativeTBPlotItemType.Table)
+            if (plotItemType == NativeTBPlotItemType.PlotType_Table)
             {//图形表格不准叠加
                 result = false;
             }
@@ -1245,20 +1245,20 @@ namespace BriviVik.Modules.KChart.Plot
             IPlotDataSetter plotDataSetter = null;
             switch (plotItem.PlotType)
             {
-                case NativeTBPlotItemType.Line:
-                case NativeTBPlotItemType.Bar:
+                case NativeTBPlotItemType.PlotType_Line:
+                case NativeTBPlotItemType.PlotType_Bar:
                     plotDataSetter = new PlotLineOrBarDataSetter(tryTradeChart);
                     break;
-                case NativeTBPlotItemType.Kline:
+                case NativeTBPlotItemType.PlotType_Kline:
                     plotDataSetter = new PlotKlineDataSetter(tryTradeChart);
                     break;
-                case NativeTBPlotItemType.NumericUpDown:
-                case NativeTBPlotItemType.TextBox:
-                case NativeTBPlotItemType.DropDown:
-                case NativeTBPlotItemType.ButtonTag:
+                case NativeTBPlotItemType.PlotType_ToolBar:
+                case NativeTBPlotItemType.PlotType_String:
+                case NativeTBPlotItemType.PlotType_Menu:
+                case NativeTBPlotItemType.PlotType_Button:
                     plotDataSetter = new PlotExtensionMarkDataSetter(tryTradeChart, kChart, sourceName);
                     break;
-                case NativeTBPlotItemType.Table:
+                case NativeTBPlotItemType.PlotType_Table:
                     plotDataSetter = new PlotTableDataSetter(tryTradeChart, PlotCache);
                     break;
             }
@@ -1284,12 +1284,12 @@ namespace BriviVik.Modules.KChart.Plot
 
             switch (plotItem.PlotType)
             {
-                case NativeTBPlotItemType.Line:
-                case NativeTBPlotItemType.Bar:
-                case NativeTBPlotItemType.NumericUpDown:
-                case NativeTBPlotItemType.TextBox:
-                case NativeTBPlotItemType.DropDown:
-                case NativeTBPlotItemType.ButtonTag:
+                case NativeTBPlotItemType.PlotType_Line:
+                case NativeTBPlotItemType.PlotType_Bar:
+                case NativeTBPlotItemType.PlotType_ToolBar:
+                case NativeTBPlotItemType.PlotType_String:
+                case NativeTBPlotItemType.PlotType_Menu:
+                case NativeTBPlotItemType.PlotType_Button:
                     if (plotItem.ClearData.IsEmpty)
                         return;
                     if (plotItem.ClearData.IsClearAll)
@@ -1301,7 +1301,7 @@ namespace BriviVik.Modules.KChart.Plot
                             tryTradeChart.SetValue(shapeName, null, i);
                         }
                         var shape = tryTradeChart.GetShape(shapeName);
-                        if (plotItem.PlotType == NativeTBPlotItemType.ButtonTag)
+                        if (plotItem.PlotType == NativeTBPlotItemType.PlotType_Button)
                         {
                             var buttonMark = shape as ExtensionMarkShape;
                             var extensionMark = buttonMark as ExtensionMarkShape;
@@ -1345,7 +1345,7 @@ namespace BriviVik.Modules.KChart.Plot
                         }
                     }
                     break;
-                case NativeTBPlotItemType.Kline:
+                case NativeTBPlotItemType.PlotType_Kline:
                     if (plotItem.ClearData.IsEmpty)
                         return;
                     // Kline data lives in four series named shape + field + layer. For example,
@@ -1385,7 +1385,7 @@ namespace BriviVik.Modules.KChart.Plot
                         }
                     }
                     break;
-                case NativeTBPlotItemType.Table:
+                case NativeTBPlotItemType.PlotType_Table:
                     if (plotItem.ClearData.IsEmpty)
                         return;
                     // These start values fail the begin <= end check unless they are overwritten
@@ -1842,7 +1842,7 @@ namespace BriviVik.Modules.KChart.Plot
         internal static void AnalyEvent(ref WrapTBPlotItem wrapPlotItem, NativeTBPlotItem plotItem)
         {
             // Only drop-downs and button tags carry an event name.
-            if (plotItem.nType == NativeTBPlotItemType.DropDown || plotItem.nType == NativeTBPlotItemType.ButtonTag)
+            if (plotItem.nType == NativeTBPlotItemType.PlotType_Menu || plotItem.nType == NativeTBPlotItemType.PlotType_Button)
             {
                 var nEvent = plotItem.item.Find(it => it.name == EventName);
                 if (nEvent != null)

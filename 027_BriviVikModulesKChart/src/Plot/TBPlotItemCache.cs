@@ -83,7 +83,7 @@ namespace BriviVik.Modules.KChart.Plot
                         WrapTBPlotItem refPlotItem = retPlotItem.Shapes[plotItem.Legend];
                         // A follow-up item with an unknown type takes the type already cached.
                         // Without this, CanPush would skip it even though its shape is known.
-                        if (refPlotItem != null && refPlotItem.PlotType != NativeTBPlotItemType.blpUnknown && plotItem.PlotType == NativeTBPlotItemType.blpUnknown)
+                        if (refPlotItem != null && refPlotItem.PlotType != NativeTBPlotItemType.PlotType_UnKnown && plotItem.PlotType == NativeTBPlotItemType.PlotType_UnKnown)
                         {
                             plotItem.PlotType = refPlotItem.PlotType;
                             plotItem.ControlType = refPlotItem.ControlType;
@@ -221,7 +221,7 @@ namespace BriviVik.Modules.KChart.Plot
         private bool CanPush(WrapTBPlotItem plotItem)
         {
             bool canPush = false;
-            if (plotItem.IsPaint|| plotItem.PlotType != NativeTBPlotItemType.blpUnknown)
+            if (plotItem.IsPaint|| plotItem.PlotType != NativeTBPlotItemType.PlotType_UnKnown)
             {
                 canPush = true;
             }
@@ -278,13 +278,13 @@ namespace BriviVik.Modules.KChart.Plot
                 return ;
             }    
 
-            if (fromShapePlotItem.PlotType != NativeTBPlotItemType.blpUnknown)
+            if (fromShapePlotItem.PlotType != NativeTBPlotItemType.PlotType_UnKnown)
             {
                 toShapePlotItem.PlotType = fromShapePlotItem.PlotType;
                 toShapePlotItem.ControlType = fromShapePlotItem.ControlType;
             }
         
-            if (fromShapePlotItem.XType!=XScaleType.NONE)
+            if (fromShapePlotItem.XType!=XScaleType.Unkown)
             {
                 toShapePlotItem.XType = fromShapePlotItem.XType;
             }
@@ -348,7 +348,7 @@ namespace BriviVik.Modules.KChart.Plot
 
         private bool IsRequireCacheData(WrapTBPlotItem plotItem)
         {
-            return plotItem.PlotType == NativeTBPlotItemType.blpUnknown ? true : false;
+            return plotItem.PlotType == NativeTBPlotItemType.PlotType_UnKnown ? true : false;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace BriviVik.Modules.KChart.Plot
         /// <summary>
         /// K线样式
         /// </summary>
-        public EKLineType KlineStyle { get; set; } = EKLineType.KLINE_TYPE_NORMAL;
+        public EKLineType KlineStyle { get; set; } = EKLineType.Candel;
 
         public ETacticsLineType? LineType { get; set; }
 

@@ -1,4 +1,3 @@
-using BriviVik.Modules.Entities.SysEnums;
 
 namespace BriviVik.Modules.KChart.Plot
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using SELREREX.TradeChart;
 using SELREREX.TradeChart.Common;
 using SELREREX.TradeChart.Enums;
-using BriviVik.Modules.Entities.SysEnums;
 using BriviVik.Modules.Entities;
 using torsafen;
-using BriviVik.Modules.KChart.Config.Model.Plot;
 
 namespace BriviVik.Modules.KChart.Plot
 {
@@ -29,9 +27,9 @@ namespace BriviVik.Modules.KChart.Plot
 
         public bool IsFigure { get; set; } = false;
 
-        public OverriedCoordinateType BottomOcType { get; set; } = OverriedCoordinateType.BottomChart;
+        public OverriedCoordinateType BottomOcType { get; set; } = OverriedCoordinateType.Value;
 
-        public OverriedCoordinateType TopOcType { get; set; } = OverriedCoordinateType.BottomChart;
+        public OverriedCoordinateType TopOcType { get; set; } = OverriedCoordinateType.Value;
         
         /// <summary>
         /// Column settings and dynamic columns, keyed by column name.
@@ -138,7 +136,7 @@ namespace BriviVik.Modules.KChart.Plot
             {
                 // Needs a non-null Legend when PlotType is blpUnknown; for example "$_K_$" is a
                 // paint.
-                return PlotType == NativeTBPlotItemType.blpUnknown && Legend.StartsWith("$_") && Legend.EndsWith("_$");
+                return PlotType == NativeTBPlotItemType.PlotType_UnKnown && Legend.StartsWith("$_") && Legend.EndsWith("_$");
             }
         }
         /// <summary>

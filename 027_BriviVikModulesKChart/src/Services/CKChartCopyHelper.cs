@@ -7,10 +7,8 @@ using ZenleTec.Modules.Entities.KChart;
 using torsafen;
 using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Modules.Entities.GoodsProperty;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Services.Quote;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.Tactic;
 

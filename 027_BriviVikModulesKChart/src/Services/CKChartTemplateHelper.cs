@@ -131,7 +131,7 @@ namespace BriviVik.Modules.KChart.Services
             }
             catch (Exception ex)
             {
-                Log.Logger.Error(ex.Message);
+                CyvaNix.Log.Logger.Error(ex.Message);
             }
         }
 
@@ -419,7 +419,7 @@ namespace BriviVik.Modules.KChart.Services
             item.TemplateName = "MA+VOL+TurnOver";
             item.KChartTemplateType = EKChartCopyFlag.Tactics;
             item.DefaultTemplate = true;
-            item.DefaultCategorys.Add(NativeCategory.NativeCategory_Stock);
+            item.DefaultCategorys.Add(NativeCategory.CategoryStocks);
             item.UpdateTime = date;
             ResetTacticSettingAndApplyDesc(item);
             tplRtn.Templates.Add(item);
@@ -428,7 +428,7 @@ namespace BriviVik.Modules.KChart.Services
             item.TemplateName = "MA+VOL+OpenInt";
             item.KChartTemplateType = EKChartCopyFlag.Tactics;
             item.DefaultTemplate = true;
-            item.DefaultCategorys.Add(NativeCategory.NativeCategory_Future);
+            item.DefaultCategorys.Add(NativeCategory.CategoryFutures);
             item.UpdateTime = date;
             ResetTacticSettingAndApplyDesc(item);
             tplRtn.Templates.Add(item);

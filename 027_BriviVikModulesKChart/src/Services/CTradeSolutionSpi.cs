@@ -279,7 +279,7 @@ namespace BriviVik.Modules.KChart.Services
                 }
                 else
                 {
-                    Log.Logger.Info(string.Format("TradeSolutionSpi.ClearStrategyData, remove no handle plot from eventQueue, SolutionID:{0}", SolutionID));
+                    CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi.ClearStrategyData, remove no handle plot from eventQueue, SolutionID:{0}", SolutionID));
 
                     var list = new List<eTradeSolutionSpiEventType>();
                     // objLock is the same lock PopEventType takes, so the consumer cannot dequeue
@@ -290,7 +290,7 @@ namespace BriviVik.Modules.KChart.Services
                         eTradeSolutionSpiEventType eventype;
                         while (m_EventTypeQueue.TryDequeue(out eventype))
                         {
-                            if (eventype == eTradeSolutionSpiEventType.PlotLine || eventype == eTradeSolutionSpiEventType.PlotKline || eventype == eTradeSolutionSpiEventType.TradeSignalItem || eventype == eTradeSolutionSpiEventType.StrategyCommentary || eventype == eTradeSolutionSpiEventType.ClearStrategyData || eventype==eTradeSolutionSpiEventType.Print )
+                            if (eventype == eTradeSolutionSpiEventType.PlotItem || eventype == eTradeSolutionSpiEventType.PlotKLine || eventype == eTradeSolutionSpiEventType.TradeSingal || eventype == eTradeSolutionSpiEventType.Commentary || eventype == eTradeSolutionSpiEventType.ClearStrategyData || eventype==eTradeSolutionSpiEventType.Print )
                             {
                                 continue;
                             }
@@ -340,7 +340,7 @@ namespace BriviVik.Modules.KChart.Services
             ikline.CurrentBar = (ulong)klinedatalist.Count;
             ikline.PushHistoryData(klinedatalist);
             KLineDataQueue.Enqueue(ikline);
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.InitKline);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.UpdateHistoryKLineData);
         }
 
         /// <summary>
@@ -438,7 +438,7 @@ namespace BriviVik.Modules.KChart.Services
                 // UpdateLayerDataSeq has been called for its layer.
                 if (layerStrategyPlot.Seq > layerdataseq)
                 {
-                    Log.Logger.Info(string.Format("TradeSolutionSpi.ReadPlotList, Layer:{0}, KLineLayer:{1}, StrategyLayer:{2}, SolutionID:{3}", layerStrategyPlot.LayerIndex,layerdataseq,layerStrategyPlot.Seq,SolutionID));
+                    CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi.ReadPlotList, Layer:{0}, KLineLayer:{1}, StrategyLayer:{2}, SolutionID:{3}", layerStrategyPlot.LayerIndex,layerdataseq,layerStrategyPlot.Seq,SolutionID));
                     break;
                 }
 
@@ -470,7 +470,7 @@ namespace BriviVik.Modules.KChart.Services
                 // so the rest is read on the next event and no single read grows without limit.
                 if (layerStrategyPlot2.PlotItems.Count >= C_PLOTNUMPERDROW)
                 {
-                    m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotLine);
+                    m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotItem);
                     break;
                 }
             }
@@ -822,7 +822,7 @@ namespace BriviVik.Modules.KChart.Services
 
         public override void OnLayerSetting(List<NativeLayerSetting> layerSetting, NativeStrategyTradeSetting tradeSetting, bool rerun)
         {
-            Log.Logger.Info(string.Format("TradeSolutionSpi.OnLayerSetting, LayerCount:{0}, SolutionID:{1}, ReRun:{2}", layerSetting.Count, SolutionID, rerun));
+            CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi.OnLayerSetting, LayerCount:{0}, SolutionID:{1}, ReRun:{2}", layerSetting.Count, SolutionID, rerun));
 
             List<LayerGoodsSettingModel> settinglist = new List<LayerGoodsSettingModel>(layerSetting.Count);
             foreach (var layerSet in layerSetting)
@@ -846,7 +846,7 @@ namespace BriviVik.Modules.KChart.Services
                 ClearAllQueue();
             }
             
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.GoodsCodeSetting);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.LayerSetting);
             TradeUnitRecreateTradeGoodsInfo recreateinfo = new TradeUnitRecreateTradeGoodsInfo(0, settinglist, tradeSetting);
             recreateinfo.Update = !rerun;
             m_RecreateTradeGoodsQueue.Enqueue(recreateinfo);
@@ -858,7 +858,7 @@ namespace BriviVik.Modules.KChart.Services
             // never interleave.
             lock (m_objLock)
             {
-                Log.Logger.Info(string.Format("TradeSolutionSpi.ClearAllQueue, remove no handle message from eventQueue, SolutionID:{0}", SolutionID));
+                CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi.ClearAllQueue, remove no handle message from eventQueue, SolutionID:{0}", SolutionID));
 
                 LayerKLineData ivingitem;
                 while (KLineDataQueue.TryDequeue(out ivingitem))
@@ -983,7 +983,7 @@ namespace BriviVik.Modules.KChart.Services
                 m_lastStatus = status;
                 lastTradeStatus = status;
             }
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.OnAutoStrategyTradeStatus);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.AutoTradeStatu);
             // The event is raised on the callback thread after the queue entry is added, so
             // handlers run before the UI drains the queue.
             OnAutoStrategyTradeStatusOccured(status);
@@ -1017,7 +1017,7 @@ namespace BriviVik.Modules.KChart.Services
                 m_lastAccountInfos = list;
             }
 
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.OnAccountBindInfo);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.BindAccountInfo);
         }
 
         public override void OnKlineDataUpdate(ulong layerIndex, NativeCodeID codeId, uint term, int flags, NativeKLineData[] klines, ulong nBar)
@@ -1027,7 +1027,7 @@ namespace BriviVik.Modules.KChart.Services
 
             if((flags & (int)NativeKLineOption.OPT_HIST_FIRST) != 0)
             {
-                Log.Logger.Info(string.Format("TradeSolutionSpi Recevie KLindData, Layer:{0}, GoodsCode:{1}, Term:{2}, DataCount:{3}, SolutionID:{4}", layerIndex, codeId.code, term, klines.Length, SolutionID));
+                CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi Recevie KLindData, Layer:{0}, GoodsCode:{1}, Term:{2}, DataCount:{3}, SolutionID:{4}", layerIndex, codeId.code, term, klines.Length, SolutionID));
             }
 
             // A layer marked by ReSetCodeSeqData is cleared only when its next first history batch
@@ -1037,9 +1037,9 @@ namespace BriviVik.Modules.KChart.Services
             {
                 m_htKLineDataClearQueue.Remove(layerIndex);
                 this.KLineDataClearQueue.Enqueue((long)layerIndex);
-                Log.Logger.Info(string.Format("TradeSolutionSpi Clear KLindData, Layer:{0}, GoodsCode:{1}, Term:{2}, DataCount:{3}, SolutionID:{4}", layerIndex, codeId.code, term, klines.Length, SolutionID));
+                CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi Clear KLindData, Layer:{0}, GoodsCode:{1}, Term:{2}, DataCount:{3}, SolutionID:{4}", layerIndex, codeId.code, term, klines.Length, SolutionID));
 
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.ClearLayerKLine);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.ClearKLineData);
             }
 
 
@@ -1064,13 +1064,13 @@ namespace BriviVik.Modules.KChart.Services
                 // The shared per-layer object is queued, not a snapshot. Several queued entries
                 // for one layer all point to the same current data.
                 KLineDataQueue.Enqueue(ikline);
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.InitKline);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.UpdateHistoryKLineData);
             }
             else
             {
                 ikline.PushMarketData(klines);
                 KLineDataQueue.Enqueue(ikline);
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PushMarketKline);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.UpdateMarketKLineData);
             }
         }
 
@@ -1103,7 +1103,7 @@ namespace BriviVik.Modules.KChart.Services
 
             ProgressDataQueue.Enqueue(layerIndex);
 
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.KlineProgress);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.ProgressKLineData);
         }
 
         public KlineDataProgressInfo ReadLayerKlineProgress(ulong layerIndex)
@@ -1125,7 +1125,7 @@ namespace BriviVik.Modules.KChart.Services
             if (commentarys.Count <= C_PLOTNUMPERDROW)
             {
                 m_NoHandleStrategyCommentaryQueue.Enqueue(new CLayerStrategyCommentary() { Seq = klinedata.Seq, LayerIndex = layerid, Commentarys = commentarys });
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.StrategyCommentary);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.Commentary);
                 return;
             }
             var datetimelist = commentarys.Keys.ToList();
@@ -1140,14 +1140,14 @@ namespace BriviVik.Modules.KChart.Services
                 {
                     index = 0;
                     m_NoHandleStrategyCommentaryQueue.Enqueue(new CLayerStrategyCommentary() { Seq = klinedata.Seq, LayerIndex = layerid, Commentarys = datacommentary });
-                    m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.StrategyCommentary);
+                    m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.Commentary);
                     datacommentary = new Dictionary<long, Dictionary<string, string[]>>();
                 }
             }
             if (datacommentary.Count > 0)
             {
                 m_NoHandleStrategyCommentaryQueue.Enqueue(new CLayerStrategyCommentary() { Seq = klinedata.Seq, LayerIndex = layerid, Commentarys = datacommentary });
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.StrategyCommentary);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.Commentary);
             }
         }
 
@@ -1158,7 +1158,7 @@ namespace BriviVik.Modules.KChart.Services
 
             if (plotItems.Count >= 100)
             {
-                Log.Logger.Info(string.Format("TradeSolutionSpi Recevie History StrategyPlot, Layer:{0}, PlotBarCount:{1} Start, SolutionID:{2}", layerIndex, plotItems.Count, SolutionID));
+                CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi Recevie History StrategyPlot, Layer:{0}, PlotBarCount:{1} Start, SolutionID:{2}", layerIndex, plotItems.Count, SolutionID));
             }
             var klinedata = this.ReadLayerKLineData(layerIndex);
             long layerid = (long)layerIndex;
@@ -1169,7 +1169,7 @@ namespace BriviVik.Modules.KChart.Services
             if (plotItems.Count <= C_PLOTNUMPERDROW)
             {
                 m_NoHandleStrategyPlotQueue.Enqueue(new CLayerStrategyPlot() { Seq = klinedata.Seq, LayerIndex = layerid, PlotItems = plotItems });
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotLine);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotItem);
                 return;
             }
             var datetimelist = plotItems.Keys.ToList();
@@ -1198,7 +1198,7 @@ namespace BriviVik.Modules.KChart.Services
                     index = 0;
 
                     m_NoHandleStrategyPlotQueue.Enqueue(new CLayerStrategyPlot() { Seq = klinedata.Seq, LayerIndex = layerid, PlotItems = dataplot });
-                    m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotLine);
+                    m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotItem);
 
                     // count tracks the bars not yet placed in a chunk. In the example above it
                     // goes 1,200,000, then 700,000, then 200,000 before the last allocation.
@@ -1215,7 +1215,7 @@ namespace BriviVik.Modules.KChart.Services
             if (dataplot.Count > 0)
             {
                 m_NoHandleStrategyPlotQueue.Enqueue(new CLayerStrategyPlot() { Seq = klinedata.Seq, LayerIndex = layerid, PlotItems = dataplot });
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotLine);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotItem);
             }
         }
 
@@ -1492,7 +1492,7 @@ namespace BriviVik.Modules.KChart.Services
 
             if (tradeSignals.Count >= 100)
             {
-                Log.Logger.Info(string.Format("TradeSolutionSpi Recevie History StrategyTradeSignal, Layer:{0}, PlotBarCount:{1}, SolutionID:{2}", layerIndex, tradeSignals.Count, SolutionID));
+                CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi Recevie History StrategyTradeSignal, Layer:{0}, PlotBarCount:{1}, SolutionID:{2}", layerIndex, tradeSignals.Count, SolutionID));
             }
             long layerid = (long)layerIndex;
 
@@ -1548,7 +1548,7 @@ namespace BriviVik.Modules.KChart.Services
                 
 
             m_NoHandleStrategyTradeSignalQueue.Enqueue(stratesignal);
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.TradeSignalItem);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.TradeSingal);
         }
 
         /// <summary>
@@ -1581,7 +1581,7 @@ namespace BriviVik.Modules.KChart.Services
                 tradesignallist.Add(tradesignalItem);
                 switch (singleSignal.nSingalType)
                 {
-                    case NativeSignalType.BUY:
+                    case NativeSignalType.Buy:
                         tradesignalItem.Direct = EDirect.Buy;
                         tradesignalItem.PsType = EPositionType.Open;
                         t_OpenSignalInfo = new COpenSignalInfo()
@@ -1598,14 +1598,14 @@ namespace BriviVik.Modules.KChart.Services
                         // can be paired with an open made on this bar.
                         buySignalList.Add(new COpenSignalInfo(t_OpenSignalInfo));
                         break;
-                    case NativeSignalType.BUY_TO_COVER:
+                    case NativeSignalType.BuyToCover:
                         tradesignalItem.Direct = EDirect.Sell;
                         tradesignalItem.PsType = EPositionType.Cover;
                         // A cover is matched only against the working copies, never against the
                         // stored opens, so the pairing can be rolled back if the bar is resent.
                         HandleBuyCover(layerIndex, tradesignalItem, buySignalList);
                         break;
-                    case NativeSignalType.SELL_SHORT:
+                    case NativeSignalType.SellShort:
                         tradesignalItem.Direct = EDirect.Sell;
                         tradesignalItem.PsType = EPositionType.Open;
                         t_OpenSignalInfo = new COpenSignalInfo()
@@ -1620,7 +1620,7 @@ namespace BriviVik.Modules.KChart.Services
                         AddToSellDictionary(t_OpenSignalInfo);
                         sellSignalList.Add(new COpenSignalInfo(t_OpenSignalInfo));
                         break;
-                    case NativeSignalType.SELL:
+                    case NativeSignalType.Sell:
                         tradesignalItem.Direct = EDirect.Buy;
                         tradesignalItem.PsType = EPositionType.Cover;
                         HandleSellCover(layerIndex, tradesignalItem, sellSignalList);
@@ -1851,13 +1851,13 @@ namespace BriviVik.Modules.KChart.Services
 
         public override void ReSetStrategyData()
         {
-            Log.Logger.Info(string.Format("TradeSolutionSpi Recevie ReSetStrategyData, SolutionID:{0}", SolutionID));
+            CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi Recevie ReSetStrategyData, SolutionID:{0}", SolutionID));
             ClearStrategyData();
         }
 
         public override void ReSetCodeSeqData(ulong layerIndex)
         {
-            Log.Logger.Info(string.Format("TradeSolutionSpi Recevie ReSetCodeSeqData, Layer:{0}, SolutionID:{1}", layerIndex, SolutionID));
+            CyvaNix.Log.Logger.Info(string.Format("TradeSolutionSpi Recevie ReSetCodeSeqData, Layer:{0}, SolutionID:{1}", layerIndex, SolutionID));
 
             // This only marks the layer. The clear event is raised in OnKlineDataUpdate, when the
             // next first history batch arrives for it.
@@ -1902,7 +1902,7 @@ namespace BriviVik.Modules.KChart.Services
 
             PlotKLineQueue.Enqueue(plotkline);
 
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotKline);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotKLine);
         }
 
         public override void OnStrategyPrint(Dictionary<long, Dictionary<string, string[]>> prints)
@@ -1910,7 +1910,7 @@ namespace BriviVik.Modules.KChart.Services
             if (isDebugMemory)
                 return;
 
-            Log.Logger.Debug(string.Format("TradeSolutionSpi Recevie StrategyPrint,PlotBarCount:{0}, SolutionID:{1}", prints.Count, SolutionID));
+            CyvaNix.Log.Logger.Debug(string.Format("TradeSolutionSpi Recevie StrategyPrint,PlotBarCount:{0}, SolutionID:{1}", prints.Count, SolutionID));
             // This is chunked like the plot path, but prints carry no layer and no Seq, so
             // ReadPrintList never holds them back.
             if (prints.Count <= C_PLOTNUMPERDROW)
@@ -1983,7 +1983,7 @@ namespace BriviVik.Modules.KChart.Services
                 // Chart-bound TB plots are stamped with the layer's current Seq. ReadTBPlotList,
                 // however, returns one batch per call and does not check that Seq.
                 m_NoHandleStrategyTBPlotQueue.Enqueue(new CLayerStrategyTBPlot() { Seq = klinedata.Seq, LayerIndex = layerid, PlotItems = plotItems });
-                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.TebotPlot);
+                m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.TBPlotItem);
             }
 
         }
@@ -2229,7 +2229,7 @@ namespace BriviVik.Modules.KChart.Services
 
                     switch (singleSignal.nSingalType)
                     {
-                        case NativeSignalType.BUY:
+                        case NativeSignalType.Buy:
                             tradesig.direct = Direct.Buy;
                             tradesig.psType = PositionType.Open;
                             // Opens are added straight to the stored list rather than to the
@@ -2244,12 +2244,12 @@ namespace BriviVik.Modules.KChart.Services
                                 TradeSize = singleSignal.nTradeSize,
                             });
                             break;
-                        case NativeSignalType.BUY_TO_COVER:
+                        case NativeSignalType.BuyToCover:
                             tradesig.direct = Direct.Sell;
                             tradesig.psType = PositionType.Cover;
                             HandleBuyCover(tradesig);
                             break;
-                        case NativeSignalType.SELL_SHORT:
+                        case NativeSignalType.SellShort:
                             tradesig.direct = Direct.Sell;
                             tradesig.psType = PositionType.Open;
                             SellSymble.OpenSignalInfoList.Add(new COpenSignalInfo()
@@ -2262,7 +2262,7 @@ namespace BriviVik.Modules.KChart.Services
                             });
 
                             break;
-                        case NativeSignalType.SELL:
+                        case NativeSignalType.Sell:
                             tradesig.direct = Direct.Buy;
                             tradesig.psType = PositionType.Cover;
                             HandleSellCover(tradesig);

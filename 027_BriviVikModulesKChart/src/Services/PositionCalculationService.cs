@@ -3,12 +3,8 @@ using System.ComponentModel.Composition;
 using BriviVik.Modules.Common;
 using ZenleTec.Modules.Interfaces.KChart;
 using torsafen;
-using ZenleTec.Modules.Entities.GoodsProperty;
 using ZenleTec.Modules.Entities.KChart;
-using ZenleTec.Modules.Interfaces.GoodsProperty;
-using ZenleTec.Modules.Interfaces.Quote;
 using ZenleTec.Services.GoodsProperty;
-using ZenleTec.Services.Quote;
 using ZenleTec.Services.Model.GoodsProperty;
 
 namespace BriviVik.Modules.KChart.Services

@@ -50,8 +50,8 @@ namespace BriviVik.Modules.KChart.Services
             if (!string.IsNullOrWhiteSpace(error?.note))
             {
                 ClientMessage.ShowMessage(String.Empty,
-                   ENotifyMsgType.E_NOTIFYMSGTYPE_ALARM,
-                        ENotifyMsgLevel.E_NOTIFYMSGLEVEL_ERROR,
+                   ENotifyMsgType.G_MSG_QUOTE_NOTIFY,
+                        ENotifyMsgLevel.Error,
                         error.note);
             }
         }

@@ -33,7 +33,7 @@ namespace BriviVik.Modules.KChart.Services
                                     GoodsModel.GoodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting(), GoodsModel.LayerIndex);
             // The insert reports through an error record. Only the explicit no-error code counts
             // as success, and every other code runs the failure callback.
-            if (err_info.no == torsafen.NativeErrCode.Native_ERR_CODE_NO_ERROR)
+            if (err_info.no == torsafen.NativeErrCode.EN_OK)
             {
                 // Both callbacks are optional. A null callback is skipped, so a caller can pass
                 // null for either outcome.
@@ -90,7 +90,7 @@ namespace BriviVik.Modules.KChart.Services
 
             // A failed group insert is only written to the log and raises no exception. Any code
             // that queued this action keeps running as if the insert had gone through.
-            if (err_info.no != torsafen.NativeErrCode.Native_ERR_CODE_NO_ERROR)
+            if (err_info.no != torsafen.NativeErrCode.EN_OK)
             {
                 CyvaNix.Log.Logger.Info("BatchInsertInstrumentAction Failure, Please Close KChart!");
             }
@@ -283,7 +283,7 @@ namespace BriviVik.Modules.KChart.Services
             torsafen.NativeErrInfo err_info = NativeTradeSolution.SwitchInstrument(LayerId, DataRange.DataRange.ConverToNative(DataSetting,false,true),
                                                                                     GoodsTrade.ConvertToNativeInstrumentTradeSetting(),
                                                                                     GoodsDelegate.ConvertToNative());
-            if (err_info.no == torsafen.NativeErrCode.Native_ERR_CODE_NO_ERROR)
+            if (err_info.no == torsafen.NativeErrCode.EN_OK)
             {
                 if (null != ActionAfterSuceessful) { ActionAfterSuceessful(); };
             }

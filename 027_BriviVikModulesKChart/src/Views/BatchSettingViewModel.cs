@@ -10,16 +10,13 @@ using System.Collections.Generic;
 
 using CyvaNix.Common;
 using CyvaNix.Log;
-using CyvaNix.Views;
 
 using LanroVik;
 
 using BriviVik.Common.SysGlobals;
 using BriviVik.Common.Interface;
-using BriviVik.Common.UIClasses;
 
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Entities.SysTradeSettings;
 using ZenleTec.Modules.Trade.Views.TradeCenter;
 using ZenleTec.Modules.Trade.Views;
 using BriviVik.Modules.Interfaces;
@@ -27,16 +24,14 @@ using BriviVik.Modules.Interfaces;
 using Microsoft.Practices.ServiceLocation;
 using System.Windows.Forms;
 using ZenleTec.Services.GoodsProperty;
-using ZenleTec.Modules.Entities.TradeUnitEx;
 using BriviVik.Modules.Rpt;
-using BriviVik.Modules.Interfaces.UnitManage;
 using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Entities.TradeUnit;
 using torsafen;
-using BriviVik.Common.Ext;
 using ZenleTec.Modules.Entities.Account;
 using ZenleTec.Services.Model.GoodsProperty;
+using static BriviVik.Common.SysGlobals;
 
 namespace BriviVik.Modules.KChart.Views
 {

@@ -5,6 +5,7 @@ using BriviVik.Modules.KChart.Interface;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Tactic;
+using ETacticsSymbleType = ZenleTec.Modules.Entities.Tactic.ETacticsSymbleType;
 
 namespace BriviVik.Modules.KChart.Views
 {

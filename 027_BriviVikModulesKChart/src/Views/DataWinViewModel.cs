@@ -1,4 +1,3 @@
-using CKLineGraph;
 
 using DevExpress.Mvvm;
 
@@ -9,6 +8,7 @@ using System.Windows.Forms;
 using System.IO;
 using LanroVik;
 using ZenleTec.Services.Model.GoodsProperty;
+using static BriviVik.Modules.KChart.Views.CKLineGraph;
 
 namespace BriviVik.Modules.KChart.Views {
     /// <summary>
@@ -53,12 +53,12 @@ namespace BriviVik.Modules.KChart.Views {
             switch (term) {
                 // IsTick is only ever set to true here, never reset, so calling Init again with
                 // another period leaves it true from an earlier tick call.
-                case ETerm.TERM_Tick:
+                case ETerm.Tick:
                     IsTick = true; break;
-                case ETerm.TERM_Sec:
+                case ETerm.Seconds:
                     TimeFormatString = "yyyy/MM/dd HH:mm:ss"; break;
-                case ETerm.TERM_Min:         
-                case ETerm.TERM_H:
+                case ETerm.Minitus:         
+                case ETerm.Hour:
                     TimeFormatString = "yyyy/MM/dd HH:mm";break;
                 default:
                     TimeFormatString = "yyyy/MM/dd HH:mm"; break;             

@@ -20,19 +20,4 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         ShowTradeNum = 1 << 1,
     }
-
-    /// <summary>
-    /// Numbering starts at 1, so a default 0 matches no named member.
-    /// </summary>
-    public enum ETacticsSymbleType
-    {
-        [CyvaNix.EnumDescriptionAttribute("多头建仓")]
-        Buy = 1,
-        [CyvaNix.EnumDescriptionAttribute("多头平仓")]
-        Sell = 2,
-        [CyvaNix.EnumDescriptionAttribute("空头建仓")]
-        SellShort = 3,
-        [CyvaNix.EnumDescriptionAttribute("空头平仓")]
-        BuyToCover = 4
-    }
 }

@@ -1,4 +1,3 @@
-using CKLineGraph;
 
 using DevExpress.Mvvm;
 using System;

@@ -10,7 +10,6 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Common.SysGlobals;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Entities.Enums;
 using BriviVik.Modules.Interfaces;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -324,7 +323,7 @@ namespace BriviVik.Modules.KChart.Views
                         string strGoodsCode = string.Empty;
                         string strName = string.Empty;
                         int nTimes = 1;
-                        torsafen.NativeCategory category = torsafen.NativeCategory.NativeCategory_enum_Cat_Futures;
+                        torsafen.NativeCategory category = torsafen.NativeCategory.CategoryFutures;
                         torsafen.NativeExchange exchange = torsafen.NativeExchange.NativeExchange_DCE;
                         string strError = string.Empty;
                         while (!readStream.EndOfStream)

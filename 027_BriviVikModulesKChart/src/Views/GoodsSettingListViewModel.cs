@@ -368,10 +368,10 @@ namespace BriviVik.Modules.KChart.Views
 					switch (timeUnitStr)
 					{
 						case "秒":
-							dataRange.Term = ETerm.Second;
+							dataRange.Term = ETerm.Seconds;
 							break;
 						case "分":
-							dataRange.Term = ETerm.Minute;
+							dataRange.Term = ETerm.Minitus;
 							break;
 						case "时":
 							dataRange.Term = ETerm.Hour;
@@ -643,7 +643,7 @@ namespace BriviVik.Modules.KChart.Views
                     {
                         string strCode = string.Empty;
                         string strName = string.Empty;
-                        torsafen.NativeCategory category = torsafen.NativeCategory.Stock;
+                        torsafen.NativeCategory category = torsafen.NativeCategory.CategoryStocks;
                         torsafen.NativeExchange exchange = torsafen.NativeExchange.SH;
                         string strTermDesc = string.Empty;
                         while (!csvSr.EndOfStream)

@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.SysGlobals;
-using BriviVik.Modules.Entities.Enums;
 using ZenleTec.Modules.Entities.Account;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix.Common;

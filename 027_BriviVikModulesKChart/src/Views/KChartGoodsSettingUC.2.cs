@@ -11,16 +11,10 @@ namespace BriviVik.Modules.KChart.Views
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
-    using TB.ComponentModel;
     using BriviVik.Modules.Common;
     using ZenleTec.Modules.Entities.TradeUnit;
-    using ZenleTec.Modules.Entities.TradeUnit.Model;
     using ZenleTec.Modules.Interfaces;
-    using ZenleTec.Modules.Model;
     using ZenleTec.Services.Model.GoodsProperty;
-    using TBUtility;
-    using TradeLib.Utils;
-    using ZenleTec.Seriallizables;
     using DevExpress.XtraGrid.Views.Layout;
 
     public partial class KChartGoodsSettingUC : UserControl

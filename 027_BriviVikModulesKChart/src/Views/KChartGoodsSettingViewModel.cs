@@ -8,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using torsafen;
-using FenleNix.SampleUnit;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
@@ -20,7 +19,6 @@ using ZenleTec.Modules.Trade.Views;
 using ZenleTec.Modules.Trade.Views.TradeCenter;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.Quote;
 using CyvaNix.Common;
 using CyvaNix.Log;
 
@@ -132,7 +130,7 @@ namespace BriviVik.Modules.KChart.Views
                 }
                 else
                 {
-                    Log.Logger.Warn(string.Format("读取合约:{0}的合约属性失败", setting.GoodsCode));
+                    CyvaNix.Log.Logger.Warn(string.Format("读取合约:{0}的合约属性失败", setting.GoodsCode));
                 }
             }
 
@@ -216,7 +214,7 @@ namespace BriviVik.Modules.KChart.Views
                             prop.SetValue(model.DataRangeSetting.DataRange, obj);
                     }
                     break;
-                case EGoodsSettingChangeType.KChartGoodsDataSetting:
+                case EGoodsSettingChangeType.DataSetting:
                     prop = typeof(KChartGoodsDataSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
@@ -234,7 +232,7 @@ namespace BriviVik.Modules.KChart.Views
                             prop.SetValue(model.TradeSetting, obj);
                     }
                     break;
-                case EGoodsSettingChangeType.GoodsTradeAimSetting:
+                case EGoodsSettingChangeType.AimSetting:
                     prop = typeof(GoodsTradeAimSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
@@ -243,7 +241,7 @@ namespace BriviVik.Modules.KChart.Views
                             prop.SetValue(model.AimSetting, obj);
                     }
                     break;
-                case EGoodsSettingChangeType.GoodsTradeFlagSetting:
+                case EGoodsSettingChangeType.TradeSetting:
                     prop = typeof(GoodsDelegateSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
@@ -261,7 +259,7 @@ namespace BriviVik.Modules.KChart.Views
                             prop.SetValue(model.MappingSetting, obj);
                     }
                     break;
-                case EGoodsSettingChangeType.GoodsLineStyle:
+                case EGoodsSettingChangeType.GoodsLineSetting:
                     prop = typeof(GoodsLineSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
@@ -270,7 +268,7 @@ namespace BriviVik.Modules.KChart.Views
                             prop.SetValue(model.GoodsLineSetting, obj);
                     }
                     break;
-                case EGoodsSettingChangeType.AlgoSetting:
+                case EGoodsSettingChangeType.AlgoTradeSetting:
                     prop = typeof(GoodsAlgorithmTradeSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
@@ -335,17 +333,17 @@ namespace BriviVik.Modules.KChart.Views
 
         void AimSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(EGoodsSettingChangeType.GoodsTradeAimSetting, sender, e.PropertyName);
+            OnPropertyChanged(EGoodsSettingChangeType.AimSetting, sender, e.PropertyName);
         }
 
         void KChartGoodsDataSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(EGoodsSettingChangeType.KChartGoodsDataSetting, sender, e.PropertyName);
+            OnPropertyChanged(EGoodsSettingChangeType.DataSetting, sender, e.PropertyName);
         }
 
         void AlgoTradeSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(EGoodsSettingChangeType.AlgoSetting, sender, e.PropertyName);
+            OnPropertyChanged(EGoodsSettingChangeType.AlgoTradeSetting, sender, e.PropertyName);
         }
 
         void MappingSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -355,12 +353,12 @@ namespace BriviVik.Modules.KChart.Views
 
         void GoodsLineSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(EGoodsSettingChangeType.GoodsLineStyle, sender, e.PropertyName);
+            OnPropertyChanged(EGoodsSettingChangeType.GoodsLineSetting, sender, e.PropertyName);
         }
 
         void DelegateSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(EGoodsSettingChangeType.GoodsTradeFlagSetting, sender, e.PropertyName);
+            OnPropertyChanged(EGoodsSettingChangeType.TradeSetting, sender, e.PropertyName);
         }
 
         void TradeSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -650,7 +648,7 @@ namespace BriviVik.Modules.KChart.Views
             if (DataRangeSettingViewModel.EnableTerm)
                 GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSettingViewModel.DataRangeSetting, EDataRangeCopyFlag.DRCF_SampleSetting);
             if (DataRangeSettingViewModel.EnableRange)
-                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSettingViewModel.DataRangeSetting, EDataRangeCopyFlag.DRCF_DataRange);
+                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSettingViewModel.DataRangeSetting, EDataRangeCopyFlag.Range);
             var quoteSetting = SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.KChartGoodsDataSetting;
             quoteSetting.FormerRights = FormerRights;
             quoteSetting.eKChartDataRange = eKChartDataRange;
@@ -675,7 +673,7 @@ namespace BriviVik.Modules.KChart.Views
             // just restored.
             m_bRestoring = true;
             var dataRangeSetting = GoodsSettingService.GetDataRangeSettingFromDefault();
-            DataRangeSettingViewModel.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.DRCF_SampleSetting | EDataRangeCopyFlag.DRCF_DataRange);
+            DataRangeSettingViewModel.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.DRCF_SampleSetting | EDataRangeCopyFlag.Range);
             DataRangeSettingViewModel.DataRangeSetting.SampleSettingFromDataRange();
             DataRangeSettingViewModel.RefreshUI();
             // The K-chart flags are restored from the system K-chart setting, not from
@@ -697,7 +695,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     // The other selected goods get the same copy followed by the same derivation,
                     // because propagation is suppressed while m_bRestoring is set.
-                    model.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.DRCF_SampleSetting | EDataRangeCopyFlag.DRCF_DataRange);
+                    model.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.DRCF_SampleSetting | EDataRangeCopyFlag.Range);
                     model.DataRangeSetting.SampleSettingFromDataRange();
                     model.KChartGoodsDataSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.KChartGoodsDataSetting, false);
                 }

@@ -12,19 +12,14 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using BriviVik.Modules.Model;
-using BriviVik.Services;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Services.Result;
 using BriviVik.Modules.Common;
 using SELREREX.TradeChart;
 using torsafen;
 using BriviVik.Common.Interface;
 using BriviVik.Common.Quote;
-using BriviVik.Common.Configs;
 using BriviVik.Common;
-using BriviVik.Common.Events;
 using BriviVik.Entities.Enums;
-using BriviVik.Entities.Quote;
 using BriviVik.Modules.Rpt;
 using BriviVik.Modules.Model.Templates;
 using BriviVik.Modules.Services;
@@ -33,9 +28,7 @@ using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.KChart.Views.Chart;
 using DalnoTia.Modules.Interfaces.TradeUnit;
-using DalnoTia.Modules.Model.Enum;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Entities.Quote;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyCreator;
@@ -48,10 +41,10 @@ using ZenleTec.Services.GoodsProperty;
 using LanroVik.ExtendToolBar;
 using LanroVik.DateTimePicker;
 using BriviVik.Modules.KChart.Views.Chart.Plot;
-using ZenleTec.Services.KChart;
 using CyvaNix.Common;
 using DevExpress.Mvvm;
-using BriviVik.Modules.Common.Models;
+using EPlotType = SELREREX.TradeChart.EPlotType;
+using ToolBarDateTimePicker = BriviVik.Modules.KChart.Views.Chart.Plot.ToolBarDateTimePicker;
 
 namespace BriviVik.Modules.KChart.Views
 {
@@ -487,7 +480,7 @@ namespace BriviVik.Modules.KChart.Views
         {
             switch (eTerm)
             {
-                case ETerm.OneMin: viewModel.ChangeTerm(true, eTerm, 1); break;
+                case ETerm.Minitus: viewModel.ChangeTerm(true, eTerm, 1); break;
                 case ETerm.Day: viewModel.ChangeTerm(true, eTerm, 1); break;
                 default: viewModel.ChangeTerm(true, eTerm, 10); break;
             }
@@ -1297,10 +1290,10 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         private void SetCoordinateType(bool bPrice, bool bPercent, bool isLeft = true)
         {
-            var coordinateType = ECoordinateType.None;
+            var coordinateType = ECoordinateType.Disable;
             if (!bPrice && !bPercent)
             {
-                coordinateType = ECoordinateType.None;
+                coordinateType = ECoordinateType.Disable;
             }
             else if (bPrice && !bPercent)
             {
@@ -4022,7 +4015,7 @@ namespace BriviVik.Modules.KChart.Views
         {
             switch (themeType)
             {
-                case ThemeType.Black:
+                case ThemeType.Dark:
                     {
                         ComItemCheckedForeColor = Color.FromArgb(234, 85, 4);
                         ComBackColor = Color.FromArgb(7, 7, 7);

@@ -11,40 +11,23 @@ using Microsoft.Practices.ServiceLocation;
 
 using CyvaNix.Log;
 using CyvaNix.Common;
-using CyvaNix.Config;
 
-using BriviVik.Common.DataAgent.Interface;
 
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Common.Models;
 
-using BriviVik.Modules.Entities.Tactic;
-using BriviVik.Modules.Interfaces.Agent;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Services.Agent;
-using BriviVik.Modules.Views.StrategyManager;
-using CommonModule.Tactic;
 
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Interfaces.SyncUnit;
-using ZenleTec.Modules.Services.SyncUnit;
 using ZenleTec.Modules.Interfaces.KChart;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Modules.Services.KChart;
 using ZenleTec.Services.Tactic;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.Model.ClientProperty;
 using ZenleTec.Services.Model.TradeAccount;
 
-using CBaseChart;
-using CIndicatorChart;
-using CKLineGraph;
-using CIndicatorGraph;
-using ZenleTec.Services.Insert;
 using ZenleTec.Modules.Interfaces.Insert;
 
 namespace BriviVik.Modules.KChart.Views
@@ -194,31 +177,31 @@ namespace BriviVik.Modules.KChart.Views
                         // None means the spi event queue is empty. The goto skips past the budget
                         // check and straight to the final Stop.
                         goto LOOPEND;
-                    case eTradeSolutionSpiEventType.ClearData:
+                    case eTradeSolutionSpiEventType.ClearKLineData:
                         this.ClearKLineData();
                         break;
-                    case eTradeSolutionSpiEventType.KLineMarket:
+                    case eTradeSolutionSpiEventType.UpdateMarketKLineData:
                         this.RefreshMarketKLineData();
                         break;
-                    case eTradeSolutionSpiEventType.KLineHistory:
+                    case eTradeSolutionSpiEventType.UpdateHistoryKLineData:
                         this.RefreshHistoryKLineData();
                         break;
-                    case eTradeSolutionSpiEventType.KLineProgress:
+                    case eTradeSolutionSpiEventType.ProgressKLineData:
                         this.RefreshProgressData();
                         break;
-                    case eTradeSolutionSpiEventType.ClearStrategy:
+                    case eTradeSolutionSpiEventType.ClearStrategyData:
                         this.ClearStrategyData();
                         break;
-                    case eTradeSolutionSpiEventType.StrategyTradeSignal:
+                    case eTradeSolutionSpiEventType.TradeSingal:
                         this.RefreshStrategyTradeSignal();
                         break;
-                    case eTradeSolutionSpiEventType.StrategyCommentary:
+                    case eTradeSolutionSpiEventType.Commentary:
                         this.RefreshStrategyCommentary();
                         break;
                     case eTradeSolutionSpiEventType.StrategyIndicatorList:
                         this.RefreshStrategyIndicator();
                         break;
-				    case eTradeSolutionSpiEventType.StrategyTBIndicatorList:
+				    case eTradeSolutionSpiEventType.TBPlotItem:
 					    this.RefreshStrategyTBIndicator();
 					    break;
                     case eTradeSolutionSpiEventType.PlotKLine:
@@ -241,16 +224,16 @@ namespace BriviVik.Modules.KChart.Views
                             }
                         }
                         break;
-                    case eTradeSolutionSpiEventType.StrategyPrint:
+                    case eTradeSolutionSpiEventType.Print:
                         this.RefreshStrategyPrint();
                         break;
-                    case eTradeSolutionSpiEventType.AutoTradeStatus:
+                    case eTradeSolutionSpiEventType.AutoTradeStatu:
                         this.RefreshAutoTradeStatu();
                         break;
                     case eTradeSolutionSpiEventType.BindAccountInfo:
                         this.RefreshBindAccountInfo();
                         break;
-                    case eTradeSolutionSpiEventType.OrderConfirmInfo:
+                    case eTradeSolutionSpiEventType.OrderConfirm:
                         this.RefreshOrderConfirm();
                         break;
                     default:
@@ -334,7 +317,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     tradestring = $"{trade.Code}_{trade.TermDesc}";
                 }
-                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.ENTF_MESSAGE, torsafen.ENotifyMsgLevel.ENTF_MESSAGELEVEL_NORMAL, $"K线: {this.Title}, 合约:{tradestring}, 时间:{ClientUtils.LongDateToDateTimeWithMS(blink.GeneratedTime):yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！");
+                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, $"K线: {this.Title}, 合约:{tradestring}, 时间:{ClientUtils.LongDateToDateTimeWithMS(blink.GeneratedTime):yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！");
             }
         }
 

@@ -10,12 +10,6 @@ using DevExpress.Mvvm.DataAnnotations;
 using torsafen;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Entities.TradeUnit;
-using BriviVik.Modules.KChart.ConvertHelper;
-using BriviVik.Modules.KChart.Model;
-using BriviVik.Modules.ServicesEx.KChart;
-using BriviVik.Modules.ServicesEx.Tactic;
-using BriviVik.Modules.ServicesEx.TacticBarStrategy;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -23,7 +17,6 @@ using ZenleTec.Modules.Interfaces.KChart;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
-using CyvaNix.Diagnostics;
 using CyvaNix.Log;
 
 namespace BriviVik.Modules.KChart.Views

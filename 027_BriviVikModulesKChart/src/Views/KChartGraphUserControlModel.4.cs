@@ -5,66 +5,28 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Entities.Enums;
-using BriviVik.Entities.Goods;
-using BriviVik.Modules.Entities.Model;
-using BriviVik.Modules.Entities.NativeClient;
-using BriviVik.Modules.Interfaces.NewTerminal;
 using BriviVik.Common;
-using BriviVik.Common.Focus;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Utils;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.Entities.Debug;
-using BriviVik.Modules.Model.Entities.TradeRecord;
-using BriviVik.Modules.Model.KChart;
-using BriviVik.Modules.Services.Entities;
-using BriviVik.Modules.Services.Entities.License;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
-using tbnative.Entities.KChart;
-using tbnative.Entities.Trade;
 using LanroVik;
-using BriviVik.Base.ServiceClients.ServiceBus;
-using BriviVik.Common.ServiceHelpers;
 using BriviVik.Modules.Common.ViewModels;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.KChart;
-using ZenleTec.Modules.Intrefaces.KChart;
 using ZenleTec.Services;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.Entities;
-using ZenleTec.Services.Enums;
-using ZenleTec.Services.Interfaces;
-using BriviVik.Modules.Entities.ProgressForm;
-using BriviVik.Modules.Interfaces.DataAccess;
-using BriviVik.Modules.Model.LayOut;
-using BriviVik.Modules.Rpt.Views.OptimizeRpt;
-using BriviVik.Modules.Trade.Services;
-using BriviVik.Modules.Trade.Views.Dialog;
-using BriviVik.Modules.Trade.Views.Position;
-using BriviVik.Modules.Trade.Views.TradeDebug;
-using BriviVik.Modules.Trade.Views.TradeDebug.TradeDebugBase;
-using BriviVik.Modules.Trade.Views.TradeManage;
 using CyvaNix;
-using TBControl.Core.Utils;
-using BriviVik.Common.ModuleService;
-using BriviVik.Common.ModuleService.KChart;
-using BriviVik.Modules.Entities.KChartSetting;
-using BriviVik.Modules.Entities.TradeUnit;
 using BriviVik.Modules.KChart.Properties;
-using BriviVik.Modules.KChart.Services.Entities;
-using BriviVik.Modules.KChart.Services.Extern;
-using BriviVik.Modules.KChart.Views.TaskFilter;
-using BriviVik.Modules.ServicesEx;
-using static BriviVik.Modules.Entities.DataTypeEx;
+using DevExpress.Mvvm.DataAnnotations;
 
 namespace BriviVik.Modules.KChart.Views
 {
@@ -410,10 +372,10 @@ namespace BriviVik.Modules.KChart.Views
 
             switch (valueByIndex.GoodsSetting.DataRangeSetting.DataRange.Term)
             {
-                case ETerm.T1:
+                case ETerm.Tick:
                     T1TermChecked = true;
                     break;
-                case ETerm.S:
+                case ETerm.Seconds:
                 {
                     // Only a 10-second term has its own item. Any other seconds value, for example
                     // 30, checks the N-seconds item.
@@ -429,7 +391,7 @@ namespace BriviVik.Modules.KChart.Views
                     }
                 }
                     break;
-                case ETerm.M:
+                case ETerm.Minitus:
                     // Minute values 1, 5, 15 and 30 have their own items. Other values, for
                     // example 3, check the N-minutes item.
                     switch (valueByIndex.GoodsSetting.DataRangeSetting.DataRange.NValue)
@@ -451,7 +413,7 @@ namespace BriviVik.Modules.KChart.Views
                             break;
                     }
                     break;
-                case ETerm.H:
+                case ETerm.Hour:
                     // Hours 1 and 4 have their own items. Other hour values, for example 2, also
                     // fall back to NMTermChecked, because there is no N-hours flag.
                     switch (valueByIndex.GoodsSetting.DataRangeSetting.DataRange.NValue)
@@ -467,7 +429,7 @@ namespace BriviVik.Modules.KChart.Views
                             break;
                     }
                     break;
-                case ETerm.D:
+                case ETerm.Day:
                 {
                     var nValue = valueByIndex.GoodsSetting.DataRangeSetting.DataRange.NValue;
                     // A daily term checks the 1-day item only when NValue is 1. Any other value
@@ -482,12 +444,12 @@ namespace BriviVik.Modules.KChart.Views
                     }
                 }
                     break;
-                case ETerm.W:
+                case ETerm.Week:
                 {
                     W1TermChecked = true;
                 }
                     break;
-                case ETerm.MN:
+                case ETerm.Month:
                 {
                     MNTermChecked = true;
                 }

@@ -6,38 +6,17 @@ using System.Threading.Tasks;
 using torsafen;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
-using TB.ComponentModel;
-using SELREREX.TradeChart.Native;
-using TBControl.Core;
 using LanroVik;
-using LanroVik.TBChart;
-using LanroVik.UserObjects;
 using BriviVik.Common;
 using BriviVik.Common.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Common.Services;
-using BriviVik.Common.Services.Charts;
-using BriviVik.Common.Services.Events;
-using BriviVik.Common.Services.Help;
 using BriviVik.Entities;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Entities.RecycleBin.Folder;
-using BriviVik.Modules.Entities.RecycleBin.Unit;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.Interfaces.AlertWindows;
-using BriviVik.Modules.Interfaces.Automation;
-using BriviVik.Modules.Interfaces.DataService;
-using BriviVik.Modules.KChart.Messages;
 using BriviVik.Modules.KChart.Properties;
-using BriviVik.Modules.KChart.ViewModels;
-using BriviVik.Modules.Model.KChart;
-using BriviVik.Modules.Model.Proxy;
 using ZenleTec.Modules.Rpt.Views;
-using BriviVik.Modules.Trade;
-using BriviVik.Modules.Trade.Views;
-using BriviVik.Modules.Trade.Views.AlertWindows;
-using BriviVik.Modules.Views;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyCreator;
@@ -48,17 +27,14 @@ using ZenleTec.Modules.Interfaces.Rpt;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Services.Rpt;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;
 using ZenleTec.Services.Tactic;
 using ZenleTec.Services.Trade;
 using CyvaNix;
-using CyvaNix.Algo;
 using CyvaNix.Common;
 using CyvaNix.Log;
-using static CyvaNix.Common.ModuleEventAggregator;
 
 namespace BriviVik.Modules.KChart.Views {
 	public partial class KChartGraphUserControlModel : BaseGangedViewModel, IDocumentContent, IKChartGraphInstance {
@@ -157,13 +133,13 @@ namespace BriviVik.Modules.KChart.Views {
 			else if (bMsgPropt) {
 				switch (TradeModel.AutoTradeStatus) {
 					case NativeLoadStatus.nlsNoData:
-						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.ntPopup, ENotifyMsgLevel.nlInformation, "无有效商品，不能启动自动交易！");
+						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "无有效商品，不能启动自动交易！");
 						break;
 					case NativeLoadStatus.nlsNoAccount:
-						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.ntPopup, ENotifyMsgLevel.nlInformation, "头寸设置中未勾选交易账户，不能启动自动交易！");
+						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "头寸设置中未勾选交易账户，不能启动自动交易！");
 						break;
 					case NativeLoadStatus.nlsInputError:
-						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.ntPopup, ENotifyMsgLevel.nlInformation, "未加载公式，不能启动自动交易！");
+						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "未加载公式，不能启动自动交易！");
 						break;
 					default:
 						break;
@@ -177,7 +153,7 @@ namespace BriviVik.Modules.KChart.Views {
 			// trading.
 			if (null != m_FixedName) {
 				if(bShowMsg)
-				   ClientMessage.ShowMessage("提示", ENotifyMsgType.ntPopup, ENotifyMsgLevel.nlInformation, "当前图表为辅助K线，不能启动自动交易！");
+				   ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "当前图表为辅助K线，不能启动自动交易！");
 				return;
 			}
 			// Already-running auto trading is left untouched. Start is requested as manual.
@@ -448,56 +424,56 @@ namespace BriviVik.Modules.KChart.Views {
 		/// leading true selects the N variants (NS, NM, ND).
 		/// </summary>
 		private void T1Term_Executed() {
-			ChangeTerm(false, ETerm.etT1, 1);
+			ChangeTerm(false, ETerm.Tick, 1);
 		}
 
 		private void S10Term_Executed() {
-			ChangeTerm(false, ETerm.etS10, 10);
+			ChangeTerm(false, ETerm.Seconds, 10);
 		}
 
 		private void NSTerm_Executed() {
-			ChangeTerm(true, ETerm.etS10, 10);
+			ChangeTerm(true, ETerm.Seconds, 10);
 		}
 
 		private void M1Term_Executed() {
-			ChangeTerm(false, ETerm.etM1, 1);
+			ChangeTerm(false, ETerm.Minitus, 1);
 		}
 
 		private void M5Term_Executed() {
-			ChangeTerm(false, ETerm.etM1, 5);
+			ChangeTerm(false, ETerm.Minitus, 5);
 		}
 
 		private void M15Term_Executed() {
-			ChangeTerm(false, ETerm.etM1, 15);
+			ChangeTerm(false, ETerm.Minitus, 15);
 		}
 
 		private void M30Term_Executed() {
-			ChangeTerm(false, ETerm.etM1, 30);
+			ChangeTerm(false, ETerm.Minitus, 30);
 		}
 
 		private void H1Term_Executed() {
-			ChangeTerm(false, ETerm.etH1, 1);
+			ChangeTerm(false, ETerm.Hour, 1);
 		}
 
 		private void H4Term_Executed() {
-			ChangeTerm(false, ETerm.etH1, 4);
+			ChangeTerm(false, ETerm.Hour, 4);
 		}
 
 		private void NMTerm_Executed() {
-			ChangeTerm(true, ETerm.etM1, 1);
+			ChangeTerm(true, ETerm.Minitus, 1);
 		}
 
 
 		private void D1Term_Executed() {
-			ChangeTerm(false, ETerm.etD1, 1);//等效于 24小时
+			ChangeTerm(false, ETerm.Day, 1);//等效于 24小时
 		}
 
 		private void NDTerm_Executed() {
-			ChangeTerm(true, ETerm.etD1, 1);
+			ChangeTerm(true, ETerm.Day, 1);
 		}
 
 		private void W1Term_Executed() {
-			ChangeTerm(false, ETerm.etW1, 1);
+			ChangeTerm(false, ETerm.Week, 1);
 		}
 
 		private void MNTerm_Executed() {

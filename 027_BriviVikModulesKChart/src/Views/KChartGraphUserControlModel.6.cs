@@ -1,4 +1,3 @@
-using CKLineGraph;
 using DevExpress.Data.Filtering;
 using DevExpress.Mvvm;
 using DevExpress.XtraTreeList;
@@ -13,18 +12,11 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Common;
-using BriviVik.Common.Entities;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.KChart.Views.Chart;
-using BriviVik.Modules.KChart.ViewModels;
-using BriviVik.Modules.KChart.Views.ToolBar;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.Authority.Samples;
-using BriviVik.Modules.Model.Grid;
-using BriviVik.Modules.Model.KChart;
-using BriviVik.Modules.Model.WorkSpace;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Rpt;
@@ -37,16 +29,13 @@ using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.Trade;
 using CyvaNix.Common;
 using TradeSolutionModel = ZenleTec.Modules.Entities.KChart.TradeSolutionModel;
-using LanroVik.ControlHelpers;
-using BriviVik.Modules.KChart.Views.ControlModel.DataWin;
-using BriviVik.Modules.KChart.Views.Trade;
 using torsafen;
 using LanroVik;
 using ZenleTec.Services.Model.Authen;
 using BriviVik.Modules.KChart.Views;
-using BriviVik.Modules.Model.BaseData;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Model.Templates;
+using static BriviVik.Modules.KChart.Views.CKLineGraph;
 
 namespace BriviVik.Modules.KChart.Views
 {
@@ -461,7 +450,7 @@ namespace BriviVik.Modules.KChart.Views
 			// none is selected.
 			if (ViewAction.CurrentKLineGraph == null && AppHelper.IsCydaVik)
 			{
-				ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.nmtKChart, ENotifyMsgLevel.nmlError, "找不到可切换的图层");
+				ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.G_MSG_TRADE_CHART, ENotifyMsgLevel.Error, "找不到可切换的图层");
 				return;
 			}
 
@@ -571,7 +560,7 @@ namespace BriviVik.Modules.KChart.Views
 		{
 			// The copy helper is a shared instance, so a copy made in one chart can be pasted into
 			// any other.
-			CKChartCopyHelper.Instance.SetCopyModel(TradeModel, ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.kcfChart);
+			CKChartCopyHelper.Instance.SetCopyModel(TradeModel, ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.KChart);
 			// Copying changes what paste can do, so both paste commands must refresh their enabled
 			// state.
 			RaisePastToChartCanExecute();
@@ -581,7 +570,7 @@ namespace BriviVik.Modules.KChart.Views
 		/// </summary>
 		private void CopyTactic_Executed()
 		{
-			CKChartCopyHelper.Instance.SetCopyModel(TradeModel, ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.kcfTactic);
+			CKChartCopyHelper.Instance.SetCopyModel(TradeModel, ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.Tactics);
 			RaisePastToChartCanExecute();
 		}
 		/// <summary>
@@ -589,7 +578,7 @@ namespace BriviVik.Modules.KChart.Views
 		/// </summary>
 		private void CopyChartAndTactic_Executed()
 		{
-			CKChartCopyHelper.Instance.SetCopyModel(TradeModel, ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.kcfAll);
+			CKChartCopyHelper.Instance.SetCopyModel(TradeModel, ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.All);
 			RaisePastToChartCanExecute();
 		}
 		/// <summary>
@@ -597,7 +586,7 @@ namespace BriviVik.Modules.KChart.Views
 		/// </summary>
 		private void PastToChart_Executed()
 		{
-			if (CKChartCopyHelper.Instance.CopyFlag == EKChartCopyFlag.kcfNone) { return; }
+			if (CKChartCopyHelper.Instance.CopyFlag == EKChartCopyFlag.None) { return; }
 			//执行时发生技术策略缺少未加载的时候，将复制的数据用备份数据填充
 			ApplyToKChart(ETacticInsertFlag.tifNone, CKChartCopyHelper.Instance.GetCopyModelBackup());
 			this.WorkspaceIsChanged = true;
@@ -607,7 +596,7 @@ namespace BriviVik.Modules.KChart.Views
 		/// </summary>
 		private bool PastToChart_CanExecuted()
 		{
-			return CKChartCopyHelper.Instance.CopyFlag != EKChartCopyFlag.kcfNone;
+			return CKChartCopyHelper.Instance.CopyFlag != EKChartCopyFlag.None;
 		}
 
 		/// <summary>
@@ -615,7 +604,7 @@ namespace BriviVik.Modules.KChart.Views
 		/// </summary>
 		private void PastToChartWithInsertTactic_Executed()
 		{
-			if (CKChartCopyHelper.Instance.CopyFlag == EKChartCopyFlag.kcfNone) { return; }
+			if (CKChartCopyHelper.Instance.CopyFlag == EKChartCopyFlag.None) { return; }
 			//执行时发生技术策略缺少未加载的时候，将复制的数据用备份数据填充
 			ApplyToKChart(ETacticInsertFlag.tifTactic, CKChartCopyHelper.Instance.GetCopyModelBackup());
 			this.WorkspaceIsChanged = true;
@@ -626,7 +615,7 @@ namespace BriviVik.Modules.KChart.Views
 		private bool PastToChartWithInsertTactic_CanExecuted()
 		{
 			// Insert-paste needs the tactic bit; a chart-only copy enables plain paste only.
-			return (CKChartCopyHelper.Instance.CopyFlag & EKChartCopyFlag.kcfTactic) == EKChartCopyFlag.kcfTactic;
+			return (CKChartCopyHelper.Instance.CopyFlag & EKChartCopyFlag.Tactics) == EKChartCopyFlag.Tactics;
 		}
 
 		/// <summary>

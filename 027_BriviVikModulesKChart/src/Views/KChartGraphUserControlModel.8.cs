@@ -170,7 +170,7 @@ namespace BriviVik.Modules.KChart.Views
 
             if (service != null)
             {
-                service.CopyToCommoditySettingsEntity(dataRangeSetting, this.CommoditySettings, EDataRangeCopyFlag.TimeTypeCopy);
+                service.CopyToCommoditySettingsEntity(dataRangeSetting, this.CommoditySettings, EDataRangeCopyFlag.Term);
                 this.FireTimeTypeChanged();
             }
         }
@@ -183,49 +183,49 @@ namespace BriviVik.Modules.KChart.Views
         {
             switch (tType)
             {
-                case NativeTimeType.EnumTimeTypeSecond:
+                case NativeTimeType.S10:
                     this.ChangeTerm(false, ETerm.Tick, 1);
                     break;
 
                 // This enum value maps to a 10-second period, not 15.
                 case NativeTimeType.EnumTimeTypeSecond15:
-                    this.ChangeTerm(false, ETerm.Second, 10);
+                    this.ChangeTerm(false, ETerm.Seconds, 10);
                     break;
 
-                case NativeTimeType.EnumTimeTypeMinute:
-                    this.ChangeTerm(false, ETerm.Minute, 1);
+                case NativeTimeType.M1:
+                    this.ChangeTerm(false, ETerm.Minitus, 1);
                     break;
 
-                case NativeTimeType.EnumTimeTypeMinute5:
-                    this.ChangeTerm(false, ETerm.Minute, 5);
+                case NativeTimeType.M5:
+                    this.ChangeTerm(false, ETerm.Minitus, 5);
                     break;
 
-                case NativeTimeType.EnumTimeTypeMinute15:
-                    this.ChangeTerm(false, ETerm.Minute, 15);
+                case NativeTimeType.M15:
+                    this.ChangeTerm(false, ETerm.Minitus, 15);
                     break;
 
-                case NativeTimeType.EnumTimeTypeMinute30:
-                    this.ChangeTerm(false, ETerm.Minute, 30);
+                case NativeTimeType.M30:
+                    this.ChangeTerm(false, ETerm.Minitus, 30);
                     break;
 
-                case NativeTimeType.EnumTimeTypeHour:
+                case NativeTimeType.H1:
                     this.ChangeTerm(false, ETerm.Hour, 1);
                     break;
 
-                case NativeTimeType.EnumTimeTypeHour4:
+                case NativeTimeType.H4:
                     this.ChangeTerm(false, ETerm.Hour, 4);
                     break;
 
-                case NativeTimeType.EnumTimeTypeDay:
+                case NativeTimeType.D1:
                     this.ChangeTerm(false, ETerm.Day, 1);
                     break;
 
-                case NativeTimeType.EnumTimeTypeWeek:
+                case NativeTimeType.W1:
                     this.ChangeTerm(false, ETerm.Week, 1);
                     break;
 
-                case NativeTimeType.EnumTimeTypeMonth:
-                    this.ChangeTerm(false, ETerm.Mounth, 1);
+                case NativeTimeType.MON1:
+                    this.ChangeTerm(false, ETerm.Month, 1);
                     break;
 
                 // The default value of NativeTimeType opens the batch goods setting instead of
@@ -257,7 +257,7 @@ namespace BriviVik.Modules.KChart.Views
 
             if (tradeGoods.Source == eTradeGoodsSource.Formular)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.MsgBox, ENotifyMsgLevel.Notity, string.Format("图层:{0}-{1}({2}),是公式产生的图层，不可以切换周期!", tradeGoods.Code, tradeGoods.TermDesc, tradeGoods.Abbr));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("图层:{0}-{1}({2}),是公式产生的图层，不可以切换周期!", tradeGoods.Code, tradeGoods.TermDesc, tradeGoods.Abbr));
 
                 /* 恢复自动暂停和启动 */
                 this.StartOrStop(true);
@@ -359,7 +359,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     DataRangeSetting dateRangeSetting = new DataRangeSetting(goodsSetting.DataRangeSetting);
                     dateRangeSetting.DataRange.GoodsKey = new GoodsKey(goodsSetting.DataRangeSetting.DataRange.GoodsKey);
-                    service.CopyToCommoditySettingsEntity(dateRangeSetting, this.CommoditySettings, EDataRangeCopyFlag.IntervalKeyCopy | EDataRangeCopyFlag.TimeTypeCopy | EDataRangeCopyFlag.TimeValueCopy);
+                    service.CopyToCommoditySettingsEntity(dateRangeSetting, this.CommoditySettings, EDataRangeCopyFlag.IntervalKeyCopy | EDataRangeCopyFlag.Term | EDataRangeCopyFlag.TimeValueCopy);
                     this.FireTimeTypeChanged();
                 }
             }
@@ -404,7 +404,7 @@ namespace BriviVik.Modules.KChart.Views
             }
 
             //策略
-            if ((template.KChartTemplateType & EKChartCopyFlag.Strategy) == EKChartCopyFlag.Strategy)
+            if ((template.KChartTemplateType & EKChartCopyFlag.Tactics) == EKChartCopyFlag.Tactics)
             {
                 var lsAllTactics = template.TacticSettings;
                 // None means overwrite. All strategies are cleared and the template set is

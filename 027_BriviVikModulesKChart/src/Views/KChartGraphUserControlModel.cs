@@ -1,4 +1,3 @@
-using CKLineGraph;
 using DevExpress.Mvvm;
 using System;
 using System.Collections.Concurrent;
@@ -8,7 +7,6 @@ using System.ComponentModel.Composition;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using TorsaFenProxy;
 using BriviVik.Common;
 using BriviVik.Entities;
 using BriviVik.Modules.Common.ViewModels;
@@ -24,6 +22,7 @@ using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix;
+using static BriviVik.Modules.KChart.Views.CKLineGraph;
 
 namespace BriviVik.Modules.KChart.Views
 {
@@ -527,7 +526,7 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         private torsafen.NativeTimeType CsTimeTypeToTimeType(CommoditySettingsEntity cs)
         {
-            torsafen.NativeTimeType ret = torsafen.NativeTimeType.Minute1;
+            torsafen.NativeTimeType ret = torsafen.NativeTimeType.M1;
             if (cs == null)
             {
                 return ret;
@@ -541,7 +540,7 @@ namespace BriviVik.Modules.KChart.Views
                         switch (cs.SelectedSecondType)
                         {
                             case SecondType.Seconds10:
-                                ret = torsafen.NativeTimeType.Second10;
+                                ret = torsafen.NativeTimeType.S10;
                                 break;
                             case SecondType.Seconds20:
                                 ret = torsafen.NativeTimeType.Second20;
@@ -556,19 +555,19 @@ namespace BriviVik.Modules.KChart.Views
                         switch (cs.SelectedMinuteType)
                         {
                             case MinuteType.Minutes1:
-                                ret = torsafen.NativeTimeType.Minute1;
+                                ret = torsafen.NativeTimeType.M1;
                                 break;
                             case MinuteType.Minutes5:
-                                ret = torsafen.NativeTimeType.Minute5;
+                                ret = torsafen.NativeTimeType.M5;
                                 break;
                             case MinuteType.Minutes15:
-                                ret = torsafen.NativeTimeType.Minute15;
+                                ret = torsafen.NativeTimeType.M15;
                                 break;
                             case MinuteType.Minutes30:
-                                ret = torsafen.NativeTimeType.Minute30;
+                                ret = torsafen.NativeTimeType.M30;
                                 break;
                             case MinuteType.Minutes60:
-                                ret = torsafen.NativeTimeType.Minute60;
+                                ret = torsafen.NativeTimeType.H1;
                                 break;
                             case MinuteType.Hour1:
                                 ret = torsafen.NativeTimeType.Minute120;
@@ -581,7 +580,7 @@ namespace BriviVik.Modules.KChart.Views
                         switch (cs.SelectedDayType)
                         {
                             case DayType.Day1:
-                                ret = torsafen.NativeTimeType.Day;
+                                ret = torsafen.NativeTimeType.D1;
                                 break;
                             case DayType.Week1:
                                 break;
@@ -590,12 +589,12 @@ namespace BriviVik.Modules.KChart.Views
                     break;
                 case TimeBigType.Time:
                     {
-                        ret = torsafen.NativeTimeType.Tick;
+                        ret = torsafen.NativeTimeType.T1;
                     }
                     break;
                 case TimeBigType.Month:
                     {
-                        ret = torsafen.NativeTimeType.Month;
+                        ret = torsafen.NativeTimeType.MON1;
                     }
                     break;
                 case TimeBigType.MinutesLevel:

@@ -2,16 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using TB.ComponentModel;
-using BriviVik.Common.Enum;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.KChart;
-using BriviVik.Services;
-using BriviVik.Services.Contracts;
-using BriviVik.Services.Model;
-using BriviVikClient.Util;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -133,7 +126,7 @@ namespace BriviVik.Modules.KChart.Views
                 }
                 if (!enableAlgo)
                 {
-                    ClientMessage.ShowMessage("无算法交易权限", torsafen.ENotifyMsgType.NotifyMsg_NoticeTaskBar, torsafen.ENotifyMsgLevel.NotifyMsgLevel_Hight, string.Format("K线{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", this.GetOptimizeTaskName(), string.Join(",", bindAccounts)));
+                    ClientMessage.ShowMessage("无算法交易权限", torsafen.ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, torsafen.ENotifyMsgLevel.Warning, string.Format("K线{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", this.GetOptimizeTaskName(), string.Join(",", bindAccounts)));
                 }
             }
 
@@ -368,7 +361,7 @@ namespace BriviVik.Modules.KChart.Views
                     if (enableModel.EnableRange)
                     {
                         //范围
-                        dataRange.DataRange.CopyFrom(goodsSetting2.DataRangeSetting.DataRange, EDataRangeCopyFlag.DateRange);
+                        dataRange.DataRange.CopyFrom(goodsSetting2.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range);
                         // When the date range changes, the sample setting is rebuilt from the new
                         // range so that the two stay consistent.
                         dataRange.SampleSettingFromDataRange();
@@ -462,7 +455,7 @@ namespace BriviVik.Modules.KChart.Views
 
             if (!enableAlgo)
             {
-                ClientMessage.ShowMessage("无算法交易权限", torsafen.ENotifyMsgType.NotifyMsg_NoticeTaskBar, torsafen.ENotifyMsgLevel.NotifyMsgLevel_Hight, string.Format("K线{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", this.GetOptimizeTaskName(), string.Join(",", bindAccounts)));
+                ClientMessage.ShowMessage("无算法交易权限", torsafen.ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, torsafen.ENotifyMsgLevel.Warning, string.Format("K线{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", this.GetOptimizeTaskName(), string.Join(",", bindAccounts)));
             }
         }
 

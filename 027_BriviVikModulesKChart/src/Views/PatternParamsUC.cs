@@ -1202,13 +1202,13 @@
               if (!string.IsNullOrEmpty(strError))
               {
                   // 读取失败，显示提示信息
-                  ClientMessage.ShowMessage("提示", ENotifyMsgType.PromptBar, ENotifyMsgLevel.Error, strError);
+                  ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, strError);
                   return;
               }
               else
               {
                   // 读取成功，显示成功信息                
-                  ClientMessage.ShowMessage("提示", ENotifyMsgType.PromptBar, ENotifyMsgLevel.Success, "符合匹配原则:名称，描述，值类型，值的参数导入成功！");
+                  ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Prompt, "符合匹配原则:名称，描述，值类型，值的参数导入成功！");
               }
           }
   
@@ -1266,7 +1266,7 @@
               dialog.InitialDirectory = DefineHelper.Instance.LastWorkSpaceDirPath;
               if (this.m_dtNewOldParams.Count < 1)
               {
-                  ClientMessage.ShowMessage("提示", ENotifyMsgType.PromptBar, ENotifyMsgLevel.Error, "参数列表为空！");
+                  ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "参数列表为空！");
                   return;
               }
               dialog.DefaultExt = "*.csv";
@@ -1277,7 +1277,7 @@
                   return;
               DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(dialog.FileName);
               ExportPatternParams(dialog.FileName);
-              ClientMessage.ShowMessage("提示", ENotifyMsgType.PromptBar, ENotifyMsgLevel.Success, "导出成功！");
+              ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Prompt, "导出成功！");
           }
   
           private void ExportPatternParams(string strFilePath)

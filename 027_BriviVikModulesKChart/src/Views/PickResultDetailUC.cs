@@ -16,7 +16,6 @@ using DevExpress.XtraTab;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Modules.KChart.Views.Chart;
 using BriviVik.Modules.Model;
-using BriviVik.Services.Helpers;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;

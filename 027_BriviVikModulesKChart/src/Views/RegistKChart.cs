@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using LanroVik;
-using BriviVik.Common.Comm.Task;
 using CyvaNix.Common;
 
 namespace BriviVik.Modules.KChart.Views
@@ -269,7 +268,7 @@ namespace BriviVik.Modules.KChart.Views
                 return;
             // The category is added to the template before it is persisted, so SaveAsDefault
             // stores the updated categories.
-            curTemp.AppendDefault(torsafen.NativeCategory.NC_WH_FUTURE);
+            curTemp.AppendDefault(torsafen.NativeCategory.CategoryForeignFutures);
             Services.CKChartTemplateHelper.Instance.SaveAsDefault(curTemp);
         }
         private void SaveAsStockDefault_Executed()
@@ -279,7 +278,7 @@ namespace BriviVik.Modules.KChart.Views
                 return;
             // Same order as the futures case: the category is added first, then the template is
             // saved.
-            curTemp.AppendDefault(torsafen.NativeCategory.NC_STOCK);
+            curTemp.AppendDefault(torsafen.NativeCategory.CategoryStocks);
             Services.CKChartTemplateHelper.Instance.SaveAsDefault(curTemp);
         }
         #endregion
@@ -313,7 +312,7 @@ namespace BriviVik.Modules.KChart.Views
         {
             return (IsCanSaveAsFutureDefault = (CurrentTemplate != null)
                 && CurrentTemplate.KChartTemplateType == global::ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.CopyFlag_分析图
-                && !(CurrentTemplate.DefaultTemplate && CurrentTemplate.DefaultCategorys.Contains(torsafen.NativeCategory.NC_WH_FUTURE)));
+                && !(CurrentTemplate.DefaultTemplate && CurrentTemplate.DefaultCategorys.Contains(torsafen.NativeCategory.CategoryForeignFutures)));
         }
         public bool IsCanSaveAsStockDefault
         {
@@ -328,7 +327,7 @@ namespace BriviVik.Modules.KChart.Views
         {
             return (IsCanSaveAsStockDefault = (CurrentTemplate != null)
                 && CurrentTemplate.KChartTemplateType == global::ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.CopyFlag_分析图
-                && !(CurrentTemplate.DefaultTemplate && CurrentTemplate.DefaultCategorys.Contains(torsafen.NativeCategory.NC_STOCK)));
+                && !(CurrentTemplate.DefaultTemplate && CurrentTemplate.DefaultCategorys.Contains(torsafen.NativeCategory.CategoryStocks)));
         }
 
         #region IDocumentContent 成员

@@ -75,13 +75,13 @@ namespace BriviVik.Modules.KChart.Views
             // Init uses Add, so each key must be absent; a second call on this instance throws on
             // the duplicate key. With MEF's NonShared policy every import gets a fresh instance,
             // so Init is meant to run once per dialog.
-            m_alApplyDesc.Add(EKChartCopyFlag.Chart, lstGoodDesc);
-            m_alApplyDesc.Add(EKChartCopyFlag.Formular, lstDesc);
+            m_alApplyDesc.Add(EKChartCopyFlag.KChart, lstGoodDesc);
+            m_alApplyDesc.Add(EKChartCopyFlag.Tactics, lstDesc);
             m_alApplyDesc.Add(EKChartCopyFlag.All, lstBoth);
             // This must come after the dictionary is filled, because the TemplateType setter looks
             // up m_alApplyDesc and throws if the key is missing. Strategies only is the starting
             // selection.
-            this.TemplateType = EKChartCopyFlag.Formular;
+            this.TemplateType = EKChartCopyFlag.Tactics;
         }
 
         public EKChartCopyFlag TemplateType

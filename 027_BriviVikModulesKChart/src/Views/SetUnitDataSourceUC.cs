@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TBEnum = BriviVik.Entities.PublicEnum;
-using ZenleTec.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
-using BriviVik.Common.Enums;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.KChart.ViewModels;
-using ZenleTec.Entities.Goods;
 using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using BriviVik.Entities;

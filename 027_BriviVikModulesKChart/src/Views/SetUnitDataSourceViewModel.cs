@@ -17,24 +17,14 @@ using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Entities.Constants;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.Interfaces.Data;
-using BriviVik.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Insert;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Modules.Interfaces.Tactic.TradingUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.ViewModels.StrategyResearch;
-using ZenleTec.Modules.ViewModels.Tactic.TradingUnit;
-using ZenleTec.Modules.Views.StrategyResearch;
-using ZenleTec.Modules.Views.Tactic.Common;
-using ZenleTec.Modules.Views.Tactic.TradingUnit;
-using ZenleTec.Modules.Views.TradeUnit;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Common;
@@ -627,7 +617,7 @@ namespace BriviVik.Modules.KChart.Views
                 // matches what the user sees.
                 DataRangeSettingViewModel.DataRangeSetting.SampleSettingToDataRange(true);
                 //周期和范围
-                EDataRangeCopyFlag flag = EDataRangeCopyFlag.Cycle | EDataRangeCopyFlag.Range;
+                EDataRangeCopyFlag flag = EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range;
                 foreach (GoodsSettingModel item in GoodsItems)
                 {
                     item.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, flag);
@@ -750,7 +740,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 // Only the bar period (Cycle) is copied here. The data range is handled separately
                 // by OnRangeChanged.
-                CurrentGoods.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, EDataRangeCopyFlag.Cycle);
+                CurrentGoods.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
                 CurrentGoods.RaisTermChanged();
             }
             // Iterates over a copy of the selection. The current item is skipped because it was
@@ -761,7 +751,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     continue;
                 }
-                item.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, EDataRangeCopyFlag.Cycle);
+                item.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
                 item.RaisTermChanged();
             }
             if (RefreshTermsAction != null)
@@ -852,7 +842,7 @@ namespace BriviVik.Modules.KChart.Views
                         string strID = string.Empty;
                         string strName = string.Empty;
                         //保存合约分类类型
-                        NativeCategory category = NativeCategory.Futures;
+                        NativeCategory category = NativeCategory.CategoryFutures;
                         //保存合约交易所类型
                         NativeExchange exchange = NativeExchange.ZCE;
                         string msg = string.Empty;

@@ -64,6 +64,24 @@ namespace BriviVik.Modules.Services.Futures
         }
 
         /// <summary>
+        /// 交易所某大类下的品种分类，查不到时为空表
+        /// </summary>
+        public static List<CategoryEntity> ReadCategories(NativeCategory category, NativeExchange exch)
+        {
+            List<NativeCategoryID> categoryIds = new List<NativeCategoryID>();
+            DataManager.Instance.NativeCodeProperty.GetCategoryidByExchange(exch, category, categoryIds);
+            return categoryIds.Select(c => new CategoryEntity { Category = c.CategoryName, CategoryID = c.CategoryCode, Exch = c.ExchangeID, Catalog = c.BigCategory }).ToList();
+        }
+
+        /// <summary>
+        /// 交易所各大类下的品种分类
+        /// </summary>
+        public static List<CategoryEntity> GetCategoryList(NativeExchange exch)
+        {
+            return System.Enum.GetValues(typeof(NativeCategory)).Cast<NativeCategory>().SelectMany(c => ReadCategories(c, exch)).ToList();
+        }
+
+        /// <summary>
         /// 已取得的某类合约
         /// </summary>
         public List<ContractPropertyEntity> GetContractPropertyList(NativeCategory category)

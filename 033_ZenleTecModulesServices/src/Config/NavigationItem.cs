@@ -1,7 +1,6 @@
     using DevExpress.Mvvm;
     using System;
     using BriviVik.Common;
-    using ZenleTec.Common;
     using ZenleTec.Modules.Entities.Tactic;
     using ZenleTec.Modules.Entities.WorkSpace;
     using ZenleTec.Modules.Interfaces;

@@ -75,7 +75,7 @@ namespace BriviVik.Modules.Smart.Common
             switch (direct)
             {
 
-                case FutureBiz.Direct.BUY:
+                case FutureBiz.Direct.Buy:
                 {
                     return NativeSide.NativeSide_Buy;
 

@@ -246,7 +246,7 @@ namespace BriviVik.Modules.Smart.ViewModel
                 detail = new PlaceOrderData()
                 {
                     codeId = this.SelectGoods.CodeID,
-                    direct = Direct.BUY,
+                    direct = Direct.Buy,
                     psType = PositionType.AUTO,
                     aimType = AimType.OPEN,
                     orderPriceType = OrderPriceType.MARKETPRICE,

@@ -862,7 +862,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 actionAfterSelect.Invoke(aModel.AlgoTradeSetting);
             }
         }
-        protected virtual void SaveLastPlaceOrderRule(PlaceOrderRuleType placeOrderRuleType, double placeOrderRuleValue)
+        protected virtual void SaveLastPlaceOrderRule(ETraderVolumeRule placeOrderRuleType, double placeOrderRuleValue)
         {
             // Both the type and the value are stored before a single save, so the persisted
             // settings never hold one without the other.

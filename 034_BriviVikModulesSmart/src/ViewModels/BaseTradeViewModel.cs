@@ -440,9 +440,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                 SetNormlOffset();
 
                 // 价格类型的组合处理
-                if (value == PlaceOrderPriceType.Restingprice ||
+                if (value == PlaceOrderPriceType.RestingPrice ||
                     value == PlaceOrderPriceType.LastPrice ||
-                    value == PlaceOrderPriceType.Opponentprice)
+                    value == PlaceOrderPriceType.OpponentPrice)
                 {
                     PoPyVisible = true;
                     PoPriceVisible = false;
@@ -497,8 +497,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             get
             {
                 var str = BriviVik.Common.CommonHelper.GetPriceTypeString(SelectedPlaceOrderPriceType);
-                if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Opponentprice ||
-                    SelectedPlaceOrderPriceType == PlaceOrderPriceType.Restingprice ||
+                if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice ||
+                    SelectedPlaceOrderPriceType == PlaceOrderPriceType.RestingPrice ||
                     SelectedPlaceOrderPriceType == PlaceOrderPriceType.LastPrice)
                 {
                     // Only quote-relative types get an offset suffix. A zero offset adds just a
@@ -1394,7 +1394,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             SelectedPlaceOrderRuleValue = defVolume;
         }
 
-        protected override void SetSelectedPlaceOrderRuleType(PlaceOrderRuleType selectedPlaceOrderRuleType)
+        protected override void SetSelectedPlaceOrderRuleType(ETraderVolumeRule selectedPlaceOrderRuleType)
         {
             this.currentPlaceOrderRule.type = selectedPlaceOrderRuleType;
             ChangePlaceOrderRuleValue(CurrentTickEntity);
@@ -1673,7 +1673,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }));
         }
 
-        protected virtual void SetContractCode(NativeCodeID codeId, bool sendgangedmsg)
+        protected virtual void SetContractCode(NativeCodeID codeId, bool sendgangedmsg, bool ignoreCode = false)
         {
             if (string.IsNullOrEmpty(codeId.code))
                 return;
@@ -1782,7 +1782,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // execution, whatever the saved settings say.
             SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.SpecifyPrice;
 
-            OpenPlaceOrderPriceType = PlaceOrderPriceType.Opponentprice;
+            OpenPlaceOrderPriceType = PlaceOrderPriceType.OpponentPrice;
 
             RefreshVolume();
         }
@@ -2121,7 +2121,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
                 switch (SelectedPlaceOrderPriceType)
                 {
-                    case PlaceOrderPriceType.Opponentprice:
+                    case PlaceOrderPriceType.OpponentPrice:
                         result.type = ImplementRuleType.IR_Opponent;
                         result.offset = NormOffset;
                         break;
@@ -2129,7 +2129,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         result.type = ImplementRuleType.IR_Release;
                         result.offset = NormOffset;
                         break;
-                    case PlaceOrderPriceType.Restingprice:
+                    case PlaceOrderPriceType.RestingPrice:
                         result.type = ImplementRuleType.IR_SubscriptPrice;
                         result.offset = NormOffset;
                         break;
@@ -2159,13 +2159,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                         result.type = ImplementRuleType.IR_Market;
                         result.offset = 0;
                         break;
-                    case PlaceOrderPriceType.Opponentprice:
+                    case PlaceOrderPriceType.OpponentPrice:
                         result.type = ImplementRuleType.IR_Opponent;
                         break;
                     case PlaceOrderPriceType.LastPrice:
                         result.type = ImplementRuleType.IR_Release;
                         break;
-                    case PlaceOrderPriceType.Restingprice:
+                    case PlaceOrderPriceType.RestingPrice:
                         result.type = ImplementRuleType.IR_SubscriptPrice;
                         break;
                     default:
@@ -2221,10 +2221,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                 case PlaceOrderPriceType.LastPrice:
                     TiggerOpenImplementRule.type = ImplementRuleType.IR_Release;
                     break;
-                case PlaceOrderPriceType.Restingprice:
+                case PlaceOrderPriceType.RestingPrice:
                     TiggerOpenImplementRule.type = ImplementRuleType.IR_SubscriptPrice;
                     break;
-                case PlaceOrderPriceType.Opponentprice:
+                case PlaceOrderPriceType.OpponentPrice:
                     TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
                     break;
                 default:
@@ -2277,10 +2277,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                 case PlaceOrderPriceType.LastPrice:
                     TiggerCoverImplementRule.type = ImplementRuleType.IR_Release;
                     break;
-                case PlaceOrderPriceType.Restingprice:
+                case PlaceOrderPriceType.RestingPrice:
                     TiggerCoverImplementRule.type = ImplementRuleType.IR_SubscriptPrice;
                     break;
-                case PlaceOrderPriceType.Opponentprice:
+                case PlaceOrderPriceType.OpponentPrice:
                     TiggerCoverImplementRule.type = ImplementRuleType.IR_Opponent;
                     break;
                 default:
@@ -2333,10 +2333,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                 case PlaceOrderPriceType.LastPrice:
                     TiggerOpenImplementRule.type = ImplementRuleType.IR_Release;
                     break;
-                case PlaceOrderPriceType.Restingprice:
+                case PlaceOrderPriceType.RestingPrice:
                     TiggerOpenImplementRule.type = ImplementRuleType.IR_SubscriptPrice;
                     break;
-                case PlaceOrderPriceType.Opponentprice:
+                case PlaceOrderPriceType.OpponentPrice:
                     TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
                     break;
                 default:
@@ -2520,7 +2520,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     switch (SelectedPlaceOrderPriceType)
                     {
-                        case PlaceOrderPriceType.Opponentprice:
+                        case PlaceOrderPriceType.OpponentPrice:
                             poEntity.ShowPlacePrice = "对手价";
                             poEntity.Offset = NormOffset;
                             break;
@@ -2528,7 +2528,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                             poEntity.ShowPlacePrice = "最新价";
                             poEntity.Offset = NormOffset;
                             break;
-                        case PlaceOrderPriceType.Restingprice:
+                        case PlaceOrderPriceType.RestingPrice:
                             poEntity.ShowPlacePrice = "挂单价";
                             poEntity.Offset = NormOffset;
                             break;
@@ -2548,13 +2548,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     switch (SelectedPlaceOrderPriceType)
                     {
-                        case PlaceOrderPriceType.Opponentprice:
+                        case PlaceOrderPriceType.OpponentPrice:
                             poEntity.ShowPlacePrice = "对手价";
                             break;
                         case PlaceOrderPriceType.LastPrice:
                             poEntity.ShowPlacePrice = "最新价";
                             break;
-                        case PlaceOrderPriceType.Restingprice:
+                        case PlaceOrderPriceType.RestingPrice:
                             poEntity.ShowPlacePrice = "挂单价";
                             break;
                         case PlaceOrderPriceType.MarketPrice:
@@ -2675,7 +2675,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
                     switch (OpenPlaceOrderPriceType)
                     {
-                        case PlaceOrderPriceType.Opponentprice:
+                        case PlaceOrderPriceType.OpponentPrice:
                             poEntity.ShowPlacePrice = "对手价";
                             break;
                         case PlaceOrderPriceType.LastPrice:
@@ -2776,7 +2776,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         case PlaceOrderPriceType.LastPrice:
                             poEntity.ShowPlacePrice = "最新价";
                             break;
-                        case PlaceOrderPriceType.Opponentprice:
+                        case PlaceOrderPriceType.OpponentPrice:
                             poEntity.ShowPlacePrice = "对手价";
                             break;
                         case PlaceOrderPriceType.MarketPrice:
@@ -2844,7 +2844,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         case PlaceOrderPriceType.LastPrice:
                             poe.ShowPlacePrice = "最新价";
                             break;
-                        case PlaceOrderPriceType.Opponentprice:
+                        case PlaceOrderPriceType.OpponentPrice:
                             poe.ShowPlacePrice = "对手价";
                             break;
                         case PlaceOrderPriceType.MarketPrice:
@@ -3294,10 +3294,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                 case PlaceOrderPriceType.LastPrice:
                     NormOffset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPriceOffset;
                     break;
-                case PlaceOrderPriceType.Restingprice:
+                case PlaceOrderPriceType.RestingPrice:
                     NormOffset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.RestingPriceOffset;
                     break;
-                case PlaceOrderPriceType.Opponentprice:
+                case PlaceOrderPriceType.OpponentPrice:
                     NormOffset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpponentPriceOffset;
                     break;
             }
@@ -3323,12 +3323,12 @@ namespace BriviVik.Modules.Smart.ViewModels
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = str;
                 PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = str;
             }
-            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Opponentprice || SelectedPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
+            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice || SelectedPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = (CurrentTickEntity.Ask0 + valueByTick).ToString();
                 PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = (CurrentTickEntity.Bid0 - valueByTick).ToString();
             }
-            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Restingprice)
+            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.RestingPrice)
             {
                 // The resting-price preview uses the same-side book: bid for a buy and ask for a
                 // sell.
@@ -3932,13 +3932,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                 case PlaceOrderPriceType.LastPrice:
                     num = tickEntity.Last;
                     break;
-                case PlaceOrderPriceType.Restingprice:
+                case PlaceOrderPriceType.RestingPrice:
                     b = true;
                     poe.PlaceOrderDisplayPrice.BuyPrice = tickEntity.Bid0;
                     poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Ask0;
 
                     break;
-                case PlaceOrderPriceType.Opponentprice:
+                case PlaceOrderPriceType.OpponentPrice:
                     b = true;
                     poe.PlaceOrderDisplayPrice.BuyPrice = tickEntity.Ask0;
                     poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Bid0;

@@ -68,7 +68,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                         }
                         else
                         {
-                            Log.Logger.Info("分段新建优化任务失败");
+                            CyvaNix.Log.Logger.Info("分段新建优化任务失败");
                         }
                     }
                 }
@@ -110,7 +110,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                         }
                         else
                         {
-                            Log.Logger.Info("分段新建优化任务失败");
+                            CyvaNix.Log.Logger.Info("分段新建优化任务失败");
                         }
                     }
                 }
@@ -213,7 +213,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// <returns></returns>
         public TradeUnitModel CreateSplitTradeUnit(TradeUnitModel tradeUnit, DateTime dtStart, DateTime dtEnd)
         {
-            Log.Logger.Info(string.Format("BatchSplitTaskService:StartDate:{0:yyyyMMdd}, EndDate:{1:yyyyMMdd}", dtStart, dtEnd));
+            CyvaNix.Log.Logger.Info(string.Format("BatchSplitTaskService:StartDate:{0:yyyyMMdd}, EndDate:{1:yyyyMMdd}", dtStart, dtEnd));
 
             var newTradeUnit = new TradeUnitModel();
             // Expand, formulas and settings objects are assigned by reference, so every split unit

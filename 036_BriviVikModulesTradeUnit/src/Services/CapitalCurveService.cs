@@ -56,11 +56,11 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 if (disposing)
                 {
-                    Log.Logger.Info("ProgramTradeService.Dispose Start....");
+                    CyvaNix.Log.Logger.Info("ProgramTradeService.Dispose Start....");
                     native.Dispose();
                     // Clearing spi makes TryGetData return false from then on.
                     spi = null;
-                    Log.Logger.Info("ProgramTradeService.Dispose End");
+                    CyvaNix.Log.Logger.Info("ProgramTradeService.Dispose End");
                 }
                 
                 disposedValue = true;

@@ -7,10 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using LanroVik.Dialog;
 using torsafen;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.HighFreq;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.TradeUnit.Views;
 using BriviVik.Modules.KChart.Views;
@@ -22,36 +20,23 @@ using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Sys;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Entities.TradeUnitStatus;
-using ZenleTec.Modules.Entities.TradeUnitStatus.BankRule;
 using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Services;
 using ZenleTec.Modules.Trade;
-using ZenleTec.Modules.Trade.Helpers;
-using ZenleTec.Modules.Trade.Services;
 using ZenleTec.Services;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model;
-using ZenleTec.Services.Model.ProfitData;
 using ZenleTec.Services.Model.TradeAccount;
 using ZenleTec.Services.Tactic;
 using ZenleTec.Services.Trade;
-using CyvaNix.Collections;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using BriviVik.Common;
-using ZenleTec.Modules.Entities.Sys.MarkSys;
 using System.Text;
 using ZenleTec.Modules.Entities.StockUnit;
-using ZenleTec.Modules.Entities.StrategyCreator.Formular.RiskManager;
-using ZenleTec.Modules.Entities.TradeUnit.RiskManage;
-using ZenleTec.Services.Debug;
-using BriviVik.Modules.Entities.Debug;
-using BriviVik.Modules.Entities.Debug.containers;
-using ZenleTec.Services.Trade.Queryer;
 
 namespace BriviVik.Modules.TradeUnit.Services
 {
@@ -291,7 +276,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
         }
 
-        public ETradeUnitSortColumn SortColumn { get; set; } = ETradeUnitSortColumn.NONE;
+        public ETradeUnitSortColumn SortColumn { get; set; } = ETradeUnitSortColumn.None;
 
         public bool SortFirst { get; set; } = false;
         public string WorkSpaceName => this.workSpaceName;
@@ -340,7 +325,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             };
             // The native engine assigns the ID. The same ID is used for the model, the dictionary
             // key and every later native call.
-            int id = this.m_Native.AddTradeUnit(nativeGroupKey, NativeTradeSolutionType.eAlgo);
+            int id = this.m_Native.AddTradeUnit(nativeGroupKey, NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
             PatternUnitModel dataObject = new PatternUnitModel(id)
             {
                 GroupName = group,
@@ -404,7 +389,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 group_name = group,
                 unit_name = name
             };
-            int id = this.m_Native.AddTradeUnit(nativeGroupKey, NativeTradeSolutionType.eAlgo);
+            int id = this.m_Native.AddTradeUnit(nativeGroupKey, NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
             PatternUnitModel dataObject = new PatternUnitModel(id)
             {
                 GroupName = group,
@@ -674,37 +659,37 @@ namespace BriviVik.Modules.TradeUnit.Services
                         }
                         switch (e)
                         {
-                            case EPatternPriceParam.ASK:
+                            case EPatternPriceParam.pAskPrice:
                                 if (null != nativeBidAsk)
                                 {
                                     param.Value = nativeBidAsk.ask.ToString();
                                 }
                                 break;
 
-                            case EPatternPriceParam.BID:
+                            case EPatternPriceParam.pBidPrice:
                                 if (null != nativeBidAsk)
                                 {
                                     param.Value = nativeBidAsk.bid.ToString();
                                 }
                                 break;
 
-                            case EPatternPriceParam.HIGH:
+                            case EPatternPriceParam.pHighPrice:
                                 param.Value = nativeTickDeepLevel.high.ToString();
                                 break;
 
-                            case EPatternPriceParam.LATEST:
+                            case EPatternPriceParam.pLastPrice:
                                 param.Value = nativeTickDeepLevel.last.ToString();
                                 break;
 
-                            case EPatternPriceParam.LOW:
+                            case EPatternPriceParam.pLowPrice:
                                 param.Value = nativeTickDeepLevel.low.ToString();
                                 break;
 
-                            case EPatternPriceParam.OPEN:
+                            case EPatternPriceParam.pOpenPrice:
                                 param.Value = nativeTickDeepLevel.open.ToString();
                                 break;
 
-                            case EPatternPriceParam.PRESETTLE:
+                            case EPatternPriceParam.pPreClosePrice:
                                 param.Value = nativeTickDeepLevel.preClosePrice.ToString();
                                 break;
                         }
@@ -792,7 +777,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return;
             }
             // The time is converted once to the DATETIME string format used for parameter values.
-            string strValue = COptimizeParameter.GetNumricString(CyvaNix.Common.NormalCommon.DateTimeToDouble(time), NativeTBLDataType.TBLDataType_DATETIME);
+            string strValue = COptimizeParameter.GetNumricString(CyvaNix.Common.NormalCommon.DateTimeToDouble(time), NativeTBLDataType.DataType_TimeStamp);
             lsTimeParams.ForEach((CTacticsParameter x) =>
             {
                 x.Value = strValue;
@@ -810,7 +795,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The unit gets a new native ID on every load. The model is rebuilt around that ID
             // rather than reusing the saved ID, which is why the saved object is only used as a
             // source.
-            int unitId = this.m_Native.AddTradeUnit(_LocalTradeUnit.ConvertToNativeName(WorkSpaceName), NativeTradeSolutionType.eAlgo);
+            int unitId = this.m_Native.AddTradeUnit(_LocalTradeUnit.ConvertToNativeName(WorkSpaceName), NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
             CNativeTradeRuleProperty tradeRuleProerty = TacticService.Instance.GetTradeRuleProerty(_LocalTradeUnit.PatternCode, true, _LocalTradeUnit.PatternAuthor);
             this.m_Native.SetModuleMode(unitId, CPatternItem.GetSuperModuleMode(tradeRuleProerty == null ? null : tradeRuleProerty.ExtProperty));
             PatternUnitModel _TradeUnit = new PatternUnitModel(unitId)
@@ -1059,7 +1044,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 result = m_Native.InsertInstrument(tradeunit.ID, deepDataRange.ConverToNative(newGoodsSetting.KChartGoodsDataSetting,false,true), newGoodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting(), ID);
                 // The goods entry is added to the mapping before the instrument insert and removed
                 // again if the insert fails, so both sides agree.
-                if (NativeErrCode.NO_ERR != result.no)
+                if (NativeErrCode.EN_OK != result.no)
                 {
                     mapping.RemoveTradeGoods(ID);
                 }
@@ -1131,7 +1116,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 nativeError = this.m_Native.AssignmentCodeSeq(tradeunit.ID, count, list);
                 // Goods are attached only when the engine assigned at least one sequence number
                 // per goods item. Sequence number list[k] becomes the ID of the k-th goods.
-                if (NativeErrCode.NO_ERR == nativeError.no && list.Count >= count)
+                if (NativeErrCode.EN_OK == nativeError.no && list.Count >= count)
                 {
                     int num = 0;
                     foreach (GoodsSettingModel current in lsNewGoodsSettings)
@@ -1144,7 +1129,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // goods just added is removed again, so the mapping never holds goods the
                     // engine rejected.
                     nativeError = this.m_Native.InsertInstrument(tradeunit.ID, lsNativeSettings, list);
-                    if (NativeErrCode.NO_ERR != nativeError.no)
+                    if (NativeErrCode.EN_OK != nativeError.no)
                     {
                         num = 0;
                         foreach (GoodsSettingModel current2 in lsNewGoodsSettings)
@@ -1200,7 +1185,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if(!this.m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR,string.Empty);
+                return new NativeError(NativeErrCode.EN_OK,string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             // The engine-side delete result is returned, while the user goods are cleared from the
@@ -1261,13 +1246,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (!this.m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR,string.Empty);
+                return new NativeError(NativeErrCode.EN_OK,string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             // Cover first deletes every formula on the engine side. The local list is cleared and
             // refilled even when that delete fails, and the failure is only shown as a tip.
             NativeError err = this.m_Native.DeleteAllStrategy(tradeunit.ID);
-            if (NativeErrCode.NO_ERR != err.no)
+            if (NativeErrCode.EN_OK != err.no)
             {
                 ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NTF_TYPE_TIP_WINDOW, ENotifyMsgLevel.NOTIFY_LEVEL_CRITICAL, string.Format("代理单元:{0}, 覆盖公式的删除所有公式出错, 请核查!",tradeunit.ShowName));
             }
@@ -1289,14 +1274,14 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             // A formula whose code is already on the unit is ignored, and NO_ERR is returned.
             // Formula codes are unique per unit.
             if (mapping.ExistTradeFormular(tacticsetting.Master.Code))
             {
-                return new NativeError(NativeErrCode.NO_ERR, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             }
             List<NativeStrategyParam> lsParams = new List<NativeStrategyParam>();
             foreach (CTacticsParameter current in tacticsetting.Parameters)
@@ -1327,7 +1312,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR,string.Empty);
+                return new NativeError(NativeErrCode.EN_OK,string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             List<CTacticSetting> lsNotExistPrograms = new List<CTacticSetting>();
@@ -1376,7 +1361,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             List<NativeStrategyParam> lsParams = new List<NativeStrategyParam>();
@@ -1399,12 +1384,12 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR,string.Empty);
+                return new NativeError(NativeErrCode.EN_OK,string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             if(!mapping.ExistTradeFormular(tacticcode))
             {
-                return new NativeError(NativeErrCode.NO_ERR,string.Empty);
+                return new NativeError(NativeErrCode.EN_OK,string.Empty);
             }
             NativeError result = m_Native.DeleteStrategy(tradeunit.ID, tacticcode);
             mapping.RemoveTradeFormular(tacticcode);
@@ -1420,7 +1405,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
             {
-                return new NativeError(NativeErrCode.NO_ERR,string.Empty);
+                return new NativeError(NativeErrCode.EN_OK,string.Empty);
             }
             PatternUnitMapping mapping = this.m_htTradeUnit[tradeunit.ID];
             NativeError result = m_Native.DeleteAllStrategy(tradeunit.ID);
@@ -1720,7 +1705,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 PatternSortColumnRefreshTask.Refresh();
             }
-            else if (SortColumn != ETradeUnitSortColumn.NONE)
+            else if (SortColumn != ETradeUnitSortColumn.None)
             {
                 // With a sort column set and no pending sort work, the sort data is rebuilt only
                 // on every (MAX_LOOP_COUNT + 1)th refresh. With MAX_LOOP_COUNT = 8 that is the 9th
@@ -1787,7 +1772,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         }
         void CheckSortColumn()
         {
-            if (SortColumn != ETradeUnitSortColumn.NONE && SortFirst)
+            if (SortColumn != ETradeUnitSortColumn.None && SortFirst)
             {
                 if (!hHaveSortTask)
                 {
@@ -2612,7 +2597,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 return new NativeError
                 {
-                    no = NativeErrCode.NO_ERR
+                    no = NativeErrCode.EN_OK
                 };
             }
             NativeCategoryID cateCodes = new NativeCategoryID();
@@ -2635,7 +2620,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     NativeError currentSwitchResult = this.m_Native.SwitchInstrument(varKeyPair.Key.DataObject.ID, _SubGoods.ID, nativeDataRange, nativeInstrumentTradeSetting, delegateDeviation);
                     // A failed switch is reported per goods and leaves that goods' model
                     // unchanged. The method still returns NO_ERR overall.
-                    if (NativeErrCode.NO_ERR != currentSwitchResult.no)
+                    if (NativeErrCode.EN_OK != currentSwitchResult.no)
                     {
                         ClientMessage.ShowMessage("提示", ENotifyMsgType.NTF_TYPE_NOTICE_WINDOW, ENotifyMsgLevel.NOTIFY_LEVEL_URGENT, string.Format("代理单元{0}中合约[{1}]切换到[{2}]失败，原因:{3}", new object[]
                         {
@@ -2653,7 +2638,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             return new NativeError
             {
-                no = NativeErrCode.NO_ERR
+                no = NativeErrCode.EN_OK
             };
         }
 
@@ -2713,7 +2698,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             return new NativeError
             {
-                no = NativeErrCode.NO_ERR
+                no = NativeErrCode.EN_OK
             };
         }
 

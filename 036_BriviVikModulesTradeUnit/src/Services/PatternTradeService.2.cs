@@ -3,22 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DevExpress.XtraEditors;
-using ZenleTec.Modules.Entities.Alert;
-using ZenleTec.Modules.Entities.Authen;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Sys;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Interfaces.AlterTemplate;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Services.Alert;
 using ZenleTec.Services.Authen;
-using ZenleTec.Services.Gtw;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.Trade;
 using ZenleTec.Services.Model.TradeAccount;
-using ZenleTec.Services.TacAnalysis;
 using ZenleTec.Services.Tactic;
 using ZenleTec.Services.Trade;
 using CyvaNix.Common;
@@ -26,25 +20,10 @@ using CyvaNix.Log;
 using GoodsKey = ZenleTec.Services.Model.GoodsProperty.GoodsKey;
 using Microsoft.Practices.ServiceLocation;
 using System.ComponentModel.Composition;
-using ZenleTec.Services.Account;
 using torsafen;
 using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Interfaces.Trade;
-using ZenleTec.Modules.Entities.Comm;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Modules.Interfaces.DataUnit;
-using ZenleTec.Services.TradeRecord;
-using ZenleTec.Modules.Interfaces.TradeRecord;
-using ZenleTec.Modules.Entities.TradeRecord;
-using CyvaNix.Common.Provider;
-using ZenleTec.Services.ControlTemplate;
-using TB.ComponentModel;
-using ZenleTec.Services.RefTradeUnit;
-using ZenleTec.Modules.ExportModel;
-using ZenleTec.Base.Entities;
-using ZenleTec.Services.RefreshDatas;
-using ZenleTec.Services.Financial;
-using ZenleTec.Services.Profit;
 
 namespace BriviVik.Modules.TradeUnit.Services
 {
@@ -60,7 +39,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public PatternUnitModel LoadTradeUnit(PatternUnitModel _LocalTradeUnit, ITradeUnitLoadTask loadTask, bool bAddInstance)
         {
             //交易单元绑定数据
-            int id = m_Native.AddTradeUnit(_LocalTradeUnit.ConvertToNativeName(WorkSpaceName), NativeTradeSolutionType.NativeTradeSlnType_RefPattern);
+            int id = m_Native.AddTradeUnit(_LocalTradeUnit.ConvertToNativeName(WorkSpaceName), NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
             var ruleProperty = TacticService.Instance.GetTradeRuleProerty(_LocalTradeUnit.PatternCode, true, _LocalTradeUnit.PatternAuthor);
 
             {
@@ -260,7 +239,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     m_htTradeUnit[_TradeUnit.ID].SetAllGoodsAlgoDescFalse();
                 }
                 // 弹出提示
-                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.NotifyMsgTypeMessageBox,
+                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.G_MSG_MESSAGE_BOX,
                     ENotifyMsgLevel.NotifyMsgLevel_Strong,
                     string.Format("模式单元{0}绑定的交易账户:{1} 没有算法交易权限，加载的所有商品算法交易关闭!",
                     _TradeUnit.ShowName, string.Join(",", desclist)));
@@ -292,7 +271,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             var err = m_Native.AssignmentCodeSeq(tradeunit.ID, 1, goodsids);
             // If no id comes back the goods is not added anywhere, and the assignment error is
             // returned unchanged.
-            if (err.no == NativeErrCode.NativeErrCode_NoErr && goodsids.Count > 0)
+            if (err.no == NativeErrCode.EN_OK && goodsids.Count > 0)
             {
                 int goodsid = goodsids[0];
                 mapping.AppendTradeGoods(goodsid, goodsSetting);
@@ -303,7 +282,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 err = m_Native.InsertInstrument(tradeunit.ID, dataRange.ConverToNative(goodsSetting.KChartGoodsDataSetting, false, true),
                                                  goodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting(),
                                                  goodsid);
-                if (err.no != NativeErrCode.NativeErrCode_NoErr) 
+                if (err.no != NativeErrCode.EN_OK) 
                 {
                     mapping.RemoveTradeGoods(goodsid);                  
                 }             
@@ -372,7 +351,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // Goods ids line up with lsNewGoodsSettings by position. The mapping and the
                 // native insert both depend on that order, so the guard requires at least one id
                 // per setting.
-                if (err.no == NativeErrCode.NativeErrCode_NoErr && goodsids.Count >= settingCount)
+                if (err.no == NativeErrCode.EN_OK && goodsids.Count >= settingCount)
                 {
                     int pos = 0;
                     foreach (var setting in lsNewGoodsSettings)
@@ -385,7 +364,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // every id added above is removed again, so the mapping never holds goods the
                     // engine rejected.
                     err = m_Native.InsertInstrument(tradeunit.ID, lsNativeSettings, goodsids);
-                    if (err.no != NativeErrCode.NativeErrCode_NoErr)
+                    if (err.no != NativeErrCode.EN_OK)
                     {
                        pos = 0;
                         foreach (var setting in lsNewGoodsSettings)
@@ -436,7 +415,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError ClearTradeGoods(PatternUnitModel tradeunit)
         {
             // An unknown unit is reported as success with an empty message.
-            if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+            if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             NativeError err = m_Native.DeleteAllInstrument(tradeunit.ID);
@@ -473,15 +452,15 @@ namespace BriviVik.Modules.TradeUnit.Services
         //覆盖公式
         public NativeError CoverTradeFormular(PatternUnitModel tradeunit, List<CTacticSetting> lsTactics)
         {
-            if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+            if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             // A failed delete is shown to the user, but the new formulas are still appended after
             // the mapping is cleared.
             NativeError err = m_Native.DeleteAllStrategy(tradeunit.ID);
-            if (err.no != NativeErrCode.NativeErrCode_NoErr)
+            if (err.no != NativeErrCode.EN_OK)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NotifyMsgTypeNone, ENotifyMsgLevel.NotifyMsgLevel_Error, string.Format("模式单元:{0}, 覆盖公式的删除所有公式出错, 请核查!", tradeunit.ShowName));
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, string.Format("模式单元:{0}, 覆盖公式的删除所有公式出错, 请核查!", tradeunit.ShowName));
             }
             else
             {
@@ -497,13 +476,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError AppendTradeFormular(PatternUnitModel tradeunit, CTacticSetting tacticsetting)
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             // A formula code that already exists is skipped and reported as success. Codes are
             // unique within a unit.
             if (mapping.ExistTradeFormular(tacticsetting.Master.Code))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
 
             List<NativeStrategyParam> lsParam = new List<NativeStrategyParam>();
             foreach (var param in tacticsetting.Parameters)
@@ -530,7 +509,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError AppendTradeFormulaItems(PatternUnitModel tradeunit, List<CTacticSetting> lsSettings)
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             List<CTacticSetting> lsAdded = new List<CTacticSetting>();
@@ -574,7 +553,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError SetFormularParameterSetting(PatternUnitModel tradeunit, CTacticSetting tacticsetting)
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
             List<NativeStrategyParam> lsParam = new List<NativeStrategyParam>();
             foreach (var param in tacticsetting.Parameters)
@@ -591,13 +570,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError RemoveTradeFormular(PatternUnitModel tradeunit, string tacticcode)
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             // Removing a code that is not present is reported as success, and the engine is not
             // called.
             if (!mapping.ExistTradeFormular(tacticcode))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
 
             var err = m_Native.DeleteStrategy(tradeunit.ID, tacticcode);
             mapping.RemoveTradeFormular(tacticcode);
@@ -608,7 +587,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError ClearTradeFormular(PatternUnitModel tradeunit)
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID))
-                return new NativeError(NativeErrCode.NativeErrCode_NoErr, string.Empty);
+                return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             var err = m_Native.DeleteAllStrategy(tradeunit.ID);

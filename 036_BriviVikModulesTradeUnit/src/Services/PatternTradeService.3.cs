@@ -6,26 +6,16 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using torsafen;
-using BriviVik.Common.Utils;
 using ZenleTec.Modules.Entities.StockUnit;
 using BriviVik.Modules.KChart.Views;
-using BriviVik.Modules.Rpt.Services;
-using BriviVik.Modules.Trade.ViewModels;
 using BriviVik.Modules.TradeUnit.ViewModels;
-using BriviVik.Services;
 using CyvaNix.Common;
-using ZenleTec.Modules.Entities.CustomGoods;
-using ZenleTec.Modules.Entities.Goods;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.TradeUnit.Properties;
-using ZenleTec.Modules.TradeUnit.ViewModels;
-using ZenleTec.Modules.Trade.Services;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;
-using ZenleTec.Services.Service;
 using Microsoft.Practices.ServiceLocation;
 
 namespace BriviVik.Modules.TradeUnit.Services
@@ -608,7 +598,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             m_Native.SetAutoStrategyTradeStatus(settings);
             //提示用户
-            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.AutoTradeOff, ENotifyMsgLevel.Nm_Nl_Err, string.Format("交易账户: {0} 权限到期，在各模式单元中的头寸已自动解绑!", account.Desc));
+            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Nm_Nl_Err, string.Format("交易账户: {0} 权限到期，在各模式单元中的头寸已自动解绑!", account.Desc));
         }
 
         /// <summary>

@@ -427,7 +427,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // With nothing to switch, the method reports success without looking up the
                 // category or calling the engine.
-                return new NativeError() { no = NativeErrCode.SUCCESS };
+                return new NativeError() { no = NativeErrCode.EN_OK };
             }
             #endregion
 
@@ -463,7 +463,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // on to the next item. The UI model is updated only when the switch succeeds.
                     NativeError result = m_Native.SwitchInstrument(item1.Key.DataObject.ID, item2.ID, datarange, tradeSettting, entrustdeviation);
 
-                    if (result.no != NativeErrCode.SUCCESS)
+                    if (result.no != NativeErrCode.EN_OK)
                     {
                         ClientMessage.ShowMessage("提示", ENotifyMsgType.MSGTYPE_MSGBOX, ENotifyMsgLevel.NOTIFYMSG_WARNING,
                             $"模式单元{item1.Key.DataObject.ShowName}中合约[{item2.GoodsSetting.GoodsKey.Goods}]切换到[{goodskey.Goods}]失败，原因:{result.note}");
@@ -478,7 +478,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             // This always reports success, even when individual switches failed. The failures are
             // shown only through the warning messages.
-            return new NativeError() { no = NativeErrCode.SUCCESS };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         #region 层相关
@@ -536,7 +536,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 tt.DataObject.ProgramTradeSetting.ExSetting.SendMsgToApp = bSend;
             }
 
-            return new NativeError() { no = NativeErrCode.SUCCESS };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         public NativeError SetProgramTradeOptions(List<PatternUnitModel> tradeunitlist, CProgramTradeSetting setting)

@@ -1,4 +1,3 @@
-using NativeType = tbnative.NativeDataType;
 using ZenleTec.Modules.Entities.TradeUnit;
 using System;
 using System.Collections.Generic;
@@ -68,9 +67,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             // -1 when there is none. For a formula contract it stays -1, so the contract is
             // appended at the end.
             int mainGoodsIndex = -1;
-            if (tradegoodsmodel.Source == eTradeGoodsSource.UserManual)
+            if (tradegoodsmodel.Source == eTradeGoodsSource.User)
             {
-                mainGoodsIndex = DataObject.Goods.FindIndex(c => c.Source == eTradeGoodsSource.ByFormula);
+                mainGoodsIndex = DataObject.Goods.FindIndex(c => c.Source == eTradeGoodsSource.Formular);
             }
 
             // Two cases make the new contract the root: the list is empty, or a formula contract
@@ -224,7 +223,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         public void ClearUserGoods()
         {
-            foreach (var goodsmodel in DataObject.Goods.Where(c=>c.Source== eTradeGoodsSource.UserManual).ToList())
+            foreach (var goodsmodel in DataObject.Goods.Where(c=>c.Source== eTradeGoodsSource.User).ToList())
             {
                 DataObject.Goods.Remove(goodsmodel);
                 Main.RemoveSubGoods(goodsmodel.ID);
@@ -233,7 +232,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             // The root is cleared only when it showed a manual contract. It is not re-filled from
             // the remaining sub-nodes here.
-            if (Main.Source == eTradeGoodsSource.UserManual)
+            if (Main.Source == eTradeGoodsSource.User)
             {
                 ClearMainGoodsInfo();
             }
@@ -245,13 +244,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         public void ClearFormulaGoods()
         {
-            foreach (var goodsmodel in DataObject.Goods.Where(c => c.Source == eTradeGoodsSource.ByFormula).ToList())
+            foreach (var goodsmodel in DataObject.Goods.Where(c => c.Source == eTradeGoodsSource.Formular).ToList())
             {
                 DataObject.Goods.Remove(goodsmodel);
                 Main.RemoveSubGoods(goodsmodel.ID);
             }
             Main.RefreshGoodsCount();
-            if (Main.Source == eTradeGoodsSource.ByFormula)
+            if (Main.Source == eTradeGoodsSource.Formular)
             {
                 ClearMainGoodsInfo();
             }
@@ -278,7 +277,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             Dictionary<int, bool> userManualGoodsIDDic = new Dictionary<int, bool>();
             foreach (var tradegoodsmodel in DataObject.Goods)
             {
-                if (tradegoodsmodel.Source != eTradeGoodsSource.ByFormula)
+                if (tradegoodsmodel.Source != eTradeGoodsSource.Formular)
                 {
                     // Dictionary.Add throws if two non-formula contracts share an ID. IDs are
                     // expected to be unique.
@@ -290,7 +289,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             foreach (var layerGoodsSettingModel in listGoods)
             {
-                if (layerGoodsSettingModel.GoodsSetting.Source != eTradeGoodsSource.ByFormula)
+                if (layerGoodsSettingModel.GoodsSetting.Source != eTradeGoodsSource.Formular)
                 {
                     // A manual contract survives only if some non-formula layer carries its ID as
                     // LayerId. Whatever remains in the dictionary is then removed.
@@ -318,7 +317,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             foreach (var layerGoodsSettingModel in listGoods)
             {
                 layerIndex++;
-                if (layerGoodsSettingModel.GoodsSetting.Source == eTradeGoodsSource.UserManual)
+                if (layerGoodsSettingModel.GoodsSetting.Source == eTradeGoodsSource.User)
                 {
                     UpdateGoodsSetting(layerIndex, layerGoodsSettingModel.GoodsSetting);
                     continue;
@@ -380,7 +379,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             Main.DBaseAccountTotalShort = 0;
             Main.BaseAccountRatio = 0.0;
             Main.LastPrice = 0.0;
-            Main.Source = eTradeGoodsSource.UserManual;
+            Main.Source = eTradeGoodsSource.User;
         }
 
         /// <summary>
@@ -612,7 +611,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (Main.GoodsID == codeseq)
             {
                 str = Main.GoodsCode + "_" + Main.TermDesc;
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EventWarning, ENotifyMsgLevel.Normal,
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EventWarning, ENotifyMsgLevel.Commonly,
                                           string.Format("模式单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！",
                                                         DataObject.ShowName, str,
                                                         ClientUtils.LongDateToDateTimeWithMS(
@@ -627,7 +626,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     return;
                 }
                 str = treegoodsmodel.GoodsCode + "_" + treegoodsmodel.TermDesc;
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EventWarning, ENotifyMsgLevel.Normal,
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EventWarning, ENotifyMsgLevel.Commonly,
                                           string.Format("模式单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！", DataObject.ShowName, 
                                           str, ClientUtils.LongDateToDateTimeWithMS(tradeUnitSignalBlink.GeneratedTime)));
             }
@@ -1125,7 +1124,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The message names every account that lacks the privilege, joined with commas.
             if (algoNoPrevilige)
             {
-                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.EventError, ENotifyMsgLevel.Normal, string.Format("模式单元{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", Main.FileName, string.Join(",", unselectedAccountList)));
+                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.EventError, ENotifyMsgLevel.Commonly, string.Format("模式单元{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", Main.FileName, string.Join(",", unselectedAccountList)));
 
             }
         }
@@ -1151,7 +1150,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // The reference contract itself and formula contracts are skipped. Formula
                 // contracts keep the ranges their strategy set.
-                if (mgoodsmodel == goodsmodel || goodsmodel.Source == eTradeGoodsSource.ByFormula)
+                if (mgoodsmodel == goodsmodel || goodsmodel.Source == eTradeGoodsSource.Formular)
                     continue;//Processd
                 if (!goodsmodel.GoodsSetting.DataRangeSetting.DataRange.CheckChange(mdatarange, EDataRangeCopyFlag.Range))
                     continue;

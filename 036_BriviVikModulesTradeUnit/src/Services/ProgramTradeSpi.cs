@@ -96,7 +96,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 tradeUnitRecreateTradeGoodsInfo = new TradeUnitRecreateTradeGoodsInfo(id, new List<LayerGoodsSettingModel>(), tradeSetting);
             }
 
-            Log.Logger.Info($"ProgramTradeService.OnLayerSetting TradeID:{id}, Count:{layerSettings.Count()}, Rerun:{rerun} Start...");
+            CyvaNix.Log.Logger.Info($"ProgramTradeService.OnLayerSetting TradeID:{id}, Count:{layerSettings.Count()}, Rerun:{rerun} Start...");
 
             var nativeLayerModelList = layerSettings.Select(layerInfo =>
             {
@@ -119,7 +119,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The same instance is stored whether or not a key exists, so a reader always sees the
             // object updated just above.
             TradeUnitLayerSettingDic.AddOrUpdate(id, tradeUnitRecreateTradeGoodsInfo, (key, value) => { return tradeUnitRecreateTradeGoodsInfo; });
-            Log.Logger.Info($"ProgramTradeService.OnLayerSetting:{id}, Count:{layerSettings.Count()}, Rerun:{rerun} End");
+            CyvaNix.Log.Logger.Info($"ProgramTradeService.OnLayerSetting:{id}, Count:{layerSettings.Count()}, Rerun:{rerun} End");
         }
 
         public override void OnOrder(int id, NativeOrderReq orderInfo, NativeAutoTradeAlgoSettingInfo algoSetting)
@@ -219,7 +219,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public override void OnStrategyTBPlotItem(int id, NativeTBPlotRedirect redirect, Dictionary<string, List<NativeTBPlotItem>> plotItems)
         {
             string logStr = $"TradeSolutionSpi Recevie Market StrategyTBPlot, id:{id}, PlotBarCount:{plotItems.Count}";
-            Log.Logger.Debug(logStr + " Start");
+            CyvaNix.Log.Logger.Debug(logStr + " Start");
 
             // Plot output with no redirect target or no items is ignored.
             if (redirect != null && plotItems.Count > 0)

@@ -3,7 +3,6 @@ using ZenleTec.Modules.Entities.StrategyResearch;
 using torsafen;
 using ZenleTec.Services.Model.NativeSpi;
 using ZenleTec.Modules.Entities.Rpt;
-using BriviVik.Services.Modules.TradeUnit;
 using DevExpress.Utils;
 using ZenleTec.Modules.Entities.TradeUnit;
 using DevExpress.XtraEditors;

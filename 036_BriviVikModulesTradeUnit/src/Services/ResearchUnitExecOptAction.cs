@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using torsafen;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.TradeUnit.Common;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Entities.TradeUnit;

@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenleTec.Model.Tactic;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.TradeUnit;
 using torsafen;
-using BriviVik.Services;
 using BriviVik.Modules.Common;
 using ZenleTec.Modules.Entities.StrategyResearch;
-using ZenleTec.Model;
 using ZenleTec.Modules.Entities.Tactic;
-using ZenleTec.Model.Account;
 using ZenleTec.Modules.Entities.StockUnit;
 using CyvaNix.Common;
 

@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using ZenleTec.Model.Account;
-using ZenleTec.Model.Tactic;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Entities.Tactic;
@@ -8,7 +6,6 @@ using ZenleTec.Modules.Entities.TradeUnit;
 using torsafen;
 using ZenleTec.Services.Model.NativeSpi;
 using BriviVik.Modules.Common;
-using BriviVik.Services;
 using CyvaNix.Common;
 using System.Linq;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using ZenleTec.Common;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
@@ -13,7 +12,6 @@ using System.Threading.Tasks;
 using CyvaNix.Common;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.Common;
 
 namespace BriviVik.Modules.TradeUnit.Services
 {
@@ -190,7 +188,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// <returns></returns>
         public NativeError ModifyChildsOnGoods(List<StockUnitAddSubGoods> lsGoods, EAddType addType, bool ignoreMainSame)
         {
-            var res = new NativeError { no = NativeErrCode.NOERR };
+            var res = new NativeError { no = NativeErrCode.EN_OK };
             switch (addType)
             {
                 // Replace clears the existing children before appending, so after the call only
@@ -559,7 +557,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
             }
             // Always reports success, including for selections that matched nothing.
-            return new NativeError {no = NativeErrCode.NOERR};
+            return new NativeError {no = NativeErrCode.EN_OK};
         }
         #endregion
 
@@ -648,7 +646,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     }
                 }
             }
-            return new NativeError {no=NativeErrCode.NOERR};
+            return new NativeError {no=NativeErrCode.EN_OK};
         }
 
         public void SyncByMainRange(List<StockUnitSelectedGoods> oplist)
@@ -750,7 +748,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             selectedFormularModel.TacticSetting.Parameters = new List<CTacticsParameter>(paramSettings);
             selectedFormularModel.ParamDesc = selectedFormularModel.TacticSetting.ParamDesc;
-            return new NativeError {no = NativeErrCode.NOERR};
+            return new NativeError {no = NativeErrCode.EN_OK};
         }
 
         /// <summary>
@@ -771,7 +769,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 var oper = ELogicalOperator.OR;
                 if (stockUnitModel.LogicalGroups.Count == 0)
                 {
-                    oper = ELogicalOperator.INITIAL;
+                    oper = ELogicalOperator.None;
                 }
                 stockUnitModel.LogicalGroups.Add(new StockLogicalGroupModel() { Name = tmpModel.Group, Operator = oper });
             }
@@ -793,7 +791,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             this.ReRangeLogicalGroup(stockUnitModel);
             //设置左侧条件属性的组别顺序和操作信息
             SetGroupOperator(stockUnitModel);
-            return new NativeError {no = NativeErrCode.NOERR};
+            return new NativeError {no = NativeErrCode.EN_OK};
         }
 
         /// <summary>
@@ -826,7 +824,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // A group added to an empty list becomes the first one and gets INITIAL.
                     if (stockUnitModel.LogicalGroups.Count == 0)
                     {
-                        logicalGroupModel.Operator = ELogicalOperator.INITIAL;
+                        logicalGroupModel.Operator = ELogicalOperator.None;
                     }
                     stockUnitModel.LogicalGroups.Add(logicalGroupModel);
                 }
@@ -862,7 +860,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // The first group is always forced to INITIAL, whatever operator it had, so the
                 // leading group never carries OR.
-                stockUnitModel.LogicalGroups[0].Operator = ELogicalOperator.INITIAL;
+                stockUnitModel.LogicalGroups[0].Operator = ELogicalOperator.None;
             }
             int seq = 0;
             foreach (var item in stockUnitModel.LogicalGroups)
@@ -935,7 +933,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             var tmpModel = stockUnitModel.Formulars[index];
             stockUnitModel.Formulars[index] = stockUnitModel.Formulars[index-1];
             stockUnitModel.Formulars[index - 1] = tmpModel;
-            return new NativeError { no = NativeErrCode.NOERR };
+            return new NativeError { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -955,7 +953,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             var tmpModel = stockUnitModel.Formulars[index];
             stockUnitModel.Formulars[index] = stockUnitModel.Formulars[index + 1];
             stockUnitModel.Formulars[index + 1] = tmpModel;
-            return new NativeError { no = NativeErrCode.NOERR };
+            return new NativeError { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -967,7 +965,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public NativeError SetTacticTradeSetting(StockUnitModel stockUnitModel, CTacticTradeSetting tacticTradeSetting)
         {
             stockUnitModel.TacticTradeSetting.CopyFrom(tacticTradeSetting,null);
-            return new NativeError { no = NativeErrCode.NOERR };
+            return new NativeError { no = NativeErrCode.EN_OK };
         }
 
         #endregion

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel.Composition;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Services.Extensions.Connections;
 using System.Threading;
 using System.Threading.Tasks;
 using BriviVik.Common;
@@ -16,12 +15,9 @@ using BriviVik.Modules.Common;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Entities.Rpt;
-using BriviVik.RunningLog.Log;
-using ZenleTec.Modules.Entities.Rpt.DC;
 using System.IO;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Modules.Interfaces.Rpt;
-using ZenleTec.Modules.Interfaces.Rpt.DC;
 using CyvaNix.Common;
 
 
@@ -267,13 +263,13 @@ namespace BriviVik.Modules.TradeUnit.Services
                 //由于加载的优化策略原先运行过，运行状态可能不是ready
                 unit.UnitStatus = EResearchUnitStatus.Ready;
             }
-            else if (unit.UnitStatus == EResearchUnitStatus.Finish)
+            else if (unit.UnitStatus == EResearchUnitStatus.Finished)
             {
                 //报表不存在时设置
                 string workSpaceName = StrategyResearchActionManager.ReadWorkSpaceName(researchModel);
                 if (!ExistSummaryFile(workSpaceName, unit))
                 {
-                    unit.UnitStatus = EResearchUnitStatus.Change;
+                    unit.UnitStatus = EResearchUnitStatus.ConfigChanged;
                 }
             }           
 
@@ -505,7 +501,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // child, append.
                 if (m.Source == eTradeGoodsSource.DataSource)
                 {
-                    index = newLst.FindIndex(c => c.Source == eTradeGoodsSource.Formula);
+                    index = newLst.FindIndex(c => c.Source == eTradeGoodsSource.Formular);
                 }
 
                 ResearchGoodsModel goodsModel = new ResearchGoodsModel(new GoodsSettingModel(m));
@@ -832,7 +828,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 foreach (var queryItem in p.SelectedGoodsList)
                 {
                     //配置公式生成的合约 如何批量操作 计划不支持。所以其他类型不依赖与通知OnTermAction 和OnRangeAction事件。以免公式类型科目发生改变。
-                    if (queryItem.Source == eTradeGoodsSource.Formula)
+                    if (queryItem.Source == eTradeGoodsSource.Formular)
                     {
                         //增加日志提示，这里只有过程，没有实际的生效。
                         ClientMessage.ShowMessage("批量设置", torsafen.ENotifyMsgType.Normal, torsafen.ENotifyMsgLevel.Error, string.Format("部分批量设置项失败，公式产生的数据源不能更改(策略单元:{0},合约:{1},周期:{2})", p.UnitModel.ShowName, queryItem.Code, queryItem.TermDesc));
@@ -962,7 +958,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     }
 
                     //公式产生的数据源不能更改
-                    if (queryItem.Source == eTradeGoodsSource.Formula)
+                    if (queryItem.Source == eTradeGoodsSource.Formular)
                     {
                         continue;
                     }
@@ -1141,8 +1137,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 unitModel.Tactics = newTactics;
 
                 //状态从成品、错误 变为Change 
-                if(unitModel.UnitStatus != EResearchUnitStatus.Finish &&
-                    unitModel.UnitStatus != EResearchUnitStatus.Change)
+                if(unitModel.UnitStatus != EResearchUnitStatus.Finished &&
+                    unitModel.UnitStatus != EResearchUnitStatus.ConfigChanged)
                 {
                     unitModel.UnitStatus = EResearchUnitStatus.Ready;
                 }
@@ -1200,8 +1196,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 unitModel.Tactics = newTactics;
 
                 //状态从成品、错误 变为Change 
-                if (unitModel.UnitStatus != EResearchUnitStatus.Finish &&
-                    unitModel.UnitStatus != EResearchUnitStatus.Change)
+                if (unitModel.UnitStatus != EResearchUnitStatus.Finished &&
+                    unitModel.UnitStatus != EResearchUnitStatus.ConfigChanged)
                 {
                     unitModel.UnitStatus = EResearchUnitStatus.Ready;
                 }
@@ -1254,9 +1250,9 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             // Only Finish drops to Change and loses its report. The status-changed notice is
             // raised in every case.
-            if (task.UnitStatus == EResearchUnitStatus.Finish)
+            if (task.UnitStatus == EResearchUnitStatus.Finished)
             {
-                task.UnitStatus = EResearchUnitStatus.Change;
+                task.UnitStatus = EResearchUnitStatus.ConfigChanged;
 
                 //删除优化报告
                 string workSpaceName = StrategyResearchActionManager.ReadWorkSpaceName(researchModel);

@@ -44,13 +44,13 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     if (arg.IsCancel)
                     {
-                        Log.Logger.Info("取消交易单元加载操作!");
+                        CyvaNix.Log.Logger.Info("取消交易单元加载操作!");
                         continue;
                     }
 
                     if (arg.TradeUnit.Removed)
                     {
-                        Log.Logger.Info("交易单元已删除，取消加载!");
+                        CyvaNix.Log.Logger.Info("交易单元已删除，取消加载!");
                         continue;
                     }
 

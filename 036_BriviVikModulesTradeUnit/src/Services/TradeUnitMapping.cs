@@ -82,14 +82,14 @@ namespace BriviVik.Modules.TradeUnit.Services
             // stays -1 for a formula instrument or when no formula instrument exists, and then the
             // new model is appended at the end.
             int index = -1;//只有当 策略 没有code时候  会成立 现在 策略 Code是 主策略 不存在 DataObject.Goods 中
-            if (newModel.Source == eTradeGoodsSource.EUserGoods)
+            if (newModel.Source == eTradeGoodsSource.User)
             {
                 // FindIndex returns -1 when there is no formula instrument, so the user instrument
                 // falls through to the append branch.
                 index = DataObject.Goods.FindIndex(
                     delegate(TradeGoodsModel c)
                     {
-                        return c.Source == eTradeGoodsSource.EFormulaGoods;
+                        return c.Source == eTradeGoodsSource.Formular;
                     });//用户选择的品种插入到公式品种之前
             }
 
@@ -262,13 +262,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         public void ClearUserGoods()
         {
-            foreach (TradeGoodsModel model in DataObject.Goods.Where(c => c.Source == eTradeGoodsSource.EUserGoods).ToList())
+            foreach (TradeGoodsModel model in DataObject.Goods.Where(c => c.Source == eTradeGoodsSource.User).ToList())
             {
                 DataObject.Goods.Remove(model);
                 Main.RemoveSubGoods(model.ID);
             }
             Main.RefreshGoodsCount();
-            if (Main.Source == eTradeGoodsSource.EUserGoods)
+            if (Main.Source == eTradeGoodsSource.User)
             {
                     ClearMainGoodsInfo();
             }
@@ -279,13 +279,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         public void ClearFormulaGoods()
         {
-            foreach (TradeGoodsModel model in DataObject.Goods.Where(c => c.Source == eTradeGoodsSource.EFormulaGoods).ToList())
+            foreach (TradeGoodsModel model in DataObject.Goods.Where(c => c.Source == eTradeGoodsSource.Formular).ToList())
             {
                 DataObject.Goods.Remove(model);
                 Main.RemoveSubGoods(model.ID);
             }
             Main.RefreshGoodsCount();
-            if (Main.Source == eTradeGoodsSource.EFormulaGoods)
+            if (Main.Source == eTradeGoodsSource.Formular)
             {
                 ClearMainGoodsInfo();
             }
@@ -324,7 +324,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             Dictionary<int, bool> listOldGoodsID = new Dictionary<int, bool>();
             foreach (TradeGoodsModel model in DataObject.Goods)
             {
-                if (model.Source == eTradeGoodsSource.EFormulaGoods)
+                if (model.Source == eTradeGoodsSource.Formular)
                     continue;
 
                 // Add throws on a duplicate key, so DataObject.Goods must not hold two user
@@ -333,7 +333,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             foreach (LayerGoodsSettingModel model in listGoods)
             {
-                if (model.GoodsSetting.Source == eTradeGoodsSource.EFormulaGoods)
+                if (model.GoodsSetting.Source == eTradeGoodsSource.Formular)
                     continue;
 
                 // Ids that are kept are struck off; whatever remains afterwards is no longer
@@ -358,7 +358,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 index++;
 
-                if (model.GoodsSetting.Source == eTradeGoodsSource.EUserGoods)//如果策略自己选择了 品种的类型，再次加载的创建数据时候，需要安装内容设定
+                if (model.GoodsSetting.Source == eTradeGoodsSource.User)//如果策略自己选择了 品种的类型，再次加载的创建数据时候，需要安装内容设定
                 {
                     UpdateGoodsSetting(index, model.GoodsSetting);
                 }
@@ -422,7 +422,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             Main.DBaseAccountTotalShort = 0;
             Main.BaseAccountRatio = 0;
             Main.LastPrice = 0;
-            Main.Source = eTradeGoodsSource.EUserGoods;
+            Main.Source = eTradeGoodsSource.User;
         }
 
         /// <summary>
@@ -1279,7 +1279,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             foreach (var model in list)
             {
                 if (_tempTradeGoodsModel == model) continue;
-                if (model.Source == eTradeGoodsSource.EFormulaGoods) continue;
+                if (model.Source == eTradeGoodsSource.Formular) continue;
                 if (!model.GoodsSetting.DataRangeSetting.DataRange.CheckChange(_tempDataRange, EDataRangeCopyFlag.eDRCF_CopyRange))
                 {
                     continue;

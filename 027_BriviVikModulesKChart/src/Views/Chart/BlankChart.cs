@@ -5,26 +5,19 @@ using DevExpress.XtraBars;
 using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Windows.Forms;
-using TB;
-using TB.Formulas;
 using SELREREX.TradeChart;
 using torsafen;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Common.ClientAPI;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.KChart.Models;
-using BriviVik.Modules.KChart.ViewModels;
-using BriviVik.Modules.KChart.Views.CIndicator;
-using BriviVik.Modules.KChart.Views.KChart;
 using BriviVik.Modules.Model;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using CyvaNix.Common;
 using CyvaNix.Log;
-using CommonConstants = LanroVik.SysSettings.CommonConstants;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

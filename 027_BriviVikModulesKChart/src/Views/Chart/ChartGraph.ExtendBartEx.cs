@@ -29,7 +29,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // colours were set last.
             switch (themeType)
             {
-                case ThemeType.black:
+                case ThemeType.Dark:
                     backColor = Color.FromArgb(7, 7, 7);
                     borderColor = Color.FromArgb(60, 60, 60);
                     foreColor = Color.FromArgb(165, 165, 165);
@@ -45,7 +45,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     foreColorEx = Color.FromArgb(204, 204, 204);
                     checkedForeColor = Color.FromArgb(245, 253, 166);
                     break;
-                case ThemeType.white:
+                case ThemeType.White:
                     backColor = Color.FromArgb(0xee, 0xee, 0xee);
                     borderColor = Color.FromArgb(0xc8, 0xc8, 0xc8);
                     foreColor = Color.FromArgb(0x66, 0x66, 0x66);

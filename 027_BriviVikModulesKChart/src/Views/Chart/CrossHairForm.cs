@@ -714,7 +714,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             switch (themeType)
             {
-                case ThemeType.Light:
+                case ThemeType.White:
                     lableValColor = Color.FromArgb(51, 51, 51);
                     avgPriceLabelColor = Color.FromArgb(254, 143, 0);
                     break;

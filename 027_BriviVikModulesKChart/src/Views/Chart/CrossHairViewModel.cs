@@ -7,7 +7,6 @@ using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using torsafen;
-using BriviVik.Modules.Interfaces.RefProxy;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

@@ -4,14 +4,12 @@ using System.Windows.Forms;
 using SELREREX.TradeChart;
 using LanroVik;
 using LanroVik.Forms;
-using static BriviVik.Common.RefHelps;
 using CyvaNix.Common;
-using BriviVik.Modules.KChart.ViewModels;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using CyvaNix.Log;
 using BriviVik.Common;
-using BriviVik.Common.SysSettings;
+using BriviVik.Base;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

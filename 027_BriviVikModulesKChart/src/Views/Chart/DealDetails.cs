@@ -15,7 +15,6 @@ using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.KChart.Services;
-using BriviVik.Modules.KChart.Views.SubView;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 
@@ -287,7 +286,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             if (IsDefaultType == false) { return; }
             BackColor = ThemeColors.GetBackColor2(themeType);
-            if (themeType == ThemeType.NormalTheme)
+            if (themeType == ThemeType.Default)
             {
                 dealDetailsPainter.InitWhiteStyle();
             }

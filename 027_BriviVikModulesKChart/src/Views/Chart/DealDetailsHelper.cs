@@ -4,6 +4,7 @@ using System.Drawing;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using CyvaNix.Common;
+using BriviVik.Modules.KChart.Services;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using BriviVik.Modules.KChart.Services;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

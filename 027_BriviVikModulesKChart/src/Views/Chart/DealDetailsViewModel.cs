@@ -8,7 +8,6 @@ using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.KChart.Services;
-using BriviVik.Modules.KChart.Views.SubView;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;

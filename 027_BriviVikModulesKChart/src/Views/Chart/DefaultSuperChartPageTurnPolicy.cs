@@ -1,12 +1,9 @@
 using System;
-using ZenleTec.Entities;
 using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Modules.Common.Interface;
 using BriviVik.Modules.Model.Templates;
 using ZenleTec.Services;
 using BriviVik.Common;
-using BriviVik.Modules.Rpt.ViewModel.Chart;
-using BriviVik.Entities.TB;
 using System.Windows.Forms;
 
 namespace BriviVik.Modules.KChart.Views.Chart

@@ -111,13 +111,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
                 else
                 {
-                    ClientMessage.ShowMessage("生成指标公式", torsafen.ENotifyMsgType.NotifyWarning, torsafen.ENotifyMsgLevel.NotifyLance, "指标公式生成失败!" + errMsg);
+                    ClientMessage.ShowMessage("生成指标公式", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "指标公式生成失败!" + errMsg);
                 }
             }
             catch (Exception ex)
             {
                 Logger.Error(string.Format("画线下单:{0}", ex.Message));
-                ClientMessage.ShowMessage("生成指标公式", torsafen.ENotifyMsgType.NotifyWarning, torsafen.ENotifyMsgLevel.NotifyLance, "指标公式生成失败!");
+                ClientMessage.ShowMessage("生成指标公式", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "指标公式生成失败!");
             }
 
         }

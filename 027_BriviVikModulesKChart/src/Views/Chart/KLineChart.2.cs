@@ -11,9 +11,6 @@ using BriviVik.Entities.Enums;
 using BriviVik.Modules.KChart.Interface;
 using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Plot;
-using BriviVik.Modules.KChart.Shapes;
-using BriviVik.Modules.KChart.ToolBar;
-using BriviVik.Modules.KChart.TradeStrategy;
 using ZenleTec.Modules.Entities.Tactic;
 using torsafen;
 
@@ -312,7 +309,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     case TBPlotShowStatusType.Shape:
                         string legend = plotItem.PlotShowStatusInfo.Legend;
                         long layerID = plotItem.LayerId;
-                        string shapeName = GetShapeName(layerID, cIndicatorGraph.Indicatorinfo.Code, plotItem.PaintID, legend, plotItem.PlotType == NativeTBPlotItemType.ncTableLine);
+                        string shapeName = GetShapeName(layerID, cIndicatorGraph.Indicatorinfo.Code, plotItem.PaintID, legend, plotItem.PlotType == NativeTBPlotItemType.PlotType_Table);
                         var shape = tradeChart.ShapeManager.GetShape(shapeName);
                         List<ChartDiv> chartList = tradeChart.DicChartDiv.Values.ToList();
                         int hasHide = 0;
@@ -378,7 +375,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         private bool canAddOrUpdate(TradeChart chart, WrapTBPlotItem plotItem, ChartDiv chartDiv, string shapeName)
         {
             if (plotItem.IsFigure
-            || plotItem.PlotType == NativeTBPlotItemType.ncTableLine
+            || plotItem.PlotType == NativeTBPlotItemType.PlotType_Table
             || plotItem.PlotType == default(NativeTBPlotItemType))//画图策略,TableLine,TBNPaint
             { return true; }
             bool canAdd = true;
@@ -395,7 +392,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     tempPlotItem = plotItem;
                 }
-                if (tempPlotItem.XType == XScaleType.Default)
+                if (tempPlotItem.XType == XScaleType.Unkown)
                 {
                     tempPlotItem.XType = chartDiv.MainScaleType;
                 }
@@ -521,7 +518,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
             else
             {
-                if (chart.XScaleType == XScaleType.Default && plotItem.XType != XScaleType.Default)
+                if (chart.XScaleType == XScaleType.Unkown && plotItem.XType != XScaleType.Unkown)
                 {
                     chart.XScaleType = plotItem.XType;
                 }
@@ -530,7 +527,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     SetChartLayout(plotItem, chart);
                 }
             }
-            if (chart != null && chart.PaintID == plotItem.PaintID && plotItem.PlotType == NativeTBPlotItemType.tbNo)
+            if (chart != null && chart.PaintID == plotItem.PaintID && plotItem.PlotType == NativeTBPlotItemType.PlotType_UnKnown)
             {
                 chart.AllowAjustLayout = false;
             }
@@ -608,7 +605,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             ChartDiv chartDiv = null;
             if (!addGroup0)
             {
-                if (plotItem.PlotType != NativeTBPlotItemType.ncTableLine)
+                if (plotItem.PlotType != NativeTBPlotItemType.PlotType_Table)
                 {
                     if (plotItem.GroupID != null)
                     {
@@ -630,7 +627,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 if (cIndicatorGraph.Indicatorinfo.ShowMode == ETacticShowMode.Divided)
                 {
                     tChart.AdjustAllDivHeight();
-                    if (plotItem.PlotType != NativeTBPlotItemType.ncTableLine)
+                    if (plotItem.PlotType != NativeTBPlotItemType.PlotType_Table)
                     {
                         chartDiv.XScale.Visible = true;
                     }

@@ -10,40 +10,23 @@ using BriviVik.Common;
 using BriviVik.Modules.KChart.Interface;
 using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Plot;
-using ZenleTec.Log;
-using ZenleTec.Modules.Entities.Common;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Entities.TradeUnit.OpPrice;
-using ZenleTec.Modules.KChart.ViewModel;
 using ZenleTec.Services;
-using ZenleTec.Services.Data;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.Util;
 using BriviVik.Modules.Services.Futures;
 using torsafen;
-using tbnative.KLine;
-using ZenleTec.Services.Util.Settings;
-using ZenleTec.Services.Model.MarketAnalysis;
-using ZenleTec.Services.Event;
 using ZenleTec.Services.Trade;
-using TB.ComponentModel;
-using ZenleTec.Services.Data.HisData;
-using BriviVik.Entities.EntitiesService;
-using ZenleTec.Modules.KChart;
-using BriviVik.Modules.Entities.ActivityMarket;
 using QuotePageSettingModel = ZenleTec.Modules.Entities.KChart.PageSettingModel;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.KChart.Views.Chart;
 using System.ComponentModel.Composition;
 using CyvaNix.Common;
 using DevExpress.XtraBars.Docking;
-using BriviVik.Base.Persistence;
 using TradeChart = SELREREX.TradeChart.TradeChart;
 using System.Windows.Forms.VisualStyles;
 using BriviVik.Modules.Entities;
 using StatisticsItem = BriviVik.Modules.KChart.Models.StatisticsItem;
-using TradeFlagModel = ZenleTec.Modules.Entities.TradeUnit.TradeFlagModel;
 using System.Runtime.ExceptionServices;
 using ClientUtils = CyvaNix.Common.ClientUtils;
 
@@ -226,7 +209,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     case ETerm.Msec:
                         result = result.AddMilliseconds(termValue * p);
                         break;
-                    case ETerm.Min:
+                    case ETerm.Minitus:
                         result = result.AddMinutes(termValue * p);
                         break;
                     case ETerm.Hour:

@@ -16,16 +16,13 @@ using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using Newtonsoft.Json.Linq;
 using CyvaNix.Common;
-using CyvaNix.MessageEvent;
-using BriviVik.Modules.ServicesEx;
-using BriviVik.Common.DataBus;
-using BriviVik.Modules.KChart.Messengers;
-using BriviVik.Common.CustomQuote;
 using BriviVik.Modules.KChart.Models;
 using BriviVik.Common;
 using BriviVik.Modules.KChart.Interface;
 using BriviVik.Common.Quote;
 using ZenleTec.Services.Model;
+using BriviVik.Common.CustomQuote;
+using GoodsProperty = ZenleTec.Services.Model.GoodsProperty;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -279,7 +276,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 candleShape.ExtraFiled = new List<string>() { "OPENINT" + layerId, "VOL" + layerId, "TURNOVER" + layerId };
 
                 // 分笔线类型处理
-                if (term == GoodsProperty.ETerm.TERM_TICK)
+                if (term == GoodsProperty.ETerm.Tick)
                 {
                     // Tick data is drawn American style. User candle colours are applied only to
                     // non-tick layers, and SetStyle also skips tick graphs.
@@ -287,7 +284,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
                 else
                 {
-                    candleShape.CandleStyle = CandleStyle.Kline;
+                    candleShape.CandleStyle = CandleStyle.Standard;
                     var graph = GetKlineGraphByLayerId(layerId);
                     if (graph != null)
                     {
@@ -306,12 +303,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
                       {
                            TitleCaption = goods.code,
                            TitleColor = Color.White,
-                           DisplayField = EDisplayField.SYMBOL
+                           DisplayField = EDisplayField.Code
                       },
                      new TitleStruct()
                       {
                            TitleColor = Color.White,
-                           DisplayField = EDisplayField.CN_NAME,
+                           DisplayField = EDisplayField.CodeName,
                            GetTitleValue = GetCodeNameWithMark,
                       },
                       new TitleStruct()
@@ -331,7 +328,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                       {
                           TitleCaption = GetTermDescription(term, nValue),
                           TitleColor = Color.FromArgb(255, 0, 255, 255),
-                          DisplayField = EDisplayField.CYCLE_TYPE
+                          DisplayField = EDisplayField.TimeType
                       },
                       new TitleStruct()
                       {
@@ -350,7 +347,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                       },
                       new TitleStruct()
                       {
-                          DisplayField = EDisplayField.PRICE_CLOSE
+                          DisplayField = EDisplayField.Close
                       },
                         new TitleStruct()
                       {
@@ -478,16 +475,16 @@ namespace BriviVik.Modules.KChart.Views.Chart
             string format = "yyyy-MM-dd";
             switch (term)
             {
-                case GoodsProperty.ETerm.TERM_TICK:
+                case GoodsProperty.ETerm.Tick:
                     format = "HH:mm:ss.fff";
                     break;
 
-                case GoodsProperty.ETerm.TERM_SECOND:
+                case GoodsProperty.ETerm.Seconds:
                     format = "yyyy-MM-dd HH:mm:ss";
                     break;
 
-                case GoodsProperty.ETerm.TERM_MIN:
-                case GoodsProperty.ETerm.TERM_HOUR:
+                case GoodsProperty.ETerm.Minitus:
+                case GoodsProperty.ETerm.Hour:
                     format = "yyyy-MM-dd HH:mm";
                     break;
 
@@ -504,20 +501,20 @@ namespace BriviVik.Modules.KChart.Views.Chart
             EPeriodType type = EPeriodType.Day;
             switch (term)
             {
-                case GoodsProperty.ETerm.TERM_TICK:
+                case GoodsProperty.ETerm.Tick:
                     type = EPeriodType.Second;
                     break;
 
-                case GoodsProperty.ETerm.TERM_SECOND:
-                case GoodsProperty.ETerm.TERM_MIN:
+                case GoodsProperty.ETerm.Seconds:
+                case GoodsProperty.ETerm.Minitus:
                     type = EPeriodType.Minute;
                     break;
 
-                case GoodsProperty.ETerm.TERM_DAY:
+                case GoodsProperty.ETerm.Day:
                     type = EPeriodType.Day;
                     break;
 
-                case GoodsProperty.ETerm.TERM_WEEK:
+                case GoodsProperty.ETerm.Week:
                     type = EPeriodType.Week;
                     break;
 
@@ -540,13 +537,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 // A None coordinate type collapses the axis to zero width, and any other type uses
                 // the configured AxisWidth. The setting is stored in PageSettingModel as well as
                 // applied to the chart.
-                this.tradeChart.LeftYScaleWidth = PageSettingModel.CoordinateSetting.LeftCoordinateType == ECoordinateType.None ? 0 : PageSettingModel.CoordinateSetting.AxisWidth;
+                this.tradeChart.LeftYScaleWidth = PageSettingModel.CoordinateSetting.LeftCoordinateType == ECoordinateType.Disable ? 0 : PageSettingModel.CoordinateSetting.AxisWidth;
             }
             else
             {
                 PageSettingModel.CoordinateSetting.RightCoordinateType = corDinateType;
                 this.tradeChart.RightCoordinateType = corDinateType;
-                this.tradeChart.RightYScaleWidth = PageSettingModel.CoordinateSetting.RightCoordinateType == ECoordinateType.None ? 0 : PageSettingModel.CoordinateSetting.AxisWidth;
+                this.tradeChart.RightYScaleWidth = PageSettingModel.CoordinateSetting.RightCoordinateType == ECoordinateType.Disable ? 0 : PageSettingModel.CoordinateSetting.AxisWidth;
             }
             this.tradeChart.RefreshGraph();
         }
@@ -689,7 +686,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             // Non-tick periods include the count, for example 5 with a minute description gives
             // "5…线". Tick shows only the description.
-            if (term != GoodsProperty.ETerm.TERM_TICK)
+            if (term != GoodsProperty.ETerm.Tick)
                 return $"{nValue}{term.GetDesciption()}线";
             else
                 return term.GetDesciption();
@@ -757,7 +754,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public void SetStyle(CKLineGraph klineGraph, ZenleTec.Modules.Entities.TradeUnit.EKLineType klinestyle, Color upcolor, Color downcolor, Color udcolor, Color ddcolor)
         {
-            if (klineGraph.Term == GoodsProperty.ETerm.TERM_TICK)
+            if (klineGraph.Term == GoodsProperty.ETerm.Tick)
             {
                 return;
             }

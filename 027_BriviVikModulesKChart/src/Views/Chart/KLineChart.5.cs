@@ -8,25 +8,15 @@ using SELREREX.TradeChart;
 
 using CyvaNix;
 
-using BriviVik.Common.EventBus;
-using BriviVik.Common.ViewModels;
-using BriviVik.Modules.Chart;
 using BriviVik.Modules.KChart.Views.Chart;
-using BriviVik.Modules.KChart.ViewModels.Chart;
 using BriviVik.Modules.KChart.Interface;
 using ZenleTec.Modules.Entities.KChart;
-using ZenleTec.Modules.ChartControls.View;
-using ZenleTec.Modules.ChartControls.Structure;
 using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Modules.KChart.Plot;
 using BriviVik.Modules.KChart;
-using TB.Business.Strategy.Client;
 using BriviVik.Modules.KChart.Models;
-using BriviVik.Modules.KChart.Views.PriceAlert;
-using BriviVik.ServicesEx.NativeData;
 using ZenleTec.Modules.Entities.TradeUnit;
 using BriviVik.Common;
-using ZenleTec.BriviVik.Modules.Common;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -97,26 +87,26 @@ namespace BriviVik.Modules.KChart.Views.Chart
             string strFieldOpenInt = "OPENINT" + klineGraph.LayerId;
             string strFieldTurnOver = "TURNOVER" + klineGraph.LayerId;
             string strFieldVol = "VOL" + klineGraph.LayerId;
-            Log.Logger.Info($"UpdateHistoryDataToGraph:{klineGraph.LayerId}({klineGraph.GoodsCode.code}), DataCount:{ klineDatas.Count}, Update Start");
+            CyvaNix.Log.Logger.Info($"UpdateHistoryDataToGraph:{klineGraph.LayerId}({klineGraph.GoodsCode.code}), DataCount:{ klineDatas.Count}, Update Start");
 
             // EnsureCloumns is called for every column before any row is written, so all later
             // SetObject calls have a column to write to.
             ITBColumn colTime = tradeChart.DataSource.Default.EnsureCloumns(tradeChart.XScaleField,
                     EColumnDataType.DATETIME);
             ITBColumn colOpen = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpen,
-                    EColumnDataType.Numeric);
+                    EColumnDataType.Numberic);
             ITBColumn colHigh = tradeChart.DataSource.Default.EnsureCloumns(strFieldHigh,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colLow = tradeChart.DataSource.Default.EnsureCloumns(strFieldLow,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colClose = tradeChart.DataSource.Default.EnsureCloumns(strFieldClose,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colOpenInt = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpenInt,
-                EColumnDataType.Integer);
+                EColumnDataType.Int32);
             ITBColumn colTurnOver = tradeChart.DataSource.Default.EnsureCloumns(strFieldTurnOver,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colVol = tradeChart.DataSource.Default.EnsureCloumns(strFieldVol,
-                EColumnDataType.Integer);
+                EColumnDataType.Int32);
             int rowIndex = -1;
             foreach (KLineDataModel kLineData in klineDatas)
             {
@@ -146,7 +136,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 tradeChart.DataSource.Default.SetLastValue(lastItem.time, strFieldTurnOver, lastItem.turnOver);
                 tradeChart.DataSource.Default.SetLastValue(lastItem.time, strFieldVol, lastItem.vol);
             }
-            Log.Logger.Info($"UpdateHistoryDataToGraph:{klineGraph.LayerId}({klineGraph.GoodsCode.code}), DataCount:{klineDatas.Count}, Update End");
+            CyvaNix.Log.Logger.Info($"UpdateHistoryDataToGraph:{klineGraph.LayerId}({klineGraph.GoodsCode.code}), DataCount:{klineDatas.Count}, Update End");
 
             // Only the candle pane of this layer is refreshed, not the whole chart.
             List<ChartDiv> divList = new List<ChartDiv>() { this.tradeChart.GetDivByShapeID(kShapeID) };
@@ -192,19 +182,19 @@ namespace BriviVik.Modules.KChart.Views.Chart
             ITBColumn colTime = tradeChart.DataSource.Default.EnsureCloumns(tradeChart.XScaleField,
                     EColumnDataType.DATETIME);
             ITBColumn colOpen = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpen,
-                    EColumnDataType.Numeric);
+                    EColumnDataType.Numberic);
             ITBColumn colHigh = tradeChart.DataSource.Default.EnsureCloumns(strFieldHigh,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colLow = tradeChart.DataSource.Default.EnsureCloumns(strFieldLow,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colClose = tradeChart.DataSource.Default.EnsureCloumns(strFieldClose,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colOpenInt = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpenInt,
-                EColumnDataType.Integer);
+                EColumnDataType.Int32);
             ITBColumn colTurnOver = tradeChart.DataSource.Default.EnsureCloumns(strFieldTurnOver,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colVol = tradeChart.DataSource.Default.EnsureCloumns(strFieldVol,
-                EColumnDataType.Integer);
+                EColumnDataType.Int32);
             int rowIndex = -1;
             foreach (KLineDataModel kLineData in klineDatas)
             {
@@ -322,13 +312,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
             ITBColumn colTime = tradeChart.DataSource.Default.EnsureCloumns(tradeChart.XScaleField,
                     EColumnDataType.DATETIME);
             ITBColumn colOpen = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpen,
-                    EColumnDataType.Numeric);
+                    EColumnDataType.Numberic);
             ITBColumn colHigh = tradeChart.DataSource.Default.EnsureCloumns(strFieldHigh,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colLow = tradeChart.DataSource.Default.EnsureCloumns(strFieldLow,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
             ITBColumn colClose = tradeChart.DataSource.Default.EnsureCloumns(strFieldClose,
-                EColumnDataType.Numeric);
+                EColumnDataType.Numberic);
 
             int rowIndex = -1;
             foreach (KLineDataModel kLineData in klineDatas)
@@ -470,7 +460,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             if (firstLayerPlot.BarPlotList.Count > 100)
             {
                 //第一层，第0柱，plots数到底是多少
-                Log.Logger.Info($"UpdateHistoryIndicator:{cIndicatorGraph.Indicatorinfo.Code}, FirstLayer:{firstLayerPlot.LayerIndex}. BarCount:{firstLayerPlot.BarPlotList.Count}, PlotCount:{firstLayerPlot.BarPlotList[0].PlotItems.Count}  Update Start");
+                CyvaNix.Log.Logger.Info($"UpdateHistoryIndicator:{cIndicatorGraph.Indicatorinfo.Code}, FirstLayer:{firstLayerPlot.LayerIndex}. BarCount:{firstLayerPlot.BarPlotList.Count}, PlotCount:{firstLayerPlot.BarPlotList[0].PlotItems.Count}  Update Start");
             }
             Dictionary<int, ChartDiv> sDivDic = new Dictionary<int, ChartDiv>();
             List<int> barPlotRowIndexList = new List<int>(firstLayerPlot.BarPlotList.Count);
@@ -498,10 +488,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     // described as Numeric.
                     switch (plot.PlotType)
                     {
-                        case ETacPlotType.String:
+                        case ETacPlotType.PlotString:
                             plotType = "String";
                             break;
-                        case ETacPlotType.Bool:
+                        case ETacPlotType.PlotBool:
                             plotType = "Bool";
                             break;
                     }
@@ -518,13 +508,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     // Plot types other than String, Double and Bool write no values.
                     switch (plot.PlotType)
                     {
-                        case ETacPlotType.String:
+                        case ETacPlotType.PlotString:
                             ChartHelper.SetPlotStringValue(this.tradeChart, fieldPrefix, plotCode, lPlot, barPlotRowIndexList);
                             break;
-                        case ETacPlotType.Double:
+                        case ETacPlotType.PlotNumeric:
                             ChartHelper.SetPlotNumbericValue(this.tradeChart, fieldPrefix, plotCode, decimalPlaces, scaleAs, cellFormatAs, lPlot, barPlotRowIndexList);
                             break;
-                        case ETacPlotType.Bool:
+                        case ETacPlotType.PlotBool:
                             ChartHelper.SetPlotBoolValue(this.tradeChart, fieldPrefix, plotCode, lPlot, barPlotRowIndexList);
                             break;
                     }

@@ -6,30 +6,20 @@ using System.Linq;
 using System.Windows.Forms;
 using SELREREX.TradeChart;
 using SELREREX.TradeChart.Common;
-using SELREREX.TradeChart.Enum;
-using SELREREX.TradeChart.FormulaDesigner;
 using torsafen;
 using LanroVik;
-using LanroVik.LangHelper;
-using LanroVik.UserControls;
 using BriviVik.Common;
-using BriviVik.Common.Contract.Trade;
 using BriviVik.Entities;
 using BriviVik.Entities.Enums;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
-using BriviVik.Modules.Interfaces.Contracts;
-using BriviVik.Modules.KChart.Common.Entitites;
 using BriviVik.Modules.KChart.Interface;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Entities.Chart;
 using ZenleTec.Modules.Entities.KChart;
-using ZenleTec.Modules.Interfaces.Common.Enums;
 using CyvaNix.Common;
-using CyvaNix.Xml;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -419,14 +409,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 // Resizing one axis mirrors the width to the other axis only if the other axis is
                 // shown and the width stays within the chart maximum.
-                if (e.NewWidth <= chart.MaxCoordinateWidth && PageSettingModel.CoordinateSetting.RightCoordinateType != ECoordinateType.None)
+                if (e.NewWidth <= chart.MaxCoordinateWidth && PageSettingModel.CoordinateSetting.RightCoordinateType != ECoordinateType.Disable)
                 {
                     chart.RightYScaleWidth = e.NewWidth;
                 }
             }
             else
             {
-                if (e.NewWidth <= chart.MaxCoordinateWidth && PageSettingModel.CoordinateSetting.LeftCoordinateType != ECoordinateType.None)
+                if (e.NewWidth <= chart.MaxCoordinateWidth && PageSettingModel.CoordinateSetting.LeftCoordinateType != ECoordinateType.Disable)
                 {
                     chart.LeftYScaleWidth = e.NewWidth;
                 }

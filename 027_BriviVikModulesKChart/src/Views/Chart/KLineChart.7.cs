@@ -11,11 +11,7 @@ using torsafen;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Entities.Enums;
-using BriviVik.Modules.Common.Contracts;
-using BriviVik.Modules.KChart.Controls;
-using BriviVik.Modules.KChart.LocalService;
 using BriviVik.Modules.KChart.Models;
-using BriviVik.Modules.KChart.Models.Dealdetails;
 using BriviVik.Modules.KChart.Plot;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Tactic;
@@ -340,9 +336,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
             //坐标样式
             tradeChart.LeftCoordinateType = pageSettingModel.CoordinateSetting.LeftCoordinateType;
             // A hidden axis gets zero width. The right axis follows the same rule.
-            tradeChart.LeftYScaleWidth = pageSettingModel.CoordinateSetting.LeftCoordinateType != ECoordinateType.NotShow ? pageSettingModel.CoordinateSetting.AxisWidth : 0;
+            tradeChart.LeftYScaleWidth = pageSettingModel.CoordinateSetting.LeftCoordinateType != ECoordinateType.Disable ? pageSettingModel.CoordinateSetting.AxisWidth : 0;
             tradeChart.RightCoordinateType = pageSettingModel.CoordinateSetting.RightCoordinateType;
-            tradeChart.RightYScaleWidth = pageSettingModel.CoordinateSetting.RightCoordinateType != ECoordinateType.NotShow ? pageSettingModel.CoordinateSetting.AxisWidth : 0;
+            tradeChart.RightYScaleWidth = pageSettingModel.CoordinateSetting.RightCoordinateType != ECoordinateType.Disable ? pageSettingModel.CoordinateSetting.AxisWidth : 0;
             //设置纵坐标显示范围类型
             tradeChart.YScaleRangleType = pageSettingModel.CoordinateSetting.CoordinateRange;
             //右侧间距

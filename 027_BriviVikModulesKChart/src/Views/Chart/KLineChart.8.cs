@@ -11,76 +11,21 @@ using DevExpress.XtraGrid.Views.Grid;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using SELREREX.TradeChart;
-using SELREREX.TradeChart.Annotations;
 using SELREREX.TradeChart.Common;
-using SELREREX.TradeChart.Controls;
-using SELREREX.TradeChart.Interface;
-using SELREREX.TradeChart.KChart;
-using SELREREX.TradeChart.Render;
 using BriviVik.Common;
-using BriviVik.Common.Interfaces;
 using BriviVik.Entities;
-using BriviVik.Entities.ViewModels;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.TradeSolution.TradeFormula;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.KChart.Common;
-using BriviVik.Modules.KChart.Contracts.ViewModels;
-using BriviVik.Modules.KChart.Enum;
 using BriviVik.Modules.KChart.Interface;
 using BriviVik.Modules.KChart.Models;
-using BriviVik.Modules.KChart.Trading.TradeBoard.ViewModels;
-using BriviVik.Modules.KChart.ViewModels;
-using BriviVik.Modules.KChart.Views.AlertCondition;
-using BriviVik.Modules.KChart.Views.NBAgani;
-using BriviVik.Modules.KChart.Views.Trading;
-using BriviVik.Modules.KChart.Views.Trading.TradeAxisView;
-using BriviVik.Modules.KChart.Views.Trading.TradeBoard;
-using BriviVik.Modules.KChart.Views.Trading.TradeTask;
-using BriviVik.Modules.KChart.Views.WarningRaise;
-using BriviVik.Modules.Model.ShareManagement.SortType;
-using BriviVik.Modules.Rpt.Views.MultifunctionalReview;
-using BriviVik.Modules.Services.Level2;
-using BriviVik.Modules.Services.Quote;
-using BriviVik.Services;
-using BriviVik.Services.Settings;
-using BriviVik.Services.Trading;
-using BriviVik.Services.Trading.AutoTradeStatus;
-using BriviVik.Services.Trading.Interfaces;
-using BriviVik.Services.Trading.TradeOperation;
-using BriviVik.Services.TradeSolution;
-using BriviVik.Trade.ViewModels;
-using BriviVik.ViewModels;
-using BriviVik.Views.RiskMgr;
-using BriviVik.WinForm.Controls;
-using BriviVik.Utility;
 using ZenleTec.Modules.Entities.KChart;
 using DalnoTia.Modules.Interfaces.TradeUnit;
 using CyvaNix.Common;
-using LocaleStr = SELREREX.TradeChart.Locale.LocaleStr;
-using NativeConst = TBNativeProxy.NativeConst;
-using NativeEnum = TBNativeProxy.NativeEnum;
-using NativeProxy = TBNativeProxy.NativeProxy;
-using NativeStruct = TBNativeProxy.NativeStruct;
-using DalnoTia.Modules.Interfaces.UI;
-using DalnoTia.Modules.TradeUnit.ViewModels;
-using CyvaNix.ComponentModel;
-using EntityViews = BriviVik.Modules.Model.Views;
 using DevExpress.XtraEditors;
-using BriviVik.WinForm.ViewModels.Trade;
-using TradePosition=BriviVik.Modules.Entities.TradePosition;
 using MapPoints = System.Collections.Generic.List<System.Tuple<float, float>>;
 using DevExpress.XtraTab;
-using TBCommon.Entities;
 using DalnoTia.Modules.Interfaces;
-using DalnoTia.Modules.TradeUnit;
-using TBCommon.Utils;
-using SELREREX.TradeChart.Shapes;
-using ChartDefined = BriviVik.Modules.KChart.Common.ChartDefined;
-using EnumDefined = SELREREX.TradeChart.Common.EnumDefined;
-using QuantConst = TBNativeProxy.NativeConst;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -349,7 +294,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
         private struct ea
         {
-            public NativeStruct.NativeAutoTradeStatus autoTradeStatus;
+            public NativeAutoTradeStatus autoTradeStatus;
         }
     }
 }

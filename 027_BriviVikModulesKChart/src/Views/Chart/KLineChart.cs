@@ -7,33 +7,19 @@ using System.Windows.Forms;
 using System.ComponentModel.Composition;
 using CyvaNix.Common;
 using CyvaNix.Log;
-using CyvaNix.ExtensionMethod;
-using CyvaNix.UI;
-using CyvaNix.Exceptions;
 using SELREREX.TradeChart;
 using SELREREX.TradeChart.Common;
 using SELREREX.TradeChart.Enums;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Modules.Common;
 using BriviVik.Common;
-using BriviVik.Common.Event;
 using BriviVik.Modules.Common.Interface;
-using BriviVik.Modules.Common.Const;
 using BriviVik.Modules.KChart.Plot;
-using BriviVik.Modules.KChart.Views.KLineIndexOccupy;
-using BriviVik.Modules.KChart.IndicatorsView;
-using BriviVik.Modules.KChart.DealDetailsView;
-using BriviVik.Modules.KChart.Setting.SettingUserControl;
-using BriviVik.Entities.CommonComboData;
 using BriviVik.Modules.KChart.Interface;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.KChart;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Interfaces;
-using BriviVik.Modules.KChart.Entity;
 using System.Drawing;
-using BriviVik.Entities.UserSetting;
-using static BriviVik.Modules.Common.Const.ChartConfig;
 using static BriviVik.Modules.KChart.ChartHelper;
 
 
@@ -626,7 +612,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             if (crossHairWindow != null && crossHairWindow.Visible && crossHairWindow.OwnerChartUC == this)
             {
                 var curGoodsCode = hoverKLineGraph?.GoodsCode ?? default(torsafen.NativeCodeID);
-                var curTimeType = hoverKLineGraph == null ? torsafen.NativeTimeType.cntNonePeriod : GetTimeType(this.hoverKLineGraph.Term);
+                var curTimeType = hoverKLineGraph == null ? torsafen.NativeTimeType.UnkownTimeType : GetTimeType(this.hoverKLineGraph.Term);
                 double preClose = 0;
                 // Sub-charts (PaintID other than -1) have no candle data, so they get a model that
                 // carries only the time and zero prices.
@@ -650,7 +636,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     // The price-range part of the tooltip is shown only when the hovered division
                     // uses a date x scale.
-                    isKLineShowDataRange = tradeChart.HoverDiv.MainScaleType == XScaleType.XScaleDate? true : false;
+                    isKLineShowDataRange = tradeChart.HoverDiv.MainScaleType == XScaleType.Date? true : false;
                 }
                 crossHairWindow.ViewModel.UpdateTooltipData(curGoodsCode, curTimeType, kLine, preClose, isKLineShowDataRange, GetIndexTooltipList(tradeChart, this.currentDateTime));
             }
@@ -662,29 +648,29 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// </summary>
         public static torsafen.NativeTimeType GetTimeType(ETerm term)
         {
-            torsafen.NativeTimeType type = torsafen.NativeTimeType.cntNonePeriod;
+            torsafen.NativeTimeType type = torsafen.NativeTimeType.UnkownTimeType;
             switch (term)
             {
-                case ETerm.Term_Tick:
-                    type = torsafen.NativeTimeType.cntTickPeriod;
+                case ETerm.Tick:
+                    type = torsafen.NativeTimeType.T1;
                     break;
-                case ETerm.Term_Sec:
-                    type = torsafen.NativeTimeType.cntSecondPeriod;
+                case ETerm.Seconds:
+                    type = torsafen.NativeTimeType.S10;
                     break;
-                case ETerm.Term_1Min:
-                    type = torsafen.NativeTimeType.cntMinutePeriod;
+                case ETerm.Minitus:
+                    type = torsafen.NativeTimeType.M1;
                     break;
-                case ETerm.Term_1H:
-                    type = torsafen.NativeTimeType.cntHourPeriod;
+                case ETerm.Hour:
+                    type = torsafen.NativeTimeType.H1;
                     break;
-                case ETerm.Term_Day:
-                    type = torsafen.NativeTimeType.cntDayPeriod;
+                case ETerm.Day:
+                    type = torsafen.NativeTimeType.D1;
                     break;
-                case ETerm.Term_Week:
-                    type = torsafen.NativeTimeType.cntWeekPeriod;
+                case ETerm.Week:
+                    type = torsafen.NativeTimeType.W1;
                     break;
-                case ETerm.Term_Mon:
-                    type = torsafen.NativeTimeType.cntMonthPeriod;
+                case ETerm.Month:
+                    type = torsafen.NativeTimeType.MON1;
                     break;
             }
             return type;
@@ -867,7 +853,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
                 long tableID = plotItem.LayerId;
 
-                if (plotItem.PlotType != torsafen.NativeTBPlotItemType.cntTBPlotSignalShared)//不是共用图表的数据
+                if (plotItem.PlotType != torsafen.NativeTBPlotItemType.PlotType_TradeSignal)//不是共用图表的数据
                 {
                     string updateFigureGroupID = groupID;
                     //shape
@@ -996,9 +982,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
             if(plotItem.PlotType == torsafen.NativeTBPlotItemType.cntTBPlotLayer)
             {
                 tradeChart.LeftYScaleWidth = 0;
-                tradeChart.LeftCoordinateType = BriviVik.Entities.Enums.ECoordinateType.Data;
+                tradeChart.LeftCoordinateType = BriviVik.Entities.Enums.ECoordinateType.Price;
                 tradeChart.RightYScaleWidth = 0;
-                tradeChart.RightCoordinateType = BriviVik.Entities.Enums.ECoordinateType.Data;
+                tradeChart.RightCoordinateType = BriviVik.Entities.Enums.ECoordinateType.Price;
                 tradeChart.AllowDrop = false;
                 tradeChart.AllowZoom = false;
                 tradeChart.AllowResample = false;
@@ -1032,7 +1018,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             this.ResetLayout();
 
             //指标线叠加时，只有Y轴说明不合适，则显示数值轴
-            if (plotItem.IsFigure && plotItem.PlotType!= torsafen.NativeTBPlotItemType.cntTBPlotText && !plotItem.IsZeroGroup)
+            if (plotItem.IsFigure && plotItem.PlotType!= torsafen.NativeTBPlotItemType.PlotType_String && !plotItem.IsZeroGroup)
             {
                 chart.IsShowAllDataRange = true;
                 chart.InitValid = true;

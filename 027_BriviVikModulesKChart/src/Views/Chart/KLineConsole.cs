@@ -12,29 +12,15 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using TB.ComponentModel;
-using FenleNix.Core.Operations;
 using LanroVik;
 using BriviVik.Common;
-using BriviVik.Common.ClientLog;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.KChart.Models;
-using BriviVik.Modules.KChart.ViewModels;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Rpt.Windows;
-using BriviVik.Services.Client;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Entities.Trade;
 using BriviVik.Modules.KChart.Interface;
-using BriviVik.Modules.Services.Enums;
-using BriviVik.Services.Client.BaseService;
-using BriviVik.Modules.Common.Service;
-using BriviVik.Services.Forms;
 using CyvaNix;
 using CyvaNix.Common;
-using CyvaNix.PM;
-using CyvaNix.ThirdpartyProxy;
-using ClientMessage = BriviVik.Common.ClientMessage;
 #endregion
 
 namespace BriviVik.Modules.KChart.Views.Chart
@@ -368,12 +354,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
                 toFile.Flush();
                 toFile.Close();
-                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.EONMT_ALERT, torsafen.ENotifyMsgLevel.ENMLV_LOW, "保存成功！");
+                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Info, "保存成功！");
             }
             catch (Exception ioe)
             {
                 // Any failure shows the error prompt and logs only the exception message.
-                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.EONMT_ALERT, torsafen.ENotifyMsgLevel.ENMLV_HIGH, "保存失败！");
+                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "保存失败！");
                 CyvaNix.Log.Logger.Error(ioe.Message);
             }
 
@@ -497,12 +483,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
             ToolStripMenuItem tsi = null;
             switch (themeType)
             {
-                case ThemeType.KJ_Black:
+                case ThemeType.Dark:
                     {
                         tsi = tsMiBlack;
                         break;
                     }
-                case ThemeType.TB_Black:
+                case ThemeType.Dark:
                     {
                         tsi = tsMiBlack;
                         break;

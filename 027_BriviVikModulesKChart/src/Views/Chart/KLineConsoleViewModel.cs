@@ -1,10 +1,8 @@
 using DevExpress.Mvvm;
 using System.Collections.Generic;
-using BriviVik.Modules.Common.Events;
 using System.ComponentModel;
 using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Rpt.Report;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

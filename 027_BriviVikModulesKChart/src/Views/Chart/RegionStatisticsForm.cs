@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using TB.ComponentModel;
 using BriviVik.Modules.KChart.Models;
-using static TBCommon.TypeHelper;
 using CyvaNix.Common;
 using static System.Windows.Forms.ControlAppearance;
-using ZenleTec.Common;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -149,8 +146,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     case ZenleTec.Services.Model.GoodsProperty.ETerm.Kline1000Tick:
                         fmtStr = "dd日HH:mm:ss.fff";
                         break;
-                    case ZenleTec.Services.Model.GoodsProperty.ETerm.KlineMinute:
-                    case ZenleTec.Services.Model.GoodsProperty.ETerm.KlineHour:
+                    case ZenleTec.Services.Model.GoodsProperty.ETerm.Minitus:
+                    case ZenleTec.Services.Model.GoodsProperty.ETerm.Hour:
                         fmtStr = "yyyy-MM-dd HH:mm";
                         break;
                 }

@@ -9,8 +9,7 @@ using BriviVik.Modules.Entities;
 using CyvaNix.Common;
 using BriviVik.Common;
 using BriviVik.Modules.KChart.Views.Chart;
-using BriviVik.Environment;
-using ZenleTec.Modules.KChart.Entities.Chart;
+using BriviVik.Modules.KChart.Services;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

@@ -6,20 +6,15 @@ using System.Windows.Forms;
 using System.Drawing;
 using BriviVik.Common;
 using CyvaNix.Log;
-using BriviVik.Common.TBInterface.Model;
 using BriviVik.Entities.Enums;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities.Rpt;
-using BriviVik.Modules.KChart.ViewModels;
 using SELREREX.TradeChart;
 using CyvaNix;
 using CyvaNix.Common;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Entities;
-using BriviVik.Common.Settings;
-using BriviVik.Common.Enums;
-using BriviVik.Common.CustomQuote;
 using BriviVik.Common.Quote;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Common.Forms;
@@ -30,16 +25,14 @@ using BriviVik.Modules.KChart.Models;
 using ZenleTec.Modules.Interfaces.Insert;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.KChart;
-using BriviVik.Common.TBInterface.Extensions;
 using BriviVik.Modules.Common.Interface;
 using DevExpress.Mvvm;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
 using ZenleTec.Modules.Entities.StrategyCreator;
-using BriviVik.Modules.KChart.Views.HisKChart;
 using ZenleTec.Modules.Entities.Tactic;
 using LanroVik.ExtendToolBar;
-using TBControl;
 using torsafen;
+using BriviVik.Common.CustomQuote;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -152,8 +145,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
             TradeChart.IsShowAllDataRange = true;
             TradeChart.ShowPercentBase = true;
             TradeChart.SpacePixel = 0;
-            TradeChart.LeftCoordinateType = ECoordinateType.PercentCoordinate;
-            TradeChart.RightCoordinateType = ECoordinateType.TickCoordinate;
+            TradeChart.LeftCoordinateType = ECoordinateType.Percent;
+            TradeChart.RightCoordinateType = ECoordinateType.Price;
             TradeChart.ShowHScrollBar = false;
             TradeChart.SetXScaleField("日期", SELREREX.TradeChart.Enums.XScaleType.TimeSharing);
 
@@ -246,11 +239,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     // that writes values. Plot types outside these three are not written.
                     switch (tacticsLineType.PlotType)
                     {
-                        case ETacPlotType.PenPlotString:
+                        case ETacPlotType.PlotString:
                             numerType = EbNumeric.String.ToString();
                             break;
 
-                        case ETacPlotType.PenPlotBool:
+                        case ETacPlotType.PlotBool:
                             numerType = EbNumeric.Bool.ToString();
                             break;
                     }
@@ -266,15 +259,15 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     }
                     switch (tacticsLineType.PlotType)
                     {
-                        case ETacPlotType.PenPlotString:
+                        case ETacPlotType.PlotString:
                             ChartHelper.SetPlotStringValue(TradeChart, shapeKey, shapeName, layerPlot, barPlotRowIndexList);
                             break;
 
-                        case ETacPlotType.PenPlotNumeric:
+                        case ETacPlotType.PlotNumeric:
                             ChartHelper.SetPlotNumbericValue(TradeChart, shapeKey, shapeName, upsColorFlag, downsColorFlag, equalsColorFlag, layerPlot, barPlotRowIndexList);
                             break;
 
-                        case ETacPlotType.PenPlotBool:
+                        case ETacPlotType.PlotBool:
                             ChartHelper.SetPlotBoolValue(TradeChart, shapeKey, shapeName, layerPlot, barPlotRowIndexList);
                             break;
                     }
@@ -404,7 +397,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // Child divs are linked to the main div and all div heights are recomputed so the new
             // pane gets space.
             ChartDiv childDiv = TradeChart.AddChartDiv(-1, false, 100);
-            childDiv.DivType = ChartDivType.Indicator;
+            childDiv.DivType = ChartDivType.Defualt;
             childDiv.KLineID = mainDiv.DivID;
             childDiv.RefCode = indicatorInfo.Code;
             childDiv.Icon = MarkStyle.SimpleIndicator;
@@ -438,11 +431,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
             menuToolBar.Items.Clear();
             this.barDropDownShowDays = toolBarHelper.CreateDropDownBarItem("分时", null, null, Win32Helper.DpiPadding(10, 0, 10, 0), barBbiShowDays_ItemClick);
 
-            this.barItemTermM5 = toolBarHelper.CreateButtonBarItem("5分钟", NativeTimeType.PEN_5MIN);
-            this.barItemTermM15 = toolBarHelper.CreateButtonBarItem("15分钟", NativeTimeType.PEN_15MIN);
-            this.barItemTermM30 = toolBarHelper.CreateButtonBarItem("30分钟", NativeTimeType.PEN_30MIN);
-            this.barItemTermD1 = toolBarHelper.CreateButtonBarItem("日线", NativeTimeType.PEN_DAY);
-            this.barItemTermW1 = toolBarHelper.CreateButtonBarItem("周线", NativeTimeType.PEN_WEEK);
+            this.barItemTermM5 = toolBarHelper.CreateButtonBarItem("5分钟", NativeTimeType.M5);
+            this.barItemTermM15 = toolBarHelper.CreateButtonBarItem("15分钟", NativeTimeType.M15);
+            this.barItemTermM30 = toolBarHelper.CreateButtonBarItem("30分钟", NativeTimeType.M30);
+            this.barItemTermD1 = toolBarHelper.CreateButtonBarItem("日线", NativeTimeType.D1);
+            this.barItemTermW1 = toolBarHelper.CreateButtonBarItem("周线", NativeTimeType.W1);
             this.barItemTerms = toolBarHelper.CreateDropDownBarItem("更多周期", null, null, Win32Helper.DpiPadding(10, 0, 10, 0), barItemTerms_ItemClick);
 
             this.barDropDownItemAll = toolBarHelper.CreateDropDownBarItem("全部", null, null, Win32Helper.DpiPadding(20, 0, 10, 0), barDropDownTerm_Click, "全部、白盘、夜盘", true);
@@ -684,12 +677,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
             this.barItemTerms.Image = Resources.nav_icon_kterms_16;
             this.barDropDownItemAll.Image = Resources.nav_icon_ts_night_16;
 
-            this.barItemAll.Checked = ViewModel.SelectedIntradayType == IntradayEnum.All;
-            this.barItemAll.Tag = IntradayEnum.All;
-            this.barItemDay.Checked = ViewModel.SelectedIntradayType == IntradayEnum.Day;
-            this.barItemDay.Tag = IntradayEnum.Day;
-            this.barItemNight.Checked = ViewModel.SelectedIntradayType == IntradayEnum.Night;
-            this.barItemNight.Tag = IntradayEnum.Night;
+            this.barItemAll.Checked = ViewModel.SelectedIntradayType == IntradayEnum.ALL;
+            this.barItemAll.Tag = IntradayEnum.ALL;
+            this.barItemDay.Checked = ViewModel.SelectedIntradayType == IntradayEnum.DAY;
+            this.barItemDay.Tag = IntradayEnum.DAY;
+            this.barItemNight.Checked = ViewModel.SelectedIntradayType == IntradayEnum.NIGHT;
+            this.barItemNight.Tag = IntradayEnum.NIGHT;
             this.barItemFixCoordinate.Checked = this.TradeChart.IsFixCoordinate;
             this.barItemFixCoordinate.Image = Resources.nav_icon_fixed_16;
             this.barBtnAddBatchOrder.Image = Resources.nav_icon_batch_order_16;
@@ -839,7 +832,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     this.ComHoverForeColor = Color.FromArgb(0, 0, 0);
                     this.ComFocusBackColor = Color.FromArgb(187, 187, 187);
                     break;
-                case ThemeType.Black:
+                case ThemeType.Dark:
                     this.ComItemCheckedForeColor = Color.FromArgb(234, 85, 4);
                     this.ComBackColor = Color.FromArgb(7, 7, 7);
                     this.ComTabColor = Color.FromArgb(35, 35, 35);
@@ -959,7 +952,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             Color avgShapeColor = Color.Yellow;
             switch (themeType)
             {
-                case ThemeType.Black:
+                case ThemeType.Dark:
                     shapeColor = Color.White;
                     avgShapeColor = Color.Yellow;
                     break;
@@ -973,8 +966,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     break;
             }
 
-            TradeChart.SetLine(PriceShapeName, shapeColor, 1, LineType.JustLine, ELineStyle.Solid);
-            TradeChart.SetLine(AvgPriceShapeName, avgShapeColor, 1, LineType.JustLine, ELineStyle.Solid);
+            TradeChart.SetLine(PriceShapeName, shapeColor, 1, LineType.Line, ELineStyle.LineType_Solid);
+            TradeChart.SetLine(AvgPriceShapeName, avgShapeColor, 1, LineType.Line, ELineStyle.LineType_Solid);
         }
 
         public void SetSubShapeTheme(ThemeType themeType)
@@ -996,7 +989,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             if (ViewModel != null && ViewModel.CurCodeID.IsFutureContract())
             {
-                TradeChart.SetLine(OpenIntShapeName, shapeColor, 1, LineType.JustLine, ELineStyle.Solid);
+                TradeChart.SetLine(OpenIntShapeName, shapeColor, 1, LineType.Line, ELineStyle.LineType_Solid);
                 var shapeBs = TradeChart.GetShape(TradeVolumeShapeName);
                 if (shapeBs != null)
                 {
@@ -1258,13 +1251,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 switch (ViewModel.SelectedIntradayType)
                 {
-                    case IntradayEnum.All:
+                    case IntradayEnum.ALL:
                         this.barDropDownItemAll.Caption = "全部";
                         break;
-                    case IntradayEnum.Day:
+                    case IntradayEnum.DAY:
                         this.barDropDownItemAll.Caption = "白盘";
                         break;
-                    case IntradayEnum.Night:
+                    case IntradayEnum.NIGHT:
                         this.barDropDownItemAll.Caption = "夜盘";
                         break;
                 }
@@ -1364,18 +1357,18 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
             else if (e.Modifiers == Keys.Control && e.KeyCode == Keys.Q)
             {
-                ChangeIntradayType(IntradayEnum.All);
+                ChangeIntradayType(IntradayEnum.ALL);
                 LoadToolbarItemStatus();
             }
             else if (e.Modifiers == Keys.Control && e.KeyCode == Keys.W)
             {
 
-                ChangeIntradayType(IntradayEnum.Day);
+                ChangeIntradayType(IntradayEnum.DAY);
                 LoadToolbarItemStatus();
             }
             else if (e.Modifiers == Keys.Control && e.KeyCode == Keys.E)
             {
-                ChangeIntradayType(IntradayEnum.Night);
+                ChangeIntradayType(IntradayEnum.NIGHT);
                 LoadToolbarItemStatus();
             }
             else if (e.Modifiers == Keys.Alt && e.KeyCode == Keys.D)
@@ -1572,8 +1565,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 Name = "bciAll",
                 Text = "全部",
                 ShortcutKeyDisplayString = "Ctrl + Q",
-                Checked = this.ViewModel.SelectedIntradayType == IntradayEnum.All,
-                Tag = IntradayEnum.All
+                Checked = this.ViewModel.SelectedIntradayType == IntradayEnum.ALL,
+                Tag = IntradayEnum.ALL
             };
             itemAll.Click += BciAll_ItemClick;
             dataRangeItem.DropDownItems.Add(itemAll);
@@ -1583,8 +1576,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 Name = "bciDay",
                 Text = "日盘",
                 ShortcutKeyDisplayString = "Ctrl + W",
-                Checked = this.ViewModel.SelectedIntradayType == IntradayEnum.Day,
-                Tag = IntradayEnum.Day
+                Checked = this.ViewModel.SelectedIntradayType == IntradayEnum.DAY,
+                Tag = IntradayEnum.DAY
             };
             itemDay.Click += BciAll_ItemClick;
             dataRangeItem.DropDownItems.Add(itemDay);
@@ -1594,8 +1587,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 Name = "bciNight",
                 Text = "夜盘",
                 ShortcutKeyDisplayString = "Ctrl + E",
-                Checked = this.ViewModel.SelectedIntradayType == IntradayEnum.Night,
-                Tag = IntradayEnum.Night
+                Checked = this.ViewModel.SelectedIntradayType == IntradayEnum.NIGHT,
+                Tag = IntradayEnum.NIGHT
             };
             itemNight.Click += BciAll_ItemClick;
             dataRangeItem.DropDownItems.Add(itemNight);
@@ -2173,7 +2166,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             // Stock contracts default to volume only unless the user has picked a volume type in
             // this session.
-            EShowVolumeType showType = !isUserSetVolumeType && ViewModel.CurCodeID.IsStockContract() ? EShowVolumeType.OnlyShowVolume : ViewModel.ShowVolumeType;
+            EShowVolumeType showType = !isUserSetVolumeType && ViewModel.CurCodeID.IsStockContract() ? EShowVolumeType.Volume : ViewModel.ShowVolumeType;
             VolumeTypeShow(showType);
         }
 
@@ -2345,12 +2338,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     Name = "bbiShowVolumeAll",
                     Text = "全部显示",
-                    Checked = ViewModel != null && ViewModel.ShowVolumeType == EShowVolumeType.ShowAll ? true : false
+                    Checked = ViewModel != null && ViewModel.ShowVolumeType == EShowVolumeType.ALL ? true : false
                 };
                 volumeShowAll.Click += (o, e) =>
                 {
                     CheckGroupMenuItem(o, volumeTypeMenu.DropDownItems);
-                    VolumeTypeShow(EShowVolumeType.ShowAll);
+                    VolumeTypeShow(EShowVolumeType.ALL);
                     isUserSetVolumeType = true;
                 };
                 volumeTypeMenu.DropDownItems.Add(volumeShowAll);
@@ -2359,12 +2352,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     Name = "bbiOnlyShowVolume",
                     Text = "仅显示成交量",
-                    Checked = ViewModel != null && ViewModel.ShowVolumeType == EShowVolumeType.OnlyShowVolume ? true : false
+                    Checked = ViewModel != null && ViewModel.ShowVolumeType == EShowVolumeType.Volume ? true : false
                 };
                 volumeShowOnleVolume.Click += (o, e) =>
                 {
                     CheckGroupMenuItem(o, volumeTypeMenu.DropDownItems);
-                    VolumeTypeShow(EShowVolumeType.OnlyShowVolume);
+                    VolumeTypeShow(EShowVolumeType.Volume);
                     isUserSetVolumeType = true;
                 };
                 volumeTypeMenu.DropDownItems.Add(volumeShowOnleVolume);
@@ -2373,12 +2366,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     Name = "bbiOnlyShowOpenInt",
                     Text = ViewModel.CurCodeID.IsStockContract() ? "仅显示成交额" : "仅显示持仓量",
-                    Checked = ViewModel != null && ViewModel.ShowVolumeType == EShowVolumeType.OnlyShowOpenInt ? true : false
+                    Checked = ViewModel != null && ViewModel.ShowVolumeType == EShowVolumeType.OpenInt ? true : false
                 };
                 volumeShowOnlyOpenInt.Click += (o, e) =>
                 {
                     CheckGroupMenuItem(o, volumeTypeMenu.DropDownItems);
-                    VolumeTypeShow(EShowVolumeType.OnlyShowOpenInt);
+                    VolumeTypeShow(EShowVolumeType.OpenInt);
                     isUserSetVolumeType = true;
                 };
                 volumeTypeMenu.DropDownItems.Add(volumeShowOnlyOpenInt);
@@ -2433,22 +2426,22 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             // Only the first Sub div is changed, which is the volume div created in
             // InitCreateChart.
-            var dic = TradeChart.DicChartDiv.Values.Where(it => it.DivType == ChartDivType.Sub);
+            var dic = TradeChart.DicChartDiv.Values.Where(it => it.DivType == ChartDivType.Defualt);
             if (dic != null && dic.Count() > 0)
             {
                 var item = dic.FirstOrDefault();
                 foreach (var shape in TradeChart.ShapeManager.GetShapes(item.DivID))
                 {
-                    if (ViewModel.ShowVolumeType == EShowVolumeType.ShowAll) //显示全部
+                    if (ViewModel.ShowVolumeType == EShowVolumeType.ALL) //显示全部
                     {
                         // Titles follow visibility so hidden series do not show a legend.
                         shape.IsVisible = shape.ShapeID == TradeVolumeShapeName || shape.ShapeID == OpenIntShapeName;
                     }
-                    else if (ViewModel.ShowVolumeType == EShowVolumeType.OnlyShowVolume) //仅显示成交量
+                    else if (ViewModel.ShowVolumeType == EShowVolumeType.Volume) //仅显示成交量
                     {
                         shape.IsVisible = shape.ShapeID == TradeVolumeShapeName ? true : false;
                     }
-                    else if (ViewModel.ShowVolumeType == EShowVolumeType.OnlyShowOpenInt) //仅显示持仓量或成交额
+                    else if (ViewModel.ShowVolumeType == EShowVolumeType.OpenInt) //仅显示持仓量或成交额
                     {
                         shape.IsVisible = shape.ShapeID == OpenIntShapeName ? true : false;
                     }
@@ -2820,7 +2813,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 return;
             }
 
-            volumeDiv.DivType = ChartDivType.Sub;
+            volumeDiv.DivType = ChartDivType.Defualt;
             volumeDiv.ScaleMode = EScaleMode.Based;
             volumeDiv.Title = ViewModel.CurCodeID.IsFutureContract() == true ? "量仓" : string.Empty;
             volumeDiv.LeftYScale.Font = tsFont;

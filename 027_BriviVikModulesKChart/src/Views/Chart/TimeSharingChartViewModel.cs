@@ -5,15 +5,12 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.Mvvm;
 using torsafen;
-using TB.ComponentModel;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Entities;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.ServicesEx;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.Common;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
@@ -281,7 +278,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
             catch (Exception ex)
             {
-                Log.Logger.Error(ex.ToString());
+                CyvaNix.Log.Logger.Error(ex.ToString());
             }
         }
 
@@ -317,13 +314,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 if (string.IsNullOrEmpty(CurCodeID.code))
                 {
-                    Log.Logger.Info("初始化分时图时，读取合约属性出错！");
+                    CyvaNix.Log.Logger.Info("初始化分时图时，读取合约属性出错！");
                 }
                 ReSubscribeTimeSale();
             }
             catch (Exception ex)
             {
-                Log.Logger.Error(ex.ToString());
+                CyvaNix.Log.Logger.Error(ex.ToString());
             }
         }
 
@@ -663,7 +660,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// </summary>
         public void Reset()
         {
-            Log.Logger.Info($"{nameof(TimeSharingChartViewModel)}.{nameof(Reset)} {GetHashCode()} {CurCodeID.code} {ShowDays}");
+            CyvaNix.Log.Logger.Info($"{nameof(TimeSharingChartViewModel)}.{nameof(Reset)} {GetHashCode()} {CurCodeID.code} {ShowDays}");
 
             // Clearing the navigation time makes the reset reload the latest trading day, without
             // the update flag.
@@ -799,7 +796,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     DataRange = new DataRange
                     {
                         GoodsKey = new GoodsKey(codeID),
-                        Term = ETerm.E_Minute,
+                        Term = ETerm.Minitus,
                         RangeType = NativeDataRangeType.TimeRange,
                         RangeUnit = endTime,
                         RangeValue = beginTime
@@ -829,7 +826,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         DataRange = new DataRange
                         {
                             GoodsKey = new GoodsKey(CurCodeID),
-                            Term = ETerm.E_Minute,
+                            Term = ETerm.Minitus,
                             RangeType = NativeDataRangeType.TimeRange,
                             RangeUnit = IsRspRealTime ? 0 : end.DateTimeToTimett(),
                             RangeValue = begin.DateTimeToTimett()
@@ -881,17 +878,17 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
             // Only one queued event is handled per call. An unknown type means the queue is empty.
             eTradeSolutionSpiEventType solutionSpiEventType = tradeSolutionService.Spi.PopEventType();
-            if (solutionSpiEventType == eTradeSolutionSpiEventType.eTSSET_UNKNOWN)
+            if (solutionSpiEventType == eTradeSolutionSpiEventType.None)
             {
                 return;
             }
             switch (solutionSpiEventType)
             {
-                case eTradeSolutionSpiEventType.eTSSET_PHASE_QUERY_HISTORY_KLINE:
+                case eTradeSolutionSpiEventType.UpdateHistoryKLineData:
                     RefreshHistoryKLineData();
                     break;
 
-                case eTradeSolutionSpiEventType.eTSSET_CLEAR_STRATEGY:
+                case eTradeSolutionSpiEventType.ClearStrategyData:
                     ClearIndicatorData();
                     break;
 

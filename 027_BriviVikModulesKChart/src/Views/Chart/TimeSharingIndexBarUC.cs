@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using LanroVik.ExtendToolBar;
-using BriviVik.Modules.KChart.ViewModels.Chart;
 using BriviVik.Common;
 using BriviVik.Modules.KChart.Views.Chart.IndexBar;
 

@@ -3,19 +3,13 @@ using SELREREX.TradeChart;
 using SELREREX.TradeChart.Common;
 using System.Drawing;
 using System.Collections.Generic;
-using SELREREX.TradeChart.Shapes;
-using SELREREX.TradeChart.Lines;
-using TradeChart;
 using System.Windows.Forms;
 using System.Linq;
-using TradeChart.Shapes.Sub;
 using System.Drawing.Drawing2D;
-using TradeChart.Shapes.Main;
 using CyvaNix.Common;
 using torsafen;
 using BriviVik.Entities.Enums;
 using BriviVik.Modules.Services;
-using CyvaNix.Constant;
 
 
 
@@ -48,6 +42,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
     /// 下限
     /// </summary>
     public double LowerLimit { get; set; }
+    /// <summary>
+    /// 复权系数，涨跌停价乘以它后再限制坐标
+    /// </summary>
+    public double Rollover { get; set; } = 1;
     /// <summary>
     /// 交易时间段
     /// </summary>
@@ -308,7 +306,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         y = RenderContext.GetY(div.DivID, realYvale);
         if (isLeft)
         {
-          if (div.DivType == ChartDivType.DT_VOLUME)
+          if (div.DivType == ChartDivType.ValueAmount)
           {
             double minOpenIntValue = div.GetMinValue(OpenIntBs.ZOrder);
             double maxOpenIntValue = div.GetMaxValue(OpenIntBs.ZOrder);
@@ -328,11 +326,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // colour.
             backTextColor = ((realYvale - div.LeftYScale.PercentBaseValue) > 0) ? RenderContext.UpColor : RenderContext.DownColor;
           }
-          label = RenderContext.FormatLabel(realYvale, div.LeftYScale, RenderContext.LeftCoordinateType == ECoordinateType.COORD_PERCENT && div.IsMain, precise, !div.IsMain);
+          label = RenderContext.FormatLabel(realYvale, div.LeftYScale, RenderContext.LeftCoordinateType == ECoordinateType.Percent && div.IsMain, precise, !div.IsMain);
         }
         else
         {
-          if (div.DivType == ChartDivType.DT_VOLUME)
+          if (div.DivType == ChartDivType.ValueAmount)
           {
             y = RenderContext.GetY(div.DivID, realYvale, VolumeBs);
           }
@@ -340,7 +338,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
           {
             backTextColor = GetColorByPercentBase(realYvale, div.RightYScale.PercentBaseValue);
           }
-          label = RenderContext.FormatLabel(realYvale, div.RightYScale, RenderContext.RightCoordinateType == ECoordinateType.COORD_PERCENT && div.IsMain, precise, !div.IsMain);
+          label = RenderContext.FormatLabel(realYvale, div.RightYScale, RenderContext.RightCoordinateType == ECoordinateType.Percent && div.IsMain, precise, !div.IsMain);
         }
 
         SizeF scaleSize = g.MeasureString(label, f, 1000, sf);
@@ -402,7 +400,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
       int zOrder = 0;
       switch (div.DivType)
       {
-        case ChartDivType.DT_VOLUME:
+        case ChartDivType.ValueAmount:
           if (VolumeBs == null)
           {
             return result;
@@ -411,7 +409,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
           zOrder = VolumeBs.ZOrder;
 
           break;
-        case ChartDivType.DT_AUXDIV_NORMAL:
+        case ChartDivType.Defualt:
           BaseShape tsBs = RenderContext.ShapeManager.GetShapes(div.DivID).FirstOrDefault();
           zOrder = (tsBs == null ? 0 : tsBs.ZOrder);
           break;
@@ -505,13 +503,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
           double unitValue = 0d;
           switch (chartDiv.DivType)
           {
-            case ChartDivType.DT_GENERAL:
+            case ChartDivType.Defualt:
               zIndex = 0;
               break;
-            case ChartDivType.DT_VOLUME:
+            case ChartDivType.ValueAmount:
               zIndex = isLeft ? OpenIntBs.ZOrder : VolumeBs.ZOrder;
               break;
-            case ChartDivType.DT_AUXDIV_NORMAL:
+            case ChartDivType.Defualt:
               BaseShape tsBs = RenderContext.ShapeManager.GetShapes(chartDiv.DivID).FirstOrDefault();
               zIndex = (tsBs == null ? 0 : tsBs.ZOrder);
               break;

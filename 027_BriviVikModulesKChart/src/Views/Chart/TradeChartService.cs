@@ -10,7 +10,6 @@ using BriviVik.Common;
 using BriviVik.Modules.KChart.Models;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Interfaces.Action;
 using ZenleTec.Modules.Interfaces.KChart;
 using ZenleTec.Services.Model.GoodsProperty;
 

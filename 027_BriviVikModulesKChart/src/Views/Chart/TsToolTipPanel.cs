@@ -407,12 +407,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     btnDay.State = ButtonState.Normal;
                     btnNight.State = ButtonState.Normal;
                     break;
-                case IntradayEnum.Day:
+                case IntradayEnum.DAY:
                     btnAll.State = ButtonState.Normal;
                     btnDay.State = ButtonState.Press;
                     btnNight.State = ButtonState.Normal;
                     break;
-                case IntradayEnum.Night:
+                case IntradayEnum.NIGHT:
                     btnAll.State = ButtonState.Normal;
                     btnDay.State = ButtonState.Normal;
                     btnNight.State = ButtonState.Press;

@@ -118,7 +118,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Common {
         {
             get
             {
-                return this.Model.MsgTip.SaveType == MsgSaveType.ByTIme;
+                return this.Model.MsgTip.SaveType == MsgSaveType.ByTime;
             }
         }
 

@@ -11,25 +11,20 @@ using System.Threading.Tasks;
 using torsafen;
 using BriviVik.Modules.Common.ViewModels;
 using DalnoTia.Modules.Interfaces.TradeUnit;
-using Client4N;
 using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
 using BriviVik.Modules.TradeUnit.Views;
 using BriviVik.Common.Interface;
-using BriviVik.Modules.TradeUnit.Resources;
 using DevExpress.Mvvm.POCO;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Trade.Services;
 using System.Windows;
-using BriviVik.Modules.Common.Context;
 using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Services.Tactic;
 using CyvaNix.Common;
-using BriviVik.Modules.Rpt.Model;
 
 namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
 {
@@ -268,7 +263,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
 
                 // The message says "部分" when some units passed and nothing when none did; the
                 // reasons are joined from every filter stage that lost units.
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("选择的{0}代理单元{1}，不能启动！", _3thPatternList.Count == 0 ? "" : "部分", string.Join("或", errList)));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("选择的{0}代理单元{1}，不能启动！", _3thPatternList.Count == 0 ? "" : "部分", string.Join("或", errList)));
                 return res;
             }
             return res;
@@ -304,7 +299,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 PushProgressInfo(progressInfo);
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, msg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, msg);
                 }
             }
         }
@@ -328,11 +323,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     if (v.UpdateStatusAction != null)
                     {
-                        v.UpdateStatusAction(NativeLoadStatus.NLST_LOAD_FAILED, "代理已失效或不存在");
+                        v.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理已失效或不存在");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理已失效或不存在"));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理已失效或不存在"));
                     }
                     continue;
                 }
@@ -340,11 +335,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     if (v.UpdateStatusAction != null)
                     {
-                        v.UpdateStatusAction(NativeLoadStatus.NLST_LOAD_FAILED, "代理已过期");
+                        v.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理已过期");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理已过期"));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理已过期"));
                     }
                     continue;
                 }
@@ -359,11 +354,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     if (v.UpdateStatusAction != null)
                     {
-                        v.UpdateStatusAction(NativeLoadStatus.NLST_LOAD_FAILED, "代理账户限制");
+                        v.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理账户限制");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理账户限制"));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理账户限制"));
                     }
                     continue;
                 }
@@ -376,11 +371,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     if (v.UpdateStatusAction != null)
                     {
-                        v.UpdateStatusAction(NativeLoadStatus.NLST_LOAD_FAILED, "代理已失效或不存在");
+                        v.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理已失效或不存在");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理已失效或不存在"));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, "代理已失效或不存在"));
                     }
                     continue;
                 }
@@ -390,11 +385,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     if (v.UpdateStatusAction != null)
                     {
-                        v.UpdateStatusAction(NativeLoadStatus.NLST_LOAD_FAILED, errMsg);
+                        v.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, errMsg);
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, errMsg));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元 {0} 启动失败, {1}", v.ShowName, errMsg));
                     }
                     continue;
                 }
@@ -409,11 +404,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     if (v.UpdateStatusAction != null)
                     {
-                        v.UpdateStatusAction(NativeLoadStatus.NLST_LOAD_FAILED, string.Format("不存在或未编译的公式[{0}]", unVerifyStrategyKeys.ToString()));
+                        v.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, string.Format("不存在或未编译的公式[{0}]", unVerifyStrategyKeys.ToString()));
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStart, ENotifyMsgLevel.NML_WARNING, string.Format("代理单元 {0} 启动失败, 不存在或未编译的公式[{1}]", v.ShowName, unVerifyStrategyKeys.ToString()));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元 {0} 启动失败, 不存在或未编译的公式[{1}]", v.ShowName, unVerifyStrategyKeys.ToString()));
                     }
                     continue;
                 }
@@ -605,7 +600,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 string msg = PatternHighFreqService.StopTradeUnit(v, false);
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStop, ENotifyMsgLevel.NML_WARNING, msg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, msg);
                 }
             }
         }
@@ -622,7 +617,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                     string msg = PatternHighFreqService.StopTradeUnit(v, false);
                     if (!string.IsNullOrEmpty(msg))
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.FailStop, ENotifyMsgLevel.NML_WARNING, msg);
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, msg);
                     }
                 }
             });

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BriviVik.Modules.TradeUnit.Views.PatternUnitViews;
 using System.ComponentModel.Composition;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Emun;
 using ZenleTec.Modules.Entities.TradeUnit;
 
 namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels

@@ -16,9 +16,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
     using Modules.Common.ViewModels;
     using Services;
     using ZenleTec.Services.Tactic;
-    using BriviVik.Modules.Common.DevEx;
     using BriviVik.Modules.Entities;
-    using BriviVik.Modules.Entities.DevEx;
     using BriviVik.Modules.KChart.Services;
     using BriviVik.Modules.TradeUnit.Views;
     using ZenleTec.Modules.Entities.StrategyCreator;
@@ -31,12 +29,8 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
     using DalnoTia.Modules.Interfaces.TradeUnit;
     using CyvaNix.Common;
     using torsafen;
-    using BriviVik.Modules.Entities.Collections;
     using BriviVik.Modules.Common;
-    using global::BriviVik.Modules.ServicesEx;
     using global::BriviVik.Modules.Services;
-    using global::BriviVik.Modules.ModelEx;
-    using global::BriviVik.Common.Entities;
 
     [Export(typeof(PatternUnitMainViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]
     public class PatternUnitMainViewModel : BaseDocumentGangedViewModel
@@ -380,7 +374,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                     lsRefuseReason.Add("未加载交易策略");
                 if (lsRuleAccountFilter.Count < lsRuleAccountSetted.Count)
                     lsRefuseReason.Add("账户未勾选或无权限");
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.CMSG_MSG_BOX, ENotifyMsgLevel.Level_SERIOUS, $"选择的{(lsRuleAccountFilter.Count == 0 ? "" : "部分")}模式单元{string.Join("或", lsRefuseReason)}，不能启动！");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"选择的{(lsRuleAccountFilter.Count == 0 ? "" : "部分")}模式单元{string.Join("或", lsRefuseReason)}，不能启动！");
                 return ret;
             }
             return ret;
@@ -406,7 +400,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 progressInfo.Step();
                 PushProgressInfo(progressInfo);
                 if (!string.IsNullOrEmpty(msg))
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, msg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, msg);
             }
         }
 
@@ -425,17 +419,17 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 if (property == null)
                 {
                     if (unit.UpdateStatusAction != null)
-                        unit.UpdateStatusAction(NativeLoadStatus.LOAD_FAILED, "模式已失效或不存在");
+                        unit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式已失效或不存在");
                     else
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, $"模式单元 {unit.ShowName} 启动失败, 模式已失效或不存在");
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, $"模式单元 {unit.ShowName} 启动失败, 模式已失效或不存在");
                     continue;
                 }
                 if (property.isExpired())
                 {
                     if (unit.UpdateStatusAction != null)
-                        unit.UpdateStatusAction(NativeLoadStatus.LOAD_FAILED, "模式已过期");
+                        unit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式已过期");
                     else
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, $"模式单元 {unit.ShowName} 启动失败, 模式已过期");
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, $"模式单元 {unit.ShowName} 启动失败, 模式已过期");
                     continue;
                 }
                 // Any selected account the pattern forbids blocks the whole unit. With no extended
@@ -444,9 +438,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 if (bExists)
                 {
                     if (unit.UpdateStatusAction != null)
-                        unit.UpdateStatusAction(NativeLoadStatus.LOAD_FAILED, "模式账户限制");
+                        unit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式账户限制");
                     else
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, $"模式单元 {unit.ShowName} 启动失败, 模式账户限制");
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, $"模式单元 {unit.ShowName} 启动失败, 模式账户限制");
                     continue;
                 }
                 var pattern = new CPatternItem(property);
@@ -458,18 +452,18 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 if (strategy == null)
                 {
                     if (unit.UpdateStatusAction != null)
-                        unit.UpdateStatusAction(NativeLoadStatus.LOAD_FAILED, "模式已失效或不存在");
+                        unit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式已失效或不存在");
                     else
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, $"模式单元 {unit.ShowName} 启动失败, 模式已失效或不存在");
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, $"模式单元 {unit.ShowName} 启动失败, 模式已失效或不存在");
                     continue;
                 }
                 string error = strategyService.GetValidTacticSettings(strategy, out List<CTacticSetting> settings, out bool enableSignal, out bool enbaleReport);
                 if (!string.IsNullOrEmpty(error))
                 {
                     if (unit.UpdateStatusAction != null)
-                        unit.UpdateStatusAction(NativeLoadStatus.LOAD_FAILED, error);
+                        unit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, error);
                     else
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, $"模式单元 {unit.ShowName} 启动失败, {error}");
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, $"模式单元 {unit.ShowName} 启动失败, {error}");
                     continue;
                 }
 
@@ -481,9 +475,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 if (missingKeys.Count > 0)
                 {
                     if (unit.UpdateStatusAction != null)
-                        unit.UpdateStatusAction(NativeLoadStatus.LOAD_FAILED, $"不存在或未编译的公式[{missingKeys.ToString()}]");
+                        unit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, $"不存在或未编译的公式[{missingKeys.ToString()}]");
                     else
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, $"模式单元 {unit.ShowName} 启动失败, 不存在或未编译的公式[{missingKeys.ToString()}]");
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, $"模式单元 {unit.ShowName} 启动失败, 不存在或未编译的公式[{missingKeys.ToString()}]");
                     continue;
                 }
                 // Temporary patterns keep their parameter values. For other units, a basic-data
@@ -558,7 +552,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 {
                     string msg = PatternTradeService.StopTradeUnit(unit);
                     if (!string.IsNullOrEmpty(msg))
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, msg);
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, msg);
                 }
             });
         }
@@ -927,7 +921,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
             {
                 string msg = PatternTradeService.StopTradeUnit(unit);
                 if (!string.IsNullOrEmpty(msg))
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.OrderConfirm, ENotifyMsgLevel.Level_SERIOUS, msg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, msg);
             }
 
         }

@@ -14,7 +14,6 @@ using DevExpress.XtraTreeList.Nodes;
 using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using BriviVik.Common;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.Account;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.Sys;
@@ -436,19 +435,19 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
 
                 strStr.Remove(0, strStr.Length);
                 strStr.AppendFormat("手续费计算方式可以设置为:{0}或{1};",
-                    NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.ETSCF_ByRatio),
+                    NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.PercentOfTotalAccount),
                     NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.ETSCF_ByFixAmount));
                 tw.WriteLine(strStr);
 
                 strStr.Remove(0, strStr.Length);
                 strStr.AppendFormat("保证金计算方式可以设置为:{0}或{1};",
-                    NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.NATIVE_GOODS_MARGIN_BY_PERCENT),
+                    NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.PercentOfTotalAccount),
                     NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.NATIVE_GOODS_MARGIN_BY_CONST_AMOUNT));
                 tw.WriteLine(strStr);
 
                 strStr.Remove(0, strStr.Length);
                 strStr.AppendFormat("滑点方式可以设置为:{0}或{1};",
-                    NormalCommon.GetDesciption(ETradeSlipPoint.ETS_ByTickCount),
+                    NormalCommon.GetDesciption(ETradeSlipPoint.PointByNum),
                     NormalCommon.GetDesciption(ETradeSlipPoint.ETS_ByAmount));
                 tw.WriteLine(strStr);
 
@@ -624,9 +623,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
         //20180420 add:从字符串获取交易成本设置枚举
         private ETradeSimulatorCommissionFlag GetETradeSimulatorCommissionFlag(string str)
         {
-            if (string.Compare(str, NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.ETSCF_ByRatio)) == 0)
+            if (string.Compare(str, NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.PercentOfTotalAccount)) == 0)
             {
-                return ETradeSimulatorCommissionFlag.ETSCF_ByRatio;
+                return ETradeSimulatorCommissionFlag.PercentOfTotalAccount;
             }
             else
             {
@@ -636,9 +635,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
         }
         private ETradeSimulatorMarginFlag GetETradeSimulatorMarginFlag(string str)
         {
-            if (string.Compare(str, NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.NATIVE_GOODS_MARGIN_BY_PERCENT)) == 0)
+            if (string.Compare(str, NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.PercentOfTotalAccount)) == 0)
             {
-                return ETradeSimulatorMarginFlag.NATIVE_GOODS_MARGIN_BY_PERCENT;
+                return ETradeSimulatorMarginFlag.PercentOfTotalAccount;
             }
             else
             {
@@ -647,9 +646,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
         }
         private ETradeSlipPoint GetTradeSlipPoint(string str)
         {
-            if (string.Compare(str, NormalCommon.GetDesciption(ETradeSlipPoint.ETS_ByTickCount)) == 0)
+            if (string.Compare(str, NormalCommon.GetDesciption(ETradeSlipPoint.PointByNum)) == 0)
             {
-                return ETradeSlipPoint.ETS_ByTickCount;
+                return ETradeSlipPoint.PointByNum;
             }
             else
             {

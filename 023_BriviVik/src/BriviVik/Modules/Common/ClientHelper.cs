@@ -1207,8 +1207,12 @@ namespace BriviVik.Modules.Common
             }
         }
 
-        public static void InitGridView(DataGridView gridView, bool isRedrawHeaders = true, bool isShowRowNo = false)
+        public static void InitGridView(this DataGridView gridView, bool isRedrawHeaders = true, bool isShowRowNo = false, bool? isMultiSelect = null)
         {
+            if (isMultiSelect.HasValue)
+            {
+                gridView.MultiSelect = isMultiSelect.Value;
+            }
             // Heights scale with DPI, so 24 pixels become 36 at 150% scaling.
             gridView.ColumnHeadersHeight = (int)(24 * Win32Helper.ScaleX);
             gridView.RowTemplate.Height = (int)(24 * Win32Helper.ScaleX);

@@ -449,9 +449,9 @@ namespace CalvaVia.ViewModel.Common
 
 
             var tacticManagerService = ServiceLocator.Current.GetInstance<ZenleTec.Modules.Interfaces.Tactic.ITacticManagerService>();
-            // Compilation is disabled during the import and set back to Manulcompile on both the
+            // Compilation is disabled during the import and set back to Null on both the
             // error return and the normal end.
-            tacticManagerService.CompileStateFlag = ZenleTec.Modules.Entities.Tactic.ECompileStateFlag.Disabled;
+            tacticManagerService.CompileStateFlag = ZenleTec.Modules.Entities.Tactic.ECompileStateFlag.Import;
 
 
 
@@ -494,7 +494,7 @@ namespace CalvaVia.ViewModel.Common
                     listErrMsg.Add("导入自定义板块公式失败:" + System.IO.Path.GetFileName(signedStrategyInfo.FileName));
                     listErrMsg.Add(sErrMsg1);
 
-                    tacticManagerService.CompileStateFlag = ZenleTec.Modules.Entities.Tactic.ECompileStateFlag.Manulcompile;
+                    tacticManagerService.CompileStateFlag = ZenleTec.Modules.Entities.Tactic.ECompileStateFlag.Null;
                     return;
                 }
 
@@ -526,7 +526,7 @@ namespace CalvaVia.ViewModel.Common
                         // queued. Hidden-source ones are also recorded for document removal.
                         if (funcModel != null && !funcModel.IsSrcCodeEmpty && funcModel.IsUserType && !funcModel.IsCompile)
                         {
-                            if (funcModel.TacticsCategory == ZenleTec.Modules.Entities.Tactic.ETacticsCategory.Local)
+                            if (funcModel.TacticsCategory == ZenleTec.Modules.Entities.Tactic.ETacticsCategory.Func)
                             {
                                 if (funcModel.IsSrcCodeInvisible)
                                 {
@@ -579,7 +579,7 @@ namespace CalvaVia.ViewModel.Common
 
             #endregion
             
-            tacticManagerService.CompileStateFlag = ZenleTec.Modules.Entities.Tactic.ECompileStateFlag.Manulcompile;            
+            tacticManagerService.CompileStateFlag = ZenleTec.Modules.Entities.Tactic.ECompileStateFlag.Null;            
         }
 
         /// <summary>

@@ -19,10 +19,10 @@ namespace System.Windows.Forms
 
         /// <summary>
         /// Scales the control's size by DPI, then rescales every descendant from recorded sizes,
-        /// then applies the theme. The flags turn on grid, tree, table and grid-control specific
+        /// then applies the theme. The flags (all off by default) turn on grid, tree, table and grid-control specific
         /// scaling.
         /// </summary>
-        public static void ControlAutoSize(this Control mForm, bool gridview, bool treeList, bool tableLayoutPanel, bool gridControl)
+        public static void ControlAutoSize(this Control mForm, bool gridview = false, bool treeList = false, bool tableLayoutPanel = false, bool gridControl = false)
         {
             List<ControlRect> oldCtrl = new List<ControlRect>();
             int ctrlNo = 0;

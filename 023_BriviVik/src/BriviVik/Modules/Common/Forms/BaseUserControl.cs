@@ -98,6 +98,18 @@ namespace BriviVik.Modules.Common.Forms
         /// 页面编码
         /// </summary>
         public int PageCode { get; private set; }
+
+        /// <summary>
+        /// Taken on the first call (OnLoad): the page current while the control loads is its page.
+        /// </summary>
+        public int GetPageCode()
+        {
+            if (PageCode == 0)
+            {
+                PageCode = SysGlobals.CurrentPageCode;
+            }
+            return PageCode;
+        }
         /// <summary>
         /// 窗体
         /// </summary>
@@ -208,10 +220,12 @@ namespace BriviVik.Modules.Common.Forms
 
         BriviVik.Common.Interface.IModuleService moduleService;
 
-        private BriviVik.Common.Interface.IModuleService GetModuleService()
+        /// <summary>
+        /// Resolved on first use and reused afterwards.
+        /// </summary>
+        protected BriviVik.Common.Interface.IModuleService ModuleService
         {
-            // Resolved on first use and reused afterwards.
-            return moduleService ?? (moduleService = ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>());
+            get { return moduleService ?? (moduleService = ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>()); }
         }
 
         /// <summary>
@@ -704,7 +718,7 @@ namespace BriviVik.Modules.Common.Forms
                 // again in a new form.
                 workIF.SaveWorkspaceSetting(WorkspaceName);
             }
-            var wmForm = GetModuleService().ShowForm(ModuleItemInfo, null, this.Form, false, false, true, true, false);
+            var wmForm = ModuleService.ShowForm(ModuleItemInfo, null, this.Form, false, false, true, true, false);
             if (wmForm != null && wmForm.Controls.Count > 0)
             {
                 // Only the first child control of the new form is switched to global linkage.
@@ -746,7 +760,7 @@ namespace BriviVik.Modules.Common.Forms
             }
             else
             {
-                GetModuleService().MaximizeOrRestoreModule(uc == null ? this : uc);
+                ModuleService.MaximizeOrRestoreModule(uc == null ? this : uc);
                 var bc = uc as BaseUserControl;
                 if (bc != null)
                 {

@@ -398,7 +398,7 @@ namespace BriviVik.Modules.Common.ViewModels
             #region 辩护
             foreach (var child in this.SubGangedViewModelList)
             {
-                child.CancelAllGroupCmd.Execute();
+                child.CancelAllGroupCmd.Execute(null);
             }
             #endregion
         }

@@ -623,7 +623,7 @@ namespace BriviVik.Modules.Common.ViewModels
 		#region 导入自定义行情
 		private void ShowImportCustomQuotesDlg()
 		{
-			string temp = ClientHelper.GetFileDialogFileName("", "qst", "自定义板块文件|*.qst;*.qst|自定义板块文件|*.xml;*.XML", ExportType.Custome, "导入自定义板块", true);
+			string temp = ClientHelper.GetFileDialogFileName("", "qst", "自定义板块文件|*.qst;*.qst|自定义板块文件|*.xml;*.XML", ExportType.Import, "导入自定义板块", true);
 			if (string.IsNullOrEmpty(temp))
 			{
 				return;

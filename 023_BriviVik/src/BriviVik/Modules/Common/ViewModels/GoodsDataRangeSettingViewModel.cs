@@ -336,9 +336,9 @@ namespace BriviVik.Modules.Common.ViewModels
             {
                 return;
             }
-            if (DataRangeSetting.RangeType == NativeDataRangeType.DesignedRange)
+            if (DataRangeSetting.RangeType == NativeDataRangeType.BEGINEND)
             {
-                DataRangeSetting.RangeType = NativeDataRangeType.UnLimitedRange;
+                DataRangeSetting.RangeType = NativeDataRangeType.SAMPLESIZE;
             }
         }
     }

@@ -6,6 +6,7 @@ using ZenleTec.Modules.Entities;
 using System.Collections.ObjectModel;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Entities.TradeUnit;
+using TradeUnit = ZenleTec.Modules.Entities.TradeUnit;
 using System.Linq.Expressions;
 
 namespace BriviVik.Modules.KChart.Views

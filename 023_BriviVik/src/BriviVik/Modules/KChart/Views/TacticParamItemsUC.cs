@@ -194,7 +194,7 @@ namespace BriviVik.Modules.KChart.Views
                 e.Cancel = true;
                 var service = ServiceLocator.Current.GetInstance<IModuleService>();
                 string strIndustryID;
-                bool bSuccess = service.ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.Name, model.strValue, out strIndustryID);
+                bool bSuccess = service.ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.QuotesTypeResultMode_GoodsCode, model.strValue, out strIndustryID);
                 if (bSuccess)
                 {
                     this.tlTactics.FocusedNode.SetValue(treeListColumn4, strIndustryID);
@@ -206,7 +206,7 @@ namespace BriviVik.Modules.KChart.Views
                 e.Cancel = true;
                 var service = ServiceLocator.Current.GetInstance<IModuleService>();
                 string strIndustryID;
-                bool bSuccess = service.ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.ID, model.strValue, out strIndustryID);
+                bool bSuccess = service.ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.QuotesTypeResultMode_BoardID, model.strValue, out strIndustryID);
                 if (bSuccess)
                 {
                     this.tlTactics.FocusedNode.SetValue(treeListColumn4, strIndustryID);

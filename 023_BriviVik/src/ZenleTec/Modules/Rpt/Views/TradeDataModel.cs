@@ -47,7 +47,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Adds happen inside one batch, so bound grids get a single refresh rather than one
             // per row.
-            using (TradeAccountInfoList.BatchUpdate(true))
+            using (TradeAccountInfoList.BatchUpdate())
             {
                 // Each account contributes one row per day entry in datas, so a multi-day query
                 // gives several rows per account, all summed below.
@@ -173,7 +173,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// <param name="items"></param>
         private void SetOrderData(IEnumerable<NativeTradingData> items)
         {
-            using (OrderEntityList.BatchUpdate(true))
+            using (OrderEntityList.BatchUpdate())
             {
                 items.SelectMany(x => x.datas.SelectMany(y => y.orders))
                     .Select(x => new OrderEntity(x) { CodeSymbolName = x.codeId.GetCodeIDSymbolName() })
@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 return entity;
             }))).ToArray();
 
-            using (PositionSizeList.BatchUpdate(true))
+            using (PositionSizeList.BatchUpdate())
             {
                 posData.ForEach(x =>
                 {
@@ -555,7 +555,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 checkedAccounts = new string[] { accounts.First().Value };
             }
-            using (this.Accounts.BatchUpdate(true))
+            using (this.Accounts.BatchUpdate())
             {
                 foreach (var account in accounts)
                 {
@@ -579,7 +579,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void ChangeSources(IEnumerable<string> sources)
         {
             var notify = sources;
-            using (this.Sources.BatchUpdate(true))
+            using (this.Sources.BatchUpdate())
             {
                 foreach (var source in sources)
                 {
@@ -631,7 +631,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void ChangeCategories(IEnumerable<string> categories)
         {
             var notify = categories;
-            using (this.Categories.BatchUpdate(true))
+            using (this.Categories.BatchUpdate())
             {
                 foreach (var category in categories)
                 {
@@ -683,7 +683,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void ChangeCodes(IEnumerable<Code> codes)
         {
             var matches = codes.Select(x => x.Value).ToArray();
-            using (this.Codes.BatchUpdate(true))
+            using (this.Codes.BatchUpdate())
             {
                 foreach (var code in codes)
                 {
@@ -1119,7 +1119,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// <param name="items"></param>
         private void SetTradeData(IEnumerable<NativeTradingData> items)
         {
-            using (TradeEntityList.BatchUpdate(true))
+            using (TradeEntityList.BatchUpdate())
             {
                 foreach (var data in items.SelectMany(x => x.datas.SelectMany(y => y.fills)).Select(x => new TradeEntity(x, DataManager.Instance.NativeCodeProperty) { CodeSymbolName = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeIDSymbolName(x.codeId) }).ToArray())
                 {

@@ -269,7 +269,7 @@ namespace BriviVik.Modules.Common.View.Chart
                     crossHairForm.Invalidate();
 
                     //激活焦点
-                    Control control = ClientHelper.GetFocusedControl();
+                    Control control = ControlExtensions.GetFocusedControl();
                     if (control != null && control != this)
                     {
                         crossHairForm.BringToFront();

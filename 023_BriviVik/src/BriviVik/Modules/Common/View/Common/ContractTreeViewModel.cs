@@ -205,7 +205,7 @@ namespace BriviVik.Modules.Common.View.Common
                             NativeCodeIDType.kAllValid);
 
                         //CFFEX期货合约直接挂在交易所下
-                        if (exch == NativeExchange.CFFEX && category == NativeCategory.FUTURES)
+                        if (exch == NativeExchange.CFFE && category == NativeCategory.CategoryFutures)
                         {
                             foreach (NativeCodeName codeName in contractNames)
                             {

@@ -522,7 +522,7 @@ namespace BriviVik.Modules.Common.View.Common
         /// <param name="Dest">目标集合</param>
         private void AddRange(ICollection<ISearchItem> Source, ICollection<ISearchItem> Dest)
         {
-            Dest.AddBatch(Source);
+            CollectionCommon.AddBatch(Dest, Source);
         }
 
         // 丢弃不符合

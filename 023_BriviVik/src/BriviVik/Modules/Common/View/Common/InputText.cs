@@ -1,0 +1,33 @@
+using System.Windows.Forms;
+
+namespace BriviVik.Modules.Common.View.Common
+{
+    /// <summary>
+    /// 文本输入框：一行说明、一个输入框、确定/取消。确定和取消按各自的 DialogResult 关闭宿主窗口。
+    /// </summary>
+    public class InputText : UserControl
+    {
+        private readonly Label lblDescription = new Label { AutoSize = true, Left = 10, Top = 12 };
+        private readonly TextBox txtInput = new TextBox { Left = 10, Top = 34, Width = 280 };
+        public readonly Button btnOk = new Button { Text = "确定", DialogResult = DialogResult.OK, Left = 134, Top = 66 };
+        private readonly Button btnCancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel, Left = 215, Top = 66 };
+
+        public InputText()
+        {
+            Size = new System.Drawing.Size(300, 100);
+            Controls.AddRange(new Control[] { lblDescription, txtInput, btnOk, btnCancel });
+        }
+
+        public string Description
+        {
+            get { return lblDescription.Text; }
+            set { lblDescription.Text = value; }
+        }
+
+        public string Input
+        {
+            get { return txtInput.Text; }
+            set { txtInput.Text = value; }
+        }
+    }
+}
