@@ -1084,7 +1084,7 @@ namespace BriviVik.Common
                 // compares the close with itself.
                 item.BenchmarkPrice = tick.PreClosePrice;
                 item.Code = cpe.StrRelativeCode;
-                item.Exch = cpe.Exch;
+                item.Exch = CNativeEnumConvert.NameToNativeExchange(cpe.Exch);
                 item.PreClosePrice = tick.PreClosePrice;
                 item.CustomField1 = tick.CustomField1;
                 item.UpdateDifference();
@@ -1115,7 +1115,7 @@ namespace BriviVik.Common
                 item.SymbolName = cpe.StrSymbolName;
                 item.BenchmarkPrice = tick.PreClosePrice;
                 item.Code = cpe.Code;
-                item.Exch = cpe.Exch;
+                item.Exch = CNativeEnumConvert.NameToNativeExchange(cpe.Exch);
                 item.PreClosePrice = tick.PreClosePrice;
                 item.CustomField1 = tick.CustomField1;
                 item.UpdateDifference();

@@ -115,7 +115,7 @@ namespace BriviVik.Common
                     setting.DataRange.NValue = 12;
                     break;
             }
-            setting.DataRange.RangeType = cs.RangeType;
+            setting.DataRange.RangeType = (NativeDataRangeType)cs.RangeType;
 
             setting.SampleValue = cs.SampleNum;
             // SinceTimeType is one step ahead of ERangeUnit, so a result of zero or below leaves
@@ -208,7 +208,7 @@ namespace BriviVik.Common
             }
             if (flag.HasFlag(EDataRangeCopyFlag.Range))
             {
-                dest.RangeType = src.DataRange.RangeType;
+                dest.RangeType = (RangeType)src.DataRange.RangeType;
                 dest.SampleNum = (int)src.SampleValue;
                 dest.SinceTime = (int)src.SampleUnitValue;
                 // This shift reverses the minus one used when converting, so unit 2 becomes

@@ -36,7 +36,7 @@ namespace BriviVik.Common
 
         public const eAppInstanceType AppInstanceType = eAppInstanceType.PC;
 
-        internal static BrokerType BrokerType = BrokerType.default_version;
+        internal static BrokerType BrokerType = BrokerType.Default;
         public static IBrokerInfo BrokerInfo = new BrokerInfo();
 
         static ImageConsts()

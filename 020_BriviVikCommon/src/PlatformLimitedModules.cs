@@ -24,8 +24,8 @@ namespace BriviVik.Common
         /// </summary>
         public static readonly IReadOnlyDictionary<BrokerType, IEnumerable<ModuleItem>> ExtraAllowedModules = new ReadOnlyDictionary<BrokerType, IEnumerable<ModuleItem>>(new Dictionary<BrokerType, IEnumerable<ModuleItem>>
         {
-            {BrokerType.JalsaNex, new[] {ModuleItemConstant.HandicapPlaceOrder, ModuleItemConstant.BatchOrder}},
-            {BrokerType.BenefitBroker, new[] {ModuleItemConstant.HandicapPlaceOrder, ModuleItemConstant.BatchOrder}},
+            // Entries for the brokers JalsaNex and BenefitBroker were dropped: BrokerType has no such members, and
+            // ImageConsts.BrokerType is always Default, so their entries could never match.
         });
 
         #endregion
@@ -37,56 +37,8 @@ namespace BriviVik.Common
         /// </summary>
         private static readonly IReadOnlyDictionary<BrokerType, IEnumerable<ModuleItem>> limitedModules = new ReadOnlyDictionary<BrokerType, IEnumerable<ModuleItem>>(new Dictionary<BrokerType, IEnumerable<ModuleItem>>
         {
-            {BrokerType.JalsaNex, new[] {ModuleItemConstant.RiskControlPlaceOrder,
-             ModuleItemConstant.BatchOptimizeView,
-             ModuleItemConstant.PositionMonitorView,
-             ModuleItemConstant.FmAlgorithmTradeCenter,
-             ModuleItemConstant.TradeAssistantView,
-             ModuleItemConstant.RTimeChart,
-             ModuleItemConstant.TacticMonitorView,
-             ModuleItemConstant.MonitoresView,
-             ModuleItemConstant.TradeSummaryRptView,
-             ModuleItemConstant.TradeAssistantViewPage,
-             ModuleItemConstant.BatchOptimizePage,
-             ModuleItemConstant.ScreenGoodsView,
-             ModuleItemConstant.ScreenGoodsPage,
-             ModuleItemConstant.StrategyResearchView,
-             ModuleItemConstant.StrategyResearchPage,
-             ModuleItemConstant.PositionMonitorViewPage,
-             ModuleItemConstant.TacticMonitorViewPage,
-             ModuleItemConstant.MonitoresViewPage,
-             ModuleItemConstant.QuantReadTapeView,
-             ModuleItemConstant.QuantReadTapeViewPage,
-             ModuleItemConstant.AlgorithmTradePage,
-             ModuleItemConstant.SlidingOptimizeResulView,
-             ModuleItemConstant.TradeUnitTimeApplyHistoryView,
-             ModuleItemConstant.OptimizeResultView,
-             ModuleItemConstant.HandicapDetails,
-             ModuleItemConstant.TradeUnitView,
-             ModuleItemConstant.BlankChart,ModuleItemConstant.AdjustPositionByCodeIDPlaceOrder,ModuleItemConstant.AdjustPositionByAccPlaceOrder} },
-            {BrokerType.BenefitBroker, new[] {ModuleItemConstant.RiskControlPlaceOrder,
-                                              ModuleItemConstant.BatchOptimizeView,
-                                              ModuleItemConstant.PositionMonitorView,
-                                              ModuleItemConstant.FmAlgorithmTradeCenter,
-                                              ModuleItemConstant.TradeAssistantView,
-                                              ModuleItemConstant.RTimeChart,
-                                              ModuleItemConstant.TacticMonitorView,
-                                              ModuleItemConstant.MonitoresView,
-                                              ModuleItemConstant.TradeSummaryRptView,
-                                              ModuleItemConstant.TradeAssistantViewPage,
-                                              ModuleItemConstant.BatchOptimizePage,
-                                              ModuleItemConstant.PositionMonitorViewPage,
-                                              ModuleItemConstant.TacticMonitorViewPage,
-                                              ModuleItemConstant.MonitoresViewPage,
-                                              ModuleItemConstant.QuantReadTapeView,
-                                              ModuleItemConstant.QuantReadTapeViewPage,
-                                              ModuleItemConstant.AlgorithmTradePage,
-                                              ModuleItemConstant.SlidingOptimizeResulView,
-                                              ModuleItemConstant.TradeUnitTimeApplyHistoryView,
-                                              ModuleItemConstant.OptimizeResultView,
-                                              ModuleItemConstant.HandicapDetails,
-                                              ModuleItemConstant.TradeUnitView,
-                                              ModuleItemConstant.BlankChart,ModuleItemConstant.AdjustPositionByCodeIDPlaceOrder,ModuleItemConstant.AdjustPositionByAccPlaceOrder} },
+            // Entries for the brokers JalsaNex and BenefitBroker were dropped: BrokerType has no such members, and
+            // ImageConsts.BrokerType is always Default, so their entries could never match.
         });
 
         #endregion

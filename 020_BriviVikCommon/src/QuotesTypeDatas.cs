@@ -251,7 +251,7 @@ namespace BriviVik.Common
                 foreach (TickDeepLevelEntity tdeMain in mainTickList)
                 {
                     ContractPropertyEntity contractEntity = tdeMain.GetContractProperty();
-                    foreach (TickDeepLevelEntity tdeMain1 in DataManager.Instance.DataCenter.MarketDataDeepLevelData.TickDics[contractEntity.Exch][contractEntity.Category].Values)
+                    foreach (TickDeepLevelEntity tdeMain1 in DataManager.Instance.DataCenter.MarketDataDeepLevelData.TickDics[CNativeEnumConvert.NameToNativeExchange(contractEntity.Exch)][contractEntity.Category].Values)
                     {
                         if (!tdeMain1.CodeID.Equals(tdeMain.CodeID) && DataManager.Instance.NativeCodeProperty.CanTrade(tdeMain1.CodeID) && !tdeMain1.GetContractProperty().IsTB000 && !tdeMain1.GetContractProperty().IsTB888 && tdeMain1.TurnOver > tdeMain.TurnOver * 1.0 / 3)
                         {

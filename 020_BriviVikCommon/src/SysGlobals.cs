@@ -781,7 +781,7 @@ namespace BriviVik.Common
             // category.
             if (contractProperty.CodeID.IsStockContract())
             {
-                key = CommonHelper.NormalizeCode(contractProperty.Exch, contractProperty.Code);
+                key = CommonHelper.NormalizeCode(CNativeEnumConvert.NameToNativeExchange(contractProperty.Exch), contractProperty.Code);
                 // The benchmark tables load lazily on first lookup; a missing file yields an empty
                 // table, so an unknown key returns 0.
                 if (glStockBenchmarkPriceDic == null) LoadStockBenchmarkPriceSettings();
@@ -790,7 +790,7 @@ namespace BriviVik.Common
             }
             else
             {
-                key = CommonHelper.NormalizeCode(contractProperty.Exch, contractProperty.Category);
+                key = CommonHelper.NormalizeCode(CNativeEnumConvert.NameToNativeExchange(contractProperty.Exch), contractProperty.Category);
                 if (glCodeTypeBenchmarkPriceDic == null) LoadSysBenchmarkPriceSettings();
                 if (glCodeTypeBenchmarkPriceDic.ContainsKey(key))
                     retVal = glCodeTypeBenchmarkPriceDic[key].BenchmarkPrice;

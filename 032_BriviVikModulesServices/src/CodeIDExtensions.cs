@@ -100,6 +100,11 @@ namespace BriviVik.Modules.Services
             return new torsafen.NativeCodeID();
         }
 
+        public static string GetCodeIDSymbolName(this torsafen.NativeCodeID codeId)
+        {
+            return DataManager.Instance.DataCenter.ContractPropertyData.GetCodeIDSymbolName(codeId);
+        }
+
         public static torsafen.NativeCodeID GetCodeID(this string codeExchange)
         {
             return DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID(codeExchange);

@@ -23,6 +23,9 @@ namespace BriviVik.Modules.Services
         public TradeData TradeData { get; } = new TradeData();
         public PositionSizeData PsData { get; } = new PositionSizeData();
         public BankInfoData BankInfoData { get; } = new BankInfoData();
+        public CreditInfoData CreditInfoData { get; } = new CreditInfoData();
+        public FinancingTargetData FinancingTargetData { get; } = new FinancingTargetData();
+        public MarginTargetData MarginTargetData { get; } = new MarginTargetData();
         public TokenEventPasser TokenEventPasser { get; } = new TokenEventPasser();
 
         #region IDepthQuoteDataCenter

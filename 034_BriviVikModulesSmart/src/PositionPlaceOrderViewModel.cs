@@ -51,7 +51,7 @@ namespace BriviVik.Modules.Smart
         /// <summary>
         /// 发单价格类型
         /// </summary>
-        private PlaceOrderPriceType priceType = PlaceOrderPriceType.PriceType9;
+        private PlaceOrderPriceType priceType = PlaceOrderPriceType.OpponentPrice;
 
         public PlaceOrderPriceType PriceType
         {
@@ -163,7 +163,7 @@ namespace BriviVik.Modules.Smart
                 {
                     var TradeAcc = position.GetTradeAccountID();
                     if (!TradeHelper.GetTradeAccPermissionStatus(position.GetTradeAccountID(),
-                        torsafen.NativePrivilegeType.TradeAccPermDef_CommonAlgoTrade))
+                        torsafen.NativePrivilegeType.PTA_ALGOTRADE))
                     {
                         list.Add(TradeAcc.tradeId);
                     }
@@ -171,8 +171,8 @@ namespace BriviVik.Modules.Smart
                 if (list.Count > 0)
                 {
                     ClientMessage.ShowMessage("错误",
-                        torsafen.ENotifyMsgType.MSG_TYPE_DIALOG,
-                        torsafen.ENotifyMsgLevel.MSG_LEVEL_ERROR,
+                        torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        torsafen.ENotifyMsgLevel.Error,
                         string.Format("启用算法交易失败, 以下帐户没有权限: {0}",
                             string.Join(";", list)));
                     return true;
@@ -193,7 +193,7 @@ namespace BriviVik.Modules.Smart
                 {
                     var TradeAcc = position.GetTradeAccountID();
                     if (!TradeHelper.GetTradeAccPermissionStatus(position.GetTradeAccountID(),
-                        torsafen.NativePrivilegeType.TradeAccPermDef_SpecAlgoTrade))
+                        torsafen.NativePrivilegeType.PTA_ALGOTRADE))
                     {
                         list.Add(TradeAcc.tradeId);
                     }
@@ -201,8 +201,8 @@ namespace BriviVik.Modules.Smart
                 if (list.Count > 0)
                 {
                     ClientMessage.ShowMessage("错误",
-                        torsafen.ENotifyMsgType.MSG_TYPE_DIALOG,
-                        torsafen.ENotifyMsgLevel.MSG_LEVEL_ERROR,
+                        torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        torsafen.ENotifyMsgLevel.Error,
                         string.Format("启用算法交易失败, 以下帐户没有权限: {0}",
                             string.Join(";", list)));
                     return true;
@@ -261,7 +261,7 @@ namespace BriviVik.Modules.Smart
             {
                 // The getter also updates the manual-price input visibility, so reading the
                 // property has a side effect.
-                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.PriceType8;
+                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice;
 
                 return selectedPlaceOrderPriceType;
             }
@@ -275,9 +275,9 @@ namespace BriviVik.Modules.Smart
 
                 // Only these three types take a price offset input. All other types show the price
                 // box instead.
-                if (value == PlaceOrderPriceType.PriceType9 ||
-                    value == PlaceOrderPriceType.PriceType3 ||
-                    value == PlaceOrderPriceType.PriceType10)
+                if (value == PlaceOrderPriceType.OpponentPrice ||
+                    value == PlaceOrderPriceType.LastPrice ||
+                    value == PlaceOrderPriceType.RestingPrice)
                 {
                     PoPyVisible = true;
                     PoPriceVisible = false;
@@ -288,8 +288,8 @@ namespace BriviVik.Modules.Smart
                     PoPriceVisible = true;
                 }
 
-                if (value == PlaceOrderPriceType.PriceType11 ||
-                    value == PlaceOrderPriceType.PriceType20 ||
+                if (value == PlaceOrderPriceType.MarketPrice ||
+                    value == PlaceOrderPriceType.OtFutrFiveLevelToCancel ||
                     value == PlaceOrderPriceType.PriceTypeOtherSide3 ||
                     value == PlaceOrderPriceType.PriceTypeOtherSide5 ||
                     value == PlaceOrderPriceType.PriceTypeOtherSide10)
@@ -299,7 +299,7 @@ namespace BriviVik.Modules.Smart
 
                 // At market price there is no offset to apply. GetOpenImplementRule also forces
                 // the offset to 0 for PriceType11.
-                if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.PriceType11)
+                if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.MarketPrice)
                     PriceOffsetEnable = true;
                 else
                     PriceOffsetEnable = false;
@@ -457,7 +457,7 @@ namespace BriviVik.Modules.Smart
             // This goes through the setter, so visibility flags are initialised and AdjustAction
             // runs. SelectedPositionSizes is still null at this point, so only a placeholder row
             // is added.
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.PriceType9;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.OpponentPrice;
         }
 
         #region 初始数据
@@ -529,7 +529,7 @@ namespace BriviVik.Modules.Smart
             // SendAdjustPlaceOrderCmd. Here the window is only closed after an OK result.
             if (IsShowOrderDialog)
             {
-                var ret = view.ShowConfirmPlaceOrder(this, PlaceOrderPane.PaneAdjustment);
+                var ret = view.ShowConfirmPlaceOrder(this, PlaceOrderPane.AccPosition);
                 if (ret == true)
                 {
                     view.HideConfirmPlaceOrder();
@@ -571,7 +571,7 @@ namespace BriviVik.Modules.Smart
                 if (string.Compare(entity.OrderSource, "普通下单") == 0 || string.Compare(entity.OrderSource, "交易师") == 0)
                 {
                     var ret = TradeHelper.GetTradeAccPermissionStatus(entity.PO.tradeAcc,
-                        torsafen.NativePrivilegeType.TradeAccPermDef_OrderForwardOpen);
+                        torsafen.NativePrivilegeType.PTA_POSORDER);
                     if (!ret)
                     {
                         noPermTrdAccountList[entity.PO.tradeAcc] = entity.TradeId;
@@ -581,7 +581,7 @@ namespace BriviVik.Modules.Smart
                 else if (string.Compare(entity.OrderSource, "调仓") == 0)
                 {
                     var ret = TradeHelper.GetTradeAccPermissionStatus(entity.PO.tradeAcc,
-                        torsafen.NativePrivilegeType.TradeAccPermDef_OrderAdjustPosition);
+                        torsafen.NativePrivilegeType.PTA_CONTRACTTRANSFER);
                     if (!ret)
                     {
                         noPermTrdAccountList[entity.PO.tradeAcc] = entity.TradeId;
@@ -594,8 +594,8 @@ namespace BriviVik.Modules.Smart
             if (noPermTrdAccountList.Count > 0)
             {
                 ClientMessage.ShowMessage("提示",
-                    torsafen.ENotifyMsgType.MSG_TYPE_DIALOG,
-                    torsafen.ENotifyMsgLevel.MSG_LEVEL_WARING,
+                    torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    torsafen.ENotifyMsgLevel.Warning,
                     "帐户:" + string.Join(",", noPermTrdAccountList.Values.ToArray()) + "没有权限!");
 
                 return;
@@ -617,8 +617,8 @@ namespace BriviVik.Modules.Smart
                 {
                     canPlaceOrder = false;
                     ClientMessage.ShowMessage("提示", 
-                        torsafen.ENotifyMsgType.MSG_TYPE_DIALOG,
-                        torsafen.ENotifyMsgLevel.MSG_LEVEL_WARING, 
+                        torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        torsafen.ENotifyMsgLevel.Warning, 
                         string.Format("{0}", "下单数量不能为0手"));
                     break;
                 }
@@ -635,8 +635,8 @@ namespace BriviVik.Modules.Smart
                 {
                     canPlaceOrder = false;
                     ClientMessage.ShowMessage("提示", 
-                        torsafen.ENotifyMsgType.MSG_TYPE_DIALOG,
-                        torsafen.ENotifyMsgLevel.MSG_LEVEL_WARING, "请设置品种的算法交易模板");
+                        torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        torsafen.ENotifyMsgLevel.Warning, "请设置品种的算法交易模板");
                 }
             }
 
@@ -696,7 +696,7 @@ namespace BriviVik.Modules.Smart
                 SetOrderPrice(po, this.PriceType);
 
                 var poEntity = new PlaceOrderEntity(po);
-                if (selectedPlaceOrderPriceType == PlaceOrderPriceType.PriceType8)
+                if (selectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
                 {
                     //手动定价
                     poEntity.ShowPlacePrice = CommonHelper.FormatNumberString(PoEntityPrice, poEntity.CodeId);
@@ -730,16 +730,16 @@ namespace BriviVik.Modules.Smart
         /// <param name="priceType"></param>
         private void SetOrderPrice(torsafen.FutureBiz.PlaceOrder po, PlaceOrderPriceType priceType)
         {
-            po.detail.orderPriceType = (priceType == PlaceOrderPriceType.PriceType11)
-                ? torsafen.FutureBiz.OrderPriceType.PriceTypeAsMarket
-                : torsafen.FutureBiz.OrderPriceType.PriceTypeSpecified;
+            po.detail.orderPriceType = (priceType == PlaceOrderPriceType.MarketPrice)
+                ? torsafen.FutureBiz.OrderPriceType.OT_FUTR_MARKET
+                : torsafen.FutureBiz.OrderPriceType.OT_LIMIT;
 
             // Without tick data the price stays at whatever the computation produced. Only
             // PriceType9 overrides it, buying at the ask and selling at the bid.
             var tickEntity = po.detail.codeId.GetTickDeepLevelEntity();
             if (tickEntity == null)
                 return;
-            if (priceType == PlaceOrderPriceType.PriceType9)
+            if (priceType == PlaceOrderPriceType.OpponentPrice)
             {
                 //最新价
                 po.detail.price = po.detail.direct.IsBuy() ? tickEntity.Ask0 : tickEntity.Bid0;
@@ -755,23 +755,23 @@ namespace BriviVik.Modules.Smart
 
             switch (SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.PriceType8:
-                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.EImplementType_SpecialPrice;
+                case PlaceOrderPriceType.AppointPrice:
+                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.AppointPrice;
                     implementRule.value = PoEntityPrice;
                     implementRule.offset = 0;
                     break;
-                case PlaceOrderPriceType.PriceType11:
-                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.EImplementType_MarketPrice;
+                case PlaceOrderPriceType.MarketPrice:
+                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
                     implementRule.offset = 0;
                     break;
-                case PlaceOrderPriceType.PriceType9:
-                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.EImplementType_NewestPriceEx;
+                case PlaceOrderPriceType.OpponentPrice:
+                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.LastPrice;
                     break;
-                case PlaceOrderPriceType.PriceType3:
-                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.EImplementType_OtherSidePrice;
+                case PlaceOrderPriceType.LastPrice:
+                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.OpponentPrice;
                     break;
-                case PlaceOrderPriceType.PriceType10:
-                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.EImplementType_OtherSidePriceLevel10;
+                case PlaceOrderPriceType.RestingPrice:
+                    implementRule.type = torsafen.FutureBiz.ImplementRuleType.OpponentPrice;
                     break;
             }
             return implementRule;
@@ -824,8 +824,8 @@ namespace BriviVik.Modules.Smart
                 if (!ret.Succcess)
                 {
                     ClientMessage.ShowMessage(string.Empty,
-                        torsafen.ENotifyMsgType.MSG_TYPE_FLOAT,
-                        torsafen.ENotifyMsgLevel.MSG_LEVEL_ERROR,
+                        torsafen.ENotifyMsgType.G_MSG_TRADE_NOTIFY,
+                        torsafen.ENotifyMsgLevel.Error,
                         string.Format("调仓失败: {0}", ret.errMsg));
                 }
 

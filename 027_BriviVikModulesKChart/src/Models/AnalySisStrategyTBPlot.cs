@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BriviVik.Modules.KChart.Plot;
 
 namespace BriviVik.Modules.KChart.Models
 {

@@ -28,7 +28,7 @@ namespace BriviVik.Modules.KChart.Services
             // Converts the goods' data range with its chart data setting, using the same flag pair
             // as every other data-range conversion in this file. The trade setting and layer index
             // come from the same model.
-            torsafen.NativeErrInfo err_info = NativeTradeSolution.InsertInstrument(GoodsModel.GoodsSetting.DataRangeSetting.DataRange.
+            torsafen.NativeError err_info = NativeTradeSolution.InsertInstrument(GoodsModel.GoodsSetting.DataRangeSetting.DataRange.
                                     ConverToNative(GoodsModel.GoodsSetting.KChartGoodsDataSetting, false, true),
                                     GoodsModel.GoodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting(), GoodsModel.LayerIndex);
             // The insert reports through an error record. Only the explicit no-error code counts
@@ -83,7 +83,7 @@ namespace BriviVik.Modules.KChart.Services
             // plus the layer mappings, price offsets and algorithm settings, all made from the
             // same model list. This call returns no status to the caller, so nothing after it can
             // tell whether the group went in.
-            torsafen.NativeErrInfo err_info = NativeTradeSolution.InsertInstrument(listDataRange, listInstrumentTradeSetting, listLayerIndex,
+            torsafen.NativeError err_info = NativeTradeSolution.InsertInstrument(listDataRange, listInstrumentTradeSetting, listLayerIndex,
                                                                                    SetLayerMappingAction.ConvertLayerMappingInfos(ListTradeGoodsModel).ToArray(),
                                                                                    SetDelegateAction.ConvertAutoTradeDelegateSettingInfos(ListTradeGoodsModel).ToArray(),
                                                                                    SetAlgoSettingAction.ConvertAutoTradeAlgoSettingInfos(ListTradeGoodsModel));
@@ -280,7 +280,7 @@ namespace BriviVik.Modules.KChart.Services
             // Switching goes through the engine in one call, carrying the new data range, the
             // trade setting and the order-offset setting together. The no-error code alone means
             // success.
-            torsafen.NativeErrInfo err_info = NativeTradeSolution.SwitchInstrument(LayerId, DataRange.DataRange.ConverToNative(DataSetting,false,true),
+            torsafen.NativeError err_info = NativeTradeSolution.SwitchInstrument(LayerId, DataRange.DataRange.ConverToNative(DataSetting,false,true),
                                                                                     GoodsTrade.ConvertToNativeInstrumentTradeSetting(),
                                                                                     GoodsDelegate.ConvertToNative());
             if (err_info.no == torsafen.NativeErrCode.EN_OK)

@@ -2395,9 +2395,9 @@ namespace BriviVik.Modules.KChart.Views
         {
             var drawTools = new List<EPlotType>()
             {
-                EPlotType.SimpleDrawLineD1,
-                EPlotType.StdLineD1,
-                EPlotType.RectD1,
+                EPlotType.Segment,
+                EPlotType.Trend,
+                EPlotType.Rectangle,
             };
             var plotTypes = Enum.GetNames(typeof(EPlotType));
             menuTerms.Items.Clear();

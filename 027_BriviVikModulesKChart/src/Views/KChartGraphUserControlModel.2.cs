@@ -29,6 +29,7 @@ using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;
 
 using ZenleTec.Modules.Interfaces.Insert;
+using ZenleTec.Modules.Entities.Tactic;
 
 namespace BriviVik.Modules.KChart.Views
 {

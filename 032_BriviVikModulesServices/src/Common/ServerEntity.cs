@@ -7,7 +7,7 @@ namespace BriviVik.Modules.Services.Common
     /// </summary>
     public class ServerEntity
     {
-        private readonly NativeQuoteChannel quoteChannel;
+        private NativeQuoteChannel quoteChannel;
 
         public ServerEntity(NativeQuoteChannel quoteChannel)
         {
@@ -22,6 +22,14 @@ namespace BriviVik.Modules.Services.Common
         public NativeQuoteChannel GetQuoteServer()
         {
             return quoteChannel;
+        }
+
+        /// <summary>
+        /// 修改后的行情通道替换本行所包装的通道
+        /// </summary>
+        public void SetDirectLinkQuoteServer(NativeQuoteChannel quoteChannel)
+        {
+            this.quoteChannel = quoteChannel;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace BriviVik.Modules.Smart.Common
         /// <returns></returns>
         public static NativeCategory GetBigCategoryByName(string bigCategoryName)
         {
-            NativeCategory bigCategory = NativeCategory.NativeCategory_Unknown;
+            NativeCategory bigCategory = NativeCategory.UnknownCategory;
             var query = BigCategoryDic.Where(it => it.Value == bigCategoryName);
             if (query.Count() > 0)
             {
@@ -71,14 +71,14 @@ namespace BriviVik.Modules.Smart.Common
         private static Dictionary<NativeCategory, string> BigCategoryDic
         = new Dictionary<NativeCategory, string> 
         { 
-            { NativeCategory.NativeCategory_Unknown,"未知类别"},
-            { NativeCategory.NativeCategory_Stock,"股票"},
-            { NativeCategory.NativeCategory_Future,"期货"},
-            { NativeCategory.NativeCategory_Forex,"外汇"},
-            { NativeCategory.NativeCategory_Bonds,"债券"},
-            { NativeCategory.NativeCategory_Fund,"基金"},
-            { NativeCategory.NativeCategory_Option,"期权"},
-            { NativeCategory.NativeCategory_SpotTrade,"现货"}       
+            { NativeCategory.UnknownCategory,"未知类别"},
+            { NativeCategory.CategoryStocks,"股票"},
+            { NativeCategory.CategoryFutures,"期货"},
+            { NativeCategory.CategoryForexs,"外汇"},
+            { NativeCategory.CategoryBonds,"债券"},
+            { NativeCategory.CategoryFunds,"基金"},
+            { NativeCategory.CategoryOptions,"期权"},
+            { NativeCategory.CategorySpotTrans,"现货"}       
         };
 
 

@@ -21,21 +21,20 @@ namespace BriviVik.Modules.Smart.Common
         {
             switch (type)
             {
-                case FutureBiz.PositionType.PositionType_Open:
+                case FutureBiz.PositionType.Open:
                     {
-                        return NativeCloseFlag.NativeCloseFlag_Open;
+                        return NativeCloseFlag.COMBOFFSET_OPEN;
                     }
-                case FutureBiz.PositionType.PositionType_Close:
+                case FutureBiz.PositionType.Cover:
                     {
-                        return NativeCloseFlag.NativeCloseFlag_Close;
+                        return NativeCloseFlag.COMBOFFSET_CLOSE;
                     }
-                case FutureBiz.PositionType.PositionType_Force_Close:
+                case FutureBiz.PositionType.CoverAutoOpenClose:
                     {
-                        // A forced close is sent as ReduceAndStop, not as a plain Close.
-                        return NativeCloseFlag.NativeCloseFlag_ReduceAndStop;
+                        return NativeCloseFlag.COMBOFFSET_CLOSE_AUTO;
                     }
             }
-            return NativeCloseFlag.NativeCloseFlag_Unknown;
+            return NativeCloseFlag.COMBOFFSET_UNKNOWN;
         }
         public static NativeHedgeFlag Trans2NativeHedgeFlag(FutureBiz.AimType aimType)
         {
@@ -44,26 +43,24 @@ namespace BriviVik.Modules.Smart.Common
 
                 case FutureBiz.AimType.Speculate:
                     {
-                        // Speculation maps to the Total hedge flag, not to a speculation flag.
-                        return NativeHedgeFlag.NativeHedgeFlag_Total;
+                        return NativeHedgeFlag.HEDGE_SPECULATIO;
 
                     }
                 case FutureBiz.AimType.Arbitrage:
                     {
-                        return NativeHedgeFlag.NativeHedgeFlag_Spread;
+                        return NativeHedgeFlag.HEDGE_ARBITRAGE;
                     }
-                // Bargin maps to the Cover flag.
-                case FutureBiz.AimType.Bargin:
+                case FutureBiz.AimType.MarketMaker:
                     {
-                        return NativeHedgeFlag.NativeHedgeFlag_Cover;
+                        return NativeHedgeFlag.HEDGE_MAREKTMAKER;
                     }
-                case FutureBiz.AimType.Hedge:
+                case FutureBiz.AimType.Hedging:
                     {
-                        return NativeHedgeFlag.NativeHedgeFlag_Hedge;
+                        return NativeHedgeFlag.HEDGE_HEDGE;
                     }
             }
 
-            return NativeHedgeFlag.NativeHedgeFlag_Unknown;
+            return NativeHedgeFlag.HEDGE_UNKNOWN;
 
         }
 
@@ -77,20 +74,20 @@ namespace BriviVik.Modules.Smart.Common
 
                 case FutureBiz.Direct.Buy:
                 {
-                    return NativeSide.NativeSide_Buy;
+                    return NativeSide.S_BUY;
 
                 }
                 case FutureBiz.Direct.Sell:
                     {
-                        return NativeSide.NativeSide_Sell;
+                        return NativeSide.S_SELL;
                     }
-                case FutureBiz.Direct.Default:
+                case FutureBiz.Direct.UnknownDirect:
                     {
-                        return NativeSide.NativeSide_Unknown;
+                        return NativeSide.S_UNKNOWN;
                     }
             }
 
-            return NativeSide.NativeSide_Unknown;
+            return NativeSide.S_UNKNOWN;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace BriviVik.Modules.Smart.Common
         /// </summary>
         double selectedPlaceOrderRuleValue; //添加倍数计算影响选择逻辑导致的变化，需独立缓存记录
 
-        public PlaceOrderRuleType SelectedPlaceOrderRuleType
+        public ETraderVolumeRule SelectedPlaceOrderRuleType
         {
             get;
             set;
@@ -73,8 +73,8 @@ namespace BriviVik.Modules.Smart.Common
         {
             get
             {
-                if ((SelectedPlaceOrderRuleType == PlaceOrderRuleType.ePlaceOrderRuleMarketValue)
-                    || (SelectedPlaceOrderRuleType == PlaceOrderRuleType.ePlaceOrderRuleRisk))
+                if ((SelectedPlaceOrderRuleType == ETraderVolumeRule.MarketValue)
+                    || (SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedCapitalRatio))
                 {
                     return 2;
                 }
@@ -91,7 +91,7 @@ namespace BriviVik.Modules.Smart.Common
         /// <param name="lastOrderRuleType">最近一次的下单规则类型</param>
         /// <param name="lastOrderRuleValue">最近一次的下单规则值</param>
         /// <param name="useMultiple">转换是否使用倍数</param>
-        public void Init(NativeTradeAccountID tradeAcc, ContractPropertyEntity contractProperty, PlaceOrderRuleType lastOrderRuleType, double lastOrderRuleValue, bool useMultiple)
+        public void Init(NativeTradeAccountID tradeAcc, ContractPropertyEntity contractProperty, ETraderVolumeRule lastOrderRuleType, double lastOrderRuleValue, bool useMultiple)
         {
             this.tradeAcc = tradeAcc;
             this.contractProperty = contractProperty;
@@ -132,26 +132,26 @@ namespace BriviVik.Modules.Smart.Common
             // 0.
             switch (lastPlaceOrderRule.type)
             {
-                case PlaceOrderRuleType.ePlaceOrderRuleLots:
-                case PlaceOrderRuleType.ePlaceOrderRuleNumber:
+                case ETraderVolumeRule.UserDefVolume:
+                case ETraderVolumeRule.FixedOriginal:
                     lot = lastPlaceOrderRule.value;
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleRisk:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     // Risk is a percentage of balance used as margin. Example: 20 × 100000 /
                     // (50000 × 0.1 × 100) = 4 lots.
                     lot = lastPlaceOrderRule.value * benchmarkBalance / (benchmarkPrice * contractProperty.FMarginRate * 100);
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleLever:
+                case ETraderVolumeRule.Lever:
                     lot = lastPlaceOrderRule.value / (benchmarkPrice * contractProperty.FMarginRate);
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleCapital:
+                case ETraderVolumeRule.FixedAmount:
                     lot = lastPlaceOrderRule.value / benchmarkPrice;
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleMarketValue:
+                case ETraderVolumeRule.MarketValue:
                     // Market value is a multiple of balance. Example: 2 × 100000 / 50000 = 4 lots.
                     lot = lastPlaceOrderRule.value * benchmarkBalance / benchmarkPrice;
                     break;
@@ -164,25 +164,25 @@ namespace BriviVik.Modules.Smart.Common
             // case above.
             switch (this.SelectedPlaceOrderRuleType)
             {
-                case PlaceOrderRuleType.ePlaceOrderRuleLots:
-                case PlaceOrderRuleType.ePlaceOrderRuleNumber:
+                case ETraderVolumeRule.UserDefVolume:
+                case ETraderVolumeRule.FixedOriginal:
                     result = lot;
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleRisk:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     // Example: 4 × 100 × 50000 × 0.1 / 100000 = 20 (percent).
                     result = lot * 100 * benchmarkPrice * contractProperty.FMarginRate / benchmarkBalance;
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleLever:
+                case ETraderVolumeRule.Lever:
                     result = lot * benchmarkPrice * contractProperty.FMarginRate;
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleCapital:
+                case ETraderVolumeRule.FixedAmount:
                     result = lot * benchmarkPrice;
                     break;
 
-                case PlaceOrderRuleType.ePlaceOrderRuleMarketValue:
+                case ETraderVolumeRule.MarketValue:
                     result = lot * benchmarkPrice / benchmarkBalance;
                     break;
 
@@ -206,7 +206,7 @@ namespace BriviVik.Modules.Smart.Common
         /// <param name="type">规则类型</param>
         /// <param name="lots">输入手数</param>
         /// <returns>根据倍数计算后的交易数量</returns>
-        public double MultipleProc(PlaceOrderRuleType type, double lots)
+        public double MultipleProc(ETraderVolumeRule type, double lots)
         {
             // Without an account there is no multiple to look up, so the lots are returned
             // unchanged.

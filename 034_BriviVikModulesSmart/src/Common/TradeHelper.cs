@@ -130,7 +130,7 @@ namespace BriviVik.Modules.Smart.Common
                 || tradeAccount == null || adjustParamList == null || adjustPositionParams == null)
                 return poList;
 
-            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.QuantityRoundingCalType;
+            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
 
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
 
@@ -253,7 +253,7 @@ namespace BriviVik.Modules.Smart.Common
             if (adjustParamList == null || adjustParamList.Count <= 0 || adjustPositionParams == null || tradeAccount == null)
                 return poList;
 
-            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.QuantityRoundingCalType;
+            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
 
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
             
@@ -361,7 +361,7 @@ namespace BriviVik.Modules.Smart.Common
                 IsTypeNumber = true;
             }
 
-            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.QuantityRoundingCalType;
+            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
             if (IsTypeNumber)
             {
@@ -935,7 +935,7 @@ namespace BriviVik.Modules.Smart.Common
                 return adjustOrderList;
             }
 
-            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.QuantityRoundingCalType;
+            bool isRoundToPrice = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
             foreach (NativeTradeAccountID tradeAccount in selectedTradeAccounts)
             {
@@ -1577,7 +1577,7 @@ namespace BriviVik.Modules.Smart.Common
             {
                 return 0;
             }
-            if (codeId.category == NativeCategory.Future)
+            if (codeId.category == NativeCategory.CategoryFutures)
             {
                 double rate = 0;
                 NativeMarginRate entity;
@@ -1683,11 +1683,11 @@ namespace BriviVik.Modules.Smart.Common
                 return 0;
             }
 
-            if (rule.type == PlaceOrderRuleType.Quantity)
+            if (rule.type == ETraderVolumeRule.UserDefVolume)
             {
                 lots = rule.value;
             }
-            else if (rule.type == PlaceOrderRuleType.FixedLots)
+            else if (rule.type == ETraderVolumeRule.UserDefVolume)
             {
                 lots = rule.value;
             }
@@ -1700,19 +1700,19 @@ namespace BriviVik.Modules.Smart.Common
 
                 switch (rule.type)
                 {
-                    case PlaceOrderRuleType.Capital:
+                    case ETraderVolumeRule.FixedAmount:
                         lots = (benchmarkBalance * rule.value) / (benchmarkPrice * unitMargin * property.FMarginRate);
                         break;
 
-                    case PlaceOrderRuleType.MarketValue:
+                    case ETraderVolumeRule.MarketValue:
                         lots = (rule.value) / (benchmarkPrice * unitMargin * property.FMarginRate);
                         break;
 
-                    case PlaceOrderRuleType.Lever:
+                    case ETraderVolumeRule.Lever:
                         lots = (rule.value) / (benchmarkPrice * unitMargin);
                         break;
 
-                    case PlaceOrderRuleType.Ratio:
+                    case ETraderVolumeRule.UserDefRatio:
                         //不乘以保证金率
                         double _compareData = 0;
 
@@ -1727,7 +1727,7 @@ namespace BriviVik.Modules.Smart.Common
                         int baseShare = 1;
                         // Stock buys are snapped to the board-lot grid; baseShare 1 then only
                         // truncates to a whole number.
-                        if (placeOrder.detail.direct == Direct.Buy && property.CodeID.category == NativeCategory.Stock)
+                        if (placeOrder.detail.direct == Direct.Buy && property.CodeID.category == NativeCategory.CategoryStocks)
                         {
                             //取回1手的股数
                             lots = RoundQuantity(lots, property.NativeCodeProperty.baseShares,
@@ -1736,7 +1736,7 @@ namespace BriviVik.Modules.Smart.Common
 
                         }
                         break;
-                    case PlaceOrderRuleType.FundRatio:
+                    case ETraderVolumeRule.UserDefRatio:
                         lots = (rule.value * benchmarkBalance) / (benchmarkPrice * unitMargin);
                         break;
                 }
@@ -1818,7 +1818,7 @@ namespace BriviVik.Modules.Smart.Common
             {
                 return 1;
             }
-            else if (SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.QuantityRoundingCalType)
+            else if (SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding)
             {                
                 return (int)Math.Round(lots, 0, MidpointRounding.AwayFromZero);
             }
@@ -1836,16 +1836,16 @@ namespace BriviVik.Modules.Smart.Common
         /// <param name="lots"></param>
         /// <param name="tradeAccId">多账户时的身份标识</param>
         /// <returns></returns>
-        public static double MultipleProc(PlaceOrderRuleType type, double lots,
+        public static double MultipleProc(ETraderVolumeRule type, double lots,
             NativeTradeAccountID tradeAccId)
         {
             double result = lots;
             switch (type)
             {
-                case PlaceOrderRuleType.Quantity:
-                case PlaceOrderRuleType.MarketValue:
-                case PlaceOrderRuleType.Lever:
-                case PlaceOrderRuleType.FundRatio:
+                case ETraderVolumeRule.UserDefVolume:
+                case ETraderVolumeRule.MarketValue:
+                case ETraderVolumeRule.Lever:
+                case ETraderVolumeRule.UserDefRatio:
                         result = (lots * DataManager.Instance.TradeAccountConfig.GetUserDefineMultiple(tradeAccId));
                     break;
             }

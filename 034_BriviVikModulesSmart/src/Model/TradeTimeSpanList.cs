@@ -12,7 +12,7 @@ namespace BriviVik.Modules.Smart.Model
         /// </summary>
         public static Array GetValues()
         {
-            List<torsafen.TradeTimeSpan> list = new List<torsafen.TradeTimeSpan> { torsafen.TradeTimeSpan.TimeSpan_None, torsafen.TradeTimeSpan.TimeSpan_Day, torsafen.TradeTimeSpan.TimeSpan_MINUTE, torsafen.TradeTimeSpan.TimeSpan_FiveMINUTE, torsafen.TradeTimeSpan.TimeSpan_FifteenMINUTE };
+            List<torsafen.TradeTimeSpan> list = new List<torsafen.TradeTimeSpan> { torsafen.TradeTimeSpan.UnknownTimeSpan, torsafen.TradeTimeSpan.Day1, torsafen.TradeTimeSpan.Min1, torsafen.TradeTimeSpan.TimeSpan_FiveMINUTE, torsafen.TradeTimeSpan.TimeSpan_FifteenMINUTE };
             return list.ToArray();
         }
     }

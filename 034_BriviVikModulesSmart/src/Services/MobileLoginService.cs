@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Log = CyvaNix.Log;
 
 namespace BriviVik.Modules.Smart.Services
 {
@@ -97,7 +98,7 @@ namespace BriviVik.Modules.Smart.Services
             // reply is "ok" without waiting for any login result.
             if (req.IsNullOrEmpty())
             {
-                ClientMessage.Prompt("移动端登录", ENotifyMsgType.UserSessionConfirmArrived, "一键登录交易账户");
+                ClientMessage.Prompt("移动端登录", ENotifyMsgType.G_MSG_MOBILE_ONE_KEY_LOGIN, "一键登录交易账户");
 
 
                 ServiceLocator.Current.GetInstance<IModuleService>().LoginAllSavedTradeUsers(false);
@@ -143,7 +144,7 @@ namespace BriviVik.Modules.Smart.Services
                 return;
             }
 
-            ClientMessage.Prompt("移动端登录", ENotifyMsgType.UserSessionConfirmArrived,
+            ClientMessage.Prompt("移动端登录", ENotifyMsgType.G_MSG_MOBILE_ONE_KEY_LOGIN,
                 "一键登录交易账户：" + string.Join(";", loginBodys.Select(x => x.accountIndex.id)));
             var cr = DataManager.Instance.TradeCenterClr.Login(loginBodys);
             SetCallResult(e, cr);
@@ -155,7 +156,7 @@ namespace BriviVik.Modules.Smart.Services
             // As with login, an empty list logs out every trade user, not just the cached ones.
             if (req.IsNullOrEmpty())
             {
-                ClientMessage.Prompt("移动端登出", ENotifyMsgType.UserSessionConfirmArrived, "一键登出交易账户");
+                ClientMessage.Prompt("移动端登出", ENotifyMsgType.G_MSG_MOBILE_ONE_KEY_LOGIN, "一键登出交易账户");
                 ServiceLocator.Current.GetInstance<IModuleService>().LogoutAllTradeUsers();
                 SetOkResult(e);
                 return;
@@ -182,7 +183,7 @@ namespace BriviVik.Modules.Smart.Services
                 return;
             }
 
-            ClientMessage.Prompt("移动端登出", ENotifyMsgType.UserSessionConfirmArrived,
+            ClientMessage.Prompt("移动端登出", ENotifyMsgType.G_MSG_MOBILE_ONE_KEY_LOGIN,
                 "一键登出交易账户：" + string.Join(";", logoutBodys.Select(x => x.accountIndex.id)));
 
             var cr = DataManager.Instance.TradeDataCallback.LogoutTradeUsers(logoutBodys);

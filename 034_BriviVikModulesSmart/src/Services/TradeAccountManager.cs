@@ -19,7 +19,7 @@ namespace BriviVik.Modules.Smart.Services
 
 		public static int GetMaxLoginCount()
 		{
-			var qqr = ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PT_TradeLoginNum);
+			var qqr = ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_TRADEACCOUNTMAXCOUNT);
 			if (!qqr.Enable)
 				return 0;
 			var r = (int)qqr.Value;

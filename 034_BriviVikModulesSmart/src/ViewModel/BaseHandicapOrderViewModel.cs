@@ -14,7 +14,7 @@ namespace BriviVik.Modules.Smart.ViewModel
     public abstract class BaseHandicapOrderViewModel : BaseTradeViewModel
     {
         protected BaseHandicapOrderViewModel(IPlaceOrderView view, PlaceOrderPane placeOrderPane)
-            : base(view, placeOrderPane, placeOrderPane == PlaceOrderPane.FutureHandicapOrder ? EInputGoodsType.Future : EInputGoodsType.Stock)
+            : base(view, placeOrderPane, placeOrderPane == PlaceOrderPane.Handicap ? EInputGoodsType.Future : EInputGoodsType.Stock)
         {
         }
 

@@ -247,10 +247,10 @@ namespace BriviVik.Modules.Smart.ViewModel
                 {
                     codeId = this.SelectGoods.CodeID,
                     direct = Direct.Buy,
-                    psType = PositionType.AUTO,
+                    psType = PositionType.CoverAutoOpenClose,
                     aimType = AimType.OPEN,
-                    orderPriceType = OrderPriceType.MARKETPRICE,
-                    instructionType = bUnExer ? NativeInstructionType.DGQREXERCISE : NativeInstructionType.EXERCISE,
+                    orderPriceType = OrderPriceType.OT_FUTR_MARKET,
+                    instructionType = bUnExer ? NativeInstructionType.OIT_Executive : NativeInstructionType.OIT_Executive,
                     orderSource = bUnExer ? "放弃行权" : "行权"
                 }
             };
@@ -260,7 +260,7 @@ namespace BriviVik.Modules.Smart.ViewModel
                 CallResult ret = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(pOrder);
                 if (!ret.Succcess)
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.PopupAndLog, ENotifyMsgLevel.Error, string.Format("{0}失败: {1}", bUnExer ? "放弃行权" : "行权", ret.errMsg));
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("{0}失败: {1}", bUnExer ? "放弃行权" : "行权", ret.errMsg));
                 }
                 // The order is recorded in the local order list even when the request failed, so a
                 // rejected order still shows up there.

@@ -49,7 +49,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         protected FutureBiz.ImplementRule OpenImplementRule = new FutureBiz.ImplementRule
         {
-            type = FutureBiz.ImplementRuleType.eNative, value = 0, offset = 0
+            type = FutureBiz.ImplementRuleType.OpponentPrice, value = 0, offset = 0
         };
 
         private PlaceOrderEntity poEntity = new PlaceOrderEntity
@@ -58,7 +58,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 detail =
                 {
-                    orderPriceType = FutureBiz.OrderPriceType.eLimit,
+                    orderPriceType = FutureBiz.OrderPriceType.OT_LIMIT,
                     orderSource = "账户调仓",
                     aimType = FutureBiz.AimType.eNativeCodeId
                 }
@@ -93,7 +93,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             set
             {
                 selectedPlaceOrderPriceType = value; RaisePropertyChanged("SelectedPlaceOrderPriceType");
-                if (value == PlaceOrderPriceType.AimPrice || value == PlaceOrderPriceType.MarketOrder)
+                if (value == PlaceOrderPriceType.AppointPrice || value == PlaceOrderPriceType.MarketPrice)
                 {
                     PriceOffsetEnable = false;
                 }
@@ -229,7 +229,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             foreach (var tradeAccount in tradeAccounts)
             {
-                NativePrivilegeType privilegeType = AdjustPositionParams.AdjustPositionType == AdjustPositionType.CodeIdType ? NativePrivilegeType.ePriPlaceOrder : NativePrivilegeType.ePriUserLevel;
+                NativePrivilegeType privilegeType = AdjustPositionParams.AdjustPositionType == AdjustPositionType.CodeIdType ? NativePrivilegeType.PTA_CONTRACTTRANSFER : NativePrivilegeType.PTA_ACCOUNTTRANSFER;
                 if (TradeHelper.GetTradeAccPermissionStatus(tradeAccount, privilegeType))
                 {
                     selectedTradeAccounts.Add(tradeAccount);
@@ -255,22 +255,22 @@ namespace BriviVik.Modules.Smart.ViewModels
             OpenImplementRule.offset = PoEntity.Offset;
             switch (SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.MarketOrder:
-                    OpenImplementRule.type = FutureBiz.ImplementRuleType.eNull;
+                case PlaceOrderPriceType.MarketPrice:
+                    OpenImplementRule.type = FutureBiz.ImplementRuleType.MarketPrice;
                     OpenImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.OpponentPrice:
-                    OpenImplementRule.type = FutureBiz.ImplementRuleType.eNative;
+                    OpenImplementRule.type = FutureBiz.ImplementRuleType.OpponentPrice;
                     break;
                 case PlaceOrderPriceType.LastPrice:
-                    OpenImplementRule.type = FutureBiz.ImplementRuleType.eGemFok;
+                    OpenImplementRule.type = FutureBiz.ImplementRuleType.LastPrice;
                     break;
-                case PlaceOrderPriceType.AimPrice:
-                    OpenImplementRule.type = FutureBiz.ImplementRuleType.ePlanPrice;
+                case PlaceOrderPriceType.AppointPrice:
+                    OpenImplementRule.type = FutureBiz.ImplementRuleType.AppointPrice;
                     OpenImplementRule.offset = 0;
                     break;
-                case PlaceOrderPriceType.QueuePrice:
-                    OpenImplementRule.type = FutureBiz.ImplementRuleType.eGemFak;
+                case PlaceOrderPriceType.RestingPrice:
+                    OpenImplementRule.type = FutureBiz.ImplementRuleType.RestingOrderPrice;
                     break;
             }
         }
@@ -295,7 +295,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
                 else
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.eNotifyMsgTypeTradeSvr, torsafen.ENotifyMsgLevel.eNotifyError, string.Format("调仓失败: {0}", rtnResult.errMsg));
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_CONNECT, torsafen.ENotifyMsgLevel.Error, string.Format("调仓失败: {0}", rtnResult.errMsg));
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
             });
@@ -353,7 +353,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     case PlaceOrderPriceType.OpponentPrice:
                         mPlaceOrderEntity.ShowPlacePrice = "对手价";
                         break;
-                    case PlaceOrderPriceType.MarketOrder:
+                    case PlaceOrderPriceType.MarketPrice:
                         mPlaceOrderEntity.ShowPlacePrice = "市价";
                         mPlaceOrderEntity.Offset = 0;
                         break;
@@ -414,7 +414,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             if (poList == null || poList.Count < 1 || !isNotZero)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, string.Format("下单失败: {0}", "下单数量错误"));
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "下单数量错误"));
                 return;
             }
             if (!this.IsShowOrderDialog)

@@ -88,12 +88,12 @@ namespace BriviVik.Modules.Smart.ViewModels
                     // ShowTradeAccountMode is a flag set: stock accounts are kept only when
                     // ShowStockAccount is set, and every other account only when
                     // ShowFuturesAccount is set, so both flags together list all accounts.
-                    if ((ShowTradeAccountMode & EShowTradeAccountMode.ShowStockAccount) == EShowTradeAccountMode.ShowStockAccount)
+                    if ((ShowTradeAccountMode & EShowTradeAccountMode.Stock) == EShowTradeAccountMode.Stock)
                         showAccountList.Add(item);
                 }
                 else
                 {
-                    if ((ShowTradeAccountMode & EShowTradeAccountMode.ShowFuturesAccount) == EShowTradeAccountMode.ShowFuturesAccount)
+                    if ((ShowTradeAccountMode & EShowTradeAccountMode.Future) == EShowTradeAccountMode.Future)
                         showAccountList.Add(item);
                 }
             }
@@ -233,8 +233,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             catch (Exception ex)
             {
                 ClientMessage.ShowMessage("错误",
-                    ENotifyMsgType.Msg_Show | ENotifyMsgType.Msg_Emphasize | ENotifyMsgType.Msg_Flash | ENotifyMsgType.Msg_Sound,
-                    ENotifyMsgLevel.PopWindow, "数据导入失败！");
+                    ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Prompt, "数据导入失败！");
                 Logger.Error(ex.Message);
             }
         }
@@ -263,8 +263,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             catch (Exception ex)
             {
                 ClientMessage.ShowMessage("错误",
-                    ENotifyMsgType.Msg_Show | ENotifyMsgType.Msg_Emphasize | ENotifyMsgType.Msg_Flash | ENotifyMsgType.Msg_Sound,
-                    ENotifyMsgLevel.PopWindow, "数据导出失败！");
+                    ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Prompt, "数据导出失败！");
                 Logger.Error(ex.Message);
             }
         }

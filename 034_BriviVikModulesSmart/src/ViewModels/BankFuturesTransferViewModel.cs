@@ -418,7 +418,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // A failure with an empty errMsg shows nothing.
             if (!callResult.Succcess && !string.IsNullOrEmpty(callResult.errMsg))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.EMT_MessageBox, torsafen.ENotifyMsgLevel.ENL_Warning, callResult.errMsg);
+                CyvaNix.Common.ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, callResult.errMsg);
             }
         }
 

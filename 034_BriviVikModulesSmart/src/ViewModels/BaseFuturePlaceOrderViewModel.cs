@@ -55,7 +55,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// <paramref name="view">DalnoTia.Modules.Trader.Interface.IPlaceOrderView类型的参数</paramref>
         /// <paramref name="placeOrderPane">初始化的下单工具的样板</paramref>
         /// </summary>
-        public BaseFuturePlaceOrderViewModel(IPlaceOrderView view, PlaceOrderPane placeOrderPane)
+        public BaseFuturePlaceOrderViewModel(Smart.Interface.IPlaceOrderView view, PlaceOrderPane placeOrderPane)
             : base(view, placeOrderPane, EInputGoodsType.Future)
         {
             // Marks this panel as the common order entry before the multi-code list is set up.
@@ -162,14 +162,14 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // The position manager pane hides the per-account position list and turns off position
             // adjustment. Every other pane shows the list and uses normal adjustment.
-            if (PlaceOrderPaneIndex == PlaceOrderPane.PositionManager)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.AccPosition)
             {
-                AdjustPositionParams.AdjustPositionType = AdjustPositionType.Invalid;
+                AdjustPositionParams.AdjustPositionType = Smart.Model.AdjustPositionType.Unknown;
                 placeOrderView.ShowAccPositionList(false);
             }
             else
             {
-                AdjustPositionParams.AdjustPositionType = AdjustPositionType.Normal;
+                AdjustPositionParams.AdjustPositionType = Smart.Model.AdjustPositionType.PerAccount;
                 placeOrderView.ShowAccPositionList(true);
             }
 

@@ -76,7 +76,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 RaisePropertyChanged("PlaceOrderPaneIndex");
                 // The position-calculation flag is switched off before the derived pane setup
                 // runs, so a new pane never inherits it.
-                CalWithPositionFlag = ECalWithPositionFlag.Off;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
                 SetPlaceOrderPane();//设置下单窗口
             }
         }
@@ -85,8 +85,8 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             get
             {
-                return PlaceOrderPaneIndex == PlaceOrderPane.Pattern
-                    || PlaceOrderPaneIndex == PlaceOrderPane.Pattern_Account;
+                return PlaceOrderPaneIndex == PlaceOrderPane.Mode
+                    || PlaceOrderPaneIndex == PlaceOrderPane.StockMode;
             }
         }
 
@@ -498,7 +498,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule
         {
-            type = PlaceOrderRuleType.HandCount,
+            type = ETraderVolumeRule.UserDefVolume,
             value = 1.0
         };
 
@@ -623,32 +623,32 @@ namespace BriviVik.Modules.Smart.ViewModels
             string source = "普通下单";
             switch (placeOrderPane)
             {
-                case PlaceOrderPane.Pattern:
-                case PlaceOrderPane.Pattern_Account:
+                case PlaceOrderPane.Mode:
+                case PlaceOrderPane.StockMode:
                     source = "模式运行";
                     break;
                 case PlaceOrderPane.Handicap:
-                case PlaceOrderPane.Handicap_Account:
+                case PlaceOrderPane.StockHandicap:
                     source = "盘口下单";
                     break;
-                case PlaceOrderPane.AccountAdjust:
-                case PlaceOrderPane.AccountAdjust_Account:
+                case PlaceOrderPane.AccPosition:
+                case PlaceOrderPane.StockAccPosition:
                     source = "账户调仓";
                     break;
-                case PlaceOrderPane.ContractAdjust:
-                case PlaceOrderPane.ContractAdjust_Account:
+                case PlaceOrderPane.AdjustPosition:
+                case PlaceOrderPane.StockAdjustPosition:
                     source = "合约调仓";
                     break;
-                case PlaceOrderPane.Batch:
-                case PlaceOrderPane.Batch_Account:
+                case PlaceOrderPane.BatchOrder:
+                case PlaceOrderPane.BatchStockOrder:
                     source = "批量下单";
                     break;
-                case PlaceOrderPane.MarginBuy:
-                case PlaceOrderPane.ShortSell:
-                case PlaceOrderPane.SellToRepay:
-                case PlaceOrderPane.BuyToReturn:
-                case PlaceOrderPane.DirectRepay:
-                case PlaceOrderPane.DirectReturn:
+                case PlaceOrderPane.MarginBuying:
+                case PlaceOrderPane.ShortSelling:
+                case PlaceOrderPane.SellingReimbursement:
+                case PlaceOrderPane.SecurityReimbursement:
+                case PlaceOrderPane.ReturnFund:
+                case PlaceOrderPane.ReturnSec:
                     source = "融资融券";
                     break;
             }
@@ -661,34 +661,34 @@ namespace BriviVik.Modules.Smart.ViewModels
         protected virtual NativePrivilegeType GetNativePrivilegeType()
         {
             // Panes not listed need no privilege.
-            NativePrivilegeType privilegeType = NativePrivilegeType.None;
+            NativePrivilegeType privilegeType = NativePrivilegeType.Unknown;
             switch (PlaceOrderPaneIndex)
             {
                 case PlaceOrderPane.Normal:
-                case PlaceOrderPane.Normal_Account:
-                    privilegeType = NativePrivilegeType.NormalPlaceOrder;
+                case PlaceOrderPane.StockNormal:
+                    privilegeType = NativePrivilegeType.PTA_ORDINARYORDER;
                     break;
-                case PlaceOrderPane.ContractAdjust:
-                case PlaceOrderPane.ContractAdjust_Account:
-                    privilegeType = NativePrivilegeType.ContractAdjust;
+                case PlaceOrderPane.AdjustPosition:
+                case PlaceOrderPane.StockAdjustPosition:
+                    privilegeType = NativePrivilegeType.PTA_CONTRACTTRANSFER;
                     break;
-                case PlaceOrderPane.AccountAdjust:
-                case PlaceOrderPane.AccountAdjust_Account:
-                    privilegeType = NativePrivilegeType.AccountAdjust;
+                case PlaceOrderPane.AccPosition:
+                case PlaceOrderPane.StockAccPosition:
+                    privilegeType = NativePrivilegeType.PTA_ACCOUNTTRANSFER;
                     break;
-                case PlaceOrderPane.Pattern:
-                case PlaceOrderPane.Pattern_Account:
+                case PlaceOrderPane.Mode:
+                case PlaceOrderPane.StockMode:
                     // Pattern panes need the pattern-run privilege only when the selected pattern
                     // has an authorization condition.
-                    privilegeType = SelectPattern != null && SelectPattern.IsAuthCondition ? NativePrivilegeType.PatternRun : NativePrivilegeType.None;
+                    privilegeType = SelectPattern != null && SelectPattern.IsAuthCondition ? NativePrivilegeType.PTA_MODELORDER : NativePrivilegeType.Unknown;
                     break;
-                case PlaceOrderPane.MarginBuy:
-                case PlaceOrderPane.ShortSell:
-                case PlaceOrderPane.SellToRepay:
-                case PlaceOrderPane.BuyToReturn:
-                case PlaceOrderPane.DirectRepay:
-                case PlaceOrderPane.DirectReturn:
-                    privilegeType = NativePrivilegeType.MarginTrading;
+                case PlaceOrderPane.MarginBuying:
+                case PlaceOrderPane.ShortSelling:
+                case PlaceOrderPane.SellingReimbursement:
+                case PlaceOrderPane.SecurityReimbursement:
+                case PlaceOrderPane.ReturnFund:
+                case PlaceOrderPane.ReturnSec:
+                    privilegeType = NativePrivilegeType.PTA_MARGINTRADING;
                     break;
             }
             return privilegeType;

@@ -188,7 +188,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         protected ETraderVolumeRule LastSelectedPlaceOrderRuleType;
 
-        protected object placeOrderRuleTypes;
+        protected List<TraderVolumeRuleItem> placeOrderRuleTypes;
 
         private ETraderVolumeRule selectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
         public ETraderVolumeRule SelectedPlaceOrderRuleType

@@ -421,7 +421,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // price type also resyncs the specified-price box's visibility.
             get
             {
-                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.SpecifyPrice;
+                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice;
                 return selectedPlaceOrderPriceType;
             }
             set
@@ -467,10 +467,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                 void SetPoPriceHidden()
                 {
                     if (value == PlaceOrderPriceType.MarketPrice ||
-                        value == PlaceOrderPriceType.BestFive ||
-                        value == PlaceOrderPriceType.BestOne ||
-                        value == PlaceOrderPriceType.FiveLevel ||
-                        value == PlaceOrderPriceType.LevelPrice)
+                        value == PlaceOrderPriceType.OtFutrFiveLevelToCancel ||
+                        value == PlaceOrderPriceType.OtFutrOneLevelToCancel ||
+                        value == PlaceOrderPriceType.OtFutrFiveLevelToLimit ||
+                        value == PlaceOrderPriceType.OtFutrOneLevelToLimit)
                     {
                         PoPriceHidden = true;
                     }
@@ -583,7 +583,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // Switching to a specified price seeds the box from the latest trade price. Callers
             // that pass false keep the price already entered.
-            if (requireResetPrice && value == PlaceOrderPriceType.SpecifyPrice)
+            if (requireResetPrice && value == PlaceOrderPriceType.AppointPrice)
             {
                 ResetPoEntityPrice();
             }
@@ -615,11 +615,11 @@ namespace BriviVik.Modules.Smart.ViewModels
 
                 // The trigger order is sent as a market order only for MarketPrice. Every other
                 // trigger type, including exchange best-level types, becomes a limit order here.
-                TriggerPoEntity.PO.detail.orderPriceType = (selectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.MarketPrice) ? OrderPriceType.OPT_Market : OrderPriceType.OPT_Limit;
-                TriggerPoPriceVisible = value == PlaceOrderPriceType.SpecifyPrice;
+                TriggerPoEntity.PO.detail.orderPriceType = (selectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.MarketPrice) ? OrderPriceType.OT_FUTR_MARKET : OrderPriceType.OT_LIMIT;
+                TriggerPoPriceVisible = value == PlaceOrderPriceType.AppointPrice;
                 // Offsets apply only to quote-relative trigger types. A specified price is
                 // absolute, and a market order has no price to shift.
-                TriggerOffsetEnable = value != PlaceOrderPriceType.SpecifyPrice && value != PlaceOrderPriceType.MarketPrice;
+                TriggerOffsetEnable = value != PlaceOrderPriceType.AppointPrice && value != PlaceOrderPriceType.MarketPrice;
 
                 SetTriggerShowPriceText();
             }
@@ -755,9 +755,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 detail =
                 {
-                    orderPriceType = OrderPriceType.OPT_Limit,
+                    orderPriceType = OrderPriceType.OT_LIMIT,
                     orderSource = "普通下单",
-                    aimType = AimType.AT_Speculation
+                    aimType = AimType.Speculate
                 }
             }
         };
@@ -787,10 +787,10 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 detail =
                 {
-                    orderPriceType = OrderPriceType.OPT_Limit,
+                    orderPriceType = OrderPriceType.OT_LIMIT,
                     orderSource = "触发下单",
                     offset = 0,
-                    aimType = AimType.AT_Speculation
+                    aimType = AimType.Speculate
                 }
             }
         };
@@ -810,7 +810,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
         }
 
-        private Direct triggerDirect = Direct.D_Buy;
+        private Direct triggerDirect = Direct.Buy;
         public Direct TriggerDirect
         {
             get
@@ -949,7 +949,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             get
             {
-                return InstructionType == NativeInstructionType.IT_FOK;
+                return InstructionType == NativeInstructionType.OIT_FOK;
             }
             // Clearing FOK resets the instruction to IT_NULL even when FAK was set. The two flags
             // are mutually exclusive.
@@ -957,11 +957,11 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 if (value)
                 {
-                    InstructionType = NativeInstructionType.IT_FOK;
+                    InstructionType = NativeInstructionType.OIT_FOK;
                     return;
                 }
 
-                InstructionType = NativeInstructionType.IT_NULL;
+                InstructionType = NativeInstructionType.OIT_None;
             }
         }
 
@@ -969,17 +969,17 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             get
             {
-                return InstructionType == NativeInstructionType.IT_FAK;
+                return InstructionType == NativeInstructionType.OIT_FAK_Any;
             }
             set
             {
                 if (value)
                 {
-                    InstructionType = NativeInstructionType.IT_FAK;
+                    InstructionType = NativeInstructionType.OIT_FAK_Any;
                     return;
                 }
 
-                InstructionType = NativeInstructionType.IT_NULL;
+                InstructionType = NativeInstructionType.OIT_None;
             }
         }
 
@@ -1216,14 +1216,14 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         protected ImplementRule TiggerOpenImplementRule = new ImplementRule()
         {
-            type = ImplementRuleType.IR_Opponent,
+            type = ImplementRuleType.OpponentPrice,
             value = 0,
             offset = 0
         };
 
         protected ImplementRule TiggerCoverImplementRule = new ImplementRule()
         {
-            type = ImplementRuleType.IR_Opponent,
+            type = ImplementRuleType.OpponentPrice,
             value = 0,
             offset = 0
         };
@@ -1308,7 +1308,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         public override void RefreshVolume()
         {
-            if (!IsModeOrder || SelectedPlaceOrderRuleType != PlaceOrderRuleType.Volume ||
+            if (!IsModeOrder || SelectedPlaceOrderRuleType != ETraderVolumeRule.UserDefVolume ||
                 PatternTacticSettings == null)
             {
                 CalWithPositionFlag = ECalWithPositionFlag.None;
@@ -1320,18 +1320,18 @@ namespace BriviVik.Modules.Smart.ViewModels
             // Parameters are checked in order long, short, min, and the first side found wins. The
             // first row of TradeAccPostionList supplies the position. Math.Max(1, …) keeps the
             // default at one lot or more when the position is 0.
-            if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.bulllong)))
+            if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_Buy)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.LongPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.Long;
                 if (TradeAccPostionList.Count > 0)
                 {
                     SelectedPlaceOrderRuleValue = Math.Max(1, TradeAccPostionList[0].LongAvailablePosition);
                     isPosition = true;
                 }
             }
-            else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.bearshort)))
+            else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_SellShort)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.ShortPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.Short;
                 if (TradeAccPostionList.Count > 0)
                 {
                     SelectedPlaceOrderRuleValue = Math.Max(1, TradeAccPostionList[0].ShortAvailablePosition);
@@ -1340,7 +1340,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.minposition)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.MinPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.Min;
                 if (TradeAccPostionList.Count > 0)
                 {
                     // MinPosition takes the smaller of the available long and short. With long 5
@@ -1369,7 +1369,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         protected override void RefreshBatchSelectRuleType()
         {
             // Only batch-type (NRDT_BATCH) patterns carry their own rule type and default volume.
-            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.NRDT_BATCH)
+            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.ERuleDT_BATCH)
             {
                 return;
             }
@@ -1380,7 +1380,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             var defVolume = 1.0;
             var batchPlaceOrderRuleType = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(false, lsTactic, ref defVolume);
-            if (batchPlaceOrderRuleType == PlaceOrderRuleType.None)
+            if (batchPlaceOrderRuleType == ETraderVolumeRule.Unknown)
             {
                 return;
             }
@@ -1400,7 +1400,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             ChangePlaceOrderRuleValue(CurrentTickEntity);
             ResetEnablePlaceOrderRuleSetting();
             // Ratio rules are entered with two decimals and everything else as whole numbers.
-            SelectedPlaceOrderRuleDigit = selectedPlaceOrderRuleType == PlaceOrderRuleType.CashRatio || selectedPlaceOrderRuleType == PlaceOrderRuleType.RiskRatio ? 2 : 0;
+            SelectedPlaceOrderRuleDigit = selectedPlaceOrderRuleType == ETraderVolumeRule.UserDefRatio || selectedPlaceOrderRuleType == ETraderVolumeRule.FixedCapitalRatio ? 2 : 0;
             SetSelectedPlaceOrderNumIncrement();
         }
 
@@ -1460,12 +1460,12 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             switch (SelectedPlaceOrderRuleType)
             {
-                case PlaceOrderRuleType.Volume:
+                case ETraderVolumeRule.UserDefVolume:
                     SelectedPlaceOrderNumIncrement = baseShares;
                     break;
-                case PlaceOrderRuleType.CashRatio:
-                case PlaceOrderRuleType.RiskRatio:
-                case PlaceOrderRuleType.VolumeRatio:
+                case ETraderVolumeRule.UserDefRatio:
+                case ETraderVolumeRule.FixedCapitalRatio:
+                case ETraderVolumeRule.UserPosRatio:
                     // Ratio rule types step by 0.01, matching the two decimals set in
                     // SetSelectedPlaceOrderRuleType.
                     SelectedPlaceOrderNumIncrement = 0.01M;
@@ -1511,9 +1511,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         switch (item)
                         {
-                            case PlaceOrderRuleType.CashRatio:
+                            case ETraderVolumeRule.UserDefRatio:
                                 continue;
-                            case PlaceOrderRuleType.RiskRatio:
+                            case ETraderVolumeRule.FixedCapitalRatio:
                                 continue;
                             default:
                                 break;
@@ -1536,7 +1536,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             PoPriceVisible = false;
             PriceOffsetVisible = true;
 
-            if (value == PlaceOrderPriceType.SpecifyPrice)
+            if (value == PlaceOrderPriceType.AppointPrice)
             {
                 PoPriceVisible = true;
                 PriceOffsetVisible = false;
@@ -1555,7 +1555,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             TriggerPriceOffsetVisible = true;
 
-            if (value == PlaceOrderPriceType.SpecifyPrice)
+            if (value == PlaceOrderPriceType.AppointPrice)
             {
                 PoPriceVisible = true;
                 TriggerPriceOffsetVisible = false;
@@ -1588,10 +1588,10 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         protected virtual void ResetEnablePlaceOrderRuleSetting()
         {
-            EnablePlaceOrderRuleSetting = SelectedPlaceOrderRuleType == PlaceOrderRuleType.Volume || SelectedPlaceOrderRuleType == PlaceOrderRuleType.Amount || SelectedPlaceOrderRuleType == PlaceOrderRuleType.MarketValue;
+            EnablePlaceOrderRuleSetting = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume || SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedAmount || SelectedPlaceOrderRuleType == ETraderVolumeRule.MarketValue;
 
             // The adjust-position pane never uses per-account multiples.
-            EnablePlaceOrderRuleSetting = EnablePlaceOrderRuleSetting && PlaceOrderPaneIndex != PlaceOrderPane.PositionSize;
+            EnablePlaceOrderRuleSetting = EnablePlaceOrderRuleSetting && PlaceOrderPaneIndex != PlaceOrderPane.AccPosition;
         }
 
         protected override void ResetOrderPanePermission()
@@ -1627,12 +1627,12 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 switch (gangedMsg.GangedType)
                 {
-                    case GangedType.TradeAcc:
+                    case GangedType.TradeAccount:
                         {
                             SetTradeAccounts(gangedMsg.TradeAccounts);
                             return;
                         }
-                    case GangedType.Contract:
+                    case GangedType.CodeID:
                         {
                             // When linking is locked, incoming contract messages are ignored.
                             if (UnlockContractProperty)
@@ -1730,14 +1730,14 @@ namespace BriviVik.Modules.Smart.ViewModels
                 triggerPoEntity.Offset = poEntity.Offset;
             }
 
-            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.SpecifyPrice)
+            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
             {
                 // SetPoEntityPrice returns a clone carrying the price. Reassigning here swaps the
                 // working entity for that clone.
                 PoEntity = SetPoEntityPrice(poEntity, last);
             }
 
-            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.SpecifyPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.AppointPrice)
             {
                 TriggerPoEntity = SetPoEntityPrice(triggerPoEntity, last);
             }
@@ -1765,7 +1765,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // Either the configured default rule is used, or the last rule that was used,
             // depending on the number-type setting.
-            if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.PlaceOrderOption)
+            if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RuleNumber)
             {
                 SelectedPlaceOrderRuleType = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType;
                 SelectedPlaceOrderRuleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleValue;
@@ -1780,7 +1780,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // The trigger pane always starts on a specified trigger price and opponent-price
             // execution, whatever the saved settings say.
-            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.SpecifyPrice;
+            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.AppointPrice;
 
             OpenPlaceOrderPriceType = PlaceOrderPriceType.OpponentPrice;
 
@@ -1876,7 +1876,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                        TradeAccList,
                        arr,
                        positionSizeList,
-                       SelectedPlaceOrderRuleType == PlaceOrderRuleType.Volume && IsCoverMode);
+                       SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume && IsCoverMode);
             }
 
             if (IsModeOrder)
@@ -1911,15 +1911,15 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     tradeAccPostionEntity.Quantity = volumn.Volume;
                 }
-                else if (CalWithPositionFlag == ECalWithPositionFlag.LongPosition)
+                else if (CalWithPositionFlag == ECalWithPositionFlag.Long)
                 {
                     tradeAccPostionEntity.Quantity = tradeAccPostionEntity.LongAvailablePosition;
                 }
-                else if (CalWithPositionFlag == ECalWithPositionFlag.ShortPosition)
+                else if (CalWithPositionFlag == ECalWithPositionFlag.Short)
                 {
                     tradeAccPostionEntity.Quantity = tradeAccPostionEntity.ShortAvailablePosition;
                 }
-                else if (CalWithPositionFlag == ECalWithPositionFlag.MinPosition)
+                else if (CalWithPositionFlag == ECalWithPositionFlag.Min)
                 {
                     tradeAccPostionEntity.Quantity = Math.Min(tradeAccPostionEntity.LongAvailablePosition, tradeAccPostionEntity.ShortAvailablePosition);
                 }
@@ -2026,14 +2026,14 @@ namespace BriviVik.Modules.Smart.ViewModels
                 var errorList = new List<string>();
                 foreach (var item in SelectedTradeAccounts)
                 {
-                    if (!TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.NativePrivilegeType_TradeTWAP | NativePrivilegeType.NativePrivilegeType_TradeVWAP | NativePrivilegeType.NativePrivilegeType_TradeICEBERG))
+                    if (!TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.PTA_ALGOTRADE | NativePrivilegeType.PTA_ALGOTRADE | NativePrivilegeType.PTA_ALGOTRADE))
                     {
                         errorList.Add(item.tradeId);
                     }
                 }
                 if (errorList.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", errorList)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", errorList)}");
                     return true;
                 }
             }
@@ -2054,16 +2054,16 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // Zero quantities are rejected only for normal-data trading patterns without
                 // min-one rounding. With IsMinOne set, zero is allowed because later rounding
                 // lifts it to the minimum.
-                if (!IsMinOne && currentPlaceOrderRule.type == PlaceOrderRuleType.Quantity && currentPlaceOrderRule.value <= 0 && SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.NRDT_NORMAL)
+                if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.UserDefVolume && currentPlaceOrderRule.value <= 0 && SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     b = false;
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, $"{"下单数量不能为0手"}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"{"下单数量不能为0手"}");
                 }
 
-                if (!IsMinOne && currentPlaceOrderRule.type == PlaceOrderRuleType.Volume && SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.NRDT_NORMAL && SelectedPlaceOrderRuleValue <= 0)
+                if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.UserDefVolume && SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE && SelectedPlaceOrderRuleValue <= 0)
                 {
                     b = false;
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, $"{"下单数量不能为0手"}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"{"下单数量不能为0手"}");
                 }
             }
 
@@ -2079,7 +2079,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 if (!CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(m_AlgoSetting.Template))
                 {
                     b = false;
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
                 }
             }
             return b;
@@ -2089,14 +2089,14 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             if (poList == null || poList.Count < 1)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, $"下单失败: {"没有下单数据"}");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"下单失败: {"没有下单数据"}");
                 return false;
             }
             // At least one order must have a positive quantity. Zero-quantity lines are tolerated
             // when mixed with real ones.
             if (poList.Where(item => item.quantity > 0).Count() == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, $"下单失败: {"下单数量为0"}");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"下单失败: {"下单数量为0"}");
                 return false;
             }
             return true;
@@ -2122,19 +2122,19 @@ namespace BriviVik.Modules.Smart.ViewModels
                 switch (SelectedPlaceOrderPriceType)
                 {
                     case PlaceOrderPriceType.OpponentPrice:
-                        result.type = ImplementRuleType.IR_Opponent;
+                        result.type = ImplementRuleType.OpponentPrice;
                         result.offset = NormOffset;
                         break;
                     case PlaceOrderPriceType.LastPrice:
-                        result.type = ImplementRuleType.IR_Release;
+                        result.type = ImplementRuleType.LastPrice;
                         result.offset = NormOffset;
                         break;
                     case PlaceOrderPriceType.RestingPrice:
-                        result.type = ImplementRuleType.IR_SubscriptPrice;
+                        result.type = ImplementRuleType.RestingOrderPrice;
                         result.offset = NormOffset;
                         break;
-                    case PlaceOrderPriceType.SpecifyPrice:
-                        result.type = ImplementRuleType.IR_Appoint;
+                    case PlaceOrderPriceType.AppointPrice:
+                        result.type = ImplementRuleType.AppointPrice;
                         // In common mode a specified price is shifted by the global appoint-offset
                         // ticks. With price 3500, offset 2 and tick 1, the value is 3502.
                         result.value = PoEntityPrice + SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.AppointPriceOffset * CurrentCPEntity.PriceTick;
@@ -2150,23 +2150,23 @@ namespace BriviVik.Modules.Smart.ViewModels
                 result.value = 0;
                 switch (SelectedPlaceOrderPriceType)
                 {
-                    case PlaceOrderPriceType.SpecifyPrice:
-                        result.type = ImplementRuleType.IR_Appoint;
+                    case PlaceOrderPriceType.AppointPrice:
+                        result.type = ImplementRuleType.AppointPrice;
                         result.value = PoEntityPrice;
                         result.offset = 0;
                         break;
                     case PlaceOrderPriceType.MarketPrice:
-                        result.type = ImplementRuleType.IR_Market;
+                        result.type = ImplementRuleType.MarketPrice;
                         result.offset = 0;
                         break;
                     case PlaceOrderPriceType.OpponentPrice:
-                        result.type = ImplementRuleType.IR_Opponent;
+                        result.type = ImplementRuleType.OpponentPrice;
                         break;
                     case PlaceOrderPriceType.LastPrice:
-                        result.type = ImplementRuleType.IR_Release;
+                        result.type = ImplementRuleType.LastPrice;
                         break;
                     case PlaceOrderPriceType.RestingPrice:
-                        result.type = ImplementRuleType.IR_SubscriptPrice;
+                        result.type = ImplementRuleType.RestingOrderPrice;
                         break;
                     default:
                         break;
@@ -2185,12 +2185,12 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Market;
+                    TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerOpenImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     TiggerOpenImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerOffset;
                 }
                 return;
@@ -2199,8 +2199,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             TiggerOpenImplementRule.offset = TriggerPoEntity.Offset;
             switch (OpenPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.SpecifyPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Appoint;
+                case PlaceOrderPriceType.AppointPrice:
+                    TiggerOpenImplementRule.type = ImplementRuleType.AppointPrice;
                     if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                     {
                         TiggerOpenImplementRule.value = 0;
@@ -2215,21 +2215,21 @@ namespace BriviVik.Modules.Smart.ViewModels
                     TiggerOpenImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.MarketPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Market;
+                    TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerOpenImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.LastPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Release;
+                    TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                     break;
                 case PlaceOrderPriceType.RestingPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_SubscriptPrice;
+                    TiggerOpenImplementRule.type = ImplementRuleType.RestingOrderPrice;
                     break;
                 case PlaceOrderPriceType.OpponentPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     break;
                 default:
                     // An unmapped price type falls back to opponent price.
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     break;
             }
         }
@@ -2243,12 +2243,12 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // setting differs.
                 if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
                 {
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_Market;
+                    TiggerCoverImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerCoverImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerCoverImplementRule.type = ImplementRuleType.OpponentPrice;
                     TiggerCoverImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.CoverTiggerOffset;
                 }
                 return;
@@ -2257,8 +2257,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             TiggerCoverImplementRule.offset = TriggerPoEntity.Offset;
             switch (OpenPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.SpecifyPrice:
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_Appoint;
+                case PlaceOrderPriceType.AppointPrice:
+                    TiggerCoverImplementRule.type = ImplementRuleType.AppointPrice;
                     if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                     {
                         TiggerCoverImplementRule.value = 0;
@@ -2271,17 +2271,17 @@ namespace BriviVik.Modules.Smart.ViewModels
                     TiggerCoverImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.MarketPrice:
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_Market;
+                    TiggerCoverImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerCoverImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.LastPrice:
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_Release;
+                    TiggerCoverImplementRule.type = ImplementRuleType.LastPrice;
                     break;
                 case PlaceOrderPriceType.RestingPrice:
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_SubscriptPrice;
+                    TiggerCoverImplementRule.type = ImplementRuleType.RestingOrderPrice;
                     break;
                 case PlaceOrderPriceType.OpponentPrice:
-                    TiggerCoverImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerCoverImplementRule.type = ImplementRuleType.OpponentPrice;
                     break;
                 default:
                     break;
@@ -2300,12 +2300,12 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Market;
+                    TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerOpenImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     TiggerOpenImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.AdjustOffset;
                 }
                 return;
@@ -2314,8 +2314,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             TiggerOpenImplementRule.offset = TriggerPoEntity.Offset;
             switch (OpenPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.SpecifyPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Appoint;
+                case PlaceOrderPriceType.AppointPrice:
+                    TiggerOpenImplementRule.type = ImplementRuleType.AppointPrice;
                     if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                     {
                         TiggerOpenImplementRule.value = 0;
@@ -2327,17 +2327,17 @@ namespace BriviVik.Modules.Smart.ViewModels
                     TiggerOpenImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.MarketPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Market;
+                    TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerOpenImplementRule.offset = 0;
                     break;
                 case PlaceOrderPriceType.LastPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Release;
+                    TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                     break;
                 case PlaceOrderPriceType.RestingPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_SubscriptPrice;
+                    TiggerOpenImplementRule.type = ImplementRuleType.RestingOrderPrice;
                     break;
                 case PlaceOrderPriceType.OpponentPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IR_Opponent;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     break;
                 default:
                     break;
@@ -2439,7 +2439,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // Only the value type allows a negative trigger offset. The higher/lower types use the
             // sign for direction, so their offset is clamped to 0 or more.
-            if (SelectedTiggerLastPriceType != TiggerLastPriceType.TiggerLastPriceValue)
+            if (SelectedTiggerLastPriceType != TiggerLastPriceType.Offset)
             {
                 TiggerOffsetMin = 0;
                 if (TriggerPoEntity.TriggerOffset < TiggerOffsetMin)
@@ -2469,7 +2469,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     arrTradeId = new List<NativeTradeAccountID>();
                     foreach (var item in SelectedTradeAccounts)
                     {
-                        if (TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.NativePrivilegeType_TradeTWAP | NativePrivilegeType.NativePrivilegeType_TradeVWAP | NativePrivilegeType.NativePrivilegeType_TradeICEBERG))
+                        if (TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.PTA_ALGOTRADE | NativePrivilegeType.PTA_ALGOTRADE | NativePrivilegeType.PTA_ALGOTRADE))
                         {
                             arrTradeId.Add(item);
                         }
@@ -2502,9 +2502,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 // Stock buys are rounded to the lot grid. Sells are not rounded, so odd-lot
                 // remainders can be sold.
-                if (IsStock && placeOrder.detail.direct == Direct.D_Buy)
+                if (IsStock && placeOrder.detail.direct == Direct.Buy)
                 {
-                    placeOrder.quantity = placeOrder.quantity.RoundQuantity(BaseShares, this.IncrementalShares);
+                    placeOrder.quantity = TradeHelper.RoundQuantity(placeOrder.quantity, BaseShares, this.IncrementalShares);
                 }
 
                 // Each order gets a fresh client flag, so repeated previews never share an
@@ -2536,7 +2536,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                             poEntity.ShowPlacePrice = "市价";
                             poEntity.Offset = 0;
                             break;
-                        case PlaceOrderPriceType.SpecifyPrice:
+                        case PlaceOrderPriceType.AppointPrice:
                             poEntity.ShowPlacePrice = (PoEntityPrice + SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.AppointPriceOffset * CurrentCPEntity.PriceTick).ToString();
                             poEntity.Offset = 0;
                             break;
@@ -2561,7 +2561,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                             poEntity.ShowPlacePrice = "市价";
                             poEntity.Offset = 0;
                             break;
-                        case PlaceOrderPriceType.SpecifyPrice:
+                        case PlaceOrderPriceType.AppointPrice:
                             poEntity.ShowPlacePrice = PoEntityPrice.ToString();
                             poEntity.Offset = 0;
                             break;
@@ -2586,30 +2586,30 @@ namespace BriviVik.Modules.Smart.ViewModels
         protected OrderPriceType GetOrderPriceType(PlaceOrderPriceType placeOrderPriceType)
         {
             // Anything that is not market or an exchange best/level type is sent as a limit order.
-            var orderPriceType = OrderPriceType.OPT_Market;
+            var orderPriceType = OrderPriceType.OT_FUTR_MARKET;
             if (placeOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
-                orderPriceType = OrderPriceType.OPT_Market;
+                orderPriceType = OrderPriceType.OT_FUTR_MARKET;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.BestOne)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrOneLevelToCancel)
             {
-                orderPriceType = OrderPriceType.OPT_TriggerBestOne;
+                orderPriceType = OrderPriceType.OT_FUTR_ONELEVEL_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.BestFive)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel)
             {
-                orderPriceType = OrderPriceType.OPT_TriggerBestFive;
+                orderPriceType = OrderPriceType.OT_FUTR_FIVELEVEL_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.FiveLevel)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToLimit)
             {
-                orderPriceType = OrderPriceType.OPT_TriggerFiveLevel;
+                orderPriceType = OrderPriceType.OT_FUTR_FIVELEVEL_TO_LIMIT;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.LevelPrice)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrOneLevelToLimit)
             {
-                orderPriceType = OrderPriceType.OPT_TriggerLevel;
+                orderPriceType = OrderPriceType.OT_FUTR_ONELEVEL_TO_LIMIT;
             }
             else
             {
-                orderPriceType = OrderPriceType.OPT_Limit;
+                orderPriceType = OrderPriceType.OT_LIMIT;
             }
 
             return orderPriceType;
@@ -2632,15 +2632,15 @@ namespace BriviVik.Modules.Smart.ViewModels
             RspPlaceOrderList.Clear();
             foreach (PlaceOrder placeOrder in lsPo)
             {
-                if (IsStock && placeOrder.detail.direct == Direct.D_Buy)
+                if (IsStock && placeOrder.detail.direct == Direct.Buy)
                 {
-                    placeOrder.quantity = placeOrder.quantity.RoundQuantity(BaseShares, this.IncrementalShares);
+                    placeOrder.quantity = TradeHelper.RoundQuantity(placeOrder.quantity, BaseShares, this.IncrementalShares);
                 }
 
                 placeOrder.clientOrderFlag = Guid.NewGuid().ToString();
                 if (OpenPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
                 {
-                    placeOrder.detail.orderPriceType = OrderPriceType.OPT_Market;
+                    placeOrder.detail.orderPriceType = OrderPriceType.OT_FUTR_MARKET;
                 }
 
                 PlaceOrderEntity poEntity = new PlaceOrderEntity(placeOrder);
@@ -2659,7 +2659,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         poEntity.ShowPlacePrice = "对手价";
                         // Common mode picks the configured open or cover offset by position type.
-                        if (poEntity.PsType == PositionType.PT_Buy || poEntity.PsType == PositionType.PT_Cover)
+                        if (poEntity.PsType == PositionType.Open || poEntity.PsType == PositionType.Cover)
                         {
                             poEntity.Offset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerOffset;
                         }
@@ -2685,13 +2685,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                             poEntity.ShowPlacePrice = "市价";
                             poEntity.Offset = 0;
                             break;
-                        case PlaceOrderPriceType.High:
+                        case PlaceOrderPriceType.HighPrice:
                             poEntity.ShowPlacePrice = "最高价";
                             break;
-                        case PlaceOrderPriceType.Low:
+                        case PlaceOrderPriceType.LowPrice:
                             poEntity.ShowPlacePrice = "最低价";
                             break;
-                        case PlaceOrderPriceType.SpecifyPrice:
+                        case PlaceOrderPriceType.AppointPrice:
                             poEntity.ShowPlacePrice = TriggerPoEntityPrice;
                             poEntity.Offset = 0;
                             break;
@@ -2712,7 +2712,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
                     switch (SelectedPlaceOrderPriceTypeTrigger)
                     {
-                        case PlaceOrderPriceType.SpecifyPrice:
+                        case PlaceOrderPriceType.AppointPrice:
                             if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                             {
                                 poEntity.ShowTriggerPrice = 0.ToString();
@@ -2727,7 +2727,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                             poEntity.ShowTriggerPrice = "最新价";
                             // For the lower type the offset is sent negated. An offset of 3
                             // becomes -3, meaning below the latest price.
-                            poEntity.TriggerOffset = SelectedTiggerLastPriceType == TiggerLastPriceType.TiggerLastPriceLower ? -TriggerPoEntity.TriggerOffset : TriggerPoEntity.TriggerOffset;
+                            poEntity.TriggerOffset = SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce ? -TriggerPoEntity.TriggerOffset : TriggerPoEntity.TriggerOffset;
                             break;
                         case PlaceOrderPriceType.MarketPrice:
                             poEntity.ShowTriggerPrice = "市价";
@@ -2827,7 +2827,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 if (IsCommonPlaceOrder)
                 {
                     poe.ShowPlacePrice = "对手价";
-                    if (poe.PsType == PositionType.PT_Buy || poe.PsType == PositionType.PT_Cover)
+                    if (poe.PsType == PositionType.Open || poe.PsType == PositionType.Cover)
                     {
                         poe.Offset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerOffset;
                     }
@@ -2915,10 +2915,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                         poTradeAccInfo.Risk = poTradeAccInfo.Margin / balance;
 
                         //下单后预计保证金
-                        poTradeAccInfo.MarginTo = capital.Margin + poTradeAccInfo.Margin * ((poTradeAccInfo.PsType == PositionType.PT_BuyOpen || poTradeAccInfo.PsType == PositionType.PT_SellOpen) ? -1 : 1);
+                        poTradeAccInfo.MarginTo = capital.Margin + poTradeAccInfo.Margin * ((poTradeAccInfo.PsType == PositionType.Open || poTradeAccInfo.PsType == PositionType.Open) ? -1 : 1);
 
                         //下单后预计市值
-                        poTradeAccInfo.MarketValueTo = capital.TotalMarketValue + poTradeAccInfo.MarketValue * ((poTradeAccInfo.PsType == PositionType.PT_BuyOpen || poTradeAccInfo.PsType == PositionType.PT_SellOpen) ? -1 : 1);
+                        poTradeAccInfo.MarketValueTo = capital.TotalMarketValue + poTradeAccInfo.MarketValue * ((poTradeAccInfo.PsType == PositionType.Open || poTradeAccInfo.PsType == PositionType.Open) ? -1 : 1);
 
                         //下单后预计杠杆率
                         poTradeAccInfo.LeverTo = poTradeAccInfo.MarketValueTo / balance;
@@ -2938,9 +2938,9 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // 买多报单( 买卖方向都是买 )
             // 多卖平仓 卖多平仓( 买卖方向都是卖, 持仓方向是多)
-            if (poInfo.PsType == PositionType.PT_Buy || poInfo.PsType == PositionType.PT_Cover)
+            if (poInfo.PsType == PositionType.Open || poInfo.PsType == PositionType.Cover)
             {
-                if (poInfo.Direct == Direct.D_Buy)
+                if (poInfo.Direct == Direct.Buy)
                 {
                     poInfo.QuantityBull = po.Quantity;
                 }
@@ -2953,7 +2953,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // 空买报单 空买平仓( 买卖方向都是买, 持仓方向是空 )
             else
             {
-                if (poInfo.Direct == Direct.D_Buy)
+                if (poInfo.Direct == Direct.Buy)
                 {
                     poInfo.QuantityBear = po.Quantity;
                 }
@@ -2965,7 +2965,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // Opening position types use pay = -1 and all others +1. The projection is current
             // total + quantity × pay.
-            var pay = (poInfo.PsType == PositionType.PT_BuyOpen || poInfo.PsType == PositionType.PT_SellOpen) ? -1 : 1;
+            var pay = (poInfo.PsType == PositionType.Open || poInfo.PsType == PositionType.Open) ? -1 : 1;
 
             var ps = DataManager.Instance.DataCenter.PsData.GetPositionSize(po.PO.tradeAcc, po.CodeId);
             if (ps != null)
@@ -3028,7 +3028,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, openImplementRule);
                 if (result.errCode != 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.SubmitOrder, ENotifyMsgLevel.Error, $"下单失败: {result.errMsg}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"下单失败: {result.errMsg}");
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
 
@@ -3079,7 +3079,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, TiggerOpenImplementRule);
                 if (result.errCode != 0)
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.SubmitOrder, ENotifyMsgLevel.Error, $"调仓失败: {result.errMsg}");
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"调仓失败: {result.errMsg}");
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
             });
@@ -3100,7 +3100,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public void OnPoEntityPriceChanged()
         {
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.SpecifyPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             SetShowPriceText();
             IsRefresh = true;
         }
@@ -3132,14 +3132,14 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private void GetPoTradeAccInfoCmdExeucte()
         {
-            string result = Direct.D_Buy.ToString();
+            string result = Direct.Buy.ToString();
             switch (PlaceOrderPaneIndex)
             {
                 case PlaceOrderPane.Normal:
                     result = PoEntity.Direct.ToString();
                     CalcPlaceOrder(result);
                     break;
-                case PlaceOrderPane.PositionSize:
+                case PlaceOrderPane.AccPosition:
                     CalcAdjustPositionPlaceOrder();
                     break;
                 case PlaceOrderPane.Mode:
@@ -3194,7 +3194,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 var buyValue = (int)SelectedPlaceOrderRuleValue;
                 if (buyRem != buyValue)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, string.Format("{0}", string.Format("下单数量必须是{0}的整数倍!", BaseShares)));
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("{0}", string.Format("下单数量必须是{0}的整数倍!", BaseShares)));
                     return;
                 }
             }
@@ -3259,7 +3259,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             if (orderList.Count == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
                 return;
             }
 
@@ -3317,7 +3317,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // previews both use ask/bid.
             var valueByTick = NormOffset * CurrentTickEntity.GetContractProperty().PriceTick;
 
-            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.SpecifyPrice)
+            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
             {
                 var str = PoEntityPrice.ToString();
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = str;
@@ -3351,7 +3351,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             var valueByTick = TriggerPoEntity.TriggerOffset * CurrentCPEntity.PriceTick;
 
-            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.SpecifyPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.AppointPrice)
             {
                 TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = TriggerPoEntityPrice;
             }
@@ -3360,15 +3360,15 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // The value type uses the side of the order: added for buys and subtracted for
                 // sells.
                 double str = CurrentTickEntity.Last;
-                if (SelectedTiggerLastPriceType == TiggerLastPriceType.TiggerLastPriceLower)
+                if (SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce)
                 {
                     str -= valueByTick;
                 }
-                else if (SelectedTiggerLastPriceType == TiggerLastPriceType.TiggerLastPriceHigh)
+                else if (SelectedTiggerLastPriceType == TiggerLastPriceType.Add)
                 {
                     str += valueByTick;
                 }
-                else if (TriggerPoEntity.Direct == Direct.D_Buy)
+                else if (TriggerPoEntity.Direct == Direct.Buy)
                 {
                     str += valueByTick;
                 }
@@ -3397,8 +3397,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             PlaceOrderPriceType coverPriceType;
             Enum.TryParse(priceType, out coverPriceType);
 
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.SpecifyPrice;
-            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.SpecifyPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
+            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.AppointPrice;
 
             SetPlaceOrderPrice(normalPriceType, coverPriceType);
         }
@@ -3422,7 +3422,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             // In maintain mode the add offset is converted to the other unit before toggling, so
             // the entered amount keeps its meaning.
-            if (adjustPositionParams.AdjustModelType == AdjustModelType.MaintainPosition)
+            if (adjustPositionParams.AdjustModelType == AdjustModelType.PositionAdjust)
             {
                 AdjustPositionParams.AddOffset = TradeHelper.TransitionOffsetForType(positionSizeList, AdjustPositionParams, SelectedTradeAccounts, CurrentCodeId);
             }
@@ -3501,7 +3501,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             else
             {
-                ((IBasePlaceOrderCommonView)placeOrderView).ShowConfirmPlaceOrder(this, PlaceOrderPane.PositionSize);
+                ((IBasePlaceOrderCommonView)placeOrderView).ShowConfirmPlaceOrder(this, PlaceOrderPane.AccPosition);
             }
         }
 
@@ -3540,7 +3540,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             if (orderList.Count == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
                 return;
             }
 
@@ -3558,7 +3558,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             if (SelectPattern == null)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "请选择模式！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择模式！");
                 return;
             }
 
@@ -3570,7 +3570,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             var lsTactic = this.PatternTacticSettings;
             if (lsTactic == null || lsTactic.Count < 1)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "模式已失效，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -3580,7 +3580,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             lsTactic = CKChartCopyHelper.Instance.GetNewTacticSettings(lsTactic, errKeys);
             if (errKeys.Count > 0)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, string.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", errKeys.ToString()));
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, string.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", errKeys.ToString()));
                 return;
             }
 
@@ -3594,7 +3594,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     var ind = TradeAccPostionList.FindIndex(it => it.IsChecked && !string.IsNullOrWhiteSpace(it.Code));
                     if (ind < 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择商品！");
                         return;
                     }
                 }
@@ -3603,7 +3603,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     //外置交易账户
                     if (GoodsItems.Count == 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择商品！");
                         return;
                     }
                 }
@@ -3630,7 +3630,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     IEnumerable<NativeCodeID> codeIDs = TradeAccPostionList.Where(it => it.IsChecked).Select(it => it.CodeId).Distinct();
                     if (codeIDs.Count() == 0 || codeIDs.Any(it => string.IsNullOrWhiteSpace(it.code)))
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择商品！");
                         return;
                     }
                     ModePlaceOrderCmdExec(lsTactic, codeIDs, SelectPattern.EnableTrade);
@@ -3657,7 +3657,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     if (!dic.ContainsKey(tra))
                     {
                         dic.Add(tra, true);
-                        accPoList.Add(new PlaceOrder() { tradeAcc = tra, detail = null, quantity = SelectedPlaceOrderRuleType == PlaceOrderRuleType.Volume ? (long)SelectedPlaceOrderRuleValue : 1 });
+                        accPoList.Add(new PlaceOrder() { tradeAcc = tra, detail = null, quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume ? (long)SelectedPlaceOrderRuleValue : 1 });
                     }
                 }
             }
@@ -3683,7 +3683,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             if (!string.IsNullOrEmpty(str))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, str);
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, str);
             }
 
             // Configs are saved in the background only when units were created. Success is shown
@@ -3729,26 +3729,26 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             if (codeIDs.Count() == 0 || codeIDs.Any(it => string.IsNullOrWhiteSpace(it.code)))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "请选择商品！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择商品！");
                 return;
             }
 
             //数据源为叠加方式，不能按手数下单
-            if (haveTradeAccount && SelectPattern.DataType == NativeRuleDataType.NRDT_BATCH)
+            if (haveTradeAccount && SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
-                if (SelectedPlaceOrderRuleType == PlaceOrderRuleType.Volume)
+                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume)
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "模式数据源为叠加方式，不能按手数下单！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "模式数据源为叠加方式，不能按手数下单！");
                     return;
                 }
-                if (lsTactic.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, PlaceOrderRuleType.Volume))))
+                if (lsTactic.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.UserDefVolume))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "模式数据源为叠加方式，不能含有手数类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "模式数据源为叠加方式，不能含有手数类的参数！");
                     return;
                 }
                 if (lsTactic.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultPriceParam(d.DataType, d.Name))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Info, "模式数据源为叠加方式，不能含有价格类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "模式数据源为叠加方式，不能含有价格类的参数！");
                     return;
                 }
             }
@@ -3783,7 +3783,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             string str = string.Empty;
 
-            if (SelectPattern.DataType == NativeRuleDataType.NRDT_BATCH)
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
                 str = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams()
                 {
@@ -3799,7 +3799,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 });
                 if (!string.IsNullOrEmpty(str))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, str);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, str);
                     return;
                 }
                 OnModelSuccess();
@@ -3838,7 +3838,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
                     if (!string.IsNullOrEmpty(str))
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Normal, ENotifyMsgLevel.Error, str);
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, str);
                         break;
                     }
                 }
@@ -3899,13 +3899,13 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private void UpdatePlaceOrderWhenMarketDataChanged()
         {
-            if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.SpecifyPrice)
+            if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.AppointPrice)
             {
                 SetGangedPlaceOrderPrice(ref poEntity, SelectedPlaceOrderPriceType, CurrentTickEntity);
                 CalcOffsetPrice(ref poEntity, CurrentCPEntity, true);
             }
 
-            if (SelectedPlaceOrderPriceTypeTrigger != PlaceOrderPriceType.SpecifyPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger != PlaceOrderPriceType.AppointPrice)
             {
                 SetGangedPlaceOrderPrice(ref triggerPoEntity, SelectedPlaceOrderPriceTypeTrigger, CurrentTickEntity);
                 CalcTriggerOffsetPrice(ref triggerPoEntity, CurrentCPEntity, true);
@@ -3950,16 +3950,16 @@ namespace BriviVik.Modules.Smart.ViewModels
                 case PlaceOrderPriceType.LowerLimitPrice:
                     num = tickEntity.LowerLimit;
                     break;
-                case PlaceOrderPriceType.AskPrice:
+                case PlaceOrderPriceType.AskOnePrice:
                     num = tickEntity.Ask0;
                     break;
-                case PlaceOrderPriceType.BidPrice:
+                case PlaceOrderPriceType.BidOnePrice:
                     num = tickEntity.Bid0;
                     break;
-                case PlaceOrderPriceType.High:
+                case PlaceOrderPriceType.HighPrice:
                     num = tickEntity.High;
                     break;
-                case PlaceOrderPriceType.Low:
+                case PlaceOrderPriceType.LowPrice:
                     num = tickEntity.Low;
                     break;
                 default:
@@ -3984,7 +3984,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // update or remove.
             control.BeginInvoke(new Action(() =>
             {
-                TradeHelper.RefreshPositionData(this.positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.Add);
+                TradeHelper.RefreshPositionData(this.positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
 
                 if (IsModeOrder)
                 {

@@ -124,7 +124,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             else
             {
                 SelectedCodeTypeBenchmarkPrice = allSame.FirstOrDefault();
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_HINT_BOX, ENotifyMsgLevel.NMLEVEL_MANUAL, "该品种的基准价格设置已添加，可以手动进行修改!");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "该品种的基准价格设置已添加，可以手动进行修改!");
             }
             // Runs on both branches; if the category is unknown, SelectedCodeTypeBenchmarkPrice is
             // left as it was.

@@ -680,7 +680,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // as selected. The last argument is true only for a Refresh action.
             var tradeAcc = (TradeAccountEntity)e.TradeAccountEntity.Clone();
             tradeAcc.IsChecked = true;
-            CommonHelper.RefreshTradeAccountData(TradeAccountInfoList, tradeAcc, null, e.Action == DataCollectionChangedAction.Refresh);
+            CommonHelper.RefreshTradeAccountData(TradeAccountInfoList, tradeAcc, null, e.Action == DataCollectionChangedAction.AddOrUpdate);
         }
 
         /// <summary>
@@ -691,7 +691,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // A Refresh action is passed as isRemove, so every order in that change set is removed
             // from the grid.
-            RefreshOrderData(e.ChangedOEList, e.Action == DataCollectionChangedAction.Refresh);
+            RefreshOrderData(e.ChangedOEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
         }
         /// <summary>
         /// 用于将域中保存的绑定到界面的所有委托实体数据更新为满足条件自的集合
@@ -795,7 +795,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             if (OrderFilterCondition.SellingReimbursement)
             { //卖券还款
-                returnStatus |= (orderEntity.Direct == Direct.SellRepayment);
+                returnStatus |= (orderEntity.Direct == Direct.SellingReimbursement);
             }
             if (OrderFilterCondition.ReturnSec)
             { //直接还券

@@ -93,14 +93,14 @@ namespace BriviVik.Modules.Smart.ViewModels
             // The old password and PIN may be empty. Only the new password is checked.
             if (string.IsNullOrEmpty(NewPassword))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.EMT_MessageBox, torsafen.ENotifyMsgLevel.ENL_Warning, "新密码设置不能为空!");
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "新密码设置不能为空!");
                 return;
             }
 
             // The comparison is ordinal and case-sensitive.
             if (!NewPassword.Equals(OkNewPassword))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.EMT_MessageBox, torsafen.ENotifyMsgLevel.ENL_Warning, "新密码和确认密码必须一致!");
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "新密码和确认密码必须一致!");
                 return;
             }
 
@@ -135,7 +135,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             else
             {
                 // The dialog stays open on failure so the user can retry.
-                CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.EMT_MessageBox, torsafen.ENotifyMsgLevel.ENL_Error, string.Format("密码修改失败: {0}", result.errMsg));
+                CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, string.Format("密码修改失败: {0}", result.errMsg));
             }
         }
     }

@@ -297,7 +297,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // switched to fixed volume.
             if(!volumes.IsNullOrEmpty())
             {
-                SelectedPlaceOrderRuleType = ETraderVolumeRule.EtvRuleFixedVolume;   //定手
+                SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;   //定手
             }
             InitVolumnList = volumes;
         }
@@ -435,9 +435,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             // privilege is needed.
             if (SelectPattern==null || !SelectPattern.IsAuthCondition || SelectPattern.IsSuperAuth())
             {
-                return NativePrivilegeType.NPT_None;
+                return NativePrivilegeType.Unknown;
             }
-            return NativePrivilegeType.NPT_PlaceOrder;
+            return NativePrivilegeType.PTA_MODELORDER;
         }
 
         //根据复选框的情况更新选择的交易账户
@@ -567,9 +567,9 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // Rule settings can only be enabled for fixed volume, fixed money by percent and
             // cover-multiple volume.
-            EnablePlaceOrderRuleSetting = SelectedPlaceOrderRuleType == ETraderVolumeRule.EtvRuleFixedVolume
-                || SelectedPlaceOrderRuleType == ETraderVolumeRule.EtvRuleFixedMoneyByPercent
-                || SelectedPlaceOrderRuleType == ETraderVolumeRule.EtvRuleCoverMulVolumn;
+            EnablePlaceOrderRuleSetting = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume
+                || SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedAmount
+                || SelectedPlaceOrderRuleType == ETraderVolumeRule.UserPosRatio;
             // Assigning the value a second time repeats the setter's side effects, which include a
             // further recalculation of the account info.
             EnablePlaceOrderRuleSetting = EnablePlaceOrderRuleSetting;
@@ -628,13 +628,13 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
         }
 
-        protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule { type = ETraderVolumeRule.EtvRuleFixedVolume, value = 1 };
+        protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule { type = ETraderVolumeRule.UserDefVolume, value = 1 };
 
         protected DalnoTia.Modules.Trader.Common.OrderRuleValueConverter orderRuleValueConverter = new DalnoTia.Modules.Trader.Common.OrderRuleValueConverter();
 
         protected ETraderVolumeRule LastSelectedPlaceOrderRuleType;
 
-        private ETraderVolumeRule selectedPlaceOrderRuleType = ETraderVolumeRule.EtvRuleLocked;
+        private ETraderVolumeRule selectedPlaceOrderRuleType = ETraderVolumeRule.Unknown;
         public ETraderVolumeRule SelectedPlaceOrderRuleType
         {
             get { return selectedPlaceOrderRuleType; }
@@ -784,17 +784,17 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 // A zero quantity is only rejected for normal data-type patterns, and only when
                 // IsMinOne does not round it up to one lot.
-                if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.EtvRuleCoverPosition && currentPlaceOrderRule.value <= 0
-                    && SelectPattern.DataType == NativeRuleDataType.Nrdt_Normal)
+                if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.AvailableCloseVolume && currentPlaceOrderRule.value <= 0
+                    && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     result = false;
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Error, string.Format("{0}", "下单数量不能为0手"));
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("{0}", "下单数量不能为0手"));
                 }
-                if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.EtvRuleFixedVolume
-                    && SelectPattern.DataType == NativeRuleDataType.Nrdt_Normal && SelectedPlaceOrderRuleValue <= 0)
+                if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.UserDefVolume
+                    && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE && SelectedPlaceOrderRuleValue <= 0)
                 {
                     result = false;
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Error, string.Format("{0}", "下单数量不能为0手"));
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("{0}", "下单数量不能为0手"));
                 }
             }
             return result;
@@ -813,12 +813,12 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             if (SelectedTradeAccounts.Count <= 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, string.Format("{0}", "请先选取交易账户"));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("{0}", "请先选取交易账户"));
                 return false;
             }
-            if (currentPlaceOrderRule.type == ETraderVolumeRule.EtvRuleCoverPosition && ClientUtils.EqualsZero(currentPlaceOrderRule.value))
+            if (currentPlaceOrderRule.type == ETraderVolumeRule.AvailableCloseVolume && ClientUtils.EqualsZero(currentPlaceOrderRule.value))
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, string.Format("{0}", "下单数量不能为0手"));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("{0}", "下单数量不能为0手"));
                 return false;
             }
             return true;
@@ -914,7 +914,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             if (SelectPattern == null)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "请选择模式！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请选择模式！");
                 return;
             }
 
@@ -928,7 +928,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             List<CTacticSetting> PatternTacticSettings = this.PatternTacticSettings;
             if (PatternTacticSettings == null || PatternTacticSettings.Count < 1)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "模式已失效，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -936,7 +936,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             PatternTacticSettings = CKChartCopyHelper.Instance.GetNewTacticSettings(PatternTacticSettings, list, true);
             if(list.Count>0)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, $"含有无效或未编译公式[{list}]，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, $"含有无效或未编译公式[{list}]，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -949,13 +949,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                     // code.
                     if (TradeAccPostionList.FindIndex(it => it.IsChecked && !string.IsNullOrWhiteSpace(it.Code)) < 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请选择商品！");
                         return;
                     }
                 }
                 else if (GoodsItems.Count == 0)   //多合约
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "请选择商品！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请选择商品！");
                     return;
                 }
             }
@@ -985,7 +985,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                                  .Distinct();
                 if(codeIDs.Count()==0||codeIDs.Any(it=>string.IsNullOrWhiteSpace(it.code)))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "请选择商品！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请选择商品！");
                     return;
                 }
                 ModePlaceOrderCmdExec(PatternTacticSettings, codeIDs, SelectPattern.EnableTrade);
@@ -1016,7 +1016,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         {
                             tradeAcc = tradeAcc,
                             detail = null,
-                            quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.EtvRuleFixedVolume ? (long)SelectedPlaceOrderRuleValue : 1
+                            quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume ? (long)SelectedPlaceOrderRuleValue : 1
                         });
                     }
                 }
@@ -1043,7 +1043,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             if (!string.IsNullOrEmpty(errMsg))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Error, errMsg);
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, errMsg);
             }
 
             if (count > 0)
@@ -1094,21 +1094,21 @@ namespace BriviVik.Modules.Smart.ViewModels
             //校验代码与交易账户
             if (codeIDs.Count() == 0 || codeIDs.Any(it => string.IsNullOrWhiteSpace(it.code)))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "请选择商品！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请选择商品！");
                 return;
             }
 
             //模式数据源的数据是叠加方式，不能配置手数类的参数
-            if (haveTradeAccount && SelectPattern.DataType == NativeRuleDataType.Nrdt_Overlay)
+            if (haveTradeAccount && SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
-                if(lsTactic.Exists(c=>c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.EtvRuleFixedVolume))))
+                if(lsTactic.Exists(c=>c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.UserDefVolume))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "模式数据源为叠加方式，不能含有手数类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "模式数据源为叠加方式，不能含有手数类的参数！");
                     return;
                 }
                 if (lsTactic.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultPriceParam(d.DataType, d.Name))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Notify, "模式数据源为叠加方式，不能含有价格类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "模式数据源为叠加方式，不能含有价格类的参数！");
                     return;
                 }
             }
@@ -1155,7 +1155,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // An overlay pattern creates a single unit for the whole batch of goods and returns
             // before the loop that creates one unit per code.
-            if (SelectPattern.DataType == NativeRuleDataType.Nrdt_Overlay)//叠加数据集
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)//叠加数据集
             {
                 errMsg=ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(
                     new CreateUnitParams
@@ -1173,7 +1173,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
                 if (!string.IsNullOrEmpty(errMsg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Error, errMsg);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, errMsg);
                     return;
                 }
                 OnModelSuccess(SelectPattern, lsTactic);
@@ -1208,7 +1208,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     }, ref count);
                     if (!string.IsNullOrEmpty(errMsg))
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.t_enmt_MsgBox, ENotifyMsgLevel.t_enml_Error, errMsg);
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, errMsg);
                         // The first error stops the loop. Units created before it are still
                         // counted and saved, but the monitor is not opened.
                         break;
@@ -1382,7 +1382,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         }
                     }
 
-                    if(CPatternItem.IsDefaultHideOrVolumeParam(param, ETraderVolumeRule.EtvRuleFixedVolume))
+                    if(CPatternItem.IsDefaultHideOrVolumeParam(param, ETraderVolumeRule.UserDefVolume))
                     {
                         continue;
                     }
@@ -1454,7 +1454,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         protected PlaceOrderRule TransPlaceOrderRule(PlaceOrderRule placeOrderRule)
         {
             PlaceOrderRule newRule = new PlaceOrderRule { type = placeOrderRule.type };
-            if (placeOrderRule.type == ETraderVolumeRule.EtvRuleFixedPercent)
+            if (placeOrderRule.type == ETraderVolumeRule.UserDefRatio)
             {
                 // The fixed-percent rule is entered as a percentage and passed on as a fraction.
                 // For example, 25 becomes 0.25. All other rule types keep their value unchanged.
@@ -1744,7 +1744,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // Only the fixed-volume rule with loaded tactics derives its lots from positions. Any
             // other rule clears the position-based flag.
-            if (SelectedPlaceOrderRuleType != ETraderVolumeRule.EtvRuleFixedVolume || PatternTacticSettings == null)
+            if (SelectedPlaceOrderRuleType != ETraderVolumeRule.UserDefVolume || PatternTacticSettings == null)
             {
                 CalWithPositionFlag = ECalWithPositionFlag.None;
                 return;
@@ -1758,7 +1758,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) 
             && CPatternItem.GetOrderSideFromValue(d.Value)==NativeOrderChangeMode.OrderChange_CoverClose)))    
             {
-                CalWithPositionFlag = ECalWithPositionFlag.CalWithPosLong;
+                CalWithPositionFlag = ECalWithPositionFlag.Long;
                 // Position-based lots are read only from the first row of the position list, and
                 // only when no ini volumes were supplied.
                 if (TradeAccPostionList.Count > 0 && InitVolumnList==null)
@@ -1770,7 +1770,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false)
            && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.OrderChange_CoverOpen)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.CalWithPosShort;
+                CalWithPositionFlag = ECalWithPositionFlag.Short;
                 if (TradeAccPostionList.Count > 0 && InitVolumnList == null)
                 {
                     SelectedPlaceOrderRuleValue = Math.Max(1, TradeAccPostionList[0].ShortAvailablePosition);
@@ -1780,7 +1780,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false)
            && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.OrderChange_CoverMaxToLight)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.CalWithPosMin;
+                CalWithPositionFlag = ECalWithPositionFlag.Min;
                 if (TradeAccPostionList.Count > 0 && InitVolumnList == null)
                 {
                     // Close-to-lighter takes the smaller of the long and short available
@@ -1822,15 +1822,15 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     tradeAccPostionEntity.Quantity = initVolume.Volume;
                 }
-                else if (CalWithPositionFlag == ECalWithPositionFlag.CalWithPosLong)
+                else if (CalWithPositionFlag == ECalWithPositionFlag.Long)
                 {
                     tradeAccPostionEntity.Quantity = tradeAccPostionEntity.LongAvailablePosition;
                 }
-                else if (CalWithPositionFlag == ECalWithPositionFlag.CalWithPosShort)
+                else if (CalWithPositionFlag == ECalWithPositionFlag.Short)
                 {
                     tradeAccPostionEntity.Quantity = tradeAccPostionEntity.ShortAvailablePosition;
                 }
-                else if(CalWithPositionFlag == ECalWithPositionFlag.CalWithPosMin)
+                else if(CalWithPositionFlag == ECalWithPositionFlag.Min)
                 {
                     tradeAccPostionEntity.Quantity = Math.Min(tradeAccPostionEntity.LongAvailablePosition, tradeAccPostionEntity.ShortAvailablePosition);
                 }
@@ -1858,7 +1858,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         protected virtual void RefreshBatchSelectRuleType()
         {
-            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.Nrdt_Overlay)
+            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.ERuleDT_BATCH)
             {
                 return;
             }
@@ -1872,7 +1872,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             //批量数（内部设置的参数）
             ETraderVolumeRule placeOrderRuleType = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(false, PatternTacticSettings, ref placeOrderRuleValue);
             // Locked means the tactics define no batch rule, so the current rule is kept.
-            if (placeOrderRuleType == ETraderVolumeRule.EtvRuleLocked)
+            if (placeOrderRuleType == ETraderVolumeRule.Unknown)
             {
                 return;
             }
@@ -2091,7 +2091,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     SetTradeAccounts(gangedMsg.TradeAccounts);
                     return;
                 }
-                if (gangedMsg.GangedType == GangedType.Contract && UnlockContractProperty)
+                if (gangedMsg.GangedType == GangedType.CodeID && UnlockContractProperty)
                 {
                     // Expired contracts never replace the current contract.
                     if (gangedMsg.ContractCodeId.IsExpiredContract())
@@ -2132,7 +2132,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             UsePlaceOrderRuleSetting = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.UseAccountUserDefMultiple;
             // Fixed mode always starts from the configured rule. Otherwise the last rule used is
             // restored.
-            if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.Fixed)
+            if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RuleNumber)
             {
                 SelectedPlaceOrderRuleType = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType;
                 SelectedPlaceOrderRuleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleValue;
@@ -2197,7 +2197,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             IList<NativeCodeID> codeIDs = GetCodeIDs();
             PlaceOrderAccountHelper.ReadOrderPositionList(ref tradeAccPostionList, tradeAccList, codeIDs,
              positionSizeList,
-             SelectedPlaceOrderRuleType == ETraderVolumeRule.EtvRuleFixedVolume && IsCoverMode);
+             SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume && IsCoverMode);
             }
             //更改持仓信息
             TradeHelper.SetTradeAccPosition(TradeAccPostionList, positionSizeList);

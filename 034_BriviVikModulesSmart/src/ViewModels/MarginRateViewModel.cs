@@ -133,7 +133,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
 
             var tradeAccID = tradeAccInfo.TradeAccountEntity.GetTradeAccount();
-            var contractPropertyList = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.NC_FUTURES);
+            var contractPropertyList = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.CategoryFutures);
             contractPropertyList = DataManager.Instance.DataCenter.ContractPropertyData.GetDomesticContractPropertyList(contractPropertyList);
             // Only live domestic futures are kept; expired contracts and the TB000 and TB888
             // entries are dropped before sorting by category.
@@ -186,7 +186,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // Only the percent model is scaled; other models print the raw amount with two
             // decimals, so 3.5 becomes "3.50".
-            if (feeModelType == FeeModelType.FEE_MODEL_MONEY_TYPE_PERCENT)
+            if (feeModelType == FeeModelType.Ratio)
             {
                 if (isPermillage)
                 {

@@ -219,7 +219,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             if (parentViewModel != null)
                 return;
 
-            if (gangedMsg.GangedType == GangedType.Ganged_Codeid && !string.IsNullOrEmpty(gangedMsg.ContractCodeId.code))
+            if (gangedMsg.GangedType == GangedType.CodeID && !string.IsNullOrEmpty(gangedMsg.ContractCodeId.code))
             {
                 // The change is handed to ActionReceiveGangedMsg rather than applied here, so the
                 // owner decides whether to switch.

@@ -34,6 +34,7 @@ using CyvaNix.Common;
 using torsafen;
 using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
+using Log = CyvaNix.Log;
 
 namespace BriviVik.Modules.Smart.ViewModels
 {
@@ -245,10 +246,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                         case NativeChannelTradeType.STK:
                             lsRealBrokers.Add(tradeBrokerEntity);
                             break;
-                        case NativeChannelTradeType.FUND_COMPANY:
+                        case NativeChannelTradeType.CT_FundCompany:
                             lsFundCompanyBrokers.Add(tradeBrokerEntity);
                             break;
-                        case NativeChannelTradeType.FIS_UNKNOW:
+                        case NativeChannelTradeType.CT_Unknown:
                         default:
                             break;
                     }
@@ -302,7 +303,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         case NativeChannelTradeType.FUTR:
                             raw = IsTradeSimulator ? m_lsTradeSimulatorBrokers : m_lsSimBrokers;
                             break;
-                        case NativeChannelTradeType.FUND_COMPANY:
+                        case NativeChannelTradeType.CT_FundCompany:
                             raw = m_lsFundCompanyBrokers;
                             break;
                         case NativeChannelTradeType.STK:
@@ -584,7 +585,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             // TradeLoginActionType is set only in the constructor, so this stays fixed for the
             // life of the instance.
-            get { return TradeLoginActionType == ETradeLoginActionType.BindTradeSimulator; }
+            get { return TradeLoginActionType == ETradeLoginActionType.TradeSimulatorRegister; }
         }
 
         #endregion
@@ -753,7 +754,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         #region 构造函数
 
-        public TradeLoginViewModel(ITradeLogin view) : this(view, ETradeLoginActionType.InitData)
+        public TradeLoginViewModel(ITradeLogin view) : this(view, ETradeLoginActionType.None)
         {
         }
 
@@ -880,18 +881,18 @@ namespace BriviVik.Modules.Smart.ViewModels
                 IsLoadingTradeUser = false;
                 switch (TradeLoginActionType)
                 {
-                    case ETradeLoginActionType.AutoLogin:
+                    case ETradeLoginActionType.IsAutoLogin:
                         if (IsTradeAutoLogin && !AppHelper.BrokerInfo.BrokerCommFuncDisabled())
                         {
                             Log.Logger.Info("交易账户登录： 开始后台自动登录");
                             LoginBatchTradeUsersCmdExecute();
                         }
                         break;
-                    case ETradeLoginActionType.LoginAllChecked:
+                    case ETradeLoginActionType.IsLoginCheckedUsers:
                         Log.Logger.Info("交易账户登录： 开始后台登录所有已勾选的账户");
                         LoginBatchTradeUsersCmdExecute();
                         break;
-                    case ETradeLoginActionType.LoginAllSaved:
+                    case ETradeLoginActionType.IsLoginSavedUsers:
                         Log.Logger.Info("交易账户登录： 开始后台登录所有保存了密码的账户");
                         LoginAllSavedTradeUsers();
                         break;
@@ -1369,7 +1370,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                                 var result = DataManager.Instance.AuthenService.ImportTradeLoginUser(fPath);
                                 if (!result.Succcess)
                                 {
-                                    ClientMessage.Error(string.Empty, ENotifyMsgType.WARN, result.note);
+                                    ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, result.note);
                                 }
                             }).ContinueWith(t =>
                             {
@@ -1381,7 +1382,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                             var result = DataManager.Instance.AuthenService.ExportTradeLoginUser(fPath);
                             if (!result.Succcess)
                             {
-                                ClientMessage.Error(string.Empty, ENotifyMsgType.WARN, result.note);
+                                ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, result.note);
                             }
                             break;
                         default:
@@ -1468,15 +1469,15 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private void LoginBatchTradeUsersCmdExecute()
         {
-            var tList = TradeAccList.Where(c => c.IsChecked && c.LoginStatu == ETradeUserLoginStatu.Not).ToArray();
+            var tList = TradeAccList.Where(c => c.IsChecked && c.LoginStatu == ETradeUserLoginStatu.UnLogined).ToArray();
             if (tList.Count() < 1)
             {
-                if (TradeLoginActionType == ETradeLoginActionType.AutoLogin)
+                if (TradeLoginActionType == ETradeLoginActionType.IsAutoLogin)
                 {
                     Log.Logger.Info("交易账户登录： 软件启动,自动登录交易账户---请勾选要登录的交易账户");
                     return;
                 }
-                ClientMessage.Prompt("提示", ENotifyMsgType.WARN, "请勾选要登录的交易账户");
+                ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "请勾选要登录的交易账户");
                 return;
             }
 
@@ -1487,7 +1488,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             foreach (var item in loginTradeList)
             {
-                item.LoginStatu = ETradeUserLoginStatu.Logining;
+                item.LoginStatu = ETradeUserLoginStatu.LoginOrLogouting;
                 DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(item.AccountIndex, item.LoginStatu);
             }
             LoginBatchTradeUsers(loginTradeList);
@@ -1536,7 +1537,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private int ReadLoginedCount()
         {
-            return TradeAccList.Where(c => c.LoginStatu == ETradeUserLoginStatu.Logined || c.LoginStatu == ETradeUserLoginStatu.Logining).Count();
+            return TradeAccList.Where(c => c.LoginStatu == ETradeUserLoginStatu.Logined || c.LoginStatu == ETradeUserLoginStatu.LoginOrLogouting).Count();
         }
 
         /// <summary>
@@ -1545,7 +1546,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private void LoginAllSavedTradeUsers()
         {
-            var tList = TradeAccList.Where(data => !string.IsNullOrEmpty(data.Password) && data.LoginStatu == ETradeUserLoginStatu.Not).ToArray();
+            var tList = TradeAccList.Where(data => !string.IsNullOrEmpty(data.Password) && data.LoginStatu == ETradeUserLoginStatu.UnLogined).ToArray();
             if (tList.Count() > 0)
             {
                 var loginTradeList = FilterTradeAccs(tList);
@@ -1555,7 +1556,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
                 foreach (var item in loginTradeList)
                 {
-                    item.LoginStatu = ETradeUserLoginStatu.Logining;
+                    item.LoginStatu = ETradeUserLoginStatu.LoginOrLogouting;
                     DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(item.AccountIndex, item.LoginStatu);
                 }
                 LoginBatchTradeUsers(loginTradeList, false);
@@ -1563,14 +1564,14 @@ namespace BriviVik.Modules.Smart.ViewModels
             else
             {
                 var pMsg = "移动一键登录交易账户时，不存在未登录且保存了密码的交易账户";
-                ENotifyMsgType pNmt = ENotifyMsgType.EXCLAMATION;
+                ENotifyMsgType pNmt = ENotifyMsgType.G_MSG_MESSAGE_BOX;
                 ClientMessage.Prompt(string.Empty, pNmt, pMsg);
             }
         }
 
         private void SingleLoginCmdExecute(TradeUserEntity tue)
         {
-            if (tue.LoginStatu == ETradeUserLoginStatu.Not)
+            if (tue.LoginStatu == ETradeUserLoginStatu.UnLogined)
             {
                 var cannotLoginList = new List<TradeUserEntity>();
                 cannotLoginList.Add(tue);
@@ -1579,7 +1580,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     return;
                 }
-                tue.LoginStatu = ETradeUserLoginStatu.Logining;
+                tue.LoginStatu = ETradeUserLoginStatu.LoginOrLogouting;
                 DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(tue.AccountIndex, tue.LoginStatu);
 
                 LoginBatchTradeUsers(loginTradeList, false);
@@ -1615,15 +1616,15 @@ namespace BriviVik.Modules.Smart.ViewModels
                     continue;
                 }
                 tradeUser.UpdateToClr(IsSavePwd);
-                if (tradeUser.LoginStatu != ETradeUserLoginStatu.Logining)
+                if (tradeUser.LoginStatu != ETradeUserLoginStatu.LoginOrLogouting)
                 {
                     continue;
                 }
                 if (string.IsNullOrEmpty(tradeUser.Password))
                 {
-                    ClientMessage.Prompt("提示", ENotifyMsgType.ERROR, "登录失败：" + tradeUser.GetSimpleInfo() + " 密码为空");
+                    ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "登录失败：" + tradeUser.GetSimpleInfo() + " 密码为空");
                     Log.Logger.Warn("交易账户登录： " + tradeUser.GetSimpleInfo() + " 密码为空");
-                    tradeUser.LoginStatu = ETradeUserLoginStatu.Not;
+                    tradeUser.LoginStatu = ETradeUserLoginStatu.UnLogined;
                     DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(tradeUser.AccountIndex, tradeUser.LoginStatu);
                     continue;
                 }
@@ -1632,9 +1633,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                 if (tradeUser.TradeChannelId == "0" || string.IsNullOrEmpty(tradeUser.TradeChannelId)
                     || tradeUser.Channels.FirstOrDefault(c => c.id == tradeUser.TradeChannelId) == null)
                 {
-                    ClientMessage.Prompt("提示", ENotifyMsgType.ERROR, "登录失败：" + tradeUser.GetSimpleInfo() + " 交易通道为空");
+                    ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "登录失败：" + tradeUser.GetSimpleInfo() + " 交易通道为空");
                     Log.Logger.Warn("交易账户登录： " + tradeUser.GetSimpleInfo() + " 交易通道为空");
-                    tradeUser.LoginStatu = ETradeUserLoginStatu.Not;
+                    tradeUser.LoginStatu = ETradeUserLoginStatu.UnLogined;
                     DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(tradeUser.AccountIndex, tradeUser.LoginStatu);
                     continue;
                 }
@@ -1651,7 +1652,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             // Login choices are written to the settings file here except in AutoLogin mode, where
             // the saved choices stay as they were.
-            if (TradeLoginActionType != ETradeLoginActionType.AutoLogin)
+            if (TradeLoginActionType != ETradeLoginActionType.IsAutoLogin)
             {
                 HandleIsChecked(hookedTradeList);
             }
@@ -1669,7 +1670,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             var callResult = DataManager.Instance.TradeCenterClr.Login(tList);
             if (!callResult.Succcess)
             {
-                ClientMessage.Error(string.Empty, ENotifyMsgType.ERROR, callResult.errMsg);
+                ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, callResult.errMsg);
                 Log.Logger.Info("交易账户登录： ****登录失败****, ErrMsg:" + callResult.errMsg);
                 // If the Login call itself fails, every account in the request is reported as
                 // failed, not just one.
@@ -1692,7 +1693,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 var callResult = DataManager.Instance.TradeDataCallback.LogoutTradeUsers(tradeUserList);
                 if (!callResult.Succcess)
                 {
-                    ClientMessage.Error(string.Empty, ENotifyMsgType.ERROR, callResult.errMsg);
+                    ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, callResult.errMsg);
                 }
                 else
                 {
@@ -1715,7 +1716,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 return;
             }
-            tradeUser.LoginStatu = ETradeUserLoginStatu.Logining;
+            tradeUser.LoginStatu = ETradeUserLoginStatu.LoginOrLogouting;
             var tList = new List<TradeUser>() { tradeUser.TradeUser };
             BatchLogout(tList);
         }
@@ -1725,12 +1726,12 @@ namespace BriviVik.Modules.Smart.ViewModels
             var tList = TradeAccList.Where(c => c.IsChecked && c.LoginStatu == ETradeUserLoginStatu.Logined).ToList();
             if (tList.Count < 1)
             {
-                ClientMessage.Prompt("提示", ENotifyMsgType.WARN, "请勾选要登出的交易账户");
+                ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "请勾选要登出的交易账户");
                 return;
             }
             foreach (var item in tList)
             {
-                item.LoginStatu = ETradeUserLoginStatu.Logining;
+                item.LoginStatu = ETradeUserLoginStatu.LoginOrLogouting;
             }
             var logoutTradeUser = tList.Select(c => c.TradeUser).ToList();
             BatchLogout(logoutTradeUser);
@@ -1908,7 +1909,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             ErrMsg = "";
             if (IsAllTradeBroker())
             {
-                ClientMessage.Prompt("提示", ENotifyMsgType.WARN, "请选择具体经纪商！");
+                ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "请选择具体经纪商！");
                 return;
             }
 
@@ -1949,7 +1950,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             TradeService.Instance.SendCodeDateTime = DateTime.Now;
             FireSendCode(60);
 
-            if (TradeLoginActionType == ETradeLoginActionType.BindTradeSimulator)
+            if (TradeLoginActionType == ETradeLoginActionType.TradeSimulatorRegister)
             {
                 var reqData = new SendCaptchaReq();
                 reqData.PhoneNumber = strPhone;
@@ -1970,12 +1971,12 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         if (!string.IsNullOrWhiteSpace(ret.note))
                         {
-                            ClientMessage.Error(string.Empty, ENotifyMsgType.WARN, ret.note);
+                            ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, ret.note);
                         }
                     }
                     else
                     {
-                        ClientMessage.Prompt(string.Empty, ENotifyMsgType.WARN, string.Format("验证码已经发送至：{0}", AddTradeUser.Phone));
+                        ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("验证码已经发送至：{0}", AddTradeUser.Phone));
                     }
                 });
             }
@@ -2078,7 +2079,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
                 else if (PasswordVisible && string.IsNullOrEmpty(AddTradeUser.Password))
                 {
-                    ClientMessage.Prompt("提示", ENotifyMsgType.WARN, "请输入交易账号密码！");
+                    ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "请输入交易账号密码！");
                     ErrMsg = "请输入交易账号密码！";
                     return;
                 }
@@ -2147,7 +2148,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     Log.Logger.Info(string.Format("BindingAccount CheckLogin {0} {1} {2}", ret.Succcess, ret.errCode, ret.errMsg));
                     if (!ret.Succcess)
                     {
-                        ClientMessage.Error(string.Empty, ENotifyMsgType.WARN, string.Format("添加交易账户时检查登录失败,{1}", AddTradeUser.LogInUser, ret.errMsg));
+                        ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("添加交易账户时检查登录失败,{1}", AddTradeUser.LogInUser, ret.errMsg));
                         return;
                     }
                     if (!string.IsNullOrEmpty(rsp.investorName))
@@ -2179,7 +2180,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // Simulator accounts are opened over HTTP in the background. Reg_RunWorkerCompleted
             // then binds the account id that comes back. ProductId falls back to 0 when the
             // default broker id is not numeric.
-            if (TradeLoginActionType == ETradeLoginActionType.BindTradeSimulator)//模拟账户
+            if (TradeLoginActionType == ETradeLoginActionType.TradeSimulatorRegister)//模拟账户
             {
                 var openAccReq = new OpenAccReq();
                 openAccReq.BrokerId = SelectSeat.ChannelBrokerID;
@@ -2218,7 +2219,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     if (int.TryParse(addTradeUserData.broker, out int broker))
                     {
-                        AuthenService.Instance.QryTradeAccountPrivilege(addTradeUserData.loginUserId, broker, NativePrivilegeType.PTT_TRADE);
+                        AuthenService.Instance.QryTradeAccountPrivilege(addTradeUserData.loginUserId, broker, NativePrivilegeType.PTA_ORDINARYORDER);
                     }
                     new Task(() =>
                     {
@@ -2238,7 +2239,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         view.SetCurrentAccount(foundTradeUser);
                     }
-                    ClientMessage.Prompt(string.Empty, ENotifyMsgType.WARN, string.Format("添加交易账户{0}成功！", addTradeUserData.loginUserId));
+                    ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("添加交易账户{0}成功！", addTradeUserData.loginUserId));
 
                     if (form != null)
                     {
@@ -2273,12 +2274,12 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             if (IsAllTradeBroker())
             {
-                ClientMessage.Prompt("提示", ENotifyMsgType.WARN, "删除交易账户时，请选择具体经纪商！");
+                ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "删除交易账户时，请选择具体经纪商！");
                 return;
             }
             if (SelectDelAccount == null || string.IsNullOrEmpty(SelectDelAccount.LogInUser))
             {
-                ClientMessage.Prompt("提示", ENotifyMsgType.WARN, "删除交易账户时，请选择交易账户！");
+                ClientMessage.Prompt("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, "删除交易账户时，请选择交易账户！");
                 return;
             }
             if (DialogResult.OK != MessageBox.Show("确认要删除账户" + SelectDelAccount.LogInUser + "？", "删除确认", MessageBoxButtons.OKCancel, MessageBoxIcon.Question))
@@ -2305,11 +2306,11 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     TradeService.Instance.RefreshAllAccountIDs();
                 }).Start();
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.WARN, string.Format("删除交易账户{0}成功！", delTradeUser.AccountIndex.id));
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("删除交易账户{0}成功！", delTradeUser.AccountIndex.id));
             }
             else
             {
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.WARN, string.Format("删除交易账户{0}失败,{1}", delTradeUser.AccountIndex.id, result.note));
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("删除交易账户{0}失败,{1}", delTradeUser.AccountIndex.id, result.note));
             }
         }
 
@@ -2345,7 +2346,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // empty info.
             if (!ret.Succcess && ret.no != NativeErrCode.NES_USER_NOT_EXIST)
             {
-                ClientMessage.Error(string.Empty, ENotifyMsgType.WARN, string.Format("交易账户{0}绑定手机时账户信息获取失败,{1}", tradeAcc.LogInUser, ret.note));
+                ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("交易账户{0}绑定手机时账户信息获取失败,{1}", tradeAcc.LogInUser, ret.note));
                 return;
             }
 
@@ -2443,7 +2444,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         if (int.TryParse(AddTradeUser.TradeUser.ComdId, out int broker))
                         {
-                            AuthenService.Instance.QryTradeAccountPrivilege(AddTradeUser.TradeUser.logInUser, broker, NativePrivilegeType.PTT_TRADE);
+                            AuthenService.Instance.QryTradeAccountPrivilege(AddTradeUser.TradeUser.logInUser, broker, NativePrivilegeType.PTA_ORDINARYORDER);
                         }
                         var brokerID = SelectSeat.ChannelBrokerID;
                         OnAddedTradeUserAction?.Invoke(null, AddTradeUser, brokerID);
@@ -2453,7 +2454,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                             TradeCloudJumpArgs args = new TradeCloudJumpArgs
                             {
                                 Desc = @"交易账户[" + AddTradeUser.TradeUser.logInUser + @"]已注册成功，请注意查收短信! 待支付!",
-                                PrivilegeType = NativePrivilegeType.PTT_TRADE_CLOUD,
+                                PrivilegeType = NativePrivilegeType.PTA_ORDINARYORDER,
                                 BrokerId = string.Empty,
                                 Comdid = AddTradeUser.TradeUser.ComdId,
                                 Account = AddTradeUser.TradeUser.logInUser,
@@ -2466,7 +2467,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                         }
                         else
                         {
-                            ClientMessage.Prompt(string.Empty, ENotifyMsgType.WARN, string.Format("添加交易账户{0}成功！请注意查收短信!", AddTradeUser.TradeUser.logInUser));
+                            ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("添加交易账户{0}成功！请注意查收短信!", AddTradeUser.TradeUser.logInUser));
                         }
                         if (result.UIForm != null)
                         {

@@ -95,7 +95,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // Changing the list also sets the trade type, so a later check in
                 // CheckLoadSelectIndex sees the new mode. The list setter fires
                 // TradeBrokerListChangedAction, but the selected index is not reset here.
-                TradeUser.TradeType = value ? NativeChannelTradeType.TB_CHANNEL_TEST_BROKER : NativeChannelTradeType.TB_CHANNEL_LIVE_BROKER;
+                TradeUser.TradeType = value ? NativeChannelTradeType.CT_Simulated : NativeChannelTradeType.CT_Firm;
                 TradeBrokerList = value ? m_lsSimBrokers : m_lsRealBrokers;
             }
         }
@@ -199,11 +199,11 @@ namespace BriviVik.Modules.Smart.ViewModels
         }
 
         //是否可修改
-        public bool EnableModify { get { return LoginStatu == ETradeUserLoginStatu.Logouted; } }
+        public bool EnableModify { get { return LoginStatu == ETradeUserLoginStatu.UnLogined; } }
         //是否登录中
-        public bool IsLogining { get { return LoginStatu == ETradeUserLoginStatu.Logining; } }
+        public bool IsLogining { get { return LoginStatu == ETradeUserLoginStatu.LoginOrLogouting; } }
         //登录按钮是否可点击
-        public bool EnableLoginBtn { get { return LoginStatu != ETradeUserLoginStatu.Logining; } }
+        public bool EnableLoginBtn { get { return LoginStatu != ETradeUserLoginStatu.LoginOrLogouting; } }
         //登录按钮文本
         public string LoginBtnText
         {
@@ -211,7 +211,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 switch(LoginStatu)
                 {
-                    case ETradeUserLoginStatu.Logouted:
+                    case ETradeUserLoginStatu.UnLogined:
                         return "登 录";
                     case ETradeUserLoginStatu.Logined:
                         return "登 出";
@@ -232,7 +232,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 // Brokers whose tradeType is not the test value, including unknown types, all go
                 // into the live list.
-                if (broker.TradeBroker.tradeType == (int)NativeChannelTradeType.TB_CHANNEL_TEST_BROKER)
+                if (broker.TradeBroker.tradeType == (int)NativeChannelTradeType.CT_Simulated)
                 {
                     m_lsSimBrokers.Add(broker);
                 }
@@ -327,8 +327,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
 
             //模拟盘登录，把选择实盘/模拟盘的下拉框设置为模拟盘
-            bool isSimLogin = TradeUser.TradeType == NativeChannelTradeType.TB_CHANNEL_TEST_BROKER ||
-              (TradeUser.TradeType == NativeChannelTradeType.TB_CHANNEL_UNKNOWN && m_lsSimBrokers.Exists(c => c.BrokerId == TradeUser.ComdId));
+            bool isSimLogin = TradeUser.TradeType == NativeChannelTradeType.CT_Simulated ||
+              (TradeUser.TradeType == NativeChannelTradeType.CT_Unknown && m_lsSimBrokers.Exists(c => c.BrokerId == TradeUser.ComdId));
 
             //切换期货公司列表
             if(isSimLogin != IsAddSimBrokers)
@@ -474,7 +474,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
             }
 
-            LoginStatu = ETradeUserLoginStatu.Logouted;
+            LoginStatu = ETradeUserLoginStatu.UnLogined;
             return string.Empty;
         }
 
@@ -520,7 +520,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // The status is set before the worker starts, so a second click is refused by the
             // IsLogining check.
-            LoginStatu = ETradeUserLoginStatu.Logining;
+            LoginStatu = ETradeUserLoginStatu.LoginOrLogouting;
 
             TradeUser.ComdId = CurrentTradeBroker.BrokerId;
             TradeUser.Broker = CurrentTradeBroker.TradeBroker.name;
@@ -560,7 +560,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // An empty result means success; any other text is the error message passed to
             // LoginResultAction.
-            LoginStatu = string.IsNullOrEmpty(result) ? ETradeUserLoginStatu.Logined : ETradeUserLoginStatu.Logouted;
+            LoginStatu = string.IsNullOrEmpty(result) ? ETradeUserLoginStatu.Logined : ETradeUserLoginStatu.UnLogined;
 
             LoginResultAction?.Invoke(result);
         }
@@ -573,7 +573,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             interLoginId.hashCode = DataManager.Instance.TradeCenterClr.GetAccountIndex(TradeUser.LogInUser, TradeUser.ComdId);
             TradeUser.AccountIndex = interLoginId;
 
-            DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(TradeUser.AccountIndex, ETradeUserLoginStatu.Logining);
+            DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(TradeUser.AccountIndex, ETradeUserLoginStatu.LoginOrLogouting);
 
             //登录
             TradeUserLogin loginUser = TradeUser.Convert(SelectSeat.Channel);
@@ -588,7 +588,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // When ComdId is not numeric, TryParse leaves comid at 0. A privilege query
                 // failure is only logged and does not fail the login.
                 int.TryParse(TradeUser.ComdId, out comid);
-                AuthenService.Instance.QryTradeAccountPrivilege(TradeUser.LogInUser, comid,  NativePrivilegeType.PRIVILEGE_KCHART, false);
+                AuthenService.Instance.QryTradeAccountPrivilege(TradeUser.LogInUser, comid,  NativePrivilegeType.PSA_HYPERGRAPH, false);
                 } catch(Exception ex) {
                     CyvaNix.Log.Logger.Info(ex.Message);
                 }
@@ -597,7 +597,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 e.Result = result.errMsg;
                 // On failure the status that was set to Logining above is rolled back.
-                DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(TradeUser.AccountIndex, ETradeUserLoginStatu.Logouted);
+                DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(TradeUser.AccountIndex, ETradeUserLoginStatu.UnLogined);
             }
         }
 

@@ -44,9 +44,9 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         public void SetCoverRuleRadio()
         {
-            this.SelectedPlaceOrderRuleType = ETraderVolumeRule.StockNumber;
+            this.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
             this.SelectedStockRatioType = EStockRatioType.Unit;
-            this.CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule.StockNumber);
+            this.CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule.UserDefVolume);
         }
 
         public void CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule rule, bool ignoreSame=false)

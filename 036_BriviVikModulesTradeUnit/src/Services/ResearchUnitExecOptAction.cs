@@ -318,7 +318,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // Any status not matched below, including the finished state, is reported as
                 // Optimizing with queue position 0.
-                var taskStatus = EResearchUnitStatus.Optimizing;
+                var taskStatus = EResearchUnitStatus.Running;
                 var queuePos = 0;
                 if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_CANCELED)
                 {
@@ -337,12 +337,12 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
                 else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_QUEUING)
                 {
-                    taskStatus = EResearchUnitStatus.Queuing;
+                    taskStatus = EResearchUnitStatus.Wait;
                     queuePos = optInfo.queuePos;
                 }
                 else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_QUEUED)
                 {
-                    taskStatus = EResearchUnitStatus.Queued;
+                    taskStatus = EResearchUnitStatus.Wait;
                     queuePos = optInfo.queuePos;
                 }
                 var taskEventArgs = new ResearchUnitProgressEventArgs(TaskEventArgs.DataObject,
@@ -430,7 +430,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 var taskEventArgs = new ResearchUnitProgressEventArgs(TaskEventArgs.DataObject,
                     new ResearchUnitActionGoodsItem
                     {
-                        TaskStatus = EResearchUnitStatus.Queuing,
+                        TaskStatus = EResearchUnitStatus.Wait,
                     });
                 ActionProgress(taskEventArgs);
             }

@@ -261,7 +261,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (!unit.EnableChange)
             {
                 //由于加载的优化策略原先运行过，运行状态可能不是ready
-                unit.UnitStatus = EResearchUnitStatus.Ready;
+                unit.UnitStatus = EResearchUnitStatus.Prepare;
             }
             else if (unit.UnitStatus == EResearchUnitStatus.Finished)
             {
@@ -753,9 +753,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             //stopOptimize默认会运行完线程后退出
             foreach (var unitModel in units)
             {
-                if(unitModel.UnitStatus != EResearchUnitStatus.Ready)
+                if(unitModel.UnitStatus != EResearchUnitStatus.Prepare)
                 {
-                    unitModel.UnitStatus = EResearchUnitStatus.Ready;
+                    unitModel.UnitStatus = EResearchUnitStatus.Prepare;
                     unitModel.CallStatuChanged();
                 }
 
@@ -1140,7 +1140,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 if(unitModel.UnitStatus != EResearchUnitStatus.Finished &&
                     unitModel.UnitStatus != EResearchUnitStatus.ConfigChanged)
                 {
-                    unitModel.UnitStatus = EResearchUnitStatus.Ready;
+                    unitModel.UnitStatus = EResearchUnitStatus.Prepare;
                 }
 
                 unitModel.CallTacticChanged();
@@ -1199,7 +1199,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 if (unitModel.UnitStatus != EResearchUnitStatus.Finished &&
                     unitModel.UnitStatus != EResearchUnitStatus.ConfigChanged)
                 {
-                    unitModel.UnitStatus = EResearchUnitStatus.Ready;
+                    unitModel.UnitStatus = EResearchUnitStatus.Prepare;
                 }
 
                 unitModel.CallTacticChanged();
@@ -1309,7 +1309,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     //进度到原点                    
                     if (task.IsFinished)
                     {
-                        task.UnitStatus = EResearchUnitStatus.Ready;
+                        task.UnitStatus = EResearchUnitStatus.Prepare;
                         task.OptimizeViewInfo.ResetElapsed();
                         task.CallProgressChanged();
                     }                    
@@ -1390,7 +1390,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     researchModel.OptimizeThreadSetting.CopyTo(task.OptimizeSetting, false);
 
                     //状态为提交
-                    task.UnitStatus = EResearchUnitStatus.Commit;
+                    task.UnitStatus = EResearchUnitStatus.Wait;
 
                     //重置开始时间/最后耗时
                     task.OptimizeViewInfo.ResetElapsed();
@@ -1541,7 +1541,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             foreach(var task in newUnits)
             {
                 // The status becomes Stop, and the optimize data is kept, not reset.
-                task.UnitStatus = EResearchUnitStatus.Stop;
+                task.UnitStatus = EResearchUnitStatus.Cancel;
                 task.CallStatuChanged();
             }
         }
@@ -1565,7 +1565,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     researchModel.OptimizeThreadSetting.CopyTo(task.OptimizeSetting, true);
 
                     //状态为提交
-                    task.UnitStatus = EResearchUnitStatus.Commit;
+                    task.UnitStatus = EResearchUnitStatus.Wait;
 
 
                     //重置开始时间/最后耗时

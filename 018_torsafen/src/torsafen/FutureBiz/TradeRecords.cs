@@ -13,6 +13,10 @@ namespace torsafen.FutureBiz
         public PlaceOrderData detail;
         public long quantity;
         public string clientOrderFlag;
+        // bit flags set by the order panes: 1 = algorithm order, 2 = trade-rule checks
+        public int orderType;
+        // algorithm template as JSON, sent with an algorithm order
+        public string algorithmTradeDatas;
     }
 
     /// <summary>

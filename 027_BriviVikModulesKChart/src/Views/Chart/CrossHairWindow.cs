@@ -19,6 +19,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
     /// </summary>
     public class CrossHairWindow : SingleFormBase
     {
+        private const int WM_NCLBUTTONDOWN = 0x00A1;
+        private const int WM_NCRBUTTONDBLCLK = 0x00A6;
+        private const int WM_KEYDOWN = 0x0100;
         private bool isThrough = false;
         private System.ComponentModel.IContainer components;
         private CrossHairForm crossHairForm;

@@ -29,6 +29,7 @@ using BriviVik.Modules.Entities;
 using StatisticsItem = BriviVik.Modules.KChart.Models.StatisticsItem;
 using System.Runtime.ExceptionServices;
 using ClientUtils = CyvaNix.Common.ClientUtils;
+using SELREREX.TradeChart;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {
@@ -328,7 +329,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public void StatisticsDateValueChanged(DateTime startTime, DateTime endTime)
         {
-            PlotBase plot = tradeChart.GetPlots(null, EPlotType.RegionStatistics).FirstOrDefault();
+            PlotBase plot = tradeChart.GetPlots(null, EPlotType.RegionSatistics).FirstOrDefault();
             if (null != plot)
             {
                 PlotRegionStatistics plotRegionStatistics = plot as PlotRegionStatistics;
@@ -344,7 +345,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public void DeleteRegionSatistics()
         {
-            tradeChart.DelPlotByPlotTypes(new List<EPlotType>() { EPlotType.RegionStatistics });
+            tradeChart.DelPlotByPlotTypes(new List<EPlotType>() { EPlotType.RegionSatistics });
             ChartHelper.HideRegionStatisticsWindow();
         }
 

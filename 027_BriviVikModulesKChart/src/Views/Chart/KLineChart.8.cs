@@ -26,6 +26,7 @@ using DevExpress.XtraEditors;
 using MapPoints = System.Collections.Generic.List<System.Tuple<float, float>>;
 using DevExpress.XtraTab;
 using DalnoTia.Modules.Interfaces;
+using torsafen;
 
 namespace BriviVik.Modules.KChart.Views.Chart
 {

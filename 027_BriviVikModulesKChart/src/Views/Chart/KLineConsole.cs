@@ -21,6 +21,7 @@ using BriviVik.Modules.Common;
 using BriviVik.Modules.KChart.Interface;
 using CyvaNix;
 using CyvaNix.Common;
+using DevExpress.XtraEditors.Controls;
 #endregion
 
 namespace BriviVik.Modules.KChart.Views.Chart

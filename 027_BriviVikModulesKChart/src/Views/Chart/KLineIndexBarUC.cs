@@ -145,7 +145,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 var isMain = findModel.ShowMode == ETacticShowMode.Main;
 
                 var existFormulars = kChart.ViewModel.TradeModel.ReadAllFormular();
-                var removeFormulars = new List<TradeUnit.TradeFormularModel>();
+                var removeFormulars = new List<ZenleTec.Modules.Entities.TradeUnit.TradeFormularModel>();
                 if (existFormulars.Exists(x => x.Code == chartIndexInfo.IndexCode)) 
                     return false;
                 foreach (var m in existFormulars)

@@ -37,7 +37,7 @@ namespace BriviVik.Modules.Smart.ViewModel.Common
 
             if (authCodeInfo == null)
             {
-                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, string.Format("修改失败，未找到相关密码信息！"));
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, string.Format("修改失败，未找到相关密码信息！"));
                 return false;
             }
 
@@ -45,19 +45,19 @@ namespace BriviVik.Modules.Smart.ViewModel.Common
 
             if (string.IsNullOrEmpty(NewPwd))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyWarning, string.Format("请确保新密码不为空！"));
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("请确保新密码不为空！"));
                 return false;
             }
 
             if (NewPwd != OkNewPwd)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyWarning, string.Format("新密码与确认密码输入不一致！"));
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("新密码与确认密码输入不一致！"));
                 return false;
             }
 
             if (DesEncrypt.GetDecryptPwd(pwd) != OrgPwd)
             {
-                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, "旧密码不正确,请重新输入!");
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "旧密码不正确,请重新输入!");
                 return false;
             }
 
@@ -65,7 +65,7 @@ namespace BriviVik.Modules.Smart.ViewModel.Common
 
             if (res.errCode != 0)
             {
-                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.eNotifyMsgTypeAccount, torsafen.ENotifyMsgLevel.eNotifyError, "密码修改失败!");
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "密码修改失败!");
                 return false;
             }
 

@@ -61,7 +61,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Common {
             int i = 1;
             foreach (ENotifyMsgType type in typeValues)
             {
-                if (type == ENotifyMsgType.NotifyMsgType_Unknown)
+                if (type == ENotifyMsgType.G_MSG_NONE)
                 {
                     continue;
                 }

@@ -90,7 +90,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Common
 
             // ByLever derives Number from the current Lever; any other rule derives Lever from
             // Number.
-            if (CurrentPlaceOrderRule == CalculatorRule.ByLever)
+            if (CurrentPlaceOrderRule == CalculatorRule.LeverToNum)
             {
                 CalcNumberValue();
             }
@@ -111,7 +111,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Common
 
         public override void ReceiveGangedMsg(GangedMsg gangedMsg)
         {
-            if (gangedMsg.GangedType == GangedType.ContractGanged)
+            if (gangedMsg.GangedType == GangedType.CodeID)
             {
                 InitData(gangedMsg.ContractCodeId);
             }
@@ -135,11 +135,11 @@ namespace BriviVik.Modules.Smart.ViewModels.Common
             CurrentPlaceOrderRule = optType;
             switch (optType)
             {
-                case CalculatorRule.ByNumber:
+                case CalculatorRule.NumToLever:
                     CalculatorEntity.Lever = 0;
                     CalculatorEntity.Number = 1;
                     break;
-                case CalculatorRule.ByLever:
+                case CalculatorRule.LeverToNum:
                     CalculatorEntity.Number = 0;
                     CalculatorEntity.Lever = 1;
                     break;

@@ -32,8 +32,8 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
         public Action ActionRefreshHandicap;
 
         #region 构造函数
-        public FutureHandicapOrderViewModel(IPlaceOrderView view)
-            : base(view, PlaceOrderPane.FutureHandicapOrder)
+        public FutureHandicapOrderViewModel(Smart.Interface.IPlaceOrderView view)
+            : base(view, PlaceOrderPane.Handicap)
         {
 
         }
@@ -321,7 +321,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 return;
             }
             PoEntity.PlaceOrderDisplayPrice.BuyPrice = handicap.Price;
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.UserDef;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             PoEntityPrice = handicap.Price;
             var poList = CalcPlaceOrder(vDirect);
             SetOrderSoure(poList);
@@ -357,7 +357,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             }
             else
             {
-                placeOrderView.ShowConfirmPlaceOrder(this, PlaceOrderPane.FutureHandicapOrder);
+                placeOrderView.ShowConfirmPlaceOrder(this, PlaceOrderPane.Handicap);
             }
         }
 
@@ -381,7 +381,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 var callResult = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, TiggerOpenImplementRule);//构建下单接口
                 if (callResult.errCode != erroCode.none)
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("", ENotifyMsgType.Trading, ENotifyMsgLevel.MustConfirm, string.Format("触发单失败: {0}", callResult.errMsg));
+                    CyvaNix.Common.ClientMessage.ShowMessage("", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Prompt, string.Format("触发单失败: {0}", callResult.errMsg));
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
                 SaveLastPlaceOrderRule(SelectedPlaceOrderRuleType, SelectedPlaceOrderRuleValue);
@@ -405,7 +405,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 return;
             }
             PoEntity.PlaceOrderDisplayPrice.BuyPrice = handicap.Price;
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.UserDef;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             PoEntityPrice = handicap.Price;
             var poList = CalcPlaceOrder(vDirect);
             SetOrderSoure(poList);
@@ -438,7 +438,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             }
             else
             {
-                placeOrderView.ShowConfirmPlaceOrder(this, PlaceOrderPane.FutureHandicapOrder);
+                placeOrderView.ShowConfirmPlaceOrder(this, PlaceOrderPane.Handicap);
             }
         }
 
@@ -476,7 +476,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 var callResult = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, openImplementRule);//构建下单接口
                 if (callResult.errCode != erroCode.none)
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("", ENotifyMsgType.Trading, ENotifyMsgLevel.MustConfirm, string.Format("下单失败: {0}", callResult.errMsg));
+                    CyvaNix.Common.ClientMessage.ShowMessage("", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Prompt, string.Format("下单失败: {0}", callResult.errMsg));
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
                 SaveLastPlaceOrderRule(SelectedPlaceOrderRuleType, SelectedPlaceOrderRuleValue);

@@ -239,7 +239,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             base.ReceiveGangedMsg(gangedMsg);
 
             //合约切换信号
-            if (gangedMsg.GangedType == GangedType.ContractSelected)
+            if (gangedMsg.GangedType == GangedType.CodeID)
             {
                 //过期合约不联动
                 if (gangedMsg.ContractCodeId.IsExpiredContract()) return;

@@ -37,37 +37,37 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 		{
 			get
 			{
-				return SelectedPlaceOrderRuleType == ETraderVolumeRule.Market;
+				return SelectedPlaceOrderRuleType == ETraderVolumeRule.MarketValue;
 			}
 			set
 			{
 				if (value)
 				{
-					SelectedPlaceOrderRuleType = ETraderVolumeRule.Market;
+					SelectedPlaceOrderRuleType = ETraderVolumeRule.MarketValue;
 				}
 			}
 		}
 
 		public bool IsUserDefVolumne
 		{
-			get { return SelectedPlaceOrderRuleType == ETraderVolumeRule.Volume; }
+			get { return SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume; }
 			set
 			{
 				if (value)
 				{
-					SelectedPlaceOrderRuleType = ETraderVolumeRule.Volume;
+					SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
 				}
 			}
 		}
 
 		public bool IsLevel
 		{
-			get { return SelectedPlaceOrderRuleType == ETraderVolumeRule.Level; }
+			get { return SelectedPlaceOrderRuleType == ETraderVolumeRule.Lever; }
 			set
 			{
 				if (value)
 				{
-					SelectedPlaceOrderRuleType = ETraderVolumeRule.Level;
+					SelectedPlaceOrderRuleType = ETraderVolumeRule.Lever;
 				}
 			}
 		}
@@ -80,7 +80,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			}
 		}
 
-		public StockHandicapOrderViewModel(IPlaceOrderView view) : base(view, PlaceOrderPane.Handicap)
+		public StockHandicapOrderViewModel(Smart.Interface.IPlaceOrderView view) : base(view, PlaceOrderPane.Handicap)
 		{
 			QunantityUnitDesc = "股";
 			// Cleanup removes this handler; skipping Cleanup keeps the view model referenced by
@@ -295,7 +295,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				if (rspPlaceOrder.Direct == Direct.Buy && !TradeHelper.IsRoundQuantity(rspPlaceOrder.Quantity, this.BaseShares, this.IncrementalShares)) {
 					var cpEntity = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(rspPlaceOrder.CodeId.id, true, isIncludeFee: false);
 
-					ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.MT_ERROR, torsafen.ENotifyMsgLevel.NML_MESSAGEBOX, string.Format("{0}下单数量必须减去{1}后，为{2}的整数倍", cpEntity.StrSymbolName, this.BaseShares, this.IncrementalShares));
+					ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, string.Format("{0}下单数量必须减去{1}后，为{2}的整数倍", cpEntity.StrSymbolName, this.BaseShares, this.IncrementalShares));
 					return;
 				}	 
 				poList.Add(rspPlaceOrder.PO);
@@ -303,7 +303,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			if (poList.Count == 0)
 			{
 				//无提交条目
-				ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.MT_ERROR, torsafen.ENotifyMsgLevel.NML_MESSAGEBOX, "请勾选需要发送的条目");
+				ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "请勾选需要发送的条目");
 				return;
 			}
 
@@ -386,7 +386,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			PoEntity.PlaceOrderDisplayPrice.BuyPrice = handicap.Price;
 			// The price type must be Price before CalcPlaceOrder so the orders use the clicked
 			// price and GetOpenImplementRule picks S_APPOINT.
-			SelectedPlaceOrderPriceType = PlaceOrderPriceType.Price;
+			SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
 			PoEntityPrice = handicap.Price;
 
 			List<torsafen.FutureBiz.PlaceOrder> poList = CalcPlaceOrder(side);
@@ -441,7 +441,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 
 			//设置定价模块充当五挡的下单报价类型 设为指定价
 			PoEntity.PlaceOrderDisplayPrice.BuyPrice = handicap.Price;
-			SelectedPlaceOrderPriceType = PlaceOrderPriceType.Price;
+			SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
 			PoEntityPrice = handicap.Price;
 			// The order source is set again after SetOrderSoure, with the same value.
 			List<torsafen.FutureBiz.PlaceOrder> poList = CalcPlaceOrder(side);
@@ -529,7 +529,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, openImplementRule);
 				if (result.errCode != 0)
 				{
-					ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.MT_FAIL, torsafen.ENotifyMsgLevel.NML_MESSAGEBOX, string.Format("下单失败: {0}", result.errMsg));
+					ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, string.Format("下单失败: {0}", result.errMsg));
 				}
 				DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
 				//保存下单设置
@@ -569,7 +569,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, TiggerOpenImplementRule);
 				if (result.errCode != 0)
 				{
-					ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.MT_FAIL, torsafen.ENotifyMsgLevel.NML_MESSAGEBOX, string.Format("触发单失败: {0}", result.errMsg));
+					ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, string.Format("触发单失败: {0}", result.errMsg));
 				}
 				DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
 				//保存下单设置
@@ -590,20 +590,20 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				implementRule.offset = 0;
 				switch (SelectedPlaceOrderPriceType)
 				{
-					case PlaceOrderPriceType.BestMarket:
-						implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_MARKET;
+					case PlaceOrderPriceType.MarketPrice:
+						implementRule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
 						implementRule.offset = this.NormOffset;
 						break;
-					case PlaceOrderPriceType.Fastest:
-						implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_FAST;
+					case PlaceOrderPriceType.OpponentPrice:
+						implementRule.type = torsafen.FutureBiz.ImplementRuleType.OpponentPrice;
 						implementRule.offset = this.NormOffset;
 						break;
-					case PlaceOrderPriceType.Queue:
-						implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_QUEUE;
+					case PlaceOrderPriceType.RestingPrice:
+						implementRule.type = torsafen.FutureBiz.ImplementRuleType.RestingOrderPrice;
 						implementRule.offset = this.NormOffset;
 						break;
-					case PlaceOrderPriceType.Price:
-						implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_APPOINT;
+					case PlaceOrderPriceType.AppointPrice:
+						implementRule.type = torsafen.FutureBiz.ImplementRuleType.AppointPrice;
 						//设置中的指定价偏移量按最小价位变动换算
 						implementRule.value = PoEntityPrice + SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AppointPriceOffset * CurrentCPEntity.PriceTick;
 						implementRule.offset = 0;
@@ -619,23 +619,23 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			implementRule.value = 0;
 			switch (SelectedPlaceOrderPriceType)
 			{
-				case PlaceOrderPriceType.Price:
-					implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_APPOINT;
+				case PlaceOrderPriceType.AppointPrice:
+					implementRule.type = torsafen.FutureBiz.ImplementRuleType.AppointPrice;
 					implementRule.value = PoEntityPrice;
 					implementRule.offset = 0;
 					break;
-				case PlaceOrderPriceType.PriceRange:
-					implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_RANGE;
+				case PlaceOrderPriceType.LastPrice:
+					implementRule.type = torsafen.FutureBiz.ImplementRuleType.LastPrice;
 					implementRule.offset = 0;
 					break;
-				case PlaceOrderPriceType.BestMarket:
-					implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_MARKET;
+				case PlaceOrderPriceType.MarketPrice:
+					implementRule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
 					break;
-				case PlaceOrderPriceType.Fastest:
-					implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_FAST;
+				case PlaceOrderPriceType.OpponentPrice:
+					implementRule.type = torsafen.FutureBiz.ImplementRuleType.OpponentPrice;
 					break;
-				case PlaceOrderPriceType.Queue:
-					implementRule.type = torsafen.FutureBiz.ImplementRuleType.S_QUEUE;
+				case PlaceOrderPriceType.RestingPrice:
+					implementRule.type = torsafen.FutureBiz.ImplementRuleType.RestingOrderPrice;
 					break;
 			}
 			return implementRule;
@@ -650,14 +650,14 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			TiggerOpenImplementRule.value = 0;
 			if (IsCommonPlaceOrder)
 			{
-				if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.PriceRange)
+				if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.LastPrice)
 				{
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_RANGE;
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.LastPrice;
 					TiggerOpenImplementRule.offset = 0;
 				}
 				else
 				{
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_MARKET;
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
 					TiggerOpenImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerOffset;
 				}
 				return;
@@ -666,8 +666,8 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			TiggerOpenImplementRule.offset = TriggerPoEntity.Offset;
 			switch (OpenPlaceOrderPriceType)
 			{
-				case PlaceOrderPriceType.Price:
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_APPOINT;
+				case PlaceOrderPriceType.AppointPrice:
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.AppointPrice;
 					// An empty trigger price gives value 0; text that is not a number makes
 					// double.Parse throw.
 					if (string.IsNullOrEmpty(TriggerPoEntityPrice))
@@ -680,21 +680,21 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 					}
 					TiggerOpenImplementRule.offset = 0;
 					break;
-				case PlaceOrderPriceType.PriceRange:
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_RANGE;
+				case PlaceOrderPriceType.LastPrice:
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.LastPrice;
 					TiggerOpenImplementRule.offset = 0;
 					break;
-				case PlaceOrderPriceType.BestMarket:
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_MARKET;
+				case PlaceOrderPriceType.MarketPrice:
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
 					break;
-				case PlaceOrderPriceType.Fastest:
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_FAST;
+				case PlaceOrderPriceType.OpponentPrice:
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.OpponentPrice;
 					break;
-				case PlaceOrderPriceType.Queue:
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_QUEUE;
+				case PlaceOrderPriceType.RestingPrice:
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.RestingOrderPrice;
 					break;
 				default:
-					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.S_MARKET;
+					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
 					break;
 			}
 		}

@@ -46,7 +46,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
             foreach (ENotifyMsgType tmpType in Enum.GetValues(typeof(ENotifyMsgType)))
             {
                 // None is never offered as a filter choice.
-                if (tmpType == ENotifyMsgType.None)
+                if (tmpType == ENotifyMsgType.G_MSG_NONE)
                     continue;
                 bool selected = false;
                 if (selList == null || selList.Any(it => it == tmpType))

@@ -123,7 +123,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
             ServerEntity svr = new ServerEntity(view.Server);
             // New channels go after the existing QuoteChannel entries and before the first entry
             // of any other type, so user channels stay grouped at the top.
-            int index = ServerList.FindIndex(c => c.ServerType != NativeServiceType.QuoteChannel);
+            int index = ServerList.FindIndex(c => c.ServerType != NativeServiceType.kRealTime);
             if (index >= 0)
                 ServerList.Insert(index, svr);
             else
@@ -188,7 +188,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
 
         void MoveServerCmdExecute()
         {
-            var servers = ServerList.Where(c => c.ServerType == NativeServiceType.QuoteChannel).ToList();
+            var servers = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
             var index = servers.IndexOf(SelectedServer);
             var view = new BriviVik.Modules.Smart.View.Common.QuoteServerMove();
             view.Init(servers, index, () =>
@@ -200,7 +200,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
             if (ServiceLocator.Current.GetInstance<IModuleService>().ShowUserControl(view, new FormOptions("移动行情源", view.Size)).DialogResult != System.Windows.Forms.DialogResult.OK || !view.IsChanged) return;
 
             // Non-QuoteChannel entries are kept and appended after the reordered channels.
-            var other = ServerList.Where(c => c.ServerType != NativeServiceType.QuoteChannel).ToList();
+            var other = ServerList.Where(c => c.ServerType != NativeServiceType.kRealTime).ToList();
             ServerList.Clear();
             foreach (ServerEntity svr in view.ServerList)
             {
@@ -242,7 +242,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
             {
                 // Only QuoteChannel servers are saved; entries of other service types are not
                 // written to the file.
-                Serializer.XmlSerializerToFile(ServerList.Where(c => c.ServerType == NativeServiceType.QuoteChannel).ToList().Select(c => c.GetQuoteServer()).ToList(),
+                Serializer.XmlSerializerToFile(ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList().Select(c => c.GetQuoteServer()).ToList(),
                     SystemConfig.QuoteServerListFile);
             }
             catch
@@ -283,7 +283,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
                 if (!SelectedServer.IsUserChannel)
                     return false;
                 // A channel that is currently active cannot be edited or removed.
-                if (SelectedServer.Status == NativeServerStatus.Actived)
+                if (SelectedServer.Status == NativeServerStatus.kConnect)
                     return false;
                 else
                     return true;
@@ -309,7 +309,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
                     return false;
                 if (!SelectedServer.IsUserChannel)
                     return false;
-                if (SelectedServer.Status == NativeServerStatus.Actived)
+                if (SelectedServer.Status == NativeServerStatus.kConnect)
                     return false;
                 return true;
             }
@@ -326,7 +326,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
 
             var connectServer = SelectedServer.GetQuoteServer();
             // Switching to an active server is skipped unless it is a QuoteChannel.
-            if (connectServer.status == NativeServerStatus.Actived && connectServer.serviceType != NativeServiceType.QuoteChannel)
+            if (connectServer.status == NativeServerStatus.kConnect && connectServer.serviceType != NativeServiceType.kRealTime)
                 return;
 
             bool isConfirmed = false;
@@ -340,7 +340,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
                 {
                     // The status is read before the switch call; the list is reloaded 2 seconds
                     // later only when the target was already active.
-                    var isSwitch = connectServer.status == NativeServerStatus.Actived;
+                    var isSwitch = connectServer.status == NativeServerStatus.kConnect;
                     BriviVik.Modules.Services.Futures.DataManager.Instance.MarketDataCenter.switchServer(connectServer);
                     if (isSwitch)
                     {

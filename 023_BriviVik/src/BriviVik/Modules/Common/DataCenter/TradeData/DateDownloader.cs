@@ -47,7 +47,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             var tn = tradeDateValidator.GetLastTradeDate().AddDays(-1);
             // Caps the end at the day before the last trade date, whose data may still be
             // importing; e.g. last trade date 10th gives end at most the 9th.
-            end = end.MinByDate(tn);
+            end = TimeExtensions.MinByDate(end, tn);
             CyvaNix.Log.Logger.Info("Can 方法中 调整后下载起始结束时间段：" + begin.ToDateString() + " - " + end.ToDateString());
             // False means the capped range is empty and nothing should be downloaded.
             return begin <= end;
@@ -157,7 +157,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
 
             // tNext is the next trading day but never later than the latest trade date.
             var nextTradeDate = tradeDateValidator.GetNextTradeDate(endDateRecorded);  //获取下个交易日
-            var tNext = lastTrade.MinByDate(nextTradeDate);  //进行下载的交易日
+            var tNext = TimeExtensions.MinByDate(lastTrade, nextTradeDate);  //进行下载的交易日
 
             //condition 3.2.1 下个交易日已经下载过，不需要继续下载处理
             if (step1ExcludeDates.Contains(tNext))

@@ -35,7 +35,7 @@ namespace BriviVik.Modules.Common.View.Common
                 ViewModel.CurrentCqi.Title = txtTitle.Text.Trim();
                 ViewModel.AddCustomQuoteItemCmd.Execute(null);
             };
-            btnCancel.Click += (s, e) => ViewModel.CancelWindowCmd.Execute();
+            btnCancel.Click += (s, e) => ViewModel.CancelWindowCmd.Execute(null);
         }
     }
 }

@@ -13,6 +13,7 @@ using BriviVik.Modules.Services.Futures;
 using torsafen;
 using BriviVik.Common.Interface;
 using Microsoft.Practices.ServiceLocation;
+using BriviVik.Modules.Common.View.QuoteServer;
 using System.Windows.Forms;
 
 namespace BriviVik.Modules.Common.ViewModel.QuoteServer

@@ -1,0 +1,100 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Windows.Input;
+using DevExpress.Mvvm;
+
+namespace BriviVik.Modules.KChart.Views
+{
+    /// <summary>
+    /// 设置对话框的朴素视图（这些视图的设计器文件不在）：属性表编辑视图模型，
+    /// 视图模型的其他命令各成一个按钮，确定/取消执行 OK/Cancel 命令后以相应结果关闭对话框。
+    /// 视图模型经 DocumentOwner.Close 关闭时也关闭对话框。
+    /// </summary>
+    public class PlainViewModelView : UserControl, IDocumentOwner
+    {
+        private readonly PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, HelpVisible = false };
+        private readonly FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+        private DialogResult pendingResult = DialogResult.Cancel;
+        private object viewModel;
+
+        public PlainViewModelView()
+        {
+            Size = new Size(520, 440);
+            Controls.Add(grid);
+            Controls.Add(buttons);
+            AddButton("取消", () => CloseWith(DialogResult.Cancel, OnCancel));
+            AddButton("确定", () => CloseWith(DialogResult.OK, OnOk));
+        }
+
+        /// <summary>
+        /// 显示并编辑视图模型，为它的其他命令加按钮
+        /// </summary>
+        protected void Bind(object model)
+        {
+            viewModel = model;
+            grid.SelectedObject = model;
+            if (model is IDocumentContent content)
+            {
+                content.DocumentOwner = this;
+            }
+            foreach (PropertyInfo p in model.GetType().GetProperties().Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType)))
+            {
+                if (IsOkName(p.Name) || p.Name == "CancelCommand") { continue; }
+                ICommand command = p.GetValue(model) as ICommand;
+                if (command == null) { continue; }
+                AddButton(p.Name.Replace("Command", ""), () => { if (command.CanExecute(null)) { command.Execute(null); grid.Refresh(); } });
+            }
+        }
+
+        protected virtual void OnOk()
+        {
+            Execute(viewModel?.GetType().GetProperties().FirstOrDefault(p => IsOkName(p.Name)));
+        }
+
+        protected virtual void OnCancel()
+        {
+            Execute(viewModel?.GetType().GetProperty("CancelCommand"));
+        }
+
+        public void Close(IDocumentContent documentContent, bool force = true)
+        {
+            Form form = FindForm();
+            if (form != null)
+            {
+                form.DialogResult = pendingResult;
+                form.Close();
+            }
+        }
+
+        private static bool IsOkName(string name)
+        {
+            return string.Equals(name, "OKCommand", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private void Execute(PropertyInfo commandProperty)
+        {
+            ICommand command = commandProperty?.GetValue(viewModel) as ICommand;
+            if (command != null && command.CanExecute(null))
+            {
+                command.Execute(null);
+            }
+        }
+
+        private void CloseWith(DialogResult result, Action action)
+        {
+            pendingResult = result;
+            action();
+            Close(viewModel as IDocumentContent);
+        }
+
+        private void AddButton(string text, Action click)
+        {
+            Button button = new Button { Text = text, AutoSize = true };
+            button.Click += (s, e) => click();
+            buttons.Controls.Add(button);
+        }
+    }
+}
