@@ -754,8 +754,8 @@ namespace BriviVik.Common
                     // This must be assigned first, because every per-user path below is built from
                     // it.
                     _CurrentUserConfigPath = Path.Combine(_UserConfigPath, value.Code);
-                    // NewUser is set only when EnsurePath returns false for the user folder.
-                    var bNewUser = !FileCommon.EnsurePath(_CurrentUserConfigPath);
+                    // NewUser is set only when the user folder is not there yet.
+                    var bNewUser = !FileCommon.PathExists(_CurrentUserConfigPath);
                     {
                         CyvaNix.Common.CUserEnv.CurrentUserConfigPath = _CurrentUserConfigPath;
                         CyvaNix.Common.DefineHelper.Instance.LastWorkSpaceDirPath = Path.Combine(_CurrentUserConfigPath, "uidata", "Workspace");

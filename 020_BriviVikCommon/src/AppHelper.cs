@@ -1,4 +1,8 @@
+using System.Windows.Forms;
+using BriviVik.Common.Interface;
 using BriviVik.Modules.Services.Futures;
+using CyvaNix.Common;
+using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using ZenleTec.Modules.Interfaces;
 
@@ -32,5 +36,30 @@ namespace BriviVik.Common
         public static bool IsCydaVik => BrokerInfo.Type == BrokerType.Terminal;
 
         public static bool IsTBSmartOrTerminal => IsTBSmart || IsCydaVik;
+
+        public static bool IsQuasaTec => DefineHelper.Instance.IsDalnoTia;
+
+        /// <summary>
+        /// 程序(App)经 IAppService 提供的主窗体与登录窗体, 未建时为 null
+        /// </summary>
+        private static IAppService AppService => ServiceLocator.Current.GetInstance<IAppService>();
+
+        public static IMainForm CMainForm => AppService.GetMainForm();
+
+        public static Form MainForm => CMainForm as Form;
+
+        public static ILoginForm CLoginForm => AppService.GetLoginForm();
+
+        public static Form LoginForm => CLoginForm as Form;
+
+        public static void InitMainForm()
+        {
+            AppService.InitMainForm();
+        }
+
+        public static void ApplicationExit()
+        {
+            AppService.ApplicationExit();
+        }
     }
 }

@@ -1,4 +1,3 @@
-using BriviVik.Common.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -380,8 +379,8 @@ namespace BriviVik.Common
                     Messenger.Default.Send(0, CyvaNix.Common.MessageIDs.QuotesCustomFieldSetting);
                     if (isPrompt)
                     {
-                        CyvaNix.Common.ClientMessage.ShowMessage("提示", (ENotifyMsgType.ENMT_CONFIRM),
-                            (ENotifyMsgLevel.ENML_NORMAL), "行情分类设置完成");
+                        CyvaNix.Common.ClientMessage.ShowMessage("提示", (ENotifyMsgType.G_MSG_MESSAGE_BOX),
+                            (ENotifyMsgLevel.Commonly), "行情分类设置完成");
                     }
                     Logger.Info("ApplyAllQuotesCustomFieldSetting Finished");
                 }
@@ -995,7 +994,7 @@ namespace BriviVik.Common
             var tick = codeID.GetTickDeepLevelEntity();
             if (tick != null)
             {
-                return tick.GetFluction(last, prePrice);
+                return (decimal)tick.GetFluction(last, prePrice);
             }
 
             // Without a tick, the difference goes through its string form into a decimal. A last
@@ -1015,7 +1014,7 @@ namespace BriviVik.Common
             var tick = codeID.GetTickDeepLevelEntity();
             if (tick != null)
             {
-                return tick.GetFluctionSpread(last, prePrice);
+                return (decimal)tick.GetFluctionSpread(last, prePrice);
             }
 
             if (!decimal.TryParse(prePrice.ToString(), out var preP))
@@ -1393,7 +1392,7 @@ namespace BriviVik.Common
         {
             if (dValue != null)
             {
-                return MathExtensions.ToFixedFraction(dValue.Value);
+                return MathExtensions.ToFixedFraction(dValue.Value, 2);
             }
 
             return ZERO_TEXT;
@@ -1406,7 +1405,7 @@ namespace BriviVik.Common
         {
             if (dValue != null)
             {
-                return MathExtensions.ToFixedFraction(MathExtensions.ToPercentagePercentage(dValue.Value));
+                return MathExtensions.ToFixedFraction(MathExtensions.ToPercentagePercentage(dValue.Value), 2);
             }
 
             return ZERO_TEXT;

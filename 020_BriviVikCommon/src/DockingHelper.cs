@@ -192,7 +192,7 @@ namespace BriviVik.Common
 			}
 			ws.LastTime = File.GetLastWriteTime(signedfile);
 			ws.IsErrorFile = false;
-			workspaceName.Update(ws);
+			WorkspaceCacheExtensions.Update(workspaceName, ws);
 		}
 
 		//刷新单个工作区

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using BriviVik.Common.Properties;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Interfaces;
 using torsafen;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using torsafen;
-using BriviVik.Common.Properties;
 using BriviVik.Modules.Model;
 using CyvaNix;
 

@@ -1,4 +1,3 @@
-using BriviVik.Common.Properties;
 using DevExpress.Mvvm.Native;
 using System.Collections.Generic;
 using System.Linq;

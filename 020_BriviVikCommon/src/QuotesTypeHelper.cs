@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.CustomQuote;
-using BriviVik.Common.Properties;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using ZenleTec.Services;

@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
-using BriviVik.Common.Properties;
 using BriviVik.Modules.Model;
 
 namespace BriviVik.Common

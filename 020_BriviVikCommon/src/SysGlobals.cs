@@ -1,4 +1,3 @@
-using BriviVik.Common.Properties;
 using HotkeyManagement.Win;
 using System;
 using System.Collections.Generic;

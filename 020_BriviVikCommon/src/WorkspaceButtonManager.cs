@@ -1,4 +1,3 @@
-using BriviVik.Common.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -28,11 +27,11 @@ namespace BriviVik.Common
             {
                 if (System.IO.File.Exists(imagePath))
                 {
-                    value = imagePath.LoadImageFile();
+                    value = ImageHelper.LoadImageFile(imagePath);
                 }
                 else
                 {
-                    value = imagePath.GetBitmapResource();
+                    value = ImageResUtils.GetBitmapResource(imagePath);
                 }
                 // Falls back to the default icon when the path is neither a loadable file nor a
                 // resource.

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using DevExpress.Mvvm;
 using Newtonsoft.Json;
-using BriviVik.Common.Properties;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using CyvaNix.Log;

@@ -136,7 +136,7 @@ namespace BriviVik.Modules.KChart
             styleField = data.LineStyleField;
           }
           break;
-        case ShapeType.ExtensionMark:
+        case ShapeType.ExtMark:
           {
             var data = (ExtensionMarkShape)shape;
 
@@ -465,7 +465,7 @@ namespace BriviVik.Modules.KChart
           break;
         case ShapeType.Area:
           break;
-        case ShapeType.ExtensionMark:
+        case ShapeType.ExtMark:
           {
             var extension = bs as ExtensionMarkShape;
 
@@ -552,17 +552,17 @@ namespace BriviVik.Modules.KChart
         {
           // Unlisted symbol types keep the Long style, so their settings overwrite the buy signal
           // style.
-          SignalStyleStruct signalStyle = bs.SignalStyle[TradeCommandType.Long];
+          SignalStyleStruct signalStyle = bs.SignalStyle[TradeCommandType.Buy];
           switch (item.SymbleID)
           {
             case ETacticsSymbleType.DrawPointBuy:
-              signalStyle = bs.SignalStyle[TradeCommandType.Long];
+              signalStyle = bs.SignalStyle[TradeCommandType.Buy];
               break;
             case ETacticsSymbleType.DrawPointBuyS2U:
               signalStyle = bs.SignalStyle[TradeCommandType.CloseToOpen];
               break;
             case ETacticsSymbleType.DrawPointSell:
-              signalStyle = bs.SignalStyle[TradeCommandType.Short];
+              signalStyle = bs.SignalStyle[TradeCommandType.SellShort];
               break;
             case ETacticsSymbleType.DrawPointTip:
               signalStyle = bs.SignalStyle[TradeCommandType.OpenToClose];
@@ -747,7 +747,7 @@ namespace BriviVik.Modules.KChart
       var time = dateTime.AddDays(offsetDays);
       // A positive offset looks back to the last trading day and any other offset looks forward to
       // the next one.
-      NativeTrdDayDirction trdDir = offsetDays > 0 ? NativeTrdDayDirction.NTTDD_LastTrdDay : NativeTrdDayDirction.NTTDD_NextTrdDay;
+      NativeTrdDayDirction trdDir = offsetDays > 0 ? NativeTrdDayDirction.DR_BACKWARD : NativeTrdDayDirction.DR_FORWARD;
       var timePeriods = GetCanTradePeriods(codeID, time, trdDir);
       // When the native trade-time query gives no periods, the sessions fall back to the contract
       // properties for the same date and offset.
@@ -799,7 +799,7 @@ namespace BriviVik.Modules.KChart
       {
         var item = new ToolStripMenuItem()
         {
-          Text = term.HasValue ? term.Value.GetTimeTypeDescription() : "分时图",
+          Text = term.HasValue ? CommonHelper.GetTimeTypeDescription(term.Value) : "分时图",
           Tag = term,
         };
         CheckItem(item, term);

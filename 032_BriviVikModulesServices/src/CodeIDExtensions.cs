@@ -122,10 +122,10 @@ namespace BriviVik.Modules.Services
             {
                 return false;
             }
-            // The nullable flag caches the native answer, so the native call runs once per entity.
+            // The nullable flag caches the answer read from the futures property's code type.
             if (ent.IsTBMainCode == null)
             {
-                ent.IsTBMainCode = DataManager.Instance.NativeCodeProperty.IsMainCode(ent.NativeCodeProperty.codeId);
+                ent.IsTBMainCode = ent.NativeCodeProperty.futureProperty?.codeType == torsafen.NativeFutureCodeType.FCTMain;
             }
             return ent.IsTBMainCode == true;
         }

@@ -467,7 +467,7 @@ namespace CyvaNix.Common
             return dtStart.ToLocalTime();
         }
 
-        public static DateTime LongDateToDateTimeWithMS(long lDate)
+        public static DateTime LongDateToDateTimeWithMS(this long lDate)
         {
             if (lDate < 0)
             {
@@ -539,7 +539,7 @@ namespace CyvaNix.Common
         /// <param name="value2"></param>
         /// <param name="d">默认比较到6个小数点</param>
         /// <returns></returns>
-        public static bool DoubleEquals(double value1, double value2, int d = -6)
+        public static bool DoubleEquals(this double value1, double value2, int d = -6)
         {
             bool bRes = false;
             int nDValue = d > 0 ? -d : d;
@@ -564,7 +564,7 @@ namespace CyvaNix.Common
         /// <param name="value1"></param>
         /// <param name="value2"></param>
         /// <returns></returns>
-        public static bool DoubleGreaterThan(double value1, double value2)
+        public static bool DoubleGreaterThan(this double value1, double value2)
         {
             bool bRes = false;
 
@@ -576,12 +576,12 @@ namespace CyvaNix.Common
             return bRes;
         }
 
-        public static bool DoubleGE(double value1, double value2)
+        public static bool DoubleGE(this double value1, double value2)
         {
             return DoubleGreaterThan(value1, value2) || EqualsZero(value1 - value2);
         }
 
-        public static bool DoubleLE(double value1, double value2)
+        public static bool DoubleLE(this double value1, double value2)
         {
             return DoubleLessThan(value1, value2) || EqualsZero(value1 - value2);
         }
@@ -592,7 +592,7 @@ namespace CyvaNix.Common
         /// <param name="value1"></param>
         /// <param name="value2"></param>
         /// <returns></returns>
-        public static bool DoubleLessThan(double value1, double value2)
+        public static bool DoubleLessThan(this double value1, double value2)
         {
             bool bRes = false;
 
@@ -609,7 +609,7 @@ namespace CyvaNix.Common
         /// </summary>
         /// <param name="number"></param>
         /// <returns></returns>
-        public static bool EqualsZero(double dNum)
+        public static bool EqualsZero(this double dNum)
         {
             if (Math.Abs(dNum) < MIN_DOUBLE)
             {

@@ -36,7 +36,7 @@ namespace CyvaNix.Common
             return UnixEpoch.AddMilliseconds(millTime).ToLocalTime();
         }
 
-        public static long DateTimeToUnixMillTime(DateTime time)
+        public static long DateTimeToUnixMillTime(this DateTime time)
         {
             return (long)(time.ToUniversalTime() - UnixEpoch).TotalMilliseconds;
         }
@@ -71,7 +71,7 @@ namespace CyvaNix.Common
             return time.ToString(bSplit ? "yyyy-MM-dd HH:mm:ss" : "yyyyMMdd HH:mm:ss");
         }
 
-        public static string DateTimeToTimeFormatString(DateTime time)
+        public static string DateTimeToTimeFormatString(this DateTime time)
         {
             return time.ToString("HH:mm:ss");
         }
@@ -92,7 +92,7 @@ namespace CyvaNix.Common
         /// <summary>
         /// yyyyMMddHHmmssfff
         /// </summary>
-        public static long DateTimeToTimett(DateTime time)
+        public static long DateTimeToTimett(this DateTime time)
         {
             return DateTimeToSecTimett(time) * 1000 + time.Millisecond;
         }
@@ -195,7 +195,7 @@ namespace CyvaNix.Common
         /// <summary>
         /// EnumDescriptionAttribute 的文字，没有时取 DescriptionAttribute，再没有时取名称
         /// </summary>
-        public static string GetDesciption(Enum value)
+        public static string GetDesciption(this Enum value)
         {
             FieldInfo field = value.GetType().GetField(value.ToString());
             var attr = field == null ? null : field.GetCustomAttribute<EnumDescriptionAttribute>();
@@ -207,7 +207,7 @@ namespace CyvaNix.Common
             return GetDesciption(value);
         }
 
-        public static IList<KeyValuePair<Enum, string>> ToList(Type enumType)
+        public static IList<KeyValuePair<Enum, string>> ToList(this Type enumType)
         {
             return Enum.GetValues(enumType).Cast<Enum>().Select(c => new KeyValuePair<Enum, string>(c, GetDesciption(c))).ToList();
         }
@@ -221,7 +221,7 @@ namespace CyvaNix.Common
 
         #region 数值
 
-        public static bool IsZero(double value, double precision = 1e-8)
+        public static bool IsZero(this double value, double precision = 1e-8)
         {
             return Math.Abs(value) < precision;
         }
@@ -234,7 +234,7 @@ namespace CyvaNix.Common
             return Math.Round(value, digits, MidpointRounding.AwayFromZero) == 0;
         }
 
-        public static double GetDoubleRound(double value, int digits)
+        public static double GetDoubleRound(this double value, int digits)
         {
             return Math.Round(value, digits, MidpointRounding.AwayFromZero);
         }

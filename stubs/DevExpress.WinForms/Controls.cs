@@ -97,6 +97,12 @@ namespace DevExpress.XtraEditors
         public virtual void SelectAll() { }
         public void RefreshEditValue() { OnEditValueShown(); }
         public void SendKey(Message message, KeyEventArgs e) { }
+
+        /// <summary>The name the editor is registered under.</summary>
+        public virtual string EditorTypeName { get { return GetType().Name; } }
+        /// <summary>Whether the editor keeps the key instead of the control that hosts it.</summary>
+        public virtual bool IsNeededKey(KeyEventArgs e) { return false; }
+        protected override bool IsInputKey(Keys keyData) { return IsNeededKey(new KeyEventArgs(keyData)) || base.IsInputKey(keyData); }
     }
 
     /// <summary>Hosts an inner Windows Forms control that fills the editor.</summary>
@@ -652,8 +658,72 @@ namespace DevExpress.XtraEditors.ViewInfo
         public void UpdateItemActionState(System.Windows.Forms.MouseEventArgs e, CheckedItemInfoArgs item) { list.SetItemChecked(item.Index, true); }
     }
 
-    public class TextEditViewInfo { }
-    public class BaseEditViewInfo { }
+    /// <summary>What an in-place editor shows in a cell: its text, and (text edit) an image before it, (button edit) its buttons.</summary>
+    public class BaseEditViewInfo
+    {
+        public BaseEditViewInfo(DevExpress.XtraEditors.Repository.RepositoryItem item) { Item = item; }
+        public DevExpress.XtraEditors.Repository.RepositoryItem Item { get; private set; }
+        public System.Drawing.Rectangle Bounds { get; set; }
+        public object EditValue { get; set; }
+        public string DisplayText { get; private set; }
+        public void SetDisplayText(string displayText) { DisplayText = displayText; }
+        public virtual void CalcViewInfo() { }
+
+        /// <summary>Draws the editor's contents into Bounds.</summary>
+        public virtual void Draw(System.Drawing.Graphics g, System.Drawing.Font font, System.Drawing.Color foreColor)
+        {
+            System.Windows.Forms.TextRenderer.DrawText(g, DisplayText, font, Bounds, foreColor,
+                System.Windows.Forms.TextFormatFlags.VerticalCenter | System.Windows.Forms.TextFormatFlags.Left | System.Windows.Forms.TextFormatFlags.EndEllipsis);
+        }
+    }
+
+    public class TextEditViewInfo : BaseEditViewInfo
+    {
+        public TextEditViewInfo(DevExpress.XtraEditors.Repository.RepositoryItem item) : base(item) { }
+        public System.Drawing.Image ContextImage { get; set; }
+        public override void Draw(System.Drawing.Graphics g, System.Drawing.Font font, System.Drawing.Color foreColor)
+        {
+            var r = Bounds;
+            if (ContextImage != null)
+            {
+                int h = System.Math.Min(ContextImage.Height, r.Height);
+                int w = ContextImage.Height == 0 ? 0 : ContextImage.Width * h / ContextImage.Height;
+                g.DrawImage(ContextImage, r.X + 2, r.Y + (r.Height - h) / 2, w, h);
+                Bounds = new System.Drawing.Rectangle(r.X + w + 4, r.Y, System.Math.Max(0, r.Width - w - 4), r.Height);
+            }
+            base.Draw(g, font, foreColor);
+            Bounds = r;
+        }
+    }
+
+    public class ButtonEditViewInfo : TextEditViewInfo
+    {
+        public ButtonEditViewInfo(DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit item) : base(item)
+        {
+            foreach (DevExpress.XtraEditors.Controls.EditorButton b in item.Buttons)
+                if (b.Visible) RightButtons.Add(new DevExpress.XtraEditors.Drawing.EditorButtonObjectInfoArgs(b) { State = b.Enabled ? DevExpress.Utils.Drawing.ObjectState.Normal : DevExpress.Utils.Drawing.ObjectState.Disabled });
+        }
+        public System.Collections.Generic.List<DevExpress.XtraEditors.Drawing.EditorButtonObjectInfoArgs> RightButtons { get; } = new System.Collections.Generic.List<DevExpress.XtraEditors.Drawing.EditorButtonObjectInfoArgs>();
+
+        /// <summary>Draws the buttons from the right edge (in their states), then the text in what is left.</summary>
+        public override void Draw(System.Drawing.Graphics g, System.Drawing.Font font, System.Drawing.Color foreColor)
+        {
+            var r = Bounds;
+            int right = r.Right;
+            foreach (var b in RightButtons)
+            {
+                string caption = b.Button.Caption ?? "";
+                int w = b.Button.Width > 0 ? b.Button.Width : System.Math.Max(r.Height, System.Windows.Forms.TextRenderer.MeasureText(caption, font).Width + 8);
+                right -= w;
+                b.Bounds = new System.Drawing.Rectangle(right, r.Y + 1, w, r.Height - 2);
+                System.Windows.Forms.ButtonRenderer.DrawButton(g, b.Bounds, caption, font, false, b.State == DevExpress.Utils.Drawing.ObjectState.Disabled
+                    ? System.Windows.Forms.VisualStyles.PushButtonState.Disabled : System.Windows.Forms.VisualStyles.PushButtonState.Normal);
+            }
+            Bounds = new System.Drawing.Rectangle(r.X, r.Y, System.Math.Max(0, right - r.X), r.Height);
+            base.Draw(g, font, foreColor);
+            Bounds = r;
+        }
+    }
 }
 
 namespace DevExpress.XtraEditors.Container
@@ -684,7 +754,17 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 }
 
 namespace DevExpress.XtraEditors.Popup { public class PopupBaseForm : System.Windows.Forms.Form { } }
-namespace DevExpress.XtraEditors.Drawing { public class BaseEditPainter { } }
+namespace DevExpress.XtraEditors.Drawing
+{
+    public class BaseEditPainter { }
+
+    /// <summary>One button of a button editor as drawn in a cell.</summary>
+    public class EditorButtonObjectInfoArgs : DevExpress.Utils.Drawing.ObjectInfoArgs
+    {
+        public EditorButtonObjectInfoArgs(DevExpress.XtraEditors.Controls.EditorButton button) { Button = button; }
+        public DevExpress.XtraEditors.Controls.EditorButton Button { get; private set; }
+    }
+}
 namespace DevExpress.XtraEditors.Filtering { public class FilterControl : System.Windows.Forms.Control { } }
 namespace DevExpress.XtraEditors.CheckedListBox { public class CheckedListBoxItemInfoArgs { } }
 namespace DevExpress.XtraEditors.SearchControl { public class SearchControlQueryParamsEventArgs : System.EventArgs { } }

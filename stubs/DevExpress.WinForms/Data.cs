@@ -32,6 +32,8 @@ namespace DevExpress.Data
         public object Row { get; set; }
         public int GroupRowHandle { get; set; }
         public int GroupLevel { get; set; }
+        /// <summary>The field of the summary item being calculated.</summary>
+        public string GetFieldName() { return Item == null ? null : TypeDescriptor.GetProperties(Item)["FieldName"]?.GetValue(Item) as string; }
     }
 
     public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);

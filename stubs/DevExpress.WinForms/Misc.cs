@@ -229,13 +229,19 @@ namespace DevExpress.XtraPrinting
     }
 
     public class XlsExportOptions : XlsxExportOptions { }
+
+    public class PdfDocumentOptions { public string Title { get; set; } public string Subject { get; set; } public string Keywords { get; set; } public string Author { get; set; } }
+    public class PdfExportOptions
+    {
+        public bool ConvertImagesToJpeg { get; set; } = true;
+        public PdfDocumentOptions DocumentOptions { get; } = new PdfDocumentOptions();
+    }
 }
 
 namespace DevExpress.Printing.ExportHelpers { public class ExportHelper { } }
 namespace DevExpress.XtraPrintingLinks { public class CompositeLink { } }
 namespace DevExpress.XtraPivotGrid { public class PivotGridControl : Control { } }
 namespace DevExpress.XtraNavBar { public class NavBarControl : Control { } }
-namespace DevExpress.Pdf { public class PdfDocumentProcessor { } }
 namespace DevExpress.XtraDialogs.Dialogs { public class XtraFolderBrowserDialog : Component { } }
 namespace DevExpress.XtraDataLayout { public class DataLayoutControl : Control { } }
 namespace DevExpress.XtraLayout { public class LayoutControl : Panel { } }

@@ -7,5 +7,9 @@ namespace LanroVik
     /// </summary>
     public class TBViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The message box service registered for the view model's container.
+        /// </summary>
+        protected virtual IMessageBoxService MessageBoxService => ServiceContainer.Default.GetService<IMessageBoxService>();
     }
 }

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace BriviVik.Common.Properties
+namespace BriviVik.Common
 {
     /// <summary>
     /// 本程序集的界面文字与图标. 图标文件不在, 以所用尺寸的空白位图代替.
@@ -56,7 +56,7 @@ namespace BriviVik.Common.Properties
         public static string RiskManage => "风险管理";
         public static string SecuritySettings => "安全设置";
         public static Bitmap SendEvents24 => Blank(24);
-        public static string ServerConnecting => "连接服务器";
+        public static Bitmap ServerConnecting => Blank(32);
         public static string SoundSettings => "声音设置";
         public static string Speculate => "投机";
         public static string SysCancelled => "系统撤单";

@@ -16,7 +16,7 @@ namespace BriviVik.Modules.KChart.Models
             // Defaults for a new indicator: empty parameters, own sub-graph, auto scale, no
             // signals, code editable.
             ParamString = new Dictionary<string, string>();
-            ShowMode = ETacticShowMode.SubGraph;
+            ShowMode = ETacticShowMode.Child;
             ScaleMode = ETacticScaleMode.AutoScale;
             HasSignal = false;
             // Lines, Symbles, Deal and LayerIndexList are not set here and stay null until

@@ -107,7 +107,7 @@ namespace BriviVik.Modules.KChart.Plot
                 }
                 return;
             }
-            if (plotItem.ControlType == PlotControlType.ToolBarButton)
+            if (plotItem.ControlType == PlotControlType.Button)
             {
                 // A toolbar button needs StrData as the value it sends. The combo box instead
                 // needs Str1DData for its items.
@@ -117,39 +117,39 @@ namespace BriviVik.Modules.KChart.Plot
                 return;
             }
             
-            if (plotItem.ControlType == PlotControlType.ToolBarComboBox)
+            if (plotItem.ControlType == PlotControlType.CombBox)
             {
                 if (plotItem.Str1DData == null) return;
                 var markData = CreateExtensionMarkData(0, 0, null, null);
                 kChart?.View?.AddPlotToolBarComboBox(plotItem.Legend, plotItem.Str1DData, plotItem.SelectIndex, markData, PlotButton_Click);
                 return;
             }
-            if (plotItem.ControlType == PlotControlType.ToolBarInput)
+            if (plotItem.ControlType == PlotControlType.Input)
             {
                 if (plotItem.StrData == null) return;
                 var markData = CreateExtensionMarkData(0, 0, null, null);
                 kChart?.View?.AddPlotToolBarInput(plotItem.Legend, markData, PlotButton_Click);
                 return;
             }
-            if (plotItem.ControlType == PlotControlType.ToolBarNumberInput)
+            if (plotItem.ControlType == PlotControlType.Numinput)
             {
                 var markData = CreateExtensionMarkData(0, 0, null, null);
                 kChart?.View?.AddPlotToolBarNumberInput(plotItem.Legend, markData, PlotButton_Click);
                 return;
             }
-            if (plotItem.ControlType == PlotControlType.ToolBarRadio)
+            if (plotItem.ControlType == PlotControlType.Radio)
             {
                 var markData = CreateExtensionMarkData(0, 0, null, null);
                 kChart?.View?.AddPlotToolBarRadio(plotItem.Legend, plotItem.Str1DData, plotItem.SelectIndex, markData, PlotButton_Click);
                 return;
             }
-            if (plotItem.ControlType == PlotControlType.ToolBarDate)
+            if (plotItem.ControlType == PlotControlType.Date)
             {
                 var markData = CreateExtensionMarkData(0, 0, null, null);
                 kChart?.View?.AddPlotToolBarDate(plotItem.Legend, markData, PlotButton_Click);
                 return;
             }
-            if (plotItem.ControlType == PlotControlType.ToolBarTime)
+            if (plotItem.ControlType == PlotControlType.Time)
             {
                 var markData = CreateExtensionMarkData(0, 0, null, null);
                 kChart?.View?.AddPlotToolBarTime(plotItem.Legend, markData, PlotButton_Click);

@@ -89,15 +89,15 @@ namespace BriviVik.Modules.KChart.Plot
             // data set needs none.
             int autoColumnCount = 0;
             switch (plotItem.DataType) {
-                case NativeTBLDataType.TBL_DATA_STRING_2D:
+                case NativeTBLDataType.DataType_String2DArray:
                     if (plotItem.Str2Data != null && plotItem.Str2Data.Count > 0) autoColumnCount = plotItem.Str2Data[0].Count;
                     break;
 
-                case NativeTBLDataType.TBL_DATA_NUMERIC_2D:
+                case NativeTBLDataType.DataType_Numeric2DArray:
                     if (plotItem.Num2Data != null && plotItem.Num2Data.Count > 0) autoColumnCount = plotItem.Num2Data[0].Count;
                     break;
 
-                case NativeTBLDataType.TBL_DATA_INTEGER_2D:
+                case NativeTBLDataType.DataType_Integer2DArray:
                     if (plotItem.Int2Data != null && plotItem.Int2Data.Count > 0) autoColumnCount = plotItem.Int2Data[0].Count;
                     break;
             }
@@ -137,7 +137,7 @@ namespace BriviVik.Modules.KChart.Plot
         {
             NativeTBLDataType dataType = plotItem.DataType;
             switch (dataType) {
-                case NativeTBLDataType.TBL_DATA_STRING_2D: {
+                case NativeTBLDataType.DataType_String2DArray: {
                     if (plotItem.Str2Data == null) {
                         return;
                     }
@@ -154,7 +154,7 @@ namespace BriviVik.Modules.KChart.Plot
                     break;
                 }
 
-                case NativeTBLDataType.TBL_DATA_NUMERIC_2D: {
+                case NativeTBLDataType.DataType_Numeric2DArray: {
                     if (plotItem.Num2Data == null) {
                         return;
                     }
@@ -169,7 +169,7 @@ namespace BriviVik.Modules.KChart.Plot
                     break;
                 }
 
-                case NativeTBLDataType.TBL_DATA_INTEGER_2D: {
+                case NativeTBLDataType.DataType_Integer2DArray: {
                     if (plotItem.Int2Data == null) {
                         return;
                     }
@@ -420,13 +420,13 @@ namespace BriviVik.Modules.KChart.Plot
         {
             Type valueType = null;
             switch (dataType) {
-                case NativeTBLDataType.TBL_DATA_INTEGER_1D:
-                case NativeTBLDataType.TBL_DATA_NUMERIC_2D:
+                case NativeTBLDataType.DataType_IntegerArray:
+                case NativeTBLDataType.DataType_Numeric2DArray:
                     valueType = typeof(double);
                     break;
 
-                case NativeTBLDataType.TBL_DATA_STRING_2D:
-                case NativeTBLDataType.TBL_DATA_STRING_1D:
+                case NativeTBLDataType.DataType_String2DArray:
+                case NativeTBLDataType.DataType_StringArray:
                     valueType = typeof(string);
                     break;
             }

@@ -576,11 +576,11 @@ namespace BriviVik.Modules.KChart.Plot
                 // with null entries as empty text. Other content types add nothing.
                 switch (nTooltip.type)
                 {
-                    case NativeTBLDataType.str:
+                    case NativeTBLDataType.DataType_String:
                         content = string.Format("{0}", nTooltip.content);
                         wrapTBPlotItem.Tooltip.Add(content);
                         break;
-                    case NativeTBLDataType.strList:
+                    case NativeTBLDataType.DataType_StringArray:
                         var list = nTooltip.content as List<string>;
                         if (list != null && list.Count > 0)
                         {
@@ -861,7 +861,7 @@ namespace BriviVik.Modules.KChart.Plot
                 string strChangeCol = string.Empty;
                 object colData = null;
                 object rowData = null;
-                NativeTBLDataType rowType = NativeTBLDataType.unknown;
+                NativeTBLDataType rowType = NativeTBLDataType.DataType_Void;
 
 
                 // The change-col name is the key in DynamicColumnInfo. Add throws if the same name
@@ -976,14 +976,14 @@ namespace BriviVik.Modules.KChart.Plot
             // maps to none.
             EFormatType ConvertFormatType(string formatTypeStr)
             {
-                EFormatType formatType = EFormatType.none;
+                EFormatType formatType = EFormatType.None;
                 switch (formatTypeStr)
                 {
                     case XFormatNumber:
-                        formatType = EFormatType.normalNumber;
+                        formatType = EFormatType.Number;
                         break;
                     case XFormatNumberS:
-                        formatType = EFormatType.slashNumber;
+                        formatType = EFormatType.NumberS;
                         break;
                 }
                 return formatType;
@@ -1813,22 +1813,22 @@ namespace BriviVik.Modules.KChart.Plot
             wrapPlotItem.DataType = nData.type;
             switch (nData.type)
             {
-                case NativeTBLDataType.strList:
+                case NativeTBLDataType.DataType_StringArray:
                     wrapPlotItem.Str1DData = nData.content as List<string>;
                     break;
-                case NativeTBLDataType.str2List:
+                case NativeTBLDataType.DataType_String2DArray:
                     wrapPlotItem.Str2Data = nData.content as List<List<string>>;
                     break;
-                case NativeTBLDataType.num2List:
+                case NativeTBLDataType.DataType_Numeric2DArray:
                     wrapPlotItem.Num2Data = nData.content as List<List<double>>;
                     break;
-                case NativeTBLDataType.int2List:
+                case NativeTBLDataType.DataType_Integer2DArray:
                     wrapPlotItem.Int2Data = nData.content as List<List<int>>;
                     break;
                 case NativeTBLDataType.barList:
                     wrapPlotItem.NavBar1Data = nData.content as List<NativeBar>;
                     break;
-                case NativeTBLDataType.str:
+                case NativeTBLDataType.DataType_String:
                     wrapPlotItem.StrData = nData.content?.ToString();
                     break;
             }

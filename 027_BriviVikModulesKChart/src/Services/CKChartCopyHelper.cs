@@ -208,6 +208,14 @@ namespace BriviVik.Modules.KChart.Services
 
         
 
+        /// <summary>
+        /// 两个公式应用是否同一公式（按公式代码）
+        /// </summary>
+        public bool IsTheSameTactic(CTacticSetting src, CTacticSetting dst)
+        {
+            return src?.Master?.Code == dst?.Master?.Code;
+        }
+
         private static CKChartCopyHelper m_Instance = new CKChartCopyHelper();
         public CKChartCopyHelper() { }
     }

@@ -827,11 +827,11 @@ namespace BriviVik.Modules.KChart.Services
             List<LayerGoodsSettingModel> settinglist = new List<LayerGoodsSettingModel>(layerSetting.Count);
             foreach (var layerSet in layerSetting)
             {
-                eTradeGoodsSource tradesource = eTradeGoodsSource.Search;
+                eTradeGoodsSource tradesource = eTradeGoodsSource.User;
                 // Only a layer flagged as a trading layer keeps source Search. Any other layer is
                 // tagged Index.
                 if (!layerSet.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.TRADING_LAYER))
-                    tradesource = eTradeGoodsSource.Index;
+                    tradesource = eTradeGoodsSource.User;
                 settinglist.Add(new LayerGoodsSettingModel()
                 {
                     LayerId = layerSet.codeSeq,

@@ -396,7 +396,7 @@ namespace BriviVik.Modules.KChart.Views
 			// New goods go in front of the first strategy-bound item, so strategy items always
 			// stay as a block at the end of the list; with no strategy items the model is
 			// appended.
-			int index = GoodsItems.FindIndex(c => c.Source == eTradeGoodsSource.Strategy);
+			int index = GoodsItems.FindIndex(c => c.Source == eTradeGoodsSource.Formular);
             if (index >= 0)
             {
                 GoodsItems.Insert(index, model);
@@ -500,11 +500,11 @@ namespace BriviVik.Modules.KChart.Views
                 return EnableMoveUp = false;
             }
 
-            if(GoodsItems[CurrentIndex].Source == eTradeGoodsSource.Strategy)
+            if(GoodsItems[CurrentIndex].Source == eTradeGoodsSource.Formular)
             {
                 return EnableMoveUp = false;
             }
-            if(GoodsItems[CurrentIndex-1].Source == eTradeGoodsSource.Strategy)
+            if(GoodsItems[CurrentIndex-1].Source == eTradeGoodsSource.Formular)
             {
                 return EnableMoveUp = false;
             }
@@ -542,11 +542,11 @@ namespace BriviVik.Modules.KChart.Views
                 return (EnableMoveDown = false);
             }
 
-			if (GoodsItems[CurrentIndex].Source == eTradeGoodsSource.Strategy)
+			if (GoodsItems[CurrentIndex].Source == eTradeGoodsSource.Formular)
 			{
 				return (EnableMoveDown = false);
 			}
-			if (GoodsItems[CurrentIndex+1].Source == eTradeGoodsSource.Strategy)
+			if (GoodsItems[CurrentIndex+1].Source == eTradeGoodsSource.Formular)
 			{
 				return (EnableMoveDown = false);
 			}

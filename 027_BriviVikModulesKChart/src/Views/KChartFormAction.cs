@@ -29,7 +29,7 @@ namespace BriviVik.Modules.KChart.Views
         /// Never null itself, so Source survives even while no master graph exists; only Graph is
         /// set and cleared.
         /// </summary>
-        private CKLineGraphInfo m_MasterKLineGraph = new CKLineGraphInfo() { Source = eTradeGoodsSource.Symbol };
+        private CKLineGraphInfo m_MasterKLineGraph = new CKLineGraphInfo() { Source = eTradeGoodsSource.User };
         /// <summary>
         /// Keyed by layer id, so a layer holds at most one extra series; the master layer id is
         /// kept outside this map.
@@ -297,7 +297,7 @@ namespace BriviVik.Modules.KChart.Views
 
             // ShowMode decides whether the strategy draws over the price chart or in its own pane;
             // Master records which delete call it needs later.
-            if (tacticsetting.Master.ShowMode == ETacticShowMode.Master)
+            if (tacticsetting.Master.ShowMode == ETacticShowMode.Main)
             {
                 info.Master = true;
                 info.Graph = m_View.KLineChart.CreateMastorIndicator(indicatorinfo);

@@ -384,7 +384,7 @@ namespace BriviVik.Modules.KChart.Views
         {
             // Editable when there is no current goods, or when the current goods comes from the
             // client setting.
-            get { return GoodsSettingListViewModel.CurrentGoods == null || GoodsSettingListViewModel.CurrentGoods.Source == eTradeGoodsSource.eTG_ClientSetting; }
+            get { return GoodsSettingListViewModel.CurrentGoods == null || GoodsSettingListViewModel.CurrentGoods.Source == eTradeGoodsSource.User; }
         }
 
         #region 绑定属性设置

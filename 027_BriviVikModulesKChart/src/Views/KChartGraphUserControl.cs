@@ -44,7 +44,7 @@ using BriviVik.Modules.KChart.Views.Chart.Plot;
 using CyvaNix.Common;
 using DevExpress.Mvvm;
 using EPlotType = SELREREX.TradeChart.EPlotType;
-using ToolBarDateTimePicker = BriviVik.Modules.KChart.Views.Chart.Plot.ToolBarDateTimePicker;
+using ToolBarDateTimePicker = LanroVik.DateTimePicker.ToolBarDateTimePicker;
 
 namespace BriviVik.Modules.KChart.Views
 {
@@ -1538,7 +1538,7 @@ namespace BriviVik.Modules.KChart.Views
                     var childInfo = model.Goods[i];
                     var tradeGoodsSetting = new GoodsSettingModel(childInfo.GoodsSetting)
                     {   //这里控制一下原先保存的品种个数，到子窗口数量限制后设置为隐藏
-                        Display = firstChildInfoIsDisplay > KChartGraphUserControlModel.ChildGraphLimit ? EDataSourceDisplayMode.Hide : childInfo.GoodsSetting.Display
+                        Display = firstChildInfoIsDisplay > KChartGraphUserControlModel.ChildGraphLimit ? EDataSourceDisplayMode.Off : childInfo.GoodsSetting.Display
                     };
                     if (tradeGoodsSetting.IsDisplay)
                     {
@@ -1576,7 +1576,7 @@ namespace BriviVik.Modules.KChart.Views
                     {
                         tacticSetting.LayerDisplaySettings.AddRange(trategyMap[tacticSetting.Master.Code].LayerDisplaySettings);
                     }
-                    this.SetFixedTacticSetting(tacticSetting);
+                    SetFixedTacticSetting(tacticSetting);
                     this.viewModel.TradeModel.RestorLayerFormularDisplaySetting(tacticSetting);
                 }
                 this.viewModel.InsertStrategyes(tacticSettings);
@@ -3043,26 +3043,26 @@ namespace BriviVik.Modules.KChart.Views
 
             miBtnSaveAsTemplate = new ToolStripMenuItem("保存到模板") { Visible = true };
             miBtnSaveAsTemplate.Name = nameof(miBtnSaveAsTemplate);
-            miBtnSaveAsTemplate.Click += (obj, args) => { SaveAsTemplate(EKChartRelationFlag.SaveNone); };
+            miBtnSaveAsTemplate.Click += (obj, args) => { SaveAsTemplate(EKChartRelationFlag.None); };
 
             miBtnSaveAutoRelation = new ToolStripMenuItem("模板关联") { Visible = true };
             miBtnSaveAutoRelation.Name = nameof(miBtnSaveAutoRelation);
 
             miBtnSaveLinkPlate = new ToolStripMenuItem("板块") { Visible = true };
             miBtnSaveLinkPlate.Name = nameof(miBtnSaveLinkPlate);
-            miBtnSaveLinkPlate.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.SavePlate, !miBtnSaveLinkPlate.Checked); };
+            miBtnSaveLinkPlate.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.Plate, !miBtnSaveLinkPlate.Checked); };
 
             miBtnSaveLinkClassify = new ToolStripMenuItem("分类") { Visible = true };
             miBtnSaveLinkClassify.Name = nameof(miBtnSaveLinkClassify);
-            miBtnSaveLinkClassify.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.SaveClassify, !miBtnSaveLinkClassify.Checked); };
+            miBtnSaveLinkClassify.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.Classify, !miBtnSaveLinkClassify.Checked); };
 
             miBtnSaveLinkExchange = new ToolStripMenuItem("交易所") { Visible = true };
             miBtnSaveLinkExchange.Name = nameof(miBtnSaveLinkExchange);
-            miBtnSaveLinkExchange.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.SaveExchange, !miBtnSaveLinkExchange.Checked); };
+            miBtnSaveLinkExchange.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.Exchange, !miBtnSaveLinkExchange.Checked); };
 
             miBtnSaveLinkBigCategory = new ToolStripMenuItem("大类") { Visible = true };
             miBtnSaveLinkBigCategory.Name = nameof(miBtnSaveLinkBigCategory);
-            miBtnSaveLinkBigCategory.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.SaveCategory, !miBtnSaveLinkBigCategory.Checked); };
+            miBtnSaveLinkBigCategory.Click += (obj, args) => { viewModel.ChangeTemplateLink(EKChartRelationFlag.BigCategory, !miBtnSaveLinkBigCategory.Checked); };
 
             miBtnSaveSettings = new ToolStripMenuItem("保存当前设置") { Visible = true };
             miBtnSaveSettings.Name = nameof(miBtnSaveSettings);

@@ -854,18 +854,18 @@ namespace BriviVik.Modules.KChart.Views
                 var gset = graph.GoodsSetting;
                 // Layers with an undecided display mode count toward ChildGraphLimit. Once that
                 // limit has been passed, further layers are hidden.
-                if (gset.Display == EDataSourceDisplayMode.Unknow)
+                if (gset.Display == EDataSourceDisplayMode.On)
                 {
                     if (userCount > ChildGraphLimit)
                     {
-                        gset.Display = EDataSourceDisplayMode.None;
+                        gset.Display = EDataSourceDisplayMode.On;
                     }
                     else
                     {
                         userCount++;
                     }
                 }
-                if (gset.Display == EDataSourceDisplayMode.Unknow)
+                if (gset.Display == EDataSourceDisplayMode.On)
                 {
                     // The first displayed layer becomes the master and every later one becomes a
                     // child.

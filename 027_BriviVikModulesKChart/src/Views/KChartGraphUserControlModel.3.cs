@@ -83,7 +83,7 @@ namespace BriviVik.Modules.KChart.Views
                 GoodsSettingModel item = listGoodsSetting[i];
 
                 // 免费合约添加个数控制
-                if (item.Display == EDataSourceDisplayMode.None)
+                if (item.Display == EDataSourceDisplayMode.On)
                 {
                     // bglimit starts at the count already displayed and grows by one per visible
                     // slave. Once it exceeds ChildGraphLimit, later visible slaves are kept in the
@@ -91,7 +91,7 @@ namespace BriviVik.Modules.KChart.Views
                     // slaves three and four stay visible, and the fifth and later become Hidden.
                     if (bglimit > ChildGraphLimit)
                     {
-                        item.Display = EDataSourceDisplayMode.Hidden;
+                        item.Display = EDataSourceDisplayMode.Off;
                     }
                     else
                         bglimit++;
@@ -112,7 +112,7 @@ namespace BriviVik.Modules.KChart.Views
                     var is_haveShow = TradeModel.IsHaveShowLayer();
                     this.TradeModel.AddTradeGoods(tradegoods);
 
-                    if (item.Display == EDataSourceDisplayMode.None)
+                    if (item.Display == EDataSourceDisplayMode.On)
                     {
                         // Drawing is deferred through the view-action queue, so the graph updates
                         // run later. That is why is_haveShow is captured now and not re-read
@@ -145,7 +145,7 @@ namespace BriviVik.Modules.KChart.Views
             goodsSetting.Display = displaymode;
             // When the master graph comes from the service, a new instrument replaces the master
             // instead of being stacked as a child.
-            if (this.ViewAction.MasterKLineGraphSource == eTradeGoodsSource.FromService)
+            if (this.ViewAction.MasterKLineGraphSource == eTradeGoodsSource.User)
             {
                 this.SwitchMasterInstrument(goodsSetting);
             }
@@ -175,7 +175,7 @@ namespace BriviVik.Modules.KChart.Views
             _TradeGoods.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = this.TradeQuoteType;
             this.TradeModel.AddTradeGoods(_TradeGoods);
             // 显示图层进行切换
-            if (goodsSetting.Display == EDataSourceDisplayMode.None)
+            if (goodsSetting.Display == EDataSourceDisplayMode.On)
             {
                 // Every strategy is removed from the view before the master switch and re-added
                 // afterwards, so the strategies are redrawn against the new master graph.
@@ -207,7 +207,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 //失败   
                 this.TradeModel.DeleteTradeGoods(_TradeGoods.ID);
-                if (goodsSetting.Display == EDataSourceDisplayMode.None)
+                if (goodsSetting.Display == EDataSourceDisplayMode.On)
                 {
                     m_ViewActionQueue.Enqueue(() =>
                     {
@@ -253,7 +253,7 @@ namespace BriviVik.Modules.KChart.Views
             // as the master graph, not as a child.
             bool is_haveShow = TradeModel.IsHaveShowLayer();
             this.TradeModel.AddTradeGoods(_TradeGoods);
-            if (_GoodsSetting.Display == EDataSourceDisplayMode.None)
+            if (_GoodsSetting.Display == EDataSourceDisplayMode.On)
             {
                 m_ViewActionQueue.Enqueue(() =>
                 {
@@ -276,7 +276,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 //失败   
                 this.TradeModel.DeleteTradeGoods(_TradeGoods.ID);
-                if (_GoodsSetting.Display == EDataSourceDisplayMode.None)
+                if (_GoodsSetting.Display == EDataSourceDisplayMode.On)
                 {
                     m_ViewActionQueue.Enqueue(() =>
                     {
@@ -304,7 +304,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             // Goods supplied by the service cannot be switched from here, and neither can missing
             // layers.
-            if (tradegoods.Source == eTradeGoodsSource.FromService)
+            if (tradegoods.Source == eTradeGoodsSource.User)
             {
                 return;
             }
@@ -365,7 +365,7 @@ namespace BriviVik.Modules.KChart.Views
         public void ChangeInstrument(int layerId, DataRangeSetting goods, KChartGoodsDataSetting kChartGoodsDataSetting)
         {
             TradeGoodsModel tradegoods = this.TradeModel.ReadTradeGoods(layerId);
-            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.FromService)
+            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.User)
             {
                 return;
             }
@@ -492,7 +492,7 @@ namespace BriviVik.Modules.KChart.Views
         public void ChangeInstrumentTradeSetting(int layerId, GoodsTradeSetting tradeSetting)
         {
             TradeGoodsModel tradegoods = this.TradeModel.ReadTradeGoods(layerId);
-            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.FromService)
+            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.User)
             {
                 return;
             }
@@ -580,7 +580,7 @@ namespace BriviVik.Modules.KChart.Views
                         // whether the restored goods becomes the master graph or a child graph.
                         bool is_haveshow =  this.TradeModel.IsHaveShowLayer();
                         this.TradeModel.AddTradeGoods(tradeGoodsModel);                        
-                        if (tradeGoodsModel.GoodsSetting.Display == EDataSourceDisplayMode.None)
+                        if (tradeGoodsModel.GoodsSetting.Display == EDataSourceDisplayMode.On)
                         {
                             if (is_haveshow)
                             {
@@ -698,12 +698,12 @@ namespace BriviVik.Modules.KChart.Views
                 TradeGoodsModel item = model.Goods[i];
                 // Only base-sourced slaves are imported. Service-sourced goods in the unit are
                 // skipped.
-                if (item.Source == eTradeGoodsSource.FromBase)
+                if (item.Source == eTradeGoodsSource.User)
                 {
                     //显示个数超过限制，则标记为隐藏
                     var config = new GoodsSettingModel(item.GoodsSetting);
 
-                    config.Display = bgcount > ChildGraphLimit ? EDataSourceDisplayMode.Hidden : item.GoodsSetting.Display;
+                    config.Display = bgcount > ChildGraphLimit ? EDataSourceDisplayMode.Off : item.GoodsSetting.Display;
                     if(config.IsDisplay)
                         bgcount ++;
 

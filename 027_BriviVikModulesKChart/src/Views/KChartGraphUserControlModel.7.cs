@@ -158,7 +158,7 @@ namespace BriviVik.Modules.KChart.Views
             // also holds the category and exchange.
             switch (relationFlag)
             {
-                case EKChartRelationFlag.Category:
+                case EKChartRelationFlag.BigCategory:
                     item.Category = CurCodeID.category;
                     moduleService.UpdateKChartTemplateRelation(item);
                     break;
@@ -641,7 +641,7 @@ namespace BriviVik.Modules.KChart.Views
 
         private void AddTactic()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.OnlyTactic, OnTacticInserted, true,
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Tactic, OnTacticInserted, true,
                 false, false);
         }
 
@@ -698,7 +698,7 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         private void AddGoods()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.OnlyGoods, OnGoodsInserted, true, 
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, OnGoodsInserted, true, 
                 false, false);
         }
         /// <summary>
@@ -718,7 +718,7 @@ namespace BriviVik.Modules.KChart.Views
         /// <param name="insertGoodsItems">添加的商品序列</param>
         /// <param name="appendDisplayModel">添加图表源的显示模式（叠加、新图层）</param>
         public void AppendChildGoods(List<GoodsItem> insertGoodsItems,
-            EDataSourceDisplayMode appendDisplayModel = EDataSourceDisplayMode.Overlay)
+            EDataSourceDisplayMode appendDisplayModel = EDataSourceDisplayMode.On)
         {
             if (insertGoodsItems == null || insertGoodsItems.Count == 0) return;
 

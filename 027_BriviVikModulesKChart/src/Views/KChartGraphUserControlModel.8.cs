@@ -35,12 +35,12 @@ namespace BriviVik.Modules.KChart.Views
 
         #region 引入新品种
 
-        private void AppendChildGoods(List<GoodsItem> lsGoods, DataRangeSetting setting, EDataSourceDisplayMode displayModel = EDataSourceDisplayMode.BackgroundAgent)
+        private void AppendChildGoods(List<GoodsItem> lsGoods, DataRangeSetting setting, EDataSourceDisplayMode displayModel = EDataSourceDisplayMode.Off)
         {
             StartOrStop(false);
 
             var intBackGroundcount = TradeModel.DisplayGoodsCount;
-            var model = EDataSourceDisplayMode.BackgroundAgent;
+            var model = EDataSourceDisplayMode.Off;
             foreach (var goodsitem in lsGoods)
             {
                 var dateRangeSetting = new DataRangeSetting(setting);
@@ -50,14 +50,14 @@ namespace BriviVik.Modules.KChart.Views
                 // all of them when InterfaceAgent is requested, are added as interface-agent
                 // layers.
                 if (intBackGroundcount <= ChildGraphLimit &&
-                    displayModel != EDataSourceDisplayMode.InterfaceAgent)
+                    displayModel != EDataSourceDisplayMode.On)
                 {
-                    model = EDataSourceDisplayMode.BackgroundAgent;
+                    model = EDataSourceDisplayMode.Off;
                     intBackGroundcount += 1;
                 }
                 else
                 {
-                    model = EDataSourceDisplayMode.InterfaceAgent;
+                    model = EDataSourceDisplayMode.On;
                 }
                 InternalInsertChildInstrument(dateRangeSetting, model);
             }
@@ -76,14 +76,14 @@ namespace BriviVik.Modules.KChart.Views
 
             foreach (var _GoodsItem in lsGoods)
             {
-                if (_GoodsItem.Display == EDataSourceDisplayMode.BackgroundAgent)
+                if (_GoodsItem.Display == EDataSourceDisplayMode.Off)
                 {
                     // A layer asked for as a background agent is demoted to an interface agent
                     // once the shown count passes ChildGraphLimit. The caller's settings object is
                     // changed in place.
                     if (intBackGroundcount > ChildGraphLimit)
                     {
-                        _GoodsItem.Display = EDataSourceDisplayMode.InterfaceAgent;
+                        _GoodsItem.Display = EDataSourceDisplayMode.On;
                     }
                     else
                     {
@@ -110,7 +110,7 @@ namespace BriviVik.Modules.KChart.Views
 
                 TradeModel.AddTradeGoods(_TradeGoods);
 
-                if (_GoodsItem.Display == EDataSourceDisplayMode.BackgroundAgent)
+                if (_GoodsItem.Display == EDataSourceDisplayMode.Off)
                 {
                     // View inserts are queued rather than run here, so they happen after the model
                     // and the solution service hold the new layers. Interface-agent layers get no
@@ -395,7 +395,7 @@ namespace BriviVik.Modules.KChart.Views
             if ((template.KChartTemplateType & EKChartCopyFlag.Goods) == EKChartCopyFlag.Goods)
             {
                 var lsOldGoods = this.TradeModel.ReadAllTradeGoods();
-                var lsGoods = template.GoodsSettings.Where(c => c.Source == eTradeGoodsSource.Instrument).ToList();
+                var lsGoods = template.GoodsSettings.Where(c => c.Source == eTradeGoodsSource.User).ToList();
 
                 if (lsOldGoods.Count > 0 && lsGoods.Count > 0)
                 {
@@ -409,7 +409,7 @@ namespace BriviVik.Modules.KChart.Views
                 var lsAllTactics = template.TacticSettings;
                 // None means overwrite. All strategies are cleared and the template set is
                 // inserted. An empty template therefore leaves no strategies.
-                if (InsertFlag == ETacticInsertFlag.None)
+                if (InsertFlag == ETacticInsertFlag.ClearOld)
                 {
                     //覆盖
                     this.ClearStrategyes(false);
@@ -420,7 +420,7 @@ namespace BriviVik.Modules.KChart.Views
                     }
                     return;
                 }
-                else if (InsertFlag == ETacticInsertFlag.Remove)
+                else if (InsertFlag == ETacticInsertFlag.Delete_NotExist)
                 {
                     var lsOldFormulas = this.TradeModel.ReadAllFormular().FindAll(c => lsAllTactics.Any(t => BriviVik.Modules.KChart.Services.CKChartCopyHelper.Instance.IsTheSameTactic(c.TacticSetting, t)));
                     foreach (var item in lsOldFormulas)
@@ -428,7 +428,7 @@ namespace BriviVik.Modules.KChart.Views
                         this.DeleteStrategy(item.Code);
                     }
                 }
-                else if (InsertFlag == ETacticInsertFlag.Replace)
+                else if (InsertFlag == ETacticInsertFlag.Insert_SwapSame)
                 {
                     var lsNewTactics = BriviVik.Modules.KChart.Services.CKChartCopyHelper.Instance.GetNewTacticSettings(lsAllTactics);
                     var lsOldFormulas = this.TradeModel.ReadAllFormular().FindAll(c => lsNewTactics.Any(t => BriviVik.Modules.KChart.Services.CKChartCopyHelper.Instance.IsTheSameTactic(c.TacticSetting, t)));
@@ -443,7 +443,7 @@ namespace BriviVik.Modules.KChart.Views
                     }
                     return;
                 }
-                else if (InsertFlag == ETacticInsertFlag.Insert)
+                else if (InsertFlag == ETacticInsertFlag.Insert_OnlyNew)
                 {
                     //只插入新增的
                     var lsOldFormulas = this.TradeModel.ReadAllFormular();
@@ -584,7 +584,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 // Both the instrument keys and the strategy settings must pass the promotion
                 // check. Otherwise calculation stays paused.
-                if (this.CheckShowPromotion(this.TradeModel.ReadAllTradeGoods().Where(c => c.Source == eTradeGoodsSource.Instrument).Select(c => c.GoodsSetting.GoodsKey).ToList())
+                if (this.CheckShowPromotion(this.TradeModel.ReadAllTradeGoods().Where(c => c.Source == eTradeGoodsSource.User).Select(c => c.GoodsSetting.GoodsKey).ToList())
             && this.CheckShowPromotion(this.TradeModel.ReadAllFormular().Select(c => c.TacticSetting).ToList()))
                 {
                     this.m_startEnable = true;
@@ -657,7 +657,7 @@ namespace BriviVik.Modules.KChart.Views
             // previous request has not been filled yet. Only the first layer is checked, and it
             // stands for all layers.
             if (isFrequent || lsGoods.Count < 1 || this.TradeModel.IsStatuAuto ||
-                lsGoods[0].GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.NativeDATA_RANGE_LAST_N ||
+                lsGoods[0].GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.SAMPLESIZE ||
                 this.ViewAction.View.KLineChart.tradeChart.DataSource.Default.RowCount + repaireCount < lsGoods[0].GoodsSetting.DataRangeSetting.DataRange.RangeValue)
             {
                 return false;

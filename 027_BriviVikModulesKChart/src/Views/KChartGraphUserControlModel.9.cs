@@ -12,9 +12,9 @@ namespace BriviVik.Modules.KChart.Views
     {
     }
 
-    public sealed class CLIConvertHelper
+    public static class CLIConvertHelper
     {
-        public static torsafen.NativeCodeID ConvertFrom(GoodsKey goodskey)
+        public static torsafen.NativeCodeID ConvertFrom(this GoodsKey goodskey)
         {
             return goodskey.ConvertToCodeID();
         }

@@ -362,7 +362,7 @@ namespace BriviVik.Modules.KChart.Views
                 }
 
                 if (string.IsNullOrEmpty(CurCodeID.code))
-                    Log.Logger.Info("初始化K线时，读取合约属性出错！");
+                    CyvaNix.Log.Logger.Info("初始化K线时，读取合约属性出错！");
 
                 drs.DataRange.GoodsKey = new GoodsKey(CurCodeID);
                 this.InsertMasterInstrument(drs);
@@ -380,7 +380,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             catch (Exception ex)
             {
-                Log.Logger.Error(ex.ToString());
+                CyvaNix.Log.Logger.Error(ex.ToString());
             }
             finally
             {
@@ -430,16 +430,16 @@ namespace BriviVik.Modules.KChart.Views
             var masterTradeGoods = TradeModel.ReadTradeGoods(MasterLineLayerId);
             if (masterTradeGoods != null)
             {
-                if (masterTradeGoods.Source == eTradeGoodsSource.公式)
+                if (masterTradeGoods.Source == eTradeGoodsSource.Formular)
                 {
                     string sErrMsg = String.Format("SolutionName:{3},SolutionID:{4}, 图层:{0}-{1}({2}),是公式产生的图层，不可以切换!", masterTradeGoods.Code, masterTradeGoods.TermDesc, masterTradeGoods.Abbr, TradeModel.ReadSolumnName(), TradeModel.SolutionID);
-                    Log.Logger.Info("KChartGraphViewModel::IsChangeCodeID("+ codeID.code + ") 不可以切换, 原因:"+ sErrMsg);
+                    CyvaNix.Log.Logger.Info("KChartGraphViewModel::IsChangeCodeID("+ codeID.code + ") 不可以切换, 原因:"+ sErrMsg);
                     return false;
                 }
                 if (TradeModel.IsStatuAuto)
                 {
                     string sErrMsg = String.Format("SolutionName:{0},SolutionID:{1},已启动自动交易,不可以切换!", TradeModel.ReadSolumnName(), TradeModel.SolutionID);
-                    Log.Logger.Info("KChartGraphViewModel::IsChangeCodeID(" + codeID.code + ") 不可以切换, 原因: " + sErrMsg);
+                    CyvaNix.Log.Logger.Info("KChartGraphViewModel::IsChangeCodeID(" + codeID.code + ") 不可以切换, 原因: " + sErrMsg);
                     return false;
                 }
 
@@ -539,7 +539,7 @@ namespace BriviVik.Modules.KChart.Views
                     {
                         switch (cs.SelectedSecondType)
                         {
-                            case SecondType.Seconds10:
+                            case SecondType.S10:
                                 ret = torsafen.NativeTimeType.S10;
                                 break;
                             case SecondType.Seconds20:
@@ -554,22 +554,22 @@ namespace BriviVik.Modules.KChart.Views
                     {
                         switch (cs.SelectedMinuteType)
                         {
-                            case MinuteType.Minutes1:
+                            case MinuteType.M1:
                                 ret = torsafen.NativeTimeType.M1;
                                 break;
-                            case MinuteType.Minutes5:
+                            case MinuteType.M5:
                                 ret = torsafen.NativeTimeType.M5;
                                 break;
-                            case MinuteType.Minutes15:
+                            case MinuteType.M15:
                                 ret = torsafen.NativeTimeType.M15;
                                 break;
-                            case MinuteType.Minutes30:
+                            case MinuteType.M30:
                                 ret = torsafen.NativeTimeType.M30;
                                 break;
-                            case MinuteType.Minutes60:
+                            case MinuteType.M60:
                                 ret = torsafen.NativeTimeType.H1;
                                 break;
-                            case MinuteType.Hour1:
+                            case MinuteType.M60:
                                 ret = torsafen.NativeTimeType.Minute120;
                                 break;
                         }
@@ -779,7 +779,7 @@ namespace BriviVik.Modules.KChart.Views
         {
             var layer = this.TradeModel.ReadTradeGoods(layerid);
             if (layer == null) return true;
-            return layer.GoodsSetting.Display == EDataSourceDisplayMode.Normal;
+            return layer.GoodsSetting.Display == EDataSourceDisplayMode.On;
         }
 
         private bool ReadStrategyLayerDisplayMode(string strategyName, long layerid)

@@ -151,7 +151,7 @@ namespace BriviVik.Modules.KChart.Views
             int iSettingIndex = 0;
             foreach (var goods in tsOldGoods)
             {
-                if (goods.Source == eTradeGoodsSource.strategy)
+                if (goods.Source == eTradeGoodsSource.Formular)
                 {
                     continue;
                 }
@@ -175,7 +175,7 @@ namespace BriviVik.Modules.KChart.Views
             iSettingIndex = 0;
             foreach (var goods in tsOldGoods)
             {
-                if (goods.Source == eTradeGoodsSource.strategy)
+                if (goods.Source == eTradeGoodsSource.Formular)
                 {
                     continue;
                 }
@@ -345,7 +345,7 @@ namespace BriviVik.Modules.KChart.Views
                 // Goods with a strategy source only take the algorithmic trading part of the
                 // batch. Data range, trade, mapping, delegate and aim changes are applied only to
                 // the other goods.
-                var isSource = (goods.Source == eTradeGoodsSource.strategy);
+                var isSource = (goods.Source == eTradeGoodsSource.Formular);
                 //数据范围
                 if ((!isSource) && (enableModel.EnableTerm || enableModel.EnableRange || enableModel.EnableFormerRights || enableModel.EnableKChartData || enableModel.EnableCCSetting || enableModel.EnableKCutSetting))
                 {

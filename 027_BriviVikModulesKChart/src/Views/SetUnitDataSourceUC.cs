@@ -45,7 +45,7 @@ namespace BriviVik.Modules.KChart.Views
 
             var goodsSettingService = ServiceLocator.Current.GetInstance<IGoodsSettingService>();
 
-            ViewModel = new SetUnitDataSourceViewModel(new Common.ViewModels.DataRangeSettingViewModel(), goodsSettingService);
+            ViewModel = new SetUnitDataSourceViewModel(ServiceLocator.Current.GetInstance<DataRangeSettingViewModel>(), goodsSettingService);
             ControlAppearance.ControlAutoSize(this);
         }
 

@@ -351,7 +351,7 @@ namespace BriviVik.Modules.KChart.Views
             // New goods are inserted ahead of the first imported item, so user goods stay together
             // above the imported block. If there are no imported items, the new goods go at the
             // end.
-            int index = GoodsItems.FindIndex(c => c.Source == eTradeGoodsSource.Import);
+            int index = GoodsItems.FindIndex(c => c.Source == eTradeGoodsSource.User);
             if (index >= 0)
             {
                 GoodsItems.Insert(index, item);
@@ -418,7 +418,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     return false;
                 }
-                if (CurrentGoods.Source == eTradeGoodsSource.Import)
+                if (CurrentGoods.Source == eTradeGoodsSource.User)
                 {
                     return false;
                 }
@@ -434,7 +434,7 @@ namespace BriviVik.Modules.KChart.Views
                     // An item cannot move above an imported item, which keeps imported goods as a
                     // fixed block that user goods never cross. Imported items themselves never
                     // move.
-                    if (GoodsItems[index - 1].Source == eTradeGoodsSource.Import)
+                    if (GoodsItems[index - 1].Source == eTradeGoodsSource.User)
                     {
                         return false;
                     }
@@ -493,7 +493,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     return false;
                 }
-                if (CurrentGoods.Source == eTradeGoodsSource.Import)
+                if (CurrentGoods.Source == eTradeGoodsSource.User)
                 {
                     return false;
                 }
@@ -508,7 +508,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     // The same rule applies going down: a user item never moves past the start of
                     // the imported block.
-                    if (GoodsItems[index + 1].Source == eTradeGoodsSource.Import)
+                    if (GoodsItems[index + 1].Source == eTradeGoodsSource.User)
                     {
                         return false;
                     }

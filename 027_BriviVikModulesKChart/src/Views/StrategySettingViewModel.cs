@@ -350,7 +350,7 @@ namespace BriviVik.Modules.KChart.Views
 
                 // Main chart and sub chart are mutually exclusive; any ShowMode other than
                 // MasterGraph counts as the sub chart.
-                IsShowOnMain = (value.Master.ShowMode == ETacticShowMode.MasterGraph);
+                IsShowOnMain = (value.Master.ShowMode == ETacticShowMode.Main);
                 IsShowOnChild = !IsShowOnMain;
 
                 // Raised last, after every collection and flag has been refreshed for the new

@@ -64,6 +64,24 @@ namespace BriviVik.Modules.Services.Futures
         }
 
         /// <summary>
+        /// 合约树上的大类(未知大类除外)，调用方只显示有交易所的大类
+        /// </summary>
+        public static List<NativeCategory> ReadCatalogListOnContractTree()
+        {
+            return System.Enum.GetValues(typeof(NativeCategory)).Cast<NativeCategory>().Where(c => c != NativeCategory.UnknownCategory).ToList();
+        }
+
+        /// <summary>
+        /// 某大类下的交易所
+        /// </summary>
+        public static List<NativeExchange> ReadExchanges(NativeCategory category)
+        {
+            List<NativeExchange> exchanges = new List<NativeExchange>();
+            DataManager.Instance.NativeCodeProperty.GetExchangsByBigCategory(category, exchanges);
+            return exchanges;
+        }
+
+        /// <summary>
         /// 交易所某大类下的品种分类，查不到时为空表
         /// </summary>
         public static List<CategoryEntity> ReadCategories(NativeCategory category, NativeExchange exch)
@@ -79,6 +97,72 @@ namespace BriviVik.Modules.Services.Futures
         public static List<CategoryEntity> GetCategoryList(NativeExchange exch)
         {
             return System.Enum.GetValues(typeof(NativeCategory)).Cast<NativeCategory>().SelectMany(c => ReadCategories(c, exch)).ToList();
+        }
+
+        /// <summary>
+        /// 某品种分类下的合约代码及名称
+        /// </summary>
+        public IEnumerable<NativeCodeName> GetCodeNameListByCategoryid(NativeCategoryID categoryId, NativeCodeIDType codeIdType)
+        {
+            List<NativeCodeID> codeIds = new List<NativeCodeID>();
+            DataManager.Instance.NativeCodeProperty.GetCodesByCategoryid(categoryId, codeIdType, codeIds);
+            return ReadCodeNames(codeIds);
+        }
+
+        /// <summary>
+        /// 交易所某大类下的合约代码及名称
+        /// </summary>
+        public IEnumerable<NativeCodeName> GetContractNameListByExchange(NativeExchange exch, NativeCategory category, NativeCodeIDType codeIdType)
+        {
+            List<NativeCodeID> codeIds = new List<NativeCodeID>();
+            DataManager.Instance.NativeCodeProperty.GetCodeidsByExchange(category, exch, codeIdType, codeIds);
+            return ReadCodeNames(codeIds);
+        }
+
+        /// <summary>
+        /// 合约代码及名称，名称取合约属性的名称
+        /// </summary>
+        public NativeCodeName ReadCodeName(NativeCodeID codeId)
+        {
+            return new NativeCodeName() { CodeID = codeId, CodeName = GetCodeIDSymbolName(codeId) };
+        }
+
+        public List<NativeCodeName> ReadCodeNames(List<NativeCodeID> codeIds)
+        {
+            List<NativeCodeName> names = new List<NativeCodeName>();
+            if (codeIds.Count > 0)
+            {
+                DataManager.Instance.NativeCodeProperty.GetCodeNameByCodeIDs(codeIds, ref names);
+            }
+            return names;
+        }
+
+        public bool IsTB000(long codeId)
+        {
+            return GetFutureCodeType(codeId) == NativeFutureCodeType.FCT000;
+        }
+
+        public bool IsTB888(long codeId)
+        {
+            return GetFutureCodeType(codeId) == NativeFutureCodeType.FCT888;
+        }
+
+        public bool IsTB777(long codeId)
+        {
+            return GetFutureCodeType(codeId) == NativeFutureCodeType.FCT777;
+        }
+
+        public bool IsMainCode(long codeId)
+        {
+            return new NativeCodeID() { id = codeId }.IsMainCode();
+        }
+
+        /// <summary>
+        /// 期货类别(000指数、888主连、777次主连、主力等)，非期货或查不到时为null
+        /// </summary>
+        private NativeFutureCodeType? GetFutureCodeType(long codeId)
+        {
+            return GetContractPropertyEntity(codeId)?.NativeCodeProperty?.futureProperty?.codeType;
         }
 
         /// <summary>

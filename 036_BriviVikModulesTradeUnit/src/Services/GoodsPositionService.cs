@@ -165,14 +165,14 @@ namespace BriviVik.Modules.TradeUnit.Services
             // This unit's own time is compared first, before the global time.
             if (lastTradeTime  > TradeQuoteBeginUnixMillTime)
             {
-                tradeUnitPostionInfo.UpdatePositionInfo(codeid,lastTradeTime , ETradeUnitGoodsPostionStatus.Holding);
+                tradeUnitPostionInfo.UpdatePositionInfo(codeid,lastTradeTime , ETradeUnitGoodsPostionStatus.CurrentUnitOwner);
             }
             else if (lastDayTime > TradeQuoteBeginUnixMillTime)
             {
-                tradeUnitPostionInfo.UpdatePositionInfo(codeid, lastTradeTime , ETradeUnitGoodsPostionStatus.Paused);
+                tradeUnitPostionInfo.UpdatePositionInfo(codeid, lastTradeTime , ETradeUnitGoodsPostionStatus.OtherUnitOwner);
             }
             else {
-                tradeUnitPostionInfo.UpdatePositionInfo(codeid,lastTradeTime , ETradeUnitGoodsPostionStatus.Closed);
+                tradeUnitPostionInfo.UpdatePositionInfo(codeid,lastTradeTime , ETradeUnitGoodsPostionStatus.None);
             }
             return tradeUnitPostionInfo.ReadPostionStatus(codeid);
         }
@@ -189,7 +189,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             }
 
-            return ETradeUnitGoodsPostionStatus.Closed;
+            return ETradeUnitGoodsPostionStatus.None;
         }
 
         /// <summary>
@@ -242,15 +242,15 @@ namespace BriviVik.Modules.TradeUnit.Services
                         // the recalculated global time as the "other units" time.
                         if (otherTime > TradeQuoteBeginUnixMillTime)
                         {
-                            item.UpdatePositionInfo(goodsinfo.CodeId, otherTime, ETradeUnitGoodsPostionStatus.Holding);
+                            item.UpdatePositionInfo(goodsinfo.CodeId, otherTime, ETradeUnitGoodsPostionStatus.CurrentUnitOwner);
                         }
                         else if (maxday > TradeQuoteBeginUnixMillTime)
                         {
-                            item.UpdatePositionInfo(goodsinfo.CodeId, otherTime, ETradeUnitGoodsPostionStatus.Paused);
+                            item.UpdatePositionInfo(goodsinfo.CodeId, otherTime, ETradeUnitGoodsPostionStatus.OtherUnitOwner);
                         }
                         else
                         {
-                            item.UpdatePositionInfo(goodsinfo.CodeId, otherTime , ETradeUnitGoodsPostionStatus.Closed);
+                            item.UpdatePositionInfo(goodsinfo.CodeId, otherTime , ETradeUnitGoodsPostionStatus.None);
                         }
 
  

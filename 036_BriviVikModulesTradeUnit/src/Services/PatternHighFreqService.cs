@@ -37,6 +37,7 @@ using CyvaNix.Log;
 using BriviVik.Common;
 using System.Text;
 using ZenleTec.Modules.Entities.StockUnit;
+using AppContext = ZenleTec.Modules.Services.AppContext;
 
 namespace BriviVik.Modules.TradeUnit.Services
 {
@@ -159,9 +160,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     // A unit saved as running is loaded as stopped, so no unit starts trading by
                     // itself after a restart.
-                    if(localUnit.RunStatu== EPatternRunStatu.RUN_PROCESS)
+                    if(localUnit.RunStatu== EPatternRunStatu.Running)
                     {
-                        localUnit.RunStatu = EPatternRunStatu.STOP;//程序重新启动以后，运行中的状态变为停止状态
+                        localUnit.RunStatu = EPatternRunStatu.NotComplete;//程序重新启动以后，运行中的状态变为停止状态
                     }
                     // The settings' back-reference is restored after deserialization, before the
                     // unit is loaded.
@@ -508,12 +509,12 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public string StopTradeUnit(PatternUnitModel tradeunit, bool bWithComplete = false)
         {
-            if(tradeunit.RunStatu==EPatternRunStatu.RUN_PROCESS)
+            if(tradeunit.RunStatu==EPatternRunStatu.Running)
             {
                 // Only a running unit can be stopped. The status is set before the native stop and
                 // then saved, so the file shows the stopped state even when the native call
                 // returns an error.
-                tradeunit.RunStatu = bWithComplete ? EPatternRunStatu.COMPLETE : EPatternRunStatu.STOP;
+                tradeunit.RunStatu = bWithComplete ? EPatternRunStatu.Complete : EPatternRunStatu.NotComplete;
                 string strResult = ErrorMsg.GetFormatErrorMsg(m_Native.StopTradeUnit(tradeunit.ID));
                 this.SaveItem(tradeunit);
                 return strResult;
@@ -712,7 +713,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The group name and pattern code are both set to the strategy name.
             unitModel.GroupName = unitModel.PatternCode = createParams.PatternItem.StrategyName;
             unitModel.PatternAuthor = createParams.PatternItem.Author;
-            unitModel.PatternDataType = NativeRuleDataType.RULE_TYPE_NONE;
+            unitModel.PatternDataType = NativeRuleDataType.ERuleDT_SINGLE;
             if(null!=createParams.DataRange)
             {
                 unitModel.PatternSample = createParams.DataRange.SampleValue;
@@ -879,11 +880,11 @@ namespace BriviVik.Modules.TradeUnit.Services
             this.m_Native.SetEventTarget(_TradeUnit.ID, _TradeUnit.UnitName);
             // With the trade rule disabled, the unit sends manual orders. Otherwise it sends
             // algorithmic orders.
-            NativeOrderType orderType = !_TradeUnit.EnableTradeRule ? NativeOrderType.MANUAL_ORDER : NativeOrderType.ALGO_ORDER;
+            NativeOrderType orderType = !_TradeUnit.EnableTradeRule ? NativeOrderType.ORDER_TYPE_NONE : NativeOrderType.ORDER_TYPE_TRADE_RULE;
             // Both order source flags are combined into one createSrcId value, so orders from this
             // unit carry the manual and the high-frequency super-module source bits together.
-            NativeOrderSourceType nativeOrderSourceType = NativeOrderSourceType.ALGO_MANUAL_SUPERMODULE_ORDER;
-            nativeOrderSourceType |= NativeOrderSourceType.ALGO_HIGH_FREQ_SUPERMODULE_ORDER;
+            NativeOrderSourceType nativeOrderSourceType = NativeOrderSourceType.Source_Model;
+            nativeOrderSourceType |= NativeOrderSourceType.Source_Algo;
             this.m_Native.SetTradeType(_TradeUnit.ID, new NativeTradeTypeSetting
             {
                 setOrderType = true,
@@ -968,7 +969,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     {
                         continue;
                     }
-                    AuthenPrivilege authenPrivilege = AuthenService.Instance.QryTradeAccountPrivilege(binding.AccountID.Code, (int)binding.AccountID.BrokeID.ID, NativePrivilegeType.ePrivilegeType_StrategyModuleAlgoTrade, false);
+                    AuthenPrivilege authenPrivilege = AuthenService.Instance.QryTradeAccountPrivilege(binding.AccountID.Code, (int)binding.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false);
                     if(!authenPrivilege.Enable)
                     {
                         string strTrueAccountName = binding.AccountID.Desc;
@@ -997,7 +998,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     this.m_htTradeUnit[_TradeUnit.ID].SetAllGoodsAlgoDescFalse();
                 }
-                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.NTF_TYPE_MODAL_WINDOW, ENotifyMsgLevel.NOTIFY_LEVEL_NORMAL, $"代理单元{_TradeUnit.ShowName}绑定的交易账户:{string.Join(",",lsAccounts)} 没有算法交易权限，加载的所有商品算法交易关闭!");
+                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, $"代理单元{_TradeUnit.ShowName}绑定的交易账户:{string.Join(",",lsAccounts)} 没有算法交易权限，加载的所有商品算法交易关闭!");
             }
             return false;
         }
@@ -1040,7 +1041,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 mapping.AppendTradeGoods(ID, newGoodsSetting);
                 // The quote type is forced to eNone before conversion for every goods sent to the
                 // engine. The same reset appears in each path that builds native goods settings.
-                newGoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.eNone;//此处只有手动交易时需要，手动交易时都用自己的报价数据
+                newGoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.NoQuote;//此处只有手动交易时需要，手动交易时都用自己的报价数据
                 result = m_Native.InsertInstrument(tradeunit.ID, deepDataRange.ConverToNative(newGoodsSetting.KChartGoodsDataSetting,false,true), newGoodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting(), ID);
                 // The goods entry is added to the mapping before the instrument insert and removed
                 // again if the insert fails, so both sides agree.
@@ -1073,7 +1074,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // native engine.
             lsGoods.ForEach(goodsSetting =>
             {
-                if (goodsSetting.Source != eTradeGoodsSource.SYSTEM)
+                if (goodsSetting.Source != eTradeGoodsSource.Formular)
                 {
                     lsNewGoodsSettings.Add(goodsSetting);
                     lsNativeSettings.Add(null);
@@ -1098,7 +1099,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                  setting.isTradeRate = true;
                  setting.isTradeCommission = true;
                  setting.isTradeSlipPoint = true;
-                 tempGoodSettingModel.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.eNone;//此处只有手动交易时需要，手动交易时都用自己的报价数据
+                 tempGoodSettingModel.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.NoQuote;//此处只有手动交易时需要，手动交易时都用自己的报价数据
                  setting.dataRange = tempGoodSettingModel.DataRangeSetting.DataRange.ConverToNative(tempGoodSettingModel.KChartGoodsDataSetting,false,true);
                  setting.tradeSetting = tempGoodSettingModel.TradeSetting.ConvertToNativeInstrumentTradeSetting();
                  setting.deviationMapping = tempGoodSettingModel.MappingSetting.ConvertToNative();
@@ -1254,7 +1255,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             NativeError err = this.m_Native.DeleteAllStrategy(tradeunit.ID);
             if (NativeErrCode.EN_OK != err.no)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NTF_TYPE_TIP_WINDOW, ENotifyMsgLevel.NOTIFY_LEVEL_CRITICAL, string.Format("代理单元:{0}, 覆盖公式的删除所有公式出错, 请核查!",tradeunit.ShowName));
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, string.Format("代理单元:{0}, 覆盖公式的删除所有公式出错, 请核查!",tradeunit.ShowName));
             }
             else
             {
@@ -1568,7 +1569,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // Once the native side reports that loading has finished, the unit is written
                     // to disk on a worker task. This keeps file I/O off the refresh path. SaveItem
                     // locks on the unit object.
-                    if(patternTradeStatusInfo.Info.loadStatus== NativeLoadStatus.LOAD_STATUS_FINISHED)
+                    if(patternTradeStatusInfo.Info.loadStatus== NativeLoadStatus.LS_FLAG_FINISH)
                     {
                         Task.Run(() =>
                         {
@@ -2059,7 +2060,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 });
             }
             this.m_Native.SetAutoStrategyTradeStatus(nativeAutoTradeAccountSettings);
-            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NTF_TYPE_TIP_WINDOW, ENotifyMsgLevel.NOTIFY_LEVEL_URGENT, $"交易账户: {account.Desc} 权限到期，在各代理单元中的头寸已自动解绑!");
+            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, $"交易账户: {account.Desc} 权限到期，在各代理单元中的头寸已自动解绑!");
         }
         #endregion
 
@@ -2439,7 +2440,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 nativeTradeUnitBreedSetting.isTradeCommission = enablesetting.EnableService;
                 nativeTradeUnitBreedSetting.isTradeSlipPoint = enablesetting.EnableSlipPoint;
             }
-            goodssetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.eNone;//此处只有手动交易时需要，手动交易时都用自己的报价数据
+            goodssetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.NoQuote;//此处只有手动交易时需要，手动交易时都用自己的报价数据
             nativeTradeUnitBreedSetting.dataRange = goodssetting.DataRangeSetting.DataRange.ConverToNative(goodssetting.KChartGoodsDataSetting,false,true);
             nativeTradeUnitBreedSetting.tradeSetting = goodssetting.TradeSetting.ConvertToNativeInstrumentTradeSetting();
             nativeTradeUnitBreedSetting.deviationMapping = goodssetting.MappingSetting.ConvertToNative();
@@ -2580,7 +2581,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     foreach (TradeGoodsModel _SubGoods in ops.PatternUnit.ReadSelectedGoodsList(ops.SelectedGoodsIDList))
                     {
                         // System goods and goods already on the target key are not switched.
-                        if (_SubGoods.Source == eTradeGoodsSource.SYSTEM || _SubGoods.GoodsSetting.GoodsKey.Equals(goodskey))
+                        if (_SubGoods.Source == eTradeGoodsSource.Formular || _SubGoods.GoodsSetting.GoodsKey.Equals(goodskey))
                         {
                             continue;
                         }
@@ -2612,7 +2613,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 foreach (TradeGoodsModel _SubGoods in varKeyPair.Value)
                 {
-                    _SubGoods.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.eNone;//此处只有手动交易时需要，手动交易时都用自己的报价数据
+                    _SubGoods.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.NoQuote;//此处只有手动交易时需要，手动交易时都用自己的报价数据
                     NativeDataRange nativeDataRange = _SubGoods.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(_SubGoods.GoodsSetting.KChartGoodsDataSetting,false,true);
                     // The code ID is replaced after conversion, so each goods keeps its own range
                     // settings but points at the new instrument.
@@ -2622,7 +2623,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // unchanged. The method still returns NO_ERR overall.
                     if (NativeErrCode.EN_OK != currentSwitchResult.no)
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NTF_TYPE_NOTICE_WINDOW, ENotifyMsgLevel.NOTIFY_LEVEL_URGENT, string.Format("代理单元{0}中合约[{1}]切换到[{2}]失败，原因:{3}", new object[]
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Warning, string.Format("代理单元{0}中合约[{1}]切换到[{2}]失败，原因:{3}", new object[]
                         {
                             varKeyPair.Key.DataObject.ShowName,
                             _SubGoods.GoodsSetting.GoodsKey.Goods,

@@ -269,12 +269,12 @@ namespace BriviVik.Modules.TradeUnit.Services
             List<LayerGoodsSettingModel> goodsSettings = new List<LayerGoodsSettingModel>(items.Count);
             foreach (NativeLayerSetting setting in items)
             {
-                eTradeGoodsSource goodsSource = eTradeGoodsSource.eTradeGoodsSourceSimulate;
+                eTradeGoodsSource goodsSource = eTradeGoodsSource.Formular;
                 // Anything not flagged as a single quote is treated as a real source; the simulate
                 // source is only the default.
-                if (!setting.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.eNativeLayerFlag_SingleQuote))
+                if (!setting.layerFlag.IsSingleQuoteFlagType(NativeLayerFlagType.LAYERFLAG_NO_QUOTEREUSE))
                 {
-                    goodsSource =eTradeGoodsSource.eTradeGoodsSourceSource;
+                    goodsSource =eTradeGoodsSource.Plate;
                 }
                 var o = new LayerGoodsSettingModel()
                 {
@@ -321,7 +321,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 foreach (var item in plotItem.Value)
                 {
-                    if (item.nType == NativeTBPlotItemType.eNativeTBPlotItemInfo && String.Compare(item.key.legend, "算法代理")==0)
+                    if (item.nType == NativeTBPlotItemType.PlotType_String && String.Compare(item.key.legend, "算法代理")==0)
                     {
                         string changeAttribute = string.Empty;
                         var changeData = "";
@@ -378,7 +378,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
                 var highData = (from items in plotItems.Values
                     from c in items
-                    where c.nType == NativeTBPlotItemType.eNativeTBPlotItemInfo && c.item != null &&
+                    where c.nType == NativeTBPlotItemType.PlotType_String && c.item != null &&
                     c.item.Count >= 3
                     && StrHighFreqDetail.Equals(c.key?.legend)
                     select PatternHighFreqInfo.GetInfo(id, c.item)

@@ -36,7 +36,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// an instance, and only then are its goods, formulas and settings loaded. The load helpers
         /// look the unit up by id, so it must already be mapped.
         /// </summary>
-        public PatternUnitModel LoadTradeUnit(PatternUnitModel _LocalTradeUnit, ITradeUnitLoadTask loadTask, bool bAddInstance)
+        public PatternUnitModel LoadTradeUnit(PatternUnitModel _LocalTradeUnit, ITradeUnitLoadTask loadTask = null, bool bAddInstance = true)
         {
             //交易单元绑定数据
             int id = m_Native.AddTradeUnit(_LocalTradeUnit.ConvertToNativeName(WorkSpaceName), NativeTradeSolutionType.TS_TYPE_TRADEUNIT);
@@ -132,9 +132,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             List<CTradeUnitStrategyTradeSetting> strategysettings;
             // With trade rules on, the order type is the bitwise union of Active and Patrol, for
             // example Active|Patrol. Otherwise it is Active alone.
-            NativeOrderType ordertype = _TradeUnit.EnableTradeRule ? NativeOrderType.NativeOrderType_Active | NativeOrderType.NativeOrderType_Patrol : NativeOrderType.NativeOrderType_Active;
+            NativeOrderType ordertype = _TradeUnit.EnableTradeRule ? NativeOrderType.ORDER_TYPE_NONE | NativeOrderType.ORDER_TYPE_TRADE_RULE : NativeOrderType.ORDER_TYPE_NONE;
             // 设置创建报单类型
-            NativeOrderSourceType createSrcType = NativeOrderSourceType.NativeOrderSourceType_CalcAutoExecute;
+            NativeOrderSourceType createSrcType = NativeOrderSourceType.Source_AutoTrade;
             // !!是否设置请求本地ID
             var authTypes = TacticService.Instance.GetRuleAuthType(_TradeUnit.PatternCode, _TradeUnit.PatternAuthor);
             // The local-ID flag is added only when the rule's authorization includes EntrustAuth.
@@ -212,7 +212,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     if (item.Selected && item.AccountID != null)
                     {                        
                         // 检查投资者账户的权限 ：管理、算法交易权限
-                        var privilege = AuthenService.Instance.QryTradeAccountPrivilege(item.AccountID.Code, (int)item.AccountID.BrokeID.ID, NativePrivilegeType.NativePrivilegeType_OrderAlgoTrade, false);
+                        var privilege = AuthenService.Instance.QryTradeAccountPrivilege(item.AccountID.Code, (int)item.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false);
                         if (!privilege.Enable)
                         {
                             var accname = item.AccountID.Desc;
@@ -240,7 +240,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
                 // 弹出提示
                 ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.G_MSG_MESSAGE_BOX,
-                    ENotifyMsgLevel.NotifyMsgLevel_Strong,
+                    ENotifyMsgLevel.Warning,
                     string.Format("模式单元{0}绑定的交易账户:{1} 没有算法交易权限，加载的所有商品算法交易关闭!",
                     _TradeUnit.ShowName, string.Join(",", desclist)));
             }
@@ -275,7 +275,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 int goodsid = goodsids[0];
                 mapping.AppendTradeGoods(goodsid, goodsSetting);
-                goodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.eACalcType;
+                goodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
 
                 // The goods are registered in the mapping before the native insert and removed
                 // again if the insert fails. This keeps the mapping in step with the engine.
@@ -302,7 +302,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // Watcher-sourced goods are left out. Only the remaining goods get native slots
                 // and ids.
-                if (goodsSetting.Source != eTradeGoodsSource.TradeUnit_Wather)
+                if (goodsSetting.Source != eTradeGoodsSource.Plate)
                 {
                     lsNewGoodsSettings.Add(goodsSetting);
                     lsNativeSettings.Add(null);
@@ -329,7 +329,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 nativeSetting.isTradeCommission = true;
                 nativeSetting.isTradeSlipPoint = true;
 
-                goodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.eACalcType;
+                goodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
                 nativeSetting.dataRange = goodsSetting.DataRangeSetting.DataRange.ConverToNative(goodsSetting.KChartGoodsDataSetting, false, true);
                 nativeSetting.tradeSetting = goodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting();
                 nativeSetting.deviationMapping = goodsSetting.MappingSetting.ConvertToNative();

@@ -73,7 +73,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                             // This runs on every dequeued status whose loadStatus is Ended, so
                             // repeated Ended statuses each switch the session again.
-                            if (patternTradeStatusInfo.Info.loadStatus == NativeLoadStatus.Ended)
+                            if (patternTradeStatusInfo.Info.loadStatus == NativeLoadStatus.LS_FLAG_FINISH)
                             {
                                 Task.Run(() =>
                                 {
@@ -122,7 +122,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         private bool isReportUnitNeedAutoDelete(PatternUnitModel unit)
         {
-            if (unit.RunStatu == EPatternRunStatu.TradeUnitRun_Runnning)
+            if (unit.RunStatu == EPatternRunStatu.Running)
             {
                 return false;
             }
@@ -483,7 +483,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
         }
 
-        public NativeError StartAutoTrade(List<PatternUnitModel> tradeunitlist, bool bManual)
+        public NativeError StartAutoTrade(List<PatternUnitModel> tradeunitlist, bool bManual = true)
         {
             List<NativeAutoTradeStatusSetting> settings = new List<NativeAutoTradeStatusSetting>();
             foreach (var tradeunit in tradeunitlist)
@@ -598,7 +598,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             m_Native.SetAutoStrategyTradeStatus(settings);
             //提示用户
-            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Nm_Nl_Err, string.Format("交易账户: {0} 权限到期，在各模式单元中的头寸已自动解绑!", account.Desc));
+            ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, string.Format("交易账户: {0} 权限到期，在各模式单元中的头寸已自动解绑!", account.Desc));
         }
 
         /// <summary>

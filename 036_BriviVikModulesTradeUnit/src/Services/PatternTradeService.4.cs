@@ -7,6 +7,7 @@ namespace BriviVik.Modules.TradeUnit.Services
     using ZenleTec.Modules.Entities.TradeUnit;
     using ZenleTec.Modules.Interfaces.TradeUnit;
     using ZenleTec.Modules.Services;
+    using AppContext = ZenleTec.Modules.Services.AppContext;
     using ZenleTec.Services.GoodsProperty;
     using ZenleTec.Services.Model.GoodsProperty;
     using ZenleTec.Services.Model.TradeAccount;
@@ -207,7 +208,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             // The quote type is forced to PriceOri on the caller's goodssetting object before
             // conversion. The change stays on that object after this method returns.
-            goodssetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.PriceOri;
+            goodssetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
 
             nativesetting.dataRange = goodssetting.DataRangeSetting.DataRange.ConverToNative(goodssetting.KChartGoodsDataSetting, false, true);
 
@@ -408,7 +409,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     foreach (var item in unitgoods.PatternUnit.ReadSelectedGoodsList(unitgoods.SelectedGoodsIDList))
                     {
                         //过滤掉跟替换合约相同的，排除组合合约的
-                        if (item.Source != eTradeGoodsSource.SeriesInstrument && !((GoodsKey)item.GoodsSetting.GoodsKey).Equals(goodskey))
+                        if (item.Source != eTradeGoodsSource.Plate && !((GoodsKey)item.GoodsSetting.GoodsKey).Equals(goodskey))
                         {
                             tradegoodslist.Add(item);
                         }
@@ -455,7 +456,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     // As in BatchSetting, the quote type is forced to PriceOri before the range is
                     // converted. Only the CodeID is then pointed at the new contract.
-                    item2.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.PriceOri;
+                    item2.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
                     NativeDataRange datarange = item2.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(item2.GoodsSetting.KChartGoodsDataSetting, false, true);
                     datarange.CodeID = newcodeid;
 
@@ -465,7 +466,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                     if (result.no != NativeErrCode.EN_OK)
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.MSGTYPE_MSGBOX, ENotifyMsgLevel.NOTIFYMSG_WARNING,
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             $"模式单元{item1.Key.DataObject.ShowName}中合约[{item2.GoodsSetting.GoodsKey.Goods}]切换到[{goodskey.Goods}]失败，原因:{result.note}");
                     }
                     else

@@ -36,7 +36,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // Super-authorised patterns skip the report privilege query. Any other pattern with
             // reports enabled needs the program pack report privilege before anything else is
             // done.
-            if (createParams.PatternItem.EnableReport && !createParams.PatternItem.IsSuperAuth() && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PrivilegeTypeProgramPackReport).Enable)
+            if (createParams.PatternItem.EnableReport && !createParams.PatternItem.IsSuperAuth() && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_PERFORMTEST).Enable)
             {
                 return "无性能测试权限，模式单生成失败！";
             }
@@ -180,8 +180,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             var createModel = new PatternUnitModel();
             createModel.GroupName = createModel.PatternCode = createParams.PatternItem.StrategyName;
             createModel.PatternAuthor = createParams.PatternItem.Author;
-            createModel.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.RuleTypeFlay;
-            createModel.PatternDataType = NativeRuleDataType.RuleDataSpecified;
+            createModel.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.ERule_TempModel;
+            createModel.PatternDataType = NativeRuleDataType.ERuleDT_BATCH;
             createModel.PatternSample = createParams.DataRange.SampleValue;
             createModel.EnableTradeRule = createParams.EnableTradeRule;
             createModel.EnablePatternTrade = createParams.PatternItem.EnableTrade;
@@ -327,7 +327,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         public string CreatePatternUnitWithBatchGoods(CreateTmpUnitParams createParams)
         {
 
-            if (createParams.PatternItem.EnableReport && !createParams.PatternItem.IsSuperAuth() && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PrivilegeTypeProgramPackReport).Enable)
+            if (createParams.PatternItem.EnableReport && !createParams.PatternItem.IsSuperAuth() && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_PERFORMTEST).Enable)
             {
                 return "无性能测试权限，模式单生成失败！";
             }
@@ -392,8 +392,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             var createModel = new PatternUnitModel();
             createModel.GroupName = createModel.PatternCode = createParams.PatternItem.StrategyName;
             createModel.PatternAuthor = createParams.PatternItem.Author;
-            createModel.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.RuleTypeFlay;
-            createModel.PatternDataType = NativeRuleDataType.RuleDataSpecified;
+            createModel.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.ERule_TempModel;
+            createModel.PatternDataType = NativeRuleDataType.ERuleDT_BATCH;
             // The sample value comes from the pattern item here, not from a data range as in the
             // other overload.
             createModel.PatternSample = createParams.PatternItem.SampleValue;

@@ -34,7 +34,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             //新建模式有性能测试权限
             if (createParams.PatternItem.EnableReport
                 && !createParams.PatternItem.IsSuperAuth()
-                && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.NPT_PATTERN_TESTING).Enable)
+                && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_PERFORMTEST).Enable)
             {
                 return "无性能测试权限，模式单生成失败！";
             }
@@ -54,7 +54,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // These parameters are gathered with the Default rule before any rule-based
                     // values are written below. Later they receive the per-unit volume when
                     // trading units are built.
-                    if (CPatternItem.IsDefaultVolumeParam(parameter.DataType, parameter.Name, ETraderVolumeRule.Default))
+                    if (CPatternItem.IsDefaultVolumeParam(parameter.DataType, parameter.Name, ETraderVolumeRule.UserDefVolume))
                     {
                         lsVolumeParams.Add(parameter);
                     }
@@ -62,7 +62,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
 
             //对定参变量设置为持仓手数
-            if (createParams.PlaceOrderRuleType != ETraderVolumeRule.Default)
+            if (createParams.PlaceOrderRuleType != ETraderVolumeRule.UserDefVolume)
             {
                 // With a non-default order rule, the rule value is written as text into every
                 // parameter that matches that rule, across all tactics.
@@ -203,8 +203,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             PatternUnitModel patternUnit = new PatternUnitModel();
             patternUnit.GroupName = patternUnit.PatternCode = createParams.PatternItem.StrategyName;
             patternUnit.PatternAuthor = createParams.PatternItem.Author;
-            patternUnit.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.NTRT_PATTERN_TEMP;
-            patternUnit.PatternDataType = NativeRuleDataType.NRDT_PROFIT_TEMP;
+            patternUnit.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.ERule_TempModel;
+            patternUnit.PatternDataType = NativeRuleDataType.ERuleDT_SINGLE;
             if (createParams.DataRange != null)
             {
                 patternUnit.PatternSample = createParams.DataRange.SampleValue;
@@ -220,7 +220,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             // One timestamp in milliseconds serves both as the back-test start for the data range
             // and as the signal start time, so both line up with the creation time.
-            long millTimeBegin = patternUnit.CreateTime.DateTimeToUnixMillTime();
+            long millTimeBegin = NormalCommon.DateTimeToUnixMillTime(patternUnit.CreateTime);
             if (createParams.DataRange != null)
             {
                 GoodsSettingModel goodsSetting = this.getGoodsSettingModelFromDefault(createParams.DataRange.DataRange.GoodsKey);
@@ -253,7 +253,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             //交易设置
             patternUnit.StrategyTradeSetting.AccountBindingList.Clear();
-            long ignoreSeconds = patternUnit.CreateTime.DateTimeToSecTimett();
+            long ignoreSeconds = NormalCommon.DateTimeToSecTimett(patternUnit.CreateTime);
 
             if (createParams.PatternItem.EnableTrade)
             {
@@ -343,7 +343,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // empty string is returned.
             if (lsErrorMsgs.Count > 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.Warn, string.Join("；", lsErrorMsgs));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Join("；", lsErrorMsgs));
             }
 
             return string.Empty;
@@ -371,7 +371,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             //新建模式有性能测试权限
             if (createParams.PatternItem.EnableReport
                 && !createParams.PatternItem.IsSuperAuth()
-                && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.NPT_PATTERN_TESTING).Enable)
+                && !AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_PERFORMTEST).Enable)
             {
                 return "无性能测试权限，模式单生成失败！";
             }
@@ -443,8 +443,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             PatternUnitModel patternUnit = new PatternUnitModel();
             patternUnit.GroupName = patternUnit.PatternCode = createParams.PatternItem.StrategyName;
             patternUnit.PatternAuthor = createParams.PatternItem.Author;
-            patternUnit.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.NTRT_PATTERN_TEMP;
-            patternUnit.PatternDataType = NativeRuleDataType.NRDT_PROFIT_TEMP;
+            patternUnit.IsTempPattern = createParams.PatternItem.RuleType == NativeTradeRuleType.ERule_TempModel;
+            patternUnit.PatternDataType = NativeRuleDataType.ERuleDT_SINGLE;
             patternUnit.PatternSample = createParams.PatternItem.SampleValue;
             patternUnit.EnableTradeRule = createParams.EnableTradeRule;
             patternUnit.EnablePatternTrade = createParams.PatternItem.EnableTrade;
@@ -453,7 +453,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             patternUnit.EnablePatternDataSource = createParams.PatternItem.EnableDataSource;    //数据源是否有效？
             patternUnit.CreateTime = DateTime.Now;
 
-            long millTimeBegin = patternUnit.CreateTime.DateTimeToUnixMillTime();
+            long millTimeBegin = NormalCommon.DateTimeToUnixMillTime(patternUnit.CreateTime);
             patternUnit.Goods.Add(new TradeGoodsModel(createParams.GoodsSetting));
 
             //检查是否要更新公式的参数
@@ -475,7 +475,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             //交易设置
             patternUnit.StrategyTradeSetting.AccountBindingList.Clear();
-            long ignoreSeconds = patternUnit.CreateTime.DateTimeToSecTimett();
+            long ignoreSeconds = NormalCommon.DateTimeToSecTimett(patternUnit.CreateTime);
 
             // Orders are built from every valid binding for the goods setting's code, so the
             // move-position check always sees the full account set.

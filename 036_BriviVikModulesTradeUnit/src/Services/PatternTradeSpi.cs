@@ -120,10 +120,10 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // A layer keeps FilterInstrmntID only when the UseGoodsID flag is set; every other
                 // flag combination falls back to FilterMapping.
-                var tradeGoodsSource = ZenleTec.Modules.Entities.TradeUnit.eTradeGoodsSource.FilterInstrmntID;
-                if (!ZenleTec.Modules.Entities.TradeUnit.NativeTypeExtension.IsSingleQuoteFlagType(nativeLayerSetting.layerFlag, torsafen.NativeLayerFlagType.UseGoodsID))
+                var tradeGoodsSource = ZenleTec.Modules.Entities.TradeUnit.eTradeGoodsSource.Formular;
+                if (!ZenleTec.Modules.Entities.TradeUnit.NativeTypeExtension.IsSingleQuoteFlagType(nativeLayerSetting.layerFlag, torsafen.NativeLayerFlagType.LAYERFLAG_NO_QUOTEREUSE))
                 {
-                    tradeGoodsSource = ZenleTec.Modules.Entities.TradeUnit.eTradeGoodsSource.FilterMapping;
+                    tradeGoodsSource = ZenleTec.Modules.Entities.TradeUnit.eTradeGoodsSource.Plate;
                 }
 
                 modelList.Add(new ZenleTec.Modules.Entities.TradeUnit.LayerGoodsSettingModel

@@ -506,9 +506,9 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             // During the start, stop and clear-position processing states, tradeFlag carries a
             // progress percentage rather than flag bits. For example, 40 is shown as "40%".
-            if(status.loadStatus == NativeLoadStatus.NativeStartProcessing 
-                || status.loadStatus == NativeLoadStatus.NativeStopProcessing
-                 || status.loadStatus == NativeLoadStatus.NativeClearpositionProcessing)
+            if(status.loadStatus == NativeLoadStatus.LS_FLAG_GOODS_LOADING 
+                || status.loadStatus == NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING
+                 || status.loadStatus == NativeLoadStatus.LS_FLAG_FORMULAR_LOADING)
             {
                 Main.StatusProcess = string.Format("{0}%", status.tradeFlag);
             }
@@ -516,26 +516,26 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 var flag = (NativeAutoTradeFlag)status.tradeFlag;
                 //flag ignore option B S H C     
-                if ((flag & NativeAutoTradeFlag.NativeAutoTradeFlagMask2) == NativeAutoTradeFlag.NativeAutoTradeFlagMask2)
+                if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_All) == NativeAutoTradeFlag.AT_FLAG_IGNORE_All)
                 {
                     Main.IgnoreOption = "BSHC";
                 }
                 else
                 {
                     var option = new List<char>();
-                    if ((flag & NativeAutoTradeFlag.NativeAutoTradeFlagMask3) == NativeAutoTradeFlag.NativeAutoTradeFlagMask3)
+                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY) == NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY)
                     {
                         option.Add('B');
                     }
-                    if ((flag & NativeAutoTradeFlag.NativeAutoTradeFlagMask4) == NativeAutoTradeFlag.NativeAutoTradeFlagMask4)
+                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT) == NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT)
                     {
                         option.Add('S');
                     }
-                    if ((flag & NativeAutoTradeFlag.NativeAutoTradeFlagMask5) == NativeAutoTradeFlag.NativeAutoTradeFlagMask5)
+                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL) == NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL)
                     {
                         option.Add('H');
                     }
-                    if ((flag & NativeAutoTradeFlag.NativeAutoTradeFlagMask6) == NativeAutoTradeFlag.NativeAutoTradeFlagMask6)
+                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER) == NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER)
                     {
                         option.Add('C');
                     }
@@ -611,7 +611,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (Main.GoodsID == codeseq)
             {
                 str = Main.GoodsCode + "_" + Main.TermDesc;
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EventWarning, ENotifyMsgLevel.Commonly,
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Commonly,
                                           string.Format("模式单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！",
                                                         DataObject.ShowName, str,
                                                         ClientUtils.LongDateToDateTimeWithMS(
@@ -626,7 +626,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     return;
                 }
                 str = treegoodsmodel.GoodsCode + "_" + treegoodsmodel.TermDesc;
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EventWarning, ENotifyMsgLevel.Commonly,
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Commonly,
                                           string.Format("模式单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！", DataObject.ShowName, 
                                           str, ClientUtils.LongDateToDateTimeWithMS(tradeUnitSignalBlink.GeneratedTime)));
             }
@@ -669,14 +669,14 @@ namespace BriviVik.Modules.TradeUnit.Services
                         Main.DBaseAccountTotalShort = Math.Abs(sourceTradeUnit.shortPosValue);
                         switch (sourceTradeUnit.tradeStatusType)
                         {
-                            case NativeTradeStatusType.NativeEmptyPosition:
-                                Main.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.HaveNothing;
+                            case NativeTradeStatusType.kNotrade:
+                                Main.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.None;
                                 break;
-                            case NativeTradeStatusType.NativeLongPosition:
-                                Main.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.HaveLong;
+                            case NativeTradeStatusType.kCurrentBarTrade:
+                                Main.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.CurrentUnitOwner;
                                 break;
-                            case NativeTradeStatusType.NativeShortPosition:
-                                Main.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.HaveShort;
+                            case NativeTradeStatusType.kTodaytrade:
+                                Main.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.OtherUnitOwner;
                                 break;
                         }
                         UpdateTradeQuote(Main, sourceTradeUnit);
@@ -703,14 +703,14 @@ namespace BriviVik.Modules.TradeUnit.Services
                         treeGoodsModel.DBaseAccountTotalShort = Math.Abs(sourceTradeUnit.shortPosValue);
                         switch (sourceTradeUnit.tradeStatusType)
                         {
-                            case NativeTradeStatusType.NativeEmptyPosition:
-                                treeGoodsModel.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.HaveNothing;
+                            case NativeTradeStatusType.kNotrade:
+                                treeGoodsModel.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.None;
                                 break;
-                            case NativeTradeStatusType.NativeLongPosition:
-                                treeGoodsModel.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.HaveLong;
+                            case NativeTradeStatusType.kCurrentBarTrade:
+                                treeGoodsModel.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.CurrentUnitOwner;
                                 break;
-                            case NativeTradeStatusType.NativeShortPosition:
-                                treeGoodsModel.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.HaveShort;
+                            case NativeTradeStatusType.kTodaytrade:
+                                treeGoodsModel.GoodsPostionStatus = EPatternUnitGoodsPostionStatus.OtherUnitOwner;
                                 break;
                         }
 
@@ -734,22 +734,22 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             foreach (var sourceTradeUnit in tradeUnitData.sourceData)
             {
-                if (sourceTradeUnit.tradeStatusType == NativeTradeStatusType.NativeLongPosition)
+                if (sourceTradeUnit.tradeStatusType == NativeTradeStatusType.kCurrentBarTrade)
                 {
-                    Main.PatternUnitPostionStatus = EPatternUnitGoodsPostionStatus.HaveLong;
+                    Main.PatternUnitPostionStatus = EPatternUnitGoodsPostionStatus.CurrentUnitOwner;
                     return;
                 }
             }
 
             foreach (var sourceTradeUnit in tradeUnitData.sourceData)
             {
-                if (sourceTradeUnit.tradeStatusType == NativeTradeStatusType.NativeShortPosition)
+                if (sourceTradeUnit.tradeStatusType == NativeTradeStatusType.kTodaytrade)
                 {
-                    Main.PatternUnitPostionStatus = EPatternUnitGoodsPostionStatus.HaveShort;
+                    Main.PatternUnitPostionStatus = EPatternUnitGoodsPostionStatus.OtherUnitOwner;
                     return;
                 }
             }
-            Main.PatternUnitPostionStatus = EPatternUnitGoodsPostionStatus.HaveNothing;
+            Main.PatternUnitPostionStatus = EPatternUnitGoodsPostionStatus.None;
         }
 
 
@@ -973,7 +973,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     if (accountBindingModel.Selected && accountBindingModel.AccountID != null)
                     {
                         if (!AuthenService.Instance.QryTradeAccountPrivilege(accountBindingModel.AccountID.Code,
-                            (int)accountBindingModel.AccountID.BrokeID.ID, NativePrivilegeType.NativePrivilegeAlgo, false).Enable)
+                            (int)accountBindingModel.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false).Enable)
                         {
                             string desc = accountBindingModel.AccountID.Desc;
                             if (!unselectedAccountList.Exists(c => string.Compare(c, desc) == 0))
@@ -1124,7 +1124,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The message names every account that lacks the privilege, joined with commas.
             if (algoNoPrevilige)
             {
-                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.EventError, ENotifyMsgLevel.Commonly, string.Format("模式单元{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", Main.FileName, string.Join(",", unselectedAccountList)));
+                ClientMessage.ShowMessage("无算法交易权限", ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Commonly, string.Format("模式单元{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", Main.FileName, string.Join(",", unselectedAccountList)));
 
             }
         }
@@ -1158,7 +1158,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                 goodsmodel.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(mdatarange, EDataRangeCopyFlag.Range);
                  goodsmodel.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();      //更改Sample数
-                 goodsmodel.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.Common;
+                 goodsmodel.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
 
                  // The quote type is reset to Common before conversion, so the native range is
                  // built with the common quote type. Dictionary.Add would throw on a duplicate ID

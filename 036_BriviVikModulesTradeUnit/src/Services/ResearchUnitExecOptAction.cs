@@ -109,7 +109,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             else
             {
-                m_NativeArgOptimize = new CNativeArgOptimize(torsafen.NativeTradeSolutionType.NT_S_T_RESEARCH_MODEL,
+                m_NativeArgOptimize = new CNativeArgOptimize(torsafen.NativeTradeSolutionType.TS_TYPE_STRATEGYSTUDY,
                                                                  researchUnitTaskEventArgs.DataObject.ConvertToProfile(),
                                                                  researchUnitTaskEventArgs.DataObject.OptimizeSetting.ConvertToNativeArgOptimize(researchUnitTaskEventArgs.Owner.WorkSpaceName,
                                                                                                                                                      researchUnitTaskEventArgs.DataObject.ReportCalcSetting,
@@ -170,7 +170,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             else
             {
-                m_NativeArgOptimize = new CNativeArgOptimize(torsafen.NativeTradeSolutionType.NT_S_T_RESEARCH_MODEL, tradeSolution);
+                m_NativeArgOptimize = new CNativeArgOptimize(torsafen.NativeTradeSolutionType.TS_TYPE_STRATEGYSTUDY, tradeSolution);
                 researchUnitTaskEventArgs.DataObject.NativeArgOptimize = m_NativeArgOptimize;
                 researchUnitTaskEventArgs.DataObject.MemmoryDataLayerInfo = researchUnitTaskEventArgs.DataObject.DataLayerInfo;
             }
@@ -270,7 +270,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // their progress.
                 if (e.LayerIndex == 0)
                 {
-                    TaskEventArgs.DataObject.OptimizeViewInfo.BarCount = e.KLineDataInfo.nTotalBar.ToInt32();
+                    TaskEventArgs.DataObject.OptimizeViewInfo.BarCount = (int)e.KLineDataInfo.nTotalBar;
                     m_OptimizeRptArgs.BarCount = TaskEventArgs.DataObject.OptimizeViewInfo.BarCount;
                     m_OptimizeRptArgs.ViewInfo.BarCount = m_OptimizeRptArgs.BarCount;
                 }
@@ -320,27 +320,27 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // Optimizing with queue position 0.
                 var taskStatus = EResearchUnitStatus.Running;
                 var queuePos = 0;
-                if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_CANCELED)
+                if (optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_CANCEL)
                 {
                     taskStatus = EResearchUnitStatus.Cancel;
                     Logger.Info($"OnCurrentOptimizeStatus:{OptimizeTaskName}, TaskState:Cancel");
                 }
-                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_ERRORDATA)
+                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_DATAERROR)
                 {
                     taskStatus = EResearchUnitStatus.DataError;
                     Logger.Info($"OnCurrentOptimizeStatus:{OptimizeTaskName}, TaskState:DataError");
                 }
-                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_ERRORRUN)
+                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_RUNERROR)
                 {
                     taskStatus = EResearchUnitStatus.RunError;
                     Logger.Info($"OnCurrentOptimizeStatus:{OptimizeTaskName}, TaskState:RunError");
                 }
-                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_QUEUING)
+                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_WAIT)
                 {
                     taskStatus = EResearchUnitStatus.Wait;
                     queuePos = optInfo.queuePos;
                 }
-                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.OPT_STATUS_QUEUED)
+                else if (optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_WAIT)
                 {
                     taskStatus = EResearchUnitStatus.Wait;
                     queuePos = optInfo.queuePos;
@@ -556,7 +556,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The final state follows the view info's own cancel flag, not IsCancel. Both the
             // report args and the view info receive the same value.
             m_OptimizeRptArgs.TaskState = m_OptimizeRptViewInfo.TaskState = m_OptimizeRptViewInfo.bIsCancel ?
-                torsafen.NativeOptimizeStatus.OPT_STATUS_CANCELED : torsafen.NativeOptimizeStatus.OPT_STATUS_FINISHED;
+                torsafen.NativeOptimizeStatus.ARG_OPT_CANCEL : torsafen.NativeOptimizeStatus.ARG_OPT_OVER;
             m_OptimizeRptArgs.ViewInfo.CopySubInfo(m_OptimizeRptViewInfo);
             m_OptimizeRptArgs.GetAllPropertyFromViewInfo();
             // A report is saved only for a run that completed (IsFinish set by the result

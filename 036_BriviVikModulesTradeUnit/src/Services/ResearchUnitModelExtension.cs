@@ -38,7 +38,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             foreach (var item in researchUnitModel.Childs)
             {
-                if (!onlyUserLayer || item.Source != eTradeGoodsSource.Default)
+                if (!onlyUserLayer || item.Source != eTradeGoodsSource.Formular)
                 {
                     TradeGoodsModel newChild = new TradeGoodsModel(item.GoodsSetting) { Selected = item.Selected };
                     newUnit.Goods.Add(newChild);
@@ -67,7 +67,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             newUnit.Goods.Add(main);
             foreach (var item in researchUnitModel.Childs)
             {
-                if (!onlyUserLayer || item.Source != eTradeGoodsSource.Default)
+                if (!onlyUserLayer || item.Source != eTradeGoodsSource.Formular)
                 {
                     // Children are nested under the main entry instead of being added to Goods.
                     main.Childs.Add(new StockGoodsModel(item.GoodsSetting));
@@ -103,7 +103,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     // For a TIME range, RangeValue carries the start and RangeUnit carries the
                     // end, both as time_t seconds converted from Unix milliseconds.
-                    range.RangeType = NativeDataRangeType.TIME;
+                    range.RangeType = NativeDataRangeType.BEGINEND;
                     var start = NormalCommon.UnixMillTimeToDateTime(researchUnitModel.Main.GoodsSetting.DataRangeSetting.FinishedStart);
                     var end = NormalCommon.UnixMillTimeToDateTime(researchUnitModel.Main.GoodsSetting.DataRangeSetting.FinishedEnd);
                     range.RangeValue = NormalCommon.DateTimeToTimett(start);
@@ -122,7 +122,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // Same finished-window override as for Main, applied to each child.
                 if (researchUnitModel.UnitStatus == EResearchUnitStatus.Finished && item.GoodsSetting.DataRangeSetting.FinishedStart != 0 && item.GoodsSetting.DataRangeSetting.FinishedEnd != 0)
                 {
-                    range.RangeType = NativeDataRangeType.TIME;
+                    range.RangeType = NativeDataRangeType.BEGINEND;
                     var start = NormalCommon.UnixMillTimeToDateTime(item.GoodsSetting.DataRangeSetting.FinishedStart);
                     var end = NormalCommon.UnixMillTimeToDateTime(item.GoodsSetting.DataRangeSetting.FinishedEnd);
                     range.RangeValue = NormalCommon.DateTimeToTimett(start);
@@ -226,7 +226,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CNativeArgOptimize newNativeArgOptimize = researchUnitModel.NativeArgOptimize;
             if (researchUnitModel.NativeArgOptimize == null)
             {
-                newNativeArgOptimize = new CNativeArgOptimize(NativeTradeSolutionType.TRADE_SOLUTION_ARG_OPT
+                newNativeArgOptimize = new CNativeArgOptimize(NativeTradeSolutionType.TS_TYPE_STRATEGYSTUDY
                     , researchUnitModel.ConvertToProfile()
                     , researchUnitModel.OptimizeSetting.ConvertToNativeArgOptimize(workSpaceName, researchUnitModel.ReportCalcSetting, researchUnitModel.TacticTradeSetting));
                 researchUnitModel.NativeArgOptimize = newNativeArgOptimize;
@@ -239,7 +239,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // The snapshot is refreshed before rebuilding, so the next call sees no change
                 // unless the layers change again.
                 researchUnitModel.MemmoryDataLayerInfo = researchUnitModel.DataLayerInfo;
-                newNativeArgOptimize = new CNativeArgOptimize(NativeTradeSolutionType.TRADE_SOLUTION_ARG_OPT
+                newNativeArgOptimize = new CNativeArgOptimize(NativeTradeSolutionType.TS_TYPE_STRATEGYSTUDY
                     , researchUnitModel.ConvertToProfile()
                     , researchUnitModel.OptimizeSetting.ConvertToNativeArgOptimize(workSpaceName, researchUnitModel.ReportCalcSetting, researchUnitModel.TacticTradeSetting));
                 researchUnitModel.NativeArgOptimize = newNativeArgOptimize;

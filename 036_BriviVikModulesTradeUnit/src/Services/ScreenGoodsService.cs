@@ -193,7 +193,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // Replace clears the existing children before appending, so after the call only
                 // the newly supplied list remains.
-                case EAddType.EAddTailReplace:
+                case EAddType.Cover:
                     foreach (var goods in lsGoods)
                     {
                         goods.GoodsModel.Childs.Clear();
@@ -205,7 +205,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                         AddChildsOnGoods(goods.GoodsModel, newLsGoods);
                     }
                     break;
-                case EAddType.EAddTail:
+                case EAddType.Add:
                     foreach (var goods in lsGoods)
                     {
                         var newLsGoods = !ignoreMainSame
@@ -216,7 +216,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     break;
                 // Delete does not look at ignoreMainSame; matching is by goods key, term and
                 // NValue.
-                case EAddType.EDelete:
+                case EAddType.Delete:
                     foreach (var goods in lsGoods)
                     {
                         RemoveChildsOnGoods(goods.GoodsModel, goods.AddGoodsList);
@@ -320,7 +320,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // Each plate becomes one node numbered from the group's sequence. Its members go
                 // into Plate with IDs from the node's own sequence, starting at its next sequence.
                 var stockGoodsModel =
-                    new StockGoodsModel(goodsSettingModel, eScreenGoodsType.ESGTPlate, quotesType.Orignal, layerCreateFlag)
+                    new StockGoodsModel(goodsSettingModel, eScreenGoodsType.Plate, quotesType.Orignal, layerCreateFlag)
                     {ID = seq++};
                 int seqChild = stockGoodsModel.ReadNextSeq();
                 // Plate is cleared before filling, so only the goods listed in quotesType end up
@@ -607,21 +607,21 @@ namespace BriviVik.Modules.TradeUnit.Services
                             enablesetting.EnableService, enablesetting.EnableSlipPoint);
                         // Term, range and K-chart data fields are applied only to goods whose
                         // source is a K chart.
-                        if (goods.GoodsSetting.Source == eTradeGoodsSource.TGS_KCHART)
+                        if (goods.GoodsSetting.Source == eTradeGoodsSource.User)
                         {
                             // The UI is told about a term change only when the term actually
                             // differs.
                             if (enablesetting.EnableTerm &&
                                 !goods.GoodsSetting.DataRangeSetting.DataRange.EqualTerm(goodssetting.DataRangeSetting.DataRange))
                             {
-                                goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.EDRCF_TERM);
+                                goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
                                 // 通知UI层修改品种周期
                                 if (goods.OnTermAction != null)
                                     goods.OnTermAction(newTerm);
                             }
                             if (enablesetting.EnableRange)
                             {
-                                goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.EDRCF_DATARANGE);
+                                goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range);
                                 // 通知UI层修改品种数据范围
                                 if (goods.OnRangeAction != null)
                                     goods.OnRangeAction((uint)dataRangeShowValue.BarCount, dataRangeShowValue.StartDate, dataRangeShowValue.EndDate);
@@ -666,12 +666,12 @@ namespace BriviVik.Modules.TradeUnit.Services
                     var goods = (StockGoodsModel)treeGoods.GoodsModel;
                     // The main itself and soft-data goods are skipped, and so is any goods whose
                     // range already matches the main.
-                    if(goods == stockGoodsModel || goods.Source == eTradeGoodsSource.TGS_SOFTDATA)
+                    if(goods == stockGoodsModel || goods.Source == eTradeGoodsSource.Formular)
                         continue;
                     //对比数据范围
-                    if(!goods.GoodsSetting.DataRangeSetting.DataRange.CheckChange(dataRangeMain,EDataRangeCopyFlag.EDRCF_DATARANGE))
+                    if(!goods.GoodsSetting.DataRangeSetting.DataRange.CheckChange(dataRangeMain,EDataRangeCopyFlag.Range))
                         continue;
-                    goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(dataRangeMain, EDataRangeCopyFlag.EDRCF_DATARANGE);
+                    goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(dataRangeMain, EDataRangeCopyFlag.Range);
                     // Resampled after copying so the goods' sample settings follow the new range.
                     goods.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
                     // 通知UI层修改品种数据范围
@@ -766,7 +766,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // A new logical group is joined with OR unless it is the first, which gets
                 // INITIAL.
-                var oper = ELogicalOperator.OR;
+                var oper = ELogicalOperator.Or;
                 if (stockUnitModel.LogicalGroups.Count == 0)
                 {
                     oper = ELogicalOperator.None;
@@ -820,7 +820,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 if (!mdels.ContainsKey(name))
                 {
-                    StockLogicalGroupModel logicalGroupModel = new StockLogicalGroupModel { Name = name, Operator = ELogicalOperator.OR };
+                    StockLogicalGroupModel logicalGroupModel = new StockLogicalGroupModel { Name = name, Operator = ELogicalOperator.Or };
                     // A group added to an empty list becomes the first one and gets INITIAL.
                     if (stockUnitModel.LogicalGroups.Count == 0)
                     {
@@ -867,7 +867,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // GroupSeq is 1-based in list order. For example, groups A, B, C get 1, 2, 3.
                 // Duplicate names make Add throw.
-                dictGroup.Add(item.Name, new KeyValuePair<string, int>(item.Operator.GetDesciption(), ++seq));
+                dictGroup.Add(item.Name, new KeyValuePair<string, int>(NormalCommon.GetDesciption(item.Operator), ++seq));
             }
             foreach (var item in stockUnitModel.Formulars)
             {
@@ -925,9 +925,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             var index = stockUnitModel.Formulars.IndexOf(selectedFormularModel);
             // Failures are returned as errors rather than thrown.
             if (index < 0)
-                return new NativeError { no = NativeErrCode.ERROR, note = string.Format("未找到要移动的公式{0}",selectedFormularModel.Code)};
+                return new NativeError { no = NativeErrCode.EN_INVALID_PARAM, note = string.Format("未找到要移动的公式{0}",selectedFormularModel.Code)};
             if(index == 0)
-                return new NativeError { no = NativeErrCode.ERROR, note = string.Format("公式{0}是第一个，不可上移", selectedFormularModel.Code) };
+                return new NativeError { no = NativeErrCode.EN_INVALID_PARAM, note = string.Format("公式{0}是第一个，不可上移", selectedFormularModel.Code) };
             // Swaps the formula with its neighbour; logical group order and GroupSeq are left
             // unchanged.
             var tmpModel = stockUnitModel.Formulars[index];
@@ -946,10 +946,10 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             var index = stockUnitModel.Formulars.IndexOf(selectedFormularModel);
             if (index < 0)
-                return new NativeError { no = NativeErrCode.ERROR, note = string.Format("未找到要移动的公式{0}", selectedFormularModel.Code) };
+                return new NativeError { no = NativeErrCode.EN_INVALID_PARAM, note = string.Format("未找到要移动的公式{0}", selectedFormularModel.Code) };
             // The last formula cannot move down; a list with one formula hits this check.
             if(index == stockUnitModel.Formulars.Count -1)
-                return new NativeError { no = NativeErrCode.ERROR, note = string.Format("公式{0}是最后一个，不可下移", selectedFormularModel.Code) };
+                return new NativeError { no = NativeErrCode.EN_INVALID_PARAM, note = string.Format("公式{0}是最后一个，不可下移", selectedFormularModel.Code) };
             var tmpModel = stockUnitModel.Formulars[index];
             stockUnitModel.Formulars[index] = stockUnitModel.Formulars[index + 1];
             stockUnitModel.Formulars[index + 1] = tmpModel;

@@ -499,7 +499,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // A data-source goods item goes in front of the first formula-sourced child, so
                 // formula children stay at the end. Other sources, or a list with no formula
                 // child, append.
-                if (m.Source == eTradeGoodsSource.DataSource)
+                if (m.Source == eTradeGoodsSource.Formular)
                 {
                     index = newLst.FindIndex(c => c.Source == eTradeGoodsSource.Formular);
                 }
@@ -831,7 +831,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     if (queryItem.Source == eTradeGoodsSource.Formular)
                     {
                         //增加日志提示，这里只有过程，没有实际的生效。
-                        ClientMessage.ShowMessage("批量设置", torsafen.ENotifyMsgType.Normal, torsafen.ENotifyMsgLevel.Error, string.Format("部分批量设置项失败，公式产生的数据源不能更改(策略单元:{0},合约:{1},周期:{2})", p.UnitModel.ShowName, queryItem.Code, queryItem.TermDesc));
+                        ClientMessage.ShowMessage("批量设置", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, string.Format("部分批量设置项失败，公式产生的数据源不能更改(策略单元:{0},合约:{1},周期:{2})", p.UnitModel.ShowName, queryItem.Code, queryItem.TermDesc));
                         // Formula-sourced goods are reported and skipped. Their period and range
                         // callbacks are never raised.
                         continue;
@@ -843,7 +843,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     }
                     if (enablesetting.EnableRange)
                     {
-                        queryItem.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.DateRange);
+                        queryItem.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range);
                         queryItem.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
                     }
 
@@ -965,13 +965,13 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                     // Items whose date range already matches Main are skipped, so they raise no
                     // callback and no status change.
-                    var check = queryItem.GoodsSetting.DataRangeSetting.DataRange.CheckChange(mainDataRange, EDataRangeCopyFlag.DateRange);
+                    var check = queryItem.GoodsSetting.DataRangeSetting.DataRange.CheckChange(mainDataRange, EDataRangeCopyFlag.Range);
                     if (!check)
                     {
                         continue;
                     }
 
-                    queryItem.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(mainDataRange, EDataRangeCopyFlag.DateRange);
+                    queryItem.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(mainDataRange, EDataRangeCopyFlag.Range);
                     queryItem.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
 
                     if (queryItem.OnRangeAction != null)
@@ -1327,7 +1327,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             // This native object exists only to read the parameter sizes, and it is disposed right
             // after use.
-            CNativeArgOptimize argOptimize = new CNativeArgOptimize(NativeTradeSolutionType.STRATEGY_OPT, researchUnit.ConvertToProfile(),
+            CNativeArgOptimize argOptimize = new CNativeArgOptimize(NativeTradeSolutionType.TS_TYPE_STRATEGYSTUDY, researchUnit.ConvertToProfile(),
                 researchUnit.OptimizeSetting.ConvertToNativeArgOptimize(researchModel.WorkSpaceName, researchUnit.ReportCalcSetting, researchUnit.TacticTradeSetting));
             NativeOptTaskParamSize xSize = argOptimize.GetParamSize();
             argOptimize.Dispose();

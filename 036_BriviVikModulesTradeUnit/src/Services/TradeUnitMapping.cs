@@ -572,9 +572,9 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         public void UpdateTradeStatus(torsafen.NativeAutoTradeStatus status)
         {
-            if (status.loadStatus == torsafen.NativeLoadStatus.eLoadStatus_Checking
-                || status.loadStatus == torsafen.NativeLoadStatus.eLoadStatus_CheckToUp
-                || status.loadStatus == torsafen.NativeLoadStatus.eLoadStatus_CheckToDown)//处理进度展示
+            if (status.loadStatus == torsafen.NativeLoadStatus.LS_FLAG_GOODS_LOADING
+                || status.loadStatus == torsafen.NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING
+                || status.loadStatus == torsafen.NativeLoadStatus.LS_FLAG_FORMULAR_LOADING)//处理进度展示
             {
                 // tradeFlag holds a percent in these states. A non-zero queuePos with tradeFlag 0
                 // means the unit is still waiting, so the queue place is shown, for example "排队3".
@@ -600,7 +600,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 torsafen.NativeAutoTradeFlag flags = (torsafen.NativeAutoTradeFlag)status.tradeFlag;
                 // Manual synchronous mode is shown as all four letters, whatever the other bits
                 // are.
-                if ((flags & torsafen.NativeAutoTradeFlag.eAutoTradeFlag_ManualSynchronous) == torsafen.NativeAutoTradeFlag.eAutoTradeFlag_ManualSynchronous)
+                if ((flags & torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_All) == torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_All)
                 {
                     Main.IgnoreOption = "BSHC";
                 }
@@ -609,19 +609,19 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // Letters are added in a fixed order: B open long, S open short, H close long,
                     // C close short. For example, ignoring open long and close short gives "BC".
                     List<char> ignoreOp = new List<char>();
-                    if ((flags & torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreOpenLong) == torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreOpenLong)
+                    if ((flags & torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY) == torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY)
                     {
                         ignoreOp.Add('B');
                     }
-                    if ((flags & torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreOpenShort) == torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreOpenShort)
+                    if ((flags & torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT) == torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT)
                     {
                         ignoreOp.Add('S');
                     }
-                    if ((flags & torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreCloseLong) == torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreCloseLong)
+                    if ((flags & torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL) == torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL)
                     {
                         ignoreOp.Add('H');
                     }
-                    if ((flags & torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreCloseShort) == torsafen.NativeAutoTradeFlag.eAutoTradeFlag_IgnoreCloseShort)
+                    if ((flags & torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER) == torsafen.NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER)
                     {
                         ignoreOp.Add('C');
                     }
@@ -708,9 +708,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (Main.GoodsID == layerindex)
             {
                 goodsname = string.Format("{0}_{1}", Main.GoodsCode, Main.TermDesc);
-                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.ENTF_MSG_TYPE_TA, torsafen.ENotifyMsgLevel.ENTF_MSG_LEVEL_INFO,
+                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_PROGRAM_TRADE, torsafen.ENotifyMsgLevel.Info,
                     string.Format("策略单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！", DataObject.ShowName, goodsname,
-                    tradeUnitSignalBlink.GeneratedTime.LongDateToDateTimeWithMS()));
+                    ClientUtils.LongDateToDateTimeWithMS(tradeUnitSignalBlink.GeneratedTime)));
                 return;
             }
 
@@ -721,9 +721,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return;
             }
             goodsname = string.Format("{0}_{1}", tradeTreeGoodsModel.GoodsCode, tradeTreeGoodsModel.TermDesc);
-            ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.ENTF_MSG_TYPE_TA, torsafen.ENotifyMsgLevel.ENTF_MSG_LEVEL_INFO,
+            ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_PROGRAM_TRADE, torsafen.ENotifyMsgLevel.Info,
                 string.Format("策略单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！", DataObject.ShowName, goodsname,
-                tradeUnitSignalBlink.GeneratedTime.LongDateToDateTimeWithMS()));
+                ClientUtils.LongDateToDateTimeWithMS(tradeUnitSignalBlink.GeneratedTime)));
         }
         
         /// <summary>
@@ -785,14 +785,14 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                     switch (tu_data.tradeStatusType)
                     {
-                        case torsafen.NativeTradeStatusType.eTradeStatusType_Free:
-                            Main.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Free;
+                        case torsafen.NativeTradeStatusType.kNotrade:
+                            Main.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.None;
                             break;
-                        case torsafen.NativeTradeStatusType.eTradeStatusType_Open:
-                            Main.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Open;
+                        case torsafen.NativeTradeStatusType.kCurrentBarTrade:
+                            Main.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.CurrentUnitOwner;
                             break;
-                        case torsafen.NativeTradeStatusType.eTradeStatusType_Close:
-                            Main.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Close;
+                        case torsafen.NativeTradeStatusType.kTodaytrade:
+                            Main.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.OtherUnitOwner;
                             break;
                     }
 
@@ -823,14 +823,14 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                     switch (tu_data.tradeStatusType)
                     {
-                        case torsafen.NativeTradeStatusType.eTradeStatusType_Free:
-                            subModel.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Free;
+                        case torsafen.NativeTradeStatusType.kNotrade:
+                            subModel.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.None;
                             break;
-                        case torsafen.NativeTradeStatusType.eTradeStatusType_Open:
-                            subModel.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Open;
+                        case torsafen.NativeTradeStatusType.kCurrentBarTrade:
+                            subModel.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.CurrentUnitOwner;
                             break;
-                        case torsafen.NativeTradeStatusType.eTradeStatusType_Close:
-                            subModel.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Close;
+                        case torsafen.NativeTradeStatusType.kTodaytrade:
+                            subModel.GoodsPostionStatus = ETradeUnitGoodsPostionStatus.OtherUnitOwner;
                             break;
                     }
 
@@ -851,23 +851,23 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             foreach (torsafen.NativeTradeUnitSourceData tu_data in tradeUnitData.sourceData)
             {
-                if (tu_data.tradeStatusType == torsafen.NativeTradeStatusType.eTradeStatusType_Open)
+                if (tu_data.tradeStatusType == torsafen.NativeTradeStatusType.kCurrentBarTrade)
                 {
-                    Main.TradeUnitPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Open;
+                    Main.TradeUnitPostionStatus = ETradeUnitGoodsPostionStatus.CurrentUnitOwner;
                     return;
                 }
             }
 
             foreach (torsafen.NativeTradeUnitSourceData tu_data in tradeUnitData.sourceData)
             {
-                if (tu_data.tradeStatusType == torsafen.NativeTradeStatusType.eTradeStatusType_Close)
+                if (tu_data.tradeStatusType == torsafen.NativeTradeStatusType.kTodaytrade)
                 {
-                    Main.TradeUnitPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Close;
+                    Main.TradeUnitPostionStatus = ETradeUnitGoodsPostionStatus.OtherUnitOwner;
                     return;
                 }
             }
 
-            Main.TradeUnitPostionStatus = ETradeUnitGoodsPostionStatus.Tu_Position_Status_Free;
+            Main.TradeUnitPostionStatus = ETradeUnitGoodsPostionStatus.None;
         }
 
         /// <summary>
@@ -1084,7 +1084,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     if (binding.Selected && binding.AccountID != null)
                     {
-                        if (AuthenService.Instance.QryTradeAccountPrivilege(binding.AccountID.Code, (int)binding.AccountID.BrokeID.ID, torsafen.NativePrivilegeType.ePrivilegeType_AlgoTrade, false).Enable == false)
+                        if (AuthenService.Instance.QryTradeAccountPrivilege(binding.AccountID.Code, (int)binding.AccountID.BrokeID.ID, torsafen.NativePrivilegeType.PTA_ALGOTRADE, false).Enable == false)
                         {
                             string groupdesc = binding.AccountID.Desc;
                             // Each account description is listed once, even if several bindings
@@ -1112,12 +1112,12 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     if (enablesetting.EnableTerm)
                     {
-                        model.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.eDRCF_CopyTerm);
+                        model.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
                     }
 
                     if (enablesetting.EnableRange)
                     {
-                        model.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.eDRCF_CopyRange);
+                        model.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range);
                     }
 
                     // TradeSetting is always copied when OnlyTrade is off; the three flags pick
@@ -1226,7 +1226,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             if (noAlgoAccount)
             {
-                ClientMessage.ShowMessage("无算法交易权限", torsafen.ENotifyMsgType.ENTF_MSG_TYPE_ALGO, torsafen.ENotifyMsgLevel.ENTF_MSG_LEVEL_ERROR, string.Format("策略单元{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", Main.FileName, string.Join(",", noAlgoAccountDescList)));
+                ClientMessage.ShowMessage("无算法交易权限", torsafen.ENotifyMsgType.G_MSG_PROGRAM_TRADE, torsafen.ENotifyMsgLevel.Error, string.Format("策略单元{0}绑定的交易账户:{1} 没有算法交易权限，启动失败!", Main.FileName, string.Join(",", noAlgoAccountDescList)));
             }
 
 
@@ -1280,18 +1280,18 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 if (_tempTradeGoodsModel == model) continue;
                 if (model.Source == eTradeGoodsSource.Formular) continue;
-                if (!model.GoodsSetting.DataRangeSetting.DataRange.CheckChange(_tempDataRange, EDataRangeCopyFlag.eDRCF_CopyRange))
+                if (!model.GoodsSetting.DataRangeSetting.DataRange.CheckChange(_tempDataRange, EDataRangeCopyFlag.Range))
                 {
                     continue;
                 }
 
-                model.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(_tempDataRange, EDataRangeCopyFlag.eDRCF_CopyRange);
+                model.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(_tempDataRange, EDataRangeCopyFlag.Range);
 
                 // Each target's sample setting follows its new range, and its quote type is set to
                 // formula before the native range is built from it.
                 model.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
 
-                model.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ETRADEQUOTETYPE_FORMULA;
+                model.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
 
                 // Add throws on a repeated id, so the selected list must not hold the same goods
                 // id twice.

@@ -73,7 +73,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             m_ArgOptimizeSpi.ArgOptimizeStatusDelegate = OnCurrentOptimizeStatus;
             m_ArgOptimizeSpi.OptimizedResultDelegate = OnOptimizedResultDelegate;
 
-            m_NativeArgOptimize = new CNativeArgOptimize(NativeTradeSolutionType.HistoryDataSolution, args.TradeSolution);
+            m_NativeArgOptimize = new CNativeArgOptimize(NativeTradeSolutionType.TS_TYPE_TIMEOPTIMIZE, args.TradeSolution);
             m_NativeArgOptimize.registerStatusSpi(m_ArgOptimizeSpi);
         }
 
@@ -167,9 +167,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return;
             switch (optInfo.opt_status)
             {
-                case NativeOptimizeStatus.OptStatus_Error:
-                case NativeOptimizeStatus.OptStatus_NoDataSource:
-                case NativeOptimizeStatus.OptStatus_LoadDataError:
+                case NativeOptimizeStatus.ARG_OPT_RUNERROR:
+                case NativeOptimizeStatus.ARG_OPT_NODATA:
+                case NativeOptimizeStatus.ARG_OPT_DATAERROR:
                 {
                     m_OptimizeRptArgs.IsFinish = true;
                     CyvaNix.Log.Logger.Info($"定时优化: 单元 {m_OptimizeRptArgs.ShowName}, 优化错误");
@@ -181,20 +181,20 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                 // A user cancel from the native side goes through Cancel so the same IsFinish
                 // guard and cleanup apply.
-                case NativeOptimizeStatus.OptStatus_UserCancel:
+                case NativeOptimizeStatus.ARG_OPT_CANCEL:
                 {
                     Cancel();
                 }
                     break;
                 // Finished only notifies; IsFinish is set and parameters are applied when the
                 // optimal result arrives.
-                case NativeOptimizeStatus.OptStatus_Finished:
+                case NativeOptimizeStatus.ARG_OPT_OVER:
                 {
                     OnFinishedAction?.Invoke(m_TreeUnit);
                 }
                     break;
-                case NativeOptimizeStatus.OptStatus_Researched:
-                case NativeOptimizeStatus.OptStatus_Reserve:
+                case NativeOptimizeStatus.ARG_OPT_RUN:
+                case NativeOptimizeStatus.ARG_OPT_WAIT:
                 default:
                     break;
             }
@@ -331,8 +331,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             var positioning = sourceData[0].longPos - sourceData[0].shortPos;
 
             var strMsg = $"定时优化: 单元 {m_OptimizeRptArgs.ShowName}, 公式参数应用成功:{strTmp}, 应用前系统仓:{positioning}";
-            CyvaNix.Common.ClientMessage.ShowMessage("定时优化", ENotifyMsgType.Opt,
-                ENotifyMsgLevel.Medium, strMsg);
+            CyvaNix.Common.ClientMessage.ShowMessage("定时优化", ENotifyMsgType.G_MSG_OPTIMIZE,
+                ENotifyMsgLevel.Prompt, strMsg);
             CyvaNix.Log.Logger.Info(strMsg);
 
             //trade
@@ -374,11 +374,11 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// </summary>
         private void ApplyToChart(System.Collections.Generic.List<StrategyArgSetting> lsStrategyArgSettings)
         {
-            if (TimeModel.ApplyRange == ETradeUnitTimeApplyRange.OnlySelfApply)
+            if (TimeModel.ApplyRange == ETradeUnitTimeApplyRange.CurrentUnit)
                 return;
             // A null name set is passed when the range is not limited to the current workspace
             // name.
-            System.Collections.Generic.HashSet<string> lsSameKChartNames = (TimeModel.ApplyRange == ETradeUnitTimeApplyRange.AllApplyByWorkSpaceName) ?
+            System.Collections.Generic.HashSet<string> lsSameKChartNames = (TimeModel.ApplyRange == ETradeUnitTimeApplyRange.CurrentWorkspace) ?
             new System.Collections.Generic.HashSet<string>() { m_TradeService.WorkSpaceName } : null;
 
             var batchOptimizeService = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ZenleTec.Modules.Interfaces.Rpt.IBatchOptimizeService>();

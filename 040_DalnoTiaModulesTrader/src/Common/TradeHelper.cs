@@ -1630,8 +1630,8 @@ namespace DalnoTia.Modules.Trader.Common
                     {
                         tradeAcc = selectAcc,
                         codeId = currentCodeId,
-                        Long = new PositionSizeValue(),
-                        Short = new PositionSizeValue()
+                        Long = new PositionSize(),
+                        Short = new PositionSize()
                     }, DataManager.Instance.NativeCodeProperty));
                     adjustParamsBuy.Add(new AdjustParam()
                     {

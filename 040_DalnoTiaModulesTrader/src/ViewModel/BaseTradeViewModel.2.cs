@@ -11,8 +11,6 @@ using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.DataAnal;
-using ZenleTec.Modules.Entities.Strategy;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;

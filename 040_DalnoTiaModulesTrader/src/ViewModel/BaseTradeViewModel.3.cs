@@ -2,7 +2,6 @@ using DevExpress.Data;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
-using ZenleTec.Modules.Entities.Grid;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Trade;

@@ -4,19 +4,11 @@ using System.Linq;
 using torsafen;
 using torsafen.FutureBiz;
 using BriviVik.Common;
-using BriviVik.Modules.Common.Enums;
-using BriviVik.Modules.Common.Models;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Interface.Futures;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Futures;
-using DalnoTia.Modules.TradeCommon.Common;
 using DalnoTia.Modules.Trader.Model;
-using BriviVik.Modules.Service.Futures;
-using DalnoTia.Modules.TradeCommon.Interface;
-using DalnoTia.Modules.TradeCommon.Model;
 using CyvaNix.Common;
-using DalnoTia.Modules.TradeCommon.Utils;
 using DalnoTia.Modules.Trader.Common;
 
 namespace DalnoTia.Modules.Trader.ViewModel

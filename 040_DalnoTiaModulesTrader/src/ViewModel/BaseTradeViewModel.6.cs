@@ -9,7 +9,6 @@ using DevExpress.Mvvm;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Trade.ViewModel;
 using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;

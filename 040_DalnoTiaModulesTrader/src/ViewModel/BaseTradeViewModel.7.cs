@@ -8,7 +8,6 @@ using DevExpress.Mvvm;
 using torsafen;
 
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Common.LocalConfig;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;

@@ -32,6 +32,10 @@ namespace DevExpress.XtraGrid.Views.Base
             set { gridControl = value; if (value != null && !value.ViewCollection.Contains(this)) value.ViewCollection.Add(this); }
         }
         public bool IsLoading { get { return initCount > 0; } }
+        public virtual int RowCount { get { return 0; } }
+        /// <summary>What lies under a point of the grid control.</summary>
+        public BaseHitInfo CalcHitInfo(System.Drawing.Point pt) { return CalcHitInfoCore(pt); }
+        protected virtual BaseHitInfo CalcHitInfoCore(System.Drawing.Point pt) { return new BaseHitInfo(); }
         public bool IsFocusedView { get { return gridControl != null && gridControl.ContainsFocus; } }
         public event EventHandler Click, DoubleClick, GotFocus, LostFocus, DataSourceChanged;
         public event MouseEventHandler MouseDown, MouseUp, MouseMove;
@@ -73,13 +77,24 @@ namespace DevExpress.XtraGrid.Views.Base
         public void RestoreLayoutFromStream(Stream stream, OptionsLayoutBase options) { RestoreLayoutFromStream(stream); }
     }
 
-    /// <summary>Filter set on the view's columns (auto-filter values, find text, filter string).</summary>
+    public class BaseHitInfo { }
+
+    /// <summary>Filter set on the view's columns (auto-filter values, column filter strings, the filter string).</summary>
     public class ViewFilter
     {
         private readonly ColumnView view;
+        internal readonly Dictionary<GridColumn, Data.Filtering.FilterCriteria> columns = new Dictionary<GridColumn, Data.Filtering.FilterCriteria>();
         internal ViewFilter(ColumnView view) { this.view = view; }
-        public bool IsEmpty { get { return string.IsNullOrEmpty(view.ActiveFilterString) && !view.Columns.Any(c => c.AutoFilterValue != null); } }
-        public void Clear() { view.ClearColumnsFilter(); }
+        public bool IsEmpty { get { return string.IsNullOrEmpty(view.ActiveFilterString) && columns.Count == 0 && !view.Columns.Any(c => c.AutoFilterValue != null); } }
+        public void Clear() { columns.Clear(); view.ClearColumnsFilter(); }
+        /// <summary>Sets the column's filter string; the view shows only the rows that fit it.</summary>
+        public void Add(GridColumn column, ColumnFilterInfo filterInfo)
+        {
+            var c = Data.Filtering.FilterCriteria.Parse(filterInfo?.FilterString);
+            if (c == null) columns.Remove(column); else columns[column] = c;
+            view.OnColumnFilterChanged();
+        }
+        public void Remove(GridColumn column) { if (columns.Remove(column)) view.OnColumnFilterChanged(); }
         public override string ToString() { return view.ActiveFilterString; }
     }
 
@@ -94,6 +109,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private int focusedRowHandle = InvalidRowHandle;
         private GridColumn focusedColumn;
         private string findText = "", filterString = "";
+        private Data.Filtering.FilterCriteria filterCriteria;
         protected bool columnsDirty = true;
 
         public ColumnView()
@@ -106,10 +122,10 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridColumnCollection Columns { get; private set; }
         public GridColumnSortInfoCollection SortInfo { get; private set; }
         public ViewFilter ActiveFilter { get; private set; }
-        public string ActiveFilterString { get { return filterString; } set { filterString = value ?? ""; RefreshData(); } }
+        public string ActiveFilterString { get { return filterString; } set { filterString = value ?? ""; filterCriteria = Data.Filtering.FilterCriteria.Parse(filterString); RefreshData(); } }
         public bool ActiveFilterEnabled { get; set; } = true;
         public object DataSource { get { return GridControl?.DataSource; } }
-        public int RowCount { get { return rows.Count; } }
+        public override int RowCount { get { return rows.Count; } }
         public int DataRowCount { get { return rows.Count; } }
         public bool IsEditing { get { return false; } }
         public BaseEdit ActiveEditor { get { return null; } }
@@ -219,11 +235,21 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private bool IsDataRowVisible(int i)
         {
-            if (CustomRowFilter != null)
+            bool fit = IsDataRowFitFilter(i);
+            if (CustomRowFilter == null) return fit;
+            var e = new RowFilterEventArgs(i, fit);
+            CustomRowFilter(this, e);
+            return e.Handled ? e.Visible : fit;
+        }
+        private bool IsDataRowFitFilter(int i)
+        {
+            if (ActiveFilterEnabled)
             {
-                var e = new RowFilterEventArgs(i, true);
-                CustomRowFilter(this, e);
-                if (e.Handled) return e.Visible;
+                Func<string, GridColumn> col = f => Columns.ColumnByFieldName(f) ?? new GridColumn { FieldName = f, view = this };
+                Func<string, object> value = f => GetListValue(i, col(f));
+                Func<string, string> text = f => GetDisplayText(i, col(f));
+                if (filterCriteria != null && !filterCriteria.Fit(value, text)) return false;
+                foreach (var c in ActiveFilter.columns.Values) if (!c.Fit(value, text)) return false;
             }
             foreach (var c in Columns)
             {
@@ -406,7 +432,8 @@ namespace DevExpress.XtraGrid.Views.Base
             RefreshData();
         }
         public object GetAutoFilterValue(GridColumn column) { return column.AutoFilterValue; }
-        public void ClearColumnsFilter() { foreach (var c in Columns) c.AutoFilterValue = null; filterString = ""; ColumnFilterChanged?.Invoke(this, EventArgs.Empty); RefreshData(); }
+        internal void OnColumnFilterChanged() { ColumnFilterChanged?.Invoke(this, EventArgs.Empty); RefreshData(); }
+        public void ClearColumnsFilter() { foreach (var c in Columns) c.AutoFilterValue = null; ActiveFilter.columns.Clear(); filterString = ""; filterCriteria = null; ColumnFilterChanged?.Invoke(this, EventArgs.Empty); RefreshData(); }
         public void ApplyColumnsFilter() { RefreshData(); }
 
         // ---- editing: cells are edited in place by the host grid, so there is no separate editor to close ----

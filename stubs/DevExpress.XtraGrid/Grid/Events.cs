@@ -124,7 +124,11 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridColumn Column { get; private set; }
         public object CellValue { get; private set; }
         public string DisplayText { get; set; }
-        public DevExpress.XtraGrid.Views.Grid.GridCellInfo Cell { get { return new DevExpress.XtraGrid.Views.Grid.GridCellInfo { RowHandle = RowHandle, Column = Column, Bounds = Bounds }; } }
+        internal DevExpress.XtraGrid.Views.Grid.GridCellInfo cell;
+        public DevExpress.XtraGrid.Views.Grid.GridCellInfo Cell
+        {
+            get { return cell ?? (cell = new DevExpress.XtraGrid.Views.Grid.GridCellInfo { RowHandle = RowHandle, Column = Column, Bounds = Bounds, value = CellValue, displayText = DisplayText }); }
+        }
     }
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
 
@@ -266,6 +270,24 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridCellInfo
     {
+        private DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo viewInfo;
+        internal object value;
+        internal string displayText;
+        internal bool HasViewInfo { get { return viewInfo != null; } }
+        /// <summary>What the cell's editor shows; a custom-draw handler may change it, and the cell is then drawn from it.</summary>
+        public DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo ViewInfo
+        {
+            get
+            {
+                if (viewInfo != null) return viewInfo;
+                var item = Column?.ColumnEdit;
+                viewInfo = item is RepositoryItemButtonEdit b ? new DevExpress.XtraEditors.ViewInfo.ButtonEditViewInfo(b) : new DevExpress.XtraEditors.ViewInfo.TextEditViewInfo(item);
+                viewInfo.Bounds = Bounds;
+                viewInfo.EditValue = value;
+                viewInfo.SetDisplayText(displayText);
+                return viewInfo;
+            }
+        }
         public int RowHandle { get; set; }
         public GridColumn Column { get; set; }
         public Rectangle Bounds { get; set; }
@@ -278,7 +300,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
     public enum GridHitTest { None, Column, ColumnEdge, ColumnFilterButton, ColumnButton, ColumnPanel, RowIndicator, Row, RowCell, RowPreview, RowEdge, EmptyRow, EmptyGridSpace, Footer, FooterCell, FilterPanel, GroupPanel, GroupPanelColumn, ViewCaption, TopNewRow, BottomNewRow }
 
-    public class GridHitInfo
+    public class GridHitInfo : DevExpress.XtraGrid.Views.Base.BaseHitInfo
     {
         public GridHitTest HitTest { get; set; }
         public int RowHandle { get; set; } = int.MinValue;

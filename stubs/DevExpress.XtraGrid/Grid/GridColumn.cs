@@ -70,6 +70,14 @@ namespace DevExpress.XtraGrid.Columns
 
     public class OptionsEditForm { public void Reset() { } }
 
+    /// <summary>A column's filter: a filter string over the view's fields and the text shown for it.</summary>
+    public class ColumnFilterInfo
+    {
+        public ColumnFilterInfo(string filterString, string displayText) { FilterString = filterString; DisplayText = displayText; }
+        public string FilterString { get; private set; }
+        public string DisplayText { get; private set; }
+    }
+
     public class GridColumn
     {
         private bool visible;

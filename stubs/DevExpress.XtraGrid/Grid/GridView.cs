@@ -307,6 +307,20 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridViewInfo GetViewInfo() { return new GridViewInfo(this); }
         public bool CanResizeColumn(GridColumn column) { return column != null && column.OptionsColumn.AllowSize && OptionsCustomization.AllowColumnResizing; }
 
+        public void BeginSort() { BeginDataUpdate(); }
+        public void EndSort() { EndDataUpdate(); }
+
+        /// <summary>Writes the shown columns and rows as text (CSV or tab-separated); other targets are not written.</summary>
+        public void Export(DevExpress.XtraPrinting.ExportTarget target, string filePath, object options)
+        {
+            if (target != DevExpress.XtraPrinting.ExportTarget.Csv && target != DevExpress.XtraPrinting.ExportTarget.Text)
+                throw new NotSupportedException("Export to " + target + " is not available.");
+            var cols = VisibleColumns;
+            var rowsText = Enumerable.Range(0, RowCount).Select(h => cols.Select(c => (object)GetRowCellDisplayText(h, c)).ToArray());
+            TextExport.Write(filePath, cols.Select(c => c.Caption).ToArray(), cols.Select(c => c.FieldName).ToArray(), rowsText, options, target == DevExpress.XtraPrinting.ExportTarget.Text ? "\t" : ",");
+        }
+        public void ExportToCsv(string filePath) { Export(DevExpress.XtraPrinting.ExportTarget.Csv, filePath, null); }
+
         public void BestFitColumns() { foreach (var c in VisibleColumns) BestFitColumn(c); }
         internal void BestFitColumn(GridColumn column)
         {
@@ -322,7 +336,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             return w;
         }
 
-        public GridHitInfo CalcHitInfo(Point pt)
+        protected override BaseHitInfo CalcHitInfoCore(Point pt) { return CalcHitInfo(pt); }
+        public new GridHitInfo CalcHitInfo(Point pt)
         {
             var hi = new GridHitInfo { HitPoint = pt };
             if (grid == null) return hi;
@@ -391,6 +406,12 @@ namespace DevExpress.XtraGrid.Views.Grid
                 string text = Convert.ToString(e.FormattedValue);
                 var args = new RowCellCustomDrawEventArgs(cache, e.CellBounds, a, e.RowIndex, c, GetRowCellValue(e.RowIndex, c), text) { defaultDraw = () => e.Paint(e.ClipBounds, DataGridViewPaintParts.All) };
                 CustomDrawCell(this, args);
+                if (!args.Handled && args.cell != null && args.cell.HasViewInfo)
+                {
+                    e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border);
+                    args.cell.ViewInfo.Draw(e.Graphics, a.Font, a.ForeColor);
+                    args.Handled = true;
+                }
                 if (!args.Handled && args.DisplayText != text)
                 {
                     e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
 using DevExpress.Utils;
@@ -96,7 +97,9 @@ namespace DevExpress.XtraTreeList
 
     public class CustomDrawEmptyAreaEventArgs : CustomDrawEventArgs
     {
-        public CustomDrawEmptyAreaEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance) : base(cache, bounds, appearance) { }
+        public CustomDrawEmptyAreaEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance, Rectangle emptyRows) : base(cache, bounds, appearance) { EmptyRows = emptyRows; }
+        /// <summary>The area below the last row.</summary>
+        public Rectangle EmptyRows { get; private set; }
     }
 
     public class CustomColumnDisplayTextEventArgs : EventArgs
@@ -125,8 +128,10 @@ namespace DevExpress.XtraTreeList
 
     public class CustomRowFilterEventArgs : NodeEventArgs
     {
-        public CustomRowFilterEventArgs(TreeListNode node) : base(node) { }
-        public bool Visible { get; set; } = true;
+        public CustomRowFilterEventArgs(TreeListNode node, bool isFitDefaultFilter) : base(node) { IsFitDefaultFilter = isFitDefaultFilter; Visible = isFitDefaultFilter; }
+        /// <summary>Whether the node passes the tree's own filter.</summary>
+        public bool IsFitDefaultFilter { get; private set; }
+        public bool Visible { get; set; }
         public bool Handled { get; set; }
     }
 
@@ -173,6 +178,9 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListHitTest
     {
+        public HitInfoType HitInfoType { get; internal set; }
+        /// <summary>The row under the point, null off the rows.</summary>
+        public DevExpress.XtraTreeList.ViewInfo.RowInfo RowInfo { get; internal set; }
         public TreeListColumn Column { get; internal set; }
         public TreeListNode Node { get; internal set; }
         public Point MousePoint { get; internal set; }
@@ -184,7 +192,7 @@ namespace DevExpress.XtraTreeList
         public TreeListNode Node { get; set; }
         public TreeListColumn Column { get; set; }
         public Point MousePoint { get; set; }
-        public TreeListHitTest HitTest { get { return new TreeListHitTest { Column = Column, Node = Node, MousePoint = MousePoint }; } }
+        public TreeListHitTest HitTest { get { return new TreeListHitTest { HitInfoType = HitInfoType, RowInfo = Node == null ? null : new DevExpress.XtraTreeList.ViewInfo.RowInfo(Node), Column = Column, Node = Node, MousePoint = MousePoint }; } }
         public bool InRow { get { return Node != null; } }
         public bool InRowCell { get { return HitInfoType == HitInfoType.Cell; } }
         public bool InColumn { get { return HitInfoType == HitInfoType.Column; } }
@@ -239,6 +247,8 @@ namespace DevExpress.XtraTreeList.ViewInfo
     public class ColumnInfo
     {
         public TreeListColumn Column { get; internal set; }
+        /// <summary>Position of the column among the shown columns, left to right.</summary>
+        public int CellIndex { get; internal set; }
         public Rectangle Bounds { get; internal set; }
     }
     public class TreeListViewInfo
@@ -246,11 +256,26 @@ namespace DevExpress.XtraTreeList.ViewInfo
         private readonly TreeList tree;
         internal TreeListViewInfo(TreeList tree) { this.tree = tree; }
         public int VisibleRowCount { get { return tree.DisplayedRowCount(); } }
-        public ColumnInfoCollection ColumnsInfo { get { var r = new ColumnInfoCollection(); foreach (var c in tree.Columns) if (c.Visible) r.Add(new ColumnInfo { Column = c, Bounds = tree.ColumnBounds(c) }); return r; } }
+        public ColumnInfoCollection ColumnsInfo
+        {
+            get
+            {
+                var r = new ColumnInfoCollection();
+                foreach (var c in tree.Columns.Where(x => x.Visible).OrderBy(x => x.VisibleIndex)) r.Add(new ColumnInfo { Column = c, Bounds = tree.ColumnBounds(c), CellIndex = r.Count });
+                return r;
+            }
+        }
+        public TreeListHitTest GetHitTest(Point pt) { return tree.CalcHitInfo(pt).HitTest; }
+    }
+    public class RowInfo
+    {
+        internal RowInfo(TreeListNode node) { Node = node; }
+        public TreeListNode Node { get; private set; }
     }
     public class ColumnInfoCollection : System.Collections.ObjectModel.Collection<ColumnInfo>
     {
         public ColumnInfo this[TreeListColumn column] { get { foreach (var i in this) if (i.Column == column) return i; return null; } }
+        public ColumnInfoCollection Columns { get { return this; } }
     }
     public class TreeListCellToolTipInfo
     {

@@ -85,8 +85,22 @@ namespace DevExpress.XtraTreeList
         public AppearanceObject TreeLine { get; } = new AppearanceObject();
     }
 
-    /// <summary>Filter of the tree (only its emptiness is read).</summary>
-    public class TreeListFilter { public bool IsEmpty { get { return true; } } public void Clear() { } }
+    /// <summary>Filter of the tree: column filter strings and the tree's filter string.</summary>
+    public class TreeListFilter
+    {
+        internal TreeList tree;
+        internal readonly Dictionary<TreeListColumn, DevExpress.Data.Filtering.FilterCriteria> columns = new Dictionary<TreeListColumn, DevExpress.Data.Filtering.FilterCriteria>();
+        public bool IsEmpty { get { return columns.Count == 0 && string.IsNullOrEmpty(tree?.ActiveFilterString); } }
+        public void Clear() { columns.Clear(); tree?.OnFilterChanged(); }
+        /// <summary>Sets the column's filter string; the tree shows only the nodes that fit it.</summary>
+        public void Add(TreeListColumn column, TreeListColumnFilterInfo filterInfo)
+        {
+            var c = DevExpress.Data.Filtering.FilterCriteria.Parse(filterInfo?.FilterString);
+            if (c == null) columns.Remove(column); else columns[column] = c;
+            tree?.OnFilterChanged();
+        }
+        public void Remove(TreeListColumn column) { if (columns.Remove(column)) tree?.OnFilterChanged(); }
+    }
 
     public class TreeListMultiSelection : IEnumerable<TreeListNode>
     {
@@ -128,6 +142,7 @@ namespace DevExpress.XtraTreeList
             Columns = new TreeListColumnCollection(this);
             Nodes = new TreeListNodes(this);
             Selection.tree = this;
+            ActiveFilter.tree = this;
             ViewInfo = new TreeListViewInfo(this);
             grid = new DataGridView
             {
@@ -169,6 +184,20 @@ namespace DevExpress.XtraTreeList
             grid.KeyDown += (s, e) => OnKeyDown(e);
             grid.KeyUp += (s, e) => OnKeyUp(e);
             grid.KeyPress += (s, e) => OnKeyPress(e);
+            grid.Paint += (s, e) =>
+            {
+                if (CustomDrawEmptyArea == null) return;
+                var r = EmptyRowsBounds();
+                if (r.Height > 0) CustomDrawEmptyArea(this, new CustomDrawEmptyAreaEventArgs(new GraphicsCache(e.Graphics), r, Appearance.Empty, r));
+            };
+        }
+        /// <summary>The area below the last shown row.</summary>
+        internal Rectangle EmptyRowsBounds()
+        {
+            int top = grid.ColumnHeadersVisible ? grid.ColumnHeadersHeight : 0;
+            int first = Math.Max(0, grid.FirstDisplayedScrollingRowIndex);
+            for (int i = first; i < Math.Min(grid.RowCount, first + grid.DisplayedRowCount(true)); i++) top = Math.Max(top, grid.GetRowDisplayRectangle(i, false).Bottom);
+            return new Rectangle(0, top, grid.ClientSize.Width, Math.Max(0, grid.ClientSize.Height - top));
         }
 
         public TreeListColumnCollection Columns { get; private set; }
@@ -176,7 +205,14 @@ namespace DevExpress.XtraTreeList
         public TreeListMultiSelection Selection { get; } = new TreeListMultiSelection();
         public TreeListViewInfo ViewInfo { get; private set; }
         public TreeListFilter ActiveFilter { get; } = new TreeListFilter();
-        public string ActiveFilterString { get; set; } = "";
+        private string filterString = "";
+        private DevExpress.Data.Filtering.FilterCriteria filterCriteria;
+        public string ActiveFilterString
+        {
+            get { return filterString; }
+            set { filterString = value ?? ""; filterCriteria = DevExpress.Data.Filtering.FilterCriteria.Parse(filterString); OnFilterChanged(); }
+        }
+        internal void OnFilterChanged() { ColumnFilterChanged?.Invoke(this, EventArgs.Empty); RefreshView(); }
         public TreeListAppearances Appearance { get; } = new TreeListAppearances();
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
@@ -412,7 +448,7 @@ namespace DevExpress.XtraTreeList
         public void ClearSorting() { ClearSortingCore(); RefreshView(); }
         private void ClearSortingCore() { foreach (var c in sortColumns) c.ClearSortSilent(); sortColumns.Clear(); }
         public void FilterNodes() { RefreshView(); }
-        public void ClearColumnsFilter() { RefreshView(); }
+        public void ClearColumnsFilter() { ActiveFilter.Clear(); }
         public List<TreeListNode> GetNodeList() { return AllNodes().ToList(); }
 
         // ---- expand, check, focus, selection ----
@@ -552,10 +588,19 @@ namespace DevExpress.XtraTreeList
         }
         private bool IsShownByFilter(TreeListNode n)
         {
-            if (CustomRowFilter == null) return true;
-            var e = new CustomRowFilterEventArgs(n);
+            bool fit = IsFitFilter(n);
+            if (CustomRowFilter == null) return fit;
+            var e = new CustomRowFilterEventArgs(n, fit);
             CustomRowFilter(this, e);
-            return !e.Handled || e.Visible;
+            return e.Handled ? e.Visible : fit;
+        }
+        private bool IsFitFilter(TreeListNode n)
+        {
+            Func<string, object> value = f => GetNodeValue(n, f);
+            Func<string, string> text = f => GetNodeDisplayText(n, f);
+            if (filterCriteria != null && !filterCriteria.Fit(value, text)) return false;
+            foreach (var c in ActiveFilter.columns.Values) if (!c.Fit(value, text)) return false;
+            return true;
         }
         private int CompareNodes(TreeListNode a, TreeListNode b)
         {
@@ -606,7 +651,15 @@ namespace DevExpress.XtraTreeList
                     break;
                 case DataGridViewHitTestType.RowHeader: hi.Node = NodeAt(ht.RowIndex); hi.HitInfoType = HitInfoType.RowIndicator; break;
                 case DataGridViewHitTestType.ColumnHeader: hi.Column = ColumnAt(ht.ColumnIndex); hi.HitInfoType = HitInfoType.Column; break;
-                default: hi.HitInfoType = grid.ClientRectangle.Contains(pt) ? HitInfoType.Empty : HitInfoType.None; break;
+                default:
+                    hi.HitInfoType = grid.ClientRectangle.Contains(pt) ? HitInfoType.Empty : HitInfoType.None;
+                    int first = Math.Max(0, grid.FirstDisplayedScrollingRowIndex);
+                    for (int i = first; i < Math.Min(grid.RowCount, first + grid.DisplayedRowCount(true)); i++)
+                    {
+                        var r = grid.GetRowDisplayRectangle(i, false);
+                        if (pt.Y >= r.Top && pt.Y < r.Bottom) hi.Node = NodeAt(i);
+                    }
+                    break;
             }
             return hi;
         }
@@ -739,11 +792,9 @@ namespace DevExpress.XtraTreeList
         public void ExportToCsv(string fileName, object options = null)
         {
             var cols = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
-            var lines = new List<string> { string.Join(",", cols.Select(c => Csv(c.Caption))) };
-            lines.AddRange(shown.Select(n => string.Join(",", cols.Select(c => Csv(GetNodeDisplayText(n, c))))));
-            File.WriteAllLines(fileName, lines, System.Text.Encoding.UTF8);
+            DevExpress.Data.TextExport.Write(fileName, cols.Select(c => c.Caption).ToArray(), cols.Select(c => c.FieldName).ToArray(),
+                shown.Select(n => cols.Select(c => (object)GetNodeDisplayText(n, c)).ToArray()), options, ",");
         }
-        private static string Csv(string s) { s = s ?? ""; return s.IndexOfAny(new[] { ',', '"', '\n' }) >= 0 ? "\"" + s.Replace("\"", "\"\"") + "\"" : s; }
     }
 
     public delegate void VirtualTreeGetChildNodesEventHandler(object sender, VirtualTreeGetChildNodesInfo e);

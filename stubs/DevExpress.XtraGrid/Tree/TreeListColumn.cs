@@ -97,12 +97,21 @@ namespace DevExpress.XtraTreeList.Columns
         public TreeListColumn ColumnByFieldName(string fieldName) { return this.FirstOrDefault(c => c.FieldName == fieldName); }
         public TreeListColumn ColumnByName(string name) { return this.FirstOrDefault(c => c.Name == name); }
         public TreeListColumn Add() { var c = new TreeListColumn(); Add(c); return c; }
+        public TreeListColumn Insert(int index) { var c = new TreeListColumn(); Insert(Math.Max(0, Math.Min(index, Count)), c); return c; }
         public TreeListColumn AddField(string fieldName) { var c = new TreeListColumn { FieldName = fieldName, Caption = fieldName }; Add(c); return c; }
         public TreeListColumn AddVisible(string fieldName, string caption = null) { var c = AddField(fieldName); c.Caption = caption ?? fieldName; c.Visible = true; return c; }
         public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
         protected override void InsertItem(int index, TreeListColumn item) { base.InsertItem(index, item); item.tree = tree; tree.LayoutChanged(); }
         protected override void RemoveItem(int index) { this[index].tree = null; base.RemoveItem(index); tree.LayoutChanged(); }
         protected override void ClearItems() { foreach (var c in this) c.tree = null; base.ClearItems(); tree.LayoutChanged(); }
+    }
+
+    /// <summary>A column's filter: a filter string over the tree's fields and the text shown for it.</summary>
+    public class TreeListColumnFilterInfo
+    {
+        public TreeListColumnFilterInfo(string filterString, string displayText) { FilterString = filterString; DisplayText = displayText; }
+        public string FilterString { get; private set; }
+        public string DisplayText { get; private set; }
     }
 
     public class CustomDrawColumnHeaderEventArgs : DevExpress.XtraGrid.Views.Base.CustomDrawEventArgs

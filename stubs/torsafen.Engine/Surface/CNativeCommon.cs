@@ -8,9 +8,9 @@ namespace torsafen
     partial class CNativeCommon
     {
         // 020_BriviVikCommon/src/DumpSender.cs:157
-        public void GetBase64Encode(string arg0)
+        public string GetBase64Encode(string text)
         {
-            throw new NotSupportedException();
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty));
         }
 
         // 020_BriviVikCommon/src/SysGlobals.cs:448

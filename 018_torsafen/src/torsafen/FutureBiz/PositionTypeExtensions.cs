@@ -12,5 +12,10 @@ namespace System
         {
             return psType == PositionType.Open || psType == PositionType.OpenAuto;
         }
+
+        public static bool IsClose(this PositionType psType)
+        {
+            return !psType.IsOpen();
+        }
     }
 }

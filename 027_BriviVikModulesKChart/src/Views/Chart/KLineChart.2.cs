@@ -443,7 +443,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     if (isr.Shape is TableShape tableShape)
                     {
-                        tableShape.RowDoduleClick += new RowDoduleClickHandler(Shape_RowDoduleClick);
+                        tableShape.RowDoduleClick += new RowDoduleClickHandler(new dk { aab = this, cIndicatorGraph = cIndicatorGraph }.aaf);
                     }
                     //主图不处于显示状态则主图显示
                     if (ind.Graph != null && !ind.Graph.IsTacticsVisible && !ind.Graph.Visible && ind.Graph.DicChartDiv.Values.Any(it => it.LayerID == chartLinq.FirstOrDefault()?.LayerID))
@@ -624,7 +624,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     return null;
                 }
                 chartDiv.LayerID = (int)layerId;
-                if (cIndicatorGraph.Indicatorinfo.ShowMode == ETacticShowMode.Divided)
+                if (cIndicatorGraph.Indicatorinfo.ShowMode == ETacticShowMode.Child)
                 {
                     tChart.AdjustAllDivHeight();
                     if (plotItem.PlotType != NativeTBPlotItemType.PlotType_Table)

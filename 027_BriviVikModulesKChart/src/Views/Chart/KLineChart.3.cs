@@ -273,7 +273,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 KlineDatas.Add(kLine);
             }
 
-            CalcAreaKlineStaticsInfo(statisticsItem);
+            new dn { layerID = layerID, statisticsItem = statisticsItem, KlineDatas = KlineDatas, aai = this, preFirstKlineData = preFirstKlineData }.aak();
             return statisticsItem;
         }
 

@@ -498,7 +498,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             // Second bars map to Minute and tick maps to Second. Hour and any unlisted period fall
             // back to Day.
-            EPeriodType type = EPeriodType.Day;
+            EPeriodType type = EPeriodType.ptDays;
             switch (term)
             {
                 case GoodsProperty.ETerm.Tick:
@@ -507,15 +507,15 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
                 case GoodsProperty.ETerm.Seconds:
                 case GoodsProperty.ETerm.Minitus:
-                    type = EPeriodType.Minute;
+                    type = EPeriodType.ptMinutes;
                     break;
 
                 case GoodsProperty.ETerm.Day:
-                    type = EPeriodType.Day;
+                    type = EPeriodType.ptDays;
                     break;
 
                 case GoodsProperty.ETerm.Week:
-                    type = EPeriodType.Week;
+                    type = EPeriodType.ptWeeks;
                     break;
 
                 case GoodsProperty.ETerm.TERM_CROSS:

@@ -729,7 +729,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             // Overlay indicators reuse the candle pane and switch its scale mode to the
             // indicator's.
-            if (cIndicatorGraph.Indicatorinfo.ShowMode == ETacticShowMode.KLineChart)
+            if (cIndicatorGraph.Indicatorinfo.ShowMode == ETacticShowMode.Main)
             {//画在k线图上
                 KLineDiv.ScaleMode = cIndicatorGraph.Indicatorinfo.ScaleMode.ConvertToChartType();
                 return KLineDiv;
@@ -768,11 +768,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
             indiDiv.RefCode = cIndicatorGraph.Indicatorinfo.Code;
             indiDiv.ScaleMode = cIndicatorGraph.Indicatorinfo.ScaleMode.ConvertToChartType();
             indiDiv.Icon = MarkStyle.msNone;
-            indiDiv.Title = GetDivName();
+            dv divNaming = new dv { cIndicatorGraph = cIndicatorGraph, aat = this, layerIndicatorDic = layerIndicatorDic, kSortIndex = kSortIndex };
+            indiDiv.Title = divNaming.aau();
             layerIndicatorDic[indiDiv.RefCode] = indiDiv;
             // Indexes are renumbered before the chart rearranges panes and their heights, so the
             // shifted indexes have no gaps.
-            ResetChartIndex();
+            divNaming.aav();
             dyTradeChart.RearrangeDivIndex();
             dyTradeChart.AdjustAllDivHeight();
             return indiDiv;

@@ -37,6 +37,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
     {
         private sealed partial class dk
         {
+            /// <summary>
+            /// 表格所在的K线图与公式应用，双击行时据此找出创建来源
+            /// </summary>
+            internal KLineChart aab;
+            internal CIndicatorGraph cIndicatorGraph;
+
             internal void aaf(object sender, SELREREX.TradeChart.Common.RowClickEventArgs e)
             {
                 object rowKey = e.DataRowIndex;

@@ -805,7 +805,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             return $"INDICATOR{isTableFlag}{code}{paintID}{plotName}";
         }
 
-        private string GetGroupID(long layerId, string code, string figureGroupID, bool isTable)
+        private string GetGroupID(long layerId, string code, string figureGroupID, bool isTable = false)
         {
             string isTableFlag = isTable == false ? layerId.ToString() : string.Empty;
             return $"INDICATOR{isTableFlag}{code}{figureGroupID}";

@@ -184,7 +184,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     codeToDelete = removeFormulars.LastOrDefault()?.Code;
 
                 // Only sub-chart indicators are deleted to make room.
-                if (!string.IsNullOrEmpty(codeToDelete) && ChartHelper.GetFormular(codeToDelete, out var model) && model.ShowMode == ETacticShowMode.Sub)
+                if (!string.IsNullOrEmpty(codeToDelete) && ChartHelper.GetFormular(codeToDelete, out var model) && model.ShowMode == ETacticShowMode.Child)
                 {
                     kChart.ViewModel.DeleteStrategy(codeToDelete);
                     return true;

@@ -382,7 +382,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // The index bar's checked state is synced whenever an indicator div is added.
             this.SyncIndexBarItemCheckedStatus();
 
-            return indicatorInfo.ShowMode == ETacticShowMode.WithKLine ? this.mainDiv : AddIndicatorChildChartDiv(indicatorInfo);
+            return indicatorInfo.ShowMode == ETacticShowMode.Main ? this.mainDiv : AddIndicatorChildChartDiv(indicatorInfo);
         }
 
         private ChartDiv AddIndicatorChildChartDiv(CIndicatorInfo indicatorInfo)
@@ -2839,14 +2839,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 scaleProvider.OpenIntBs = openIntbs;
                 TitleStruct titleVolumeStruct = new TitleStruct()
                 {
-                    ShowAxesLabelType = EShowAxesLabelType.RightAxesLabel,
+                    ShowAxesLabelType = EShowAxesLabelType.Right,
                     TitleField = "0.0",
                     ZOrder = bs.ZOrder,
                     TitleColor = Color.Black
                 };
                 TitleStruct titleOpenIntStruct = new TitleStruct()
                 {
-                    ShowAxesLabelType = EShowAxesLabelType.LeftAxesLabel,
+                    ShowAxesLabelType = EShowAxesLabelType.Left,
                     TitleField = "0.0",
                     TitleColor = Color.Black
                 };
@@ -2869,7 +2869,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 scaleProvider.OpenIntBs = bs;
                 TitleStruct titleOpenIntStruct = new TitleStruct()
                 {
-                    ShowAxesLabelType = EShowAxesLabelType.LeftAxesLabel,
+                    ShowAxesLabelType = EShowAxesLabelType.Left,
                     TitleField = "0.0",
                     TitleColor = Color.Black
                 };

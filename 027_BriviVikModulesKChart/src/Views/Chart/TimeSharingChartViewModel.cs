@@ -516,10 +516,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
             switch(SysGlobals.GlSysSettings.SysTradeSettings.CenterValueType)
             {
                 case CenterValueTypeEnum.NONE:
-                    centerType = NativeTimeSalesCenterType.TSCENTER_TYPE_NONE;
+                    centerType = NativeTimeSalesCenterType.TSCV_Preclose;
                     break;
                 case CenterValueTypeEnum.FIRST:
-                    centerType = NativeTimeSalesCenterType.TSCENTER_TYPE_START;
+                    centerType = NativeTimeSalesCenterType.TSCV_Open;
                     break;
                 case CenterValueTypeEnum.AVG:
                     centerType = NativeTimeSalesCenterType.TSCENTER_TYPE_AVG;
@@ -797,7 +797,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     {
                         GoodsKey = new GoodsKey(codeID),
                         Term = ETerm.Minitus,
-                        RangeType = NativeDataRangeType.TimeRange,
+                        RangeType = NativeDataRangeType.BEGINEND,
                         RangeUnit = endTime,
                         RangeValue = beginTime
                     }
@@ -827,7 +827,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         {
                             GoodsKey = new GoodsKey(CurCodeID),
                             Term = ETerm.Minitus,
-                            RangeType = NativeDataRangeType.TimeRange,
+                            RangeType = NativeDataRangeType.BEGINEND,
                             RangeUnit = IsRspRealTime ? 0 : end.DateTimeToTimett(),
                             RangeValue = begin.DateTimeToTimett()
                         }
@@ -859,7 +859,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// </summary>
         public void DeleteStrategy(string code)
         {
-            tradeSolutionService.DeleteStrategy(code, () => DeleteIndicatorData(code));
+            tradeSolutionService.DeleteStrategy(code, () => DeleteIndicatorData(code), null);
         }
 
         /// <summary>
@@ -867,7 +867,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// </summary>
         public void ClearStrategyes()
         {
-            tradeSolutionService.ClearStrategyes(() => DeleteIndicatorData());
+            tradeSolutionService.ClearStrategyes(() => DeleteIndicatorData(), null);
         }
 
         public void RefreshStrategyData()

@@ -28,6 +28,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
     /// </summary>
     private List<RectangleF> collisonRects;
 
+    public TimeSharingScaleProvider(TradeChart renderContext) : base(renderContext)
+    {
+    }
+
     public NativeCodeID CodeId {  get;  set; }
     /// <summary>
     /// 交易日数

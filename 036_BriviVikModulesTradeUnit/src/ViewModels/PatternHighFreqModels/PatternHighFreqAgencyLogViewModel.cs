@@ -148,7 +148,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
             }
             // A unit that is not running is marked as loaded with an empty list, so
             // CheckLoadLogInfos does not try it again.
-            if (patternUnit.DataObject.RunStatu != EPatternRunStatu.Run)
+            if (patternUnit.DataObject.RunStatu != EPatternRunStatu.Running)
             {
                 patternUnit.IsLoadedLogFile = true;
                 RefreshLogSourceAction?.Invoke();
@@ -181,7 +181,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
             PatternLogItems.Clear();
             // Only a running unit's log file is cleared. In every case the view is refreshed so
             // that it shows the emptied list.
-            if (patternUnit == null || patternUnit.DataObject.RunStatu != EPatternRunStatu.Run)
+            if (patternUnit == null || patternUnit.DataObject.RunStatu != EPatternRunStatu.Running)
             {
                 RefreshLogSourceAction?.Invoke();
                 return;

@@ -364,7 +364,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 }
                 // Pattern reporting is switched on only for the NRST_SS3THAPP style, and this runs
                 // for every unit that gets this far.
-                v.EnablePatternReport = (patternProperty.ExtProperty != null && patternProperty.ExtProperty.styleType == NativeRuleStyleType.NRST_SS3THAPP);
+                v.EnablePatternReport = (patternProperty.ExtProperty != null && patternProperty.ExtProperty.styleType == NativeRuleStyleType.ERuleStyle_Report);
 
                 var strategyItem = creatorService.GetStrategyItem(new CPatternItem(patternProperty), v.PatternCode, v.PatternAuthor);
                 if (null == strategyItem)
@@ -418,13 +418,13 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 if (!v.IsTempPattern)
                 {
                     string volumeStr = v.Volume.ToString();
-                    if (v.PatternDataType == NativeRuleDataType.CRT_INSTRUMENT)
+                    if (v.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                     {
                         foreach (var item in tacticSettings)
                         {
                             foreach (var param in item.Parameters)
                             {
-                                if (CPatternItem.IsDefaultVolumeParam(param.DataType, param.Name, ETraderVolumeRule.TVR_VOLUME))
+                                if (CPatternItem.IsDefaultVolumeParam(param.DataType, param.Name, ETraderVolumeRule.UserDefVolume))
                                 {
                                     param.Value = volumeStr;
                                 }
@@ -434,7 +434,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
 
                     // This runs after the instrument volume step, so when a non-volume order rule
                     // is set, its value overwrites the parameters that rule matches.
-                    if (v.PlaceOrderRuleType != ETraderVolumeRule.TVR_VOLUME)
+                    if (v.PlaceOrderRuleType != ETraderVolumeRule.UserDefVolume)
                     {
                         volumeStr = v.PlaceOrderRuleValue.ToString();
                         foreach (var item in tacticSettings)
@@ -451,7 +451,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 }
 
                 //附加价格参数值
-                if (v.PatternDataType == NativeRuleDataType.CRT_INSTRUMENT)
+                if (v.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     // Price parameters are reset from the first goods only; a unit with no goods
                     // keeps its existing price values.

@@ -309,7 +309,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                         {
                             var rule = TacticService.Instance.GetTradeRuleProerty(op.PatternCode, true, op.PatternAuthor);
                             if (rule == null)
-                                enableMode = AuthenService.Instance.QryTradeAccountPrivilege(setting.AccountID.Code, (int)setting.AccountID.BrokeID.ID, NativePrivilegeType.ORDER_PLACE).Enable;
+                                enableMode = AuthenService.Instance.QryTradeAccountPrivilege(setting.AccountID.Code, (int)setting.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ORDINARYORDER).Enable;
                             else
                             {
                                 CPatternItem item = new CPatternItem(rule);
@@ -392,7 +392,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
 
             // The batch call comes before the per-unit starts. The progress info records a total
             // equal to the unit count and advances one step per unit.
-            PatternTradeService.StartAutoTrade(readyStart);
+            PatternTradeService.StartAutoTrade(readyStart, true);
             var progressInfo = new TradeUnitProgressInfo() { ProcName = "正在启动模式单元", Current = readyStart.Count, Times = 2, Total = readyStart.Count };
             foreach (var unit in readyStart)
             {
@@ -447,7 +447,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 // The trade and report flags are set before the strategy lookup, so they stay
                 // updated even when later checks reject the unit.
                 unit.EnablePatternTrade = property.ExtProperty != null && CPatternItem.IsStyleTrade(property.ExtProperty.styleType);
-                unit.EnablePatternReport = property.ExtProperty != null && property.ExtProperty.styleType == NativeRuleStyleType.NATIVE_RULE_STYLE_REPORT;
+                unit.EnablePatternReport = property.ExtProperty != null && property.ExtProperty.styleType == NativeRuleStyleType.ERuleStyle_Report;
                 var strategy = strategyService.GetStrategyItem(pattern, unit.PatternCode, unit.PatternAuthor);
                 if (strategy == null)
                 {
@@ -489,18 +489,18 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                     long num = unit.Volume;
                     strVolume = num.ToString();
 
-                    if (unit.PatternDataType == NativeRuleDataType.NATIVE_RULE_DATA_TYPE_BASIC)
+                    if (unit.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                     {
                         foreach (var setting in newSettings)
                         {
                             foreach (var parameter in setting.Parameters)
                             {
-                                if (CPatternItem.IsDefaultVolumeParam(parameter.DataType, parameter.Name, ETraderVolumeRule.FIXED))
+                                if (CPatternItem.IsDefaultVolumeParam(parameter.DataType, parameter.Name, ETraderVolumeRule.UserDefVolume))
                                     parameter.Value = strVolume;
                             }
                         }
                     }
-                    if (unit.PlaceOrderRuleType != ETraderVolumeRule.FIXED)
+                    if (unit.PlaceOrderRuleType != ETraderVolumeRule.UserDefVolume)
                     {
                         //下单规则类型改变 
                         strVolume = unit.PlaceOrderRuleValue.ToString();
@@ -516,7 +516,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 }
                 // Price parameters are reset from the first contract only; a unit with no contract
                 // keeps the values it had.
-                if (unit.PatternDataType == NativeRuleDataType.NATIVE_RULE_DATA_TYPE_BASIC)
+                if (unit.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     var goods = unit.Goods.FirstOrDefault();
                     if (goods != null)
@@ -617,16 +617,16 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 // the unit ran on. Contracts with no bars or no begin time are left unchanged.
                 if (unitModel.IsStatuLoaded)
                 {
-                    if (unit.Goods.Exists(c => c.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.DATE_RANGE_USER_RIGHT))
+                    if (unit.Goods.Exists(c => c.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.BEGINEND))
                     {
                         foreach (var goods in unit.Goods)
                         {
-                            if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.DATE_RANGE_USER_RIGHT)
+                            if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.BEGINEND)
                             {
                                 var data = unitModel.ReadGoods(goods.ID);
                                 if (data != null && data.BarCount != 0 && data.BeginTime != 0)
                                 {
-                                    goods.GoodsSetting.DataRangeSetting.RangeType = NativeDataRangeType.DATE_RANGE_USER_RIGHT;
+                                    goods.GoodsSetting.DataRangeSetting.RangeType = NativeDataRangeType.BEGINEND;
                                     goods.GoodsSetting.DataRangeSetting.EnableSampleEndDate = false;
                                     goods.GoodsSetting.DataRangeSetting.SampleStartDate = data.BeginTime.UnixMillTimeToDateTime();
                                     goods.GoodsSetting.DataRangeSetting.SampleSettingToDataRange(true);
@@ -659,7 +659,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 {
                     if (!checkStatusLoaded || _TradeUnit.DataObject.IsStatuLoaded)
                     {
-                        if (!bOnlyUser || _TradeUnit.Source != eTradeGoodsSource.SHOW_USER)
+                        if (!bOnlyUser || _TradeUnit.Source != eTradeGoodsSource.User)
                         {
                             if (_TradeUnit.GoodsID >= 0)
                             {
@@ -875,7 +875,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 BeginBar = (int)unit.DataObject.StrategyTradeSetting.TradeSetting.SignalBeginBar,
                 MaxTradeCount = (int)unit.DataObject.StrategyTradeSetting.TradeSetting.MaxTradeCount,
             };
-            set.DataRangeSetting.RangeType = NativeDataRangeType.DATE_RANGE_SAMPLE;
+            set.DataRangeSetting.RangeType = NativeDataRangeType.SAMPLESIZE;
             set.DataRangeSetting.SampleValue = unit.DataObject.PatternSample;
             set.DataRangeSetting.SampleSettingToDataRange(true);
 

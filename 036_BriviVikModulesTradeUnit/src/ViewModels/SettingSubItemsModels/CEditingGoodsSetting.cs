@@ -29,20 +29,20 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             // category, exchange and key stay unset.
             CategoryCode = "默认";
 
-            CommissionFlag = ETradeSimulatorCommissionFlag.Absolute;
+            CommissionFlag = ETradeSimulatorCommissionFlag.AccountByNum;
             CommissionOpen = 1;
 
             CommissionClose = 1;
 
             CommissionCloseToday = 1;
 
-            MarginFlag = ETradeSimulatorMarginFlag.Multiple;
+            MarginFlag = ETradeSimulatorMarginFlag.PercentOfTotalAccount;
 
             LongMargin = 10;
 
             ShortMargin = 10;
 
-            SlipPointMode = ETradeSlipPoint.Absolute;
+            SlipPointMode = ETradeSlipPoint.PointByNum;
             SlipPointValue = 1;
 
 

@@ -436,19 +436,19 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
                 strStr.Remove(0, strStr.Length);
                 strStr.AppendFormat("手续费计算方式可以设置为:{0}或{1};",
                     NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.PercentOfTotalAccount),
-                    NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.ETSCF_ByFixAmount));
+                    NormalCommon.GetDesciption(ETradeSimulatorCommissionFlag.AccountByNum));
                 tw.WriteLine(strStr);
 
                 strStr.Remove(0, strStr.Length);
                 strStr.AppendFormat("保证金计算方式可以设置为:{0}或{1};",
                     NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.PercentOfTotalAccount),
-                    NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.NATIVE_GOODS_MARGIN_BY_CONST_AMOUNT));
+                    NormalCommon.GetDesciption(ETradeSimulatorMarginFlag.AccountByNum));
                 tw.WriteLine(strStr);
 
                 strStr.Remove(0, strStr.Length);
                 strStr.AppendFormat("滑点方式可以设置为:{0}或{1};",
                     NormalCommon.GetDesciption(ETradeSlipPoint.PointByNum),
-                    NormalCommon.GetDesciption(ETradeSlipPoint.ETS_ByAmount));
+                    NormalCommon.GetDesciption(ETradeSlipPoint.AccountByNum));
                 tw.WriteLine(strStr);
 
                 strStr.Remove(0, strStr.Length);
@@ -583,7 +583,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
                         // For stock categories the key uses the resolved classification code from
                         // GetNativeCategoryID rather than the raw "name(label)" text from the
                         // file, so keys line up with stored settings.
-                        if (item.Category.BigCategory == torsafen.NativeCategory.NC_Stock || item.Category.BigCategory == torsafen.NativeCategory.STK)
+                        if (item.Category.BigCategory == torsafen.NativeCategory.CategoryStocks || item.Category.BigCategory == torsafen.NativeCategory.CategoryStocks)
                         {
                             item.Key = item.BigCategoryDesc + "." + item.ExchangeName + "." + item.Category.CategoryCode;
                         }
@@ -629,7 +629,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             }
             else
             {
-                return ETradeSimulatorCommissionFlag.ETSCF_ByFixAmount;
+                return ETradeSimulatorCommissionFlag.AccountByNum;
             }
 
         }
@@ -641,7 +641,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             }
             else
             {
-                return ETradeSimulatorMarginFlag.NATIVE_GOODS_MARGIN_BY_CONST_AMOUNT;
+                return ETradeSimulatorMarginFlag.AccountByNum;
             }
         }
         private ETradeSlipPoint GetTradeSlipPoint(string str)
@@ -652,7 +652,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             }
             else
             {
-                return ETradeSlipPoint.ETS_ByAmount;
+                return ETradeSlipPoint.AccountByNum;
             }
         }
         private EOrderMode GetOrderMode(string str)
@@ -676,7 +676,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             torsafen.NativeCategoryID id = new torsafen.NativeCategoryID { BigCategory = bigCategory, ExchangeID = exchangeID, CategoryCode = categoryCode, CategoryName = categoryName };
 
             //01\STK大类:解析CategoryID时，读取不到行情信息
-            if (bigCategory == torsafen.NativeCategory.NC_Stock || bigCategory == torsafen.NativeCategory.STK)
+            if (bigCategory == torsafen.NativeCategory.CategoryStocks || bigCategory == torsafen.NativeCategory.CategoryStocks)
             {
                 try
                 {

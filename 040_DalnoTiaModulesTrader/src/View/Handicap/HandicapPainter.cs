@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DalnoTia.Modules.Trader.Model;
+using HandicapEntity = DalnoTia.Modules.Trader.Model.HandicapEntity;
 using CyvaNix.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;

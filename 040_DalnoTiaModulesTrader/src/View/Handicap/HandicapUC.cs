@@ -15,6 +15,7 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using ZenleTec.Modules.Interfaces.Insert;
 using DalnoTia.Modules.Trader.Model;
+using HandicapEntity = DalnoTia.Modules.Trader.Model.HandicapEntity;
 using CyvaNix.Common;
 using DalnoTia.Modules.Trader.ViewModel.Handicap;
 

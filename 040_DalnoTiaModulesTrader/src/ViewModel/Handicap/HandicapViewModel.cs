@@ -11,10 +11,11 @@ using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Trader.Provider;
-using BriviVik.Modules.Trader.Views.Handicap;
 using CyvaNix.Common;
 using DalnoTia.Modules.Trader.Model;
+using HandicapEntity = DalnoTia.Modules.Trader.Model.HandicapEntity;
+using HandicapInfo = DalnoTia.Modules.Trader.Model.HandicapInfo;
+using MiniHandicap = DalnoTia.Modules.Trader.Model.MiniHandicap;
 
 namespace DalnoTia.Modules.Trader.ViewModel.Handicap
 {

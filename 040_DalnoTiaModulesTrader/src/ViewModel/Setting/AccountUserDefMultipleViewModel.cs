@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.Mvvm;
 using torsafen;
-using TBControl.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Common;
