@@ -119,6 +119,35 @@ namespace BriviVik.Modules.Entities
         [EnumDescription("按自定义")]
         AdjustAccByCustom,
         [EnumDescription("未定义")]
-        Unknown
+        Unknown,
+        // 交易师(DalnoTia.Modules.Trader)的平仓、按资金和按权益规则
+        Coverage_SameSite,
+        Coverage_SameSide,
+        Coverage_SameSide_SellToSell,
+        Coverage_SameSide_BuyToBuy,
+        Coverage_SameSide_NetPosition,
+        Coverage_SameSite_EvenlyDistribute,
+        Coverage_SameSite_Percent,
+        Coverage_SameSite_WithMaxPosition,
+        Coverage_OppositeSite,
+        Coverage_OppositeSite_EvenlyDistribute,
+        Coverage_OppositeSite_Percent,
+        Coverage_NetPosition_EvenlyDistribute,
+        Coverage_EvenlyDistribute,
+        Coverage_Percent,
+        InitMarginCost,
+        MaintenanceMarginCost,
+        InitMarginCost_PER,
+        MaintenanceMarginCost_PER,
+        Long_MarketValue,
+        Short_MarketValue,
+        BigFloatLoss,
+        ExtremePrice,
+        NAV,
+        NAV_SEC,
+        TotalEquity,
+        TotalEquity_SEC,
+        Balance,
+        FloatProfitLoss
     }
 }

@@ -101,6 +101,14 @@ namespace BriviVik.Modules.Entities
         [Description("可买6")]
         BusyAble6 = 37,
 
+        // 交易师(DalnoTia.Modules.Trader)自带价格的类型
+        [Description("平仓价")]
+        CloseOutPr = 38,
+        UseSystem7 = 39,
+        UseSystem8 = 40,
+        UseSystem9 = 41,
+        UseSystem10 = 42,
+
     }
 
     /// <summary>

@@ -19,12 +19,12 @@ namespace BriviVik.Modules.KChart
             switch (plotItemType)
             {
                 case NativeTBPlotItemType.tbPIT_MARK_CIRCLEMARK:
-                    return MarkStyle.UpMark;
+                    return MarkStyle.UpArrow;
                 case NativeTBPlotItemType.tbPIT_MARK_DIAMONDMARK:
-                    return MarkStyle.DownMark;
+                    return MarkStyle.DownArrow;
                 case NativeTBPlotItemType.PlotType_Bar:
                 default:
-                    return MarkStyle.CircleMark;
+                    return MarkStyle.Cycle;
             }
         }
 

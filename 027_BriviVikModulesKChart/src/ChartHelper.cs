@@ -224,7 +224,7 @@ namespace BriviVik.Modules.KChart
                 DealTime = barPlot.DealTime,
                 IsHAlignCenter = true,
                 Locator = plotItem.dLocator,
-                MarkType = value ? MarkStyle.UpLittleArrow  : MarkStyle.DownLittleArrow,
+                MarkType = value ? MarkStyle.UpArrowWithOutTail  : MarkStyle.DownArrowWithOutTail,
                 MarkColor = value ?  System.Drawing.Color.FromArgb(255, 0, 255, 0) : System.Drawing.Color.Red,
               }
             };
@@ -267,7 +267,7 @@ namespace BriviVik.Modules.KChart
               Locator = plotItem.dLocator,
               IsHAlignCenter = true,
               IsDrawOver = false,
-              MarkType = MarkStyle.TextFormat,
+              MarkType = MarkStyle.Text,
               FormatingText = plotItem.strStringValue,
               TextColor = color,
             }
@@ -628,17 +628,17 @@ namespace BriviVik.Modules.KChart
         case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Dashed:
           chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Dashed;
           break;
-        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_DOT:
+        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Dash_PoZhe:
           chartLineStype = BriviVik.Entities.Enums.ELineStyle.Dot;
           break;
         case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Dash_DianHua:
-          chartLineStype = BriviVik.Entities.Enums.ELineStyle.JiaoSan;
+          chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Dash_DianHua;
           break;
-        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.PS_DASHDOTDOT:
-          chartLineStype = BriviVik.Entities.Enums.ELineStyle.DoublePoint;
+        case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Hollow:
+          chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Hollow;
           break;
         case ZenleTec.Modules.Entities.Tactic.ETacticsLineStyle.LineType_Fill:
-          chartLineStype = BriviVik.Entities.Enums.ELineStyle.Sticklen;
+          chartLineStype = BriviVik.Entities.Enums.ELineStyle.LineType_Fill;
           break;
       }
       return chartLineStype;

@@ -4,25 +4,17 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
-using ZenleTec.Modules.Entities.Avatar;
 using ZenleTec.Modules.Entities.Sys;
 using ZenleTec.Modules.Entities.Trade;
-using ZenleTec.Modules.Interfaces.Avatar;
 using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Interfaces.Trade;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;
 using CyvaNix.Common;
 using System.Xml.Linq;
-using ZenleTec.Modules.Services.Interfaces.UserSetting;
-using ZenleTec.Modules.Entities.CommodityTrade.Advanced;
-using ZenleTec.Modules.Common;
-using ZenleTec.Modules.ServicesEx.Interface;
 using System.Threading.Tasks;
-using ZenleTec.Modules.Interfaces.GoodsKLine;
 using BriviVik.Common;
 using BriviVik.Modules.Model;
-using ZenleTec.Modules.ServicesEx.Interface.Setting;
 using GoodsProperty = ZenleTec.Services.Model.GoodsProperty;
 
 namespace ZenleTec.Modules.Trade.Services
@@ -61,7 +53,7 @@ namespace ZenleTec.Modules.Trade.Services
             SplitedShownDatas = new List<CAlgorithmTradeSplitedOrder>();
             IsOpened = false;
             bReseting = false;
-            eShowType = EShowType.AllRows;
+            eShowType = EShowType.Running | EShowType.Paused | EShowType.Canceled | EShowType.Finished;
             bSortingDirection = true;
             nSortingColumn = 1;
             m_NativeAlgoManager = new CNativeAlgoManager();
@@ -118,7 +110,7 @@ namespace ZenleTec.Modules.Trade.Services
             if (tmpAlgoOrders.ContainsKey(algoOrder.index))   // 说明该算法交易母单被管理了
             {
                 CAlgorithmTradeOriginalOrder tmpOriginalOrder = tmpAlgoOrders[algoOrder.index];
-                if (algoOrder.status == NativeAlgoStatus.eAlgoFinished)    // 算法交易母单报单终止了
+                if (algoOrder.status == NativeAlgoStatus.ALGO_STATUS_FINISHED)    // 算法交易母单报单终止了
                 {
                     // Index is 1-based, so Index - 1 is this order's 0-based position; orders from
                     // there on are renumbered after removal.
@@ -131,9 +123,9 @@ namespace ZenleTec.Modules.Trade.Services
                     var originalOrder = new CAlgorithmTradeOriginalOrder(tmpOriginalOrder.Index, algoOrder);
                     // Alarm only on the transition into the open-order-fail state, so repeated
                     // updates carrying the same failure do not raise the message again.
-                    if (algoOrder.detailStatus == NativeAlgoDetailStatus.eStatusOpenOrderFail && tmpOriginalOrder.algoDetailStatus != algoOrder.detailStatus)
+                    if (algoOrder.detailStatus == NativeAlgoDetailStatus.ALGO_DETAIL_ERROR && tmpOriginalOrder.algoDetailStatus != algoOrder.detailStatus)
                     {
-                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.eAlarm, ENotifyMsgLevel.eError,string.Format("算法交易母单{0}下单失败: {1}", originalOrder.Index, originalOrder.strRunningInfos));
+                        ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Error,string.Format("算法交易母单{0}下单失败: {1}", originalOrder.Index, originalOrder.strRunningInfos));
                     }
                     // The new order object starts with no child orders; the children already known
                     // are carried over before the incoming sub-orders are merged in.
@@ -149,14 +141,14 @@ namespace ZenleTec.Modules.Trade.Services
                     UpdateSpliteOrders(originalOrder, subOrders);
                 }
             }
-            else if (algoOrder.status != NativeAlgoStatus.eAlgoFinished)   // 还没管理该算法交易母单
+            else if (algoOrder.status != NativeAlgoStatus.ALGO_STATUS_FINISHED)   // 还没管理该算法交易母单
             {
                 // A new order gets the next display number, e.g. with 3 tracked orders it becomes
                 // Index 4.
                 var originalOrder = new CAlgorithmTradeOriginalOrder(tmpAlgoOrders.Count + 1, algoOrder);
-                if (algoOrder.detailStatus == NativeAlgoDetailStatus.eStatusOpenOrderFail)
+                if (algoOrder.detailStatus == NativeAlgoDetailStatus.ALGO_DETAIL_ERROR)
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.eAlarm, ENotifyMsgLevel.eError ,string.Format("算法交易母单{0}下单失败: {1}", originalOrder.Index, originalOrder.strRunningInfos));
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Error ,string.Format("算法交易母单{0}下单失败: {1}", originalOrder.Index, originalOrder.strRunningInfos));
                 }
                 UpdateSpliteOrders(originalOrder, subOrders);
 
@@ -251,7 +243,7 @@ namespace ZenleTec.Modules.Trade.Services
             var tmpOldDatas = m_TotalDatas;
             foreach (var itemAlgoOrder in totalSortAlgoOrders)
             {
-                if (itemAlgoOrder.status == NativeAlgoStatus.eAlgoFinished)
+                if (itemAlgoOrder.status == NativeAlgoStatus.ALGO_STATUS_FINISHED)
                 {
                     continue;
                 }
@@ -734,21 +726,21 @@ namespace ZenleTec.Modules.Trade.Services
             var tmpData = OriginalShownDatasBackUp.ToList();
 
             // 根据显示状态过滤数据
-            if ((eShowType | EShowType.Auto_Order) != eShowType)
+            if ((eShowType | EShowType.Running) != eShowType)
             {
-                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.eAlgoInit);
+                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.ALGO_STATUS_RUNNING);
             }
-            if ((eShowType | EShowType.WillOrder) != eShowType)
+            if ((eShowType | EShowType.Paused) != eShowType)
             {
-                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.eAlgoRunning);
+                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.ALGO_STATUS_PAUSE);
             }
-            if ((eShowType | EShowType.Sended) != eShowType)
+            if ((eShowType | EShowType.Canceled) != eShowType)
             {
-                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.eAlgoPause);
+                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.ALGO_STATUS_CANCELED);
             }
             if ((eShowType | EShowType.Finished) != eShowType)
             {
-                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.eAlgoStopped);
+                tmpData.RemoveAll(c => c.eRunState == NativeAlgoStatus.ALGO_STATUS_FINISHED);
             }
 
             OriginalShownDatas = tmpData;

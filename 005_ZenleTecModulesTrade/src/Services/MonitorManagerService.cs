@@ -15,7 +15,7 @@ namespace ZenleTec.Modules.Trade.Services
         public MonitorManagerService()
         {
             // The monitor view starts on the situation monitor page.
-            ActivePageType = EMonitorManagerPageType.SituationMonitor;
+            ActivePageType = EMonitorManagerPageType.Position;
         }
 
         public EMonitorManagerPageType ActivePageType { get; set; }

@@ -13,21 +13,22 @@ namespace ZenleTec.Modules.Trade.Services
         {
             switch (nativeCloseFlag)
             {
-                case NativeCloseFlag.NCF_AUTOOpen :
-                    return EEntryOrExit.entry;
-                case NativeCloseFlag.NCF_CLOSETODAY :
-                    return EEntryOrExit.close;
-                case NativeCloseFlag.NCF_CLOSEYESTERDAY  :
-                    return EEntryOrExit.closeYestoday;
-                case NativeCloseFlag.NCF_CLOSE :
-                    // NCF_CLOSE maps to closeTodayLeftting, not to close; close comes only from
-                    // NCF_CLOSETODAY.
-                    return EEntryOrExit.closeTodayLeftting;
-                case NativeCloseFlag.NCF_None :
-                    return EEntryOrExit.none;
-                // Unlisted flags are reported as none, the same as NCF_None.
+                case NativeCloseFlag.COMBOFFSET_OPEN :
+                case NativeCloseFlag.COMBOFFSET_OPEN_AUTO :
+                    return EEntryOrExit.Entry;
+                case NativeCloseFlag.COMBOFFSET_CLOSE_TODAY :
+                    return EEntryOrExit.ExitToday;
+                case NativeCloseFlag.COMBOFFSET_CLOSE_YESTERDAY  :
+                    return EEntryOrExit.ExitYesterday;
+                case NativeCloseFlag.COMBOFFSET_CLOSE :
+                    return EEntryOrExit.Exit;
+                case NativeCloseFlag.COMBOFFSET_CLOSE_AUTO :
+                    return EEntryOrExit.ExitAuto;
+                case NativeCloseFlag.COMBOFFSET_UNKNOWN :
+                    return EEntryOrExit.Unknown;
+                // Unlisted flags are reported as Unknown, the same as COMBOFFSET_UNKNOWN.
                 default:
-                    return EEntryOrExit.none;
+                    return EEntryOrExit.Unknown;
             }
         }
         
@@ -35,22 +36,22 @@ namespace ZenleTec.Modules.Trade.Services
         {
             switch (algoStatus)
             {
-                case NativeAlgoStatus.NAS_Running:
-                    return EAlgorithmRunState.running;
-                case NativeAlgoStatus.NAS_Failed:
-                    return EAlgorithmRunState.failed;
-                case NativeAlgoStatus.NAS_Suspended:
-                    return EAlgorithmRunState.suspended;
-                case NativeAlgoStatus.NAS_Removed:
-                    return EAlgorithmRunState.removed;
-                case NativeAlgoStatus.NAS_Completed:
-                    return EAlgorithmRunState.completed;
-                // NAS_NONE and any unlisted state both map to init, so an unknown state looks like
+                case NativeAlgoStatus.ALGO_STATUS_RUNNING:
+                    return EAlgorithmRunState.Running;
+                case NativeAlgoStatus.ALGO_STATUS_CANCELED:
+                    return EAlgorithmRunState.Canceled;
+                case NativeAlgoStatus.ALGO_STATUS_PAUSE:
+                    return EAlgorithmRunState.Pause;
+                case NativeAlgoStatus.ALGO_STATUS_DELETED:
+                    return EAlgorithmRunState.Deleted;
+                case NativeAlgoStatus.ALGO_STATUS_FINISHED:
+                    return EAlgorithmRunState.Finished;
+                // ALGO_STATUS_NONO and any unlisted state both map to None, so an unknown state looks like
                 // an algorithm that has not started.
-                case NativeAlgoStatus.NAS_NONE:
-                    return EAlgorithmRunState.init;
+                case NativeAlgoStatus.ALGO_STATUS_NONO:
+                    return EAlgorithmRunState.None;
                 default:
-                    return EAlgorithmRunState.init;
+                    return EAlgorithmRunState.None;
             }
         }
 
@@ -58,26 +59,26 @@ namespace ZenleTec.Modules.Trade.Services
         {
             switch (orderStatus)
             {
-                case NativeOrderStatus.NAOS_AllCanceled:
-                    return EOrderStatus.allCanceled;
-                case NativeOrderStatus.NAOS_PartFilledAlreadySent:
-                    return EOrderStatus.partFilledAlreadySent;
-                case NativeOrderStatus.NAOS_CanceledAlreadySent:
-                    return EOrderStatus.canceledAlreadySent;
-                case NativeOrderStatus.NAOS_Sent:
-                    return EOrderStatus.sent;
-                case NativeOrderStatus.NAOS_Waiting:
-                    return EOrderStatus.Waiting;
-                case NativeOrderStatus.NAOS_Completed:
-                    return EOrderStatus.completed;
-                case NativeOrderStatus.NAOS_Withdrawed_Part_Filled:
-                    return EOrderStatus.withdrawdPartFilled;
-                case NativeOrderStatus.NAOS_Withdrawed_No_Filled:
-                    return EOrderStatus.withdrawdNoFilled;
-                // Unlisted order states fall back to Waiting, so an unknown state reads as a
+                case NativeOrderStatus.OS_CANCELED:
+                    return EOrderStatus.OrderStatus_CANCELED;
+                case NativeOrderStatus.OS_PARTIAl_FILL:
+                    return EOrderStatus.OrderStatus_PARTIAl_FILL;
+                case NativeOrderStatus.OS_CANCELED_FILL:
+                    return EOrderStatus.OrderStatus_CANCELED_FILL;
+                case NativeOrderStatus.OS_NEW_DONE:
+                    return EOrderStatus.OrderStatus_NEW_DONE;
+                case NativeOrderStatus.OS_NEW_REQUEST:
+                    return EOrderStatus.OrderStatus_NEW_REQUEST;
+                case NativeOrderStatus.OS_ALL_FILL:
+                    return EOrderStatus.OrderStatus_ALL_FILL;
+                case NativeOrderStatus.OS_NEW_REJECT:
+                    return EOrderStatus.OrderStatus_NEW_REJECT;
+                case NativeOrderStatus.OS_NULL:
+                    return EOrderStatus.OrderStatus_NULL;
+                // Unlisted order states fall back to OrderStatus_NEW_REQUEST, so an unknown state reads as a
                 // pending order rather than a finished one.
                 default:
-                    return EOrderStatus.Waiting;
+                    return EOrderStatus.OrderStatus_NEW_REQUEST;
             }
         }
 
@@ -85,17 +86,17 @@ namespace ZenleTec.Modules.Trade.Services
         {
             switch (speed)
             {
-                case NativeAlgoSpeed.NAC_OFF:
-                    return EAccelerateExtend.OFF;
-                case NativeAlgoSpeed.NAC_Fast:
-                    return EAccelerateExtend.Fast;
-                case NativeAlgoSpeed.NAC_Middle:
-                    return EAccelerateExtend.Middle;
-                case NativeAlgoSpeed.NAC_Slow:
-                    return EAccelerateExtend.Slow;
-                // Unlisted speeds fall back to OFF, the same as NAC_OFF.
+                case NativeAlgoSpeed.ALGO_SPEED_NORMAL:
+                    return EAccelerateExtend.Normal;
+                case NativeAlgoSpeed.ALGO_SPEED_FAST:
+                    return EAccelerateExtend.SpeedUp;
+                case NativeAlgoSpeed.ALGO_SPEED_FASTER:
+                    return EAccelerateExtend.Emergent;
+                case NativeAlgoSpeed.ALGO_SPEED_FASTEST:
+                    return EAccelerateExtend.Immediately;
+                // Unlisted speeds fall back to Normal, the same as ALGO_SPEED_NORMAL.
                 default:
-                    return EAccelerateExtend.OFF;
+                    return EAccelerateExtend.Normal;
             }
         }
 

@@ -257,7 +257,7 @@ namespace ZenleTec.Modules.Trade.Services
             }
 
             // 更新重构 // 重构父
-            Recount(model.SummaryModel, ECurrentQueryLevel.ECQF_GroupLevel, model.QueryResult); 
+            Recount(model.SummaryModel, ECurrentQueryLevel.Group, model.QueryResult); 
         }
 
 
@@ -400,7 +400,7 @@ namespace ZenleTec.Modules.Trade.Services
             }
 
             // 更新重构
-            Recount(model.SummaryModel, ECurrentQueryLevel.ECQF_GroupLevel, model.QueryResult); // 重构父
+            Recount(model.SummaryModel, ECurrentQueryLevel.Group, model.QueryResult); // 重构父
         }
 
         private void ReportQryProgress(BackgroundWorker worker, BackGroundWorkerModel model, QueryLayerModel queryLayerModel)
@@ -671,7 +671,7 @@ namespace ZenleTec.Modules.Trade.Services
 
             // 根据不同级别，生成对应的Items，写数据，行为数据；区分级别，是为了更高效；
             // 级别可不服，因为选项的改变可能带来更粗的级别；
-            if (currentLevel <= ECurrentQueryLevel.ECQF_GroupLevel)
+            if (currentLevel <= ECurrentQueryLevel.Group)
             {
                 List<CTacticMonitorGroup> lsItem = new List<CTacticMonitorGroup>();
                 foreach (var kv in queryResult.DTGroups)
@@ -682,7 +682,7 @@ namespace ZenleTec.Modules.Trade.Services
                 queryResult.GroupItems.Sort((a, b) => { return a.Code.CompareTo(b.Code); });
             }
 
-            if (currentLevel <= ECurrentQueryLevel.ECQF_CategoryLevel)
+            if (currentLevel <= ECurrentQueryLevel.Category)
             {
                 // 首先筛选
                 Dictionary<string, CTacticMonitorCategory> dtCategotySet = new Dictionary<string, CTacticMonitorCategory>();
@@ -703,7 +703,7 @@ namespace ZenleTec.Modules.Trade.Services
                 queryResult.CategoryItems.Sort((a, b) => { return a.Code.CompareTo(b.Code); });
             }
 
-            if (currentLevel <= ECurrentQueryLevel.ECQF_GoodsLevel)
+            if (currentLevel <= ECurrentQueryLevel.Goods)
             {
                 // 首先筛选
                 Dictionary<GoodsKey, CTacticMonitorGoods> dtGoodsSet = new Dictionary<GoodsKey, CTacticMonitorGoods>();
@@ -733,7 +733,7 @@ namespace ZenleTec.Modules.Trade.Services
                 queryResult.GoodsItems.Sort((a, b) => { return a.GoodsKey.CompareTo(b.GoodsKey); });
             }
 
-            if (currentLevel <= ECurrentQueryLevel.ECQF_AccountLevel)
+            if (currentLevel <= ECurrentQueryLevel.Account)
             {
                 // 首先筛选
                 Dictionary<string, CTacticMonitorAccount> dtAccountSet = new Dictionary<string, CTacticMonitorAccount>();

@@ -15,21 +15,17 @@ using LanroVik;
 using BriviVik.Base;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Services.Interface;
 using CyvaNix.Common;
 using ZenleTec.Modules.Interfaces.Sys;
 using System.IO;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Trade.Services;
-using ZenleTec.Modules.Model;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.Sys;
 using ZenleTec.Modules.Entities.Trade;
-using BriviVik.Common.Core;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Trade.Views.TradeCenter;
-using ZenleTec.Modules.Model.ModelNoCheck;
 
 namespace ZenleTec.Modules.Trade.Views
 {

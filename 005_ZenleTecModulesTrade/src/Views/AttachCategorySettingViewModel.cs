@@ -80,7 +80,7 @@ namespace ZenleTec.Modules.Trade.Views
         {
             // The search scope follows the flag set in ReSet: with or without ref positions.
             ClientHelper.ShowInsertGoodsTactic(
-                m_bIncludeRef ? ESearchType.st_include_ref_position : ESearchType.st_except_ref_position,
+                m_bIncludeRef ? ESearchType.Category : ESearchType.CategoryExRef,
                 insertGoodsService_Inserted, true, true, false);
         }
 
@@ -94,7 +94,7 @@ namespace ZenleTec.Modules.Trade.Views
                 if (m_service.AddCategories(e.InsertCategoryItems, categoryNameList))
                 {
                     this.AttachCategories.Clear();
-                    this.AttachCategories.AddBatch(m_service.GetShowAttachedCategories());
+                    CollectionCommon.AddBatch(this.AttachCategories, m_service.GetShowAttachedCategories());
                 }
                 string info = m_service.GetDisInfo(categoryNameList);
                 if (!string.IsNullOrEmpty(info))

@@ -5,7 +5,6 @@ using LanroVik;
 using System.Windows.Forms;
 using ZenleTec.Modules.Trade.Services;
 using ZenleTec.Modules.Entities.Trade;
-using ZenleTec.Modules.Trade.Properties;
 using torsafen;
 
 namespace ZenleTec.Modules.Trade.Views

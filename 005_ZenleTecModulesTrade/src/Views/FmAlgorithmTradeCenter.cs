@@ -575,7 +575,7 @@ namespace ZenleTec.Modules.Trade.Views
             // Column order fixes the cell indexes used in RefreshData and in CellPainting: 0 is
             // the check box, 4 is buy/sell, 15 is the comment. Adding or moving a column means
             // updating those indexes too.
-            columnAddInfos.Add( new CDGVColumnAddInfos(string.Empty, ETBDGVColumnTypes.CheckBox, 30, 20, false, true, DataGridViewColumnSortMode.NotSortable, DataGridViewContentAlignment.MiddleCenter, "N2"));
+            columnAddInfos.Add( new CDGVColumnAddInfos(string.Empty, ETBDGVColumnTypes.Column_CheckBox, 30, 20, false, true, DataGridViewColumnSortMode.NotSortable, DataGridViewContentAlignment.MiddleCenter, "N2"));
             columnAddInfos.Add(new CDGVColumnAddInfos("序号", 40, true, true, DataGridViewColumnSortMode.Programmatic, DataGridViewContentAlignment.MiddleCenter));
             columnAddInfos.Add(new CDGVColumnAddInfos("账户", 80, true, true, DataGridViewColumnSortMode.Programmatic, DataGridViewContentAlignment.MiddleLeft));
             columnAddInfos.Add(new CDGVColumnAddInfos("商品", 50, true, true, DataGridViewColumnSortMode.Programmatic, DataGridViewContentAlignment.MiddleLeft));
@@ -811,7 +811,7 @@ namespace ZenleTec.Modules.Trade.Views
                 dataGridView.Rows[i].Cells[3].Value = originalOrders[i].strGoodsCode;
                 var strBuyOrSell = NormalCommon.GetDesciption(originalOrders[i].eBuyOrSell);
                 // A non-buy value gets a leading space, so it never equals "买" in CellPainting.
-                dataGridView.Rows[i].Cells[4].Value = originalOrders[i].eBuyOrSell == EBuySellMode.BUY? strBuyOrSell : " " + strBuyOrSell;
+                dataGridView.Rows[i].Cells[4].Value = originalOrders[i].eBuyOrSell == EBuySellMode.Buy? strBuyOrSell : " " + strBuyOrSell;
                 dataGridView.Rows[i].Cells[5].Value = torsafen.CNativeEnumConvert.ConvertToDescription(originalOrders[i].eEntryOrExit);
                 dataGridView.Rows[i].Cells[6].Value = torsafen.CNativeEnumConvert.ConvertToDescription(originalOrders[i].eRunState);
                 dataGridView.Rows[i].Cells[7].Value = torsafen.CNativeEnumConvert.ConvertToDescription(originalOrders[i].eAccelerateExtend);
@@ -841,7 +841,7 @@ namespace ZenleTec.Modules.Trade.Views
                     dataGridView.Rows[i].Cells[2].Value = originalOrders[i].strAccountID;
                     dataGridView.Rows[i].Cells[3].Value = originalOrders[i].strGoodsCode;
                     var strBuyOrSell = NormalCommon.GetDesciption(originalOrders[i].eBuyOrSell);
-                    dataGridView.Rows[i].Cells[4].Value = originalOrders[i].eBuyOrSell == EBuySellMode.BUY ? strBuyOrSell : " " + strBuyOrSell;
+                    dataGridView.Rows[i].Cells[4].Value = originalOrders[i].eBuyOrSell == EBuySellMode.Buy ? strBuyOrSell : " " + strBuyOrSell;
                     dataGridView.Rows[i].Cells[5].Value = torsafen.CNativeEnumConvert.ConvertToDescription(originalOrders[i].eEntryOrExit);
                     dataGridView.Rows[i].Cells[6].Value = torsafen.CNativeEnumConvert.ConvertToDescription(originalOrders[i].eRunState);
                     dataGridView.Rows[i].Cells[7].Value = torsafen.CNativeEnumConvert.ConvertToDescription(originalOrders[i].eAccelerateExtend);

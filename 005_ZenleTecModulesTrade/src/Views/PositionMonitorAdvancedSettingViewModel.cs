@@ -182,7 +182,7 @@ namespace ZenleTec.Modules.Trade.Views
         void AddGoods()
         {
             BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(
-                ZenleTec.Modules.Entities.Insert.ESearchType.MultiSelect,
+                ZenleTec.Modules.Entities.Insert.ESearchType.TradeGoods,
                 insertGoodsService_Inserted,
                 true, true, false);
         }
@@ -234,8 +234,8 @@ namespace ZenleTec.Modules.Trade.Views
                     {
                         List<GoodsKey> tmpGoodsKeyList = new List<GoodsKey>();
                         bool isSucceed = true;
-                        NativeCategory tmpCategory = NativeCategory.CATEGORY_FUTURE;
-                        NativeExchange tmpExchange = NativeExchange.EXCHANGE_CZE;
+                        NativeCategory tmpCategory = NativeCategory.CategoryFutures;
+                        NativeExchange tmpExchange = NativeExchange.ZCE;
                         while (!tmpStreamReader.EndOfStream)
                         {
                             string[] strDataArr = tmpStreamReader.ReadLine().Split(',');

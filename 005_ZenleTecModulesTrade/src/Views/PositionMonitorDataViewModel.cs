@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using torsafen;
-using ZenleTec.Modules.Interfaces.Order;
 using ZenleTec.Modules.Entities.Trade;
 using DevExpress.Mvvm;
 using System.ComponentModel;

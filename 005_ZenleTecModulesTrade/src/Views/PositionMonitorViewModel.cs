@@ -18,7 +18,6 @@ using ZenleTec.Modules.Interfaces.Trade;
 using ZenleTec.Modules.Interfaces.Trade.OneKeyAllCoverSubItems;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;
-using ZenleTec.Services.Services;
 using CyvaNix.Common;
 
 namespace ZenleTec.Modules.Trade.Views
@@ -40,7 +39,7 @@ namespace ZenleTec.Modules.Trade.Views
             m_service = service;
             DocumentService = documentservice;
             Caption = DocumentService.GenericDocumentName(typeof(PositionMonitorViewModel));
-            ChartFunction = EChartFunction.PositionMonitor;
+            ChartFunction = EChartFunction.None;
             RangeSettingCommand = new DelegateCommand(RangeSetting_Executed);
             RefreshSettingCommand = new DelegateCommand(RefreshSetting_Executed);
             QueryBySignalCommand = new DelegateCommand(QueryBySignal_Executed);
@@ -205,7 +204,7 @@ namespace ZenleTec.Modules.Trade.Views
             get
             {
                 // Any mode other than SYNC_MODE_BY_SIGNAL is shown as trade-based monitoring.
-                if (SyncModeTypeByShow != NativeSyncModeType.SYNC_MODE_BY_SIGNAL)
+                if (SyncModeTypeByShow != NativeSyncModeType.SM_Signal)
                 {
                     return "按成交监控";
                 }
@@ -513,7 +512,7 @@ namespace ZenleTec.Modules.Trade.Views
         /// </summary>
         private void QueryBySignal_Executed()
         {
-            m_service.Query(NativeSyncModeType.SYNC_MODE_BY_SIGNAL);
+            m_service.Query(NativeSyncModeType.SM_Signal);
         }
 
         /// <summary>
@@ -521,7 +520,7 @@ namespace ZenleTec.Modules.Trade.Views
         /// </summary>
         private void QueryByTrade_Executed()
         {
-            m_service.Query(NativeSyncModeType.SYNC_MODE_BY_TRADE);
+            m_service.Query(NativeSyncModeType.SM_Fill);
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace ZenleTec.Modules.Trade.Views
             // The setting is copied into this view model's own AlgoSetting together with its
             // inited state, so edits stay here until CopyTo writes them back and a cancelled
             // dialog leaves the model unchanged.
-            AlgoSetting.CopyFrom(model.AlgoSetting, withInited: true);
+            AlgoSetting.CopyFrom(model.AlgoSetting);
             syschronousRatio = model.syschronousRatio;
             onlyNetPositionOrNot = model.onlyNetPositionOrNot;
             entrustmentPrice = model.entrustmentPrice;
@@ -172,7 +172,7 @@ namespace ZenleTec.Modules.Trade.Views
                     // withMessage is false so nothing pops up for each account. All refused
                     // accounts are reported together in the one prompt below.
                     var privilege = AuthenService.Instance.QryTradeAccountPrivilege(data.accountId.Code, data.accountId.BrokeID.ID,
-                        NativePrivilegeType.algo_trade_enter_upd, withMessage: false);
+                        NativePrivilegeType.PTA_ALGOTRADE);
                     accountIdIsEnableDict.Add(data.accountId, privilege.Enable);
                     if (privilege.Enable)
                         resultDatas.Add(data);
@@ -211,7 +211,7 @@ namespace ZenleTec.Modules.Trade.Views
             model.onlySyncSelect = onlySyncSelect;
             model.priceOffsetOrderNum = priceOffsetOrderNum;
             model.SyncModelType = SyncModeType;
-            model.AlgoSetting.CopyFrom(AlgoSetting, withInited: true);
+            model.AlgoSetting.CopyFrom(AlgoSetting);
         }
 
         public NativeMonitorSyncConfig GetSyncConfig()
@@ -311,11 +311,11 @@ namespace ZenleTec.Modules.Trade.Views
             {
                 // Any mode other than mode_1 shows as index 0, and any index other than 1 maps
                 // back to mode_0.
-                return SyncModeType == NativeSyncModeType.mode_1 ? 1 : 0;
+                return SyncModeType == NativeSyncModeType.SM_Fill ? 1 : 0;
             }
             set
             {
-                SyncModeType = value == 1 ? NativeSyncModeType.mode_1 : NativeSyncModeType.mode_0;
+                SyncModeType = value == 1 ? NativeSyncModeType.SM_Fill : NativeSyncModeType.SM_Signal;
                 // SyncModeDesc depends on the mode, so it is refreshed when the mode is chosen by
                 // index.
                 RaisePropertyChanged("SyncModeDesc");
@@ -326,7 +326,7 @@ namespace ZenleTec.Modules.Trade.Views
         {
             get
             {
-                if (SyncModeType != NativeSyncModeType.mode_1)
+                if (SyncModeType != NativeSyncModeType.SM_Fill)
                     return "按[信号仓+手工仓]同步账户仓,如果账户和商品有未成交单,只撤单,不同步";
                 else
                     return "按[信号仓+手工仓-挂单仓-待委托量]同步账户仓,如果账户和商品有未成交单,只撤单,不同步";
@@ -368,7 +368,7 @@ namespace ZenleTec.Modules.Trade.Views
             var uc = new AlgorithmTradeOptionsUC();
             var vm = uc.ViewModel;
             // Offset changes are turned off in this dialog.
-            vm.Init(AlgoSetting.Template, string.Empty, supportOffsetChange: false);
+            vm.Init(AlgoSetting.Template, string.Empty);
             var fileOptions = new FormOptions(vm.FixedTitle)
             {
                 Owner = null,
@@ -418,14 +418,14 @@ namespace ZenleTec.Modules.Trade.Views
             refreshOrderSec = model.refreshOrderSec;
             // Without the auto-sync privilege the flag is cleared in the model itself, not only in
             // this view, so it cannot stay on for a user who may not use it.
-            if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.position_monitor_auto_syn_operate).Enable)
+            if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PTA_POSITIONMONITORAUTOSYNC).Enable)
                 model.continuousOrder = false;
             // FirstChecked records whether auto-sync starts switched on. The first SyncChecked
             // call is then skipped, so loading a checked box does not raise the permission check
             // and prompt again.
             FirstChecked = continuousOrder = model.continuousOrder;
             continuousOrderNum = model.continuousOrderNum;
-            AlgoSetting.CopyFrom(model.AlgoSetting, withInited: true);
+            AlgoSetting.CopyFrom(model.AlgoSetting);
 
             syschronousRatio = model.syschronousRatio;
             onlyNetPositionOrNot = model.onlyNetPositionOrNot;
@@ -450,7 +450,7 @@ namespace ZenleTec.Modules.Trade.Views
             model.usePriceOffsetOrderOrNot = usePriceOffsetOrderOrNot;
             model.priceOffsetOrderNum = priceOffsetOrderNum;
             model.SyncModelType = SyncModeType;
-            model.AlgoSetting.CopyFrom(AlgoSetting, withInited: true);
+            model.AlgoSetting.CopyFrom(AlgoSetting);
         }
 
         public bool IsLoaded { get; set; }
@@ -557,11 +557,11 @@ namespace ZenleTec.Modules.Trade.Views
         {
             get
             {
-                return SyncModeType == NativeSyncModeType.mode_1 ? 1 : 0;
+                return SyncModeType == NativeSyncModeType.SM_Fill ? 1 : 0;
             }
             set
             {
-                SyncModeType = value == 1 ? NativeSyncModeType.mode_1 : NativeSyncModeType.mode_0;
+                SyncModeType = value == 1 ? NativeSyncModeType.SM_Fill : NativeSyncModeType.SM_Signal;
             }
         }
 
@@ -596,7 +596,7 @@ namespace ZenleTec.Modules.Trade.Views
             var moduleSvc = ServiceLocator.Current.GetInstance<IModuleService>();
             // Without the privilege, the check box is switched back off after the service has
             // shown its prompt.
-            if (!moduleSvc.QryPermissionAndPrompt(NativePrivilegeType.position_monitor_auto_syn_operate).Enable)
+            if (!moduleSvc.QryPermissionAndPrompt(NativePrivilegeType.PTA_POSITIONMONITORAUTOSYNC, false).Enable)
             {
                 continuousOrder = false;
                 return;
@@ -625,7 +625,7 @@ namespace ZenleTec.Modules.Trade.Views
             }
             var uc = new AlgorithmTradeOptionsUC();
             var vm = uc.ViewModel;
-            vm.Init(AlgoSetting.Template, string.Empty, supportOffsetChange: false);
+            vm.Init(AlgoSetting.Template, string.Empty);
             var fileOptions = new FormOptions(vm.FixedTitle)
             {
                 Owner = null,

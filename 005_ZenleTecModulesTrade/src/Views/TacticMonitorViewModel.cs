@@ -85,7 +85,7 @@ namespace ZenleTec.Modules.Trade.Views
             TacticMonitorService.CompleteAction = OnQueryComplete;
             DocumentService = documentservice;
 
-            this.ChartFunction = EChartFunction.TacticMonitor; // 要设定一次
+            this.ChartFunction = EChartFunction.None; // 要设定一次
 
             GroupItems = new BindingList<CTacticMonitorGroup>();
             CategoryItems = new BindingList<CTacticMonitorCategory>();
@@ -130,7 +130,7 @@ namespace ZenleTec.Modules.Trade.Views
                 // again.
                 this.TacticMonitorModel.LoadStatusDesc = "查询出现异常";
                 this.TacticMonitorModel.IsQueryEnable = true;
-                Log.Logger.Info("策略监控查询出现异常:" + ex.Message);
+                CyvaNix.Log.Logger.Info("策略监控查询出现异常:" + ex.Message);
             }
         }
         #endregion
@@ -178,13 +178,13 @@ namespace ZenleTec.Modules.Trade.Views
             if (m_queryResult != null)
             {
                 // AllItem makes RefreshItems rebuild all four lists.
-                this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.AllItem, m_queryResult);
+                this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.None, m_queryResult);
 
                 // 更新列表
                 SetDataResetFlag(true);
                 // The flag makes the checked handlers rerun inside RefreshItems return before
                 // recounting, so one recount does not start another.
-                RefreshItems(ECurrentQueryLevel.AllItem);
+                RefreshItems(ECurrentQueryLevel.None);
                 SetDataResetFlag(false);
             }
         }
@@ -201,7 +201,7 @@ namespace ZenleTec.Modules.Trade.Views
             {
                 // 出错
                 this.TacticMonitorModel.IsQueryEnable = true;
-                CyvaNix.Common.ClientMessage.ShowMessage("策略监控查询", torsafen.ENotifyMsgType.SHOW_ONLY, torsafen.ENotifyMsgLevel.NMLEVEL_ERROR, errorMsg);
+                CyvaNix.Common.ClientMessage.ShowMessage("策略监控查询", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, errorMsg);
                 return;
             }
 
@@ -209,7 +209,7 @@ namespace ZenleTec.Modules.Trade.Views
 
             // 更新列表
             SetDataResetFlag(true);
-            RefreshItems(ECurrentQueryLevel.AllItem);
+            RefreshItems(ECurrentQueryLevel.None);
             SetDataResetFlag(false);
 
             // Re-enabled only after the lists are rebuilt, so a new query or option change cannot
@@ -241,7 +241,7 @@ namespace ZenleTec.Modules.Trade.Views
             // only get a grid refresh. For example, CategoryItem refreshes the group and category
             // grids and rebuilds the goods and account lists, while AllItem rebuilds all four.
             // m_queryResult must be non-null whenever a list is rebuilt.
-            if (currentLevel < ECurrentQueryLevel.GroupItem)
+            if (currentLevel < ECurrentQueryLevel.Group)
             {
                 using (GroupItems.BatchUpdate(true))
                 {
@@ -250,20 +250,20 @@ namespace ZenleTec.Modules.Trade.Views
                         GroupItems.Add(item);
                     }
                 }
-                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.GroupItem); }
+                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.Group); }
                 // Recomputes the header "all" box from the new rows. Its recount is skipped
                 // because every caller of RefreshItems sets IsDataReseting first.
                 GroupChecked_Executed();
             }
             else
             {
-                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.GroupItem); }
+                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.Group); }
             }
             // The total row is refreshed at every level, whether the list was rebuilt or not.
-            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.GroupItem); }//刷新合计行
+            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.Group); }//刷新合计行
 
 
-            if (currentLevel < ECurrentQueryLevel.CategoryItem)
+            if (currentLevel < ECurrentQueryLevel.Category)
             {
                 using (CategoryItems.BatchUpdate(true))
                 {
@@ -272,17 +272,17 @@ namespace ZenleTec.Modules.Trade.Views
                         CategoryItems.Add(item);
                     }
                 }
-                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.CategoryItem); }
+                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.Category); }
                 CategoryChecked_Executed();
             }
             else
             {
-                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.CategoryItem); }
+                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.Category); }
             }
-            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.CategoryItem); }//刷新合计行
+            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.Category); }//刷新合计行
 
 
-            if (currentLevel < ECurrentQueryLevel.GoodsItem)
+            if (currentLevel < ECurrentQueryLevel.Goods)
             {
                 using (GoodsItems.BatchUpdate(true))
                 {
@@ -291,17 +291,17 @@ namespace ZenleTec.Modules.Trade.Views
                         GoodsItems.Add(item);
                     }
                 }
-                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.GoodsItem); }
+                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.Goods); }
                 GoodsChecked_Executed();
             }
             else
             {
-                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.GoodsItem); }
+                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.Goods); }
             }
-            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.GoodsItem); }//刷新合计行
+            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.Goods); }//刷新合计行
 
 
-            if (currentLevel < ECurrentQueryLevel.AccountItem)
+            if (currentLevel < ECurrentQueryLevel.Account)
             {
                 using (AccountItems.BatchUpdate(true))
                 {
@@ -310,14 +310,14 @@ namespace ZenleTec.Modules.Trade.Views
                         AccountItems.Add(item);
                     }
                 }
-                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.AccountItem); }
+                if (ResetGridTopIndexAction != null) { ResetGridTopIndexAction(ECurrentQueryLevel.Account); }
                 AccountChecked_Executed();
             }
             else
             {
-                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.AccountItem); }
+                if (RefreshGridAction != null) { RefreshGridAction(ECurrentQueryLevel.Account); }
             }
-            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.AccountItem); }//刷新合计行
+            if (RefreshGridTotalAction != null) { RefreshGridTotalAction(ECurrentQueryLevel.Account); }//刷新合计行
 
         }
 
@@ -602,7 +602,7 @@ namespace ZenleTec.Modules.Trade.Views
             AllGroupSelect = isSelect;
             if (SetCheckStateAction != null)
             {
-                SetCheckStateAction(ECurrentQueryLevel.GroupItem);
+                SetCheckStateAction(ECurrentQueryLevel.Group);
             }
             isGroupSetting = false;
         }
@@ -643,8 +643,8 @@ namespace ZenleTec.Modules.Trade.Views
             // recount. The model is updated before Recount reads it.
             SetDataResetFlag(true);
             RefreshSelectsToModel();
-            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.GroupItem, m_queryResult);
-            RefreshItems(ECurrentQueryLevel.GroupItem);
+            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.Group, m_queryResult);
+            RefreshItems(ECurrentQueryLevel.Group);
             SetDataResetFlag(false);
         }
         #endregion
@@ -778,7 +778,7 @@ namespace ZenleTec.Modules.Trade.Views
             AllCategorySelect = isSelect;
             if (SetCheckStateAction != null)
             {
-                SetCheckStateAction(ECurrentQueryLevel.CategoryItem);
+                SetCheckStateAction(ECurrentQueryLevel.Category);
             }
             isCategorySetting = false;
         }
@@ -813,8 +813,8 @@ namespace ZenleTec.Modules.Trade.Views
             }
             SetDataResetFlag(true);
             RefreshSelectsToModel();
-            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.CategoryItem, m_queryResult);
-            RefreshItems(ECurrentQueryLevel.CategoryItem);
+            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.Category, m_queryResult);
+            RefreshItems(ECurrentQueryLevel.Category);
             SetDataResetFlag(false);
         }
         #endregion
@@ -948,7 +948,7 @@ namespace ZenleTec.Modules.Trade.Views
             AllGoodsSelect = isSelect;
             if (SetCheckStateAction != null)
             {
-                SetCheckStateAction(ECurrentQueryLevel.GoodsItem);
+                SetCheckStateAction(ECurrentQueryLevel.Goods);
             }
             isGoodsSetting = false;
         }
@@ -983,8 +983,8 @@ namespace ZenleTec.Modules.Trade.Views
             }
             SetDataResetFlag(true);
             RefreshSelectsToModel();
-            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.GoodsItem, m_queryResult);
-            RefreshItems(ECurrentQueryLevel.GoodsItem);
+            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.Goods, m_queryResult);
+            RefreshItems(ECurrentQueryLevel.Goods);
             SetDataResetFlag(false);
         }
         #endregion
@@ -1118,7 +1118,7 @@ namespace ZenleTec.Modules.Trade.Views
             AllAccountSelect = isSelect;
             if (SetCheckStateAction != null)
             {
-                SetCheckStateAction(ECurrentQueryLevel.AccountItem);
+                SetCheckStateAction(ECurrentQueryLevel.Account);
             }
             isAccountSetting = false;
         }
@@ -1153,10 +1153,10 @@ namespace ZenleTec.Modules.Trade.Views
             }
             SetDataResetFlag(true);
             RefreshSelectsToModel();
-            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.AccountItem, m_queryResult);
+            this.TacticMonitorService.Recount(TacticMonitorModel, ECurrentQueryLevel.Account, m_queryResult);
             // At AccountItem no list compares greater, so RefreshItems rebuilds nothing and only
             // refreshes the four grids and their totals.
-            RefreshItems(ECurrentQueryLevel.AccountItem);
+            RefreshItems(ECurrentQueryLevel.Account);
             SetDataResetFlag(false);
         }
         #endregion

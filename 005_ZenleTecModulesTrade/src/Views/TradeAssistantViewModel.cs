@@ -37,7 +37,7 @@ namespace ZenleTec.Modules.Trade.Views
             this.DocumentService = documentservice;
             this.Caption = this.DocumentService.GenericDocumentName(typeof(Views.TradeAssistantViewModel));
 
-            this.ChartFunction = Entities.WorkSpace.EChartFunction.ProgramTradeAssistant;
+            this.ChartFunction = Entities.WorkSpace.EChartFunction.None;
             // Open and close orders each get their own sub view model over the same service, bound
             // to the service's open or close settings, accounts and goods.
             this.OpenOrderViewModel = new TradeAssistantSubOrderViewModel(service);
@@ -141,7 +141,7 @@ namespace ZenleTec.Modules.Trade.Views
                 !this.OpenOrderViewModel.OrderSetting.delayCancelOrderOrNot &&
                 !this.OpenOrderViewModel.OrderSetting.priceCancelOrderOrNot)
             {
-                ClientMessage.ShowMessage("交易助手开仓单设置", torsafen.ENotifyMsgType.enTurnOnAndDoWarn, torsafen.ENotifyMsgLevel.nMedium
+                ClientMessage.ShowMessage("交易助手开仓单设置", torsafen.ENotifyMsgType.G_MSG_TRADE_HELPER, torsafen.ENotifyMsgLevel.Warning
                     , "条件撤单下,请选择至少一种撤单方式!");
                 return;
             }
@@ -149,7 +149,7 @@ namespace ZenleTec.Modules.Trade.Views
                 !this.CloseOrderViewModel.OrderSetting.delayCancelOrderOrNot &&
                 !this.CloseOrderViewModel.OrderSetting.priceCancelOrderOrNot)
             {
-                ClientMessage.ShowMessage("交易助手平仓单设置", torsafen.ENotifyMsgType.enTurnOnAndDoWarn, torsafen.ENotifyMsgLevel.nMedium
+                ClientMessage.ShowMessage("交易助手平仓单设置", torsafen.ENotifyMsgType.G_MSG_TRADE_HELPER, torsafen.ENotifyMsgLevel.Warning
                     , "条件撤单下,请选择至少一种撤单方式!");
                 return;
             }

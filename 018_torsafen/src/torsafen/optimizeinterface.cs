@@ -146,9 +146,8 @@ namespace torsafen
     public enum NativeOrderSourceType
     {
         /// <summary>
-        /// These are single-bit flags from 0x1 up to 0x40000000. The top bit of the int is never
-        /// used, so every value stays positive. There is no free bit left below the sign bit for a
-        /// new source.
+        /// These are single-bit flags from 0x1 up to 0x40000000. The top bit of the int marks an
+        /// order that requests a local ID (NativeOrderSourceType_HasLocalID) and is ORed onto a source.
         /// </summary>
         Source_Unknown = 0x00000000,          // 未知
         Source_NotLocal = 0x00000001,          // 柜台订单
@@ -182,6 +181,7 @@ namespace torsafen
         Source_AlgoCancel = 0x10000000,          // 算法撤单
         Source_AutoTrade = 0x20000000,          // 自动触发交易
         Source_Model = 0x40000000,          // 模型交易
+        NativeOrderSourceType_HasLocalID = unchecked((int)0x80000000),          // 请求本地ID
     }
 
     // 报单状态

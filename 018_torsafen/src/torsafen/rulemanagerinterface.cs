@@ -42,6 +42,7 @@ namespace torsafen
         ERuleStyle_Report = 4,   // 报告
         ERuleStyle_EntryOnly= 16,   // 开仓
         ERuleStyle_ExitOnly = 32,   // 平仓
+        NRST_3THAPP = 64,   // 第三方应用
     }
 
     // 条件单手机端可见类型

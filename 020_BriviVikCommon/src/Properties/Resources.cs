@@ -72,6 +72,8 @@ namespace BriviVik.Common
         public static string UnknownPositionType => "未知";
         public static string UnknownStatus => "未知";
         public static Bitmap bar_07_01_32 => Blank(32);
+        public static Bitmap bar_07_01_24 => Blank(24);
+        public static Bitmap bar_07_02_24 => Blank(24);
         public static Bitmap bar_12_24 => Blank(24);
         public static Bitmap bar_14_32 => Blank(32);
         public static Bitmap bar_15_32 => Blank(32);

@@ -313,8 +313,8 @@ namespace BriviVik.Modules.KChart.Services
             NativeAutoTradeStatus nativeAutoTradeStatus = this.m_Spi.GetLastTradeStatus();
             // No status yet, or a closed-out, destroyed or failed-start solution, returns null
             // instead of querying the native side.
-            if(nativeAutoTradeStatus == null || nativeAutoTradeStatus.loadStatus == NativeLoadStatus.LoadStatus_CloseOut
-                || nativeAutoTradeStatus.loadStatus == NativeLoadStatus.LoadStatus_Destroyed || nativeAutoTradeStatus.loadStatus == NativeLoadStatus.LoadStatus_Start_Failed)
+            if(nativeAutoTradeStatus == null || nativeAutoTradeStatus.loadStatus == NativeLoadStatus.LS_FLAG_FINISH
+                || nativeAutoTradeStatus.loadStatus == NativeLoadStatus.LS_FLAG_DESTORY || nativeAutoTradeStatus.loadStatus == NativeLoadStatus.LS_FLAG_ERROR)
             {
                 return null;
             }

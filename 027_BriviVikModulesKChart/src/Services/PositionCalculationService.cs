@@ -6,6 +6,7 @@ using torsafen;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
+using ZenleTec.Services.Quote;
 
 namespace BriviVik.Modules.KChart.Services
 {

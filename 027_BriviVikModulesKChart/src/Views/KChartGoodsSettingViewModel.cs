@@ -21,6 +21,7 @@ using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Common;
 using CyvaNix.Log;
+using ZenleTec.Services.Quote;
 
 namespace BriviVik.Modules.KChart.Views
 {

@@ -691,8 +691,8 @@ namespace BriviVik.Modules.KChart.Views
             TradeModel.AutoTradeStatusNote = torsafen.CNativeEnumConvert.ConvertToDescription(statu.loadStatus);
             // While loading, tradeFlag holds a progress percentage. In every other status it is
             // read as NativeAutoTradeFlag bits.
-            if (statu.loadStatus == torsafen.NativeLoadStatus.NthsLoad || statu.loadStatus == torsafen.NativeLoadStatus.NthsLoadHistoryFinish
-                || statu.loadStatus == torsafen.NativeLoadStatus.NthsLoadM5Progress)
+            if (statu.loadStatus == torsafen.NativeLoadStatus.LS_FLAG_GOODS_LOADING || statu.loadStatus == torsafen.NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING
+                || statu.loadStatus == torsafen.NativeLoadStatus.LS_FLAG_FORMULAR_LOADING)
             {
                 TradeModel.StatusProcess = $"{statu.tradeFlag}%";
             }

@@ -123,7 +123,7 @@ namespace BriviVik.Modules.KChart.Views {
 		/// also returns false.
 		/// </summary>
 		private bool StartAutoTrade(bool bMsgPropt= true) {
-			if (TradeModel.AutoTradeStatus == NativeLoadStatus.nlsLoadOK) {
+			if (TradeModel.AutoTradeStatus == NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE) {
 				CheckResetBindingAccount();
 				//auto开始时提示相应信息
 				if (bMsgPropt && !ServiceLocator.Current.GetInstance<IModuleService>().ShowWarningOnStartAutoTradeView("自动交易", null)) 
@@ -132,13 +132,13 @@ namespace BriviVik.Modules.KChart.Views {
 			}
 			else if (bMsgPropt) {
 				switch (TradeModel.AutoTradeStatus) {
-					case NativeLoadStatus.nlsNoData:
+					case NativeLoadStatus.LS_FLAG_NO_GOODS:
 						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "无有效商品，不能启动自动交易！");
 						break;
-					case NativeLoadStatus.nlsNoAccount:
+					case NativeLoadStatus.LS_FLAG_NO_ACCOUNT:
 						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "头寸设置中未勾选交易账户，不能启动自动交易！");
 						break;
-					case NativeLoadStatus.nlsInputError:
+					case NativeLoadStatus.LS_FLAG_NO_TRADE_FORMULAR:
 						CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "未加载公式，不能启动自动交易！");
 						break;
 					default:

@@ -71,7 +71,7 @@ namespace BriviVik.Modules.KChart.Views
 		private void ProfitTest_Executed()
 		{
 			if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(
-				Authority.FROZEN_ITEM_REPORT_VIEW, true).Enable)
+				torsafen.NativePrivilegeType.PSA_PERFORMTEST, true).Enable)
 			{
 				return;
 			}
@@ -226,7 +226,7 @@ namespace BriviVik.Modules.KChart.Views
 		public void AddDataSrcToPortfolioReport(BatchLayerFlag batchLayerFlag)
 		{
 			var moduleSevice = ServiceLocator.Current.GetInstance<IModuleService>();
-			if (!moduleSevice.QryPermissionAndPrompt(Authority.PORTFOLIO_REPORT, true).Enable)
+			if (!moduleSevice.QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_PERFORMTEST, true).Enable)
 			{
 				return;
 			}

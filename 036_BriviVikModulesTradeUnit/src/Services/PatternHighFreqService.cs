@@ -25,6 +25,7 @@ using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Services;
 using ZenleTec.Modules.Trade;
+using ZenleTec.Modules.Trade.Services;
 using ZenleTec.Services;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.GoodsProperty;
@@ -616,7 +617,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             tradeGoodsModel.GoodsSetting.DataRangeSetting = setting;
             long unitCreateTime=CyvaNix.Common.NormalCommon.DateTimeToUnixMillTime(unit.CreateTime);
             // The data range is adjusted against the unit's creation time in Unix milliseconds.
-            ResetDataRange(tradeGoodsModel.GoodsSetting.DataRangeSetting, unitCreateTime);
+            PatternTradeService.ResetDataRange(tradeGoodsModel.GoodsSetting.DataRangeSetting, unitCreateTime);
             // All goods are cleared and only the first one is added back with the new range, so
             // any other goods on the unit are removed.
             ClearTradeGoods(unit);
@@ -969,7 +970,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     {
                         continue;
                     }
-                    AuthenPrivilege authenPrivilege = AuthenService.Instance.QryTradeAccountPrivilege(binding.AccountID.Code, (int)binding.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false);
+                    ZenleTec.Services.Model.Authen.PrivilegeQryResult authenPrivilege = AuthenService.Instance.QryTradeAccountPrivilege(binding.AccountID.Code, (int)binding.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false);
                     if(!authenPrivilege.Enable)
                     {
                         string strTrueAccountName = binding.AccountID.Desc;

@@ -137,9 +137,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             NativeOrderSourceType createSrcType = NativeOrderSourceType.Source_AutoTrade;
             // !!是否设置请求本地ID
             var authTypes = TacticService.Instance.GetRuleAuthType(_TradeUnit.PatternCode, _TradeUnit.PatternAuthor);
-            // The local-ID flag is added only when the rule's authorization includes EntrustAuth.
-            // It is ORed onto CalcAutoExecute rather than replacing it.
-            if ((authTypes & AuthorizeTypes.EntrustAuth) == AuthorizeTypes.EntrustAuth)
+            // The local-ID flag is added only when the rule's authorization includes system orders
+            // (委托). It is ORed onto Source_AutoTrade rather than replacing it.
+            if ((authTypes & NativeRuleAuthorityType.ERuleAuthority_Condition) == NativeRuleAuthorityType.ERuleAuthority_Condition)
             {
                 createSrcType |= NativeOrderSourceType.NativeOrderSourceType_HasLocalID;
             }

@@ -14,6 +14,7 @@ using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
+using ZenleTec.Modules.Trade.Services;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Model.TradeAccount;
 using Microsoft.Practices.ServiceLocation;

@@ -22,6 +22,7 @@ using ZenleTec.Services;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Tactic;
 using torsafen;
+using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.TradeUnit.Services
 {
@@ -485,6 +486,88 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             string strValue = COptimizeParameter.GetNumricString(NormalCommon.DateTimeToDouble(time), NativeTBLDataType.DataType_TimeStamp);
             lsTimeParams.ForEach(x => x.Value = strValue);
+        }
+
+        /// <summary>根据数据周期设置场景K线的回测时间：指定时长的周期改为从创建时间前推该时长开始、不设结束日期</summary>
+        public static void ResetDataRange(DataRangeSetting setting, long millTimeBegin)
+        {
+            if (setting.RangeType != NativeDataRangeType.SPECIALCYCLE)
+            {
+                return;
+            }
+            DateTime begin = NormalCommon.Timett_With_Mill_Data(millTimeBegin);
+            long value = setting.DataRange.RangeValue;
+            switch ((ERangeUnit)setting.DataRange.RangeUnit)
+            {
+                case ERangeUnit.Week:
+                    begin = begin.AddDays(-7 * value);
+                    break;
+                case ERangeUnit.Month:
+                    begin = begin.AddMonths((int)-value);
+                    break;
+                case ERangeUnit.Year:
+                    begin = begin.AddYears((int)-value);
+                    break;
+                default:
+                    begin = begin.AddDays(-value);
+                    break;
+            }
+            setting.RangeType = NativeDataRangeType.BEGINEND;
+            setting.SampleStartDate = begin;
+            setting.EnableSampleEndDate = false;
+            setting.SampleSettingToDataRange(false);
+        }
+
+        /// <summary>移仓模式：把下单的账户、合约、数量（及方向、市值、价格）写入公式的默认移仓数组参数</summary>
+        public bool CheckResetMovePositionParams(PatternUnitModel unit, List<PlaceOrder> orders)
+        {
+            List<CTacticsParameter> lsParams = CPatternItem.GetDefaultMovePositionParams(unit.Formulars.Select(c => c.TacticSetting).ToList());
+            if (lsParams.Count < 3)
+            {
+                return false;
+            }
+            List<TradeAdjustPositionParam> lsAdjusts = orders.Select(c => new TradeAdjustPositionParam(c.tradeAcc, c.detail.codeId, c.detail.price)
+            {
+                Volume = c.detail.direct.IsBuy() ? c.quantity : -c.quantity,
+                NetMarketValue = c.quantity * c.detail.price
+            }).ToList();
+            foreach (CTacticsParameter param in lsParams)
+            {
+                if (CPatternItem.IsDefaultPatternParamName(EPatternDefaultParamEndName.AccountID, param.Name))
+                    param.Value = ToArrayValue(lsAdjusts.Select(c => c.AccountID.tradeId));
+                else if (CPatternItem.IsDefaultPatternParamName(EPatternDefaultParamEndName.Symbol, param.Name))
+                    param.Value = ToArrayValue(lsAdjusts.Select(c => c.CodeID.code));
+                else if (CPatternItem.IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeVolume, param.Name))
+                    param.Value = ToArrayValue(lsAdjusts.Select(c => c.Quantity));
+                else if (CPatternItem.IsDefaultPatternParamName(EPatternDefaultParamEndName.TradeSide, param.Name))
+                    param.Value = ToArrayValue(lsAdjusts.Select(c => c.Side));
+                else if (CPatternItem.IsDefaultPatternParamName(EPatternDefaultParamEndName.NetMarketValue, param.Name))
+                    param.Value = lsAdjusts.Sum(c => c.NetMarketValue).ToString();
+                else
+                    param.Value = lsAdjusts.Select(c => c.Price).FirstOrDefault().ToString();
+            }
+            return true;
+        }
+
+        /// <summary>多账户模式：公式含账户数组参数时，一个单元绑定所有账户，账户及各自数量写入数组参数</summary>
+        public bool CheckResetMulAccountParams(PatternUnitModel unit, List<PlaceOrder> orders, Dictionary<CTradeUnitAccountBinding, long> dicAccounts)
+        {
+            List<CTacticsParameter> lsParams = unit.Formulars.SelectMany(c => c.TacticSetting.Parameters).ToList();
+            CTacticsParameter accountParam = lsParams.FirstOrDefault(c => c.DataType == NativeTBLDataType.DataType_StringArray && CPatternItem.IsDefaultPatternParamName(EPatternDefaultParamEndName.AccountID, c.Name));
+            if (null == accountParam)
+            {
+                return false;
+            }
+            accountParam.Value = ToArrayValue(dicAccounts.Keys.Select(c => c.AccountID.Code));
+            lsParams.Where(c => CPatternItem.IsDefaultTradeVolumeParam(c.DataType, c.Name, true)).ToList()
+                .ForEach(c => c.Value = ToArrayValue(dicAccounts.Values));
+            return true;
+        }
+
+        /// <summary>数组参数值，如 [a,b,c]</summary>
+        private static string ToArrayValue<T>(IEnumerable<T> values)
+        {
+            return "[" + string.Join(",", values) + "]";
         }
 
         private GoodsSettingModel getGoodsSettingModelFromDefault(GoodsKey goodskey)

@@ -97,7 +97,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     {
                         // Only logged-in accounts whose Index appears in the mobile account list
                         // are used; all others are skipped with no message.
-                        if (!createParams.MobileOrderData.Accounts.Contains(findAccount.Index))
+                        if (!createParams.MobileOrderData.Accounts.Contains(findAccount.Index.ToString()))
                         {
                             continue;
                         }

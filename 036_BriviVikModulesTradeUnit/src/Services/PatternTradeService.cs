@@ -106,7 +106,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     {
                         // Mobile requests name accounts by their login index. An index with no
                         // logged-in account is skipped with no message.
-                        var account = loginedAccounts.FirstOrDefault(c => c.Index == index);
+                        var account = loginedAccounts.FirstOrDefault(c => c.Index.ToString() == index);
                         if (account == null)
                             continue;
 
@@ -227,7 +227,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 goodsSetting.DataRangeSetting = createParams.DataRange;
                 goodsSetting.GoodsName = createParams.GoodsName;
                 //根据数据周期设置场景K线的回测时间
-                this.ResetDataRange(goodsSetting.DataRangeSetting, millTimeBegin);
+                ResetDataRange(goodsSetting.DataRangeSetting, millTimeBegin);
                 patternUnit.Goods.Add(new TradeGoodsModel(goodsSetting));
             }
 

@@ -21,6 +21,7 @@ using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Trade.Services;
+using ZenleTec.Services;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
@@ -436,10 +437,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         #endregion
 
         #region 算法交易
-        /// <summary>
-        /// Returns true only when algo goods exist and every selected bound account has the
-        /// algo-trade privilege. With no algo goods it returns false without changing anything.
-        /// </summary>
         public bool CheckResetAlgoEnable(TradeUnitModel _TradeUnit)
         {
             var enableAlgoGoods = _TradeUnit.Goods.Where(c => c.GoodsSetting.AlgoTradeSetting.EnableAlgo).ToList();
@@ -450,8 +447,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 List<string> desclist = new List<string>();
                 foreach (var item in _TradeUnit.StrategyTradeSetting.AccountBindingList)
                 {
-                    // Only selected bindings with an account id are checked. Unselected accounts
-                    // never block algo trading.
                     if (item.Selected && item.AccountID != null)
                     {                        
                         // 检查投资者账户的权限 ：管理、算法交易权限
@@ -459,8 +454,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                         if (!privilege.Enable)
                         {
                             var accname = item.AccountID.Desc;
-                            // Account names are collected without duplicates, so each account
-                            // appears once in the message.
                             if (!desclist.Exists(c => string.Compare(c, accname) == 0))
                             {
                                 desclist.Add(accname);
@@ -473,8 +466,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // 清空所有商品的算法交易开关 并将算法交易相关的作废
                 foreach (var g in enableAlgoGoods)
                 {
-                    // If even one bound account lacks the privilege, algo trading is switched off
-                    // for all goods of the unit, and the displayed algo text is cleared as well.
                     g.GoodsSetting.AlgoTradeSetting.EnableAlgo = false;
                 }
                 if (m_htTradeUnit.ContainsKey(_TradeUnit.ID))
@@ -511,16 +502,12 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             List<int> goodsids = new List<int>(1);
             var err = m_Native.AssignmentCodeSeq(tradeunit.ID, 1, goodsids);
-            // If no id comes back the goods is not added anywhere, and the assignment error is
-            // returned unchanged.
             if (err.no == NativeErrCode.EN_OK && goodsids.Count > 0)
             {
                 int goodsid = goodsids[0];
                 mapping.AppendTradeGoods(goodsid, goodsSetting);
                 goodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
 
-                // The goods are registered in the mapping before the native insert and removed
-                // again if the insert fails. This keeps the mapping in step with the engine.
                 err = m_Native.InsertInstrument(tradeunit.ID, dataRange.ConverToNative(goodsSetting.KChartGoodsDataSetting, false, true),
                                                  goodsSetting.TradeSetting.ConvertToNativeInstrumentTradeSetting(),
                                                  goodsid);
@@ -533,7 +520,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         }
 
         //增加交易商品 多个
-        public NativeError AppendTradeGoodsItems(TradeUnitModel tradeunit, List<GoodsSettingModel> lsGoods)
+        public NativeError AppendTradeGoodsItems(TradeUnitModel tradeunit, List<GoodsSettingModel> lsGoods, bool isNotUpdate = false)
         {
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError();
             var mapping = m_htTradeUnit[tradeunit.ID];
@@ -542,8 +529,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             List<GoodsSettingModel> lsNewGoodsSettings = new List<GoodsSettingModel>();
             lsGoods.ForEach(goodsSetting =>
             {
-                // Watcher-sourced goods are left out. Only the remaining goods get native slots
-                // and ids.
                 if (goodsSetting.Source != eTradeGoodsSource.Plate)
                 {
                     lsNewGoodsSettings.Add(goodsSetting);
@@ -551,14 +536,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
             });
 
-            // Each slot is built independently on a worker thread and written back by index, so
-            // the native settings keep the order of lsNewGoodsSettings. Both lists were sized in
-            // the loop above (a null placeholder per goods) so that no thread adds to a list, only
-            // assigns its own slot.
             Parallel.For(0, lsNewGoodsSettings.Count, index =>
             {
-                // A copy is taken so the caller's settings are not changed when the quote type is
-                // forced below.
                 GoodsSettingModel goodsSetting = new GoodsSettingModel(lsNewGoodsSettings[index]);
                 NativeTradeUnitBreedSetting nativeSetting = new NativeTradeUnitBreedSetting();
                 nativeSetting.isSettingPeriod = true;
@@ -583,28 +562,18 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             NativeError err = new NativeError();
             var settingCount = lsNewGoodsSettings.Count;
-            // With nothing to add, no ids are requested and a default NativeError is returned.
             if (settingCount > 0)
             {
                 List<int> goodsids = new List<int>(settingCount);
-                // The native side fills goodsids with freshly assigned goods ids for this unit.
-                // The requested count equals the number of non-watcher goods.
                 err = m_Native.AssignmentCodeSeq(tradeunit.ID, settingCount, goodsids);
-                // Goods ids line up with lsNewGoodsSettings by position. The mapping and the
-                // native insert both depend on that order, so the guard requires at least one id
-                // per setting.
                 if (err.no == NativeErrCode.EN_OK && goodsids.Count >= settingCount)
                 {
                     int pos = 0;
                     foreach (var setting in lsNewGoodsSettings)
                     {
                         mapping.AppendTradeGoods(goodsids[pos], setting);                    
-                        AddTradeUnitAlgoTemplateInfo(tradeunit, setting);         
                         pos++;
                     }
-                    // The mapping entries are added before the native insert. If the insert fails,
-                    // every id added above is removed again, so the mapping never holds goods the
-                    // engine rejected.
                     err = m_Native.InsertInstrument(tradeunit.ID, lsNativeSettings, goodsids);
                     if (err.no != NativeErrCode.EN_OK)
                     {
@@ -626,11 +595,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError();
             var mapping = m_htTradeUnit[tradeunit.ID];
 
-            // The mapping entry is removed even when the native delete returns an error.
             NativeError err = m_Native.DeleteInstrument(tradeunit.ID, goodeid);
 
-            // The goods key is read before the mapping entry is removed, because the algo template
-            // lookup needs it. It stays null if the unit's goods list has no entry with this id.
             var mainSetting = tradeunit.Goods.FindIndex(c => c.ID == goodeid);
             GoodsKey goodsKey = null;
             if (mainSetting != -1)
@@ -644,13 +610,11 @@ namespace BriviVik.Modules.TradeUnit.Services
         //清除交易商品
         public NativeError ClearTradeGoods(TradeUnitModel tradeunit)
         {
-            // An unknown unit is reported as success with an empty message.
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
             NativeError err = m_Native.DeleteAllInstrument(tradeunit.ID);
             mapping.ClearUserGoods();
-            ClearTradeUnitAlgoTemplate(tradeunit);
             return err;
         }
         #endregion
@@ -674,8 +638,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         //增加公式
         public NativeError AppendTradeFormular(TradeUnitModel tradeunit, CFuncModel funcmodel)
         {
-            // The function model is wrapped in a new tactic setting before the shared overload is
-            // called.
             return AppendTradeFormular(tradeunit, new CTacticSetting(funcmodel, true));
         }
 
@@ -685,8 +647,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (!m_htTradeUnit.ContainsKey(tradeunit.ID)) return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
-            // A failed delete is shown to the user, but the new formulas are still appended after
-            // the mapping is cleared.
             NativeError err = m_Native.DeleteAllStrategy(tradeunit.ID);
             if (err.no != NativeErrCode.EN_OK)
             {
@@ -709,8 +669,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
-            // A formula code that already exists is skipped and reported as success. Codes are
-            // unique within a unit.
             if (mapping.ExistTradeFormular(tacticsetting.Master.Code))
                 return new NativeError(NativeErrCode.EN_OK, string.Empty);
 
@@ -746,13 +704,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             List<NativeStrategyInfo> lsStrategysInfos = new List<NativeStrategyInfo>();
             foreach (var setting in lsSettings)
             {
-                // Codes that already exist are skipped, and all new strategies go to the engine in
-                // one insert. Note that a duplicate code appearing twice in lsSettings is not
-                // caught, because the mapping is updated only after the loop.
                 if (!mapping.ExistTradeFormular(setting.Master.Code))
                 {
-                    // Copies are stored in the mapping so the caller's settings objects remain
-                    // separate from it.
                     lsAdded.Add(new CTacticSetting(setting));
 
                     List<NativeStrategyParam> lsParam = new List<NativeStrategyParam>();
@@ -790,7 +743,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 lsParam.Add(param.ConvertToDPR());
             }
-            // The engine identifies the strategy by its formula code.
             var err = m_Native.SetStrategyParam(tradeunit.ID, tacticsetting.Master.Code, lsParam);
             mapping.SetFormularParameterSetting(tacticsetting);
             return err;
@@ -803,8 +755,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return new NativeError(NativeErrCode.EN_OK, string.Empty);
             var mapping = m_htTradeUnit[tradeunit.ID];
 
-            // Removing a code that is not present is reported as success, and the engine is not
-            // called.
             if (!mapping.ExistTradeFormular(tacticcode))
                 return new NativeError(NativeErrCode.EN_OK, string.Empty);
 
@@ -838,8 +788,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (!m_htTradeUnit.ContainsKey(unitID)) return null;
             var mapping = m_htTradeUnit[unitID];
             TradeBaseModel model = null;
-            // The unit's own goods id maps to the main model; any other id is looked up among the
-            // sub goods and may come back null.
             if (goodsID == mapping.Main.GoodsID)
             {
                 model = mapping.Main;
@@ -886,17 +834,12 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public bool HaveRefreshData()
         {
-            // A pending unit-list reset or new native callback data both count as something to
-            // refresh.
             return resetRefreshTradeUnitList || m_Spi.HavaNewData();
         }
 
         private void RefreshTradeUnitSignalBlink()
         {
             int nCount = 0;
-            // At most C_MAXCOUNTPERTIMES blinks are applied per call, and the rest wait in the
-            // queue for the next refresh. Blinks for unknown units are dequeued and dropped
-            // without counting toward the limit.
             while (nCount < C_MAXCOUNTPERTIMES)
             {
                 TradeUnitSignalBlink info;
@@ -919,13 +862,11 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 return map.DataObject.RefUnitID;
             }
-            // An unknown id, or a null mapping, yields an empty string rather than null.
             return string.Empty;
         }
 
         public NativeGroupKey TryGetGroupKey(int id)
         {
-            // Returns null when the engine or the solution is missing.
             return m_Native?.GetTradeSolution(id)?.GetName();
         }
         #endregion
@@ -954,8 +895,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         private void RefreshTradeUnitBindAccounts()
         {
             ProgramTradeSpi.ProgramTradeBindAccountInfo programTradeBindAccountInfo;
-            // The same budget rule as the status queue applies: only entries applied to a known,
-            // non-cancelled unit count toward C_MAXCOUNTPERTIMES.
             for (int i = 0; i < C_MAXCOUNTPERTIMES;)
             {
                 if (m_Spi.BindAccountQueue.TryDequeue(out programTradeBindAccountInfo))
@@ -976,8 +915,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         private void RefreshTradeUnitOrderConfirm()
         {
             TradeUnitOrderInfo tradeUnitOrderInfo;
-            // Confirmations for unknown IDs are dropped without counting. OrderConfirm fires once
-            // per appended confirmation, not once per batch.
             for (int i = 0; i < C_MAXCOUNTPERTIMES;)
             {
                 if (m_Spi.OrderConfirmQueue.TryDequeue(out tradeUnitOrderInfo))
@@ -998,15 +935,11 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         private void RefreshTradeUnitRecreateTradeGoods()
         {
-            // The snapshot dictionary is rebuilt on every call. The shared dictionary is copied
-            // and cleared under one lock so entries added by the Spi are neither lost nor applied
-            // twice.
             tradeUnitRecreateTradeGoodsInfoDic.Clear();
             lock (m_Spi.TradeUnitLayerSettingDic)
             {
                 foreach (var item in m_Spi.TradeUnitLayerSettingDic)
                 {
-                    // If the same key appears twice, the later value wins.
                     tradeUnitRecreateTradeGoodsInfoDic.AddOrUpdate(item.Key, item.Value,
                         (key, value) => { return item.Value; });
                 }
@@ -1014,8 +947,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 m_Spi.TradeUnitLayerSettingDic.Clear();
             }
 
-            // This runs outside the lock, so applying settings to the units does not block the Spi
-            // writer.
             foreach (var item in tradeUnitRecreateTradeGoodsInfoDic)
             {
                 if (m_htTradeUnit.ContainsKey(item.Key))
@@ -1024,8 +955,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                     mapping.DataObject.StrategyTradeSetting.TradeSetting.Update(item.Value.NativeStrategyTradeSetting);
                     mapping.DataObject.ProgramTradeSetting.UnitSetting.Update(item.Value.NativeStrategyTradeSetting);
 
-                    // Update=true merges goods into the existing list; otherwise the unit's goods
-                    // are rebuilt from ReadInfo.
                     if (item.Value.Update)
                     {
                         mapping.UpdateTradeGoods(item.Value.ReadInfo());
@@ -1036,12 +965,10 @@ namespace BriviVik.Modules.TradeUnit.Services
                     }
                     isRecreateTradeGoods = true;
 
-                    // If the unit's goods no longer pass CheckShowPromotion, the unit is stopped
-                    // right after its goods change.
                     if (!KChartGraphUserControlModel.CheckShowPromotion(mapping.DataObject.Goods
                         .Select(c => c.GoodsSetting.GoodsKey).ToList()))
                     {
-                        StopTradeUnit(mapping.DataObject, false);
+                        StopTradeUnit(mapping.DataObject);
                     }
                 }
             }
@@ -1056,9 +983,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             CheckSortColumn();
 
-            // A pending sort refresh is finished before any new sort data is queued. Once it is
-            // done, a re-sort is queued only every MAX_LOOP_COUNT+1 calls and at most twice
-            // (relateSortedTimes 1 and 2) until new Spi data resets the counter.
             if (!SortColumnRefreshTask.IsComplete)
             {
                 SortColumnRefreshTask.Refresh();
@@ -1077,8 +1001,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             RefreshSummaryColumnData();
 
-            // Per-unit data is read only when the Spi reports new data or a reset was requested.
-            // Sort and summary work above still runs on every call.
             if (!resetRefreshTradeUnitList && !m_Spi.HavaNewData())
             {
                 return;
@@ -1092,8 +1014,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             foreach (ProgramTradeSpi.TradeUnitDataInfo tuDts in m_Spi.ReadTradeUnitDataList(refreshTradeUnitList))
             {
-                // A unit is updated only if it has an entry in refreshTradeUnitDic (which columns
-                // to refresh) and still exists in m_htTradeUnit.
                 if (refreshTradeUnitDic.ContainsKey(tuDts.ID) && m_htTradeUnit.ContainsKey(tuDts.ID))
                 {
                     Dictionary<int, bool> tuDic = refreshTradeUnitDic[tuDts.ID];
@@ -1104,8 +1024,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         private void RefreshTradeUnitMappingList()
         {
-            // The snapshot is retaken when the table has changed, or when it is empty in case
-            // units were added before IsChange was seen.
             if (m_htTradeUnit.IsChange)
             {
                 m_htTradeUnit.IsChange = false;
@@ -1124,8 +1042,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return;
             }
 
-            // hHaveSortTask keeps this to one background sort loop at a time. The loop repeats
-            // every 200 ms while SortFirst holds.
             if (!hHaveSortTask)
             {
                 hHaveSortTask = true;
@@ -1142,9 +1058,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                             count += mapping.UpdateTradeUnitDataOnlyTime(dts.TradeUnitData, 0, dts.TradeUnitData.sourceData.Count);
                         }
 
-                        // The loop stops once fewer than 10% of source rows changed in a pass.
-                        // Example: 3 changed of 50 is 0.06, so SortFirst becomes false. When total
-                        // is 0, 0/0 gives NaN, the comparison is false, and the loop goes on.
                         if (count * 1.0 / total < 0.1)
                         {
                             SortFirst = false;
@@ -1156,8 +1069,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 });
             }
 
-            // Pending sort refresh work is discarded because the background loop above now
-            // supplies the sort data.
             SortColumnRefreshTask.Clear();
         }
 
@@ -1166,8 +1077,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             if (listNeedSummaryTradeUnitData.Count > 0)
             {
                 int count = 0, i = 0;
-                // Each call handles at most MAX_LOOP_ROWCOUNT queued entries; the rest wait for
-                // later calls.
                 for (; i < MAX_LOOP_ROWCOUNT && i < listNeedSummaryTradeUnitData.Count && count < MAX_LOOP_ROWCOUNT;
                     i++)
                 {
@@ -1176,9 +1085,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                     double tempSummaryTotalLong = 0, tempSummaryTotalShort = 0;
                     if (dicSummaryTradeUnit.ContainsKey(tuDts.ID))
                     {
-                        // Totals are kept as running sums. The unit's previous contribution is
-                        // subtracted and the new one added. Example: old long 100 and new long 130
-                        // adds 30 to DBaseAccountTotalLong.
                         var oldTuData = dicSummaryTradeUnit[tuDts.ID];
 
                         foreach (var sourceData in tuData.sourceData)
@@ -1221,15 +1127,11 @@ namespace BriviVik.Modules.TradeUnit.Services
                     }
                 }
 
-                // Exactly the i processed entries are removed from the front, so the remaining
-                // ones keep their order.
                 listNeedSummaryTradeUnitData.RemoveRange(0, i);
                 summaryData.IsChanged = true;
             }
             else
             {
-                // New summary data is pulled only after the queue has been fully drained, so one
-                // unit is never queued twice against a stale baseline.
                 ReadSummaryColumnData();
             }
         }
@@ -1246,8 +1148,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             foreach (var mapping in listTradeUnitMapping)
             {
                 ProgramUnitData tuData;
-                // TryRemove takes each entry once. Entries for IDs that are not in the mapping
-                // list stay in the Spi dictionary.
                 if (m_Spi.SummaryTradeUnitDataDic.TryRemove(mapping.DataObject.ID, out tuData))
                 {
                     listNeedSummaryTradeUnitData.Add(new ProgramTradeSpi.TradeUnitDataInfo()
@@ -1267,7 +1167,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             foreach (var mapping in listTradeUnitMapping)
             {
                 ProgramUnitData data;
-                if (m_Spi.ProgramUnitDataDic.TryGetValue(mapping.DataObject.ID, out data))
+                if (m_Spi.NativeTradeUnitDataDic.TryGetValue(mapping.DataObject.ID, out data))
                 {
                     SortColumnRefreshTask.listNeedRefreshTradeUnitData.Add(new KeyValuePair<TradeUnitMapping, ProgramUnitData>(mapping, data));
                 }
@@ -1279,20 +1179,14 @@ namespace BriviVik.Modules.TradeUnit.Services
             List<NativeAutoTradeStatusSetting> settings = new List<NativeAutoTradeStatusSetting>();
             foreach (var tradeunit in tradeunitlist)
             {
-                //如果没有自动模式，不提交行情服务器
-                if (tradeunit.EnablePatternTrade)
+                if (tradeunit.Formulars.Exists(c => c.TacticSetting.AvailabTrading))
                 {
-                    // Units without auto mode, or without any formula that allows trading, are
-                    // left out. If none qualify, an empty list is still sent to the native engine.
-                    if (tradeunit.Formulars.Exists(c => c.TacticSetting.AvailabTrading))
+                    settings.Add(new NativeAutoTradeStatusSetting()
                     {
-                        settings.Add(new NativeAutoTradeStatusSetting()
-                        {
-                            id = tradeunit.ID,
-                            status = !tradeunit.TradeLock,//将停止交易的合约进行恢复
-                            manual = bManual
-                        });
-                    }
+                        id = tradeunit.ID,
+                        status = !tradeunit.TradeLock,//将停止交易的合约进行恢复
+                        manual = bManual
+                    });
                 }
             }
 
@@ -1325,11 +1219,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             return m_Native.SetAutoStrategyTradeStatus(settings);
         }
 
-        /// <summary>
-        /// Each unit bound to this account, through a selected binding, has that binding
-        /// deselected. With byNoAlgoPri, only units that have at least one goods with algo enabled
-        /// are touched.
-        /// </summary>
         public void StopAccountAutoTrade(InvestorAccountID account, bool byNoAlgoPri, bool bManual)
         {
             var key = account.Key;
@@ -1352,15 +1241,12 @@ namespace BriviVik.Modules.TradeUnit.Services
                     //将绑定账户里的权限解绑
                     b.Selected = false;
                     processList.Add(ut.DataObject);
-                    // Units that are still auto are re-sent with status true so they keep running
-                    // on their remaining bindings. stopList is never filled here.
                     if (ut.DataObject.IsStatuAuto)
                     {
                         startList.Add(ut.DataObject);
                     }
                 }
             }
-            // If no unit was bound to the account, nothing is sent and no message is shown.
             if (processList.Count<1)
             {
                 return;
@@ -1392,10 +1278,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, string.Format("交易账户: {0} 权限到期，在各策略单元中的头寸已自动解绑!", account.Desc));
         }
 
-        /// <summary>
-        /// Start, stop and both SetAlgoSetting overloads send the same conversion. Whether algo is
-        /// on comes from each goods' EnableAlgo, not from which method is called.
-        /// </summary>
         public NativeError StartAlgoOrder(List<TradeUnitModel> tradeunitlist)
         {
             return m_Native.SetAlgoSetting(ConvertTradeUnitAlgoSetting(tradeunitlist));
@@ -1444,16 +1326,11 @@ namespace BriviVik.Modules.TradeUnit.Services
                 List<NativeAutoTradeAlgoSettingInfo> settingInfos = new List<NativeAutoTradeAlgoSettingInfo>();
                 foreach (var goods in op.TradeUnit.Goods)
                 {
-                    // Only the selected goods are sent. If a unit has none selected, it is still
-                    // sent with an empty settings list.
                     if (op.SelectedGoodsIDList.Contains(goods.ID))
                     {
                         var settingInfo = new NativeAutoTradeAlgoSettingInfo();
                         settingInfo.codeSeq = goods.ID;
                         settingInfo.startFlag = goods.GoodsSetting.AlgoTradeSetting.EnableAlgo;
-                        // A goods that was never initialised is sent with algoType 0 and null
-                        // params. Otherwise it is sent with algoType 1 and the template serialized
-                        // as JSON.
                         if (!goods.GoodsSetting.AlgoTradeSetting.HaveInited)
                         {
                             //如果此模式中，该合约未启用过算法交易，则设置为算法交易无效
@@ -1485,9 +1362,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             //清空标志
             foreach (var op in oplist)
             {
-                // All flags are cleared first, so the goods that end up selected are exactly those
-                // in SelectedGoodsIDList. For a unit not in m_htTradeUnit, every goods stays
-                // unselected.
                 foreach (var goods in op.TradeUnit.Goods) //批量把所有的合约选中标志清空
                 {
                     goods.Selected = false;
@@ -1507,8 +1381,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             NativeError nativeError = null;
             var settings = new NativeStrategySetting();
-            // One native call is made per unit. Only the last call's error is returned, and the
-            // result is null for an empty list.
             foreach (var setting in tradeunitstrategytradesettinglist)
             {
                 setting.TradeUnit.StrategyTradeSetting = setting;
@@ -1524,8 +1396,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             //设置本地对象的参数值
             foreach (TradeUnitModel unit in lsUnits)
             {
-                // Local settings are copied only for the fields enabled in enableModel. All units
-                // are then sent together in a single native call.
                 unit.StrategyTradeSetting.TradeSetting.CopyFrom(setting, enableModel);
             }
 
@@ -1546,7 +1416,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             return barSetting;
         }
 
-        public NativeError SetAccountSetting(List<CTradeUnitStrategyTradeSetting> tradeunitstrategytradesettinglist)
+        public void SetAccountSetting(List<CTradeUnitStrategyTradeSetting> tradeunitstrategytradesettinglist)
         {
             Dictionary<string, InvestorAccountID> dicLoginedInvestorAccountList = ReadLoginedInvestorAccountList();
 
@@ -1554,8 +1424,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             foreach (var tradeunitstrategytradesetting in tradeunitstrategytradesettinglist)
             {
-                // The setting is stored back on its unit before conversion, so the unit already
-                // holds the new setting when SetAccountSetting returns.
                 tradeunitstrategytradesetting.TradeUnit.StrategyTradeSetting = tradeunitstrategytradesetting;
 
                 NativeStrategyAccountSetting nativeStrategyAccountSetting = new NativeStrategyAccountSetting();
@@ -1573,9 +1441,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 //绑定账户和登录账户匹配
                 foreach (var bindaccount in tradeunitstrategytradesetting.AccountBindingList)
                 {
-                    // Binding entries whose key matches a logged-in investor account take that
-                    // account's current Index and AccountIndex. Entries with no logged-in match
-                    // keep whatever indexes they already held.
                     if (dicLoginedInvestorAccountList.ContainsKey(bindaccount.AccountID.Key))
                     {
                         var invacc = dicLoginedInvestorAccountList[bindaccount.AccountID.Key];
@@ -1585,9 +1450,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                     }
                 }
 
-                // This second pass runs only after every binding has been refreshed, so each
-                // selected account is converted with its updated indexes. Unselected bindings are
-                // never sent to the engine.
                 foreach (var bindaccount in tradeunitstrategytradesetting.AccountBindingList)
                 {
                     if (bindaccount.Selected)
@@ -1604,17 +1466,13 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
             }
 
-            // All units go to the engine in one call. Each NativeStrategyAccountSetting carries
-            // the unit ID plus its benchmark rate, equity and selected account bindings.
-            return m_Native.SetAccountSetting(nativeSettingList);
+            m_Native.SetAccountSetting(nativeSettingList);
         }
 
         public NativeError SetAlgoTemplateSetting(List<CTradeUnitSelectedGoods> oplist, CAlgorithmTradeTemplate setting)
         {
             foreach (CTradeUnitSelectedGoods item in oplist)
             {
-                // Units that are not registered in m_htTradeUnit are skipped for the local update.
-                // They are still passed to SetAlgoSetting below.
                 if (m_htTradeUnit.ContainsKey(item.TradeUnit.ID))
                 {
                     m_htTradeUnit[item.TradeUnit.ID].UpdateAlgoTemplateSetting(item.SelectedGoodsIDList, setting);
@@ -1630,8 +1488,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             NativeTradeUnitBreedSetting nativesetting = new NativeTradeUnitBreedSetting();
 
-            // Array slot i holds oplist[i], so the engine receives the units in the caller's
-            // order, each with its selected goods sequence numbers.
             nativesetting.ids = new NativeTradeUnitID[oplist.Count];
 
             for (int i = 0; i < oplist.Count; i++)
@@ -1658,8 +1514,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             //全自动设置
             if (enablesetting.EnableIgnore)
             {
-                // The ignore setting is applied to every unit in oplist, whether or not that unit
-                // is registered in m_htTradeUnit.
                 SetIgnoreSingle(oplist.Select((c) => { return c.TradeUnit; }).ToList(), setting.IgnoreSetting);
             }
 
@@ -1675,16 +1529,11 @@ namespace BriviVik.Modules.TradeUnit.Services
             //程序初始资金跟全自动资金一样
             if (enablesetting.EnableInitCapital)
             {
-                // Only IniMargin is copied here, so the program's initial capital becomes the same
-                // as the fully automatic capital.
                 CTacticTradeSetting tacticsetting = new CTacticTradeSetting() { IniMargin = setting.UnitSetting.IniMargin };
 
                 SetStrategySetting(oplist.Select((c) => { return c.TradeUnit; }).ToList(), enablesetting, tacticsetting);
             }
 
-            // In trade-only mode none of the isSetting flags are assigned, so they keep their
-            // default values. The data range and trade settings below are still filled in and sent
-            // either way.
             if (!enablesetting.OnlyTrade)
             {
                 //周期数据
@@ -1720,8 +1569,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 nativesetting.isTradeSlipPoint = enablesetting.EnableSlipPoint;
             }
 
-            // The quote type is forced to PriceOri on the caller's goodssetting object before
-            // conversion. The change stays on that object after this method returns.
             goodssetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
 
             nativesetting.dataRange = goodssetting.DataRangeSetting.DataRange.ConverToNative(goodssetting.KChartGoodsDataSetting, false, true);
@@ -1799,7 +1646,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             TradeUnitModel unit = ((TradeBaseModel)treeUnit).DataObject;
 
-            // A unit with no goods yields an empty list without calling the engine.
             if (unit.Goods.Count < 1)
             {
                 return result;
@@ -1812,13 +1658,10 @@ namespace BriviVik.Modules.TradeUnit.Services
             // 虚拟账户比例
             List<CTradeUnitAccountBinding> listAccount = unit.StrategyTradeSetting.AccountBindingList.Where(c => c.Selected).ToList();
             Dictionary<CTradeUnitAccountBinding, double> accbindingdic = new Dictionary<CTradeUnitAccountBinding, double>();
-            // Any rate or profit within 0.01 of zero counts as zero throughout this summary.
             double dSmall = 0.01;
             foreach (CTradeUnitAccountBinding item in listAccount)
             {
                 double rate = item.Rate;
-                // Accounts with a rate of about zero are dropped. For example, a rate of 0.005 is
-                // left out, while a rate of 0.5 gets its own summary row.
                 if (!NormalCommon.IsZero(rate, dSmall))
                 {
                     accbindingdic.Add(item, rate);
@@ -1828,8 +1671,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             //虚拟账户
             double dBenchMarkRate = unit.StrategyTradeSetting.BaseAccountSetting.Rate;
             bool bVirtualAccount = !NormalCommon.IsZero(dBenchMarkRate, dSmall);
-            // If there is no virtual account and no bound account with a non-zero rate, there are
-            // no rows to build.
             if (!bVirtualAccount && accbindingdic.Count < 1)
             {
                 return result;
@@ -1845,15 +1686,10 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             foreach (TradeBaseModel item in oplist)
             {
-                // This is reset on each pass so that a goods item the engine does not fill is not
-                // reported with the previous item's profit.
                 profitdata = null;
 
                 m_Native.getProfitData(unit.ID, item.GoodsID, lBeginMillTime, lEndMillTime, ref profitdata);
 
-                // Rows are produced only if all four profit figures are real numbers and at least
-                // one of them is non-zero. One goods item then yields one row for the virtual
-                // account, if it exists, plus one row per rated account.
                 if (profitdata != null && !double.IsNaN(profitdata.dTotalProfit) && !double.IsNaN(profitdata.dMonthProfit) && !double.IsNaN(profitdata.dWeekProfit) && !double.IsNaN(profitdata.dTodayProfit))
                 {
                     if (!NormalCommon.IsZero(profitdata.dTotalProfit, dSmall) || !NormalCommon.IsZero(profitdata.dMonthProfit, dSmall) || !NormalCommon.IsZero(profitdata.dWeekProfit, dSmall) || !NormalCommon.IsZero(profitdata.dTodayProfit, dSmall))
@@ -1874,11 +1710,6 @@ namespace BriviVik.Modules.TradeUnit.Services
             return result;
         }
 
-        /// <summary>
-        /// Replaces the selected goods of each unit with goodskey. Series instruments and goods
-        /// that already equal goodskey are left out. Units with nothing left to switch are dropped
-        /// before any engine call.
-        /// </summary>
         public NativeError SwitchGoods(List<CTradeUnitSelectedGoods> oplist, GoodsKey goodskey)
         {
             #region 单例处理
@@ -1916,16 +1747,12 @@ namespace BriviVik.Modules.TradeUnit.Services
             //不为空就可以进入处理，否则什么事情都不做。
             if (helperlist.Count < 1)
             {
-                // With nothing to switch, the method reports success without looking up the
-                // category or calling the engine.
                 return new NativeError() { no = NativeErrCode.EN_OK };
             }
             #endregion
 
             //得到替换合约的品种信息
             NativeCategoryID categoryid = new NativeCategoryID();
-            // The category of the replacement contract chooses the default trade and delegate
-            // settings. Those same settings are used for every switched goods item.
             GoodsPropertyService.Instance.GetAllCategoryIdByCodeId(goodskey, ref categoryid, false);
 
             //得到品种设置。
@@ -1944,14 +1771,10 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 foreach (var item2 in item1.Value)
                 {
-                    // As in BatchSetting, the quote type is forced to PriceOri before the range is
-                    // converted. Only the CodeID is then pointed at the new contract.
                     item2.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
                     NativeDataRange datarange = item2.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(item2.GoodsSetting.KChartGoodsDataSetting, false, true);
                     datarange.CodeID = newcodeid;
 
-                    // Each switch is sent on its own. A failure shows a warning and the loop moves
-                    // on to the next item. The UI model is updated only when the switch succeeds.
                     NativeError result = m_Native.SwitchInstrument(item1.Key.DataObject.ID, item2.ID, datarange, tradeSettting, entrustdeviation);
 
                     if (result.no != NativeErrCode.EN_OK)
@@ -1967,8 +1790,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
             }
 
-            // This always reports success, even when individual switches failed. The failures are
-            // shown only through the warning messages.
             return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
@@ -1982,7 +1803,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 tradeUnitIds = new int[tradeunitlist.Count]
             };
 
-            // Unit IDs are copied in list order. An empty list sends an empty ID array.
             for (int i = 0; i < tradeunitlist.Count; i++)
             {
                 igntoreautotrade.tradeUnitIds[i] = tradeunitlist[i].ID;
@@ -1993,8 +1813,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public NativeError SetAllIgnoreSingle(CProgramTradeIgnoreSetting setting)
         {
-            // Keys and Values are read as two separate lists. Every registered unit gets the same
-            // ignore setting, both in the engine and in its local ProgramTradeSetting.
             List<int> idlist = m_htTradeUnit.Keys;
             List<TradeUnitMapping> templist = m_htTradeUnit.Values;
 
@@ -2022,7 +1840,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             foreach (var tt in m_htTradeUnit.Values)
             {
-                // This changes only the local setting. Nothing is sent to the engine.
                 tt.DataObject.ProgramTradeSetting.ExSetting.SendMsgToApp = bSend;
             }
 
@@ -2031,8 +1848,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public NativeError SetProgramTradeOptions(List<TradeUnitModel> tradeunitlist, CProgramTradeSetting setting)
         {
-            // The returned error comes from the ignore call alone. The results of setOrderConfirm
-            // are not checked.
             NativeError result = SetIgnoreSingle(tradeunitlist, setting.IgnoreSetting);
 
             foreach (var item in tradeunitlist)
@@ -2045,7 +1860,6 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public NativeError SetShowDialogData(int id, NativeShowDialogResult data)
         {
-            // When m_Native is null, this returns null rather than a NativeError.
             return m_Native?.SetShowDialogData(id, data);
         }
         #endregion
@@ -2053,9 +1867,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         // 设置刷新list
         public void SetRefreshTradeUnitList(Dictionary<int, List<int>> tradeUnitDic)
         {
-            // The dictionary and the list are cleared and rebuilt under one lock, and the reset
-            // flag is set inside it. A reader holding the same lock sees either the old set or the
-            // new set, never a mix of the two.
             lock (refreshTradeUnitDic)
             {
                 refreshTradeUnitDic.Clear();
@@ -2067,15 +1878,11 @@ namespace BriviVik.Modules.TradeUnit.Services
                     Dictionary<int, bool> addReadyDic = new Dictionary<int, bool>();
                     foreach (var id in item.Value)
                     {
-                        // Duplicate goods IDs within a single unit are collapsed, so each one is
-                        // loaded only once.
                         if (!addReadyDic.ContainsKey(id))
                         {
                             addReadyDic.Add(id, true);
                         }
                     }
-                    // Add throws if a key is already present. Keys are unique only because they
-                    // come from tradeUnitDic's own keys after Clear.
                     refreshTradeUnitDic.Add(item.Key, addReadyDic);
                     refreshTradeUnitList.Add(item.Key);
                 }
@@ -2126,8 +1933,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                 return;
             }
 
-            // Only login and logout statuses trigger a refresh. Every registered unit then
-            // re-evaluates its auto-trade status.
             if (TradeService.Instance.IsLoginOrLogoutStatus(status.acc_status))
             {
                 foreach (var mapping in m_htTradeUnit.Values)
@@ -2137,15 +1942,12 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
         }
 
-        // This code added to correctly implement the disposable pattern.
         protected virtual void Dispose(bool disposing)
         {
             if (!disposedValue)
             {
                 if (disposing)
                 {
-                    // The status handler is removed before the native object is disposed, so that
-                    // a late status callback does not reach units whose engine is gone.
                     var spi = AppContext.Instance.SpiDelegateObject;
                     spi.OnRspStatus -= RspStatusDelegate;
 
@@ -2158,7 +1960,6 @@ namespace BriviVik.Modules.TradeUnit.Services
                     Logger.Info("ProgramTradeService.Dispose End");
                 }
 
-                // The flag is set even when disposing is false, so a second call does nothing.
                 disposedValue = true;
             }
         }
@@ -2173,8 +1974,6 @@ namespace BriviVik.Modules.TradeUnit.Services
         #region 交易单元名字相关处理
         public string NewTradeUnitName()
         {
-            // This overload advances m_Seq by reference, so repeated calls keep counting from the
-            // last number used.
             return TradeUnitModel.NewUnitName(GetAllTradeUnitFileNames(), ref m_Seq);
         }
 
@@ -2202,15 +2001,12 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             return m_htTradeUnit.Values.Select((c) =>
             {
-                // The name check covers only the file names of units registered in m_htTradeUnit.
                 return ((TradeBaseModel)c.Main).DataObject.FileName;
             }).ToList();
         }
 
         public bool IsRecreateTradeGoods()
         {
-            // This returns true at most once per setting of the flag, because reading it also
-            // clears it.
             if (isRecreateTradeGoods)
             {
                 isRecreateTradeGoods = false;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Practices.ServiceLocation;
 using System.ComponentModel.Composition;
 using ZenleTec.Modules.Interfaces.TradeUnit;
@@ -36,7 +38,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // A cast that fails yields null as well, so a wrong type is treated like a
                 // strategy that is not loaded.
-                var unit = this.instanceService.ReadInstance(item.RefUnitID) as TradeUnitModel;
+                this.instanceService.ReadInstance(item.RefUnitID, out object instance);
+                var unit = instance as TradeUnitModel;
                 if (unit == null)
                 {
                     // A missing strategy is only logged, not skipped: the model below is still
@@ -47,11 +50,24 @@ namespace BriviVik.Modules.TradeUnit.Services
                 var tradeCapitalUnit = new TradeCapitalUnitModel(unit);
                 // The instrument list is resolved against the unit, which may be null at this
                 // point.
-                tradeCapitalUnit.CapitalGoodsList = instanceService.ReadGoodsSeqList(unit, item.CapitalGoodsList);
+                tradeCapitalUnit.CapitalGoodsList = ReadGoodsSeqList(unit, item.CapitalGoodsList);
                 realTimeCapitalUnitModel.AddDataSource(tradeCapitalUnit);
             }
 
             return realTimeCapitalUnitModel;
+        }
+
+        /// <summary>
+        /// 按商品引用ID找出策略单元中商品的序号（单元未加载或找不到商品时为 -1）
+        /// </summary>
+        private List<GoodsCapitalModel> ReadGoodsSeqList(TradeUnitModel unit, List<RealTimeCapitalGoodsAttribute> goodsList)
+        {
+            return goodsList.Select(c => new GoodsCapitalModel
+            {
+                RefGoodsID = c.Flag,
+                Desc = c.Desc,
+                CodeSeq = unit?.Goods.FirstOrDefault(d => d.RefID == c.Flag)?.ID ?? -1
+            }).ToList();
         }
         #endregion
 

@@ -23,10 +23,11 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         private ConcurrentQueue<TradeUnitLoadEventArgs> m_TradeUnitLoadQueue = new ConcurrentQueue<TradeUnitLoadEventArgs>();
         /// <summary>
-        /// Does nothing; queued loads are processed only by InvokeLoadTradeUnit.
+        /// 执行已添加的交易单元加载任务
         /// </summary>
         public void Run()
         {
+            InvokeLoadTradeUnit();
         }
 
         /// <summary>

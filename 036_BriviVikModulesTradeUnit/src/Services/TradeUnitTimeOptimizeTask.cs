@@ -456,7 +456,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
                 if (bAutoStatu)
                 {
-                    item.TradeSolutionService.SetAutoStatu(true);
+                    item.TradeSolutionService.SetAutoStatu(true, false);
                 }
             }
         }

@@ -66,18 +66,18 @@ namespace DalnoTia.Modules.Trader.Common
             double dbPrice = TradeHelper.GetBenchmarkPrice(contractProperty) * contractProperty.FBigPointValue * (double)contractProperty.NContractUnit;
             switch (lastPlaceOrderRule.type)
             {
-                case ETraderVolumeRule.FixedHands:
-                case ETraderVolumeRule.FixedContracts:
+                case ETraderVolumeRule.UserDefVolume:
+                case ETraderVolumeRule.FixedOriginal:
                     dShowValue = lastPlaceOrderRule.value;
                     break;
-                case ETraderVolumeRule.CapitalCost_PER:
+                case ETraderVolumeRule.FixedCapitalRatio:
                 case ETraderVolumeRule.InitMarginCost_PER:
                 case ETraderVolumeRule.MaintenanceMarginCost_PER:
                     // Percent of balance to lots: 5% of 1,000,000 with lot value 40000 and margin
                     // rate 0.1 gives 5 × 1,000,000 / (40000 × 0.1 × 100) = 12.5 lots.
                     dShowValue = lastPlaceOrderRule.value * benchmarkBalance / (dbPrice * contractProperty.FMarginRate * 100.0);
                     break;
-                case ETraderVolumeRule.CapitalCost:
+                case ETraderVolumeRule.FixedAmount:
                 case ETraderVolumeRule.InitMarginCost:
                 case ETraderVolumeRule.MaintenanceMarginCost:
                     // Margin amount to lots: 8000 / (40000 × 0.1) = 2 lots.
@@ -112,18 +112,18 @@ namespace DalnoTia.Modules.Trader.Common
             double dOrderRuleValue = dShowValue;
             switch (SelectedPlaceOrderRuleType)
             {
-                case ETraderVolumeRule.FixedHands:
-                case ETraderVolumeRule.FixedContracts:
+                case ETraderVolumeRule.UserDefVolume:
+                case ETraderVolumeRule.FixedOriginal:
                     dOrderRuleValue = dShowValue;
                     break;
-                case ETraderVolumeRule.CapitalCost_PER:
+                case ETraderVolumeRule.FixedCapitalRatio:
                 case ETraderVolumeRule.InitMarginCost_PER:
                 case ETraderVolumeRule.MaintenanceMarginCost_PER:
                     // Inverse of the percent step above; 12.5 lots gives 12.5 × 100 × 40000 × 0.1
                     // / 1,000,000 = 5.
                     dOrderRuleValue = dShowValue * 100.0 * dbPrice * contractProperty.FMarginRate / benchmarkBalance;
                     break;
-                case ETraderVolumeRule.CapitalCost:
+                case ETraderVolumeRule.FixedAmount:
                 case ETraderVolumeRule.InitMarginCost:
                 case ETraderVolumeRule.MaintenanceMarginCost:
                     dOrderRuleValue = dShowValue * dbPrice * contractProperty.FMarginRate;

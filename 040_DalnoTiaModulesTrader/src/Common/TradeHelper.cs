@@ -235,9 +235,9 @@ namespace DalnoTia.Modules.Trader.Common
 
                 PlaceOrder newOrder = new PlaceOrder() { tradeAcc = tradeAccount };
                 newOrder.detail = new PlaceOrderData();
-                newOrder.detail.orderPriceType = OrderPriceType.FOK;
+                newOrder.detail.orderPriceType = OrderPriceType.OT_STK_TOTAL_FILLED_OR_CANCEL;
                 newOrder.detail.orderSource = "交易师";
-                newOrder.detail.aimType = AimType.Close;
+                newOrder.detail.aimType = AimType.Speculate;
                 newOrder.detail.price = 0.0;
                 newOrder.detail.codeId = item.CodeID;
                 newOrder.detail.direct = item.Direct;
@@ -282,18 +282,18 @@ namespace DalnoTia.Modules.Trader.Common
 
             // The offset is in price ticks and is negated for sells. For example, 2 ticks of 0.2
             // give +0.4 for a buy and -0.4 for a sell.
-            var offsetPrice = (sell ? -offset : offset) * property.priceTick;
+            var offsetPrice = (sell ? -offset : offset) * property.PriceTick;
             switch (priceType)
             {
-                case PlaceOrderPriceType.CounterParty:
+                case PlaceOrderPriceType.UpperLimitPrice:
                     // Starts from the upper limit and never goes above it.
                     price = Math.Min(tick.UpperLimit, tick.UpperLimit + offsetPrice);
                     break;
-                case PlaceOrderPriceType.MyPrice:
+                case PlaceOrderPriceType.LowerLimitPrice:
                     // Starts from the lower limit and never goes below it.
                     price = Math.Max(tick.LowerLimit, tick.LowerLimit + offsetPrice);
                     break;
-                case PlaceOrderPriceType.BeatBid:
+                case PlaceOrderPriceType.OpponentPrice:
                     // For index exchanges the price is left at 0.
                     if (property.CodeID.exch.IsTBIndexExchange())
                     {
@@ -304,7 +304,7 @@ namespace DalnoTia.Modules.Trader.Common
                         price = (sell ? tick.Bid0 : tick.Ask0) + offsetPrice;
                     }
                     break;
-                case PlaceOrderPriceType.BeatAsk:
+                case PlaceOrderPriceType.RestingPrice:
                     if (property.CodeID.exch.IsTBIndexExchange())
                     {
                         price = 0;
@@ -314,7 +314,7 @@ namespace DalnoTia.Modules.Trader.Common
                         price = (sell ? tick.Ask0 : tick.Bid0) + offsetPrice;
                     }
                     break;
-                case PlaceOrderPriceType.Last:
+                case PlaceOrderPriceType.LastPrice:
                     price = tick.Last + offsetPrice;
                     break;
                 default:
@@ -580,10 +580,10 @@ namespace DalnoTia.Modules.Trader.Common
                 PlaceOrder newOrder = new PlaceOrder();
                 newOrder.tradeAcc = tradeAccount;
                 newOrder.detail = new PlaceOrderData();
-                newOrder.detail.orderPriceType = OrderPriceType.FOK;
+                newOrder.detail.orderPriceType = OrderPriceType.OT_STK_TOTAL_FILLED_OR_CANCEL;
                 // Order source text tells contract adjustment apart from account adjustment.
                 newOrder.detail.orderSource = isCodeAdjust ? "合约调仓" : "账户调仓";
-                newOrder.detail.aimType = AimType.Close;
+                newOrder.detail.aimType = AimType.Speculate;
                 newOrder.detail.price = 0.0;
                 return newOrder;
             }
@@ -593,7 +593,7 @@ namespace DalnoTia.Modules.Trader.Common
                 var newOrder = newPlaceOrder();
                 newOrder.detail.codeId = codeId;
                 newOrder.detail.direct = Direct.Buy;
-                newOrder.detail.psType = PositionType.PositionOpen;
+                newOrder.detail.psType = PositionType.Open;
                 newOrder.quantity = volume;
                 poList.Add(newOrder);
             }
@@ -603,7 +603,7 @@ namespace DalnoTia.Modules.Trader.Common
                 var newOrder = newPlaceOrder();
                 newOrder.detail.codeId = codeId;
                 newOrder.detail.direct = Direct.Sell;
-                newOrder.detail.psType = PositionType.PositionOpen;
+                newOrder.detail.psType = PositionType.Open;
                 newOrder.quantity = volume;
                 poList.Add(newOrder);
             }
@@ -619,7 +619,7 @@ namespace DalnoTia.Modules.Trader.Common
                 var newOrder = newPlaceOrder();
                 newOrder.detail.codeId = pse.CodeID;
                 newOrder.detail.direct = Direct.Sell;
-                newOrder.detail.psType = PositionType.PositionClose;
+                newOrder.detail.psType = PositionType.Cover;
                 newOrder.quantity = volume;
                 poList.Add(newOrder);
             }
@@ -633,7 +633,7 @@ namespace DalnoTia.Modules.Trader.Common
                 var newOrder = newPlaceOrder();
                 newOrder.detail.codeId = pse.CodeID;
                 newOrder.detail.direct = Direct.Buy;
-                newOrder.detail.psType = PositionType.PositionClose;
+                newOrder.detail.psType = PositionType.Cover;
                 newOrder.quantity = volume;
                 poList.Add(newOrder);
             }
@@ -693,7 +693,7 @@ namespace DalnoTia.Modules.Trader.Common
                 return placeOrders;
             }
 
-            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Round;
+            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
             var codeprops = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(currentCodeId.id);
 
@@ -852,7 +852,7 @@ namespace DalnoTia.Modules.Trader.Common
                 return placeOrders;
             }
 
-            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Round;
+            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
 
             if (adjustPositionParams.AdjustModelType == AdjustModelType.PositionAdjust)//仓位调整
@@ -946,7 +946,7 @@ namespace DalnoTia.Modules.Trader.Common
                 getRatio = true;
             }
 
-            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Round;
+            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
 
             if (getRatio)
@@ -1560,7 +1560,7 @@ namespace DalnoTia.Modules.Trader.Common
                 return placeOrders;
             }
 
-            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Round;
+            bool useRegulateLots = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding;
             bool isMinOne = SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne;
 
             //为每个账户分别下达调仓指令
@@ -1858,7 +1858,7 @@ namespace DalnoTia.Modules.Trader.Common
                             foreach (var item in DataManager.Instance.AdjustPositionClr.PositionsToOrdersByRatio(newAdjustParamList, "-1", useRegulateLots, isMinOne))
                             {
                                 item.quantity = (long)Math.Abs(Math.Round(requestIntentNumForLever));
-                                item.detail.psType = PositionType.PositionOpen;
+                                item.detail.psType = PositionType.Open;
                                 placeOrders.Add(item);
                             }
                         }
@@ -1918,7 +1918,7 @@ namespace DalnoTia.Modules.Trader.Common
                             foreach (var item in DataManager.Instance.AdjustPositionClr.PositionsToOrdersByRatio(newAdjustParamList, "-1", useRegulateLots, isMinOne))
                             {
                                 item.quantity = (long)Math.Abs(Math.Round(requestIntentNumForLever));
-                                item.detail.psType = PositionType.PositionOpen;
+                                item.detail.psType = PositionType.Open;
                                 placeOrders.Add(item);
                             }
                         }
@@ -2063,11 +2063,11 @@ namespace DalnoTia.Modules.Trader.Common
                 // Included.
                 if (isOpen && isClose)
                 {
-                    item.PsType = PositionType.PositionCloseOpen;
+                    item.PsType = PositionType.Open;
                 }
                 if (isBuy && isSell)
                 {
-                    item.Direct = Direct.Included;
+                    item.Direct = Direct.UnknownDirect;
                 }
             }
         }
@@ -2295,7 +2295,7 @@ namespace DalnoTia.Modules.Trader.Common
         /// <summary>
         /// 计算费率--手续费/保证金单价
         /// </summary>
-        public static double CalcMarginRate(NativeTradeAccountID acc, ContractPropertyEntity prop, double price, Direct side = Direct.Buy, PositionType combOffsetFlag = PositionType.PositionOpen)
+        public static double CalcMarginRate(NativeTradeAccountID acc, ContractPropertyEntity prop, double price, Direct side = Direct.Buy, PositionType combOffsetFlag = PositionType.Open)
         {
             if (prop.CodeID.IsStockContract())
             {
@@ -2313,7 +2313,7 @@ namespace DalnoTia.Modules.Trader.Common
         /// <summary>
         /// 保证金单价
         /// </summary>
-        public static double UnitMarginAmount(NativeTradeAccountID acc, ContractPropertyEntity prop, double price, Direct side = Direct.Buy, PositionType combOffsetFlag = PositionType.PositionOpen)
+        public static double UnitMarginAmount(NativeTradeAccountID acc, ContractPropertyEntity prop, double price, Direct side = Direct.Buy, PositionType combOffsetFlag = PositionType.Open)
         {
             if (prop.CodeID.IsStockContract())
             {
@@ -2455,7 +2455,7 @@ namespace DalnoTia.Modules.Trader.Common
             // True when the account is net short in this code.
             bool isNet = (pse?.NetPosition ?? 0) < 0;
             // Number rules use the value as lots directly.
-            if ((rule.type == ETraderVolumeRule.NumberRate) || rule.type == ETraderVolumeRule.Number)
+            if ((rule.type == ETraderVolumeRule.FixedOriginal) || rule.type == ETraderVolumeRule.UserDefVolume)
             {
                 qty = rule.value;
             }
@@ -2467,13 +2467,13 @@ namespace DalnoTia.Modules.Trader.Common
                 double UnitTradeFundRequired = UnitMarginAmount(placeOrder.tradeAcc, prop, lastPrice, placeOrder.detail.direct, placeOrder.detail.psType);
                 switch (rule.type)
                 {
-                    case ETraderVolumeRule.CapitalRate:
+                    case ETraderVolumeRule.UserDefRatio:
                         // Capital rate: balance × rate / margin per lot. For example, 1,000,000 ×
                         // 0.1 / 50,000 = 2 lots.
                         qty = funds * rule.value / UnitTradeFundRequired;
                         break;
 
-                    case ETraderVolumeRule.Capital:
+                    case ETraderVolumeRule.FixedAmount:
                         qty = rule.value / UnitTradeFundRequired;
                         break;
 
@@ -2481,13 +2481,13 @@ namespace DalnoTia.Modules.Trader.Common
                         qty = rule.value / (lastPrice * unitWeight);
                         break;
 
-                    case ETraderVolumeRule.MarketRatio:
+                    case ETraderVolumeRule.Lever:
                         qty = rule.value * funds / (lastPrice * unitWeight);
                         break;
 
-                    case ETraderVolumeRule.CapitalAvailbaleRate:
-                    case ETraderVolumeRule.StockSellAvailbaleRate:
-                    case ETraderVolumeRule.Risk:
+                    case ETraderVolumeRule.AvailableFunds:
+                    case ETraderVolumeRule.AvailableBuyVolume:
+                    case ETraderVolumeRule.FixedCapitalRatio:
                         double availableFund = 0;
                         var capitalEntity = DataManager.Instance.DataCenter.CapitalData.GetCapitalEntity(placeOrder.tradeAcc);
                         if (capitalEntity != null)
@@ -2498,10 +2498,10 @@ namespace DalnoTia.Modules.Trader.Common
                         // per lot = 1 lot.
                         qty = availableFund * rule.value * 0.01 / (lastPrice * unitWeight);
                         // Selling under the stock-sell rule is turned into a buy-open.
-                        if (rule.type == ETraderVolumeRule.StockSellAvailbaleRate && !placeOrder.detail.direct.IsBuy())
+                        if (rule.type == ETraderVolumeRule.AvailableBuyVolume && !placeOrder.detail.direct.IsBuy())
                         { // 股票加仓开仓
                             placeOrder.detail.direct = Direct.Buy;
-                            placeOrder.detail.psType = PositionType.PositionOpen;
+                            placeOrder.detail.psType = PositionType.Open;
                         }
                         const int minLot = 1;
                         if (placeOrder.detail.direct == Direct.Buy && prop.CodeID.IsStockContract())
@@ -2513,14 +2513,14 @@ namespace DalnoTia.Modules.Trader.Common
                         }
                         break;
 
-                    case ETraderVolumeRule.CodeMaxOpenRate:
+                    case ETraderVolumeRule.AvailableOpenVolume:
                         // Value is a percent of max openable lots, and non-open orders become
                         // buy-open.
                         qty = TradeHelper.CalcMaxOpen(placeOrder.tradeAcc, prop.CodeID) * rule.value * 0.01;
                         if (!placeOrder.detail.psType.IsOpen())
                         { // 非开仓时转为买入开仓
                             placeOrder.detail.direct = Direct.Buy;
-                            placeOrder.detail.psType = PositionType.PositionOpen;
+                            placeOrder.detail.psType = PositionType.Open;
                         }
                         const int minLot1 = 1;
                         if (placeOrder.detail.direct == Direct.Buy && prop.CodeID.IsStockContract())
@@ -2531,26 +2531,26 @@ namespace DalnoTia.Modules.Trader.Common
                         }
                         break;
 
-                    case ETraderVolumeRule.CodeNetLeverRate:
+                    case ETraderVolumeRule.UserPosRatio:
                         qty = Math.Abs(pse?.NetPosition ?? 0) * rule.value * 0.01;
                         break;
 
-                    case ETraderVolumeRule.CodeNetSellRate: // 卖平可用净持仓百分比
+                    case ETraderVolumeRule.AvailableSellVolume: // 卖平可用净持仓百分比
                         {
                             if (!placeOrder.detail.psType.IsClose())
                             {
-                                placeOrder.detail.psType = PositionType.PositionClose;
+                                placeOrder.detail.psType = PositionType.Cover;
                             }
                             placeOrder.detail.direct = Direct.Sell;
                             qty = Math.Abs(pse?.NetPosition ?? 0) * rule.value * 0.01;
                         }
                         break;
 
-                    case ETraderVolumeRule.CodeNetBuyRate: // 按净持仓方向平仓
+                    case ETraderVolumeRule.AvailableCloseNet: // 按净持仓方向平仓
                         {
                             if (!placeOrder.detail.psType.IsClose())
                             {
-                                placeOrder.detail.psType = PositionType.PositionClose;
+                                placeOrder.detail.psType = PositionType.Cover;
                             }
                             // Closes in the net direction: buy when net short, otherwise sell.
                             placeOrder.detail.direct = (pse != null && pse.NetPosition < 0) ? Direct.Buy : Direct.Sell;
@@ -2558,25 +2558,25 @@ namespace DalnoTia.Modules.Trader.Common
                         }
                         break;
 
-                    case ETraderVolumeRule.CodeCloseLongAvailableRate: // 平多可用持仓百分比
+                    case ETraderVolumeRule.AvailableCloseLong: // 平多可用持仓百分比
 
                         {
                             //转换为平多
                             if (!placeOrder.detail.psType.IsClose())
                             {
-                                placeOrder.detail.psType = PositionType.PositionClose;
+                                placeOrder.detail.psType = PositionType.Cover;
                             }
                             placeOrder.detail.direct = Direct.Sell;
                             qty = (pse?.LongAvailablePosition ?? 0) * rule.value * 0.01;
                         }
                         break;
 
-                    case ETraderVolumeRule.CodeCloseShortAvailableRate: // 平空可用持仓百分比
+                    case ETraderVolumeRule.AvailableCloseShort: // 平空可用持仓百分比
                         {
                             //转换为平空
                             if (!placeOrder.detail.psType.IsClose())
                             {
-                                placeOrder.detail.psType = PositionType.PositionClose;
+                                placeOrder.detail.psType = PositionType.Cover;
                             }
                             placeOrder.detail.direct = Direct.Buy;
                             qty = (pse?.ShortAvailablePosition ?? 0) * rule.value * 0.01;
@@ -2592,7 +2592,7 @@ namespace DalnoTia.Modules.Trader.Common
             qty = Double.IsNaN(qty) || Double.IsInfinity(qty) || qty < 0 ? 0 : qty;
 
             //方向未定时按持仓方向确定买卖方向
-            if (placeOrder.detail.direct == Direct.Included)
+            if (placeOrder.detail.direct == Direct.UnknownDirect)
             {
                 if (placeOrder.detail.psType.IsClose())
                 {
@@ -2663,7 +2663,7 @@ namespace DalnoTia.Modules.Trader.Common
             {
                 return 1;
             }
-            if (SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Round)
+            if (SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding)
             {
                 // Midpoints round away from zero here, so 2.5 gives 3. Math.Round without a mode
                 // would give 2.
@@ -2888,7 +2888,7 @@ namespace DalnoTia.Modules.Trader.Common
                     case "Symbol":
                     case "合约":
                     case "商品":
-                        ret.Flag = ETradeCustomImportFlag.Code;
+                        ret.Flag = ETradeCustomImportFlag.Custom;
                         break;
                     case "Symbol,数量":
                     case "合约,数量":
@@ -2936,7 +2936,7 @@ namespace DalnoTia.Modules.Trader.Common
                         continue;
                     }
 
-                    if (ret.Flag == ETradeCustomImportFlag.Code)
+                    if (ret.Flag == ETradeCustomImportFlag.Custom)
                     {
                         ret.Items.Add(new TradeCustomImportDataItem(codeId, 1));
                         line = reader.ReadLine();
@@ -3061,11 +3061,11 @@ namespace DalnoTia.Modules.Trader.Common
                     {
                         // Stock sells always close and stock buys always open. For futures, the
                         // text decides open or close.
-                        dataItem.PsType = dataItem.Direct == Direct.Sell ? PositionType.PositionClose : PositionType.PositionOpen;
+                        dataItem.PsType = dataItem.Direct == Direct.Sell ? PositionType.Cover : PositionType.Open;
                     }
                     else
                     {
-                        dataItem.PsType = strings[2].Contains("平仓") ? PositionType.PositionClose : PositionType.PositionOpen;
+                        dataItem.PsType = strings[2].Contains("平仓") ? PositionType.Cover : PositionType.Open;
                     }
                     ret.Items.Add(dataItem);
                     line = reader.ReadLine();

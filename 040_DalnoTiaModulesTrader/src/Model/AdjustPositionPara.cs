@@ -536,7 +536,7 @@ namespace DalnoTia.Modules.Trader.Model
             switch (ruleType)
             {
                 //期货合约调仓  默认多空净头寸
-                case ETraderVolumeRule.CodeIdIncrement:
+                case ETraderVolumeRule.OverWeightByPercent:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdd, AdjustIntent.IntentNum, EAdjustPositionFlag.All);
                     // The cast truncates toward zero: 2.9 becomes 2, -2.9 becomes -2.
                     AddOffset = (long)ruleValue;
@@ -545,163 +545,163 @@ namespace DalnoTia.Modules.Trader.Model
                     addOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdIncrementOpenNetPos:
+                case ETraderVolumeRule.OverWeightByPercentNet:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdd, AdjustIntent.IntentNum, EAdjustPositionFlag.Net);
                     AddOffset = (long)ruleValue;
                     addOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdIncrementOpenLongPos:
+                case ETraderVolumeRule.OverWeightByPercentLong:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdd, AdjustIntent.IntentNum, EAdjustPositionFlag.Long);
                     AddOffset = (long)ruleValue;
                     addOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdIncrementOpenShortPos:
+                case ETraderVolumeRule.OverWeightByPercentShort:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdd, AdjustIntent.IntentNum, EAdjustPositionFlag.Short);
                     AddOffset = (long)ruleValue;
                     addOffsetType = true;
                     changed = true;
                     break;
 
-                case ETraderVolumeRule.CodeIdReduce:
+                case ETraderVolumeRule.UnderWeightByPercent:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.All);
                     ReduceOffset = (long)ruleValue;
                     reduceOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdReduceNetPos:
+                case ETraderVolumeRule.UnderWeightByPercentNet:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.Net);
                     ReduceOffset = (long)ruleValue;
                     reduceOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdReduceLongPos:
+                case ETraderVolumeRule.UnderWeightByPercentLong:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.Long);
                     ReduceOffset = (long)ruleValue;
                     reduceOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdReduceShortPos:
+                case ETraderVolumeRule.UnderWeightByPercentShort:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.Short);
                     ReduceOffset = (long)ruleValue;
                     reduceOffsetType = true;
                     changed = true;
                     break;
 
-                case ETraderVolumeRule.CodeIdReduceAndKeep:
+                case ETraderVolumeRule.BackhandByPercent:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.All);
                     // ruleValue 30 gives ReduceOffset 130.
                     ReduceOffset = (long)ruleValue + 100;
                     reduceOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdReduceAndKeepNetPos:
+                case ETraderVolumeRule.BackhandByPercentNet:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.Net);
                     ReduceOffset = (long)ruleValue + 100;
                     reduceOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdReduceAndKeepLongPos:
+                case ETraderVolumeRule.BackhandByPercentLong:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.Long);
                     ReduceOffset = (long)ruleValue + 100;
                     reduceOffsetType = true;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdReduceAndKeepShortPos:
+                case ETraderVolumeRule.BackhandByPercentShort:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionReduce, AdjustIntent.IntentNum, EAdjustPositionFlag.Short);
                     ReduceOffset = (long)ruleValue + 100;
                     reduceOffsetType = true;
                     changed = true;
                     break;
 
-                case ETraderVolumeRule.CodeIdCapitalEqualOpen:
-                case ETraderVolumeRule.CodeIdCapitalEqual:
-                case ETraderVolumeRule.CodeIdCapitalEqualClose:
+                case ETraderVolumeRule.AdjustByNetPosition:
+                case ETraderVolumeRule.AdjustByNetPositionLong:
+                case ETraderVolumeRule.AdjustByNetPositionShort:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.NetPosition, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdExtendPosition:
+                case ETraderVolumeRule.AdjustByPosition:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.NetPosition, EAdjustPositionFlag.All);
                     // The negated value survives the setter only because SetFlags has already
                     // switched the intent to NetPosition: 5 becomes -5.
                     AdjustIntentOffset = ruleValue * -1;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdOpenMultiple:
-                case ETraderVolumeRule.CodeIdMultipleOpen:
-                case ETraderVolumeRule.CodeIdMultipleClose:
+                case ETraderVolumeRule.AdjustByNetLever:
+                case ETraderVolumeRule.AdjustByNetLeverLong:
+                case ETraderVolumeRule.AdjustByNetLeverShort:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.Lever, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdAvoidForce:
+                case ETraderVolumeRule.AdjustByLever:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.Lever, EAdjustPositionFlag.All);
                     // Accepted for the same reason, with the intent now Lever.
                     AdjustIntentOffset = ruleValue * -1;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdRisk:
+                case ETraderVolumeRule.AdjustByRiskRatio:
                     // Under CodeIdType the risk cap stays int.MaxValue. The offset is also
                     // assigned after SetFlags has reset the cap, so it is never clamped here.
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.Risk, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdVariableCapital:
+                case ETraderVolumeRule.AdjustByDeposit:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.Capital, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdVariableValue:
+                case ETraderVolumeRule.AdjustByTotalMarket:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.MarketValue, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdVariableNetLongValue:
+                case ETraderVolumeRule.AdjustByMarketLong:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.MarketNetLong, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdVariableNetShortValue:
+                case ETraderVolumeRule.AdjustByMarketShort:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.MarketNetShort, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.CodeIdCustomAmount:
+                case ETraderVolumeRule.AdjustByCustom:
                     SetFlags(AdjustPositionType.CodeIdType, AdjustModelType.PositionAdjust, AdjustIntent.Custom, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
                 // Leaves every setting untouched and returns false, the same as an unlisted rule.
-                case ETraderVolumeRule.CodeIdCustomAmountText:
+                case ETraderVolumeRule.Adjust:
                     break;
 
                 //交易账户调仓  默认多空净头寸
-                case ETraderVolumeRule.AccountCapitalEqual:
+                case ETraderVolumeRule.AdjustAccByMargin:
                     // Switching to PerAccount also forces both offset modes to percent through
                     // ResetEnableAdjustToType.
                     SetFlags(AdjustPositionType.PerAccount, AdjustModelType.PositionAdjust, AdjustIntent.Capital, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.AccountRisk:
+                case ETraderVolumeRule.AdjustAccByRisk:
                     SetFlags(AdjustPositionType.PerAccount, AdjustModelType.PositionAdjust, AdjustIntent.Risk, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.AccountMultiple:
+                case ETraderVolumeRule.AdjustAccByLever:
                     SetFlags(AdjustPositionType.PerAccount, AdjustModelType.PositionAdjust, AdjustIntent.Lever, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.AccountVariableValue:
+                case ETraderVolumeRule.AdjustAccByTotalMarket:
                     SetFlags(AdjustPositionType.PerAccount, AdjustModelType.PositionAdjust, AdjustIntent.MarketValue, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;
                     break;
-                case ETraderVolumeRule.AccountCustometAmount:
+                case ETraderVolumeRule.AdjustAccByCustom:
                     SetFlags(AdjustPositionType.PerAccount, AdjustModelType.PositionAdjust, AdjustIntent.Custom, EAdjustPositionFlag.All);
                     AdjustIntentOffset = ruleValue;
                     changed = true;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using torsafen;
@@ -65,7 +66,7 @@ namespace DalnoTia.Modules.Trader.Services
                 .DataCenter
                 .TradeAccountData
                 .GetTradeAccountList()
-                .Where(x => mode.HasFlag(EShowTradeAccountMode.StockTradeAccount) ? x.IsStockAccount : mode.HasFlag(EShowTradeAccountMode.FuturesTradeAccount))
+                .Where(x => mode.HasFlag(EShowTradeAccountMode.Stock) ? x.IsStockAccount : mode.HasFlag(EShowTradeAccountMode.Future))
                 .ToArray();
         }
 
@@ -106,10 +107,10 @@ namespace DalnoTia.Modules.Trader.Services
                 // A combined flag value matches neither case, so the switch reads as off.
                 switch (mode)
                 {
-                    case EShowTradeAccountMode.StockTradeAccount:
+                    case EShowTradeAccountMode.Stock:
                         return sysTradeSettings.StockOrderSettings.UseAccountUserDefMultiple;
 
-                    case EShowTradeAccountMode.FuturesTradeAccount:
+                    case EShowTradeAccountMode.Future:
                         return sysTradeSettings.PlaceOrderSettings.UseAccountUserDefMultiple;
                     default:
                         return false;
@@ -143,11 +144,11 @@ namespace DalnoTia.Modules.Trader.Services
                 // A combined flag value sets neither option, but the settings are still saved.
                 switch (mode)
                 {
-                    case EShowTradeAccountMode.StockTradeAccount:
+                    case EShowTradeAccountMode.Stock:
                         sysTradeSettings.StockOrderSettings.UseAccountUserDefMultiple = tradeMulti.Enabled;
                         break;
 
-                    case EShowTradeAccountMode.FuturesTradeAccount:
+                    case EShowTradeAccountMode.Future:
                         sysTradeSettings.PlaceOrderSettings.UseAccountUserDefMultiple = tradeMulti.Enabled;
                         break;
                 }

@@ -41,7 +41,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// <summary>
         /// 当前策略规则
         /// </summary>
-        protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule() {@type = ETraderVolumeRule.ETVR_POS, value = 1};
+        protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule() {@type = ETraderVolumeRule.UserDefVolume, value = 1};
 
         /// <summary>
         /// 缓存持仓，持仓服务未更新时使用
@@ -97,7 +97,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
         public bool IsModeOrder
         {
-            get { return PlaceOrderPaneIndex == PlaceOrderPane.Pattern || PlaceOrderPaneIndex == PlaceOrderPane.TradePlanModePattern; }
+            get { return PlaceOrderPaneIndex == PlaceOrderPane.Mode || PlaceOrderPaneIndex == PlaceOrderPane.StockMode; }
         }
 
         public bool IsMulGoods
@@ -122,7 +122,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // Relies on the enum order: every pane at or after StockInputPlaceOrder counts as
                 // a stock pane and reads StockCodeIDList, and every earlier pane reads
                 // FutureCodeIDList.
-                var goodsList = PlaceOrderPaneIndex >= PlaceOrderPane.StockInputPlaceOrder ? StockCodeIDList : FutureCodeIDList;
+                var goodsList = PlaceOrderPaneIndex >= PlaceOrderPane.StockNormal ? StockCodeIDList : FutureCodeIDList;
                 // Zero codes shows "none", one code shows that code, and more shows the count. For
                 // example, 3 futures codes give "多商品(3)".
                 switch (goodsList.Count)
@@ -550,7 +550,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
         public void ShowTradeSelectModel()
         {
-            var newMode = ServiceLocator.Current.GetInstance<IModuleService>().ShowPatternItemsSelectUC(null, false, NativeRuleVisualType.NativeRuleVisualTypeBatch);
+            var newMode = ServiceLocator.Current.GetInstance<IModuleService>().ShowPatternItemsSelectUC(null, false, NativeRuleVisualType.ERuleVisual_Trade);
             // Cancelling, or picking the pattern already selected (same name and author), leaves
             // everything unchanged.
             if (newMode == null ||
@@ -562,8 +562,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // A non-empty batch account volume error blocks the switch and is shown as a warning.
             if (!string.IsNullOrEmpty(accMoreArr))
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.ENotifyMsgType_InnerMessageBox,
-                    ENotifyMsgLevel.ENotifyMsgLevel_WARNING, "启用模式" + newMode.StrategyName + "失败，" + accMoreArr);
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Warning, "启用模式" + newMode.StrategyName + "失败，" + accMoreArr);
                 return;
             }
             SelectPattern = newMode;
@@ -730,32 +730,32 @@ namespace DalnoTia.Modules.Trader.ViewModel
             string source = "交易师";
             switch (placeOrderPane)
             {
-                case PlaceOrderPane.Pattern:
-                case PlaceOrderPane.TradePlanModePattern:
+                case PlaceOrderPane.Mode:
+                case PlaceOrderPane.StockMode:
                     source = "模式运行";
                     break;
-                case PlaceOrderPane.FastInputPlaceOrder:
-                case PlaceOrderPane.StockFastInputPlaceOrder:
+                case PlaceOrderPane.Handicap:
+                case PlaceOrderPane.StockHandicap:
                     source = "盘口下单";
                     break;
-                case PlaceOrderPane.AccountTradeAutoPos:
-                case PlaceOrderPane.StockAccountTradeAutoPos:
+                case PlaceOrderPane.AccPosition:
+                case PlaceOrderPane.StockAccPosition:
                     source = "账户调仓";
                     break;
-                case PlaceOrderPane.GoodsTradeAutoPos:
-                case PlaceOrderPane.StockGoodsTradeAutoPos:
+                case PlaceOrderPane.AdjustPosition:
+                case PlaceOrderPane.StockAdjustPosition:
                     source = "合约调仓";
                     break;
-                case PlaceOrderPane.BatchInput:
-                case PlaceOrderPane.StockBatchInput:
+                case PlaceOrderPane.BatchOrder:
+                case PlaceOrderPane.BatchStockOrder:
                     source = "批量下单";
                     break;
-                case PlaceOrderPane.CreditOpening:
-                case PlaceOrderPane.CreditAccount:
-                case PlaceOrderPane.CreditClosing:
-                case PlaceOrderPane.CreditTradeReverse:
-                case PlaceOrderPane.CreditRepayableRemaining:
-                case PlaceOrderPane.CreditDelegateClosing:
+                case PlaceOrderPane.MarginBuying:
+                case PlaceOrderPane.ShortSelling:
+                case PlaceOrderPane.SellingReimbursement:
+                case PlaceOrderPane.SecurityReimbursement:
+                case PlaceOrderPane.ReturnFund:
+                case PlaceOrderPane.ReturnSec:
                     source = "融资融券";
                     break;
                 default:
@@ -770,41 +770,41 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// <returns></returns>
         protected virtual NativePrivilegeType GetNativePrivilegeType()
         {
-            NativePrivilegeType privilegeType = NativePrivilegeType.NATIVE_T_PRIVI_NONE;
+            NativePrivilegeType privilegeType = NativePrivilegeType.Unknown;
             switch (PlaceOrderPaneIndex)
             {
-                case PlaceOrderPane.InputPlaceOrder:
-                case PlaceOrderPane.StockInputPlaceOrder:
-                    privilegeType = NativePrivilegeType.NATIVE_T_PRIVI_PLACE_ORDER;
+                case PlaceOrderPane.Normal:
+                case PlaceOrderPane.StockNormal:
+                    privilegeType = NativePrivilegeType.PTA_ORDINARYORDER;
                     break;
-                case PlaceOrderPane.GoodsTradeAutoPos:
-                case PlaceOrderPane.StockGoodsTradeAutoPos:
-                    privilegeType = NativePrivilegeType.NATIVE_T_PRIVI_STANDARD_VOLUME;
+                case PlaceOrderPane.AdjustPosition:
+                case PlaceOrderPane.StockAdjustPosition:
+                    privilegeType = NativePrivilegeType.PTA_CONTRACTTRANSFER;
                     break;
-                case PlaceOrderPane.AccountTradeAutoPos:
-                case PlaceOrderPane.StockAccountTradeAutoPos:
-                    privilegeType = NativePrivilegeType.NATIVE_T_PRIVI_STRATEGY_VOLUME;
+                case PlaceOrderPane.AccPosition:
+                case PlaceOrderPane.StockAccPosition:
+                    privilegeType = NativePrivilegeType.PTA_ACCOUNTTRANSFER;
                     break;
-                case PlaceOrderPane.Pattern:
-                case PlaceOrderPane.TradePlanModePattern:
+                case PlaceOrderPane.Mode:
+                case PlaceOrderPane.StockMode:
                     // The strategy privilege is needed only for auth-conditioned patterns that are
                     // not super-authorised. Otherwise no privilege is needed.
                     privilegeType = (SelectPattern != null && SelectPattern.IsAuthCondition
                                      && !SelectPattern.IsSuperAuth())
-                        ? NativePrivilegeType.NATIVE_T_PRIVI_STRATEGY
-                        : NativePrivilegeType.NATIVE_T_PRIVI_NONE;
+                        ? NativePrivilegeType.PTA_MODELORDER
+                        : NativePrivilegeType.Unknown;
                     break;
-                case PlaceOrderPane.CreditOpening:
-                case PlaceOrderPane.CreditAccount:
-                case PlaceOrderPane.CreditClosing:
-                case PlaceOrderPane.CreditTradeReverse:
-                case PlaceOrderPane.CreditRepayableRemaining:
-                case PlaceOrderPane.CreditDelegateClosing:
-                    privilegeType = NativePrivilegeType.NATIVE_T_PRIVI_CREDIT_OPERATION;
+                case PlaceOrderPane.MarginBuying:
+                case PlaceOrderPane.ShortSelling:
+                case PlaceOrderPane.SellingReimbursement:
+                case PlaceOrderPane.SecurityReimbursement:
+                case PlaceOrderPane.ReturnFund:
+                case PlaceOrderPane.ReturnSec:
+                    privilegeType = NativePrivilegeType.PTA_MARGINTRADING;
                     break;
-                case PlaceOrderPane.FastInputPlaceOrder:
-                case PlaceOrderPane.StockFastInputPlaceOrder:
-                    privilegeType = NativePrivilegeType.NATIVE_T_PRIVI_FAST_INPUT_OPERATION;
+                case PlaceOrderPane.Handicap:
+                case PlaceOrderPane.StockHandicap:
+                    privilegeType = NativePrivilegeType.PTA_QUICKORDER;
                     break;
                 default:
                     break;
@@ -961,7 +961,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
             // The pattern snapshot is saved only from non-pattern panes. In the Pattern panes the
             // previously saved pattern setting is kept.
-            if (PlaceOrderPaneIndex != PlaceOrderPane.Pattern && PlaceOrderPaneIndex != PlaceOrderPane.TradePlanModePattern)
+            if (PlaceOrderPaneIndex != PlaceOrderPane.Mode && PlaceOrderPaneIndex != PlaceOrderPane.StockMode)
             {
                 SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPatternSetting = new BriviVik.Modules.Model.Settings.PlaceOrderPatternSetting(SelectPattern, PatternTacticSettings);
             }

@@ -71,6 +71,32 @@ namespace DalnoTia.Modules.Trader.ViewModel
             BindTradeAccounts();
         }
 
+        /// <summary>
+        /// 提供手动改变账户：removes the account, or adds a checked copy (if this pane takes it),
+        /// or replaces the listed copy keeping its check mark.
+        /// </summary>
+        public void UpdateTradeAccountData(TradeAccountEntity tradeAccountEntity, bool isRomove)
+        {
+            TradeAccountEntity newEntity = (TradeAccountEntity)tradeAccountEntity.Clone();
+            newEntity.IsChecked = true;
+            int index = TradeAccList.IndexOf(TradeAccList.FirstOrDefault(it => it.Equals(tradeAccountEntity)));
+            if (index >= 0 && isRomove)
+            {
+                TradeAccList.RemoveAt(index);
+            }
+            else if (index >= 0)
+            {
+                newEntity.IsChecked = TradeAccList[index].IsChecked;
+                TradeAccList[index] = newEntity;
+            }
+            else if (!isRomove && CanAddTradeAccount(newEntity))
+            {
+                SetTradeAccPermission(newEntity);
+                TradeAccList.Add(newEntity);
+            }
+            SetSelectedTradeAccount();
+        }
+
         protected virtual void SetDefaultOrderAccount()
         {
         }

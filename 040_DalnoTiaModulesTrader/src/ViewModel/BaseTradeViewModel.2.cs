@@ -53,9 +53,9 @@ namespace DalnoTia.Modules.Trader.ViewModel
         private bool triggerPriceOffsetVisible = true;
 
         private string triggerPoEntityPrice = "0";
-        private PlaceOrderEntity poEntity = new PlaceOrderEntity() { PO = { detail = { orderPriceType = OrderPriceType._Price, orderSource = "交易师", aimType = AimType._Open } } };
-        private PlaceOrderEntity triggerPoEntity = new PlaceOrderEntity() { PO = { detail = { orderPriceType = OrderPriceType._Price, orderSource = "触发下单", offset = 0, aimType = AimType._Open } } };
-        private Direct triggerDirect = Direct._Buy;
+        private PlaceOrderEntity poEntity = new PlaceOrderEntity() { PO = { detail = { orderPriceType = OrderPriceType.OT_LIMIT, orderSource = "交易师", aimType = AimType.Speculate } } };
+        private PlaceOrderEntity triggerPoEntity = new PlaceOrderEntity() { PO = { detail = { orderPriceType = OrderPriceType.OT_LIMIT, orderSource = "触发下单", offset = 0, aimType = AimType.Speculate } } };
+        private Direct triggerDirect = Direct.Buy;
 
         /// <summary>
         /// 拆单和算法下单点击“确认下单”时是否执行了CalCmdExecute函数
@@ -68,14 +68,14 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
         protected ImplementRule TiggerOpenImplementRule = new ImplementRule
         {
-            type = ImplementRuleType._None,
+            type = ImplementRuleType.Unknown,
             value = 0,
             offset = 0
         };
 
         protected ImplementRule TiggerCoverImplementRule = new ImplementRule
         {
-            type = ImplementRuleType._None,
+            type = ImplementRuleType.Unknown,
             value = 0,
             offset = 0
         };
@@ -176,9 +176,9 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // Volume can only be worked out from position in mode ordering with a plain volume
             // rule and loaded pattern settings; any other state clears the flag so no stale long
             // or short link survives.
-            if (!IsModeOrder || SelectedPlaceOrderRuleType != ETraderVolumeRule._Volume || PatternTacticSettings == null)
+            if (!IsModeOrder || SelectedPlaceOrderRuleType != ETraderVolumeRule.UserDefVolume || PatternTacticSettings == null)
             {
-                CalWithPositionFlag = ECalWithPositionFlag._None;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
                 return;
             }
             // The changing flag is raised for the whole body so that handlers watching the flag or
@@ -189,11 +189,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // Sides are tested in a fixed order, long, then short, then both, so a pattern holding
             // both a long and a short side parameter is treated as long.
             if (PatternTacticSettings.Exists(
-                     c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode._Long)
+                     c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_Sell)
                      )
                  )
             {
-                CalWithPositionFlag = ECalWithPositionFlag._Long;
+                CalWithPositionFlag = ECalWithPositionFlag.Long;
                 // The value is seeded from position only when no initial volume list was supplied;
                 // an explicit list keeps its own value. Only the first account in the position
                 // list is read.
@@ -207,11 +207,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 }
             }
             else if (PatternTacticSettings.Exists(
-                     c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode._Short)
+                     c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_BuyToCover)
                      )
                  )
             {
-                CalWithPositionFlag = ECalWithPositionFlag._Short;
+                CalWithPositionFlag = ECalWithPositionFlag.Short;
                 if (TradeAccPostionList.Count > 0 && null == InitVolumnList)
                 {
                     SelectedPlaceOrderRuleValue =
@@ -220,11 +220,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 }
             }
             else if (PatternTacticSettings.Exists(
-                     c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode._Both)
+                     c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.Unlock)
                      )
                  )
             {
-                CalWithPositionFlag = ECalWithPositionFlag._Both;
+                CalWithPositionFlag = ECalWithPositionFlag.Min;
                 if (TradeAccPostionList.Count > 0 && null == InitVolumnList)
                 {
 
@@ -237,7 +237,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             }
             else
             {
-                CalWithPositionFlag = ECalWithPositionFlag._None;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
             }
             if (!setFlag)
             {
@@ -255,7 +255,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// </summary>
         protected override void RefreshBatchSelectRuleType()
         {
-            if (SelectPattern != null && SelectPattern.DataType == NativeRuleDataType._Pattern)
+            if (SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
             {
                 var patternTacticSettings = PatternTacticSettings;
                 // A missing or empty pattern setting leaves the rule type and value untouched.
@@ -267,7 +267,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // ref argument, and it is applied only when the returned type is valid.
                 double num = 1.0;
                 ETraderVolumeRule fBDataType = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(false, patternTacticSettings, ref num);
-                if (fBDataType == ETraderVolumeRule._Invalid)
+                if (fBDataType == ETraderVolumeRule.Unknown)
                 {
                     return;
                 }
@@ -317,7 +317,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             // On the stock pane, or under a ratio rule, the chosen ratio entry's value is used
             // directly as the rule value.
-            if (PlaceOrderPaneIndex == PlaceOrderPane._Stock ||
+            if (PlaceOrderPaneIndex == PlaceOrderPane.StockNormal ||
                 PlaceOrderRuleTypeList.IsRatio(SelectedPlaceOrderRuleType))
             {
                 SelectedPlaceOrderRuleValue = PlaceOrderRuleTypeList.Value(SelectedVolumeRatioType);
@@ -480,12 +480,12 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // original quantity, so listing every type does not disturb the converter that
                 // drives the editable value.
                 orderRuleValueConverterForInfo.Init(firstAccPos.TradeAccountId, CurrentCPEntity,
-                    ETraderVolumeRule._None, quantity);
+                    ETraderVolumeRule.Unknown, quantity);
                 //遍历得到下单参数信息
                 foreach (var type in retValues)
                 {
                     //如果是金额单不予展示
-                    if (ETraderVolumeRule._Capital == type)
+                    if (ETraderVolumeRule.FixedAmount == type)
                     {
                         continue;
                     }
@@ -510,12 +510,12 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // without the offset, and a self price hides both.
             PoPriceVisible = false;
             PriceOffsetVisible = true;
-            if (value == PlaceOrderPriceType._Last)
+            if (value == PlaceOrderPriceType.LastPrice)
             {
                 PoPriceVisible = true;
                 PriceOffsetVisible = false;
             }
-            if (value == PlaceOrderPriceType._SelfPrice)
+            if (value == PlaceOrderPriceType.AppointPrice)
             {
                 PriceOffsetVisible = false;
             }
@@ -527,13 +527,13 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // shows the shared open price field.
             TriggerPriceOffsetVisible = true;
 
-            if (value == PlaceOrderPriceType._Last)
+            if (value == PlaceOrderPriceType.LastPrice)
             {
                 PoPriceVisible = true;
                 TriggerPriceOffsetVisible = false;
             }
 
-            if (value == PlaceOrderPriceType._SelfPrice)
+            if (value == PlaceOrderPriceType.AppointPrice)
             {
                 TriggerPriceOffsetVisible = false;
             }
@@ -542,7 +542,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         protected override void SetPlaceOrderPane()
         {
             // 持仓下单
-            if (PlaceOrderPaneIndex == PlaceOrderPane._Hold)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.AccPosition)
             {
                 AdjustPositionParams.AdjustPositionType = AdjustPositionType.PerAccount;
             }
@@ -550,7 +550,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 AdjustPositionParams.AdjustPositionType = AdjustPositionType.CodeIdType;
             }
-            ((IBasePlaceOrderCommonView)placeOrderView)?.ShowAccPositionList(PlaceOrderPaneIndex != PlaceOrderPane._Hold);
+            ((IBasePlaceOrderCommonView)placeOrderView)?.ShowAccPositionList(PlaceOrderPaneIndex != PlaceOrderPane.AccPosition);
 
             // Rule editability and account permissions are reset before the accounts are selected
             // again, so a selection can't keep an account the new pane disables.
@@ -566,11 +566,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
         protected virtual void ResetEnablePlaceOrderRuleSetting()
         {
             EnablePlaceOrderRuleSetting =
-                SelectedPlaceOrderRuleType == ETraderVolumeRule._Volume
-                || SelectedPlaceOrderRuleType == ETraderVolumeRule._Leverage
-                || SelectedPlaceOrderRuleType == ETraderVolumeRule._Risk;
+                SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume
+                || SelectedPlaceOrderRuleType == ETraderVolumeRule.Lever
+                || SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedCapitalRatio;
             // On the await pane the rule setting is always read only, whatever the rule type.
-            EnablePlaceOrderRuleSetting = EnablePlaceOrderRuleSetting && PlaceOrderPaneIndex != PlaceOrderPane._Await;
+            EnablePlaceOrderRuleSetting = EnablePlaceOrderRuleSetting && PlaceOrderPaneIndex != PlaceOrderPane.RiskControl;
         }
 
         protected override void ResetOrderPanePermission()
@@ -614,11 +614,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
 
             // 对于交易账号是接收全部的联动，因为接收到的交易账号可以用作持仓账号
-            if (gangedMsg.GangedType == GangedType._Account)
+            if (gangedMsg.GangedType == GangedType.TradeAccount)
             {
                 SetTradeAccounts(gangedMsg.TradeAccounts);
             }
-            else if (gangedMsg.GangedType == GangedType._Contract && UnlockContractProperty)
+            else if (gangedMsg.GangedType == GangedType.CodeID && UnlockContractProperty)
             {
                 //过期合约不予接收
                 if (gangedMsg.ContractCodeId.IsExpiredContract())
@@ -648,7 +648,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 }
             }
             // 多商品，接收全部合约，设置第一个合约
-            else if (gangedMsg.GangedType == GangedType._Contracts && UnlockContractProperty)
+            else if (gangedMsg.GangedType == GangedType.CodeIDList && UnlockContractProperty)
             {
                 // Expired and stock contracts are filtered out. When more than one is left, the
                 // first is set and then the whole list is added after the existing contracts are

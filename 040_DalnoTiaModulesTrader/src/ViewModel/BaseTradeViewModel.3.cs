@@ -47,13 +47,13 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 this.poEntity.Offset = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.Offset; //重置下单偏移值
                 this.triggerPoEntity.Offset = this.poEntity.Offset;
             }
-            if (this.SelectedPlaceOrderPriceType == TBEntities.PlaceOrderPriceType.SpecifyPrice)
+            if (this.SelectedPlaceOrderPriceType == TBEntities.PlaceOrderPriceType.AppointPrice)
             {
                 // SetPoEntityPrice returns a modified clone, so the result must be assigned back
                 // through the property for the new price to take effect and be announced.
                 this.PoEntity = this.SetPoEntityPrice(this.poEntity, trade_price);                
             }
-            if (this.SelectedPlaceOrderPriceTypeTrigger == TBEntities.PlaceOrderPriceType.SpecifyPrice)
+            if (this.SelectedPlaceOrderPriceTypeTrigger == TBEntities.PlaceOrderPriceType.AppointPrice)
             {
                 this.TriggerPoEntity = this.SetPoEntityPrice(this.triggerPoEntity, trade_price);
             }
@@ -96,12 +96,12 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 // Normal mode applies the configured rule. Tag mode restores the rule last used.
                 // Any other mode leaves the current rule type and value unchanged.
-                case TBModel.EPlaceOrderNumberType.NormalMode:
+                case TBModel.EPlaceOrderNumberType.RuleNumber:
                     this.SelectedPlaceOrderRuleType = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType;
                     SetSelectedPlaceOrderRuleType(this.SelectedPlaceOrderRuleType);
                     this.SelectedPlaceOrderRuleValue = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleValue;
                     break;
-                case TBModel.EPlaceOrderNumberType.TagMode:                                                         
+                case TBModel.EPlaceOrderNumberType.LastNumber:                                                         
                     this.SelectedPlaceOrderRuleType = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType;
                     SetSelectedPlaceOrderRuleType(this.SelectedPlaceOrderRuleType);
                     this.SelectedPlaceOrderRuleValue = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleValue;
@@ -114,7 +114,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             this.EnableTradeRule = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastEnableTradeRule;      
             // Saved trade patterns are restored only outside the HandSell and ModelCondition
             // panes.
-            if (PlaceOrderPaneIndex != TBModel.PlaceOrderPane.HandSell && PlaceOrderPaneIndex!=TBModel.PlaceOrderPane.ModelCondition)
+            if (PlaceOrderPaneIndex != TBModel.PlaceOrderPane.Handicap && PlaceOrderPaneIndex!=TBModel.PlaceOrderPane.RiskControl)
             {             
                 // The null-conditional operator makes a missing LastPatternSetting count the same
                 // as one with an empty name, so nothing is restored.
@@ -163,10 +163,10 @@ namespace DalnoTia.Modules.Trader.ViewModel
       
             #region 4. 下单方式
             //#下单方式
-            SelectedPlaceOrderPriceTypeTrigger = TBEntities.PlaceOrderPriceType.SpecifyPrice;
+            SelectedPlaceOrderPriceTypeTrigger = TBEntities.PlaceOrderPriceType.AppointPrice;
             // Triggered orders always start at specify price and opening orders at limit price,
             // whatever was saved.
-            OpenPlaceOrderPriceType = TBEntities.PlaceOrderPriceType.LimitOrder;
+            OpenPlaceOrderPriceType = TBEntities.PlaceOrderPriceType.OpponentPrice;
             #endregion
             // Volume is recalculated after the rule type, the rule value and IsMinOne are all set.
             RefreshVolume();
@@ -296,7 +296,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     var codeIDs = GetCodeIDs();
                     // The last argument is true only for a fixed-volume rule in cover mode.
-                    DalnoTia.Modules.Trader.Services.PlaceOrderAccountHelper.ReadOrderPositionList(ref this.tradeAccPostionList,this.tradeAccList, codeIDs,this.positionSizeList,this.SelectedPlaceOrderRuleType==TBEntities.ETraderVolumeRule.FixVlume && this.IsCoverMode);
+                    DalnoTia.Modules.Trader.Services.PlaceOrderAccountHelper.ReadOrderPositionList(ref this.tradeAccPostionList,this.tradeAccList, codeIDs,this.positionSizeList,this.SelectedPlaceOrderRuleType==TBEntities.ETraderVolumeRule.UserDefVolume && this.IsCoverMode);
                 }
                 //下单规则为: 按交易品种调整, 指定数量类型为: 按帐户(平头寸)
                 else if (TBModel.PlaceOrderRuleTypeList.IsAdjustAcc(this.SelectedPlaceOrderRuleType))
@@ -306,7 +306,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 else
                 {
                     var codeIDs = GetCodeIDs();
-                    DalnoTia.Modules.Trader.Services.PlaceOrderAccountHelper.ReadOrderPositionList(ref this.tradeAccPostionList,this.tradeAccList, codeIDs,this.positionSizeList,this.SelectedPlaceOrderRuleType == TBEntities.ETraderVolumeRule.FixVlume && this.IsCoverMode);
+                    DalnoTia.Modules.Trader.Services.PlaceOrderAccountHelper.ReadOrderPositionList(ref this.tradeAccPostionList,this.tradeAccList, codeIDs,this.positionSizeList,this.SelectedPlaceOrderRuleType == TBEntities.ETraderVolumeRule.UserDefVolume && this.IsCoverMode);
                 }
             }
             
@@ -355,15 +355,15 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     tradeAccPostionEntity.Quantity = initVolumn.Volume;
                 }
-                else if (this.CalWithPositionFlag == ECalWithPositionFlag.UsePositionLong) //叫买才计算可平多头持仓
+                else if (this.CalWithPositionFlag == ECalWithPositionFlag.Long) //叫买才计算可平多头持仓
                 {
                     tradeAccPostionEntity.Quantity = tradeAccPostionEntity.LongAvailablePosition;
                 }
-                else if (this.CalWithPositionFlag == ECalWithPositionFlag.UsePositionShort) //叫卖才计算可平空头持仓
+                else if (this.CalWithPositionFlag == ECalWithPositionFlag.Short) //叫卖才计算可平空头持仓
                 {
                     tradeAccPostionEntity.Quantity = tradeAccPostionEntity.ShortAvailablePosition;
                 }
-                else if (this.CalWithPositionFlag == ECalWithPositionFlag.UsePositionMin) //叫买平空叫卖平多 
+                else if (this.CalWithPositionFlag == ECalWithPositionFlag.Min) //叫买平空叫卖平多 
                 {
                     // Takes the smaller of the two available positions, for example long 5 and
                     // short 3 gives 3.
@@ -496,11 +496,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 List<string> ls_error = new List<string>();
                 foreach (NativeTradeAccountID trade_acc in this.SelectedTradeAccounts)
                 {
-                    if (!DalnoTia.Modules.Trader.Common.TradeHelper.GetTradeAccPermissionStatus(trade_acc, NativePrivilegeType.PRIV_ALGOTRADE)) ls_error.Add(trade_acc.tradeId);
+                    if (!DalnoTia.Modules.Trader.Common.TradeHelper.GetTradeAccPermissionStatus(trade_acc, NativePrivilegeType.PTA_ALGOTRADE)) ls_error.Add(trade_acc.tradeId);
                 }
                 if (ls_error.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Trade, ENotifyMsgLevel.Error, $"启用算法交易失败, 以下帐户没有权限: { string.Join(";", ls_error)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"启用算法交易失败, 以下帐户没有权限: { string.Join(";", ls_error)}");
                     return true;
                 }
             }
@@ -521,11 +521,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 List<string> ls_error = new List<string>();
                 foreach (NativeTradeAccountID trade_acc in this.SelectedTradeAccounts)
                 {
-                    if (!DalnoTia.Modules.Trader.Common.TradeHelper.GetTradeAccPermissionStatus(trade_acc, NativePrivilegeType.PRIV_HIGHFREQ)) ls_error.Add(trade_acc.tradeId);
+                    if (!DalnoTia.Modules.Trader.Common.TradeHelper.GetTradeAccPermissionStatus(trade_acc, NativePrivilegeType.PSA_FLASHTRADE)) ls_error.Add(trade_acc.tradeId);
                 }
                 if (ls_error.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Trade, ENotifyMsgLevel.Error, $"启用算法代理失败, 以下帐户没有权限: { string.Join(";", ls_error)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"启用算法代理失败, 以下帐户没有权限: { string.Join(";", ls_error)}");
                     return true;
                 }
             }
@@ -552,20 +552,20 @@ namespace DalnoTia.Modules.Trader.ViewModel
             if (this.SelectPattern != null && this.SelectPattern.EnableTrade)
             {
                 //5. 按品种(浮动手数)
-                if (this.IsMinOne == false && this.currentPlaceOrderRule.type == TBEntities.ETraderVolumeRule.FixVlume &&
+                if (this.IsMinOne == false && this.currentPlaceOrderRule.type == TBEntities.ETraderVolumeRule.UserDefVolume &&
                     this.currentPlaceOrderRule.value <= 0 && this.SelectPattern != null &&
-                    this.SelectPattern.DataType == NativeRuleDataType.RT_DYNAMIC)
+                    this.SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     isValidated = false;
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Trade, ENotifyMsgLevel.Error, $"{ "下单数量不能为0手" }");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"{ "下单数量不能为0手" }");
                 }
 
-                if (this.IsMinOne == false && this.SelectedPlaceOrderRuleType == TBEntities.ETraderVolumeRule.FixVlume &&
-                    this.SelectPattern != null && this.SelectPattern.DataType == NativeRuleDataType.RT_DYNAMIC &&
+                if (this.IsMinOne == false && this.SelectedPlaceOrderRuleType == TBEntities.ETraderVolumeRule.UserDefVolume &&
+                    this.SelectPattern != null && this.SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE &&
                     this.SelectedPlaceOrderRuleValue <= 0)
                 {
                     isValidated = false;
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Trade, ENotifyMsgLevel.Error, $"{ "下单数量不能为0手" }");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"{ "下单数量不能为0手" }");
                 }
             }
 
@@ -580,7 +580,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 if (!ZenleTec.Modules.Trade.Services.CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(this.m_AlgoSetting.Template))
                 {
                     isValidated = false;
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.Trade, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
                 }
             }
 
@@ -589,7 +589,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 if(this.HighFreqParamSetting?.CurrentItem == null)
                 {
                     isValidated = false;
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.Trade, ENotifyMsgLevel.Info, "请设置算法代理配置");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, "请设置算法代理配置");
                 }
             }
 
@@ -602,12 +602,12 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // single positive order is enough to pass.
             if (poList == null || poList.Count < 1)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Trade, ENotifyMsgLevel.Error, $"下单失败: {"没有下单数据"}");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"下单失败: {"没有下单数据"}");
                 return false;
             }
             if (poList.Where(item => item.quantity > 0).Count() == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Trade, ENotifyMsgLevel.Error, $"下单失败: {"下单数量为0"}");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"下单失败: {"下单数量为0"}");
 
                 return false;
             }
@@ -630,19 +630,19 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 result.offset = 0;
                 switch (this.SelectedPlaceOrderPriceType)
                 {
-                    case TBEntities.PlaceOrderPriceType.LimitOrder://对手
-                        result.type = TBPacket.ImplementRuleType.Against;
+                    case TBEntities.PlaceOrderPriceType.OpponentPrice://对手
+                        result.type = TBPacket.ImplementRuleType.OpponentPrice;
                         result.offset = this.NormOffset;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ActiveOrder://挂单
-                        result.type = TBPacket.ImplementRuleType.Hook;
+                    case TBEntities.PlaceOrderPriceType.RestingPrice://挂单
+                        result.type = TBPacket.ImplementRuleType.RestingOrderPrice;
                         result.offset = this.NormOffset;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ConditionOrder://敢死
-                        result.type = TBPacket.ImplementRuleType.TopExit;
+                    case TBEntities.PlaceOrderPriceType.UpperLimitPrice://敢死
+                        result.type = TBPacket.ImplementRuleType.UpperLimitPrice;
                         result.offset = this.NormOffset;
                         break;
-                    case TBEntities.PlaceOrderPriceType.SpecifyPrice://指价
+                    case TBEntities.PlaceOrderPriceType.AppointPrice://指价
                         result.type = TBPacket.ImplementRuleType.AppointPrice;
                         // The price is moved by the configured number of ticks. For example, price
                         // 100, offset 2 and tick 0.2 give 100.4. The offset field is then 0
@@ -650,11 +650,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         result.value = this.PoEntityPrice + (TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.AppointPriceOffset * this.CurrentCPEntity.PriceTick);
                         result.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.MarketOrder://市价
+                    case TBEntities.PlaceOrderPriceType.MarketPrice://市价
                         result.type = TBPacket.ImplementRuleType.MarketPrice;
                         result.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.LastOrder://最新
+                    case TBEntities.PlaceOrderPriceType.LastPrice://最新
                         result.type = TBPacket.ImplementRuleType.LastPrice;
                         result.offset = 0;
                         break;
@@ -669,23 +669,23 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 result.value = 0;
                 switch (this.SelectedPlaceOrderPriceType)
                 {
-                    case TBEntities.PlaceOrderPriceType.SpecifyPrice://指价
+                    case TBEntities.PlaceOrderPriceType.AppointPrice://指价
                         result.type = TBPacket.ImplementRuleType.AppointPrice;
                         result.value = this.PoEntityPrice;
                         result.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.IndicationPrice://定价
-                        result.type = TBPacket.ImplementRuleType.IndicationPrice;
+                    case TBEntities.PlaceOrderPriceType.LastPrice://定价
+                        result.type = TBPacket.ImplementRuleType.LastPrice;
                         result.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.LimitOrder://对手
-                        result.type = TBPacket.ImplementRuleType.Against;
+                    case TBEntities.PlaceOrderPriceType.OpponentPrice://对手
+                        result.type = TBPacket.ImplementRuleType.OpponentPrice;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ActiveOrder://挂单
-                        result.type = TBPacket.ImplementRuleType.Hook;
+                    case TBEntities.PlaceOrderPriceType.RestingPrice://挂单
+                        result.type = TBPacket.ImplementRuleType.RestingOrderPrice;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ConditionOrder://敢死
-                        result.type = TBPacket.ImplementRuleType.TopExit;
+                    case TBEntities.PlaceOrderPriceType.UpperLimitPrice://敢死
+                        result.type = TBPacket.ImplementRuleType.UpperLimitPrice;
                         break;
                 }
             }
@@ -705,14 +705,14 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // In common mode the trigger type comes from settings: indication price with no
                 // offset, or otherwise opposite price with the configured open trigger offset.
                 if (TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType ==
-                    TBEntities.PlaceOrderPriceType.IndicationPrice)
+                    TBEntities.PlaceOrderPriceType.LastPrice)
                 {
-                    TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.IndicationPrice;
+                    TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.LastPrice;
                     TiggerOpenImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.Against;
+                    TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.OpponentPrice;
                     TiggerOpenImplementRule.offset = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerOffset;
                 }
             }
@@ -721,7 +721,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 TiggerOpenImplementRule.offset = this.TriggerPoEntity.Offset;
                 switch (this.OpenPlaceOrderPriceType)
                 {
-                    case TBEntities.PlaceOrderPriceType.SpecifyPrice://指价
+                    case TBEntities.PlaceOrderPriceType.AppointPrice://指价
                         TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.AppointPrice;
                         // An empty trigger price text gives 0. Any other text goes through
                         // double.Parse, which throws on non-numeric input.
@@ -735,23 +735,23 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         }
                         TiggerOpenImplementRule.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.IndicationPrice://定价
-                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.IndicationPrice;
+                    case TBEntities.PlaceOrderPriceType.LastPrice://定价
+                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.LastPrice;
                         TiggerOpenImplementRule.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.LimitOrder://对手
-                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.Against;
+                    case TBEntities.PlaceOrderPriceType.OpponentPrice://对手
+                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.OpponentPrice;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ActiveOrder://挂单
-                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.Hook;
+                    case TBEntities.PlaceOrderPriceType.RestingPrice://挂单
+                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.RestingOrderPrice;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ConditionOrder://敢死
-                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.TopExit;
+                    case TBEntities.PlaceOrderPriceType.UpperLimitPrice://敢死
+                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.UpperLimitPrice;
                         break;
                     // Unlisted price types fall back to opposite price with the entity's trigger
                     // offset.
                     default:
-                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.Against;
+                        TiggerOpenImplementRule.type = TBPacket.ImplementRuleType.OpponentPrice;
                         break;
                 }
             }
@@ -766,14 +766,14 @@ namespace DalnoTia.Modules.Trader.ViewModel
             TiggerCoverImplementRule.value = 0;
             if (this.IsCommonPlaceOrder)
             {
-                if (TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == TBEntities.PlaceOrderPriceType.IndicationPrice)
+                if (TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == TBEntities.PlaceOrderPriceType.LastPrice)
                 {
-                    TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.IndicationPrice;
+                    TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.LastPrice;
                     TiggerCoverImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.Against;
+                    TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.OpponentPrice;
                     // Common mode uses the cover trigger offset. The type choice reads the same
                     // setting as the opening trigger.
                     TiggerCoverImplementRule.offset = TBGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.CoverTiggerOffset;
@@ -784,7 +784,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 TiggerCoverImplementRule.offset = this.TriggerPoEntity.Offset;
                 switch (this.OpenPlaceOrderPriceType)
                 {
-                    case TBEntities.PlaceOrderPriceType.SpecifyPrice://指价
+                    case TBEntities.PlaceOrderPriceType.AppointPrice://指价
                         TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.AppointPrice;
                         // An empty trigger price text gives 0. Any other text goes through
                         // double.Parse, which throws on non-numeric input.
@@ -798,18 +798,18 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         }
                         TiggerCoverImplementRule.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.IndicationPrice://定价
-                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.IndicationPrice;
+                    case TBEntities.PlaceOrderPriceType.LastPrice://定价
+                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.LastPrice;
                         TiggerCoverImplementRule.offset = 0;
                         break;
-                    case TBEntities.PlaceOrderPriceType.LimitOrder://对手
-                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.Against;
+                    case TBEntities.PlaceOrderPriceType.OpponentPrice://对手
+                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.OpponentPrice;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ActiveOrder://挂单
-                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.Hook;
+                    case TBEntities.PlaceOrderPriceType.RestingPrice://挂单
+                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.RestingOrderPrice;
                         break;
-                    case TBEntities.PlaceOrderPriceType.ConditionOrder://敢死
-                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.TopExit;
+                    case TBEntities.PlaceOrderPriceType.UpperLimitPrice://敢死
+                        TiggerCoverImplementRule.type = TBPacket.ImplementRuleType.UpperLimitPrice;
                         break;
                 }
             }

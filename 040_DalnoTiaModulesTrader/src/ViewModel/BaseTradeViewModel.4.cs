@@ -67,8 +67,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     case PlaceOrderPriceType.LastPrice:
                         TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                         break;
-                    case PlaceOrderPriceType.PlacePrice:
-                        TiggerOpenImplementRule.type = ImplementRuleType.QueuePrice;
+                    case PlaceOrderPriceType.RestingPrice:
+                        TiggerOpenImplementRule.type = ImplementRuleType.RestingOrderPrice;
                         break;
                 }
             }
@@ -181,7 +181,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             // Only the AddPrice trigger mode allows a negative trigger offset. The other modes
             // clamp it to a minimum of 0.
-            if (SelectedTiggerLastPriceType != TiggerLastPriceType.AddPrice)
+            if (SelectedTiggerLastPriceType != TiggerLastPriceType.Add)
             {
                 TiggerOffsetMin = 0;
                 if (TriggerPoEntity.TriggerOffset < TiggerOffsetMin)
@@ -202,7 +202,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // accounts that hold the PermNational privilege.
             if (EnableTemplate)
             {
-                if (PlaceOrderPaneIndex == PlaceOrderPane.TradeTemplate)
+                if (PlaceOrderPaneIndex == PlaceOrderPane.Mode)
                 {
                     tradeAccs = SelectedTradeAccounts.ToList();
                 }
@@ -210,7 +210,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     foreach (var id in SelectedTradeAccounts)
                     {
-                        if (TradeHelper.GetTradeAccPermissionStatus(id, NativePrivilegeType.PermNational))
+                        if (TradeHelper.GetTradeAccPermissionStatus(id, NativePrivilegeType.PTA_TRADERS))
                         {
                             tradeAccs.Add(id);
                         }
@@ -295,7 +295,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         poe.ShowPlacePrice = "最新价";
                         poe.Offset = NormOffset;
                         break;
-                    case PlaceOrderPriceType.PlacePrice:
+                    case PlaceOrderPriceType.RestingPrice:
                         poe.ShowPlacePrice = "挂单价";
                         poe.Offset = NormOffset;
                         break;
@@ -303,14 +303,14 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         poe.ShowPlacePrice = "市价";
                         poe.Offset = 0;
                         break;
-                    case PlaceOrderPriceType.HighLimitPrice:
+                    case PlaceOrderPriceType.UpperLimitPrice:
                         poe.ShowPlacePrice = "涨停价";
                         poe.Offset = 0;
                         // Limit-price types overwrite the order's price with the tick's upper or
                         // lower limit, so CurrentTickEntity must not be null here.
                         poe.PO.detail.price = CurrentTickEntity.UpperLimit;
                         break;
-                    case PlaceOrderPriceType.LowLimitPrice:
+                    case PlaceOrderPriceType.LowerLimitPrice:
                         poe.ShowPlacePrice = "跌停价";
                         poe.Offset = 0;
                         poe.PO.detail.price = CurrentTickEntity.LowerLimit;
@@ -335,7 +335,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     case PlaceOrderPriceType.LastPrice:
                         poe.ShowPlacePrice = "最新价";
                         break;
-                    case PlaceOrderPriceType.PlacePrice:
+                    case PlaceOrderPriceType.RestingPrice:
                         poe.ShowPlacePrice = "挂单价";
                         break;
                     case PlaceOrderPriceType.MarketPrice:
@@ -361,30 +361,30 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             // Every type not listed explicitly, including appoint and limit prices, maps to
             // Opponent.
-            OrderPriceType result = OrderPriceType.MarketPrice;
+            OrderPriceType result = OrderPriceType.OT_FUTR_MARKET;
             if (placeOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
-                result = OrderPriceType.MarketPrice;
+                result = OrderPriceType.OT_FUTR_MARKET;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.OptimalFive)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtStkBestToCancel)
             {
-                result = OrderPriceType.OptimalFive;
+                result = OrderPriceType.OT_STK_BEST_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.OptimalFiveToPlace)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtStkBestToLimit)
             {
-                result = OrderPriceType.OptimalFiveToPlace;
+                result = OrderPriceType.OT_STK_BEST_TO_LIMIT;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.FiveFromOpponent)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel)
             {
-                result = OrderPriceType.FiveFromOpponent;
+                result = OrderPriceType.OT_FUTR_FIVELEVEL_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.FiveFromLatest)
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToLimit)
             {
-                result = OrderPriceType.FiveFromLatest;
+                result = OrderPriceType.OT_FUTR_FIVELEVEL_TO_LIMIT;
             }
             else
             {
-                result = OrderPriceType.Opponent;
+                result = OrderPriceType.OT_LIMIT;
             }
             return result;
         }
@@ -417,7 +417,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // is wrapped.
                 if (OpenPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
                 {
-                    po.detail.orderPriceType = OrderPriceType.MarketPrice;
+                    po.detail.orderPriceType = OrderPriceType.OT_FUTR_MARKET;
                 }
                 var rspPo = new PlaceOrderEntity(po);
                 // Every response entry receives the trigger entity's display-price object itself,
@@ -462,10 +462,10 @@ namespace DalnoTia.Modules.Trader.ViewModel
                             rspPo.ShowPlacePrice = "市价";
                             rspPo.Offset = 0;
                             break;
-                        case PlaceOrderPriceType.HighestPrice:
+                        case PlaceOrderPriceType.HighPrice:
                             rspPo.ShowPlacePrice = "最高价";
                             break;
-                        case PlaceOrderPriceType.LowestPrice:
+                        case PlaceOrderPriceType.LowPrice:
                             rspPo.ShowPlacePrice = "最低价";
                             break;
                         case PlaceOrderPriceType.AppointPrice:
@@ -501,7 +501,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                             rspPo.ShowTriggerPrice = "最新价";
                             // In SubPrice mode the last-price trigger offset is stored negated, so
                             // it is a downward move.
-                            rspPo.TriggerOffset = SelectedTiggerLastPriceType == TiggerLastPriceType.SubPrice
+                            rspPo.TriggerOffset = SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce
                                 ? -TriggerPoEntity.TriggerOffset
                                 : TriggerPoEntity.TriggerOffset;
                             break;
@@ -726,13 +726,13 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         // subtracted from the account totals; every other type adds them. The same
                         // sign rule appears in SetQtyPOTradeAccInfo.
                         poInfo.MarginTo = capital.Margin +
-                                              poInfo.Margin * ((poInfo.PsType == PositionType.Short ||
-                                                                poInfo.PsType == PositionType.SpecuShort)
+                                              poInfo.Margin * ((poInfo.PsType == PositionType.Cover ||
+                                                                poInfo.PsType == PositionType.CoverToday)
                                                     ? -1
                                                     : 1);
                         poInfo.MarketValueTo = capital.TotalMarketValue + poInfo.MarketValue *
-                                                                ((poInfo.PsType == PositionType.Short ||
-                                                                  poInfo.PsType == PositionType.SpecuShort)
+                                                                ((poInfo.PsType == PositionType.Cover ||
+                                                                  poInfo.PsType == PositionType.CoverToday)
                                                                     ? -1
                                                                     : 1);
                         poInfo.LeverTo = poInfo.MarketValueTo / blance;
@@ -776,8 +776,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
             // Short position types negate the order quantity, so a short order lowers the
             // projected totals instead of raising them.
-            int symbol = poInfo.PsType == PositionType.Short
-                              || poInfo.PsType == PositionType.SpecuShort
+            int symbol = poInfo.PsType == PositionType.Cover
+                              || poInfo.PsType == PositionType.CoverToday
                               ? -1 : 1;
 
             var ps = DataManager.Instance.DataCenter.PsData.GetPositionSize(po.PO.tradeAcc, po.CodeId);

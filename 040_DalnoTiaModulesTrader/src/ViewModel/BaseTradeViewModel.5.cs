@@ -30,7 +30,6 @@ using DalnoTia.Modules.Trader.Common;
 using torsafen;
 using ZenleTec.Modules.Entities.KChart;
 using BriviVik.Modules.KChart.Services;
-using static BriviVik.Modules.Model.Trade.TradeNativeDataOperations;
 using static BriviVik.Common.SysGlobals;
 
 namespace DalnoTia.Modules.Trader.ViewModel
@@ -59,7 +58,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     item.detail.orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex);
                     if (EnableTemplate)
                     {
-                        var type = (int)OrderType.AlgorithmTrades;
+                        var type = (int)NativeOrderType.ORDER_TYPE_ALOG_TIME_SLICE;
                         // Setting EnableAlgo on the shared algo setting is a side effect that
                         // persists after this call. Each order carries its own JSON copy of the
                         // template.
@@ -70,15 +69,15 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     }
                     else
                     {
-                        item.orderType = (int)OrderType.Default;
+                        item.orderType = (int)NativeOrderType.ORDER_TYPE_NONE;
                         item.algorithmTradeDatas = null;
                     }
                     if (EnableTradeRule)
                     {
                         // The flag is OR-ed, not assigned, so it must come after the
-                        // Default/AlgorithmTrades choice above. Reversing the order would wipe the
-                        // TradeRules bit.
-                        item.orderType |= (int)OrderType.TradeRules;
+                        // ORDER_TYPE_NONE/ORDER_TYPE_ALOG_TIME_SLICE choice above. Reversing the order would wipe the
+                        // ORDER_TYPE_TRADE_RULE bit.
+                        item.orderType |= (int)NativeOrderType.ORDER_TYPE_TRADE_RULE;
                     }
                 }
 
@@ -89,14 +88,14 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     string reqResult = ServiceLocator.Current.GetInstance<IModuleService>().ReqHighFreqOrder(poList, HighFreqParamSetting);
                     // A non-empty string from ReqHighFreqOrder is treated as an error text. Null
                     // or empty means success.
-                    if (!string.IsNullOrEmpty(reqResult)) ClientMessage.ShowMessage("错误", ENotifyMsgType.Tips, ENotifyMsgLevel.Red, $"下单失败: {reqResult}");
+                    if (!string.IsNullOrEmpty(reqResult)) ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"下单失败: {reqResult}");
                 }
                 else
                 {
                     var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, openImplementRule);
-                    if (result.errCode != (int)CallResultValue.Success)
+                    if (result.errCode != (int)NativeErrCode.EN_OK)
                     {
-                        ClientMessage.ShowMessage("错误", ENotifyMsgType.Tips, ENotifyMsgLevel.Red, $"下单失败: {result.errMsg}");
+                        ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"下单失败: {result.errMsg}");
                     }
                     // The list is recorded even when the request failed. The last rule is saved
                     // below whatever the result.
@@ -131,7 +130,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     poList[i].detail.orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex);
                     if (EnableTemplate)
                     {
-                        var type = (int)OrderType.AlgorithmTrades;
+                        var type = (int)NativeOrderType.ORDER_TYPE_ALOG_TIME_SLICE;
                         m_AlgoSetting.EnableAlgo = true;
                         var value = ObjectToJsonStringHelper.ObjectToString(m_AlgoSetting.Template.ConvertToApi());
                         poList[i].orderType = type;
@@ -139,19 +138,19 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     }
                     else
                     {
-                        poList[i].orderType = (int)OrderType.Default;
+                        poList[i].orderType = (int)NativeOrderType.ORDER_TYPE_NONE;
                         poList[i].algorithmTradeDatas = null;
                     }
 
                     if (EnableTradeRule)
                     {
-                        poList[i].orderType |= (int)OrderType.TradeRules;
+                        poList[i].orderType |= (int)NativeOrderType.ORDER_TYPE_TRADE_RULE;
                     }
                 }
                 var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, TiggerOpenImplementRule);
-                if (result.errCode != (int)CallResultValue.Success)
+                if (result.errCode != (int)NativeErrCode.EN_OK)
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Tips, ENotifyMsgLevel.Red, $"调仓失败: {result.errMsg}");
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"调仓失败: {result.errMsg}");
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
             });
@@ -179,7 +178,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// </summary>
         public void OnPoEntityPriceChanged()
         {
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.Manual;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             SetShowPriceText();
             IsRefresh = true;
         }
@@ -225,7 +224,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         public void SetCoverRuleRadio(ETraderVolumeRule rule = ETraderVolumeRule.Coverage_SameSide_NetPosition)
         {
             SelectedPlaceOrderRuleType = rule;
-            SelectedVolumeRatioType = EStockRatioType.None;
+            SelectedVolumeRatioType = EStockRatioType.NumRatioTypeAll;
             CheckSetSelectedPlaceOrderRuleValue(rule);
             switch (rule)
             {
@@ -294,7 +293,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             var direct = Direct.Buy.ToString();
             switch (PlaceOrderPaneIndex)
             {
-                case PlaceOrderPane.PriceOrder:
+                case PlaceOrderPane.Normal:
                     direct = (PoEntity.Direct).ToString();
                     // A close order passes an empty direction to CalcPlaceOrder.
                     CalcPlaceOrder(PoEntity.PsType.IsClose() ? string.Empty : direct);
@@ -302,7 +301,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 case PlaceOrderPane.AdjustPosition:
                     CalcAdjustPositionPlaceOrder();
                     break;
-                case PlaceOrderPane.ModePlaceOrder:
+                case PlaceOrderPane.Mode:
                     CalcModePlaceOrder();
                     break;
                 case PlaceOrderPane.RiskControl:
@@ -363,7 +362,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 var vol = (int)SelectedPlaceOrderRuleValue;
                 if (wholeNumber != vol) //不能整除
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Red, $"{string.Format("下单数量必须是{0}的整数倍!", BaseShares)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"{string.Format("下单数量必须是{0}的整数倍!", BaseShares)}");
                     return;
                 }
             }
@@ -419,7 +418,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     setPlaceOrderPriceType(item, SelectedPlaceOrderPriceType);
                 }
-                placeOrderView.ShowConfirmPlaceOrder(this);
+                placeOrderView.ShowConfirmPlaceOrder(this, PlaceOrderPaneIndex);
             }
         }
 
@@ -434,7 +433,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             var tacticSettings = PatternTacticSettings;
             if (tacticSettings == null || tacticSettings.Count < 1)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"模式已失效，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -444,22 +443,22 @@ namespace DalnoTia.Modules.Trader.ViewModel
             tacticSettings = CKChartCopyHelper.Instance.GetNewTacticSettings(tacticSettings, ukeys, true);
             if (ukeys.Count > 0)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"含有无效或未编译公式[{string.Join(", ", new string[] { ukeys.ToString() })}]，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"含有无效或未编译公式[{string.Join(", ", new string[] { ukeys.ToString() })}]，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
             // Cumulative data sources cannot carry volume or price parameters.
-            if (SelectPattern.DataType == NativeRuleDataType.Cumulative)
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
-                if (tacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.ByValue))))
+                if (tacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.MarketValue))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"模式数据源为叠加方式，不能含有手数类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"模式数据源为叠加方式，不能含有手数类的参数！");
                     return;
                 }
 
                 if (tacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultPriceParam(d.DataType, d.Name))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"模式数据源为叠加方式，不能含有价格类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"模式数据源为叠加方式，不能含有价格类的参数！");
                     return;
                 }
             }
@@ -468,7 +467,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 if (poList.Any(c => c.detail.psType.IsClose()))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"仅进场模式不能含有平仓单！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"仅进场模式不能含有平仓单！");
                     return;
                 }
             }
@@ -477,7 +476,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 if (poList.Any(c => c.detail.psType.IsOpen()))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"仅出场模式不能含有开仓单！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"仅出场模式不能含有开仓单！");
                     return;
                 }
             }
@@ -493,7 +492,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 var isFirstSell = poSetting.detail.direct.IsSell();
                 if (poList.Count > 1 && poList.Any(c => c.detail.direct.IsSell() != isFirstSell))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"下单列表含有多方向下单信息，无法使用含有单交易方向参数的模式下单");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"下单列表含有多方向下单信息，无法使用含有单交易方向参数的模式下单");
                     return;
                 }
                 var v1 = CPatternItem.GetDirectPsTypeDesc(poSetting.detail.direct, poSetting.detail.psType);
@@ -510,7 +509,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, $"交易方向参数枚举项中不支持[" + v1 + "]");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"交易方向参数枚举项中不支持[" + v1 + "]");
                         return;
                     }
                 }
@@ -533,7 +532,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     var err = TradeHelper.GetCodeOffsetPrice(item.detail.codeId.id, SelectedPlaceOrderPriceType, item.detail.offset, item.detail.direct.IsSell(), ref price);
                     if (!string.IsNullOrEmpty(err))
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Yellow, err);
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, err);
                         return;
                     }
 
@@ -574,7 +573,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
                 if (!string.IsNullOrEmpty(res))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Red, res);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, res);
                 }
 
                 if (createCount > 0)
@@ -592,7 +591,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             }
             //batch codes
             //CumStar模式
-            if (SelectPattern.DataType == NativeRuleDataType.Cumulative)
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
                 res = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams()
                 {
@@ -609,7 +608,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
                 if (!string.IsNullOrEmpty(res))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Red, res);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, res);
                 }
                 else
                 {
@@ -648,7 +647,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
             if (!string.IsNullOrEmpty(res))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Red, res);
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, res);
                 return;
             }
 
@@ -691,7 +690,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
             if (pos.Count == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Tips | ENotifyMsgType.Log, ENotifyMsgLevel.Red, $"请勾选需要发送的条目");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"请勾选需要发送的条目");
                 return;
             }
             var openImplementRule = GetOpenImplementRule();

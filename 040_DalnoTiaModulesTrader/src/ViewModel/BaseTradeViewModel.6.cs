@@ -27,13 +27,13 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // listed here uses the quick order offset.
             switch (SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.LastDown:
+                case PlaceOrderPriceType.LastPrice:
                     NormOffset = BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPriceOffset;
                     break;
-                case PlaceOrderPriceType.Passivity:
+                case PlaceOrderPriceType.RestingPrice:
                     NormOffset = BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.RestingPriceOffset;
                     break;
-                case PlaceOrderPriceType.Active:
+                case PlaceOrderPriceType.OpponentPrice:
                     NormOffset = BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.OpponentPriceOffset;
                     break;
                 default:
@@ -55,27 +55,27 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // Offset in price units, e.g. 2 ticks with a PriceTick of 0.2 gives 0.4, so an active
             // buy shows Ask0 + 0.4.
             double offsetPrice = NormOffset * CurrentTickEntity.GetContractProperty().PriceTick;
-            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.LimitPrice)
+            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
             {
                 // A limit price is typed by the user, so both sides show it without any offset.
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = PoEntityPrice.ToString();
             }
-            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Active ||
-                    SelectedPlaceOrderPriceType == PlaceOrderPriceType.LimitAdv)
+            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice ||
+                    SelectedPlaceOrderPriceType == PlaceOrderPriceType.OtStkOpponetBest)
             {
                 // Active prices cross the spread: buy from the ask and sell to the bid, each moved
                 // further by the offset.
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = (CurrentTickEntity.Ask0 + offsetPrice).ToString();
                 PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = (CurrentTickEntity.Bid0 - offsetPrice).ToString();
             }
-            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Passivity)
+            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.RestingPrice)
             {
                 // Passive prices rest on the own side of the book: buy at the bid and sell at the
                 // ask, the offset moving each toward the other side.
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = (CurrentTickEntity.Bid0 + offsetPrice).ToString();
                 PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = (CurrentTickEntity.Ask0 - offsetPrice).ToString();
             }
-            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.LastDown)
+            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.LastPrice)
             {
                 PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = (CurrentTickEntity.Last + offsetPrice).ToString();
                 PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = (CurrentTickEntity.Last - offsetPrice).ToString();
@@ -98,7 +98,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // Uses CurrentCPEntity for the tick size, unlike SetShowPriceText, which reads it from
             // the tick entity.
             double offsetPrice = TriggerPoEntity.TriggerOffset * CurrentCPEntity.PriceTick;
-            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.LimitPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.AppointPrice)
             {
                 TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = TriggerPoEntityPrice;
             }
@@ -107,11 +107,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // Non-limit triggers are always based on the last price; an explicit add or minus
                 // choice wins, otherwise buys go up and sells go down by the offset.
                 double triggerPrice = CurrentTickEntity.Last;
-                if (SelectedTiggerLastPriceType == TiggerLastPriceType.MinusOff)
+                if (SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce)
                 {
                     triggerPrice -= offsetPrice;
                 }
-                else if (SelectedTiggerLastPriceType == TiggerLastPriceType.AddOff)
+                else if (SelectedTiggerLastPriceType == TiggerLastPriceType.Add)
                 {
                     triggerPrice += offsetPrice;
                 }
@@ -142,8 +142,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // Both selections are forced back to LimitPrice before the prices are filled, so the
             // chosen button fills a price once and market updates no longer move it
             // (UpdatePlaceOrderWhenMarketDataChanged skips LimitPrice).
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.LimitPrice;
-            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.LimitPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
+            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.AppointPrice;
             SetPlaceOrderPrice(poPriceType, triggerPoPriceType);
         }
 
@@ -157,9 +157,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
         protected void AddOffsetTypeCmdExecute()
         {
-            // When everything is being cancelled, both offset types are held on and the toggle is
-            // skipped.
-            if (AdjustPositionParams.AdjustPositionType == AdjustPositionType.CancellAll)
+            // A per-account adjustment keeps both offset types on, so the toggle is skipped.
+            if (AdjustPositionParams.AdjustPositionType == Model.AdjustPositionType.PerAccount)
             {
                 AdjustPositionParams.AddOffsetType = true;
                 AdjustPositionParams.ReduceOffsetType = true;
@@ -184,7 +183,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
         protected void ReduceOffsetTypeCmdExecute()
         {
-            if (AdjustPositionParams.AdjustPositionType == AdjustPositionType.CancellAll)
+            if (AdjustPositionParams.AdjustPositionType == Model.AdjustPositionType.PerAccount)
             {
                 AdjustPositionParams.AddOffsetType = true;
                 AdjustPositionParams.ReduceOffsetType = true;
@@ -294,7 +293,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // stays open.
             if (placeOrders.Count == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.Template_AlgoTradeTemplate,
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                     ENotifyMsgLevel.Error, "请勾选需要发送的条目");
                 return;
             }
@@ -307,7 +306,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             if (SelectPattern == null)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                     ENotifyMsgLevel.Warning, "请选择模式！");
                 return;
             }
@@ -318,7 +317,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             List<ZenleTec.Modules.Entities.Tactic.CTacticSetting> lsTactic = this.PatternTacticSettings;
             if (lsTactic == null || lsTactic.Count < 1)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                     ENotifyMsgLevel.Warning, "模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
@@ -328,7 +327,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             lsTactic = BriviVik.Modules.KChart.Services.CKChartCopyHelper.Instance.GetNewTacticSettings(lsTactic, invalidMasterKeys, true);
             if (invalidMasterKeys.Count > 0)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                     ENotifyMsgLevel.Warning, String.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", invalidMasterKeys.ToString()));
                 return;
             }
@@ -341,14 +340,14 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     // code.
                     if (TradeAccPostionList.FindIndex(it => it.IsChecked && !String.IsNullOrWhiteSpace(it.Code)) < 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                             ENotifyMsgLevel.Warning, "请选择商品！");
                         return;
                     }
                 }
                 else if (GoodsItems.Count == 0)
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                         ENotifyMsgLevel.Warning, "请选择商品！");
                     return;
                 }
@@ -384,7 +383,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 // empty code stops the run.
                 if (codeIDs.Count() == 0 || codeIDs.Any(it => String.IsNullOrWhiteSpace(it.code)))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                         ENotifyMsgLevel.Warning, "请选择商品！");
                     return;
                 }
@@ -443,7 +442,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
             if (!String.IsNullOrEmpty(msg))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                     ENotifyMsgLevel.Error, msg);
             }
             // Config is saved in the background once any unit was made, even if a message reports
@@ -468,7 +467,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 // The form is closed only when this view is hosted outside the base order pane;
                 // the monitor is still shown from finally when IsShowSuccessGoto is set.
-                if (this.control == null || !this.control.IsHandleCreated || this.control.IsDisposed || this.PlaceOrderPaneIndex == PlaceOrderPane.BasePlaceOrderPane)
+                if (this.control == null || !this.control.IsHandleCreated || this.control.IsDisposed || this.PlaceOrderPaneIndex == PlaceOrderPane.Normal)
                 {
                     return;
                 }
@@ -492,23 +491,23 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             if (codeIDs.Count() == 0 || codeIDs.Any(it => String.IsNullOrWhiteSpace(it.code)))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                     ENotifyMsgLevel.Warning, "请选择商品！");
                 return;
             }
             // In overlay mode all instruments share one unit, so tactics may not have default
             // hand-count or price parameters tied to a single instrument.
-            if (haveTradeAccount && SelectPattern.DataType == torsafen.NativeRuleDataType.Overlay)
+            if (haveTradeAccount && SelectPattern.DataType == torsafen.NativeRuleDataType.ERuleDT_BATCH)
             {
-                if (lsTactic.Exists(c => c.Parameters.Exists(d => ZenleTec.Modules.Entities.StrategyCreator.CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, BriviVik.Modules.Entities.ETraderVolumeRule.Hands))))
+                if (lsTactic.Exists(c => c.Parameters.Exists(d => ZenleTec.Modules.Entities.StrategyCreator.CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, BriviVik.Modules.Entities.ETraderVolumeRule.UserDefVolume))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                         ENotifyMsgLevel.Warning, "模式数据源为叠加方式，不能含有手数类的参数！");
                     return;
                 }
                 if (lsTactic.Exists(c => c.Parameters.Exists(d => ZenleTec.Modules.Entities.StrategyCreator.CPatternItem.IsDefaultPriceParam(d.DataType, d.Name))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                         ENotifyMsgLevel.Warning, "模式数据源为叠加方式，不能含有价格类的参数！");
                     return;
                 }
@@ -562,7 +561,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             this.SelectPatternItem.PatternSet.DataRangeSetting.SampleSettingToDataRange(true);
             string msg = String.Empty;
             //叠加方式
-            if (SelectPattern.DataType == torsafen.NativeRuleDataType.Overlay)
+            if (SelectPattern.DataType == torsafen.NativeRuleDataType.ERuleDT_BATCH)
             {
                 msg = ServiceLocator.Current.GetInstance<ZenleTec.Modules.Interfaces.TradeUnit.IPatternTradeService>().
                     CreatePatternUnitWithBatchGoods(new ZenleTec.Modules.Entities.StrategyCreator.CreateUnitParams()
@@ -580,7 +579,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
                 if (!String.IsNullOrEmpty(msg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                         ENotifyMsgLevel.Error, msg);
                     return;
                 }
@@ -623,7 +622,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
                 if (!String.IsNullOrEmpty(msg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.Template_AlgoTradeTemplate,
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                         ENotifyMsgLevel.Error, msg);
                     // The first failure stops creating units for the remaining instruments, but
                     // units already made are still saved below.
@@ -689,12 +688,12 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             // Limit prices are left alone on market updates; every other type follows the new tick
             // for the normal order and for the trigger order.
-            if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.LimitPrice)
+            if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.AppointPrice)
             {
                 SetGangedPlaceOrderPrice(ref poEntity, SelectedPlaceOrderPriceType, CurrentTickEntity);
                 CalcOffsetPrice(ref poEntity, CurrentCPEntity, true);
             }
-            if (SelectedPlaceOrderPriceTypeTrigger != PlaceOrderPriceType.LimitPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger != PlaceOrderPriceType.AppointPrice)
             {
                 SetGangedPlaceOrderPrice(ref triggerPoEntity, SelectedPlaceOrderPriceTypeTrigger, CurrentTickEntity);
                 CalcTriggerOffsetPrice(ref triggerPoEntity, CurrentCPEntity, true);
@@ -716,35 +715,35 @@ namespace DalnoTia.Modules.Trader.ViewModel
             bool is10SJBuySellReversal = false;
             switch (placeOrderPriceType)
             {
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.LastDown:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.LastPrice:
                     dPrice = tickEntity.Last;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.Passivity:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.RestingPrice:
                     is10SJBuySellReversal = true;
                     poe.PlaceOrderDisplayPrice.BuyPrice = tickEntity.Bid0;
                     poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Ask0;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.Active:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.OpponentPrice:
                     is10SJBuySellReversal = true;
                     poe.PlaceOrderDisplayPrice.BuyPrice = tickEntity.Ask0;
                     poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Bid0;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.UpperLimit:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.UpperLimitPrice:
                     dPrice = tickEntity.UpperLimit;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.LowerLimit:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.LowerLimitPrice:
                     dPrice = tickEntity.LowerLimit;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.Ask1:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.AskOnePrice:
                     dPrice = tickEntity.Ask0;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.Bid1:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.BidOnePrice:
                     dPrice = tickEntity.Bid0;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.High:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.HighPrice:
                     dPrice = tickEntity.High;
                     break;
-                case BriviVik.Modules.Entities.PlaceOrderPriceType.Low:
+                case BriviVik.Modules.Entities.PlaceOrderPriceType.LowPrice:
                     dPrice = tickEntity.Low;
                     break;
                 default:

@@ -42,7 +42,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 // The change is merged into positionSizeList before the account rows are derived
                 // from it, so the rows always see the merged data.
-                TradeHelper.RefreshPositionData(positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.AddOrReplace);
+                TradeHelper.RefreshPositionData(positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
                 // In multi-contract mode every contract's positions are applied. Otherwise only
                 // positions for CurrentCodeId are applied.
                 if (IsMulGoods)
@@ -119,8 +119,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // The order list stays locked for the whole import. An exception before the last line
             // leaves it locked.
             OrderListLocking = true;
-            // The rule type is forced to ExportOrders before the table is rebuilt.
-            SelectedPlaceOrderRuleType = ETraderVolumeRule.ExportOrders;
+            // The rule type is forced to Custom before the table is rebuilt.
+            SelectedPlaceOrderRuleType = ETraderVolumeRule.Custom;
             ClearCodeAndInfos();
             SetCPEntity(data.Items.First().CodeID.GetContractPropertyEntity(), true, true);
             m_OrderImportData = data;
@@ -157,7 +157,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 orderRuleValueConverterForInfo = new OrderRuleValueConverter();
             }
             NativeTradeAccountID tradeAccountID = firstAccPos.TradeAcc;
-            this.orderRuleValueConverterForInfo.Init(tradeAccountID, this.CurrentCPEntity, ETraderVolumeRule.Direct, quantity, base.UsePlaceOrderRuleSetting);
+            this.orderRuleValueConverterForInfo.Init(tradeAccountID, this.CurrentCPEntity, ETraderVolumeRule.UserDefVolume, quantity, base.UsePlaceOrderRuleSetting);
             return;
         }
         #endregion

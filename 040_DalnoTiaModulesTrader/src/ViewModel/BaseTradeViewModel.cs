@@ -2,6 +2,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Data;
     using System.Drawing;
     using System.Linq;
@@ -610,7 +611,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 // The getter also syncs PoPriceVisible, so reading the property alone updates
                 // visibility.
-                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.SelfInputPrice;
+                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice;
                 return selectedPlaceOrderPriceType;
             }
             set
@@ -629,8 +630,8 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 SetNormlOffset();
 
                 //最优(5)五档价格类似，对手价
-                if (value == PlaceOrderPriceType.PartnerPrice
-                    || value == PlaceOrderPriceType.BestPrice ||value == PlaceOrderPriceType.FivePrice)
+                if (value == PlaceOrderPriceType.OpponentPrice
+                    || value == PlaceOrderPriceType.OtFutrOneLevelToCancel ||value == PlaceOrderPriceType.OtFutrFiveLevelToCancel)
                 {
                     PoPyVisible = true;
                     PoPriceVisible = false;
@@ -681,9 +682,9 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 var text = CommonHelper.GetPriceTypeString(this.SelectedPlaceOrderPriceType);
 
-                if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.PartnerPrice 
-                    || SelectedPlaceOrderPriceType == PlaceOrderPriceType.BestPrice
-                    ||SelectedPlaceOrderPriceType == PlaceOrderPriceType.FivePrice)
+                if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice 
+                    || SelectedPlaceOrderPriceType == PlaceOrderPriceType.OtFutrOneLevelToCancel
+                    ||SelectedPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel)
                 {
                     // The offset is signed. For example, 2 gives "+2" and -1 gives "-1". A zero
                     // offset leaves only a trailing space.
@@ -697,7 +698,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
             // Only switching to a self-input price resets the entered price. Callers can pass
             // false to keep it.
-            if (requireResetPrice && value == PlaceOrderPriceType.SelfInputPrice)
+            if (requireResetPrice && value == PlaceOrderPriceType.AppointPrice)
             {
                 ResetPoEntityPrice();
             }
@@ -721,17 +722,17 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
                 // A trigger order at close-out price goes out as FAK. Every other price type goes
                 // out as a limit price.
-                TriggerPoEntity.PO.detail.orderPriceType = selectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.CloseOutPr ? OrderPriceType.OPT_FAK : OrderPriceType.OPT_LIMITPRICE;
+                TriggerPoEntity.PO.detail.orderPriceType = selectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.CloseOutPr ? OrderPriceType.OT_STK_INSTANT_FILLED_TO_CANCEL : OrderPriceType.OT_LIMIT;
                 //自定义时展示输入框
-                TriggerPoPriceVisible = value == PlaceOrderPriceType.SelfInputPrice;
+                TriggerPoPriceVisible = value == PlaceOrderPriceType.AppointPrice;
                 //自定义时，偏移设置不可用
-                TriggerOffsetEnable = !(value == PlaceOrderPriceType.SelfInputPrice || value == PlaceOrderPriceType.CloseOutPr);
+                TriggerOffsetEnable = !(value == PlaceOrderPriceType.AppointPrice || value == PlaceOrderPriceType.CloseOutPr);
 
                 SetTriggerShowPriceText();
             }
         }
 
-        private PlaceOrderPriceType selectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.BestPrice;
+        private PlaceOrderPriceType selectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.OtFutrOneLevelToCancel;
         /// <summary>
         /// 自定义报价可见性
         /// </summary>
@@ -1052,18 +1053,18 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// </summary>
         public bool IsFok
         {
-            get { return this.InstructionType == NativeInstructionType.FOK; }
+            get { return this.InstructionType == NativeInstructionType.OIT_FOK; }
             set
             {
                 // FOK and FAK share one value. Setting either one to false resets it to AllDone,
                 // even when the other type was the active one.
                 if (value)
                 {
-                    this.InstructionType = NativeInstructionType.FOK;
+                    this.InstructionType = NativeInstructionType.OIT_FOK;
                 }
                 else
                 {
-                    this.InstructionType = NativeInstructionType.AllDone;
+                    this.InstructionType = NativeInstructionType.OIT_None;
                 }
             }
         }
@@ -1073,21 +1074,21 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// </summary>
         public bool IsFak
         {
-            get { return this.InstructionType == NativeInstructionType.FAK; }
+            get { return this.InstructionType == NativeInstructionType.OIT_FAK_Any; }
             set
             {
                 if (value)
                 {
-                    this.InstructionType = NativeInstructionType.FAK;
+                    this.InstructionType = NativeInstructionType.OIT_FAK_Any;
                 }
                 else
                 {
-                    this.InstructionType = NativeInstructionType.AllDone;
+                    this.InstructionType = NativeInstructionType.OIT_None;
                 }
             }
         }
 
-        NativeInstructionType instructionType = NativeInstructionType.AllDone;
+        NativeInstructionType instructionType = NativeInstructionType.OIT_None;
         private bool m_PoTradeAccInfoGetting = false;
 
         public BriviVik.Modules.Model.TiggerLastPriceType SelectedTiggerLastPriceType

@@ -10,7 +10,7 @@ namespace torsafen
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:799
         public torsafen.NativeError DeleteTemplate(int arg0, string arg1)
         {
-            throw new NotSupportedException();
+            return templates.Remove(Tuple.Create(arg0, arg1)) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "模板不存在");
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:241
@@ -28,13 +28,20 @@ namespace torsafen
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:793
         public System.Collections.Generic.List<string> GetTemplateNames(int arg0)
         {
-            throw new NotSupportedException();
+            var names = new List<string>();
+            foreach (var key in templates.Keys)
+            {
+                if (key.Item1 == arg0)
+                    names.Add(key.Item2);
+            }
+            return names;
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:701
-        public object GetTemplateParamsByName(int arg0, string arg1)
+        public NativeTemplateRelation GetTemplateParamsByName(int arg0, string arg1)
         {
-            throw new NotSupportedException();
+            NativeTemplateRelation relation;
+            return templates.TryGetValue(Tuple.Create(arg0, arg1), out relation) ? relation : new NativeTemplateRelation { jsonTemplate = "", products = new string[0] };
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:72
@@ -62,9 +69,12 @@ namespace torsafen
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:782
-        public void SetTemplateParams(int arg0, object arg1, torsafen.NativeTemplateRelation arg2)
+        public void SetTemplateParams(int arg0, string arg1, torsafen.NativeTemplateRelation arg2)
         {
-            throw new NotSupportedException();
+            templates[Tuple.Create(arg0, arg1)] = arg2;
         }
+
+        // The algorithm templates the client saved, by algorithm type and template name.
+        private readonly Dictionary<Tuple<int, string>, NativeTemplateRelation> templates = new Dictionary<Tuple<int, string>, NativeTemplateRelation>();
     }
 }

@@ -276,5 +276,35 @@ namespace torsafen
         {
             throw new NotSupportedException();
         }
+
+        // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.2.cs:501, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
+        public torsafen.NativeError InsertStrategy(int arg0, torsafen.NativeStrategyInfo arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.4.cs:560, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
+        public torsafen.NativeError SetShowDialogData(int arg0, torsafen.NativeShowDialogResult arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.2.cs:128
+        public void setIsMonitor(int arg0, bool arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
+        public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitCapital[] arg1)
+        {
+            throw new NotSupportedException();
+        }
+
+        // 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
+        public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitHisCapital[] arg1)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

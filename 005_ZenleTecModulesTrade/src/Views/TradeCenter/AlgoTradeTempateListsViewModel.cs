@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using LanroVik;
 using ZenleTec.Modules.Entities.Trade;
-using ZenleTec.Modules.Services;
 
 namespace ZenleTec.Modules.Trade.Views.TradeCenter
 {

@@ -28,11 +28,17 @@ namespace System.ComponentModel
     public static class BindingListExtensions
     {
         /// <summary>
-        /// Holds back list-changed events until the scope is disposed, then raises one reset.
+        /// Holds back list-changed events until the scope is disposed, then raises one reset; with
+        /// clear the list is emptied inside that scope.
         /// </summary>
-        public static IDisposable BatchUpdate<T>(this BindingList<T> list)
+        public static IDisposable BatchUpdate<T>(this BindingList<T> list, bool clear = false)
         {
-            return DisposeMaker.Make(() => list.RaiseListChangedEvents = false, () =>
+            return DisposeMaker.Make(() =>
+            {
+                list.RaiseListChangedEvents = false;
+                if (clear)
+                    list.Clear();
+            }, () =>
             {
                 list.RaiseListChangedEvents = true;
                 list.ResetBindings();

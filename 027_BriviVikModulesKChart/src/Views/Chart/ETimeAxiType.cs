@@ -11,6 +11,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         TIMEAXI_NORMAL,
         TIMEAXI_DASHED,
         TIMEAXI_SOLID,
-        TIMEAXI_DAYENDS
+        TIMEAXI_DAYENDS,
+        TIMEAXI_HIDE
     };
 }

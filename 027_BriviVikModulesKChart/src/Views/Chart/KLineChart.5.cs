@@ -767,7 +767,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             indiDiv.KLineID = kLineDiv.DivID;//指定是哪个图层的k线的指标图层
             indiDiv.RefCode = cIndicatorGraph.Indicatorinfo.Code;
             indiDiv.ScaleMode = cIndicatorGraph.Indicatorinfo.ScaleMode.ConvertToChartType();
-            indiDiv.Icon = MarkStyle.msNone;
+            indiDiv.Icon = MarkStyle.Unknown;
             dv divNaming = new dv { cIndicatorGraph = cIndicatorGraph, aat = this, layerIndicatorDic = layerIndicatorDic, kSortIndex = kSortIndex };
             indiDiv.Title = divNaming.aau();
             layerIndicatorDic[indiDiv.RefCode] = indiDiv;

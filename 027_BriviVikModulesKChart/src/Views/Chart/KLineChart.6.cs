@@ -202,7 +202,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     case MarkStyle.MarkTop:
                         text = bool.TrueString;
                         break;
-                    case MarkStyle.MarkDown:
+                    case MarkStyle.DownArrow:
                         text = bool.FalseString;
                         break;
                 }

@@ -509,14 +509,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 if (ImageConsts.BrokerInfo.IsSmart())
                 {
                     //智能交易端显示的三个状态灰红绿为了提示难以理解，改成不显示
-                    return MarkStyle.None;
+                    return MarkStyle.Unknown;
                 }
                 //计算原始状态在自动交易状态枚举之前时
-                if (autoTradeStatus.loadStatus < NativeLoadStatus.Running)
+                if (autoTradeStatus.loadStatus < NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
                     return MarkStyle.StopDot;//初始化使用灰色原点
                 }
-                else if (autoTradeStatus.loadStatus > NativeLoadStatus.Running)
+                else if (autoTradeStatus.loadStatus > NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
                     return MarkStyle.RunningDot;
                 }
@@ -557,7 +557,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // 判断是否为加载中状态
             bool IsLoadingStatus()
             {
-                return (autoTradeStatus.loadStatus == NativeLoadStatus.ExecLoadingIndicator || autoTradeStatus.loadStatus == NativeLoadStatus.ExecLoadingUDC || autoTradeStatus.loadStatus == NativeLoadStatus.ExecLoadingTactics);
+                return (autoTradeStatus.loadStatus == NativeLoadStatus.LS_FLAG_BASIC_DATA_LOADING || autoTradeStatus.loadStatus == NativeLoadStatus.LS_FLAG_GOODS_LOADING || autoTradeStatus.loadStatus == NativeLoadStatus.LS_FLAG_FORMULAR_LOADING);
             }
         }
 

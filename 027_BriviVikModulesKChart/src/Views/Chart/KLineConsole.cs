@@ -416,7 +416,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         mainView.Appearance.FocusedRow.BackColor = mainView.Appearance.SelectedRow.BackColor;
                         mainView.Appearance.FocusedCell.BackColor = mainView.Appearance.FocusedRow.BackColor;
                         mainView.Appearance.FocusedCell.ForeColor = mainView.Appearance.Row.ForeColor;
-                        this.tsMain.Renderer = new ToolStripRend();
+                        this.tsMain.Renderer = new ToolStripRender();
                         break;
                     }
                 case EBgType.White:
@@ -459,7 +459,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         mainView.Appearance.FocusedRow.BackColor = mainView.Appearance.SelectedRow.BackColor;
                         mainView.Appearance.FocusedCell.BackColor = mainView.Appearance.FocusedRow.BackColor;
                         mainView.Appearance.FocusedCell.ForeColor = mainView.Appearance.Row.ForeColor;
-                        this.tsMain.Renderer = new ToolStripRend();                      
+                        this.tsMain.Renderer = new ToolStripRender();                      
                         break;
                     }
                 default:

@@ -25,6 +25,7 @@ using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Services.Tactic;
 using CyvaNix.Common;
+using BriviVik.Modules.TradeUnit.Resources;
 
 namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
 {
@@ -751,7 +752,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
         void CreateTradeUnit_Executed(object obj)
         {
             IModuleService service = ServiceLocator.Current.GetInstance<IModuleService>();
-            var tmp = service.ShowPatternItemsSelectUC() as CPatternItem;
+            var tmp = service.ShowPatternItemsSelectUC(null, true);
             if (null != tmp)
             {
                 service.ShowModePlaceOrderWindow(obj, new List<NativeCodeID>(), null, tmp, true);
@@ -770,7 +771,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
             // Only the first selected unit is renamed.
             var firstItem = opList.First();
             var inputText = new InputText() { Description = "目标名称:", Input = firstItem.UnitName };
-            using (var dialog = ServiceLocator.Current.GetInstance<IModuleService>().CreateUserControlForm(inputText))
+            using (var dialog = ServiceLocator.Current.GetInstance<IModuleService>().CreateUserControlForm(inputText, BriviVik.Common.AppHelper.MainForm, true))
             {
                 dialog.Text = "请输入新的代理事件目标";
                 dialog.AcceptButton = inputText.btnOk;

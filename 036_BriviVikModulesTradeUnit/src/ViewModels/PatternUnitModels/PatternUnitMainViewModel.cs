@@ -562,7 +562,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
             CFuncModel stragety = null;
             if (bOrderHistory)
             {
-                stragety = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("orderReview");
+                stragety = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("orderReview", true);
                 if (stragety == null)
                 {
                     MessageBoxService.ShowMessage("公式获取失败", "提示", MessageButton.OK, MessageIcon.Information);

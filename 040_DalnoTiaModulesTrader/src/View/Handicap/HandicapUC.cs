@@ -511,7 +511,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
         /// <param name="e"></param>
         public override void OnFormKeyPress(KeyPressEventArgs e)
         {
-            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Contract | ESearchType.Tactic, InsertGoodsService_Inserted, false, false, false);
+            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Goods | ESearchType.Tactic, InsertGoodsService_Inserted, false, false, false);
         }
 
         private TickDeepLevelEntity GetCurrentTick()
@@ -715,7 +715,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             // The interval is at least one tick.
             panel.Minimum = 1;
             panel.Value = ViewModel.VolStepNum;
-            using (var form = panel.CreateUserControlForm(FindForm(), true))
+            using (var form = FormHelper.CreateUserControlForm(panel, FindForm(), true))
             {
                 form.ShowInTaskbar = false;
                 if (form.ShowDialog() == DialogResult.OK)

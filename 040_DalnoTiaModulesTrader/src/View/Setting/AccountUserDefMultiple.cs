@@ -30,7 +30,7 @@ namespace DalnoTia.Modules.Trader.View.Setting
             }
         }
 
-        public AccountUserDefMultiple() : this(EShowTradeAccountMode.All)
+        public AccountUserDefMultiple() : this(EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future)
         {
         }
 

@@ -228,7 +228,7 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             // Only a details-only ladder follows contract changes from the linked views.
             if (!IsOnlyDetails) return;
             base.ReceiveGangedMsg(gangedMsg);
-            if (gangedMsg.GangedType != GangedType.CodeId) return;
+            if (gangedMsg.GangedType != GangedType.CodeID) return;
 
             if (gangedMsg.ContractCodeId.IsExpiredContract()) return;
             (view as Control)?.BeginInvoke((Action)(() =>
@@ -925,7 +925,7 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             {
                 return;
             }
-            CancelOrder(torsafen.FutureBiz.Direct.DirectBuy);
+            CancelOrder(torsafen.FutureBiz.Direct.Buy);
         }
 
         //撤销所有买入和卖出方向委托单子
@@ -937,8 +937,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
                 return;
             }
             // Buy orders are cancelled first and then sell orders, after one single confirmation.
-            CancelOrder(torsafen.FutureBiz.Direct.DirectBuy);
-            CancelOrder(torsafen.FutureBiz.Direct.DirectSell);
+            CancelOrder(torsafen.FutureBiz.Direct.Buy);
+            CancelOrder(torsafen.FutureBiz.Direct.Sell);
         }
 
         //撤销所有的卖出方向委托单子
@@ -949,7 +949,7 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             {
                 return;
             }
-            CancelOrder(torsafen.FutureBiz.Direct.DirectSell);
+            CancelOrder(torsafen.FutureBiz.Direct.Sell);
         }
 
         /// <summary>

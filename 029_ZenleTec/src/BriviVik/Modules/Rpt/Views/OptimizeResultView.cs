@@ -18,7 +18,6 @@ using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Rpt.Views;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Rpt.Views;
-using ZenleTec.Modules.Rpt.Views.Interface;
 using CyvaNix.Common;
 using CyvaNix.Log;
 

@@ -7,17 +7,11 @@ using System.ComponentModel;
 using System.Media;
 using System.Windows.Forms;
 using BriviVik.Common.Interface;
-using TB.ComponentModel;
-using BriviVik.Base.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.Rpt.Models.Ex;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.ServicesEx;
-using BriviVik.Services.Client;
 using ZenleTec.Modules.Entities.Rpt;
 
 namespace BriviVik.Modules.Rpt.Views

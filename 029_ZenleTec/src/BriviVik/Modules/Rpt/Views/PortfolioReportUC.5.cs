@@ -17,32 +17,15 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList.Nodes;
 
-using TB.ComponentModel;
-using TBLib.SPI;
-using TBLib.SPI.Position;
-using TBLib.SPI.Performance.Data;
-using TBLib.Utils.Date;
-using BriviVik.Base.Utils;
 using BriviVik.Common.Interface;
-using BriviVik.Common.AppHelper;
-using BriviVik.Common.SPI;
-using BriviVik.Common.UI;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.ServicesEx.Helper;
-using TBNativeProxy;
 using torsafen;
-using BriviVik.Common.Controls.PieChart;
-using BriviVik.Modules.Entities.Report;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Common.Utils;
-using BriviVik.Modules.EntitiesEx.Utils;
 using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Modules.Rpt.Views.StrategyProfit;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Services.Report;
-using ZenleTec.Modules.Rpt.Views.StrategyProfit.WeightSet;
 
 namespace BriviVik.Modules.Rpt.Views
 {

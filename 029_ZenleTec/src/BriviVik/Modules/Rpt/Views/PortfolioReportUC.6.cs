@@ -12,18 +12,10 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using BriviVik.Common;
-using BriviVik.Common.DEC.Form;
 using BriviVik.Common.Interface;
-using BriviVik.Common.UTIL;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.CommonCShartLib.ListClass;
-using BriviVik.Modules.Entities.Meta;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.Interfaces.Link;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Rpt.Common;
-using BriviVik.Modules.Rpt.DC;
-using ZenleTec.Modules.Entities.Base;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Services;
 

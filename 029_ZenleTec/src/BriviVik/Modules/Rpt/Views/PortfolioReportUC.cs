@@ -5,10 +5,7 @@ using DevExpress.Mvvm;
 using DevExpress.XtraBars;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using LanroVik.Components.DataControl;
 using System.Collections.Concurrent;
-using LanroVik.Components.Controller;
-using BriviVik.Modules.ServicesEx;
 using CyvaNix;
 using CyvaNix.Log;
 using DevExpress.XtraTreeList.Data;
@@ -16,12 +13,10 @@ using DevExpress.Data;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Common.DataEntityHelpers;
 using System.Collections.Specialized;
 using ZenleTec.Modules.Entities.Rpt;
 using BriviVik.Modules.Services;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.ProfitExampleConfig;
 
 
 namespace BriviVik.Modules.Rpt.Views
@@ -320,6 +315,28 @@ namespace BriviVik.Modules.Rpt.Views
                 Sender = sender,
                 EventData = e
             });
+        }
+
+        #endregion
+
+        #region IWorkspacePart 成员
+
+        public bool WorkspaceIsChanged
+        {
+            get { return ControlModel != null && ControlModel.WorkspaceIsChanged; }
+        }
+
+        public string GetWorkspaceSetting(string workspaceName)
+        {
+            return string.Empty;
+        }
+
+        public void SaveWorkspaceSetting(string workspaceName)
+        {
+        }
+
+        public void LoadWorkspaceSetting(string settingsXml)
+        {
         }
 
         #endregion

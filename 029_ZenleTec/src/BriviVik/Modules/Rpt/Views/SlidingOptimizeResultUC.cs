@@ -23,7 +23,6 @@ using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Rpt.Contents;
 using BriviVik.Modules.Rpt.Views;
 using BriviVik.Modules.Services;
 using ZenleTec.Services.Model.GoodsProperty;

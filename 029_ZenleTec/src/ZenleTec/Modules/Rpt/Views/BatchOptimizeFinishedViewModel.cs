@@ -5,7 +5,6 @@ using DevExpress.Mvvm;
 using System.ComponentModel.Composition;
 using System.Collections.ObjectModel;
 using BriviVik.Modules.Rpt.Views;
-using BriviVik.Modules.TradeUnit.Views;
 using BriviVik.Common.Interface;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.Tactic;

@@ -14,7 +14,6 @@ using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using BriviVik.Modules.TradeUnit.Views;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

@@ -8,7 +8,6 @@ using System.Linq;
 using LanroVik;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Interfaces.Rpt;
-using ZenleTec.Modules.Model;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

@@ -10,11 +10,6 @@ using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Modules.Entities.Common.Treelist;
-using BriviVik.Modules.EntitiesEx;
-using BriviVik.Modules.Model.Market;
-using BriviVik.Services.Market;
-using BriviVik.Services.Market.LinkHis;
 using ZenleTec.Modules.Entities.Rpt;
 using CyvaNix.Common;
 

@@ -1,8 +1,6 @@
 using DevExpress.Mvvm.POCO;
 using System.Windows.Forms;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Entities.TradeUnit;
-using BriviVik.Modules.Rpt.DC;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.TradeUnit;

@@ -9,30 +9,19 @@ using torsafen;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Interface;
 using LanroVik;
-using BriviVik.Services;
-using ZenleTec.Modules.Rpt.DataModel;
-using ZenleTec.Modules.ServicesEx;
 using System.Drawing;
-using BriviVik.Modules.RptTask.ViewModel;
 using System.Windows.Forms;
 
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Entities.Rpt;
 using System.Security.Cryptography;
-using BriviVik.Base.Common;
-using BriviVik.Modules.Common.View.RptTotal;
-using ZenleTec.Modules.Common.ViewModel.RptForm;
-using ZenleTec.Modules.Common.View.RptForm;
 using ZenleTec.Services.GoodsProperty;
 using System.Windows;
-using BriviVik.Modules.Common.Calendar;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.ViewModel.Common;
-using ZenleTec.Modules.Common;
 using CyvaNix.Common;
 using ZenleTec.Modules.Entities.TradeUnit;
-using BriviVik.Modules.Model.DataModel;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

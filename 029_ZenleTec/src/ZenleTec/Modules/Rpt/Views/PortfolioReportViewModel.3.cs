@@ -10,30 +10,20 @@ using Microsoft.Practices.ServiceLocation;
 using torsafen;
 
 using LanroVik;
-using LanroVik.PerformReport;
-using LanroVik.UserCtrl;
 
 using BriviVik.Common.Interface;
-using BriviVik.Common.Entity;
 using BriviVik.Common.Services;
 
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Modules.Common;
 
-using ZenleTec.Modules.Entities.StrategyRpt;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Entities.Rpt;
 
-using ZenleTec.Modules.Rpt.StrategyDetailViewModel;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using System.Threading.Tasks;
-using BriviVik.Common.Log;
-using ZenleTec.Modules.Rpt.ViewModels.ReportManager;
 using DevExpress.XtraCharts;
-using ZenleTec.Modules.Entities.ReportData;
 using System;
-using ZenleTec.Modules.Rpt.ViewModels.Report;
 
 namespace ZenleTec.Modules.Rpt.Views {
     public partial class PortfolioReportViewModel : TBViewModel, IDocumentContent {

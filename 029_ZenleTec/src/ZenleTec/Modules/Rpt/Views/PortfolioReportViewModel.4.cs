@@ -18,7 +18,7 @@ using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix;
 using CyvaNix.Common;
-using RptConst = BriviVik.Modules.Rpt.Common.Constant;
+using RptConst = ZenleTec.Modules.Rpt.Views.RptConst;
 
 namespace ZenleTec.Modules.Rpt.Views
 {
@@ -307,10 +307,6 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         public Action<NativeKlineDataInfo> ProgressInfoAction { get; set; }
 
-        /// <summary>
-        /// 头寸优化进度回调
-        /// </summary>
-        public Action<NativePosOptimizeProgress> PosOptimizeProgressAction { get; set; }
 
         private void HandlePosOptimizeProgress(NativePosOptimizeProgress progress)
         {
@@ -561,7 +557,6 @@ namespace ZenleTec.Modules.Rpt.Views
             SysGlobals.SaveSysTradeSettings();
             ClientMessage.ShowMessage("设为默认", ENotifyMsgType.NOTIFY_MSGTYPE_SAVE, ENotifyMsgLevel.NOTIFY_MSGLVEVL_INFO, "报告设置保存为默认成功");
         }
-        public bool IsExpand { get; set; }
         private void ExpandAllTradeUnit_Executed()
         {
             // The new state is the opposite of the last one applied by this command, not of each

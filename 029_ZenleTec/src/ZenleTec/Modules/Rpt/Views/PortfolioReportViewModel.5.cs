@@ -10,13 +10,10 @@ using LanroVik;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.TradeUnit;
 using System.Collections.Generic;
-using TB.ComponentModel;
 using System.Collections;
-using ZenleTec.Modules.Rpt.DC.TradeSolution;
 using BriviVik.Common;
 using CyvaNix.Common;
 using System.Linq;
-using ZenleTec.Modules.Rpt.DC;
 using DevExpress.XtraEditors;
 using ZenleTec.Services.Model.GoodsProperty;
 namespace ZenleTec.Modules.Rpt.Views

@@ -11,30 +11,20 @@ using BriviVik.Common;
 using System.Windows.Forms;
 using BriviVik.Common.Interface;
 using ZenleTec.Modules.Interfaces;
-using BriviVik.Common.StrategyProfit;
-using static torsafen.DelegateCommon;
-using BriviVik.Common.CommonControl;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Rpt;
 using LanroVik;
 using DevExpress.Mvvm.UI;
-using BriviVik.Modules.Rpt.Dialogs;
 using DevExpress.XtraDialogs.Dialogs;
-using BriviVik.Common.XtraCommon;
 using DevExpress.XtraBars.Alerter;
 using ZenleTec.Modules.Entities.TradeUnit;
-using BriviVik.Modules.EntitiesEx;
-using TBNative;
 using torsafen;
 using ZenleTec.Services.Model.NativeSpi;
-using ZenleTec.Modules.Entities.Authen;
 using CyvaNix;
-using ZenleTec.Modules.Common;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Services;
 using ZenleTec.Services.Model.Authen;
-using BriviVik.Common.TaskTip;
 
 namespace ZenleTec.Modules.Rpt.Views
 {
@@ -468,8 +458,8 @@ namespace ZenleTec.Modules.Rpt.Views
             // For a total report, the title shows the number of distinct groups in the weight map
             // rather than the number of selected units.
             viewModel.FixedTitle += totalCapital ? string.Format(" 汇总({0})_", setting.weightSetting.mapSrcWeight.Count) : (" " + units[0].NameBaseModel.ShowName + "_");
-            var myOpenedDocument = new UserControls.StrategyDetailUC { ViewModel = viewModel };
-            moduleService.ShowDockDocument(myOpenedDocument, typeof(UserControls.StrategyDetailUC).AssemblyQualifiedName, viewModel, ModuleItemConstant.StrategyDetailView);
+            var myOpenedDocument = new StrategyDetailUC { ViewModel = viewModel };
+            moduleService.ShowDockDocument(myOpenedDocument, typeof(StrategyDetailUC).AssemblyQualifiedName, viewModel, ModuleItemConstant.StrategyDetailView);
             // The document is shown first, then initialised with the selected IDs, and only then
             // started. DoCreateWork uses the backup's time range, not BeginDate and EndDate.
             viewModel.Init(m_NativeReportCombo, units.SelectMany(c => c.listID).ToList());
@@ -504,8 +494,8 @@ namespace ZenleTec.Modules.Rpt.Views
             viewModel.CalcSetting = nativeSetting;
             viewModel.IsTotalCapital = false;
             viewModel.FixedTitle += string.Format(" 汇总({0})_", nativeSetting.weightSetting.mapSrcWeight.Count);
-            var myOpenedDocument = new UserControls.StrategyDetailUC { ViewModel = viewModel };
-            moduleService.ShowDockDocument(myOpenedDocument, typeof(UserControls.StrategyDetailUC).AssemblyQualifiedName, viewModel, ModuleItemConstant.StrategyDetailView);
+            var myOpenedDocument = new StrategyDetailUC { ViewModel = viewModel };
+            moduleService.ShowDockDocument(myOpenedDocument, typeof(StrategyDetailUC).AssemblyQualifiedName, viewModel, ModuleItemConstant.StrategyDetailView);
             // Unlike Open_Executed, this initialises the report with every loaded data source ID,
             // not only a selection.
             viewModel.Init(m_NativeReportCombo, m_mapDataSrcIDAndTradeSolutionName.Keys.ToList());

@@ -25,7 +25,6 @@ using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Rpt.DC;
 using ZenleTec.Modules.Entities.Rpt;
 using DalnoTia.Modules.Interfaces.TradeUnit;
 using CyvaNix.Common;

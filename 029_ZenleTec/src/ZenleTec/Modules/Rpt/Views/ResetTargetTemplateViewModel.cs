@@ -7,7 +7,6 @@ using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using BriviVik.Common.Interface;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Rpt.DC;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

@@ -16,10 +16,7 @@ using torsafen;
 using BriviVik.Common;
 
 using Microsoft.Practices.ServiceLocation;
-using ZenleTec.Modules.Entities.Charting.RPTChart;
 using DevExpress.Utils;
-using ZenleTec.Modules.Common.Enum;
-using ZenleTec.Modules.Common.Define;
 using ZenleTec.Modules.Entities.TradeUnit;
 
 namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems

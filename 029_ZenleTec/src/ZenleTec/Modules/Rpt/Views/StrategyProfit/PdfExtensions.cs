@@ -1,5 +1,4 @@
 using DevExpress.Pdf;
-using DocInfo;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;

@@ -7,10 +7,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.CheckedListBox;
 using torsafen;
-using BriviVik.Common.Global;
-using BriviVik.Common.Model;
 using CyvaNix.Common;
-using CyvaNix.Forms;
 
 namespace ZenleTec.Modules.Rpt.Views.StrategyProfit.SubItems
 {
