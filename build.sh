@@ -8,7 +8,7 @@ dotnet build Client.sln -nologo -v:q -clp:ErrorsOnly
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 rm -f results.xml
 status=0
-xvfb-run -a mono "$runner" bin/Tests.dll -xml results.xml -parallel none || status=$?
+xvfb-run -a mono "$runner" bin/Tests.dll -xml results.xml -parallel none -noshadow || status=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse('results.xml').getroot().find('assembly')

@@ -140,6 +140,8 @@ namespace torsafen
         CategoryReserve9 = 9,
         CategoryReserve10 = 10,
         CategoryReserve11 = 11,
+        // Index contracts.
+        NC_Edb = 12,
     }
 
     /// <summary>
@@ -447,6 +449,9 @@ namespace torsafen
         ExchangeReserve44 = 44,
         ExchangeReserve45 = 45,
         ExchangeReserve46 = 46,
+        // The client's own index and valuation quote sources.
+        TB指数 = 47,
+        TB评估 = 48,
     }
 
     public enum NativeFutureCodeType

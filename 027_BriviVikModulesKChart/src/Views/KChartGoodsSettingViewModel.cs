@@ -242,7 +242,7 @@ namespace BriviVik.Modules.KChart.Views
                             prop.SetValue(model.AimSetting, obj);
                     }
                     break;
-                case EGoodsSettingChangeType.TradeSetting:
+                case EGoodsSettingChangeType.DelegateSetting:
                     prop = typeof(GoodsDelegateSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
@@ -359,7 +359,7 @@ namespace BriviVik.Modules.KChart.Views
 
         void DelegateSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(EGoodsSettingChangeType.TradeSetting, sender, e.PropertyName);
+            OnPropertyChanged(EGoodsSettingChangeType.DelegateSetting, sender, e.PropertyName);
         }
 
         void TradeSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)

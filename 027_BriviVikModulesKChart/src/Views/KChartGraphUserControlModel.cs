@@ -569,8 +569,8 @@ namespace BriviVik.Modules.KChart.Views
                             case MinuteType.M60:
                                 ret = torsafen.NativeTimeType.H1;
                                 break;
-                            case MinuteType.M60:
-                                ret = torsafen.NativeTimeType.Minute120;
+                            case MinuteType.M240:
+                                ret = torsafen.NativeTimeType.H4;
                                 break;
                         }
                     }

@@ -85,7 +85,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// <summary>
         /// 保存当前合约Id
         /// </summary>
-        protected NativeCodeID currentCodeId = new NativeCodeID(null);
+        protected NativeCodeID currentCodeId = new NativeCodeID();
 
         TradeCustomImportData m_CustomImportData = new TradeCustomImportData();
         TradeOrderImportData m_OrderImportData = new TradeOrderImportData();
@@ -475,12 +475,12 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 bool nullTradeAccount = SelectedTradeAccounts.Count == 0 ||
                                        string.IsNullOrWhiteSpace(CurrentCodeId.code);
                 StringBuilder ruleInfo = new StringBuilder();
-                var retValues = PlaceOrderRuleTypeList.GetValues();
-                // This uses a separate converter started with the _None type and the first row's
+                var retValues = Enum.GetValues(typeof(ETraderVolumeRule)).Cast<ETraderVolumeRule>();
+                // This uses a separate converter started with the Unknown type and the first row's
                 // original quantity, so listing every type does not disturb the converter that
                 // drives the editable value.
-                orderRuleValueConverterForInfo.Init(firstAccPos.TradeAccountId, CurrentCPEntity,
-                    ETraderVolumeRule.Unknown, quantity);
+                orderRuleValueConverterForInfo.Init(firstAccPos.TradeAcc, CurrentCPEntity,
+                    ETraderVolumeRule.Unknown, quantity, UsePlaceOrderRuleSetting);
                 //遍历得到下单参数信息
                 foreach (var type in retValues)
                 {
@@ -658,7 +658,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     .ToList();
                 if (list.IsNullOrEmpty()) return;
                 changeSingCode(list.First());
-                if (list.Count > 1) AddCodeIDs(list, isFirstClear: true);
+                if (list.Count > 1) AddCodeIDs(list, isInit: true);
             }
         }
 

@@ -282,7 +282,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             // Offset starts at 0 and only the common-order relative price types replace it with
             // NormOffset.
             poe.Offset = 0;
-            poe.ShowPlacePrice = priceType.GetPriceTypeString();
+            poe.ShowPlacePrice = CommonHelper.GetPriceTypeString(priceType);
             if (IsCommonPlaceOrder)
             {
                 switch (priceType)

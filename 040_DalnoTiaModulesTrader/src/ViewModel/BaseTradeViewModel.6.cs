@@ -338,7 +338,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     // With trading on, at least one checked account row must carry an instrument
                     // code.
-                    if (TradeAccPostionList.FindIndex(it => it.IsChecked && !String.IsNullOrWhiteSpace(it.Code)) < 0)
+                    if (TradeAccPostionList.FindIndex(it => it.IsChecked && !String.IsNullOrWhiteSpace(it.CodeId.code)) < 0)
                     {
                         ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
                             ENotifyMsgLevel.Warning, "请选择商品！");
@@ -415,7 +415,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         {
                             tradeAcc = acct,
                             detail = null,
-                            quantity = this.SelectedPlaceOrderRuleType == 0 ? this.SelectedPlaceOrderRuleValue : 1
+                            quantity = this.SelectedPlaceOrderRuleType == 0 ? (long)this.SelectedPlaceOrderRuleValue : 1
                         });
                     }
                 }

@@ -476,7 +476,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// </summary>
         public string CodeInfo
         {
-            get { return PlaceOrderHelper.GetCodeIDInfo(this.CurrentTickEntity); }
+            get { return BriviVik.Modules.Smart.Common.PlaceOrderHelper.GetCodeIDInfo(this.CurrentTickEntity); }
         }
         #endregion
         public bool IsStock

@@ -489,11 +489,6 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         tsi = tsMiBlack;
                         break;
                     }
-                case ThemeType.Dark:
-                    {
-                        tsi = tsMiBlack;
-                        break;
-                    }
                 case ThemeType.White:
                     {
                         tsi = tsMiWhite;

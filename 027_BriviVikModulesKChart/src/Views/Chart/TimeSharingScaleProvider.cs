@@ -513,7 +513,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             case ChartDivType.ValueAmount:
               zIndex = isLeft ? OpenIntBs.ZOrder : VolumeBs.ZOrder;
               break;
-            case ChartDivType.Defualt:
+            case ChartDivType.TimeSharingChild:
               BaseShape tsBs = RenderContext.ShapeManager.GetShapes(chartDiv.DivID).FirstOrDefault();
               zIndex = (tsBs == null ? 0 : tsBs.ZOrder);
               break;

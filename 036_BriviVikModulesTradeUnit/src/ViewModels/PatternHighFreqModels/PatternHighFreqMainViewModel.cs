@@ -837,7 +837,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                              .DialogUserControl(new BriviVik.Modules.Common.View.Account.AuthorityRoleUpgradeView(mail)
                              , new FormOptions("申请策略作者角色", new System.Drawing.Size(500, 350), true)
                              {
-                                 Icon = System.Drawing.Icon.FromHandle(Properties.Resources.Tradeunit.GetHicon())
+                                 FormIcon = System.Drawing.Icon.FromHandle(Properties.Resources.Tradeunit.GetHicon())
                              }) == System.Windows.Forms.DialogResult.OK)
                         {
                             ServiceLocator.Current.GetInstance<IModuleService>()

@@ -49,7 +49,7 @@ namespace DalnoTia.Modules.Trader.View.Setting
             ViewModel = new AccountUserDefMultipleViewModel(this, showTradeAccountMode);
             this.ViewModel.TradeAccountDataChanged = new Action(TradeAccountDataChanged);
             this.ViewModel.ClosingRequest += ViewModel_ClosingRequest;
-            DevWfHelper.InitGridControl(this.dgAccDefMultiple);
+            DevWfHelper.InitGridControl(this.dgAccDefMultiple, false);
             this.gvAccDefMultiple.BorderStyle = BorderStyles.Default;
             this.gvAccDefMultiple.OptionsBehavior.ReadOnly = false;
             this.gvAccDefMultiple.OptionsBehavior.Editable = true;

@@ -400,8 +400,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         {
             for (int i = 0; i < tickEntity.BidAskCount; i++)
             {
-                double bid = tickEntity.GetBidAsk(i, true);
-                double ask = tickEntity.GetBidAsk(i, false);
+                double bid = tickEntity.GetBidAsk(i, true, false);
+                double ask = tickEntity.GetBidAsk(i, false, false);
 
                 if (CyvaNix.Common.ClientUtils.DoubleEquals(temp.Price, bid))
                 {
