@@ -14,6 +14,7 @@ namespace BriviVik.Common
 
         public static string AlgoCenterSetting => "算法中心设置";
         public static string All => "全部";
+        public static string Confirm => "确认";
         public static string AllTradeSettings => "交易设置";
         public static string Arbitrage => "套利";
         public static string BackupString => "备份";

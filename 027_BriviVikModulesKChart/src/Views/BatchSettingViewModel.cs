@@ -13,7 +13,6 @@ using CyvaNix.Log;
 
 using LanroVik;
 
-using BriviVik.Common.SysGlobals;
 using BriviVik.Common.Interface;
 
 using BriviVik.Modules.Common.ViewModels;

@@ -8,7 +8,7 @@ using System.Text;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Common.SysGlobals;
+using static BriviVik.Common.SysGlobals;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Interfaces;
 using ZenleTec.Modules.Entities.Insert;

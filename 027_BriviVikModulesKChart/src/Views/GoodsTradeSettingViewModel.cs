@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using LanroVik;
 using BriviVik.Common;
-using BriviVik.Common.SysGlobals;
+using static BriviVik.Common.SysGlobals;
 using ZenleTec.Modules.Entities.Account;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix.Common;

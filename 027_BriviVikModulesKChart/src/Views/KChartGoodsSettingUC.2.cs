@@ -430,17 +430,5 @@ namespace BriviVik.Modules.KChart.Views
             ViewModel.AlgoSettingCommand.Execute(null);
         }
         #endregion
-
-        #region IDisposable support
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-        #endregion
     }
 }

@@ -213,7 +213,7 @@ namespace BriviVik.Modules.KChart.Views
                         // CheckShowPromotion runs on the goods keys of all trade goods after the
                         // recreate. When it returns false, the engine is halted and the loop ends
                         // because m_startEnable is now false.
-                        if(!this.CheckShowPromotion(this.TradeModel.ReadAllTradeGoods().Select(c => c.GoodsSetting.GoodsKey).ToList()))
+                        if(!CheckShowPromotion(this.TradeModel.ReadAllTradeGoods().Select(c => c.GoodsSetting.GoodsKey).ToList()))
                         {
                             m_startEnable = false;
                             this.StartOrStop(false);

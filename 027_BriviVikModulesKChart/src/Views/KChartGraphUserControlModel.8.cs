@@ -584,8 +584,8 @@ namespace BriviVik.Modules.KChart.Views
             {
                 // Both the instrument keys and the strategy settings must pass the promotion
                 // check. Otherwise calculation stays paused.
-                if (this.CheckShowPromotion(this.TradeModel.ReadAllTradeGoods().Where(c => c.Source == eTradeGoodsSource.User).Select(c => c.GoodsSetting.GoodsKey).ToList())
-            && this.CheckShowPromotion(this.TradeModel.ReadAllFormular().Select(c => c.TacticSetting).ToList()))
+                if (CheckShowPromotion(this.TradeModel.ReadAllTradeGoods().Where(c => c.Source == eTradeGoodsSource.User).Select(c => c.GoodsSetting.GoodsKey).ToList())
+            && CheckShowPromotion(this.TradeModel.ReadAllFormular().Select(c => c.TacticSetting).ToList()))
                 {
                     this.m_startEnable = true;
                     this.m_TradeSolutionService.StartStrategy();

@@ -25,6 +25,7 @@ namespace torsafen.FutureBiz
     public class PlaceOrderData
     {
         public NativeCodeID codeId;
+        public int appointFillVolume;
         public Direct direct;
         public PositionType psType;
         public double price;

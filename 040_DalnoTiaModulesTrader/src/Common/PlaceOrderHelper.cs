@@ -21,7 +21,7 @@ namespace BriviVik.Modules.Smart.Common
             NativeCodeProperty nativeCodeProperty = ContractProperty.NativeCodeProperty;
 
             StringBuilder sb = new StringBuilder();
-            sb.AppendLine(CNativeEnumConvert.ConvertToDescription(ContractProperty.Exch));
+            sb.AppendLine(CNativeEnumConvert.ConvertToDescription(ContractProperty.CodeID.exch));
 
             var categoryName = ZenleTec.Services.GoodsProperty.GoodsPropertyService.Instance.GetCategoryNameByGoods(new GoodsKey(ContractProperty.CodeID));
             sb.Append(categoryName ?? "");
