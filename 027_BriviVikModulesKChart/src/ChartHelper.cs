@@ -180,7 +180,7 @@ namespace BriviVik.Modules.KChart
         {
           var plotItem = barPlot.PlotItems[plotName];
           // Invalid plot items become NaN so the chart leaves a gap instead of drawing a zero.
-          double value = plotItem.nType == NativePlotItemType.NPIT_Invalid ? double.NaN : plotItem.dDoubleValue;
+          double value = plotItem.nType == NativePlotItemType.None ? double.NaN : plotItem.dDoubleValue;
           numbericItem.SetObject(barPlotRowIndexList[barPlotIndex], value);
           colorFlagItem.SetObject(barPlotRowIndexList[barPlotIndex], plotItem.nColor);
           locatorItem.SetObject(barPlotRowIndexList[barPlotIndex], plotItem.dLocator);
@@ -213,7 +213,7 @@ namespace BriviVik.Modules.KChart
         {
           var plotItem = barPlot.PlotItems[plotName];
           List<ExtensionMarkData> extensionMarkDataList = null;
-          if (plotItem.nType != NativePlotItemType.NPIT_Invalid)
+          if (plotItem.nType != NativePlotItemType.None)
           {
             bool value = plotItem.bBoolValue;
             extensionMarkDataList = new List<ExtensionMarkData>()
@@ -314,33 +314,33 @@ namespace BriviVik.Modules.KChart
       switch (symbleStyleID)
       {
         case 1:
-          rStyle = SignalMarkStyle.TriangleA;
+          rStyle = SignalMarkStyle.SolidUpArrow;
           // The B variants are used for the Buy S2U and Sell symbols and the A variants for all
           // others; unknown style IDs give the default mark style.
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointSell)
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.SellShort)
           {
-            rStyle = SignalMarkStyle.TriangleB;
+            rStyle = SignalMarkStyle.SolidDownArrow;
           }
           break;
         case 2:
-          rStyle = SignalMarkStyle.DiamondA;
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointSell)
+          rStyle = SignalMarkStyle.HollowUpArrow;
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.SellShort)
           {
-            rStyle = SignalMarkStyle.DiamondB;
+            rStyle = SignalMarkStyle.HollowDownArrow;
           }
           break;
         case 3:
-          rStyle = SignalMarkStyle.RhombusA;
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointSell)
+          rStyle = SignalMarkStyle.CycleUpArrow;
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.SellShort)
           {
-            rStyle = SignalMarkStyle.RhombusB;
+            rStyle = SignalMarkStyle.CycleDownArrow;
           }
           break;
         case 4:
-          rStyle = SignalMarkStyle.ArrowA;
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointSell)
+          rStyle = SignalMarkStyle.BigUpArrow;
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.SellShort)
           {
-            rStyle = SignalMarkStyle.ArrowB;
+            rStyle = SignalMarkStyle.BigDownArrow;
           }
           break;
       }
@@ -349,37 +349,37 @@ namespace BriviVik.Modules.KChart
 
     public static SignalPriceType IDToSignalPriceType(ETacticsSymbleType symbleID, int priceStyleID)
     {
-      var  rPriceType = SignalPriceType.LineA0;
+      var  rPriceType = SignalPriceType.None;
       switch (priceStyleID)
       {
         case 1:
-          rPriceType = SignalPriceType.LineB0;
+          rPriceType = SignalPriceType.CycleNoArrowLeft;
           // Here the second variant goes with Buy S2U and Tip, a different pairing from the mark
           // styles; unknown price style IDs keep LineA0.
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointTip)
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.BuyToCover)
           {
-            rPriceType = SignalPriceType.LineB1;
+            rPriceType = SignalPriceType.CycelNoArrowRight;
           }
           break;
         case 2:
-          rPriceType = SignalPriceType.LineB2;
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointTip)
+          rPriceType = SignalPriceType.CycleTrangleLeft;
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.BuyToCover)
           {
-            rPriceType = SignalPriceType.LineB3;
+            rPriceType = SignalPriceType.CycleTrangleRight;
           }
           break;
         case 3:
-          rPriceType = SignalPriceType.LineB4;
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointTip)
+          rPriceType = SignalPriceType.CycleArrowLeft;
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.BuyToCover)
           {
-            rPriceType = SignalPriceType.LineB5;
+            rPriceType = SignalPriceType.CycleArrowRight;
           }
           break;
         case 4:
-          rPriceType = SignalPriceType.LineB6;
-          if (symbleID == ETacticsSymbleType.DrawPointBuyS2U || symbleID == ETacticsSymbleType.DrawPointTip)
+          rPriceType = SignalPriceType.TrangleLeft;
+          if (symbleID == ETacticsSymbleType.Sell || symbleID == ETacticsSymbleType.BuyToCover)
           {
-            rPriceType = SignalPriceType.LineB7;
+            rPriceType = SignalPriceType.TrangleRight;
           }
           break;
       }
@@ -394,14 +394,14 @@ namespace BriviVik.Modules.KChart
         case ETacticsSignalFlag.None:
           rType = ShowTextType.None;
           break;
-        case ETacticsSignalFlag.STF_Price:
-          rType = ShowTextType.Price;
+        case ETacticsSignalFlag.ShowTradeNum:
+          rType = ShowTextType.ShowTradeNum;
           break;
-        case ETacticsSignalFlag.STF_Text:
-          rType = ShowTextType.Text;
+        case ETacticsSignalFlag.ShowName:
+          rType = ShowTextType.ShowName;
           break;
-        case ETacticsSignalFlag.STF_TextAndPrice:
-          rType = ShowTextType.TextAndPrice;
+        case ETacticsSignalFlag.ShowAll:
+          rType = ShowTextType.ShowAll;
           break;
       }
       return rType;
@@ -555,16 +555,16 @@ namespace BriviVik.Modules.KChart
           SignalStyleStruct signalStyle = bs.SignalStyle[TradeCommandType.Buy];
           switch (item.SymbleID)
           {
-            case ETacticsSymbleType.DrawPointBuy:
+            case ETacticsSymbleType.Buy:
               signalStyle = bs.SignalStyle[TradeCommandType.Buy];
               break;
-            case ETacticsSymbleType.DrawPointBuyS2U:
+            case ETacticsSymbleType.Sell:
               signalStyle = bs.SignalStyle[TradeCommandType.CloseToOpen];
               break;
-            case ETacticsSymbleType.DrawPointSell:
+            case ETacticsSymbleType.SellShort:
               signalStyle = bs.SignalStyle[TradeCommandType.SellShort];
               break;
-            case ETacticsSymbleType.DrawPointTip:
+            case ETacticsSymbleType.BuyToCover:
               signalStyle = bs.SignalStyle[TradeCommandType.OpenToClose];
               break;
           }

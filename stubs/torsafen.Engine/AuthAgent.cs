@@ -238,9 +238,30 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The update server is the <update> of users.xml (on this machine): when its package answers, an
+        // optional upgrade to it is offered; when no server runs, the check fails and updateInfo stays as
+        // it was (the client takes that as "no update").
         public NativeError CheckVersion(ClientInfo client, ref UpdateInfo updateInfo)
         {
-            throw new NotSupportedException();
+            var update = StandInEngine.Users.Element("update");
+            string url = (string)update.Attribute("url");
+            try
+            {
+                var request = System.Net.WebRequest.Create(url);
+                request.Method = "HEAD";
+                request.Timeout = 3000;
+                request.GetResponse().Close();
+            }
+            catch (System.Net.WebException ex)
+            {
+                return new NativeError(NativeErrCode.EN_FAIL_CONNECT, "升级服务器连接失败: " + ex.Message);
+            }
+            updateInfo = new UpdateInfo
+            {
+                soft = new DownloadInfo { type = UpgradeType.UPGRADE_OPTIONAL, updateUrl = url },
+                noticeUrl = (string)update.Attribute("notice"),
+            };
+            return new NativeError();
         }
 
         public NativeError QryUserInfo(ref NativeUserInfoRsp info)

@@ -1,19 +1,50 @@
 // Stand-in for the native contract-property lookup of the torsafen engine (the C++ half is not
-// here). The stand-in has no contract table yet.
+// here): the contracts of market.xml, all of them futures, each the only contract of its variety
+// (the letters of its code). The stand-in has no main (continuous) contracts.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
     public partial class CNativeCodeProperty
     {
-        public NativeError GetCodePropertyByCodeid(NativeCodeID source_codeid, long time, ref NativeCodeProperty codeproperty)
+        private static readonly char[] Digits = "0123456789".ToCharArray();
+
+        private static NativeError NoContract(string code)
         {
-            throw new NotSupportedException();
+            return new NativeError(NativeErrCode.EN_INVALID_PARAM, "合约不存在: " + code);
         }
 
+        private static NativeCategoryID CategoryOf(StandInEngine.Contract c)
+        {
+            return new NativeCategoryID { BigCategory = c.CodeId.category, ExchangeID = c.CodeId.exch, CategoryCode = c.CodeId.code.TrimEnd(Digits), CategoryName = c.Name.TrimEnd(Digits).Trim() };
+        }
+
+        private static NativeCodeProperty PropertyOf(StandInEngine.Contract c)
+        {
+            return new NativeCodeProperty
+            {
+                codeId = c.CodeId, symbolName = c.Name, priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin,
+                futureProperty = new NativeFutureProperty { codeType = NativeFutureCodeType.FCTNormal, categoryName = CategoryOf(c).CategoryName },
+            };
+        }
+
+        public NativeError GetCodePropertyByCodeid(NativeCodeID source_codeid, long time, ref NativeCodeProperty codeproperty)
+        {
+            var c = StandInEngine.Find(source_codeid);
+            if (c == null)
+            {
+                return NoContract(source_codeid.code ?? source_codeid.id.ToString());
+            }
+            codeproperty = PropertyOf(c);
+            return new NativeError();
+        }
+
+        // codeExchange is "code.exchange" (032 CodeIDExtensions.GetCodeExch).
         public NativeError GetCodePropertyByCodeExchange(string codeExchange, long time, ref NativeCodeProperty codeproperty)
         {
-            throw new NotSupportedException();
+            return GetCodePropertyByCodeid(new NativeCodeID { code = codeExchange.Split('.')[0] }, time, ref codeproperty);
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using LanroVik.UserControl.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
 using BriviVik.Common;

@@ -13,44 +13,19 @@ using BriviVik.Modules.Rpt.Views;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Trader.Services;
-using DalnoTia.Account.Services;
 using CyvaNix.Common;
-using CyvaNix.Extensions;
 using CyvaNix;
 using DalnoTia.Modules.Account;
-using LanroVik.Basic;
-using BriviVik.Modules.Rpt.Views.BaseData;
 
 
 using BriviVik.Entities;
 
-using BriviVik.Modules.Model.Objs;
-using BriviVik.Modules.Model.WorkSpace;
-using BriviVik.Modules.Rpt.Common;
-using BriviVik.Modules.Rpt.DC;
-using BriviVik.Modules.Rpt.DC.CustomBinding;
-using BriviVik.Modules.Rpt.DC.Widgets;
-using BriviVik.Modules.Rpt.Widgets.Component;
-using BriviVik.Modules.Rpt.Widgets.Component.DataArray;
-using BriviVik.Services;
-using BriviVik.Modules.Common.Util;
-using BriviVik.Modules.Rpt.Common.Util;
-using ZenleTec.Modules.Interfaces.EntryExit;
-using DalnoTia.Quote.UIModel;
-using BriviVik.Tactic.Common;
 
 
-using DalnoTia.BaseData.UIModel;
 
-using ZenleTec.Modules.EntityDto.Data.TacticData;
-using ListView = BelriVia.Core.View.ListView;
 
 
 using DalnoTia.Modules.Quote.Services;
-using BelriVia.Core.ViewModel.Quote;
-using BriviVik.Modules.Interfaces.Inserts;
-using BriviVik.Modules.Rpt.Util;
 #endregion
 namespace CalvaVia.View
 {

@@ -28,37 +28,25 @@ using System.Threading.Tasks;
 
 using System.Windows.Forms;
 
-using TBCommon;
 
-using TBNatPrivate;
 
-using ZenleTec.Hosting.Loading;
 
 using BriviVik.Common;
 
-using BriviVik.Common.Attributes;
 
 using BriviVik.Common.CustomQuote;
 
-using BriviVik.Common.Enums;
 
 using BriviVik.Common.Interface;
 
-using BriviVik.Common.Loging;
 
-using BriviVik.Common.Task;
 
-using BriviVik.Modules.Account.Enum;
 
-using BriviVik.Modules.Account.Interfaces;
 
-using BriviVik.Modules.Account.ViewModels;
 
-using BriviVik.Modules.Account.Views;
 
 using BriviVik.Modules.Entities;
 
-using BriviVik.Modules.Entities.DataTransfer;
 
 using BriviVik.Modules.Interfaces;
 
@@ -66,19 +54,12 @@ using BriviVik.Modules.Model;
 
 using BriviVik.Modules.Rpt;
 
-using BriviVik.Modules.Rpt.Common;
 
-using BriviVik.Modules.Rpt.Consts;
 
-using BriviVik.Modules.Rpt.GeneralEvent.Services;
 
-using BriviVik.Modules.Rpt.GeneralEvent.Services.Interfaces;
 
-using BriviVik.Modules.Rpt.GeneralEvent.Views.GeneralEventInfo;
 
-using BriviVik.Modules.Rpt.Models;
 
-using BriviVik.Modules.Rpt.Views.Configs;
 
 using BriviVik.Modules.Services.DAL;
 
@@ -88,97 +69,56 @@ using BriviVik.Modules.Smart.Services;
 
 using BriviVik.Modules.Smart.ViewModels;
 
-using BriviVik.Modules.Smart.ViewModels.Parament;
 
 using BriviVik.Modules.Smart.Views;
 
-using BriviVik.Modules.Tactic;
 
-using BriviVik.Modules.Tactic.CodeContracts;
 
-using BriviVik.Modules.Tactic.Enums;
 
-using BriviVik.Modules.Tactic.Models;
 
-using BriviVik.Modules.Tactic.Views;
 
-using BriviVik.Modules.TradeUnit.Enum;
 
 using BriviVik.Modules.TradeUnit.ViewModels;
 
 using BriviVik.Modules.TradeUnit.Views;
 
-using BriviVik.Services.EntityModel;
 
-using BriviVik.Services.Utils;
 
-using BriviVik.UIComponents.Common;
 
-using BriviVik.UIComponents.Common.Constants;
 
-using BriviVik.UIComponents.Common.ContractsProvider;
 
-using BriviVik.UIComponents.Common.Helpers;
 
-using BriviVik.UIComponents.Common.Models.BasciProperty;
 
-using BriviVik.UIComponents.Common.ViewModels;
 
-using BriviVik.UIComponents.KBenchSplit.ViewModels;
 
-using BriviVik.UIComponents.ViewModel.ContractBarter;
 
-using BriviVik.UIComponents.ViewModel.Data;
 
-using BriviVik.UIComponents.ViewModel.Rpt.ProfitAnalysis;
 
-using BriviVik.UIComponents.ViewModel.Sys.AddWorkspace;
 
-using BriviVik.UIComponents.ViewModel.Sys.OpenWorkspace;
 
-using BriviVik.UIComponents.ViewModel.Trade.AccountMonitor;
 
-using BriviVik.UIComponents.ViewModel.Trade.BlockMonitor;
 
-using BriviVik.UIComponents.ViewModel.Trade.Options;
 
-using BriviVik.UIComponents.ViewModel.Trade.TradIrnAccoutMonitorViewModel;
 
-using BriviVik.UIComponents.Views.Account;
 
-using BriviVik.UIComponents.Views.ContractTable;
 
-using BriviVik.UIComponents.Views.Data;
 
-using BriviVik.UIComponents.Views.Sys.OpenWorkspace;
 
 using DevExpress.XtraBars;
 
-using DalnoTia.Modules.Trader.Interfaces.SmartRuleServer;
 
-using BriviVik.Modules.Smart.ViewModels.Mobile;
 
-using BriviVik.Modules.Rpt.Creator.Modules;
 
-using DalnoTia.Modules.Account.Interface;
 
-using DalnoTia.Modules.Account.ViewModels.SpecialAccountSignView;
 
-using BriviVik.Common.CodeDataProvider.Loginfo;
 
-using BriviVik.Modules.Model.Tactic.CodeContracts;
 
-using BriviVik.Modules.Model.Tactic.Error;
 
-using BriviVik.ExtendService.TradeSend;
 
-using ZenleTec.Hosting.Loading.LoadTypes;
 
 using Dev = System.Windows.Forms;
 
-using DalnoTia.Modules.Quote.TradeSend;
 
-using CalvaVia.Views;
 
 using ZenleTec.Modules.Interfaces.Trade;
 
@@ -192,25 +132,17 @@ using ZenleTec.Modules.Entities.Tactic;
 
 using ZenleTec.Services.Authen;
 
-using ZenleTec.Modules.Rpt.GeneralEvent.ViewModels;
 
-using BriviVik.Services.Utils.Common;
 
 using ZenleTec.Modules.Entities.Trade;
 
-using BriviVik.Modules.Entities.Profit;
 
 using BriviVik.Modules.Rpt.Views;
 
-using CalvaVia.ViewModel.TBSmartScalp;
 
-using CalvaVia.Modules.Plus.Commands;
 
-using BriviVik.Modules.Services.EntityModel;
 
-using BriviVik.Modules.Interfaces.TradeUnit;
 
-using BriviVik.Modules.Entities.TradeUnit;
 
 using ZenleTec.Modules.Interfaces.StrategyCreator;
 
@@ -218,7 +150,6 @@ using CyvaNix.Common;
 
 using CyvaNix.Sound;
 
-using TradeUnitCons = BriviVik.Modules.Services.EntityModel.TradeUnitCons;
 
 using CydaVik.ViewModel.Base;
 

@@ -262,7 +262,7 @@ namespace BriviVik.Modules.KChart.Plot
                     // Date pickers send "yyyyMMdd.HHmmss". Time pickers send "0.HHmmss" with
                     // zero-padded fields, so 9:05:07 becomes "0.090507". The script always gets a
                     // number-like string either way.
-                    if (picker.TimeType == LanroVik.DateTimePicker.DateTimeType.date)
+                    if (picker.TimeType == LanroVik.DateTimePicker.DateTimeType.Date)
                         buttonData.ButtonData.Value = value.ToString("yyyyMMdd.HHmmss");
                     else
                         buttonData.ButtonData.Value = $"0.{picker.Value.Hour:D2}{picker.Value.Minute:D2}{picker.Value.Second:D2}";

@@ -297,9 +297,9 @@ namespace BriviVik.Modules.KChart.Services
                             list.Add(eventype);
                         }
 
-                        foreach (var eventype in list)
+                        foreach (var kept in list)
                         {
-                            m_EventTypeQueue.Enqueue(eventype);
+                            m_EventTypeQueue.Enqueue(kept);
                         }
                         m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.ClearStrategyData);
                     }

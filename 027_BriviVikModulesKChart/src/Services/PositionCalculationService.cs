@@ -58,14 +58,14 @@ namespace BriviVik.Modules.KChart.Services
             // change nothing.
             switch (PositionCalculation.CalculationMode)
             {
-                case ECalculationMode.Hands:
+                case ECalculationMode.LeverageToLots:
                     PositionCalculation.Leverage = PositionCalculation.LotsOrLeverage;
                     // Lots = fund × leverage / (price × multiplier), rounded to 2 places. Example:
                     // 100000 × 5 / (4000 × 10) = 12.5. A zero price or multiplier gives a division
                     // by zero.
                     PositionCalculation.Num = PositionCalculation.OrderNum=Math.Round(PositionCalculation.Fund * PositionCalculation.Leverage / (PositionCalculation.Price * PositionCalculation.GoodsMultiple), 2);
                     break;
-                case ECalculationMode.Multiple:
+                case ECalculationMode.LotsToLeverage:
                     PositionCalculation.Num = PositionCalculation.OrderNum=PositionCalculation.LotsOrLeverage;
                     // Example: 4000 × 10 × 5 / 100000 = 2. A fund of zero gives a division by
                     // zero.

@@ -344,11 +344,11 @@ namespace BriviVik.Modules.KChart.Views
             // Trade settings are always saved, even when no group was checked. Quote settings are
             // saved only when term or range changed, because only those two groups go through the
             // goods setting service.
-            GlSysSettings.SaveSysTradeSettings();
+            BriviVik.Common.SysGlobals.SaveSysTradeSettings();
             
             if (EnableBatchSettingModel.EnableTerm || EnableBatchSettingModel.EnableRange)
             {
-                GlSysSettings.SaveSysQuoteSettings();
+                BriviVik.Common.SysGlobals.SaveSysQuoteSettings();
             }
         }
 

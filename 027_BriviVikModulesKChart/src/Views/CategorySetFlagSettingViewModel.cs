@@ -26,10 +26,10 @@ namespace BriviVik.Modules.KChart.Views {
             // branches reset the flag to None, so every Init starts with no setting selected.
             if (GoodsPropertyService.Instance.IsBigCategoryHaveCategory(category)) {
                 CategoryVisible = true;
-                SetFlag = ESetCategoryTradeSettingFlag.ESetCategoryTradeSettingFlag_None;
+                SetFlag = ESetCategoryTradeSettingFlag.Category;
             } else {
                 CategoryVisible = false;
-                SetFlag = ESetCategoryTradeSettingFlag.ESetCategoryTradeSettingFlag_None;
+                SetFlag = ESetCategoryTradeSettingFlag.Category;
             }
         }
         /// <summary>

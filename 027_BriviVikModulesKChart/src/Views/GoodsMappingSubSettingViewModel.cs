@@ -324,7 +324,7 @@ namespace BriviVik.Modules.KChart.Views
                         string strName = string.Empty;
                         int nTimes = 1;
                         torsafen.NativeCategory category = torsafen.NativeCategory.CategoryFutures;
-                        torsafen.NativeExchange exchange = torsafen.NativeExchange.NativeExchange_DCE;
+                        torsafen.NativeExchange exchange = torsafen.NativeExchange.DCE;
                         string strError = string.Empty;
                         while (!readStream.EndOfStream)
                         {

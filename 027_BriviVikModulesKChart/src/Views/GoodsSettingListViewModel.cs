@@ -644,7 +644,7 @@ namespace BriviVik.Modules.KChart.Views
                         string strCode = string.Empty;
                         string strName = string.Empty;
                         torsafen.NativeCategory category = torsafen.NativeCategory.CategoryStocks;
-                        torsafen.NativeExchange exchange = torsafen.NativeExchange.SH;
+                        torsafen.NativeExchange exchange = torsafen.NativeExchange.SSE;
                         string strTermDesc = string.Empty;
                         while (!csvSr.EndOfStream)
                         {

@@ -521,7 +521,7 @@ namespace BriviVik.Modules.KChart.Views
                     case EDisplayField.Code:
                         ShowQuotesMarks(e.TitleButton.DataID);
                         break;
-                    case EDisplayField.CodeCategory:
+                    case EDisplayField.CodeType:
                         ShowRelatedQuotesType(e.TitleButton.DataID);
                         break;
                 }
@@ -3798,7 +3798,7 @@ namespace BriviVik.Modules.KChart.Views
                 CurrTimeForeColor = Color.White,
                 NoCurrTimeForeColor = Color.DarkGray,
                 ShowToday = true,
-                TimeType = LanroVik.DateTimePicker.DateTimeType.Day
+                TimeType = LanroVik.DateTimePicker.DateTimeType.Date
             };
             barEditPlotDate.Size = Win32Helper.DpiSize(100, 22);
 

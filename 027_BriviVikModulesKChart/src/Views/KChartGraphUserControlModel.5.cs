@@ -516,10 +516,10 @@ namespace BriviVik.Modules.KChart.Views {
 			ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(optimizeSettingsUC, options);
 			// A result run shows the report directly. A silent run queues a batch task keyed by
 			// the cached group and unit names.
-			if (EOptimizeViewResult.eovrResult == viewModel.eOptimizeViewResult) { //optimize
+			if (EOptimizeViewResult.eOK == viewModel.eOptimizeViewResult) { //optimize
 				ShowOptimizeResult(viewModel.OptimizeOptions, viewModel.CalcSetting);
 			}
-			else if(EOptimizeViewResult.eovrSilent == viewModel.eOptimizeViewResult) {
+			else if(EOptimizeViewResult.eTask == viewModel.eOptimizeViewResult) {
 				ServiceLocator.Current.GetInstance<IBatchOptimizeService>().PushTasks(new COptimizeRptArgs(cacheUnitName.GroupName, cacheUnitName.UnitName,
 					TradeModel.ReadAllTradeGoods(), m_TradeSolutionService.TradeSolution, viewModel.OptimizeOptions, viewModel.CalcSetting, TradeModel.TacticTradeSetting), false);
 			}

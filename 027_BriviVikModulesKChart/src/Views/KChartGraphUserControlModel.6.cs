@@ -85,7 +85,7 @@ namespace BriviVik.Modules.KChart.Views
 			var rptArgs = new CombiRptLoadDataArgs()
 			{
 				WorkSpace = WorkSpaceName,
-				ReportSource = EReportSource.tsKChart,
+				ReportSource = EReportSource.Chart,
 				ExInfos = argList
 			};
 			ServiceLocator.Current.GetInstance<IModuleService>().ShowOnlyPortfolioReport(rptArgs);
@@ -240,7 +240,7 @@ namespace BriviVik.Modules.KChart.Views
 			{
 				WorkSpace = WorkSpaceName,
 				LayerFlag = batchLayerFlag,
-				ReportSource = EReportSource.tsKChart,
+				ReportSource = EReportSource.Chart,
 				ExInfos = argList
 			};
 			//显示组合报告

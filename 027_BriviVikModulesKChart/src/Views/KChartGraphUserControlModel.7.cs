@@ -553,7 +553,7 @@ namespace BriviVik.Modules.KChart.Views
                                     ValType = "Bool";
                                     ValVal = val1.Value.bBoolValue.ToString();
                                     break;
-                                case NativePlotItemType.Double:
+                                case NativePlotItemType.Numeric:
                                     ValType = "Numeric";
                                     ValVal = val1.Value.dDoubleValue.ToString();
                                     break;

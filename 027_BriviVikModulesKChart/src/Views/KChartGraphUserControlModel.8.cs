@@ -392,7 +392,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 return;
             }
-            if ((template.KChartTemplateType & EKChartCopyFlag.Goods) == EKChartCopyFlag.Goods)
+            if ((template.KChartTemplateType & EKChartCopyFlag.KChart) == EKChartCopyFlag.KChart)
             {
                 var lsOldGoods = this.TradeModel.ReadAllTradeGoods();
                 var lsGoods = template.GoodsSettings.Where(c => c.Source == eTradeGoodsSource.User).ToList();

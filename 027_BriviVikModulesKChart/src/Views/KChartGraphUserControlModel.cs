@@ -579,7 +579,7 @@ namespace BriviVik.Modules.KChart.Views
                     {
                         switch (cs.SelectedDayType)
                         {
-                            case DayType.Day1:
+                            case DayType.D1:
                                 ret = torsafen.NativeTimeType.D1;
                                 break;
                             case DayType.Week1:
@@ -587,7 +587,7 @@ namespace BriviVik.Modules.KChart.Views
                         }
                     }
                     break;
-                case TimeBigType.Time:
+                case TimeBigType.Week:
                     {
                         ret = torsafen.NativeTimeType.T1;
                     }

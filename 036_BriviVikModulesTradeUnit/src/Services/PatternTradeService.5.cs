@@ -495,7 +495,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 return;
             }
-            DateTime begin = NormalCommon.Timett_With_Mill_Data(millTimeBegin);
+            DateTime begin = NormalCommon.UnixMillTimeToDateTime(millTimeBegin);
             long value = setting.DataRange.RangeValue;
             switch ((ERangeUnit)setting.DataRange.RangeUnit)
             {

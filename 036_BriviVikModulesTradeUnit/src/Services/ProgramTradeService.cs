@@ -68,7 +68,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// <summary>需要汇总的tradeUnit</summary>
         private List<ProgramTradeSpi.TradeUnitDataInfo> listNeedSummaryTradeUnitData = new List<ProgramTradeSpi.TradeUnitDataInfo>();
         /// <summary>已经汇总过的tradeUnitData</summary>
-        private Dictionary<int, ProgramUnitData> dicSummaryTradeUnit = new Dictionary<int, ProgramUnitData>();
+        private Dictionary<int, ProgramUnitSummaryData> dicSummaryTradeUnit = new Dictionary<int, ProgramUnitSummaryData>();
 
         private Dictionary<int, Dictionary<int, bool>> refreshTradeUnitDic = new Dictionary<int, Dictionary<int, bool>>();
         private List<int> refreshTradeUnitList = new List<int>();
@@ -262,18 +262,13 @@ namespace BriviVik.Modules.TradeUnit.Services
             this.m_htTradeUnit.Remove(tradeunit.ID);
             this.m_Native.DeleteTradeUnit(tradeunit.ID);
             this.m_Spi.RemoveTradeUnit(tradeunit.ID);
+            this.m_Spi.ReleaseTradeUnit(tradeunit.ID);
+            this.TradingSummarySetting.DeleteUnitID(tradeunit.ID);
             // 已汇总的单元从汇总值中减去
-            if (this.dicSummaryTradeUnit.TryGetValue(tradeunit.ID, out ProgramUnitData lastData))
+            if (this.dicSummaryTradeUnit.TryGetValue(tradeunit.ID, out ProgramUnitSummaryData lastData))
             {
                 this.dicSummaryTradeUnit.Remove(tradeunit.ID);
-                this.summaryData.TodayProfit -= lastData.TodayProfitRate;
-                this.summaryData.PositionProfit -= lastData.PositionProfitRate;
-                this.summaryData.TotalProfit -= lastData.TotalProfitRate;
-                foreach (NativeTradeUnitSourceData sourceData in lastData.sourceData)
-                {
-                    this.summaryData.DBaseAccountTotalLong -= Math.Abs(sourceData.longPosValue);
-                    this.summaryData.DBaseAccountTotalShort -= Math.Abs(sourceData.shortPosValue);
-                }
+                AddSummary(lastData, -1);
                 this.summaryData.IsChanged = true;
             }
         }
@@ -1076,54 +1071,38 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             if (listNeedSummaryTradeUnitData.Count > 0)
             {
-                int count = 0, i = 0;
-                for (; i < MAX_LOOP_ROWCOUNT && i < listNeedSummaryTradeUnitData.Count && count < MAX_LOOP_ROWCOUNT;
-                    i++)
+                // 只汇总所选交易日的单元
+                HashSet<int> tradingDays = TradingSummarySetting.ReadTradingDaySet();
+                int i = 0;
+                for (; i < MAX_LOOP_ROWCOUNT && i < listNeedSummaryTradeUnitData.Count; i++)
                 {
                     var tuDts = listNeedSummaryTradeUnitData[i];
                     var tuData = tuDts.TradeUnitData;
-                    double tempSummaryTotalLong = 0, tempSummaryTotalShort = 0;
-                    if (dicSummaryTradeUnit.ContainsKey(tuDts.ID))
+                    // ProgramUnitData is updated in place by the Spi, so the counted values are
+                    // kept as a copy and the unit's old copy is taken out before the new one goes in.
+                    var newData = new ProgramUnitSummaryData()
                     {
-                        var oldTuData = dicSummaryTradeUnit[tuDts.ID];
-
-                        foreach (var sourceData in tuData.sourceData)
-                        {
-                            tempSummaryTotalLong += Math.Abs(sourceData.longPosValue);
-                            tempSummaryTotalShort += Math.Abs(sourceData.shortPosValue);
-                        }
-
-                        foreach (var sourceData in oldTuData.sourceData)
-                        {
-                            tempSummaryTotalLong -= Math.Abs(sourceData.longPosValue);
-                            tempSummaryTotalShort -= Math.Abs(sourceData.shortPosValue);
-                        }
-
-                        summaryData.DBaseAccountTotalLong += tempSummaryTotalLong;
-                        summaryData.DBaseAccountTotalShort += tempSummaryTotalShort;
-
-                        summaryData.TodayProfit += tuData.TodayProfitRate - oldTuData.TodayProfitRate;
-                        summaryData.PositionProfit += tuData.PositionProfitRate - oldTuData.PositionProfitRate;
-                        summaryData.TotalProfit += tuData.TotalProfitRate - oldTuData.TotalProfitRate;
-
-                        dicSummaryTradeUnit[tuDts.ID] = tuData;
+                        TradingDay = tuData.TradingDay,
+                        TodayProfitRate = tuData.TodayProfitRate,
+                        PositionProfitRate = tuData.PositionProfitRate,
+                        TotalProfitRate = tuData.TotalProfitRate,
+                        MaxDrawDownRate = tuData.MaxDrawDownRate
+                    };
+                    foreach (var sourceData in tuData.sourceData)
+                    {
+                        newData.DBaseAccountTotalLong += Math.Abs(sourceData.longPosValue);
+                        newData.DBaseAccountTotalShort += Math.Abs(sourceData.shortPosValue);
                     }
-                    else
+
+                    if (dicSummaryTradeUnit.TryGetValue(tuDts.ID, out ProgramUnitSummaryData oldData))
                     {
-                        foreach (var sourceData in tuData.sourceData)
-                        {
-                            tempSummaryTotalLong += Math.Abs(sourceData.longPosValue);
-                            tempSummaryTotalShort += Math.Abs(sourceData.shortPosValue);
-                        }
-
-                        summaryData.DBaseAccountTotalLong += tempSummaryTotalLong;
-                        summaryData.DBaseAccountTotalShort += tempSummaryTotalShort;
-
-                        summaryData.TodayProfit += tuData.TodayProfitRate;
-                        summaryData.PositionProfit += tuData.PositionProfitRate;
-                        summaryData.TotalProfit += tuData.TotalProfitRate;
-
-                        dicSummaryTradeUnit.Add(tuDts.ID, tuData);
+                        AddSummary(oldData, -1);
+                        dicSummaryTradeUnit.Remove(tuDts.ID);
+                    }
+                    if (tradingDays.Contains(newData.TradingDay))
+                    {
+                        AddSummary(newData, 1);
+                        dicSummaryTradeUnit.Add(tuDts.ID, newData);
                     }
                 }
 
@@ -1132,8 +1111,18 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             else
             {
+                // New summary data is pulled only after the queue has been fully drained.
                 ReadSummaryColumnData();
             }
+        }
+
+        private void AddSummary(ProgramUnitSummaryData data, int sign)
+        {
+            summaryData.DBaseAccountTotalLong += sign * data.DBaseAccountTotalLong;
+            summaryData.DBaseAccountTotalShort += sign * data.DBaseAccountTotalShort;
+            summaryData.TodayProfit += sign * data.TodayProfitRate;
+            summaryData.PositionProfit += sign * data.PositionProfitRate;
+            summaryData.TotalProfit += sign * data.TotalProfitRate;
         }
 
         private void ReadSummaryColumnData()
@@ -1890,10 +1879,21 @@ namespace BriviVik.Modules.TradeUnit.Services
         }
 
         #region 交易日汇总
+        /// <summary>
+        /// 交易日统计选项改变后，汇总值清零并按新选项重新汇总所有单元的最新数据
+        /// </summary>
         public void SetTradingDayOption(EDaySummaryType summaryType, int pointedValue)
         {
             TradingSummarySetting.SummaryType = summaryType;
             TradingSummarySetting.PointedValue = pointedValue;
+            foreach (var data in dicSummaryTradeUnit.Values)
+            {
+                AddSummary(data, -1);
+            }
+            dicSummaryTradeUnit.Clear();
+            listNeedSummaryTradeUnitData.Clear();
+            summaryData.IsChanged = true;
+            m_Spi.RestoreSummaryTradeUnit();
         }
 
         public TradingDayOption GetTradingDayOption()

@@ -55,7 +55,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:196, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:221
         public torsafen.NativeError GetCategoryidByExchange(torsafen.NativeExchange arg0, torsafen.NativeCategory arg1, System.Collections.Generic.List<torsafen.NativeCategoryID> arg2)
         {
-            throw new NotSupportedException();
+            arg2.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg0 && c.CodeId.category == arg1).Select(CategoryOf).GroupBy(k => k.CategoryCode).Select(g => g.First()));
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:255
@@ -85,7 +86,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:228
         public torsafen.NativeError GetCodeidsByExchange(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1, torsafen.NativeCodeIDType arg2, System.Collections.Generic.List<torsafen.NativeCodeID> arg3)
         {
-            throw new NotSupportedException();
+            arg3.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg1 && c.CodeId.category == arg0).Select(c => c.CodeId));
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:248
@@ -97,7 +99,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:164
         public torsafen.NativeError GetCodeNameByCodeIDs(System.Collections.Generic.List<torsafen.NativeCodeID> arg0, ref System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
         {
-            throw new NotSupportedException();
+            arg1.AddRange(arg0.Select(StandInEngine.Find).Where(c => c != null).Select(c => new NativeCodeName { CodeID = c.CodeId, CodeName = c.Name }));
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:691
@@ -106,26 +109,29 @@ namespace torsafen
             var c = StandInEngine.Contracts.FirstOrDefault(x => x.CodeId.id == arg0);
             if (c != null)
             {
-                arg1 = new NativeCodeProperty { codeId = c.CodeId, symbolName = c.Name, priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin };
+                arg1 = PropertyOf(c);
             }
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:423, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:455
         public torsafen.NativeError GetCodesByCategoryid(torsafen.NativeCategoryID arg0, object arg1, System.Collections.Generic.List<torsafen.NativeCodeID> arg2)
         {
-            throw new NotSupportedException();
+            arg2.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg0.ExchangeID && CategoryOf(c).CategoryCode == arg0.CategoryCode).Select(c => c.CodeId));
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:342
         public torsafen.NativeError GetExchangsByBigCategory(torsafen.NativeCategory arg0, System.Collections.Generic.List<torsafen.NativeExchange> arg1)
         {
-            throw new NotSupportedException();
+            arg1.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.category == arg0).Select(c => c.CodeId.exch).Distinct());
+            return new NativeError();
         }
 
         // 032_BriviVikModulesServices/src/Futures/MarketDataDeepLevelData.cs:442, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:358
         public torsafen.NativeError GetMainCodeID(torsafen.NativeCodeID arg0, ref torsafen.NativeCodeID arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in has no main contracts: not found, the id stays as it is.
+            return NoContract(arg0.code);
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:370

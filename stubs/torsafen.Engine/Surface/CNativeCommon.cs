@@ -40,7 +40,7 @@ namespace torsafen
         // 032_BriviVikModulesServices/src/Futures/DataManager.cs:332
         public int getRequestID()
         {
-            throw new NotSupportedException();
+            return Module1.GetRequestID();
         }
 
         // 032_BriviVikModulesServices/src/Option/ContractPropertyCalc.cs:39, 032_BriviVikModulesServices/src/Option/ContractPropertyCalc.cs:107
@@ -50,27 +50,35 @@ namespace torsafen
         }
 
         // 032_BriviVikModulesServices/src/Futures/DataManager.cs:202
-        public void registerSystemEventSpi(object arg0)
+        public void registerSystemEventSpi(CNativeSystemEventSpi spi)
         {
-            throw new NotSupportedException();
+            systemEventSpi = spi;
         }
 
+        private CNativeSystemEventSpi systemEventSpi;
+
         // 032_BriviVikModulesServices/src/Futures/DataManager.cs:333
+        // The stand-in has nothing to update or reset: every requested event succeeds at once, answered
+        // after the call returns (as the engine's own thread would).
         public void reqSystemEvent(torsafen.NativeSystemEventType arg0, int arg1, int arg2, long arg3)
         {
-            throw new NotSupportedException();
+            var spi = systemEventSpi;
+            if (spi != null)
+            {
+                System.Threading.Tasks.Task.Run(() => spi.OnEvent(arg1, arg0, new NativeError()));
+            }
         }
 
         // 032_BriviVikModulesServices/src/Futures/DataManager.cs:351
+        // The stand-in raises no system events of its own (only answers requests), so there is nothing for
+        // the market privilege or the mask to filter.
         public void setSystemEventMarketPrivilege(int arg0)
         {
-            throw new NotSupportedException();
         }
 
         // 032_BriviVikModulesServices/src/Futures/DataManager.cs:352
         public void setSystemEventMaskType(int arg0)
         {
-            throw new NotSupportedException();
         }
 
         // 012_BelriViaCore/src/Common/NotifyMessage.cs:179

@@ -24,7 +24,6 @@ using BriviVik.Modules.Smart;
 using BriviVik.Modules.Smart.ViewModel;
 using BriviVik.Modules.Smart.ViewModels;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using DalnoTia.Modules.Quote.ViewModel.Option;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 

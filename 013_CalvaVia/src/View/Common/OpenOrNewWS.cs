@@ -16,7 +16,6 @@ using LanroVik.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Model;
 using CyvaNix.Common;
 

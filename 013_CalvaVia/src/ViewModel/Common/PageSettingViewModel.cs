@@ -1,7 +1,6 @@
 using BriviVik.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Model;
-using BriviVik.Services;
 using CyvaNix.Common;
 
 namespace CalvaVia.ViewModel.Common

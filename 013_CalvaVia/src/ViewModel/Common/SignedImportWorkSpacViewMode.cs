@@ -11,7 +11,6 @@ using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
-using BriviVik.Services;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Entities.Tactic;
 using torsafen;

@@ -228,7 +228,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // A child of another view model ignores linked messages; its parent decides the
             // contract.
             if (parentViewModel != null) { return; }
-            if (gangedMsg.GangedType == GangedType.CodeId && !string.IsNullOrWhiteSpace(gangedMsg.ContractCodeId.code))
+            if (gangedMsg.GangedType == GangedType.CodeID && !string.IsNullOrWhiteSpace(gangedMsg.ContractCodeId.code))
             {
                 if (!gangedMsg.ContractCodeId.Equals(CurCodeID))
                 {

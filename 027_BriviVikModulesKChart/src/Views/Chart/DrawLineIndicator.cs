@@ -100,7 +100,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
                 else
                 {
-                    errMsg = iTacticManager.CreatePrintOrderLine(this.orderLineSetting, ref Entity);
+                    errMsg = iTacticManager.CreatePrintOrderLine(this.orderLineSetting, out Entity);
                 }
                 // Assigned even when an error message came back.
                 FuncModel = Entity;

@@ -237,9 +237,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         }
                         if (plotItem.IsZeroGroup)
                         {
-                            var layerID = GetLayerID((int)plotItem.Seq).Item1;
+                            var zeroLayerID = GetLayerID((int)plotItem.Seq).Item1;
                             var key = $"{plotItem.GroupID.Value}{plotItem.PaintID}";
-                            var groupID = GetGroupID(layerID, cIndicatorGraph.Indicatorinfo.Code, key);
+                            var groupID = GetGroupID(zeroLayerID, cIndicatorGraph.Indicatorinfo.Code, key);
                             var chartDiv = tChart.GetDivByGroupID(groupID, true);
                             if (chartDiv != null)
                             {
@@ -427,7 +427,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             isr = ind.Init(shapeName, plotName, plotItemType, div.DivID, (int)layerId, groupID);
             if (isr?.Shape != null)
             {
-                var cline = cIndicatorGraph.Indicatorinfo.Lines.FirstOrDefault(it => it.CodeEquals(plotName));
+                var cline = cIndicatorGraph.Indicatorinfo.Lines.FirstOrDefault(it => it.Code == plotName);
                 string colorFlag = string.Empty;
                 string locatorFlag = string.Empty;
                 string styleFlag = string.Empty;

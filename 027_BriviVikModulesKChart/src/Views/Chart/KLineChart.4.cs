@@ -315,14 +315,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
                       {
                            TitleCaption = fpriceStr,
                            TitleColor = Color.White,
-                           DisplayField = EDisplayField.SEQ
+                           DisplayField = EDisplayField.CodeSeq
                       },
                      new TitleStruct()
                       {
                           TitleCaption = "板.",
                           Image = BriviVik.Common.Resources.class_16,
                           TitleColor = Color.White,
-                          DisplayField = EDisplayField.SECTOR
+                          DisplayField = EDisplayField.CodeType
                       },
                      new TitleStruct()
                       {
@@ -336,14 +336,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
                           TitleField = "日期",
                           FieldIsVal = true,
                           TitleColor = Color.FromArgb(255, 255, 255, 0),
-                          DisplayField = EDisplayField.CYCLE_WITH_VALUE
+                          DisplayField = EDisplayField.TimeType
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "C=",
                           TitleField = candleShape.CloseField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_CLOSE_WITH_VALUE
+                          DisplayField = EDisplayField.Close
                       },
                       new TitleStruct()
                       {
@@ -351,28 +351,28 @@ namespace BriviVik.Modules.KChart.Views.Chart
                       },
                         new TitleStruct()
                       {
-                          DisplayField = EDisplayField.PRICE_LASTPRICE
+                          DisplayField = EDisplayField.Price
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "O=",
                           TitleField = candleShape.OpenField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_OPEN_WITH_VALUE
+                          DisplayField = EDisplayField.Open
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "H=",
                           TitleField = candleShape.HighField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_HIGH_WITH_VALUE
+                          DisplayField = EDisplayField.High
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "L=",
                           TitleField = candleShape.LowField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_LOW_WITH_VALUE
+                          DisplayField = EDisplayField.Low
                       }
                 };
                 candleShape.CanDelete = false;
@@ -433,28 +433,28 @@ namespace BriviVik.Modules.KChart.Views.Chart
                           TitleCaption = "C=",
                           TitleField = candleShape.CloseField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_CLOSE_WITH_VALUE
+                          DisplayField = EDisplayField.Close
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "O=",
                           TitleField = candleShape.OpenField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_OPEN_WITH_VALUE
+                          DisplayField = EDisplayField.Open
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "H=",
                           TitleField = candleShape.HighField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_HIGH_WITH_VALUE
+                          DisplayField = EDisplayField.High
                       },
                       new TitleStruct()
                       {
                           TitleCaption = "L=",
                           TitleField = candleShape.LowField,
                           FieldIsVal = true,
-                          DisplayField = EDisplayField.PRICE_LOW_WITH_VALUE
+                          DisplayField = EDisplayField.Low
                       }
                       };
             var cKLineGraph = GetKlineGraphByLayerId(layerId);
@@ -665,9 +665,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             foreach (PositionSizeEntity ps in pseList)
             {
-                // Positions are matched to layers by the contract's mid. One position can label
+                // Positions are matched to layers by the contract's id. One position can label
                 // several layers that show the same contract.
-                var layerList = cKLineGraphList.Where(it => it.GoodsCode.mid == ps.CodeID.mid).Select(it => it.LayerId);
+                var layerList = cKLineGraphList.Where(it => it.GoodsCode.id == ps.CodeID.id).Select(it => it.LayerId);
                 foreach (int layerId in layerList)
                 {
                     ChartDiv chartDiv = tradeChart.GetCandleDivByLayer(layerId);

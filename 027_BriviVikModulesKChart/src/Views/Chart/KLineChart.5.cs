@@ -69,7 +69,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             // The chart is made visible before the cleanup and hidden-layer checks, so it is shown
             // even when this call then writes no data.
-            this.ShowKlineChart(isVisible: true);
+            this.ShowKlineChart(isShow: true);
 
             if (m_IsCleanup) return;
             // Data for a hidden layer is dropped, not buffered; the caller's list is also left

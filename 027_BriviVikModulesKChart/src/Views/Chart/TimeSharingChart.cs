@@ -1604,8 +1604,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 Name = "bciNone",
                 Text = "不复权",
-                Checked = ViewModel.QuoteFlagType == NativeQuoteFlagType.QFT_NONE,
-                Tag = NativeQuoteFlagType.QFT_NONE
+                Checked = ViewModel.QuoteFlagType == NativeQuoteFlagType.QUOTEFLAG_NONE,
+                Tag = NativeQuoteFlagType.QUOTEFLAG_NONE
             };
             quoteFlagItemNone.Click += BciQuoteFlag_ItemClick;
             quoteFlagMenuItem.DropDownItems.Add(quoteFlagItemNone);
@@ -1614,8 +1614,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 Name = "bciBackWard",
                 Text = "后复权",
-                Checked = ViewModel.QuoteFlagType == NativeQuoteFlagType.QFT_BACKWARD,
-                Tag = NativeQuoteFlagType.QFT_BACKWARD
+                Checked = ViewModel.QuoteFlagType == NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_BACKWARD,
+                Tag = NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_BACKWARD
             };
             quoteFlagItemBackWard.Click += BciQuoteFlag_ItemClick;
             quoteFlagMenuItem.DropDownItems.Add(quoteFlagItemBackWard);

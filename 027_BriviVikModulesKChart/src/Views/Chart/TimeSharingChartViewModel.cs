@@ -699,7 +699,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public override void ReceiveGangedMsg(GangedMsg gangedMsg)
         {
-            if (gangedMsg.GangedType == GangedType.CodeId)
+            if (gangedMsg.GangedType == GangedType.CodeID)
             {
                 if (!string.IsNullOrEmpty(gangedMsg.ContractCodeId.code))
                 {
@@ -809,7 +809,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private void SwitchInstrument(NativeCodeID codeID, DataRangeSetting dataRangeSetting)
         {
-            var rehabilitationType = QuoteFlagType == NativeQuoteFlagType.BaseLP ? EFormerRights.NF : EFormerRights.FQ;
+            var rehabilitationType = QuoteFlagType == NativeQuoteFlagType.BaseLP ? EFormerRights.None : EFormerRights.Pre;
             TradeChartService.SwitchInstrument(codeID, dataRangeSetting, rehabilitationType);
         }
 

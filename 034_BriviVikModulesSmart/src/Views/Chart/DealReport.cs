@@ -22,6 +22,7 @@ using BriviVik.Modules.Services;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking2010.Views.Widget;
 using BriviVik.Modules.Common;
+using BriviVik.Modules.KChart.Services;
 
 namespace BriviVik.Modules.Smart.Views.Chart
 {

@@ -19,7 +19,6 @@ using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Model.Settings;
 using BriviVik.Modules.Smart.ViewModels;
-using BriviVik.Services;
 
 namespace BriviVik.Modules.Smart.Views.Common
 {

@@ -18,7 +18,6 @@ using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Smart.Interface;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Interfaces.Insert;
 using DalnoTia.Modules.Trader.Interface;

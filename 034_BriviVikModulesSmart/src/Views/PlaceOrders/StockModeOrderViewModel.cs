@@ -9,23 +9,16 @@ using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Services;
 using DalnoTia.Modules.Interfaces.Trade;
 using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.Services;
 using CyvaNix.Common;
 using torsafen;
-using BriviVik.Modules.Model.GoodsProperty;
-using BriviVik.Modules.Services.Futures.Code;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using BriviVik.Modules.Services.Futures.Data;
-using BriviVik.Modules.Model.GoodsProperty.A50;
 using ZenleTec.Modules.Entities.Tactic;
-using BriviVik.Modules.Entities.StockDeal;
-using BriviVik.Modules.Entities.StrategyCreator;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Trade;
@@ -36,9 +29,9 @@ using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Modules.Interfaces;
 using System.Threading.Tasks;
-using BriviVik.Modules.Entities.Order;
 using ETraderVolumeRule = BriviVik.Modules.Entities.ETraderVolumeRule;
 using ServiceLocator = Microsoft.Practices.ServiceLocation.ServiceLocator;
+using BriviVik.Modules.Smart.Common;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -5,25 +5,22 @@ using torsafen;
 using torsafen.FutureBiz;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Base.MVVM;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Futures;
-using ZenleTec.Modules.Common;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Services.Base.Services;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.Trade;
-using ZenleTec.Services.Parameter;
 using CyvaNix.Common;
 using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.ViewModel;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
+using BriviVik.Modules.Smart.Common;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
-using BriviVik.Utils;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using System;
@@ -14,7 +13,6 @@ using torsafen;
 using torsafen.FutureBiz;
 using System.Linq;
 using BriviVik.Modules.Services;
-using BriviVik.Services;
 using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Services;
 

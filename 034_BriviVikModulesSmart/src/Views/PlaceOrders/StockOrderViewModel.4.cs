@@ -1,18 +1,15 @@
+using BriviVik.Modules.Model;
+using BriviVik.Modules.Services.Futures;
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
     using Microsoft.Practices.ServiceLocation;
     using Common;
-    using Common.Interface;
     using Entities;
     using Interface;
     using KChart.Services;
     using Model;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using PlaceOrder;
-    using PlaceOrder.Common;
-    using PlaceOrder.Model.Way;
-    using PlaceOrder.ViewModel;
     using ZenleTec.Modules.Entities.TradeUnit;
     using ZenleTec.Modules.Entities.Trade;
     using ZenleTec.Modules.Entities.Tactic;
@@ -21,7 +18,6 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     using ZenleTec.Modules.Trade.Services;
     using ZenleTec.Services.Model.GoodsProperty;
     using Services;
-    using Services.Futures;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -30,7 +26,6 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     using BriviVik.Modules.Common;
     using BriviVik.Common;
     using BriviVik.Common.Interface;
-    using Entities.Common;
     using DalnoTia.Modules.Trader.Model;
     using DalnoTia.Modules.Trader.ViewModel;
     using DalnoTia.Modules.Trader.Common;

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using BriviVik.Base.Util;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
@@ -16,7 +15,6 @@ using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Interface;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -31,7 +29,6 @@ using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;
-using torsafen.trade;
 using TradeAccPositionEntity = BriviVik.Modules.Entities.TradeAccPositionEntity;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders

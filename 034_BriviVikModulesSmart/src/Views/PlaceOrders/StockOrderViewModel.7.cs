@@ -16,7 +16,6 @@ using DalnoTia.Modules.Trader.Services;
 using torsafen;
 using torsafen.FutureBiz;
 using CyvaNix.Common;
-using BriviVik.Services;
 using DalnoTia.Modules.Trader.Common;
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using torsafen;
-using BriviVik.Common.Log;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Messages;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
@@ -16,7 +14,6 @@ using DalnoTia.Modules.Trader.Common;
 using System.Windows.Forms;
 using DalnoTia.Modules.Trader.ViewModel;
 using DalnoTia.Modules.Trader.Interface;
-using BriviVik.Entities.Common.Model;
 using DalnoTia.Modules.Trader.Services;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders

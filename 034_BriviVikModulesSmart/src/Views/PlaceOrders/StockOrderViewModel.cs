@@ -9,17 +9,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using BriviVik.ClearDomain;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.Common;
-using BriviVik.Modules.EntitiesEx.PatternExtends;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Services.RealTime;
 using BriviVik.Modules.Smart.Interface;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.Tactic;
@@ -29,11 +25,9 @@ using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.Model;
 using DalnoTia.Modules.Trader.ViewModel;
-using DalnoTia.TradeShare.Interface;
 using CyvaNix.Common;
-using CyvaNix.Data;
 using torsafen;
-using BriviVik.Modules.EntitiesEx;
+using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

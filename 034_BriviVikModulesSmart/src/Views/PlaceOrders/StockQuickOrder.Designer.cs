@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using LanroVik;
 using BriviVik.Common;
-using BriviVik.Common.Forms;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.View.Common;
@@ -11,7 +10,6 @@ using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Interface;
 using DalnoTia.Modules.Trader.Interface;
-using DalnoTia.Modules.Trader.View.Forms;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 

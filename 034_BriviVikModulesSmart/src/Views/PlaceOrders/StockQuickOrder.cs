@@ -9,7 +9,6 @@ using DevExpress.XtraEditors.Repository;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using BriviVik.Common;
-using BriviVik.Common.Forms;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
@@ -23,6 +22,7 @@ using BriviVik.Modules.Smart.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using ViewModelCore = BriviVik.Modules.Common.ViewModels.ViewModelCore;
+using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

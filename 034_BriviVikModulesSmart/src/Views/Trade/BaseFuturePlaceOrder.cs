@@ -1,3 +1,4 @@
+using BriviVik.Modules.Smart.Common;
 namespace BriviVik.Modules.Smart.Views.Trade {
     using DevExpress.XtraEditors;
     using Microsoft.Practices.ServiceLocation;

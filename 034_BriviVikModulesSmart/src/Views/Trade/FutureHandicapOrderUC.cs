@@ -22,6 +22,7 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.View.Setting;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
+using BriviVik.Modules.Smart.Common;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

@@ -19,13 +19,10 @@ using BriviVik.Modules.Smart.ViewModels;
 using torsafen;
 using BriviVik.Modules.Model.Templates;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using DalnoTia.Modules.Trader.Views;
 using CyvaNix.Common;
 using static System.FormattableString;
 using SmartViewModelBase = BriviVik.Modules.Common.ViewModels.ViewModelCore;
 using DalnoTia.Modules.Trader.ViewModel;
-using CyvaNix.Common.Exceptions;
-using BriviVik.Common.Controls;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

@@ -17,6 +17,7 @@ using CyvaNix.Common;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Interface;
 using BriviVik.Common;
+using DevExpress.XtraEditors;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

@@ -11,13 +11,10 @@ using LanroVik.Common;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Common.Helpers;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Services.Base.Services;
-using BriviVik.Modules.Smart.Common.Helpers;
 using BriviVik.Modules.Smart.ViewModels.Trade.Stock;
 using BriviVik.Modules.Smart.ViewModels.Trade.Future;
 using DalnoTia.Modules.Trader.Common;
@@ -25,6 +22,7 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using DalnoTia.Modules.Trader.View.Setting;
 using CyvaNix.Common;
+using BriviVik.Modules.Smart.Common;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

@@ -18,7 +18,6 @@ using BriviVik.Modules.Services;
 using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
 using BriviVik.Modules.Common.View.Common;
-using DalnoTia.Modules.Trader.Entities;
 using CyvaNix.Common;
 
 namespace BriviVik.Modules.Smart.Views.Trade

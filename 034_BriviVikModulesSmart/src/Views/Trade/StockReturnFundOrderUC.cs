@@ -15,19 +15,16 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using Newtonsoft.Json;
-using SELREREX.TradeChart.Models.Entities;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using CyvaNix.Common;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.BaseEntities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using BriviVik.Modules.Trade.Interface;
 using DalnoTia.Modules.Trader.Interface;
 
 

@@ -17,7 +17,6 @@ using BriviVik.Modules.Smart.ViewModels.Trade;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Common.View;
-using BriviVik.Modules.Smart.Views.BaseControl;
 using DalnoTia.Modules.Trader.Interface;
 using CyvaNix.Common;
 

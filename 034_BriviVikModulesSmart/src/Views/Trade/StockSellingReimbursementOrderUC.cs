@@ -17,7 +17,6 @@ using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using BriviVik.Modules.Trade.Common;
 using DalnoTia.Modules.Trader.Interface;
 using CyvaNix.Common;
 

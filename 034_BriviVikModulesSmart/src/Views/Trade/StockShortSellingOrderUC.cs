@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using LanroVik;
-using TBModel.Interface;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.View.Common;
@@ -20,13 +19,8 @@ using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using BriviVik.Modules.Smart.Views.Trade.PlaceOrder;
-using BriviVik.Modules.Trader.ViewModel;
 using DalnoTia.Modules.Trader.Interface;
-using DalnoTia.Share.Common;
-using TBStandard.Utils;
 using CyvaNix.Common;
-using CyvaNix.Logger;
 using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Smart.Views.Trade

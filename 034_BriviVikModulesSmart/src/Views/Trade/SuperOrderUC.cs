@@ -8,9 +8,9 @@ using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
-using DalnoTiaZ.Modules.Trader.Views.Trade;
 using CyvaNix.Common;
 using UICommon = BriviVik.Common;
+using BriviVik.Common;
 
 #endregion
 

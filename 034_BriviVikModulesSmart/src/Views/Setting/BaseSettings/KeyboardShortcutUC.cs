@@ -7,8 +7,6 @@ using HotkeyManagement.Win;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Services;
-using BriviVik.Modules.Common.Utility;
 using System.Drawing;
 using CyvaNix.Common;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Common.Utility;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Model;
 using CyvaNix.Common;

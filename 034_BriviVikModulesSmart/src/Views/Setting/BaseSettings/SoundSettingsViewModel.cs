@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using BriviVik.Common;
-using BriviVik.Common.Extensions;
 using BriviVik.Modules.Common.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Model.Settings;

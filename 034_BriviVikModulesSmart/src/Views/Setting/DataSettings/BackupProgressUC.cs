@@ -7,9 +7,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
     using System.Collections.Generic;
     using CyvaNix;
     using BriviVik.Common;
-    using BriviVik.Common.Properties;
     using BriviVik.Modules.Smart.Properties;
-    using BriviVik.Modules.Services.Identity;
     using BriviVik.Modules.Services.Futures;
     using System.Windows.Forms.Controls;
     // ReSharper disable once LocalizableElement

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using BriviVik.Base;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Services;
 using CyvaNix;
 
 namespace BriviVik.Modules.Smart.Views.Setting.DataSettings

@@ -9,7 +9,6 @@ using BriviVik.Common;
 using System;
 using System.Collections.Generic;
 using BriviVik.Base;
-using BriviVik.Services;
 
 namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 {

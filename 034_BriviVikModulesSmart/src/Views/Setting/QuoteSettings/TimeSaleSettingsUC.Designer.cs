@@ -1,7 +1,4 @@
 using BriviVik.Common.Interface;
-using BriviVik.Infrastructure;
-using BriviVik.Infrastructure.Forms;
-using BriviVik.Infrastructure.Performance;
 
 namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
 {

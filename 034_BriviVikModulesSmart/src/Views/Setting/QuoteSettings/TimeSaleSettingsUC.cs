@@ -1,5 +1,4 @@
 using BriviVik.Common.Interface;
-using BriviVik.Infrastructure;
 using System.Windows.Forms;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Common;

@@ -1,11 +1,8 @@
 using DevExpress.Mvvm;
 using BriviVik.Common;
-using BriviVik.Infrastructure.Http;
-using BriviVik.Modules.Common.Utils;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Model.Settings;
-using BriviVik.Modules.Smart.Common.Entities;
 
 namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
 {

@@ -5,7 +5,6 @@ using BriviVik.Common;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using CyvaNix.Common;
-using CyvaNix.Common.Utils;
 using ZenleTec.Modules.Interfaces;
 
 namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings

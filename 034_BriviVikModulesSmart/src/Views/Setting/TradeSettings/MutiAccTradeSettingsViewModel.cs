@@ -15,7 +15,6 @@ using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Model.Settings;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Smart.ViewContracts.Setting;
 using DalnoTia.Modules.Trader.View.Setting;
 
 namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings

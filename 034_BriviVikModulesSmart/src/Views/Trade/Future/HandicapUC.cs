@@ -8,34 +8,19 @@ using DevExpress.Mvvm;
 using DevExpress.XtraBars;
 using LanroVik;
 using BriviVik.Common;
-using BriviVik.Common.Controls;
-using BriviVik.Common.Controls.UserControl.Chart;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Native;
-using BriviVik.Common.SharpZip;
 using BriviVik.Common.Theme;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.Interfaces.fTickDataService;
-using BriviVik.Modules.Interfaces.KChart;
-using BriviVik.Modules.Interfaces.Trader;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.Trader;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Common;
-using BriviVik.Modules.Services.InstrumentDesService;
-using BriviVik.Modules.Services.TickDataService;
 using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Model;
 using BriviVik.Modules.Smart.ViewModel;
 using BriviVik.Modules.Smart.ViewModels.Trade.Future;
-using BriviVik.Modules.Smart.ViewModels.Trade.Option;
-using BriviVik.Modules.Smart.Views.Trade.Option;
-using BriviVik.Services;
 using DalnoTia.Modules.Trader;
 using CyvaNix.Common;
-using CyvaNix.Diagnostics;
-using TradeChart;
 
 namespace BriviVik.Modules.Smart.Views.Trade.Future
 {

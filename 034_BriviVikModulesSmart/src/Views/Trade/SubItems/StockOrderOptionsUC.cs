@@ -5,7 +5,6 @@ using LanroVik.Extension;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
-using BriviVik.Services.BusinessContracts;
 using DalnoTia.Modules.Trader;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;

@@ -20,7 +20,7 @@ namespace ZenleTec.Modules.Rpt.Views
             lstReports.DoubleClick += (s, e) => ViewModel.OpenCommand?.Execute(lstReports.SelectedItem);
             RptDialogButtons.Add(this, () =>
             {
-                ViewModel.OkCommand.Execute();
+                ViewModel.OkCommand.Execute(null);
                 return ViewModel.bResultOK;
             });
         }

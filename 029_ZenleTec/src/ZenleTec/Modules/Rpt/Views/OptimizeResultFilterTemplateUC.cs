@@ -22,7 +22,7 @@ namespace ZenleTec.Modules.Rpt.Views
             txtDocument.TextChanged += (s, e) => ViewModel.ProgramDocument = txtDocument.Text;
             RptDialogButtons.Add(this, () =>
             {
-                ViewModel.ApplyCommand.Execute();
+                ViewModel.ApplyCommand.Execute(null);
                 return false;
             });
         }

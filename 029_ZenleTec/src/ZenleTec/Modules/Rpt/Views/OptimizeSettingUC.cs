@@ -20,7 +20,7 @@ namespace ZenleTec.Modules.Rpt.Views
             Controls.Add(propertyGrid);
             RptDialogButtons.Add(this, () =>
             {
-                ViewModel.OkCommand.Execute();
+                ViewModel.OkCommand.Execute(null);
                 return false;
             });
         }

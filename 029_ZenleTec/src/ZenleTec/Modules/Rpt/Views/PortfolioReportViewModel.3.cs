@@ -591,7 +591,7 @@ namespace ZenleTec.Modules.Rpt.Views {
 
         #region 计算进度
 
-        void DetailRptSpi_Progress(object sender, DetailRptProgressEventArgs e)
+        void DetailRptSpi_Progress(object sender, StrategyDetailViewModel.DetailRptProgressEventArgs e)
         {
             // Only progress for the total group is forwarded, and nothing is sent after the view
             // is closed.

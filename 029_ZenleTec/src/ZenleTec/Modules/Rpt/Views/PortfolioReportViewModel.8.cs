@@ -13,10 +13,6 @@ namespace ZenleTec.Modules.Rpt.Views
     using ZenleTec.Modules.Entities.Rpt;
     using ZenleTec.Modules.Entities.TradeUnit;
     using ZenleTec.Modules.Interfaces.Rpt;
-    using ZenleTec.Modules.ModuleCore;
-    using ZenleTec.Modules.ModuleCore.Filter;
-    using ZenleTec.Modules.ModuleCore.Model;
-    using ZenleTec.Modules.Rpt.Helper;
     using ZenleTec.Services.GoodsProperty;
     using ZenleTec.Services.Model.GoodsProperty;
     using CyvaNix;
@@ -35,7 +31,7 @@ namespace ZenleTec.Modules.Rpt.Views
             torsafen.NativeCategoryID categoryId = null;
             int SrcID = 0;
             torsafen.NativeGroupKey groupkey = null;
-            Error error = null;
+            torsafen.NativeError error = null;
             Dictionary<torsafen.NativeGroupKey, EmptyUnitArg> dicGroupKey = new Dictionary<torsafen.NativeGroupKey, EmptyUnitArg>();
 
             #region
@@ -65,7 +61,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     emptyUnitArg = new EmptyUnitArg();
                     foreach (torsafen.NativeTradeAccountID id in data.Value)
                     {
-                        NativeInvestTaskInfo item = new NativeInvestTaskInfo();
+                        torsafen.NativeInvestTaskInfo item = new torsafen.NativeInvestTaskInfo();
                         item.reportFlags = iFlags;
                         item.flags = vm.IntFlags;
                         item.accountID = id;
@@ -159,7 +155,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                 // conversion so the native range and the DataRangeSetting copy
                                 // below both carry this instrument.
                                 vm.DataRangeSetting.DataRange.GoodsKey = goodskey;
-                                NativeInvestTaskInfo item = new NativeInvestTaskInfo();
+                                torsafen.NativeInvestTaskInfo item = new torsafen.NativeInvestTaskInfo();
                                 item.reportFlags = iFlags;
                                 item.flags = vm.IntFlags;
                                 item.accountID = accountID;

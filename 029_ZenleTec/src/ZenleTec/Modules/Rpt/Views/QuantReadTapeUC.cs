@@ -30,6 +30,7 @@ using DalnoTia.Modules.Interfaces.TradeUnit;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using BarButtonItem = DevExpress.XtraBars.BarButtonItem;
+using BarItemLink = DevExpress.XtraBars.BarItemLink;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

@@ -245,7 +245,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         tbIndustryids.MouseClick += (o, e) => 
                         {
                             var tb = o as TextBox;
-                            if (BriviVik.Common.ServiceLocator.Locator.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.Category, tb.Text, out var typeIds))
+                            if (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.Category, tb.Text, out var typeIds))
                             {
                                 tb.Text = typeIds;
                             }
@@ -264,7 +264,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         tbDic.MouseClick += (o, e) => 
                         {
                             var tb = o as TextBox;
-                            if (BriviVik.Common.ServiceLocator.Locator.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowBasicDataSelectDialog(FindForm(), tb.Text, out var dictIds))
+                            if (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowBasicDataSelectDialog(FindForm(), tb.Text, out var dictIds))
                             {
                                 tb.Text = dictIds;
                             }

@@ -24,20 +24,20 @@ namespace DalnoTia.Modules.Account.Service
         public void Init()
         {
             CyvaNix.Log.Logger.Info("TradeLayoutService.Init Start....");
-            AppendUserLayout(TBTradeCompement.Order, TBTradeRegion.UI);
-            AppendUserLayout(TBTradeCompement.Trade, TBTradeRegion.UI);
-            AppendUserLayout(TBTradeCompement.Position, TBTradeRegion.UI);
-            AppendUserLayout(TBTradeCompement.AsyncOrder, TBTradeRegion.UI);
-            AppendUserLayout(TBTradeCompement.Stop, TBTradeRegion.UI);
-            AppendUserLayout(TBTradeCompement.TradeList, TBTradeRegion.UI);
+            AppendUserLayout(TBTradeCompement.Order, TBTradeRegion.Real);
+            AppendUserLayout(TBTradeCompement.Trade, TBTradeRegion.Real);
+            AppendUserLayout(TBTradeCompement.Position, TBTradeRegion.Real);
+            AppendUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real);
+            AppendUserLayout(TBTradeCompement.CodeType, TBTradeRegion.Real);
+            AppendUserLayout(TBTradeCompement.Account, TBTradeRegion.Real);
 
-            AppendUserLayout(TBTradeCompement.Order, TBTradeRegion.HistoryData);
-            AppendUserLayout(TBTradeCompement.Trade, TBTradeRegion.HistoryData);
-            AppendUserLayout(TBTradeCompement.Position, TBTradeRegion.HistoryData);
-            AppendUserLayout(TBTradeCompement.Stop, TBTradeRegion.HistoryData);
-            AppendUserLayout(TBTradeCompement.TradeList, TBTradeRegion.HistoryData);
+            AppendUserLayout(TBTradeCompement.Order, TBTradeRegion.History);
+            AppendUserLayout(TBTradeCompement.Trade, TBTradeRegion.History);
+            AppendUserLayout(TBTradeCompement.Position, TBTradeRegion.History);
+            AppendUserLayout(TBTradeCompement.CodeType, TBTradeRegion.History);
+            AppendUserLayout(TBTradeCompement.Account, TBTradeRegion.History);
 
-            AppendUserLayout(TBTradeCompement.Position, TBTradeRegion.PopupWindow);
+            AppendUserLayout(TBTradeCompement.Position, TBTradeRegion.Real);
             CyvaNix.Log.Logger.Info("TradeLayoutService.Init End");
         }
         #region 普通方法

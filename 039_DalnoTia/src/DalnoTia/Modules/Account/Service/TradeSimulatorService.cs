@@ -14,7 +14,6 @@ using ZenleTec.Modules.Interfaces.Account;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.Trade;
 using CyvaNix.Common;
-using CyvaNix.Interface;
 
 namespace DalnoTia.Modules.Account.Service
 {
@@ -81,9 +80,9 @@ namespace DalnoTia.Modules.Account.Service
         /// </summary>
         private NativeError checkInit(string funcName)
         {
-            if (m_NativeTradeSimulator != null) return new NativeError() { no = NativeErrCode.eNativeError_Success };
+            if (m_NativeTradeSimulator != null) return new NativeError() { no = NativeErrCode.EN_OK };
             CyvaNix.Log.Logger.Info($"TradeSimulatorService checkInit Fail By {funcName}");
-            return new NativeError() { no = NativeErrCode.eNativeError_DataProvider_Not_Init, note = "服务未初始化或已释放" };
+            return new NativeError() { no = NativeErrCode.EN_INITIALIZE_FAILD, note = "服务未初始化或已释放" };
         }
 
         /// <summary>
@@ -603,27 +602,27 @@ namespace DalnoTia.Modules.Account.Service
         /// </summary>
         public void onRspSettle(NativeTradeAccountID account, NativeError error, int percent, int requestId)
         {
-            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.StatuFlag_Settle, account, error, percent);
+            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.Settle, account, error, percent);
         }
 
         public void onRspReset(NativeTradeAccountID account, NativeError error, int percent, int requestId)
         {
-            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.StatuFlag_Reset, account, error, percent);
+            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.Reset, account, error, percent);
         }
 
         public void onExportData(NativeError error, int percent, int requestId)
         {
-            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.StatuFlag_ExportData, null, error, percent);
+            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.Export, null, error, percent);
         }
 
         public void onImportData(NativeError error, int percent, int requestId)
         {
-            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.StatuFlag_ImportData, null, error, percent);
+            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.Import, null, error, percent);
         }
 
         public void onRspUnregisterAccount(NativeTradeAccountID account, NativeError error, int percent, int requestId)
         {
-            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.StatuFlag_Unregister, account, error, percent);
+            m_rspSettleStatu = new TradeSimulatorRspSettleStatu(ETradeSimulatorStatuFlag.Unregister, account, error, percent);
             // Cleanup starts only when progress reaches 100 and no error, or a successful one, is
             // reported.
             if (percent >= C_MAXCOUNTPERTIMES)
@@ -649,7 +648,7 @@ namespace DalnoTia.Modules.Account.Service
             TradeUserEntity user = TradeUserData.GetSimltTradeUser(account.tradeId);
             if (user == null)
             {
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.eNotifyMsgType_Error, string.Format("注销交易账户{0}失败，账户获取失败", account.tradeId));
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("注销交易账户{0}失败，账户获取失败", account.tradeId));
                 return;
             }
 
@@ -658,14 +657,14 @@ namespace DalnoTia.Modules.Account.Service
             if (error.Succcess)
             {
                 TradeUserData.DtTradeUsers.TryRemove(user.AccountIndex, out user);
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.eNotifyMsgType_Error, string.Format("注销交易账户{0}成功！", account.tradeId));
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("注销交易账户{0}成功！", account.tradeId));
                 TradeService.Instance.RefreshAllAccountIDs();
                 bool bRefreshed = false;
                 AuthenService.Instance.RefreshTradeAuthenFromServer(out bRefreshed);
             }
             else
             {
-                ClientMessage.Prompt(string.Empty, ENotifyMsgType.eNotifyMsgType_Error, string.Format("注销交易账户{0}失败,{1}", account.tradeId, error.note));
+                ClientMessage.Prompt(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("注销交易账户{0}失败,{1}", account.tradeId, error.note));
             }
         }
     }

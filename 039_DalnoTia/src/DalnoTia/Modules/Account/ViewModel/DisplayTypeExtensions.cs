@@ -30,12 +30,12 @@ namespace DalnoTia.Modules.Account.ViewModel
         public static bool TryGetDefaultDisplayType(this object a, out EDisplayType type) {
             var bi = ImageConsts.BrokerInfo;
             if (bi.NeedStockStyleDisplay()) {
-                type = EDisplayType.KChart;
+                type = EDisplayType.Stocks;
                 return true;
             }
 
             if (bi.NeedFutureStyleDisplay()) {
-                type = EDisplayType.TCHolder;
+                type = EDisplayType.Futures;
                 return true;
             }
           

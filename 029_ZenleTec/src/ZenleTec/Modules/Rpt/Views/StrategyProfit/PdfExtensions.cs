@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Threading;
+using static ZenleTec.Modules.Rpt.Views.StrategyProfit.DocInfo;
 
 namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
 {

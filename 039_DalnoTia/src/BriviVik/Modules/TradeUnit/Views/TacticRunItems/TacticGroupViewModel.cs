@@ -2,7 +2,6 @@ using BriviVik.Modules.TradeUnit.Services;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Interfaces.UI;
 
 namespace BriviVik.Modules.TradeUnit.Views.TacticRunItems
 {

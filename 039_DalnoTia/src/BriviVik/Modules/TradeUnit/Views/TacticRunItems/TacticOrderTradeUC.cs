@@ -92,10 +92,10 @@ namespace BriviVik.Modules.TradeUnit.Views.TacticRunItems
         {
             switch (eTacticRunFunction)
             {
-                case ETacticRunFunction.Trade:
+                case ETacticRunFunction.OrderTrade:
                     this.tabControl1.SelectedTab = this.tabOrderTrade;
                     break;
-                case ETacticRunFunction.Monitor:
+                case ETacticRunFunction.TacticMonitor:
                     this.tabControl1.SelectedTab = this.tabTacticMonitor;
                     break;
                 default:
@@ -149,7 +149,7 @@ namespace BriviVik.Modules.TradeUnit.Views.TacticRunItems
             //当这些数据的交易账户发生变更，通知联动发生
             var gangedMsgModel = this.ControlModel.GetGangedMsg(this.GetPageCode());
             gangedMsgModel.TradeAccounts = list;
-            gangedMsgModel.GangedType = GangedType.Account;
+            gangedMsgModel.GangedType = GangedType.TradeAccount;
             this.ControlModel.SendGangedMsg(gangedMsgModel);
         }
 

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using BriviVik.Modules.TradeUnit.Services;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Interfaces.UI;
 
 namespace BriviVik.Modules.TradeUnit.Views.TacticRunItems
 {

@@ -140,18 +140,18 @@ namespace DalnoTia.Modules.Account.View.DataList
 
 		protected override TBLayoutConfig ReadCurrentLayoutConfig()
 		{
-			CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.AccountTrade, TBTradeRegion.AccountList, ViewModel.DisplayType);
+			CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Account, TBTradeRegion.Real, ViewModel.DisplayType);
 			return CurrentLayoutConfig;
 		}
 
 		protected override void ResetCurrentLayoutConfig()
 		{
-			CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.AccountTrade, TBTradeRegion.AccountList, ViewModel.DisplayType);
+			CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Account, TBTradeRegion.Real, ViewModel.DisplayType);
 		}
 
 		protected override void SaveCurrentLayoutConfig()
 		{
-			TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.AccountTrade, TBTradeRegion.AccountList, ViewModel.DisplayType, CurrentLayoutConfig);
+			TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Account, TBTradeRegion.Real, ViewModel.DisplayType, CurrentLayoutConfig);
 		}
 
 		/// <summary>

@@ -23,10 +23,8 @@ using Microsoft.Practices.ServiceLocation;
 
 using torsafen;
 
-using DalnoTia.Modules.Account.Interface;
 using DalnoTia.Modules.Account.ViewModel;
 using DalnoTia.Modules.Account.ViewModel.DataList;
-using DalnoTia.Modules.Account.View.SubItems;
 using DalnoTia.Modules.Entities.Account;
 
 using ZenleTec.Modules.Entities.StrategyCreator;
@@ -45,7 +43,6 @@ using BriviVik.Modules.Common.DevExpressEx;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Views.Account;
@@ -380,7 +377,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private void OnCellFilterMessageArrived(CellFilterMessage message)
         {
             // Only messages aimed at account lists are handled.
-            if (message.FilterObject != ECellFilterOpearateObject.AccountOnly)
+            if (message.FilterObject != ECellFilterOpearateObject.All)
             {
                 return;
             }
@@ -1331,7 +1328,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             bsiDisplayType.ItemLinks.Add(barButtonItem);
 
             // 默认
-            AddDisplayType(EDisplayType.OurDefaultStyle);
+            AddDisplayType(EDisplayType.Normal);
 
             // 资管、资产管理
             bool isShowCommFuncPanel = !BrokerInfoExtensions.BrokerCommFuncDisabled(ImageConsts.BrokerInfo);
@@ -1339,17 +1336,17 @@ namespace DalnoTia.Modules.Account.View.DataList
             // functions are not disabled.
             if (isShowCommFuncPanel)
             {
-                AddDisplayType(EDisplayType.Client);
-                AddDisplayType(EDisplayType.ClientMaster);
+                AddDisplayType(EDisplayType.Futures);
+                AddDisplayType(EDisplayType.FuturesS);
             }
 
             // 交易风格
-            AddDisplayType(EDisplayType.DTrader);
+            AddDisplayType(EDisplayType.Stocks);
 
             // 风控
             if (isShowCommFuncPanel)
             {
-                AddDisplayType(EDisplayType.RiskControl);
+                AddDisplayType(EDisplayType.Common);
             }
 
             void AddDisplayType(EDisplayType type)
@@ -1377,7 +1374,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 }
 
                 // 第一个菜单项分割线
-                if (type == EDisplayType.OurDefaultStyle)
+                if (type == EDisplayType.Normal)
                 {
                     bsiDisplayType.ItemLinks.Add(barCheckItem, true);
                 }
@@ -1459,7 +1456,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 }
                 // A non-empty ComdId must be numeric; int.Parse throws FormatException otherwise.
                 var comdid = int.Parse(tu.ComdId);
-                TBAuthResult authResult = AuthenService.Instance.QryTradeAccountPrivilege(c.tradeId, comdid, NativePrivilegeType.Create_Quant_Trading_SelfService_BI, false);
+                TBAuthResult authResult = AuthenService.Instance.QryTradeAccountPrivilege(c.tradeId, comdid, NativePrivilegeType.PSA_ACCOUNTANALYSIS, false);
                 if (!authResult.Enable)
                 {
                     noPrivilegeAccountIDs.Add(c);
@@ -1471,9 +1468,9 @@ namespace DalnoTia.Modules.Account.View.DataList
             // such account only.
             if (noPrivilegeAccountIDs.Count > 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.Msg_SettleDetailCommentSuccess, ENotifyMsgLevel.Msg_Promotion, $"账户：{string.Join(", ", noPrivilegeAccountIDs.Select(c => c.tradeId))} 无交易投资分析权限");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, $"账户：{string.Join(", ", noPrivilegeAccountIDs.Select(c => c.tradeId))} 无交易投资分析权限");
                 TradeUserEntity tradeUser = TradeUserData.GetTradeUser(noPrivilegeAccountIDs[0].userId);
-                ServiceLocator.Current.GetInstance<IModuleService>().ShowNoPermissionPrompt(false, NativePrivilegeType.Create_Quant_Trading_SelfService_BI, tradeUser?.ComdId, tradeUser?.LogInUser, -1);
+                ServiceLocator.Current.GetInstance<IModuleService>().ShowNoPermissionPrompt(false, NativePrivilegeType.PSA_ACCOUNTANALYSIS, tradeUser?.ComdId, tradeUser?.LogInUser, -1);
                 return;
             }
 
@@ -2027,7 +2024,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             // value, return an empty list.
             switch (selectedTradeAccountType)
             {
-                case TradeAccDisplayType.TradeAccCheck:
+                case TradeAccDisplayType.Grid:
                     {
                         foreach (int index in gridViewAccountList.GetSelectedRows())
                         {
@@ -2039,7 +2036,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                         }
                     }
                     break;
-                case TradeAccDisplayType.TradeAccModule:
+                case TradeAccDisplayType.ListItem:
                     break;
             }
 

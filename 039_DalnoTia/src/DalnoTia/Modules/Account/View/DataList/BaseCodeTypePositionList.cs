@@ -19,13 +19,11 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using static BriviVik.Common.SysGlobals;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Common.Extensions;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor;
 using DalnoTia.Modules.Account.ViewModel;
@@ -702,12 +700,12 @@ namespace DalnoTia.Modules.Account.View.DataList
             if (!ImageConsts.BrokerInfo.BrokerCommFuncDisabled())
             {
                 CreateMenuItem(EDisplayType.Futures);
-                CreateMenuItem(EDisplayType.Options);
+                CreateMenuItem(EDisplayType.FuturesS);
             }
-            CreateMenuItem(EDisplayType.Stock);
+            CreateMenuItem(EDisplayType.Stocks);
             if (!ImageConsts.BrokerInfo.BrokerCommFuncDisabled())
             {
-                CreateMenuItem(EDisplayType.Exchange);
+                CreateMenuItem(EDisplayType.Common);
             }
             return bsiDisplayType;
         }
@@ -768,7 +766,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             this.gridColTotalMarketValue.Caption = "总市值";
             // The profit caption depends on whether the Options style is active.
-            this.gridColumnTodayProfit.Caption = this.ViewModel.DisplayType == EDisplayType.Options ? "当日盈亏S" : "当日盈亏C";
+            this.gridColumnTodayProfit.Caption = this.ViewModel.DisplayType == EDisplayType.FuturesS ? "当日盈亏S" : "当日盈亏C";
             this.gridColTotalLever.Visible = true;
             this.gridColNetAbsLever.Visible = true;
             this.gridColPosLever.Visible = false;

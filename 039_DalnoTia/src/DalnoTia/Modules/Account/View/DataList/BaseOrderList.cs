@@ -22,9 +22,7 @@ using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using DalnoTia.Modules.Account.GridColumnDeclare;
 using DalnoTia.Modules.Account.Properties;
-using DalnoTia.Modules.Account.View.SubItems;
 using DalnoTia.Modules.Account.ViewModel;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using BriviVik.Modules.Common;
@@ -34,7 +32,6 @@ using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using DalnoTia.Modules.Entities.Account;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Services.Interface;
 using BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
@@ -296,7 +293,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private void OnCellFilterMessageArrived(CellFilterMessage message)
         {
             // Custom-operate filters are not applied here.
-            if (message.FilterObject == ECellFilterOpearateObject.CustomOperate)
+            if (message.FilterObject == ECellFilterOpearateObject.Order)
             {
                 return;
             }
@@ -793,22 +790,22 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         switch (type)
                         {
-                            case EOrderFilterType.ShowAll:
+                            case EOrderFilterType.All:
                                 btnFilterAll_Click(this, EventArgs.Empty);
                                 break;
-                            case EOrderFilterType.ShowOrdered:
+                            case EOrderFilterType.Ordered:
                                 chkFilterOrdered.Checked = true;
                                 HandleFilterOther();
                                 break;
-                            case EOrderFilterType.ShowTraded:
+                            case EOrderFilterType.Traded:
                                 chkFilterTraded.Checked = true;
                                 HandleFilterOther();
                                 break;
-                            case EOrderFilterType.ShowCancelled:
+                            case EOrderFilterType.Canceled:
                                 chkFilterCancelled.Checked = true;
                                 HandleFilterOther();
                                 break;
-                            case EOrderFilterType.ShowError:
+                            case EOrderFilterType.Error:
                                 chkFilterError.Checked = true;
                                 HandleFilterOther();
                                 break;
@@ -823,11 +820,11 @@ namespace DalnoTia.Modules.Account.View.DataList
                 headerItem.Checked = (ViewModel?.FilterType & type) == type;
             }
 
-            AddHeaderItem(EOrderFilterType.ShowAll);
-            AddHeaderItem(EOrderFilterType.ShowOrdered);
-            AddHeaderItem(EOrderFilterType.ShowTraded);
-            AddHeaderItem(EOrderFilterType.ShowCancelled);
-            AddHeaderItem(EOrderFilterType.ShowError);
+            AddHeaderItem(EOrderFilterType.All);
+            AddHeaderItem(EOrderFilterType.Ordered);
+            AddHeaderItem(EOrderFilterType.Traded);
+            AddHeaderItem(EOrderFilterType.Canceled);
+            AddHeaderItem(EOrderFilterType.Error);
             return bsiDisplayType;
         }
 
@@ -886,12 +883,12 @@ namespace DalnoTia.Modules.Account.View.DataList
             if (brokerCommFuncEnabled)
             {
                 AddHeaderItem(EDisplayType.Futures);
-                AddHeaderItem(EDisplayType.Stock);
+                AddHeaderItem(EDisplayType.Stocks);
             }
             AddHeaderItem(EDisplayType.Normal);
             if (brokerCommFuncEnabled)
             {
-                AddHeaderItem(EDisplayType.WarrentCancel);
+                AddHeaderItem(EDisplayType.Common);
             }
             return bsiDisplayType;
         }
@@ -1177,8 +1174,8 @@ namespace DalnoTia.Modules.Account.View.DataList
             chkFilterTraded.Checked = true;
             chkFilterCancelled.Checked = true;
             chkFilterError.Checked = true;
-            var type = EOrderFilterType.ShowOrdered | EOrderFilterType.ShowTraded
-                | EOrderFilterType.ShowCancelled | EOrderFilterType.ShowError;
+            var type = EOrderFilterType.Ordered | EOrderFilterType.Traded
+                | EOrderFilterType.Canceled | EOrderFilterType.Error;
             ViewModel?.SetOrderFilterType(type);
             RefreshUIDataSource();
         }
@@ -1245,19 +1242,19 @@ namespace DalnoTia.Modules.Account.View.DataList
             var type = EOrderFilterType.None;
             if (chkFilterOrdered.Checked)
             {
-                type |= EOrderFilterType.ShowOrdered;
+                type |= EOrderFilterType.Ordered;
             }
             if (chkFilterTraded.Checked)
             {
-                type |= EOrderFilterType.ShowTraded;
+                type |= EOrderFilterType.Traded;
             }
             if (chkFilterCancelled.Checked)
             {
-                type |= EOrderFilterType.ShowCancelled;
+                type |= EOrderFilterType.Canceled;
             }
             if (chkFilterError.Checked)
             {
-                type |= EOrderFilterType.ShowError;
+                type |= EOrderFilterType.Error;
             }
             ViewModel?.SetOrderFilterType(type);
             RefreshUIDataSource();

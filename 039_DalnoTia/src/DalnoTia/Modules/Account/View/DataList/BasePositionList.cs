@@ -2,7 +2,6 @@ namespace DalnoTia.Modules.Account.View.DataList
 {
     #region
 
-    using Client.Quant.Modules.Quote.EntitiesEx;
     using DevExpress.Export;
     using DevExpress.Mvvm;
     using DevExpress.Utils;
@@ -26,7 +25,6 @@ namespace DalnoTia.Modules.Account.View.DataList
     using System.Reflection;
     using System.Threading;
     using System.Windows.Forms;
-    using LanroVik.PopControl.ColumnEditor;
     using BriviVik.Common;
     using BriviVik.Common.Interface;
     using BriviVik.Modules.Common;
@@ -38,41 +36,24 @@ namespace DalnoTia.Modules.Account.View.DataList
     using BriviVik.Modules.KChart.Models;
     using BriviVik.Modules.Model;
     using BriviVik.Modules.Services.Futures;
-    using BriviVik.Modules.TradeUnit.Helpers;
     using BriviVik.Modules.TradeUnit.ViewModels;
     using BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor;
-    using BriviVik.Services;
-    using ZenleTec.Modules.Entities.CustomBoard;
-    using ZenleTec.Modules.Entities.Strategy.Plugin;
     using ZenleTec.Modules.Entities.StrategyCreator;
     using ZenleTec.Modules.Entities.Trade;
     using ZenleTec.Modules.Entities.TradeUnit;
     using ZenleTec.Modules.Interfaces;
     using ZenleTec.Modules.Interfaces.StrategyCreator;
     using ZenleTec.Modules.Rpt.Views;
-    using ZenleTec.Modules.Rpt.Views.BackTrace;
-    using ZenleTec.Modules.TradeUnit.ViewModels.CustomBoard;
     using ZenleTec.Services.Authen;
     using DalnoTia.Modules.Account.Properties;
     using DalnoTia.Modules.Account.ViewModel;
     using DalnoTia.Modules.Account.ViewModel.DataList;
     using DalnoTia.Modules.Entities.Account;
-    using DalnoTia.Modules.Quote.ViewModels;
     using CyvaNix.Common;
-	using BriviVik.Modules.Entities.TradeUnit.Sensitive;
-	using ZenleTec.Modules.TradeUnit.ViewModels.Sensitive;
 	using torsafen;
 	using torsafen.FutureBiz;
-    using IController = BriviVik.Common.Interface.IController;
 	using System.Xml.Serialization;
-	using ZenleTec.Modules.Basic;
 	using ZenleTec.Modules.Rpt.Models;
-	using ZenleTec.Modules.TradeUnit.ViewModels.Chart;
-	using ZenleTec.Services.Managers;
-	using BriviVik.Controller;
-    using BriviVik.Modules.Services.Modules;
-    using BriviVik.Common.DataStructs;
-    using ZenleTec.Modules.Entities.Trade.Constant;
 
     #endregion
 
@@ -190,7 +171,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// InternalInit runs after it, because it registers handlers on the view model's list and
         /// loads the layout.
         /// </summary>
-        public BasePositionList(EShowTradeAccountMode showTradeAccountMode = EShowTradeAccountMode.ShowTraderAndAccount, bool codeTypeCheckBoxVisible = false)
+        public BasePositionList(EShowTradeAccountMode showTradeAccountMode = EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, bool codeTypeCheckBoxVisible = false)
         {
             ShowTradeAccountMode = showTradeAccountMode;
             CodeTypeCheckBoxVisible = codeTypeCheckBoxVisible;
@@ -509,7 +490,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private void OnCellFilterMessageArrived(CellFilterMessage message)
         {
             //只接受筛选合约
-            if (message.FilterObject != ECellFilterOpearateObject.FilterCode) return;
+            if (message.FilterObject != ECellFilterOpearateObject.All) return;
             //不接受未激活
             if (base.PageCode != message.PageCode || this.viewModel.IsHistory != message.IsHistory) return;
 
@@ -1080,7 +1061,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     || string.Compare(info.Column.FieldName, "CodeSymbolName") == 0
                     || string.Compare(info.Column.FieldName, "Code") == 0)
                 {
-                    gridViewPositionList.HandleFocusedColumnFilterConditionEq(this.ViewModel.IsHistory, ECellFilterOpearateObject.FilterCell);
+                    gridViewPositionList.HandleFocusedColumnFilterConditionEq(this.ViewModel.IsHistory, ECellFilterOpearateObject.All);
                     if (IsEnablePatternFilter)
                     {
                         ServiceLocator.Current.GetInstance<IModuleService>().ActiveOnAccountPage(0, 0);
@@ -1091,7 +1072,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 {
                     // The strategy source filter maps this grid's account and code fields onto the
                     // other page's field names.
-                    gridViewPositionList.HandleMultiColumnFilterConditionEq(this.ViewModel.IsHistory, ECellFilterOpearateObject.FilterStrategySource,
+                    gridViewPositionList.HandleMultiColumnFilterConditionEq(this.ViewModel.IsHistory, ECellFilterOpearateObject.Pattern,
                         new List<Tuple<string, string>> { new Tuple<string, string>("TradeId", "AccountDesc"), new Tuple<string, string>("Code", "GoodsCode") });
                     ServiceLocator.Current.GetInstance<IModuleService>().ActiveOnAccountPage(0, 1);
                     return;
@@ -1438,13 +1419,13 @@ namespace DalnoTia.Modules.Account.View.DataList
             objAddDisplayType.Invoke(EDisplayType.Normal);
             if (isMetal)
             {
-                objAddDisplayType.Invoke(EDisplayType.Close);
-                objAddDisplayType.Invoke(EDisplayType.LockProfit);
+                objAddDisplayType.Invoke(EDisplayType.Futures);
+                objAddDisplayType.Invoke(EDisplayType.FuturesS);
             }
-            objAddDisplayType.Invoke(EDisplayType.Stock);
+            objAddDisplayType.Invoke(EDisplayType.Stocks);
             if (isMetal)
             {
-                objAddDisplayType.Invoke(EDisplayType.OTC);
+                objAddDisplayType.Invoke(EDisplayType.Common);
             }
 
             return bsiDisplayType;
@@ -1463,7 +1444,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             // to the plain item.
             if (codeIds.Count < 1) return false;
 
-            var patternItemList = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true, NativeRuleVisualType.rvtAll, CPatternItem.TradeStyles());
+            var patternItemList = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true, NativeRuleVisualType.ERuleVisual_All, CPatternItem.TradeStyles());
 
             if (patternItemList.Count < 1) return false;
 
@@ -1544,7 +1525,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 && e.Column != gridColRisk && e.Column != gridColTodayProfitCateRatioC && e.Column != gridColTodayProfitCateRatioS
                 && e.Column != gridColNetPosition && e.Column != gridColTodayPosition && e.Column != gridColLongShortDesc
                 && e.Column != gridColYestodayPosition && e.Column != gridColLongShortAvailablePosition
-                && !(this.ViewModel.DisplayType != EDisplayType.Stock && (e.Column == this.gridColAvgPrice || e.Column == this.gridColFloatingProfit))
+                && !(this.ViewModel.DisplayType != EDisplayType.Stocks && (e.Column == this.gridColAvgPrice || e.Column == this.gridColFloatingProfit))
                 )
             {
                 return;
@@ -2034,7 +2015,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             }
             else if (e.Column == gridColFloatingProfit)
             {
-                if (this.ViewModel.DisplayType != EDisplayType.Stock)
+                if (this.ViewModel.DisplayType != EDisplayType.Stocks)
                 {
                     PositionSizeEntity pse = GetRowData(e.ListSourceRowIndex, true);
                     if (pse != null)
@@ -2088,7 +2069,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 PositionSizeEntity pse = GetRowData(e.ListSourceRowIndex, true);
                 if (pse != null)
                 {
-                    if (this.ViewModel.DisplayType != EDisplayType.Stock)
+                    if (this.ViewModel.DisplayType != EDisplayType.Stocks)
                     {
                         string strValue = string.Empty;
 
@@ -2826,7 +2807,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, codeIds);
         }
 
-        public void ShowPlaceOrderCover(EPositionOperater po = EPositionOperater.Cover)
+        public void ShowPlaceOrderCover(EPositionOperater po = EPositionOperater.EPositionOperater_CloseNet)
         {
             PositionSizeEntity pse = GetSelectedRows().FirstOrDefault();
             if (pse == null)
@@ -2922,7 +2903,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 {
                     // ComdId is parsed as an integer. A non-numeric value would throw here.
                     int comdId = int.Parse(tradeUser.ComdId);
-                    if (!AuthenService.Instance.QryTradeAccountPrivilege(tradeAccountId.tradeId, comdId, NativePrivilegeType.TKCT_HowPosition).Enable)
+                    if (!AuthenService.Instance.QryTradeAccountPrivilege(tradeAccountId.tradeId, comdId, NativePrivilegeType.PTA_POSORDER).Enable)
                     {
                         noPrivilegeAccounts.Add(tradeAccountId);
                     }
@@ -2933,9 +2914,9 @@ namespace DalnoTia.Modules.Account.View.DataList
             // only the first account without privilege.
             if (noPrivilegeAccounts.Count > 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.EMsgFunc, ENotifyMsgLevel.ELevelError, "账户：" + string.Join(", ", noPrivilegeAccounts.Select(c => c.tradeId)) + " 无交易投资分析权限");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "账户：" + string.Join(", ", noPrivilegeAccounts.Select(c => c.tradeId)) + " 无交易投资分析权限");
                 TradeUserEntity tradeUser = TradeUserData.GetTradeUser(noPrivilegeAccounts[0].userId);
-                ServiceLocator.Current.GetInstance<IModuleService>().ShowNoPermissionPrompt(false, NativePrivilegeType.TKCT_HowPosition, tradeUser?.ComdId, tradeUser?.LogInUser);
+                ServiceLocator.Current.GetInstance<IModuleService>().ShowNoPermissionPrompt(false, NativePrivilegeType.PTA_POSORDER, tradeUser?.ComdId, tradeUser?.LogInUser);
                 return;
             }
             else if (noBindAccounts.Count > 0)

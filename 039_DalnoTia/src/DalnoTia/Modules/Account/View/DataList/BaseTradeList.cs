@@ -314,7 +314,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Messages aimed at a single cell are not handled here; only messages for other
             // targets pass.
-            if (message.FilterObject == ECellFilterOpearateObject.Cell)
+            if (message.FilterObject == ECellFilterOpearateObject.All)
             {
                 return;
             }
@@ -710,7 +710,7 @@ namespace DalnoTia.Modules.Account.View.DataList
 
                 // The normal style is added with a separator before it, so it starts a new group
                 // under the restore-layout button.
-                if (type == EDisplayType.普通风格)
+                if (type == EDisplayType.Normal)
                 {
                     bsiDisplayType.ItemLinks.Add(bti, true);
                 }
@@ -734,19 +734,19 @@ namespace DalnoTia.Modules.Account.View.DataList
 
             bsiDisplayType.ItemLinks.Add(btiRestoreLayout);
 
-            createDisplayType(EDisplayType.普通风格);
+            createDisplayType(EDisplayType.Normal);
             Boolean brokerEnabled = !ZenleTec.Modules.Interfaces.BrokerInfoExtensions.BrokerCommFuncDisabled(ImageConsts.BrokerInfo);
             // The stock, futures and margin-return styles are listed only when broker common
             // functions are enabled. Normal and close styles are always listed.
             if (brokerEnabled)
             {
-                createDisplayType(EDisplayType.证券风格);
-                createDisplayType(EDisplayType.期货风格);
+                createDisplayType(EDisplayType.Stocks);
+                createDisplayType(EDisplayType.Futures);
             }
-            createDisplayType(EDisplayType.平仓风格);
+            createDisplayType(EDisplayType.FuturesS);
             if (brokerEnabled)
             {
-                createDisplayType(EDisplayType.返回保证金风格);
+                createDisplayType(EDisplayType.Common);
             }
             return bsiDisplayType;
         }

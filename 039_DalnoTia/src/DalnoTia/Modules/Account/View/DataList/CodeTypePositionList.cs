@@ -28,18 +28,18 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         protected override TBLayoutConfig ReadCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.PositionTypeTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.CodeType, TBTradeRegion.Real, this.ViewModel.DisplayType);
             return this.CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.PositionTypeTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.CodeType, TBTradeRegion.Real, this.ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.PositionTypeTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.CodeType, TBTradeRegion.Real, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
         }
 
         /// <summary>

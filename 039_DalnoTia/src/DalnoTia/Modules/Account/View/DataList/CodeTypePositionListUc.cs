@@ -11,8 +11,6 @@ using BriviVik.Modules.Model;
 using ZenleTec.Modules.Rpt.Views;
 using torsafen;
 using CyvaNix.Common;
-using BindingExtension = BriviVik.Modules.Common.ViewModels.BindingExtension;
-using BriviVik.Modules.KChart.Base;
 
 namespace DalnoTia.Modules.Account.View.DataList
 {
@@ -81,7 +79,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     this.panelLeft.Controls.Add( this.codeTypePositionsList);
                     // The history and live branches wire the same three display events, so both
                     // kinds of list drive the side panel the same way.
-                    var tmp = new HistoryPositionList( EShowTradeAccountMode.AllAccount | EShowTradeAccountMode.OtherAccount, true ) { Dock = DockStyle.Fill };
+                    var tmp = new HistoryPositionList( EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, true ) { Dock = DockStyle.Fill };
                     this.positionList = tmp;
                     tmp.CodeTypeDisplayChanged += RealPositionList_CodeTypeDisplayChanged;
                     tmp.CoveredPositionDisplayChanged += RealPositionList_CoveredPositionDisplayChanged;
@@ -92,7 +90,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 {
                     this.codeTypePositionsList = new CodeTypePositionList { Dock = DockStyle.Fill };
                     this.panelLeft.Controls.Add( this.codeTypePositionsList );
-                    var tmp = new PositionList( EShowTradeAccountMode.AllAccount | EShowTradeAccountMode.OtherAccount, true ) { Dock = DockStyle.Fill };
+                    var tmp = new PositionList( EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, true ) { Dock = DockStyle.Fill };
                     this.positionList = tmp;
                     tmp.CodeTypeDisplayChanged += RealPositionList_CodeTypeDisplayChanged;
                     tmp.CoveredPositionDisplayChanged += RealPositionList_CoveredPositionDisplayChanged;
@@ -105,7 +103,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 this.ViewModel.SubGangedViewModelList.Add( this.codeTypePositionsList.ViewModel );
                 this.ViewModel.SubGangedViewModelList.Add( this.positionList.GetControlModel() );
                 this.ViewModel.CancelAllGroupCmd.Execute( null );
-                this.ViewModel.SelectGroupCmd.Execute( bHistory ? GroupID.Group3 : GroupID.Group1 );
+                this.ViewModel.SelectGroupCmd.Execute( bHistory ? GroupID.GangedGroup3 : GroupID.GangedGroup1 );
                 this.codeTypePositionsList.ViewModel.CodeTypeChecked += new EventHandler<ViewModel.DataList.CodeTypeCheckedEventArgs>( ViewModel_CodeTypeChecked );
                 this.positionList.ShowCodeTypeChanged += new EventHandler( PositionList_ShowCodeTypeChanged );
             }

@@ -79,7 +79,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     // The Tag carries the filter category that other code reads to route this
                     // column's filtering. Columns with the same FilterType are treated as one
                     // account filter.
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -104,7 +104,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Visible = true;
                     column.VisibleIndex = 2;
                     column.Width = 80;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -1128,7 +1128,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.VisibleIndex = 0;
                     // Tagged as an account filter in the same way as in the other lists, so
                     // account filtering applies across views.
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -1145,7 +1145,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     new DevExpress.XtraGrid.GridColumnSummaryItem(DevExpress.Data.SummaryItemType.Custom, "TradeInvestor", "{0}")});
                     column.Visible = true;
                     column.VisibleIndex = 1;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -1168,7 +1168,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Width = 110;
                     // CodeID and CodeSymbolName share a caption, index 2 and the PositionCodeId
                     // tag. A layout would normally take one of the two.
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCodeId };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -1187,7 +1187,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Visible = true;
                     column.VisibleIndex = 2;
                     column.Width = 110;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCodeId };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -1491,7 +1491,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     // This column is tagged PositionCode, while the name columns are tagged
                     // PositionCodeId, so code filtering and name filtering stay separate
                     // categories.
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCode };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2298,7 +2298,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     gridColumn.Width = 100;
                     // The StrategySource tag lets the filter code treat the mode column as its own
                     // category.
-                    gridColumn.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionStrategySource };
+                    gridColumn.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return gridColumn;
                 }
             }
@@ -2322,7 +2322,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;
                     column.Visible = true;
                     column.VisibleIndex = 0;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2337,7 +2337,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;
                     column.Visible = true;
                     column.VisibleIndex = 1;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2357,7 +2357,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Visible = true;
                     column.VisibleIndex = 2;
                     column.Width = 110;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCodeId };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2376,7 +2376,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Visible = true;
                     column.VisibleIndex = 2;
                     column.Width = 110;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCodeId };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2608,7 +2608,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;
                     column.Visible = true;
                     column.VisibleIndex = 1;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2624,7 +2624,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;
                     column.Visible = true;
                     column.VisibleIndex = 2;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionAccount };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2644,7 +2644,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.SortMode = ColumnSortMode.DisplayText;
                     column.Visible = true;
                     column.VisibleIndex = 3;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCode };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2664,7 +2664,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Visible = true;
                     column.VisibleIndex = 4;
                     column.Width = 110;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCodeId };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2684,7 +2684,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.Visible = true;
                     column.VisibleIndex = 4;
                     column.Width = 110;
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.PositionCodeId };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }
@@ -2740,7 +2740,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.VisibleIndex = 7;
                     // The OrderStatus tag marks this as the status filter category, separate from
                     // the account and code filters.
-                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.OrderStatus };
+                    column.Tag = new TBColumnFilterCondition() { FilterType = ETBFilterColumnType.String };
                     return column;
                 }
             }

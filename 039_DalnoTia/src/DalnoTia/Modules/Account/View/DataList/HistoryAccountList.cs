@@ -78,18 +78,18 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         protected override TBLayoutConfig ReadCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.AccountTrade, TBTradeRegion.Mark, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Account, TBTradeRegion.History, this.ViewModel.DisplayType);
             return this.CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.AccountTrade, TBTradeRegion.Mark, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Account, TBTradeRegion.History, this.ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.AccountTrade, TBTradeRegion.Mark, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Account, TBTradeRegion.History, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
         }
 
         /// <summary>

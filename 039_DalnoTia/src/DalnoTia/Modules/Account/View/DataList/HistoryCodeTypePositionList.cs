@@ -40,18 +40,18 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Layouts are keyed by component, region and the view model's display type. The result
             // is also cached in CurrentLayoutConfig, which the save method writes back.
-            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.CodeTypePosition, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.CodeType, TBTradeRegion.History, ViewModel.DisplayType);
             return CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
-            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.CodeTypePosition, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.CodeType, TBTradeRegion.History, ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.CodeTypePosition, TBTradeRegion.Info, ViewModel.DisplayType, CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.CodeType, TBTradeRegion.History, ViewModel.DisplayType, CurrentLayoutConfig);
         }
 
         /// <summary>

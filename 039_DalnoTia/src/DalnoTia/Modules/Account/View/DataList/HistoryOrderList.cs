@@ -91,7 +91,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Layout key HisOrder plus display type. The result is cached in CurrentLayoutConfig
             // so a later save writes the same object.
-            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.HisOrder, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Order, TBTradeRegion.History, ViewModel.DisplayType);
             return CurrentLayoutConfig;
         }
 
@@ -99,13 +99,13 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Replaces the cached config with the system layout. Nothing is persisted until
             // SaveCurrentLayoutConfig runs.
-            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.HisOrder, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Order, TBTradeRegion.History, ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
             // Persists whatever is cached, so it reflects the last Read or Reset call.
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.HisOrder, TBTradeRegion.Info, ViewModel.DisplayType, CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Order, TBTradeRegion.History, ViewModel.DisplayType, CurrentLayoutConfig);
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// <summary>
         /// 构造服务
         /// </summary>
-        public HistoryPositionList() : base(EShowTradeAccountMode.HisPosition, false)
+        public HistoryPositionList() : base(EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, false)
         {
         }
 
@@ -192,7 +192,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             if (ReadFirstSelectdRow(out firstSelectedRow))
                 ViewModel.ShowHistoryK(true, firstSelectedRow);
             else
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.NMT_SHOW_MESSAGEBOX, torsafen.ENotifyMsgLevel.NML_WARNING, "请选择需要复盘的持仓合约");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "请选择需要复盘的持仓合约");
         }
 
         /// <summary>
@@ -238,20 +238,20 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Layout key HisPositionWithoutCodeType plus display type. The result is cached for
             // the later save.
-            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.HisPositionWithoutCodeType, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Position, TBTradeRegion.History, ViewModel.DisplayType);
             return CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
             // Swaps in the system layout in memory only. It is not persisted until save runs.
-            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.HisPositionWithoutCodeType, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Position, TBTradeRegion.History, ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
             // Saves the cached config as is.
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.HisPositionWithoutCodeType, TBTradeRegion.Info, ViewModel.DisplayType, CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Position, TBTradeRegion.History, ViewModel.DisplayType, CurrentLayoutConfig);
         }
 
         /// <summary>

@@ -115,20 +115,20 @@ namespace DalnoTia.Modules.Account.View.DataList
         protected override TBLayoutConfig ReadCurrentLayoutConfig()
         {
             // Layout key HisTrade plus display type. The result is cached for the later save.
-            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.HisTrade, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Trade, TBTradeRegion.History, ViewModel.DisplayType);
             return CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
             // Swaps in the system layout in memory only. Call save to persist it.
-            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.HisTrade, TBTradeRegion.Info, ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Trade, TBTradeRegion.History, ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
             // Saves the cached config as is.
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.HisTrade, TBTradeRegion.Info, ViewModel.DisplayType, CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Trade, TBTradeRegion.History, ViewModel.DisplayType, CurrentLayoutConfig);
         }
 
         /// <summary>

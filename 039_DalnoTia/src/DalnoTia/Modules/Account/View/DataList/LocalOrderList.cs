@@ -77,18 +77,18 @@ namespace DalnoTia.Modules.Account.View.DataList
 
 		protected override TBLayoutConfig ReadCurrentLayoutConfig()
 		{
-			CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.LocalTrade, TBTradeRegion.OrderList, ViewModel.DisplayType);
+			CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Order, TBTradeRegion.Local, ViewModel.DisplayType);
 			return CurrentLayoutConfig;
 		}
 
 		protected override void ResetCurrentLayoutConfig()
 		{
-			CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.LocalTrade, TBTradeRegion.OrderList, ViewModel.DisplayType);
+			CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Order, TBTradeRegion.Local, ViewModel.DisplayType);
 		}
 
 		protected override void SaveCurrentLayoutConfig()
 		{
-			TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.LocalTrade, TBTradeRegion.OrderList, ViewModel.DisplayType, CurrentLayoutConfig);
+			TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Order, TBTradeRegion.Local, ViewModel.DisplayType, CurrentLayoutConfig);
 		}
 
 		protected override OrderEntity GetRowData(int rowHandle, bool isSourceIndex)

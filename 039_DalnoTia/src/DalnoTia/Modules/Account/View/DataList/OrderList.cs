@@ -1,7 +1,6 @@
 using DevExpress.Data;
 using System;
 using System.Windows.Forms;
-using LanroVik.DataGridViewColumn;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
@@ -295,18 +294,18 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         protected override TBLayoutConfig ReadCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real, this.ViewModel.DisplayType);
             return this.CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real, this.ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
         }
 
         /// <summary>
@@ -388,7 +387,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             var rule = TacticService.Instance.GetTradeRuleProerty("委托改价", true);
             // The reprice mode comes from the "委托改价" trade rule and must be a price-type rule, or
             // nothing opens.
-            if (rule == null || rule.RuleType != NativeTradeRuleType.TradeRuleType_PriceType)
+            if (rule == null || rule.RuleType != NativeTradeRuleType.ERule_SystemModel)
             {
                 MessageBox.Show("获取[委托改价]模式配置失败！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -480,7 +479,7 @@ namespace DalnoTia.Modules.Account.View.DataList
 
             //取委托追价价格类型
             var rule = TacticService.Instance.GetTradeRuleProerty("委托追价", true);
-            if (rule == null || rule.RuleType != NativeTradeRuleType.TradeRuleType_PriceType)
+            if (rule == null || rule.RuleType != NativeTradeRuleType.ERule_SystemModel)
             {
                 MessageBox.Show("获取[委托追价]模式配置失败！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;

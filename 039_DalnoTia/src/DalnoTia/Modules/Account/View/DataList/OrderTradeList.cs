@@ -17,7 +17,6 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.DevExpressEx;
-using BriviVik.Modules.Common.DevExpressEx.TreeListEx;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Model;
@@ -32,7 +31,6 @@ using ZenleTec.Services.Quote;
 using ZenleTec.Services.Tactic;
 using DalnoTia.Modules.Account.Properties;
 using DalnoTia.Modules.Account.Service;
-using DalnoTia.Modules.Account.View.SubItems;
 using DalnoTia.Modules.Account.ViewModel;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using DalnoTia.Modules.Entities.Account;
@@ -244,7 +242,7 @@ namespace DalnoTia.Modules.Account.View.DataList
 
             UnitsChangeQueue.Enqueue(new TreeNodeChangeInfo()
             {
-                 NodeType = eTreeNodeType.Parent,
+                 NodeType = eTreeNodeType.TreeNodeType_Parent,
                 EventData = new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, lsOrder)
             });
 
@@ -305,10 +303,10 @@ namespace DalnoTia.Modules.Account.View.DataList
             {
                 switch (treeChange.NodeType)
                 {
-                    case eTreeNodeType.Parent:
+                    case eTreeNodeType.TreeNodeType_Parent:
                         HandleParentNodeChange(treeChange.EventData);
                         break;
-                    case eTreeNodeType.Child:
+                    case eTreeNodeType.TreeNodeType_Child:
                         HandleChildNodeChanged(treeChange.EventData);
                         break;
                 }
@@ -395,7 +393,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     break;
             }
 
-            UnitsChangeQueue.Enqueue(new TreeNodeChangeInfo() { NodeType = eTreeNodeType.Parent, EventData = e });;
+            UnitsChangeQueue.Enqueue(new TreeNodeChangeInfo() { NodeType = eTreeNodeType.TreeNodeType_Parent, EventData = e });;
         }
 
         /// <summary>
@@ -542,7 +540,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     break; 
             }
 
-            UnitsChangeQueue.Enqueue(new TreeNodeChangeInfo() { NodeType = eTreeNodeType.Child, EventData = e });
+            UnitsChangeQueue.Enqueue(new TreeNodeChangeInfo() { NodeType = eTreeNodeType.TreeNodeType_Child, EventData = e });
         }
 
         /// <summary>
@@ -921,7 +919,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             }
 
             var res = TacticService.Instance.GetTradeRuleProerty("委托改价", true);
-            if (res == null || res.RuleType != NativeTradeRuleType.E_TR_TYPE_OPENING)
+            if (res == null || res.RuleType != NativeTradeRuleType.ERule_SystemModel)
             {
                 MessageBox.Show(@"获取[委托改价]模式配置失败！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -947,7 +945,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                             if (bid_ask != null)
                             {
                                 noMarketData = true;
-                                var isBuy = oe.Direct == Direct.Direct_Buy || oe.Direct == Direct.Direct_LongKP || oe.Direct == Direct.Direct_ShortPP;
+                                var isBuy = oe.Direct == Direct.Buy || oe.Direct == Direct.Buy || oe.Direct == Direct.Buy;
                                 switch (priceType)
                                 {
                                     case EOrderChangePriceType.Ask:
@@ -987,7 +985,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             }
 
             var res = TacticService.Instance.GetTradeRuleProerty("委托追价", true);
-            if (res == null || res.RuleType != NativeTradeRuleType.E_TR_TYPE_OPENING)
+            if (res == null || res.RuleType != NativeTradeRuleType.ERule_SystemModel)
             {
                 MessageBox.Show(@"获取[委托追价]模式配置失败！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -1248,7 +1246,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             }
             double marketPrice = 0;
             NativeCodeID codeID;
-            Direct direct = Direct.Direct_Buy;
+            Direct direct = Direct.Buy;
             OrderTradeEntity oe = null;
             OrderEntity order_entity;
             if ((order_entity = treeListOrderTradeList.FocusedNode.Tag as OrderEntity) != null)
@@ -1282,7 +1280,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 return;
             }
             var res = TacticService.Instance.GetTradeRuleProerty("委托改价", true);
-            if (res == null || res.RuleType != NativeTradeRuleType.E_TR_TYPE_OPENING)
+            if (res == null || res.RuleType != NativeTradeRuleType.ERule_SystemModel)
             {
                 MessageBox.Show(@"获取[委托改价]模式配置失败！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -1315,7 +1313,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                 // Buy and close-short directions take the ask for "对手价" and the
                                 // bid for "挂单价"; sell directions take the reverse side of the
                                 // first depth level.
-                                var isBuy = direct == Direct.Direct_Buy || direct == Direct.Direct_LongKP || direct == Direct.Direct_ShortPP;
+                                var isBuy = direct == Direct.Buy || direct == Direct.Buy || direct == Direct.Buy;
                                 switch (priceType)
                                 {
                                     case EOrderChangePriceType.Ask:
@@ -1381,7 +1379,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 return;
             }
             var res = TacticService.Instance.GetTradeRuleProerty("委托追价", true);
-            if (res == null || res.RuleType != NativeTradeRuleType.E_TR_TYPE_OPENING)
+            if (res == null || res.RuleType != NativeTradeRuleType.ERule_SystemModel)
             {
                 MessageBox.Show(@"获取[委托追价]模式配置失败！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -1758,7 +1756,7 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         private void OnCellFilterMessageArrived(CellFilterMessage message)
         {
-            if (message.FilterObject == ECellFilterOpearateObject.CmcProductInfo) return;
+            if (message.FilterObject == ECellFilterOpearateObject.Pattern) return;
             if (this.PageCode != message.PageCode || this.viewModel.IsHistory != message.IsHistory) return;
 
             if (string.IsNullOrEmpty(message.FieldName) || string.IsNullOrEmpty(message.FilterExpString))
@@ -1806,7 +1804,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// <summary>
         /// 当前的过滤标志
         /// </summary>
-        public EOrderFilterType FilterType { get; set; } = EOrderFilterType.挂单 | EOrderFilterType.成交 | EOrderFilterType.撤单 | EOrderFilterType.错单;
+        public EOrderFilterType FilterType { get; set; } = EOrderFilterType.Ordered | EOrderFilterType.Traded | EOrderFilterType.Canceled | EOrderFilterType.Error;
 
 
         /// <summary>
@@ -1985,18 +1983,18 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         protected TBLayoutConfig ReadCurrentLayoutConfig()
         {
-            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.委托与成交, TBTradeRegion.表格, this.ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real, this.ViewModel.DisplayType);
             return CurrentLayoutConfig;
         }
 
         protected void ResetCurrentLayoutConfig()
         {
-            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.委托与成交, TBTradeRegion.表格, this.ViewModel.DisplayType);
+            CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real, this.ViewModel.DisplayType);
         }
 
         protected void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.委托与成交, TBTradeRegion.表格, this.ViewModel.DisplayType, CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.OrderTrade, TBTradeRegion.Real, this.ViewModel.DisplayType, CurrentLayoutConfig);
         }
 
         /// <summary>
@@ -2363,22 +2361,22 @@ namespace DalnoTia.Modules.Account.View.DataList
                         {
                             switch (type)
                             {
-                                case EOrderFilterType.定向:
+                                case EOrderFilterType.All:
                                     this.btnFilterAll_Click(this, EventArgs.Empty);
                                     break;
-                                case EOrderFilterType.挂单:
+                                case EOrderFilterType.Ordered:
                                     this.chkFilterOrdered.Checked = true;
                                     this.HandleFilterOther();
                                     break;
-                                case EOrderFilterType.成交:
+                                case EOrderFilterType.Traded:
                                     this.chkFilterTraded.Checked = true;
                                     this.HandleFilterOther();
                                     break;
-                                case EOrderFilterType.撤单:
+                                case EOrderFilterType.Canceled:
                                     this.chkFilterCancelled.Checked = true;
                                     this.HandleFilterOther();
                                     break;
-                                case EOrderFilterType.错单:
+                                case EOrderFilterType.Error:
                                     this.chkFilterError.Checked = true;
                                     this.HandleFilterOther();
                                     break;
@@ -2391,11 +2389,11 @@ namespace DalnoTia.Modules.Account.View.DataList
                 // current FilterType even though the items are cached in htFilterItem.
                 barCheckItemType.Checked = (this.FilterType & type) == type;
             }
-            AddGroup(EOrderFilterType.定向);
-            AddGroup(EOrderFilterType.挂单);
-            AddGroup(EOrderFilterType.成交);
-            AddGroup(EOrderFilterType.撤单);
-            AddGroup(EOrderFilterType.错单);
+            AddGroup(EOrderFilterType.All);
+            AddGroup(EOrderFilterType.Ordered);
+            AddGroup(EOrderFilterType.Traded);
+            AddGroup(EOrderFilterType.Canceled);
+            AddGroup(EOrderFilterType.Error);
             return bsiDisplayType;
         }
 
@@ -2422,7 +2420,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                         };
                     this.htDisplayItem.Add(type, barCheckItemType);
                 }
-                if(type == EDisplayType.期货)
+                if(type == EDisplayType.Futures)
                     bsiDisplayType.ItemLinks.Add(barCheckItemType, true);//插入
                 else
                     bsiDisplayType.ItemLinks.Add(barCheckItemType);
@@ -2437,20 +2435,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                     };
             bsiDisplayType.ItemLinks.Add(barButtonItemRestoreCurrentStyleLayout);
 
-            AddGroup(EDisplayType.期货);
+            AddGroup(EDisplayType.Futures);
 
             var showFull = !BrokerInfoExtensions.BrokerCommFuncDisabled(ImageConsts.BrokerInfo);
             if (showFull)
             {
-                AddGroup(EDisplayType.股票);
-                AddGroup(EDisplayType.外汇);
+                AddGroup(EDisplayType.Stocks);
+                AddGroup(EDisplayType.FuturesS);
             }
 
-            AddGroup(EDisplayType.资金);
+            AddGroup(EDisplayType.Normal);
 
             if (showFull)
             {
-                AddGroup(EDisplayType.竞价);
+                AddGroup(EDisplayType.Common);
             }
 
             return bsiDisplayType;
@@ -2496,36 +2494,36 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Only a FilterType equal to 定向 with nothing else set shows everything; combined with
             // other flags it is not checked on its own.
-            if (this.FilterType == EOrderFilterType.定向)
+            if (this.FilterType == EOrderFilterType.All)
                 return true;
 
-            if ((this.FilterType & EOrderFilterType.挂单) == EOrderFilterType.挂单)
+            if ((this.FilterType & EOrderFilterType.Ordered) == EOrderFilterType.Ordered)
             {
-                if (orderEntity.Status == OrderStatus.Status_Ordered
-                    || orderEntity.Status == OrderStatus.Status_Cancelled
-                    || orderEntity.Status == OrderStatus.Status_Unknown
-                    || orderEntity.Status == OrderStatus.Status_Holded/*价格追价暂挂追价中*/)
+                if (orderEntity.Status == OrderStatus.Unfilled
+                    || orderEntity.Status == OrderStatus.Uncommitted
+                    || orderEntity.Status == OrderStatus.UnknownStatus
+                    || orderEntity.Status == OrderStatus.Uncommitted/*价格追价暂挂追价中*/)
                     return true;
             }
 
-            if ((this.FilterType & EOrderFilterType.成交) == EOrderFilterType.成交)
+            if ((this.FilterType & EOrderFilterType.Traded) == EOrderFilterType.Traded)
             {
-                if (orderEntity.Status == OrderStatus.Status_Filled
-                    || orderEntity.Status == OrderStatus.Status_Cancelled
-                    || orderEntity.Status == OrderStatus.Status_PartialFilled)
+                if (orderEntity.Status == OrderStatus.Filled
+                    || orderEntity.Status == OrderStatus.Uncommitted
+                    || orderEntity.Status == OrderStatus.PartiallyFilled)
                     return true;
             }
 
-            if ((this.FilterType & EOrderFilterType.撤单) == EOrderFilterType.撤单)
+            if ((this.FilterType & EOrderFilterType.Canceled) == EOrderFilterType.Canceled)
             {
-                if (orderEntity.Status == OrderStatus.Status_Canceled
-                    || orderEntity.Status == OrderStatus.Status_PartialFilled)
+                if (orderEntity.Status == OrderStatus.Cancelled
+                    || orderEntity.Status == OrderStatus.PartiallyFilled)
                     return true;
             }
 
-            if ((this.FilterType & EOrderFilterType.错单) == EOrderFilterType.错单)
+            if ((this.FilterType & EOrderFilterType.Error) == EOrderFilterType.Error)
             {
-                if (orderEntity.Status == OrderStatus.Status_Error)
+                if (orderEntity.Status == OrderStatus.SysCancelled)
                     return true;
             }
             return false;
@@ -2540,7 +2538,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             this.chkFilterTraded.Checked = true;
             this.chkFilterCancelled.Checked = true;
             this.chkFilterError.Checked = true;
-            this.FilterType = EOrderFilterType.挂单 | EOrderFilterType.成交 | EOrderFilterType.撤单 | EOrderFilterType.错单;
+            this.FilterType = EOrderFilterType.Ordered | EOrderFilterType.Traded | EOrderFilterType.Canceled | EOrderFilterType.Error;
             InternalAccountFilter();
         }
 
@@ -2609,19 +2607,19 @@ namespace DalnoTia.Modules.Account.View.DataList
             EOrderFilterType filterType = 0;
             if (chkFilterOrdered.Checked)
             {
-                filterType |= EOrderFilterType.挂单;
+                filterType |= EOrderFilterType.Ordered;
             }
             if (chkFilterTraded.Checked)
             {
-                filterType |= EOrderFilterType.成交;
+                filterType |= EOrderFilterType.Traded;
             }
             if (chkFilterCancelled.Checked)
             {
-                filterType |= EOrderFilterType.撤单;
+                filterType |= EOrderFilterType.Canceled;
             }
             if (chkFilterError.Checked)
             {
-                filterType |= EOrderFilterType.错单;
+                filterType |= EOrderFilterType.Error;
             }
             this.FilterType = filterType;
             InternalAccountFilter();

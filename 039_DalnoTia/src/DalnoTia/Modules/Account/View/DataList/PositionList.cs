@@ -8,13 +8,11 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Interfaces.Common;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
 using ZenleTec.Modules.Entities;
-using BriviVik.Modules.TradeUnit.Entities;
 using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Collections.Generic;
@@ -91,7 +89,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         }
         #endregion
         public PositionList()
-            : base(EShowTradeAccountMode.Combinatorial, false)
+            : base(EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, false)
         {
         }
 
@@ -339,12 +337,12 @@ namespace DalnoTia.Modules.Account.View.DataList
                 if (selectPositionSizes.Exists(c => c.LongAvailablePosition != 0) &&
                     selectPositionSizes.Exists(c => c.ShortAvailablePosition != 0))
                 {
-                    m_ShowMenuPositionOperater = EPositionOperater.Open;
+                    m_ShowMenuPositionOperater = EPositionOperater.EPositionOperater_AddPositionPercent;
                     showAdjustPositionMenu(btnAddPositionPercent, 1);
                 }
                 else
                 {
-                    m_ShowMenuPositionOperater = EPositionOperater.Open;
+                    m_ShowMenuPositionOperater = EPositionOperater.EPositionOperater_AddPositionPercent;
                     showAdjustPositionMenu(btnAddPositionPercent, 0);
                 }
             }
@@ -362,12 +360,12 @@ namespace DalnoTia.Modules.Account.View.DataList
                 if (selectPositionSizes.Exists(c => c.LongAvailablePosition != 0) &&
                     selectPositionSizes.Exists(c => c.ShortAvailablePosition != 0))
                 {
-                    m_ShowMenuPositionOperater = EPositionOperater.Close;
+                    m_ShowMenuPositionOperater = EPositionOperater.EPositionOperater_SubPositionPercent;
                     showAdjustPositionMenu(btnSubPositionPercent, 1);
                 }
                 else
                 {
-                    m_ShowMenuPositionOperater = EPositionOperater.Close;
+                    m_ShowMenuPositionOperater = EPositionOperater.EPositionOperater_SubPositionPercent;
                     showAdjustPositionMenu(btnSubPositionPercent, 0);
                 }
             }
@@ -389,7 +387,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     //证券反手为减仓
                     if (MessageBox.Show("证券不支持反手，是否要减仓？", "是否减仓", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, EPositionOperater.Close);
+                        ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, EPositionOperater.EPositionOperater_SubPositionPercent);
                     }
                 }
                 else
@@ -400,12 +398,12 @@ namespace DalnoTia.Modules.Account.View.DataList
                     if (selectPositionSizes.Exists(c => c.LongAvailablePosition != 0) &&
                         selectPositionSizes.Exists(c => c.ShortAvailablePosition != 0))
                     {
-                        m_ShowMenuPositionOperater = EPositionOperater.Backhand;
+                        m_ShowMenuPositionOperater = EPositionOperater.EPositionOperater_BackhandPercent;
                         showAdjustPositionMenu(btnBackhandPercent, -1);
                     }
                     else
                     {
-                        ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, EPositionOperater.Backhand);
+                        ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, EPositionOperater.EPositionOperater_BackhandPercent);
                     }
                 }
             }
@@ -426,7 +424,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private void ShowModelPlaceOrder(string modelkey)
         {
             CPattern cp = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true,
-                NativeRuleVisualType.All, CPattern.TradeStyles(),
+                NativeRuleVisualType.ERuleVisual_All, CPattern.TradeStyles(),
                 true, true).Find(c => string.Compare(c.Key, modelkey) == 0);
             if (cp == null)
             {
@@ -555,12 +553,12 @@ namespace DalnoTia.Modules.Account.View.DataList
             {
                 switch (m_ShowMenuPositionOperater)
                 {
-                    case EPositionOperater.Open:
-                        return EPositionOperater.OpenPercentNet;
-                    case EPositionOperater.Backhand:
-                        return EPositionOperater.BackhandPercentNet;
+                    case EPositionOperater.EPositionOperater_AddPositionPercent:
+                        return EPositionOperater.EPositionOperater_AddPositionPercent_Net;
+                    case EPositionOperater.EPositionOperater_BackhandPercent:
+                        return EPositionOperater.EPositionOperater_BackhandPercent_Net;
                     default:
-                        return EPositionOperater.ClosePercentNet;
+                        return EPositionOperater.EPositionOperater_SubPositionPercent_Net;
                 }
             }
             // The selection is read again at click time, so it reflects the rows selected when the
@@ -583,12 +581,12 @@ namespace DalnoTia.Modules.Account.View.DataList
             {
                 switch (m_ShowMenuPositionOperater)
                 {
-                    case EPositionOperater.Open:
-                        return EPositionOperater.OpenPercentLong;
-                    case EPositionOperater.Backhand:
-                        return EPositionOperater.BackhandPercentLong;
+                    case EPositionOperater.EPositionOperater_AddPositionPercent:
+                        return EPositionOperater.EPositionOperater_AddPositionPercent_Long;
+                    case EPositionOperater.EPositionOperater_BackhandPercent:
+                        return EPositionOperater.EPositionOperater_BackhandPercent_Long;
                     default:
-                        return EPositionOperater.ClosePercentLong;
+                        return EPositionOperater.EPositionOperater_SubPositionPercent_Long;
                 }
 
             }
@@ -610,12 +608,12 @@ namespace DalnoTia.Modules.Account.View.DataList
             {
                 switch (m_ShowMenuPositionOperater)
                 {
-                    case EPositionOperater.Open:
-                        return EPositionOperater.OpenPercentShort;
-                    case EPositionOperater.Backhand:
-                        return EPositionOperater.BackhandPercentShort;
+                    case EPositionOperater.EPositionOperater_AddPositionPercent:
+                        return EPositionOperater.EPositionOperater_AddPositionPercent_Short;
+                    case EPositionOperater.EPositionOperater_BackhandPercent:
+                        return EPositionOperater.EPositionOperater_BackhandPercent_Short;
                     default:
-                        return EPositionOperater.ClosePercentShort;
+                        return EPositionOperater.EPositionOperater_SubPositionPercent_Short;
                 }
             }
             IEnumerable<PositionSizeEntity> selectPositionSizes = getSameGoodsSelects(false);
@@ -653,7 +651,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             }
             else
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.Notify, ENotifyMsgLevel.Info, "请选择需要复盘的持仓合约");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择需要复盘的持仓合约");
             }
         }
 
@@ -749,18 +747,18 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         protected override TBLayoutConfig ReadCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Position, TBTradeRegion.Main, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Position, TBTradeRegion.Real, this.ViewModel.DisplayType);
             return this.CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Position, TBTradeRegion.Main, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Position, TBTradeRegion.Real, this.ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Position, TBTradeRegion.Main, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Position, TBTradeRegion.Real, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
         }
         #endregion
 

@@ -61,18 +61,18 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // The layout key includes DisplayType, so each display type keeps its own saved column
             // layout.
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.FundTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.ReadUserLayout(TBTradeCompement.Trade, TBTradeRegion.Real, this.ViewModel.DisplayType);
             return this.CurrentLayoutConfig;
         }
 
         protected override void ResetCurrentLayoutConfig()
         {
-            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.FundTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType);
+            this.CurrentLayoutConfig = TradeLayoutService.Instance.RestoreSysLayout(TBTradeCompement.Trade, TBTradeRegion.Real, this.ViewModel.DisplayType);
         }
 
         protected override void SaveCurrentLayoutConfig()
         {
-            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.FundTrade, TBTradeRegion.Customer, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
+            TradeLayoutService.Instance.SaveUserLayout(TBTradeCompement.Trade, TBTradeRegion.Real, this.ViewModel.DisplayType, this.CurrentLayoutConfig);
         }
 
         /// <summary>

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.XtraTreeList.Columns;
 using BriviVik.Modules.Common;
-using DalnoTia.Modules.Trader.View.DataList;
 using DevExpress.XtraDataLayout;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraEditors.Repository;
-using DalnoTia.Modules.Application;
 using DevExpress.Utils;
 using DevExpress.XtraLayout;
 using System;
@@ -241,7 +239,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                         Visible = true,
                         VisibleIndex = 1,
                         Width = 100,
-                        Tag = new TBColumnFilterCondition { FilterType = ETBFilterColumnType.OTHER }
+                        Tag = new TBColumnFilterCondition { FilterType = ETBFilterColumnType.String }
                     };
                     return treeColumn;
                 }
@@ -270,7 +268,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                         Visible = true,
                         VisibleIndex = 2,
                         Width = 100,
-                        Tag = new TBColumnFilterCondition { FilterType = ETBFilterColumnType.OTHER }
+                        Tag = new TBColumnFilterCondition { FilterType = ETBFilterColumnType.String }
                     };
                     return treeColumn;
                 }
@@ -299,7 +297,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                         Visible = true,
                         VisibleIndex = 3,
                         Width = 110,
-                        Tag = new TBColumnFilterCondition { FilterType = ETBFilterColumnType.OTHER }
+                        Tag = new TBColumnFilterCondition { FilterType = ETBFilterColumnType.String }
                     };
                     return treeColumn;
                 }

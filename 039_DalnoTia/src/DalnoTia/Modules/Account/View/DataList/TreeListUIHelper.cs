@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.XtraTreeList;
-using TBEx;
 using BriviVik.Modules.Entities;
 using BriviVik.Common;
 using torsafen;

@@ -27,7 +27,7 @@ namespace DalnoTia.Modules.Account.View.Group
             // Cancel-all runs before the select, so GroupID.One is chosen from a cleared state;
             // each list below repeats this pair.
             accountList.ViewModel.CancelAllGroupCmd.Execute(null);
-            accountList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.One);
+            accountList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.GangedGroup1);
 
             TabPage pageAccountList = new TabPage(accountList.ModuleItemInfo.ModuleTitle)
             {
@@ -38,7 +38,7 @@ namespace DalnoTia.Modules.Account.View.Group
 
             var codetypePositionListUc = new DataList.CodeTypePositionListUc();
             codetypePositionListUc.ViewModel.CancelAllGroupCmd.Execute(null);
-            codetypePositionListUc.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.One);
+            codetypePositionListUc.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.GangedGroup1);
 
             TabPage pageCodetypePositionListUc = new TabPage(codetypePositionListUc.ModuleItemInfo.ModuleTitle)
             {
@@ -50,7 +50,7 @@ namespace DalnoTia.Modules.Account.View.Group
             var tradeList = new DataList.TradeList();
 
             tradeList.ViewModel.CancelAllGroupCmd.Execute(null);
-            tradeList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.One);
+            tradeList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.GangedGroup1);
 
             TabPage pageTradeList = new TabPage(tradeList.ModuleItemInfo.ModuleTitle)
             {
@@ -64,7 +64,7 @@ namespace DalnoTia.Modules.Account.View.Group
                 ForeColor = Color.FromArgb(255, 64, 64, 64)
             };
             orderList.ViewModel.CancelAllGroupCmd.Execute(null);
-            orderList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.One);
+            orderList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.GangedGroup1);
 
             TabPage pageOrderList = new TabPage(orderList.ModuleItemInfo.ModuleTitle)
             {

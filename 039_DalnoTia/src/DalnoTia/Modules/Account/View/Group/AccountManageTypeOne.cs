@@ -62,7 +62,7 @@ namespace DalnoTia.Modules.Account.View.Group
             orderList = new DataList.OrderList();
 
             orderList.ViewModel.CancelAllGroupCmd.Execute(null);
-            orderList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.One);
+            orderList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.GangedGroup1);
 
             TabPage pageOrderList = new TabPage(orderList.ModuleItemInfo.ModuleTitle)
             {
@@ -73,7 +73,7 @@ namespace DalnoTia.Modules.Account.View.Group
 
             tradeList = new DataList.TradeList();
             tradeList.ViewModel.CancelAllGroupCmd.Execute(null);
-            tradeList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.One);
+            tradeList.ViewModel.SelectGroupCmd.Execute(BriviVik.Modules.Model.GroupID.GangedGroup1);
 
             TabPage pageTradeList = new TabPage(tradeList.ModuleItemInfo.ModuleTitle)
             {

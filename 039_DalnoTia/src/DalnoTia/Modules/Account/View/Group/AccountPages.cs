@@ -8,24 +8,16 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using System.Collections.Generic;
 using torsafen;
-using BriviVik.Modules.Common.MessageService;
 using Microsoft.Practices.ServiceLocation;
 using System.Linq;
 using ZenleTec.Modules.Rpt.Views;
 using BriviVik.Modules.Common.DataCenter.TradeData;
 using System.Threading.Tasks;
-using BriviVik.Common.Messenger;
 using BriviVik.Modules.Services.Futures;
 using DevExpress.XtraTab;
 using DevExpress.XtraGrid.Views.Grid;
-using BriviVik.Modules.Entities.EntitiesEx;
-using BriviVik.Modules.Services.Entities;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Common.Events;
 using DevExpress.XtraGrid.Columns;
-using BriviVik.Modules.Common.Dialog;
-using BriviVik.Modules.Common.UI.Grid.GridColumnSetting;
-using DalnoTia.Modules.Account.Model;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -34,7 +26,6 @@ using BriviVik.Modules.Entities;
 using CyvaNix.Common;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Common.UI.Menu;
 using BriviVik.Modules.Services;
 
 namespace DalnoTia.Modules.Account.View.Group
@@ -330,7 +321,7 @@ namespace DalnoTia.Modules.Account.View.Group
                 if (superQuery.IsFinished)
                 {
                     #region 绑定查询
-                    if (sourceMode.Value != NativeTradingDataReqFlag.LocalData)
+                    if (sourceMode.Value != NativeTradingDataReqFlag.TDR_Local)
                     {
                         m_historyUC.ChangeToTradePage();
                     }
@@ -385,7 +376,7 @@ namespace DalnoTia.Modules.Account.View.Group
                     return true;
                 }
                 var msg = $"账户：{string.Join(", ", accounts.Select(c => c.tradeId))} 未绑定";
-                ClientMessage.ShowMessage("提示",ENotifyMsgType.NoticeMessage, ENotifyMsgLevel.Normal,msg);
+                ClientMessage.ShowMessage("提示",ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info,msg);
                 ServiceLocator.Current.GetInstance<IModuleService>().ShowTradeLogin();
                 return false;
             }

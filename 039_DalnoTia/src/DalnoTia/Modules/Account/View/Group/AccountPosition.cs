@@ -33,7 +33,7 @@ namespace DalnoTia.Modules.Account.View.Group
             positionList.ViewModel.IsShowCodeTypePosition = true;
             // Clearing all groups first leaves Group0 as the only selected group.
             positionList.ViewModel.CancelAllGroupCmd.Execute(null);
-            positionList.ViewModel.SelectGroupCmd.Execute(GroupID.Group0);
+            positionList.ViewModel.SelectGroupCmd.Execute(GroupID.GangedGroup0);
         }
 
         protected override void OnLoad(System.EventArgs e)
@@ -51,7 +51,7 @@ namespace DalnoTia.Modules.Account.View.Group
                 accountList = new AccountList();
                 //帐户 成员分组
                 accountList.ViewModel.CancelAllGroupCmd.Execute(null);
-                accountList.ViewModel.SelectGroupCmd.Execute(GroupID.Group0);
+                accountList.ViewModel.SelectGroupCmd.Execute(GroupID.GangedGroup0);
 
                 panelLeft.Controls.Add(accountList);
                 // positionList is created in the constructor but docked only here, beside the

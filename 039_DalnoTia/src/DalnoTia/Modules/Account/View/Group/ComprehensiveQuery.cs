@@ -15,7 +15,6 @@ using BriviVik.Modules.TradeUnit.Views;
 using ZenleTec.Modules.Rpt.Views;
 using torsafen;
 using CyvaNix.Common;
-using DalnoTia.Modules.Account.Model;
 using DalnoTia.Modules.Account.View.DataList;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 
@@ -96,7 +95,7 @@ namespace DalnoTia.Modules.Account.View.Group
             if (accountList == null)
             {
                 //帐户列表
-                GroupID groupId = m_bHistory?GroupID.Group2 : GroupID.Group0;
+                GroupID groupId = m_bHistory?GroupID.GangedGroup2 : GroupID.GangedGroup0;
                 // The history layout has the account list, positions grouped by Group2, orders on
                 // tab 0 and fills on tab 1. The live layout has order-trade on tab 0, pattern on
                 // tab 1 and agent on tab 2, and orderList and tradeList stay null there.
@@ -111,7 +110,7 @@ namespace DalnoTia.Modules.Account.View.Group
                     //持仓
                     codeTypePositionListUc = new CodeTypePositionListUc(m_bHistory);
                     codeTypePositionListUc.ViewModel.CancelAllGroupCmd.Execute(null);
-                    codeTypePositionListUc.ViewModel.SelectGroupCmd.Execute(GroupID.Group2);
+                    codeTypePositionListUc.ViewModel.SelectGroupCmd.Execute(GroupID.GangedGroup2);
                     // Initial code-type width; ResetUCSize replaces it with the stored
                     // CodeTypeListWidth.
                     codeTypePositionListUc.SetCodeTypeSize(460);

@@ -12,7 +12,6 @@ using BriviVik.Modules.Smart.Views.PlaceOrders;
 using DalnoTia.Modules.Trader.View.Handicap;
 using CyvaNix.Common;
 
-using TB.ComponentModel;
 
 using torsafen;
 namespace DalnoTia.Modules.Account.View.Group
@@ -186,7 +185,7 @@ namespace DalnoTia.Modules.Account.View.Group
                 dealDetails = new DealDetails(codeId);
                 // Trade rows start to the right of the head area.
                 dealDetails.DealsLocation = new Point(dealDetails.HeadWidth, 0);
-                dealDetails.DetailsType = EDetailsType.SimpleBelowHead;
+                dealDetails.DetailsType = EDetailsType.InHandicap;
                 dealDetails.UseInputCode = true;
                 panelCodeInfo.Controls.Add(dealDetails);
             }

@@ -13,33 +13,16 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
-using BriviVik.Modules.Interfaces.Main;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Services.TradeEngine;
-using BriviVik.Modules.Trader.Views.DataList;
-using BriviVik.Modules.Trader.Views.EntrustList;
-using BriviVik.Modules.Trader.Views.OverView;
-using BriviVik.Modules.Trader.Views.PositionList;
-using BriviVik.Modules.Trader.Views.SubItems;
-using BriviVik.Modules.Trader.Views.SubItems.TacticRun;
-using BriviVik.Utils;
-using ZenleTec.Extensions;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Rpt.ViewModels.DataLists;
 using ZenleTec.Modules.Rpt.Views;
-using DalnoTia.Modules.Account.Interface;
 using DalnoTia.Modules.Account.View.DataList;
-using DalnoTia.Modules.Account.View.SubItems;
 using DalnoTia.Modules.Account.ViewModel.SubItems;
 using DalnoTia.Modules.Quote.ViewModel;
 using DalnoTia.Modules.Trader.Interface;
-using DalnoTia.Modules.Trader.ViewModel.DataList;
-using DalnoTia.Modules.Trader.ViewModel.SubItems;
-using DalnoTia.Modules.Trader.ViewModel.SubItems.TacticRun;
 using CyvaNix.Common;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList
@@ -287,7 +270,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// </summary>
         public TradeAccountInfo AccountListSummary = new TradeAccountInfo()
         {
-            TradeAccountEntity = new TradeAccountEntity(new NativeTradeAccountID(new NativeInterLoginId("", 0), string.Empty, string.Empty, 0, NativeMarketType.TB_MKT_COMMON)),
+            TradeAccountEntity = new TradeAccountEntity(new NativeTradeAccountID(new NativeInterLoginId("", 0), string.Empty, string.Empty, 0, NativeMarketType.UnknowMarket)),
             TradeUserEntity = new TradeUserEntity(),
             CapitalEntity = new CapitalEntity()
         };
@@ -346,7 +329,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// </summary>
         public TradeAccDisplayType SelectedTradeAccDisplayType { get; set; }
 
-        private EDisplayType displayType = EDisplayType.ODT_Balance;
+        private EDisplayType displayType = EDisplayType.Normal;
 
         public EDisplayType DisplayType
         {
@@ -545,7 +528,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             else
             {
                 ChineseExplaineDic = accountListTipsMapItem
-                .DiffStyleTips.Where(a => a.Name == EDisplayType.ODT_Futures.ToString()).FirstOrDefault()
+                .DiffStyleTips.Where(a => a.Name == EDisplayType.Futures.ToString()).FirstOrDefault()
                 .TipItems.ToDictionary(a => a.FieldName, a => a.ColumnTip);
             }
         }
@@ -624,7 +607,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                 var result = DataManager.Instance.TradeDataCallback.LogoutTradeUsers(tradeUserList);
                 if (!result.Succcess)
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NMT_PopupMsg, ENotifyMsgLevel.NML_Error, result.errMsg);
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, result.errMsg);
                 }
             });
 
@@ -783,7 +766,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                 if (item == null) return;
                 var msg = GetGangedMsg();
                 msg.TradeAccount = item.TradeAccountEntity;
-                msg.GangedType = GangedType.SelectdTradeAccount;
+                msg.GangedType = GangedType.TradeAccount;
                 SendGangedMsg(msg);
             }
         }
@@ -984,7 +967,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             DataManager.Instance.DataCenter.TradeAccountData.UpdateTradeAccountChecked(selectedTradeAccList);
             var msg = GetGangedMsg();
             msg.TradeAccounts = selectedTradeAccList;
-            msg.GangedType = GangedType.TradeAccounts;
+            msg.GangedType = GangedType.TradeAccountList;
             SendGangedMsg(msg);
         }
 
@@ -993,7 +976,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             // Messages are ignored until InitOnLoad has run. The tactic-run and history instances
             // keep their own selection and never follow other panels.
             if (!inited) return;
-            if (gangedMsg.GangedType == GangedType.TradeAccounts && !UsedOnTacticRunManager && !IsHistory)
+            if (gangedMsg.GangedType == GangedType.TradeAccountList && !UsedOnTacticRunManager && !IsHistory)
             {
                 view?.SetTradeAccounts(gangedMsg.ReadTradeAccountList());
             }

@@ -1,22 +1,11 @@
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Messenger.IMsg;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Leverage;
-using BriviVik.Modules.Messenger.IMsg;
-using BriviVik.Modules.Model.Constants;
-using BriviVik.Modules.Pro.CodeMaintain.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.TradeUnit;
-using BriviVik.Services;
-using BriviVik.Services.Interfaces;
-using BriviVik.TradeProxy;
-using ZenleTec.Common;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Interface;
-using ZenleTec.Modules.Rpt.Abstractions.ViewModels;
 using ZenleTec.Modules.Rpt.Views;
 using torsafen;
 
@@ -52,7 +41,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         {
             // Yields NoneType when the box is unticked, so callers can combine it with other flags
             // without adding anything.
-            get { return ClosingSettle ? NativeTradingDataReqFlag.REQ_ACCOUNT_AFTER_CLOSINGSETTLE : NativeTradingDataReqFlag.NoneType; }
+            get { return ClosingSettle ? NativeTradingDataReqFlag.TDR_Calc : NativeTradingDataReqFlag.TDR_None; }
         }
 
         #endregion
@@ -67,10 +56,10 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         public void InitFirstTypes()
         {
             //账户数据类型
-            AccountRecordType = NativeTradingDataReqFlag.REQ_ALL_ACCOUNT;
+            AccountRecordType = NativeTradingDataReqFlag.TDR_Capital;
 
             //表依账户
-            DetailRecordType = NativeTradingDataReqFlag.REQ_DETAILS_BYACCOUNT;
+            DetailRecordType = NativeTradingDataReqFlag.TDR_PosDetail;
 
             //更新显示记录类型
             SelectedRecordType = AccountRecordType;

@@ -10,20 +10,11 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
     using System.Threading.Tasks;
     using BriviVik.Common;
     using BriviVik.Common.Interface;
-    using BriviVik.Common.MessengerEx.IMsg;
     using BriviVik.Modules.Common.ViewModels;
     using BriviVik.Modules.Entities;
-    using BriviVik.Modules.Leverage;
-    using BriviVik.Modules.Messenger.IMsg;
     using BriviVik.Modules.Model;
-    using BriviVik.Modules.Model.Constants;
-    using BriviVik.Modules.Pro.CodeMaintain.Model;
     using BriviVik.Modules.Services;
-    using BriviVik.Services;
-    using BriviVik.TradeProxy;
-    using ZenleTec.Common;
     using ZenleTec.Modules.Entities.TradeUnit;
-    using ZenleTec.Modules.Interface;
     using DalnoTia.Modules.Account.ViewModel.SubItems;
     using torsafen;
 
@@ -42,7 +33,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         private static CodeTypePositionListTipsMapItem codeTypePositionListTipsMapItem = null;
         private static List<string> StyleNameList { get; set; } = new List<string>();
         public TBTradeRegion TradeRegion { get; set; }
-        public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.CloseTrade;
+        public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.CodeType;
 
         /// <summary>
         /// 真实账户列表
@@ -148,7 +139,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 
                 // Static flag read by the position calculation, so the last display type set
                 // applies to every instance.
-                CalcCodeTypePosition.g_IsDisplayTypeS = displayType == EDisplayType.Synthetical;
+                CalcCodeTypePosition.g_IsDisplayTypeS = displayType == EDisplayType.Common;
 
                 //刷新数据
                 RefreshData();
@@ -333,7 +324,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                 this.ChineseExplaineDic = codeTypePositionListTipsMapItem.DiffStyleTips.Where(a => a.Name == displayText).FirstOrDefault().TipItems.ToDictionary(a => a.FieldName, a => a.ColumnTip);
                 return;
             }
-            this.ChineseExplaineDic = codeTypePositionListTipsMapItem.DiffStyleTips.Where(a => a.Name == EDisplayType.General.ToString()).FirstOrDefault().TipItems.ToDictionary(a => a.FieldName, a => a.ColumnTip);
+            this.ChineseExplaineDic = codeTypePositionListTipsMapItem.DiffStyleTips.Where(a => a.Name == EDisplayType.Normal.ToString()).FirstOrDefault().TipItems.ToDictionary(a => a.FieldName, a => a.ColumnTip);
         }
 
         /// <summary>

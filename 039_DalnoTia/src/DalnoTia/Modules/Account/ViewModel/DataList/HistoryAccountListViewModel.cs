@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using LanroVik.Data;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Common.Views;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Rpt.Views;
 using BriviVik.Modules.Services.Futures;
-using DalnoTia.Modules.Account.Interface;
-using DalnoTia.Modules.Account.Model;
 using torsafen;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList

@@ -4,7 +4,6 @@ using System.Linq;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Common.Views;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services.Futures;
 using torsafen;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
-using ZenleTec.Modules.Entities.Resource;
 using ZenleTec.Modules.Rpt.Views;
-using DalnoTia.Modules.Account.Models;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList
 {
@@ -21,7 +19,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         public HistoryPositionListViewModel(IPositionList view, EShowTradeAccountMode showTradeAccountMode)
             : base(view, showTradeAccountMode, true)
         {
-            TradeRegion = ZenleTec.Modules.Entities.TradeUnit.TBTradeRegion.HistoricalPosition;
+            TradeRegion = ZenleTec.Modules.Entities.TradeUnit.TBTradeRegion.History;
         }
         public override SourceMode SourceMode { get { return sourceMode; } }
         public override void SetData(List<PositionSizeEntity> lsDatas, SourceMode scMode)

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BriviVik.Modules.Entities;
-using ITradeList = DalnoTia.Modules.Account.Interface.ITradeList;
+using ITradeList = DalnoTia.Modules.Account.ViewModel.DataList.ITradeList;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList
 {
@@ -13,7 +13,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         public HistoryTradeListViewModel(ITradeList view)
             : base(view, isReadOnly: true)
         {
-            this.TradeRegion = ZenleTec.Modules.Entities.TradeUnit.TBTradeRegion.HistoryData;
+            this.TradeRegion = ZenleTec.Modules.Entities.TradeUnit.TBTradeRegion.History;
         }
 
         protected override void LoadTradeData()

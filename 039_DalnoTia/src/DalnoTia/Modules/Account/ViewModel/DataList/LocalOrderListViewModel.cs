@@ -4,26 +4,18 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraPrinting;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SELREREX.ComponentModel;
 using LanroVik.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
-using BriviVik.Modules.Interfaces.Controls;
-using BriviVik.Modules.Interfaces.ViewModel.DataList;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.Services.WindowService;
-using BriviVik.Modules.UiServices.Account;
 using DalnoTia.Modules.Account.ViewModel.DataList;
-using TbNativeProxy.Proxy;
 using torsafen;
 using torsafen.FutureBiz;
 using static BriviVik.Modules.EntitiesEx.StyleViewManage;
 using CyvaNix.Common;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid;
-using DalnoTia.Modules.Account.UiService;
 
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList

@@ -8,7 +8,6 @@ using torsafen.FutureBiz;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using System.Windows.Forms;
-using BriviVik.Modules.Common.Cmd.Trade;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
@@ -16,7 +15,6 @@ using BriviVik.Modules.Services.Futures;
 using DevExpress.Mvvm;
 using ZenleTec.Modules.Entities.TradeUnit;
 using BriviVik.Modules.Common;
-using CyvaNix.WinUtils.TBGridControl.GridFilerCriteriaAnalyze;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using CyvaNix.Common;
@@ -122,34 +120,34 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             {
                 return true;
             }
-            if ((FilterType & EOrderFilterType.OlNoTrade) == EOrderFilterType.OlNoTrade)
+            if ((FilterType & EOrderFilterType.Ordered) == EOrderFilterType.Ordered)
             {
-                if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.NoTradeNoCancel
-                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartTradeNoCancel
-                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.NewSubmit
-                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.RemoteNew)
+                if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.Unfilled
+                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartiallyFilled
+                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.Uncommitted
+                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.UnknownStatus)
                 {
                     return true;
                 }
             }
-            if ((FilterType & EOrderFilterType.OlPatialDeal) == EOrderFilterType.OlPatialDeal)
+            if ((FilterType & EOrderFilterType.Ordered) == EOrderFilterType.Ordered)
             {
-                if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartTradeCancelled
-                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartTradeNoCancel
-                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.AllTraded)
+                if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartiallyCancelled
+                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartiallyFilled
+                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.Filled)
                 {
                     return true;
                 }
             }
-            if ((FilterType & EOrderFilterType.OlCompleted) == EOrderFilterType.OlCompleted)
+            if ((FilterType & EOrderFilterType.Traded) == EOrderFilterType.Traded)
             {
-                if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.AllTradedCancelled
-                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.AllTraded)
+                if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.Cancelled
+                    || orderEntity.Status == torsafen.FutureBiz.OrderStatus.Filled)
                 {
                     return true;
                 }
             }
-            if ((FilterType & EOrderFilterType.OlCanceled) == EOrderFilterType.OlCanceled
+            if ((FilterType & EOrderFilterType.Canceled) == EOrderFilterType.Canceled
                 && orderEntity.Status == torsafen.FutureBiz.OrderStatus.Cancelled)
             {
                 return true;
@@ -161,7 +159,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             FilterOrderList.RemoveAt(index);
         }
         public TBTradeRegion TradeRegion { get; set; }
-        TBTradeCompement tradeCompement = TBTradeCompement.TB;
+        TBTradeCompement tradeCompement = TBTradeCompement.Order;
         public TBTradeCompement TradeCompement
         {
             get
@@ -199,7 +197,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// <summary>
         /// Starts with all four status groups switched on.
         /// </summary>
-        EOrderFilterType filterType = EOrderFilterType.OlNoTrade | EOrderFilterType.OlPatialDeal | EOrderFilterType.OlCompleted | EOrderFilterType.OlCanceled;
+        EOrderFilterType filterType = EOrderFilterType.Ordered | EOrderFilterType.Ordered | EOrderFilterType.Traded | EOrderFilterType.Canceled;
         /// <summary>
         /// 委托单筛选类型
         /// </summary>
@@ -572,7 +570,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             if (!result.Succcess)
             {
                 var failMsg = string.Format("账户【{0}】撤单【{1}】失败【{2}】（{3}）", orderEntity.TradeId, string.Format("{0}", orderEntity.OrderNo).Trim(), result.errMsg, result.errCode);
-                CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.Systems, ENotifyMsgLevel.Info, failMsg);
+                CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, failMsg);
             }
         }
         /// <summary>
@@ -648,7 +646,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             switch (lastReceiveGangedType)
             {
                 
-                case GangedType.Trader:
+                case GangedType.TradeAccountList:
                     {
                         FilterData(gangedMsg.TradeAccounts);
                         break;

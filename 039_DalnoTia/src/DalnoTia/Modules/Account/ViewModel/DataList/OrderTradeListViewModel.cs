@@ -4,17 +4,12 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using DevExpress.Mvvm;
 using BriviVik.Common;
-using BriviVik.Modules.Common.Messages;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.Future;
-using BriviVik.Modules.InitTrade.Const;
-using BriviVik.Modules.Interfaces.R1;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.TradeUnit;
-using BriviVik.Modules.TradeUnit.Messages;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix;
 using CyvaNix.Common;
@@ -133,8 +128,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                                                result.errMsg,
                                                result.errCode
                                                );
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NTF_SYSTEM_DIALOG,
-                    ENotifyMsgLevel.NTF_LEVEL_ERROR, strMsg);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Error, strMsg);
             }
         }
 
@@ -297,8 +292,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                                                result.errMsg,
                                                result.errCode
                                                );
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NTF_SYSTEM_DIALOG,
-                    ENotifyMsgLevel.NTF_LEVEL_ERROR, strMsg);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Error, strMsg);
             }
         }
 
@@ -616,7 +611,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// </summary>
         public KeyBindingList<OrderTradeEntity> OrderTradeEntityList { get; } = new KeyBindingList<OrderTradeEntity>();
 
-        public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.Quote;
+        public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.OrderTrade;
         #endregion
     }
 }

@@ -1,9 +1,5 @@
-using BriviVik.Base.Unit.Manager;
-using BriviVik.Common.Extension;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.FilterStore;
-using BriviVik.Modules.Model.PageAndFilter;
 using torsafen;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList

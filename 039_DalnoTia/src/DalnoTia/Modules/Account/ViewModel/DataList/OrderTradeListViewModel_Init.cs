@@ -1,12 +1,9 @@
 using System;
 using BriviVik.Common;
-using BriviVik.Modules.Common.Util;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Interfaces.R1;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Modules.TradeUnit.Messages;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList
 {
@@ -69,7 +66,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 
         public override void ReceiveGangedMsg(GangedMsg gangedMsg)
         {
-            if (gangedMsg.GangedType == GangedType.账户)
+            if (gangedMsg.GangedType == GangedType.TradeAccount)
             {
                 var tradeAccountlist = new System.Collections.Generic.List<TradeAccountEntity>();
                 if (gangedMsg.TradeAccounts == null)

@@ -78,7 +78,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                     .TipItems.ToDictionary(a => a.FieldName, a => a.ColumnTip);
             else
                 ChineseExplaineDic = positionListTipsMapItem.DiffStyleTips
-                    .Where(a => a.Name == EDisplayType.TBDisplay.ToString()).FirstOrDefault()
+                    .Where(a => a.Name == EDisplayType.Normal.ToString()).FirstOrDefault()
                     .TipItems.ToDictionary(a => a.FieldName, a => a.ColumnTip);
         }
 
@@ -124,7 +124,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 		/// <summary>
 		///     当前持仓类型
 		/// </summary>
-		public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.Future ;
+		public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.Position ;
 
         /// <summary>
         /// Guards PositionSizeList edits made by RefreshPositionData and BindDataSource.
@@ -450,8 +450,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 		{
 			// The EST_REAL flag decides whether rows are kept when GetIsStockAccount returns true.
 			// The EST_OLD flag decides the rest. With neither flag set the result is empty.
-			bool showRealMode = (ShowTradeAccountMode & EShowTradeAccountMode.EST_REAL) == EShowTradeAccountMode.EST_REAL;
-			bool isShowSimulated = (ShowTradeAccountMode & EShowTradeAccountMode.EST_OLD) == EShowTradeAccountMode.EST_OLD;
+			bool showRealMode = (ShowTradeAccountMode & EShowTradeAccountMode.Stock) == EShowTradeAccountMode.Stock;
+			bool isShowSimulated = (ShowTradeAccountMode & EShowTradeAccountMode.Future) == EShowTradeAccountMode.Future;
             List<PositionSizeEntity> result = new List<PositionSizeEntity>();
 
 			foreach (var pse in listPositionSizeList)
@@ -481,8 +481,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 		/// <param name="isRemove"></param>
 		public void RefreshPositionData(List<PositionSizeEntity> pseList, bool isRemove)
 		{
-			bool showRealMode = (ShowTradeAccountMode & EShowTradeAccountMode.EST_REAL) == EShowTradeAccountMode.EST_REAL;
-			bool isShowSimulated = (ShowTradeAccountMode & EShowTradeAccountMode.EST_OLD) == EShowTradeAccountMode.EST_OLD;
+			bool showRealMode = (ShowTradeAccountMode & EShowTradeAccountMode.Stock) == EShowTradeAccountMode.Stock;
+			bool isShowSimulated = (ShowTradeAccountMode & EShowTradeAccountMode.Future) == EShowTradeAccountMode.Future;
 
 			bool isRemoved = false;
 			bool isChoseFiltered = false;
@@ -579,7 +579,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 
 			switch (gangedMsg.GangedType)
 			{
-				case GangedType.CODEID_SELECT:
+				case GangedType.CodeID:
 
 					// A contract selection replaces the code filter only when a code or account
 					// filter is already active. Otherwise the list stays unfiltered by code. The
@@ -596,7 +596,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 
 					break;
 
-				case GangedType.ACCOUNT_SELECT:
+				case GangedType.TradeAccount:
 					LoadPositionData();
 					break;
 
@@ -773,21 +773,21 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 				// Field3 never matches, so the row is rejected.
 				switch (SelectedCodeType.FieldID)
 				{
-					case QuoteCustomField.Field1:
+					case QuoteCustomField.CustomField1:
 						if (cusEntity.CustomField1 == it)
 						{
 							return true;
 						}
 						break;
 
-					case QuoteCustomField.Field2:
+					case QuoteCustomField.CustomField2:
 						if (cusEntity.CustomField2 == it)
 						{
 							return true;
 						}
 						break;
 
-					case QuoteCustomField.Field3:
+					case QuoteCustomField.CustomField3:
 						if (cusEntity.CustomField3 == it)
 						{
 							return true;
@@ -963,7 +963,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 				if (availableTradeAccList.Count > 0)
 				{
 					gangedMsg.TradeAccounts = availableTradeAccList;
-					gangedMsg.GangedType = GangedType.ACCOUNT_SELECT;
+					gangedMsg.GangedType = GangedType.TradeAccount;
 					SendGangedMsg(gangedMsg);
 				}
 			}
@@ -973,12 +973,12 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             SendCodeId(selectedPositionSize.CodeID, false);
 
             gangedMsg.ContractCodeIds = selectedPositionSizes.Select(c => c.CodeID).Distinct().ToList();
-			gangedMsg.GangedType = GangedType.CODEID_SELECT_FROM_OTHER;
+			gangedMsg.GangedType = GangedType.CodeID;
 			SendGangedMsg(gangedMsg);
 
 			// The same GangedMsg object is reused and mutated between sends. The place-order
 			// message carries the first selected row as Extra.
-			gangedMsg.GangedType = GangedType.SHOW_PLACEORDER_USERCOTROL;
+			gangedMsg.GangedType = GangedType.Extra;
 			gangedMsg.Extra = selectedPositionSize;
 			SendGangedMsg(gangedMsg);
 		}
@@ -1116,13 +1116,13 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                 // Otherwise a popup is shown and nothing opens.
                 if (orderHistoryFunc == null)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.MST_POPUPWIN, ENotifyMsgLevel.NML_ERROR, "公式获取失败");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "公式获取失败");
                     return;
                 }
 
                 if (orderHistoryFunc.IsCompile == false)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.MST_POPUPWIN, ENotifyMsgLevel.NML_ERROR, "公式orderReview未编译!");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "公式orderReview未编译!");
                     return;
                 }
             }
@@ -1133,7 +1133,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             var strTacticSetting = new CTacticSetting(orderHistoryFunc,true);
             baseModel.Formulars.Add(new TradeFormularModel(strTacticSetting));
 
-            var param = strTacticSetting.Parameters.FirstOrDefault(c => c.Name == "createSrcId" && c.DataType == NativeTBLDataType.dt_text);
+            var param = strTacticSetting.Parameters.FirstOrDefault(c => c.Name == "createSrcId" && c.DataType == NativeTBLDataType.DataType_String);
             if (param != null)
             {
                 // The createSrcId text parameter is set to an empty bracket pair when the strategy
@@ -1161,8 +1161,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             var tradeGoods = new TradeGoodsModel();
             baseModel.Goods.Add(tradeGoods);
             tradeGoods.GoodsSetting.DataRangeSetting.DataRange.GoodsKey = new GoodsKey(positionSizeEntity.CodeID);
-            tradeGoods.GoodsSetting.DataRangeSetting.RangeType = NativeDataRangeType.dr_num;
-            tradeGoods.GoodsSetting.DataRangeSetting.DataRange.Term = ETerm.TermDay;
+            tradeGoods.GoodsSetting.DataRangeSetting.RangeType = NativeDataRangeType.SAMPLESIZE;
+            tradeGoods.GoodsSetting.DataRangeSetting.DataRange.Term = ETerm.Day;
             tradeGoods.GoodsSetting.DataRangeSetting.DataRange.NValue = 1;
             tradeGoods.GoodsSetting.DataRangeSetting.SampleValue = 1000;
             // Term, NValue and SampleValue must be set before this call, which applies the sample
@@ -1170,7 +1170,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             tradeGoods.GoodsSetting.DataRangeSetting.SampleSettingToDataRange();
             // 设置公式图表名字
             baseModel.UnitName = tradeGoods.GoodsSetting.GoodsCode + "_" + tradeGoods.GoodsSetting.DataRangeSetting.DataRange.TermDescEx;
-            ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(baseModel, eTradeQuoteType.TradeQuote_Real);
+            ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(baseModel, eTradeQuoteType.ByGoodsSetting);
         }
 
         protected override void DataGridExportCSVFileCmdExecute(object dataGridObj)

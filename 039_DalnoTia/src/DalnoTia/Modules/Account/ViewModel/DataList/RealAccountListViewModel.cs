@@ -7,13 +7,10 @@ using torsafen;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Common.Views;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using DalnoTia.Modules.Account.Interface;
-using DalnoTia.Modules.Account.Model;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList
 {
@@ -102,7 +99,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         private void TradeAccountData_TradeAccountDataChanged(object sender, TradeAccountArgs e)
         {
             // Cloned for the same reason as in LoadData; only Add actions are flagged as new.
-            this.RefreshTradeAccountData(e.TradeAccountEntity.Clone() as TradeAccountEntity, e.Action == DataCollectionChangedAction.Add, true);
+            this.RefreshTradeAccountData(e.TradeAccountEntity.Clone() as TradeAccountEntity, e.Action == DataCollectionChangedAction.AddOrUpdate, true);
 
         }
 
@@ -113,7 +110,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// <param name="e">资金账户数据变化参数</param>
         private void CapitalData_CapitalDataChanged(object sender, CapitalDataArgs e)
         {
-            this.RefreshCapitalData(e.ChangedCEList, e.Action == DataCollectionChangedAction.Add);
+            this.RefreshCapitalData(e.ChangedCEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
             // Totals are recomputed after every capital change, with no throttling.
             this.UpdateSummaries();
         }

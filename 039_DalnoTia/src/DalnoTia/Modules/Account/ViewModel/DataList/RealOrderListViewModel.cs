@@ -42,7 +42,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         private void OrderData_OrderDataChanged(object sender, OrderDataArgs e)
         {
             // Changed rows are removed only for ItemRemove; every other action updates them.
-            RefreshOrderData(e.ChangedOEList, e.Action == DataCollectionChangedAction.ItemRemove);
+            RefreshOrderData(e.ChangedOEList, e.Action == DataCollectionChangedAction.Remove);
         }
 
         protected override void LoadOrderData()

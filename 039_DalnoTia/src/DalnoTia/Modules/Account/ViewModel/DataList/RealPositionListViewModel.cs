@@ -61,7 +61,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         private void PsData_PositionSizeDataChanged(object sender, PositionSizeDataArgs e)
         {
             // Changed rows are removed only for ItemRemove; every other action updates them.
-            RefreshPositionData(e.ChangedPSEList, e.Action == DataCollectionChangedAction.ItemRemove);
+            RefreshPositionData(e.ChangedPSEList, e.Action == DataCollectionChangedAction.Remove);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         private bool inited;
         private ITradeList view;
 
-        public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.Efficient;
+        public TBTradeCompement TradeCompement { get; set; } = TBTradeCompement.Trade;
 
         public TBTradeRegion TradeRegion { get; set; }
 
@@ -305,7 +305,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                 return;
             }
             GangedType gangedType = gangedMsg.GangedType;
-            if (gangedType != GangedType.TradeAccountChange)
+            if (gangedType != GangedType.TradeAccount)
             {
                 return;
             }

@@ -100,7 +100,7 @@ namespace DalnoTia.Modules.Account.ViewModel.Simulator
             }
 
             // Unknown-category settings are built and sorted but never listed.
-            dtCategorySettings.Remove(NativeCategory.NATIVE_CATEGORY_UNKNOWN);
+            dtCategorySettings.Remove(NativeCategory.UnknownCategory);
 
 
             // These three categories go first, in this order, when present; the rest follow in
@@ -108,13 +108,13 @@ namespace DalnoTia.Modules.Account.ViewModel.Simulator
             using (var x = CategoryItems.BatchUpdate(true))
             {
                 //指数期货
-                AddCategory(NativeCategory.NATIVE_CATEGORY_STOCK_INDEX_FUTURE);
+                AddCategory(NativeCategory.CategoryFutures);
 
                 //股票期权
-                AddCategory(NativeCategory.NATIVE_CATEGORY_OPTION);
+                AddCategory(NativeCategory.CategoryOptions);
 
                 //股指期权
-                AddCategory(NativeCategory.NATIVE_CATEGORY_STOCKOPTION);
+                AddCategory(NativeCategory.CategoryOptions);
 
                 foreach (var item in dtCategorySettings)
                 {

@@ -122,7 +122,7 @@ namespace DalnoTia.Modules.Account.ViewModel.Simulator
             }
             //检查账户权限
             PrivilegeQryResult qryResult = AuthenService.Instance.QryTradeAccountPrivilege(tradeUser.TradeUser.logInUser, comdId,
-                NativePrivilegeType.PT_CAPITAL_MANAGE, false);
+                NativePrivilegeType.PSA_SIMULATOR_EDIT, false);
 
             //弹窗是否要重新检测等操作
             Form ownerForm = owner ?? AppHelper.MainForm;
@@ -132,7 +132,7 @@ namespace DalnoTia.Modules.Account.ViewModel.Simulator
             ownerForm.Invoke((Action)(() =>
             {
                 ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(
-                    NativePrivilegeType.PT_CAPITAL_MANAGE, false, qryResult,
+                    NativePrivilegeType.PSA_SIMULATOR_EDIT, false, qryResult,
                     comdIdStr, tradeUser.TradeUser.logInUser);
             }));
 

@@ -31,9 +31,9 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         {
             PO = {
                 detail = {
-                    orderPriceType = OrderPriceType.OrderPriceType_SettlePrice
+                    orderPriceType = OrderPriceType.OT_LIMIT
                     , orderSource = "持仓增仓%"
-                    , aimType = AimType.AimType_CloseTodayFirst
+                    , aimType = AimType.Speculate
                 }
             }
         };
@@ -156,16 +156,16 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             var soruce = "持仓---加仓";
             switch (PositionOperater)
             {
-                case EPositionOperater.EPositionOperater_ReducePosition:
+                case EPositionOperater.EPositionOperater_SubPositionPercent:
                     soruce = "持仓---减仓";
                     break;
-                case EPositionOperater.EPositionOperater_BackHand:
+                case EPositionOperater.EPositionOperater_BackhandPercent:
                     soruce = "持仓---反手";
                     break;
-                case EPositionOperater.EPositionOperater_GroupCombination:
+                case EPositionOperater.EPositionOperater_Composite:
                     soruce = "持仓---组合";
                     break;
-                case EPositionOperater.EPositionOperater_ExerciseOption:
+                case EPositionOperater.EPositionOperater_Exercise:
                     soruce = "持仓---行权";
                     break;
                 default:
@@ -196,7 +196,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             var cr = BriviVik.Modules.Services.Futures.DataManager.Instance.TradeCenterClr.ReqPlaceOrder(this.PlaceOrderList, openImplementRule);
             if (cr.errCode != 0)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.eNotifyMsgType_PlaceOrderMactch, ENotifyMsgLevel.eNotifyMsgLevel_Error, GetPlaceOrderSource() + " 失败: " + cr.errMsg);
+                CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, GetPlaceOrderSource() + " 失败: " + cr.errMsg);
             }
             BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(this.PlaceOrderList);
         }

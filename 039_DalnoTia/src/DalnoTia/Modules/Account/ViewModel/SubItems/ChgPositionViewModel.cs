@@ -5,15 +5,10 @@ using System.Linq;
 using DevExpress.Mvvm;
 using torsafen;
 using BriviVik.Common;
-using BriviVik.Common.Events;
-using BriviVik.Common.SysDefault;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
-using CyvaNix.WinForm;
 using CyvaNix.Common;
-using BriviVik.Modules.EntitiesEx;
-using BriviVik.Common.LanguageService;
 namespace DalnoTia.Modules.Account.ViewModel.SubItems
 {
     /// <summary>
@@ -168,7 +163,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             if (null != CurrentTickEntity)
             {
                 var ticktick = NormOffset * CurrentTickEntity.GetContractProperty().PriceTick;
-                if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.SelfPrice)
+                if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
                 {
                     // A self price shows the same entered price on both sides, with no offset.
                     PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = PoEntityPrice.ToString();
@@ -210,7 +205,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             // notifications.
             get
             {
-                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.SelfPrice;
+                PoPriceVisible = selectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice;
                 return selectedPlaceOrderPriceType;
             }
             set
@@ -300,7 +295,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         {
             // Switching to a self price seeds the price from the last trade unless the caller asks
             // to keep it.
-            if (requireResetPrice && value == PlaceOrderPriceType.SelfPrice)
+            if (requireResetPrice && value == PlaceOrderPriceType.AppointPrice)
             {
                 ResetPoEntityPrice();
             }
@@ -327,7 +322,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
                 this.PoEntity.Offset = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.Offset;
             }
 
-            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.SelfPrice)
+            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
             {
                 // The returned entity is a clone, so assigning it replaces the service's entity.
                 this.PoEntity = SetPoEntityPrice(this.PoEntity, orderPrice);
@@ -366,7 +361,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         {
             switch (value)
             {
-                case PlaceOrderPriceType.SelfPrice: //自定义价格
+                case PlaceOrderPriceType.AppointPrice: //自定义价格
                     PoPriceVisible = true;
                     //只有手工输入价格
                     PriceOffsetVisible = false;
@@ -390,31 +385,31 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         {
             // Last, opponent, resting and self prices all fall to the fixed-price branch; the
             // market default is replaced in every branch.
-            torsafen.FutureBiz.OrderPriceType value = torsafen.FutureBiz.OrderPriceType.OPT_MarketPrice;
+            torsafen.FutureBiz.OrderPriceType value = torsafen.FutureBiz.OrderPriceType.OT_FUTR_MARKET;
 
             if (placeOrderPriceType == PlaceOrderPriceType.MarketPrice)//市价
             {
-                value = torsafen.FutureBiz.OrderPriceType.OPT_MarketPrice;
+                value = torsafen.FutureBiz.OrderPriceType.OT_FUTR_MARKET;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.FAK) //FAK
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtStkBestToCancel) //FAK
             {
-                value = torsafen.FutureBiz.OrderPriceType.OPT_FAK;
+                value = torsafen.FutureBiz.OrderPriceType.OT_STK_INSTANT_FILLED_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.FOK) //FOK
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtStkTotalFilledOrCancel) //FOK
             {
-                value = torsafen.FutureBiz.OrderPriceType.OPT_FOK;
+                value = torsafen.FutureBiz.OrderPriceType.OT_STK_TOTAL_FILLED_OR_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.ExchHead) //交易所排队价
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtStkOwnBest) //交易所排队价
             {
-                value = torsafen.FutureBiz.OrderPriceType.OPT_BestLimit;
+                value = torsafen.FutureBiz.OrderPriceType.OT_STK_OWN_BEST;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.FiveGear) //五档市价
+            else if (placeOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel) //五档市价
             {
-                value = torsafen.FutureBiz.OrderPriceType.OPT_FiveGear;
+                value = torsafen.FutureBiz.OrderPriceType.OT_FUTR_FIVELEVEL_TO_CANCEL;
             }
             else
             {
-                value = torsafen.FutureBiz.OrderPriceType.OPT_FixedPrice;
+                value = torsafen.FutureBiz.OrderPriceType.OT_LIMIT;
             }
 
             return value;
@@ -482,7 +477,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         /// </summary>
         public void OnPoEntityPriceChanged()
         {
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.SelfPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             SetShowPriceText();
             IsRefresh = true;
         }
@@ -619,7 +614,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             this.CodeID = nativeCodeID;
             this.CurrentCPEntity = nativeCodeID.GetContractPropertyEntity();
             this.CurrentTickEntity = nativeCodeID.GetTickDeepLevelEntity();
-            this.SelectedPlaceOrderPriceType = PlaceOrderPriceType.SelfPrice;
+            this.SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
         }
         /// <summary>
         /// Stores the typed value and recalculates the resulting quantity at once.
@@ -641,15 +636,15 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         {
             switch (PositionOperater)
             {
-                case EPositionOperater.EPositionOperater_Add:
+                case EPositionOperater.EPositionOperater_AddPositionPercent:
                     ListChgOperater.Add(new ChgOperaterModel() { ChgOperater = EChgOperater.EChgOperater_AddPositionPercent });
                     ChgOperater = EChgOperater.EChgOperater_AddPositionPercent;
                     break;
-                case EPositionOperater.EPositionOperater_Sub:
+                case EPositionOperater.EPositionOperater_SubPositionPercent:
                     ListChgOperater.Add(new ChgOperaterModel() { ChgOperater = EChgOperater.EChgOperater_SubPositionPercent });
                     ChgOperater = EChgOperater.EChgOperater_SubPositionPercent;
                     break;
-                case EPositionOperater.EPositionOperater_Backhand:
+                case EPositionOperater.EPositionOperater_BackhandPercent:
                     ListChgOperater.Add(new ChgOperaterModel() { ChgOperater = EChgOperater.EChgOperater_BackhandPercent });
                     ChgOperater = EChgOperater.EChgOperater_BackhandPercent;
                     break;
@@ -721,33 +716,33 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             torsafen.FutureBiz.ImplementRule imple_rule = new torsafen.FutureBiz.ImplementRule() { value = 0.0, offset = 0.0 };
             switch (this.SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.SelfPrice:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_LimitPrice;
+                case PlaceOrderPriceType.AppointPrice:
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.AppointPrice;
                     // Only a self price sends an absolute price; the tick based types send just
                     // the offset.
                     imple_rule.value = this.PoEntityPrice;
                     break;
                 case PlaceOrderPriceType.MarketPrice:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_Watch;
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
                     break;
                 case PlaceOrderPriceType.OpponentPrice:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_AhBp;
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.OpponentPrice;
                     imple_rule.offset = this.NormOffset;
                     break;
                 case PlaceOrderPriceType.LastPrice:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_LLO;
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.LastPrice;
                     imple_rule.offset = this.NormOffset;
                     break;
                 case PlaceOrderPriceType.RestingPrice:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_AjBj;
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.RestingOrderPrice;
                     imple_rule.offset = this.NormOffset;
                     break;
-                case PlaceOrderPriceType.AutomaticStop:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_MakerOnly;
+                case PlaceOrderPriceType.OtStkFixPrice:
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.RestingOrderPrice;
                     imple_rule.offset = 0.0;
                     break;
-                case PlaceOrderPriceType.LCOpen:
-                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.IRT_MarketPrice;
+                case PlaceOrderPriceType.OtFutrOneLevelToCancel:
+                    imple_rule.type = torsafen.FutureBiz.ImplementRuleType.MarketPrice;
                     imple_rule.offset = 0.0;
                     break;
                 default:

@@ -116,14 +116,14 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             // Any other operation places no orders and leaves Quantity unchanged.
             switch (PositionOperater)
             {
-                case EPositionOperater.PositionAdjustAdd:
-                    HandlePositionToByAdd(Modules.Trader.Model.AdjustIntent.Value, chgvalue);
+                case EPositionOperater.EPositionOperater_AddPositionPercent:
+                    HandlePositionToByAdd(Modules.Trader.Model.AdjustIntent.MarketValue, chgvalue);
                     break;
-                case EPositionOperater.PositionAdjustSub:
-                    HandlePositionToBySub(Modules.Trader.Model.AdjustIntent.Value, chgvalue);
+                case EPositionOperater.EPositionOperater_SubPositionPercent:
+                    HandlePositionToBySub(Modules.Trader.Model.AdjustIntent.MarketValue, chgvalue);
                     break;
-                case EPositionOperater.PositionAdjustBackhand:
-                    HandlePositionToByBackhand(Modules.Trader.Model.AdjustIntent.Value, chgvalue);
+                case EPositionOperater.EPositionOperater_BackhandPercent:
+                    HandlePositionToByBackhand(Modules.Trader.Model.AdjustIntent.MarketValue, chgvalue);
                     break;
                 default:
                     break;
@@ -162,7 +162,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
 
             // Opens the same lot count on each side that already holds a position: buys for long,
             // sells for short.
-            List<torsafen.FutureBiz.PlaceOrder> _polist = this.CreateOrder(torsafen.FutureBiz.PositionType.PT_OPEN, torsafen.FutureBiz.Direct.D_Buy, _longChgIntValue, torsafen.FutureBiz.Direct.D_Sell, _shortChgIntValue);
+            List<torsafen.FutureBiz.PlaceOrder> _polist = this.CreateOrder(torsafen.FutureBiz.PositionType.Open, torsafen.FutureBiz.Direct.Buy, _longChgIntValue, torsafen.FutureBiz.Direct.Sell, _shortChgIntValue);
             //同腿改手数
             this.AddPlaceOrder(_polist);
 
@@ -196,7 +196,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
 
             // Closes today's position on each held side with the same lot count: sells long, buys
             // short.
-            List<torsafen.FutureBiz.PlaceOrder> _polist = this.CreateOrder(torsafen.FutureBiz.PositionType.PT_CLOSETDAY, torsafen.FutureBiz.Direct.D_Sell, _longChgIntValue, torsafen.FutureBiz.Direct.D_Buy, _shortChgIntValue);
+            List<torsafen.FutureBiz.PlaceOrder> _polist = this.CreateOrder(torsafen.FutureBiz.PositionType.CoverToday, torsafen.FutureBiz.Direct.Sell, _longChgIntValue, torsafen.FutureBiz.Direct.Buy, _shortChgIntValue);
             //同腿改手数
             this.AddPlaceOrder(_polist);
 
@@ -258,13 +258,13 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
 
             switch (PositionOperater)
             {
-                case EPositionOperater.PositionAdjustAdd:
+                case EPositionOperater.EPositionOperater_AddPositionPercent:
                     this.CreateOrderByAddPosition(_longChgIntValue, _shortChgIntValue);
                     break;
-                case EPositionOperater.PositionAdjustSub:
+                case EPositionOperater.EPositionOperater_SubPositionPercent:
                     this.CreateOrderBySubPosition(_longChgIntValue, _shortChgIntValue);
                     break;
-                case EPositionOperater.PositionAdjustBackhand:
+                case EPositionOperater.EPositionOperater_BackhandPercent:
                     this.CreateOrderByBackhandPercent(_longChgIntValue, _shortChgIntValue);
                     break;
                 default:
@@ -283,11 +283,11 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             // turning an add into a reduce.
             if (longChgIntValue < 0 || shortChgIntValue < 0)
             {
-                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.PT_CLOSETDAY, torsafen.FutureBiz.Direct.D_Sell, Math.Abs(longChgIntValue), torsafen.FutureBiz.Direct.D_Buy, Math.Abs(shortChgIntValue)));
+                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.CoverToday, torsafen.FutureBiz.Direct.Sell, Math.Abs(longChgIntValue), torsafen.FutureBiz.Direct.Buy, Math.Abs(shortChgIntValue)));
             }
             else
             {
-                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.PT_OPEN, torsafen.FutureBiz.Direct.D_Buy, longChgIntValue, torsafen.FutureBiz.Direct.D_Sell, shortChgIntValue));
+                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.Open, torsafen.FutureBiz.Direct.Buy, longChgIntValue, torsafen.FutureBiz.Direct.Sell, shortChgIntValue));
             }
         }
 
@@ -301,11 +301,11 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             // Mirror of the add case: a negative amount opens a position instead of closing one.
             if (longChgIntValue < 0 || shortChgIntValue < 0)
             {
-                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.PT_OPEN, torsafen.FutureBiz.Direct.D_Buy, Math.Abs(longChgIntValue), torsafen.FutureBiz.Direct.D_Sell, Math.Abs(shortChgIntValue)));
+                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.Open, torsafen.FutureBiz.Direct.Buy, Math.Abs(longChgIntValue), torsafen.FutureBiz.Direct.Sell, Math.Abs(shortChgIntValue)));
             }
             else
             {
-                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.PT_CLOSETDAY, torsafen.FutureBiz.Direct.D_Sell, longChgIntValue, torsafen.FutureBiz.Direct.D_Buy, shortChgIntValue));
+                AddPlaceOrder(this.CreateOrder(torsafen.FutureBiz.PositionType.CoverToday, torsafen.FutureBiz.Direct.Sell, longChgIntValue, torsafen.FutureBiz.Direct.Buy, shortChgIntValue));
             }
         }
 
@@ -325,14 +325,14 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             {
                 int _longValue = Math.Abs(longChgIntValue);
                 int _shortValue = Math.Abs(shortChgIntValue);
-                _list.AddRange(CreateOrder(torsafen.FutureBiz.PositionType.PT_OPEN, torsafen.FutureBiz.Direct.D_Buy, _longValue, torsafen.FutureBiz.Direct.D_Sell, _shortValue));
-                _list.AddRange(CreateOrder(torsafen.FutureBiz.PositionType.PT_CLOSETDAY, torsafen.FutureBiz.Direct.D_Sell, _shortValue, torsafen.FutureBiz.Direct.D_Buy, _longValue));
+                _list.AddRange(CreateOrder(torsafen.FutureBiz.PositionType.Open, torsafen.FutureBiz.Direct.Buy, _longValue, torsafen.FutureBiz.Direct.Sell, _shortValue));
+                _list.AddRange(CreateOrder(torsafen.FutureBiz.PositionType.CoverToday, torsafen.FutureBiz.Direct.Sell, _shortValue, torsafen.FutureBiz.Direct.Buy, _longValue));
                 AddPlaceOrder(_list);
             }
             else
             {
-                _list.AddRange(this.CreateOrder(torsafen.FutureBiz.PositionType.PT_CLOSETDAY, torsafen.FutureBiz.Direct.D_Sell, longChgIntValue, torsafen.FutureBiz.Direct.D_Buy, shortChgIntValue));
-                _list.AddRange(this.CreateOrder(torsafen.FutureBiz.PositionType.PT_OPEN, torsafen.FutureBiz.Direct.D_Buy, shortChgIntValue, torsafen.FutureBiz.Direct.D_Sell, longChgIntValue));
+                _list.AddRange(this.CreateOrder(torsafen.FutureBiz.PositionType.CoverToday, torsafen.FutureBiz.Direct.Sell, longChgIntValue, torsafen.FutureBiz.Direct.Buy, shortChgIntValue));
+                _list.AddRange(this.CreateOrder(torsafen.FutureBiz.PositionType.Open, torsafen.FutureBiz.Direct.Buy, shortChgIntValue, torsafen.FutureBiz.Direct.Sell, longChgIntValue));
                 AddPlaceOrder(_list);
             }
         }
@@ -382,10 +382,10 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
 
             switch (BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.AdjustCalType)
             {
-                case BriviVik.Modules.Model.AdjustCalType.Floor:
+                case BriviVik.Modules.Model.AdjustCalType.Rounddown:
                     longchgint = (int)Math.Floor(volumn);
                     break;
-                case BriviVik.Modules.Model.AdjustCalType.Round:
+                case BriviVik.Modules.Model.AdjustCalType.Rounding:
                 default:
                     // Math.Round defaults to rounding to even, so 2.5 gives 2 and 3.5 gives 4.
                     // Round is also used for any unlisted AdjustCalType.
@@ -442,7 +442,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
                 torsafen.FutureBiz.PlaceOrderData _longdata = this.CreatePlaceOrderData(longDirect, positionType, this.PoEntity.PO.detail);
                 BriviVik.Modules.Entities.PlaceOrderRule _rule = new PlaceOrderRule()
                 {
-                    type = ETraderVolumeRule.Fixed,
+                    type = ETraderVolumeRule.UserDefVolume,
                     value = longChgIntValue
                 };
                 // Splits the fixed lot count across the selected trading accounts, using the same
@@ -460,7 +460,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
                 torsafen.FutureBiz.PlaceOrderData _sortdata = this.CreatePlaceOrderData(shortDirect, positionType, this.PoEntity.PO.detail);
                 BriviVik.Modules.Entities.PlaceOrderRule _sortrule = new PlaceOrderRule()
                 {
-                    type = ETraderVolumeRule.Fixed,
+                    type = ETraderVolumeRule.UserDefVolume,
                     value = shortChgIntValue
                 };
                 List<torsafen.FutureBiz.PlaceOrder> _shortList = Trader.Common.TradeHelper.MultiOrderCal(this.SelectedTradeAccountList, _sortdata, _sortrule, false, BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne);

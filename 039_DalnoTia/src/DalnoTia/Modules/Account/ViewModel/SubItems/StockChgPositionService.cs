@@ -134,16 +134,16 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             // Both reduce and hands go through the subtract path for market value.
             switch (PositionOperater)
             {
-                case EPositionOperater.EPositionOperater_IncreasePosition:
-                    HandlePositionToByAdd(AdjustIntent.BY_OCCUPYVALUE, chgvalue);
+                case EPositionOperater.EPositionOperater_AddPositionPercent:
+                    HandlePositionToByAdd(AdjustIntent.MarketValue, chgvalue);
                     break;
-                case EPositionOperater.EPositionOperater_ReducePosition:
-                    HandlePositionToBySub(AdjustIntent.BY_OCCUPYVALUE, chgvalue);
+                case EPositionOperater.EPositionOperater_SubPositionPercent:
+                    HandlePositionToBySub(AdjustIntent.MarketValue, chgvalue);
                     break;
-                case EPositionOperater.EPositionOperater_Hands:
-                    HandlePositionToBySub(AdjustIntent.BY_OCCUPYVALUE, chgvalue);
+                case EPositionOperater.EPositionOperater_BackhandPercent:
+                    HandlePositionToBySub(AdjustIntent.MarketValue, chgvalue);
                     break;
-                case EPositionOperater.EPositionOperater_GroupCombination:
+                case EPositionOperater.EPositionOperater_Composite:
                     break;
             }
         }
@@ -203,18 +203,18 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             // Group combination and exercise option build no order but still show the quantity.
             switch (PositionOperater)
             {
-                case EPositionOperater.EPositionOperater_IncreasePosition:
+                case EPositionOperater.EPositionOperater_AddPositionPercent:
                     this.CreateOrderByAddPosition(ref longChgIntValue);
                     break;
-                case EPositionOperater.EPositionOperater_ReducePosition:
+                case EPositionOperater.EPositionOperater_SubPositionPercent:
                     this.CreateOrderBySubPosition(ref longChgIntValue);
                     break;
-                case EPositionOperater.EPositionOperater_Hands:
+                case EPositionOperater.EPositionOperater_BackhandPercent:
                     this.CreateOrderByBackhandPercent(ref longChgIntValue);
                     break;
-                case EPositionOperater.EPositionOperater_GroupCombination:
+                case EPositionOperater.EPositionOperater_Composite:
                     break;
-                case EPositionOperater.EPositionOperater_ExerciseOption:
+                case EPositionOperater.EPositionOperater_Exercise:
                     break;
             }
 
@@ -334,8 +334,8 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             var placeOrderList = new List<PlaceOrder>();
             if (qty != 0)
             {
-                PlaceOrderData placeOrderData = CreatePlaceOrderData(Direct.DIRECT_BUY, PositionType.PSType_Open, this.PoEntity.PO.detail);
-                var rule = new PlaceOrderRule() { type = ETraderVolumeRule.eTraderVolumeRule_Quantity, value = qty };
+                PlaceOrderData placeOrderData = CreatePlaceOrderData(Direct.Buy, PositionType.Open, this.PoEntity.PO.detail);
+                var rule = new PlaceOrderRule() { type = ETraderVolumeRule.UserDefVolume, value = qty };
                 // The quantity may be split over the selected accounts; each resulting order gets
                 // its own client flag.
                 var placeOrderDataArr = DalnoTia.Modules.Trader.Common.TradeHelper.MultiOrderCal(SelectedTradeAccountList, placeOrderData, rule, false
@@ -355,9 +355,9 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             var placeOrderList = new List<PlaceOrder>();
             if (qty != 0)
             {
-                PlaceOrderData placeOrderData = CreatePlaceOrderData(Direct.DIRECT_SELL, PositionType.PSType_Close, this.PoEntity.PO.detail);
+                PlaceOrderData placeOrderData = CreatePlaceOrderData(Direct.Sell, PositionType.Cover, this.PoEntity.PO.detail);
 
-                var rule = new PlaceOrderRule() { type = ETraderVolumeRule.eTraderVolumeRule_Quantity, value = qty };
+                var rule = new PlaceOrderRule() { type = ETraderVolumeRule.UserDefVolume, value = qty };
                 var placeOrderDataArr = DalnoTia.Modules.Trader.Common.TradeHelper.MultiOrderCal(SelectedTradeAccountList, placeOrderData, rule, false
                     , SysGlobals.GlSysSettings.SysTradeSettings.AdjustOrderSettings.IsMinOne);
                 placeOrderDataArr.ForEach(c => {
