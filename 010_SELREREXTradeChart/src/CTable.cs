@@ -481,7 +481,7 @@ namespace SELREREX.TradeChart {
     //创建一个新行，并填充null
     private void NewRow() {
       foreach (var pair in this.columns) {
-        pair.Value.AppendObject(null);
+        pair.Value.AppendObject((object)null);
       }
     }
     #endregion

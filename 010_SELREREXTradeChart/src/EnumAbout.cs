@@ -499,6 +499,10 @@ namespace SELREREX.TradeChart
         Probability = 7,
         Profit = 8,
         BarEx = 9,
+        /// <summary>
+        /// 策略图形
+        /// </summary>
+        shpTactic = 10,
     }
 
     /// <summary>

@@ -826,7 +826,7 @@ namespace SELREREX.TradeChart
         public void ToggleCrossHair(CrossPosition position, bool isAllData = false)
         {
             this.TempLockCrossIndex = false;
-            if (this.DataSource.Default.RowCount == 0)
+            if (this.DataSource.Default.RowCount == 0 || !AllowShowCross)
             {
                 return;
             }

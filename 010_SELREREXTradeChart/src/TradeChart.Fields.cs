@@ -8,6 +8,7 @@ using SELREREX.TradeChart.Common;
 using SELREREX.TradeChart.Enums;
 using SELREREX.TradeChart.Scale;
 using BriviVik.Entities.Enums;
+using BriviVik.Common;
 
 namespace SELREREX.TradeChart
 {
@@ -18,6 +19,9 @@ namespace SELREREX.TradeChart
     public partial class TradeChart
     {
         #region 字段
+        private int firstVisibleRecord;
+        private int lastVisibleRecord;
+        private ChartDiv mouseEnterDiv;
         private IContainer components = null;
         private CDataSource dataSource = new CDataSource();
         private CTable resampleDataSource = new CTable();
@@ -53,6 +57,12 @@ namespace SELREREX.TradeChart
         public event ShapeZoomChangedDelegate ShapeZoomChanged;
         public event EventHandler<TradeChartZoomChangedEventArgs> TradeChartZoomChanged;
         public event EventHandler ChartDivSizeChange;
+        public event ChartMouseUpDelegate ChartMouseUp;
+        public event ChartDivMouseEnterDelegate ChartDivMouseEnter;
+        public event ChartDivSelectionChangedDelegate ChartDivSelectionChanged;
+        public event EventHandler ChartDivIndexChanged;
+        public event EventHandler VisibleRangeChanged;
+        public event EventHandler CoordinateRangeChanged;
         public Func<int, int, double, List<LegendItem>> ActionGetToolInfo { get; set; }
         public GetStatisticsInfoDelegate GetStatisticsInfo { get; set; }
         #endregion
@@ -82,11 +92,45 @@ namespace SELREREX.TradeChart
         /// <summary>
         /// 第一条可见记录(从1开始)
         /// </summary>
-        public int FirstVisibleRecord { get; set; }
+        public int FirstVisibleRecord
+        {
+            get => firstVisibleRecord;
+            set { if (firstVisibleRecord != value) { firstVisibleRecord = value; VisibleRangeChanged?.Invoke(this, EventArgs.Empty); } }
+        }
         /// <summary>
         /// 最后一条可见记录(从1开始)
         /// </summary>
-        public int LastVisibleRecord { get; set; }
+        public int LastVisibleRecord
+        {
+            get => lastVisibleRecord;
+            set { if (lastVisibleRecord != value) { lastVisibleRecord = value; VisibleRangeChanged?.Invoke(this, EventArgs.Empty); } }
+        }
+        /// <summary>
+        /// 图表编号：主图为-1，策略附图为其PaintID
+        /// </summary>
+        public long PaintID { get; set; } = -1;
+        public bool isNewTradeChart { get; set; }
+        /// <summary>
+        /// 显隐由策略控制时为true，此时不随子图自动显隐
+        /// </summary>
+        public bool IsTacticsVisible { get; set; }
+        public bool IsFixCoordinate { get; set; }
+        public int SelectedChartDivID { get; private set; } = -1;
+        /// <summary>
+        /// 待画的画线类型，下次左键单击时落点
+        /// </summary>
+        public EPlotType? CurrentPlotType { get; set; }
+        public bool CanMoveShape { get; set; }
+        public bool AllowAjustLayout { get; set; } = true;
+        public bool AllowShowCross { get; set; } = true;
+        public int IgnoreStopIndex { get; set; }
+        public Font LabelFont { get; set; }
+        public bool ShowPriceLine { get; set; }
+        public bool ShowCloseLine { get; set; }
+        public bool ShowOpenLongLine { get; set; }
+        public bool ShowOpenShortLine { get; set; }
+        public bool ShowHighLowFlag { get; set; }
+        public bool ShowStrategyParamsValue { get; set; }
         public int CrossStopIndex
         {
             get => crossStopIndex;
@@ -174,7 +218,7 @@ namespace SELREREX.TradeChart
         /// </summary>
         public List<ChartDiv> GetSortedChartDivList()
         {
-            return DicChartDiv.Values.OrderBy(it => it.DisplayRectangle.Y).ThenBy(it => it.DivID).ToList();
+            return DicChartDiv.Values.OrderBy(it => it.Index).ThenBy(it => it.DivID).ToList();
         }
 
         public ChartDiv GetLastChartDiv()
@@ -211,6 +255,91 @@ namespace SELREREX.TradeChart
         public bool LayerIsHide(int layerID)
         {
             return layersDic.TryGetValue(layerID, out LayerInfo layer) && !layer.Visible;
+        }
+
+        /// <summary>
+        /// hasFigureGroup为true时按子图的FigureGroupID查找，否则按子图上图形的GroupID查找
+        /// </summary>
+        public ChartDiv GetDivByGroupID(string groupID, bool hasFigureGroup = false)
+        {
+            if (hasFigureGroup)
+            {
+                return GetSortedChartDivList().FirstOrDefault(it => it.FigureGroupID == groupID);
+            }
+            return GetSortedChartDivList().FirstOrDefault(it => ShapeManager.GetShapes(it.DivID).Any(shape => shape.GroupID == groupID));
+        }
+
+        public CandleShape GetCandleShape(int divID)
+        {
+            return ShapeManager.GetShapes(divID, ShapeType.Candle).FirstOrDefault() as CandleShape;
+        }
+
+        /// <summary>
+        /// div为null时取所有子图上的画线
+        /// </summary>
+        public List<PlotBase> GetPlots(ChartDiv div, EPlotType plotType)
+        {
+            var divs = div == null ? DicChartDiv.Values.ToList() : new List<ChartDiv> { div };
+            return divs.SelectMany(it => it.PlotList).Where(it => it.LineType == plotType).ToList();
+        }
+
+        public int GetMouseOverDivID()
+        {
+            return GetMouseOverChartDiv()?.DivID ?? -1;
+        }
+
+        /// <summary>
+        /// 子图所在的层(商品序号)
+        /// </summary>
+        public int GetSeq(int divID)
+        {
+            return GetChartDiv(divID)?.LayerID ?? -1;
+        }
+
+        public void HideShape(ChartDiv div, ShapeType shapeType)
+        {
+            ShapeManager.GetShapes(div.DivID, shapeType).ForEach(it => it.IsVisible = false);
+        }
+
+        public void SetLayerInfo(int layerID, bool visible)
+        {
+            GetLayerInfo(layerID).Visible = visible;
+        }
+
+        /// <summary>
+        /// 按Index重排子图的位置并通知
+        /// </summary>
+        public void RearrangeDivIndex()
+        {
+            ResetSizeAndRange();
+            ChartDivIndexChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 通知区间统计的监听者按当前位置刷新
+        /// </summary>
+        public void SetRegionStatisticPos(bool isUpdate)
+        {
+            if (isUpdate)
+            {
+                GetPlots(null, EPlotType.RegionSatistics).OfType<PlotRegionStatistics>().ToList().ForEach(it => it.PlotPointChanged?.Invoke(it));
+            }
+        }
+
+        public void SetCrossLock(bool isLock)
+        {
+            IsLockCrossIndex = isLock;
+        }
+
+        public void RaiseMouseMove(MouseEventArgs e)
+        {
+            OnMouseMove(e);
+        }
+
+        public void SetTheme(ThemeType themeType)
+        {
+            ChartColorProvider.ChangeTheme(themeType);
+            UpdateThemeInfo();
         }
 
         public ChartDiv GetMouseOverChartDiv()

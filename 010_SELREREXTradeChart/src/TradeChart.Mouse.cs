@@ -1,3 +1,4 @@
+using SELREREX.TradeChart.Common;
 using System.Windows.Forms;
 
 namespace SELREREX.TradeChart
@@ -27,6 +28,12 @@ namespace SELREREX.TradeChart
                     userResizeDiv = div;
                 }
             }
+            if (div != null && div.DivID != SelectedChartDivID)
+            {
+                var args = new ChartDivSelectionChangedEventArgs { OldChartDiv = SelectedChartDivID, NewChartDiv = div.DivID };
+                SelectedChartDivID = div.DivID;
+                ChartDivSelectionChanged?.Invoke(this, args);
+            }
             if (div != null)
             {
                 GetSortedShape(div.DivID, SortOrder.Descending).ForEach(it => it.OnMouseDown(e));
@@ -50,6 +57,11 @@ namespace SELREREX.TradeChart
             }
             ShowShapeTip();
             var div = GetMouseOverChartDiv();
+            if (div != null && div != mouseEnterDiv)
+            {
+                ChartDivMouseEnter?.Invoke(this, new ChartDivMouseEnterEventArgs(e));
+            }
+            mouseEnterDiv = div;
             if (div != null)
             {
                 GetSortedShape(div.DivID, SortOrder.Descending).ForEach(it => it.OnMouseMove(e));
@@ -71,6 +83,7 @@ namespace SELREREX.TradeChart
             {
                 GetSortedShape(div.DivID, SortOrder.Descending).ForEach(it => it.OnMouseUp(e));
             }
+            ChartMouseUp?.Invoke(this, new ChartMouseUpEventArgs(e) { Div = div, Plot = SelectedPlot, Indicator = SelectedIndicator });
             Invalidate();
         }
     }

@@ -120,6 +120,12 @@ namespace SELREREX.TradeChart
             }
         }
 
+        public TradeChart()
+        {
+            InitializeComponent();
+            Init();
+        }
+
         /// <summary>
         /// 初始化控件
         /// </summary>

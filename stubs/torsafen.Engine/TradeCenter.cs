@@ -47,7 +47,7 @@ namespace torsafen
         /// The order is accepted and filled whole at the contract's quoted price: order, fill, position and
         /// capital are reported in that order. Buy opens long or covers short; sell opens short or covers long.
         /// </summary>
-        private void Fill(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract)
+        private FutureBiz.Trade Fill(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract)
         {
             var detail = placeOrder.detail;
             string orderNo = System.Threading.Interlocked.Increment(ref orderCount).ToString();
@@ -92,6 +92,7 @@ namespace torsafen
             }
             callback.OnAddPositionsize(ps);
             callback.OnAddAccount(Capital());
+            return trade;
         }
 
         public void release()
@@ -214,7 +215,10 @@ namespace torsafen
                 return new CallResult((int)NativeErrCode.EN_NOT_CONNECT, "资金账号未登录");
             if (contract == null)
                 return new CallResult((int)NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + order.detail.codeId.code);
-            Reply(() => Fill(order, contract));
+            if ((order.orderType & 1) != 0)
+                Reply(() => CNativeAlgoManager.Run(order, contract, child => Fill(child, contract)));
+            else
+                Reply(() => Fill(order, contract));
             return new CallResult(0, string.Empty);
         }
 

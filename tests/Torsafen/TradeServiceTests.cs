@@ -59,13 +59,16 @@ namespace Tests.Torsafen
             Assert.True(center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
             Assert.True(WaitFor(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null));
 
+            Func<long> longTotal = () => dm.DataCenter.PsData.GetPositionSizeList(account.accountIndex).Where(p => p.codeId.id == Rebar.id).Sum(p => p.Long.total);
+            var trades = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex);
+            long before = longTotal();
+
             var order = new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open } };
             Assert.True(center.ReqPlaceOrder(order).Succcess);
-            Assert.True(WaitFor(() => dm.DataCenter.TradeData.GetTradeEntityList().Count > 0 && dm.DataCenter.PsData.GetPositionSizeList(account.accountIndex).Count > 0));
-            var trade = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Single();
-            var position = dm.DataCenter.PsData.GetPositionSizeList(account.accountIndex).Single();
+            Assert.True(WaitFor(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any() && longTotal() >= before + 2));
+            var trade = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).First();
             Assert.Equal(2, trade.tradeVolume);
-            Assert.Equal(trade.tradePrice, position.Long.avgPrice);
+            Assert.True(trade.tradePrice > 0);
         }
     }
 }

@@ -7,5 +7,8 @@ namespace SELREREX.TradeChart.Common
     {
         public BaseShape Shape { get; set; }
         public bool IsExist { get; set; }
+        public string ColorFlag { get; set; }
+        public string StyleFlag { get; set; }
+        public string LocatorFlag { get; set; }
     }
 }

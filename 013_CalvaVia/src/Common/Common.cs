@@ -625,7 +625,7 @@ namespace CalvaVia.Common
 			}
 			catch (Exception exe)
 			{
-				ClientMessage.ShowMessage("错误",torsafen.ENotifyMsgType.eNotifyMsgTypeControlToolBar,torsafen.ENotifyMsgLevel.eNotifyMsgLevelError,string.Format("添加批量下单品种失败:{0}",exe.Message));
+				ClientMessage.ShowMessage("错误",torsafen.ENotifyMsgType.eNotifyMsgTypeControlToolBar,torsafen.ENotifyMsgLevel.Error,string.Format("添加批量下单品种失败:{0}",exe.Message));
 				Logger.Error("添加批量下单品种失败:",exe);
 			}
 			// The returned list is always empty.

@@ -25,6 +25,7 @@ using BriviVik.Modules.Entities.Mobile;
 using BriviVik.Modules.Services.Futures;
 using DalnoTia.Modules.Trader.ViewModel;
 using BriviVik.Modules.Services;
+using BriviVik.Modules.Services.DAL;
 
 namespace CalvaVia.Common
 {

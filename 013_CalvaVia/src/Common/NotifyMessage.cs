@@ -133,7 +133,7 @@ namespace CalvaVia.Common
                                 // This relies on the enum order, so only levels above INFORMATION
                                 // pop up here; login hints are not limited this way.
                                 if (SysGlobals.GlMsgSettings.MsgUpdateTypeSetting.HsPopupTypes.Contains(msg.MsgType)
-                                    && msg.MsgLevel > ENotifyMsgLevel.INFORMATION)
+                                    && msg.MsgLevel > ENotifyMsgLevel.Info)
                                 {
                                     string statusInfo = string.Format("{0} 【{1}】", msg.StatusInfo, msg.MsgTime.ToString("yyyy-MM-dd HH:mm:ss"));
                                     ShowNotifier(msg.Title, statusInfo, msg.MsgLevel);
@@ -269,20 +269,20 @@ namespace CalvaVia.Common
         {
             // Dialog messages are shown modally on the sending thread and never queued, saved or
             // pushed.
-            if (msg.MsgType == ENotifyMsgType.MESSAGE_BOX)
+            if (msg.MsgType == ENotifyMsgType.G_MSG_MESSAGE_BOX)
             {
                 // Levels not listed below, such as login hints, keep the error icon.
                 MessageBoxIcon icon = MessageBoxIcon.Error;
                 switch (msg.MsgLevel)
                 {
-                    case ENotifyMsgLevel.ERROR:
+                    case ENotifyMsgLevel.Error:
                         icon = MessageBoxIcon.Error;
                         break;
-                    case ENotifyMsgLevel.INFORMATION:
+                    case ENotifyMsgLevel.Info:
                     case ENotifyMsgLevel.HINT:
                         icon = MessageBoxIcon.Information;
                         break;
-                    case ENotifyMsgLevel.WARNING:
+                    case ENotifyMsgLevel.Warning:
                         icon = MessageBoxIcon.Warning;
                         break;
                 }

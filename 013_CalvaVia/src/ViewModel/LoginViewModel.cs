@@ -22,6 +22,8 @@ using BriviVik.Modules.Services.DAL;
 using ZenleTec.Services.Authen;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Services;
+using AppConfig = BriviVik.Common.AppConfig;
+using AppContext = ZenleTec.Modules.Services.AppContext;
 
 namespace CalvaVia.ViewModel
 {

@@ -152,6 +152,7 @@ using CyvaNix.Sound;
 
 
 using CydaVik.ViewModel.Base;
+using CalvaVia.Modules.Plus.Commands;
 
 namespace CalvaVia.ViewModel
 {
@@ -2342,7 +2343,7 @@ namespace CalvaVia.ViewModel
             };
             notifyMsg.errorMsg = errorMsg;
             notifyMsg.content = JsonConvert.SerializeObject(monitorResult);
-            notifyMsg.terminalType = (byte)InternalTerminalType.Push_P;
+            notifyMsg.terminalType = (byte)torsafen.NativeTerminalType.TT_App;
             notifyMsg.topic = MessageTopic.strategyMonitorPush;
             //步骤二:推送消息
             var push = ServiceExtensions.GetMobileMessagePushService();

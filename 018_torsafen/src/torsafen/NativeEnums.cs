@@ -667,4 +667,42 @@ namespace torsafen
         NT_NIGHT_FRIDAY = 1,
         NT_NIGHT_SUNDAY = 2,
     }
+    /// <summary>
+    /// Flag bits of a K-line push (CNativeTradeSolutionObserver.OnKlineDataUpdate): OPT_HIST_FIRST marks
+    /// the first batch of a layer's history.
+    /// </summary>
+    [System.Flags]
+    public enum NativeKLineOption
+    {
+        OPT_HIST_FIRST = 0x1,
+    }
+
+    /// <summary>
+    /// Flag bits of a deal-list push: NIF_RESET replaces what the receiver holds, NIF_REQUEST_BACKHIS
+    /// marks history asked for backwards.
+    /// </summary>
+    [System.Flags]
+    public enum NativeImportFlag
+    {
+        NIF_RESET = 0x1,
+        NIF_REQUEST_BACKHIS = 0x2,
+    }
+
+    /// <summary>
+    /// The algorithm types of NativeAutoTradeAlgoSettingInfo.algoType (an int): none, or buy/sell first
+    /// at the crossing price.
+    /// </summary>
+    public static class NativeAlgoType
+    {
+        public const int ALGO_TYPE_NONE = 0;
+        public const int ALGO_TYPE_PRIO_TO_BUY_AT_CROSS_PRICE = 1;
+    }
+
+    /// <summary>
+    /// The use a trade unit's session is switched to (ChannelFactory.ChangeSession).
+    /// </summary>
+    public enum NativeSessionType
+    {
+        Trade,
+    }
 }

@@ -2,6 +2,9 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace torsafen
 {
@@ -16,13 +19,22 @@ namespace torsafen
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:241
         public NativeError GetAlgoOrder(int arg0, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> arg1)
         {
-            throw new NotSupportedException();
+            lock (s_orders)
+                arg1.AddRange(s_orders.Keys.Where(o => o.algoType == arg0));
+            return new NativeError();
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:271
         public NativeError GetSubOrders(long arg0, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> arg1)
         {
-            throw new NotSupportedException();
+            lock (s_orders)
+            {
+                var order = s_orders.Keys.FirstOrDefault(o => o.index == arg0);
+                if (order == null)
+                    return new NativeError(NativeErrCode.EN_NOT_EXIST, "算法单不存在");
+                arg1.AddRange(s_orders[order]);
+            }
+            return new NativeError();
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:793
@@ -47,31 +59,84 @@ namespace torsafen
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:72
         public void Init(string arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in keeps one book of algorithm orders for the engine, whoever signed in.
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:105
         public void InitAlgoTradeParam(int arg0, object arg1)
         {
-            throw new NotSupportedException();
+            // The algorithm centre's intervals: the stand-in sends every child order at once, so none apply.
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:73
         public void RegisterSpi(object arg0)
         {
-            throw new NotSupportedException();
+            lock (s_spis)
+                s_spis.Add((CNativeAlgoDataSpi)arg0);
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:178
         public void Reset()
         {
-            throw new NotSupportedException();
+            lock (s_orders)
+                s_orders.Clear();
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:782
         public void SetTemplateParams(int arg0, string arg1, torsafen.NativeTemplateRelation arg2)
         {
             templates[Tuple.Create(arg0, arg1)] = arg2;
+        }
+
+        // The algorithm orders of the engine with their child orders, and the SPIs told of their changes.
+        private static readonly Dictionary<NativeAlgoOrder, List<NativeOrderRecord>> s_orders = new Dictionary<NativeAlgoOrder, List<NativeOrderRecord>>();
+        private static readonly List<CNativeAlgoDataSpi> s_spis = new List<CNativeAlgoDataSpi>();
+        private static long s_lastIndex;
+
+        /// <summary>
+        /// Runs an algorithm order of the trade center (PlaceOrder.orderType bit 1): it is split into child
+        /// orders of the template's SingleNum lots (the whole order when the template has none), each sent
+        /// to fill; every child and the finished parent are reported to the registered SPIs.
+        /// </summary>
+        internal static void Run(FutureBiz.PlaceOrder order, StandInEngine.Contract contract, Func<FutureBiz.PlaceOrder, FutureBiz.Trade> fill)
+        {
+            var match = Regex.Match(order.algorithmTradeDatas ?? "", "\"SingleNum\"\\s*:\\s*(\\d+)");
+            long lots = match.Success && long.Parse(match.Groups[1].Value) > 0 ? long.Parse(match.Groups[1].Value) : order.quantity;
+            var tradeId = (string)StandInEngine.Account.Attribute("tradeId");
+            var side = order.detail.direct == FutureBiz.Direct.Buy ? NativeSide.S_BUY : NativeSide.S_SELL;
+            var algo = new NativeAlgoOrder
+            {
+                index = Interlocked.Increment(ref s_lastIndex), codeId = contract.CodeId, volume = order.quantity, price = order.detail.price, volumeMultiple = contract.Multiplier,
+                side = side, algoType = NativeAlgoType.ALGO_TYPE_PRIO_TO_BUY_AT_CROSS_PRICE, algoParams = order.algorithmTradeDatas, status = NativeAlgoStatus.ALGO_STATUS_RUNNING,
+                detailStatus = NativeAlgoDetailStatus.ALGO_DETAIL_ACCEPTED, createTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(), note = string.Empty,
+                id = new NativeInvestorAccountID { UserCode = tradeId, BrokerCode = new NativeBrokerCode { name = (string)StandInEngine.Account.Attribute("brokerName") } },
+                createSrcId = new NativeSourceID { name = order.detail.orderSource },
+            };
+            var children = new List<NativeOrderRecord>();
+            lock (s_orders)
+                s_orders[algo] = children;
+            for (long left = order.quantity; left > 0; left -= lots)
+            {
+                long volume = Math.Min(lots, left);
+                var trade = fill(new FutureBiz.PlaceOrder { tradeAcc = order.tradeAcc, detail = order.detail, quantity = volume, clientOrderFlag = order.clientOrderFlag });
+                var child = new NativeOrderRecord
+                {
+                    InvestorAccountID = algo.id, CodeID = contract.CodeId, status = NativeOrderStatus.OS_ALL_FILL, OrderIndex = children.Count + 1, ExchOrderID = trade.orderSysID,
+                    OrderTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(), LastTradeTimeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(), volume = volume, TradeVolume = volume,
+                    TradeAvgPrice = trade.tradePrice, price = trade.tradePrice, theoryPrice = trade.tradePrice, side = side, OrderDetails = string.Empty,
+                };
+                lock (s_orders)
+                    children.Add(child);
+                algo.fillVolume += volume;
+                algo.fillAmount += trade.tradePrice * volume * contract.Multiplier;
+                if (algo.fillVolume == algo.volume)
+                {
+                    algo.status = NativeAlgoStatus.ALGO_STATUS_FINISHED;
+                    algo.detailStatus = NativeAlgoDetailStatus.ALGO_DETAIL_FINISH;
+                }
+                lock (s_spis)
+                    s_spis.ForEach(spi => spi.OnAlgoOrderChg(algo, new List<NativeOrderRecord> { child }));
+            }
         }
 
         // The algorithm templates the client saved, by algorithm type and template name.

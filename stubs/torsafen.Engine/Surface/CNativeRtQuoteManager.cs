@@ -8,9 +8,19 @@ namespace torsafen
     partial class CNativeRtQuoteManager
     {
         // 020_BriviVikCommon/src/StockUnit/StockUnitMapping.cs:969
-        public object GetLastMarketData(torsafen.NativeCodeID arg0, ref torsafen.NativeDepthMarketData arg1)
+        // The quote the contract stands at in the engine stand-in (its last pushed tick).
+        public NativeError GetLastMarketData(torsafen.NativeCodeID arg0, ref torsafen.NativeDepthMarketData arg1)
         {
-            throw new NotSupportedException();
+            var contract = StandInEngine.Find(arg0);
+            if (contract == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "合约不存在: " + arg0.code);
+            var tick = StandInEngine.Quote(contract);
+            arg1 = new NativeDepthMarketData
+            {
+                codeId = contract.CodeId, time = tick.time, open = tick.open, last = tick.last, high = tick.high, low = tick.low, volume = tick.tickVol, totalVol = tick.totalVol,
+                tickChg = tick.tickChg, status = tick.status,
+            };
+            return new NativeError();
         }
     }
 }

@@ -36,7 +36,7 @@ namespace torsafen
             return bars;
         }
 
-        /// <summary>Sends the bars of the layer to the observer; false if there is no such layer.</summary>
+        /// <summary>Sends the bars of the layer to the observer as its whole history; false if there is no such layer.</summary>
         private bool PushBars(int layer)
         {
             NativeDataRange range;
@@ -44,7 +44,7 @@ namespace torsafen
                 return false;
             var bars = LayerBars(range).ToArray();
             if (m_observer != null)
-                m_observer.OnKlineDataUpdate((ulong)layer, range.CodeID, range.Term, 0, bars, (ulong)bars.Length);
+                m_observer.OnKlineDataUpdate((ulong)layer, range.CodeID, range.Term, (int)NativeKLineOption.OPT_HIST_FIRST, bars, (ulong)bars.Length);
             return true;
         }
 

@@ -7,16 +7,76 @@ namespace torsafen
 {
     partial class CNativeTradeUnitSet
     {
+        // The stand-in keeps its trade units in memory: each is a trade solution (its instruments and
+        // strategies) with the settings given to it; a started unit runs until stopped or deleted, and
+        // every change of its run or auto-trade state is reported to the registered SPI.
+        private class Unit
+        {
+            public CNativeTradeSolution Solution;
+            public List<NativeTradeUnitBreedSetting> Breeds = new List<NativeTradeUnitBreedSetting>();
+            public int LastSeq;
+            public bool Running;
+            public bool AutoTrade;
+            public bool OrderConfirm;
+            public NativeModuleMode Mode;
+            public NativeIgnoreAutoTrade Ignore;
+            public NativeAccountSetting Account;
+        }
+
+        private readonly Dictionary<int, Unit> m_units = new Dictionary<int, Unit>();
+        private CNativeTradeUnitSetSpi m_spi;
+
+        private Unit Find(int id)
+        {
+            Unit unit;
+            lock (m_units)
+                return m_units.TryGetValue(id, out unit) ? unit : null;
+        }
+
+        private static NativeError NoUnit(int id)
+        {
+            return new NativeError(NativeErrCode.EN_INVALID_PARAM, "交易单元不存在: " + id);
+        }
+
+        private NativeError Run(int id, bool running)
+        {
+            var unit = Find(id);
+            if (unit == null)
+                return NoUnit(id);
+            unit.Running = running;
+            ReportStatus(id, unit);
+            return new NativeError();
+        }
+
+        private void ReportStatus(int id, Unit unit)
+        {
+            var status = new NativeAutoTradeStatus
+            {
+                tradeFlag = unit.AutoTrade ? 1 : 0,
+                loadStatus = !unit.Running ? NativeLoadStatus.LS_FLAG_FINISH : unit.AutoTrade ? NativeLoadStatus.LS_FLAG_AUTO_TRADE : NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE,
+            };
+            m_spi?.OnStatusUpdate(id, status);
+        }
+
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:502, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:567
         public int AddTradeUnit(torsafen.NativeGroupKey arg0, object arg1)
         {
-            throw new NotSupportedException();
+            var unit = new Unit { Solution = new CNativeTradeSolution() };
+            unit.Solution.SetName(arg0);
+            lock (m_units)
+                m_units[unit.Solution.ID()] = unit;
+            return unit.Solution.ID();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:871, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:940
         public torsafen.NativeError AssignmentCodeSeq(int arg0, int arg1, System.Collections.Generic.List<int> arg2)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            for (int i = 0; i < arg1; i++)
+                arg2.Add(++unit.LastSeq);
+            return new NativeError();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:936, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1208
@@ -34,7 +94,8 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:317
         public void DeleteAllTradeUnit()
         {
-            throw new NotSupportedException();
+            lock (m_units)
+                m_units.Clear();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1179
@@ -52,13 +113,15 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:656, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:730
         public torsafen.NativeError DeleteTradeUnit(int arg0)
         {
-            throw new NotSupportedException();
+            lock (m_units)
+                return m_units.Remove(arg0) ? new NativeError() : NoUnit(arg0);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:545
         public bool GetAutoStrategyTradeStatus(int arg0)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            return unit != null && unit.AutoTrade;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2227
@@ -124,25 +187,34 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:773, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1439
         public torsafen.CNativeTradeSolution GetTradeSolution(int arg0)
         {
-            throw new NotSupportedException();
+            return Find(arg0)?.Solution;
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:883, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:949
         public torsafen.NativeError InsertInstrument(int arg0, System.Collections.Generic.List<torsafen.NativeTradeUnitBreedSetting> arg1, System.Collections.Generic.List<int> arg2)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Breeds.AddRange(arg1);
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1059
         public torsafen.NativeError InsertInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, int arg3)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            return unit == null ? NoUnit(arg0) : unit.Solution.InsertInstrument(arg1, arg2, arg3);
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:988, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1315
         public torsafen.NativeError InsertStrategy(int arg0, System.Collections.Generic.List<torsafen.NativeStrategyInfo> arg1)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            arg1.ForEach(info => unit.Solution.InsertStrategy(info));
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1237
@@ -154,13 +226,20 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:113, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:113
         public void RegisterSpi(object arg0)
         {
-            throw new NotSupportedException();
+            m_spi = (CNativeTradeUnitSetSpi)arg0;
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:818, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2365
         public torsafen.NativeError SetAccountSetting(System.Collections.Generic.List<torsafen.NativeStrategyAccountSetting> arg0)
         {
-            throw new NotSupportedException();
+            foreach (var setting in arg0)
+            {
+                var unit = Find(setting.id);
+                if (unit == null)
+                    return NoUnit(setting.id);
+                unit.Account = setting.accountSetting;
+            }
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2090, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2099
@@ -172,7 +251,16 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1974, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2011
         public torsafen.NativeError SetAutoStrategyTradeStatus(System.Collections.Generic.List<torsafen.NativeAutoTradeStatusSetting> arg0)
         {
-            throw new NotSupportedException();
+            foreach (var setting in arg0)
+            {
+                var unit = Find(setting.id);
+                if (unit == null)
+                    return NoUnit(setting.id);
+                unit.AutoTrade = setting.status;
+                if (unit.Running)
+                    ReportStatus(setting.id, unit);
+            }
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2462
@@ -196,7 +284,14 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2677, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2704
         public torsafen.NativeError SetIgnoreSingle(torsafen.NativeTradeUnitIgnoreAutoTrade arg0)
         {
-            throw new NotSupportedException();
+            foreach (int id in arg0.tradeUnitIds)
+            {
+                var unit = Find(id);
+                if (unit == null)
+                    return NoUnit(id);
+                unit.Ignore = arg0.ignore;
+            }
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2476
@@ -220,13 +315,13 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:511, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:574
         public void SetModuleMode(int arg0, torsafen.NativeModuleMode arg1)
         {
-            throw new NotSupportedException();
+            Find(arg0).Mode = arg1;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2429, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2727
         public void setOrderConfirm(int arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            Find(arg0).OrderConfirm = arg1;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:520
@@ -244,7 +339,14 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:793, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2255
         public torsafen.NativeError SetTradeSetting(torsafen.NativeStrategySetting arg0)
         {
-            throw new NotSupportedException();
+            foreach (int id in arg0.tradeUnitIds)
+            {
+                var unit = Find(id);
+                if (unit == null)
+                    return NoUnit(id);
+                unit.Solution.SetTradeSetting(arg0.strategyTradeSetting);
+            }
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:902
@@ -256,13 +358,13 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:550, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:760
         public torsafen.NativeError StartTradeUnit(int arg0)
         {
-            throw new NotSupportedException();
+            return Run(arg0, true);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:532
         public torsafen.NativeError StopTradeUnit(int arg0)
         {
-            throw new NotSupportedException();
+            return Run(arg0, false);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2635
@@ -274,7 +376,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:872
         public void UpdateTradeUnitName(int arg0, torsafen.NativeGroupKey arg1)
         {
-            throw new NotSupportedException();
+            Find(arg0).Solution.SetName(arg1);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.2.cs:501, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs

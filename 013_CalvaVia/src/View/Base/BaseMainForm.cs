@@ -61,6 +61,8 @@ using CyvaNix.Common;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using BelriVia.Core.Interface;
+using Log = CyvaNix.Log;
+using CaptionButton = LanroVik.Forms.CaptionButton;
 
 namespace CalvaVia.View.Base
 {
@@ -308,7 +310,7 @@ namespace CalvaVia.View.Base
                     if (AuthenService.Instance.NetErrorTimes >= 3)
                     {
                         ClientMessage.ShowMessage(
-                            "重置权限失败", ENotifyMsgType.Red, ENotifyMsgLevel.High,
+                            "重置权限失败", ENotifyMsgType.Red, ENotifyMsgLevel.Warning,
                             $"重置权限时网络连接失败，已连续失败{AuthenService.Instance.NetErrorTimes}天，将停用所有权限，请检查网络连接！"
                             );
 
@@ -343,7 +345,7 @@ namespace CalvaVia.View.Base
                     else
                     {
                         ClientMessage.ShowMessage(
-                            "重置权限失败", ENotifyMsgType.Red, ENotifyMsgLevel.High,
+                            "重置权限失败", ENotifyMsgType.Red, ENotifyMsgLevel.Warning,
                             $"重置权限时网络连接失败，已连续失败{AuthenService.Instance.NetErrorTimes}天，若连续失败{3}天，将停用所有权限，请检查网络连接！"
                         );
                     }

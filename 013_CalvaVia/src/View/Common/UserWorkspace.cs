@@ -830,7 +830,7 @@ namespace CalvaVia.View.Common
             {
                 ClientMessage.ShowMessage($"{title}时出错",
                                     torsafen.ENotifyMsgType.Alert,
-                                    torsafen.ENotifyMsgLevel.Medium,
+                                    torsafen.ENotifyMsgLevel.Prompt,
                                     ex.ToString());
                 FileHelper.DeleteFile(filename);
             }
@@ -947,7 +947,7 @@ namespace CalvaVia.View.Common
                     {
                         ClientMessage.ShowMessage($"导入旧工作区文件“{item}”时出错",
                                    torsafen.ENotifyMsgType.Alert,
-                                   torsafen.ENotifyMsgLevel.Medium,
+                                   torsafen.ENotifyMsgLevel.Prompt,
                                    "选中目录中没有配置文件");
                         continue;
                     }
@@ -962,7 +962,7 @@ namespace CalvaVia.View.Common
                 {
                     ClientMessage.ShowMessage($"导入旧工作区文件“{item}”时出错",
                                     torsafen.ENotifyMsgType.Alert,
-                                    torsafen.ENotifyMsgLevel.Medium,
+                                    torsafen.ENotifyMsgLevel.Prompt,
                                     error);
                 }
                 else
@@ -1002,7 +1002,7 @@ namespace CalvaVia.View.Common
                     {
                         ClientMessage.ShowMessage($"导入普通工作区文件“{Path.GetFileName(item)}”时出错",
                                      torsafen.ENotifyMsgType.Alert,
-                                     torsafen.ENotifyMsgLevel.Medium,
+                                     torsafen.ENotifyMsgLevel.Prompt,
                                      error);
                     }
                 }
@@ -1010,7 +1010,7 @@ namespace CalvaVia.View.Common
                 {
                     ClientMessage.ShowMessage($"导入普通工作区文件“{Path.GetFileName(item)}”时出错",
                                   torsafen.ENotifyMsgType.Alert,
-                                  torsafen.ENotifyMsgLevel.Medium,
+                                  torsafen.ENotifyMsgLevel.Prompt,
                                   ex.ToString());
                 }
                 finally

@@ -26,7 +26,7 @@ namespace CalvaVia.ViewModel.SubItems
 
             if (Password != DesEncrypt.GetDecryptPwd(authCodeInfo.Password))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.NMT_MODAL, torsafen.ENotifyMsgLevel.NMLVL_Error, "密码不正确，请重新输入!");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "密码不正确，请重新输入!");
                 return false;
             }
             return true;

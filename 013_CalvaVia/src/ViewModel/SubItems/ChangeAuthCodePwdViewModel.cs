@@ -27,18 +27,18 @@ namespace CalvaVia.ViewModel.SubItems
         {
             if (string.IsNullOrEmpty(NewPwd))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.NMT_MODAL, torsafen.ENotifyMsgLevel.NMLVL_Warning, string.Format("请确保新密码不为空！"));
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("请确保新密码不为空！"));
                 return false;
             }
             if (NewPwd != OkNewPwd)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.NMT_MODAL, torsafen.ENotifyMsgLevel.NMLVL_Warning, string.Format("新密码与确认密码输入不一致！"));
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("新密码与确认密码输入不一致！"));
                 return false;
             }
             var rst = persister.UpdatePassword(SysGlobals.CurrentUser.UserName, NewPwd);
             if (rst.errCode != 0)
             {
-                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.NMT_MODAL, torsafen.ENotifyMsgLevel.NMLVL_Error, "密码修改失败!");
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "密码修改失败!");
                 return false;
             }
 

@@ -210,7 +210,7 @@ namespace BriviVik.Modules.Smart.Views.Account
         {
             // A separate view model in registration mode is used, so the grid's own add-account
             // input is left untouched. OnAddAccount selects the new account afterwards.
-            var simulatorViewModel = new TradeLoginViewModel(ETradeLoginActionType.SIMULATOR_REGIST, OnAddAccount) { IsBinding = true };
+            var simulatorViewModel = new TradeLoginViewModel(ETradeLoginActionType.TradeSimulatorRegister, OnAddAccount) { IsBinding = true };
             simulatorViewModel.SetSimulatorRegisterRightValue(int.MaxValue);
             simulatorViewModel.ClearAddTradeUserInfo();
             AddAccount formCloud = new AddAccount(simulatorViewModel);
@@ -344,7 +344,7 @@ namespace BriviVik.Modules.Smart.Views.Account
                 // items. Login is enabled only for NotLogin and logout only for Login; any other
                 // status shows both disabled.
                 ButtonEditViewInfo editViewInfo = (ButtonEditViewInfo)((GridCellInfo)e.Cell).ViewInfo;
-                if (tempEntity.LoginStatu == ETradeUserLoginStatu.NotLogin)
+                if (tempEntity.LoginStatu == ETradeUserLoginStatu.UnLogined)
                 {
                     editViewInfo.RightButtons[0].State = DevExpress.Utils.Drawing.ObjectState.Normal;
                 }
@@ -356,7 +356,7 @@ namespace BriviVik.Modules.Smart.Views.Account
             else if (e.Column == gcLogout)
             {
                 ButtonEditViewInfo acceptViewInfo = (ButtonEditViewInfo)((GridCellInfo)e.Cell).ViewInfo;
-                if (tempEntity.LoginStatu == ETradeUserLoginStatu.Login)
+                if (tempEntity.LoginStatu == ETradeUserLoginStatu.Logined)
                 {
                     acceptViewInfo.RightButtons[0].State = DevExpress.Utils.Drawing.ObjectState.Normal;
                 }
@@ -389,7 +389,7 @@ namespace BriviVik.Modules.Smart.Views.Account
                 // designer captions.
                 if (edit.Properties.Buttons[0].Caption == "登录")
                 {
-                    if (tempEntity.LoginStatu == ETradeUserLoginStatu.NotLogin)
+                    if (tempEntity.LoginStatu == ETradeUserLoginStatu.UnLogined)
                     {
                         edit.Properties.Buttons[0].Enabled = true;
                     }
@@ -400,7 +400,7 @@ namespace BriviVik.Modules.Smart.Views.Account
                 }
                 else if (edit.Properties.Buttons[0].Caption == "登出")
                 {
-                    if (tempEntity.LoginStatu == ETradeUserLoginStatu.Login)
+                    if (tempEntity.LoginStatu == ETradeUserLoginStatu.Logined)
                     {
                         edit.Properties.Buttons[0].Enabled = true;
                     }
@@ -615,7 +615,7 @@ namespace BriviVik.Modules.Smart.Views.Account
         {
             // Adding and deleting both require the trade login edit permission; without it, no
             // dialog opens.
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PRIVILEGE_TRADE_LOGIN_EDIT, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_BINDTRADEACCOUNT, true).Enable)
             {
                 return;
             }
@@ -642,7 +642,7 @@ namespace BriviVik.Modules.Smart.Views.Account
         /// <param name="e"></param>
         private void BtnDelAccon_Click(object sender, EventArgs e)
         {
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PRIVILEGE_TRADE_LOGIN_EDIT, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_BINDTRADEACCOUNT, true).Enable)
             {
                 return;
             }
@@ -690,7 +690,7 @@ namespace BriviVik.Modules.Smart.Views.Account
         {
             // Does nothing when no checked account is NotLogin; in that case IsHitLoginButton is
             // left untouched.
-            int count = ViewModel.TradeAccList.Where(c => c.IsChecked && c.LoginStatu == ETradeUserLoginStatu.NotLogin).ToArray().Count();
+            int count = ViewModel.TradeAccList.Where(c => c.IsChecked && c.LoginStatu == ETradeUserLoginStatu.UnLogined).ToArray().Count();
             if (count < 1)
             {
                 return;

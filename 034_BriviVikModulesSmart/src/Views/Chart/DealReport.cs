@@ -328,7 +328,7 @@ namespace BriviVik.Modules.Smart.Views.Chart
                 }
             }
 
-            ClientHelper.ShowInsertGoodsTactic(e, ESearchType.StockCode, InsertGoodsService_Inserted, false, false, false);
+            ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Goods, InsertGoodsService_Inserted, false, false, false);
         }
 
         /// <summary>

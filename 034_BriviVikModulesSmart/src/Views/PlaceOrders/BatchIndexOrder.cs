@@ -136,7 +136,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
 
             //显示匹配的功能区
-            if (codeIDList.First().category == NativeCategory.CATEGORY_FUTURES)
+            if (codeIDList.First().category == NativeCategory.CategoryFutures)
             {
                 // Reached when the first entry's category is exactly CATEGORY_FUTURES; the other
                 // entries and the IsFutureContract split above play no part.
@@ -297,11 +297,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (tcMain.SelectedTabPage == xtpStock)
                 {
-                    StockOrder.ImportExportData(ExportType.ExportData);
+                    StockOrder.ImportExportData(ExportType.Export);
                 }
                 else
                 {
-                    FutureOrder.ImportExportData(ExportType.ExportData);
+                    FutureOrder.ImportExportData(ExportType.Export);
                 }
 
             }

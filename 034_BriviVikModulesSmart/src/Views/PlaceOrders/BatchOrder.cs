@@ -569,7 +569,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             isChecking = true;
             if (rbtn.Equals(this.rdBtnAutoOpenCover))
             {
-                this.ViewModel.SelectedBatchOrderType = BatchOrderType.AOC;
+                this.ViewModel.SelectedBatchOrderType = BatchOrderType.AutoOpenCover;
             }
             else if (rbtn.Equals(this.rdBtnOpen))
             {
@@ -585,7 +585,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else if (rbtn.Equals(this.rdBtnAdjustByCodeID))
             {
-                this.ViewModel.SelectedBatchOrderType = BatchOrderType.AdjustByCode;
+                this.ViewModel.SelectedBatchOrderType = BatchOrderType.AdjustByCodeID;
             }
             else if (rbtn.Equals(this.rdBtnAdjustByAccount))
             {
@@ -628,11 +628,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             isChecking = true;
             if (rbtn.Equals(this.rdbtnMarketValue))
             {
-                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.VOLUME_RULE_VALUE;
+                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
             }
             else if (rbtn.Equals(this.rdBtnLevel))
             {
-                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.VOLUME_RULE_FINANCE_RATE;
+                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.FixedCapitalRatio;
             }
             isChecking = false;
         }
@@ -672,7 +672,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else if (isShowKeyboardWizard)
             {
-                e.Handled = e.ShowInsertGoodsTactic(ESearchType.ContractGroupFilter, this.InsertGoodsService_Inserted, false, false, false);
+                e.Handled = e.ShowInsertGoodsTactic(ESearchType.Category, this.InsertGoodsService_Inserted, false, false, false);
             }
         }
 
@@ -1132,10 +1132,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // Total value is entered as a whole number, while total leverage allows three
                 // decimals, for example 1.250.
-                case ETraderVolumeRule.VOLUME_RULE_VALUE:
+                case ETraderVolumeRule.UserDefVolume:
                     this.npdPriceLever.DecimalPlaces = 0;
                     break;
-                case ETraderVolumeRule.VOLUME_RULE_FINANCE_RATE:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     this.npdPriceLever.DecimalPlaces = 3;
                     break;
             }
@@ -1192,13 +1192,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             switch (batchOrderType)
             {
-                case BatchOrderType.AdjustByCode:
+                case BatchOrderType.AdjustByCodeID:
                     this.rdBtnAdjustByCodeID.Checked = true;
                     break;
                 case BatchOrderType.AdjustByAccount:
                     this.rdBtnAdjustByAccount.Checked = true;
                     break;
-                case BatchOrderType.AOC:
+                case BatchOrderType.AutoOpenCover:
                     this.rdBtnAutoOpenCover.Checked = true;
                     break;
                 case BatchOrderType.Open:
@@ -1225,14 +1225,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             switch (placeOrderRuleType)
             {
-                case ETraderVolumeRule.VOLUME_RULE_VALUE:
+                case ETraderVolumeRule.UserDefVolume:
                     this.rdbtnMarketValue.Checked = true;
                     // Both buttons are set explicitly. Otherwise a caller that sets only one could
                     // leave both checked or both clear, for example while the form is not yet
                     // shown.
                     this.rdBtnLevel.Checked = false;
                     break;
-                case ETraderVolumeRule.VOLUME_RULE_FINANCE_RATE:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     this.rdbtnMarketValue.Checked = false;
                     this.rdBtnLevel.Checked = true;
                     break;
@@ -1288,7 +1288,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // because the account list may have changed.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.PlaceOrderMode)
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future)
                 {
                     BorderStyle = BorderStyle.FixedSingle,
                 };

@@ -180,7 +180,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <summary>
         /// 批量下单类型
         /// </summary>
-        private BatchOrderType selectedBatchOrderType = BatchOrderType.PERCENT_CODE;
+        private BatchOrderType selectedBatchOrderType = BatchOrderType.AdjustByCodeID;
         public BatchOrderType SelectedBatchOrderType
         {
             get { return selectedBatchOrderType; }
@@ -282,7 +282,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         public BatchOrderViewModel(IBatchOrderView view):base(view)
         {
             this.view = view;
-            PlaceOrderPaneIndex = PlaceOrderPane.BATCHORDER_PANE;
+            PlaceOrderPaneIndex = PlaceOrderPane.BatchOrder;
         }
 
         /// <summary>
@@ -314,7 +314,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Percent is the default, and LoadSettings may replace it with a saved percent or
             // multiple rule.
-            SelectedPlaceOrderRuleType = ETraderVolumeRule.PERCENT_USER_DEFINE;
+            SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefRatio;
             LoadSettings();
 
             LoadTradeAccData();
@@ -336,10 +336,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             IsJump2Order = SysGlobals.GlSysSettings.SysTradeSettings.IsJump2Order;
             IsIgnoreHistory = SysGlobals.GlSysSettings.SysTradeSettings.IsIgnoreHistory;
             UsePlaceOrderRuleSetting = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.UseAccountUserDefMultiple;
-            if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.PlaceOrderIntelligence)
+            if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.LastNumber)
             {
-                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.PERCENT_USER_DEFINE ||
-                    SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.MULTIPLE_USER_DEFINE)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.UserDefRatio ||
+                    SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.UserPosRatio)
                 {
                     SelectedPlaceOrderRuleType = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType;
                     SelectedPlaceOrderRuleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleValue;
@@ -347,8 +347,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             {
-                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.PERCENT_USER_DEFINE ||
-                    SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.MULTIPLE_USER_DEFINE)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.UserDefRatio ||
+                    SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.UserPosRatio)
                 {
                     SelectedPlaceOrderRuleType = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType;
                     SelectedPlaceOrderRuleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleValue;
@@ -409,7 +409,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         public override void ReceiveGangedMsg(GangedMsg gangedMsg)
         {
             base.ReceiveGangedMsg(gangedMsg);
-            if (gangedMsg.GangedType == GangedType.TRADE_ACCOUNT)
+            if (gangedMsg.GangedType == GangedType.TradeAccount)
             {
                 SetTradeAccounts(gangedMsg.TradeAccounts);
             }
@@ -420,7 +420,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         protected override void ResetOrderPanePermission()
         {
-            TradeHelper.CheckTradeAccList(TradeAccList.ToList(), NativePrivilegeType.NST_ORDER);
+            TradeHelper.CheckTradeAccList(TradeAccList.ToList(), NativePrivilegeType.PTA_ORDINARYORDER);
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <param name="tradeAcc"></param>
         protected override void SetTradeAccPermission(TradeAccountEntity tradeAcc)
         {
-            tradeAcc.IsEnabled = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.NST_ORDER);
+            tradeAcc.IsEnabled = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.PTA_ORDINARYORDER);
             // An account is checked only when it has order permission.
             tradeAcc.IsChecked = tradeAcc.IsEnabled;
         }
@@ -445,7 +445,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // A change in benchmark price or interest setting changes lots and levers, so
                 // everything is recomputed without rebuilding the type rows.
-                UpdateTargetCpNormalWeight(TargetCpList, SelectSingleTradeAcc, SelectedPlaceOrderRuleValue, false, TargetTypeOpt.PlaceOrderRuleValChanged);
+                UpdateTargetCpNormalWeight(TargetCpList, SelectSingleTradeAcc, SelectedPlaceOrderRuleValue, false, TargetTypeOpt.None);
             }
         }
 
@@ -880,7 +880,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // Every existing weight is reset to ±1 from its Direct before the pasted weights
                 // are applied, which erases any hand-set magnitudes.
-                item.Weight = (item.Direct == WeightDirect.UP) ? 1 : -1;
+                item.Weight = (item.Direct == WeightDirect.Long) ? 1 : -1;
             }
             foreach (TargetCpEntity appendCp in appendList)
             {
@@ -1079,11 +1079,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     upDateTargetCp.Weight = oldValue;
 
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.TRADE_MSG, ENotifyMsgLevel.InformationI, @"请取消锁定分类权重后重试！");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, @"请取消锁定分类权重后重试！");
                     return;
                 }
             }
-            ChangeTargetCpWeightByOptEnum(upDateTargetCp, upTargetCpList, TargetTypeOpt.PlaceWeightChanged);
+            ChangeTargetCpWeightByOptEnum(upDateTargetCp, upTargetCpList, TargetTypeOpt.Weight);
         }
 
         /// <summary>
@@ -1092,7 +1092,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <param name="upDateTargetCp"></param>
         /// <param name="upTargetCpList"></param>
         /// <param name="opt"></param>
-        private void ChangeTargetCpWeightByOptEnum(TargetCpEntity upDateTargetCp, IEnumerable<TargetCpEntity> upTargetCpList, TargetTypeOpt opt= TargetTypeOpt.PlaceOrderRuleValChanged)
+        private void ChangeTargetCpWeightByOptEnum(TargetCpEntity upDateTargetCp, IEnumerable<TargetCpEntity> upTargetCpList, TargetTypeOpt opt= TargetTypeOpt.None)
         {
             if (!IsLockCodeType)
             {
@@ -1230,7 +1230,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // The rule value has to be adjusted before weights are spread out again, because
             // CalcTargetCpOther reads SelectedPlaceOrderRuleValue to get market value.
             ChangePlaceOrderVal(multiple, checkflag);
-            ChangeTargetCpWeightByOptEnum(upDateTargetCp, results, TargetTypeOpt.BaseLevelChanged);
+            ChangeTargetCpWeightByOptEnum(upDateTargetCp, results, TargetTypeOpt.BaseLevel);
         }
 
         public void ChangePlaceOrderVal(double multiple, bool isValue)
@@ -1242,10 +1242,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // are.
                 switch (SelectedPlaceOrderRuleType)
                 {
-                    case ETraderVolumeRule.PERCENT_USER_DEFINE:
+                    case ETraderVolumeRule.UserDefRatio:
                         CalcdPlaceOrderRuleValues(SelectSingleTradeAcc, SelectedPlaceOrderRuleType, multiple);
                         break;
-                    case ETraderVolumeRule.MULTIPLE_USER_DEFINE:
+                    case ETraderVolumeRule.UserPosRatio:
                         SelectedPlaceOrderRuleValue = multiple;
                         break;
                 }
@@ -1274,12 +1274,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             double benchmarkBalance = TradeHelper.GetBenchmarkBalance(tradeAcc.GetTradeAccount());
             switch (placeOrderRuleType)
             {
-                case ETraderVolumeRule.PERCENT_USER_DEFINE:
+                case ETraderVolumeRule.UserDefRatio:
                     // Percent mode stores an amount, so a multiple becomes multiple times the
                     // account's benchmark balance; 2 on a balance of 1,000,000 gives 2,000,000.
                     SelectedPlaceOrderRuleValue = placeOrderRuleTypeVal * benchmarkBalance;
                     break;
-                case ETraderVolumeRule.MULTIPLE_USER_DEFINE:
+                case ETraderVolumeRule.UserPosRatio:
                     // Multiple mode stores a ratio, so an amount is divided by the benchmark
                     // balance. A zero balance gives infinity or NaN here.
                     SelectedPlaceOrderRuleValue = placeOrderRuleTypeVal / benchmarkBalance;
@@ -1330,7 +1330,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         /// <param name="upDateTargetCpList"></param>
         /// <param name="tradeAcc"></param>
-        public void UpdateTargetCpNormalWeight(IEnumerable<TargetCpEntity> upDateTargetCpList, TradeAccountEntity tradeAcc, double val, bool isUpdate = false, TargetTypeOpt opt = TargetTypeOpt.PlaceOrderRuleValChanged)
+        public void UpdateTargetCpNormalWeight(IEnumerable<TargetCpEntity> upDateTargetCpList, TradeAccountEntity tradeAcc, double val, bool isUpdate = false, TargetTypeOpt opt = TargetTypeOpt.None)
         {
             if (upDateTargetCpList == null)
             {
@@ -1347,7 +1347,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         /// <param name="upDateTargetCpList"></param>
         /// <param name="tradeAcc"></param>
-        public void UpdateTargetCpNormalWeightOnlyCalc(IEnumerable<TargetCpEntity> upDateTargetCpList, TradeAccountEntity tradeAcc, double val, TargetTypeOpt opt = TargetTypeOpt.PlaceOrderRuleValChanged)
+        public void UpdateTargetCpNormalWeightOnlyCalc(IEnumerable<TargetCpEntity> upDateTargetCpList, TradeAccountEntity tradeAcc, double val, TargetTypeOpt opt = TargetTypeOpt.None)
         {
             double totalWeight = upDateTargetCpList.Sum(it => Math.Abs(CommonHelper.ConvertDoubleValue(it.Weight)));
             foreach (var item in upDateTargetCpList)
@@ -1366,7 +1366,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         /// <param name="item"></param>
         /// <param name="tradeAcc"></param>
-        private void CalcTargetCpOther(TargetCpEntity item, TradeAccountEntity tradeAcc, double val, TargetTypeOpt opt = TargetTypeOpt.PlaceOrderRuleValChanged)
+        private void CalcTargetCpOther(TargetCpEntity item, TradeAccountEntity tradeAcc, double val, TargetTypeOpt opt = TargetTypeOpt.None)
         {
             double benchmarkBalance = 0;
             var mul = GetMul(item.Weight);
@@ -1383,7 +1383,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // For a base-lever edit, the edited item's lever is kept exactly as the user typed it,
             // and only the other items have it derived from market value.
-            if (opt == TargetTypeOpt.BaseLevelChanged)
+            if (opt == TargetTypeOpt.BaseLevel)
             {
                 if (CurrUpdateTargetCpe != null)
                 {
@@ -1455,7 +1455,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private void CalcTargetCpOther1(TargetCpEntity item, double benchmarkBalance, int mul, double val, TradeAccountEntity tradeAcc)
         {
 
-            item.Direct = (item.Weight > 0 ? WeightDirect.UP : WeightDirect.DOWN);
+            item.Direct = (item.Weight > 0 ? WeightDirect.Long : WeightDirect.Short);
 
             //合约权益
             var contractPropertyEntity = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.CodeID.id, true, false);
@@ -1469,12 +1469,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var userMultiple = GetMultiple(tradeAcc);
                 switch (SelectedPlaceOrderRuleType)
                 {
-                    case ETraderVolumeRule.PERCENT_USER_DEFINE:
+                    case ETraderVolumeRule.UserDefRatio:
                         // Percent mode treats the rule value as the total amount, while multiple
                         // mode first multiplies it by the benchmark balance. Both then apply the
                         // user multiple and this item's share.
                         item.MarketValue = val * userMultiple * item.NormalizedWeight; break;
-                    case ETraderVolumeRule.MULTIPLE_USER_DEFINE:
+                    case ETraderVolumeRule.UserPosRatio:
                         item.MarketValue = val * benchmarkBalance * userMultiple * item.NormalizedWeight; break;
                 }
 
@@ -1521,7 +1521,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         // The magnitude is taken again and the sign comes from the stored Direct,
                         // not from the old weight, so a member that had weight 0 keeps its prior
                         // direction.
-                        item.Weight = Math.Abs(item.Weight) * (item.Direct == WeightDirect.DOWN ? -1 : 1);
+                        item.Weight = Math.Abs(item.Weight) * (item.Direct == WeightDirect.Short ? -1 : 1);
                     }
                 }
                 UpdateTargetCpNormalWeight(TargetCpList, SelectSingleTradeAcc, SelectedPlaceOrderRuleValue, true);
@@ -1669,7 +1669,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // decimals and signed by the current Direct. If every quote is zero or missing,
                 // all weights become 0.
                 if (!ClientUtils.EqualsZero(totalVolumeOrAmount))
-                    weight = Math.Round(dic[target.CodeID.id] / totalVolumeOrAmount, 2) * (target.Direct == WeightDirect.UP ? 1 : -1);
+                    weight = Math.Round(dic[target.CodeID.id] / totalVolumeOrAmount, 2) * (target.Direct == WeightDirect.Long ? 1 : -1);
 
                 target.Weight = weight;
                 ChangeTargetCpWeight(target, 0);
@@ -1724,7 +1724,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (AlgorithmTradeTemplateInfos.Where(x => x.AlgorithmTradeTemplate != null).Count() == 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.TRADE_MSG, ENotifyMsgLevel.InformationI, "请设置品种的算法交易模板");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
                 return;
             }
 
@@ -1764,7 +1764,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                 if (AlgorithmTradeTemplateInfos.Where(x => x.AlgorithmTradeTemplate != null).Count() == 0)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.TRADE_MSG, ENotifyMsgLevel.InformationI, "请设置品种的算法交易模板");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
                     return;
                 }
             }
@@ -1819,7 +1819,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (view != null)
                 {
-                    view.ShowConfirmPlaceOrder(this, PlaceOrderPane.NORMAL_PANE);
+                    view.ShowConfirmPlaceOrder(this, PlaceOrderPane.Normal);
                 }
             }
         }
@@ -1856,23 +1856,23 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     poItem.detail.direct = GetDirect(updateTargetCp.Direct, batchOrderType);
                     poItem.detail.psType = GetPositionType(batchOrderType);
                     poItem.quantity = updateTargetCp.OrderNum;
-                    poItem.detail.aimType = AimType.AT_PASSIVESTOP_VERIFY;
+                    poItem.detail.aimType = AimType.Hedging;
                     poItem.detail.price = 0;
                     poList.Add(poItem);
                 }
             }
 
             //调整委托单
-            if (batchOrderType == BatchOrderType.BASE_LEVEL)
+            if (batchOrderType == BatchOrderType.AutoOpenCover)
             {
                 // Adjustment can replace the whole order list, which is why order flag, offset and
                 // time are set only afterwards.
                 poList = DataManager.Instance.AdjustPositionClr.CalcAutoOpenCover(poList);
             }
-            else if (batchOrderType == BatchOrderType.PERCENT_CODE || batchOrderType == BatchOrderType.PERCENT_ACCOUNT)
+            else if (batchOrderType == BatchOrderType.AdjustByCodeID || batchOrderType == BatchOrderType.AdjustByAccount)
             {
                 List<AdjustParam> adJustParams = TradeHelper.GetAdjustParamList(poList);
-                if (batchOrderType == BatchOrderType.PERCENT_CODE)
+                if (batchOrderType == BatchOrderType.AdjustByCodeID)
                     poList = DataManager.Instance.AdjustPositionClr.BatchOrdersPositionsByCodeIds(adJustParams);
                 else
                     poList = DataManager.Instance.AdjustPositionClr.BatchOdersPotisionsByAccount(adJustParams);
@@ -1906,16 +1906,16 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                 switch (placeOrderPriceType)
                 {
-                    case PlaceOrderPriceType.OPPONENT_PRICE:
+                    case PlaceOrderPriceType.OpponentPrice:
                         poEntity.ShowPlacePrice = "对手价";
                         break;
-                    case PlaceOrderPriceType.CURRENT_PRICE:
+                    case PlaceOrderPriceType.LastPrice:
                         poEntity.ShowPlacePrice = "最新价";
                         break;
-                    case PlaceOrderPriceType.HANGING_PRICE:
+                    case PlaceOrderPriceType.RestingPrice:
                         poEntity.ShowPlacePrice = "挂单价";
                         break;
-                    case PlaceOrderPriceType.MARKET_PRICE:
+                    case PlaceOrderPriceType.MarketPrice:
                         poEntity.ShowPlacePrice = "市价";
                         // At market price the offset is cleared, which matches GetImplementRule.
                         poEntity.Offset = 0;
@@ -1934,20 +1934,20 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         protected ImplementRule GetImplementRule(PlaceOrderPriceType placeOrderPriceType)
         {
             var implementRule = new ImplementRule() {
-                type = ImplementRuleType.IRT_OPPONENT,
+                type = ImplementRuleType.OpponentPrice,
                 value = 0,
                 offset = this.PriceOffset
             };
             switch (placeOrderPriceType)
             {
-                case PlaceOrderPriceType.OPPONENT_PRICE:
-                    implementRule.type = ImplementRuleType.IRT_OPPONENT;
+                case PlaceOrderPriceType.OpponentPrice:
+                    implementRule.type = ImplementRuleType.OpponentPrice;
                     break;
-                case PlaceOrderPriceType.CURRENT_PRICE:
-                    implementRule.type = ImplementRuleType.IRT_LAST;
+                case PlaceOrderPriceType.LastPrice:
+                    implementRule.type = ImplementRuleType.LastPrice;
                     break;
-                case PlaceOrderPriceType.MARKET_PRICE:
-                    implementRule.type = ImplementRuleType.IRT_REVERSE;
+                case PlaceOrderPriceType.MarketPrice:
+                    implementRule.type = ImplementRuleType.OpponentPrice;
                     implementRule.offset = 0;
                     break;
             }
@@ -1956,17 +1956,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private PositionType GetPositionType(BatchOrderType batchOrderType)
         {
-            PositionType positionType = PositionType.PT_NotSet;
+            PositionType positionType = PositionType.UnknownPositionType;
             switch (batchOrderType)
             {
-                case BatchOrderType.DIRECT_LEVEL:
-                    positionType = PositionType.PT_AutoPosition;
+                case BatchOrderType.AutoOpenCover:
+                    positionType = PositionType.CoverAutoOpenClose;
                     break;
-                case BatchOrderType.SPECIALTY_CODE:
-                    positionType = PositionType.PT_ManualSetPosition;
+                case BatchOrderType.AdjustByCodeID:
+                    positionType = PositionType.Cover;
                     break;
-                case BatchOrderType.SPECIALTY_ACCOUNT:
-                    positionType = PositionType.PT_ManualOpenPosition;
+                case BatchOrderType.AdjustByAccount:
+                    positionType = PositionType.Open;
                     break;
             }
             return positionType;
@@ -1979,7 +1979,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <returns></returns>
         private OrderPriceType GetOrderPriceType(PlaceOrderPriceType placeOrderPriceType)
         {
-            return placeOrderPriceType == PlaceOrderPriceType.MARKET_PRICE ? OrderPriceType.OPT_BEST : OrderPriceType.OPT_LIMIT;
+            return placeOrderPriceType == PlaceOrderPriceType.MarketPrice ? OrderPriceType.OT_STK_OPPONENT_BEST : OrderPriceType.OT_LIMIT;
         }
 
         /// <summary>
@@ -1990,27 +1990,27 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <returns></returns>
         private Direct GetDirect(WeightDirect weightDirect, BatchOrderType batchOrderType)
         {
-            Direct direct = Direct.D_Buy;
+            Direct direct = Direct.Buy;
 
             // The specialty types send the opposite side to the weight direction: UP sells and
             // DOWN buys.
-            bool isSpecialtyApi = (batchOrderType == BatchOrderType.SPECIALTY_CODE) || (batchOrderType == BatchOrderType.SPECIALTY_ACCOUNT);
+            bool isSpecialtyApi = (batchOrderType == BatchOrderType.AdjustByCodeID) || (batchOrderType == BatchOrderType.AdjustByAccount);
             //Buy
-            if ((batchOrderType == BatchOrderType.DIRECT_LEVEL && weightDirect == WeightDirect.UP)
-                 || (isSpecialtyApi && weightDirect == WeightDirect.DOWN))
+            if ((batchOrderType == BatchOrderType.AutoOpenCover && weightDirect == WeightDirect.Long)
+                 || (isSpecialtyApi && weightDirect == WeightDirect.Short))
             {
 
-                direct = Direct.D_Buy;
+                direct = Direct.Buy;
             }
             //Sell
-            else if ((batchOrderType == BatchOrderType.DIRECT_LEVEL && weightDirect == WeightDirect.DOWN)
-                  || (isSpecialtyApi && weightDirect == WeightDirect.UP))
+            else if ((batchOrderType == BatchOrderType.AutoOpenCover && weightDirect == WeightDirect.Short)
+                  || (isSpecialtyApi && weightDirect == WeightDirect.Long))
             {
-                direct = Direct.D_Sell;
+                direct = Direct.Sell;
             }
             else
             {
-                direct = weightDirect == WeightDirect.UP ? Direct.D_Buy : Direct.D_Sell;
+                direct = weightDirect == WeightDirect.Long ? Direct.Buy : Direct.Sell;
             }
 
             return direct;
@@ -2109,12 +2109,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var NoPermissionAccs = new List<string>();
                 foreach (var acc in SelectedTradeAccounts)
                 {
-                    if (!TradeHelper.GetTradeAccPermissionStatus(acc, NativePrivilegeType.NST_PROFESSIONAL))
+                    if (!TradeHelper.GetTradeAccPermissionStatus(acc, NativePrivilegeType.PTA_SUPERORDER))
                         NoPermissionAccs.Add(acc.tradeId);
                 }
                 if (NoPermissionAccs.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.TRADE_MSG, ENotifyMsgLevel.NotifyStrong, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", NoPermissionAccs)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", NoPermissionAccs)}");
                     // True here means permission is missing; callers read it as failure.
                     return true;
                 }
@@ -2138,12 +2138,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var NoPermissionAccs = new List<string>();
                 foreach (var acc in SelectedTradeAccounts)
                 {
-                    if (!TradeHelper.GetTradeAccPermissionStatus(acc, NativePrivilegeType.NST_HERTZ_MAX))
+                    if (!TradeHelper.GetTradeAccPermissionStatus(acc, NativePrivilegeType.PSA_FLASHTRADE))
                         NoPermissionAccs.Add(acc.tradeId);
                 }
                 if (NoPermissionAccs.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.TRADE_MSG, ENotifyMsgLevel.NotifyStrong, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", NoPermissionAccs)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", NoPermissionAccs)}");
                     return true;
                 }
                 return false;

@@ -416,9 +416,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return;
             isChecking = true;
             if (radio.Equals(rdBtnBuy))
-                ViewModel.SelectedBatchOrderType = BatchOrderType.Buy;
+                ViewModel.SelectedBatchOrderType = BatchOrderType.Open;
             else if (radio.Equals(rdBtnSell))
-                ViewModel.SelectedBatchOrderType = BatchOrderType.Sell;
+                ViewModel.SelectedBatchOrderType = BatchOrderType.Cover;
             else if (radio.Equals(rdBtnAdjustByCodeID))
                 ViewModel.SelectedBatchOrderType = BatchOrderType.AdjustByCodeID;
             else if (radio.Equals(rdBtnAdjustByAccount))
@@ -439,9 +439,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return;
             isChecking = true;
             if (radio.Equals(rdbtnMarketValue))
-                ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.TVR_ByMv;
+                ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.MarketValue;
             else if (radio.Equals(rdBtnLevel))
-                ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.TVR_ByLever;
+                ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.Lever;
             isChecking = false;
         }
         #region event
@@ -477,7 +477,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // The wizard opens only when isShowKeyboardWizard is set. Handled reports whether
                 // the wizard consumed the key.
                 if (isShowKeyboardWizard)
-                    e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.RuleableMultiGood, InsertGoodsService_Inserted, false, false, false);
+                    e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.TradeGoods, InsertGoodsService_Inserted, false, false, false);
             }
         }
         private void GvTargetCp_GotFocus(object sender, EventArgs e)
@@ -801,10 +801,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // decimals, so 1.5 shows as 1.500.
             switch (ViewModel.SelectedPlaceOrderRuleType)
             {
-                case ETraderVolumeRule.TVR_ByMv:
+                case ETraderVolumeRule.MarketValue:
                     npdPriceLever.DecimalPlaces = 0;
                     break;
-                case ETraderVolumeRule.TVR_ByLever:
+                case ETraderVolumeRule.Lever:
                     npdPriceLever.DecimalPlaces = 3;
                     break;
             }
@@ -853,10 +853,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 case BatchOrderType.AdjustByAccount:
                     rdBtnAdjustByAccount.Checked = true;
                     break;
-                case BatchOrderType.Buy:
+                case BatchOrderType.Open:
                     rdBtnBuy.Checked = true;
                     break;
-                case BatchOrderType.Sell:
+                case BatchOrderType.Cover:
                     rdBtnSell.Checked = true;
                     break;
             }
@@ -871,11 +871,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (isChecking) return;
             switch (placeOrderRuleType)
             {
-                case ETraderVolumeRule.TVR_ByMv:
+                case ETraderVolumeRule.MarketValue:
                     rdbtnMarketValue.Checked = true;
                     rdBtnLevel.Checked = false;
                     break;
-                case ETraderVolumeRule.TVR_ByLever:
+                case ETraderVolumeRule.Lever:
                     rdbtnMarketValue.Checked = false;
                     rdBtnLevel.Checked = true;
                     break;
@@ -921,7 +921,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // each show.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.MultiAccount) { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future) { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
                 accountUserDefMultiple.ResetSize();
                 popupAccMultiple = new Popup(accountUserDefMultiple);
                 popupAccMultiple.DefaultDropDownDirection = ToolStripDropDownDirection.AboveRight;

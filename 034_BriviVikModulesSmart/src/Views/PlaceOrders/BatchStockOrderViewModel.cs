@@ -196,7 +196,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
         }
 
-        private BatchOrderType selectedBatchOrderType = BatchOrderType.BatchOpenPos;
+        private BatchOrderType selectedBatchOrderType = BatchOrderType.Open;
 
         public BatchOrderType SelectedBatchOrderType
         {
@@ -292,7 +292,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         public BatchStockOrderViewModel(IBatchOrderView view) : base(view)
         {
             this.view = view;
-            PlaceOrderPaneIndex = PlaceOrderPane.BatchStockOrderPane;
+            PlaceOrderPaneIndex = PlaceOrderPane.BatchStockOrder;
         }
 
         public override void InitOnLoad()
@@ -315,7 +315,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void LoadInitData()
         {
-            SelectedPlaceOrderRuleType = ETraderVolumeRule.Capital;
+            SelectedPlaceOrderRuleType = ETraderVolumeRule.FixedAmount;
             LoadSettings();
 
             //初始化交易账号列表
@@ -339,10 +339,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             IsIgnoreHistory = SysGlobals.GlSysSettings.SysTradeSettings.IsIgnoreHistory;
             UsePlaceOrderRuleSetting = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.UseAccountUserDefMultiple;
 
-            if ((EPlaceOrderNumberType)SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.EFixedValue)
+            if ((EPlaceOrderNumberType)SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RuleNumber)
             {
-                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.Capital
-                    || SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.Ratio)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.FixedAmount
+                    || SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType == ETraderVolumeRule.UserDefRatio)
                 {
                     SelectedPlaceOrderRuleType = (ETraderVolumeRule)SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleType;
                     SelectedPlaceOrderRuleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.PlaceOrderRuleValue;
@@ -350,8 +350,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             {
-                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.Capital
-                  || SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.Ratio)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.FixedAmount
+                  || SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType == ETraderVolumeRule.UserDefRatio)
                 {
                     SelectedPlaceOrderRuleType = (ETraderVolumeRule)SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleType;
                     SelectedPlaceOrderRuleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.LastPlaceOrderRuleValue;
@@ -399,7 +399,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         public override void ReceiveGangedMsg(GangedMsg gangedMsg)
         {
             base.ReceiveGangedMsg(gangedMsg);
-            if (gangedMsg.GangedType == GangedType.TradeAccountSyn)
+            if (gangedMsg.GangedType == GangedType.TradeAccountList)
             {
                 SetTradeAccounts(gangedMsg.TradeAccounts);
             }
@@ -407,12 +407,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         protected override void ResetOrderPanePermission()
         {
-            TradeHelper.CheckTradeAccList(TradeAccList.ToList(), NativePrivilegeType.BatchStockOrder);
+            TradeHelper.CheckTradeAccList(TradeAccList.ToList(), NativePrivilegeType.PTA_BATCHORDER);
         }
 
         protected override void SetTradeAccPermission(TradeAccountEntity tradeAcc)
         {
-            tradeAcc.IsEnabled = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.BatchStockOrder);
+            tradeAcc.IsEnabled = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.PTA_BATCHORDER);
             tradeAcc.IsChecked = tradeAcc.IsEnabled;
         }
 
@@ -848,7 +848,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // Existing rows are reset to ±1 by their direction, so the whole list starts from
                 // equal weights.
-                item.Weight = (item.Direct == WeightDirect.Buy) ? 1 : -1;
+                item.Weight = (item.Direct == WeightDirect.Long) ? 1 : -1;
             }
 
             foreach (var appendCp in calcTargetCpList)
@@ -1039,7 +1039,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     // With the category weights locked, a row whose category holds no weight
                     // cannot be reweighted, so the edit is rolled back to the old value and the
                     // user is asked to unlock first.
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.DialogBox, ENotifyMsgLevel.Warn, "请取消锁定分类权重后重试！");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请取消锁定分类权重后重试！");
                     return;
                 }
 
@@ -1048,7 +1048,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // Weight edits are passed on as Lever, not Weight, so CalcTargetCpOther recomputes
             // BaseLever for every row from the new market value.
-            ChangeTargetCpWeightByOptEnum(upDateTargetCp, upTargetCpList, TargetTypeOpt.Lever);
+            ChangeTargetCpWeightByOptEnum(upDateTargetCp, upTargetCpList, TargetTypeOpt.BaseLevel);
         }
 
         /// <summary>
@@ -1189,7 +1189,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             
             ChangePlaceOrderVal(placeOrderRuleVal, deltaFlag);
-            ChangeTargetCpWeightByOptEnum(upDateTargetCp, targetCpSUM, TargetTypeOpt.BaseLever);
+            ChangeTargetCpWeightByOptEnum(upDateTargetCp, targetCpSUM, TargetTypeOpt.BaseLevel);
         }
 
         /// <summary>
@@ -1205,12 +1205,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 switch (SelectedPlaceOrderRuleType)
                 {
-                    case ETraderVolumeRule.Capital:
+                    case ETraderVolumeRule.FixedAmount:
                         // Goes through CalcdPlaceOrderRuleValues, which does nothing when the last
                         // rule type equals Capital. In that case the value here is ignored.
                         CalcdPlaceOrderRuleValues(SelectSingleTradeAcc, SelectedPlaceOrderRuleType, multiple);
                         break;
-                    case ETraderVolumeRule.Ratio:
+                    case ETraderVolumeRule.UserDefRatio:
                         SelectedPlaceOrderRuleValue = multiple;
                         break;
                 }
@@ -1242,14 +1242,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             switch (placeOrderRuleType)
             {
                 //下单资金
-                case ETraderVolumeRule.Capital:
+                case ETraderVolumeRule.FixedAmount:
                     // For Capital the value is a multiple of the benchmark balance. Example: ratio
                     // 0.5 on a balance of 1,000,000 gives 500,000.
                     SelectedPlaceOrderRuleValue = placeOrderRuleTypeVal * benchmarkBalance;
                     break;
 
                     //下单比例
-                case ETraderVolumeRule.Ratio:
+                case ETraderVolumeRule.UserDefRatio:
                     // A zero benchmark balance would divide by zero, so the value is kept
                     // unconverted.
                     if (NormalCommon.IsZero(benchmarkBalance,1e-6) )
@@ -1356,7 +1356,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             CalcTargetCpOther1(item, benchmarkBalance, mul, val, tradeAcc);
 
-            if (opt == TargetTypeOpt.BaseLever)
+            if (opt == TargetTypeOpt.BaseLevel)
             {
                 if (CurrUpdateTargetCpe != null)
                 {
@@ -1403,7 +1403,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private void CalcTargetCpOther1(TargetCpEntity item, double benchmarkBalance, int mul, double val,
             TradeAccountEntity tradeAcc)
         {
-            item.Direct = item.Weight > 0 ? WeightDirect.Buy : WeightDirect.Sell;
+            item.Direct = item.Weight > 0 ? WeightDirect.Long : WeightDirect.Short;
 
             var contractProperty = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(
                 item.CodeID.id);
@@ -1424,13 +1424,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 switch (SelectedPlaceOrderRuleType)
                 {
                     //下单资金
-                    case ETraderVolumeRule.Capital:
+                    case ETraderVolumeRule.FixedAmount:
                         // Capital: market value = capital * multiple * share. Example: 1,000,000 *
                         // 1 * 0.25 = 250,000.
                         item.MarketValue = val * multiple * item.NormalizedWeight;
                         break;
                     //下单比例
-                    case ETraderVolumeRule.Ratio:
+                    case ETraderVolumeRule.UserDefRatio:
                         // Ratio: the value is a fraction of the benchmark balance. Example: 0.5 *
                         // 2,000,000 * 1 * 0.25 = 250,000.
                         item.MarketValue = val * benchmarkBalance * multiple * item.NormalizedWeight;
@@ -1490,7 +1490,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         item.Weight = (!ClientUtils.EqualsZero(oldWeight))
                            ? targetCodeType.Weight * Math.Abs(item.Weight) / oldWeight
                            : 0;
-                        item.Weight = Math.Abs(item.Weight) * ((item.Direct == WeightDirect.Buy) ? 1 : -1);
+                        item.Weight = Math.Abs(item.Weight) * ((item.Direct == WeightDirect.Long) ? 1 : -1);
                     }
                 }
 
@@ -1641,7 +1641,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     // Shares are rounded to two decimals and keep the row's direction, so the
                     // weights may not sum exactly to 1.
-                    weight = (Math.Round(dic[it.CodeID.id] / denominator, 2)) * ((it.Direct == WeightDirect.Buy) ? 1 : -1);
+                    weight = (Math.Round(dic[it.CodeID.id] / denominator, 2)) * ((it.Direct == WeightDirect.Long) ? 1 : -1);
                 }
                 it.Weight = weight;
                 ChangeTargetCpWeight(it, 0);
@@ -1680,7 +1680,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (AlgorithmTradeTemplateInfos.Where(x => x.AlgorithmTradeTemplate != null).Count() == 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.DialogBox, ENotifyMsgLevel.Warn, "请设置品种的算法交易模板");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请设置品种的算法交易模板");
 
                 return;
             }
@@ -1718,7 +1718,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                 if (AlgorithmTradeTemplateInfos.Where(x => x.AlgorithmTradeTemplate != null).Count() == 0)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.DialogBox, ENotifyMsgLevel.Warn, "请设置品种的算法交易模板");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请设置品种的算法交易模板");
 
                     return;
                 }
@@ -1785,7 +1785,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (view != null)
                 {
-                    view.ShowConfirmPlaceOrder(this, PlaceOrderPane.BatchStockOrderPane);
+                    view.ShowConfirmPlaceOrder(this, PlaceOrderPane.BatchStockOrder);
                 }
             }
         }
@@ -1817,10 +1817,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     po.detail.direct = GetDirect(item.Direct, batchOrderType);
                     po.detail.psType = GetPositionType(batchOrderType);
                     po.quantity = item.OrderNum;
-                    po.detail.aimType = AimType.TotalPosition;
+                    po.detail.aimType = AimType.Speculate;
                     po.detail.price = 0;
 
-                    if (item.CodeID.IsStockContract() && po.detail.direct == Direct.DirectBuy)
+                    if (item.CodeID.IsStockContract() && po.detail.direct == Direct.Buy)
                     {
                         var product = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.CodeID.id);
                         if (product != null && product.CodeID.IsStockContract())
@@ -1832,15 +1832,15 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
             }
 
-            if (batchOrderType == BatchOrderType.Automatic)
+            if (batchOrderType == BatchOrderType.AutoOpenCover)
             {
                 placeOrderList = DataManager.Instance.AdjustPositionClr.CalcAutoOpenCover(placeOrderList);
             }
             //按品种批量开仓
-            else if (batchOrderType == BatchOrderType.BatchOpenPos || batchOrderType == BatchOrderType.BatchClosePos)
+            else if (batchOrderType == BatchOrderType.Open || batchOrderType == BatchOrderType.Cover)
             {
                 var tradeAccountCodeIdList = TradeHelper.GetAdjustParamList(placeOrderList);
-                if (batchOrderType == BatchOrderType.BatchOpenPos)
+                if (batchOrderType == BatchOrderType.Open)
                 {
                     placeOrderList = DataManager.Instance.AdjustPositionClr.BatchOrdersPositionsByCodeIds(tradeAccountCodeIdList);
                 }
@@ -1874,13 +1874,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 rspPlaceOrder.SetPlaceOrderRule(TransPlaceOrderRule(currentPlaceOrderRule));
                 switch (placeOrderPriceType)
                 {
-                    case PlaceOrderPriceType.CounterPartyPrice:
+                    case PlaceOrderPriceType.OpponentPrice:
                         rspPlaceOrder.ShowPlacePrice = "对手价";
                         break;
-                    case PlaceOrderPriceType.NewPrice:
+                    case PlaceOrderPriceType.LastPrice:
                         rspPlaceOrder.ShowPlacePrice = "最新价";
                         break;
-                    case PlaceOrderPriceType.SpecifyPrice:
+                    case PlaceOrderPriceType.AppointPrice:
                         rspPlaceOrder.ShowPlacePrice = "挂单价";
                         break;
                     case PlaceOrderPriceType.MarketPrice:
@@ -1898,21 +1898,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             var implementRule = new ImplementRule
             {
-                type = ImplementRuleType.ImplementRulePriceCounterParty,
+                type = ImplementRuleType.OpponentPrice,
                 value = 0,
                 offset = PriceOffset
             };
 
             switch (placeOrderPriceType)
             {
-                case PlaceOrderPriceType.CounterPartyPrice:
-                    implementRule.type = ImplementRuleType.ImplementRulePriceCounterParty;
+                case PlaceOrderPriceType.OpponentPrice:
+                    implementRule.type = ImplementRuleType.OpponentPrice;
                     break;
-                case PlaceOrderPriceType.NewPrice:
-                    implementRule.type = ImplementRuleType.ImplementRuleOrderPricePlusOffset;
+                case PlaceOrderPriceType.LastPrice:
+                    implementRule.type = ImplementRuleType.AppointPrice;
                     break;
                 case PlaceOrderPriceType.MarketPrice:
-                    implementRule.type = ImplementRuleType.ImplementRuleMarketPrice;
+                    implementRule.type = ImplementRuleType.MarketPrice;
                     implementRule.offset = 0;
                     break;
             }
@@ -1922,17 +1922,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private PositionType GetPositionType(BatchOrderType batchOrderType)
         {
-            var psType = PositionType.PositionTypeAutomatic;
+            var psType = PositionType.CoverAutoOpenClose;
             switch (batchOrderType)
             {
                 case BatchOrderType.Open:
-                    psType = PositionType.PositionTypeOpen;
+                    psType = PositionType.Open;
                     break;
-                case BatchOrderType.Close:
-                    psType = PositionType.PositionTypeCoverYesterday;
+                case BatchOrderType.Cover:
+                    psType = PositionType.CoverCloseYesterday;
                     break;
-                case BatchOrderType.CloseToday:
-                    psType = PositionType.PositionTypeCoverToday;
+                case BatchOrderType.CoverToday:
+                    psType = PositionType.CoverToday;
                     break;
             }
             return psType;
@@ -1943,11 +1943,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             OrderPriceType orderPriceType;
             if (placeOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
-                orderPriceType = OrderPriceType.MarketPrice;
+                orderPriceType = OrderPriceType.OT_FUTR_MARKET;
             }
             else
             {
-                orderPriceType = OrderPriceType.SpecifyPrice;
+                orderPriceType = OrderPriceType.OT_LIMIT;
             }
             return orderPriceType;
         }
@@ -1955,26 +1955,26 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         //批量下单目标方向与权重的正负如何关系
         private Direct GetDirect(WeightDirect weightDirect, BatchOrderType batchOrderType)
         {
-            Direct direct = Direct.DirectBuy;
-            bool isCover = batchOrderType == BatchOrderType.Close ||
-                           batchOrderType == BatchOrderType.CloseToday;
+            Direct direct = Direct.Buy;
+            bool isCover = batchOrderType == BatchOrderType.Cover ||
+                           batchOrderType == BatchOrderType.CoverToday;
 
 
-            if ((batchOrderType == BatchOrderType.Open && weightDirect == WeightDirect.Buy) ||
-                (isCover && weightDirect == WeightDirect.Sell))
+            if ((batchOrderType == BatchOrderType.Open && weightDirect == WeightDirect.Long) ||
+                (isCover && weightDirect == WeightDirect.Short))
             {
-                direct = Direct.DirectBuy;
+                direct = Direct.Buy;
             }
-            else if ((batchOrderType == BatchOrderType.Open && weightDirect == WeightDirect.Sell) ||
-                   (isCover && weightDirect == WeightDirect.Buy))
+            else if ((batchOrderType == BatchOrderType.Open && weightDirect == WeightDirect.Short) ||
+                   (isCover && weightDirect == WeightDirect.Long))
             {
-                direct = Direct.DirectSell;
+                direct = Direct.Sell;
             }
             else
             {
                 // Batch types other than Open, Close and CloseToday simply follow the weight's
                 // sign.
-                direct = (weightDirect == WeightDirect.Buy) ? Direct.DirectBuy : Direct.DirectSell;
+                direct = (weightDirect == WeightDirect.Long) ? Direct.Buy : Direct.Sell;
             }
 
             return direct;
@@ -2029,7 +2029,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     // Before sending, buy quantities for stocks must fit the lot rule, because the
                     // user may have edited them in the confirmation dialog. The first breach stops
                     // the whole send.
-                    if (it.CodeId.IsStockContract() && it.Direct == Direct.DirectBuy)
+                    if (it.CodeId.IsStockContract() && it.Direct == Direct.Buy)
                     {
                         var product = it.CodeId.GetContractPropertyEntity();
                         var baseShares = 1;
@@ -2040,7 +2040,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                             incrementalShares = product.NativeCodeProperty.incrementalShares;
                             if (!TradeHelper.IsRoundQuantity(it.Quantity, baseShares, incrementalShares))
                             {
-                                ClientMessage.ShowMessage("错误", ENotifyMsgType.DialogBox, ENotifyMsgLevel.Error,
+                                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error,
                                     string.Format("{0}下单数量必须减去{1}后，为{2}的整数倍",
                                         product.StrSymbolName, baseShares, incrementalShares));
                                 return;
@@ -2076,7 +2076,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var notAuthedList = new List<string>();
                 foreach (var item in SelectedTradeAccounts)
                 {
-                    if (!TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.UseAlgorithmTrade))
+                    if (!TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.PTA_ALGOTRADE))
                     {
                         notAuthedList.Add(item.tradeId);
                     }
@@ -2084,7 +2084,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                 if (notAuthedList.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.DialogBox, ENotifyMsgLevel.Error,
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error,
                         string.Format("启用算法交易失败, 以下帐户没有权限: {0}",
                             string.Join(";", notAuthedList)));
 
@@ -2108,7 +2108,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var notAuthedList = new List<string>();
                 foreach (var item in SelectedTradeAccounts)
                 {
-                    if (!TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.UseHighFrquencyTrade))
+                    if (!TradeHelper.GetTradeAccPermissionStatus(item, NativePrivilegeType.PSA_FLASHTRADE))
                     {
                         notAuthedList.Add(item.tradeId);
                     }
@@ -2116,7 +2116,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                 if (notAuthedList.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.DialogBox, ENotifyMsgLevel.Error,
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error,
                         string.Format("启用算法交易失败, 以下帐户没有权限: {0}",
                             string.Join(";", notAuthedList)));
 

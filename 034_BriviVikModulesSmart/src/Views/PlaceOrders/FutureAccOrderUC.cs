@@ -225,7 +225,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private void btnAdd_Click(object sender, EventArgs e)
         {
             ClientHelper.ShowInsertGoodsTactic(
-                ZenleTec.Modules.Entities.Insert.ESearchType.DynamicGoods, InsertGoodsService_Inserted, true, true, false);
+                ZenleTec.Modules.Entities.Insert.ESearchType.UserGoods, InsertGoodsService_Inserted, true, true, false);
         }
 
         private void btnBatchAdd_Click(object sender, EventArgs e)

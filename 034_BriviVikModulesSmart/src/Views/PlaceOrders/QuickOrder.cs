@@ -90,10 +90,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// price type that a click selects.
         /// </summary>
         DrawButton[] priceTypeBtns = {
-            new DrawButton { DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(62 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.涨停价},
-            new DrawButton{DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(62 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.跌停价},
-            new DrawButton{DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(90 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.委买价},
-            new DrawButton{DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(90 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.委卖价}
+            new DrawButton { DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(62 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.UpperLimitPrice},
+            new DrawButton{DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(62 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.LowerLimitPrice},
+            new DrawButton{DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(90 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.BidOnePrice},
+            new DrawButton{DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(90 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)),Tag=PlaceOrderPriceType.AskOnePrice}
         };
         /// <summary>
         /// Order used by PanelMain_Paint: 0 upper limit, 1 lower limit, 2 best bid, 3 bid volume, 4
@@ -394,7 +394,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // SelecteTradeAccCmd below.
             if (!item.IsEnabled)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.NOTIFY_MSG_TYPE_QUOTE, torsafen.ENotifyMsgLevel.NOTIFY_MSG_LELVE_TIP,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_QUOTE_NOTIFY, torsafen.ENotifyMsgLevel.Prompt,
                     string.Format("交易账户 {0} 没有快速下单的操作权限。", item.TradeId));
             }
 

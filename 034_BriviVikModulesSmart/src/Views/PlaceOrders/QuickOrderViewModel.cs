@@ -349,7 +349,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // SelfDf fixes the clicked price. UpdatePlaceOrderWhenMarketDataChanged then stops
             // overwriting it on later ticks.
-            PositionSizePlaceOrder.SelectedPlaceOrderPriceType = PlaceOrderPriceType.SelfDf;
+            PositionSizePlaceOrder.SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             PositionSizePlaceOrder.PoEntityPrice = price;
             this.IsRefresh = true;
         }
@@ -373,7 +373,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         public void HandleGangedMsg(GangedMsg gangedMsg)
         {
-            if (gangedMsg.GangedType == GangedType.ChangedTradeAcc)
+            if (gangedMsg.GangedType == GangedType.TradeAccount)
             {
                 // Only a single-account selection is adopted. Any other count gives a null
                 // account, and SetSelectedTradeAccount then leaves the current selection
@@ -388,7 +388,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 SetSelectedTradeAccount(tradeAccount);
                 SetContractCode(CurrentCodeId);
             }
-            else if (gangedMsg.GangedType == GangedType.ChangedContractCode && UnlockContractProperty)
+            else if (gangedMsg.GangedType == GangedType.CodeID && UnlockContractProperty)
             {
                 // Expired contracts are ignored, so the panel keeps the previous contract.
                 if (gangedMsg.ContractCodeId.IsExpiredContract())
@@ -411,7 +411,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     RefreshPositionQuantity();
                 }
             }
-            else if (gangedMsg.GangedType == GangedType.ChangedPositionSize)
+            else if (gangedMsg.GangedType == GangedType.Extra)
             {
                 PositionSizeEntity pse = gangedMsg.Extra as PositionSizeEntity;
                 if (pse != null && UnlockContractProperty)
@@ -424,7 +424,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         protected override void ResetOrderPanePermission()
         {
-            TradeHelper.CheckTradeAccList(TradeAccList.ToList(), NativePrivilegeType.QuickTrade);
+            TradeHelper.CheckTradeAccList(TradeAccList.ToList(), NativePrivilegeType.PTA_QUICKORDER);
         }
 
         private void LoadSettings()
@@ -512,16 +512,16 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             double orderPrice = 0;
             switch (placeOrderPriceType)
             {
-                case PlaceOrderPriceType.SelfZt:
+                case PlaceOrderPriceType.UpperLimitPrice:
                     orderPrice = tickEntity.UpperLimit;
                     break;
-                case PlaceOrderPriceType.SelfDt:
+                case PlaceOrderPriceType.LowerLimitPrice:
                     orderPrice = tickEntity.LowerLimit;
                     break;
-                case PlaceOrderPriceType.SelfAsk:
+                case PlaceOrderPriceType.AskOnePrice:
                     orderPrice = tickEntity.Ask0;
                     break;
-                case PlaceOrderPriceType.SelfBid:
+                case PlaceOrderPriceType.BidOnePrice:
                     orderPrice = tickEntity.Bid0;
                     break;
             }
@@ -533,7 +533,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // Upper and lower limit price types are left out of the selectable list, even though
             // SetPlaceOrderPrice and SetGangedPlaceOrderPrice still handle them.
             return PlaceOrderPriceTypeList.GetPoPriceTypesEx(false).Cast<PlaceOrderPriceType>().
-                Where(it => it != PlaceOrderPriceType.SelfZt && it != PlaceOrderPriceType.SelfDt).
+                Where(it => it != PlaceOrderPriceType.UpperLimitPrice && it != PlaceOrderPriceType.LowerLimitPrice).
                 Select(value => new { Description = (Attribute.GetCustomAttribute(value.GetType().GetField(value.ToString()),
                 typeof(DescriptionAttribute)) as DescriptionAttribute).Description, Value = value }).ToList();
         }
@@ -546,21 +546,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             double orderPrice = 0.0;
             switch (placeOrderPriceType)
             {
-                case PlaceOrderPriceType.Last:
+                case PlaceOrderPriceType.LastPrice:
                     orderPrice = tickEntity.Last;
                     break;
-                case PlaceOrderPriceType.Offer:
+                case PlaceOrderPriceType.AskOnePrice:
                     // Offer means joining your own side of the book: a buy uses best bid and a
                     // sell uses best ask. CounterpartyPrice is the reverse, crossing the spread.
                     orderPrice = poe.Direct.IsBuy() ? tickEntity.Bid0 : tickEntity.Ask0;
                     break;
-                case PlaceOrderPriceType.CounterpartyPrice:
+                case PlaceOrderPriceType.OpponentPrice:
                     orderPrice = poe.Direct.IsBuy() ? tickEntity.Ask0 : tickEntity.Bid0;
                     break;
-                case PlaceOrderPriceType.SelfZt:
+                case PlaceOrderPriceType.UpperLimitPrice:
                     orderPrice = tickEntity.UpperLimit;
                     break;
-                case PlaceOrderPriceType.SelfDt:
+                case PlaceOrderPriceType.LowerLimitPrice:
                     orderPrice = tickEntity.LowerLimit;
                     break;
                 // Price types with no live-quote mapping, such as SelfDf and Market, leave the
@@ -617,7 +617,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Called on each tick. Both bull and bear orders are repriced, but both write the one
             // shared PoEntityPrice, so the bear order's price ends up being the one kept.
-            if (PositionSizePlaceOrder.SelectedPlaceOrderPriceType != PlaceOrderPriceType.SelfDf)
+            if (PositionSizePlaceOrder.SelectedPlaceOrderPriceType != PlaceOrderPriceType.AppointPrice)
             {
                 SetGangedPlaceOrderPrice(PositionSizePlaceOrder.BullPlaceOrder, PositionSizePlaceOrder.SelectedPlaceOrderPriceType, CurrentTickEntity);
                 SetGangedPlaceOrderPrice(PositionSizePlaceOrder.BearPlaceOrder, PositionSizePlaceOrder.SelectedPlaceOrderPriceType, CurrentTickEntity);
@@ -628,7 +628,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             GangedMsg gangedMsg = GetGangedMsg();
             gangedMsg.TradeAccounts = new List<TradeAccountEntity> { selectedTradeAcc };
-            gangedMsg.GangedType = GangedType.ChangedTradeAcc;
+            gangedMsg.GangedType = GangedType.TradeAccount;
             SendGangedMsg(gangedMsg);
         }
 
@@ -772,7 +772,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // validation fails silently.
                 if (RspPlaceOrderList.Count > 0)
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.Alert, ENotifyMsgLevel.Warning, string.Format("{0}", "请先选取交易账户"));
+                    CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Format("{0}", "请先选取交易账户"));
                 }
                 return false;
             }
@@ -785,7 +785,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // Only the first pending order's quantity is checked.
             if (RspPlaceOrderList.Count == 0 || RspPlaceOrderList[0].Quantity == 0)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.Alert, ENotifyMsgLevel.Warning, string.Format("{0}", "下单数量不能为0手"));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Format("{0}", "下单数量不能为0手"));
                 return false;
             }
             return true;
@@ -797,10 +797,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 return false;
             }
-            bool hasPermission = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.QuickTrade);
+            bool hasPermission = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.PTA_QUICKORDER);
             if (!hasPermission)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.Default, ENotifyMsgLevel.Warning, string.Format("交易账户 {0} 没有快速下单的操作权限。", tradeAcc.tradeId));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Format("交易账户 {0} 没有快速下单的操作权限。", tradeAcc.tradeId));
             }
 
             return hasPermission;
@@ -817,30 +817,30 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             switch (PositionSizePlaceOrder.SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.SelfDf:
+                case PlaceOrderPriceType.AppointPrice:
                     // A fixed price is sent as Delivery with the chosen price and no offset. The
                     // chase types send value 0 and let the offset apply to the live quote.
-                    implementRule.type = ImplementRuleType.Delivery;
+                    implementRule.type = ImplementRuleType.AppointPrice;
                     implementRule.value = PositionSizePlaceOrder.PoEntityPrice;
                     implementRule.offset = 0;
                     break;
-                case PlaceOrderPriceType.Offer:
-                    implementRule.type = ImplementRuleType.ChaseByOffer;
+                case PlaceOrderPriceType.AskOnePrice:
+                    implementRule.type = ImplementRuleType.OpponentPrice;
                     implementRule.value = 0.0;
                     implementRule.offset = PositionSizePlaceOrder.PoEntityOffset;
                     break;
-                case PlaceOrderPriceType.Market:
-                    implementRule.type = ImplementRuleType.Market;
+                case PlaceOrderPriceType.MarketPrice:
+                    implementRule.type = ImplementRuleType.MarketPrice;
                     implementRule.value = 0.0;
                     implementRule.offset = 0.0;
                     break;
-                case PlaceOrderPriceType.Last:
-                    implementRule.type = ImplementRuleType.Last;
+                case PlaceOrderPriceType.LastPrice:
+                    implementRule.type = ImplementRuleType.LastPrice;
                     implementRule.value = 0.0;
                     implementRule.offset = PositionSizePlaceOrder.PoEntityOffset;
                     break;
-                case PlaceOrderPriceType.CounterpartyPrice:
-                    implementRule.type = ImplementRuleType.CounterpartyPrice;
+                case PlaceOrderPriceType.OpponentPrice:
+                    implementRule.type = ImplementRuleType.OpponentPrice;
                     implementRule.value = 0.0;
                     implementRule.offset = PositionSizePlaceOrder.PoEntityOffset;
                     break;
@@ -885,7 +885,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // different order identity.
             placeOrder.clientOrderFlag = Guid.NewGuid().ToString();
             placeOrder.detail.direct = direct;
-            placeOrder.detail.orderSource = GetPlaceOrderSource(PlaceOrderPane.QuickOrder);
+            placeOrder.detail.orderSource = GetPlaceOrderSource(PlaceOrderPane.Handicap);
             placeOrder.detail.insertTime = CyvaNix.Common.ClientUtils.DateTimeToLongDate(DateTime.Now);
             placeOrder.detail.instructionType = this.InstructionType;
 
@@ -897,20 +897,20 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             poEntity.Offset = 0;
             switch (PositionSizePlaceOrder.SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.CounterpartyPrice:
+                case PlaceOrderPriceType.OpponentPrice:
                     poEntity.ShowPlacePrice = "对手价";
                     break;
-                case PlaceOrderPriceType.Last:
+                case PlaceOrderPriceType.LastPrice:
                     poEntity.ShowPlacePrice = "最新价";
                     break;
-                case PlaceOrderPriceType.Offer:
+                case PlaceOrderPriceType.AskOnePrice:
                     poEntity.ShowPlacePrice = "挂单价";
                     break;
-                case PlaceOrderPriceType.Market:
+                case PlaceOrderPriceType.MarketPrice:
                     poEntity.ShowPlacePrice = "市价";
                     poEntity.Offset = 0;
                     break;
-                case PlaceOrderPriceType.SelfDf:
+                case PlaceOrderPriceType.AppointPrice:
                     poEntity.ShowPlacePrice = PositionSizePlaceOrder.PoEntityPrice.ToString();
                     poEntity.Offset = 0;
                     break;
@@ -932,30 +932,30 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Anything not Market or a Range type maps to ShiJia, and Market maps to YaoJia. Both
             // names are kept as the enum declares them.
-            OrderPriceType orderPriceType = OrderPriceType.YaoJia;
-            if (placeOrderPriceType == PlaceOrderPriceType.Market)
+            OrderPriceType orderPriceType = OrderPriceType.OT_LIMIT;
+            if (placeOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
-                orderPriceType = OrderPriceType.YaoJia;//市价
+                orderPriceType = OrderPriceType.OT_LIMIT;//市价
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.RangeFileOnce)
+            else if (placeOrderPriceType == PlaceOrderPriceType.SellAble0)
             {
-                orderPriceType = OrderPriceType.RangeOnce;
+                orderPriceType = OrderPriceType.OT_FUTR_ONELEVEL_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.RangeSellOnce)
+            else if (placeOrderPriceType == PlaceOrderPriceType.SellAble3)
             {
-                orderPriceType = OrderPriceType.RangeSellOnce;
+                orderPriceType = OrderPriceType.OT_FUTR_ONELEVEL_TO_LIMIT;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.RangeThreeOnce)
+            else if (placeOrderPriceType == PlaceOrderPriceType.SellAble6)
             {
-                orderPriceType = OrderPriceType.RangeThreeOnce;
+                orderPriceType = OrderPriceType.OT_FUTR_FIVELEVEL_TO_CANCEL;
             }
-            else if (placeOrderPriceType == PlaceOrderPriceType.RangeFourOnce)
+            else if (placeOrderPriceType == PlaceOrderPriceType.SellAble9)
             {
-                orderPriceType = OrderPriceType.RangeFourOnce;
+                orderPriceType = OrderPriceType.OT_FUTR_FIVELEVEL_TO_LIMIT;
             }
             else
             {
-                orderPriceType = OrderPriceType.ShiJia;
+                orderPriceType = OrderPriceType.OT_FUTR_MARKET;
             }
             return orderPriceType;
         }
@@ -980,7 +980,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     m_AlgoSetting.EnableAlgo = true;
                 if (!ZenleTec.Modules.Trade.Services.CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(this.m_AlgoSetting.Template))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.Alert, ENotifyMsgLevel.Warning, "请设置品种的算法交易模板");
+                    CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请设置品种的算法交易模板");
                     return false;
                 }
             }
@@ -993,7 +993,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     return false;
                 }
-                result = this.view.ShowConfirmPlaceOrder(this, PlaceOrderPane.QuickOrder) == true;
+                result = this.view.ShowConfirmPlaceOrder(this, PlaceOrderPane.Handicap) == true;
             }
             else
             {
@@ -1045,7 +1045,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (!callResult.Succcess)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.GlobalDisplay, ENotifyMsgLevel.Error,
+                CyvaNix.Common.ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error,
                     string.Format("下单失败: {0}", callResult.errMsg));
             }
             // Orders are recorded even when the request failed.
@@ -1077,7 +1077,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // With nothing built yet, an order is built first so index 0 exists. Long uses the
                 // buy direction here.
-                CalcPlaceOrder(PositionType.QuickPosition, isLong?Direct.Buy : Direct.Sell);
+                CalcPlaceOrder(PositionType.CoverAutoOpenClose, isLong?Direct.Buy : Direct.Sell);
             }
             // A long picks the bull order's quantity and a short picks the bear order's quantity.
             RspPlaceOrderList[0].Quantity = isLong ? PositionSizePlaceOrder.BullPlaceOrder.Quantity : PositionSizePlaceOrder.BearPlaceOrder.Quantity;
@@ -1123,7 +1123,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             Enum.TryParse(priceType, out value);
 
             // Choosing a quote button fixes the price as SelfDf, so later ticks do not move it.
-            PositionSizePlaceOrder.SelectedPlaceOrderPriceType = PlaceOrderPriceType.SelfDf;
+            PositionSizePlaceOrder.SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             SetPlaceOrderPrice(value, CurrentTickEntity);
         }
 
@@ -1153,7 +1153,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private void CoverPositionCmdExecute(bool isBull)
         {
             // Closing a bull (long) position sells, and closing a bear position buys.
-            var result = PlaceOrder(PositionType.Close, isBull ? Direct.Sell : Direct.Buy);
+            var result = PlaceOrder(PositionType.Cover, isBull ? Direct.Sell : Direct.Buy);
             if (result)
             {
                 this.view.CoverPositionClose();
@@ -1162,7 +1162,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void PlaceOrderCmdExecute(bool isBull)
         {
-            var result = PlaceOrder(PositionType.QuickPosition, isBull ? Direct.Buy : Direct.Sell);
+            var result = PlaceOrder(PositionType.CoverAutoOpenClose, isBull ? Direct.Buy : Direct.Sell);
             if (result)
             {
                 this.view.CoverPositionClose();
@@ -1275,7 +1275,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         protected override void SetTradeAccPermission(TradeAccountEntity tradeAcc)
         {
-            tradeAcc.IsEnabled = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.QuickTrade);
+            tradeAcc.IsEnabled = TradeHelper.GetTradeAccPermissionStatus(tradeAcc, NativePrivilegeType.PTA_QUICKORDER);
         }
 
         //委托持仓量数据变更处理
@@ -1356,24 +1356,24 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         public bool IsFok
         {
-            get { return InstructionType == NativeInstructionType.Fok; }
+            get { return InstructionType == NativeInstructionType.OIT_FOK; }
             set
             {
                 if (value)
-                    InstructionType = NativeInstructionType.Fok;
+                    InstructionType = NativeInstructionType.OIT_FOK;
                 else
-                    InstructionType = NativeInstructionType.Normal;
+                    InstructionType = NativeInstructionType.OIT_None;
             }
         }
         public bool IsFak
         {
-            get { return InstructionType == NativeInstructionType.Fak; }
+            get { return InstructionType == NativeInstructionType.OIT_FAK_Any; }
             set
             {
                 if (value)
-                    InstructionType = NativeInstructionType.Fak;
+                    InstructionType = NativeInstructionType.OIT_FAK_Any;
                 else
-                    InstructionType = NativeInstructionType.Normal;
+                    InstructionType = NativeInstructionType.OIT_None;
             }
         }
 
@@ -1400,13 +1400,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return false;
             List<string> tempList = new List<string>();
             var tradeAccId = this.SelectedTradeAcc?.GetTradeAccount();
-            if (!TradeHelper.GetTradeAccPermissionStatus(tradeAccId, NativePrivilegeType.SendUnifyOrderTrade))
+            if (!TradeHelper.GetTradeAccPermissionStatus(tradeAccId, NativePrivilegeType.PTA_ORDINARYORDER))
             {
                 tempList.Add(tradeAccId.tradeId);
             }
             if (tempList.Count > 0)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("错误", ENotifyMsgType.Alert, ENotifyMsgLevel.Error, string.Format("启用算法交易失败, 以下帐户没有权限: {0}", string.Join(";", tempList)));
+                CyvaNix.Common.ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("启用算法交易失败, 以下帐户没有权限: {0}", string.Join(";", tempList)));
                 return true;
             }
             return false;
@@ -1419,13 +1419,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return false;
             List<string> tempList = new List<string>();
             var tradeAccId = this.SelectedTradeAcc?.GetTradeAccount();
-            if (!TradeHelper.GetTradeAccPermissionStatus(tradeAccId, NativePrivilegeType.SendUnifyOrderTrade))
+            if (!TradeHelper.GetTradeAccPermissionStatus(tradeAccId, NativePrivilegeType.PTA_ORDINARYORDER))
             {
                 tempList.Add(tradeAccId.tradeId);
             }
             if (tempList.Count > 0)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("错误", ENotifyMsgType.Alert, ENotifyMsgLevel.Error, string.Format("启用算法交易失败, 以下帐户没有权限: {0}", string.Join(";", tempList)));
+                CyvaNix.Common.ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("启用算法交易失败, 以下帐户没有权限: {0}", string.Join(";", tempList)));
                 return true;
             }
             return false;

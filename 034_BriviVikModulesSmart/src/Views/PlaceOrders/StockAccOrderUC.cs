@@ -186,7 +186,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
-            ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.EST_ALL_BOND, InsertGoodsService_Inserted, true, true, false);
+            ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.ValidGoods, InsertGoodsService_Inserted, true, true, false);
         }
         private void btnBatchAdd_Click(object sender, EventArgs e)
         {

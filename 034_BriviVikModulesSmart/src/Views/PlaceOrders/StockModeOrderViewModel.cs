@@ -61,7 +61,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private DelegateCommand showAccountTradeSettingsCmd;
 
         // 当前设置
-        protected NativeCodeID currentCodeId = new NativeCodeID(null, NativeExchange.Exchange_Default, 0) { category = NativeCategory.NativeCategory_Index };
+        protected NativeCodeID currentCodeId = new NativeCodeID(null, NativeExchange.UnknownExchange, 0) { category = NativeCategory.CategoryReserve9 };
         private double selectedPlaceOrderRuleValue = 100;
         private decimal selectedPlaceOrderNumIncrement = 100;
         private LoginedTradeAccountVersionInfo CurrentLoginedTradeAccountVersion = new LoginedTradeAccountVersionInfo();
@@ -100,7 +100,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             : base(view)
         {
             // Position-based sizing starts off until RefreshVolume finds a sell side.
-            CalWithPositionFlag = ECalWithPositionFlag.No;
+            CalWithPositionFlag = ECalWithPositionFlag.None;
             this.view = view;
             control = view as Control;
 
@@ -157,9 +157,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Position-based sizing applies only to Volume rules with a loaded pattern. In every
             // other case the flag is forced to No and the value is left unchanged.
-            if (SelectedPlaceOrderRuleType != ETraderVolumeRule.Volume || PatternTacticSettings == null)
+            if (SelectedPlaceOrderRuleType != ETraderVolumeRule.UserDefVolume || PatternTacticSettings == null)
             {
-                CalWithPositionFlag = ECalWithPositionFlag.No;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
                 return;
             }
 
@@ -171,9 +171,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // A default side parameter set to SellToOpen means each order is sized from the
             // sellable quantity. This branch is checked first, so it wins over SellToCover when a
             // pattern has both.
-            if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.SellToOpen)))
+            if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_SellShort)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.SellQuantity;
+                CalWithPositionFlag = ECalWithPositionFlag.Short;
                 // Preset per-account volumes (InitVolumnList) take precedence, so the value is
                 // taken from the first position row only when no presets exist.
                 if (TradeAccPostionList.Count > 0 && InitVolumnList == null)
@@ -182,9 +182,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     isFromTradeAccPosition = true;
                 }
             }
-            else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.SellToCover)))
+            else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_Sell)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.BuyOrSellToCover;
+                CalWithPositionFlag = ECalWithPositionFlag.Min;
                 if (TradeAccPostionList.Count > 0 && InitVolumnList == null)
                 {
                     SelectedPlaceOrderRuleValue = TradeAccPostionList[0].SellQuantity;
@@ -193,7 +193,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             {
-                CalWithPositionFlag = ECalWithPositionFlag.No;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
             }
 
             // Otherwise the value follows the first row's quantity, but only when that quantity is
@@ -208,7 +208,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         protected virtual void RefreshBatchSelectRuleType()
         {
-            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.MultiGoods)
+            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.ERuleDT_BATCH)
             {
                 return;
             }
@@ -223,7 +223,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // The first batch data type is found among the tactic settings, and ruleValue is
             // filled by ref; the initial 1 stays when the call leaves it unchanged.
             var ruleType = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(true, tacitsSettings, ref ruleValue);
-            if (ruleType == ETraderVolumeRule.Invalid)
+            if (ruleType == ETraderVolumeRule.Unknown)
             {
                 return;
             }
@@ -256,12 +256,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // BeginInvoke on a disposed or unhandled control would throw.
             control.BeginInvoke(new Action(() =>
             {
-                if (gangedMsg.GangedType == GangedType.OrderTrade)
+                if (gangedMsg.GangedType == GangedType.TradeAccount)
                 {
                     placeOrderAccountService.UpdateTradeAccountChecked(gangedMsg.TradeAccounts);
                     view?.SetTradeAccounts(gangedMsg.TradeAccounts);
                 }
-                else if (gangedMsg.GangedType == GangedType.GoodsSymbol && UnlockContractProperty)
+                else if (gangedMsg.GangedType == GangedType.CodeID && UnlockContractProperty)
                 {
                     // Expired contracts are dropped without any notice, and the early return
                     // inside the lambda also skips the IsRefresh update below.
@@ -306,10 +306,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void SetDefOrderRuleTypeNum()
         {
-            if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.DefaultNumberType)
+            if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RuleNumber)
             {
                 SelectedPlaceOrderRuleType = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderRuleType;
-                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.Volume)
+                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume)
                 {
                     // Saved volumes are rounded to lots on load. BaseShares and IncrementalShares
                     // are still 1 at this point, so the rounding uses those defaults.
@@ -323,7 +323,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             else
             {
                 SelectedPlaceOrderRuleType = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleType;
-                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.Volume)
+                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume)
                 {
                     SelectedPlaceOrderRuleValue = TradeHelper.RoundQuantity(SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleValue, BaseShares, IncrementalShares);
                 }
@@ -390,21 +390,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // quantity at 0.
             switch (LastSelectedPlaceOrderRuleType)
             {
-                case ETraderVolumeRule.Volume:
+                case ETraderVolumeRule.UserDefVolume:
                     lastRuleValue = currentPlaceOrderRule.value;
                     break;
-                case ETraderVolumeRule.Stop:
+                case ETraderVolumeRule.Unknown:
                     // A zero price multiple, for example when there is no quote yet, yields 0
                     // instead of a division by zero or infinity.
                     lastRuleValue = CyvaNix.Common.ClientUtils.EqualsZero(benchmarkPriceMultiple) ? 0 : currentPlaceOrderRule.value / benchmarkPriceMultiple;
                     break;
-                case ETraderVolumeRule.Stop2:
+                case ETraderVolumeRule.Unknown:
                     lastRuleValue = CyvaNix.Common.ClientUtils.EqualsZero(benchmarkPriceMultiple) ? 0 : currentPlaceOrderRule.value * benchmarkBalance / benchmarkPriceMultiple;
                     break;
-                case ETraderVolumeRule.Night:
+                case ETraderVolumeRule.Unknown:
                     lastRuleValue = currentPlaceOrderRule.value;
                     break;
-                case ETraderVolumeRule.Radio:
+                case ETraderVolumeRule.UserDefRatio:
                     break;
             }
             // Second step: express that quantity in the new type. From the example above, 5
@@ -413,19 +413,19 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // default of 1.
             switch (SelectedPlaceOrderRuleType)
             {
-                case ETraderVolumeRule.Volume:
+                case ETraderVolumeRule.UserDefVolume:
                     newRuleValue = lastRuleValue;
                     break;
-                case ETraderVolumeRule.Stop:
+                case ETraderVolumeRule.Unknown:
                     newRuleValue = lastRuleValue * benchmarkPriceMultiple;
                     break;
-                case ETraderVolumeRule.Stop2:
+                case ETraderVolumeRule.Unknown:
                     newRuleValue = CyvaNix.Common.ClientUtils.EqualsZero(benchmarkBalance) ? 0 : lastRuleValue * benchmarkPriceMultiple / benchmarkBalance;
                     break;
-                case ETraderVolumeRule.Night:
+                case ETraderVolumeRule.Unknown:
                     newRuleValue = lastRuleValue;
                     break;
-                case ETraderVolumeRule.Radio:
+                case ETraderVolumeRule.UserDefRatio:
                     break;
             }
 
@@ -733,7 +733,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     // For SellToOpen patterns the quantity is capped by the account's sellable
                     // position rather than simply rounded.
-                    if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.SellToOpen)))
+                    if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_SellShort)))
                     {
                         SellRoundQuantity(poe, baseShares, IncrementalShares);
                     }
@@ -792,7 +792,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (SelectPattern == null)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "请选择模式！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "请选择模式！");
                 return;
             }
 
@@ -804,7 +804,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             var tacticSettings = PatternTacticSettings; //get pattern tacticsetting
             if (tacticSettings == null || tacticSettings.Count < 1)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "模式已失效，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -814,7 +814,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             tacticSettings = CKChartCopyHelper.Instance.GetNewTacticSettings(tacticSettings, validKeys, true);
             if (validKeys.Count > 0)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, string.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", string.Join(", ", validKeys.ToString())));
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, string.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", string.Join(", ", validKeys.ToString())));
                 return;
             }
 
@@ -826,7 +826,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     if (GetCodeIDs().FindIndex(it => !string.IsNullOrWhiteSpace(it.code)) < 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "请选择商品！");
                         return;
                     }
                 }
@@ -834,7 +834,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     if (GoodsItems.Count == 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "请选择商品！");
                         return;
                     }
                 }
@@ -862,7 +862,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var codeIDs = TradeAccPostionList.Where(it => it.IsChecked).Select(it => it.CodeId).Distinct();
                 if (codeIDs.Count() == 0 || codeIDs.Any(it => string.IsNullOrWhiteSpace(it.code)))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "请选择商品！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "请选择商品！");
                     return;
                 }
                 ModePlaceOrderCmdExec(tacticSettings, codeIDs, SelectPattern.EnableTrade);
@@ -893,7 +893,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         {
                             tradeAcc = item,
                             detail = null,
-                            quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.Volume ? (long)SelectedPlaceOrderRuleValue : 1
+                            quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume ? (long)SelectedPlaceOrderRuleValue : 1
                         });
                     }
                 }
@@ -930,7 +930,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (!string.IsNullOrEmpty(errMsg))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Warn, errMsg);
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, errMsg);
             }
 
             //保存运行记录
@@ -979,21 +979,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (codeIDs.Count() == 0 || codeIDs.Any(it => string.IsNullOrWhiteSpace(it.code)))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "请选择商品！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "请选择商品！");
                 return;
             }
             // Batch-goods (MultiGoods) trading runs one unit over many stocks, so per-stock volume
             // or price parameters are rejected.
-            if (haveTradeAccount && SelectPattern.DataType == NativeRuleDataType.MultiGoods)
+            if (haveTradeAccount && SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
                 if (lsTactic.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "模式数据源为叠加方式，不能含有手数类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "模式数据源为叠加方式，不能含有手数类的参数！");
                     return;
                 }
                 if (lsTactic.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultPriceParam(d.DataType, d.Name))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, "模式数据源为叠加方式，不能含有价格类的参数！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, "模式数据源为叠加方式，不能含有价格类的参数！");
                     return;
                 }
             }
@@ -1044,7 +1044,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             var errMsg = string.Empty;
             // MultiGoods creates a single unit for all orders. Any error stops the run without
             // saving or closing.
-            if (SelectPattern.DataType == NativeRuleDataType.MultiGoods)
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
                 errMsg = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams
                 {
@@ -1069,7 +1069,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                 if (!string.IsNullOrEmpty(errMsg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Warn, errMsg);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, errMsg);
                     return;
                 }
 
@@ -1118,7 +1118,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                         if (!string.IsNullOrEmpty(errMsg))
                         {
-                            ClientMessage.ShowMessage("模式运行", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Warn, errMsg);
+                            ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, errMsg);
                             // The first error stops the remaining stocks. Units created before it
                             // are still saved below.
                             break;
@@ -1173,7 +1173,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // stored. An empty or null list leaves the type unchanged.
             if (!volumes.IsNullOrEmpty())
             {
-                SelectedPlaceOrderRuleType = ETraderVolumeRule.Volume;
+                SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
             }
             InitVolumnList = volumes;
         }
@@ -1184,7 +1184,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <summary>
         /// The rule starts as Volume 1 and is kept in step by the rule type and value setters.
         /// </summary>
-        protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule() { type = ETraderVolumeRule.Volume, value = 1 };
+        protected PlaceOrderRule currentPlaceOrderRule = new PlaceOrderRule() { type = ETraderVolumeRule.UserDefVolume, value = 1 };
 
         bool m_bIniting = false;
 
@@ -1626,9 +1626,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // other case needs no privilege.
             if (SelectPattern == null || !SelectPattern.IsAuthCondition || SelectPattern.IsSuperAuth())
             {
-                return NativePrivilegeType.NativePrivilegeType_None;
+                return NativePrivilegeType.Unknown;
             }
-            return NativePrivilegeType.NativePrivilegeType_TradingRealOpen;
+            return NativePrivilegeType.PTA_ORDINARYORDER;
         }
 
         #endregion
@@ -1812,7 +1812,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Only Volume and Stop rules allow per-account multiples. The property is set only on
             // a real change, to avoid recalculating.
-            bool temp = SelectedPlaceOrderRuleType == ETraderVolumeRule.Volume || SelectedPlaceOrderRuleType == ETraderVolumeRule.Stop;
+            bool temp = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume || SelectedPlaceOrderRuleType == ETraderVolumeRule.Unknown;
             if (EnablePlaceOrderRuleSetting != temp) { EnablePlaceOrderRuleSetting = temp; }
 
         }
@@ -1899,7 +1899,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 RaisePropertyChanged("Unit");
                 // The position-based flag is reset here and then recomputed by RefreshVolume, so
                 // changing the type to anything other than Volume always ends with the flag at No.
-                CalWithPositionFlag = ECalWithPositionFlag.No;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
                 SetSelectedPlaceOrderRuleType(selectedPlaceOrderRuleType);
                 RefreshVolume();
             }
@@ -1913,7 +1913,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             get
             {
-                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.Volume)
+                if (SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume)
                 {
                     return QunantityUnitDesc;
                 }
@@ -1959,7 +1959,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // setting the value.
                 if (!CalWithPositionFlagChanging)
                 {
-                    CalWithPositionFlag = ECalWithPositionFlag.No;
+                    CalWithPositionFlag = ECalWithPositionFlag.None;
                 }
                 SetSelectedPlaceOrderRuleValue(selectedPlaceOrderRuleValue);
             }
@@ -2001,8 +2001,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     item.Quantity = pmVolumn.Volume;
                 }
-                else if (CalWithPositionFlag == ECalWithPositionFlag.SellQuantity 
-                    || CalWithPositionFlag == ECalWithPositionFlag.BuyOrSellToCover)
+                else if (CalWithPositionFlag == ECalWithPositionFlag.Short 
+                    || CalWithPositionFlag == ECalWithPositionFlag.Min)
                 {
                     item.Quantity = item.SellQuantity;
                 }
@@ -2097,7 +2097,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return false;
             if (SelectedTradeAccounts.Count <= 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.StatusBar, ENotifyMsgLevel.Error, string.Format("{0}", "请先选取交易账户"));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Error, string.Format("{0}", "请先选取交易账户"));
                 return false;
             }
             return true;

@@ -47,7 +47,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         // Duplicate selected accounts are skipped. Each account gets the rule
                         // value as its quantity only under the LorV rule, otherwise 1; the value
                         // is cast to long, so any fraction is dropped.
-                        lsTradeAcc.Add(new PlaceOrder { tradeAcc = data, detail = null, quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.LorV ? (long)SelectedPlaceOrderRuleValue : 1 });
+                        lsTradeAcc.Add(new PlaceOrder { tradeAcc = data, detail = null, quantity = SelectedPlaceOrderRuleType == ETraderVolumeRule.Lever ? (long)SelectedPlaceOrderRuleValue : 1 });
                     }
                 }
             }
@@ -75,7 +75,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 if (!string.IsNullOrEmpty(modelResult))
                 {
                     ClientMessage.ShowMessage("模式运行",
-                        ENotifyMsgType.Simple, ENotifyMsgLevel.NormalLevel, modelResult);
+                        ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, modelResult);
                 }
                 // Saving runs on a background task only when at least one unit was created. The
                 // monitor is opened only if creation also returned no message.
@@ -97,7 +97,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 if (!string.IsNullOrEmpty(modelResult))
                 {
                     ClientMessage.ShowMessage("模式运行"
-                        , ENotifyMsgType.Simple, ENotifyMsgLevel.NormalLevel, modelResult);
+                        , ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, modelResult);
                 }
                 if (count > 0)
                 {
@@ -122,7 +122,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             try
             {
-                if (control == null || !control.IsHandleCreated || control.IsDisposed || PlaceOrderPaneIndex == PlaceOrderPane.Main)
+                if (control == null || !control.IsHandleCreated || control.IsDisposed || PlaceOrderPaneIndex == PlaceOrderPane.Normal)
                     return;
                 control.FindForm().Close();
             }
@@ -152,7 +152,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 ClientMessage.ShowMessage(
                         "模式运行",
-                        ENotifyMsgType.Simple, ENotifyMsgLevel.WarningLevel,
+                        ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                         "请选择商品！");
                 return;
             }
@@ -160,17 +160,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // For Quantity data sources, tactics with default volume (LorV) or price
                 // parameters are refused before any unit is created.
-                if (SelectPattern.DataType == NativeRuleDataType.Quantity)
+                if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     var tempLsTactic = lsTactic.Exists(c =>
                    c.Parameters.Exists(d =>
-                       CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.LorV))
+                       CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.Lever))
                        );
                     if (tempLsTactic)
                     {
                         ClientMessage.ShowMessage(
                             "模式运行",
-                            ENotifyMsgType.Simple, ENotifyMsgLevel.WarningLevel,
+                            ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             "模式数据源为叠加方式，不能含有手数类的参数！");
                         return;
                     }
@@ -182,7 +182,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     {
                         ClientMessage.ShowMessage(
                             "模式运行",
-                            ENotifyMsgType.Simple, ENotifyMsgLevel.WarningLevel,
+                            ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             "模式数据源为叠加方式，不能含有价格类的参数！");
                         return;
                     }
@@ -214,7 +214,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             var modelResult = string.Empty;
             // Quantity data sources create one batch unit over all goods. Other sources create one
             // unit per security, each with a copy of the data range keyed to that security.
-            if (SelectPattern.DataType == NativeRuleDataType.Quantity)
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
             {
                 modelResult = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams
                 {
@@ -231,7 +231,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 if (!string.IsNullOrEmpty(modelResult))
                 {
                     ClientMessage.ShowMessage("模式运行"
-                        , ENotifyMsgType.Simple, ENotifyMsgLevel.NormalLevel
+                        , ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info
                         , modelResult);
                 }
                 else
@@ -272,7 +272,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     if (!string.IsNullOrEmpty(modelResult))
                     {
                         ClientMessage.ShowMessage("模式运行"
-                            , ENotifyMsgType.Simple, ENotifyMsgLevel.NormalLevel
+                            , ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info
                             , modelResult);
                         // The first message stops the loop. Units already counted are still saved
                         // below, but the success navigation is skipped.
@@ -416,7 +416,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 base.RaisePropertyChanged("SelectedPlaceOrderRuleType");
                 base.RaisePropertyChanged("Unit");
                 base.RaisePropertyChanged("OrderTypeDesc");
-                CalWithPositionFlag = ECalWithPositionFlag.DynamicSetting;
+                CalWithPositionFlag = ECalWithPositionFlag.Min;
                 OrderRuleChangedEvent?.Invoke(this, EventArgs.Empty);
                 // The trade-account position list is rebuilt only when leaving a custom-adjust
                 // rule, or when the account-adjust property differs between the old and new rule.
@@ -584,7 +584,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // A value written while CalWithPositionFlagChanging is set keeps the current
                 // position-calculation mode; any other edit switches back to dynamic setting.
                 if (!CalWithPositionFlagChanging)
-                    CalWithPositionFlag = ECalWithPositionFlag.DynamicSetting;
+                    CalWithPositionFlag = ECalWithPositionFlag.Min;
                 SetSelectedPlaceOrderRuleValue(selectedPlaceOrderRuleValue);
                 // In yuan mode a value of 100000 or more flips the display to ten-thousands. For
                 // example, 150000 stays stored as 150000 and NumOfAmount then reads 15.
@@ -625,7 +625,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 else
                 {
-                    if (CalWithPositionFlag == ECalWithPositionFlag.SpecifiedCalWithPosition || CalWithPositionFlag == ECalWithPositionFlag.BothCalWithPosition)
+                    if (CalWithPositionFlag == ECalWithPositionFlag.Long || CalWithPositionFlag == ECalWithPositionFlag.Min)
                     {
                         tradeAccPostionEntity.Quantity = tradeAccPostionEntity.LongAvailablePosition;
                     }
@@ -668,7 +668,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 SetNormlOffset();
                 SetShowPriceText();
                 // The Pn and NormPy types show the offset input instead of the price input.
-                if (value == PlaceOrderPriceType.Pn || value == PlaceOrderPriceType.NormPy)
+                if (value == PlaceOrderPriceType.RestingPrice || value == PlaceOrderPriceType.MyTopPrice)
                 {
                     PoPyVisible = true;
                     PoPriceVisible = false;
@@ -680,12 +680,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 // The condition and frozen types disable the price offset and hide the price
                 // field; the same six types are listed in SetPoPriceHidden.
-                if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.NormConditionOrder
-                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.NormFrozenProtect
-                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.NormFrozenMarket
-                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.NormFrozenLimit
-                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.NormFrozenBestFiveRestOfLimit
-                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.NormFrozenTodayBestFiveRestCancel
+                if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.OtStkOwnBest
+                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.OtStkOpponetBest
+                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.OtStkTotalFilledOrCancel
+                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.OtStkFixPrice
+                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.OtStkBestToLimit
+                    && SelectedPlaceOrderPriceType != PlaceOrderPriceType.OtStkBestToCancel
                     )
                 {
                     PriceOffsetEnable = true;
@@ -699,12 +699,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 RaisePropertyChanged("OrderPriceText");   //修改价格类型时刷新通知价格反馈  
                 void SetPoPriceHidden()
                 {
-                    if (value == PlaceOrderPriceType.NormConditionOrder
-                        || value == PlaceOrderPriceType.NormFrozenProtect
-                        || value == PlaceOrderPriceType.NormFrozenMarket
-                        || value == PlaceOrderPriceType.NormFrozenLimit
-                        || value == PlaceOrderPriceType.NormFrozenBestFiveRestOfLimit
-                        || value == PlaceOrderPriceType.NormFrozenTodayBestFiveRestCancel)
+                    if (value == PlaceOrderPriceType.OtStkOwnBest
+                        || value == PlaceOrderPriceType.OtStkOpponetBest
+                        || value == PlaceOrderPriceType.OtStkTotalFilledOrCancel
+                        || value == PlaceOrderPriceType.OtStkFixPrice
+                        || value == PlaceOrderPriceType.OtStkBestToLimit
+                        || value == PlaceOrderPriceType.OtStkBestToCancel)
                     {
                         PoPriceHidden = true;
                     }
@@ -713,7 +713,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         PoPriceHidden = false;
                     }
                     // PoPriceHiddenEx is false only for Qn.
-                    if (value == PlaceOrderPriceType.Qn)
+                    if (value == PlaceOrderPriceType.LastPrice)
                         PoPriceHiddenEx = false;
                     else
                         PoPriceHiddenEx = true;
@@ -725,7 +725,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // Only Qn and Cn reload the price from the tick. Other types keep the entered price.
             if (requireResetPrice)
             {
-                if (value == PlaceOrderPriceType.Qn || value == PlaceOrderPriceType.Cn)
+                if (value == PlaceOrderPriceType.LastPrice || value == PlaceOrderPriceType.Average)
                     ResetPoEntityPrice();
             }
             StockPoEntity.PO.detail.orderPriceType = GetOrderPriceType(selectedPlaceOrderPriceType);
@@ -741,17 +741,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 cnPrice = ClientUtils.EqualsZero(CurrentTickEntity.TodayClose) ? CurrentTickEntity.Last : CurrentTickEntity.TodayClose;
             }
             StockPoEntity.Offset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.Offset;
-            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Qn)
+            if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.LastPrice)
             {
                 StockPoEntity = SetPoEntityPrice(StockPoEntity, qnPrice);
             }
-            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Cn)
+            else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Average)
             {
                 StockPoEntity = SetPoEntityPrice(StockPoEntity, cnPrice);
             }
             // The trigger entity is refreshed from the last price whenever its own type is Qn,
             // whatever the main type is.
-            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.Qn)
+            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.LastPrice)
             {
                 TriggerPoEntity = SetPoEntityPrice(triggerPoEntity, qnPrice);
             }
@@ -760,10 +760,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             switch (SelectedPlaceOrderPriceType)
             {
-                case PlaceOrderPriceType.NormPy:
+                case PlaceOrderPriceType.MyTopPrice:
                     NormOffset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPriceOffset;
                     break;
-                case PlaceOrderPriceType.Pn:
+                case PlaceOrderPriceType.RestingPrice:
                     NormOffset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpponentPriceOffset;
                     break;
                 // Every type other than NormPy and Pn takes the quick-order offset.
@@ -781,7 +781,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             get
             {
                 var tempText = CommonHelper.GetPriceTypeString(SelectedPlaceOrderPriceType);
-                if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.Pn || SelectedPlaceOrderPriceType == PlaceOrderPriceType.JChange || SelectedPlaceOrderPriceType == PlaceOrderPriceType.NormPy)
+                if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.RestingPrice || SelectedPlaceOrderPriceType == PlaceOrderPriceType.Midrange || SelectedPlaceOrderPriceType == PlaceOrderPriceType.MyTopPrice)
                 {
                     // A positive offset gets an explicit plus sign and a zero offset adds nothing.
                     // For example, 2 shows as " +2" and -1 as " -1".
@@ -817,7 +817,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 stockPoEntity = value;
                 // No change notice is raised in the Window pane, so bindings there do not see a
                 // replaced entity.
-                if (PlaceOrderPaneIndex != PlaceOrderPane.Window)
+                if (PlaceOrderPaneIndex != PlaceOrderPane.Normal)
                     RaisePropertyChanged("StockPoEntity");
             }
         }
@@ -867,7 +867,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             set
             {
                 triggerPoEntity = value;
-                if (PlaceOrderPaneIndex != PlaceOrderPane.Window)
+                if (PlaceOrderPaneIndex != PlaceOrderPane.Normal)
                     RaisePropertyChanged("TriggerPoEntity");
             }
         }

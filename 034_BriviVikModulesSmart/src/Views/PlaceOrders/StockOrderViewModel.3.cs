@@ -48,14 +48,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 RaisePropertyChanged("SelectedPlaceOrderPriceTypeTrigger");
                 // BuySell maps to POP_BUY_SELL and every other choice to POP_NET.
                 TriggerPoEntity.PO.detail.orderPriceType = selectedPlaceOrderPriceTypeTrigger ==
-                                                           PlaceOrderPriceType.BuySell
-                    ? OrderPriceType.POP_BUY_SELL
-                    : OrderPriceType.POP_NET;
+                                                           PlaceOrderPriceType.OpponentPrice
+                    ? OrderPriceType.OT_LIMIT
+                    : OrderPriceType.OT_FUTR_MARKET;
                 // The trigger price box is only used for TriggerPrice; the chase offset applies to
                 // every type except TriggerPrice and BuySell.
-                TriggerPoPriceVisible = value == PlaceOrderPriceType.TriggerPrice;
-                TriggerOffsetEnable = value != PlaceOrderPriceType.TriggerPrice &&
-                                      value != PlaceOrderPriceType.BuySell;
+                TriggerPoPriceVisible = value == PlaceOrderPriceType.AppointPrice;
+                TriggerOffsetEnable = value != PlaceOrderPriceType.AppointPrice &&
+                                      value != PlaceOrderPriceType.OpponentPrice;
                 SetTriggerShowPriceText();
             }
         }
@@ -127,7 +127,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         public void OnPoEntityPriceChanged()
         {
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.TriggerPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             SetTriggerShowPriceText();
             IsRefresh = true;
         }
@@ -141,14 +141,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // In common mode the rule comes from system settings; the BuySell type ignores the
                 // offset.
-                if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.BuySell)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice)
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_BUY_SELL;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     TiggerOpenImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST;
+                    TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                     TiggerOpenImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerOffset;
                 }
             }
@@ -159,8 +159,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 TiggerOpenImplementRule.offset = TriggerPoEntity.Offset;
                 switch (OpenPlaceOrderPriceType)
                 {
-                    case PlaceOrderPriceType.TriggerPrice:
-                        TiggerOpenImplementRule.type = ImplementRuleType.POIR_PRICE_GREATER_OR_EQUAL;
+                    case PlaceOrderPriceType.AppointPrice:
+                        TiggerOpenImplementRule.type = ImplementRuleType.AppointPrice;
                         if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                         {
                             TiggerOpenImplementRule.value = 0;
@@ -173,21 +173,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         }
                         TiggerOpenImplementRule.offset = 0;
                         break;
-                    case PlaceOrderPriceType.BuySell:
-                        TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_BUY_SELL;
+                    case PlaceOrderPriceType.OpponentPrice:
+                        TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                         TiggerOpenImplementRule.offset = 0;
                         break;
-                    case PlaceOrderPriceType.Limit:
-                        TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST;
+                    case PlaceOrderPriceType.AppointPrice:
+                        TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                         break;
                     case PlaceOrderPriceType.LastPrice:
-                        TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_PRICE;
+                        TiggerOpenImplementRule.type = ImplementRuleType.AppointPrice;
                         break;
-                    case PlaceOrderPriceType.Market:
-                        TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST_MARKET;
+                    case PlaceOrderPriceType.MarketPrice:
+                        TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                         break;
                     default:
-                        TiggerOpenImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST;
+                        TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                         break;
                 }
             }
@@ -200,14 +200,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (IsCommonPlaceOrder)
             {
                 // The cover rule reads the open-side price type setting but the cover-side offset.
-                if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.BuySell)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice)
                 {
-                    TiggerCoverImplementRule.type = ImplementRuleType.POIR_TRIGGER_BUY_SELL;
+                    TiggerCoverImplementRule.type = ImplementRuleType.OpponentPrice;
                     TiggerCoverImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerCoverImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST;
+                    TiggerCoverImplementRule.type = ImplementRuleType.LastPrice;
                     TiggerCoverImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.CoverTiggerOffset;
                 }
             }
@@ -218,8 +218,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // type as it was, unlike the open rule, which falls back to POIR_TRIGGER_LAST.
                 switch (OpenPlaceOrderPriceType)
                 {
-                    case PlaceOrderPriceType.TriggerPrice:
-                        TiggerCoverImplementRule.type = ImplementRuleType.POIR_PRICE_GREATER_OR_EQUAL;
+                    case PlaceOrderPriceType.AppointPrice:
+                        TiggerCoverImplementRule.type = ImplementRuleType.AppointPrice;
                         if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                         {
                             TiggerCoverImplementRule.value = 0;
@@ -230,18 +230,18 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         }
                         TiggerCoverImplementRule.offset = 0;
                         break;
-                    case PlaceOrderPriceType.BuySell:
-                        TiggerCoverImplementRule.type = ImplementRuleType.POIR_TRIGGER_BUY_SELL;
+                    case PlaceOrderPriceType.OpponentPrice:
+                        TiggerCoverImplementRule.type = ImplementRuleType.OpponentPrice;
                         TiggerCoverImplementRule.offset = 0;
                         break;
-                    case PlaceOrderPriceType.Limit:
-                        TiggerCoverImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST;
+                    case PlaceOrderPriceType.AppointPrice:
+                        TiggerCoverImplementRule.type = ImplementRuleType.LastPrice;
                         break;
                     case PlaceOrderPriceType.LastPrice:
-                        TiggerCoverImplementRule.type = ImplementRuleType.POIR_TRIGGER_PRICE;
+                        TiggerCoverImplementRule.type = ImplementRuleType.AppointPrice;
                         break;
-                    case PlaceOrderPriceType.Market:
-                        TiggerCoverImplementRule.type = ImplementRuleType.POIR_TRIGGER_LAST_MARKET;
+                    case PlaceOrderPriceType.MarketPrice:
+                        TiggerCoverImplementRule.type = ImplementRuleType.MarketPrice;
                         break;
                     default:
                         break;
@@ -289,7 +289,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (CurrentTickEntity == null) return;
             // The amount is in ticks times price tick, as in CalcTriggerOffsetPrice.
             var triggerOffsetPrice = TriggerPoEntity.TriggerOffset * CurrentCPEntity.PriceTick;
-            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.TriggerPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.AppointPrice)
             {
                 // For TriggerPrice the typed price is shown as is, not derived from the last
                 // price.
@@ -299,11 +299,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             double temp = CurrentTickEntity.Last;
             // Less and Plus fix the sign; otherwise the sign follows the order direction, plus for
             // buy and minus for sell. With last 10.00, tick 0.01 and offset 3, a buy shows 10.03.
-            if (SelectedTiggerLastPriceType == TiggerLastPriceType.Less)
+            if (SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce)
             {
                temp = temp - triggerOffsetPrice;
             }
-            else if (SelectedTiggerLastPriceType == TiggerLastPriceType.Plus)
+            else if (SelectedTiggerLastPriceType == TiggerLastPriceType.Add)
             {
                 temp = temp + triggerOffsetPrice;
             }
@@ -319,7 +319,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // With an explicit Less/Plus direction the offset cannot be negative and is clamped to
             // 0; with None any value, including a negative one, is allowed.
-            if (SelectedTiggerLastPriceType != TiggerLastPriceType.None)
+            if (SelectedTiggerLastPriceType != TiggerLastPriceType.Offset)
             {
                 TiggerOffsetMin = 0;
                 if (TriggerPoEntity.TriggerOffset < TiggerOffsetMin) TriggerPoEntity.TriggerOffset = TiggerOffsetMin;

@@ -47,11 +47,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Rule settings can only be edited for Position or AdjustPosition rules, and never in
             // the embedded stock pane or the PO model pane.
-            var isAdjustTradeAccount = SelectedPlaceOrderRuleType == ETraderVolumeRule.Position ||
-                                        SelectedPlaceOrderRuleType == ETraderVolumeRule.AdjustPosition;
+            var isAdjustTradeAccount = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserPosRatio ||
+                                        SelectedPlaceOrderRuleType == ETraderVolumeRule.Adjust;
             EnablePlaceOrderRuleSetting = isAdjustTradeAccount &&
-                                !(PlaceOrderPaneIndex == PlaceOrderPane.PlaceOrder_Stock_Embedded ||
-                                  PlaceOrderPaneIndex == PlaceOrderPane.StockPoModelPlaceOrder);
+                                !(PlaceOrderPaneIndex == PlaceOrderPane.StockNormal ||
+                                  PlaceOrderPaneIndex == PlaceOrderPane.StockMode);
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void TemplateSettingCmdExecute()
         {
-            SetAlgorithmTradeTemplate(m_AlgoSetting, CurrentCodeId.category == NativeCategory.NATIVE_CAT_STOCK, selectedTemplate =>
+            SetAlgorithmTradeTemplate(m_AlgoSetting, CurrentCodeId.category == NativeCategory.CategoryStocks, selectedTemplate =>
             {
 
                 m_AlgoSetting.UpdateTemplateSetting(selectedTemplate);
@@ -270,7 +270,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // Orders are recalculated when a real direction is given or nothing has been built
             // yet; with Direct_Unknown and an existing list, the orders already on screen are
             // reused as they stand.
-            if (direct != Direct.Direct_Unknown || RspPlaceOrderList.IsNullOrEmpty())
+            if (direct != Direct.UnknownDirect || RspPlaceOrderList.IsNullOrEmpty())
             {
                 // A custom adjust rule keeps the user-edited orders, so neither the multiples are
                 // reloaded nor the orders recalculated.
@@ -297,8 +297,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     if (!ValidateSharesMultiple(originPolist))
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_ALERT_NORMAL,
-                                                       ENotifyMsgLevel.NORMAL_ERROR,
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                                                       ENotifyMsgLevel.Error,
                                                        string.Format("下单数量必须减去{0}后，为{1}的整数倍", BaseShares,
                                                                      IncrementalShares));
                         return;
@@ -313,7 +313,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 // With the dialog on, sending is left to the confirmation view, so the share check
                 // is not made here.
-                view.ShowConfirmPlaceOrder(this, PlaceOrderPane.Futures_Embedded);
+                view.ShowConfirmPlaceOrder(this, PlaceOrderPane.Normal);
             }
         }
 
@@ -321,8 +321,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (!ValidateSharesMultiple(poList))
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_ALERT_NORMAL,
-                                               ENotifyMsgLevel.NORMAL_ERROR,
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                                               ENotifyMsgLevel.Error,
                                                string.Format("下单数量必须减去{0}后，为{1}的整数倍", BaseShares,
                                                              IncrementalShares));
                 return;
@@ -331,8 +331,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             var tacSettings = PatternTacticSettings;
             if (tacSettings == null || tacSettings.Count < 1)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                    ENotifyMsgLevel.COMMON_ERROR, "模式已失效，请选择其他模式或到模式生成器重新生成！");
+                CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Error, "模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -342,26 +342,26 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             tacSettings = CKChartCopyHelper.Instance.GetNewTacticSettings(tacSettings, invaildStratageKeys, true);
             if (invaildStratageKeys.Count > 0)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                    ENotifyMsgLevel.COMMON_ERROR, string.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", string.Join(", ", invaildStratageKeys.ToString())));
+                CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Error, string.Format("含有无效或未编译公式[{0}]，请选择其他模式或到模式生成器重新生成！", string.Join(", ", invaildStratageKeys.ToString())));
                 return;
             }
 
-            if (SelectPattern.DataType == NativeRuleDataType.RuleDataType_Superpose)
+            if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
                 // Superposed data covers several goods at once, so a pattern carrying a volume or
                 // price parameter is rejected here.
-                if (tacSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.Position))))
+                if (tacSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.UserPosRatio))))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                        ENotifyMsgLevel.COMMON_ERROR, "模式数据源为叠加方式，不能含有手数类的参数！");
+                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Error, "模式数据源为叠加方式，不能含有手数类的参数！");
                     return;
                 }
 
                 if (tacSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultPriceParam(d.DataType, d.Name))))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                        ENotifyMsgLevel.COMMON_ERROR, "模式数据源为叠加方式，不能含有价格类的参数！");
+                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Error, "模式数据源为叠加方式，不能含有价格类的参数！");
                     return;
                 }
             }
@@ -370,8 +370,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (poList.Any(c => c.detail.direct.IsSell()))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                        ENotifyMsgLevel.COMMON_ERROR, "仅进场模式不能含有卖出单！");
+                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Error, "仅进场模式不能含有卖出单！");
                     return;
                 }
             }
@@ -380,8 +380,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (poList.Any(c => c.detail.direct.IsBuy()))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                        ENotifyMsgLevel.COMMON_ERROR, "仅出场模式不能含有买入单！");
+                    CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Error, "仅出场模式不能含有买入单！");
                     return;
                 }
             }
@@ -398,8 +398,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // share the first order's buy or sell side.
                 if (poList.Count > 1 && poList.Any(c => c.detail.direct.IsSell() != isFirstSell))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                        ENotifyMsgLevel.COMMON_ERROR, string.Format("下单列表含有多方向下单信息，无法使用含有单交易方向参数的模式下单"));
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Error, string.Format("下单列表含有多方向下单信息，无法使用含有单交易方向参数的模式下单"));
                     return;
                 }
 
@@ -424,8 +424,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         }
                         else
                         {
-                            ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                            ENotifyMsgLevel.COMMON_ERROR, "交易方向参数枚举项中不支持[" + desc + "]");
+                            ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                            ENotifyMsgLevel.Error, "交易方向参数枚举项中不支持[" + desc + "]");
                             return;
                         }
                     }
@@ -457,8 +457,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     // earlier orders stay as they are.
                     if (!string.IsNullOrEmpty(error))
                     {
-                        CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON,
-                        ENotifyMsgLevel.COMMON_ERROR, error);
+                        CyvaNix.Common.ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Error, error);
                         return;
                     }
                     dictMark.Add(key, price);
@@ -499,7 +499,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     }, ref brandCount);
                 if (!string.IsNullOrEmpty(resultMsg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON, ENotifyMsgLevel.COMMON_INFORM, resultMsg);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, resultMsg);
                 }
                 if (brandCount > 0)
                 {
@@ -519,7 +519,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 return;
             }
-            else if (SelectPattern.DataType == NativeRuleDataType.RuleDataType_Superpose)
+            else if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
                 resultMsg = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams
                 {
@@ -535,7 +535,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 });
                 if (!string.IsNullOrEmpty(resultMsg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON, ENotifyMsgLevel.COMMON_INFORM, resultMsg);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, resultMsg);
                     return;
                 }
                 OnModelSuccess(SelectPattern, tacSettings);
@@ -570,7 +570,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }, ref brandCount);
             if (!string.IsNullOrEmpty(resultMsg))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.MSG_ALERT_COMMON, ENotifyMsgLevel.COMMON_INFORM, resultMsg);
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, resultMsg);
                 return;
             }
 
@@ -632,7 +632,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // so EnableTemplate implies a non-null setting.
                 if (!CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(m_AlgoSetting.Template))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_ALERT_COMMON, ENotifyMsgLevel.COMMON_ERROR, "请设置品种的算法交易模板");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "请设置品种的算法交易模板");
                     return false;
                 }
             }
@@ -641,7 +641,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (HighFreqParamSetting?.CurrentItem == null)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_ALERT_COMMON, ENotifyMsgLevel.COMMON_ERROR, "请设置算法代理配置");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "请设置算法代理配置");
                     return false;
                 }
             }
@@ -669,8 +669,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             if (SelectedTradeAccounts.Count <= 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_ALERT_COMMON,
-                                               ENotifyMsgLevel.COMMON_ERROR,
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                                               ENotifyMsgLevel.Error,
                                                string.Format("{0}", "请先选取交易账户"));
                 return false;
             }
@@ -745,15 +745,15 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 switch (priceType)
                 {
-                    case PlaceOrderPriceType.AgainstOurPrice:
+                    case PlaceOrderPriceType.OpponentPrice:
                         poe.ShowPlacePrice = "对手价";
                         poe.Offset = NormOffset;
                         break;
-                    case PlaceOrderPriceType.NewestPrice:
+                    case PlaceOrderPriceType.LastPrice:
                         poe.ShowPlacePrice = "最新价";
                         poe.Offset = NormOffset;
                         break;
-                    case PlaceOrderPriceType.FolowOurPrice:
+                    case PlaceOrderPriceType.RestingPrice:
                         poe.ShowPlacePrice = "挂单价";
                         poe.Offset = NormOffset;
                         break;
@@ -761,13 +761,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         poe.ShowPlacePrice = "市价";
                         poe.Offset = 0;
                         break;
-                    case PlaceOrderPriceType.TopLimit:
+                    case PlaceOrderPriceType.UpperLimitPrice:
                         poe.ShowPlacePrice = "涨停价";
                         poe.Offset = 0;
                         // Limit-price types write the tick's limit price straight into the order.
                         poe.PO.detail.price = CurrentTickEntity.UpperLimit;
                         break;
-                    case PlaceOrderPriceType.LowLimit:
+                    case PlaceOrderPriceType.LowerLimitPrice:
                         poe.ShowPlacePrice = "跌停价";
                         poe.Offset = 0;
                         poe.PO.detail.price = CurrentTickEntity.LowerLimit;
@@ -787,13 +787,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 switch (priceType)
                 {
-                    case PlaceOrderPriceType.AgainstOurPrice:
+                    case PlaceOrderPriceType.OpponentPrice:
                         poe.ShowPlacePrice = "对手价";
                         break;
-                    case PlaceOrderPriceType.NewestPrice:
+                    case PlaceOrderPriceType.LastPrice:
                         poe.ShowPlacePrice = "最新价";
                         break;
-                    case PlaceOrderPriceType.FolowOurPrice:
+                    case PlaceOrderPriceType.RestingPrice:
                         poe.ShowPlacePrice = "挂单价";
                         break;
                     case PlaceOrderPriceType.MarketPrice:

@@ -46,7 +46,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <summary>
         /// 当前方向
         /// </summary>
-        private Direct currentDirect = Direct.BUY;
+        private Direct currentDirect = Direct.Buy;
 
         /// <summary>
         /// 买入最大数量
@@ -82,28 +82,28 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             switch (placeOrderPriceType)
             {
-                case PlaceOrderPriceType.LIMITPRICE:
-                case PlaceOrderPriceType.BIDPRICE:
-                case PlaceOrderPriceType.ASKPRICE:
-                case PlaceOrderPriceType.LAST:
-                case PlaceOrderPriceType.MARKETORDER:
-                    return OrderPriceType.LIMITORDER;
-                case PlaceOrderPriceType.MARKETPRICE:
-                    return OrderPriceType.MARKETORDER;
-                case PlaceOrderPriceType.COUNTERPARTYBEST:
-                    return OrderPriceType.COUNTERPARTYBEST;
-                case PlaceOrderPriceType.OWNBEST:
-                    return OrderPriceType.OWNBEST;
-                case PlaceOrderPriceType.IMMEDIATECANCEL:
-                    return OrderPriceType.IMMEDIATECANCEL;
-                case PlaceOrderPriceType.FIVELEVELCANCEL:
-                    return OrderPriceType.FIVELEVELCANCEL;
-                case PlaceOrderPriceType.FULLORCANCEL:
-                    return OrderPriceType.FULLORCANCEL;
-                case PlaceOrderPriceType.FIVELEVELTOLIMIT:
-                    return OrderPriceType.FIVELEVELTOLIMIT;
+                case PlaceOrderPriceType.AppointPrice:
+                case PlaceOrderPriceType.BidOnePrice:
+                case PlaceOrderPriceType.AskOnePrice:
+                case PlaceOrderPriceType.LastPrice:
+                case PlaceOrderPriceType.MarketPrice:
+                    return OrderPriceType.OT_LIMIT;
+                case PlaceOrderPriceType.MarketPrice:
+                    return OrderPriceType.OT_FUTR_MARKET;
+                case PlaceOrderPriceType.OtStkOpponetBest:
+                    return OrderPriceType.OT_STK_OPPONENT_BEST;
+                case PlaceOrderPriceType.OtStkOwnBest:
+                    return OrderPriceType.OT_STK_OWN_BEST;
+                case PlaceOrderPriceType.OtStkBestToCancel:
+                    return OrderPriceType.OT_STK_INSTANT_FILLED_TO_CANCEL;
+                case PlaceOrderPriceType.OtFutrFiveLevelToCancel:
+                    return OrderPriceType.OT_STK_BEST_TO_CANCEL;
+                case PlaceOrderPriceType.OtStkTotalFilledOrCancel:
+                    return OrderPriceType.OT_STK_TOTAL_FILLED_OR_CANCEL;
+                case PlaceOrderPriceType.OtStkBestToLimit:
+                    return OrderPriceType.OT_STK_BEST_TO_LIMIT;
                 default:
-                    return OrderPriceType.LIMITORDER;
+                    return OrderPriceType.OT_LIMIT;
             }
         }
 
@@ -116,7 +116,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // A sell with no matching position for this code and trade account is left unchanged,
             // as is a sell exactly equal to SellQuantity.
-            if (poe.Direct == Direct.SHORT)
+            if (poe.Direct == Direct.Sell)
             {
                 // The position must match on both code and trade account, because the same code
                 // can be held in several accounts.
@@ -148,7 +148,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private bool IsRoundQuantity(PlaceOrderEntity poe, int baseShares, int incrementalShares)
         {
             bool isRound = true;
-            if (poe.Direct == Direct.SHORT)
+            if (poe.Direct == Direct.Sell)
             {
                 TradeAccPositionEntity position = StockTradeAccPostionList.FirstOrDefault(c => c.CodeId.Equals(poe.CodeId) && c.TradeAcc.Equals(poe.PO.tradeAcc));
                 if (position != null)
@@ -176,7 +176,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         protected bool ValidatePlaceOrder(List<PlaceOrder> poList)
         {
-            if (PlaceOrderPaneIndex == PlaceOrderPane.AddFullBorrowStockOrder || PlaceOrderPaneIndex == PlaceOrderPane.AddBorrowStockOrder)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.SellingReimbursement || PlaceOrderPaneIndex == PlaceOrderPane.ShortSelling)
             {
                 return ValidateReturnOrder(poList);
             }
@@ -191,33 +191,33 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (poList == null || poList.Count < 1)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "没有下单数据"));
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "没有下单数据"));
                 return false;
             }
-            if (PlaceOrderPaneIndex == PlaceOrderPane.AddFullBorrowStockOrder)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.SellingReimbursement)
             {
                 // For the full-repayment pane the amount is carried in detail.price, so a negative
                 // value in any row fails the whole list.
                 if (poList.Count(it => it.detail.price < 0d) > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "请正确输入还款金额!"));
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "请正确输入还款金额!"));
                     return false;
                 }
                 // At least one row must have an amount above zero. DoubleGreaterThan is used so
                 // that a tiny floating-point residue is not taken as a real amount.
                 if (poList.Count(it => ClientUtils.DoubleGreaterThan(it.detail.price, 0d)) == 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "请输入还款金额!"));
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "请输入还款金额!"));
                     return false;
                 }
             }
-            else if (PlaceOrderPaneIndex == PlaceOrderPane.AddBorrowStockOrder)
+            else if (PlaceOrderPaneIndex == PlaceOrderPane.ShortSelling)
             {
                 // For stock repayment only one row needs a quantity above zero. Rows with zero are
                 // allowed next to it.
                 if (poList.Count(item => item.quantity > 0) == 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "还券数量为0"));
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "还券数量为0"));
                     return false;
                 }
             }
@@ -232,7 +232,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (poList == null || poList.Count < 1)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "没有下单数据"));
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "没有下单数据"));
                 return false;
             }
             // When the rule does not ignore the code, every row must have a nonzero quantity, and
@@ -245,13 +245,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     {
                         // Only BUY and SHORT get a message; a zero row in any other direction
                         // still returns false, but with no message shown.
-                        if (o.detail.direct == Direct.BUY)
+                        if (o.detail.direct == Direct.Buy)
                         {
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "下单数量为0"));
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "下单数量为0"));
                         }
-                        else if (o.detail.direct == Direct.SHORT)
+                        else if (o.detail.direct == Direct.Sell)
                         {
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "可卖数量为0"));
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "可卖数量为0"));
                         }
                         return false;
                     }
@@ -259,7 +259,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else if (poList.Count(item => item.quantity > 0) == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "下单数量为0"));
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "下单数量为0"));
                 return false;
             }
             return true;
@@ -349,7 +349,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     string error = ServiceLocator.Current.GetInstance<IModuleService>().ReqHighFreqOrder(poList, this.HighFreqParamSetting);
                     if(!string.IsNullOrEmpty(error))
                     {
-                        ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowPlanMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", error));
+                        ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", error));
                     }
                 }
                 else
@@ -360,7 +360,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     CallResult ret = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, implementRule);
                     if (ret.errCode != 0)
                     {
-                        ClientMessage.ShowMessage("错误", ENotifyMsgType.ShowPlanMessageBox, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", ret.errMsg));
+                        ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", ret.errMsg));
                     }
 
                     // The list is stored as the placed-order list even when the send returned an
@@ -447,10 +447,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         #endregion
         #endregion
 
-        protected ImplementRule TiggerOpenImplementRule = new ImplementRule { type = ImplementRuleType.IRT_None, value = 0, offset = 0 };
-        protected ImplementRule TiggerCoverImplementRule = new ImplementRule { type = ImplementRuleType.IRT_None, value = 0, offset = 0 };
+        protected ImplementRule TiggerOpenImplementRule = new ImplementRule { type = ImplementRuleType.Unknown, value = 0, offset = 0 };
+        protected ImplementRule TiggerCoverImplementRule = new ImplementRule { type = ImplementRuleType.Unknown, value = 0, offset = 0 };
 
-        private PlaceOrderPriceType selectedPlaceOrderPriceType = PlaceOrderPriceType.LAST;
+        private PlaceOrderPriceType selectedPlaceOrderPriceType = PlaceOrderPriceType.LastPrice;
 
         /// <summary>
         /// The default entity is a limit buy sized by position (PosiTionSize). The orderSource text
@@ -460,7 +460,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             PO =
             {
-                detail = { direct = Direct.BUY, orderPriceType = OrderPriceType.LIMITORDER, orderSource = "交易师", aimType = AimType.PosiTionSize }
+                detail = { direct = Direct.Buy, orderPriceType = OrderPriceType.OT_LIMIT, orderSource = "交易师", aimType = AimType.Speculate }
             }
         };
 
@@ -468,10 +468,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             PO =
             {
-                detail = { orderPriceType = OrderPriceType.LIMITORDER, orderSource = "触发下单", offset = 0, aimType = AimType.PosiTionSize }
+                detail = { orderPriceType = OrderPriceType.OT_LIMIT, orderSource = "触发下单", offset = 0, aimType = AimType.Speculate }
             }
         };
-        private Direct triggerDirect = Direct.BUY;
+        private Direct triggerDirect = Direct.Buy;
         private string triggerPoEntityPrice = "0";
         #region trigger
         private bool triggerPoPriceVisible = true;
@@ -479,14 +479,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         #endregion
 
         public bool IsRefresh = true;
-        protected NativeCodeID currentCodeId = new NativeCodeID(null, NativeExchange.NE_UNKNOWN, 0) { category = NativeCategory.NC_NONE };
+        protected NativeCodeID currentCodeId = new NativeCodeID(null, NativeExchange.UnknownExchange, 0) { category = NativeCategory.UnknownCategory };
 
         protected BindingList<TradeAccountEntity> tradeAccList = new BindingList<TradeAccountEntity>();
 
         private ObservableCollection<NativeTradeAccountID> selectedTradeAccounts = new ObservableCollection<NativeTradeAccountID>();
 
         private bool unlockContractProperty = true;
-        private PlaceOrderPriceType openPlaceOrderPriceType = PlaceOrderPriceType.MARKETORDER;
+        private PlaceOrderPriceType openPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
 
         private string qunantityUnitDesc = "股";
         private bool poPriceHidden = true;
@@ -501,17 +501,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// Subscribes to depth and account events here. Cleanup must remove the same handlers, or
         /// this view model stays referenced by DataManager after the view closes.
         /// </summary>
-        public StockOrderViewModel(IStockOrderView view, PlaceOrderPane placeOrderPane= PlaceOrderPane.Buy) : base(view)
+        public StockOrderViewModel(IStockOrderView view, PlaceOrderPane placeOrderPane= PlaceOrderPane.Normal) : base(view)
         {
             QunantityUnitDesc = "股";
             this.placeOrderPaneIndex = placeOrderPane;
             // Only the Client pane sets up multiple codes.
-            if (placeOrderPane == PlaceOrderPane.Client)
+            if (placeOrderPane == PlaceOrderPane.Normal)
             {
                 InitMultiCode();
             }
 
-            CalWithPositionFlag = ECalWithPositionFlag.NoPosition;
+            CalWithPositionFlag = ECalWithPositionFlag.None;
             IsCommonPlaceOrder = true;
             this.view = view;
             control = view as Control;
@@ -596,9 +596,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // The sizing rule applies only in mode ordering with the NOISE volume rule and loaded
             // tactic settings. Otherwise sizing ignores positions.
-            if (!IsModeOrder || SelectedPlaceOrderRuleType != ETraderVolumeRule.NOISE || PatternTacticSettings == null)
+            if (!IsModeOrder || SelectedPlaceOrderRuleType != ETraderVolumeRule.Unknown || PatternTacticSettings == null)
             {
-                CalWithPositionFlag = ECalWithPositionFlag.NoPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
                 return;
             }
             // Marks the flag change as in progress so that code watching CalWithPositionFlag can
@@ -608,9 +608,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // B 多开
             if (PatternTacticSettings.Exists(c =>
             c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name)
-            && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.NOORDERCHANGE)))
+            && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.AutoPos)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.LongPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.Long;
                 // The quantity is taken from the first position's long available amount only when
                 // no initial volume list was supplied.
                 if (StockTradeAccPostionList.Count > 0 && this.InitVolumnList == null)
@@ -622,9 +622,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // S 空反
             else if (PatternTacticSettings.Exists(c =>
             c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name)
-            && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.OPPOSITETOSHORTORDER)))
+            && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_BuyToCover)))
             {
-                CalWithPositionFlag = ECalWithPositionFlag.ShortPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.Short;
                 if (StockTradeAccPostionList.Count > 0 && this.InitVolumnList == null)
                 {
                     // The short-reverse case also uses LongAvailablePosition, as the first branch
@@ -635,7 +635,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             {
-                CalWithPositionFlag = ECalWithPositionFlag.NoPosition;
+                CalWithPositionFlag = ECalWithPositionFlag.None;
             }
 
             // Falls back to the first position's total Quantity when it is above zero; otherwise
@@ -653,7 +653,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Runs only for place-order patterns that have at least one tactic, and stops when the
             // service finds no first batch rule.
-            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.NRDT_PLACEORDER)
+            if (SelectPattern == null || SelectPattern.DataType != NativeRuleDataType.ERuleDT_SINGLE)
             {
                 return;
             }
@@ -664,7 +664,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             double firstVal = 1;
             ETraderVolumeRule firstVolRule = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(true, patternTactics, ref firstVal);
-            if (firstVolRule == ETraderVolumeRule.NONE)
+            if (firstVolRule == ETraderVolumeRule.Unknown)
             {
                 return;
             }
@@ -681,40 +681,40 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             switch (PlaceOrderPaneIndex)
             {
-                case PlaceOrderPane.Buy:
-                    CurrentDirect = Direct.BUY;
+                case PlaceOrderPane.Normal:
+                    CurrentDirect = Direct.Buy;
                     break;
-                case PlaceOrderPane.OpenBuy:
-                    CurrentDirect = Direct.BUYOPENPOSITION;
+                case PlaceOrderPane.Normal:
+                    CurrentDirect = Direct.Buy;
                     break;
-                case PlaceOrderPane.CoverSell:
-                    CurrentDirect = Direct.SELLCOVER;
+                case PlaceOrderPane.Normal:
+                    CurrentDirect = Direct.Sell;
                     break;
-                case PlaceOrderPane.OpenSell:
-                    CurrentDirect = Direct.SELLOPENPOSITION;
+                case PlaceOrderPane.Normal:
+                    CurrentDirect = Direct.Sell;
                     break;
-                case PlaceOrderPane.CloseBuy:
-                    CurrentDirect = Direct.SELLCLOSEPOSITION;
+                case PlaceOrderPane.Normal:
+                    CurrentDirect = Direct.Sell;
                     break;
-                case PlaceOrderPane.AddBorrowStockOrder:
-                    CurrentDirect = Direct.BORROWEDSTOCKS;
+                case PlaceOrderPane.ShortSelling:
+                    CurrentDirect = Direct.ShortSelling;
                     break;
-                case PlaceOrderPane.AddFullBorrowStockOrder:
-                    CurrentDirect = Direct.REDUCTIONLOANSOLD;
+                case PlaceOrderPane.SellingReimbursement:
+                    CurrentDirect = Direct.SellingReimbursement;
                     break;
                 // Mend and ReduceBuy do not change CurrentDirect. They set the adjust type and
                 // keep the last direction.
-                case PlaceOrderPane.Mend:                    
-                    AdjustPositionParams.AdjustPositionType = AdjustPositionType.AdjustLong;
+                case PlaceOrderPane.AdjustPosition:                    
+                    AdjustPositionParams.AdjustPositionType = AdjustPositionType.PerAccount;
                     break;
-                case PlaceOrderPane.ReduceBuy:                   
-                    AdjustPositionParams.AdjustPositionType = AdjustPositionType.AdjustShort;
+                case PlaceOrderPane.Normal:                   
+                    AdjustPositionParams.AdjustPositionType = AdjustPositionType.CodeIdType;
                     break;
             }
 
             ResetEnablePlaceOrderRuleSetting();
             // The position list is hidden on the two repayment panes and on Mend.
-            if (PlaceOrderPaneIndex == PlaceOrderPane.AddBorrowStockOrder || PlaceOrderPaneIndex == PlaceOrderPane.AddFullBorrowStockOrder || PlaceOrderPaneIndex == PlaceOrderPane.Mend)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.ShortSelling || PlaceOrderPaneIndex == PlaceOrderPane.SellingReimbursement || PlaceOrderPaneIndex == PlaceOrderPane.AdjustPosition)
             {
                 view.ShowAccPositionList(false);
             }
@@ -736,7 +736,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (view != null)
             {
-                view.UpdateTradeAccountData(e.TradeAccountEntity, e.Action == DataCollectionChangedAction.Add);
+                view.UpdateTradeAccountData(e.TradeAccountEntity, e.Action == DataCollectionChangedAction.AddOrUpdate);
             }
         }
     }

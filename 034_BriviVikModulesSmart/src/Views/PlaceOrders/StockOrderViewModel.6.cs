@@ -53,7 +53,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 ((IBasePlaceOrderCommonView)view)?.SetTradeAccounts(gangedMsg.TradeAccounts);
             }
             else // 来自合约联动
-            if (gangedMsg.GangedType == GangedType.Contract && UnlockContractProperty)
+            if (gangedMsg.GangedType == GangedType.CodeID && UnlockContractProperty)
             {
                 // 如果是过期合约，不处理
                 if (gangedMsg.ContractCodeId.IsExpiredContract())
@@ -83,7 +83,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     SetCPEntity(DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(gangedMsg.ContractCodeId.id, true, false), false, false);
                 }
             }
-            else if (gangedMsg.GangedType == GangedType.ChainContracts && UnlockContractProperty)
+            else if (gangedMsg.GangedType == GangedType.CodeIDList && UnlockContractProperty)
             {
                 // Expired and non-stock codes are dropped; the first code that remains becomes the
                 // single code, and the rest are added after it only when more than one is left.
@@ -111,9 +111,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             SetDefOrderRuleTypeNum();
 
-            TriggerDirect = torsafen.FutureBiz.Direct.DirBuy;
-            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.Custom;
-            OpenPlaceOrderPriceType = PlaceOrderPriceType.OpenLast;
+            TriggerDirect = torsafen.FutureBiz.Direct.Buy;
+            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.AppointPrice;
+            OpenPlaceOrderPriceType = PlaceOrderPriceType.LastPrice;
 
             RefreshVolume();
         }
@@ -133,7 +133,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderNumberType ==
-                EPlaceOrderNumberType.Manual)
+                EPlaceOrderNumberType.LastNumber)
             {
                 SelectedPlaceOrderRuleType =
                     SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderRuleType;
@@ -174,8 +174,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
 
             // The super-draw and draw-A panes do not restore the last trade pattern.
-            if (PlaceOrderPaneIndex != PlaceOrderPane.SuperDraw &&
-                PlaceOrderPaneIndex != PlaceOrderPane.StockOrderDrawA)
+            if (PlaceOrderPaneIndex != PlaceOrderPane.Handicap &&
+                PlaceOrderPaneIndex != PlaceOrderPane.StockHandicap)
             {
                 if (!string.IsNullOrEmpty(SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPatternSetting?.Name))
                 {
@@ -236,7 +236,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // A custom price is kept as the user entered it; only quote-based price types follow
             // the market.
-            if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.Custom)
+            if (SelectedPlaceOrderPriceType != PlaceOrderPriceType.AppointPrice)
             {
                 SetPlaceOrderPrice(SelectedPlaceOrderPriceType);
             }
@@ -313,7 +313,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
 
             // 融资买入可用数量＝（可用资金＋融资标的持仓市值*56%）/ 买入价格 / 保证金比例
-            if (StockPoEntity.PO.detail.direct == torsafen.FutureBiz.Direct.DirMarginBuy)
+            if (StockPoEntity.PO.detail.direct == torsafen.FutureBiz.Direct.MarginBuying)
             {
                 double mtValue = 0;
                 foreach (var item in psList)
@@ -347,7 +347,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     ret = TradeHelper.RegularLots((availbaleTrade + mtValue) / (ftEntity.LongMarginRatio * CurrentTickEntity.Last), false);
                 }
             }
-            else if (StockPoEntity.PO.detail.direct == torsafen.FutureBiz.Direct.DirMarginSell)
+            else if (StockPoEntity.PO.detail.direct == torsafen.FutureBiz.Direct.ShortSelling)
             {
                 var mtList = DataManager.Instance.DataCenter.MarginTargetData.GetMarginTargetList(new List<NativeTradeAccountID> { tradeAccID });
                 if (mtList != null)
@@ -423,7 +423,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             SetMaxBuySellNumber();
 
             //已委托当前数量的比例［有效数量］（stockOrder 和Draw）
-            if (PlaceOrderPaneIndex == PlaceOrderPane.StockOrderDeep || PlaceOrderRuleTypeList.IsRatio(SelectedPlaceOrderRuleType))
+            if (PlaceOrderPaneIndex == PlaceOrderPane.StockHandicap || PlaceOrderRuleTypeList.IsRatio(SelectedPlaceOrderRuleType))
             {
                 // The deep-order pane and ratio rules take the ratio preset as the value itself,
                 // not a share of the maximum.
@@ -570,18 +570,18 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             switch (LastSelectedPlaceOrderRuleType)
             {
-                case ETraderVolumeRule.LotOfHoldingQuantity:
-                case ETraderVolumeRule.LotOfHoldingQuantity2:
-                case ETraderVolumeRule.LotOfHoldingQuantity3:
+                case ETraderVolumeRule.AvailableCloseVolume:
+                case ETraderVolumeRule.AvailableCloseLong:
+                case ETraderVolumeRule.AvailableCloseShort:
                     // First the old rule value is brought to a common lot count: a holding-value
                     // rule divides by the value of one lot, and a fund-fraction rule multiplies by
                     // the balance and then divides by the lot value. Example: 0.5 of a 100000
                     // balance at 2000 per lot gives 25 lots.
                     lastValue = lotMoney.EqualsZero() ? 0d : currentPlaceOrderRule.value / lotMoney;
                     break;
-                case ETraderVolumeRule.LotOfAvailFunds:
-                case ETraderVolumeRule.MarginOfAvailableFund:
-                case ETraderVolumeRule.LotOfAvailFunds2:
+                case ETraderVolumeRule.AvailableOpenVolume:
+                case ETraderVolumeRule.AvailableFunds:
+                case ETraderVolumeRule.AvailableBuyVolume:
                     lastValue = lotMoney.EqualsZero() ? 0d : currentPlaceOrderRule.value * tradeAccBalance / lotMoney;
                     break;
                 default:
@@ -597,16 +597,16 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             switch (SelectedPlaceOrderRuleType)
             {
-                case ETraderVolumeRule.LotOfHoldingQuantity:
-                case ETraderVolumeRule.LotOfHoldingQuantity2:
-                case ETraderVolumeRule.LotOfHoldingQuantity3:
+                case ETraderVolumeRule.AvailableCloseVolume:
+                case ETraderVolumeRule.AvailableCloseLong:
+                case ETraderVolumeRule.AvailableCloseShort:
                     // The lot count is then expressed in the units of the new rule; a zero balance
                     // or zero lot value gives 0 instead of dividing by zero.
                     targetValue = lastValue * lotMoney;
                     break;
-                case ETraderVolumeRule.LotOfAvailFunds:
-                case ETraderVolumeRule.MarginOfAvailableFund:
-                case ETraderVolumeRule.LotOfAvailFunds2:
+                case ETraderVolumeRule.AvailableOpenVolume:
+                case ETraderVolumeRule.AvailableFunds:
+                case ETraderVolumeRule.AvailableBuyVolume:
                     targetValue = tradeAccBalance.EqualsZero() ? 0d : lastValue * lotMoney / tradeAccBalance;
                     break;
                 default:
@@ -700,12 +700,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             switch (placeOrderPriceType)
             {
 
-                case PlaceOrderPriceType.Last:
+                case PlaceOrderPriceType.LastPrice:
                     {
                         value = tickEntity.Last;
                     }
                     break;
-                case PlaceOrderPriceType.OpenLast:
+                case PlaceOrderPriceType.LastPrice:
                     {
                         // OpenLast sets only the display prices, ask for buy and bid for sell, and
                         // leaves the order price unchanged.
@@ -714,32 +714,32 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Bid0;
                     }
                     break;
-                case PlaceOrderPriceType.UpperLimit:
+                case PlaceOrderPriceType.UpperLimitPrice:
                     {
                         value = tickEntity.UpperLimit;
                     }
                     break;
-                case PlaceOrderPriceType.LowerLimit:
+                case PlaceOrderPriceType.LowerLimitPrice:
                     {
                         value = tickEntity.LowerLimit;
                     }
                     break;
-                case PlaceOrderPriceType.Ask1:
+                case PlaceOrderPriceType.AskOnePrice:
                     {
                         value = tickEntity.Ask0;
                     }
                     break;
-                case PlaceOrderPriceType.Bid1:
+                case PlaceOrderPriceType.BidOnePrice:
                     {
                         value = tickEntity.Bid0;
                     }
                     break;
-                case PlaceOrderPriceType.High:
+                case PlaceOrderPriceType.HighPrice:
                     {
                         value = tickEntity.High;
                     }
                     break;
-                case PlaceOrderPriceType.Low:
+                case PlaceOrderPriceType.LowPrice:
                     {
                         value = tickEntity.Low;
                     }

@@ -35,20 +35,20 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             double offset = NormOffset * CurrentTickEntity.GetContractProperty().PriceTick;
             // A price type matched by none of the branches below leaves the previous display
             // prices in place but still sets IsRefresh.
-            if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.NewPrice)
+            if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.LastPrice)
             {
                 // For NewPrice both sides show the entered price, with no tick offset applied.
                 StockPoEntity.PlaceOrderDisplayPrice.BuyPrice =
                 StockPoEntity.PlaceOrderDisplayPrice.SellPrice = PoEntityPrice;
             }
-            else if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.BestFive || SelectedPlaceOrderPriceType == PlaceOrderPriceType.BestFiveToLimit)
+            else if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel || SelectedPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToLimit)
             {
                 // BestFive and BestFiveToLimit buy at the ask and sell at the bid, so each side
                 // crosses the spread, then moves further by the offset.
                 StockPoEntity.PlaceOrderDisplayPrice.BuyPrice = CurrentTickEntity.Ask0 + offset;
                 StockPoEntity.PlaceOrderDisplayPrice.SellPrice = CurrentTickEntity.Bid0 - offset;
             }
-            else if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.BestOne)
+            else if(SelectedPlaceOrderPriceType == PlaceOrderPriceType.OtFutrOneLevelToCancel)
             {
                 // BestOne is the reverse of BestFive: buy is based on the bid and sell on the ask.
                 StockPoEntity.PlaceOrderDisplayPrice.BuyPrice = CurrentTickEntity.Bid0 + offset;
@@ -107,7 +107,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 List<string> noRightTradeIds = new List<string>();
                 foreach(NativeTradeAccountID tradeAccountId in SelectedTradeAccounts)
                 {
-                    if(!TradeHelper.GetTradeAccPermissionStatus(tradeAccountId, NativePrivilegeType.PtPermUseTradeAgent))
+                    if(!TradeHelper.GetTradeAccPermissionStatus(tradeAccountId, NativePrivilegeType.PTA_TRADERS))
                     {
                         noRightTradeIds.Add(tradeAccountId.tradeId);
                     }
@@ -116,7 +116,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // rather than stopping at the first one.
                 if(noRightTradeIds.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.NotSet, ENotifyMsgLevel.Error, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", noRightTradeIds)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, $"启用算法交易失败, 以下帐户没有权限: {string.Join(";", noRightTradeIds)}");
                     return true;
                 }
                 return false;
@@ -135,14 +135,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 List<string> noRightTradeIds = new List<string>();
                 foreach (NativeTradeAccountID tradeAccountId in SelectedTradeAccounts)
                 {
-                    if (!TradeHelper.GetTradeAccPermissionStatus(tradeAccountId, NativePrivilegeType.PtPermUseFreqRevert))
+                    if (!TradeHelper.GetTradeAccPermissionStatus(tradeAccountId, NativePrivilegeType.PSA_FLASHTRADE))
                     {
                         noRightTradeIds.Add(tradeAccountId.tradeId);
                     }
                 }
                 if (noRightTradeIds.Count > 0)
                 {
-                    ClientMessage.ShowMessage("错误", ENotifyMsgType.NotSet, ENotifyMsgLevel.Error, $"启用算法代理失败, 以下帐户没有权限: {string.Join(";", noRightTradeIds)}");
+                    ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, $"启用算法代理失败, 以下帐户没有权限: {string.Join(";", noRightTradeIds)}");
                     return true;
                 }
             }
@@ -154,20 +154,20 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         protected PositionType GetPositionType(Direct direct)
         {
-            PositionType psType = PositionType.Normal;
+            PositionType psType = PositionType.Open;
             switch(direct)
             {
-                case Direct.fdBuy:
-                case Direct.fdSellReturn:
-                case Direct.fdBuyReturn:
-                    psType = PositionType.Today;
+                case Direct.Buy:
+                case Direct.SellingReimbursement:
+                case Direct.SecurityReimbursement:
+                    psType = PositionType.CoverToday;
                     break;
-                case Direct.fdSell:
-                    psType = PositionType.CloseToday;
+                case Direct.Sell:
+                    psType = PositionType.CoverToday;
                     break;
-                case Direct.fdOptionExec:
-                case Direct.fdOptionUnlockExec:
-                    psType = PositionType.OldToday;
+                case Direct.ScripIssue:
+                case Direct.RationShare:
+                    psType = PositionType.CoverCloseYesterday;
                     break;
             }
             return psType;
@@ -183,8 +183,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             List<NativeTradeAccountID> tradeIds;
             if(EnableTemplate)
             {
-                if (PlaceOrderPaneIndex == PlaceOrderPane.ModePlaceOrder || PlaceOrderPaneIndex == PlaceOrderPane.FastReturn
-                    || PlaceOrderPaneIndex == PlaceOrderPane.QuickReturn)
+                if (PlaceOrderPaneIndex == PlaceOrderPane.Mode || PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec
+                    || PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund)
                 {
                     tradeIds = SelectedTradeAccounts.ToList();
                 }
@@ -193,7 +193,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     tradeIds = new List<NativeTradeAccountID>();
                     foreach (NativeTradeAccountID tradeAccountId in SelectedTradeAccounts)
                     {
-                        if (TradeHelper.GetTradeAccPermissionStatus(tradeAccountId, NativePrivilegeType.PtPermUseTradeAgent))
+                        if (TradeHelper.GetTradeAccPermissionStatus(tradeAccountId, NativePrivilegeType.PTA_TRADERS))
                         {
                             tradeIds.Add(tradeAccountId);
                         }
@@ -227,21 +227,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 po.tradeAcc = posEntity.TradeAcc;
                 po.detail = new PlaceOrderData
                 {
-                    orderPriceType = OrderPriceType.fotMarketPrice,
+                    orderPriceType = OrderPriceType.OT_FUTR_MARKET,
                     orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex),
-                    aimType = AimType.atPosition,
+                    aimType = AimType.Speculate,
                 };
                 po.detail.direct = direct;
                 // Stock repayment repays old positions by market order with price 0 and uses the
                 // current contract. Any other direction is treated as a cash repayment, whose
                 // amount travels in the price field.
-                if(direct == Direct.fdStockRepay)
+                if(direct == Direct.ReturnSec)
                 {
-                    po.detail.psType = PositionType.OldToday;
+                    po.detail.psType = PositionType.CoverCloseYesterday;
                 }
                 po.clientOrderFlag = Guid.NewGuid().ToString();
                 po.detail.insertTime = insertDate;
-                if(direct == Direct.fdStockRepay)
+                if(direct == Direct.ReturnSec)
                 {
                     // Accounts with nothing to repay produce no order, so the result can be empty.
                     if(posEntity.NeedReturnQuantity <= 0)
@@ -250,14 +250,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     }
                     po.detail.codeId = CurrentCodeId;
                     po.quantity = posEntity.NeedReturnQuantity;
-                    po.detail.orderPriceType = OrderPriceType.fotMarketPrice;
+                    po.detail.orderPriceType = OrderPriceType.OT_FUTR_MARKET;
                     po.detail.price = 0;
                 }
                 else
                 {
                     // Cash repayments are not tied to a traded stock, so an SH A-share code from
                     // the contract data stands in as the order's code.
-                    po.detail.codeId = DataManager.Instance.DataCenter.ContractPropertyData.GetOneStockCodeID(NativeExchange.etSH_A);
+                    po.detail.codeId = DataManager.Instance.DataCenter.ContractPropertyData.GetOneStockCodeID(NativeExchange.SSE);
                     po.detail.price = posEntity.NeedReturnFunds;
                 }
                 orders.Add(po);
@@ -276,27 +276,27 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             rule.offset = 0; 
             switch (SelectedPlaceOrderPriceType)
             {
-                case Modules.Entities.PlaceOrderPriceType.BestFive:
-                    rule.type = ImplementRuleType.apFlowDepth;
+                case Modules.Entities.PlaceOrderPriceType.OtFutrFiveLevelToCancel:
+                    rule.type = ImplementRuleType.RestingOrderPrice;
                     rule.offset = NormOffset;
                     break;
                 case Modules.Entities.PlaceOrderPriceType.OpponentPrice:
-                    rule.type = ImplementRuleType.apQueued;
+                    rule.type = ImplementRuleType.RestingOrderPrice;
                     rule.offset = NormOffset;
                     break;
-                case Modules.Entities.PlaceOrderPriceType.NewPrice:
-                    rule.type = ImplementRuleType.apAppoint;
+                case Modules.Entities.PlaceOrderPriceType.LastPrice:
+                    rule.type = ImplementRuleType.AppointPrice;
                     // The appointed price is moved by the configured tick count, for example 10.00
                     // + 3 × 0.01 = 10.03.
                     rule.value = PoEntityPrice + SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AppointPriceOffset * CurrentCPEntity.PriceTick;
                     rule.offset = 0;
                     break;
-                case Modules.Entities.PlaceOrderPriceType.LimitPrice:
-                    rule.type = ImplementRuleType.apOurThrough;
+                case Modules.Entities.PlaceOrderPriceType.AppointPrice:
+                    rule.type = ImplementRuleType.UpperLimitPrice;
                     rule.offset = 0;
                     break;
-                case Modules.Entities.PlaceOrderPriceType.BestDeal:
-                    rule.type = ImplementRuleType.apOurForce;
+                case Modules.Entities.PlaceOrderPriceType.OtFutrOneLevelToCancel:
+                    rule.type = ImplementRuleType.LowerLimitPrice;
                     rule.offset = 0;
                     break;
             }
@@ -316,12 +316,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // QuickReturn sends the whole list as one place-order request. Other panes send
                 // one cash-return request per order, carrying only the account and the amount held
                 // in price.
-                if(PlaceOrderPaneIndex == PlaceOrderPane.QuickReturn)
+                if(PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund)
                 {
                     rst = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList);
                     if(rst.errCode != 0)
                     {
-                        ClientMessage.ShowMessage("错误", ENotifyMsgType.PlaceOrder, ENotifyMsgLevel.Error, $"下单失败: {rst.errMsg}");
+                        ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"下单失败: {rst.errMsg}");
                     }
                 }
                 else
@@ -334,7 +334,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         rst = DataManager.Instance.TradeCenterClr.ReqCrashReturn(rep);
                         if(rst.errCode != 0)
                         {
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.PlaceOrder, ENotifyMsgLevel.Error, $"下单失败: {rst.errMsg}");
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"下单失败: {rst.errMsg}");
                         }
                     }
                    
@@ -359,8 +359,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleType = placeOrderRuleType;
             SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleValue = placeOrderRuleValue;
             // The pattern setting is only stored for panes other than fast order and mode order.
-            if (PlaceOrderPaneIndex != PlaceOrderPane.FastOrder
-                 && PlaceOrderPaneIndex != PlaceOrderPane.ModePlaceOrder)
+            if (PlaceOrderPaneIndex != PlaceOrderPane.Handicap
+                 && PlaceOrderPaneIndex != PlaceOrderPane.Mode)
             {
                     SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPatternSetting = new PlaceOrderPatternSetting(SelectPattern, PatternTacticSettings);
             }
@@ -390,8 +390,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // If parsing fails, type keeps the enum's default value. The selected type is always
             // reset to NewPrice before the parsed type is applied.
             Enum.TryParse(priceType, out type);
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.NewPrice;
-            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.NewPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.LastPrice;
+            SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.LastPrice;
             SetPlaceOrderPrice(type);
         }
         /// <summary>
@@ -401,7 +401,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Switching the unit only applies to a fixed-quantity rule. The old unit is captured
             // first so that the value is converted in the right direction.
-            if(SelectedPlaceOrderRuleType != ETraderVolumeRule.FixedQuantity)
+            if(SelectedPlaceOrderRuleType != ETraderVolumeRule.UserDefVolume)
             {
                 return;
             }
@@ -471,25 +471,25 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     }
                     // Only buy and sell quantities are checked against the lot rule here; other
                     // directions pass straight through.
-                    if(item.Direct == Direct.fdBuy)
+                    if(item.Direct == Direct.Buy)
                     {
                         if (!TradeHelper.IsRoundQuantity(item.Quantity, baseShares, incrementalShares))
                         {
                             var originCPE = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.CodeId.id);
                             // The message shows the view-model's BaseShares and IncrementalShares,
                             // not the per-contract values used in the check above.
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.NotSet, ENotifyMsgLevel.Error, $"{originCPE.StrSymbolName}下单数量必须减去{BaseShares}后，为{IncrementalShares}的整数倍");
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, $"{originCPE.StrSymbolName}下单数量必须减去{BaseShares}后，为{IncrementalShares}的整数倍");
                             // The first row that fails aborts the whole send, and nothing is
                             // placed.
                             return;
                         }
                     }
-                    else if(item.Direct == Direct.fdSell)
+                    else if(item.Direct == Direct.Sell)
                     { 
                         if (!IsRoundQuantity(item, baseShares, incrementalShares))
                         {
                             var originCPE = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.CodeId.id);
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.NotSet, ENotifyMsgLevel.Error, $"{originCPE.StrSymbolName}下单数量必须减去{BaseShares}后，为{IncrementalShares}的整数倍");
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, $"{originCPE.StrSymbolName}下单数量必须减去{BaseShares}后，为{IncrementalShares}的整数倍");
                             return;
                         }
                     }
@@ -499,10 +499,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             if(pis.Count == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.NotSet, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
                 return;
             }
-            if(PlaceOrderPaneIndex == PlaceOrderPane.QuickReturn || PlaceOrderPaneIndex == PlaceOrderPane.FastReturn)
+            if(PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund || PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec)
             {
                 StockOrderReturnOrder(pis);
             }
@@ -512,7 +512,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 GetOpenImplementRule();
                 if (!ValidateSharesMultiple(pis))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.PlaceOrder, ENotifyMsgLevel.Warning, $"下单数量必须减去{ BaseShares }后，为{ IncrementalShares }的整数倍");
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"下单数量必须减去{ BaseShares }后，为{ IncrementalShares }的整数倍");
                     return;
                 }
                 StockOrder(pis);
@@ -561,43 +561,43 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return false;
             }
             m_PoTradeAccInfoGetting = true;
-            Direct direct = Direct.fdBuy;
+            Direct direct = Direct.Buy;
             switch (PlaceOrderPaneIndex)
             {
                 //分仓下单或风控下单
-                case PlaceOrderPane.FenCang:
+                case PlaceOrderPane.AdjustPosition:
                     direct = CurrentDirect;
                     CalcPlaceOrder(direct);
                     break;
                 //卖出还券
-                case PlaceOrderPane.SellReturnPlaceOrder:
-                    direct = Direct.fdSellReturn;
+                case PlaceOrderPane.SellingReimbursement:
+                    direct = Direct.SellingReimbursement;
                     CalcPlaceOrder(direct);
                     break;
                 //买入归还
-                case PlaceOrderPane.BuyReturnPlaceOrder:
-                    direct = Direct.fdBuyReturn;
+                case PlaceOrderPane.SecurityReimbursement:
+                    direct = Direct.SecurityReimbursement;
                     CalcPlaceOrder(direct);
                     break;
-                case PlaceOrderPane.CashRemotePlaceOrder://现金遥控
-                    direct = Direct.fdOptionExec;
+                case PlaceOrderPane.ReturnFund://现金遥控
+                    direct = Direct.ScripIssue;
                     CalcPlaceOrder(direct);
                     break;
-                case PlaceOrderPane.StockRemotePlaceOrder://证券遥控
-                    direct = Direct.fdOptionUnlockExec;
+                case PlaceOrderPane.ReturnSec://证券遥控
+                    direct = Direct.RationShare;
                     CalcPlaceOrder(direct);
                     break;
-                case PlaceOrderPane.QuickReturn:
-                case PlaceOrderPane.FastReturn:
-                    direct = Direct.fdCashRepay;
+                case PlaceOrderPane.ReturnFund:
+                case PlaceOrderPane.ReturnSec:
+                    direct = Direct.ReturnFund;
                     // For the return panes the built orders are discarded here; the call is made
                     // only to run the calculation.
                     CalcReturnOrder(direct);
                     break;
-                case PlaceOrderPane.TiaoCang:
+                case PlaceOrderPane.AdjustPosition:
                     CalcAdjustPositionPlaceOrder();
                     break;
-                case PlaceOrderPane.ModePlaceOrder:
+                case PlaceOrderPane.Mode:
                     CalcModePlaceOrder();
                     break;
             }
@@ -734,7 +734,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     //默认的股票价格列表
                     stockPriceTypes = PlaceOrderPriceTypeList.GetStockOrderPriceTypes(IsPriceTypeHavePattern)
                         .Cast<Modules.Entities.PlaceOrderPriceType>()
-                        .Where(it => it != Modules.Entities.PlaceOrderPriceType.LimitPrice && it != Modules.Entities.PlaceOrderPriceType.BestDeal)
+                        .Where(it => it != Modules.Entities.PlaceOrderPriceType.AppointPrice && it != Modules.Entities.PlaceOrderPriceType.OtFutrOneLevelToCancel)
                         .Select(value =>
                         {
                             var attr = value.GetType().GetField(value.ToString())

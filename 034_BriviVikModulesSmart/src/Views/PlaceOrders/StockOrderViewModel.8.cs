@@ -161,9 +161,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // on direction; with no rows it stays 0.
                 orderNum = isBuy ? StockTradeAccPostionList.First().BuyQuantity : StockTradeAccPostionList.First().SellQuantity;
             }
-            SelectedPlaceOrderRuleType = ETraderVolumeRule.Lot;
+            SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
             SelectedPlaceOrderRuleValue = orderNum;
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.LimitPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
             PoEntityPrice = price;
         }
     
@@ -213,7 +213,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             var rule = new PlaceOrderRule();
             rule.type = placeOrderRule.type;
-            if (rule.type == ETraderVolumeRule.Lot)
+            if (rule.type == ETraderVolumeRule.UserDefVolume)
             {
                 // A lot value is converted unless the entry is already in shares; values for other
                 // rule types pass through unchanged.
@@ -563,7 +563,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // The lock is held during the rebuild but is not released if an exception is thrown.
             this.OrderListLocking = true;
             // Importing orders always switches to the custom rule.
-            SelectedPlaceOrderRuleType = ETraderVolumeRule.Customize;
+            SelectedPlaceOrderRuleType = ETraderVolumeRule.Custom;
             ClearCodeAndInfos();
             SetCPEntity(data.Items.First().CodeID.GetContractPropertyEntity(), true, true);
             m_OrderImportData = data;

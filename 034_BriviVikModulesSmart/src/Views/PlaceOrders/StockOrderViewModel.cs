@@ -73,7 +73,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     // A default "all to target" parameter set is created lazily the first time it
                     // is read.
-                    SetAdjustPositionPara(new AdjustPositionPara { AdjustToIntent = AdjustIntent.AllToTarget });
+                    SetAdjustPositionPara(new AdjustPositionPara { AdjustToIntent = AdjustIntent.NetPosition });
                 }
                 return adjustPositionParams;
             }
@@ -179,7 +179,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // Buys use the plain lot rounding on the raw quantity. Sells go through the
                 // entity-based RoundQuantity, which takes the order entity rather than the bare
                 // number.
-                if (item.detail.direct == Direct.BUY)
+                if (item.detail.direct == Direct.Buy)
                 {
                     item.quantity = TradeHelper.RoundQuantity(item.quantity, baseShares, incShares);
                 }
@@ -206,7 +206,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     {
                         // In common mode the displayed price and offset come from the global stock
                         // order settings. A market-to-limit rule forces the offset to 0.
-                        if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MarketToLimit)
+                        if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.OtFutrOneLevelToLimit)
                         {
                             entity.ShowPlacePrice = "市价";
                             entity.Offset = 0;
@@ -236,10 +236,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                                 case PlaceOrderPriceType.LastPrice:
                                     entity.ShowPlacePrice = "最新价";
                                     break;
-                                case PlaceOrderPriceType.OppPrice:
+                                case PlaceOrderPriceType.OpponentPrice:
                                     entity.ShowPlacePrice = "对手价";
                                     break;
-                                case PlaceOrderPriceType.MarketToLimit:
+                                case PlaceOrderPriceType.OtFutrOneLevelToLimit:
                                     entity.ShowPlacePrice = "市价";
                                     entity.Offset = 0;
                                     break;
@@ -275,7 +275,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Only a risk target is a percentage. The offset is clamped to 100, so an entered 150
             // becomes 100. For every other intent the limit is effectively removed.
-            if (adjustPositionParams.AdjustToIntent == AdjustIntent.AllToRisk)
+            if (adjustPositionParams.AdjustToIntent == AdjustIntent.Risk)
             {
                 adjustPositionParams.RiskMax = 100;
                 if (Convert.ToDouble(adjustPositionParams.AdjustIntentOffset) > adjustPositionParams.RiskMax)
@@ -318,7 +318,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             {
-                view.ShowConfirmPlaceOrder(this, PlaceOrderPane.StockPlace);
+                view.ShowConfirmPlaceOrder(this, PlaceOrderPane.StockNormal);
             }
 
         }
@@ -346,7 +346,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         }
                     }
 
-                    if (item.Direct == Direct.BUY)
+                    if (item.Direct == Direct.Buy)
                     {
                         // A buy is valid when its quantity minus baseShares is a multiple of
                         // incShares. For example, with base 100 and step 100, 300 passes and 250
@@ -354,19 +354,19 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         if (!TradeHelper.IsRoundQuantity(item.Quantity, baseShares, incShares))
                         {
                             var clientContractProperty = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.CodeId.id, true, false);
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT,
-                                ENotifyMsgLevel.MSG_LEVEL_INFO,
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE_NOTIFY,
+                                ENotifyMsgLevel.Info,
                                 $"{clientContractProperty.StrSymbolName}下单数量必须减去{baseShares}后，为{incShares}的整数倍");
                             return;
                         }
                     }
-                    else if (item.Direct == Direct.SALE)
+                    else if (item.Direct == Direct.Sell)
                     {
                         if (!IsRoundQuantity(item, baseShares, incShares))
                         {
                             var clientContractProperty = BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.CodeId.id, true, false);
-                            ClientMessage.ShowMessage("错误", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT,
-                                ENotifyMsgLevel.MSG_LEVEL_INFO,
+                            ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE_NOTIFY,
+                                ENotifyMsgLevel.Info,
                                 $"{clientContractProperty.StrSymbolName}下单数量必须减去{baseShares}后，为{incShares}的整数倍");
                             return;
                         }
@@ -378,8 +378,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // If nothing is checked, an error message is shown and the dialog stays open.
             if (poList.Count == 0)
             {
-                ClientMessage.ShowMessage("错误", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT,
-                                ENotifyMsgLevel.MSG_LEVEL_INFO, "请勾选需要发送的条目");
+                ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE_NOTIFY,
+                                ENotifyMsgLevel.Info, "请勾选需要发送的条目");
                 return;
             }
 
@@ -436,7 +436,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // whether the request succeeds or fails.
                 if (result.errCode != (int)ESTATUS.ST_SUCCESS)
                 {
-                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NOTIFY_MSG_TYPE_PLUGIN_NOTICE, ENotifyMsgLevel.MSG_LEVEL_INFO, $"调仓失败: {result.errMsg}");
+                    ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, $"调仓失败: {result.errMsg}");
                 }
                 DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(poList);
             });
@@ -463,14 +463,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (IsCommonPlaceOrder)
             {
-                if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MarketToLimit)
+                if (SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.OtFutrOneLevelToLimit)
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_LIMITTOMARKET_PRICE;
+                    TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerOpenImplementRule.offset = 0;
                 }
                 else
                 {
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_OPP_PRICE;
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     TiggerOpenImplementRule.offset = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.AdjustOffset;
                 }
                 return;
@@ -484,8 +484,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // An unmatched price type leaves the rule type from the previous call in place.
                 default:
                     break;
-                case PlaceOrderPriceType.StopLimit:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_SPECIFY_PRICE;
+                case PlaceOrderPriceType.AppointPrice:
+                    TiggerOpenImplementRule.type = ImplementRuleType.AppointPrice;
                     if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                     {
                         TiggerOpenImplementRule.value = 0;
@@ -498,18 +498,18 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     }
                     TiggerOpenImplementRule.offset = 0;
                     break;
-                case PlaceOrderPriceType.MarketToLimit:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_LIMITTOMARKET_PRICE;
+                case PlaceOrderPriceType.OtFutrOneLevelToLimit:
+                    TiggerOpenImplementRule.type = ImplementRuleType.MarketPrice;
                     TiggerOpenImplementRule.offset = 0;
                     break;
-                case PlaceOrderPriceType.OppPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_OPP_PRICE;
+                case PlaceOrderPriceType.OpponentPrice:
+                    TiggerOpenImplementRule.type = ImplementRuleType.OpponentPrice;
                     break;
                 case PlaceOrderPriceType.LastPrice:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_LAST_PRICE;
+                    TiggerOpenImplementRule.type = ImplementRuleType.LastPrice;
                     break;
-                case PlaceOrderPriceType.Queue:
-                    TiggerOpenImplementRule.type = ImplementRuleType.IMPLEMENT_RULE_EMPTY;
+                case PlaceOrderPriceType.RestingPrice:
+                    TiggerOpenImplementRule.type = ImplementRuleType.Unknown;
                     break;
             }
         }
@@ -520,7 +520,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // quantities.
             if (!volumes.IsNullOrEmpty())
             {
-                SelectedPlaceOrderRuleType = ETraderVolumeRule.VolByNone;
+                SelectedPlaceOrderRuleType = ETraderVolumeRule.Unknown;
             }
             this.InitVolumnList = volumes;
         }
@@ -578,7 +578,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // Only buys are rounded here, using the panel's lot sizes rather than each
                 // contract's own. Sells keep the quantity from MultiOrderCal.
-                if (item.detail.direct == Direct.BUY)
+                if (item.detail.direct == Direct.Buy)
                 {
                     item.quantity = TradeHelper.RoundQuantity((double)item.quantity, BaseShares, IncrementalShares);
                 }
@@ -610,10 +610,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         case PlaceOrderPriceType.LastPrice:
                             entity.ShowPlacePrice = "最新价";
                             break;
-                        case PlaceOrderPriceType.OppPrice:
+                        case PlaceOrderPriceType.OpponentPrice:
                             entity.ShowPlacePrice = "对手价";
                             break;
-                        case PlaceOrderPriceType.MarketToLimit:
+                        case PlaceOrderPriceType.OtFutrOneLevelToLimit:
                             entity.ShowPlacePrice = "市价";
                             entity.Offset = 0;
                             break;
@@ -633,7 +633,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // finally the auto-trade warning. The first failure stops the run.
             if (SelectPattern == null)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT, ENotifyMsgLevel.MSG_LEVEL_HINT, "请选择模式！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Prompt, "请选择模式！");
                 return;
             }
             if (!ValidatePlaceOrder())
@@ -643,7 +643,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             var ss1 = PatternTacticSettings;
             if (ss1 == null || ss1.Count < 1)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT, ENotifyMsgLevel.MSG_LEVEL_HINT, "模式已失效，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Prompt, "模式已失效，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -654,7 +654,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // the run.
             if (strategyKeys.Count > 0)
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT, ENotifyMsgLevel.MSG_LEVEL_HINT, $"含有无效或未编译公式[{string.Join(", ", new string[] { strategyKeys.ToString() })}]，请选择其他模式或到模式生成器重新生成！");
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Prompt, $"含有无效或未编译公式[{string.Join(", ", new string[] { strategyKeys.ToString() })}]，请选择其他模式或到模式生成器重新生成！");
                 return;
             }
 
@@ -666,7 +666,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     // A pattern that does not trade only needs some goods selected.
                     if (GetCodeIDs().FindIndex(it => !string.IsNullOrWhiteSpace(it.code)) < 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT, ENotifyMsgLevel.MSG_LEVEL_HINT, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Prompt, "请选择商品！");
                         return;
                     }
                 }
@@ -674,7 +674,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     if (GoodsItems.Count == 0)
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT, ENotifyMsgLevel.MSG_LEVEL_HINT, "请选择商品！");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Prompt, "请选择商品！");
                         return;
                     }
                 }
@@ -698,7 +698,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 var codeIds = StockTradeAccPostionList.Where(it => it.IsChecked).Select(it => it.CodeId).Distinct();
                 if ((codeIds.Count() == 0) || (codeIds.Any(it => string.IsNullOrWhiteSpace(it.code))))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.NOTIFY_MSG_TYPE_BUSINESS_HINT, ENotifyMsgLevel.MSG_LEVEL_HINT, "请选择商品！");
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_TRADE_NOTIFY, ENotifyMsgLevel.Prompt, "请选择商品！");
                     return;
                 }
                 ModePlaceOrderCmdExec(ss, codeIds, SelectPattern.EnableTrade);

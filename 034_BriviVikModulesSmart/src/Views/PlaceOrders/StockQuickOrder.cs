@@ -77,10 +77,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         private DrawButton[] priceTypeBtns = new DrawButton[]
         {
-            new DrawButton(){ DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(97 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.Por },
-            new DrawButton(){ DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(97 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.UpLimitPrice },
-            new DrawButton(){ DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(127 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.Comparty1 },
-            new DrawButton(){ DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(127 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.Comparty3 },
+            new DrawButton(){ DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(97 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.RestingPrice },
+            new DrawButton(){ DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(97 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.UpperLimitPrice },
+            new DrawButton(){ DisplayRectangle = new Rectangle((int)(10 * scaleX), (int)(127 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.OpponentPrice },
+            new DrawButton(){ DisplayRectangle = new Rectangle((int)(202 * scaleX), (int)(127 * scaleY), (int)(190 * scaleX), (int)(25 * scaleY)), Tag = PlaceOrderPriceType.OtFutrFiveLevelToCancel },
         };
         /// <summary>
         /// PanelMain_Paint uses these by index: 0 is the upper limit, 1 the lower limit, 2 ask0, 3
@@ -472,12 +472,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void BtnBuy_Click(object sender, EventArgs e)
         {
-            ViewModel?.StockOrderCmd.Execute(Direct.Long);
+            ViewModel?.StockOrderCmd.Execute(Direct.Buy);
         }
 
         private void BtnSell_Click(object sender, EventArgs e)
         {
-            ViewModel?.StockOrderCmd.Execute(Direct.Short);
+            ViewModel?.StockOrderCmd.Execute(Direct.Sell);
         }
 
         public void ResetFormSize()
@@ -574,7 +574,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private void ButtonCang_Click(object sender, EventArgs e)
         {
             var entities = new List<PositionSizeEntity>();
-            var dr = ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Current, ref entities);
+            var dr = ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Future, ref entities);
             if (dr == DialogResult.OK)
             {
                 // A cancelled dialog or an empty selection leaves the current contract unchanged.

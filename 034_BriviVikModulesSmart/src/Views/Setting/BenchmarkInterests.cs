@@ -95,7 +95,7 @@ namespace BriviVik.Modules.Smart.Views.Setting
         private void BtnAppend_Click(object sender, EventArgs e)
         {
             AppendTradeAccountUC uc = new AppendTradeAccountUC();
-            uc.Init(ViewModel.isStockMode ? EShowTradeAccountMode.Stock : EShowTradeAccountMode.Futures);
+            uc.Init(ViewModel.isStockMode ? EShowTradeAccountMode.Stock : EShowTradeAccountMode.Future);
             // The check model is taken before the dialog opens and read after it closes; on any
             // result other than OK nothing is appended.
             var model = uc.AccountCheckModel;

@@ -115,7 +115,7 @@ namespace BriviVik.Modules.Smart.Views.Setting
                 SelectedCodeTypeBenchmarkPrice = selectedItems.FirstOrDefault();
                 // The stock is already listed, so the existing row is selected instead of adding a
                 // second one.
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.NotifyDialog, torsafen.ENotifyMsgLevel.Error, "该股票的基准价格设置已添加，可以手动进行修改!");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "该股票的基准价格设置已添加，可以手动进行修改!");
             }
             view.ScrollGridToDataRow(SelectedCodeTypeBenchmarkPrice);
         }

@@ -124,7 +124,7 @@ namespace BriviVik.Modules.Smart.Views.SingleAccount
             {
                 if (this.tabPagePositions.Controls.Count == 0)
                 {
-                    var uc = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().GetUserControl(BriviVik.Common.Interface.ModuleUserControlID.CodeTypePositionList);
+                    var uc = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().GetUserControl(BriviVik.Common.Interface.ModuleUserControlID.CodeTypePositionListUc);
                     BriviVik.Modules.Common.ClientHelper.SetContent(tabPagePositions, uc);
                 }
             }

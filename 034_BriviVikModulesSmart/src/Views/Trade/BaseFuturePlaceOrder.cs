@@ -83,7 +83,7 @@ namespace BriviVik.Modules.Smart.Views.Trade {
             List<PositionSizeEntity> positionSizeList = new List<PositionSizeEntity>();
             // Position rows are used only when the dialog returns OK and the list holds at least
             // one entry.
-            if (ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Single, out positionSizeList) == DialogResult.OK) {
+            if (ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Future, out positionSizeList) == DialogResult.OK) {
                 if (positionSizeList == null || positionSizeList.Count == 0) {
                     return;
                 }
@@ -200,7 +200,7 @@ namespace BriviVik.Modules.Smart.Views.Trade {
             // The popup and its content are created once and reused; the Closed handler is
             // attached only here, so it is subscribed a single time.
             if (accountUserDefMultiple == null) {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Single) {
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future) {
                     BorderStyle = BorderStyle.FixedSingle
                 };
 

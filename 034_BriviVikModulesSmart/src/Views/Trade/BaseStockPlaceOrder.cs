@@ -93,7 +93,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         public void ShowPositionDlg()
         {
             List<PositionSizeEntity> posSe = new List<PositionSizeEntity>();
-            var dia = ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.AccountGroup, ref posSe);
+            var dia = ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Future, ref posSe);
             if (dia == DialogResult.OK)
             {
                 if (posSe == null || posSe.Count == 0)
@@ -398,7 +398,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // only then, so it is never added twice.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.AccountGroup)
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future)
                 {
                     BorderStyle = BorderStyle.FixedSingle,
                 };

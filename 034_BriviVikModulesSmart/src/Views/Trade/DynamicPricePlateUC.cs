@@ -102,10 +102,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         private void Init()
         {
-            btnWSell.Tag = PlaceOrderPriceType.SelfPrice;
-            btnWBuy.Tag = PlaceOrderPriceType.Buy1Price;
-            btnZTJ.Tag = PlaceOrderPriceType.LimitUp;
-            btnDTJ.Tag = PlaceOrderPriceType.LimitDown;
+            btnWSell.Tag = PlaceOrderPriceType.AppointPrice;
+            btnWBuy.Tag = PlaceOrderPriceType.BidOnePrice;
+            btnZTJ.Tag = PlaceOrderPriceType.UpperLimitPrice;
+            btnDTJ.Tag = PlaceOrderPriceType.LowerLimitPrice;
         }
 
         private void BtnPriceType_Click(object sender, EventArgs e)

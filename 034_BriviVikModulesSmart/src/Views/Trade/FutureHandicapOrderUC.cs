@@ -255,10 +255,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
 			// Click handlers cast these tags back to PositionType. Any other tag type would throw
 			// in RdBtnSetPsType_Click.
-			this.rdBtnAutoOpenCover.Tag = PositionType.OPEN_OR_CLOSE;
-			this.rdBtnOpen.Tag = PositionType.OPEN;
-			this.rdBtnCover.Tag = PositionType.CLOSE;
-			this.rdBtnCoverToday.Tag = PositionType.CLOSE_AND_ROLL;
+			this.rdBtnAutoOpenCover.Tag = PositionType.CoverAutoOpenClose;
+			this.rdBtnOpen.Tag = PositionType.Open;
+			this.rdBtnCover.Tag = PositionType.Cover;
+			this.rdBtnCoverToday.Tag = PositionType.Cover;
 
 			// 开平
 			this.rdBtnAutoOpenCover.DataBindings.Add("Checked", this.bs, "PoEntity.IsCoverAutoOpenClose", false, DataSourceUpdateMode.OnPropertyChanged);
@@ -396,7 +396,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 			{
 				// Built once and reused. ResetSize runs again before every show so the size
 				// follows the current account list.
-				accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.NoTimes) { BorderStyle = BorderStyle.FixedSingle };
+				accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future) { BorderStyle = BorderStyle.FixedSingle };
 				accountUserDefMultiple.ResetSize();
 				popupAccMultiple = new Popup(accountUserDefMultiple);
 				popupAccMultiple.DefaultDropDownDirection = ToolStripDropDownDirection.AboveRight;

@@ -64,7 +64,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             // OrderUC is created by its field initializer before this body runs, so ControlModel
             // is available here.
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.WithoutMulCtrl;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.Normal;
             ControlModel.Jump2OrderAction = OnJump2Order;
 
             IsExpandedNavi = OrderUC.HasTopTab = false;
@@ -299,7 +299,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             panelChartBottom.Controls.Add(klineChart);
 
-            var userControl = ServiceLocator.Current.GetInstance<IModuleService>().GetUserControl(ModuleUserControlID.AccountPosition);
+            var userControl = ServiceLocator.Current.GetInstance<IModuleService>().GetUserControl(ModuleUserControlID.OrderTradeList);
             panelOrders.Controls.Add(userControl);
             // Replaces any externally assigned AccountManageUI; the result is null if the position
             // control does not implement ISwitchUI.

@@ -135,7 +135,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             get
             {
                 if (stockOrderViewModel == null)
-                    stockOrderViewModel = new StockOrderViewModel(this, BriviVik.Modules.Model.PlaceOrderPane.StockTrade);
+                    stockOrderViewModel = new StockOrderViewModel(this, BriviVik.Modules.Model.PlaceOrderPane.StockNormal);
 
                 return stockOrderViewModel;
             }

@@ -48,7 +48,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             InitializeComponent();
             this.AccountCheckedStatusByService = false;
-            this.ControlModel = new StockOrderViewModel(this, PlaceOrderPane.AdjustPositionByAccPlaceOrder);
+            this.ControlModel = new StockOrderViewModel(this, PlaceOrderPane.AccPosition);
             Init();
             AddBinding();
             RefreshTimer.Start();
@@ -62,7 +62,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             InitializeComponent();
             ControlModel = vm;
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.AdjustPositionByAccPlaceOrder;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.AccPosition;
             ControlAppearance.ControlAutoSize(this);
             HasTopTab = false;
             Init();
@@ -102,7 +102,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             ClearBinding();
             AddBinding();
             // The pane index is set again so the model reloads its accounts for this pane.
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.AdjustPositionByAccPlaceOrder;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.AccPosition;
             ControlModel.LoadTradeAccList();
         }
 
@@ -274,13 +274,13 @@ namespace BriviVik.Modules.Smart.Views.Trade
             switch (tabCtrl.SelectedIndex)
             {
                 case 0:
-                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.AddPositions;
+                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionAdd;
                     break;
                 case 1:
-                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.ReducePositions;
+                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionReduce;
                     break;
                 default:
-                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.AdjustToIntent;
+                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionAdjust;
                     break;
             }
         }
@@ -293,7 +293,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             if (radioBtn == null || !radioBtn.Checked || ControlModel==null)
                 return;
             //新需求调杠杆
-            ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.AdjustToIntent;
+            ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionAdjust;
             // Picking either radio button also switches the mode to AdjustToIntent, even if the
             // tab was not changed.
             if (radioBtn.Equals(rdBtnLever))

@@ -58,8 +58,8 @@ namespace BriviVik.Modules.Smart.Views.Trade
             contractPropertyInput.IsStock = true;
             // Both constructors pin PlaceOrderPaneIndex to Pane7, and UpdateUIData sets it again.
             // Keep all three places on the same pane.
-            ControlModel = new StockOrderViewModel(this, PlaceOrderPane.Pane7);
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.Pane7;
+            ControlModel = new StockOrderViewModel(this, PlaceOrderPane.RiskControl);
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.RiskControl;
             dynamicPricePlateUC.Init(ControlModel);
 
             this.Init();
@@ -77,7 +77,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             contractPropertyInput.IsStock = true;
 
             ControlModel = vm;
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.Pane7;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.RiskControl;
             dynamicPricePlateUC.Init(ControlModel);
 
             this.ControlAutoSize();
@@ -117,7 +117,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             this.ClearBinding();
             this.AddBinding();
-            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.Pane7;
+            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.RiskControl;
             this.ControlModel.LoadTradeAccList();
         }
 
@@ -203,19 +203,19 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // attached.
             switch (ControlModel.AdjustPositionParams.AdjustToIntent)
             {
-                case AdjustIntent.IntentEquity:
+                case AdjustIntent.Capital:
                     this.rdBtnMarketValue.Checked = true;
                     break;
-                case AdjustIntent.IntentLever:
+                case AdjustIntent.Lever:
                     this.rdBtnLever.Checked = true;
                     break;
-                case AdjustIntent.IntentVolume:
+                case AdjustIntent.IntentNum:
                     this.rdBtnDefVolume.Checked = true;
                     break;
                 // Any unrecognised intent is written back to the model as IntentVolume, so the
                 // model and the checked button agree.
                 default:
-                    ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.IntentVolume;
+                    ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.IntentNum;
                     this.rdBtnDefVolume.Checked = true;
                     break;
             }
@@ -391,14 +391,14 @@ namespace BriviVik.Modules.Smart.Views.Trade
             switch (tab.SelectedIndex)
             {
                 case 0:
-                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.Add;
+                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionAdd;
                     break;
                 case 1:
-                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.Reduce;
+                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionReduce;
                     break;
                 case 2:
                 default:
-                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.Adjust;
+                    ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionAdjust;
                     break;
             }
         }
@@ -413,18 +413,18 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             // Choosing an intent always switches the mode to Adjust, and the command runs only
             // after the intent is stored.
-            ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.Adjust;
+            ControlModel.AdjustPositionParams.AdjustModelType = AdjustModelType.PositionAdjust;
             if (btn.Equals(rdBtnDefVolume))
             {
-                ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.IntentVolume;
+                ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.IntentNum;
             }
             else if (btn.Equals(this.rdBtnLever))
             {
-                ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.IntentLever;
+                ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.Lever;
             }
             else if (btn.Equals(this.rdBtnMarketValue))
             {
-                ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.IntentEquity;
+                ControlModel.AdjustPositionParams.AdjustToIntent = AdjustIntent.Capital;
             }
 
             ControlModel.AdjustToIntentChangedCmd.Execute(null);

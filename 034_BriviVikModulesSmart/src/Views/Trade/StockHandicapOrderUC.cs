@@ -310,11 +310,11 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             if (rdBtn.Equals(rdBtnGShu))
             {
-                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolumne;
+                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
             }
             else if (rdBtn.Equals(rdBtnMarketValue))
             {
-                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.Money;
+                this.ViewModel.SelectedPlaceOrderRuleType = ETraderVolumeRule.FixedAmount;
             }
             else if (rdBtn.Equals(rdBtnLever))
             {
@@ -341,7 +341,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // The popup is built once and reused. ResetSize runs again before every show.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.NotFilter)
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future)
                 {
                     BorderStyle = BorderStyle.FixedSingle
                 };

@@ -45,7 +45,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             InitializeComponent();
             this.contractPropertyInput.IsStock = true;
-            this.ControlModel = new StockOrderViewModel(this, PlaceOrderPane.MarginBuyingOrderPane);
+            this.ControlModel = new StockOrderViewModel(this, PlaceOrderPane.MarginBuying);
             this.Init();
             this.AddBinding();
             this.dynamicPricePlateUC.Init(ControlModel);
@@ -62,7 +62,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitializeComponent();
             this.contractPropertyInput.IsStock = true;
             this.ControlModel = vm;
-            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.MarginBuyingOrderPane;
+            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.MarginBuying;
             this.HasTopTab = false;
             this.Init();
             this.dynamicPricePlateUC.Init(ControlModel);
@@ -77,7 +77,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // control that AddBinding touches.
             this.ClearBinding();
             this.AddBinding();
-            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.MarginBuyingOrderPane;
+            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.MarginBuying;
             // Brings the radio buttons back in line with the ratio held by a view model that may
             // be shared.
             this.SetStockRatioType(ControlModel.SelectedStockRatioType);
@@ -319,15 +319,15 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // button in the middle of this handler.
             isChecking = true;
             if (rd.Equals(this.rdBtnAll))
-                this.ControlModel.SelectedStockRatioType = EStockRatioType.ALL;
+                this.ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioTypeAll;
             else if (rd.Equals(this.rdBtn2))
-                this.ControlModel.SelectedStockRatioType = EStockRatioType.HALF;
+                this.ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType2;
             else if (rd.Equals(this.rdBtn3))
-                this.ControlModel.SelectedStockRatioType = EStockRatioType.THIRD;
+                this.ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType3;
             else if (rd.Equals(this.rdBtn4))
-                this.ControlModel.SelectedStockRatioType = EStockRatioType.FOURTH;
+                this.ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType4;
             else if (rd.Equals(this.rdBtn5))
-                this.ControlModel.SelectedStockRatioType = EStockRatioType.FIFTH;
+                this.ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType5;
             isChecking = false;
         }
 
@@ -339,7 +339,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         private void BtnBuy_Click(object sender, EventArgs e)
         {
             // Places the order as a buy-to-open.
-            this.ControlModel?.StockOrderCmd.Execute(torsafen.FutureBiz.Direct.BuyToOpen);
+            this.ControlModel?.StockOrderCmd.Execute(torsafen.FutureBiz.Direct.Buy);
         }
 
         private void ButtonMBSZ_Click(object sender, EventArgs e)
@@ -389,19 +389,19 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // Values other than these five leave the radio buttons as they are.
             switch (stockRatioType)
             {
-                case EStockRatioType.ALL:
+                case EStockRatioType.NumRatioTypeAll:
                     this.rdBtnAll.Checked = true;
                     break;
-                case EStockRatioType.HALF:
+                case EStockRatioType.NumRatioType2:
                     this.rdBtn2.Checked = true;
                     break;
-                case EStockRatioType.THIRD:
+                case EStockRatioType.NumRatioType3:
                     this.rdBtn3.Checked = true;
                     break;
-                case EStockRatioType.FOURTH:
+                case EStockRatioType.NumRatioType4:
                     this.rdBtn4.Checked = true;
                     break;
-                case EStockRatioType.FIFTH:
+                case EStockRatioType.NumRatioType5:
                     this.rdBtn5.Checked = true;
                     break;
             }

@@ -53,7 +53,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             InitializeComponent();
             contractPropertyInput.IsStock = true;
-            ControlModel = new StockOrderViewModel(this, PlaceOrderPane.SecurityReimbursementOrder);
+            ControlModel = new StockOrderViewModel(this, PlaceOrderPane.SecurityReimbursement);
             Init();
             AddBinding();
             dynamicPricePlateUC.Init(ControlModel);
@@ -69,7 +69,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitializeComponent();
             contractPropertyInput.IsStock = true;
             ControlModel = vm;
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.SecurityReimbursementOrder;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.SecurityReimbursement;
             HasTopTab = false;
             Init();
             dynamicPricePlateUC.Init(ControlModel);
@@ -83,7 +83,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // bindings must be cleared before AddBinding runs again.
             ClearBinding();
             AddBinding();
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.SecurityReimbursementOrder;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.SecurityReimbursement;
             SetStockRatioType(ControlModel.SelectedStockRatioType);
             ControlModel.LoadTradeAccList();
             pictureBoxLock.Image = GetContactImage();
@@ -337,11 +337,11 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // While the flag is set, SetStockRatioType returns at once, so the view model cannot
             // write radio states back during this assignment.
             isChecking = true;
-            if (radio.Equals(rdBtnAll)) ControlModel.SelectedStockRatioType = EStockRatioType.All;
-            else if (radio.Equals(rdBtn2)) ControlModel.SelectedStockRatioType = EStockRatioType._1_2;
-            else if (radio.Equals(rdBtn3)) ControlModel.SelectedStockRatioType = EStockRatioType._1_3;
-            else if (radio.Equals(rdBtn4)) ControlModel.SelectedStockRatioType = EStockRatioType._1_4;
-            else if (radio.Equals(rdBtn5)) ControlModel.SelectedStockRatioType = EStockRatioType._1_5;
+            if (radio.Equals(rdBtnAll)) ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioTypeAll;
+            else if (radio.Equals(rdBtn2)) ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType2;
+            else if (radio.Equals(rdBtn3)) ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType3;
+            else if (radio.Equals(rdBtn4)) ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType4;
+            else if (radio.Equals(rdBtn5)) ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType5;
             isChecking = false;
         }
 
@@ -356,7 +356,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             // The order direction is always SecurityReimbursementOrder, whatever the button
             // caption says.
-            ControlModel?.StockOrderCmd.Execute(Direct.SecurityReimbursementOrder);
+            ControlModel?.StockOrderCmd.Execute(Direct.SecurityReimbursement);
         }
 
         private void ButtonMBSZ_Click(object sender, EventArgs e)
@@ -411,11 +411,11 @@ namespace BriviVik.Modules.Smart.Views.Trade
             if (isChecking) return;
             switch (stockRatioType)
             {
-                case EStockRatioType.All: rdBtnAll.Checked = true; break;
-                case EStockRatioType._1_2: rdBtn2.Checked = true; break;
-                case EStockRatioType._1_3: rdBtn3.Checked = true; break;
-                case EStockRatioType._1_4: rdBtn4.Checked = true; break;
-                case EStockRatioType._1_5: rdBtn5.Checked = true; break;
+                case EStockRatioType.NumRatioTypeAll: rdBtnAll.Checked = true; break;
+                case EStockRatioType.NumRatioType2: rdBtn2.Checked = true; break;
+                case EStockRatioType.NumRatioType3: rdBtn3.Checked = true; break;
+                case EStockRatioType.NumRatioType4: rdBtn4.Checked = true; break;
+                case EStockRatioType.NumRatioType5: rdBtn5.Checked = true; break;
             }
         }
 

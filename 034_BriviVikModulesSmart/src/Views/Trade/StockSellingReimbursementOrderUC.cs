@@ -51,7 +51,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             InitializeComponent();
             contractPropertyInput.IsStock = true;
-            ControlModel = new StockOrderViewModel(this, PlaceOrderPane.RQRZ以券换券);
+            ControlModel = new StockOrderViewModel(this, PlaceOrderPane.ReturnSec);
             Init();
             AddBinding();
             dynamicPricePlateUC.Init(ControlModel);
@@ -68,7 +68,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitializeComponent();
             contractPropertyInput.IsStock = true;
             this.ControlModel = vm;
-            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.RQRZ以券换券;
+            this.ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.ReturnSec;
             HasTopTab = false;
             Init();
             dynamicPricePlateUC.Init(ControlModel);
@@ -89,7 +89,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             AddBinding();
             // The pane index is set again on every refresh, so the model targets this pane even if
             // it was changed after construction.
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.RQRZ以券换券;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.ReturnSec;
             SetStockRatioType(ControlModel.SelectedStockRatioType);
             ControlModel.LoadTradeAccList();
             pictureBoxLock.Image = GetContactImage();
@@ -351,23 +351,23 @@ namespace BriviVik.Modules.Smart.Views.Trade
             isChecking = true;
             if (rdBtn.Equals(rdBtnAll))
             {
-                ControlModel.SelectedStockRatioType = EStockRatioType.All;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioTypeAll;
             }
             else if (rdBtn.Equals(rdBtn2))
             {
-                ControlModel.SelectedStockRatioType = EStockRatioType.Half;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType2;
             }
             else if (rdBtn.Equals(rdBtn3))
             {
-                ControlModel.SelectedStockRatioType = EStockRatioType.OneThird;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType3;
             }
             else if (rdBtn.Equals(rdBtn4))
             {
-                ControlModel.SelectedStockRatioType = EStockRatioType.OneQuarter;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType4;
             }
             else if (rdBtn.Equals(rdBtn5))
             {
-                ControlModel.SelectedStockRatioType = EStockRatioType.OneFifth;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType5;
             }
             isChecking = false;
         }
@@ -380,7 +380,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         private void BtnSell_Click(object sender, EventArgs e)
         {
-            ControlModel?.StockOrderCmd.Execute(Direct.RQMC);
+            ControlModel?.StockOrderCmd.Execute(Direct.ShortSelling);
         }
 
         private void ButtonMBSZ_Click(object sender, EventArgs e)
@@ -445,19 +445,19 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // once events are attached. Values not listed leave the buttons as they are.
             switch (stockRatioType)
             {
-                case EStockRatioType.All:
+                case EStockRatioType.NumRatioTypeAll:
                     rdBtnAll.Checked = true;
                     break;
-                case EStockRatioType.Half:
+                case EStockRatioType.NumRatioType2:
                     rdBtn2.Checked = true;
                     break;
-                case EStockRatioType.OneThird:
+                case EStockRatioType.NumRatioType3:
                     rdBtn3.Checked = true;
                     break;
-                case EStockRatioType.OneQuarter:
+                case EStockRatioType.NumRatioType4:
                     rdBtn4.Checked = true;
                     break;
-                case EStockRatioType.OneFifth:
+                case EStockRatioType.NumRatioType5:
                     rdBtn5.Checked = true;
                     break;
             }

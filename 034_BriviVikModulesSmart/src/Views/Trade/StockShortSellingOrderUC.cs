@@ -57,7 +57,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             contractPropertyInput.IsStock = true;
             // Standalone use: this instance owns its view model, binds at once and starts its own
             // refresh timer.
-            ControlModel = new BriviVik.Modules.Smart.Views.PlaceOrders.StockOrderViewModel(this, PlaceOrderPane.StockShorSelling);
+            ControlModel = new BriviVik.Modules.Smart.Views.PlaceOrders.StockOrderViewModel(this, PlaceOrderPane.ShortSelling);
             Init();
             AddBinding();
             this.dynamicPricePlateUC.Init(ControlModel);
@@ -73,7 +73,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitializeComponent();
             contractPropertyInput.IsStock = true;
             ControlModel = vm;
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.StockShorSelling;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.ShortSelling;
             // ResetFormSize reads HasTopTab: false adds 100 to the width and nothing to the
             // height.
             this.HasTopTab = false;
@@ -90,7 +90,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // are cleared before binding again.
             ClearBinding();
             AddBinding();
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.StockShorSelling;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.ShortSelling;
             // Brings the radio buttons in line with the model's ratio, which may have changed
             // while another pane was active.
             SetStockRatioType(ControlModel.SelectedStockRatioType);
@@ -369,15 +369,15 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // the assignment cannot rewrite the buttons mid-click.
             isChecking = true;
             if (radioBtn.Equals(rdBtnAll))
-                ControlModel.SelectedStockRatioType = EStockRatioType.All;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioTypeAll;
             else if (radioBtn.Equals(rdBtn2))
-                ControlModel.SelectedStockRatioType = EStockRatioType.One_Half;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType2;
             else if (radioBtn.Equals(rdBtn3))
-                ControlModel.SelectedStockRatioType = EStockRatioType.One_Third;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType3;
             else if (radioBtn.Equals(rdBtn4))
-                ControlModel.SelectedStockRatioType = EStockRatioType.One_Fourth;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType4;
             else if (radioBtn.Equals(rdBtn5))
-                ControlModel.SelectedStockRatioType = EStockRatioType.One_Fived;
+                ControlModel.SelectedStockRatioType = EStockRatioType.NumRatioType5;
             isChecking = false;
         }
 
@@ -388,7 +388,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         private void BtnSell_Click(object sender, EventArgs e)
         {
-            ControlModel?.StockOrderCmd.Execute(Direct.ESOpenSell);
+            ControlModel?.StockOrderCmd.Execute(Direct.Sell);
         }
 
         private void ButtonMBSZ_Click(object sender, EventArgs e)
@@ -444,19 +444,19 @@ namespace BriviVik.Modules.Smart.Views.Trade
             switch (stockRatioType)
             {
                 // Values not listed leave the buttons unchanged.
-                case EStockRatioType.All:
+                case EStockRatioType.NumRatioTypeAll:
                     rdBtnAll.Checked = true;
                     break;
-                case EStockRatioType.One_Half:
+                case EStockRatioType.NumRatioType2:
                     rdBtn2.Checked = true;
                     break;
-                case EStockRatioType.One_Third:
+                case EStockRatioType.NumRatioType3:
                     rdBtn3.Checked = true;
                     break;
-                case EStockRatioType.One_Fourth:
+                case EStockRatioType.NumRatioType4:
                     rdBtn4.Checked = true;
                     break;
-                case EStockRatioType.One_Fived:
+                case EStockRatioType.NumRatioType5:
                     rdBtn5.Checked = true;
                     break;
             }

@@ -96,7 +96,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitializeComponent();
             // ControlModel reads through OrderUC, which its field initializer has already created,
             // so the view model is available here.
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.SuperOrder;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.Normal;
             ControlModel.Jump2OrderAction = OnJump2Order;
             OrderUC.HasTopTab = false;
             // Cleared before Init so ResetFormSize adds no extra navigation width until the
@@ -187,7 +187,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             if (IsSuperUI || AccountManageUI != null)
             {
                 ShowAccountSetting();
-                AccountManageUI?.SwitchUI(PlaceOrderPane.OtherSetting);
+                AccountManageUI?.SwitchUI(PlaceOrderPane.RiskControl);
             }
             else
             {
@@ -208,7 +208,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         public void ShowAccountSetting()
         {
             InitTradeAccountSetting();
-            AccountManageUI?.AddOrUpdateUI(PlaceOrderPane.OtherSetting, stockAccountSetting);
+            AccountManageUI?.AddOrUpdateUI(PlaceOrderPane.RiskControl, stockAccountSetting);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         /// </summary>
         private void OnJump2Order()
         {
-            AccountManageUI?.SwitchUI(PlaceOrderPane.PlaceOrder);
+            AccountManageUI?.SwitchUI(PlaceOrderPane.Normal);
         }
 
         /// <summary>
@@ -312,7 +312,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             // Replaces any AccountManageUI set from outside, so later settings clicks go to this
             // control.
-            var accUI = ServiceLocator.Current.GetInstance<IModuleService>().GetUserControl(ModuleUserControlID.StockAccountManage);
+            var accUI = ServiceLocator.Current.GetInstance<IModuleService>().GetUserControl(ModuleUserControlID.AccountManageTypeOneStock);
             panelOrders.Controls.Add(accUI);
             AccountManageUI = accUI as ISwitchUI;
         }

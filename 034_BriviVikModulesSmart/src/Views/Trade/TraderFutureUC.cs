@@ -31,7 +31,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         public TraderFutureUC()
         {
             InitializeComponent();
-            this.ControlModel.PlaceOrderPaneIndex = BriviVik.Modules.Model.PlaceOrderPane.Deal;
+            this.ControlModel.PlaceOrderPaneIndex = BriviVik.Modules.Model.PlaceOrderPane.Normal;
 
             // Must be set before Init, because InitControls reads IsExpandedNavi. With HasTopTab
             // false, ResetFormSize adds neither the 30 nor the 100.

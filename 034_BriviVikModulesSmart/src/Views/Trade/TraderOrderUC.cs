@@ -134,7 +134,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         private BaseFuturePlaceOrderViewModel FuturePlaceOrderViewModel
         {
             // All three futures views share this single view model instance.
-            get { return futurePlaceOrderViewModel ?? (futurePlaceOrderViewModel = new BaseFuturePlaceOrderViewModel(this, PlaceOrderPane.PTJY)); }
+            get { return futurePlaceOrderViewModel ?? (futurePlaceOrderViewModel = new BaseFuturePlaceOrderViewModel(this, PlaceOrderPane.Normal)); }
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             // All stock views, including the margin and repayment tabs, share this single view
             // model instance.
-            get { return stockOrderViewModel ?? (stockOrderViewModel = new StockOrderViewModel(this, PlaceOrderPane.StockPTJY)); }
+            get { return stockOrderViewModel ?? (stockOrderViewModel = new StockOrderViewModel(this, PlaceOrderPane.StockNormal)); }
         }
 
         /// <summary>
@@ -411,13 +411,13 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             // RadioButtonOrder_Click and GetSelectedOrderPane cast Tag to PlaceOrderPane, so every
             // button placed in the two arrays must be tagged here.
-            rBtnPTJY.Tag = PlaceOrderPane.PTJY;
-            rBtnHYTC.Tag = PlaceOrderPane.HYTC;
-            rBtnZHTC.Tag = PlaceOrderPane.ZHTC;
+            rBtnPTJY.Tag = PlaceOrderPane.Normal;
+            rBtnHYTC.Tag = PlaceOrderPane.AdjustPosition;
+            rBtnZHTC.Tag = PlaceOrderPane.AccPosition;
 
-            rBtnStockPTJY.Tag = PlaceOrderPane.StockPTJY;
-            rBtnStockHYTC.Tag = PlaceOrderPane.StockHYTC;
-            rBtnStockZHTC.Tag = PlaceOrderPane.StockZHTC;
+            rBtnStockPTJY.Tag = PlaceOrderPane.StockNormal;
+            rBtnStockHYTC.Tag = PlaceOrderPane.StockAdjustPosition;
+            rBtnStockZHTC.Tag = PlaceOrderPane.StockAccPosition;
             rBtnMarginBuying.Tag = PlaceOrderPane.MarginBuying;
             rBtnShortSelling.Tag = PlaceOrderPane.ShortSelling;
             rBtnSecurityReimbursement.Tag = PlaceOrderPane.SecurityReimbursement;
@@ -503,10 +503,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // The first checked button in array order wins. If none is checked, the result is PTJY
             // in futures mode or StockPTJY in stock mode.
             var rBtns = new List<RadioButton>();
-            PlaceOrderPane defalutPane = PlaceOrderPane.PTJY;
+            PlaceOrderPane defalutPane = PlaceOrderPane.Normal;
             if (IsStock)
             {
-                defalutPane = PlaceOrderPane.StockPTJY;
+                defalutPane = PlaceOrderPane.StockNormal;
             }
 
             rBtns.AddRange(IsStock ? radioBtnsStock : radioBtnsFuture);
@@ -537,13 +537,13 @@ namespace BriviVik.Modules.Smart.Views.Trade
             IPlaceOrderView selectedView = null;
             switch (GetSelectedOrderPane())
             {
-                case PlaceOrderPane.PTJY:
+                case PlaceOrderPane.Normal:
                     selectedView = normalOrderView;
                     break;
-                case PlaceOrderPane.HYTC:
+                case PlaceOrderPane.AdjustPosition:
                     selectedView = adjustPositionByCodeView;
                     break;
-                case PlaceOrderPane.ZHTC:
+                case PlaceOrderPane.AccPosition:
                     selectedView = adjustPositionByAccView;
                     break;
             }
@@ -560,13 +560,13 @@ namespace BriviVik.Modules.Smart.Views.Trade
             IStockOrderView selectedView = null;
             switch (GetSelectedOrderPane())
             {
-                case PlaceOrderPane.StockPTJY:
+                case PlaceOrderPane.StockNormal:
                     selectedView = stockNormalOrderView;
                     break;
-                case PlaceOrderPane.StockHYTC:
+                case PlaceOrderPane.StockAdjustPosition:
                     selectedView = stockAdjustPositionOrderView;
                     break;
-                case PlaceOrderPane.StockZHTC:
+                case PlaceOrderPane.StockAccPosition:
                     selectedView = stockAccPositionOrderView;
                     break;
                 case PlaceOrderPane.MarginBuying:
@@ -650,33 +650,33 @@ namespace BriviVik.Modules.Smart.Views.Trade
             switch (placeOrderPane)
             {
                 // 期货
-                case PlaceOrderPane.PTJY:
+                case PlaceOrderPane.Normal:
                     SetContent(NormalOrderView);
                     NormalOrderView.UpdateUIData();
                     NormalOrderView.ResetFormSize();
                     break;
-                case PlaceOrderPane.HYTC:
+                case PlaceOrderPane.AdjustPosition:
                     SetContent(AdjustPositionByCodeView);
                     AdjustPositionByCodeView.UpdateUIData();
                     AdjustPositionByCodeView.ResetFormSize();
                     break;
-                case PlaceOrderPane.ZHTC:
+                case PlaceOrderPane.AccPosition:
                     SetContent(AdjustPositionByAccView);
                     AdjustPositionByAccView.UpdateUIData();
                     AdjustPositionByAccView.SetFormSize();
                     break;
                 // 股票
-                case PlaceOrderPane.StockPTJY:
+                case PlaceOrderPane.StockNormal:
                     SetContent(StockNormalOrderView);
                     StockNormalOrderView.UpdateUIData();
                     StockNormalOrderView.ResetFormSize();
                     break;
-                case PlaceOrderPane.StockHYTC:
+                case PlaceOrderPane.StockAdjustPosition:
                     SetContent(StockAdjustPositionOrderView);
                     StockAdjustPositionOrderView.UpdateUIData();
                     StockAdjustPositionOrderView.ResetFormSize();
                     break;
-                case PlaceOrderPane.StockZHTC:
+                case PlaceOrderPane.StockAccPosition:
                     SetContent(StockAccPositionOrderView);
                     StockAccPositionOrderView.UpdateUIData();
                     StockAccPositionOrderView.SetFormSize();
@@ -724,24 +724,24 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // creates its view first.
             switch (placeOrderPane)
             {
-                case PlaceOrderPane.PTJY:
+                case PlaceOrderPane.Normal:
                     NormalOrderView.ClearBinding();
                     break;
-                case PlaceOrderPane.HYTC:
+                case PlaceOrderPane.AdjustPosition:
                     AdjustPositionByCodeView.ClearBinding();
                     break;
-                case PlaceOrderPane.ZHTC:
+                case PlaceOrderPane.AccPosition:
                     AdjustPositionByAccView.ClearBinding();
                     break;
 
                 // 股票
-                case PlaceOrderPane.StockPTJY:
+                case PlaceOrderPane.StockNormal:
                     StockNormalOrderView.ClearBinding();
                     break;
-                case PlaceOrderPane.StockHYTC:
+                case PlaceOrderPane.StockAdjustPosition:
                     StockAdjustPositionOrderView.ClearBinding();
                     break;
-                case PlaceOrderPane.StockZHTC:
+                case PlaceOrderPane.StockAccPosition:
                     StockAccPositionOrderView.ClearBinding();
                     break;
                 case PlaceOrderPane.MarginBuying:

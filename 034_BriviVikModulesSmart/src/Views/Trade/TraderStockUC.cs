@@ -36,7 +36,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitializeComponent();
             // OrderUC is created by its field initializer before this body runs, so ControlModel
             // is already available here, before Init.
-            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.PlaceCombinationAccountFund;
+            ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.AccPosition;
             // Set before Init and the first ResetFormSize, so the width calculation leaves out the
             // 100-unit navigation allowance.
             IsExpandedNavi = OrderUC.HasTopTab = false;

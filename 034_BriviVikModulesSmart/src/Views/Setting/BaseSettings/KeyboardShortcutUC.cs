@@ -171,7 +171,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
         {
             if (SysGlobals.ShortcutKey.HotKeyManager.HotKeyExists(e.Shortcut, HotKeyManager.CheckKey.Local))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("警告", torsafen.ENotifyMsgType.MsgBox, torsafen.ENotifyMsgLevel.Warning, "快捷键已被占用，请输入其他的快捷键。");
+                CyvaNix.Common.ClientMessage.ShowMessage("警告", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "快捷键已被占用，请输入其他的快捷键。");
             }
         }
 
@@ -203,7 +203,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
         {
             if (SysGlobals.ShortcutKey.HotKeyManager.HotKeyExists(e.Shortcut, HotKeyManager.CheckKey.Local))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("警告", torsafen.ENotifyMsgType.MsgBox, torsafen.ENotifyMsgLevel.Warning, string.Format("快捷键【{0}】已被占用，请输入其他的快捷键。", e.Shortcut));
+                CyvaNix.Common.ClientMessage.ShowMessage("警告", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("快捷键【{0}】已被占用，请输入其他的快捷键。", e.Shortcut));
             }
         }
 

@@ -192,17 +192,17 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
             // the order written here.
             var dict = new Dictionary<SysShortcutID, bool>
             {
-                { SysShortcutID.OPEN_PAGE, false },
-                { SysShortcutID.OPEN_PRODUCT_SEARCH, false },
-                { SysShortcutID.OPEN_QUOTE_CENTER, false },
-                { SysShortcutID.OPEN_SMART_CONFIG, false},
-                { SysShortcutID.OPEN_STRATEGY_MODELS, false },
-                { SysShortcutID.OPEN_ORDER_LIST, false },
-                { SysShortcutID.OPEN_PRODUCT_COLLECT, false },
-                { SysShortcutID.OPEN_MONEY_MS, false },
-                { SysShortcutID.OPEN_ENTRUST_PRODUCT_LIST, false },
-                { SysShortcutID.OPEN_TRADE_ACCOUNT, false },
-                { SysShortcutID.OPEN_ENTRUST_ORDER_LIST, false }
+                { SysShortcutID.ShowHelp, false },
+                { SysShortcutID.ShowF10, false },
+                { SysShortcutID.ShowTimeSharingChart, false },
+                { SysShortcutID.ShowPlaceOrder, false},
+                { SysShortcutID.ShowModePlaceOrder, false },
+                { SysShortcutID.ShowOrderList, false },
+                { SysShortcutID.ShowKLineChart, false },
+                { SysShortcutID.ShowPositionCalculator, false },
+                { SysShortcutID.ShowTradeList, false },
+                { SysShortcutID.ShowAccountList, false },
+                { SysShortcutID.ShowOrderTradeList, false }
             };
 
             foreach (SysShortcutID item in keys)
@@ -295,7 +295,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
 
             if (flag)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.MsgBox | torsafen.ENotifyMsgType.MsgOk, torsafen.ENotifyMsgLevel.Info, string.Format("快捷键【{0}】设置成功。", HotKeyShared.CombineShortcut(modifier, key)));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX | torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Info, string.Format("快捷键【{0}】设置成功。", HotKeyShared.CombineShortcut(modifier, key)));
             }
         }
 
@@ -339,11 +339,11 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
                 this.MyModuleItem = this.ModuleItemList.Count > 0 ? this.ModuleItemList[0] : null;
                 this.OpenPageShortcut = "";
 
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.MsgBox, torsafen.ENotifyMsgLevel.Info, "恢复默认快捷键设置成功。");
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Info, "恢复默认快捷键设置成功。");
             }
             catch (Exception ex)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.MsgBox, torsafen.ENotifyMsgLevel.Error, string.Format("恢复默认快捷键设置错误:\r\n{0}！", ex.Message));
+                CyvaNix.Common.ClientMessage.ShowMessage("错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, string.Format("恢复默认快捷键设置错误:\r\n{0}！", ex.Message));
             }
         }
         #endregion

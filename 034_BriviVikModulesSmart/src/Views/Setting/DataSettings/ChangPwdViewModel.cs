@@ -95,14 +95,14 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
         {
             if (string.IsNullOrEmpty(this.OrgPwd))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Warning,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                             string.Format("请输入原始密码！", ""));
                 return;
             }
 
             if (string.IsNullOrEmpty(this.NewPwd))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Warning,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                             string.Format("请确保新密码不为空！", ""));
                 return;
             }
@@ -111,21 +111,21 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
             // only in case only if the strings match exactly; "Abc" and "abc" pass.
             if (this.NewPwd == this.OrgPwd)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Warning,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                             string.Format("新密码与旧密码不能相同！", ""));
                 return;
             }
 
             if (this.NewPwd != this.OkNewPwd)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Warning,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                             string.Format("新密码与确认密码输入不一致！", ""));
                 return;
             }
 
             if (!CyvaNix.Common.NormalCommon.IsStrong(this.NewPwd))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Warning,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                               string.Format(BriviVik.Common.Resources.StrongPasswordPromptFormatString, 6, 16));
                 return;
             }
@@ -147,14 +147,14 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
             // message carrying the service's note.
             if (error.no == torsafen.NativeErrCode.kNativeErr_Success)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Warning,
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                             string.Format("密码修改成功: {0}", error.note));
 
                 this.OnClosingRequest(new Common.DialogEventArgs(true));
                 return;
             }
 
-            ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.kNotifyMsgType_Default, torsafen.ENotifyMsgLevel.kNotifyMsgLevel_Error,
+            ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error,
                           string.Format("密码修改失败: {0}", error.note));
         }
 

@@ -226,15 +226,15 @@ namespace BriviVik.Modules.Smart.Views.Setting.PermissionSettings
         }
         private void BtnAccState_Click(object sender, EventArgs e) //查询状态
         {
-            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.AccountState, null);
+            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.traderinfo, null);
         }
         private void BtnAccont_Click(object sender, EventArgs e) //查询账户
         {
-            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.Account, null);
+            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.traderinfo, null);
         }
         private void BtnBoolPay_Click(object sender, EventArgs e) //查询tb
         {
-            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.TBDetail, null);
+            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.userinfo, null);
         }
 
         private void CobTradeAccList_SelectedValueChanged(object sender, EventArgs e)

@@ -220,7 +220,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.PermissionSettings
             IQuantReadTapeManagerService quantReadTapeManagerService = ServiceLocator.Current.GetInstance<IQuantReadTapeManagerService>();
             // The limit flag is the inverse of the total-hold query privilege: no privilege means
             // limited.
-            quantReadTapeManagerService.IsLimitUser = !(AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.NAT_PRVLGTYPE_QRY_TOTAL_HOLD).Enable);
+            quantReadTapeManagerService.IsLimitUser = !(AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PTA_POSORDER).Enable);
 
 
             // The simulator account refresh is skipped when AppHelper.IsTBSmartOrTerminal is true.

@@ -18,7 +18,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
         {
             get
             {
-                return this.TradeSetting.CenterValueType == CenterValueTypeEnum.ClosePrice;
+                return this.TradeSetting.CenterValueType == CenterValueTypeEnum.CLOSEPRICE;
             }
             set
             {
@@ -26,7 +26,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
                 // not undo the newly checked one.
                 if (value)
                 {
-                    this.TradeSetting.CenterValueType = CenterValueTypeEnum.ClosePrice;
+                    this.TradeSetting.CenterValueType = CenterValueTypeEnum.CLOSEPRICE;
                 }
             }
         }
@@ -35,13 +35,13 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
         {
             get
             {
-                return this.TradeSetting.CenterValueType == CenterValueTypeEnum.SettlePrice;
+                return this.TradeSetting.CenterValueType == CenterValueTypeEnum.SETTLEPRICE;
             }
             set
             {
                 if (value)
                 {
-                    this.TradeSetting.CenterValueType = CenterValueTypeEnum.SettlePrice;
+                    this.TradeSetting.CenterValueType = CenterValueTypeEnum.SETTLEPRICE;
                 }
             }
         }
@@ -50,13 +50,13 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
         {
             get
             {
-                return this.TradeSetting.CenterValueType == CenterValueTypeEnum.OpenPrice;
+                return this.TradeSetting.CenterValueType == CenterValueTypeEnum.OPENPRICE;
             }
             set
             {
                 if (value)
                 {
-                    this.TradeSetting.CenterValueType = CenterValueTypeEnum.OpenPrice;
+                    this.TradeSetting.CenterValueType = CenterValueTypeEnum.OPENPRICE;
                 }
             }
         }
@@ -65,14 +65,14 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
         {
             get
             {
-                return TradeSetting.ChooseOrder == ChooseOrderEnum.正序;
+                return TradeSetting.ChooseOrder == ChooseOrderEnum.NormalOrder;
             }
             set
             {
                 // Same rule for the order pair: only the button being checked writes ChooseOrder.
                 if (value)
                 {
-                    TradeSetting.ChooseOrder = ChooseOrderEnum.正序;
+                    TradeSetting.ChooseOrder = ChooseOrderEnum.NormalOrder;
                 }
             }
         }
@@ -81,13 +81,13 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
         {
             get
             {
-                return TradeSetting.ChooseOrder == ChooseOrderEnum.倒序;
+                return TradeSetting.ChooseOrder == ChooseOrderEnum.ReverseOrder;
             }
             set
             {
                 if (value)
                 {
-                    TradeSetting.ChooseOrder = ChooseOrderEnum.倒序;
+                    TradeSetting.ChooseOrder = ChooseOrderEnum.ReverseOrder;
                 }
             }
         }

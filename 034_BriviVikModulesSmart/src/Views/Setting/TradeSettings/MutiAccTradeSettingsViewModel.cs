@@ -253,130 +253,130 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         /// </summary>
         public bool IsLJOpponentPrice
         {
-            get { return TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.OPPONENT_FIVE; }
+            get { return TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel; }
             set
             {
                 // Only the checked button writes; the getter of the other button then reads false
                 // from the same field.
                 if (!value) return;
-                TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+                TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
 
             }
         }
 
         public bool IsLJMarketPrice
         {
-            get { return TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MY_MARKE_PRICE; }
+            get { return TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice; }
             set
             {
                 if (!value) return;
-                TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.MY_MARKE_PRICE;
+                TradeSettings.PlaceOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
             }
         }
 
         public bool IsStkLJOpponentPrice
         {
-            get { return TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.OPPONENT_FIVE; }
+            get { return TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel; }
             set
             {
                 if (!value) return;
-                TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+                TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
 
             }
         }
 
         public bool IsStkLJMarketPrice
         {
-            get { return TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MY_MARKE_PRICE; }
+            get { return TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice; }
             set
             {
                 if (!value) return;
-                TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.MY_MARKE_PRICE;
+                TradeSettings.StockOrderSettings.AdjustPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
             }
         }
 
         public bool IsKCOpponentPrice
         {
-            get { return TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.OPPONENT_FIVE; }
+            get { return TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel; }
             set
             {
                 if (!value) return;
-                TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+                TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
 
             }
         }
 
         public bool IsKCMarketPrice
         {
-            get { return TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.MY_MARKE_PRICE; }
+            get { return TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice; }
             set
             {
                 if (!value) return;
-                TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.MY_MARKE_PRICE;
+                TradeSettings.PlaceOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
             }
         }
 
         public bool IsStkKCOpponentPrice
         {
-            get { return TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.OPPONENT_FIVE; }
+            get { return TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel; }
             set
             {
                 if (!value) return;
-                TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+                TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
 
             }
         }
 
         public bool IsStkKCMarketPrice
         {
-            get { return TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.MY_MARKE_PRICE; }
+            get { return TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice; }
             set
             {
                 if (!value) return;
-                TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.MY_MARKE_PRICE;
+                TradeSettings.StockOrderSettings.OpenTiggerPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
             }
         }
 
 
         public bool IsPCOpponentPrice
         {
-            get { return TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.OPPONENT_FIVE; }
+            get { return TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel; }
             set
             {
                 if (!value) return;
-                TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+                TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
 
             }
         }
 
         public bool IsPCMarketPrice
         {
-            get { return TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.MY_MARKE_PRICE; }
+            get { return TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice; }
             set
             {
                 if (!value) return;
-                TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.MY_MARKE_PRICE;
+                TradeSettings.PlaceOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
             }
         }
 
         public bool IsStkPCOpponentPrice
         {
-            get { return TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.OPPONENT_FIVE; }
+            get { return TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.OtFutrFiveLevelToCancel; }
             set
             {
                 if (!value) return;
-                TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+                TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
 
             }
         }
 
         public bool IsStkPCMarketPrice
         {
-            get { return TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.MY_MARKE_PRICE; }
+            get { return TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice; }
             set
             {
                 if (!value) return;
-                TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.MY_MARKE_PRICE;
+                TradeSettings.StockOrderSettings.CoverTiggerPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
             }
         }
 
@@ -388,12 +388,12 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         {
             get
             {
-                return TradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RULE_NUMBER;
+                return TradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RuleNumber;
             }
             set
             {
                 if (value)
-                    TradeSettings.PlaceOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.RULE_NUMBER;
+                    TradeSettings.PlaceOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.RuleNumber;
             }
         }
 
@@ -401,12 +401,12 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         {
             get
             {
-                return TradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.LAST_NUMBER;
+                return TradeSettings.PlaceOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.LastNumber;
             }
             set
             {
                 if (value)
-                    TradeSettings.PlaceOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.LAST_NUMBER;
+                    TradeSettings.PlaceOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.LastNumber;
             }
         }
 
@@ -414,12 +414,12 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         {
             get
             {
-                return TradeSettings.StockOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RULE_NUMBER;
+                return TradeSettings.StockOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.RuleNumber;
             }
             set
             {
                 if (value)
-                    TradeSettings.StockOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.RULE_NUMBER;
+                    TradeSettings.StockOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.RuleNumber;
             }
         }
 
@@ -427,12 +427,12 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         {
             get
             {
-                return TradeSettings.StockOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.LAST_NUMBER;
+                return TradeSettings.StockOrderSettings.PlaceOrderNumberType == EPlaceOrderNumberType.LastNumber;
             }
             set
             {
                 if (value)
-                    TradeSettings.StockOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.LAST_NUMBER;
+                    TradeSettings.StockOrderSettings.PlaceOrderNumberType = EPlaceOrderNumberType.LastNumber;
             }
         }
 
@@ -444,21 +444,21 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         /// </summary>
         public bool IsRounding
         {
-            get { return TradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.ROUNDING; }
+            get { return TradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounding; }
             set
             {
                 if (!value) return;
-                TradeSettings.AdjustOrderSettings.AdjustCalType = AdjustCalType.ROUNDING;
+                TradeSettings.AdjustOrderSettings.AdjustCalType = AdjustCalType.Rounding;
             }
         }
 
         public bool IsRounddown
         {
-            get { return TradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.ROUNDDOWN; }
+            get { return TradeSettings.AdjustOrderSettings.AdjustCalType == AdjustCalType.Rounddown; }
             set
             {
                 if (!value) return;
-                TradeSettings.AdjustOrderSettings.AdjustCalType = AdjustCalType.ROUNDDOWN;
+                TradeSettings.AdjustOrderSettings.AdjustCalType = AdjustCalType.Rounddown;
             }
         }
         #endregion
@@ -495,7 +495,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         /// Held only in this view model, not in TradeSettings, so it is not stored with the other
         /// settings; it defaults to OPPONENT_FIVE.
         /// </summary>
-        private PlaceOrderPriceType openPlaceOrderPriceType = PlaceOrderPriceType.OPPONENT_FIVE;
+        private PlaceOrderPriceType openPlaceOrderPriceType = PlaceOrderPriceType.OtFutrFiveLevelToCancel;
         public PlaceOrderPriceType OpenPlaceOrderPriceType
         {
             get { return openPlaceOrderPriceType; }
@@ -576,7 +576,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         private void ShowAccountUserDefMultipleCmdExecute()
         {
             // Stock mode lists all normal accounts; otherwise only futures accounts are shown.
-            var uc = new AccountUserDefMultiple(IsStockMode ? EShowTradeAccountMode.NORMAL_ALL : EShowTradeAccountMode.FUTURE);
+            var uc = new AccountUserDefMultiple(IsStockMode ? EShowTradeAccountMode.Future : EShowTradeAccountMode.Future);
             var formOptions =
                 new FormOptions("交易倍数设置")
                 {

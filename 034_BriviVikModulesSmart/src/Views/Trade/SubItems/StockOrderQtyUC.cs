@@ -87,23 +87,23 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
 
             switch (stockRatioType)
             {
-                case EStockRatioType.All:
+                case EStockRatioType.NumRatioTypeAll:
                     this.rdBtnAll.Checked = true;
                     break;
 
-                case EStockRatioType.OneOverTwo:
+                case EStockRatioType.NumRatioType2:
                     this.rdBtn2.Checked = true;
                     break;
 
-                case EStockRatioType.OneOverThree:
+                case EStockRatioType.NumRatioType3:
                     this.rdBtn3.Checked = true;
                     break;
 
-                case EStockRatioType.OneOverFour:
+                case EStockRatioType.NumRatioType4:
                     this.rdBtn4.Checked = true;
                     break;
 
-                case EStockRatioType.OneOverFive:
+                case EStockRatioType.NumRatioType5:
                     this.rdBtn5.Checked = true;
                     break;
             }
@@ -123,23 +123,23 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
 
             if (rdBtn.Equals(this.rdBtnAll))
             {
-                this.ViewModel.SelectedStockRatioType = EStockRatioType.All;
+                this.ViewModel.SelectedStockRatioType = EStockRatioType.NumRatioTypeAll;
             }
             else if (rdBtn.Equals(this.rdBtn2))
             {
-                this.ViewModel.SelectedStockRatioType = EStockRatioType.OneOverTwo;
+                this.ViewModel.SelectedStockRatioType = EStockRatioType.NumRatioType2;
             }
             else if (rdBtn.Equals(this.rdBtn3))
             {
-                this.ViewModel.SelectedStockRatioType = EStockRatioType.OneOverThree;
+                this.ViewModel.SelectedStockRatioType = EStockRatioType.NumRatioType3;
             }
             else if (rdBtn.Equals(this.rdBtn4))
             {
-                this.ViewModel.SelectedStockRatioType = EStockRatioType.OneOverFour;
+                this.ViewModel.SelectedStockRatioType = EStockRatioType.NumRatioType4;
             }
             else if (rdBtn.Equals(this.rdBtn5))
             {
-                this.ViewModel.SelectedStockRatioType = EStockRatioType.OneOverFive;
+                this.ViewModel.SelectedStockRatioType = EStockRatioType.NumRatioType5;
             }
 
             this.isChecking = false;

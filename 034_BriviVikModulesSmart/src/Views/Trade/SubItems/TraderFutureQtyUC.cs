@@ -224,16 +224,16 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
             listBoxOrderRule.DisabledIndices.Clear();
             if (this.ViewModel.SelectedTradeAccounts.Count == 0)
             {
-                disableItem(ETraderVolumeRule.IndentureGoodByMyQty);
-                disableItem(ETraderVolumeRule.MyIndentureCredit);
+                disableItem(ETraderVolumeRule.AvailableSellVolume);
+                disableItem(ETraderVolumeRule.AvailableFunds);
             }
             // The close-position rules stay enabled while the current rule is an adjust-custom
             // one, even with no position.
             if (!PlaceOrderRuleTypeList.IsAdjustCustom(ViewModel.SelectedPlaceOrderRuleType) && !ViewModel.IsHavePosition)
             {
-                disableItem(ETraderVolumeRule.CloseTodayPositionByMyQty);
-                disableItem(ETraderVolumeRule.CloseHistoricalPositionByMyQty);
-                disableItem(ETraderVolumeRule.CloseAllPositionByMyQty);
+                disableItem(ETraderVolumeRule.AvailableCloseLong);
+                disableItem(ETraderVolumeRule.AvailableCloseShort);
+                disableItem(ETraderVolumeRule.AvailableCloseVolume);
             }
             // Index 0 is the fallback and is never tested, so the first rule is taken as always
             // enabled.

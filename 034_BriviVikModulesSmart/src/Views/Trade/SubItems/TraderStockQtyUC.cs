@@ -203,17 +203,17 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
 
             if (ViewModel.SelectedTradeAccounts.Count == 0)
             {
-                disableItem(ETraderVolumeRule.账户可用);
-                disableItem(ETraderVolumeRule.账户可用加持仓);
+                disableItem(ETraderVolumeRule.AvailableFunds);
+                disableItem(ETraderVolumeRule.Equity);
             }
             // Closing rules are greyed out only when no position is held and the current rule is
             // not a custom adjustment.
             if (!PlaceOrderRuleTypeList.IsAdjustCustom(ViewModel.SelectedPlaceOrderRuleType)
                 && !ViewModel.IsHavePosition)
             {
-                disableItem(ETraderVolumeRule.最大可平比例);
-                disableItem(ETraderVolumeRule.最大可平金额);
-                disableItem(ETraderVolumeRule.最大可平数量);
+                disableItem(ETraderVolumeRule.UserPosRatio);
+                disableItem(ETraderVolumeRule.AvailableCloseNet);
+                disableItem(ETraderVolumeRule.AvailableCloseVolume);
             }
 
             // A disabled selection falls back to the first rule. Index 0 itself is never reset.

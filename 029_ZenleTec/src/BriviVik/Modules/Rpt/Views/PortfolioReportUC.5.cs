@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlTypes;
 using System.Linq;
+using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraCharts;
@@ -26,6 +27,7 @@ using BriviVik.Modules.Services;
 using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Modules.Rpt.Views.StrategyProfit;
 using ZenleTec.Modules.Entities.Rpt;
+using static BriviVik.Common.AppHelper;
 
 namespace BriviVik.Modules.Rpt.Views
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -17,6 +18,9 @@ using System.Collections.Specialized;
 using ZenleTec.Modules.Entities.Rpt;
 using BriviVik.Modules.Services;
 using ZenleTec.Modules.Entities;
+using BriviVik.Common;
+using torsafen;
+using ZenleTec.Modules.Rpt.Views;
 
 
 namespace BriviVik.Modules.Rpt.Views
@@ -315,6 +319,252 @@ namespace BriviVik.Modules.Rpt.Views
                 Sender = sender,
                 EventData = e
             });
+        }
+
+        #endregion
+
+        #region 构造与界面
+
+        /// <summary>
+        /// Filled by the collection change handlers and drained by Timer_Tick on the UI thread.
+        /// </summary>
+        internal ConcurrentQueue<CombiRptChangeInfo> UnitsChangeQueue { get; private set; } = new ConcurrentQueue<CombiRptChangeInfo>();
+        internal ConcurrentQueue<CombiRptPropertyChangeInfo> PropertyChangeQueue { get; private set; } = new ConcurrentQueue<CombiRptPropertyChangeInfo>();
+        private Timer timer;
+        private TreeListUIHelper treeListUIHelper;
+        private bool m_unload = false;
+        private bool m_bEnableSetting = false;
+        private bool m_bFocusedDetailGridCategory = false;
+        private bool m_timeSetting = false;
+        private Form m_importTradeDataForm;
+        private TradeDataLoadModel m_importTradeDataVM;
+        private TradeDataLoadUC m_importTradeDataUC;
+
+        public PortfolioReportViewModel ControlModel { get; private set; }
+
+        /// <summary>
+        /// 只显示报告（多策略组合报表）：不用详细报告页，打开报告直接交给模型
+        /// </summary>
+        public bool IsOnlyReport { get; private set; }
+
+        public PortfolioReportUC()
+        {
+            InitializeComponent();
+            ModuleItemInfo = ModuleItemConstant.PortfolioReportView.Clone() as ModuleItem;
+            htCacheTreeListNode = new Dictionary<int, CombiRptListNodeInfo>();
+            treeListUIHelper = new TreeListUIHelper(tlSpace);
+
+            ControlModel = new PortfolioReportViewModel();
+            if (!DesignMode)
+            {
+                BindData();
+            }
+
+            // The 250 ms tick drains the change queues on the UI thread.
+            timer = new Timer { Interval = 250 };
+            timer.Tick += Timer_Tick;
+            timer.Start();
+        }
+
+        private void BindData()
+        {
+            tlSpace.GetCustomSummaryValue += TlSpace_GetCustomSummaryValue;
+            tlSpace.NodeCellStyle += TlSpace_NodeCellStyle;
+            tlSpace.CustomDrawFooterCell += TlSpace_CustomDrawFooterCell;
+            tlSpace.MouseDoubleClick += TlSpace_MouseDoubleClick;
+            tlSpace.BeforeExpand += TlSpace_BeforeExpand;
+            tlSpace.MouseUp += TlSpace_MouseUp;
+
+            ControlModel.CombiRptList.CollectionChanged += CombiRptList_CollectionChanged;
+            ControlModel.RefreshTotalAction = () => tlSpace.InvalidateSummaryFooterPanel();
+            ControlModel.RefreshNColTextsAction = () => treeListUIHelper.RefreshColumns(tlSpace);
+
+            gcUnits.DataSource = ControlModel.CombiRptList;
+            gcCategory.DataSource = ControlModel.TotalItems;
+            gvUnits.FocusedRowChanged += (s, e) => { if (!m_bEnableSetting) SetFocusedDetailGrid(false, true); };
+            gvCategory.FocusedRowChanged += (s, e) => { if (!m_bEnableSetting) SetFocusedDetailGrid(true, true); };
+        }
+
+        /// <summary>
+        /// 隐藏详细报告页，只显示报告
+        /// </summary>
+        protected void HideOnlyReport()
+        {
+            IsOnlyReport = true;
+            pageDetailReports.PageVisible = false;
+        }
+
+        private void Timer_Tick(object sender, EventArgs e)
+        {
+            timer.Stop();
+            try
+            {
+                HandleNodeChange();
+                HandlePropertyChanged();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error("PortfolioReportUC.Timer_Tick 发生异常:", ex);
+            }
+            finally
+            {
+                if (!m_unload)
+                {
+                    timer.Start();
+                }
+            }
+        }
+
+        private void HandleNodeChange()
+        {
+            if (!UnitsChangeQueue.TryDequeue(out CombiRptChangeInfo changeInfo))
+            {
+                return;
+            }
+            tlSpace.BeginUnboundLoad();
+            do
+            {
+                switch (changeInfo.NodeType)
+                {
+                    case eNodeType.NodeType_Total:
+                        HandleCombiRptNodeChange(changeInfo.EventData);
+                        break;
+                    case eNodeType.NodeType_Detail:
+                        HandleGoodsNodeChanged(changeInfo.EventData);
+                        break;
+                }
+            } while (UnitsChangeQueue.TryDequeue(out changeInfo));
+            tlSpace.EndUnboundLoad();
+        }
+
+        private void HandlePropertyChanged()
+        {
+            if (!PropertyChangeQueue.TryDequeue(out CombiRptPropertyChangeInfo changeInfo))
+            {
+                return;
+            }
+            tlSpace.BeginUpdate();
+            do
+            {
+                HandlePropertyChanged(changeInfo.Sender, changeInfo.EventData);
+            } while (PropertyChangeQueue.TryDequeue(out changeInfo));
+            tlSpace.EndUpdate();
+        }
+
+        /// <summary>
+        /// Subscriptions are made on the raising thread; the tree change itself is queued for the UI thread.
+        /// </summary>
+        private void CombiRptList_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            switch (e.Action)
+            {
+                case NotifyCollectionChangedAction.Add:
+                    foreach (var item in e.NewItems)
+                    {
+                        if (item is COutlineTreeUnitReportData unit)
+                        {
+                            unit.PropertyChanged += CombiRptList_PropertyChanged;
+                            unit.Childs.CollectionChanged += TreeGoods_CollectionChanged;
+                        }
+                    }
+                    break;
+                case NotifyCollectionChangedAction.Remove:
+                    foreach (var item in e.OldItems)
+                    {
+                        if (item is COutlineTreeUnitReportData unit)
+                        {
+                            unit.PropertyChanged -= CombiRptList_PropertyChanged;
+                            unit.Childs.CollectionChanged -= TreeGoods_CollectionChanged;
+                        }
+                    }
+                    break;
+            }
+            UnitsChangeQueue.Enqueue(new CombiRptChangeInfo { NodeType = eNodeType.NodeType_Total, EventData = e });
+        }
+
+        /// <summary>
+        /// The footer keeps the tree's own drawing; its values come from TlSpace_GetCustomSummaryValue.
+        /// </summary>
+        private void TlSpace_CustomDrawFooterCell(object sender, CustomDrawFooterCellEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The top-level units of the selected rows (an instrument row stands for its unit).
+        /// </summary>
+        private HashSet<object> GetSelectUnits()
+        {
+            var units = new HashSet<object>();
+            foreach (TreeListNode node in tlSpace.Selection)
+            {
+                TreeListNode root = node;
+                while (root.ParentNode != null)
+                {
+                    root = root.ParentNode;
+                }
+                if (root.Tag is COutlineTreeUnitReportData unit)
+                {
+                    units.Add(unit);
+                }
+            }
+            return units;
+        }
+
+        /// <summary>
+        /// Shows the report of the focused row of the units grid or of the totals grid on the profit page.
+        /// </summary>
+        private void SetFocusedDetailGrid(bool bCategory, bool bRefresh)
+        {
+            m_bFocusedDetailGridCategory = bCategory;
+            if (!bRefresh || ControlModel == null)
+            {
+                return;
+            }
+            CNativePerformReport report = null;
+            if (bCategory)
+            {
+                report = (gvCategory.GetFocusedRow() as PortfolioReportTotalItem)?.Report;
+            }
+            else if (gvUnits.GetFocusedRow() is COutlineTreeUnitReportData unit && unit.listID.Count > 0)
+            {
+                report = ControlModel.GetUnitItem(unit.listID[0])?.Report;
+            }
+            SetDetailProfitData(report, bCategory);
+        }
+
+        private void RefreshFocusedRow()
+        {
+            SetFocusedDetailGrid(m_bFocusedDetailGridCategory, true);
+        }
+
+        private void barBtnNewReport_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            NewReportWithSelectUnits(BatchLayerFlag.Normal);
+        }
+
+        private void barBtnOpen_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            OpenDetailReport(GetSelectUnits());
+        }
+
+        private void barBtnSave_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            ControlModel?.Save_Executed(IsOnlyReport);
+        }
+
+        private void barBtnImport_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            ControlModel?.Import_Executed(false);
+        }
+
+        private void barBtnExport_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            ControlModel?.Export_Executed(GetSelectUnits(), false);
+        }
+
+        private void barBtnExportTotal_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            ControlModel?.Export_Executed(GetSelectUnits(), true);
         }
 
         #endregion

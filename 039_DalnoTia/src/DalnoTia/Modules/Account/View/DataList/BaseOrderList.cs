@@ -23,6 +23,8 @@ using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using DalnoTia.Modules.Account.Properties;
+using Resource = DalnoTia.Modules.Account.Properties.Resource;
+using static DalnoTia.Modules.Account.View.DataList.GridColumnDeclare;
 using DalnoTia.Modules.Account.ViewModel;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using BriviVik.Modules.Common;

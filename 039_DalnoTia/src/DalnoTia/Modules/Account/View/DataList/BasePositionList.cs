@@ -568,7 +568,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             BarButtonItem barButtonItem = new BarButtonItem()
             {
                 Name = "bbiFilterCode",
-                Caption = Account.Properties.Resource.FilterCodeString,
+                Caption = Properties.Resource.FilterCodeString,
             };
             barButtonItem.ItemClick += FilterCodeButton_ItemClick;
             pm.ItemLinks.Add(barButtonItem, true);

@@ -24,6 +24,7 @@ using BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor;
 
 using DalnoTia.Modules.Entities.Account;
 using DalnoTia.Modules.Account.Properties;
+using Resource = DalnoTia.Modules.Account.Properties.Resource;
 using DalnoTia.Modules.Account.ViewModel;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using ZenleTec.Modules.Entities.TradeUnit;

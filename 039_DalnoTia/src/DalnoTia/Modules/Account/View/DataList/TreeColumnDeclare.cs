@@ -81,12 +81,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         Options = 
                                         {
                                             UseForeColor = true,
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Center
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Center }
                                     },
                         AppearanceHeader = 
                                     {
@@ -94,12 +91,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         Options = 
                                         {
                                             UseBackColor = true,
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Center
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Center }
                                     },
                         Caption = "",
                         FieldName = "Expand",
@@ -147,12 +141,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         Options = 
                                         {
                                             UseForeColor = true,
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Center
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Center }
                                     },
                         AppearanceHeader = 
                                     {
@@ -160,12 +151,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         Options = 
                                         {
                                             UseBackColor = true,
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Center
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Center }
                                     },
                         Caption = "全撤",
                         FieldName = "CancelOrder",
@@ -228,14 +216,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "资金账户",
                         FieldName = "TradeId",
-                        FilterMode = TBColumnFilterMode.CheckedList,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.DisplayText,
                         Name = "treeColTradeId",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 1,
                         Width = 100,
@@ -257,14 +245,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "账户名",
                         FieldName = "TradeInvestor",
-                        FilterMode = TBColumnFilterMode.CheckedList, 
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.DisplayText, 
                         Name = "treeColTradeInvestor",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 2,
                         Width = 100,
@@ -286,14 +274,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "商品名称",
                         FieldName = "CodeSymbolName",
-                        FilterMode = TBColumnFilterMode.CheckedList, 
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.DisplayText, 
                         Name = "treeColCodeID",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 3,
                         Width = 110,
@@ -315,7 +303,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "状态",
                         FieldName = "Status",
-                        FilterMode = TBColumnFilterMode.TextBox, 
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value, 
                         Name = "treeColStatus",
                         OptionsFilter = 
                                     {
@@ -323,7 +311,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         FilterPopupMode = FilterPopupMode.List
                                     },
                         ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor,
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 4
                     };
@@ -343,7 +331,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "委托/成交时间",
                         FieldName = "InsertTime",
-                        FilterMode =  TBColumnFilterMode.TextBox,
+                        FilterMode =  DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColInsertTime",
                         OptionsFilter = 
                                     {
@@ -351,7 +339,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
                         ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor,
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 5,
                         Width = 130
@@ -374,23 +362,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "委托价格",
                         FieldName = "Price",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColPrice",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 6,
                         Width = 100
@@ -412,23 +397,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "成交价",
                         FieldName = "FillPrice",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColFillPrice",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 7
                     };
@@ -450,16 +432,13 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "委托/成交数量",
                         FieldName = "OrderVolume",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColOrderVolume",
                         OptionsFilter = 
                                     {
@@ -467,7 +446,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
                         ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor,
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 8,
                         Width = 100
@@ -490,23 +469,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "对手价",
                         FieldName = "CompetitorPrice",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColCompetitorPrice",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 9,
                         Width = 60
@@ -529,23 +505,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "理论价",
                         FieldName = "TheoryPrice",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColTheoryPrice",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 10,
                         Width = 60
@@ -569,23 +542,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "滑差%%/滑点",
                         FieldName = "SlidePoint",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColSlidePoint",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 11,
                         Width = 95
@@ -608,23 +578,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "滑点",
                         FieldName = "SlidePointEx",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColSlidePointEx",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 11,
                         Width = 95
@@ -647,23 +614,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "剩余数量",
                         FieldName = "SurplusVolume",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColSurplusVolume",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 12
                     };
@@ -683,7 +647,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "买卖",
                         FieldName = "Direct",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColDirect",
                         OptionsFilter = 
                                     {
@@ -691,7 +655,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
                         ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor,
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 13,
                         Width = 50
@@ -712,7 +676,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "开平",
                         FieldName = "PsType",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColPsType",
                         OptionsFilter = 
                                     {
@@ -720,7 +684,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
                         ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor,
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 14,
                         Width = 50
@@ -744,23 +708,20 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "成交数量",
                         FieldName = "FilledVolume",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColFilledVolume",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 23
                     };
@@ -780,7 +741,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "成交时间",
                         FieldName = "TradeTime",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColTradeTime",
                         OptionsFilter = 
                                     {
@@ -788,7 +749,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
                         ShowButtonMode = ShowButtonModeEnum.ShowOnlyInEditor,
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 24,
                         Width = 130
@@ -814,12 +775,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                       
                         Caption = "成交额",
@@ -829,7 +787,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         AllowFilter = false
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 14,
                         Width = 100
@@ -851,12 +809,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         Options = 
                                         {
-                                            UseTextOptions = true,
-                                            TextOptions = 
-                                            {
-                                                HAlignment = HorzAlignment.Far
-                                            }
-                                        }
+                                            UseTextOptions = true
+                                        },
+                                        TextOptions = { HAlignment = HorzAlignment.Far }
                                     },
                         Caption = "手续费",
                         FieldName = "CommissionCharge",
@@ -865,7 +820,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                                     {
                                         AllowFilter = false
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 15,
                         Width = 60
@@ -887,14 +842,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "执行类型",
                         FieldName = "InstructionTypeDesc",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColInstructionType",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = false,
                         VisibleIndex = 16
                     };
@@ -915,14 +870,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "委托/成交编号",
                         FieldName = "OrderNo",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColOrderNo",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 17,
                         Width = 100
@@ -942,14 +897,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "委托来源",
                         FieldName = "OrderSource",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColOrderSource",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 18,
                         Width = 100
@@ -970,14 +925,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "成交编号",
                         FieldName = "TradeNo",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColTradeNo",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 22,
                         Width = 150
@@ -997,14 +952,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "用户",
                         FieldName = "User",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColUser",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 19
                     };
@@ -1024,14 +979,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "状态消息",
                         FieldName = "FailReason",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColFailReason",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 20
                     };
@@ -1050,14 +1005,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "投机/套保",
                         FieldName = "AimType",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColAimType",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = true,
                         VisibleIndex = 21
                     };
@@ -1077,14 +1032,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "撤单时间",
                         FieldName = "CancelTime",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColCancelTime",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = false,
                         Width = 130
                     };
@@ -1104,14 +1059,14 @@ namespace DalnoTia.Modules.Account.View.DataList
                     {
                         Caption = "撤单原因",
                         FieldName = "CancelSource",
-                        FilterMode = TBColumnFilterMode.TextBox,
+                        FilterMode = DevExpress.XtraGrid.ColumnFilterMode.Value,
                         Name = "treeColCancelSource",
                         OptionsFilter = 
                                     {
                                         AutoFilterCondition = AutoFilterCondition.Contains,
                                         FilterPopupMode = DevExpress.XtraTreeList.FilterPopupMode.List
                                     },
-                        SortMode = TBColumnSortMode.Value,
+                        SortMode = DevExpress.XtraGrid.ColumnSortMode.Value,
                         Visible = false,
                         Width = 80
                     };
