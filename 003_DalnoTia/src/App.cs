@@ -7,12 +7,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using torsafen;
+using AppContext = ZenleTec.Modules.Services.AppContext;
 using BelriVia.Core.Common;
 using CalvaVia.Services;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Bootstrapper;
-using BriviVik.Modules.ServicesEx;
 using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Entities;
 using ZenleTec.Modules.Entities.Sys;
@@ -27,7 +27,6 @@ using DalnoTia.Services;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using BelriVia.Core.Common;
-using BriviVik.Services;
 using BelriVia.Core.View.Base;
 
 
@@ -382,7 +381,7 @@ namespace DalnoTia
             }
             else if (exceptionNum % 100 == 0)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.ENMT_All, ENotifyMsgLevel.ENL_Waining, e.ToString());
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, e.ToString());
             }
             // COM and out-of-memory exceptions are always written at Info level, even after the
             // error count has passed the limit.

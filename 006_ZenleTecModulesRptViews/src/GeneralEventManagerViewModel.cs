@@ -225,6 +225,27 @@ namespace ZenleTec.Modules.Rpt.Views
             SelectEventIndex = idx;
         }
 
+        /// <summary>
+        /// 用给定目标的事件初始化（事件发送窗口）。
+        /// </summary>
+        public void Init(Dictionary<string, Dictionary<string, List<string>>> dtEventSources)
+        {
+            InitEvents(dtEventSources);
+            EnableSendEvents = Events.Count > 0;
+        }
+
+        /// <summary>
+        /// 含当前事件的目标。
+        /// </summary>
+        public List<string> SelectEventTargets
+        {
+            get
+            {
+                GeneralEventData data;
+                return m_dtGeneralEvents != null && m_dtGeneralEvents.TryGetValue(SelectEvent ?? string.Empty, out data) ? data.Targets : new List<string>();
+            }
+        }
+
         public bool EnableSendEvents
         {
             get { return GetProperty(() => EnableSendEvents); }

@@ -17,7 +17,7 @@ using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Modules.Services;
 using ZenleTec.Modules.Services.Config;
 using ZenleTec.Modules.Sys.Services;
-using DalnoTia.Modules.Quote.ViewModel.SubItems;
+// using DalnoTia.Modules.Quote.ViewModel.SubItems; (assembly not among the parts)
 using BriviVik.Common.StockUnit;
 using ZenleTec.Modules.Tactic.Views;
 
@@ -69,7 +69,8 @@ namespace TBMarket.Modules.Bootstrapper
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(KChartGoodsSettingViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(GoodsDataRangeSettingViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(MarkSymbolService).Assembly));
-            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
+            // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
+            // AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(TradeAccountService).Assembly));
         }
 
@@ -144,7 +145,7 @@ namespace TBMarket.Modules.Bootstrapper
             Type _ViewModelType = Type.GetType(e.Info.View);
             // Documents open through one of three branches that each return early; any other type
             // falls through to the plain DocumentViewModel branch at the end.
-            if (e.DocuemtnType == EDocumentType.Document)
+            if (e.DocuemtnType == EDocumentType.WorkSheet)
             {
 
                 // A single-instance document registers under its key alone, so opening it again

@@ -917,7 +917,7 @@ namespace BriviVik.Common
             return moduleList.Where(item => item.ModuleType.ModuleTitle == moduleType.ModuleTitle).ToList();
         }
 
-        public static string GetCodeIDSymbolName(NativeCodeID codeId)
+        public static string GetCodeIDSymbolName(this NativeCodeID codeId)
         {
             ContractPropertyEntity cpe = DataManager.Instance.DataCenter.ContractPropertyData
                      .GetContractPropertyEntity(codeId.id, true, false);
@@ -1183,7 +1183,7 @@ namespace BriviVik.Common
         /// 行情数据转化为字符串格式，滤除无效值
         /// </summary>
         /// <param name="value"></param>
-        public static string FormatNumberString(IComparable value, NativeCodeID? codeId = null, bool showZero = false, short moreDigit = 0)
+        public static string FormatNumberString(this IComparable value, NativeCodeID? codeId = null, bool showZero = false, short moreDigit = 0)
         {
             string result = ZERO_TEXT;
             if (showZero)
@@ -1329,7 +1329,7 @@ namespace BriviVik.Common
             return FormatNumberString(dValue, cpe);
         }
 
-        public static string FormatNumberString(IComparable value, bool? showZero = false, short digit = 0)
+        public static string FormatNumberString(this IComparable value, bool? showZero = false, short digit = 0)
         {
             string result = ZERO_TEXT;
 
@@ -1921,7 +1921,7 @@ namespace BriviVik.Common
         /// </summary>
         /// <param name="direct"></param>
         /// <returns></returns>
-        public static string GetDirectText(FutureBiz.Direct direct)
+        public static string GetDirectText(this FutureBiz.Direct direct)
         {
             if (TBDirectMap.ContainsKey(direct) == false)
             {
@@ -1948,7 +1948,7 @@ namespace BriviVik.Common
         /// </summary>
         /// <param name="positionType"></param>
         /// <returns></returns>
-        public static string GetPositionTypeText(FutureBiz.PositionType positionType)
+        public static string GetPositionTypeText(this FutureBiz.PositionType positionType)
         {
             if (TBPositionTyepMap.ContainsKey(positionType) == false)
             {
@@ -1975,7 +1975,7 @@ namespace BriviVik.Common
         /// </summary>
         /// <param name="orderStatus"></param>
         /// <returns></returns>
-        public static string GetOrderStatusText(FutureBiz.OrderStatus orderStatus)
+        public static string GetOrderStatusText(this FutureBiz.OrderStatus orderStatus)
         {
             // The indexer throws KeyNotFoundException for a status not in the map.
             return TBOrderStatusMap[orderStatus];
@@ -1992,7 +1992,7 @@ namespace BriviVik.Common
             return orderStatus;
         }
 
-        public static string GetAimTypeText(FutureBiz.AimType aimType)
+        public static string GetAimTypeText(this FutureBiz.AimType aimType)
         {
             // The indexer throws for an aim type not in the map.
             return TBAimTypeMap[aimType];

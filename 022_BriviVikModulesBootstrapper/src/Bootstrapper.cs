@@ -80,7 +80,8 @@ namespace BriviVik.Modules.Bootstrapper
             AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( BriviVik.Modules.Common.ViewModels.GoodsDataRangeSettingViewModel ).Assembly ) );
             AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( MarkSymbolService ).Assembly ) );
 
-            AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( DalnoTia.Modules.Quote.ViewModel.SubItems.QuoteStockPickerViewModel ).Assembly ) );
+            // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
+            // AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( DalnoTia.Modules.Quote.ViewModel.SubItems.QuoteStockPickerViewModel ).Assembly ) );
             AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof(DalnoTia.Modules.Smart.Services.TradeAccountService).Assembly ) );
 
            
@@ -173,7 +174,7 @@ namespace BriviVik.Modules.Bootstrapper
             // existing key navigates to the open document instead of creating a new one.
             string _ModuleKey = documentMgr.GetDocumentKey( e );
             var viewType = Type.GetType( e.Info.View );
-            if ( e.DocuemtnType == EDocumentType.Module )
+            if ( e.DocuemtnType == EDocumentType.WorkSheet )
             {
                 if ( !e.Info.MultiInstance )
                 {

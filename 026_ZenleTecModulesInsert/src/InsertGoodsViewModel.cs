@@ -25,7 +25,7 @@ namespace ZenleTec.Modules.Insert
         private IInsertGoodsService m_service;
         private List<ISearchItem> m_allSearchItems;
         private List<ISearchItem> othersSearchItems;
-        private ESearchType SearchType { get; set; } = ESearchType.SearchGoodAndFuntion;
+        private ESearchType SearchType { get; set; } = ESearchType.Goods | ESearchType.Function;
         private string searchGoods = string.Empty;
         private ISearchItem selectedSearchItem;
         private Form lastForm;
@@ -306,11 +306,11 @@ namespace ZenleTec.Modules.Insert
                 if (othersSearchItems == null)
                 {
                     othersSearchItems = new List<ISearchItem>();
-                    if ((SearchType & ESearchType.SearchQuotesType) != 0)
+                    if ((SearchType & ESearchType.QuotesType) != 0)
                     {
                         othersSearchItems.AddRange(CommonHelper.GetQuotesTypeSearchItems());
                     }
-                    if ((SearchType & ESearchType.SearchFuction) != 0)
+                    if ((SearchType & ESearchType.Function) != 0)
                     {
                         othersSearchItems.AddRange(CommonHelper.GetFunctionSearchItems());
 

@@ -32,6 +32,8 @@ using ZenleTec.Services.Quote;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using torsafen;
+using AppContext = ZenleTec.Modules.Services.AppContext;
+using CommonHelper = BriviVik.Common.CommonHelper;
 
 namespace TBMarket
 {
@@ -337,8 +339,8 @@ namespace TBMarket
             }
             else if (exceptionNum % 100 == 0)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NMT_SYSTEM,
-                    ENotifyMsgLevel.NML_CUSTOMERSERVICE, e.ToString());
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY,
+                    ENotifyMsgLevel.Warning, e.ToString());
             }
             // These two types are always logged again at Info level, even after the cap is
             // reached.

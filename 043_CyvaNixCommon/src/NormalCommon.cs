@@ -155,7 +155,7 @@ namespace CyvaNix.Common
             return TimettToDateTime(nDate);
         }
 
-        public static int GetNDateFromDateTime(DateTime time)
+        public static int GetNDateFromDateTime(this DateTime time)
         {
             return time.Year * 10000 + time.Month * 100 + time.Day;
         }

@@ -191,7 +191,11 @@ namespace BriviVik.Common.Interface
 		/// </summary>
 		void ShowPatternOrderCreator(bool bBatch, List<CTacticSetting> tactics, List<CTradeUnitAccountBinding> accounts, Func<CreateTmpPatternOrderParams, string> orderFunc);
 		CFuncModel ShowStrategyCreator(List<CTacticSetting> tactics, CStrategyCreatorItem changeItem);
-		void ShowPatternCreator(string name, string author, bool autoReCreate, Action<CPatternItem> CreatedAction);
+		void ShowPatternCreator(string name, string author, bool autoReCreate = false, Action<CPatternItem> CreatedAction = null);
+		/// <summary>
+		/// 联系我们窗口: contactType 为联系类别, mail 为预填的邮件内容
+		/// </summary>
+		void ShowContactUsWindow(string contactType, string title, MailSentContent mail);
 		/// <summary>
 		/// 显示策略监控视图
 		/// </summary>

@@ -7,6 +7,7 @@ using torsafen;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
 using CyvaNix.Log;
+using ZenleTec.Services.Quote;
 
 namespace BriviVik.Common.Quote
 {

@@ -54,7 +54,7 @@ namespace ZenleTec.Modules.Insert.Services
         /// </summary>
         private Dictionary<string, NativeCategoryID> m_categoryDictionary = new Dictionary<string, NativeCategoryID>();
 
-        private ESearchType m_searchType = ESearchType.EST_ValidGoods | ESearchType.EST_ExpiredGoods;
+        private ESearchType m_searchType = ESearchType.ValidGoods | ESearchType.ExpiredGoods;
         #endregion
 
         public InsertGoodsService()
@@ -88,7 +88,7 @@ namespace ZenleTec.Modules.Insert.Services
         /// Changing the type only affects what GetAllSearchItems and CallBackInsert return later;
         /// the cached lists are not reloaded here.
         /// </summary>
-        public void SetSearchType(ESearchType type = ESearchType.EST_ValidGoods | ESearchType.EST_ExpiredGoods)
+        public void SetSearchType(ESearchType type = ESearchType.ValidGoods | ESearchType.ExpiredGoods)
         {
             // The search text is reset on every call, even when the type does not change.
             SearchCode = string.Empty;
@@ -100,7 +100,7 @@ namespace ZenleTec.Modules.Insert.Services
 
             // The tradable list is built lazily on first selection of the trade type and is not
             // rebuilt while it has items.
-            if (((this.m_searchType & ESearchType.EST_TradGoods) == ESearchType.EST_TradGoods) && this.m_allTradeGoods.Count <= 0)
+            if (((this.m_searchType & ESearchType.TradeGoods) == ESearchType.TradeGoods) && this.m_allTradeGoods.Count <= 0)
             {
                 InitTradeCodeID();
             }
@@ -113,7 +113,7 @@ namespace ZenleTec.Modules.Insert.Services
 
         public bool IsHaveValidOrExpiredGoods()
         {
-            return (this.m_searchType & ESearchType.EST_ValidGoods) == ESearchType.EST_ValidGoods || (this.m_searchType & ESearchType.EST_ExpiredGoods) == ESearchType.EST_ExpiredGoods;
+            return (this.m_searchType & ESearchType.ValidGoods) == ESearchType.ValidGoods || (this.m_searchType & ESearchType.ExpiredGoods) == ESearchType.ExpiredGoods;
         }
 
         /// <summary>
@@ -125,54 +125,54 @@ namespace ZenleTec.Modules.Insert.Services
         public List<ISearchItem> GetAllSearchItems()
         {
             List<ISearchItem> items = new List<ISearchItem>();
-            if ((this.m_searchType & ESearchType.EST_ValidGoods) == ESearchType.EST_ValidGoods)
+            if ((this.m_searchType & ESearchType.ValidGoods) == ESearchType.ValidGoods)
             {
                 items.AddRange(this.m_allValidGoods);
             }
-            else if ((this.m_searchType & ESearchType.EST_TradGoods) == ESearchType.EST_TradGoods)
+            else if ((this.m_searchType & ESearchType.TradeGoods) == ESearchType.TradeGoods)
             {
                 items.AddRange(this.m_allTradeGoods);
             }
-            else if ((this.m_searchType & ESearchType.EST_Categories) == ESearchType.EST_Categories)
+            else if ((this.m_searchType & ESearchType.Category) == ESearchType.Category)
             {
                 items.AddRange(this.m_allCategories);
             }
-            else if ((this.m_searchType & ESearchType.EST_FilterableCategories) == ESearchType.EST_FilterableCategories)
+            else if ((this.m_searchType & ESearchType.CategoryExRef) == ESearchType.CategoryExRef)
             {
                 // Excludes categories of the exchange recognised by IsExchangeTBMarket, and any
                 // category code that contains '&'.
                 items.AddRange(this.m_allCategories.Where(c => !GoodsKey.IsExchangeTBMarket(c.CategoryID.ExchangeID) && c.CategoryID.CategoryCode.IndexOf('&') < 0));
             }
-            else if ((this.m_searchType & ESearchType.EST_CategoryGoods) == ESearchType.EST_CategoryGoods)
+            else if ((this.m_searchType & ESearchType.OptionGoods) == ESearchType.OptionGoods)
             {
                 // Only cash-index contracts, taken from both the valid and the expired lists.
-                items.AddRange(this.m_allValidGoods.Where(it => it.CodeID.Category == NativeCategory.NC_CashIndex));
-                items.AddRange(this.m_expiredGoods.Where(it => it.CodeID.Category == NativeCategory.NC_CashIndex));
+                items.AddRange(this.m_allValidGoods.Where(it => it.CodeID.Category == NativeCategory.NC_Edb));
+                items.AddRange(this.m_expiredGoods.Where(it => it.CodeID.Category == NativeCategory.NC_Edb));
             }
-            else if ((this.m_searchType & ESearchType.EST_UserGoods) == ESearchType.EST_UserGoods)
+            else if ((this.m_searchType & ESearchType.UserGoods) == ESearchType.UserGoods)
             {
                 items.AddRange(this.m_allUserGoods);
             }
 
-            if ((this.m_searchType & ESearchType.EST_ExpiredGoods) == ESearchType.EST_ExpiredGoods)
+            if ((this.m_searchType & ESearchType.ExpiredGoods) == ESearchType.ExpiredGoods)
             {
                 items.AddRange(this.m_expiredGoods);
             }
-            if ((this.m_searchType & ESearchType.EST_AllStrategy) == ESearchType.EST_AllStrategy)
+            if ((this.m_searchType & ESearchType.Tactic) == ESearchType.Tactic)
             {
                 // checkAddTactics reads both the user formulas and the third-party formulas, and
                 // keeps only those that pass the filter.
                 checkAddTactics((item) => item.IsCompile && !item.IsSightLess);
             }
-            else if ((this.m_searchType & ESearchType.EST_AllTradeStrategy) == ESearchType.EST_AllTradeStrategy)
+            else if ((this.m_searchType & ESearchType.TradeTactic) == ESearchType.TradeTactic)
             {
                 checkAddTactics((item) => item.IsCompile && !item.IsSightLess && item.IsHasTradeFunc);
             }
-            else if ((this.m_searchType & ESearchType.EST_AllPickStockStrategy) == ESearchType.EST_AllPickStockStrategy)
+            else if ((this.m_searchType & ESearchType.PickStockTactic) == ESearchType.PickStockTactic)
             {
                 checkAddTactics((item) => item.IsCompile && !item.IsSightLess && item.IsHasPickStokeFunc && !BriviVik.Modules.Model.StockSelectConstValue.PickStockDisCodes.Contains(item.Code));
             }
-            else if ((this.m_searchType & ESearchType.EST_Strategies) == ESearchType.EST_Strategies)
+            else if ((this.m_searchType & ESearchType.UserFunc) == ESearchType.UserFunc)
             {
                 var list = ServiceLocator.Current.GetInstance<ITacticManagerService>().ReadAllFuncs();
                 foreach (var tactic in list)
@@ -188,7 +188,7 @@ namespace ZenleTec.Modules.Insert.Services
                     items.Add(item);
                 }
             }
-            else if ((this.m_searchType & ESearchType.EST_Formulas) == ESearchType.EST_Formulas)
+            else if ((this.m_searchType & ESearchType.UserFormula) == ESearchType.UserFormula)
             {
                 var list = ServiceLocator.Current.GetInstance<ITacticManagerService>().ReadAllFormulars();
                 foreach (var tactic in list)
@@ -204,7 +204,7 @@ namespace ZenleTec.Modules.Insert.Services
                     items.Add(item);
                 }
             }
-            else if ((this.m_searchType & ESearchType.EST_TradeFuncs) == ESearchType.EST_TradeFuncs)
+            else if ((this.m_searchType & ESearchType.LineFuncs) == ESearchType.LineFuncs)
             {
                 var list = ServiceLocator.Current.GetInstance<ITacticManagerService>().ReadAllFuncs();
                 foreach (var tStrategy in list)
@@ -222,7 +222,7 @@ namespace ZenleTec.Modules.Insert.Services
                     }
                 }
             }
-            else if ((this.m_searchType & ESearchType.EST_TradeSysFuncs) == ESearchType.EST_TradeSysFuncs)
+            else if ((this.m_searchType & ESearchType.SysLineFuncs) == ESearchType.SysLineFuncs)
             {
                 var list = TacticService.Instance.GetAllSystemFunc().Where(c => { return CFuncModel.IsReturnTypeNumric(c.eReturnType) && !CFuncModel.IsHaveRefOrSerParam(c.arrayParams); }).ToList();
                 foreach (var tacticDeclare in list)
@@ -233,7 +233,7 @@ namespace ZenleTec.Modules.Insert.Services
                     items.Add(item);
                 }
             }
-            else if ((this.m_searchType & ESearchType.EST_PlotFormulas) == ESearchType.EST_PlotFormulas)
+            else if ((this.m_searchType & ESearchType.LineStrategys) == ESearchType.LineStrategys)
             {
                 var list = ServiceLocator.Current.GetInstance<ITacticManagerService>().ReadAllFormulars();
                 foreach (var tactic in list)
@@ -252,7 +252,7 @@ namespace ZenleTec.Modules.Insert.Services
 
                 }
             }
-            else if ((this.m_searchType & ESearchType.EST_MatchedGoods) == ESearchType.EST_MatchedGoods)
+            else if ((this.m_searchType & ESearchType.CustomStrategys) == ESearchType.CustomStrategys)
             {
                 // The list is only filled when SetCustomStrategys was called with a non-null list;
                 // otherwise nothing is added for this type.
@@ -355,55 +355,55 @@ namespace ZenleTec.Modules.Insert.Services
             {
                 InsertedEventArgs args = new InsertedEventArgs { UseShift = useShift };
 
-                if ((this.m_searchType & ESearchType.EST_ValidGoods) == ESearchType.EST_ValidGoods ||
-                    (this.m_searchType & ESearchType.EST_ExpiredGoods) == ESearchType.EST_ExpiredGoods ||
-                    (this.m_searchType & ESearchType.EST_CategoryGoods) == ESearchType.EST_CategoryGoods ||
-                    (this.m_searchType & ESearchType.EST_TradGoods) == ESearchType.EST_TradGoods ||
-                    (this.m_searchType & ESearchType.EST_UserGoods) == ESearchType.EST_UserGoods)
+                if ((this.m_searchType & ESearchType.ValidGoods) == ESearchType.ValidGoods ||
+                    (this.m_searchType & ESearchType.ExpiredGoods) == ESearchType.ExpiredGoods ||
+                    (this.m_searchType & ESearchType.OptionGoods) == ESearchType.OptionGoods ||
+                    (this.m_searchType & ESearchType.TradeGoods) == ESearchType.TradeGoods ||
+                    (this.m_searchType & ESearchType.UserGoods) == ESearchType.UserGoods)
                 {
                     args.InsertGoodsItems = GetInsertGoodsKeys(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_Categories) == ESearchType.EST_Categories ||
-                        (this.m_searchType & ESearchType.EST_FilterableCategories) == ESearchType.EST_FilterableCategories)
+                else if ((this.m_searchType & ESearchType.Category) == ESearchType.Category ||
+                        (this.m_searchType & ESearchType.CategoryExRef) == ESearchType.CategoryExRef)
                 {
                     args.InsertCategoryItems = GetInsertCategories(items);
                 }
 
 
 
-                if ((this.m_searchType & ESearchType.EST_AllStrategy) == ESearchType.EST_AllStrategy)
+                if ((this.m_searchType & ESearchType.Tactic) == ESearchType.Tactic)
                 {  //注意 这里是公式编辑器中的 , 仅仅用于公式编辑器解析EditResutl时使用
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_AllTradeStrategy) == ESearchType.EST_AllTradeStrategy)
+                else if ((this.m_searchType & ESearchType.TradeTactic) == ESearchType.TradeTactic)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_AllPickStockStrategy) == ESearchType.EST_AllPickStockStrategy)
+                else if ((this.m_searchType & ESearchType.PickStockTactic) == ESearchType.PickStockTactic)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_Formulas) == ESearchType.EST_Formulas)
+                else if ((this.m_searchType & ESearchType.UserFormula) == ESearchType.UserFormula)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_Strategies) == ESearchType.EST_Strategies)
+                else if ((this.m_searchType & ESearchType.UserFunc) == ESearchType.UserFunc)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_TradeFuncs) == ESearchType.EST_TradeFuncs)
+                else if ((this.m_searchType & ESearchType.LineFuncs) == ESearchType.LineFuncs)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_TradeSysFuncs) == ESearchType.EST_TradeSysFuncs)
+                else if ((this.m_searchType & ESearchType.SysLineFuncs) == ESearchType.SysLineFuncs)
                 {
                     args.InsertSysFuncs = GetInsertSysFuncs(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_PlotFormulas) == ESearchType.EST_PlotFormulas)
+                else if ((this.m_searchType & ESearchType.LineStrategys) == ESearchType.LineStrategys)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
-                else if ((this.m_searchType & ESearchType.EST_MatchedGoods) == ESearchType.EST_MatchedGoods)
+                else if ((this.m_searchType & ESearchType.CustomStrategys) == ESearchType.CustomStrategys)
                 {
                     args.InsertTacticItems = GetInsertTactics(items);
                 }
@@ -716,7 +716,7 @@ namespace ZenleTec.Modules.Insert.Services
                 var goodsEx = GoodsKey.GetGoodsEx(categoryId.ExchangeID, categoryId.CategoryCode);
 
                 //相同品种,相同代码,取出不同版块的。
-                if (codeDT.ContainsKey(goodsEx) && categoryId.BigCategory == NativeCategory.NC_CashIndex)
+                if (codeDT.ContainsKey(goodsEx) && categoryId.BigCategory == NativeCategory.NC_Edb)
                 {
                     continue;
                 }

@@ -137,6 +137,44 @@ namespace BriviVik.Modules.Services.Futures
             return names;
         }
 
+        public List<NativeCodeName> ReadCodeNames(List<long> codeIds)
+        {
+            return ReadCodeNames(GetCodeIDs(codeIds));
+        }
+
+        public List<NativeCodeName> ReadCodeNameList(List<NativeCodeID> codeIds)
+        {
+            return ReadCodeNames(codeIds);
+        }
+
+        /// <summary>
+        /// 全部有效合约
+        /// </summary>
+        public List<NativeCodeID> GetAllCodeID()
+        {
+            List<NativeCodeID> codeIds = new List<NativeCodeID>();
+            DataManager.Instance.NativeCodeProperty.GetAllCodeID(NativeCodeIDType.kAllValid, codeIds);
+            return codeIds;
+        }
+
+        /// <summary>
+        /// 合约列表已载入
+        /// </summary>
+        public bool InitComplete { get; set; }
+
+        /// <summary>
+        /// 刷新合约列表:清空缓存后重新取全部有效合约的属性
+        /// </summary>
+        public void Init()
+        {
+            propertyDic.Clear();
+            foreach (NativeCodeID codeId in GetAllCodeID())
+            {
+                GetContractPropertyEntity(codeId.id);
+            }
+            InitComplete = true;
+        }
+
         public bool IsTB000(long codeId)
         {
             return GetFutureCodeType(codeId) == NativeFutureCodeType.FCT000;

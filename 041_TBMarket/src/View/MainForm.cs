@@ -1,11 +1,21 @@
 using System;
 using CalvaVia.View.Base;
 using BriviVik.Common;
+using CyvaNix.Common;
 
 namespace TBMarket.View
 {
     public partial class MainForm : BaseMainForm
     {
+        // 帮助菜单的网址, 都在官网地址(DefineHelper.UrlInfo)之下
+        private static readonly string url = DefineHelper.Instance.UrlInfo.GetUrl() + "/help";
+        private static readonly string url_fun = url + "/function";
+        private static readonly string url_basefun = url + "/basefunction";
+        private static readonly string url_pyhton = url + "/python";
+        private static readonly string url_video = url + "/video";
+        private static readonly string strUrl_JJR = url + "/broker";
+        private static readonly string strUrl_JGSM = url + "/institution";
+
         /// <summary>
         /// InitializeComponent must run before Init, which builds menus and toolbar on top of the
         /// designer layout.
@@ -186,7 +196,7 @@ namespace TBMarket.View
             using (helper.CreateSmlButtonGroupScope())
             {
                 // No caption; the post action fills the drop-down after the button exists.
-                barDropDownButton = helper.CreateBarButton("barDropDownButton", "", Resources.DropDownBtn, BarButtonDropDown_Click, postAction: CreateDropDownButtonPostAction);
+                barDropDownButton = helper.CreateBarButton("barDropDownButton", "", Resources.DropDownBtn, BarButtonDropDown_Click, action: CreateDropDownButtonPostAction);
             }
         }
 

@@ -25,7 +25,6 @@ using BriviVik.Modules.Model.Templates;
 using BriviVik.Modules.Rpt.Views;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.Account;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.Rpt;
@@ -42,11 +41,20 @@ using ZenleTec.Services.Model.Authen;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Common;
 using CyvaNix.Log;
+using ChartHelper = BriviVik.Modules.KChart.ChartHelper;
 
 namespace CydaVik.Services
 {
-    public partial class CModuleService : IModuleService
+    /// <summary>
+    /// Base of the client's module service: the client's CalvaVia.Services.CModuleService derives from it,
+    /// implements IModuleService with these members and supplies the two abstract ones.
+    /// </summary>
+    public abstract partial class CModuleService
     {
+        public abstract void ShowDocument(UserControl userControl, string documentType, object viewModel, ModuleItem moduleItem);
+
+        public abstract BriviVik.Modules.Model.Templates.KChartRelationItem GetKChartTemplateRelation(torsafen.NativeCategory category, torsafen.NativeExchange exchange, string classify, bool getParent = true);
+
         private Dictionary<string, int> htDocumentIndex = new Dictionary<string, int>();
         private DateTime m_LessDate = DateTime.Today;
         private HashSet<torsafen.NativePrivilegeType> m_hsLessPrivileges = new HashSet<torsafen.NativePrivilegeType>();
@@ -341,7 +349,7 @@ namespace CydaVik.Services
             try
             {
                 string strResponse = string.Empty;
-                torsafen.NativeError error = DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SOCIAL_INVOKE_QRY_WECHAT_SUBSCSUBSCRIPTION, JsonConvert.SerializeObject(new CheckBindStatuReq(2, social)), ref strResponse);
+                torsafen.NativeError error = DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SIT_QRY_SOCIAL_SUBSCRIBE, JsonConvert.SerializeObject(new CheckBindStatuReq(2, social)), ref strResponse);
                 if (!error.Succcess)
                 {
                     Logger.Info("IsWechartSubScribed fail:" + error.note);
@@ -425,7 +433,7 @@ namespace CydaVik.Services
             // the await resumes on the UI context.
             var error = await Task.Run(() =>
             {
-               return DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SOCIAL_INVOKE_FIND_BINDBY, JsonConvert.SerializeObject(new CheckBindStatuReq(qrinfo.source, qrinfo.unionid)), ref strResponse);
+               return DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SIT_CHK_BIND_STATUS, JsonConvert.SerializeObject(new CheckBindStatuReq(qrinfo.source, qrinfo.unionid)), ref strResponse);
             });
             if (!error.Succcess)
             {
@@ -475,7 +483,7 @@ namespace CydaVik.Services
                 string printStr = torsafen.CNativeEnumConvert.ConvertToDescription(privilege);
                 if (qryResult.TimeOut)
                 {
-                    ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.FULL, torsafen.ENotifyMsgLevel.EXTRA, string.Format("查询{0}权限超时，请咨询客服或稍后再试!", printStr));
+                    ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Prompt, string.Format("查询{0}权限超时，请咨询客服或稍后再试!", printStr));
                 }
                 else
                 {

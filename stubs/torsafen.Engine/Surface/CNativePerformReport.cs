@@ -98,5 +98,81 @@ namespace torsafen
         {
             m_benchCodeId = arg0;
         }
+
+        // The closing fills with the profit each made: the change of the account's closed profit at that fill.
+        private List<KeyValuePair<FutureBiz.Trade, double>> ClosedTrades()
+        {
+            var trades = new List<KeyValuePair<FutureBiz.Trade, double>>();
+            double last = 0;
+            foreach (var f in m_fills)
+            {
+                if (f.Key.psType != FutureBiz.PositionType.Open && f.Key.psType != FutureBiz.PositionType.OpenAuto)
+                    trades.Add(new KeyValuePair<FutureBiz.Trade, double>(f.Key, f.Value - last));
+                last = f.Value;
+            }
+            return trades;
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/TradeSummaryViewModel.cs:24
+        public torsafen.NativeSummary getSummary()
+        {
+            double capital = StandInEngine.Num(StandInEngine.Account, "capital");
+            var trades = ClosedTrades();
+            var summary = new NativeSummary();
+            summary.nTradeCount = trades.Count;
+            summary.nLongTradeCount = trades.Count(t => t.Key.direct == FutureBiz.Direct.Sell);
+            summary.nShortTradeCount = trades.Count(t => t.Key.direct == FutureBiz.Direct.Buy);
+            summary.nGainTradeCount = trades.Count(t => t.Value > 0);
+            summary.nLossTradeCount = trades.Count(t => t.Value < 0);
+            summary.dTotalGain = trades.Where(t => t.Value > 0).Sum(t => t.Value);
+            summary.dTotalLoss = trades.Where(t => t.Value < 0).Sum(t => t.Value);
+            summary.dNetProfit = m_fills.Count == 0 ? 0 : m_fills.Last().Value;
+            summary.dWinRate = trades.Count == 0 ? 0 : (double)summary.nGainTradeCount / trades.Count;
+            summary.dAvgProfit = trades.Count == 0 ? 0 : (summary.dTotalGain + summary.dTotalLoss) / trades.Count;
+            summary.dNetValue = capital == 0 ? 0 : (capital + summary.dNetProfit) / capital;
+            // Retracement of the closed profit curve: the largest fall from a peak.
+            double peak = 0;
+            foreach (var f in m_fills)
+            {
+                peak = Math.Max(peak, f.Value);
+                if (peak - f.Value > summary.dMaxRetracement)
+                {
+                    summary.dMaxRetracement = peak - f.Value;
+                    summary.nMaxRetracementTime = Ms(f.Key.tradeTime);
+                }
+            }
+            summary.dRevenueRiskRatio = summary.dMaxRetracement == 0 ? 0 : summary.dNetProfit / summary.dMaxRetracement;
+            return summary;
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:59
+        public System.Collections.Generic.List<torsafen.NativeProfitCurve> getProfitCurve()
+        {
+            double capital = StandInEngine.Num(StandInEngine.Account, "capital");
+            return m_fills.Select((f, i) => new NativeProfitCurve
+            {
+                nBarIndex = i,
+                nTime = Ms(f.Key.tradeTime),
+                dNetValue = capital == 0 ? 0 : (capital + f.Value) / capital,
+                dTotalProfit = f.Value,
+                dTotalProfitRate = capital == 0 ? 0 : f.Value / capital,
+            }).ToList();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:205
+        // The stand-in keeps no per-bar figures, so there is no regional report (the caller then shows zeros).
+        public torsafen.NativeRegionalReport getRegionalReport(int beginBar, int endBar)
+        {
+            return null;
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/StrategyAnalysisViewModel.cs:118
+        // The stand-in computes no stage targets: the caller gets empty target info and no snapshots.
+        public void getStrategyStageTargetInfo(torsafen.NativeStageSetting setting, torsafen.NativeStageTargetType targetType,
+            ref torsafen.NativeStageTargetInfo targetInfo, ref System.Collections.Generic.List<torsafen.NativeStrategyTargetSnapshot> snapshots)
+        {
+            targetInfo = new NativeStageTargetInfo { targetName = new NativeTargetName[0], strategyValues = new List<NativeStrategyTargetValue>() };
+            snapshots = new List<NativeStrategyTargetSnapshot>();
+        }
     }
 }

@@ -179,5 +179,83 @@ namespace torsafen
         {
             throw new NotSupportedException();
         }
+
+        // Data sources added in the forms below get the next source id; the stand-in has no optimisation
+        // results behind them.
+        private static int s_lastSrcId;
+
+        private static int NewSrcId()
+        {
+            return System.Threading.Interlocked.Increment(ref s_lastSrcId);
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:160
+        public void AddDataSources(torsafen.CNativeMultiArgOptimize optimize, string taskId, torsafen.NativeStrategyArgParam[] argParams, ref System.Collections.Generic.List<int> srcIds, int actId)
+        {
+            (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:217
+        public void AddDataSources(torsafen.CNativeArgOptimize optimize, int index, int key, ref System.Collections.Generic.List<int> srcIds, int actId)
+        {
+            (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:221
+        public void AddDataSources(torsafen.CNativeArgOptimize optimize, torsafen.NativeStrategyArgParam[] argParams, ref System.Collections.Generic.List<int> srcIds, int actId)
+        {
+            (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:252
+        public void AddDataSources(torsafen.TBNativeCombinationReport combination, int seq, ref System.Collections.Generic.List<int> srcIds)
+        {
+            (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2331
+        public torsafen.NativeError AddDataSources(torsafen.CNativeMultiArgOptimize optimize, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> sources, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> srcIds, int actId)
+        {
+            srcIds = new List<List<int>>();
+            foreach (var source in sources)
+                srcIds.Add(new List<int> { NewSrcId() });
+            return new NativeError();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2355
+        public torsafen.NativeError AddDataSources(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> sources, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> srcIds, int actId)
+        {
+            srcIds = new List<List<int>>();
+            foreach (var source in sources)
+                srcIds.Add(new List<int> { NewSrcId() });
+            return new NativeError();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:184, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:1003
+        public void Stop(torsafen.CNativeMultiArgOptimize optimize, int actId)
+        {
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.8.cs:85, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.8.cs:170
+        // A trade-data source of an account: the stand-in's report of it is the simulated account's fills.
+        public torsafen.NativeError AddDataSrc(torsafen.NativeInvestTaskInfo taskInfo, ref int srcId)
+        {
+            srcId = NewSrcId();
+            return new NativeError();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:531
+        public void AddDataSrc(torsafen.NativeInvestTaskInfo taskInfo, out int srcId, out torsafen.NativeError error)
+        {
+            srcId = NewSrcId();
+            error = new NativeError();
+        }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:88
+        public void AddTradeDataSrc(int tradeSolutionId, torsafen.NativeGroupKey groupKey, object goodsSetting, out int srcId, torsafen.NativeStrategyArgParam[] argParams, out torsafen.NativeError error)
+        {
+            srcId = NewSrcId();
+            error = new NativeError();
+        }
     }
 }

@@ -42,5 +42,10 @@ namespace torsafen
         {
             throw new NotSupportedException();
         }
+
+        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2852
+        public void Stop(torsafen.CNativeMultiArgOptimize optimize, int actId)
+        {
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace DevExpress.XtraEditors
         }
         public static int GetCheckedItemsCount(this CheckedComboBoxEdit edit)
         {
-            return edit.GetCheckedItems().Count();
+            return edit.GetCheckedItems().Cast<object>().Count();
         }
 
         public static void EnableCustomDisplayText(this CheckedComboBoxEdit edit, string type)

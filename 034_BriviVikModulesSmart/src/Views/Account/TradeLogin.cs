@@ -25,6 +25,7 @@ using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.ViewModels;
 using ZenleTec.Modules.Interfaces;
 using CyvaNix;
+using Log = CyvaNix.Log;
 
 namespace BriviVik.Modules.Smart.Views.Account
 {

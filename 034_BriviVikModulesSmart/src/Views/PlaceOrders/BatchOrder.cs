@@ -37,6 +37,7 @@ using DalnoTia.Modules.Trader.View;
 using DalnoTia.Modules.Trader.View.Setting;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

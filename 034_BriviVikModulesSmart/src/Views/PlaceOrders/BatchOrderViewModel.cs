@@ -24,6 +24,7 @@ using ZenleTec.Modules.Trade.Views.TradeCenter;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Common;
+using BasePlaceOrderViewModel = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderViewModel;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

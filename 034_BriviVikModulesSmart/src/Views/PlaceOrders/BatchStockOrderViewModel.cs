@@ -29,6 +29,7 @@ using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.GoodsProperty;
 using CyvaNix.Common;
 using DevExpress.Mvvm.POCO;
+using BasePlaceOrderViewModel = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderViewModel;
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
     public class BatchStockOrderViewModel : BasePlaceOrderViewModel

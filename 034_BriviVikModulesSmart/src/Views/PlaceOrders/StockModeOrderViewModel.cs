@@ -1,3 +1,4 @@
+using FutureBiz = torsafen.FutureBiz;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -32,6 +33,8 @@ using System.Threading.Tasks;
 using ETraderVolumeRule = BriviVik.Modules.Entities.ETraderVolumeRule;
 using ServiceLocator = Microsoft.Practices.ServiceLocation.ServiceLocator;
 using BriviVik.Modules.Smart.Common;
+using TradeHelper = BriviVik.Modules.Smart.Common.TradeHelper;
+using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
@@ -393,15 +396,15 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 case ETraderVolumeRule.UserDefVolume:
                     lastRuleValue = currentPlaceOrderRule.value;
                     break;
-                case ETraderVolumeRule.Unknown:
+                case ETraderVolumeRule.FixedAmount:
                     // A zero price multiple, for example when there is no quote yet, yields 0
                     // instead of a division by zero or infinity.
                     lastRuleValue = CyvaNix.Common.ClientUtils.EqualsZero(benchmarkPriceMultiple) ? 0 : currentPlaceOrderRule.value / benchmarkPriceMultiple;
                     break;
-                case ETraderVolumeRule.Unknown:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     lastRuleValue = CyvaNix.Common.ClientUtils.EqualsZero(benchmarkPriceMultiple) ? 0 : currentPlaceOrderRule.value * benchmarkBalance / benchmarkPriceMultiple;
                     break;
-                case ETraderVolumeRule.Unknown:
+                case ETraderVolumeRule.MarketValue:
                     lastRuleValue = currentPlaceOrderRule.value;
                     break;
                 case ETraderVolumeRule.UserDefRatio:
@@ -416,13 +419,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 case ETraderVolumeRule.UserDefVolume:
                     newRuleValue = lastRuleValue;
                     break;
-                case ETraderVolumeRule.Unknown:
+                case ETraderVolumeRule.FixedAmount:
                     newRuleValue = lastRuleValue * benchmarkPriceMultiple;
                     break;
-                case ETraderVolumeRule.Unknown:
+                case ETraderVolumeRule.FixedCapitalRatio:
                     newRuleValue = CyvaNix.Common.ClientUtils.EqualsZero(benchmarkBalance) ? 0 : lastRuleValue * benchmarkPriceMultiple / benchmarkBalance;
                     break;
-                case ETraderVolumeRule.Unknown:
+                case ETraderVolumeRule.MarketValue:
                     newRuleValue = lastRuleValue;
                     break;
                 case ETraderVolumeRule.UserDefRatio:
@@ -1812,7 +1815,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Only Volume and Stop rules allow per-account multiples. The property is set only on
             // a real change, to avoid recalculating.
-            bool temp = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume || SelectedPlaceOrderRuleType == ETraderVolumeRule.Unknown;
+            bool temp = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume || SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedAmount;
             if (EnablePlaceOrderRuleSetting != temp) { EnablePlaceOrderRuleSetting = temp; }
 
         }

@@ -21,6 +21,9 @@ using ZenleTec.Modules.Entities.StrategyCreator;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Modules.Smart.Common;
+using CommonHelper = BriviVik.Common.CommonHelper;
+using TradeHelper = BriviVik.Modules.Smart.Common.TradeHelper;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

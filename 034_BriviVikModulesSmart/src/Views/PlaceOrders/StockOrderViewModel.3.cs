@@ -15,6 +15,7 @@ using System.Linq;
 using BriviVik.Modules.Services;
 using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Services;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
@@ -53,8 +54,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     : OrderPriceType.OT_FUTR_MARKET;
                 // The trigger price box is only used for TriggerPrice; the chase offset applies to
                 // every type except TriggerPrice and BuySell.
-                TriggerPoPriceVisible = value == PlaceOrderPriceType.AppointPrice;
-                TriggerOffsetEnable = value != PlaceOrderPriceType.AppointPrice &&
+                TriggerPoPriceVisible = value == PlaceOrderPriceType.UseSystem7;
+                TriggerOffsetEnable = value != PlaceOrderPriceType.UseSystem7 &&
                                       value != PlaceOrderPriceType.OpponentPrice;
                 SetTriggerShowPriceText();
             }
@@ -127,7 +128,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         public void OnPoEntityPriceChanged()
         {
-            SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
+            SelectedPlaceOrderPriceType = PlaceOrderPriceType.UseSystem7;
             SetTriggerShowPriceText();
             IsRefresh = true;
         }
@@ -159,7 +160,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 TiggerOpenImplementRule.offset = TriggerPoEntity.Offset;
                 switch (OpenPlaceOrderPriceType)
                 {
-                    case PlaceOrderPriceType.AppointPrice:
+                    case PlaceOrderPriceType.UseSystem7:
                         TiggerOpenImplementRule.type = ImplementRuleType.AppointPrice;
                         if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                         {
@@ -218,7 +219,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // type as it was, unlike the open rule, which falls back to POIR_TRIGGER_LAST.
                 switch (OpenPlaceOrderPriceType)
                 {
-                    case PlaceOrderPriceType.AppointPrice:
+                    case PlaceOrderPriceType.UseSystem7:
                         TiggerCoverImplementRule.type = ImplementRuleType.AppointPrice;
                         if (string.IsNullOrEmpty(TriggerPoEntityPrice))
                         {
@@ -289,7 +290,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (CurrentTickEntity == null) return;
             // The amount is in ticks times price tick, as in CalcTriggerOffsetPrice.
             var triggerOffsetPrice = TriggerPoEntity.TriggerOffset * CurrentCPEntity.PriceTick;
-            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.AppointPrice)
+            if (SelectedPlaceOrderPriceTypeTrigger == PlaceOrderPriceType.UseSystem7)
             {
                 // For TriggerPrice the typed price is shown as is, not derived from the last
                 // price.

@@ -32,6 +32,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     using torsafen;
     using torsafen.FutureBiz;
     using CyvaNix.Common;
+    using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
     public partial class StockOrderViewModel : BasePlaceOrderCommon
     {

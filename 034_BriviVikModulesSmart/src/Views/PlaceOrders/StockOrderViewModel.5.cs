@@ -30,6 +30,7 @@ using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;
 using TradeAccPositionEntity = BriviVik.Modules.Entities.TradeAccPositionEntity;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
@@ -86,7 +87,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 case PlaceOrderPriceType.BidOnePrice:
                 case PlaceOrderPriceType.AskOnePrice:
                 case PlaceOrderPriceType.LastPrice:
-                case PlaceOrderPriceType.MarketPrice:
+                case PlaceOrderPriceType.UseSystem9:
                     return OrderPriceType.OT_LIMIT;
                 case PlaceOrderPriceType.MarketPrice:
                     return OrderPriceType.OT_FUTR_MARKET;
@@ -176,7 +177,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// </summary>
         protected bool ValidatePlaceOrder(List<PlaceOrder> poList)
         {
-            if (PlaceOrderPaneIndex == PlaceOrderPane.SellingReimbursement || PlaceOrderPaneIndex == PlaceOrderPane.ShortSelling)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund || PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec)
             {
                 return ValidateReturnOrder(poList);
             }
@@ -194,7 +195,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "没有下单数据"));
                 return false;
             }
-            if (PlaceOrderPaneIndex == PlaceOrderPane.SellingReimbursement)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund)
             {
                 // For the full-repayment pane the amount is carried in detail.price, so a negative
                 // value in any row fails the whole list.
@@ -211,7 +212,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     return false;
                 }
             }
-            else if (PlaceOrderPaneIndex == PlaceOrderPane.ShortSelling)
+            else if (PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec)
             {
                 // For stock repayment only one row needs a quantity above zero. Rows with zero are
                 // allowed next to it.
@@ -486,7 +487,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private ObservableCollection<NativeTradeAccountID> selectedTradeAccounts = new ObservableCollection<NativeTradeAccountID>();
 
         private bool unlockContractProperty = true;
-        private PlaceOrderPriceType openPlaceOrderPriceType = PlaceOrderPriceType.MarketPrice;
+        private PlaceOrderPriceType openPlaceOrderPriceType = PlaceOrderPriceType.UseSystem9;
 
         private string qunantityUnitDesc = "股";
         private bool poPriceHidden = true;
@@ -501,7 +502,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// Subscribes to depth and account events here. Cleanup must remove the same handlers, or
         /// this view model stays referenced by DataManager after the view closes.
         /// </summary>
-        public StockOrderViewModel(IStockOrderView view, PlaceOrderPane placeOrderPane= PlaceOrderPane.Normal) : base(view)
+        public StockOrderViewModel(IStockOrderView view, PlaceOrderPane placeOrderPane= PlaceOrderPane.StockNormal) : base(view)
         {
             QunantityUnitDesc = "股";
             this.placeOrderPaneIndex = placeOrderPane;
@@ -681,40 +682,40 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             switch (PlaceOrderPaneIndex)
             {
-                case PlaceOrderPane.Normal:
+                case PlaceOrderPane.StockNormal:
                     CurrentDirect = Direct.Buy;
                     break;
-                case PlaceOrderPane.Normal:
+                case PlaceOrderPane.MarginBuying:
                     CurrentDirect = Direct.Buy;
                     break;
-                case PlaceOrderPane.Normal:
-                    CurrentDirect = Direct.Sell;
-                    break;
-                case PlaceOrderPane.Normal:
-                    CurrentDirect = Direct.Sell;
-                    break;
-                case PlaceOrderPane.Normal:
+                case PlaceOrderPane.SellingReimbursement:
                     CurrentDirect = Direct.Sell;
                     break;
                 case PlaceOrderPane.ShortSelling:
+                    CurrentDirect = Direct.Sell;
+                    break;
+                case PlaceOrderPane.SecurityReimbursement:
+                    CurrentDirect = Direct.Sell;
+                    break;
+                case PlaceOrderPane.ReturnSec:
                     CurrentDirect = Direct.ShortSelling;
                     break;
-                case PlaceOrderPane.SellingReimbursement:
+                case PlaceOrderPane.ReturnFund:
                     CurrentDirect = Direct.SellingReimbursement;
                     break;
                 // Mend and ReduceBuy do not change CurrentDirect. They set the adjust type and
                 // keep the last direction.
-                case PlaceOrderPane.AdjustPosition:                    
+                case PlaceOrderPane.StockAdjustPosition:                    
                     AdjustPositionParams.AdjustPositionType = AdjustPositionType.PerAccount;
                     break;
-                case PlaceOrderPane.Normal:                   
+                case PlaceOrderPane.StockAccPosition:                   
                     AdjustPositionParams.AdjustPositionType = AdjustPositionType.CodeIdType;
                     break;
             }
 
             ResetEnablePlaceOrderRuleSetting();
             // The position list is hidden on the two repayment panes and on Mend.
-            if (PlaceOrderPaneIndex == PlaceOrderPane.ShortSelling || PlaceOrderPaneIndex == PlaceOrderPane.SellingReimbursement || PlaceOrderPaneIndex == PlaceOrderPane.AdjustPosition)
+            if (PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec || PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund || PlaceOrderPaneIndex == PlaceOrderPane.StockAdjustPosition)
             {
                 view.ShowAccPositionList(false);
             }

@@ -14,6 +14,8 @@ using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
+using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
@@ -113,7 +115,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             TriggerDirect = torsafen.FutureBiz.Direct.Buy;
             SelectedPlaceOrderPriceTypeTrigger = PlaceOrderPriceType.AppointPrice;
-            OpenPlaceOrderPriceType = PlaceOrderPriceType.LastPrice;
+            OpenPlaceOrderPriceType = PlaceOrderPriceType.UseSystem8;
 
             RefreshVolume();
         }
@@ -705,7 +707,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         value = tickEntity.Last;
                     }
                     break;
-                case PlaceOrderPriceType.LastPrice:
+                case PlaceOrderPriceType.UseSystem8:
                     {
                         // OpenLast sets only the display prices, ask for buy and bid for sell, and
                         // leaves the order price unchanged.

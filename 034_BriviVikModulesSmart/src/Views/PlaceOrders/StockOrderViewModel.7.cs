@@ -17,6 +17,7 @@ using torsafen;
 using torsafen.FutureBiz;
 using CyvaNix.Common;
 using DalnoTia.Modules.Trader.Common;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
     public partial class StockOrderViewModel : BasePlaceOrderCommon
@@ -183,8 +184,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             List<NativeTradeAccountID> tradeIds;
             if(EnableTemplate)
             {
-                if (PlaceOrderPaneIndex == PlaceOrderPane.Mode || PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec
-                    || PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund)
+                if (PlaceOrderPaneIndex == PlaceOrderPane.StockMode || PlaceOrderPaneIndex == PlaceOrderPane.StockHandicap
+                    || PlaceOrderPaneIndex == PlaceOrderPane.Handicap)
                 {
                     tradeIds = SelectedTradeAccounts.ToList();
                 }
@@ -316,7 +317,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 // QuickReturn sends the whole list as one place-order request. Other panes send
                 // one cash-return request per order, carrying only the account and the amount held
                 // in price.
-                if(PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund)
+                if(PlaceOrderPaneIndex == PlaceOrderPane.Handicap)
                 {
                     rst = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList);
                     if(rst.errCode != 0)
@@ -360,7 +361,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleValue = placeOrderRuleValue;
             // The pattern setting is only stored for panes other than fast order and mode order.
             if (PlaceOrderPaneIndex != PlaceOrderPane.Handicap
-                 && PlaceOrderPaneIndex != PlaceOrderPane.Mode)
+                 && PlaceOrderPaneIndex != PlaceOrderPane.StockMode)
             {
                     SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPatternSetting = new PlaceOrderPatternSetting(SelectPattern, PatternTacticSettings);
             }
@@ -502,7 +503,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_NONE, ENotifyMsgLevel.Error, "请勾选需要发送的条目");
                 return;
             }
-            if(PlaceOrderPaneIndex == PlaceOrderPane.ReturnFund || PlaceOrderPaneIndex == PlaceOrderPane.ReturnSec)
+            if(PlaceOrderPaneIndex == PlaceOrderPane.Handicap || PlaceOrderPaneIndex == PlaceOrderPane.StockHandicap)
             {
                 StockOrderReturnOrder(pis);
             }
@@ -587,17 +588,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     direct = Direct.RationShare;
                     CalcPlaceOrder(direct);
                     break;
-                case PlaceOrderPane.ReturnFund:
-                case PlaceOrderPane.ReturnSec:
+                case PlaceOrderPane.Handicap:
+                case PlaceOrderPane.StockHandicap:
                     direct = Direct.ReturnFund;
                     // For the return panes the built orders are discarded here; the call is made
                     // only to run the calculation.
                     CalcReturnOrder(direct);
                     break;
-                case PlaceOrderPane.AdjustPosition:
+                case PlaceOrderPane.StockAdjustPosition:
                     CalcAdjustPositionPlaceOrder();
                     break;
-                case PlaceOrderPane.Mode:
+                case PlaceOrderPane.StockMode:
                     CalcModePlaceOrder();
                     break;
             }

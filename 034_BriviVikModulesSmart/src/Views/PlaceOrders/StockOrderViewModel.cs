@@ -28,6 +28,7 @@ using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

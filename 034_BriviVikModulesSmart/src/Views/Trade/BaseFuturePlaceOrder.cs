@@ -20,6 +20,7 @@ namespace BriviVik.Modules.Smart.Views.Trade {
     using DalnoTia.Modules.Trader.View.Setting;
     using DalnoTia.Modules.Trader.ViewModel;
     using CyvaNix.Common;
+    using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
     public class BaseFuturePlaceOrder : BaseUserControl {
         protected bool isBindingTradeAcc;

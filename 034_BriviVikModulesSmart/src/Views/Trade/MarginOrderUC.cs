@@ -17,6 +17,9 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using torsafen;
 using BriviVik.Modules.Services;
+using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
+using IPlaceOrderView = BriviVik.Modules.Smart.Interface.IPlaceOrderView;
+using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

@@ -1,7 +1,6 @@
 using System;
 
 using BelriVia.Core.ViewModel.Base;
-using BriviVik.Common.Enums.GoodsProperty;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Common;
@@ -43,7 +42,7 @@ namespace CydaVik.ViewModel.Base
             // at 1 with an unknown fee model.
             if (codeId.IsStockContract())
             {
-                marginratedetail.modelType = torsafen.FeeModelType.UNKNOW;
+                marginratedetail.modelType = torsafen.FeeModelType.UnknownType;
                 marginratedetail.longMargin = marginratedetail.shortMargin = 1;
                 return true;
             }

@@ -540,7 +540,7 @@ namespace BriviVik.Modules.Common
             };
 
             bbi.DropDownControl = container;
-            BarItemLink link = bbi.Links.FirstOrDefault();
+            DevExpress.XtraBars.BarItemLink link = bbi.Links.FirstOrDefault();
             // The popup opens just under the button's first link, or at the mouse position when
             // the item has no links.
             Point location = link == null ? Control.MousePosition : new Point(link.ScreenBounds.Location.X, link.ScreenBounds.Location.Y + bbi.Size.Height);
@@ -1207,8 +1207,10 @@ namespace BriviVik.Modules.Common
             }
         }
 
-        public static void InitGridView(this DataGridView gridView, bool isRedrawHeaders = true, bool isShowRowNo = false, bool? isMultiSelect = null)
+        public static void InitGridView(this DataGridView gridView, bool isRedrawHeaders = true, bool isShowRowNo = false, bool? isMultiSelect = null, bool enableSetTip = false)
         {
+            // 单元格提示只在 enableSetTip 时显示
+            gridView.ShowCellToolTips = enableSetTip;
             if (isMultiSelect.HasValue)
             {
                 gridView.MultiSelect = isMultiSelect.Value;

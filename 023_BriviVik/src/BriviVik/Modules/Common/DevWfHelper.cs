@@ -36,7 +36,7 @@ using CyvaNix.Log;
 
 namespace BriviVik.Modules.Common
 {
-    public class DevWfHelper
+    public static class DevWfHelper
     {
         #region 定义常量
 
@@ -68,7 +68,7 @@ namespace BriviVik.Modules.Common
         /// <param name="defaultLayoutFile"></param>
         /// <param name="isShowTotalSummary">是否显示默认总计</param>
         /// <param name="isPopupMenu">True:默认弹出菜单；False: 不显示菜单</param>
-        public static void InitGridControl(GridControl gridControl, bool restoreLayout, string layoutFile = "",
+        public static void InitGridControl(this GridControl gridControl, bool restoreLayout = false, string layoutFile = "",
             string defaultLayoutFile = "", bool isShowTotalSummary = false, bool isPopupMenu = true, object menuBarManager = null, Action afterRestoreLayoutAction = null)
         {
             // A tag holding only the menu bar manager. It has no layout file, so such a control
@@ -681,7 +681,7 @@ namespace BriviVik.Modules.Common
         /// <summary>
         /// 导出CSV文件
         /// </summary>
-        public static void ExportCSVFile(EditorContainer xtraControl, CsvExportOptionsEx csvEox, string defaultFileName)
+        public static void ExportCSVFile(this EditorContainer xtraControl, CsvExportOptionsEx csvEox, string defaultFileName)
         {
             GridView gridView = null;
             TreeList treeList = null;
@@ -776,7 +776,7 @@ namespace BriviVik.Modules.Common
         /// <summary>
         /// 保存GridControl布局至指定文件
         /// </summary>
-        public static void SaveGridControlLayout(EditorContainer gridControl)
+        public static void SaveGridControlLayout(this EditorContainer gridControl)
         {
             if (gridControl == null) return;
 
@@ -805,7 +805,7 @@ namespace BriviVik.Modules.Common
         /// <param name="xtraControl"></param>
         /// <param name="layoutFile"></param>
         /// <param name="layoutversion"></param>
-        public static void SaveGridControlLayout(EditorContainer xtraControl, string layoutFile, string layoutversion)
+        public static void SaveGridControlLayout(this EditorContainer xtraControl, string layoutFile, string layoutversion)
         {
             string dirPath = string.Empty;
             try
@@ -854,7 +854,7 @@ namespace BriviVik.Modules.Common
         /// </summary>
         /// <param name="xtraControl"></param>
         /// <param name="layoutFile"></param>
-        public static void RestoreGridControlLayout(EditorContainer xtraControl, string layoutFile)
+        public static void RestoreGridControlLayout(this EditorContainer xtraControl, string layoutFile)
         {
             try
             {
@@ -886,7 +886,7 @@ namespace BriviVik.Modules.Common
         /// <summary>
         /// 按表格配置恢复GridControl布局
         /// </summary>
-        public static void RestoreGridControlLayout(EditorContainer gridControl)
+        public static void RestoreGridControlLayout(this EditorContainer gridControl)
         {
             try
             {
@@ -911,7 +911,7 @@ namespace BriviVik.Modules.Common
         /// <param name="layoutFile"></param>
         /// <param name="defaultLayoutFile"></param>
         /// <param name="layoutversion"></param>
-        public static void RestoreGridControlLayout(EditorContainer xtraControl, string layoutFile, string defaultLayoutFile, string layoutversion)
+        public static void RestoreGridControlLayout(this EditorContainer xtraControl, string layoutFile, string defaultLayoutFile, string layoutversion)
         {
             try
             {
@@ -1434,7 +1434,7 @@ namespace BriviVik.Modules.Common
             return fs;
         }
 
-        public static void ClearEventHandle(GridControl gridControl)
+        public static void ClearEventHandle(this GridControl gridControl)
         {
             if (gridControl == null) return;
 
@@ -1591,7 +1591,7 @@ namespace BriviVik.Modules.Common
             return gridColumn;
         }
 
-        public static void InitGridViewOptions(GridView viewOutput)
+        public static void InitGridViewOptions(this GridView viewOutput)
         {
             viewOutput.OptionsDetail.EnableMasterViewMode = false;
             viewOutput.Appearance.Row.Options.UseForeColor = true;
@@ -1671,7 +1671,7 @@ namespace BriviVik.Modules.Common
         /// <summary>
         /// 隐藏Grid所有的可控列
         /// </summary>
-        public static void HideGridAllColumns(GridView gridView)
+        public static void HideGridAllColumns(this GridView gridView)
         {
             foreach (GridColumn col in gridView.Columns)
             {
@@ -1688,7 +1688,7 @@ namespace BriviVik.Modules.Common
         /// </summary>
         /// <param name="col">待设置的列</param>
         /// <param name="index">-1表示显示在当前最后，0-N是显示在对应的位置</param>
-        public static void SetGridColVisible(GridColumn col, int index, string caption = "")
+        public static void SetGridColVisible(this GridColumn col, int index, string caption = "")
         {
             // A negative index leaves the column's position as it is; only a caption that is not
             // empty replaces the current one.
@@ -1701,6 +1701,17 @@ namespace BriviVik.Modules.Common
             {
                 col.Caption = caption;
             }
+        }
+
+        /// <summary>
+        /// 在列头中间画复选框(全选), 返回复选框所占区域
+        /// </summary>
+        public static Rectangle DrawCheckBox(this CustomDrawEventArgs e, bool isChecked)
+        {
+            Size size = CheckBoxRenderer.GetGlyphSize(e.Graphics, System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+            Rectangle rect = new Rectangle(e.Bounds.X + (e.Bounds.Width - size.Width) / 2, e.Bounds.Y + (e.Bounds.Height - size.Height) / 2, size.Width, size.Height);
+            CheckBoxRenderer.DrawCheckBox(e.Graphics, rect.Location, isChecked ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+            return rect;
         }
 
         public static TreeListColumn CreateTreeColumn(string filename, string caption, int visibleindex, int width, bool allowedit, HorzAlignment horzAlignment)

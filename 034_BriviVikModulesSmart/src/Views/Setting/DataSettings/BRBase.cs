@@ -1,6 +1,7 @@
 namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 {
     using System;
+    using System.IO;
     using System.Threading;
     using System.Text;
     using System.Threading.Tasks;

@@ -1,5 +1,7 @@
 namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 {
+    using System;
+    using System.Linq;
     using System.Threading;
     /// <summary>
     /// 操作对象工厂
@@ -16,13 +18,13 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
             switch (paramBase)
             {
                 case BackupParam backup:
-                    return new BackupCopy(backup.Groups, backup.DestDir, backup.DestPwd, token,usedoncloud);
+                    return new BackupCopy(backup.Groups.ToArray(), backup.DestDir, backup.DestPwd, token,usedoncloud);
                 case RestoreParam restore:
                     return new RestoreCopy(restore.ZipPath, restore.ZipPwd, token);
                 case ExportParam export:
-                    return new ExportCopy(export.Groups, export.DestDir, export.FileLifeTime, token);
+                    return new ExportCopy(export.Groups.ToArray(), export.DestDir, TimeSpan.FromDays(export.FileLifeTime), token);
                 case CleanParam clean:
-                    return new CleanJobWorker(clean.Groups, clean.ReserveLifeTime, token);
+                    return new CleanJobWorker(clean.Groups.ToArray(), clean.ReserveLifeTime, token);
                 default:
                     return null;
             }

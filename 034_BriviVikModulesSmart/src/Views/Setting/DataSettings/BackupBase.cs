@@ -121,7 +121,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
                 //如果本Item特殊设置，那么返回特殊设置的时间
                 if (host.LifeTime != PathItem.DefaultLifeTime)
                 {
-                    return (DateTime.Now - host.LifeTime.Normalize()).MaxByDate(this.minFileTime);
+                    return TimeExtensions.MaxByDate(DateTime.Now - host.LifeTime.Normalize(), this.minFileTime);
                 }
                 return this.minFileTime;
             }

@@ -8,6 +8,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
     using CyvaNix;
     using BriviVik.Common;
     using BriviVik.Modules.Smart.Properties;
+    using Resources = BriviVik.Modules.Smart.Properties.Resources;
+    using Log = CyvaNix.Log;
     using BriviVik.Modules.Services.Futures;
     using System.Windows.Forms.Controls;
     // ReSharper disable once LocalizableElement

@@ -141,16 +141,16 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 
             // The call runs synchronously on the calling thread, so the dialog waits until the
             // authentication service answers.
-            torsafen.NativeError error = Services.Futures.DataManager.Instance.AuthenService.ChangePassword(NativeChangePwd);
+            torsafen.NativeError error = BriviVik.Modules.Services.Futures.DataManager.Instance.AuthenService.ChangePassword(NativeChangePwd);
 
             // Only a success code closes the dialog; any other code leaves it open with an error
             // message carrying the service's note.
-            if (error.no == torsafen.NativeErrCode.kNativeErr_Success)
+            if (error.no == torsafen.NativeErrCode.EN_OK)
             {
                 ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning,
                             string.Format("密码修改成功: {0}", error.note));
 
-                this.OnClosingRequest(new Common.DialogEventArgs(true));
+                this.OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
         /// </summary>
         private void CancelWindowCmdExecute()
         {
-            this.OnClosingRequest(new Common.DialogEventArgs(true));
+            this.OnClosingRequest(new BriviVik.Modules.Common.DialogEventArgs(true));
         }
         #endregion
 

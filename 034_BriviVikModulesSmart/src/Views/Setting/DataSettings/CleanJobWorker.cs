@@ -88,7 +88,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
                     return minFileTime;
                 }
 
-                return (DateTime.Now - host.LifeTime.Normalize()).MaxByDate(minFileTime);
+                return TimeExtensions.MaxByDate(DateTime.Now - host.LifeTime.Normalize(), minFileTime);
             }
 
             DateTime modifiedMinTime = GetMinFileTime();

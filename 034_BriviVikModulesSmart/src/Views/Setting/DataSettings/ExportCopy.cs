@@ -9,6 +9,7 @@ using BriviVik.Common;
 using System;
 using System.Collections.Generic;
 using BriviVik.Base;
+using Resources = BriviVik.Modules.Smart.Properties.Resources;
 
 namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 {

@@ -66,7 +66,7 @@ namespace BriviVik.Modules.Common.Common
             string[] weeks = { "日", "一", "二", "三", "四", "五", "六" };
             TooltipObject tooltip = new TooltipObject();
             var t = TradeChartHelper.GetTimeFormatString(tType);
-            DateTime dt = ClientUtils.LongDateToDateTimeWithMS(kline.time);
+            DateTime dt = ClientUtils.LongDateToDateTimeWithMS((long)kline.time);
             tooltip.Time = dt;
             tooltip.X = kline.time;
             tooltip.CodeID = codeId;

@@ -260,7 +260,7 @@ namespace BriviVik.Modules.Common.Common
     /// Returns the Tags of checked leaves; with isonlyParent set, a fully checked subtree gives
     /// only its top Tag and its children are not listed.
     /// </summary>
-    public static IEnumerable<object> GetCheckNodesData(this TreeNode node, bool isonlyParent = false)
+    public static List<object> GetCheckNodesData(this TreeNode node, bool isonlyParent = false)
     {
       #region 局部方法
       // Declared first and assigned later so the lambda can call itself; it is true only when the

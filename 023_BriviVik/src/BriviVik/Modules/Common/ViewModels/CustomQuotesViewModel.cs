@@ -361,7 +361,7 @@ namespace BriviVik.Modules.Common.ViewModels
 		/// </summary>
 		public string GetNewCustomGroupName()
 		{
-			string text = BriviVik.Common.Properties.Resource.QuotesTypeCustom;
+			string text = BriviVik.Common.Resource.QuotesTypeCustom;
 			string newGroupName = text;
             List<CustomQuoteGroup> lst = CustomQuoteGroupList.ToList();
 

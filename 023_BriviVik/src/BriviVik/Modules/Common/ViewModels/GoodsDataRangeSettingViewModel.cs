@@ -323,7 +323,7 @@ namespace BriviVik.Modules.Common.ViewModels
         #endregion
         public IList<KeyValuePair<Enum, string>> RangeUnits
         {
-            get { return NormalCommon.ToList(typeof(GoodsProperty.ERangeUnit)); }//项数变化时，需要与xaml上映射关系还原
+            get { return NormalCommon.ToList(typeof(ERangeUnit)); }//项数变化时，需要与xaml上映射关系还原
         }
 
         /// <summary>

@@ -536,6 +536,18 @@ namespace BriviVik.Modules.KChart.Views
             }
         }
 
+        /// <summary>
+        /// 画列头复选框, 并记下其区域供 TlTactics_MouseUp 判断点击
+        /// </summary>
+        private void DrawCheckBox(CustomDrawColumnHeaderEventArgs e, bool isChecked, bool isStrategy)
+        {
+            Rectangle rect = e.DrawCheckBox(isChecked);
+            if (isStrategy)
+                checkStrategyColumnHeaderRect = rect;
+            else
+                checkColumnHeaderRect = rect;
+        }
+
         private void ItemCheckEditStrategyEnable_EditValueChanged(object sender, System.EventArgs e)
         {
             if (this.tlTactics.FocusedNode == null || !(this.tlTactics.FocusedNode.Tag is TacticTreeItemModel))

@@ -26,7 +26,7 @@ namespace DalnoTia.Modules.Quote.Services
                 .ToArray();
         }
 
-        public static TemplateColumnItem ConvertFrom(IndexSnapshot snap)
+        public static TemplateColumnItem ConvertFrom(this IndexSnapshot snap)
         {
             // Every indicator column gets the same fixed layout: left-aligned header, not pinned,
             // widths 200 and 80, no sorting.

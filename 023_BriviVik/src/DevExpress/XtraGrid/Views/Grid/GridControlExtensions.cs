@@ -627,7 +627,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 // The handle is 0-based and the indicator shows handle+1, so the width is sized
                 // for the largest number displayed.
                 var maxVisibleRowHandle = gv.GetMaxVisibleRowHandle() + 1;
-                var width = (int)(Win32Helper.ScaleX * maxVisibleRowHandle.GetGridIndicatorWidthByRowCountD());
+                var width = (int)(Win32Helper.ScaleX * NormalCommon.GetGridIndicatorWidthByRowCount(maxVisibleRowHandle));
                 if (gv.IndicatorWidth != width)
                 {
                     gv.IndicatorWidth = width;

@@ -290,13 +290,13 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (!string.IsNullOrEmpty(error))
                 {
                     CyvaNix.Log.Logger.Error("无法获取商品名："+error);
-                    return new f<string, Code>(CNativeEnumConvert.ConvertToDescription(y.category), new Code(y));
+                    return new { C = CNativeEnumConvert.ConvertToDescription(y.category), Code = new Code(y) };
                 }
                
                 // Big categories without subcategories are grouped by their own description.
                 if (!GoodsPropertyService.Instance.IsBigCategoryHaveCategory(y.category))
                 {
-                    return new f<string, Code>(CNativeEnumConvert.ConvertToDescription(y.category), new Code(y, name));
+                    return new { C = CNativeEnumConvert.ConvertToDescription(y.category), Code = new Code(y, name) };
                 }
 
                 NativeCategoryID ca = null;
@@ -304,11 +304,11 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (!string.IsNullOrEmpty(error))
                 {
                     CyvaNix.Log.Logger.Error("无法获取商品种类：" + error);
-                    return new f<string, Code>(CNativeEnumConvert.ConvertToDescription(y.category), new Code(y, name));
+                    return new { C = CNativeEnumConvert.ConvertToDescription(y.category), Code = new Code(y, name) };
                 }
                 // Subcategory names carry their code in brackets so two subcategories with the
                 // same name stay separate groups.
-                return new f<string, Code>(GoodsPropertyService.Instance.GetCategoryNameByID(ca)+$"({ca.CategoryCode})", new Code(y, name));
+                return new { C = GoodsPropertyService.Instance.GetCategoryNameByID(ca)+$"({ca.CategoryCode})", Code = new Code(y, name) };
             }).GroupBy(x => x.C).Select(x => new Category { Name = x.Key, Codes = x.Select(y => y.Code).ToArray() }).ToArray();
         }
 

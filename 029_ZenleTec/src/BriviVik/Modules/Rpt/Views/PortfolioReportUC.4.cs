@@ -309,7 +309,7 @@ namespace BriviVik.Modules.Rpt.Views
             ShowImportData(null, null);
         }
 
-        public void ShowImportData(List<NativeTradeAccountID> lsAccounts, List<NativeCodeID> lsCodeIDs, NativeTradingDataReqFlag reqFlag = NativeTradingDataReqFlag.REQ_AUTO)
+        public void ShowImportData(List<NativeTradeAccountID> lsAccounts, List<NativeCodeID> lsCodeIDs, NativeTradingDataReqFlag reqFlag = NativeTradingDataReqFlag.TDR_None)
         {
             if (!ControlModel.CheckCanChangeItem())
             {
@@ -520,22 +520,22 @@ namespace BriviVik.Modules.Rpt.Views
 
         private void tsmiNewReportNormal_Click(object sender, EventArgs e)
         {
-            NewReportWithSelectUnits(BatchLayerFlag.Normal);
+            NewReportWithSelectUnits(BatchLayerFlag.BatchLayer);
         }
 
         private void tsmiNewReportBatch_Click(object sender, EventArgs e)
         {
-            NewReportWithSelectUnits(BatchLayerFlag.Batch);
+            NewReportWithSelectUnits(BatchLayerFlag.BatchUnit);
         }
 
         private void tsmiNewReportSameCategory_Click(object sender, EventArgs e)
         {
-            NewReportWithSelectUnits(BatchLayerFlag.SameCategory);
+            NewReportWithSelectUnits(BatchLayerFlag.SameCategoryUnit);
         }
 
         private void tsmiNewReportSameType_Click(object sender, EventArgs e)
         {
-            NewReportWithSelectUnits(BatchLayerFlag.SameStrategyType);
+            NewReportWithSelectUnits(BatchLayerFlag.SameGroupUnit);
         }
 
         private void NewReportWithSelectUnits(BatchLayerFlag flag)

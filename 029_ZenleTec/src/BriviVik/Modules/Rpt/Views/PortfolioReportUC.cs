@@ -539,7 +539,7 @@ namespace BriviVik.Modules.Rpt.Views
 
         private void barBtnNewReport_ItemClick(object sender, ItemClickEventArgs e)
         {
-            NewReportWithSelectUnits(BatchLayerFlag.Normal);
+            NewReportWithSelectUnits(BatchLayerFlag.BatchLayer);
         }
 
         private void barBtnOpen_ItemClick(object sender, ItemClickEventArgs e)

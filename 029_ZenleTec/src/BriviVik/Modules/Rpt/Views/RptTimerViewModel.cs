@@ -71,32 +71,32 @@ namespace BriviVik.Modules.Rpt.Views
         {
             if (string.IsNullOrEmpty(OptionModel.XLSPath))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_MSGBOX, torsafen.ENotifyMsgLevel.ENML_WARNING, "XLS路径不可为空");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "XLS路径不可为空");
                 return;
             }
             if (string.IsNullOrEmpty(OptionModel.SavePath))
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_MSGBOX, torsafen.ENotifyMsgLevel.ENML_WARNING, "保存路径不可为空");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "保存路径不可为空");
                 return;
             }
             // Compares dates only, so a start of today at any time of day passes.
             if (OptionModel.RangeStart.Date>DateTime.Today)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_MSGBOX, torsafen.ENotifyMsgLevel.ENML_WARNING, "起始日期不能大于今天");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "起始日期不能大于今天");
                 return;
             }
             // Counts the check items themselves, so a list with nothing ticked still passes this
             // check.
             if (RptAccountCheckModel.CheckItems.Count==0)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_MSGBOX, torsafen.ENotifyMsgLevel.ENML_WARNING, "请先添加产生报告的账户");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "请先添加产生报告的账户");
                 return;
             }
             // Checked last, so input problems are reported even while a run is going; only a valid
             // request gets the "already running" notice.
             if (RptTimerService.IsRunning)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.ENMT_MSGBOX, torsafen.ENotifyMsgLevel.ENML_OPERATORHITN, "报告正在生成中，请稍候.....");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt, "报告正在生成中，请稍候.....");
                 return;
             }
             RptTimerService.ManualRun();

@@ -1838,7 +1838,7 @@ namespace BriviVik.Modules.Rpt.Views
 				return;
 
 			//打开"当前行"对应的单交易单元的视图
-			ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(tradeUnitModel, eTradeQuoteType.Default, false);
+			ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(tradeUnitModel, eTradeQuoteType.ByGoodsSetting, false);
 		}
 
 		private void barBtnDelete_ItemClick(object sender, ItemClickEventArgs e)

@@ -52,7 +52,7 @@ namespace ZenleTec.Modules.Rpt.Services
 
             // This relies on the enum's ordering. The total count is copied only for statuses that
             // sort at or before run-complete, so later statuses keep the last total they reported.
-            if (status.status <= NativeOptimizeStatus.OPT_STATUS_RUN_COMPLETE)
+            if (status.status <= NativeOptimizeStatus.ARG_OPT_OVER)
             {
                 task.TotalNum = task.ViewInfo.TotalNum = status.total_count;
             }
@@ -863,7 +863,7 @@ namespace ZenleTec.Modules.Rpt.Services
             }
 
             //添加时先标记为申请状态
-            lsTasks.TaskState = lsTasks.ViewInfo.TaskState = NativeOptimizeStatus.OPT_STATUS_UN_REQUEST;
+            lsTasks.TaskState = lsTasks.ViewInfo.TaskState = NativeOptimizeStatus.ARG_OPT_WAIT;
             lsTasks.TaskStateDesc = lsTasks.ViewInfo.TaskStateDesc;
             // The unit name is made unique before the task is converted to native form, so the
             // engine stores the adjusted name.
@@ -912,7 +912,7 @@ namespace ZenleTec.Modules.Rpt.Services
             }
 
             //添加时先标记为申请状态
-            lsTasks.TaskState = lsTasks.ViewInfo.TaskState = NativeOptimizeStatus.OPT_STATUS_UN_REQUEST;
+            lsTasks.TaskState = lsTasks.ViewInfo.TaskState = NativeOptimizeStatus.ARG_OPT_WAIT;
             lsTasks.TaskStateDesc = lsTasks.ViewInfo.TaskStateDesc;
             this.taskCollection.CheckResetNameBeforePushTask(lsTasks);
             var profile = new NativeOptTaskBasicProfile()
@@ -952,7 +952,7 @@ namespace ZenleTec.Modules.Rpt.Services
         /// <param name="lsTasks">任务</param>
         public bool PushFinishedTask(COptimizeRptArgs lsTasks, CNativeArgOptimize argOptimize)
         {
-            lsTasks.ViewInfo.TaskState = NativeOptimizeStatus.OPT_STATUS_RUN_COMPLETE;
+            lsTasks.ViewInfo.TaskState = NativeOptimizeStatus.ARG_OPT_OVER;
             this.taskCollection.CheckResetNameBeforePushTask(lsTasks);
             var profile = new NativeOptTaskBasicProfile()
             {
@@ -1063,7 +1063,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     // that will run again get a new create time.
                     if (num != -1)
                     {
-                        if (num == 0 || rptItem.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                        if (num == 0 || rptItem.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT)
                         {
                             rptItem.ViewInfo.CreateTime = System.DateTime.Now;
                             rptItem.ResetCreateTimeDesc();
@@ -1079,7 +1079,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     {
                         rptItem.CopyTaskIdToChilds();
                         UpdateOptimalTimes(rptItem);
-                        if (num == 0 || rptItem.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                        if (num == 0 || rptItem.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT)
                         {
                             rptItem.ViewInfo.ResetElapsed();
                             lsRunningDatas.Add(rptItem);
@@ -1196,7 +1196,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     KChartGoodsDataSetting = new KChartGoodsDataSetting(goods.GoodsSetting.KChartGoodsDataSetting),
                     TradeSetting = new GoodsTradeSetting(goods.GoodsSetting.TradeSetting),
                     GoodsName = goods.GoodsSetting.GoodsName,
-                    Display = EDataSourceDisplayMode.Compress,
+                    Display = EDataSourceDisplayMode.On,
                     DelegateSetting = new GoodsDelegateSetting(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.GetCategoryTradeSetting(nativeCategoryID).DefaultDelegateSetting),
                     MappingSetting = new GoodsMappingSetting(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.MappingSetting),
                     AimSetting = new GoodsTradeAimSetting(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.AimSetting),
@@ -1268,7 +1268,7 @@ namespace ZenleTec.Modules.Rpt.Services
             settings.basic_profile.task_info.infos = new NativeDataLayerInfo[0];
 
             settings.basic_profile.opt_status = new NativeMultiOptStatus();
-            settings.basic_profile.opt_status.status = NativeOptimizeStatus.OPT_STATUS_UN_REQUEST;
+            settings.basic_profile.opt_status.status = NativeOptimizeStatus.ARG_OPT_WAIT;
             settings.basic_profile.opt_status.total_count = 1;
             settings.basic_profile.opt_status.tested_count = 0;
             settings.basic_profile.opt_status.progress = 0;
@@ -1653,7 +1653,7 @@ namespace ZenleTec.Modules.Rpt.Services
             m_NativeMultiArgOptimize.clearData(tasks.Select(c => c.TaskID).ToArray());
             foreach (var task in tasks)
             {
-                if (task.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                if (task.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT)
                 {
                     task.RefreshDataRanges();
                 }
@@ -1704,7 +1704,7 @@ namespace ZenleTec.Modules.Rpt.Services
         public bool ReLoadTacticsWithWaitTask(COptimizeRptArgs task)
         {
             // Only tasks still waiting to be requested can have their strategies reloaded.
-            if (task.TaskState != NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+            if (task.TaskState != NativeOptimizeStatus.ARG_OPT_WAIT)
             {
                 return false;
             }
@@ -1844,7 +1844,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 switch (state)
                 {
                     case EBatchOptimizeState.Start:
-                        if (RunningDatas.FindIndex(c => c.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST || c.ViewInfo.IsLoadingOrRunning) < 0)
+                        if (RunningDatas.FindIndex(c => c.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT || c.ViewInfo.IsLoadingOrRunning) < 0)
                         {
                             //没有待优化的任务
                             return;
@@ -1882,7 +1882,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 {
                     foreach (var item in lsTask_run)
                     {
-                        if (item.Unit.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                        if (item.Unit.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT)
                         {
                             removeTasks.Add(item.Unit);
                         }
@@ -1935,7 +1935,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 {
                     foreach (var task in coveredTasks)
                     {
-                        if (task.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                        if (task.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT)
                         {
                             m_NativeMultiArgOptimize.removeOptimizeTask(task.TaskID);
                             RunningDatas.Remove(task);
@@ -1967,7 +1967,7 @@ namespace ZenleTec.Modules.Rpt.Services
             {
                 foreach (var item in RunningDatas)
                 {
-                    if (item.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                    if (item.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT)
                     {
                         removeTasks.Add(item);
                     }
@@ -2054,7 +2054,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return;
                 }
                 //获取选中的数据集的位置下标
-                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST), false);
+                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT), false);
                 var topTask = RunningDatas.FirstOrDefault();
                 if (selectIndexs.Count < 1 || topTask == null)
                 {
@@ -2074,7 +2074,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     int newIndex = index - 1;
 
                     //第二行都向上不了，说明被状态阻塞了
-                    if (newIndex == 0 && topTask.ViewInfo.TaskState != NativeOptimizeStatus.OPT_STATUS_UN_REQUEST||newIndex==nextIndex)
+                    if (newIndex == 0 && topTask.ViewInfo.TaskState != NativeOptimizeStatus.ARG_OPT_WAIT||newIndex==nextIndex)
                     {
                         nextIndex = index;
                         continue;
@@ -2162,7 +2162,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return;
                 }
                 //获取选中的数据集的位置下标
-                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST), true);
+                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT), true);
                 if (selectIndexs.Count < 1)
                 {
                     return;
@@ -2250,7 +2250,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return;
                 }
                 //获取选中的数据集的位置下标
-                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST), false);
+                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT), false);
                 var topTask = RunningDatas.FirstOrDefault();
                 if (selectIndexs.Count < 1 || topTask == null)
                 {
@@ -2264,7 +2264,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 {
                     int newIndex = nextIndex + 1;
                     //第二行都向上不了，说明被状态阻塞了
-                    if (newIndex == 0 && topTask.ViewInfo.TaskState != NativeOptimizeStatus.OPT_STATUS_UN_REQUEST)
+                    if (newIndex == 0 && topTask.ViewInfo.TaskState != NativeOptimizeStatus.ARG_OPT_WAIT)
                     {
                         newIndex = 1;
                     }
@@ -2354,7 +2354,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return;
                 }
                 //获取选中的数据集的位置下标
-                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.OPT_STATUS_UN_REQUEST), true);
+                var selectIndexs = GetSelectIndexList(RunningDatas, selectTask.Where(c => c.ViewInfo.TaskState == NativeOptimizeStatus.ARG_OPT_WAIT), true);
                 if (selectIndexs.Count < 1)
                 {
                     return;
@@ -2737,7 +2737,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     }
                     if (enablesetting.EnableTerm)
                     {
-                        goodsItem.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.TermOnly);
+                        goodsItem.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(goodssetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
                     }
                     if (enablesetting.EnableRange)
                     {
@@ -2825,10 +2825,10 @@ namespace ZenleTec.Modules.Rpt.Services
                 for (int k = minRange; k < lastCodeLayer; k++)
                 {
                     var codeLayer = settings[k];
-                    source = eTradeGoodsSource.Normal;
+                    source = eTradeGoodsSource.User;
                     // Any flag other than a single Normal quote flag marks the new layer as
                     // borrowed.
-                    if (!NativeTypeExtension.IsSingleQuoteFlagType(codeLayer.layerFlag, NativeLayerFlagType.LayerFlag_Normal))
+                    if (!NativeTypeExtension.IsSingleQuoteFlagType(codeLayer.layerFlag, NativeLayerFlagType.LAYERFLAG_NONE))
                     {
                         source = eTradeGoodsSource.Borrow;
                     }

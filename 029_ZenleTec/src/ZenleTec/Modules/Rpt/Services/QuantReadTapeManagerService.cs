@@ -474,7 +474,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return;
                 }
 
-                CStrategyQuoteData data = new CStrategyQuoteData(sid, refID, service.Config, EStrategyQuoteType.PlotItem, plotItems);
+                CStrategyQuoteData data = new CStrategyQuoteData(sid, refID, service.Config, EStrategyQuoteType.QuotePlot, plotItems);
                 // When RefreshData does not take the data as a change cell, it goes to the shared
                 // queue for the background loop.
                 if (!service.Config.RefreshData.TryAddChangeCell(data))
@@ -494,7 +494,7 @@ namespace ZenleTec.Modules.Rpt.Services
             IQuantReadTapeService lkService = GetLinkServiceByName(readTapeName);
             if (lkService != null && string.IsNullOrEmpty(lkService.Config.LimitWorkSpaceName))
             {
-                CStrategyQuoteData data = new CStrategyQuoteData(sid, string.Empty, lkService.Config, EStrategyQuoteType.PlotItem, plotItems);
+                CStrategyQuoteData data = new CStrategyQuoteData(sid, string.Empty, lkService.Config, EStrategyQuoteType.QuotePlot, plotItems);
                 if (!lkService.Config.RefreshData.TryAddChangeCell(data))
                 {
                     m_StrategyQuoteQueue.Enqueue(data);
@@ -507,7 +507,7 @@ namespace ZenleTec.Modules.Rpt.Services
             IQuantReadTapeService lkService = GetLinkServiceByModule(moduleName);
             if (lkService != null)
             {
-                CStrategyQuoteData data = new CStrategyQuoteData(sid, string.Empty, lkService.Config, EStrategyQuoteType.PlotItem, plotItems);
+                CStrategyQuoteData data = new CStrategyQuoteData(sid, string.Empty, lkService.Config, EStrategyQuoteType.QuotePlot, plotItems);
                 if (!lkService.Config.RefreshData.TryAddChangeCell(data))
                 {
                     m_StrategyQuoteQueue.Enqueue(data);
@@ -545,7 +545,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return false;
                 }
 
-                if (quoteData.QuoteType == EStrategyQuoteType.PlotItem)
+                if (quoteData.QuoteType == EStrategyQuoteType.QuotePlot)
                 {
                     quoteData.Config.RefreshData.AddNext(quoteData.DataVersion, quoteData.FinishedData, quoteData.SolutionID, quoteData.DtDatas as Dictionary<string, List<NativeTBPlotItem>>, GetSltStgCacheData, RemoveSltStgCacheData);
                 }

@@ -306,13 +306,13 @@ namespace ZenleTec.Modules.Rpt.Services
             if (plotData.Data != null)
             {
                 CStrategyQuotePlotColumn colConfig = null;
-                if (plotData.Data.type == torsafen.NativeTBLDataType.DOUBLE 
-                    || plotData.Data.type == torsafen.NativeTBLDataType.DOUBLE2D )
+                if (plotData.Data.type == torsafen.NativeTBLDataType.DataType_Numeric 
+                    || plotData.Data.type == torsafen.NativeTBLDataType.DataType_Numeric2DArray )
                 {
                     type = typeof(double);
                 }
-                else if (plotData.Data.type == torsafen.NativeTBLDataType.INT64
-                    || plotData.Data.type == torsafen.NativeTBLDataType.INT64_2D)
+                else if (plotData.Data.type == torsafen.NativeTBLDataType.DataType_Integer
+                    || plotData.Data.type == torsafen.NativeTBLDataType.DataType_Integer2DArray)
                 {
                     // Integer columns are configured with zero decimal digits when they are first
                     // created.
@@ -363,7 +363,7 @@ namespace ZenleTec.Modules.Rpt.Services
             DataTableItems.BeginLoadData();
             switch (nTblPlotdata.type)
             {
-                case torsafen.NativeTBLDataType.STR:
+                case torsafen.NativeTBLDataType.DataType_String:
                     if (nTblPlotdata.content is List<string> ls && ls.Count > 0)
                     {
                         AddPlotData(plotData, cacheData,
@@ -371,7 +371,7 @@ namespace ZenleTec.Modules.Rpt.Services
                             keyColInt, ls, ref bHaveNewRow);
                     }
                     break;
-                case torsafen.NativeTBLDataType.DOUBLE:
+                case torsafen.NativeTBLDataType.DataType_Numeric:
                     if (nTblPlotdata.content is List<double> lsDouble && lsDouble.Count > 0)
                     {
                         AddPlotData(plotData, cacheData,
@@ -379,7 +379,7 @@ namespace ZenleTec.Modules.Rpt.Services
                             keyColInt, lsDouble, ref bHaveNewRow);
                     }
                     break;
-                case torsafen.NativeTBLDataType.INT64:
+                case torsafen.NativeTBLDataType.DataType_Integer:
                     if (nTblPlotdata.content is List<long> lsLong && lsLong.Count > 0)
                     {
                         AddPlotData(plotData, cacheData,
@@ -387,7 +387,7 @@ namespace ZenleTec.Modules.Rpt.Services
                             keyColInt, lsLong, ref bHaveNewRow);
                     }
                     break;
-                case torsafen.NativeTBLDataType.STR2D:
+                case torsafen.NativeTBLDataType.DataType_String2DArray:
                     if (nTblPlotdata.content is List<List<string>> listStr2D)
                     {
                         CyvaNix.Log.Logger.Info($@"LoopData AddPlotData string2d count {listStr2D.Count}");
@@ -411,7 +411,7 @@ namespace ZenleTec.Modules.Rpt.Services
                         CyvaNix.Log.Logger.Info($@"LoopData AddPlotData {nTblPlotdata.content.GetType()}");
                     }
                     break;
-                case torsafen.NativeTBLDataType.DOUBLE2D:
+                case torsafen.NativeTBLDataType.DataType_Numeric2DArray:
                     if (nTblPlotdata.content is List<List<double>> listDouble2D)
                     {
                         foreach (var sp in listDouble2D)
@@ -425,7 +425,7 @@ namespace ZenleTec.Modules.Rpt.Services
                         }
                     }
                     break;
-                case torsafen.NativeTBLDataType.INT64_2D:
+                case torsafen.NativeTBLDataType.DataType_Integer2DArray:
                     if (nTblPlotdata.content is List<List<long>> listLong2D)
                     {
                         foreach (var sp in listLong2D)

@@ -193,17 +193,17 @@ namespace ZenleTec.Modules.Rpt.Views
         //快速编辑策略...
         void EditorTactics_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.EditorTac));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.EditorTactics));
         }
 
         void TaskDetails_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.TaskView));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.TaskDetails));
         }
 
         void ArgOptCopy_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.OptGroupCopy));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ArgOptCopy));
         }
 
         void ResetTargetTemplate_Executed()
@@ -213,29 +213,29 @@ namespace ZenleTec.Modules.Rpt.Views
 
         void ContinueOptimize_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ContinueOpt));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ContinueOptimize));
         }
 
         void ReOptimize_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ReOpt));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ReOptimize));
         }
 
         void ShowKChart_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ShowKLine));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ShowKChart));
         }
 
         void OptimizeReport_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.OptReport));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.OptimizeReport));
         }
 
         public void AddDataSrcToPortfolioReport(BatchLayerFlag batchLayerFlag)
         {
             // The layer flag reaches the host through ExtInfo. Handlers must cast it back to
             // BatchLayerFlag.
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.AddToPortfolio)
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.AddDataSrcToPortfolioReport)
             {
                 ExtInfo = batchLayerFlag
             });
@@ -256,7 +256,7 @@ namespace ZenleTec.Modules.Rpt.Views
         //跨目录组合计算...
         void CrossCombination_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.CrossMergeGroup));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.CrossCombination));
         }
 
 
@@ -265,12 +265,12 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // The command parameter, not this view model, is passed as sender, so the analysis
             // handler reads its input from sender.
-            CommandExecutedNotify.Invoke(obj, new CommandExecutedNotifyEventArgs(CommandType.Analysis));
+            CommandExecutedNotify.Invoke(obj, new CommandExecutedNotifyEventArgs(CommandType.ParamAnalysis));
         }
 
         private void DeleteCheckes_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.Delete));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.DeleteGoods));
         }
 
         void ClearAll_Executed()
@@ -333,7 +333,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // null, the ?. skips the whole chain and the name starts as null. If it returns a null
             // task, .Unit throws.
             var newGroupName = GetCurrentTaskFunc?.Invoke(false).Unit.OptimizeSetting.GroupName;
-            var unitRenameFlag  = EUnitRenameFlag.NewCustomName;
+            var unitRenameFlag  = EUnitRenameFlag.Custom;
             // The tasks are grouped by tactic once, before the prompt loop. In per-tactic mode
             // each dictionary key becomes the new group name for its tasks, both when checking for
             // clashes and when applying.
@@ -346,7 +346,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (!ShowAskGroupNameDialog("批量更改组名", ref newGroupName, ref unitRenameFlag))
                     return;
 
-                if (unitRenameFlag == EUnitRenameFlag.NewCustomName)
+                if (unitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (BatchOptimizeService.CheckOptimizeKeys(newGroupName, CurUnitGroups).ListRepeat.Count == 0)
                         break;
@@ -374,7 +374,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             // Names are applied only after the whole loop has passed, so a clash never leaves some
             // tasks renamed and others not.
-            if (unitRenameFlag == EUnitRenameFlag.NewCustomName)
+            if (unitRenameFlag == EUnitRenameFlag.Custom)
             {
                 BatchOptimizeService.SetGroupName(newGroupName, CurUnitGroups);
             }
@@ -434,14 +434,14 @@ namespace ZenleTec.Modules.Rpt.Views
             if (CurUnitGroups.Count == 1)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.NewCustomName;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = firstUnit.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.UnitNameGT;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
             viewModel.GroupName = firstUnit.GroupName;
@@ -461,7 +461,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 // Every selected task gets the same typed name. The group is read from each task,
                 // so tasks keep their own group.
-                case EUnitRenameFlag.NewCustomName:
+                case EUnitRenameFlag.Custom:
                     foreach (var optimizeRptArgs in CurUnitGroups)
                     {
                         updateOptimizeRptUnitNameInfoList.Add(new UpdateOptimizeRptUnitNameInfo
@@ -472,7 +472,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         });
                     }
                     break;
-                case EUnitRenameFlag.UnitNameGT:
+                case EUnitRenameFlag.GoodsAndTerm:
                     {
                         foreach (var optimizeRptArgs in CurUnitGroups)
                         {

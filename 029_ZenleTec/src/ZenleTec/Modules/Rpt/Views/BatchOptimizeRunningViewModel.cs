@@ -299,7 +299,7 @@ namespace ZenleTec.Modules.Rpt.Views
             var serviceModel = ServiceLocator.Current.GetInstance<IModuleService>();
             serviceModel.DialogUserControl(ucl, options);
 
-            if (viewModel.eOptimizeViewResult == EOptimizeViewResult.OK)
+            if (viewModel.eOptimizeViewResult == EOptimizeViewResult.eOK)
             {
                 // Apply first, then save, so the saved profile includes this change.
                 BatchOptimizeService.SetArgOptSettings(arg, viewModel.OptimizeOptions, viewModel.CalcSetting, false);
@@ -310,12 +310,12 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void SetBatchOptimizeEnable_Executed()
         {
-            BatchOptimizeService.SetBatchOptimizeState(EBatchOptimizeState.Enable);
+            BatchOptimizeService.SetBatchOptimizeState(EBatchOptimizeState.Start);
         }
 
         private void SetBatchOptimizeDisEnable_Executed()
         {
-            BatchOptimizeService.SetBatchOptimizeState(EBatchOptimizeState.Disable);
+            BatchOptimizeService.SetBatchOptimizeState(EBatchOptimizeState.Stop);
         }
 
         private void SetBatchOptimizePause_Executed()
@@ -330,7 +330,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         private void ImportTradeCell_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ImportTacticUnit));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ImportTradeUnit));
         }
 
         private void EditorTactics_Executed()
@@ -361,17 +361,17 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void DeleteGoods_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.DeleteMergeParamGoods));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.DeleteGoods));
         }
 
         private void SwitchGoods_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.GoodsSwitch));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.SwitchGoods));
         }
 
         private void BatchApply_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.BatchSetDataSource));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.BatchSetting));
         }
 
         private void DataOptSetting_Executed()
@@ -381,7 +381,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void ClearDatas_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ClearDatas));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ClearUnitDatas));
         }
 
         private void BatchSetting_Executed()
@@ -394,7 +394,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         public void RestoreCategorySettings()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.Restore));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.RestoreCategorySettings));
         }
 
         private void SyncByMainRange_Executed()
@@ -404,22 +404,22 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void DeleteCheckes_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ReomoveCheckes));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.DeleteCheckes));
         }
 
         private void ClearAll_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.Clear));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ClearAll));
         }
 
         private void ImportTask_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.Import));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ImportTask));
         }
 
         private void ExportTask_Executed()
         {
-            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.Export));
+            CommandExecutedNotify.Invoke(this, new CommandExecutedNotifyEventArgs(CommandType.ExportTask));
         }
 
         private void MoveUp_Executed()
@@ -461,7 +461,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // With no delegate set, the dialog starts with a null name. With a delegate set, it
             // must return a task, or .Unit throws.
             string groupName = GetCurrentTaskFunc?.Invoke(false).Unit.OptimizeSetting.GroupName;
-            EUnitRenameFlag unitRenameFlag = EUnitRenameFlag.Rename;
+            EUnitRenameFlag unitRenameFlag = EUnitRenameFlag.Custom;
             // This grouping is computed once, before the loop. In the non-Rename branch, each
             // retry checks the same keys and gives the same result. Only switching to Rename or
             // cancelling leaves the loop then.
@@ -476,7 +476,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                 // Rename gives one entered name to every selected unit, so clashes are checked for
                 // that name across the whole selection.
-                if (unitRenameFlag == EUnitRenameFlag.Rename)
+                if (unitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     var checkInfo = BatchOptimizeService.CheckOptimizeKeys(groupName, units);
                     // Any entry in ListRepeat counts as a clash.
@@ -512,7 +512,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
 
             // Reached only after the chosen mode passed its clash check.
-            if (unitRenameFlag == EUnitRenameFlag.Rename)
+            if (unitRenameFlag == EUnitRenameFlag.Custom)
             {
                 BatchOptimizeService.SetGroupName(groupName, units);
             }
@@ -570,14 +570,14 @@ namespace ZenleTec.Modules.Rpt.Views
             if (units.Count == 1)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.Rename;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = currentUnit.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.AppendGN;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
             // Group and task name come from the current task, even when several tasks are
@@ -598,7 +598,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 // Every selected unit gets the same typed name. NewGroup is set to the unit's own
                 // group, so groups do not change.
-                case EUnitRenameFlag.Rename:
+                case EUnitRenameFlag.Custom:
                     foreach (COptimizeRptArgs optimizeRptArgs in units)
                     {
                         updateOptimizeRptUnitNameInfos.Add(new UpdateOptimizeRptUnitNameInfo()
@@ -609,7 +609,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         });
                     }
                     break;
-                case EUnitRenameFlag.AppendGN:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (COptimizeRptArgs optimizeRptArgs in units)
                     {
                         // A unit whose derived name is null or empty is skipped and keeps its

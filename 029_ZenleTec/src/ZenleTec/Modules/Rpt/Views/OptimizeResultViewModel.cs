@@ -91,7 +91,7 @@ namespace ZenleTec.Modules.Rpt.Views
             Datas = new RealTimeSource() { DataSource = CombiRptList };
             IsEditable = true;
             CalcSetting = new ReportCalcSetting();
-            CalcSetting.eWeighType = torsafen.NativeWeighType.eWeighEqual;
+            CalcSetting.eWeighType = torsafen.NativeWeighType.eStaticWeigh;
             this.MapSettingVisible = false;
             SetWeightVisibility = BarItemVisibility.Never;
 
@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // other native value reads back as 1.
             get
             {
-                if (this.CalcSetting.eCalcType != torsafen.NativeReportCalcType.eRepoCalcFQ)
+                if (this.CalcSetting.eCalcType != torsafen.NativeReportCalcType.eFact)
                 {
                     return 1;
                 }
@@ -215,10 +215,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 switch (value)
                 {
                     case 0:
-                        this.CalcSetting.eCalcType = torsafen.NativeReportCalcType.eRepoCalcFQ;
+                        this.CalcSetting.eCalcType = torsafen.NativeReportCalcType.eFact;
                         break;
                     case 1:
-                        this.CalcSetting.eCalcType = torsafen.NativeReportCalcType.eRepoCalcNoFQ;
+                        this.CalcSetting.eCalcType = torsafen.NativeReportCalcType.eInvented;
                         break;
                     default:
                         this.CalcSetting.eCalcType = (torsafen.NativeReportCalcType)value;
@@ -402,7 +402,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Opened from the batch optimize list: the task already has stored results, so no
             // native optimize run is started here.
-            this.eReportSource = EReportSource.eReportFromOptimize;
+            this.eReportSource = EReportSource.BatchOptimize;
             m_workSpaceName = ModuleItemConstant.BatchOptimizeView.ModuleTitle;
             // The task's own settings are copied first and the system defaults second, so the
             // flags on the second copy decide which fields the system values override.
@@ -410,7 +410,7 @@ namespace ZenleTec.Modules.Rpt.Views
             this.CalcSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting, true, true);       //使用系统的历史配置情况
             // Reports opened this way always start with equal weighting, whatever the task or
             // system setting says.
-            this.CalcSetting.eWeighType = torsafen.NativeWeighType.eWeighEqual;         //双击打开的参数优化报告加权方式
+            this.CalcSetting.eWeighType = torsafen.NativeWeighType.eStaticWeigh;         //双击打开的参数优化报告加权方式
             this.RaisePropertyChanged(() => CalcType);
             this.m_OptimizeRptArgs = rptArgs;
             m_nativeGroupKey = m_OptimizeRptArgs.ConvertToNativeName(CurrentWorkSpaceName);
@@ -476,11 +476,11 @@ namespace ZenleTec.Modules.Rpt.Views
             // Opened from a trading unit with a K chart: this overload starts a new native
             // optimize run in the background and shows progress until it ends.
             m_workSpaceName = workSpaceName;
-            this.eReportSource = EReportSource.eReportFromUnit;
+            this.eReportSource = EReportSource.StrategyResearch;
             m_kChartGraphInstance = kChartGraphInstance;
             this.CalcSetting.CopyFrom(reportCalcSetting, false, false);
             this.CalcSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting, true, true);       //使用系统的历史配置情况
-            this.CalcSetting.eWeighType = torsafen.NativeWeighType.eWeighEqual;
+            this.CalcSetting.eWeighType = torsafen.NativeWeighType.eStaticWeigh;
             // Initial capital comes from the passed setting, even if the system setting just
             // copied holds a different value.
             this.CalcSetting.dInitCapital = reportCalcSetting.dInitCapital;
@@ -506,7 +506,7 @@ namespace ZenleTec.Modules.Rpt.Views
             m_OptimizeRptArgs.TaskStateDesc = this.m_OptimizeRptViewInfo.TaskStateDesc;
             #endregion
             //创建交易优化服务
-            m_NativeArgOptimize = new torsafen.CNativeArgOptimize(torsafen.NativeTradeSolutionType.eTradeSolutionArgOptimize, tradeSolution);        /**指定 一个交易优化信息的交易计划文件路径 和交易种类(交易计划订阅或交易优化) 创建交易优化服务*/
+            m_NativeArgOptimize = new torsafen.CNativeArgOptimize(torsafen.NativeTradeSolutionType.TS_TYPE_TRADEUNIT, tradeSolution);        /**指定 一个交易优化信息的交易计划文件路径 和交易种类(交易计划订阅或交易优化) 创建交易优化服务*/
             m_NativeArgOptimize.registerStatusSpi(m_ArgOptimizeSpi);                                                                    /**注册 一个交易优化相关信息的事件处理者*/
 
             this.m_Worker = new BackgroundWorker();
@@ -539,7 +539,7 @@ namespace ZenleTec.Modules.Rpt.Views
             eReportType = bSame ? EReportType.SameCombination : EReportType.CrossCombination;
             // The first unit gives the shared args; units must be non-empty, or First throws.
             var arg0 = units.First();
-            if (source == EReportSource.eReportFromOptimize)
+            if (source == EReportSource.BatchOptimize)
             {
                 m_workSpaceName = ModuleItemConstant.BatchOptimizeView.ModuleTitle;
                 m_OptimizeRptArgs = arg0.DataObject as COptimizeRptArgs;
@@ -551,7 +551,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
             m_optimizeSetting = new COptimizeSetting(optimizeSetting);
             m_CombinationSettingUnits = units;
-            var arg_rpts = source == EReportSource.eReportFromOptimize ? units.Select(c => c.DataObject as COptimizeRptArgs).ToList() :
+            var arg_rpts = source == EReportSource.BatchOptimize ? units.Select(c => c.DataObject as COptimizeRptArgs).ToList() :
                                                         units.Select(c => (c.DataObject as ArgOptimizeTaskInfo).OptimizeRptArgs).ToList();
 
             // Capital and calc settings are merged over all units before the native option is
@@ -591,10 +591,10 @@ namespace ZenleTec.Modules.Rpt.Views
             // Opened from a strategy research card (sliding result): the reports come from
             // IStrategyResearchService instead of the batch optimize service.
             m_workSpaceName = researchModel.WorkSpaceName;
-            eReportSource = EReportSource.eReportFromMCard;
+            eReportSource = EReportSource.Chart;
             CalcSetting.CopyFrom(task.ReportCalcSetting, false, false);
             CalcSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting, true, true);
-            CalcSetting.eWeighType = torsafen.NativeWeighType.eWeighEqual;
+            CalcSetting.eWeighType = torsafen.NativeWeighType.eStaticWeigh;
             // This runs after the system copy, so the task's trade setting has the last word on
             // the fields it updates.
             CalcSetting.Update(task.TacticTradeSetting);
@@ -704,14 +704,14 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Opened from the portfolio report: there are no optimize args or settings, so every
             // field that depends on them is set to null below.
-            this.eReportSource = EReportSource.eReportFromPortfolio;
+            this.eReportSource = EReportSource.PortfolioReport;
             FixedTitle = "投资分析优化报告";
             PortfolioStrategyProfitAction = StrategyProfitAction;
             m_workSpaceName = ModuleItemConstant.PortfolioReportView.ModuleTitle;
             CalcSetting.CopyFrom(calcSetting, false, false);
             // Initial capital comes from dMaxCash of the native setting, not from a capital field.
             CalcSetting.dInitCapital = calcSetting.dMaxCash;
-            CalcSetting.eWeighType = torsafen.NativeWeighType.eWeighEqual;
+            CalcSetting.eWeighType = torsafen.NativeWeighType.eStaticWeigh;
             this.RaisePropertyChanged(() => CalcType);
             ProcessVisibility = false;
             RptResultVisibility = true;
@@ -755,7 +755,7 @@ namespace ZenleTec.Modules.Rpt.Views
             InitSelectRow = -1;
             int nBestIndex = -1;
             // Portfolio reports have no current parameters, so no row is marked as the best.
-            if (eReportSource != EReportSource.eReportFromPortfolio)
+            if (eReportSource != EReportSource.PortfolioReport)
             {
                 if (eReportType == EReportType.CrossCombination)
                 {
@@ -826,7 +826,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 COptimizeRptArgs arg;
                 foreach (var unit in this.m_CombinationSettingUnits)
                 {
-                    if (eReportSource == EReportSource.eReportFromOptimize)
+                    if (eReportSource == EReportSource.BatchOptimize)
                         arg = unit.DataObject as COptimizeRptArgs;
                     else
                         arg = (unit.DataObject as ArgOptimizeTaskInfo).OptimizeRptArgs;
@@ -1291,7 +1291,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // panes switched but loads nothing.
             if (!this.m_OptimizeRptViewInfo.bIsCancel && this.m_OptimizeRptArgs.IsFinish)
             {
-                this.m_OptimizeRptArgs.TaskState = torsafen.NativeOptimizeStatus.eOptimizeUILoad;
+                this.m_OptimizeRptArgs.TaskState = torsafen.NativeOptimizeStatus.ARG_OPT_WAIT;
                 if (m_optimizeSetting.SlidingArgsSetting.IsActitive)
                 {
                     // Only sliding results are refreshed here and applied to the chart; other
@@ -1325,7 +1325,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     // callback sets IsFinish.
                     System.Threading.Thread.Sleep(500);
                 }
-                this.m_OptimizeRptArgs.TaskState = this.m_OptimizeRptViewInfo.TaskState = this.m_OptimizeRptViewInfo.bIsCancel ? torsafen.NativeOptimizeStatus.eOptimizeCancel : torsafen.NativeOptimizeStatus.eOptimizeUILoad;
+                this.m_OptimizeRptArgs.TaskState = this.m_OptimizeRptViewInfo.TaskState = this.m_OptimizeRptViewInfo.bIsCancel ? torsafen.NativeOptimizeStatus.ARG_OPT_CANCEL : torsafen.NativeOptimizeStatus.ARG_OPT_WAIT;
                 if (!this.m_OptimizeRptViewInfo.bIsCancel && this.m_OptimizeRptArgs.IsFinish)
                 {
                     // Only finished and uncancelled runs are handed to the service as finished
@@ -1432,7 +1432,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // Only the fields picked by the CopyFrom flags are saved as defaults.
             SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting.CopyFrom(CalcSetting, true, false);
             SysGlobals.SaveSysTradeSettings();
-            CyvaNix.Common.ClientMessage.ShowMessage("设为默认", torsafen.ENotifyMsgType.eStatusType, torsafen.ENotifyMsgLevel.eSuccess1, "报告设置保存为默认成功");
+            CyvaNix.Common.ClientMessage.ShowMessage("设为默认", torsafen.ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, torsafen.ENotifyMsgLevel.Info, "报告设置保存为默认成功");
         }
         /// <summary>重新生成报告</summary>
         private void CreateReport_Executed()
@@ -1563,7 +1563,7 @@ namespace ZenleTec.Modules.Rpt.Views
             m_isActIdUsing = true;
             if (this.eReportType == EReportType.Normal)
             {
-                if (eReportSource == EReportSource.eReportFromMCard)
+                if (eReportSource == EReportSource.Chart)
                 {
                     lsReports = m_StrategyResearchService.GetSummaryReports(m_srcResearchModel, m_srcResearchUnitModel, CalcSetting.ToNativeReport(), ref nBeginTime, ref nEndTime, m_ActID);
                 }
@@ -1582,7 +1582,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                 torsafen.NativeError error;
                 Dictionary<int, torsafen.NativeCombinationOptReport> dtDatas = new Dictionary<int, torsafen.NativeCombinationOptReport>();
-                if (eReportSource == EReportSource.eReportFromMCard)
+                if (eReportSource == EReportSource.Chart)
                 {
                     List<KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> lsCombins = new List<KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>>();
                     List<torsafen.CNativeArgOptimize> lsContext = new List<torsafen.CNativeArgOptimize>();
@@ -1597,7 +1597,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         // The native objects in use are kept so OnDestroy can pass them to Stop.
                         m_lsNativeCreating = lsContext;
                         error = m_NativeCombinationReport.GenerateSameStrategyReport(lsCombins, setting, m_CombinationReportSpi, ref nBeginTime, ref nEndTime, ref dtDatas, m_ActID);
-                        if (error.no != torsafen.NativeErrCode.eErrCode_Success)
+                        if (error.no != torsafen.NativeErrCode.EN_OK)
                         {
                             strError = error.note;
                             return null;
@@ -1618,7 +1618,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         }
                         m_lsNativeCreating = lsContext;
                         error = m_NativeCombinationReport.GenerateCrossCombinationReport(lsCombins, setting, m_CombinationReportSpi, ref nBeginTime, ref nEndTime, ref dtDatas, m_ActID);
-                        if (error.no != torsafen.NativeErrCode.eErrCode_Success)
+                        if (error.no != torsafen.NativeErrCode.EN_OK)
                         {
                             strError = error.note;
                             return null;
@@ -1640,7 +1640,7 @@ namespace ZenleTec.Modules.Rpt.Views
                             lsCombins.Add(new KeyValuePair<string, torsafen.NativeCombinationOptRule>(sdUnit.TaskID, unit.ConvetToNative(true)));
                         }
                         error = m_NativeCombinationReport.GenerateSameStrategyReport(lsCombins, m_service.NativeMultiArgOptimize, setting, m_CombinationReportSpi, ref nBeginTime, ref nEndTime, ref dtDatas, m_ActID);
-                        if (error.no != torsafen.NativeErrCode.eErrCode_Success)
+                        if (error.no != torsafen.NativeErrCode.EN_OK)
                         {
                             strError = error.note;
                             return null;
@@ -1658,7 +1658,7 @@ namespace ZenleTec.Modules.Rpt.Views
                             lsCombins.Add(new KeyValuePair<string, torsafen.NativeCombinationOptRule>(sdUnit.TaskID, unit.ConvetToNative(false)));
                         }
                         error = m_NativeCombinationReport.GenerateCrossCombinationReport(lsCombins, m_service.NativeMultiArgOptimize, setting, m_CombinationReportSpi, ref nBeginTime, ref nEndTime, ref dtDatas, m_ActID);
-                        if (error.no != torsafen.NativeErrCode.eErrCode_Success)
+                        if (error.no != torsafen.NativeErrCode.EN_OK)
                         {
                             strError = error.note;
                             return null;
@@ -1714,14 +1714,14 @@ namespace ZenleTec.Modules.Rpt.Views
                         if (optLayer != null)
                             ClientHelper.UpdateLayerParameters(_Model.GetStrategyStartArgParams(null), optLayer);
                         #region 保存本次优化设置 为查找报告用
-                        if (eReportSource == EReportSource.eReportFromOptimize)
+                        if (eReportSource == EReportSource.BatchOptimize)
                         {
                             m_service.SetArgOptSettings(m_OptimizeRptArgs, new COptimizeSetting(m_OptimizeRptArgs.OptimizeSetting),
                                                             new ReportCalcSetting(m_OptimizeRptArgs.ReportCalcSetting), false);
                             m_service.SaveTaskProfile();
 
                         }
-                        else if (eReportSource == EReportSource.eReportFromMCard)
+                        else if (eReportSource == EReportSource.Chart)
                         {
                             m_StrategyResearchService.SetArgOptSettings(m_srcResearchModel, m_srcResearchUnitModel, new COptimizeSetting(m_OptimizeRptArgs.OptimizeSetting),
                                                             new ReportCalcSetting(m_OptimizeRptArgs.ReportCalcSetting), false);
@@ -1741,7 +1741,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 default:
                     foreach (var unit in this.m_CombinationSettingUnits)
                     {
-                        if (eReportSource == EReportSource.eReportFromOptimize)
+                        if (eReportSource == EReportSource.BatchOptimize)
                         {
                             var item = unit.DataObject as COptimizeRptArgs;
                             List<torsafen.NativeStrategyArgParam> unitParams;
@@ -1803,7 +1803,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void CheckApplyToChart(ZenleTec.Modules.Entities.Rpt.CArgOptimalData _Model)
         {
             // Only a report opened from a unit has a K chart instance to update.
-            if (eReportSource != EReportSource.eReportFromUnit) return;
+            if (eReportSource != EReportSource.StrategyResearch) return;
 
             #region 应用到K线图表
             var kGraphInstance = m_kChartGraphInstance;
@@ -2004,7 +2004,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     unitModel.GroupName = fileNames.Count == 0 ? baseName : baseName + "(" + string.Join(",", fileNames) + ")";
                     m_service.SaveTradeUnit(unitModel, System.IO.Path.Combine(dirPath, unitModel.FileName + ".xml"));
                 }
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.eNetworkType, torsafen.ENotifyMsgLevel.eSuccess2, string.Format("成功导出{0}个策略单元到{1}", lsDatas.Count, dirPath));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, torsafen.ENotifyMsgLevel.Info, string.Format("成功导出{0}个策略单元到{1}", lsDatas.Count, dirPath));
 
             });
         }
@@ -2072,11 +2072,11 @@ namespace ZenleTec.Modules.Rpt.Views
             if (arg_opt == null && arg_reply == null)
                 return;
             //详细报告显示
-            if (!ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.privilege_modle_optimize, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_BATCHOPTIMIZE, true).Enable)
                 return;
             // Portfolio reports pass the row to the host's action with the backup setting and
             // build nothing here.
-            if (eReportSource == EReportSource.eReportFromPortfolio)
+            if (eReportSource == EReportSource.PortfolioReport)
             {
                 PortfolioStrategyProfitAction?.Invoke(arg_opt, CalcSettingBackup);
                 return;
@@ -2120,17 +2120,17 @@ namespace ZenleTec.Modules.Rpt.Views
                 rptSetting.dMaxCash = arg_opt.dInitCapital;
                 if (eReportType == EReportType.Normal)
                 {
-                    if (eReportSource != EReportSource.eReportFromPortfolio)
+                    if (eReportSource != EReportSource.PortfolioReport)
                     {
                         var testParam = arg_opt.GetStrategyStartArgParams(null);
                         ClientHelper.ResetDllPathFromLayer(testParam, m_OptimizeRptArgs.OptimizeSetting.OptimizeLayers.LastOrDefault());
-                        if (eReportSource == EReportSource.eReportFromUnit)
+                        if (eReportSource == EReportSource.StrategyResearch)
                         {
                             await detailModel.Init(m_NativeArgOptimize, testParam, 0, 0);
                             detailModel.OnCloseAction = CloseOpenedReport;
                             m_nOpenedReportCount++;
                         }
-                        else if (eReportSource == EReportSource.eReportFromOptimize)
+                        else if (eReportSource == EReportSource.BatchOptimize)
                             await detailModel.Init(m_OptimizeRptArgs, testParam, 0, 0);
                         else
                             await detailModel.Init(m_srcResearchModel, m_srcResearchUnitModel, testParam, 0, 0);
@@ -2159,7 +2159,7 @@ namespace ZenleTec.Modules.Rpt.Views
             var slidingData = model as CSlidingArgOptimizeData;
             if (slidingData == null)
                 return;
-            if (!ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.privilege_modle_optimize, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_BATCHOPTIMIZE, true).Enable)
                 return;
             var rptSetting = CalcSettingBackup.ToNative();
             var modulerService = ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>();
@@ -2184,13 +2184,13 @@ namespace ZenleTec.Modules.Rpt.Views
             modulerService.ShowDockDocument(detailInfo, typeof(StrategyDetailUC).AssemblyQualifiedName, detailModel, ModuleItemConstant.StrategyDetailView);
             if (eReportType == EReportType.Normal)
             {
-                if (eReportSource == EReportSource.eReportFromUnit)
+                if (eReportSource == EReportSource.StrategyResearch)
                 {
                     await detailModel.Init(m_NativeArgOptimize, null, slidingData.Key, slidingData.Index);
                     detailModel.OnCloseAction = CloseOpenedReport;
                     m_nOpenedReportCount++;
                 }
-                else if (eReportSource == EReportSource.eReportFromOptimize)
+                else if (eReportSource == EReportSource.BatchOptimize)
                     await detailModel.Init(m_OptimizeRptArgs, null, slidingData.Key, slidingData.Index);
                 else
                     await detailModel.Init(m_srcResearchModel, m_srcResearchUnitModel, null, slidingData.Key, slidingData.Index);
@@ -2215,7 +2215,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (optData == null || ReferenceEquals(slidingData, optData.Childs.LastOrDefault()))
                 return null;
             var rangeSetting = new DataRangeSetting();
-            rangeSetting.RangeType = torsafen.NativeDataRangeType.eRangeCustom;
+            rangeSetting.RangeType = torsafen.NativeDataRangeType.BEGINEND;
             rangeSetting.SampleStartDate = CyvaNix.Common.NormalCommon.UnixMillTimeToDateTime(slidingData.BeginTime);
             rangeSetting.SampleEndDate = CyvaNix.Common.NormalCommon.UnixMillTimeToDateTime(slidingData.EndTime);
             rangeSetting.EnableSampleEndDate = true;
@@ -2225,7 +2225,7 @@ namespace ZenleTec.Modules.Rpt.Views
             var unitModel = m_service.GetNewTradeUnit(m_OptimizeRptArgs);
             foreach (var goods in unitModel.Goods)
             {
-                goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(rangeSetting.DataRange, ZenleTec.Services.Model.GoodsProperty.EDataRangeCopyFlag.eCopyDateRange);
+                goods.GoodsSetting.DataRangeSetting.DataRange.CopyFrom(rangeSetting.DataRange, ZenleTec.Services.Model.GoodsProperty.EDataRangeCopyFlag.Range);
                 goods.GoodsSetting.DataRangeSetting.SampleSettingFromDataRange();
             }
             foreach (var strategy in optData.GetStrategyStartArgParams(null))
@@ -2312,14 +2312,14 @@ namespace ZenleTec.Modules.Rpt.Views
             // The combo is created on first use and reused later; only its data sources are
             // cleared.
             if (reportCombo == null)
-                nativeReportCombo = reportCombo = new torsafen.CNativeReportCombo(torsafen.NativeReportWorkType.eReportWorkNormal);
+                nativeReportCombo = reportCombo = new torsafen.CNativeReportCombo(torsafen.NativeReportWorkType.EReport_Strategy);
             // All calls on the shared combo go through the lock, because a cancelled worker may
             // still be using it.
             lock (reportCombo)
             {
                 reportCombo.ClearDataSrc();
             }
-            if (eReportSource == EReportSource.eReportFromOptimize)
+            if (eReportSource == EReportSource.BatchOptimize)
             {
                 var lsSources = new List<KeyValuePair<string, torsafen.NativeLayerReportSetting>>();
                 foreach (var layerSetting in lsLayerSettings)
@@ -2335,7 +2335,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 torsafen.CNativeArgOptimize argOptimize = null;
                 string reportPath = string.Empty;
-                if (eReportSource == EReportSource.eReportFromUnit)
+                if (eReportSource == EReportSource.StrategyResearch)
                 {
                     argOptimize = m_NativeArgOptimize;
                 }
@@ -2357,7 +2357,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
             if (worker.CancellationPending)
                 return;
-            if (error.no != torsafen.NativeErrCode.eErrCode_Success)
+            if (error.no != torsafen.NativeErrCode.EN_OK)
             {
                 e.Result = string.Format("计算汇总时，数据源添加失败，{0}", error.note);
                 return;
@@ -2459,7 +2459,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 MessageBoxService.ShowMessage("请选择要添加的记录！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
-            if (!ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.privilege_modle_portfolio, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_ACCOUNTANALYSIS, true).Enable)
                 return;
             int[] layerIndexs = m_OptimizeRptArgs.GetAllDataLayerIndex().ToArray();
             var lsLayerSettings = new List<torsafen.NativeLayerReportSetting>(lsDatas.Count);
@@ -2479,19 +2479,19 @@ namespace ZenleTec.Modules.Rpt.Views
                 dInitCapital += data.dInitCapital;
             }
             var loadArgs = new CombiRptLoadDataArgs() { WorkSpace = m_workSpaceName, OptimizeArg = m_OptimizeRptArgs, DescList = lsDescs };
-            if (eReportSource == EReportSource.eReportFromOptimize)
+            if (eReportSource == EReportSource.BatchOptimize)
             {
                 var lsSources = new List<KeyValuePair<string, torsafen.NativeLayerReportSetting>>();
                 foreach (var layerSetting in lsLayerSettings)
                     lsSources.Add(new KeyValuePair<string, torsafen.NativeLayerReportSetting>(m_OptimizeRptArgs.TaskID, layerSetting));
-                loadArgs.ReportSource = EReportSource.eReportFromOptimize;
+                loadArgs.ReportSource = EReportSource.BatchOptimize;
                 loadArgs.ExInfos = lsSources;
             }
             else
             {
                 torsafen.CNativeArgOptimize argOptimize = null;
                 string reportPath = string.Empty;
-                if (eReportSource == EReportSource.eReportFromUnit)
+                if (eReportSource == EReportSource.StrategyResearch)
                 {
                     argOptimize = m_NativeArgOptimize;
                 }
@@ -2504,7 +2504,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 var lsSources = new List<KeyValuePair<torsafen.CNativeArgOptimize, KeyValuePair<string, torsafen.NativeLayerReportSetting>>>();
                 foreach (var layerSetting in lsLayerSettings)
                     lsSources.Add(new KeyValuePair<torsafen.CNativeArgOptimize, KeyValuePair<string, torsafen.NativeLayerReportSetting>>(argOptimize, new KeyValuePair<string, torsafen.NativeLayerReportSetting>(reportPath, layerSetting)));
-                loadArgs.ReportSource = EReportSource.eReportFromMCard;
+                loadArgs.ReportSource = EReportSource.Chart;
                 loadArgs.ExInfos = lsSources;
             }
             loadArgs.LayerFlag = batchLayerFlag;
@@ -2686,8 +2686,8 @@ namespace ZenleTec.Modules.Rpt.Views
             // Called from the native side; ending, forced quit and stop all count as finished for
             // the worker loop.
             m_OptimizeRptViewInfo.Updata(optInfo);
-            if (optInfo.opt_status == torsafen.NativeOptimizeStatus.eOptimizeEnd || optInfo.opt_status == torsafen.NativeOptimizeStatus.eOptimizeForceQuit ||
-                optInfo.opt_status == torsafen.NativeOptimizeStatus.eOptimizeStop)
+            if (optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_OVER || optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_RUNERROR ||
+                optInfo.opt_status == torsafen.NativeOptimizeStatus.ARG_OPT_CANCEL)
             {
                 m_OptimizeRptArgs.IsFinish = true;
             }
@@ -2831,7 +2831,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 m_isActIdUsing = false;
                 if (eReportType == EReportType.Normal)
                 {
-                    if (eReportSource == EReportSource.eReportFromMCard)
+                    if (eReportSource == EReportSource.Chart)
                     {
                         m_StrategyResearchService.StopSummary(m_srcResearchModel, m_srcResearchUnitModel, m_ActID);
                     }
@@ -2842,7 +2842,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 else
                 {
-                    if (eReportSource == EReportSource.eReportFromMCard)
+                    if (eReportSource == EReportSource.Chart)
                     {
                         m_NativeCombinationReport.Stop(m_lsNativeCreating, m_ActID);
                         m_lsNativeCreating = new List<torsafen.CNativeArgOptimize>();

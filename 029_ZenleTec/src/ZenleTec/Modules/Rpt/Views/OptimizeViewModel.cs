@@ -189,7 +189,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             ThreadDescWarn = AppConfig.Instance.LogicalProcessorsCount;
             OptimizeTargetList = COptimizeSetting.GetDefaultOptFlagIntList();
-            SlidingUnitTypeList = NativeEnumCommon.NativeEnumToList(typeof(torsafen.NativeSlidingUnitType), EDesciptionType.EDT_Meaning);
+            SlidingUnitTypeList = NativeEnumCommon.NativeEnumToList(typeof(torsafen.NativeSlidingUnitType), EDesciptionType.Desciption);
             OptimizeLayers = new ObservableCollection<OptimizeLayer>();
             Parameters = new ObservableCollection<COptimizeParameter>();
         }
@@ -270,7 +270,7 @@ namespace ZenleTec.Modules.Rpt.Views
             TradeStrategyName = strategyName;
 
             RunningVisibile = false;
-            eOptimizeViewResult = EOptimizeViewResult.eOV_Unknown;
+            eOptimizeViewResult = EOptimizeViewResult.eCancel;
             OptimizeOptions = new COptimizeSetting(setting);
             OptimizeOptions.CopyNameFrom(unitName);
             CalcSetting = new ReportCalcSetting(calcSetting);
@@ -366,7 +366,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 .CopyTo(OptimizeOptions);
             CalcSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting
                 .ReportCalcSetting);
-            eOptimizeViewResult = EOptimizeViewResult.eOV_Unknown;
+            eOptimizeViewResult = EOptimizeViewResult.eCancel;
 
             OptimizeLayers.Clear();
             OptimizeOptions.OptimizeLayers.Clear();
@@ -541,7 +541,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void Run_Executed()
         {
             if (!SaveOptimizationOptions()) return;
-            eOptimizeViewResult = EOptimizeViewResult.eOV_StartRun;
+            eOptimizeViewResult = EOptimizeViewResult.eRunning;
             SetToDefault();
             CloseView();
         }
@@ -567,11 +567,11 @@ namespace ZenleTec.Modules.Rpt.Views
             // Pushing a task requires the start-optimize permission. Without it the view stays
             // open and nothing is saved.
             PrivilegeQryResult userPrivilege =
-                ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.ZenleTec_StartOptimize);
+                ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE);
             if (!userPrivilege.Enable) return;
 
             if (!SaveOptimizationOptions()) return;
-            eOptimizeViewResult = EOptimizeViewResult.eOV_Push;
+            eOptimizeViewResult = EOptimizeViewResult.eTask;
             SetToDefault();
             CloseView();
         }
@@ -609,7 +609,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (!IsLoaded) return;
             var planPrivilege =
                 ServiceLocator.Current.GetInstance<IModuleService>()
-                              .QryPermissionAndPrompt(NativePrivilegeType.ZenleTec_PLAN);
+                              .QryPermissionAndPrompt(NativePrivilegeType.PSA_TIMING_REPORT);
             if (!planPrivilege.Enable)
             {
                 return;
@@ -621,14 +621,14 @@ namespace ZenleTec.Modules.Rpt.Views
         private void OK_Executed()
         {
             if (!SaveOptimizationOptions()) return;
-            eOptimizeViewResult = EOptimizeViewResult.eOV_Ok;
+            eOptimizeViewResult = EOptimizeViewResult.eOK;
             SetToDefault();
             CloseView();
         }
 
         private void Cancel_Executed()
         {
-            eOptimizeViewResult = EOptimizeViewResult.eOV_Unknown;
+            eOptimizeViewResult = EOptimizeViewResult.eCancel;
             CloseView();
         }
 
@@ -682,14 +682,14 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             var batchOptimizer = ServiceLocator.Current.GetInstance<IBatchOptimizeService>();
             // Toggles the queue. Any state other than Busy starts it, and Busy pauses it.
-            if (batchOptimizer.BatchOptimizeModel.BatchOptimizeState != EBatchOptimizeState.EBPO_Busy)
+            if (batchOptimizer.BatchOptimizeModel.BatchOptimizeState != EBatchOptimizeState.Start)
             {
-                batchOptimizer.SetBatchOptimizeState(EBatchOptimizeState.EBPO_Busy);
+                batchOptimizer.SetBatchOptimizeState(EBatchOptimizeState.Start);
                 StateDescription = "队列运行中";
             }
             else
             {
-                batchOptimizer.SetBatchOptimizeState(EBatchOptimizeState.EBPO_AwaitPhysic);
+                batchOptimizer.SetBatchOptimizeState(EBatchOptimizeState.Pause);
                 StateDescription = "队列已暂停";
             }
             RaisePropertyChanged(() => StateDescription);

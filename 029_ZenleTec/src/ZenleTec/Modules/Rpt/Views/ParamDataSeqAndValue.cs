@@ -26,7 +26,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 case torsafen.NativeOptimizeFlag.eGainLossRate:
                     Value = report.outlineData.dGainLossRate;
                     break;
-                case torsafen.NativeOptimizeFlag.eRevenueRiskRatio:
+                case torsafen.NativeOptimizeFlag.eGainRiskRate:
                     Value = report.outlineData.dRevenueRiskRatio;
                     break;
                 case torsafen.NativeOptimizeFlag.eNetValue:
@@ -35,10 +35,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 case torsafen.NativeOptimizeFlag.eAnnualYieldRate:
                     Value = report.outlineData.dAnnualYieldRate;
                     break;
-                case torsafen.NativeOptimizeFlag.eMaxAvgPositionLever:
+                case torsafen.NativeOptimizeFlag.eMaxPositionLever:
                     Value = report.outlineData.dMaxAvgPositionLever;
                     break;
-                case torsafen.NativeOptimizeFlag.eMaxAvgPositionValue:
+                case torsafen.NativeOptimizeFlag.eMaxPositionValue:
                     Value = report.outlineData.dMaxAvgPositionValue;
                     break;
                 case torsafen.NativeOptimizeFlag.eMaxRetracement:

@@ -44,7 +44,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 // Only fixed-text and replace modes take typed input, so only those are validated;
                 // setting Cancel keeps the dialog open so the user can correct the entry.
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.RenameTime)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     // An empty fixed text is allowed here, so the group name can be cleared; unit
                     // renames further down reject an empty name.
@@ -55,7 +55,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         return;
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.RenameReplace)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Replace)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.ReplaceSrc))
                     {
@@ -101,13 +101,13 @@ namespace ZenleTec.Modules.Rpt.Views
 
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.RenameTime:
+                case EUnitRenameFlag.Custom:
                     foreach (var report in selectUnits)
                     {
                         ChangeReportName(report, viewModel.FixStr, true, lsChangedIds);
                     }
                     break;
-                case EUnitRenameFlag.RenameNative:
+                case EUnitRenameFlag.GoodsAndTerm:
                     {
                         UnitNameAndGoodsSetting tradeSolutionName = null;
                         foreach (var data in selectUnits)
@@ -127,13 +127,13 @@ namespace ZenleTec.Modules.Rpt.Views
 
                         break;
                     }
-                case EUnitRenameFlag.RenameFormula:
+                case EUnitRenameFlag.Tactics:
                     foreach (var data in selectUnits)
                     {
                         ChangeReportName(data, data.strFormulas, true, lsChangedIds);
                     }
                     break;
-                case EUnitRenameFlag.RenameFormulaGoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     {
                         UnitNameAndGoodsSetting unitNameAndGoodsSetting = null;
                         foreach (var data in selectUnits)
@@ -151,7 +151,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                         break;
                     }
-                case EUnitRenameFlag.RenameGoodsCode:
+                case EUnitRenameFlag.Category:
                     {
                         UnitNameAndGoodsSetting unitNameAndGoodsSetting = null;
                         foreach (var data in selectUnits)
@@ -172,7 +172,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                         break;
                     }
-                case EUnitRenameFlag.RenameReplace:
+                case EUnitRenameFlag.Replace:
                     {
                         foreach (var data in selectUnits)
                         {
@@ -219,20 +219,20 @@ namespace ZenleTec.Modules.Rpt.Views
             if (selectUnits.Count == 1)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.RenameTime;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = report.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.RenameNative;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
 
             viewModel.OKCommand = new DelegateCommand<System.ComponentModel.CancelEventArgs>(x =>
             {
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.RenameTime)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.Name))
                     {
@@ -248,7 +248,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         return;
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.RenameReplace)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Replace)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.ReplaceSrc))
                     {
@@ -290,13 +290,13 @@ namespace ZenleTec.Modules.Rpt.Views
 
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.RenameTime:
+                case EUnitRenameFlag.Custom:
                     foreach (var data in selectUnits)
                     {
                         ChangeReportName(data, viewModel.Name, false, lsChangedIds);
                     }
                     break;
-                case EUnitRenameFlag.RenameNative:
+                case EUnitRenameFlag.GoodsAndTerm:
                     {
                         UnitNameAndGoodsSetting setting = null;
                         foreach (var data in selectUnits)
@@ -314,13 +314,13 @@ namespace ZenleTec.Modules.Rpt.Views
 
                         break;
                     }
-                case EUnitRenameFlag.RenameFormula:
+                case EUnitRenameFlag.Tactics:
                     foreach (var data in selectUnits)
                     {
                         ChangeReportName(data, data.strFormulas, false, lsChangedIds);
                     }
                     break;
-                case EUnitRenameFlag.RenameFormulaGoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     {
                         UnitNameAndGoodsSetting unitNameAndGoodsSetting = null;
                         foreach (var data in selectUnits)
@@ -338,7 +338,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                         break;
                     }
-                case EUnitRenameFlag.RenameGoodsCode:
+                case EUnitRenameFlag.Category:
                     {
                         UnitNameAndGoodsSetting setting = null;
                         foreach (var data in selectUnits)
@@ -356,7 +356,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                         break;
                     }
-                case EUnitRenameFlag.RenameReplace:
+                case EUnitRenameFlag.Replace:
                     {
                         foreach (var data in selectUnits)
                         {
@@ -593,7 +593,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Only the user-defined weight type counts as original, and only when every weight is
             // exactly 1 or no weights are set.
-            if (CalcSetting.weightSetting.eWeighType != NativeWeighType.NEW_WEIGH_TYPE_DEFINE)
+            if (CalcSetting.weightSetting.eWeighType != NativeWeighType.eDynamicWeigh)
             {
                 return false;
             }
@@ -610,7 +610,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         public void ResetAllWeights()
         {
-            CalcSetting.weightSetting.eWeighType = NativeWeighType.NEW_WEIGH_TYPE_DEFINE;
+            CalcSetting.weightSetting.eWeighType = NativeWeighType.eDynamicWeigh;
             // The keys are copied to a list first, because setting values while enumerating the
             // dictionary's own key collection throws.
             foreach (var key in CalcSetting.weightSetting.mapSrcWeight.Keys.ToList())

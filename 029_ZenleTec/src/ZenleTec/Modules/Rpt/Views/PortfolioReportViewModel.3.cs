@@ -121,8 +121,8 @@ namespace ZenleTec.Modules.Rpt.Views {
             if (noributionNames.Count > 0) {
                 ClientMessage.ShowMessage(
                     "权益报告设置资金失败",
-                    ENotifyMsgType.NotifyMsgTypePopup,
-                    ENotifyMsgLevel.NotifyMsgLvNormal,
+                    ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    ENotifyMsgLevel.Commonly,
                     "报告单元" + string.Join(",", noributionNames) + "含权益类型，设置资金失败");
             }
 
@@ -444,9 +444,9 @@ namespace ZenleTec.Modules.Rpt.Views {
             EnableCreateArgs = false;
             CreateText = "停止计算";
             EnableOptimize = false;
-            m_reportCreating = NativeEReportType.NativeEReportDetail;
+            m_reportCreating = NativeEReportType.EReportType_Perform;
             LoadStatusInfo = "正在计算详细报告……";
-            setting.eReportFlag = (int)NativeEReportType.NativeEReportDetail;
+            setting.eReportFlag = (int)NativeEReportType.EReportType_Perform;
             // The background work uses a copy, so later changes to the shared setting do not
             // affect this run.
             NativeCalcSetting backupSetting = ReportCalcSetting.GetCopyNativeSetting(setting);
@@ -578,7 +578,7 @@ namespace ZenleTec.Modules.Rpt.Views {
                 return;
             }
             EndCalculate();
-            m_reportCreating = NativeEReportType.NativeEReportNormal;
+            m_reportCreating = NativeEReportType.EReportType_ReportUnit;
             EnableCreateArgs = false;
             CreateText = "停止计算";
             EnableOptimize = false;
@@ -603,7 +603,7 @@ namespace ZenleTec.Modules.Rpt.Views {
                 ProgressInfoAction(new NativeKlineDataInfo { dKlineReqProgress = e.Progress });
             }
 
-            if (m_reportCreating == NativeEReportType.NativeEReportNormal && m_CreateWorker != null && m_CreateWorker.IsBusy)
+            if (m_reportCreating == NativeEReportType.EReportType_ReportUnit && m_CreateWorker != null && m_CreateWorker.IsBusy)
             {
                 // Completion is treated as progress at or just under 1.0 within a tolerance,
                 // because floating-point progress may never reach exactly 1.
@@ -624,7 +624,7 @@ namespace ZenleTec.Modules.Rpt.Views {
             }
             // Merge progress reports completion to the worker on every callback, not only at the
             // end.
-            if (m_reportCreating == NativeEReportType.NativeEReportNormal && m_CreateWorker != null && m_CreateWorker.IsBusy) {
+            if (m_reportCreating == NativeEReportType.EReportType_ReportUnit && m_CreateWorker != null && m_CreateWorker.IsBusy) {
                 m_CreateWorker.ReportProgress(100);
             }
         }
@@ -634,7 +634,7 @@ namespace ZenleTec.Modules.Rpt.Views {
         {
             // The state is reset first so a second 100 report cannot rebuild the list and reopen
             // the unit again.
-            if (e.ProgressPercentage == 100 && m_reportCreating == NativeEReportType.NativeEReportNormal) {
+            if (e.ProgressPercentage == 100 && m_reportCreating == NativeEReportType.EReportType_ReportUnit) {
                 m_reportCreating = default(NativeEReportType);
                 ResetRptList(GetTreeUnitDatas(GetReportUnitSummarys()));
                 // The first unit opens only when the report check passes, the list is not empty

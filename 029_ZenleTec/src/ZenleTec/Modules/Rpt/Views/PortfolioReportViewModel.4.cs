@@ -368,7 +368,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 weightSetting.mapSrcWeight = map;
                 if (isOrginal)
                 {
-                    weightSetting.eWeighType = NativeWeighType.WeighType_Equal;
+                    weightSetting.eWeighType = NativeWeighType.eStaticWeigh;
                 }
                 else
                 {
@@ -391,7 +391,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 // With the maximum-capital type and a single row in the passed map, the dialog's
                 // full weight map is used instead whenever the dialog lists more than one row.
-                if (weightSetting.eWeighType == NativeWeighType.WeighType_MaxCapital && map.Count == 1 && viewModel.WeightInfo.Count > 1)
+                if (weightSetting.eWeighType == NativeWeighType.eDynamicWeigh && map.Count == 1 && viewModel.WeightInfo.Count > 1)
                 {
                     weightSetting.mapSrcWeight = viewModel.WeightDictionary;
                 }
@@ -514,7 +514,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             WeightOptimizeUC view = new WeightOptimizeUC();
             WeightOptimizeViewModel viewModel = view.ViewModel;
-            viewModel.Init(this.CalcSetting.weightSetting.mapSrcWeight, this.m_PosOptimizeSetting, this.CalcSetting.weightSetting.eWeighType == NativeWeighType.WeighType_Ratio);
+            viewModel.Init(this.CalcSetting.weightSetting.mapSrcWeight, this.m_PosOptimizeSetting, this.CalcSetting.weightSetting.eWeighType == NativeWeighType.eDynamicWeigh);
             FormOptions frmOptions = new FormOptions((viewModel.Title as string))
             {
                 Owner = null,
@@ -540,7 +540,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // Any running calculation is ended before the worker is reused for optimization.
             this.EndCalculate();
             this.EnableCreate = false;
-            this.m_reportCreating = NativeEReportType.UPDATE_REPORTTYPE_OPTIMIZING;
+            this.m_reportCreating = NativeEReportType.EReportType_Increment;
             this.OptimizeText = "停止优化";
             this.LoadStatusInfo = "正在头寸优化……";
             // Must be set before RunWorkerAsync, because DoWork reads it to choose the
@@ -555,7 +555,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // written out, so new reports start from them.
             SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting.CopyFrom(this.CalcSetting, true, false);
             SysGlobals.SaveSysTradeSettings();
-            ClientMessage.ShowMessage("设为默认", ENotifyMsgType.NOTIFY_MSGTYPE_SAVE, ENotifyMsgLevel.NOTIFY_MSGLVEVL_INFO, "报告设置保存为默认成功");
+            ClientMessage.ShowMessage("设为默认", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "报告设置保存为默认成功");
         }
         private void ExpandAllTradeUnit_Executed()
         {
@@ -757,7 +757,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 // Exceptions are only logged. Errors collected before the exception are still
                 // returned below.
-                Log.Logger.Info(ex.Message);
+                CyvaNix.Log.Logger.Info(ex.Message);
             }
             finally
             {
@@ -769,8 +769,8 @@ namespace ZenleTec.Modules.Rpt.Views
             if (lsErrors.Count > 0)
             {
                 string err = string.Join("; ", lsErrors);
-                ClientMessage.Prompt("投资分析加载", ENotifyMsgType.NOTIFY_MSGTYPE_ERROR, "导入数据源出错");
-                Log.Logger.Info("PortfolioReportViewModel.ImportFiles 出错:" + err);
+                ClientMessage.Prompt("投资分析加载", ENotifyMsgType.G_MSG_MESSAGE_BOX, "导入数据源出错");
+                CyvaNix.Log.Logger.Info("PortfolioReportViewModel.ImportFiles 出错:" + err);
                 return err;
             }
             return string.Empty;

@@ -238,13 +238,13 @@ namespace ZenleTec.Modules.Rpt.Views
             }
             switch (flag)
             {
-                case BatchLayerFlag.BathLayer:
+                case BatchLayerFlag.BatchLayer:
                     return ToBatchLayer();
 
-                case BatchLayerFlag.SameLayer:
+                case BatchLayerFlag.SameGroupUnit:
                     return ToSameLayer(false);
 
-                case BatchLayerFlag.SameCodes:
+                case BatchLayerFlag.SameCategoryUnit:
                     return ToSameLayer(true);
 
                 case BatchLayerFlag.SplitLayer:
@@ -548,15 +548,15 @@ namespace ZenleTec.Modules.Rpt.Views
 
             switch (flag)
             {
-                case BatchLayerFlag.BathLayer:
+                case BatchLayerFlag.BatchLayer:
                     ExportWithBatch();
                     break;
 
-                case BatchLayerFlag.SameLayer:
+                case BatchLayerFlag.SameGroupUnit:
                     ExportWithSameCategory(false);
                     break;
 
-                case BatchLayerFlag.SameCodes:
+                case BatchLayerFlag.SameCategoryUnit:
                     ExportWithSameCategory(true);
                     break;
 

@@ -169,7 +169,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         public void OnDestroy()
         {
-            Log.Logger.Info("PortfolioReportViewModel Destroy Start");
+            CyvaNix.Log.Logger.Info("PortfolioReportViewModel Destroy Start");
             // 停止计算
             m_bClosed = true;
             // 终止生成组合报表窗口的性能分析
@@ -216,7 +216,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
 
             CheckDisposeInstance();
-            Log.Logger.Info("PortfolioReportViewModel Destroy End");
+            CyvaNix.Log.Logger.Info("PortfolioReportViewModel Destroy End");
         }
 
         public object Title
@@ -246,7 +246,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 && m_nOpenedReportCount < 1
                 && m_CalSummaryWorker == null)
             {
-                Log.Logger.Info(string.Format("{0}({1}) Dispose Start......", FixedTitle, SeqNo));
+                CyvaNix.Log.Logger.Info(string.Format("{0}({1}) Dispose Start......", FixedTitle, SeqNo));
                 EndCalculate();
                 CombiRptList.Clear();
 
@@ -271,7 +271,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     Parallel.ForEach(lsDisposeReports, item => item.Dispose());
                     GC.Collect();
                 });
-                Log.Logger.Info(string.Format("{0}({1}) Dispose End", FixedTitle, SeqNo));
+                CyvaNix.Log.Logger.Info(string.Format("{0}({1}) Dispose End", FixedTitle, SeqNo));
                 return true;
             }
             return false;

@@ -82,14 +82,14 @@ namespace ZenleTec.Modules.Rpt.Views
                         // the lambda and read only after the await completes.
                         await Task.Run(() =>
                         {
-                            error = CombiMarketHub.Instance.CombiRptCombo.AddDataSrc(item, ref SrcID);
+                            error = m_NativeReportCombo.AddDataSrc(item, ref SrcID);
                         });
                         double dTmp = ++dProgress;
                         double dvalue = dTmp / countIds;
                         LoadStatusInfo = string.Format("添加数据源进度：{0:P2}", dvalue);
                         if (!error.Succcess)
                         {
-                            Log.Logger.Info("投资分析添加交易数据：" + error.note);
+                            CyvaNix.Log.Logger.Info("投资分析添加交易数据：" + error.note);
                         }
                         else
                         {
@@ -142,7 +142,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                 string strError = GoodsPropertyService.Instance.GetAllCategoryIdByCodeId(goodskey, ref categoryId, false);
                                 if (!string.IsNullOrEmpty(strError))
                                 {
-                                    Log.Logger.Info("投资分析添加交易数据：" + strError);
+                                    CyvaNix.Log.Logger.Info("投资分析添加交易数据：" + strError);
                                     continue;
                                 }
                                 // tradeSetting is a single shared instance refilled for each
@@ -167,11 +167,11 @@ namespace ZenleTec.Modules.Rpt.Views
                                 item.groupKey = groupkey;
                                 await Task.Run(() =>
                                 {
-                                    error = CombiMarketHub.Instance.CombiRptCombo.AddDataSrc(item, ref SrcID);
+                                    error = m_NativeReportCombo.AddDataSrc(item, ref SrcID);
                                 });
                                 if (!error.Succcess)
                                 {
-                                    Log.Logger.Info("投资分析添加交易数据：" + error.note);
+                                    CyvaNix.Log.Logger.Info("投资分析添加交易数据：" + error.note);
                                     continue;
                                 }
                                 string strTradeSolutionName = PortfolioReportCategory.GetGoodsCategoryDesc(goodskey);

@@ -36,7 +36,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// the units added up to that point. The m_bClosed checks after each await stop the work
         /// once the view is closed, and in that case the finally block adds no units.
         /// </summary>
-        protected async void _OnLoadTradeDataSrcCom(LoadTradeDataArg loadDataArg)
+        protected async void _OnLoadTradeDataSrcCom(CombiRptLoadDataArgs loadDataArg)
         {
             // This is stored before any await, so the report info is already set even if loading
             // returns early or throws.
@@ -55,7 +55,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 UnitNameBaseModel newBase = null;
                 NativeError nativeError = null;
 
-                if (loadDataArg.ReportSource == EReportSource.TradeAccount)
+                if (loadDataArg.ReportSource == EReportSource.AccountList)
                 {
                     int SrcID = 0;
                     var ls = loadDataArg.ExInfos as List<CAddDataSrcArg>;
@@ -78,15 +78,15 @@ namespace ZenleTec.Modules.Rpt.Views
                         // With group layering, the key keeps the group and unit names apart.
                         // Otherwise the group is left empty and the display name is used as the
                         // unit.
-                        if (loadDataArg.LayerFlag == BatchLayerFlag.BatchGroupLayer) newKey = GetNewGroupKey(StrWsAddDataSource, tradeSolutionSrc.BaseName.GroupName, tradeSolutionSrc.BaseName.UnitName);
+                        if (loadDataArg.LayerFlag == BatchLayerFlag.SameGroupUnit) newKey = GetNewGroupKey(StrWsAddDataSource, tradeSolutionSrc.BaseName.GroupName, tradeSolutionSrc.BaseName.UnitName);
                         else newKey = GetNewGroupKey(StrWsAddDataSource, string.Empty, tradeSolutionSrc.BaseName.ShowName);
                         newBase = new UnitNameBaseModel(newKey);
                         foreach (var goods in tradeSolutionSrc.ListGoods)
                         {
                             // The native add runs off the UI thread. SrcID and nativeError are
                             // captured out parameters and are read after the await returns.
-                            await Task.Run(() => m_NativeCreateInvestTask.AddTradeDataSrc(tradeSolutionID, newKey, goods.GoodsSetting, out SrcID, nativeStratParam, out nativeError));
-                            if (nativeError.no != NativeErrCode.succeed)
+                            await Task.Run(() => m_NativeReportCombo.AddTradeDataSrc(tradeSolutionID, newKey, goods.GoodsSetting, out SrcID, nativeStratParam, out nativeError));
+                            if (nativeError.no != NativeErrCode.EN_OK)
                             {
                                 loadDataArg.StrError = nativeError.note;
                                 // The first failed instrument stops this solution's inner loop.
@@ -126,7 +126,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         if (nativeError != null && !nativeError.Succcess) break;
                     }
                 }
-                else if (loadDataArg.ReportSource == EReportSource.Optimize)
+                else if (loadDataArg.ReportSource == EReportSource.BatchOptimize)
                 {
                     var nativeMul = ServiceLocator.Current.GetInstance<IBatchOptimizeService>().NativeMultiArgOptimize;
                     var optimizeSetting = loadDataArg.ExInfos as Dictionary<COptimizeRptArgs, List<int>>;
@@ -163,7 +163,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         // one list of source IDs per task, in the same order as taskKeyValues.
                         await Task.Run(() => m_NativeReportCombo.GetCreateLayerTradeDataSrcs(taskKeyValues, out tmpList, out nativeError));
                         if (m_bClosed) return;
-                        if (nativeError.no != NativeErrCode.succeed)
+                        if (nativeError.no != NativeErrCode.EN_OK)
                         {
                             loadDataArg.StrError = nativeError.note;
                         }
@@ -218,7 +218,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                 LoadStatusInfo = "添加数据源...";
                                 await Task.Run(() => m_NativeReportCombo.GetCreateLayerTradeDataSrcs(lsNodeArg, out tmpList, out nativeError));
                                 if (m_bClosed) return;
-                                if (nativeError.no != NativeErrCode.succeed)
+                                if (nativeError.no != NativeErrCode.EN_OK)
                                 {
                                     loadDataArg.StrError = nativeError.note;
                                 }
@@ -286,7 +286,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         // task ID.
                         await Task.Run(() => m_NativeReportCombo.GetCreateLayerArgOptimizeTradeDataSrcs(taskKeyValues, out tmpList, out nativeError));
                         if (m_bClosed) return;
-                        if (nativeError.no != NativeErrCode.succeed)
+                        if (nativeError.no != NativeErrCode.EN_OK)
                         {
                             loadDataArg.StrError = nativeError.note;
                         }
@@ -331,7 +331,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                 LoadStatusInfo = "添加数据源...";
                                 await Task.Run(() => m_NativeReportCombo.GetCreateLayerArgOptimizeTradeDataSrcs(lsNodeArg, out tmpList, out nativeError));
                                 if (m_bClosed) return;
-                                if (nativeError.no != NativeErrCode.succeed)
+                                if (nativeError.no != NativeErrCode.EN_OK)
                                 {
                                     loadDataArg.StrError = nativeError.note;
                                 }
@@ -378,7 +378,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     var mapUserIdAndAccountIdId = new Dictionary<int, NativeTradeAccountID>();
 
                     #region 输入交易账户 列出交易记录
-                    if (loadDataArg.ReportSource == EReportSource.RealAcc)
+                    if (loadDataArg.ReportSource == EReportSource.AccountPosition)
                     {
                         var listAccIds = loadDataArg.ExInfos as List<NativeTradeAccountID>;
                         NativeTradingDataReq req = new NativeTradingDataReq
@@ -449,17 +449,17 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     int srcID = 0;
                     var goodsTradeSetting = new GoodsTradeSetting();
-                    string categoryId = null;
+                    NativeCategoryID categoryId = null;
                     string desc = string.Empty;
                     // Each instrument gets one year of daily bars, ending at 17:00 today. For
                     // example, if today is the 10th, the range runs from 17:00 on the 10th a year
                     // earlier to 17:00 on the 10th.
                     DataRangeSetting instrSetting = new DataRangeSetting
                     {
-                        RangeType = NativeDataRangeType.sample_range,
+                        RangeType = NativeDataRangeType.SAMPLESIZE,
                         EnableSampleEndDate = true
                     };
-                    instrSetting.DataRange.Term = ETerm.OneDay;
+                    instrSetting.DataRange.Term = ETerm.Day;
                     instrSetting.SampleEndDate = DateTime.Today.AddHours(17);
                     instrSetting.SampleStartDate = instrSetting.SampleEndDate.AddYears(-1);
                     // This must run after the start and end dates are set, because it copies them
@@ -519,7 +519,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                     accountID = dataAccount,
                                     dMaxCash = dInitCapital,
                                     layerFlag = kChartGoodsDataSetting.GetLayerFlag(),
-                                    dataRange = instrSetting.DataRange.ConverToNative(kChartGoodsDataSetting, useUTC: true),
+                                    dataRange = instrSetting.DataRange.ConverToNative(kChartGoodsDataSetting, true),
                                     goodSetting = goodsTradeSetting.ConvertToNativeInstrumentTradeSetting(),
                                     sources = taskSources,
                                     groupKey = newKey
@@ -528,9 +528,9 @@ namespace ZenleTec.Modules.Rpt.Views
                                 {
                                     // Here, unlike the trade solution path, a failed add skips
                                     // just that instrument and leaves its siblings unaffected.
-                                    m_NativeCreateInvestTask.AddDataSrc(addInfo, out srcID, out nativeError);
+                                    m_NativeReportCombo.AddDataSrc(addInfo, out srcID, out nativeError);
                                 });
-                                if (nativeError.no != NativeErrCode.succeed)
+                                if (nativeError.no != NativeErrCode.EN_OK)
                                 {
                                     Logger.Info($"投资分析添加交易数据：{nativeError.note}");
                                     continue;
@@ -576,7 +576,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     // This relies on the enum order: every source up to EvolveAccounts gets layer
                     // flag handling. The account and position sources after it are already grouped
                     // by GetGoodsUnits.
-                    if (loadDataArg.ReportSource <= EReportSource.EvolveAccounts && loadDataArg.LayerFlag != BatchLayerFlag.None)
+                    if (loadDataArg.ReportSource <= EReportSource.EvolveAccounts && loadDataArg.LayerFlag != BatchLayerFlag.BatchUnit)
                     {
                         mapAddUnits = GetUnitsWithAddFlag(mapAddUnits, loadDataArg.LayerFlag);
                     }

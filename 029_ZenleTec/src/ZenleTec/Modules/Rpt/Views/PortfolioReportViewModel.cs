@@ -49,7 +49,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         public Action<NativePosOptimizeProgress> PosOptimizeProgressAction { get; set; }
 
-        private CNativeReportCombo m_NativeReportCombo = new CNativeReportCombo(NativeReportWorkType.ReportPortfolio);
+        private CNativeReportCombo m_NativeReportCombo = new CNativeReportCombo(NativeReportWorkType.EReport_Analysis);
 
         private Modules.Entities.Tactic.CFuncModel m_TradeReviceFunc = null;
 
@@ -142,7 +142,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         #region 补充数据成员
 
-        private int m_isActIdFlag { get { return GetProperty<int>(() => m_isActIdFlag); } set { SetProperty<int>(() => m_isActIdFlag, value); Log.Logger.Info($"PortfolioReportViewModel: m_isActIdFlag = {value}"); } }
+        private int m_isActIdFlag { get { return GetProperty<int>(() => m_isActIdFlag); } set { SetProperty<int>(() => m_isActIdFlag, value); CyvaNix.Log.Logger.Info($"PortfolioReportViewModel: m_isActIdFlag = {value}"); } }
         /// <summary>
         /// A non-empty status is also copied to the pattern report info, so that an attached
         /// pattern report shows the same running text.
@@ -194,7 +194,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             get
             {
-                if (CalcSetting.eCalcType != NativeReportCalcType.eRefSignalPreUnit)
+                if (CalcSetting.eCalcType != NativeReportCalcType.eFact)
                 {
                     return 1;
                 }
@@ -209,12 +209,12 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     case 0:
                         {
-                            CalcSetting.eCalcType = NativeReportCalcType.eRefSignalPreUnit; //独立计算
+                            CalcSetting.eCalcType = NativeReportCalcType.eFact; //独立计算
                             break;
                         }
                     case 1:
                         {
-                            CalcSetting.eCalcType = NativeReportCalcType.eRefAllSamePath;//等权计算
+                            CalcSetting.eCalcType = NativeReportCalcType.eInvented;//等权计算
                             break;
                         }
                     default:
@@ -386,9 +386,9 @@ namespace ZenleTec.Modules.Rpt.Views
             SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting.CopyTo(CalcSetting, false, false);
             // The portfolio screen always uses combination weighting, whatever weighting the
             // system defaults hold.
-            if(CalcSetting.weightSetting.eWeighType!=NativeWeighType.eCombination)
+            if(CalcSetting.weightSetting.eWeighType!=NativeWeighType.eDynamicWeigh)
             {
-                CalcSetting.weightSetting.eWeighType = NativeWeighType.eCombination;
+                CalcSetting.weightSetting.eWeighType = NativeWeighType.eDynamicWeigh;
             }
             // Sets the capital to 0 through the property, so this also marks the workspace as
             // changed.
@@ -409,7 +409,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         private void Open_Executed(object obj)
         {
-            var permissionResult = ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.ePrivilegeProfitStrategy);
+            var permissionResult = ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_STRATEGYINVESTORREPORT);
             if (!permissionResult.Enable)
                 return;
             var units = (obj as List<COutlineTreeUnitReportData>);
@@ -571,7 +571,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
                 var unit = new TradeUnitModel { UnitName = $"复盘 {groupname}" };
                 unit.Formulars.Add(new TradeFormularModel(set));
-                ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(unit, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.eRealNow, false);
+                ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(unit, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting, false);
             return string.Empty;
         }
 

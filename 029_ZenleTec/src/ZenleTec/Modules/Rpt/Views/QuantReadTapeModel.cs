@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     // A failed add is only logged, so one bad item does not stop refreshing, and
                     // the reset check below still runs.
-                    Log.Logger.Info(e.Message);
+                    CyvaNix.Log.Logger.Info(e.Message);
                 }
                 Config.RefreshData.CheckResetCurrent();
             }
@@ -221,7 +221,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 return;
             }
-            ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowKChartUserControl(tradeUnitModel, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.TradeQuoteTypeRealtime, false);
+            ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowKChartUserControl(tradeUnitModel, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting, false);
         }
         public void Add2Custom(CustomQuoteItem customQuoteItem)
         {

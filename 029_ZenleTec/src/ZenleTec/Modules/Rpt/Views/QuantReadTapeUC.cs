@@ -388,7 +388,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 m_dtCustomToolBars.Remove(strKey);
                 barQuantRead.RemoveLink(barLink);
             }
-            if (tbc.ControlType == PlotControlType.Combobox)
+            if (tbc.ControlType == PlotControlType.CombBox)
             {
                 BarEditItem cmbBarItem = new BarEditItem();
                 RepositoryItemComboBox cmbEdit = new RepositoryItemComboBox();
@@ -576,7 +576,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     else
                     {
                         pen.Color = ThemeColors.GetElementColor(
-                                     bUp ? EElementColor.QuantReadTape_QuantPlot_TextUp : EElementColor.QuantReadTape_QuantPlot_TextDwon);
+                                     bUp ? EElementColor.QuoteTextUp : EElementColor.QuoteTextDown);
                     }
                     //画框
                     Rectangle rc = e.Bounds;
@@ -745,7 +745,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     col.AppearanceCell.Font = GetSizeFont(columnConfig.FontSize);
                     col.AppearanceCell.Options.UseFont = true;
                 }
-                if (columnConfig.Align != EStrategyQuoteColAlign.None)
+                if (columnConfig.Align != EStrategyQuoteColAlign.none)
                 {
                     HorzAlignment hAlign = convertToDevAlign(columnConfig.Align);
                     col.AppearanceHeader.Options.UseTextOptions = true;
@@ -765,11 +765,11 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             switch (align)
             {
-                case EStrategyQuoteColAlign.Left:
+                case EStrategyQuoteColAlign.left:
                     return HorzAlignment.Near;
-                case EStrategyQuoteColAlign.Right:
+                case EStrategyQuoteColAlign.right:
                     return HorzAlignment.Far;
-                case EStrategyQuoteColAlign.Center:
+                case EStrategyQuoteColAlign.center:
                     return HorzAlignment.Center;
                 default:
                     return HorzAlignment.Default;

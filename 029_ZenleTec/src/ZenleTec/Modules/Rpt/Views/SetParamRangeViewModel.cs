@@ -37,8 +37,8 @@ namespace ZenleTec.Modules.Rpt.Views
             OKCommand = new DelegateCommand(OK_Executed);
             CancelCommand = new DelegateCommand(Cancel_Executed);
 
-            SequenceTypeList = NativeEnumCommon.NativeEnumToList(typeof(NativeSequenceType), EDesciptionType.Alias);
-            SequenceType = NativeSequenceType.ARITHMETIC;
+            SequenceTypeList = NativeEnumCommon.NativeEnumToList(typeof(NativeSequenceType), EDesciptionType.Name);
+            SequenceType = NativeSequenceType.ARITHMETIC_PROGRESSION;
 
             Min = 10;
             Max = 100;
@@ -85,7 +85,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             switch (this.SequenceType)
             {
-                case NativeSequenceType.ARITHMETIC:
+                case NativeSequenceType.ARITHMETIC_PROGRESSION:
                     // Each branch reads stored values only when enough are present. Otherwise the
                     // constructor defaults stay in place.
                     if (param.NumericArgConfig.SequenceConfigValues.Count >= 3)
@@ -97,7 +97,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     break;
 
-                case NativeSequenceType.GEOMETRIC:
+                case NativeSequenceType.GEOMETRIC_PROGRESSION:
                     if (param.NumericArgConfig.SequenceConfigValues.Count >= 2)
                     {
                         this.GEOMETRICFirst = param.NumericArgConfig.SequenceConfigValues[0];
@@ -107,7 +107,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     break;
 
-                case NativeSequenceType.FIBONACCI:
+                case NativeSequenceType.FIBONACCI_SEQUENCE:
                     if (param.NumericArgConfig.SequenceConfigValues.Count >= 1)
                     {
                         this.FIBONACCIRate = param.NumericArgConfig.SequenceConfigValues[0];
@@ -116,7 +116,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     break;
 
-                case NativeSequenceType.PROGRESSIVE: 
+                case NativeSequenceType.PERCENT_PROGRESSION: 
                     if (param.NumericArgConfig.SequenceConfigValues.Count >= 7)
                     {
                         this.ProgressiveDiffBaseValue = param.NumericArgConfig.SequenceConfigValues[0];
@@ -143,7 +143,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // For a progressive parameter the stored Min, Max and Step are kept as loaded. Every
             // other type gets a progressive range derived from the parameter's original value, so
             // switching to progressive shows usable numbers.
-            if(SequenceType!=NativeSequenceType.PROGRESSIVE)
+            if(SequenceType!=NativeSequenceType.PERCENT_PROGRESSION)
                 CreateProgressiveDiffStep();
 
             //策略对象里的参数优化范围取默认值
@@ -191,7 +191,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 switch (this.SequenceType)
                 {
-                    case NativeSequenceType.ARITHMETIC:
+                    case NativeSequenceType.ARITHMETIC_PROGRESSION:
                         // The comparison works within a 0.000001 tolerance, so Min+Step that
                         // exceeds Max by less than that is accepted.
                         if (Step<0.000001)
@@ -212,7 +212,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         m_Parameter.NumericArgConfig.SequenceConfigValues = new List<double>() { Min, Max, NormalCommon.GetDoubleRound(Step, 6) };
                         break;
 
-                    case NativeSequenceType.GEOMETRIC:
+                    case NativeSequenceType.GEOMETRIC_PROGRESSION:
                         if (GEOMETRICBeginSeq >= GEOMETRICEndSeq)
                         {
                             MessageBoxService.ShowMessage("等比数列：截至项序号需大于起始项序号, 请重新设置", "提示", MessageButton.OK, MessageIcon.Warning);
@@ -239,7 +239,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         m_Parameter.NumericArgConfig.EndSeq = this.GEOMETRICEndSeq;
                         break;
 
-                    case NativeSequenceType.FIBONACCI:
+                    case NativeSequenceType.FIBONACCI_SEQUENCE:
                         if (FIBONACCIBeginSeq >= FIBONACCIEndSeq)
                         {
                             MessageBoxService.ShowMessage("斐波那契数列：截至项序号需大于起始项序号, 请重新设置", "提示", MessageButton.OK, MessageIcon.Warning);
@@ -258,7 +258,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         m_Parameter.NumericArgConfig.EndSeq = this.FIBONACCIEndSeq;
                         break;
 
-                    case NativeSequenceType.PROGRESSIVE:
+                    case NativeSequenceType.PERCENT_PROGRESSION:
                         if (ProgressiveDiffStep < 0.000001)
                         {
                             MessageBoxService.ShowMessage("递进等差数列：步长必须大于等于0.000001, 请重新设置", "提示", MessageButton.OK, MessageIcon.Warning);
@@ -509,7 +509,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             get
             {
-                if (this.SequenceType != NativeSequenceType.ARITHMETIC)
+                if (this.SequenceType != NativeSequenceType.ARITHMETIC_PROGRESSION)
                     return false;
                 return true;
             }
@@ -519,7 +519,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             get 
             {
-                if (this.SequenceType != NativeSequenceType.GEOMETRIC)
+                if (this.SequenceType != NativeSequenceType.GEOMETRIC_PROGRESSION)
                     return false;
                 return true;
             }
@@ -529,7 +529,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             get 
             {
-                if (this.SequenceType != NativeSequenceType.FIBONACCI)
+                if (this.SequenceType != NativeSequenceType.FIBONACCI_SEQUENCE)
                     return false;
                 return true;
             }
@@ -539,7 +539,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             get 
             {
-                if (this.SequenceType != NativeSequenceType.CUSTOM)
+                if (this.SequenceType != NativeSequenceType.CUSTOM_SEQUENCE)
                     return false;
                 return true;
             }
@@ -549,7 +549,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             get 
             {
-                if (this.SequenceType != NativeSequenceType.PROGRESSIVE)
+                if (this.SequenceType != NativeSequenceType.PERCENT_PROGRESSION)
                     return false;
                 return true;
             }

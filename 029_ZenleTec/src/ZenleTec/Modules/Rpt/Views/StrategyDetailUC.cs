@@ -49,7 +49,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             this.strategyProfitPageUC.RefreshLoadStatuInfoAction = this.HandleRefreshLoadStatuInfo;
             //权限
-            if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.ENativePrivilegeMultiStrategyReportSingleSave).Enable)
+            if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_ACCOUNTANALYSIS).Enable)
             {
                 // Without the single-save privilege the save button is hidden and disabled.
                 btnSave.Visible = btnSave.Enabled = false;
@@ -200,11 +200,11 @@ namespace ZenleTec.Modules.Rpt.Views
             // unknown calc type therefore ends up stored as Sum.
             switch (this.ViewModel.CalcSetting.eCalcType)
             {
-                case NativeReportCalcType.ReportCalcTypeSum:
+                case NativeReportCalcType.eAriAnn:
                     this.rdbCalcType_Sum.Checked = true;
                     break;
 
-                case NativeReportCalcType.ReportCalcTypeGeo:
+                case NativeReportCalcType.eGeoAnn:
                     this.rdbCalcType_Geo.Checked = true;
                     break;
 
@@ -320,7 +320,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // becomes checked writes the calc type.
             if(this.rdbCalcType_Geo.Checked == true)
             {
-                this.ViewModel.CalcSetting.eCalcType = NativeReportCalcType.ReportCalcTypeGeo;
+                this.ViewModel.CalcSetting.eCalcType = NativeReportCalcType.eGeoAnn;
             }
         }
 
@@ -328,7 +328,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             if (this.rdbCalcType_Sum.Checked == true)
             {
-                this.ViewModel.CalcSetting.eCalcType = NativeReportCalcType.ReportCalcTypeSum;
+                this.ViewModel.CalcSetting.eCalcType = NativeReportCalcType.eAriAnn;
             }
         }
 

@@ -136,7 +136,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             m_IsCreartOwer = true;
 
-            nativeReportCombo = new CNativeReportCombo(NativeReportWorkType.NRET_DETAIL_REPORT);
+            nativeReportCombo = new CNativeReportCombo(NativeReportWorkType.EReport_Analysis);
 
             await Task.Run(() =>
             {
@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Rpt.Views
             int index = 0)
         {
             m_IsCreartOwer = true;
-            nativeReportCombo = new CNativeReportCombo(NativeReportWorkType.NRET_DETAIL_REPORT);
+            nativeReportCombo = new CNativeReportCombo(NativeReportWorkType.EReport_Analysis);
 
             await Task.Run(() =>
             {
@@ -243,7 +243,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             m_IsCreartOwer = true;
 
-            nativeReportCombo = new CNativeReportCombo(NativeReportWorkType.NRET_DETAIL_REPORT);
+            nativeReportCombo = new CNativeReportCombo(NativeReportWorkType.EReport_Analysis);
 
             await Task.Run(() =>
             {
@@ -721,7 +721,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 nativeWeightSetting.mapSrcWeight = map;
 
                 if (isOrginal)
-                    nativeWeightSetting.eWeighType = NativeWeighType.WEIGH_ORIGIN;
+                    nativeWeightSetting.eWeighType = NativeWeighType.eNotWeigh;
                 else
                 {
                     nativeWeightSetting.eWeighType = vmodel.WeightType;
@@ -742,7 +742,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                 }
 
-                if (nativeWeightSetting.eWeighType == NativeWeighType.WEIGH_SELF)
+                if (nativeWeightSetting.eWeighType == NativeWeighType.eDynamicWeigh)
                 {
                     // With self weighting, a single selected unit that has several weight rows
                     // uses the full weight dictionary from the dialog.
@@ -789,7 +789,7 @@ namespace ZenleTec.Modules.Rpt.Views
             SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting.CopyFrom(CalcSetting, true, false);
             SysGlobals.SaveSysTradeSettings();
 
-            ClientMessage.ShowMessage("设为默认", ENotifyMsgType.NOTIFY_TYPE_NOTIFY, ENotifyMsgLevel.NOTIFY_LVL_SUCCESS, "报告设置保存为默认成功");
+            ClientMessage.ShowMessage("设为默认", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, "报告设置保存为默认成功");
         }
         #endregion
 
@@ -921,9 +921,9 @@ namespace ZenleTec.Modules.Rpt.Views
         public void DoCreateWork(long nBeginTime, long nEndTime, long bOnlyChartBase = 0)
         {
             //创建报告
-            if (CalcSetting.weightSetting.eWeighType != NativeWeighType.WEIGH_EQUAL)
+            if (CalcSetting.weightSetting.eWeighType != NativeWeighType.eStaticWeigh)
             {
-                CalcSetting.weightSetting.eWeighType = NativeWeighType.WEIGH_EQUAL;
+                CalcSetting.weightSetting.eWeighType = NativeWeighType.eStaticWeigh;
             }
             m_bCreating = true;
             LoadStatusInfo = "正在加载数据……";

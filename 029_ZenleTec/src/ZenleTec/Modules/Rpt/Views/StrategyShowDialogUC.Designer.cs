@@ -229,7 +229,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         tbSymbol.MouseClick += (o, e) =>
                         {
                             m_EnterTextBox = o as TextBox;
-                            BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.Quote, InsertGoodsService_Inserted, true, true, true);
+                            BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.Goods, InsertGoodsService_Inserted, true, true, true);
                         };
                         tbSymbol.Enter += this.TextBox_Enter;
                         tbSymbol.Leave += this.TextBox_Leave;
@@ -245,7 +245,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         tbIndustryids.MouseClick += (o, e) => 
                         {
                             var tb = o as TextBox;
-                            if (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.Category, tb.Text, out var typeIds))
+                            if (Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.QuotesTypeResultMode_BoardID, tb.Text, out var typeIds))
                             {
                                 tb.Text = typeIds;
                             }
@@ -385,7 +385,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 return;
             }
 
-            torsafen.NativeShowDialogResult sr = new torsafen.NativeShowDialogResult() { type = torsafen.NativeShowDialogRetType.Retok };
+            torsafen.NativeShowDialogResult sr = new torsafen.NativeShowDialogResult() { type = torsafen.NativeShowDialogRetType.Dlg_Result_OK };
             {
                 var dialogRet = new List<torsafen.NativeShowDialogRet>();
 
@@ -423,22 +423,22 @@ namespace ZenleTec.Modules.Rpt.Views
                                 break;
                             case "input":
                             case "symbol":
-                                pro.data.type = torsafen.NativeTBLDataType.String;
+                                pro.data.type = torsafen.NativeTBLDataType.DataType_String;
                                 lsValues.Add((c.Controls[0] as System.Windows.Forms.TextBox).Text);
                                 break;
                             case "industryids":
                             case "dic":
-                                pro.data.type = torsafen.NativeTBLDataType.ListIntIds;
+                                pro.data.type = torsafen.NativeTBLDataType.DataType_IntegerArray;
                                 var dtString = (c.Controls[0] as System.Windows.Forms.TextBox).Text;
                                 if (dtString.Length > 1)
                                     lsValues.AddRange(dtString.Substring(1, dtString.Length - 2).Split(','));
                                 break;
                             case "date":
-                                pro.data.type = torsafen.NativeTBLDataType.Ndate;
+                                pro.data.type = torsafen.NativeTBLDataType.DataType_TimeStamp;
                                 lsValues.Add(CyvaNix.Common.NormalCommon.GetNDateFromDateTime((c.Controls[0] as System.Windows.Forms.DateTimePicker).Value).ToString());
                                 break;
                             case "datetime":
-                                pro.data.type = torsafen.NativeTBLDataType.TimettSec;
+                                pro.data.type = torsafen.NativeTBLDataType.DataType_TimeStamp;
                                 lsValues.Add((CyvaNix.Common.NormalCommon.DateTimeToSecTimett((c.Controls[0] as System.Windows.Forms.DateTimePicker).Value) / 1000000.0).ToString("f6"));
                                 break;
                         }

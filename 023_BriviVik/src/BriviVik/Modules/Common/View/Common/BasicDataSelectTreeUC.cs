@@ -302,7 +302,7 @@ namespace BriviVik.Modules.Common.View.Common
 
 
 
-        private void TreeListAll_CustomColumnSort(object sender, CustomColumnSortEventArgs e)
+        private void TreeListAll_CustomColumnSort(object sender, DevExpress.XtraTreeList.CustomColumnSortEventArgs e)
         {
             // Only root nodes are ordered, by TagPrio, and descending negates the result. Other
             // pairs leave e.Result unset, so the default order applies.

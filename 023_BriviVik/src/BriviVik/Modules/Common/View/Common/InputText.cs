@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace BriviVik.Modules.Common.View.Common
@@ -16,6 +17,22 @@ namespace BriviVik.Modules.Common.View.Common
         {
             Size = new System.Drawing.Size(300, 100);
             Controls.AddRange(new Control[] { lblDescription, txtInput, btnOk, btnCancel });
+            btnOk.Click += BtnOk_Click;
+        }
+
+        /// <summary>
+        /// 确定时的检查: 返回非空即为要提示的错误, 窗口不关
+        /// </summary>
+        public Func<string> CheckError { get; set; }
+
+        private void BtnOk_Click(object sender, EventArgs e)
+        {
+            string error = CheckError?.Invoke();
+            if (!string.IsNullOrEmpty(error))
+            {
+                MessageBox.Show(error, "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                FindForm().DialogResult = DialogResult.None;
+            }
         }
 
         public string Description

@@ -333,7 +333,7 @@ namespace BriviVik.Modules.Common.View.Common
             var customQuoteType = new QuotesType
             {
                 Type = EQuotesType.Custom,
-                Title = BriviVik.Common.Properties.Resource.QuotesTypeCustom,
+                Title = BriviVik.Common.Resource.QuotesTypeCustom,
                 ParentID = parent,
             };
 

@@ -127,10 +127,10 @@ namespace BriviVik.Modules.Common.View.Common
                 return;
             }
 
-            var quotesType = dataGridView.Rows[e.RowIndex].DataBoundItem as Model.QuotesType;
+            var quotesType = dataGridView.Rows[e.RowIndex].DataBoundItem as BriviVik.Modules.Model.QuotesType;
             if (quotesType != null)
             {
-                e.CellStyle.BackColor = quotesType.Type == Model.EQuotesType.QUOTES_TYPE_PRINCIPAL
+                e.CellStyle.BackColor = quotesType.Type == BriviVik.Modules.Model.EQuotesType.QUOTES_TYPE_PRINCIPAL
                     ? Color.LightGoldenrodYellow
                     : Color.White;
             }

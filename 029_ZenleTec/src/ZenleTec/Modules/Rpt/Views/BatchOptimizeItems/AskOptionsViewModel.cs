@@ -29,7 +29,7 @@ namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems
         public AskOptionsViewModel()
         {
             // Defaults to cancel so that closing the window without choosing counts as a cancel.
-            Result = ECoverPromptResult.CancelOp;
+            Result = ECoverPromptResult.Cancel;
             InitCommands();
         }
 
@@ -38,7 +38,7 @@ namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems
             FixStr = title;
             MsgStr = msg;
             // Result is reset on every Init because this instance may be reused across prompts.
-            Result = ECoverPromptResult.CancelOp;
+            Result = ECoverPromptResult.Cancel;
             AllVisible = bAllVisible;
         }
 
@@ -96,7 +96,7 @@ namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems
 
         private void Cancel_Execute()
         {
-            Result = ECoverPromptResult.CancelOp;
+            Result = ECoverPromptResult.Cancel;
         }
 
         private void Rename_Execute()
@@ -133,7 +133,7 @@ namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems
         [ImportingConstructor]
         public RptCoverPromptViewModel()
         {
-            Result = ECoverPromptResult.CancelOp;
+            Result = ECoverPromptResult.Cancel;
             InitCommands();
         }
 
@@ -141,7 +141,7 @@ namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems
         {
             FixStr = title;
             MsgStr = msg;
-            Result = ECoverPromptResult.CancelOp;
+            Result = ECoverPromptResult.Cancel;
             AllVisible = bAllVisible;
         }
 
@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Rpt.Views.BatchOptimizeItems
 
         private void Cancel_Execute()
         {
-            Result = ECoverPromptResult.CancelOp;
+            Result = ECoverPromptResult.Cancel;
         }
 
         #region IDocumentContent 成員

@@ -127,7 +127,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             chartUC = new ChartUC(ShapeType.Line) { Size = new Size(0, 500) };
             chartUC.Dock = DockStyle.Fill;
             chartUC.Margin = new Padding(10, 5, 100, 0);
-            chartUC.SetShapeXType(SELREREX.TradeChart.Enums.XScaleType.Ordinary, "", "");
+            chartUC.SetShapeXType(SELREREX.TradeChart.Enums.XScaleType.Number, "", "");
             chartUC.SetChartTitle(new TitleItem(chartTitle), 50);
             chartUC.SetShapeTitle(shpaeTitle, "MainShape");
             chartUC.SetXScaleTitle(xTitle, yTitle, "MainShape");

@@ -117,12 +117,12 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 List<NativeMultiNetValue> netValue = this.PerformReport.reqNetValues();
                 for (int i = 0; i < netValue.Count; i++)
                 {
-                    if (netValue[i].type == NativeNetValueType.en_benchMark)
+                    if (netValue[i].type == NativeNetValueType.Bench)
                     {
                         this.BenchNetValueList = netValue[i].values;
                     }
 
-                    if (netValue[i].type == NativeNetValueType.en_alpha)
+                    if (netValue[i].type == NativeNetValueType.Alpha)
                     {
                         this.AlphaNetValueList = netValue[i].values;
                     }
@@ -145,7 +145,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
 
             // The benchmark is applied later, in insertGoodsService_Inserted, when the user picks
             // an instrument.
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.SearchCodeTactic, insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Tactic, insertGoodsService_Inserted, true, true, true);
         }
 
         private void insertGoodsService_Inserted(object sender, InsertedEventArgs e)

@@ -265,7 +265,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
         private string GetFormat(NativeStageTargetType stageTargetType)
         {
             var result = string.Empty;
-            if(stageTargetType == NativeStageTargetType.WIN_RATE)
+            if(stageTargetType == NativeStageTargetType.STM_WinRate)
             {
                 // Win rate shows as a percent, e.g. 0.5 gives "50.00 %" under the current culture,
                 // while the rest use fixed decimals from GetDigit.
@@ -283,11 +283,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
         {
             switch (stageTargetType)
             {
-                case NativeStageTargetType.CAPITAL:
+                case NativeStageTargetType.STM_TotalProfit:
                     // Capital uses 4 decimals, counts use none, and every other target uses 2; for
                     // example 12.3456789 shows as "12.3457", "12" or "12.35".
                     return 4;
-                case NativeStageTargetType.TIMES:
+                case NativeStageTargetType.STM_TradeCount:
                     return 0;
                 default:
                     return 2;

@@ -16,6 +16,7 @@ using MiniBlinkPinvoke;
 using BriviVik.Base;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Properties;
+using Resources = BriviVik.Modules.Common.Properties.Resources;
 using CyvaNix.Common;
 namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
 {

@@ -276,7 +276,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                 var result = await Task.Run(() =>
                 {
                     var list = new System.Collections.Generic.List<int>();
-                    DataManager.Instance.TradeCenterClr.GetImportDay(tradeId, ref list);
+                    DataManager.Instance.TradeCenterClr.GetImportDay(tradeId, out list);
                     return list;
                 });
 

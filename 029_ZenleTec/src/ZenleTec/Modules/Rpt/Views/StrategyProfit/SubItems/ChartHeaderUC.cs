@@ -307,15 +307,15 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit.SubItems
             switch (timeType)
             {
                 case ETradeTimeType.Year:
-                    return NativeTermUnitType.YEAR;
+                    return NativeTermUnitType.TUM_Year;
                 case ETradeTimeType.Month:
-                    return NativeTermUnitType.MONTH;
+                    return NativeTermUnitType.TUM_Month;
                 case ETradeTimeType.Week:
-                    return NativeTermUnitType.WEEK;
+                    return NativeTermUnitType.TUM_Week;
                 case ETradeTimeType.Day:
                 // Day and any unmatched value both map to DAY.
                 default:
-                    return NativeTermUnitType.DAY;
+                    return NativeTermUnitType.TUM_Day;
             }
         }
 
@@ -394,7 +394,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit.SubItems
             StageSetting.latestStage.value = 0;
             if (rdBtnCycle.Checked)
             {
-                StageSetting.type = NativeStageSettingType.SST_CYCLE;
+                StageSetting.type = NativeStageSettingType.SST_LastestPeriod;
                 // The cycle base time is truncated to midnight. The date-interval branch below
                 // passes the full picker values, including time of day.
                 StageSetting.latestStage.basetime = ClientUtils.DateTimeToUnixTimestamp(dateTimePickerLastest.Value.Date);
@@ -424,7 +424,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit.SubItems
             }
             else
             {
-                StageSetting.type = NativeStageSettingType.SST_DATE_INTERVAL;
+                StageSetting.type = NativeStageSettingType.SST_BeginEndTime;
                 StageSetting.beginTime = ClientUtils.DateTimeToUnixTimestamp(dateTimePickerStart.Value);
                 StageSetting.endTime = ClientUtils.DateTimeToUnixTimestamp(dateTimePickerEnd.Value);
             }

@@ -36,7 +36,7 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Accounts
         /// Returns the begin reply at once while the query runs on a thread-pool task, so the
         /// caller polls by Id instead of waiting.
         /// </summary>
-        public BeginAccountReply CreateBeginRep()
+        public BeginAccountReply CreateBeginReply()
         {
             Task.Run(() =>
             {
