@@ -6,7 +6,7 @@ using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Trade.Views;
 using ZenleTec.Modules.Trade.Views.TradeCenter;
 
-namespace ZenleTec.Modules.Sys
+namespace ZenleTec.Modules.Sys.ViewModels
 {
     /// <summary>
     /// Risk settings view model. The two category lists live on SysSettingModel, and these

@@ -95,7 +95,7 @@ namespace ZenleTec.Modules.Sys.Services
             {
                 if (!File.Exists(filePath))
                 {
-                    this.KLineDataDownloadModel.EndOne();
+                    this.KLineDataDownloadModel.EndOne(false, string.Empty);
                     failFileMsgs.Add($"{filePath}不存在！");
                     continue;
                 }
@@ -106,13 +106,13 @@ namespace ZenleTec.Modules.Sys.Services
                 string[] fileNameElements = Path.GetFileNameWithoutExtension(filePath).Replace(")", "").Split(new char[] { '(', '_', '.' });
                 if(fileNameElements.Length != 3)
                 {
-                    this.KLineDataDownloadModel.EndOne();
+                    this.KLineDataDownloadModel.EndOne(false, string.Empty);
                     failFileMsgs.Add($"{filePath}文件名格式无法识别！");
                     continue;
                 }
 
                 NativeExchange exchange = CNativeEnumConvert.NameToNativeExchange(fileNameElements[1]);
-                if (exchange == NativeExchange.Exchange_Unknow)
+                if (exchange == NativeExchange.UnknownExchange)
                 {
                     goodsKey = null;
                 }
@@ -126,7 +126,7 @@ namespace ZenleTec.Modules.Sys.Services
 
                 if(goodsKey == null)
                 {
-                    this.KLineDataDownloadModel.EndOne();
+                    this.KLineDataDownloadModel.EndOne(false, string.Empty);
                     failFileMsgs.Add($"{filePath}文件名中商品无法识别！");
                     continue;
                 }
@@ -134,9 +134,9 @@ namespace ZenleTec.Modules.Sys.Services
                 // Last part is the period, matched against the fixed names in ConvertToTimeType;
                 // matching is case-sensitive.
                 NativeTimeType timeType = ConvertToTimeType(fileNameElements.Last());
-                if (timeType == NativeTimeType.TimeType_Unknow)
+                if (timeType == NativeTimeType.UnkownTimeType)
                 {
-                    this.KLineDataDownloadModel.EndOne();
+                    this.KLineDataDownloadModel.EndOne(false, string.Empty);
                     failFileMsgs.Add($"{filePath}文件名中周期无法识别，可识别周期为：Tick、10秒、1分钟、5分钟、15分钟、30分钟、日线");
                     continue;
                 }
@@ -144,7 +144,7 @@ namespace ZenleTec.Modules.Sys.Services
                 string strRet = ErrorMsg.GetFormatErrorMsg(this.m_CNativeDataMaintain.ImportLocalData(goodsKey.ConvertToCodeID(), timeType, filePath, this, reqid));
                 if (!string.IsNullOrWhiteSpace(strRet))
                 {
-                    this.KLineDataDownloadModel.EndOne();
+                    this.KLineDataDownloadModel.EndOne(false, string.Empty);
                     failFileMsgs.Add(strRet);
                 }
                 else
@@ -191,11 +191,11 @@ namespace ZenleTec.Modules.Sys.Services
             // Any other selection leaves delType at its default value.
             switch (model.TimeSelectedType)
             {
-                case ETimeSelectedType.Before:
-                    delInfo.delType = NativeDelKlineType.NativeDelKlineType_Before;
+                case ETimeSelectedType.Forward:
+                    delInfo.delType = NativeDelKlineType.kDelFront;
                     break;
-                case ETimeSelectedType.After:
-                    delInfo.delType = NativeDelKlineType.NativeDelKlineType_After;
+                case ETimeSelectedType.Backward:
+                    delInfo.delType = NativeDelKlineType.kDelback;
                     break;
             }
             // Milliseconds since the epoch taken in local time, so the selected local date maps to
@@ -223,7 +223,7 @@ namespace ZenleTec.Modules.Sys.Services
                 NativeSystemEventType eventType = ConvertToEventType(eCategory, bAll);
                 // Skips categories with no event and events already pending, so repeated clicks do
                 // not send duplicate requests while a sync is outstanding.
-                if (eventType == NativeSystemEventType.NativeSystemEvent_UNKNOWN
+                if (eventType == NativeSystemEventType.SE_None
                     || m_dtSyncEvents.ContainsKey(eventType))
                 {
                     continue;
@@ -243,29 +243,29 @@ namespace ZenleTec.Modules.Sys.Services
 
         private NativeSystemEventType ConvertToEventType(NativeCategory eCategory, bool bAll)
         {
-            NativeSystemEventType eType = NativeSystemEventType.NativeSystemEvent_UNKNOWN;
+            NativeSystemEventType eType = NativeSystemEventType.SE_None;
             switch (eCategory)
             {
-                case NativeCategory.Category_Future:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_FutureGoodsFull : NativeSystemEventType.NativeSystemEvent_FutureGoodsIncrement;
+                case NativeCategory.CategoryFutures:
+                    eType = bAll ? NativeSystemEventType.SE_UpdFutrPropertyForce : NativeSystemEventType.SE_UpdFutrPropertyDelta;
                     break;
-                case NativeCategory.Category_Option:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_OptionGoodsFull : NativeSystemEventType.NativeSystemEvent_OptionGoodsIncrement;
+                case NativeCategory.CategoryOptions:
+                    eType = bAll ? NativeSystemEventType.SE_UpdOptPropertyForce : NativeSystemEventType.SE_UpdOptPropertyDelta;
                     break;
-                case NativeCategory.Category_Treasury:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_TSGoodsFull : NativeSystemEventType.NativeSystemEvent_TSGoodsIncrement;
+                case NativeCategory.CategorySpotTrans:
+                    eType = bAll ? NativeSystemEventType.SE_UpdSpotPropertyForce : NativeSystemEventType.SE_UpdSpotPropertyDelta;
                     break;
-                case NativeCategory.Category_Index:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_IndexFull : NativeSystemEventType.NativeSystemEvent_IndexIncrement;
+                case NativeCategory.NC_Edb:
+                    eType = bAll ? NativeSystemEventType.SE_UpdBasicDataInfo : NativeSystemEventType.SE_UpdBasicDataInfo;
                     break;
-                case NativeCategory.Category_Stock:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_FBGoodsFull : NativeSystemEventType.NativeSystemEvent_FBGoodsIncrement;
+                case NativeCategory.CategoryStocks:
+                    eType = bAll ? NativeSystemEventType.SE_UpdStkPropertyForce : NativeSystemEventType.SE_UpdStkPropertyDelta;
                     break;
-                case NativeCategory.Category_Forgein:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_ForeignGoodsFull : NativeSystemEventType.NativeSystemEvent_ForeignGoodsIncrement;
+                case NativeCategory.CategoryForeignFutures:
+                    eType = bAll ? NativeSystemEventType.SE_UpdGlobalFutrPropertyForce : NativeSystemEventType.SE_UpdGlobalFutrPropertyDelta;
                     break;
-                case NativeCategory.Category_Plate:
-                    eType = bAll ? NativeSystemEventType.NativeSystemEvent_SectorGoodsFull : NativeSystemEventType.NativeSystemEvent_SectorGoodsIncrement;
+                case NativeCategory.CategoryForeignStocks:
+                    eType = bAll ? NativeSystemEventType.SE_UpdGlobalStkPropertyForce : NativeSystemEventType.SE_UpdGlobalStkPropertyDelta;
                     break;
             }
 
@@ -340,41 +340,41 @@ namespace ZenleTec.Modules.Sys.Services
         {
             List<NativeTimeType> timeTypes = new List<NativeTimeType>();
             // Tick downloads ignore the term and always use the single tick period.
-            if (dataType == EDownloadDataType.Tick)
+            if (dataType == EDownloadDataType.Position)
             {
-                timeTypes.Add(NativeTimeType.TimeType_Tick);
+                timeTypes.Add(NativeTimeType.T1);
                 return timeTypes;
             }
 
             switch(term)
             {
-                case EDownloadDataTerm.Sec10:
-                    timeTypes.Add(NativeTimeType.TimeType_Sec10);
+                case EDownloadDataTerm.S10:
+                    timeTypes.Add(NativeTimeType.S10);
                     break;
-                case EDownloadDataTerm.Min1:
-                    timeTypes.Add(NativeTimeType.TimeType_Min1);
+                case EDownloadDataTerm.M1:
+                    timeTypes.Add(NativeTimeType.M1);
                     break;
-                case EDownloadDataTerm.Min5:
-                    timeTypes.Add(NativeTimeType.TimeType_Min5);
+                case EDownloadDataTerm.M5:
+                    timeTypes.Add(NativeTimeType.M5);
                     break;
-                case EDownloadDataTerm.Min15:
-                    timeTypes.Add(NativeTimeType.TimeType_Min15);
+                case EDownloadDataTerm.M15:
+                    timeTypes.Add(NativeTimeType.M15);
                     break;
-                case EDownloadDataTerm.Min30:
-                    timeTypes.Add(NativeTimeType.TimeType_Min30);
+                case EDownloadDataTerm.M30:
+                    timeTypes.Add(NativeTimeType.M30);
                     break;
-                case EDownloadDataTerm.Day:
-                    timeTypes.Add(NativeTimeType.TimeType_Day);
+                case EDownloadDataTerm.D1:
+                    timeTypes.Add(NativeTimeType.D1);
                     break;
 
                 // All expands to every bar period but never includes tick.
                 case EDownloadDataTerm.All:
-                    timeTypes.Add(NativeTimeType.TimeType_Sec10);
-                    timeTypes.Add(NativeTimeType.TimeType_Min1);
-                    timeTypes.Add(NativeTimeType.TimeType_Min5);
-                    timeTypes.Add(NativeTimeType.TimeType_Min15);
-                    timeTypes.Add(NativeTimeType.TimeType_Min30);
-                    timeTypes.Add(NativeTimeType.TimeType_Day);
+                    timeTypes.Add(NativeTimeType.S10);
+                    timeTypes.Add(NativeTimeType.M1);
+                    timeTypes.Add(NativeTimeType.M5);
+                    timeTypes.Add(NativeTimeType.M15);
+                    timeTypes.Add(NativeTimeType.M30);
+                    timeTypes.Add(NativeTimeType.D1);
                     break;
             }
             return timeTypes;
@@ -391,39 +391,39 @@ namespace ZenleTec.Modules.Sys.Services
             var dtTimeTypes = new Dictionary<NativeTimeType, string>();
 
             var strTerm = term.GetDesciption();
-            if (dataType == EDownloadDataType.Tick)
+            if (dataType == EDownloadDataType.Position)
             {
-                dtTimeTypes.Add(NativeTimeType.TimeType_Tick, strTerm);
+                dtTimeTypes.Add(NativeTimeType.T1, strTerm);
                 return dtTimeTypes;
             }
 
             switch (term)
             {
-                case EDownloadDataTerm.Sec10:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Sec10, strTerm);
+                case EDownloadDataTerm.S10:
+                    dtTimeTypes.Add(NativeTimeType.S10, strTerm);
                     break;
-                case EDownloadDataTerm.Min1:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min1, strTerm);
+                case EDownloadDataTerm.M1:
+                    dtTimeTypes.Add(NativeTimeType.M1, strTerm);
                     break;
-                case EDownloadDataTerm.Min5:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min5, strTerm);
+                case EDownloadDataTerm.M5:
+                    dtTimeTypes.Add(NativeTimeType.M5, strTerm);
                     break;
-                case EDownloadDataTerm.Min15:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min15, strTerm);
+                case EDownloadDataTerm.M15:
+                    dtTimeTypes.Add(NativeTimeType.M15, strTerm);
                     break;
-                case EDownloadDataTerm.Min30:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min30, strTerm);
+                case EDownloadDataTerm.M30:
+                    dtTimeTypes.Add(NativeTimeType.M30, strTerm);
                     break;
-                case EDownloadDataTerm.Day:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Day, strTerm);
+                case EDownloadDataTerm.D1:
+                    dtTimeTypes.Add(NativeTimeType.D1, strTerm);
                     break;
                 case EDownloadDataTerm.All:
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Sec10, EDownloadDataTerm.Sec10.GetDesciption());
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min1, EDownloadDataTerm.Min1.GetDesciption());
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min5, EDownloadDataTerm.Min5.GetDesciption());
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min15, EDownloadDataTerm.Min15.GetDesciption());
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Min30, EDownloadDataTerm.Min30.GetDesciption());
-                    dtTimeTypes.Add(NativeTimeType.TimeType_Day, EDownloadDataTerm.Day.GetDesciption());
+                    dtTimeTypes.Add(NativeTimeType.S10, EDownloadDataTerm.S10.GetDesciption());
+                    dtTimeTypes.Add(NativeTimeType.M1, EDownloadDataTerm.M1.GetDesciption());
+                    dtTimeTypes.Add(NativeTimeType.M5, EDownloadDataTerm.M5.GetDesciption());
+                    dtTimeTypes.Add(NativeTimeType.M15, EDownloadDataTerm.M15.GetDesciption());
+                    dtTimeTypes.Add(NativeTimeType.M30, EDownloadDataTerm.M30.GetDesciption());
+                    dtTimeTypes.Add(NativeTimeType.D1, EDownloadDataTerm.D1.GetDesciption());
                     break;
             }
             return dtTimeTypes;
@@ -436,29 +436,29 @@ namespace ZenleTec.Modules.Sys.Services
         /// <returns></returns>
         private NativeTimeType ConvertToTimeType(string strType)
         {
-            NativeTimeType timeType = NativeTimeType.TimeType_Unknow;
+            NativeTimeType timeType = NativeTimeType.UnkownTimeType;
             switch (strType)
             {
                 case "Tick":
-                case "1Tick": timeType = NativeTimeType.TimeType_Tick; break;
+                case "1Tick": timeType = NativeTimeType.T1; break;
                 case "10秒":
                 case "10S":
-                case "S10": timeType = NativeTimeType.TimeType_Sec10; break;
+                case "S10": timeType = NativeTimeType.S10; break;
                 case "1分钟":
                 case "1M":
-                case "M1": timeType = NativeTimeType.TimeType_Min1; break;
+                case "M1": timeType = NativeTimeType.M1; break;
                 case "5分钟":
                 case "5M":
-                case "M5": timeType = NativeTimeType.TimeType_Min5; break;
+                case "M5": timeType = NativeTimeType.M5; break;
                 case "15分钟":
                 case "15M":
-                case "M15": timeType = NativeTimeType.TimeType_Min15; break;
+                case "M15": timeType = NativeTimeType.M15; break;
                 case "30分钟":
                 case "30M":
-                case "M30": timeType = NativeTimeType.TimeType_Min30; break;
+                case "M30": timeType = NativeTimeType.M30; break;
                 case "日线":
                 case "1D":
-                case "D1": timeType = NativeTimeType.TimeType_Day; break;
+                case "D1": timeType = NativeTimeType.D1; break;
             }
             return timeType;
         }
@@ -559,7 +559,7 @@ namespace ZenleTec.Modules.Sys.Services
             // A warning is shown only when there is both an error text and a product code to name.
             if (!string.IsNullOrWhiteSpace(strRet) && !string.IsNullOrEmpty(codeId.code))
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NOTIFY_MSG_TYPE_INFO, ENotifyMsgLevel.NOTIFY_MSG_LEVEL_WARN, $"导出{codeId.code}数据提示:{strRet}");
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, $"导出{codeId.code}数据提示:{strRet}");
             }
 
             int taskNum = 0;
@@ -585,7 +585,7 @@ namespace ZenleTec.Modules.Sys.Services
             string strRet = ErrorMsg.GetFormatErrorMsg(__unnamed003);
             if (!string.IsNullOrWhiteSpace(strRet) && !string.IsNullOrEmpty(codeId.code))
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.NOTIFY_MSG_TYPE_INFO, ENotifyMsgLevel.NOTIFY_MSG_LEVEL_WARN, $"导入{codeId.code}数据提示:{strRet}");
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, $"导入{codeId.code}数据提示:{strRet}");
             }
 
             int taskNum = 0;

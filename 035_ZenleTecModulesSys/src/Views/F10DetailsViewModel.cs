@@ -40,7 +40,7 @@ namespace ZenleTec.Modules.Sys.Views
                 // Only these two exchanges get a URL. For example, code "600000" gives
                 // "<F10PageURL>/600000.<exchange name>/index.html". Elsewhere the URL stays empty
                 // and GoodsName keeps its old value.
-                if (codeId.exch == torsafen.NativeExchange.NATIVE_EXCH_C || codeId.exch == torsafen.NativeExchange.NATIVE_EXCH_S)
+                if (codeId.exch == torsafen.NativeExchange.SSE || codeId.exch == torsafen.NativeExchange.SZSE)
                 {
                     url = string.Format("{0}/{1}.{2}/index.html", SystemConfig.F10PageURL, codeId.code, torsafen.CNativeEnumConvert.ConvertToName(codeId.exch));
                     string classText = string.Empty;

@@ -127,7 +127,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Only when ClickGridCheckBox returns true does the header state flip and get pushed
             // to every row.
-            if ((sender as GridView).ClickGridCheckBox(this.colCheckAll.FieldName, this.isCheckedAll))
+            if (DevWfHelper.ClickGridCheckBox(sender as GridView, this.colCheckAll.FieldName, this.isCheckedAll))
             {
                 this.isCheckedAll = !this.isCheckedAll;
                 viewModel?.CheckAllTradeAccOrder(this.isCheckedAll);

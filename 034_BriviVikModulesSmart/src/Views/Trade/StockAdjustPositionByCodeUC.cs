@@ -57,7 +57,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             AccountCheckedStatusByService = false;
 
             contractPropertyInput.IsStock = true;
-            // Both constructors pin PlaceOrderPaneIndex to Pane7, and UpdateUIData sets it again.
+            // Both constructors pin PlaceOrderPaneIndex to RiskControl, and UpdateUIData sets it again.
             // Keep all three places on the same pane.
             ControlModel = new StockOrderViewModel(this, PlaceOrderPane.RiskControl);
             ControlModel.PlaceOrderPaneIndex = PlaceOrderPane.RiskControl;

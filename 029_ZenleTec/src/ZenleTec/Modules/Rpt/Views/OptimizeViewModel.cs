@@ -567,7 +567,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // Pushing a task requires the start-optimize permission. Without it the view stays
             // open and nothing is saved.
             PrivilegeQryResult userPrivilege =
-                ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE);
+                ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE, false);
             if (!userPrivilege.Enable) return;
 
             if (!SaveOptimizationOptions()) return;
@@ -609,7 +609,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (!IsLoaded) return;
             var planPrivilege =
                 ServiceLocator.Current.GetInstance<IModuleService>()
-                              .QryPermissionAndPrompt(NativePrivilegeType.PSA_TIMING_REPORT);
+                              .QryPermissionAndPrompt(NativePrivilegeType.PSA_TIMING_REPORT, false);
             if (!planPrivilege.Enable)
             {
                 return;

@@ -595,7 +595,7 @@ namespace ZenleTec.Modules.Rpt.Views {
         {
             // Only progress for the total group is forwarded, and nothing is sent after the view
             // is closed.
-            if (!DetailRptSpi.IsTotalGroup(e.GroupKey) || m_bClosed) {
+            if (!StrategyDetailViewModel.DetailRptSpi.IsTotalGroup(e.GroupKey) || m_bClosed) {
                 return;
             }
 

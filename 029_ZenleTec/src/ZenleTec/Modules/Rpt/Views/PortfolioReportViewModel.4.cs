@@ -674,7 +674,7 @@ namespace ZenleTec.Modules.Rpt.Views
                             if (bCSV)
                             {
                                 UnitNameBaseModel model = new UnitNameBaseModel(Path.GetFileNameWithoutExtension(filepath), string.Empty);
-                                nativeError = this.m_NativeReportCombo.ImportCsvEquityDataSrc(filepath, new NativeGroupKey() { workspace_name = this.StrWsImportReport, group_name = model.GroupName, unit_name = model.UnitName}, ref tmpInfo);
+                                nativeError = this.m_NativeReportCombo.ImportCsvEquityDataSrc(filepath, new NativeGroupKey() { workspace_name = StrWsImportReport, group_name = model.GroupName, unit_name = model.UnitName}, ref tmpInfo);
                             }
                             else
                             {

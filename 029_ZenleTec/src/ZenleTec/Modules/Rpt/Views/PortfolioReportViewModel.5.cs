@@ -23,7 +23,7 @@ namespace ZenleTec.Modules.Rpt.Views
         public async Task AddDataSource(CombiRptLoadDataArgs loadDataArg)
         {
             await LoadDataSource(loadDataArg);
-            OnLoadDataCompleted(loadDataArg.Source);
+            OnLoadDataCompleted(loadDataArg.ReportSource);
         }
 
         /// <summary>
@@ -341,6 +341,36 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 WorkspaceIsChanged = false;
             }
+        }
+
+        /// <summary>
+        /// Reverse of SaveWorkSpace: the time range and calculation setting are restored, then the unit
+        /// files that SaveWorkSpace wrote are imported. False when nothing was saved or the import failed.
+        /// </summary>
+        private async Task<bool> LoadWorkSpaceReport(string prePath, PortfolioReportSetting setting)
+        {
+            if (setting == null || string.IsNullOrEmpty(setting.Dir) || setting.UnitFiles == null)
+            {
+                return false;
+            }
+            BeginDate = setting.BeginTime;
+            EndDate = setting.EndTime;
+            setting.CalcSetting?.CopyTo(CalcSetting);
+            var lsFiles = setting.UnitFiles.Where(File.Exists).ToList();
+            if (lsFiles.Count == 0)
+            {
+                return false;
+            }
+            string errMsg = await ImportFiles(lsFiles, false);
+            return string.IsNullOrEmpty(errMsg);
+        }
+
+        /// <summary>
+        /// New data sources were added, so the workspace has changed.
+        /// </summary>
+        private void OnLoadDataCompleted(EReportSource source)
+        {
+            WorkspaceIsChanged = true;
         }
 
         public void SaveWorkSpace(string prePath, PortfolioReportSetting setting)

@@ -20,6 +20,14 @@ namespace ZenleTec.Modules.Rpt.Views
     public partial class PortfolioReportViewModel : TBViewModel, IDocumentContent
     {
         /// <summary>
+        /// 添加数据窗体确定后：把选中账户的交易数据加为数据源
+        /// </summary>
+        public async void ImportData(TradeDataLoadModel vm)
+        {
+            await AddDataSrcAsync(vm);
+        }
+
+        /// <summary>
         /// Registers one native data source per account (multi-account mode) or per account and
         /// instrument (otherwise), records each source ID against its group key, then creates empty
         /// report units only for groups where at least one source was added.
@@ -47,7 +55,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 // flag is set here.
                 iFlags |= 8;
             }
-            if (vm.SelectedRecordType == torsafen.NativeTradingDataReqFlag.NATIVE_TDREQ_MulAccount)
+            if (vm.SelectedRecordType == torsafen.NativeTradingDataReqFlag.TDR_Local)
             {
                 List<KeyValuePair<string, List<torsafen.NativeTradeAccountID>>> dtIDS = vm.GetAccountUnits();
                 // The progress denominator counts every account across all account sets, so

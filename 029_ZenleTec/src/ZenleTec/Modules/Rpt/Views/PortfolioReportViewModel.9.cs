@@ -36,7 +36,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// the units added up to that point. The m_bClosed checks after each await stop the work
         /// once the view is closed, and in that case the finally block adds no units.
         /// </summary>
-        protected async void _OnLoadTradeDataSrcCom(CombiRptLoadDataArgs loadDataArg)
+        protected async Task LoadDataSource(CombiRptLoadDataArgs loadDataArg)
         {
             // This is stored before any await, so the report info is already set even if loading
             // returns early or throws.
@@ -582,7 +582,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     // This runs after errors and early returns as well, so whatever was collected
                     // is always added unless the view is closed.
-                    AddEmptyUnits(mapAddUnits);
+                    AddEmptyUnits(mapAddUnits, string.Empty);
                     LoadStatusInfo = string.IsNullOrEmpty(loadDataArg.StrError) ? "添加数据源完成" : loadDataArg.StrError;
                 }
             }

@@ -409,7 +409,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         private void Open_Executed(object obj)
         {
-            var permissionResult = ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_STRATEGYINVESTORREPORT);
+            var permissionResult = ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_STRATEGYINVESTORREPORT, false);
             if (!permissionResult.Enable)
                 return;
             var units = (obj as List<COutlineTreeUnitReportData>);
