@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using BriviVik.Common;
 using CyvaNix;
+using Log = CyvaNix.Log;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Tactic;
@@ -572,16 +573,16 @@ namespace ZenleTec.Modules.Tactic.Views
                 Line line = sciScript.Lines[nLineIndex];
                 switch (gotoLineModel.Type)
                 {
-                    case EGotoLineType.Star://选择整行
+                    case EGotoLineType.SelectLine://选择整行
                         sciScript.Caret.Goto(line.StartPosition);
                         line.Select();
                         break;
-                    case EGotoLineType.SelectLen://选中行指定长度
+                    case EGotoLineType.SelectWord://选中行指定长度
                         sciScript.Caret.Goto(line.StartPosition + gotoLineModel.Col - 1);
                         sciScript.Selection.Start = sciScript.Caret.Position;
                         sciScript.Selection.Length = gotoLineModel.Length;
                         break;
-                    case EGotoLineType.Cursor://只定位到行
+                    case EGotoLineType.GotoLine://只定位到行
                         sciScript.Caret.Goto(line.StartPosition);
                         break;
                     default:

@@ -124,11 +124,11 @@ namespace ZenleTec.Modules.Tactic.Views
             // instance.
             CFuncModel temp = null;
             NativeStrategyType stratype = (NativeStrategyType)this.FuncModel.TacticsType;
-            if (stratype == NativeStrategyType.NativeStrategyTypeCurrentUserCall)
+            if (stratype == NativeStrategyType.EStrategyType_UserFunction)
             {
                 temp = m_service.GetStrategy(this.FuncModel.Code, false, this.FuncModel.Author);
             }
-            else if (stratype == NativeStrategyType.NativeStrategyTypeCurrentUserFormula)
+            else if (stratype == NativeStrategyType.EStrategyType_UserFormula)
             {
                 temp = m_service.GetStrategy(this.FuncModel.Code, true, this.FuncModel.Author);
             }
@@ -227,13 +227,13 @@ namespace ZenleTec.Modules.Tactic.Views
             get
             {
                 // Every category other than Function gets the formula logo.
-                if (FuncModel.TacticsCategory == ETacticsCategory.Function)
+                if (FuncModel.TacticsCategory == ETacticsCategory.Func)
                 {
-                    return Resources.FuncLogo;
+                    return Properties.Resources.FuncLogo;
                 }
                 else
                 {
-                    return Resources.FormularLogo;
+                    return Properties.Resources.FormularLogo;
                 }
             }
         }
@@ -303,7 +303,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
             //编译用户的自定义函数和公式
             string strResult = string.Empty;
-			if(FuncModel.TacticsCategory == ETacticsCategory.Function)
+			if(FuncModel.TacticsCategory == ETacticsCategory.Func)
 			{
 			    strResult = this.m_service.CompileFunction(spi, FuncModel, new List<CNativeStrategyKey>(), false);
 			}
@@ -350,13 +350,13 @@ namespace ZenleTec.Modules.Tactic.Views
             }
 
             // While the compiler is busy, closing is refused instead of offering a save.
-            if (TacticService.Instance.CompileStateFlag != ECompileStateFlag.Normal)
+            if (m_service.CompileStateFlag != ECompileStateFlag.Null)
             {
                 MessageBoxService.ShowMessage("编译器正忙，请稍后再试！", "保存提示", DevExpress.Mvvm.MessageButton.OK, DevExpress.Mvvm.MessageIcon.Information);
                 return false;
             }
 
-            string strCategory = FuncModel.TacticsCategory == ETacticsCategory.Formula ? "公式" : "函数";
+            string strCategory = FuncModel.TacticsCategory == ETacticsCategory.Formular ? "公式" : "函数";
 
             var result = MessageBoxService.ShowMessage(
                          string.Format("是否保存对{0}:{1}的修改?", strCategory, FuncModel.Code),
@@ -376,7 +376,7 @@ namespace ZenleTec.Modules.Tactic.Views
                     //操作计数,引用计数
                     int nCount = 0;
                     //方法层公式都是函数
-                    if (FuncModel.TacticsCategory == ETacticsCategory.Function)
+                    if (FuncModel.TacticsCategory == ETacticsCategory.Func)
                     {
                         m_service.DeleteFunction(FuncModel, ref nCount, true);
                     }
@@ -596,12 +596,12 @@ namespace ZenleTec.Modules.Tactic.Views
                 return;
             }
             // Other tactic types open no help at all.
-            if (model.TacticsType == NativeStrategyType.NativeStrategyTypeCall)
+            if (model.TacticsType == NativeStrategyType.EStrategyType_UserFunction)
             {
                 this.m_service.ExportHelpFuncUri(model.Code);
                 return;
             }
-            else if (model.TacticsType == NativeStrategyType.NativeStrategyTypeFormula)
+            else if (model.TacticsType == NativeStrategyType.EStrategyType_UserFormula)
             {
                 this.m_service.ExportHelpFuncUri(model.Code);
             }

@@ -106,12 +106,12 @@ namespace ZenleTec.Modules.Tactic.Views
             // the editor.
             if (model.IsSrcCodeEmpty)
             {
-                MessageBoxService.ShowMessage($"不能打开无源码{(model.TacticsCategory == ETacticsCategory.Function ? "函数" : "公式")}！", "提示", MessageButton.OK, MessageIcon.Information);
+                MessageBoxService.ShowMessage($"不能打开无源码{(model.TacticsCategory == ETacticsCategory.Func ? "函数" : "公式")}！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
             if (model.IsSrcCodeInvisible)
             {
-                MessageBoxService.ShowMessage($"不能打开密文源码{(model.TacticsCategory == ETacticsCategory.Function ? "函数" : "公式")}！", "提示", MessageButton.OK, MessageIcon.Information);
+                MessageBoxService.ShowMessage($"不能打开密文源码{(model.TacticsCategory == ETacticsCategory.Func ? "函数" : "公式")}！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
 
@@ -120,7 +120,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 // Error jumps carry only a line; column and length stay at their defaults.
                 OpenAction(model,new GotoLineModel()
                 {
-                    Type = EGotoLineType.Error,
+                    Type = EGotoLineType.SelectLine,
                     Line = nLine
                 });
             }
@@ -163,7 +163,7 @@ namespace ZenleTec.Modules.Tactic.Views
             nLine = (int)nLineType.Value;
 
             // The second argument is true only for UFunction and UFormula types.
-            return ManagerService.GetStrategy(strCode, strategyType == NativeStrategyType.UFunction || strategyType == NativeStrategyType.UFormula,
+            return ManagerService.GetStrategy(strCode, strategyType == NativeStrategyType.EStrategyType_UserFunction || strategyType == NativeStrategyType.EStrategyType_UserFormula,
                 strDefine);
         }
 

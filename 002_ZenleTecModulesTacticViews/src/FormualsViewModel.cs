@@ -297,7 +297,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
                 var manager = viewModel.ActivedDocumentViewModel as TacticManagerViewModel;
                 if (manager != null &&
-                    manager.ActivePageType == ETacticManagerPageType.Events)
+                    manager.ActivePageType == ETacticManagerPageType.Formual)
                 {
                     // Call records are reloaded only while the active manager document is showing
                     // the Events page.

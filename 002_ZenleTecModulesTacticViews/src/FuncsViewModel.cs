@@ -10,14 +10,10 @@ namespace ZenleTec.Modules.Tactic.Views
     using System.Linq;
     using System.Linq.Expressions;
     using LanroVik;
-    using ZenleTec.Base;
     using ZenleTec.Modules.Entities.Tactic;
     using ZenleTec.Modules.Entities.Trade;
     using ZenleTec.Modules.Interfaces;
     using ZenleTec.Modules.Interfaces.Tactic;
-    using ZenleTec.Modules.Services;
-    using ZenleTec.Modules.Tactic.Common;
-    using ZenleTec.TBFormula;
     using CyvaNix.Log;
 
     [Export(typeof(FuncsViewModel)), PartCreationPolicy(CreationPolicy.NonShared)]

@@ -74,13 +74,13 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 switch (m_FuncModel.TacticsFuncRetType)
                 {
-                    case torsafen.NativeTBLReturnType.REN_bool:
+                    case torsafen.NativeTBLReturnType.ReturnType_Bool:
                         return ETacticsFuncRetType.Bool;
-                    case torsafen.NativeTBLReturnType.REN_integer:
+                    case torsafen.NativeTBLReturnType.ReturnType_Integer:
                         return ETacticsFuncRetType.Integer;
-                    case torsafen.NativeTBLReturnType.REN_float:
+                    case torsafen.NativeTBLReturnType.ReturnType_Numeric:
                         return ETacticsFuncRetType.Numeric;
-                    case torsafen.NativeTBLReturnType.REN_string:
+                    case torsafen.NativeTBLReturnType.ReturnType_String:
                         return ETacticsFuncRetType.String;
                     // Any native type outside these four is shown as Bool. Picking Bool in the
                     // grid then stores REN_bool.
@@ -95,16 +95,16 @@ namespace ZenleTec.Modules.Tactic.Views
                 switch (value)
                 {
                     case ETacticsFuncRetType.Bool:
-                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.REN_bool;
+                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.ReturnType_Bool;
                         break;
                     case ETacticsFuncRetType.Numeric:
-                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.REN_float;
+                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.ReturnType_Numeric;
                         break;
                     case ETacticsFuncRetType.String:
-                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.REN_string;
+                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.ReturnType_String;
                         break;
                     case ETacticsFuncRetType.Integer:
-                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.REN_integer;
+                        m_FuncModel.TacticsFuncRetType = torsafen.NativeTBLReturnType.ReturnType_Integer;
                         break;
                 }
 
@@ -196,13 +196,13 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 switch (m_FuncModel.TacticsFuncRetType)
                 {
-                    case torsafen.NativeTBLReturnType.REN_bool:
+                    case torsafen.NativeTBLReturnType.ReturnType_Bool:
                         return ETacticsFuncRetType.Bool;
-                    case torsafen.NativeTBLReturnType.REN_integer:
+                    case torsafen.NativeTBLReturnType.ReturnType_Integer:
                         return ETacticsFuncRetType.Integer;
-                    case torsafen.NativeTBLReturnType.REN_float:
+                    case torsafen.NativeTBLReturnType.ReturnType_Numeric:
                         return ETacticsFuncRetType.Numeric;
-                    case torsafen.NativeTBLReturnType.REN_string:
+                    case torsafen.NativeTBLReturnType.ReturnType_String:
                         return ETacticsFuncRetType.String;
                     default:
                         return ETacticsFuncRetType.Bool;

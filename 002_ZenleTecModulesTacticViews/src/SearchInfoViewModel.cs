@@ -184,12 +184,12 @@ namespace ZenleTec.Modules.Tactic.Views
             // the editor; the message names the category.
             if (model.IsSrcCodeEmpty)
             {
-                MessageBoxService.ShowMessage($"不能打开无源码{(model.TacticsCategory == ETacticsCategory.Function ? "函数" : "公式")}！","提示",MessageButton.OK, MessageIcon.Information);
+                MessageBoxService.ShowMessage($"不能打开无源码{(model.TacticsCategory == ETacticsCategory.Func ? "函数" : "公式")}！","提示",MessageButton.OK, MessageIcon.Information);
                 return;
             }
             if (model.IsSrcCodeInvisible)
             {
-                MessageBoxService.ShowMessage($"不能打开密文源码{(model.TacticsCategory == ETacticsCategory.Function ? "函数" : "公式")}！", "提示", MessageButton.OK, MessageIcon.Information);
+                MessageBoxService.ShowMessage($"不能打开密文源码{(model.TacticsCategory == ETacticsCategory.Func ? "函数" : "公式")}！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
 
@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 // highlight length is the length of the current search word held by the service.
                 OpenAction(model,new GotoLineModel()
                 {
-                    Type = EGotoLineType.Search,
+                    Type = EGotoLineType.SelectWord,
                     Line = nLine,
                     Col = nCol,
                     Length = ManagerService.SearchViewWordLength
@@ -249,7 +249,7 @@ namespace ZenleTec.Modules.Tactic.Views
             nCol = (int)nColType.Value;
 
             // The second argument is true only for UFunction and UFormula types.
-            return ManagerService.GetStrategy(strCode, strategyType == NativeStrategyType.UFunction || strategyType == NativeStrategyType.UFormula,
+            return ManagerService.GetStrategy(strCode, strategyType == NativeStrategyType.EStrategyType_UserFunction || strategyType == NativeStrategyType.EStrategyType_UserFormula,
                 strDefine);
         }
 

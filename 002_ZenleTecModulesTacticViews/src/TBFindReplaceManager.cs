@@ -12,6 +12,15 @@ namespace ZenleTec.Modules.Tactic.Views
         public string SelectedText { get; set; }
     }
 
+    /// <summary>
+    /// 查找/替换窗口打开时显示的页
+    /// </summary>
+    public enum EFindReplaceMode
+    {
+        EFindReplaceMode_Find,
+        EFindReplaceMode_Replace,
+    }
+
     public class TBFindReplaceDisplayEventArgs : EventArgs
     {
         public string SelectedText { get; set; }
@@ -35,7 +44,7 @@ namespace ZenleTec.Modules.Tactic.Views
         /// Resolved once, when the manager is constructed, so every find/replace action goes to
         /// whichever document is active at the moment of the click.
         /// </summary>
-        ZenleTec.Modules.Tactic.TacticViewModel tacticViewModel = ServiceLocator.Current.GetInstance<ZenleTec.Modules.Tactic.TacticViewModel>();
+        ZenleTec.Modules.Tactic.Views.TacticViewModel tacticViewModel = ServiceLocator.Current.GetInstance<ZenleTec.Modules.Tactic.Views.TacticViewModel>();
 
         public Form Owner { get; private set; }
 
@@ -206,18 +215,18 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void HandleFindPre()
         {
-            this.tacticViewModel.ActivedDocumentViewModel.Fire(ZenleTec.Modules.Interfaces.EDocumentAction.SearchPre);
+            this.tacticViewModel.ActivedDocumentViewModel.Fire(ZenleTec.Modules.Interfaces.EDocumentAction.FindPre);
         }
 
         private void HandleFindNext()
         {
             
-            this.tacticViewModel.ActivedDocumentViewModel.Fire(ZenleTec.Modules.Interfaces.EDocumentAction.Search);
+            this.tacticViewModel.ActivedDocumentViewModel.Fire(ZenleTec.Modules.Interfaces.EDocumentAction.SearchNext);
         }
 
         private void HandleReplaceSingle()
         {
-            this.tacticViewModel.ActivedDocumentViewModel.Fire(ZenleTec.Modules.Interfaces.EDocumentAction.Replace);
+            this.tacticViewModel.ActivedDocumentViewModel.Fire(ZenleTec.Modules.Interfaces.EDocumentAction.ReplaceSingle);
         }
 
         private void HandleReplaceAll()

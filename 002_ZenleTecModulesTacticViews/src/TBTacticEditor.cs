@@ -8,7 +8,6 @@ namespace ZenleTec.Modules.Tactic.Views
     using System.Text;
     using System.Windows.Forms;
     using BriviVik.Common;
-    using ZenleTec.Modules.Interfaces.EO;
     using ZenleTec.Modules.Interfaces.Tactic;
     using ZenleTec.Modules.Tactic.config;
     using CyvaNix.Common;

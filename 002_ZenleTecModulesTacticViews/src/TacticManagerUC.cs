@@ -8,9 +8,7 @@ namespace ZenleTec.Modules.Tactic.Views
     using BriviVik.Common;
     using ZenleTec.Modules.Entities.Tactic;
     using ZenleTec.Modules.Interfaces;
-    using ZenleTec.Modules.Services;
     using ZenleTec.Modules.Tactic.Views.TacticManagerSubItems;
-    using ZenleTec.TBFormula;
     using CyvaNix.Log;
 
     public partial class TacticManagerUC : UserControl, ITacticView
@@ -87,7 +85,7 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             if (e.Page == this.pageFormulars)
             {
-                ViewModel.ActivePageType = ETacticManagerPageType.Formular;
+                ViewModel.ActivePageType = ETacticManagerPageType.Formual;
                 // The filter text is carried over to the newly shown tab so both tabs keep the
                 // same filter.
                 formualsUC.FilterText = funcsUC.FilterText;
@@ -102,7 +100,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         public void FireSelectedItemsChanged()
         {
-            if (ViewModel.ActivePageType == ETacticManagerPageType.Formular)
+            if (ViewModel.ActivePageType == ETacticManagerPageType.Formual)
             {
                 formualsUC.FireSelectedItemsChanged();
             }

@@ -4,12 +4,9 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using BriviVik.Common;
-using ZenleTec.Modules.Effect.Entities;
 using ZenleTec.Modules.Entities.Tactic;
-using ZenleTec.Modules.Functions;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Modules.Tactic.Model;
 using ZenleTec.Services.Model.NativeSpi;
 using torsafen;
 
@@ -37,7 +34,7 @@ namespace ZenleTec.Modules.Tactic.Views
             // Setting the property rather than the backing store runs the setter, so the search
             // strings are synced and invoke records loaded once the service is assigned;
             // ManagerService must be set before this line.
-            ActivePageType = ETacticManagerPageType.Formula;
+            ActivePageType = ETacticManagerPageType.Formual;
         }
         #endregion
 
@@ -68,7 +65,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 // written.
                 if (string.Compare(ManagerService.StrFuncSearchString, ManagerService.StrFormulaSearchString) != 0)
                 {
-                    if (value == ETacticManagerPageType.Function)
+                    if (value == ETacticManagerPageType.Func)
                     {
                         ManagerService.StrFuncSearchString = ManagerService.StrFormulaSearchString;
                     }
@@ -115,7 +112,7 @@ namespace ZenleTec.Modules.Tactic.Views
         /// </summary>
         public Image HeaderImage
         {
-            get { return Resources.TacticView; }
+            get { return Properties.Resources.TacticView; }
         }
         /// <summary>
         /// 标签是否激活
@@ -155,7 +152,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 return string.Empty;
 
             string result;
-            if (tmp.TacticsCategory == ETacticsCategory.Function)
+            if (tmp.TacticsCategory == ETacticsCategory.Func)
             {
                 // Functions compile with an empty strategy-key list.
                 result = ManagerService.CompileFunction(spi, tmp, new List<CNativeStrategyKey>(), true);
@@ -178,7 +175,7 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             CFuncModel tmp = null;
 
-            if (ActivePageType == ETacticManagerPageType.Function)
+            if (ActivePageType == ETacticManagerPageType.Func)
             {
                 tmp = ManagerService.CurrentFunc;
             }
@@ -253,7 +250,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         public void SetInvokeRecords()
         {
-            if (ActivePageType == ETacticManagerPageType.Function)
+            if (ActivePageType == ETacticManagerPageType.Func)
             {
                 ManagerService.SetInvokeRecords(ManagerService.CurrentFunc);
             }

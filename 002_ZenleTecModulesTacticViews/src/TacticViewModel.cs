@@ -13,7 +13,6 @@ using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Interface;
-using BriviVik.Modules.Msgs;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces;
 using BriviVik.Modules.Services;
@@ -25,6 +24,7 @@ using ZenleTec.Services;
 using ZenleTec.Services.Model.NativeSpi;
 using ZenleTec.Services.Tactic;
 using CyvaNix;
+using Log = CyvaNix.Log;
 using CyvaNix.Common;
 
 namespace ZenleTec.Modules.Tactic.Views
@@ -546,7 +546,7 @@ namespace ZenleTec.Modules.Tactic.Views
         /// </summary>
         private void NewUserFunction_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -586,7 +586,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void NewUserFormular_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -624,7 +624,7 @@ namespace ZenleTec.Modules.Tactic.Views
             var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
             if (tmViewModel == null)
                 return false;
-            if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+            if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
             {//函数树
                 return m_service.CurrentFunc != null && !m_service.CurrentFunc.IsSrcCodeEmpty && !m_service.CurrentFunc.IsSrcCodeInvisible;
             }
@@ -641,7 +641,7 @@ namespace ZenleTec.Modules.Tactic.Views
             CheckResetSelecteds();
 
             var lsSelected = new List<CFuncModel>();        
-            if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+            if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
             {//函数树
                 lsSelected.AddRange(m_service.SelectedFuncs.Where(c => !c.IsSrcCodeEmpty));//过滤无源码函数
             }
@@ -656,7 +656,7 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             // Both branches apply the same filter that skips encrypted-source items.
             var lsSelecteds = new List<CFuncModel>();
-            if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+            if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 lsSelecteds.AddRange(lsSelected.Where(c => !c.IsSrcCodeInvisible));//过滤有密文源码函数
             else
                 lsSelecteds.AddRange(lsSelected.Where(c => !c.IsSrcCodeInvisible));//过滤有密文源码公式
@@ -686,7 +686,7 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             if (!Save_CanExecuted())
                 return;
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -702,7 +702,7 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             if (!SaveAll_CanExecuted())
                 return;
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -727,7 +727,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void SaveAs_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -775,15 +775,15 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             switch (m_eCompileFlag)
             {
-                case ECompileStateFlag.ECompile_Null:
+                case ECompileStateFlag.Null:
                     break;
-                case ECompileStateFlag.ECompile_Delete:
+                case ECompileStateFlag.Delete:
                     MessageBoxService.ShowMessage("正在删除，请等待完成", "提示", MessageButton.OK, MessageIcon.Information);
                     break;
-                case ECompileStateFlag.ECompile_Import:
+                case ECompileStateFlag.Import:
                     MessageBoxService.ShowMessage("正在导入，请等待完成", "提示", MessageButton.OK, MessageIcon.Information);
                     break;
-                case ECompileStateFlag.ECompile_CodeUpdate:
+                case ECompileStateFlag.Replace:
                     MessageBoxService.ShowMessage("正在代码升级，请等待完成", "提示", MessageButton.OK, MessageIcon.Information);
                     break;
                 default:
@@ -793,7 +793,7 @@ namespace ZenleTec.Modules.Tactic.Views
         }
         private void Import_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -802,7 +802,7 @@ namespace ZenleTec.Modules.Tactic.Views
         }
         private void Export_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -831,14 +831,14 @@ namespace ZenleTec.Modules.Tactic.Views
                 ? string.Format("序列变量最大范围设置已启用, 最大值为{0}", settings.MaxValue) 
                 :  "序列变量最大范围设置已关闭";
             Log.Logger.Info(msg);
-            ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_STATUSBAR_MSG, ENotifyMsgLevel.NML_NORMAL, msg);
+            ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, msg);
         }
 
         public bool DeleteFormular(string code, string author)
         {
             // Deleting through this method is refused only while another delete is running. Other
             // busy states do not block it.
-            if (m_eCompileFlag == ECompileStateFlag.ECompile_Delete)
+            if (m_eCompileFlag == ECompileStateFlag.Delete)
             {
                 return false;
             }
@@ -854,7 +854,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 foreach (var doc in m_htOpenedTacticDocument.Keys.ToList())
                 {
                     var docViewModel = doc as DocumentViewModel;
-                    if (null != docViewModel && docViewModel.FuncModel.TacticsCategory == ETacticsCategory.ETacticsCategory_Formula &&
+                    if (null != docViewModel && docViewModel.FuncModel.TacticsCategory == ETacticsCategory.Formular &&
                         docViewModel.FuncModel.IsUserType && 0 == string.Compare(code, docViewModel.FuncModel.Code))
                     {
                         docViewModel.CloseByDelete = true;
@@ -874,7 +874,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void Delete_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -884,11 +884,11 @@ namespace ZenleTec.Modules.Tactic.Views
                 return;
             CheckResetSelecteds();
             var lsTactics = new List<CFuncModel>();
-            if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+            if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
             {
                 // A super account may delete any selected item. Other accounts may delete only
                 // user strategies.
-                lsTactics.AddRange(AppConfig.Instance.IsSuperSoftAccount ? m_service.SelectedFuncs : m_service.SelectedFuncs.Where(c => c.TacticsType == NativeStrategyType.ENative_STRATEGY_USER));
+                lsTactics.AddRange(AppConfig.Instance.IsSuperSoftAccount ? m_service.SelectedFuncs : m_service.SelectedFuncs.Where(c => c.IsUserType));
             }
             else
             {
@@ -906,14 +906,14 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             // The flag is checked again after the confirmation dialog, because another operation
             // may have started while the dialog was open.
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {                
                 return;//判断当前状态
             }
             // Formulas are removed from the chart before their documents are closed and before
             // deletion begins.
             RemoveTacticsFromChart(lsTactics);
-            m_eCompileFlag = ECompileStateFlag.ECompile_Delete;
+            m_eCompileFlag = ECompileStateFlag.Delete;
             m_service.SetErrorInfos(null, null);
             ShowOutputInfos();
             try
@@ -952,7 +952,7 @@ namespace ZenleTec.Modules.Tactic.Views
                         int nFileFlag = 0;
                         foreach (var selection in lsTactics)
                         {
-                            if (selection.TacticsCategory == ETacticsCategory.ETacticsCategory_Function)
+                            if (selection.TacticsCategory == ETacticsCategory.Func)
                             {
                                 m_service.DeleteFunction(selection, ref nFileFlag,  nIndex == nTotal);
                             }
@@ -967,17 +967,17 @@ namespace ZenleTec.Modules.Tactic.Views
                     {
                         // On an exception the flag and status are set here, but the lines after
                         // the catch then run as well and overwrite the status with "删除完成".
-                        m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                        m_eCompileFlag = ECompileStateFlag.Null;
                         TacticStatusInfo.OutPutString = "删除出现异常";
                         m_service.SetErrorInfos(new List<ErrorInfoModel>() { new ErrorInfoModel(ex) }, null);
                     }
-                    m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                    m_eCompileFlag = ECompileStateFlag.Null;
                     TacticStatusInfo.OutPutString = "删除完成";
                 }).Start();
             }
             catch (Exception ex)
             {
-                m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                m_eCompileFlag = ECompileStateFlag.Null;
                 TacticStatusInfo.OutPutString = "删除出现异常";
                 m_service.SetErrorInfos(new List<ErrorInfoModel>() { new ErrorInfoModel(ex) }, null);
             }
@@ -987,10 +987,10 @@ namespace ZenleTec.Modules.Tactic.Views
             var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
             if (tmViewModel == null)
                 return false;
-            if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+            if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
             {
                 return AppConfig.Instance.IsSuperSoftAccount ? m_service.SelectedFuncs.Count > 0 
-                    : m_service.SelectedFuncs.FindIndex(c => c.TacticsType == NativeStrategyType.ENative_STRATEGY_USER) >= 0;
+                    : m_service.SelectedFuncs.FindIndex(c => c.IsUserType) >= 0;
             }
             else
             {
@@ -1047,7 +1047,7 @@ namespace ZenleTec.Modules.Tactic.Views
         }
         private void GroupSetting_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -1057,7 +1057,7 @@ namespace ZenleTec.Modules.Tactic.Views
             if (ActivedDocumentViewModel is TacticManagerViewModel)
             {
                 var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     selections.AddRange(m_service.SelectedFuncs);
                 }
@@ -1084,7 +1084,7 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             GroupSettingUC uc = new GroupSettingUC();
             GroupSettingViewModel viewModel = uc.ViewModel;
-            viewModel.Init(ETacticsCategory.ETacticsCategory_Function == tactic.TacticsCategory, tactic.GroupName);
+            viewModel.Init(ETacticsCategory.Func == tactic.TacticsCategory, tactic.GroupName);
             if (ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc, new FormOptions(viewModel.Title as string, uc.Size)) != DialogResult.OK)
             {
                 return;
@@ -1124,7 +1124,7 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             // The cache to refresh is chosen by the first selected item's category, which assumes
             // all selections come from one tree.
-            if (tactic.TacticsCategory == ETacticsCategory.ETacticsCategory_Function)
+            if (tactic.TacticsCategory == ETacticsCategory.Func)
             {
                 m_service.RefreshFuncsFromCache();
             }
@@ -1145,11 +1145,11 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             CheckResetSelecteds();
             var lsSelected = new List<CFuncModel>();      
-            if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+            if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
             {//函数树
                 // Help is only for system and inner functions. Any other selection opens the help
                 // index.
-                lsSelected.AddRange(m_service.SelectedFuncs.Where(c => c.TacticsType == NativeStrategyType.ENative_STRATEGY_SYSTEM || c.TacticsType == NativeStrategyType.ENative_STRATEGY_INNER));//过滤系统函数
+                lsSelected.AddRange(m_service.SelectedFuncs.Where(c => c.TacticsType == NativeStrategyType.EStrategyType_SysFunc || c.TacticsType == NativeStrategyType.EStrategyType_EmbedFunction));//过滤系统函数
             }
             if (lsSelected.Count <= 0)//打开帮助索引
             {
@@ -1158,12 +1158,12 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             foreach (var selection in lsSelected)
             {
-                if (selection.TacticsType == NativeStrategyType.ENative_STRATEGY_SYSTEM)
+                if (selection.TacticsType == NativeStrategyType.EStrategyType_SysFunc)
                 {
                     m_service.ExportHelpFuncUri(selection.Code);
                     return;//系统函数
                 }
-                else if (selection.TacticsType == NativeStrategyType.ENative_STRATEGY_INNER)
+                else if (selection.TacticsType == NativeStrategyType.EStrategyType_EmbedFunction)
                 {
                     m_service.ExportHelpFuncUri(selection.Code);
                     return;//系统函数
@@ -1173,14 +1173,14 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void TacticSetting_Executed()//函数或公式默认设置
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
             }
             CFuncModel tactic = GetActiveTactic();
             // Default settings apply only to formulas that are already compiled.
-            if (tactic == null || tactic.TacticsCategory != ETacticsCategory.ETacticsCategory_Formula || !tactic.IsCompile)
+            if (tactic == null || tactic.TacticsCategory != ETacticsCategory.Formular || !tactic.IsCompile)
             {
                 return;
             }
@@ -1266,14 +1266,14 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             get
             {
-                return m_eCompileFlag == ECompileStateFlag.ECompile_Null;
+                return m_eCompileFlag == ECompileStateFlag.Null;
             }
         }
 
         #region 全编
         private void CompileAll_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -1292,7 +1292,7 @@ namespace ZenleTec.Modules.Tactic.Views
         private void CompileAll(bool bAfterImport)
         {
             TacticStatusInfo.OutPutString = "正在建立依赖关系";
-            m_eCompileFlag = ECompileStateFlag.ECompile_CompileAll;
+            m_eCompileFlag = ECompileStateFlag.WillAll;
             m_service.SetErrorInfos(null, null);
             ShowOutputInfos();
             SaveAllDocument();//保存所有打开的用户公式与函数
@@ -1304,7 +1304,7 @@ namespace ZenleTec.Modules.Tactic.Views
                     // CompileAllFormular. ShowCompilingMsgBox treats every non-delete, non-import,
                     // non-upgrade value as "compiling", so these sub-states only affect what other
                     // code may read.
-                    m_eCompileFlag = ECompileStateFlag.ECompile_CompileAllFunc;
+                    m_eCompileFlag = ECompileStateFlag.AllFunc;
                     m_CompilerTacticsSpi.Reset();//编译前都需要调用的一个方法
                     string strResult;
                     var lsAuthors = m_service.GetAuthors();
@@ -1320,7 +1320,7 @@ namespace ZenleTec.Modules.Tactic.Views
                             TacticStatusInfo.OutPutString = strResult;
                         }
                     }
-                    m_eCompileFlag = ECompileStateFlag.ECompile_CompileAllFormular;
+                    m_eCompileFlag = ECompileStateFlag.AllFormula;
                     string strFormula;
                     foreach (string author in lsAuthors)
                     {
@@ -1331,13 +1331,13 @@ namespace ZenleTec.Modules.Tactic.Views
                         }
                     }
 
-                    m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                    m_eCompileFlag = ECompileStateFlag.Null;
                 }
                 catch (Exception ex)
                 {
                     TacticStatusInfo.OutPutString = "全编出现异常";
                     AppendErrorInfos(new List<ErrorInfoModel>() { new ErrorInfoModel(ex) }, null);
-                    m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                    m_eCompileFlag = ECompileStateFlag.Null;
                 }
                 // This runs after the try/catch, so invoke records and the reload happen even when
                 // compilation threw.
@@ -1460,7 +1460,7 @@ namespace ZenleTec.Modules.Tactic.Views
             else if (ActivedDocumentViewModel is TacticManagerViewModel)
             {
                 var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     if (m_service.SelectedFuncs.Count > 0)
                     {
@@ -1482,7 +1482,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void BatchCompile_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -1490,7 +1490,7 @@ namespace ZenleTec.Modules.Tactic.Views
             if (ActivedDocumentViewModel == null)
                 return;
             TacticStatusInfo.OutPutString = "正在获取批量编译列表";
-            m_eCompileFlag = ECompileStateFlag.ECompile_BatchCompile;
+            m_eCompileFlag = ECompileStateFlag.BatchFunc;
             List<CFuncModel> lsTactics = new List<CFuncModel>();
                    
             if (ActivedDocumentViewModel is DocumentViewModel)
@@ -1511,7 +1511,7 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 CheckResetSelecteds();
                 var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     lsTactics.AddRange(m_service.SelectedFuncs.Where(c => c.IsUserType && !c.IsSrcCodeEmpty));
                 }
@@ -1530,7 +1530,7 @@ namespace ZenleTec.Modules.Tactic.Views
             }
             if (lsTactics.Count <= 0)
             {
-                m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                m_eCompileFlag = ECompileStateFlag.Null;
                 TacticStatusInfo.OutPutString = "不存在可批量编译的用户函数与公式，请选中或打开后重试";
                 return;
             }
@@ -1538,7 +1538,7 @@ namespace ZenleTec.Modules.Tactic.Views
             var lsFormulas = new List<CFuncModel>();
             foreach (var tactic in lsTactics)
             {
-                if (tactic.TacticsCategory == ETacticsCategory.ETacticsCategory_Function)//函数
+                if (tactic.TacticsCategory == ETacticsCategory.Func)//函数
                 {//由于函数不能直接作用于图,故需要通知所有用到该函数的公式进行重新编译
                     lsFuncs.Add(tactic);
                 }
@@ -1696,7 +1696,7 @@ namespace ZenleTec.Modules.Tactic.Views
                         lsAuthorFuncl.Add(fun);
                     }
 
-                    m_eCompileFlag = ECompileStateFlag.ECompile_BatchCompileFormular;
+                    m_eCompileFlag = ECompileStateFlag.BatchFormula;
                     foreach (var pair in authorDic)
                     {
                         string strResult = m_service.BatchCompileFormulas(m_CompilerTacticsSpi, pair.Value);
@@ -1706,14 +1706,14 @@ namespace ZenleTec.Modules.Tactic.Views
                         }
                     }
                 }
-                m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                m_eCompileFlag = ECompileStateFlag.Null;
             }
             catch (Exception ex)
             {
                 TacticStatusInfo.OutPutString = "批量编译出现异常";
                 AppendErrorInfos(new List<ErrorInfoModel>() { new ErrorInfoModel(ex) }, null);
 
-                m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                m_eCompileFlag = ECompileStateFlag.Null;
             }
             finally
             {
@@ -1803,7 +1803,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void CompileSingle(bool bOnlyCurrent)
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -1814,7 +1814,7 @@ namespace ZenleTec.Modules.Tactic.Views
             var clfunModel = documentViewModel.GetCurrentFuncModel();
             // Compiling a single function does not recompile the formulas that use it, so the user
             // must confirm this first.
-            if (clfunModel.TacticsCategory == ETacticsCategory.ETacticsCategory_Function)
+            if (clfunModel.TacticsCategory == ETacticsCategory.Func)
             {//编译函数
                 if (MessageBoxService.ShowMessage(string.Format("请确认仅编译函数{0}，若想同时编译受影响的公式，请取消后点击批量编译", clfunModel.Code),
                     "确认", MessageButton.OKCancel) != MessageResult.OK)
@@ -1823,7 +1823,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 }
             }
             TacticStatusInfo.OutPutString = "正在编译";
-            m_eCompileFlag = ECompileStateFlag.ECompile_Compile;
+            m_eCompileFlag = ECompileStateFlag.Single;
             m_service.SetErrorInfos(null, null);
 
             ShowOutputInfos();
@@ -1847,14 +1847,14 @@ namespace ZenleTec.Modules.Tactic.Views
                     {
                         TacticStatusInfo.OutPutString = strResult;
                     }
-                    m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                    m_eCompileFlag = ECompileStateFlag.Null;
                 }
                 catch (Exception ex)
                 {
                     TacticStatusInfo.OutPutString = string.Format("{0}{1}编译出现异常", 
-                        clfunModel.TacticsCategory == ETacticsCategory.ETacticsCategory_Function ? "函数" : "公式",  clfunModel.Code);
+                        clfunModel.TacticsCategory == ETacticsCategory.Func ? "函数" : "公式",  clfunModel.Code);
                     AppendErrorInfos(new List<ErrorInfoModel>() { new ErrorInfoModel(ex) }, null);
-                    m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+                    m_eCompileFlag = ECompileStateFlag.Null;
                 }
                 documentViewModel.SetInvokeRecords();//更新调用记录
                 var lsRefreshFormulars = new List<CFuncModel>();
@@ -1869,7 +1869,7 @@ namespace ZenleTec.Modules.Tactic.Views
                             lsRefreshFormulars.Add(tmpModel);
                         }
                     }
-                    else if (tmpModel.TacticsType == NativeStrategyType.ENative_STRATEGY_USER && !bOnlyCurrent)
+                    else if (tmpModel.IsUserType && !bOnlyCurrent)
                     {
                         lsRefreshFormulars.AddRange(lsFormulars.Where(c => c.IsCompile && c.IsUserType && !c.IsSrcCodeEmpty));//加载依赖的用户公式
                     }
@@ -1884,7 +1884,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 return false;
             if (ActivedDocumentViewModel is DocumentViewModel)
             {
-                if ((ActivedDocumentViewModel as DocumentViewModel).FuncModel.TacticsCategory == ETacticsCategory.ETacticsCategory_Function)
+                if ((ActivedDocumentViewModel as DocumentViewModel).FuncModel.TacticsCategory == ETacticsCategory.Func)
                 {
                     CompileHints = "编译并保存当前用户函数，并编译其相关用户函数";
                 }
@@ -1898,7 +1898,7 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 CFuncModel tactic = null;
                 var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     tactic = m_service.CurrentFunc;                   
                 }
@@ -1918,13 +1918,13 @@ namespace ZenleTec.Modules.Tactic.Views
                 return false;
             if (ActivedDocumentViewModel is DocumentViewModel)
             {                
-                return (ActivedDocumentViewModel as DocumentViewModel).FuncModel.TacticsType == NativeStrategyType.ENative_STRATEGY_USER;
+                return (ActivedDocumentViewModel as DocumentViewModel).FuncModel.IsUserType;
             }
             else if (ActivedDocumentViewModel is TacticManagerViewModel)
             {
                 CFuncModel tactic = null;
                 var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     tactic = m_service.CurrentFunc;
                 }
@@ -1932,7 +1932,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 {
                     tactic = m_service.CurrentFormula;
                 }
-                return tactic != null && tactic.TacticsType == NativeStrategyType.ENative_STRATEGY_USER && !tactic.IsSrcCodeEmpty;
+                return tactic != null && tactic.IsUserType && !tactic.IsSrcCodeEmpty;
             }
             return false;
         }
@@ -1940,7 +1940,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void CheckReplace_Executed()
         {
-            if (m_eCompileFlag != ECompileStateFlag.ECompile_Null)
+            if (m_eCompileFlag != ECompileStateFlag.Null)
             {
                 ShowCompilingMsgBox();
                 return;
@@ -1959,7 +1959,7 @@ namespace ZenleTec.Modules.Tactic.Views
                         // Upgrading only the current document changes its text in the editor.
                         // Nothing is saved, and the global flag is not set.
                         doc.ChangeText(
-                            CodeReplaceService.Instance.GetReplaceContent(doc.DocumentContent, doc.FuncModel.TacticsCategory == ETacticsCategory.ETacticsCategory_Formula));
+                            CodeReplaceService.Instance.GetReplaceContent(doc.DocumentContent, doc.FuncModel.TacticsCategory == ETacticsCategory.Formular));
                         return;
                     default:
                         break;
@@ -1970,7 +1970,7 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 return;
             }
-            m_eCompileFlag = ECompileStateFlag.ECompile_CodeUpdate;
+            m_eCompileFlag = ECompileStateFlag.Replace;
             TacticStatusInfo.OutPutString = "正在代码升级";
             var lsFuncs = m_service.ReadFilterFuncs(c => c.IsUserType && !c.IsSrcCodeEmpty);
             var lsFormulas = m_service.ReadFilterFormulars(c => c.IsUserType && !c.IsSrcCodeEmpty);
@@ -2000,7 +2000,7 @@ namespace ZenleTec.Modules.Tactic.Views
                     document.CheckResetText();
                 }
             }
-            m_eCompileFlag = ECompileStateFlag.ECompile_Null;
+            m_eCompileFlag = ECompileStateFlag.Null;
             TacticStatusInfo.OutPutString = "代码升级完成";
         }
 
@@ -2017,42 +2017,42 @@ namespace ZenleTec.Modules.Tactic.Views
         }
         private void DeleteText_Executed()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_Delete);
+            ActivedDocumentViewModel.Fire(EDocumentAction.DeleteText);
         }
         private void TextCapitalize_Executed()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_ToUpper);
+            ActivedDocumentViewModel.Fire(EDocumentAction.TextCapitalize);
         }
         private void TextLowerCase_Executed()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_ToLower);
+            ActivedDocumentViewModel.Fire(EDocumentAction.TextLowerCase);
         }
         private void BlockComment_Executed()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_NoteBlock);
+            ActivedDocumentViewModel.Fire(EDocumentAction.BlockComment);
         }
         private void LineComment_Executed()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_NoteLine);
+            ActivedDocumentViewModel.Fire(EDocumentAction.LineComment);
         }
         private void UnLineComment_Executed()//取消行注释
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_NoteLineClear);
+            ActivedDocumentViewModel.Fire(EDocumentAction.UnLineComment);
         }
 
         private void AutoFinished_Executed()//自动完成
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_AutoCompletion);
+            ActivedDocumentViewModel.Fire(EDocumentAction.AutoFinished);
         }
 
         private void GrammarHints_Executed()//函数语法提示
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_HintTooltip);
+            ActivedDocumentViewModel.Fire(EDocumentAction.GrammarHints);
         }
 
         private void SelectAll_Executed()//全选
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_SelectAll);
+            ActivedDocumentViewModel.Fire(EDocumentAction.SelectAll);
         }
 
         private void Search_Executed(Object obj)
@@ -2077,24 +2077,24 @@ namespace ZenleTec.Modules.Tactic.Views
         }
         private void HandleSearchNext()//搜索下一个
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_SearchNext);
+            ActivedDocumentViewModel.Fire(EDocumentAction.SearchNext);
         }
         private void HandleFindPre()//查找上一个
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_FindPre);
+            ActivedDocumentViewModel.Fire(EDocumentAction.FindPre);
         }
 
         private void HandleFindNext()//查找下一个
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_FindNext);
+            ActivedDocumentViewModel.Fire(EDocumentAction.FindNext);
         }
         private void HandleReplaceSingle()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_ReplaceSingle);
+            ActivedDocumentViewModel.Fire(EDocumentAction.ReplaceSingle);
         }
         private void HandleReplaceAll()
         {
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_ReplaceAll);
+            ActivedDocumentViewModel.Fire(EDocumentAction.ReplaceAll);
         }
 
         /// <summary>
@@ -2143,7 +2143,7 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 nGotoLine = viewModel.MaxLine;
             }
-            activeDocViewModel.FireGotoLine(new GotoLineModel() { Type = EGotoLineType.EGotoLineType_Col, Line = nGotoLine });
+            activeDocViewModel.FireGotoLine(new GotoLineModel() { Type = EGotoLineType.GotoLine, Line = nGotoLine });
         }
         /// <summary>
         /// 转到函数声明
@@ -2200,21 +2200,21 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             if (ActivedDocumentViewModel == null)
                 return;
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_SetFont);
+            ActivedDocumentViewModel.Fire(EDocumentAction.Font);
             RefreshOtherFonts();
         }
         private void ZoomIn_Executed()
         {
             if (ActivedDocumentViewModel == null)
                 return;
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_ZoomIn);
+            ActivedDocumentViewModel.Fire(EDocumentAction.ZoomIn);
             RefreshOtherFonts();
         }
         private void ZoomOut_Executed()
         {
             if (ActivedDocumentViewModel == null)
                 return;
-            ActivedDocumentViewModel.Fire(EDocumentAction.EDocumentAction_ZoomOut);
+            ActivedDocumentViewModel.Fire(EDocumentAction.ZoomOut);
             RefreshOtherFonts();
         }
         public void RefreshOtherFonts()
@@ -2454,7 +2454,7 @@ namespace ZenleTec.Modules.Tactic.Views
             if (tmViewModel != null)
             {
                 CheckResetSelecteds();                  
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     funcs.AddRange(m_service.SelectedFuncs.Where(c => !c.IsReadOnly));
                 }
@@ -2479,7 +2479,7 @@ namespace ZenleTec.Modules.Tactic.Views
             // An automatic batch compile runs only for content imports with compile enabled, and
             // only while nothing else is running.
             if (viewModel.bResultOK && viewModel.IsContentType && viewModel.EnableCompileAll
-                && m_eCompileFlag == ECompileStateFlag.ECompile_Null)//当前没有编译
+                && m_eCompileFlag == ECompileStateFlag.Null)//当前没有编译
             {
                 if (viewModel.lsImportFuncs.Count > 0 || viewModel.lsImportFormulas.Count > 0)
                 {//存在内容导入成功的用户函数或公式，则执行编译
@@ -2491,7 +2491,7 @@ namespace ZenleTec.Modules.Tactic.Views
                     {
                         TacticStatusInfo.OutPutString = "正在批量编译";
                     }
-                    m_eCompileFlag = ECompileStateFlag.ECompile_BatchCompile;
+                    m_eCompileFlag = ECompileStateFlag.BatchFunc;
                     BatchCompileAsync(new List<CFuncModel>(viewModel.lsImportFuncs),new List<CFuncModel>(viewModel.lsImportFormulas));
                 }
             }
@@ -2526,7 +2526,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 return true;
             }
             // Only encrypted user tactics prompt for a password. Failure or cancel returns false.
-            return ShowTacticEncry(tactic, true, ETacticEncry.ETacticEncry_None);
+            return ShowTacticEncry(tactic, true, ETacticEncry.True);
         }
         //无头参数，bOnlyCheck = false:加密操作,bOnlyCheck = true:打开前的密码检测
         public bool ShowTacticEncry(CFuncModel tactic, bool bOnlyCheck, ETacticEncry encry)
@@ -2636,7 +2636,7 @@ namespace ZenleTec.Modules.Tactic.Views
             else if (ActivedDocumentViewModel is TacticManagerViewModel)
             {
                 var tmViewModel = ActivedDocumentViewModel as TacticManagerViewModel;
-                if (tmViewModel.ActivePageType == ETacticManagerPageType.ETacticManagerPageType_Func)
+                if (tmViewModel.ActivePageType == ETacticManagerPageType.Func)
                 {
                     tactic = m_service.CurrentFunc;
                 }

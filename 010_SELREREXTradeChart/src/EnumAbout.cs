@@ -405,7 +405,13 @@ namespace SELREREX.TradeChart
         [Description("十字图")]
         Reticle,
         [Description("隐藏")]
-        Hidden
+        Hidden,
+        //以下为策略画线的方向类型
+        NoDirectionLine,
+        NoDirectionLeftInfinityLine,
+        NoDirectionRightInfinityLine,
+        NoDirectionDoubleInfinityLine,
+        OnLineLine,
     }
     public enum MarkStyle
     {
@@ -503,6 +509,9 @@ namespace SELREREX.TradeChart
         /// 策略图形
         /// </summary>
         shpTactic = 10,
+        Point = 11,
+        Area = 12,
+        Trend = 13,
     }
 
     /// <summary>

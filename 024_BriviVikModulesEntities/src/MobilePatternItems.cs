@@ -12,7 +12,7 @@ namespace BriviVik.Modules.Entities
         public string GoodsCode { get; set; }
         public string GoodsAbbr { get; set; }
         public string TacticDesc { get; set; }
-        public ulong Seq { get; set; }
+        public int Seq { get; set; }
         public bool IsOveride { get; set; }
         public long CreateDateTimett { get; set; }
     }

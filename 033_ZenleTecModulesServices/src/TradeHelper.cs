@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using BriviVik.Common.Extensions;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.Model;
 using ZenleTec.Services.Model.AccountRecord;
@@ -94,7 +93,7 @@ namespace ZenleTec.Modules.Services
 
             switch (OrderType)
             {
-                case ELWPriceType.OuterMarket:
+                case ELWPriceType.BidAskPrice:
                     if (!IsLimitUp(BuyerPrice1, LimitUpPrice, ref SellerPrice))
                     {
                         SellerPrice = SellerPrice1;
@@ -104,7 +103,7 @@ namespace ZenleTec.Modules.Services
                         }
                     }
                     break;
-                case ELWPriceType.NewPrice:
+                case ELWPriceType.LastPrice:
                     if (NormalCommon.IsZero(LastPrice, 1e-6))
                     {
                         return false;
@@ -112,7 +111,7 @@ namespace ZenleTec.Modules.Services
                     SellerPrice = LastPrice;
                     SellerPrice = SellerPrice + MarketStepValue * MinMove;
                     break;
-                case ELWPriceType.LimitUp:
+                case ELWPriceType.LimitPrice:
                     if (NormalCommon.IsZero(LimitUpPrice, 1e-6))
                     {
                         return false;
@@ -144,14 +143,14 @@ namespace ZenleTec.Modules.Services
 
             switch (OrderType)
             {
-                case ELWPriceType.OuterMarket:
+                case ELWPriceType.BidAskPrice:
                     if (!IsLimitDown(SellerPrice1, LimitDownPrice, ref BuyerPrice))
                     {
                         BuyerPrice = BuyerPrice1;
                         BuyerPrice = BuyerPrice - MarketStepValue * MinMove;
                     }
                     break;
-                case ELWPriceType.NewPrice:
+                case ELWPriceType.LastPrice:
                     if (NormalCommon.IsZero(LastPrice, 1e-6))
                     {
                         return false;
@@ -159,7 +158,7 @@ namespace ZenleTec.Modules.Services
                     BuyerPrice = LastPrice;
                     BuyerPrice = BuyerPrice - MarketStepValue * MinMove; ;
                     break;
-                case ELWPriceType.LimitUp:
+                case ELWPriceType.LimitPrice:
                     if (NormalCommon.IsZero(LimitDownPrice, 1e-6))
                     {
                         return false;

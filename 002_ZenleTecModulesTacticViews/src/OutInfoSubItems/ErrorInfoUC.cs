@@ -88,7 +88,7 @@ namespace ZenleTec.Modules.Tactic.Views.OutInfoSubItems
                     // Assumes the cell value unboxes to NativeStrategyType; null values were
                     // skipped above.
                     NativeStrategyType nt = (NativeStrategyType)e.CellValue;
-                    if (nt == NativeStrategyType.FunSystem || nt == NativeStrategyType.Formular)
+                    if (nt == NativeStrategyType.EStrategyType_SysFunc || nt == NativeStrategyType.EStrategyType_EmbedFormula)
                     {
                         img.ContextImage = Resources.FormularLogo;
                     }

@@ -92,7 +92,7 @@ namespace ZenleTec.Modules.Tactic.Views.OutInfoSubItems
                     {
                         KeyValuePair<RealTimePropertyDescriptor, object> descKV = obj.Content.Where(n => n.Key.Name == "TacticType").FirstOrDefault();
                         NativeStrategyType nt = (NativeStrategyType)descKV.Value;
-                        if (nt == NativeStrategyType.FunSystem || nt == NativeStrategyType.Formular)
+                        if (nt == NativeStrategyType.EStrategyType_SysFunc || nt == NativeStrategyType.EStrategyType_EmbedFormula)
                         {
                             img.ContextImage = Resources.FormularLogo;
                         }

@@ -410,7 +410,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                     _timer.Start();
                 }
             }
-            else if (ViewModel.ItemPropertyChanged && ViewModel.TacticManagerService.CompileStateFlag == ECompileStateFlag.None)
+            else if (ViewModel.ItemPropertyChanged && ViewModel.TacticManagerService.CompileStateFlag == ECompileStateFlag.Null)
             {
                 // Cleared first so the next call does not refresh again for the same change. This
                 // path is taken only while the compile state flag is None.

@@ -17,7 +17,6 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
     using DevExpress.XtraGrid.Columns;
     using DevExpress.XtraEditors;
     using DevExpress.XtraGrid.Views.Base;
-    using Context;
     using Microsoft.Practices.ServiceLocation;
     using DevExpress.XtraEditors.Repository;
     using Properties;
@@ -402,7 +401,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 }
             }
             else if (this.ViewModel.ItemPropertyChanged
-                    && this.ViewModel.TacticManagerService.CompileStateFlag == ECompileStateFlag.NoCompile)//公式编译，切去前，不刷新
+                    && this.ViewModel.TacticManagerService.CompileStateFlag == ECompileStateFlag.Null)//公式编译，切去前，不刷新
             {
                 // The flag is cleared before the refresh so the same change does not trigger a
                 // second one. The same handle is focused again after the reload.

@@ -180,7 +180,7 @@ namespace BelriVia.Core.Common
                         {
                             // A failure comes back in as a WindowTip, so it shows a message box
                             // and is not queued.
-                            ShowNotifyMessage(new IndicatorInfo(EIndicatorStatus.Error, nativeErr.note, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "时钟同步失败"));
+                            ShowNotifyMessage(new IndicatorInfo(EIndicatorStatus.WindowTool, nativeErr.note, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "时钟同步失败"));
                         }
                     }
                 });

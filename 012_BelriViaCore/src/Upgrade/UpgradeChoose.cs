@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
-using BriviVik.Services;
 using CyvaNix.Log;
 using DevExpress.Mvvm;
 

@@ -61,7 +61,7 @@ namespace BriviVik.Modules.KChart.Plot
                 && plotItem.DY.Count > 0)
             {
                 // 确保列.
-                tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.EColumnDataTypeBySelf);
+                tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.Extentions);
 
                 // This writes one mark per series entry, keyed by its x value, so entries with the
                 // same x overwrite each other. When DY is shorter than the series, y becomes NaN

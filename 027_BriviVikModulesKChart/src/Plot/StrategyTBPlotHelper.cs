@@ -473,7 +473,7 @@ namespace BriviVik.Modules.KChart.Plot
                     type = XScaleType.Number;
                     break;
                 case XFormatNumberS:
-                    type = XScaleType.Float;
+                    type = XScaleType.Number;
                     break;
                 default:
                     type = XScaleType.Unkown;

@@ -17,9 +17,9 @@ namespace BriviVik.Modules.KChart.Plot
         private List<long> overridePlotDic;
         private Dictionary<string, WrapTBPlotItem> shapes;
 
-        public XScaleType XType { get; set; } = XScaleType.BAR;
+        public XScaleType XType { get; set; } = XScaleType.Date;
 
-        public XScaleType YType { get; set; } = XScaleType.BAR;
+        public XScaleType YType { get; set; } = XScaleType.Date;
 
         public List<double> DX { get; set; } = new List<double>();
 

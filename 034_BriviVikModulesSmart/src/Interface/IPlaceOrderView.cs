@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.Interface;
 using torsafen.FutureBiz;
 
 using BriviVik.Common.Interface;

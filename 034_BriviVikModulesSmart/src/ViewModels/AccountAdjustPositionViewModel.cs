@@ -1,3 +1,5 @@
+using DalnoTia.Modules.Trader.Interface;
+using DalnoTia.Modules.Trader.ViewModel;
 using DevExpress.Mvvm;
 using torsafen;
 using FutureBiz = torsafen.FutureBiz;

@@ -1,3 +1,5 @@
+using DalnoTia.Modules.Trader.Interface;
+using DalnoTia.Modules.Trader.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.Interface;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using System;

@@ -111,7 +111,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             List<TradeUnitOrderConfirmModel> checkedList = OrderConfirmList.Where(it => it.IsChecked).ToList();
             if (checkedList.Count == 0)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.EMTNotifyStatus, ENotifyMsgLevel.EMLInfo, "请勾选要提交的订单。");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请勾选要提交的订单。");
                 return;
             }
 
@@ -141,7 +141,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             else
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.EMTNotifyMsg, ENotifyMsgLevel.EMLCritical, bcom_err.note);
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Error, bcom_err.note);
             }
         }
 

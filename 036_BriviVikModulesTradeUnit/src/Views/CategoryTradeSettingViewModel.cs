@@ -384,17 +384,17 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 settingStr.Remove(0, settingStr.Length);
                 settingStr.AppendFormat(
-                    string.Format("手续费收取方式可以设置为:{0},{1}或{2};", ETradeServiceDirection.OnOpen.GetDesciption(), ETradeServiceDirection.OnClose.GetDesciption(), ETradeServiceDirection.OnOpenClose.GetDesciption()));
+                    string.Format("手续费收取方式可以设置为:{0},{1}或{2};", ETradeServiceDirection.NotCloseToday.GetDesciption(), ETradeServiceDirection.OnlyClose.GetDesciption(), ETradeServiceDirection.All.GetDesciption()));
                 sw.WriteLine(settingStr);
 
                 settingStr.Remove(0, settingStr.Length);
                 settingStr.AppendFormat(
-                   string.Format("手续费计算方式可以设置为:{0},{1}或{2};", ETradeServiceCharge.MultipOpenAmount.GetDesciption(), ETradeServiceCharge.MultipMatchAmount.GetDesciption(), ETradeServiceCharge.Fixed.GetDesciption()));
+                   string.Format("手续费计算方式可以设置为:{0},{1}或{2};", ETradeServiceCharge.PointByNum.GetDesciption(), ETradeServiceCharge.PercentOfTotalAccount.GetDesciption(), ETradeServiceCharge.AccountByNum.GetDesciption()));
                 sw.WriteLine(settingStr);
 
                 settingStr.Remove(0, settingStr.Length);
                 settingStr.AppendFormat(
-                    string.Format("滑点方式可以设置为:{0}或{1};", ETradeSlipPoint.None.GetDesciption(), ETradeSlipPoint.Fixed.GetDesciption()));
+                    string.Format("滑点方式可以设置为:{0}或{1};", ETradeSlipPoint.AccountByNum.GetDesciption(), ETradeSlipPoint.PointByNum.GetDesciption()));
                 sw.WriteLine(settingStr);
 
                 settingStr.Remove(0, settingStr.Length);
@@ -547,17 +547,17 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private ZenleTec.Modules.Entities.TradeUnit.ETradeServiceDirection GetCollectServiceChargeMode(string str)
         {
-            if (String.Compare(str, ETradeServiceDirection.OnOpen.GetDesciption()) == 0)
+            if (String.Compare(str, ETradeServiceDirection.NotCloseToday.GetDesciption()) == 0)
             {
-                return ETradeServiceDirection.OnOpen;
+                return ETradeServiceDirection.NotCloseToday;
             }
-            else if (String.Compare(str, ETradeServiceDirection.OnClose.GetDesciption()) == 0)
+            else if (String.Compare(str, ETradeServiceDirection.OnlyClose.GetDesciption()) == 0)
             {
-                return ETradeServiceDirection.OnClose;
+                return ETradeServiceDirection.OnlyClose;
             }
             else
             {
-                return ETradeServiceDirection.OnOpenClose;
+                return ETradeServiceDirection.All;
             }
         }
 
@@ -566,17 +566,17 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private ZenleTec.Modules.Entities.TradeUnit.ETradeServiceCharge GetServiceChargeMode(string str)
         {
-            if (string.Compare(str, ETradeServiceCharge.MultipMatchAmount.GetDesciption()) == 0)
+            if (string.Compare(str, ETradeServiceCharge.PercentOfTotalAccount.GetDesciption()) == 0)
             {
-                return ETradeServiceCharge.MultipMatchAmount;
+                return ETradeServiceCharge.PercentOfTotalAccount;
             }
-            else if (string.Compare(str, ETradeServiceCharge.Fixed.GetDesciption()) == 0)
+            else if (string.Compare(str, ETradeServiceCharge.AccountByNum.GetDesciption()) == 0)
             {
-                return ETradeServiceCharge.Fixed;
+                return ETradeServiceCharge.AccountByNum;
             }
             else
             {
-                return ETradeServiceCharge.MultipOpenAmount;
+                return ETradeServiceCharge.PointByNum;
             }
 
 
@@ -587,13 +587,13 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private ZenleTec.Modules.Entities.TradeUnit.ETradeSlipPoint GetTradeSlipPoint(string str)
         {
-            if (string.Compare(str, ETradeSlipPoint.None.GetDesciption()) == 0)
+            if (string.Compare(str, ETradeSlipPoint.AccountByNum.GetDesciption()) == 0)
             {
-                return ETradeSlipPoint.None;
+                return ETradeSlipPoint.AccountByNum;
             }
             else
             {
-                return ETradeSlipPoint.Fixed;
+                return ETradeSlipPoint.PointByNum;
             }
         }
 
@@ -619,14 +619,14 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // These are the defaults for a row built from an import. Fields that parse
                 // successfully overwrite them, and unparsable numbers become 0, not these values.
                 this.SecurityPercent = 10;
-                this.CollectServiceChargeMode = ETradeServiceDirection.OnOpenClose;
-                this.ServiceChargeMode = ETradeServiceCharge.Fixed;
+                this.CollectServiceChargeMode = ETradeServiceDirection.All;
+                this.ServiceChargeMode = ETradeServiceCharge.AccountByNum;
                 this.ServiceChargeValue = 1;
-                this.SlipPointMode = ETradeSlipPoint.Fixed;
+                this.SlipPointMode = ETradeSlipPoint.PointByNum;
                 this.SlipPointValue = 1;
                 this.OrderMode = EOrderMode.None;
                 this.MarketStep = 5;
-                this.Category = NativeCategory.Futures;
+                this.Category = NativeCategory.CategoryFutures;
                 // The description is derived from Category so that it matches the text used for
                 // import matching.
                 this.BigCategoryDesc = CNativeEnumConvert.ConvertToDescription(this.Category);

@@ -86,7 +86,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // The picker allows a single selection and closes after OK; its result comes back
             // through insertGoodsService_Inserted.
             ClientHelper.ShowInsertGoodsTactic(
-                searchFlag: ESearchType.ST_UNITEGROUP,
+                searchFlag: ESearchType.TradeGoods,
                 insertedEvent: insertGoodsService_Inserted, singleSelect: true, closeAfterOK: true, belongProduct: true);
         }
 

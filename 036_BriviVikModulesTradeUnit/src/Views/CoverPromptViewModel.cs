@@ -18,7 +18,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         public CoverPromptViewModel()
         {
             // Close is the default, so dismissing the dialog without a button reads as cancel.
-            Result = ECoverPromptResult.cvrClose;
+            Result = ECoverPromptResult.Cancel;
 
             InitCommands();
         }
@@ -34,7 +34,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             FixStr = title;
             MsgStr = msg;
             // Result is reset to Close so a reused instance does not report the previous answer.
-            Result = ECoverPromptResult.cvrClose;
+            Result = ECoverPromptResult.Cancel;
             // When false, the two apply-to-all commands are ignored even if invoked, and Result
             // can only be Yes, No or Close.
             AllCommandVisible = bAllVisible;
@@ -84,30 +84,30 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void Yes_Execute()
         {
-            Result = ECoverPromptResult.cvrYes;
+            Result = ECoverPromptResult.Yes;
         }
 
         private void AllYes_Execute()
         {
             // Guard against a hidden button still being triggered, for example by a key binding.
             if (!AllCommandVisible) return;
-            Result = ECoverPromptResult.cvrAll;
+            Result = ECoverPromptResult.AllYes;
         }
 
         private void No_Execute()
         {
-            Result = ECoverPromptResult.cvrNo;
+            Result = ECoverPromptResult.No;
         }
 
         private void AllNo_Execute()
         {
             if (!AllCommandVisible) return;
-            Result = ECoverPromptResult.cvrNoToAll;
+            Result = ECoverPromptResult.AllNo;
         }
 
         private void Cancel_Execute()
         {
-            Result = ECoverPromptResult.cvrClose;
+            Result = ECoverPromptResult.Cancel;
         }
 
         #endregion 命令

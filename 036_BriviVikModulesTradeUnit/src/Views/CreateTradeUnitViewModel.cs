@@ -71,7 +71,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
 
             EnablePlateGoods = true;
-            NewPlateFlag = ELayerCreateFlag.OnlyOne;
+            NewPlateFlag = ELayerCreateFlag.Single;
         }
 
         
@@ -107,7 +107,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return false;
 
             //用于合并代码         
-            if (NewUnitFlag == EBatchNewUnitFlag.OnlyOne)
+            if (NewUnitFlag == EBatchNewUnitFlag.BatchLayer)
                 lsTmpGoodsSettings = new List<GoodsSettingModel>() { lsTmpGoodsSettings[0] };
 
             // The name part per contract is "goods_term", for example contract "X" with term "1m"
@@ -171,8 +171,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             // Reset clears m_inited first so that the change handlers ignore the property changes
             // raised while defaults are loaded, and sets it back only at the end.
-            NewUnitFlag = EBatchNewUnitFlag.None;
-            NewPlateFlag = ELayerCreateFlag.OnlyOne;
+            NewUnitFlag = EBatchNewUnitFlag.BatchUnit;
+            NewPlateFlag = ELayerCreateFlag.Single;
 
             m_inited = false;
 
@@ -497,8 +497,8 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// Setting false maps to None, not to any other mode, so this checkbox only switches
         /// between OnlyOne and None.
         /// </summary>
-        public bool NewUnitOne { get { return this.NewUnitFlag == EBatchNewUnitFlag.OnlyOne; }
-            set { NewUnitFlag = value ? EBatchNewUnitFlag.OnlyOne : EBatchNewUnitFlag.None; }
+        public bool NewUnitOne { get { return this.NewUnitFlag == EBatchNewUnitFlag.BatchLayer; }
+            set { NewUnitFlag = value ? EBatchNewUnitFlag.BatchLayer : EBatchNewUnitFlag.BatchUnit; }
         }
 
 
@@ -516,8 +516,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         public bool NewPlateOne
         {
-            get { return this.NewPlateFlag == ELayerCreateFlag.OnlyOne; }
-            set { NewPlateFlag = value ? ELayerCreateFlag.OnlyOne : ELayerCreateFlag.None; }
+            get { return this.NewPlateFlag == ELayerCreateFlag.Single; }
+            set { NewPlateFlag = value ? ELayerCreateFlag.Single : ELayerCreateFlag.Multi; }
         }
 
         #endregion
@@ -927,7 +927,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             m_currentChanging = true;
             DataRangeSettingViewModel.KChartGoodsDataSetting.CopyFrom(CurrentGoods.KChartGoodsDataSetting, true);
-            DataRangeSettingViewModel.DataRangeSetting.DataRange.CopyFrom(CurrentGoods.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Term | EDataRangeCopyFlag.RangeLock);
+            DataRangeSettingViewModel.DataRangeSetting.DataRange.CopyFrom(CurrentGoods.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range);
 
             DataRangeSettingViewModel.DataRangeSetting.SampleSettingFromDataRange();
 
@@ -994,8 +994,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         string strGoods = string.Empty;
                         string strCodeName = string.Empty;
-                        torsafen.NativeCategory nativeCategory = torsafen.NativeCategory.NC_Future;
-                        torsafen.NativeExchange nativeExchange = torsafen.NativeExchange.NE_None;
+                        torsafen.NativeCategory nativeCategory = torsafen.NativeCategory.CategoryFutures;
+                        torsafen.NativeExchange nativeExchange = torsafen.NativeExchange.UnknownExchange;
                         string strCodeDescError = string.Empty; 
                         while (!streamReader.EndOfStream)
                         {
@@ -1180,7 +1180,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void AddGoods()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.Quote | ESearchType.Favorite, insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.QuotesType | ESearchType.UserGoods, insertGoodsService_Inserted, true, true, true);
         }
 
         void insertGoodsService_Inserted(object sender, InsertedEventArgs e)

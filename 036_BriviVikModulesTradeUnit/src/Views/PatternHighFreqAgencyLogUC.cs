@@ -7,7 +7,6 @@ using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels;
 using System.Windows.Forms;
-using BriviVik.Modules.Common.Wf;
 using CyvaNix.Log;
 
 namespace BriviVik.Modules.TradeUnit.Views

@@ -1,13 +1,8 @@
 using System;
 using System.Windows.Forms;
-using LanroVik.Helpers;
-using BriviVik.Common.Action;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Key;
-using BriviVik.Common.Notice;
 using BriviVik.Modules.TradeUnit.ViewModels;
 using BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels;
-using BriviVik.Modules.Common.Base;
 using Microsoft.Practices.ServiceLocation;
 using CyvaNix.Common;
 using CyvaNix.Log;

@@ -126,7 +126,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 e.Appearance.BackColor = e.Appearance.GetBackColor();
             }
-            else if (unitbase.Source == eTradeGoodsSource.ReadExcel)
+            else if (unitbase.Source == eTradeGoodsSource.User)
             {
 
                 e.Appearance.BackColor = Color.LightYellow;
@@ -141,13 +141,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 PatternTreeUnitModel row = unitbase as PatternTreeUnitModel;
                 if (row != null)
                 {
-                    if (row.RunStatu == EPatternRunStatu.PatternRunStatu_Running)
+                    if (row.RunStatu == EPatternRunStatu.Running)
                     {
                         // A running unit is green only while StatusEx is empty; any text there
                         // turns it red.
                         e.Appearance.ForeColor = string.IsNullOrEmpty(row.StatusEx) ? Color.Green : Color.Red;
                     }
-                    else if (row.RunStatu == EPatternRunStatu.PatternRunStatu_Error)
+                    else if (row.RunStatu == EPatternRunStatu.Error)
                     {
                         e.Appearance.ForeColor = Color.Red;
                     }
@@ -970,7 +970,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // Handled is set below, which skips default painting, so the ReadExcel background
                 // is filled here to match NodeCellStyle.
-                if (item.Source == eTradeGoodsSource.ReadExcel)
+                if (item.Source == eTradeGoodsSource.User)
                 {
                     e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);
                 }

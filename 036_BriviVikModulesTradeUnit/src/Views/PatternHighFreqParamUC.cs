@@ -295,13 +295,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 e.Cancel = true;
                 // The chosen symbol arrives through InsertGoodsService_Inserted and is applied to
                 // whichever row is focused at that time.
-                ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.TradeGoodItem, this.InsertGoodsService_Inserted, true, true, true);
+                ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.TradeGoods, this.InsertGoodsService_Inserted, true, true, true);
             }
             else if (CPatternItem.IsDefaultIndustryParam(param.DataType, param.Name))
             {
                 e.Cancel = true;
                 string tmpValue;
-                if (ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(this.FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.IndustryName, param.Value, out tmpValue))
+                if (ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(this.FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.QuotesTypeResultMode_BoardID, param.Value, out tmpValue))
                 {
                     this.gvParams.SetFocusedRowCellValue("Value", tmpValue);
                     param.Value = tmpValue;
@@ -311,7 +311,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 e.Cancel = true;
                 string tmpValue;
-                if (ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(this.FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.IndustryGoodsKey, param.Value, out tmpValue))
+                if (ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().ShowQuotesTypesDialog(this.FindForm(), BriviVik.Common.Interface.QuotesTypeResultMode.QuotesTypeResultMode_GoodsCode, param.Value, out tmpValue))
                 {
                     this.gvParams.SetFocusedRowCellValue("Value", tmpValue);
                     param.Value = tmpValue;

@@ -36,7 +36,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // Per-contract mode creates one unit for each goods setting named from its goods and
             // term; otherwise one unit is created named from the first setting and holding all of
             // them.
-            if (newUnitFlag == EBatchNewUnitFlag.每个合约新建单元)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 var procInfo = new TradeUnitProgressInfo() { ProcName = "正在创建代理单元", Current = 0, Total = lsNewGoods.Count };
                 foreach (var goodsSetting in lsNewGoods)
@@ -50,13 +50,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // anyway under a name from NewTradeUnitNameWithGroup.
                     if (htAllNameUnits.ContainsKey(uniNameBaseModel.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.跳过)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             procInfo.Current++;
                             PushProgressInfo(procInfo);
                             continue;
                         }
-                        else if (sPrompt == EBatchNewUnitPromptResult.覆盖)
+                        else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             PatternHighFreqService.RemoveTradeUnit(htAllNameUnits[uniNameBaseModel.FileName].DataObject);
                             // Removing the key keeps the map in step with the service, so a later
@@ -76,9 +76,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         PatternHighFreqService.AppendTradeFormulaItems(tradeUnitModel, lsNewTactics);
                     }
-                    if (nativeErr != null && nativeErr.no != NativeErrCode.EC_OK)
+                    if (nativeErr != null && nativeErr.no != NativeErrCode.EN_OK)
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_WARN_INFO, ENotifyMsgLevel.NML_WARN_INFO, string.Format("在代理单元:{0}上插入合约:{1}失败，原因:{2}", tradeUnitModel.ShowName,
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Format("在代理单元:{0}上插入合约:{1}失败，原因:{2}", tradeUnitModel.ShowName,
                                                                                                                  goodsSetting.DataRangeSetting.DataRange.GoodsKey.Goods, nativeErr.note));
                     }
 
@@ -99,12 +99,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var uniNameBaseModel = new UnitNameBaseModel(strPreFix, string.Format("{0}_{1}", goodsSetting.DataRangeSetting.DataRange.GoodsKey.Goods, goodsSetting.DataRangeSetting.DataRange.TermDescEx));
                 if (htAllNameUnits.ContainsKey(uniNameBaseModel.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.跳过)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         PushProgressInfo(procInfo);
                         return;
                     }
-                    else if (sPrompt == EBatchNewUnitPromptResult.覆盖)
+                    else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         PatternHighFreqService.RemoveTradeUnit(htAllNameUnits[uniNameBaseModel.FileName].DataObject);
                         htAllNameUnits.Remove(uniNameBaseModel.FileName);
@@ -121,9 +121,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     PatternHighFreqService.AppendTradeFormulaItems(tradeUnitModel, lsNewTactics);
                 }
-                if (nativeErr != null && nativeErr.no != NativeErrCode.EC_OK)
+                if (nativeErr != null && nativeErr.no != NativeErrCode.EN_OK)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_WARN_INFO, ENotifyMsgLevel.NML_WARN_INFO, 
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, 
                         string.Format("在代理单元:{0}上插入合约:{1}失败，原因:{2}", tradeUnitModel.ShowName, goodsSetting.DataRangeSetting.DataRange.GoodsKey.Goods, nativeErr.note));
                 }
                 PushProgressInfo(procInfo);
@@ -137,7 +137,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void BatchNewUnitWithPlate(string strPreFix, List<PlateModel> listNewPlate, Dictionary<string, PatternTreeUnitModel> htAllNameUnits,
             EBatchNewUnitPromptResult sPrompt, EBatchNewUnitFlag newUnitFlag, List<CTacticSetting> lsNewTactics)
         {
-            if (newUnitFlag == EBatchNewUnitFlag.每个合约新建单元)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 var procInfo = new TradeUnitProgressInfo() { ProcName = "正在创建代理单元", Current = 0, Total = listNewPlate.Count };
                 foreach (var plateModel in listNewPlate)
@@ -145,13 +145,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     var uniNameBaseModel = new UnitNameBaseModel(strPreFix, plateModel.GoodsCode);
                     if (htAllNameUnits.ContainsKey(uniNameBaseModel.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.跳过)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             procInfo.Current++;
                             PushProgressInfo(procInfo);
                             continue;
                         }
-                        else if (sPrompt == EBatchNewUnitPromptResult.覆盖)
+                        else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             PatternHighFreqService.RemoveTradeUnit(htAllNameUnits[uniNameBaseModel.FileName].DataObject);
                             htAllNameUnits.Remove(uniNameBaseModel.FileName);
@@ -166,9 +166,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         PatternHighFreqService.AppendTradeFormulaItems(tradeUnitModel, lsNewTactics);
                     }
-                    if (nativeErr != null && nativeErr.no != NativeErrCode.EC_OK)
+                    if (nativeErr != null && nativeErr.no != NativeErrCode.EN_OK)
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_WARN_INFO, ENotifyMsgLevel.NML_WARN_INFO, string.Format("在代理单元:{0}上插入板块合约:{1}失败，原因:{2}", tradeUnitModel.ShowName,
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Format("在代理单元:{0}上插入板块合约:{1}失败，原因:{2}", tradeUnitModel.ShowName,
                                                                                                                  plateModel.ReadGoodsDesc(), nativeErr.note));
                     }
 
@@ -190,12 +190,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var uniNameBaseModel = new UnitNameBaseModel(strPreFix, plateModel.GoodsCode);
                 if (htAllNameUnits.ContainsKey(uniNameBaseModel.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.跳过)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         PushProgressInfo(procInfo);
                         return;
                     }
-                    else if (sPrompt == EBatchNewUnitPromptResult.覆盖)
+                    else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         PatternHighFreqService.RemoveTradeUnit(htAllNameUnits[uniNameBaseModel.FileName].DataObject);
                         htAllNameUnits.Remove(uniNameBaseModel.FileName);
@@ -217,9 +217,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     PatternHighFreqService.AppendTradeFormulaItems(tradeUnitModel, lsNewTactics);
                 }
-                if (nativeErr != null && nativeErr.no != NativeErrCode.EC_OK)
+                if (nativeErr != null && nativeErr.no != NativeErrCode.EN_OK)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.NMT_WARN_INFO, ENotifyMsgLevel.NML_WARN_INFO,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                         string.Format("在代理单元:{0}上叠加插入板块合约:{1}失败，原因:{2}", tradeUnitModel.ShowName, plateModel.ReadGoodsDesc(), nativeErr.note));
                 }
                 PushProgressInfo(procInfo);

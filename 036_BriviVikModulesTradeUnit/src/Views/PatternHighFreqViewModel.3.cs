@@ -10,10 +10,8 @@ using System.Windows.Forms;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.KChart.Services;
-using BriviVik.Services;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
@@ -21,7 +19,6 @@ using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services.Tactic;
-using ZenleTec.Services.Tactic.BaseFuncs;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using torsafen;
@@ -84,7 +81,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 catch
                 {
                 }
-                ECoverPromptResult cover_result = ECoverPromptResult.Unknown;
+                ECoverPromptResult cover_result = ECoverPromptResult.Cancel;
                 string exportFileName = string.Empty;
                 string _OldGroupName = string.Empty;
                 try
@@ -102,9 +99,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                         string savepath = Path.Combine(exportDir, string.Format("{0}.xml", exportFileName));
                         // Once CoverAll has been chosen, existing files are overwritten without
                         // asking again. SkipAll skips them without asking.
-                        if (File.Exists(savepath) && cover_result != ECoverPromptResult.CoverAll)
+                        if (File.Exists(savepath) && cover_result != ECoverPromptResult.AllYes)
                         {
-                            if (cover_result == ECoverPromptResult.SkipAll)
+                            if (cover_result == ECoverPromptResult.AllNo)
                                 continue;
                             CoverPromptUC cDlg = new CoverPromptUC();
                             CoverPromptViewModel cModel = (CoverPromptViewModel)cDlg.ViewModel;
@@ -114,9 +111,9 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                             // Unknown means the prompt was closed without a choice, and the rest
                             // of the batch is abandoned. Files already written stay on disk.
-                            if (cover_result == ECoverPromptResult.Unknown)
+                            if (cover_result == ECoverPromptResult.Cancel)
                                 return;
-                            if (cover_result == ECoverPromptResult.SkipNormal || cover_result == ECoverPromptResult.SkipAll)
+                            if (cover_result == ECoverPromptResult.No || cover_result == ECoverPromptResult.AllNo)
                                 continue;
                         }
                         if (vm.EnableFix)
@@ -170,7 +167,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void CreateTradeUnit_Executed(object obj)
         {
             IModuleService ms = ServiceLocator.Current.GetInstance<IModuleService>();
-            CPatternItem patternItem = ms.ShowPatternItemsSelectUC(null, true, NativeRuleVisualType.TradeUnit);
+            CPatternItem patternItem = ms.ShowPatternItemsSelectUC(null, true, NativeRuleVisualType.ERuleVisual_Trade);
             if (patternItem != null)
             {
                 ms.ShowModePlaceOrderWindow(obj, new List<NativeCodeID>(), null, patternItem, true);
@@ -326,7 +323,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 PushProgressInfo(progInfo);
                 if (!string.IsNullOrEmpty(strMessage))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, strMessage);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, strMessage);
                 }
             }
         }
@@ -353,11 +350,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.Failed, upStatus: "代理已失效或不存在");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理已失效或不存在");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, string.Format("代理单元 {0} 启动失败, 代理已失效或不存在", patternUnit.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("代理单元 {0} 启动失败, 代理已失效或不存在", patternUnit.ShowName));
                     }
                     continue;
                 }
@@ -365,11 +362,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.Failed, upStatus: "代理已过期");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理已过期");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, string.Format("代理单元 {0} 启动失败, 代理已过期", patternUnit.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("代理单元 {0} 启动失败, 代理已过期", patternUnit.ShowName));
                     }
                     continue;
                 }
@@ -381,18 +378,18 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.Failed, upStatus: "代理账户限制");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理账户限制");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, string.Format("代理单元 {0} 启动失败, 代理账户限制", patternUnit.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("代理单元 {0} 启动失败, 代理账户限制", patternUnit.ShowName));
                     }
                     continue;
                 }
 
                 // Pattern reporting is on only for ExOrder-style rules, and it is re-evaluated on
                 // every start.
-                patternUnit.EnablePatternReport = ruleProperty.ExtProperty != null && ruleProperty.ExtProperty.styleType == NativeRuleStyleType.PATTERN_ExOrder;
+                patternUnit.EnablePatternReport = ruleProperty.ExtProperty != null && ruleProperty.ExtProperty.styleType == NativeRuleStyleType.ERuleStyle_Report;
 
                 // 代理项定义
                 CPatternCreatorItem selItem = patternCreatorService.GetStrategyItem(new CPatternItem(ruleProperty), patternUnit.PatternCode, patternUnit.PatternAuthor);
@@ -400,11 +397,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.Failed, upStatus: "代理已失效或不存在");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理已失效或不存在");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, string.Format("代理单元 {0} 启动失败, 代理已失效或不存在", patternUnit.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("代理单元 {0} 启动失败, 代理已失效或不存在", patternUnit.ShowName));
                     }
                     continue;
                 }
@@ -413,11 +410,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.Failed, upStatus: patternErrorStr);
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: patternErrorStr);
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, string.Format("代理单元 {0} 启动失败, {1}", patternUnit.ShowName, patternErrorStr));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("代理单元 {0} 启动失败, {1}", patternUnit.ShowName, patternErrorStr));
                     }
                     continue;
                 }
@@ -431,11 +428,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.Failed, upStatus: string.Format("不存在或未编译的公式[{0}]", invalidKeys.ToString()));
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: string.Format("不存在或未编译的公式[{0}]", invalidKeys.ToString()));
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, string.Format("代理单元 {0} 启动失败, 不存在或未编译的公式[{1}]", patternUnit.ShowName, invalidKeys.ToString()));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("代理单元 {0} 启动失败, 不存在或未编译的公式[{1}]", patternUnit.ShowName, invalidKeys.ToString()));
                     }
                     continue;
                 }
@@ -445,13 +442,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (!patternUnit.IsTempPattern)
                 {
                     string defaultVolumeStr = patternUnit.Volume.ToString();
-                    if (patternUnit.PatternDataType == NativeRuleDataType.PATTERN_DT_PatternData)
+                    if (patternUnit.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                     {
                         foreach (var tacticSetting in lsNewSetting)
                         {
                             foreach (var p in tacticSetting.Parameters)
                             {
-                                if (CPatternItem.IsDefaultVolumeParam(p.DataType, p.Name, ETraderVolumeRule.SetUnit))
+                                if (CPatternItem.IsDefaultVolumeParam(p.DataType, p.Name, ETraderVolumeRule.UserDefVolume))
                                 {
                                     p.Value = defaultVolumeStr;
                                 }
@@ -459,7 +456,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     // 如果自动反手，则必须同时设置报单手数
-                    if (patternUnit.PlaceOrderRuleType != ETraderVolumeRule.SetUnit)
+                    if (patternUnit.PlaceOrderRuleType != ETraderVolumeRule.UserDefVolume)
                     {
                         defaultVolumeStr = patternUnit.PlaceOrderRuleValue.ToString();
                         foreach (var tacticSetting in lsNewSetting)
@@ -476,7 +473,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 // Price parameters are reset from the first instrument only. Units without goods
                 // keep their price values.
-                if (patternUnit.PatternDataType == NativeRuleDataType.PATTERN_DT_PatternData)
+                if (patternUnit.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     // 懒加载是可以直接返回TradeGoodsModel的
                     TradeGoodsModel goodsModel = patternUnit.Goods.FirstOrDefault();
@@ -506,7 +503,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     string strMessage = PatternHighFreqService.StopTradeUnit(patternUnit, false);
                     if (!string.IsNullOrEmpty(strMessage))
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, strMessage);
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, strMessage);
                     }
                 }
             });
@@ -520,7 +517,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 string strMessage = PatternHighFreqService.StopTradeUnit(patternUnit, false);
                 if (!string.IsNullOrEmpty(strMessage))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.Normal, ENotifyMsgLevel.UserLevel2, strMessage);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, strMessage);
                 }
             }
         }

@@ -148,7 +148,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     continue;
                 // With onlyUser, rows whose source is not Trade are dropped, which is how
                 // SwitchGoods leaves formula-produced sources out.
-                if (onlyUser && _TradeUnit.Source != eTradeGoodsSource.Trade)
+                if (onlyUser && _TradeUnit.Source != eTradeGoodsSource.User)
                     continue;
                 // A negative GoodsID marks a row that is the unit itself rather than one of its
                 // goods, so it adds no goods to the result.
@@ -286,7 +286,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             // NOT_SET is treated as no error, so the message is shown only for a real failure
             // code.
-            if (_NativeError != null && _NativeError.no != NativeErrCode.NOT_SET)
+            if (_NativeError != null && _NativeError.no != NativeErrCode.EN_OK)
             {
                 MessageBoxService.ShowMessage(string.Format("代理单元设置失败，原因:{0}", _NativeError.note), "提示", MessageButton.OK, MessageIcon.Information);
             }
@@ -294,7 +294,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // sources, not on the result returned by BatchSetting.
             if (opListTrade.Count > 0 && vm.EnableBatchSettingModel.SelectNotTrade)
             {
-                ClientMessage.ShowMessage("批量设置", torsafen.ENotifyMsgType.NTF_MSG_BOX, torsafen.ENotifyMsgLevel.LEVEL_WARNING, string.Format("部分批量设置项失败，公式产生的数据源仅能设置以下项:{0}", vm.EnableBatchSettingModel.CanSetTradeDesc));
+                ClientMessage.ShowMessage("批量设置", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("部分批量设置项失败，公式产生的数据源仅能设置以下项:{0}", vm.EnableBatchSettingModel.CanSetTradeDesc));
             }
         }
 
@@ -342,7 +342,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
             };
             ClientHelper.ShowInsertGoodsTactic(
-                (ESearchType.Contract | ESearchType.TradeUnit), cb, true, true, true);
+                (ESearchType.Goods | ESearchType.TradeGoods), cb, true, true, true);
         }
 
 
@@ -373,7 +373,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 case EScreenGoodsAppendSubType.DesignGoods:
                     design.AddRange(addTypeInfo.DesignGoods);
                     break;
-                case EScreenGoodsAppendSubType.DesignPlateGoods:
+                case EScreenGoodsAppendSubType.DesignPlate:
                     design.AddRange(addTypeInfo.DesignPlateGoods);
                     break;
             }
@@ -407,7 +407,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // 关联商品配置
                 switch (addTypeInfo.AppendSubType)
                 {
-                    case EScreenGoodsAppendSubType.Self:
+                    case EScreenGoodsAppendSubType.DesignGoods:
                         if (vv.DataObject.Goods.Count < 1)
                             continue;
                         var _gs = vv.DataObject.Goods[0];
@@ -415,7 +415,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         _GSetting.GoodsName = _gs.Abbr;
                         arrs = new List<GoodsSettingModel> {_GSetting};
                         break;
-                    case EScreenGoodsAppendSubType.MainContract:
+                    case EScreenGoodsAppendSubType.MainGoods:
                         if (vv.DataObject.Goods.Count < 1)
                             continue;
                         var _gs2 = vv.DataObject.Goods[0];
@@ -427,7 +427,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         _GSetting2.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(_GoodsKey2, ref _CodeName);
                         arrs = new List<GoodsSettingModel> { _GSetting2 };
                         break;
-                    case EScreenGoodsAppendSubType.SubContract:
+                    case EScreenGoodsAppendSubType.Main000Goods:
                         if (vv.DataObject.Goods.Count < 1)
                             continue;
                         var _gs3 = vv.DataObject.Goods[0];
@@ -461,13 +461,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                         CoverTradeGoods(new List<PatternUnitModel> { kv.Key }, kv.Value, addTypeInfo.IgnoreSameMain);
                     }
                     break;
-                case EAddType.Append:
+                case EAddType.Add:
                     foreach (var kv in dict)
                     {
                         AppendTradeGoods(new List<PatternUnitModel> { kv.Key }, kv.Value, addTypeInfo.IgnoreSameMain);
                     }
                     break;
-                case EAddType.Remove:
+                case EAddType.Delete:
                     foreach (var kv in dict)
                     {
                         RemoveTradeGoods(new List<PatternUnitModel> { kv.Key }, kv.Value);

@@ -6,22 +6,16 @@ using System.Windows.Forms;
 using DevExpress.Mvvm;
 using DevExpress.XtraGrid.Columns;
 using Microsoft.Practices.ServiceLocation;
-using LanroVik.Services;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.KChart.Views;
-using BriviVik.Services.Model.Calculater;
 using ZenleTec.Services.Model.GoodsProperty;
-using BriviVik.Services.Model.Kline;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Services.Tactic;
-using ZenleTec.Services.TradeUnit;
-using ZenleTec.Services.UI;
 using DalnoTia.Modules.Interfaces.TradeUnit;
 using torsafen;
-using ZenleTec.Services.Data;
 
 
 namespace BriviVik.Modules.TradeUnit.Views
@@ -66,7 +60,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             var applyUC = new ApplyToTradeUnitsUC();
             var vm = applyUC.ViewModel;
-            vm.Reset(applyUnits, false, EAddType.追加, true);
+            vm.Reset(applyUnits, false, EAddType.Add, true);
             var serviceModule = ServiceLocator.Current.GetInstance<IModuleService>();
             if (serviceModule.DialogUserControl(applyUC, new FormOptions("批量应用", applyUC.Size)) != DialogResult.OK)
             {
@@ -97,19 +91,19 @@ namespace BriviVik.Modules.TradeUnit.Views
             // Only goods created by the algorithm are carried over. Manually entered contracts on
             // the template are never copied or used to match removals.
             var equalGoods =
-                firstUnit.ReadAllGoodsSettings().Where(c => c.Source == eTradeGoodsSource.智能算法来源).ToList();
+                firstUnit.ReadAllGoodsSettings().Where(c => c.Source == eTradeGoodsSource.Formular).ToList();
 
             switch (vm.AddType)
             {
                 default:
                     return;
-                case EAddType.覆盖:
+                case EAddType.Cover:
                     CoverTradeGoods(lsApplyUnits, equalGoods);
                     break;
-                case EAddType.追加:
+                case EAddType.Add:
                     AppendTradeGoods(lsApplyUnits, equalGoods);
                     break;
-                case EAddType.删除:
+                case EAddType.Delete:
                     RemoveTradeGoods(lsApplyUnits, equalGoods);
                     break;
             }
@@ -123,7 +117,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // All targets are cleared before anything is appended. A failed clear is reported,
                 // but the unit still takes part in the append that follows.
                 NativeError retErr = PatternHighFreqService.ClearTradeGoods(operateUnit);
-                if (retErr != null && retErr.no != NativeErrCode.TB_SUCCESS)
+                if (retErr != null && retErr.no != NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(
                         string.Format("在代理单元:{0}上清空商品合约链失败，原因:{1}",
@@ -163,7 +157,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 //若主力合约相同，则设置对象为主力合约
                 if (ignoreMainSame)
                 {
-                    int nMainIdx = operateUnit.Goods.FindIndex(delegate(TradeGoodsModel c) { return c.Source == eTradeGoodsSource.智能算法来源; });
+                    int nMainIdx = operateUnit.Goods.FindIndex(delegate(TradeGoodsModel c) { return c.Source == eTradeGoodsSource.Formular; });
                     // The unit's own algorithm-sourced contract is the reference. Without one, the
                     // first incoming setting is used.
                     GoodsSettingModel mainGoods = nMainIdx >= 0
@@ -174,7 +168,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     lsDefaultGoods = lsGoods.Where(c => (c == mainGoods) ||
                                                  (c.DataRangeSetting.DataRange.CheckChange(
                                                      mainGoods.DataRangeSetting.DataRange,
-                                                     EDataRangeCopyFlag.对象片段)))
+                                                     EDataRangeCopyFlag.Range)))
                         .ToList();
                 }
 
@@ -182,7 +176,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (lsDefaultGoods.Count >= 1)
                 {
                     NativeError retErr = PatternHighFreqService.AppendTradeGoodsItems(operateUnit, lsDefaultGoods);
-                    if (retErr != null && retErr.no != NativeErrCode.TB_SUCCESS)
+                    if (retErr != null && retErr.no != NativeErrCode.EN_OK)
                     {
                         MessageBoxService.ShowMessage(
                             string.Format("在代理单元:{0}上插入合约失败，原因:{1}",
@@ -219,10 +213,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             foreach (TradeGoodsModel goodsModel in lsMatched)
             {
                 // Manually entered contracts are never removed, even when FindGoods matches them.
-                if (goodsModel.Source != eTradeGoodsSource.手动输入合约來源)
+                if (goodsModel.Source != eTradeGoodsSource.User)
                 {
                     NativeError retErr = PatternHighFreqService.RemoveTradeGoods(tradeunit, goodsModel.ID);
-                    if (retErr != null && retErr.no != NativeErrCode.TB_SUCCESS)
+                    if (retErr != null && retErr.no != NativeErrCode.EN_OK)
                     {
                         MessageBoxService.ShowMessage(
                             string.Format("在代理单元:{0}上删除合约:{1}失败，原因:{2}",
@@ -243,7 +237,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 //排除公式数据源
                 if (goodsModel.GoodsID >= 0 && goodsModel.DataObject.Loaded &&
-                    goodsModel.Source != eTradeGoodsSource.手动输入合约來源)
+                    goodsModel.Source != eTradeGoodsSource.User)
                 {
                     lsList.Add(new KeyValuePair<PatternUnitModel, int>(goodsModel.DataObject, goodsModel.GoodsID));
                 }
@@ -424,7 +418,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     BeginBar = (int)operateUnit.DataObject.StrategyTradeSetting.TradeSetting.SignalBeginBar,
                     MaxTradeCount = (int)operateUnit.DataObject.StrategyTradeSetting.TradeSetting.MaxTradeCount,
             };
-            symbolSetting.DataRangeSetting.RangeType = NativeDataRangeType.最新K线;
+            symbolSetting.DataRangeSetting.RangeType = NativeDataRangeType.SAMPLESIZE;
             symbolSetting.DataRangeSetting.SampleValue = operateUnit.DataObject.PatternSample;
             // The sample value has to be set before it is converted into the data range.
             symbolSetting.DataRangeSetting.SampleSettingToDataRange(true);

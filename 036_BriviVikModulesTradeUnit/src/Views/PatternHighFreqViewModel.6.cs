@@ -5,25 +5,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Interfaces.Tactic;
-using BriviVik.Modules.Interfaces.TradeUnit;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Interface;
-using BriviVik.Common.BaseType.EventBase;
 using ZenleTec.Modules.Entities.TradeUnit;
 using torsafen;
 using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Common;
 using DevExpress.XtraEditors;
 using CyvaNix.Common;
-using BriviVik.Tools;
 using ZenleTec.Services.Tactic;
 using ZenleTec.Modules.Entities.StrategyCreator;
-using TBProfit;
 using SELREREX.TradeChart;
-using ZenleTec.Modules.Services.TradeUnit;
-using ZenleTec.Modules.Entities.TradeCopy;
-using ZenleTec.Modules.Interfaces.TradeCopy;
 using ZenleTec.Modules.Interfaces;
 
 
@@ -262,7 +254,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             // Only units whose rule property has HighFreqStyle can start. A null property or a
             // null ExtProperty excludes the unit here instead of throwing.
-            List<KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>> highFreqUnitProp = tactUnitProp.Where(c => c.Value != null && c.Value.ExtProperty != null && c.Value.ExtProperty.styleType == NativeRuleStyleType.HighFreqStyle).ToList();
+            List<KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>> highFreqUnitProp = tactUnitProp.Where(c => c.Value != null && c.Value.ExtProperty != null && c.Value.ExtProperty.styleType == NativeRuleStyleType.ERuleStyle_Freq).ToList();
             if (highFreqUnitProp.Count > 0)
             {
                 //自动交易将中断合约已经加载的公式进行重载逻辑
@@ -303,7 +295,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     lsErrorMsgs.Add("非算法代理代理");
                 }
 
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.警告已关闭, ENotifyMsgLevel.POP_DIALOG, string.Format("选择的{0}代理单元{1}，不能启动！", highFreqUnitProp.Count == 0 ? "" : "部分", string.Join("或", lsErrorMsgs)));
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("选择的{0}代理单元{1}，不能启动！", highFreqUnitProp.Count == 0 ? "" : "部分", string.Join("或", lsErrorMsgs)));
                 return _TradingList;
             }
 
@@ -352,7 +344,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // units.
                 if (!string.IsNullOrEmpty(errMsg))
                 {
-                    CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.交易消息, ENotifyMsgLevel.POP_DIALOG, errMsg);
+                    CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Prompt, errMsg);
                 }
             }
             #endregion
@@ -411,7 +403,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     noGoods = true;
                 }
-                else if(c.Goods[0].GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.BeginEndRange)
+                else if(c.Goods[0].GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.BEGINEND)
                 {
                     noBeginEnd = true;
                 }

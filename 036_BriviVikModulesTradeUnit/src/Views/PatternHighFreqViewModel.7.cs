@@ -8,15 +8,11 @@ using ZenleTec.Modules.Entities.Rpt;
 using torsafen;
 using BriviVik.Common.Interface;
 using Microsoft.Practices.ServiceLocation;
-using BriviVik.Modules.Common.Views;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Services.Interfaces;
 using ZenleTec.Services.Model;
-using ZenleTec.Services.Utils;
 using CyvaNix.Common;
-using BriviVik.Modules.ServicesEx;
 using ZenleTec.Modules.Interfaces.Rpt;
 using System.Windows;
 using BriviVik.Modules.Common.ViewModel.Common;
@@ -25,22 +21,14 @@ using System.ComponentModel;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
-    [Export(typeof(PatternHighFreqViewModel))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class PatternHighFreqViewModel : BaseDocumentGangedViewModel
+    public partial class PatternHighFreqViewModel : BaseDocumentGangedViewModel
     {
-        public PatternBaseModel CurrentTradeUnit { get; set; }
-
-        /// <summary>是否显示辅助曲线</summary>
-        public bool EnableAssitCurve { get; set; } = false;
-
-        public bool WorkspaceIsChanged { get; set; }
 
         private void ProfitTest_Executed()
         {
             // A failed permission check returns silently, because QryPermissionAndPrompt is passed
             // true and is expected to show its own prompt.
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.eTsysSTPerfomanceTest, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_PERFORMTEST, true).Enable)
             {
                 return;
             }
@@ -75,7 +63,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             List<PatternTreeUnitModel> patternUnits = ReadSelectedTradeTreeUnits(false, true).Where(c => c.DataObject.Loaded).ToList();
             // Each unit is added as a data source under the service's workspace name, together
             // with its trade solution and goods.
-            ServiceLocator.Current.GetInstance<IModuleService>().ShowOnlyPortfolioReport(new CombiRptLoadDataArgs() { ReportSource = EReportSource.eDataType_Trade, WorkSpace = PatternHighFreqService.WorkSpaceName, ExInfos = patternUnits.Select(c => new CAddDataSrcArg(PatternHighFreqService.WorkSpaceName, c.DataObject, PatternHighFreqService.ReadTradeSolution(c.DataObject), c.DataObject.Goods)).ToList() });
+            ServiceLocator.Current.GetInstance<IModuleService>().ShowOnlyPortfolioReport(new CombiRptLoadDataArgs() { ReportSource = EReportSource.PortfolioReport, WorkSpace = PatternHighFreqService.WorkSpaceName, ExInfos = patternUnits.Select(c => new CAddDataSrcArg(PatternHighFreqService.WorkSpaceName, c.DataObject, PatternHighFreqService.ReadTradeSolution(c.DataObject), c.DataObject.Goods)).ToList() });
         }
 
 
@@ -197,18 +185,18 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // Goods whose data range is not already Sample are switched to a Sample range.
                     // It starts at the first bar already loaded for that goods and has no end
                     // date, so the chart covers the same data the unit has loaded.
-                    if (tunNew.Goods.Exists(c => c.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.eNativeDataRangeType_Sample))
+                    if (tunNew.Goods.Exists(c => c.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.SAMPLESIZE))
                     {
                         foreach (var goods in tunNew.Goods)
                         {
-                            if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.eNativeDataRangeType_Sample)
+                            if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != NativeDataRangeType.SAMPLESIZE)
                             {
                                 var kunit = unit.ReadGoods(goods.ID);
                                 // Goods with no loaded bars, or a zero begin time, keep their own
                                 // range setting.
                                 if (kunit != null && kunit.BarCount != 0 && kunit.BeginTime != 0)
                                 {
-                                    goods.GoodsSetting.DataRangeSetting.RangeType = NativeDataRangeType.eNativeDataRangeType_Sample;
+                                    goods.GoodsSetting.DataRangeSetting.RangeType = NativeDataRangeType.SAMPLESIZE;
                                     goods.GoodsSetting.DataRangeSetting.EnableSampleEndDate = false;
                                     goods.GoodsSetting.DataRangeSetting.SampleStartDate = CyvaNix.Common.NormalCommon.UnixMillTimeToDateTime(kunit.BeginTime);
                                     goods.GoodsSetting.DataRangeSetting.SampleSettingToDataRange();
@@ -316,7 +304,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // only after the dialog returns OK.
             viewModel.OKCommand = new DelegateCommand<CancelEventArgs>((x) =>
             {
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByGroupName)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.FixStr))
                     {
@@ -356,7 +344,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByFormula)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Tactics)
                 {
                     var lstTemp = new List<string>(allNames);
                     foreach (var item in selectUnits)
@@ -377,7 +365,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByGoodsCode)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.GoodsAndTerm)
                 {
                     var lstTemp = new List<string>(allNames);
                     foreach (var item in selectUnits)
@@ -397,7 +385,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByGoodsName)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.GoodsNameAndTerm)
                 {
                     var lstTemp = new List<string>(allNames);
                     foreach (var item in selectUnits)
@@ -417,7 +405,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByGoodsCategory)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Category)
                 {
                     var lstTemp = new List<string>(allNames);
                     foreach (var item in selectUnits)
@@ -460,7 +448,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // collide when the rename is applied.
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.ByGroupName:
+                case EUnitRenameFlag.Custom:
                     foreach (var item in selectUnits)
                     {
                         var newFileName = item.GetFileNameWithNewGroup(viewModel.FixStr);
@@ -476,7 +464,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByFormula:
+                case EUnitRenameFlag.Tactics:
                     foreach (var item in selectUnits)
                     {
                         var tactic = item.GetNewUnitNameByTactics();
@@ -489,7 +477,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (var item in selectUnits)
                     {
                         var goodsName = item.GetNewGroupNameByGoodsName();
@@ -502,7 +490,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsCode:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (var item in selectUnits)
                     {
                         var goodsCode = item.GetNewGroupNameByGoodsCode();
@@ -515,7 +503,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsCategory:
+                case EUnitRenameFlag.Category:
                     foreach (var item in selectUnits)
                     {
                         var goodsCategory = item.GetNewGroupNameByCategory();

@@ -15,72 +15,26 @@ namespace BriviVik.Modules.TradeUnit.Views
     using Microsoft.Practices.ServiceLocation;
     using torsafen;
 
-    using CyvaNix.Entities;
     using CyvaNix.Common;
-    using CyvaNix.Quotation;
-    using CyvaNix.Quotation.API;
-    using CyvaNix.Quotation.APIBase;
-    using BriviVik.ACCAPI;
 
     using BriviVik.Common;
-    using BriviVik.Common.Attributes;
-    using BriviVik.Common.Pattern;
-    using BriviVik.Common.Enums;
-    using BriviVik.Common.Data;
-    using BriviVik.Common.Config;
-    using BriviVik.Common.Manager;
     using BriviVik.Common.Interface;
-    using BriviVik.ChartAPI;
 
     using BriviVik.Entities;
     using ZenleTec.Services.Model;
     using ZenleTec.Modules.Entities.TradeUnit;
-    using ZenleTec.ViewModel.TradeUnit.ViewModels;
-    using ZenleTec.View.TradeUnit.Managers;
-    using ZenleTec.Entities.Model.Common;
-    using ZenleTec.Modules.Entities.TradeTime;
-    using ZenleTec.Modules.Entities.BaseUnit;
 
-    using ZenleTec.Modules.KChart.Common.ViewModels;
-    using ZenleTec.Modules.KChart.ViewModels;
 
     using BriviVik.Modules.Common;
     using BriviVik.Modules.Common.View;
     using BriviVik.Modules.Common.View.Common;
     using BriviVik.Modules.Common.ViewModel;
     using BriviVik.Modules.Common.ViewModel.Common;
-    using ZenleTec.Modules.Common.Forms.Views;
-    using ZenleTec.Modules.Common.Forms.ViewModels;
-    using BriviVik.Modules.EntitiesEx;
 
-    using TBServices.UTA;
-    using BriviVik.Modules.ChartKChart;
-    using BriviVik.Modules.HQSingleGoodsView.Common;
-    using BriviVik.Modules.Common.View.Common.HqColumn.Group;
-    using BriviVik.Modules.KChart.Common.Forms.Views;
-    using CyvaNix.DbAccess;
-    using BriviVik.Common.CommonFunctions;
-    using BriviVik.Modules.Common.View.Common.GoodsRightFilter;
-    using ZenleTec.Modules.Common.Hq;
-    using ZenleTec.Modules.Common.Base.ViewModels;
-    using BriviVik.Common.Base;
-    using CyvaNix.FieldsOperate.Enum;
-    using ZenleTec.Screen.TitleHelper;
-    using BriviVik.Modules.TradeUnit.Views.ViewModel;
     using System.Windows.Forms.Integration;
-    using BriviVik.Modules.EntitiesEx.TreeViews;
     using LanroVik;
-    using BriviVik.ChartAPI.Model;
     using DevExpress.Data;
-    using ZenleTec.Modules.Entities.CustomQuote;
-    using BriviVik.Modules.ServicesEx;
-    using BriviVik.Modules.ServicesEx.ParameterModel;
-    using BriviVik.Modules.Common.Models;
-    using BriviVik.Modules.Common.ViewModel.TradeUnit.TreeList;
-    using BriviVik.Modules.Common.View.TradeUnit.TreeList;
     using BriviVik.Modules.Common.ViewModels;
-    using ZenleTec.Modules.Common.HqExModel;
-    using CyvaNix.Common.Enums;
     #endregion
 
     public partial class PatternHighFreqViewModel : BaseDocumentGangedViewModel
@@ -106,21 +60,21 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (bOnlyFirst)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.Direct;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = currentUnit.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.Goods;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
             viewModel.OKCommand = new DelegateCommand<CancelEventArgs>(x =>
             {
                 // The dialog is validated only for direct renames. The category, tactics and goods
                 // modes derive each name from the unit, so there is no typed text to check.
-                if (viewModel.UnitRenameFlag != EUnitRenameFlag.Direct)
+                if (viewModel.UnitRenameFlag != EUnitRenameFlag.Custom)
                 {
                     return;
                 }
@@ -154,7 +108,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.Direct:
+                case EUnitRenameFlag.Custom:
                     // In direct mode every selected unit gets the same typed name. Each one still
                     // goes through NewTradeUnitNameWithGroup, so units sharing a group end up with
                     // whatever names that service returns for them.
@@ -208,7 +162,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.Goods:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (PatternUnitModel tradeUnit in selectUnits)
                     {
                         string newName = tradeUnit.GetNewUnitNameByGoodsAndTerm();
@@ -224,7 +178,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.GoodsNameAndTimer:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (PatternUnitModel tradeUnit in selectUnits)
                     {
                         string newName = tradeUnit.GetNewUnitNameByGoodsNameAndTerm();
@@ -401,9 +355,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Statuses at or above AutoTradeError are forced to AutoTradeFail. UnLock_Executed
                 // maps AutoTradeFail back to AutoTradeError, so the two handlers are meant to be
                 // used as a pair.
-                if (selectTreeUnit.AutoTradeStatus >= NativeLoadStatus.AutoTradeError)
+                if (selectTreeUnit.AutoTradeStatus >= NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
-                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.AutoTradeFail;
+                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_ERROR;
                 }
                 // The lock flag is set on the model first and then passed to the service, so the
                 // service sees the value it is storing.
@@ -428,7 +382,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 selectTreeUnit.DataObject.RunLock = true;
                 // Locking a run sets every selected unit to AutoTradeLoaded, whatever its previous
                 // status. Unlocking then turns that status into NotLoad.
-                selectTreeUnit.AutoTradeStatus = NativeLoadStatus.AutoTradeLoaded;
+                selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE;
                 PatternHighFreqService.SetLockRun(selectTreeUnit.DataObject, true);
             }
         }
@@ -450,13 +404,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // This reverses the status changes made by the lock handlers: AutoTradeFail goes
                 // back to AutoTradeError and AutoTradeLoaded to NotLoad. Any other status is left
                 // as it is.
-                if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.AutoTradeFail)
+                if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_ERROR)
                 {
-                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.AutoTradeError;
+                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
                 }
-                else if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.AutoTradeLoaded)
+                else if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_AUTO_TRADE)
                 {
-                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.NotLoad;
+                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
                 }
                 // The service is called only for locks that are actually set, so unlocking a unit
                 // that is not locked makes no service call.

@@ -17,25 +17,17 @@ using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.EntitiesEx;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.TradeUnit.Properties;
-using BriviVik.Modules.TradeUnit.Views.RunNow;
-using BriviVik.Services.Model.Trade;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.PT;
-using ZenleTec.Modules.Entities.Quote;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services;
 using ZenleTec.Services.GoodsProperty;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.ModuleEx;
-using ZenleTec.Services.TechIndex;
 using ZenleTec.Services.Trade;
-using ZenleTec.TBTChartLib;
 using CyvaNix.Common;
 using CyvaNix.Log;
 
@@ -43,7 +35,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 {
   [PartCreationPolicy(CreationPolicy.NonShared)]
   [Export(typeof (PatternHighFreqViewModel))]
-  public class PatternHighFreqViewModel : BaseDocumentGangedViewModel
+  public partial class PatternHighFreqViewModel : BaseDocumentGangedViewModel
   {
     /// <summary>
     /// Shared between threads, so it uses a concurrent queue; see PushProgressInfo for its size
@@ -731,7 +723,7 @@ namespace BriviVik.Modules.TradeUnit.Views
       // Existing unit file names are read once, before the dialog opens, and are used to detect
       // name clashes with the units about to be created.
       List<string> lsAllFileNames = this.PatternHighFreqService.GetAllTradeUnitFileNames();
-      EBatchNewUnitPromptResult sPrompt = EBatchNewUnitPromptResult.NotPrompt;
+      EBatchNewUnitPromptResult sPrompt = EBatchNewUnitPromptResult.AutoRename;
       CreateTradeUnitUC _UC = new CreateTradeUnitUC();
       CreateTradeUnitViewModel _ViewModel = _UC.ViewModel;
       _ViewModel.Reset(true, false);
@@ -754,13 +746,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             x.Cancel = true;
           }
           // Reset on every OK press so an earlier answer never carries over into a later attempt.
-          sPrompt = EBatchNewUnitPromptResult.NotPrompt;
+          sPrompt = EBatchNewUnitPromptResult.AutoRename;
           if (!_ViewModel.IsBatchNewUnitHaveSameName(lsAllFileNames))
             return;
           // The user is asked how to handle duplicate names; only a Cancel answer keeps the dialog
           // open, and any other answer lets creation go ahead.
           sPrompt = _UC.GetPromptResult();
-          if (sPrompt != EBatchNewUnitPromptResult.Cancel)
+          if (sPrompt != EBatchNewUnitPromptResult.Change)
             return;
           x.Cancel = true;
         }

@@ -4,67 +4,24 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
-using CyvaNix.Entity.FX;
 using System.Xml.Serialization;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using torsafen;
-using BriviVik.Common.TBAsyncTask;
 using BriviVik.Common;
-using BriviVik.Common.DCAsyncTask;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Model;
-using BriviVik.Common.Model.TradeCenter;
-using BriviVik.Common.ModuleServices;
-using BriviVik.Common.TaskManager;
-using BriviVik.Common.ViewModels;
 using BriviVik.Modules.Common.ViewModels;
 using System.Threading.Tasks;
-using BriviVik.Modules.Common.TBAsyncTask;
-using BriviVik.Modules.TradeUnit.Models;
-using BriviVik.Modules.TradeUnit.Service;
-using ZenleTec.Common.AppSetting;
-using ZenleTec.Modules.Entities.Common.Time;
-using ZenleTec.Modules.Entities.StockModel;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Entities.TradUnit;
-using ZenleTec.Modules.Entities.RealTradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Entities.Tactic;
-using ZenleTec.Modules.Entities.Tactic.Setting;
-using ZenleTec.Services.Model.DataModel.DataRequest;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.GoodsProperty;
-using ZenleTec.Services.Service.Implement.TradeUnit;
-using ZenleTec.Services.Service.Interface.Task;
-using ZenleTec.Services.Service.Interface.Tasks;
-using ZenleTec.Services.Service.Interface.Trade;
-using ZenleTec.Services.Service.Interface.TradeUnit;
-using ZenleTec.Utility.Fundamental;
-using CyvaNix.Common.Message;
-using BriviVik.Common.ViewModels.Model;
 using Task = System.Threading.Tasks.Task;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Entities.TradeUnit.Tactic;
 using ZenleTec.Modules.Entities.Trade;
-using BriviVik.Common.ViewModels.UCViewModels;
-using BriviVik.Common.ViewModels.Model.Wufx;
-using BriviVik.Modules.Common.ModelMassages;
-using BriviVik.Modules.TradeUnit.ViewHelpers;
-using BriviVik.Modules.TradeUnit.ViewModel;
-using ZenleTec.Modules.Interfaces.Common.Time;
-using ZenleTec.Modules.Interfaces.Task;
-using ZenleTec.Modules.Interfaces.Trade.TradeUnit;
-using ZenleTec.Services.Service.Interface.Rpt;
-using ZenleTec.Utility.Fundamental.Json;
-using CyvaNix.Common.Log;
-using CyvaNix.Common.SysMsg;
 
-using BriviVik.Modules.Common.BaseViews;
-using BriviVik.Modules.Common.ViewModels.Base;
-using ZenleTec.Services.Entity.TreeNode;
-using ZenleTec.Services.Service.Interface.TreeNodePanel;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -77,7 +34,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void BatchNewTradeUnit_Executed()
         {
             var lsAllFileNames = PatternTradeService.GetAllTradeUnitFileNames();
-            var sPrompt = EBatchNewUnitPromptResult.None;
+            var sPrompt = EBatchNewUnitPromptResult.AutoRename;
 
             var uc = new CreateTradeUnitUC();
             var _ViewModel = uc.ViewModel;
@@ -106,13 +63,13 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 // The answer is reset on every OK so a Cancel from an earlier attempt does not
                 // carry over to this one.
-                sPrompt = EBatchNewUnitPromptResult.None;
+                sPrompt = EBatchNewUnitPromptResult.AutoRename;
                 if (_ViewModel.IsBatchNewUnitHaveSameName(lsAllFileNames))
                 {
                     // The user is only asked how to handle clashes when at least one new name
                     // already exists; otherwise the answer stays None.
                     sPrompt = uc.GetPromptResult();
-                    if (sPrompt == EBatchNewUnitPromptResult.Cancel)
+                    if (sPrompt == EBatchNewUnitPromptResult.Change)
                     {
                         x.Cancel = true;
                         return;
@@ -150,7 +107,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                        EBatchNewUnitFlag newUnitFlag, List<CTacticSetting> lsNewTactics)
         {
             //同时新建模式单元
-            if (newUnitFlag == EBatchNewUnitFlag.DoOtherNewUnit)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 var sProgress = new TradeUnitProgressInfo { ProcName = "正在创建模式单元", Current = 0, Total = lsNewGoods.Count };
                 foreach (var newItem in lsNewGoods)
@@ -162,13 +119,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // under a name from NewTradeUnitNameWithGroup.
                     if (htAllNameUnits.ContainsKey(nameModel.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.Continue)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             sProgress.Current++;
                             PushProgressInfo(sProgress);
                             continue;
                         }
-                        if (sPrompt == EBatchNewUnitPromptResult.Replace)
+                        if (sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             // The map entry is removed together with the unit so a later item with
                             // the same file name is not treated as a clash against a unit that no
@@ -187,9 +144,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         PatternTradeService.AppendTradeFormulaItems(newUnit, lsNewTactics);
                     }
-                    if (sAppendError != null && sAppendError.no != NativeErrCode.NE_OK)
+                    if (sAppendError != null && sAppendError.no != NativeErrCode.EN_OK)
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.ENMT_MESSAGE, ENotifyMsgLevel.ENML_WARN,
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                                                   $"在模式单元:{newUnit.ShowName}上插入合约:{newItem.DataRangeSetting.DataRange.GoodsKey.Goods}失败，原因:{sAppendError.note}");
                     }
 
@@ -209,12 +166,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var nameModel = new UnitNameBaseModel(strPreFix, $"{firstGoods.DataRangeSetting.DataRange.GoodsKey.Goods}_{firstGoods.DataRangeSetting.DataRange.TermDescEx}");
                 if (htAllNameUnits.ContainsKey(nameModel.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.Continue)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         PushProgressInfo(sProgress);
                         return;
                     }
-                    if (sPrompt == EBatchNewUnitPromptResult.Replace)
+                    if (sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         PatternTradeService.RemoveTradeUnit(htAllNameUnits[nameModel.FileName].DataObject);
                         htAllNameUnits.Remove(nameModel.FileName);
@@ -232,9 +189,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     PatternTradeService.AppendTradeFormulaItems(newUnit, lsNewTactics);
                 }
-                if (sAppendError != null && sAppendError.no != NativeErrCode.NE_OK)
+                if (sAppendError != null && sAppendError.no != NativeErrCode.EN_OK)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.ENMT_MESSAGE, ENotifyMsgLevel.ENML_WARN,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                                               $"在模式单元:{newUnit.ShowName}上插入合约:{firstGoods.DataRangeSetting.DataRange.GoodsKey.Goods}失败，原因:{sAppendError.note}");
                 }
 
@@ -248,7 +205,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void BatchNewUnitWithPlate(string strPreFix, List<PlateModel> listNewPlate, Dictionary<string, PatternTreeUnitModel> htAllNameUnits, EBatchNewUnitPromptResult sPrompt, EBatchNewUnitFlag newUnitFlag, List<CTacticSetting> lsNewTactics)
         {
             //同时新建模式单元
-            if (newUnitFlag == EBatchNewUnitFlag.DoOtherNewUnit)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 var sProgress = new TradeUnitProgressInfo { ProcName = "正在创建模式单元", Current = 0, Total = listNewPlate.Count };
                 foreach (var newItem in listNewPlate)
@@ -258,13 +215,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // removes the open unit and its map entry first.
                     if (htAllNameUnits.ContainsKey(nameModel.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.Continue)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             sProgress.Current++;
                             PushProgressInfo(sProgress);
                             continue;
                         }
-                        if (sPrompt == EBatchNewUnitPromptResult.Replace)
+                        if (sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             PatternTradeService.RemoveTradeUnit(htAllNameUnits[nameModel.FileName].DataObject);
                             htAllNameUnits.Remove(nameModel.FileName);
@@ -279,9 +236,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         PatternTradeService.AppendTradeFormulaItems(newUnit, lsNewTactics);
                     }
-                    if (sAppendError != null && sAppendError.no != NativeErrCode.NE_OK)
+                    if (sAppendError != null && sAppendError.no != NativeErrCode.EN_OK)
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.ENMT_MESSAGE, ENotifyMsgLevel.ENML_WARN,
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                                                   $"在模式单元:{newUnit.ShowName}上插入板块合约:{newItem.ReadGoodsDesc()}失败，原因:{sAppendError.note}");
                     }
 
@@ -300,13 +257,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var nameModel = new UnitNameBaseModel(strPreFix, firstModel.GoodsCode);
                 if (htAllNameUnits.ContainsKey(nameModel.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.Continue)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         PushProgressInfo(sProgress);
                         return;
                     }
 
-                    if (sPrompt == EBatchNewUnitPromptResult.Replace)
+                    if (sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         PatternTradeService.RemoveTradeUnit(htAllNameUnits[nameModel.FileName].DataObject);
                         htAllNameUnits.Remove(nameModel.FileName);
@@ -330,9 +287,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     PatternTradeService.AppendTradeFormulaItems(newUnit, lsNewTactics);
                 }
-                if (sAppendError != null && sAppendError.no != NativeErrCode.NE_OK)
+                if (sAppendError != null && sAppendError.no != NativeErrCode.EN_OK)
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.ENMT_MESSAGE, ENotifyMsgLevel.ENML_WARN,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                                               $"在模式单元:{newUnit.ShowName}上叠加插入板块合约:{firstModel.ReadGoodsDesc()}失败，原因:{sAppendError.note}");
                 }
                 PushProgressInfo(sProgress);

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using System.ComponentModel.Composition;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Base.CommonEx.Presentation;
 using CyvaNix.Common;
 using ZenleTec.Modules.Entities.TradeUnit;
 using System.Collections.Generic;
@@ -16,39 +15,22 @@ using System.Threading.Tasks;
 using ZenleTec.Services.Tactic;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
-using CommonEx.BusinessLoader;
 using BriviVik.Modules.KChart.Services;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Entities.Rpt;
 using BriviVik.Modules.TradeUnit.Views;
-using CommonEx.Services;
-using BriviVik.Modules.Interfaces.KChart;
 using Microsoft.Practices.ServiceLocation;
-using TBLib.ServiceAchieve;
-using TBLib.ServiceAchieve.Tactic;
-using TBLib.FormulaNative;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Security.Principal;
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Modules.Interfaces.QuotePublishServices;
-using ZenleTec.Modules.Entities.Display;
 using ZenleTec.Modules.Entities;
-using BriviVik.Common.CommonEx;
-using BriviVik.Modules.Entities.Tactic;
-using BriviVik.Modules.Entities.Display;
-using BriviVik.Modules.Entities.Tactic.TradeRule;
-using BriviVik.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.ServicesEx.Tactic;
 using BriviVik.Common;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using TbServices = BriviVik.Services;
 using torsafen;
-using BriviVik.Services;
-using TBLib.Utility;
-using BriviVik.Modules.Common.ExternalCallers;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -108,7 +90,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 try { Directory.CreateDirectory(_Path); }
                 catch { }
 
-                ECoverPromptResult compareResult = ECoverPromptResult.None;
+                ECoverPromptResult compareResult = ECoverPromptResult.Cancel;
                 string fileName = string.Empty, groupName = string.Empty;
                 // One failing unit ends the loop and is only logged; units saved before it stay
                 // written.
@@ -126,9 +108,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                         // Once the user picks "overwrite all", existing files are written over
                         // without asking again; "skip all" skips every later existing file through
                         // the continue below.
-                        if (File.Exists(_SaveFile) && (compareResult != ECoverPromptResult.All))
+                        if (File.Exists(_SaveFile) && (compareResult != ECoverPromptResult.AllYes))
                         {
-                            if (compareResult == ECoverPromptResult.NotAll) continue;
+                            if (compareResult == ECoverPromptResult.AllNo) continue;
                             CoverPromptUC uc2 = new CoverPromptUC();
                             CoverPromptViewModel vm2 = uc2.ViewModel;
                             vm2.Init("覆盖模式单元", string.Format("模式单元文件[{0}]已经存在, 是否覆盖同名文件?", fileName), true);
@@ -137,10 +119,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                             compareResult = vm2.Result;
                             // A result of None ends the whole export, so units already written
                             // stay on disk and the rest are not written.
-                            if (compareResult == ECoverPromptResult.None) return;
+                            if (compareResult == ECoverPromptResult.Cancel) return;
                             // No skips only this file; NotAll is kept in compareResult so later
                             // existing files are skipped without a prompt.
-                            if (compareResult == ECoverPromptResult.No || compareResult == ECoverPromptResult.NotAll) continue;
+                            if (compareResult == ECoverPromptResult.No || compareResult == ECoverPromptResult.AllNo) continue;
                         }
  
                         if (vm.EnableFix)
@@ -339,7 +321,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (!string.IsNullOrEmpty(strMsg))
                 {
                     //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, strMsg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, strMsg);
                 }
             }
         }
@@ -361,11 +343,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 { 
                     if (mItem.UpdateStatusAction != null)
                     {
-                        mItem.UpdateStatusAction(NativeLoadStatus.RunFail, "模式已失效或不存在"); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
+                        mItem.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式已失效或不存在"); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, String.Format("模式单元 {0} 启动失败, 模式已失效或不存在", mItem.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, String.Format("模式单元 {0} 启动失败, 模式已失效或不存在", mItem.ShowName));
                     }
                     continue;
                 }
@@ -373,11 +355,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (mItem.UpdateStatusAction != null)
                     {
-                        mItem.UpdateStatusAction(NativeLoadStatus.RunFail, "模式已过期");
+                        mItem.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式已过期");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, String.Format("模式单元 {0} 启动失败, 模式已过期", mItem.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, String.Format("模式单元 {0} 启动失败, 模式已过期", mItem.ShowName));
                     }
                     continue;
                 }
@@ -387,28 +369,28 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (mItem.UpdateStatusAction != null)
                     {
-                        mItem.UpdateStatusAction(NativeLoadStatus.RunFail, "模式账户限制");
+                        mItem.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式账户限制");
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, String.Format("模式单元 {0} 启动失败, 模式账户限制", mItem.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, String.Format("模式单元 {0} 启动失败, 模式账户限制", mItem.ShowName));
                     }
                     continue;
                 }
                 // Trade and report flags are taken from the rule's style each start, and both are
                 // false when the rule has no extended property.
                 mItem.EnablePatternTrade = property.ExtProperty != null && CPatternItem.IsStyleTrade(property.ExtProperty.styleType);
-                mItem.EnablePatternReport = property.ExtProperty != null && property.ExtProperty.styleType == NativeRuleStyleType.NRST_Stat;
+                mItem.EnablePatternReport = property.ExtProperty != null && property.ExtProperty.styleType == NativeRuleStyleType.ERuleStyle_Report;
                 CPatternCreatorItem patternCreatorItem = patternCreatorService.GetStrategyItem(new CPatternItem(property), mItem.PatternCode, mItem.PatternAuthor);
                 if (patternCreatorItem == null)
                 {
                     if (mItem.UpdateStatusAction != null)
                     {
-                        mItem.UpdateStatusAction(NativeLoadStatus.RunFail, "模式已失效或不存在"); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
+                        mItem.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "模式已失效或不存在"); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, String.Format("模式单元 {0} 启动失败, 模式已失效或不存在", mItem.ShowName));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, String.Format("模式单元 {0} 启动失败, 模式已失效或不存在", mItem.ShowName));
                     }
                     continue;
                 }
@@ -421,11 +403,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (mItem.UpdateStatusAction != null)
                     {
-                        mItem.UpdateStatusAction(NativeLoadStatus.RunFail, strRetMsg); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
+                        mItem.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, strRetMsg); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, String.Format("模式单元 {0} 启动失败, {1}", mItem.ShowName, strRetMsg));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, String.Format("模式单元 {0} 启动失败, {1}", mItem.ShowName, strRetMsg));
                     }
                     continue;
                 }
@@ -441,11 +423,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (mItem.UpdateStatusAction != null)
                     {
-                        mItem.UpdateStatusAction(NativeLoadStatus.RunFail, String.Format("不存在或未编译的公式[{0}]", errorList.ToString())); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
+                        mItem.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, String.Format("不存在或未编译的公式[{0}]", errorList.ToString())); //启动失败的通知消息加提示，避开客户端概览界面在准备中和启动失败状态时的消息通知重复
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, String.Format("模式单元 {0} 启动失败, 不存在或未编译的公式[{1}]", mItem.ShowName, errorList.ToString()));
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, String.Format("模式单元 {0} 启动失败, 不存在或未编译的公式[{1}]", mItem.ShowName, errorList.ToString()));
                     }
                     continue;
                 }
@@ -456,13 +438,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     string strLocalVolume = mItem.Volume.ToString();
                     // For minute-bar rules the default volume parameters take the unit's own
                     // volume first.
-                    if (mItem.PatternDataType == NativeRuleDataType.NRDT_MiniuteBar)
+                    if (mItem.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                     {
                         foreach (CTacticSetting tacticSettingItem in formularList)
                         {
                             foreach (CTacticsParameter tacticParameter in tacticSettingItem.Parameters)
                             {
-                                if (CPatternItem.IsDefaultVolumeParam(tacticParameter.DataType, tacticParameter.Name, ETraderVolumeRule.Default))
+                                if (CPatternItem.IsDefaultVolumeParam(tacticParameter.DataType, tacticParameter.Name, ETraderVolumeRule.UserDefVolume))
                                 {
                                     tacticParameter.Value = strLocalVolume;
                                 }
@@ -471,7 +453,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     // A place-order rule other than Default then sets matching parameters to its
                     // own value, over the default volume where they match.
-                    if (mItem.PlaceOrderRuleType != ETraderVolumeRule.Default)
+                    if (mItem.PlaceOrderRuleType != ETraderVolumeRule.UserDefVolume)
                     {
                         strLocalVolume = mItem.PlaceOrderRuleValue.ToString();
                         foreach (CTacticSetting tacticSettingItem in formularList)
@@ -486,7 +468,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                if (mItem.PatternDataType == NativeRuleDataType.NRDT_MiniuteBar)
+                if (mItem.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
                     // Price parameters are reset from the first goods only; a unit with no goods
                     // keeps its values.
@@ -518,7 +500,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     if (!string.IsNullOrEmpty(strMsg))
                     {
                         //停止失败的通知消息加提示，避开客户端概览界面在停止中和停止失败状态时的消息通知重复
-                        ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, strMsg);
+                        ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, strMsg);
 
                     }
                 }
@@ -537,7 +519,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (!string.IsNullOrEmpty(strMsg))
                 {
                     //停止失败的通知消息加提示，避开客户端概览界面在停止中和停止失败状态时的消息通知重复
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.NotifyClient, ENotifyMsgLevel.Tip, strMsg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, strMsg);
                 }
             }
         }

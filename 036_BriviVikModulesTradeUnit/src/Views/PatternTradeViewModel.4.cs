@@ -277,7 +277,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // Only the result of the last BatchSetting call that ran is checked here. When both
             // lists are non-empty, the error from the formula-source call is replaced by the
             // user-source call's result.
-            if (_NativeError != null && _NativeError.no != NativeErrCode.Succeed)
+            if (_NativeError != null && _NativeError.no != NativeErrCode.EN_OK)
                 this.MessageBoxService.ShowMessage(
                     string.Format("模式单元设置失败，原因:{0}", _NativeError.note), "提示",
                     MessageButton.OK, MessageIcon.Information);
@@ -288,7 +288,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // CanSetTradeDesc.
             if (_ListSpecGoods.Count > 0 && _batchSettingViewModel.EnableBatchSettingModel.SelectNotTrade)
                 ClientMessage.ShowMessage("批量设置",
-                                  ENotifyMsgType.vbalert, ENotifyMsgLevel.warning,
+                                  ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                  string.Format("部分批量设置项失败，公式产生的数据源仅能设置以下项:{0}", _batchSettingViewModel.EnableBatchSettingModel.CanSetTradeDesc));
         }
 
@@ -337,7 +337,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 };
 
             {
-                ClientHelper.ShowInsertGoodsTactic(ESearchType.全部数据, _CallBack, true, true, true);
+                ClientHelper.ShowInsertGoodsTactic(ESearchType.ValidGoods, _CallBack, true, true, true);
             }
         }
 
@@ -362,10 +362,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             var _ListGoods = new List<GoodsKey>();
             switch (_Model.AppendSubType)
             {
-                case EScreenGoodsAppendSubType.指定商品:
+                case EScreenGoodsAppendSubType.DesignGoods:
                     _ListGoods.AddRange(_Model.DesignGoods);
                     break;
-                case EScreenGoodsAppendSubType.板块模式:
+                case EScreenGoodsAppendSubType.DesignPlate:
                     _ListGoods.AddRange(_Model.DesignPlateGoods);
                     break;
             }
@@ -395,7 +395,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // In the auto-match, statistics and main-contract modes, _GoodsKeyList is rebuilt
                 // for each unit from its first instrument. In the designated and plate modes, one
                 // list built above is shared by every unit.
-                if (_Model.AppendSubType == EScreenGoodsAppendSubType.自动匹配)
+                if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
                 {
                     // Units with no instruments are skipped in these modes, because the new key is
                     // derived from Goods[0].
@@ -408,7 +408,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     _GoodsSetting.GoodsName = _TradeGoods.Abbr;
                     _GoodsKeyList = new List<GoodsSettingModel>() { _GoodsSetting };
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.统计模式)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main999Goods)
                 {
                     if (_TradeUnit.DataObject.Goods.Count < 1)
                         continue;
@@ -420,7 +420,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 					_GoodsSetting.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(_newGoodsKey,ref _strMainName);
 					_GoodsKeyList = new List<GoodsSettingModel>() { _GoodsSetting };
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.主连模式)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
                 {
 
                     if (_TradeUnit.DataObject.Goods.Count < 1)
@@ -457,7 +457,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // Each unit is processed on its own with only its own goods list, so units never
                 // receive another unit's candidates.
-                case EAddType.替换:
+                case EAddType.Cover:
                     {
                         foreach (var _add in _TradeGoodsDict)
                         {
@@ -465,7 +465,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EAddType.追加:
+                case EAddType.Add:
                     {
                         foreach (var _add in _TradeGoodsDict)
                         {
@@ -473,7 +473,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EAddType.移除:
+                case EAddType.Delete:
                     {
                         foreach (var _add in _TradeGoodsDict)
                         {

@@ -5,35 +5,22 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
-using BriviVik.Modules.Common.WorkAreaClientObject;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Common.Views.ControlProxys;
-using BriviVik.Modules.TradeUnit.Models;
-using BriviVik.Modules.TradeUnit.WorkAreaServices;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Model.Query;
 using System.ComponentModel.Composition;
-using BriviVik.Modules.Common.Views.StandardUI;
-using BriviVik.Modules.Common.Utils;
 using BriviVik.Common;
 using torsafen;
 using BriviVik.Common.Interface;
 using Microsoft.Practices.ServiceLocation;
-using BriviVik.Service.Interface;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Services.StrategyCreator;
 using ZenleTec.Services.Trade;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Services.Tactic;
-using BriviVik.Modules.TradeUnit.Views.AcquisitionResult;
 using System.Windows.Forms;
 using BriviVik.Modules.KChart.Views;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CreateDateSource = ZenleTec.Modules.Entities.GoodsAndTerms.CreateDateSource;
-using BriviVik.CommonService.impl;
-using BriviVik.Modules.TradeUnit.Views.ModelDevelopPlan.UI;
-using SELREREX.TradeChart.BaseClass;
 using DalnoTia.Modules.Interfaces.TradeUnit;
 
 namespace BriviVik.Modules.TradeUnit.Views
@@ -76,7 +63,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             var batchSetDataSource = new ApplyToTradeUnitsUC();
             var viewModel = batchSetDataSource.ViewModel;
-            viewModel.Reset(modePlaceList, false, EAddType.Append, true);
+            viewModel.Reset(modePlaceList, false, EAddType.Add, true);
 
             var module = ServiceLocator.Current.GetInstance<IModuleService>();
             if (module.DialogUserControl(batchSetDataSource, new FormOptions("批量应用", batchSetDataSource.Size, true, null)) != System.Windows.Forms.DialogResult.OK) return;
@@ -99,16 +86,16 @@ namespace BriviVik.Modules.TradeUnit.Views
             this.WorkspaceIsChanged = true;
             // Only origin sources of the first selected unit are copied; formula-generated sources
             // are never applied to other units.
-            var tradedatasettinglist = tradeunitlist.First().ReadAllGoodsSettings().Where(c => c.Source == eTradeGoodsSource.KT_ORIGIN).ToList();
+            var tradedatasettinglist = tradeunitlist.First().ReadAllGoodsSettings().Where(c => c.Source == eTradeGoodsSource.User).ToList();
             switch (viewModel.AddType)
             {
                 case EAddType.Cover://覆盖
                     CoverTradeGoods(selTradeUnitList, tradedatasettinglist);
                     break;
-                case EAddType.Append://追加
+                case EAddType.Add://追加
                     AppendTradeGoods(selTradeUnitList, tradedatasettinglist);
                     break;
-                case EAddType.Remove://移除
+                case EAddType.Delete://移除
                     RemoveTradeGoods(selTradeUnitList, tradedatasettinglist);
                     break;
 
@@ -128,7 +115,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Every target is cleared before any goods are appended; a failed clear only shows
                 // a message and the unit still gets the append.
                 NativeError error = PatternTradeService.ClearTradeGoods(item);
-                if (error != null && error.no != NativeErrCode.NEC_OK)
+                if (error != null && error.no != NativeErrCode.EN_OK)
                 {
                     this.MessageBoxService.ShowMessage(string.Format("在模式单元:{0}上清空商品合约链失败，原因:{1}", item.ShowName, error.note), "提示", MessageButton.OK, MessageIcon.Information);
                 }
@@ -168,18 +155,18 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var addtsetting = lsGoods;
                 if (ignoreMainSame)
                 {
-                    var idx = item.Goods.FindIndex(c => c.Source == eTradeGoodsSource.KT_ORIGIN);
+                    var idx = item.Goods.FindIndex(c => c.Source == eTradeGoodsSource.User);
                     var mainGoods = idx >= 0 ? item.Goods[idx].GoodsSetting : lsGoods.First();
                     // When the unit has no origin source, the first source unit's setting stands
                     // in as the main one, so that setting itself always passes the filter.
-                    addtsetting = lsGoods.Where(c => c == mainGoods || c.DataRangeSetting.DataRange.CheckChange(mainGoods.DataRangeSetting.DataRange, EDataRangeCopyFlag.kDataRangeType | EDataRangeCopyFlag.kDataRange)).ToList();                   
+                    addtsetting = lsGoods.Where(c => c == mainGoods || c.DataRangeSetting.DataRange.CheckChange(mainGoods.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range)).ToList();                   
                 }
                 // A unit whose filtered list comes out empty is skipped, and its algorithm enable
                 // check is skipped with it.
                 if (addtsetting.Count <1) continue;
 
                 var error = PatternTradeService.AppendTradeGoodsItems(item, addtsetting);
-                if (error != null && error.no != NativeErrCode.NEC_OK)
+                if (error != null && error.no != NativeErrCode.EN_OK)
                 {
                     this.MessageBoxService.ShowMessage(string.Format("在模式单元:{0}上插入合约失败，原因:{1}", item.ShowName, error.note), "提示", MessageButton.OK, MessageIcon.Information);
                 }                
@@ -225,10 +212,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             foreach (var item in tmps)
             {
                 // Formula-generated goods are kept; only goods the user added can be removed.
-                if (item.Source == eTradeGoodsSource.KT_FORMULAR) continue;
+                if (item.Source == eTradeGoodsSource.Formular) continue;
                 //删除合约
                 var result = PatternTradeService.RemoveTradeGoods(tradeunit, item.ID);
-                if (result != null && result.no != NativeErrCode.NEC_OK)
+                if (result != null && result.no != NativeErrCode.EN_OK)
                 {
                     this.MessageBoxService.ShowMessage(string.Format("在模式单元:{0}上删除合约:{1}失败，原因:{2}", tradeunit.ShowName, item.Code, result.note), "提示", MessageButton.OK, MessageIcon.Information);
                 }
@@ -246,7 +233,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // A negative goods ID marks a row that is not a data source, so those rows are
                 // skipped along with unloaded units and formula sources.
-                if (item.GoodsID >= 0 && item.DataObject.Loaded && item.Source != eTradeGoodsSource.KT_FORMULAR)
+                if (item.GoodsID >= 0 && item.DataObject.Loaded && item.Source != eTradeGoodsSource.Formular)
                 {
                     selectgoodslist.Add(new KeyValuePair<PatternUnitModel, int>(item.DataObject, item.GoodsID));
                 }
@@ -407,7 +394,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             };
             // The range is forced to sample mode with the unit's pattern sample, and the concrete
             // data range is then worked out from that sample.
-            pset.DataRangeSetting.RangeType = NativeDataRangeType.kRangeSample;
+            pset.DataRangeSetting.RangeType = NativeDataRangeType.SAMPLESIZE;
             pset.DataRangeSetting.SampleValue = firstItem.DataObject.PatternSample;
             pset.DataRangeSetting.SampleSettingToDataRange(true);
 

@@ -11,11 +11,7 @@ using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Modules.TradeUnit.Services;
-using BriviVik.Modules.TradeUnit.Views.Common;
-using BriviVik.Modules.SystemManagementEx;
-using CyvaNix.Common.NoParamsCommand;
 using System.Windows.Forms;
-using CyvaNix.Common.MessageTips;
 using System.ComponentModel;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.ViewModel.Common;
@@ -100,18 +96,18 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // data and has no end date, so the chart begins where the loaded data begins.
                 if (unit.IsStatuLoaded)
                 {
-                    if (newTradeUnit.Goods.Exists(c => c.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.SINGLE))
+                    if (newTradeUnit.Goods.Exists(c => c.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.SAMPLESIZE))
                     {
                         foreach (var good in newTradeUnit.Goods)
                         {
-                            if (good.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.SINGLE)
+                            if (good.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.SAMPLESIZE)
                             {
                                 var dataObj = unit.ReadGoods(good.ID);
                                 // Goods with no bars or a zero begin time keep their original
                                 // range, since there is no start date to pin to.
                                 if (dataObj != null && dataObj.BarCount != 0 && dataObj.BeginTime != 0)
                                 {
-                                    good.GoodsSetting.DataRangeSetting.RangeType = torsafen.NativeDataRangeType.SINGLE;
+                                    good.GoodsSetting.DataRangeSetting.RangeType = torsafen.NativeDataRangeType.SAMPLESIZE;
                                     good.GoodsSetting.DataRangeSetting.EnableSampleEndDate = false;
                                     good.GoodsSetting.DataRangeSetting.SampleStartDate = NormalCommon.UnixMillTimeToDateTime(dataObj.BeginTime);
                                     // Called after the sample fields are set, so the data range is
@@ -235,7 +231,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // returns OK.
             viewModel.OKCommand = new DelegateCommand<CancelEventArgs>(x =>
             {
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.UserFill)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.FixStr))
                     {
@@ -277,7 +273,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByTactics)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Tactics)
                 {
                     // Same clash check as the user-filled case, with each unit's new group name
                     // taken from its tactics instead of from FixStr.
@@ -299,7 +295,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByGoodsCode)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.GoodsAndTerm)
                 {
                     var newFileNames = new List<string>(unitNames);
                     foreach (var unit in selectUnits)
@@ -319,7 +315,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByGoodsName)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.GoodsNameAndTerm)
                 {
                     var newFileNames = new List<string>(unitNames);
                     foreach (var unit in selectUnits)
@@ -339,7 +335,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByCategory)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Category)
                 {
                     var newFileNames = new List<string>(unitNames);
                     foreach (var unit in selectUnits)
@@ -380,7 +376,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // renames could go through unchecked.
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.UserFill:
+                case EUnitRenameFlag.Custom:
                     foreach (var unit in selectUnits)
                     {
                         string sNewFileName = unit.GetFileNameWithNewGroup(viewModel.FixStr);
@@ -396,7 +392,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsCode:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (var unit in selectUnits)
                     {
                         string newUnitName = unit.GetNewGroupNameByGoodsCode();
@@ -409,7 +405,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByTactics:
+                case EUnitRenameFlag.Tactics:
                     foreach (var unit in selectUnits)
                     {
                         string newUnitName = unit.GetNewUnitNameByTactics();
@@ -422,7 +418,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (var unit in selectUnits)
                     {
                         string newUnitName = unit.GetNewGroupNameByGoodsName();
@@ -435,7 +431,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByCategory:
+                case EUnitRenameFlag.Category:
                     foreach (var unit in selectUnits)
                     {
                         string newUnitName = unit.GetNewGroupNameByCategory();

@@ -5,22 +5,10 @@ using System.Linq;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using LanroVik;
-using BriviVik.Common.Resources;
-using BriviVik.Common.ViewModels;
-using BriviVik.Modules.Common.Helpers;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Interfaces.Model;
-using BriviVik.Modules.Interfaces.NativeInterface;
-using BriviVik.Modules.Interfaces.TradeUnit;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Services.ServerModels;
-using BriviVik.Modules.Trade.Model.TradeUnit;
-using BriviVik.Modules.Trade.Services.TradeUnit;
-using BriviVik.Modules.Trade.ViewModels.TradeUnit;
-using BriviVik.Modules.TradeUnit.Model;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using BriviVik.Modules.Utils;
 using ZenleTec.Modules.Interfaces.Tactic;
 
 namespace BriviVik.Modules.TradeUnit.Views

@@ -49,14 +49,14 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (bOnlyFirst)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.UnitName;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = currentUnit.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.Goods;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
 
@@ -64,7 +64,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // Only a typed name is checked here; the other rename modes derive names per unit
                 // after the dialog closes and need no input.
-                if (viewModel.UnitRenameFlag != EUnitRenameFlag.UnitName) return;
+                if (viewModel.UnitRenameFlag != EUnitRenameFlag.Custom) return;
 
                 if (string.IsNullOrWhiteSpace(viewModel.Name))
                 {
@@ -109,7 +109,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.UnitName:
+                case EUnitRenameFlag.Custom:
                     foreach (PatternUnitModel unit in patternList)
                     {
                         // In name mode every selected unit gets the same typed name; duplicates
@@ -128,7 +128,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.Goods:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (PatternUnitModel unit in patternList)
                     {
                         string newName = unit.GetNewUnitNameByGoodsAndTerm();
@@ -160,7 +160,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.GoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (PatternUnitModel unit in patternList)
                     {
                         string newName = unit.GetNewUnitNameByGoodsNameAndTerm();
@@ -280,9 +280,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 treeUnit.DataObject.TradeLock = true;
                 // Only units at Running or above are paused; the check relies on the order of the
                 // NativeLoadStatus values.
-                if (treeUnit.AutoTradeStatus >= NativeLoadStatus.Running)
+                if (treeUnit.AutoTradeStatus >= NativeLoadStatus.LS_FLAG_AUTO_TRADE)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.Pausing;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
                 }
 
                 PatternTradeService.SetLockTrade(treeUnit.DataObject, true);
@@ -304,7 +304,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 treeUnit.DataObject.RunLock = true;
                 // A run lock resets the status to Ready whatever it was before, unlike a trade
                 // lock, which only pauses a running unit.
-                treeUnit.AutoTradeStatus = NativeLoadStatus.Ready;
+                treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_FORMULAR_LOADED;
 
                 PatternTradeService.SetLockRun(treeUnit.DataObject, true);
             }
@@ -324,13 +324,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // The status is moved back before the locks are cleared: Pausing returns to
                 // Running and Ready goes on to Continued, while any other status stays as it is.
-                if (treeUnit.AutoTradeStatus == NativeLoadStatus.Pausing)
+                if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.Running;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE;
                 }
-                else if (treeUnit.AutoTradeStatus == NativeLoadStatus.Ready)
+                else if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_FORMULAR_LOADED)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.Continued;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE;
                 }
 
                 // The service is called only for a lock that is actually set, so unlocking an

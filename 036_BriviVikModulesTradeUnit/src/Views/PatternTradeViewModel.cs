@@ -12,23 +12,14 @@ using BriviVik.Modules.Interfaces;
 using System.Collections.Concurrent;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Common.Services;
 using BriviVik.Modules.Common;
-using BriviVik.Common.ClientCore;
 using System.Collections.Generic;
-using BriviVik.Modules.Kernal;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Services.GoodsProperty;
-using BriviVik.Modules.TradeUnit.Views.PatternTradeView;
 using BriviVik.Modules.Entities;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using BriviVik.Modules.EntitiesEx;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix.Log;
-using BriviVik.TradeDealComponent.Proxy.TransData;
-using BriviVik.Model;
-using TradeSchemaComponent.Resource;
-using BriviVik.ReportComponent.SummaryRpt;
 
 
 namespace BriviVik.Modules.TradeUnit.Views

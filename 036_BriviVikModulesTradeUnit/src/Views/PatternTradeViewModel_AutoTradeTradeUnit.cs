@@ -167,7 +167,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         CNativeTradeRuleProperty rulePro = TacticService.Instance.GetTradeRuleProerty(op.PatternCode, true, op.PatternAuthor);
                         if (null == rulePro)
                         {
-                            bSetting = AuthenService.Instance.QryTradeAccountPrivilege(accountSelect.AccountID.Code, (int)accountSelect.AccountID.BrokeID.ID, NativePrivilegeType.PTYPE_TRADE_AUTO, false).Enable;
+                            bSetting = AuthenService.Instance.QryTradeAccountPrivilege(accountSelect.AccountID.Code, (int)accountSelect.AccountID.BrokeID.ID, NativePrivilegeType.PTA_PROCEDURALORDER, false).Enable;
                         }
                         else
                         {
@@ -248,7 +248,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 // The "部分" prefix is used only when some units passed. With none passing the
                 // message says the selected units cannot start at all.
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.RUNTIME, ENotifyMsgLevel.INFO, string.Format("选择的{0}模式单元{1}，不能启动！", _WaitList.Count == 0 ? "" : "部分", string.Join("或", lsProp)));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, string.Format("选择的{0}模式单元{1}，不能启动！", _WaitList.Count == 0 ? "" : "部分", string.Join("或", lsProp)));
                 return listHavAccountSelect;
             }
 
@@ -286,7 +286,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 string error = PatternTradeService.StopTradeUnit(op, false);
                 if (!string.IsNullOrEmpty(error))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.ERROR, ENotifyMsgLevel.INFO, error);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, error);
                 }
             }
         }
@@ -337,7 +337,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     continue;
                 }
                 // Only the first contract's data range is examined.
-                if (trade.Goods[0].GoodsSetting.DataRangeSetting.RangeType != torsafen.NativeDataRangeType.DATARANGE_RANGE)
+                if (trade.Goods[0].GoodsSetting.DataRangeSetting.RangeType != torsafen.NativeDataRangeType.BEGINEND)
                 {
                     bRangeErr = true;
                     continue;
@@ -419,7 +419,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
             // The permission query shows its own prompt when denied, so this method returns
             // silently.
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PTYPE_USE, true, null, "", "").Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PTA_PROCEDURALORDER, true, null, "", "").Enable)
             {
                 return;
             }

@@ -15,7 +15,6 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common;
-using BriviVik.Common.Define.EShow;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels;
@@ -157,7 +156,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 e.Appearance.BackColor = e.Appearance.GetBackColor();
             }
-            else if (data.Source == eTradeGoodsSource.KeyMapping)
+            else if (data.Source == eTradeGoodsSource.Plate)
             {
                 e.Appearance.BackColor = Color.LightYellow;
             }
@@ -176,11 +175,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                         var unit = data as PatternTreeUnitModel;
                         if (unit != null)
                         {
-                            if (unit.RunStatu == EPatternRunStatu.EPatternRunning)
+                            if (unit.RunStatu == EPatternRunStatu.Running)
                             {
                                 e.Appearance.ForeColor = string.IsNullOrEmpty(unit.StatusEx) ? Color.Green : Color.Red;
                             }
-                            else if (unit.RunStatu == EPatternRunStatu.EPatternComplete)
+                            else if (unit.RunStatu == EPatternRunStatu.Complete)
                             {
                                 e.Appearance.ForeColor = Color.Red;
                             }
@@ -1448,7 +1447,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
 
             //重绘标签背景
-            if (!e.Node.Selected && unit.Source == eTradeGoodsSource.KeyMapping)
+            if (!e.Node.Selected && unit.Source == eTradeGoodsSource.Plate)
             {
                 e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);
             }

@@ -19,14 +19,9 @@ using System.Drawing.Text;
 using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Common;
-using BriviVik.Common.Events;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Manager;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Trade.ViewModels;
-using BriviVikAPI.Native;
-using BriviVikAPI.Native.Data;
 using ZenleTec.Modules.Entities.Account;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CyvaNix.Common;
@@ -551,7 +546,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             else
             {
-                if (unitNodeInfo.Source == eTradeGoodsSource.Main)
+                if (unitNodeInfo.Source == eTradeGoodsSource.User)
                 {
                     e.Appearance.BackColor = Color.LightYellow;
                 }
@@ -570,7 +565,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         // A Running unit turns red when StatusEx holds any text.
                         e.Appearance.ForeColor = string.IsNullOrEmpty(treeUnitModel.StatusEx) ? Color.Green : Color.Red;
-                    } else if (treeUnitModel.RunStatu == EPatternRunStatu.PendingStart)
+                    } else if (treeUnitModel.RunStatu == EPatternRunStatu.Wait)
                     {
                         e.Appearance.ForeColor = Color.Red;
                     } else
@@ -752,7 +747,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
 
             // 主商品颜色
-            if (!e.Node.Selected&&treeUnitModel.Source==eTradeGoodsSource.Main)
+            if (!e.Node.Selected&&treeUnitModel.Source==eTradeGoodsSource.User)
             {
                 // Default painting is skipped below, so the Main background set in
                 // TlSpace_NodeCellStyle is filled here again.

@@ -30,7 +30,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // any command.
             this.ShowTabtleCommand = new DelegateCommand(ShowCategoryTradeCostSetting_Execute);
 
-          this.OrderPriceTypeList = NativeEnumCommon.NativeEnumToList(typeof(NativePriceMode),EDesciptionType.CommonDesciption);
+          this.OrderPriceTypeList = NativeEnumCommon.NativeEnumToList(typeof(NativePriceMode),EDesciptionType.Desciption);
 
             // Only the first five price modes from the enum list are offered for order pricing.
             while (OrderPriceTypeList.Count >5)
@@ -98,20 +98,20 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         public bool IsMappingNone
         {
-            get { return this.MappingSettingViewModel.MappingSetting.MappingMode == ETacticsGoodsMappingMode.NONE; }
+            get { return this.MappingSettingViewModel.MappingSetting.MappingMode == ETacticsGoodsMappingMode.None; }
             set
             {
                 // Setting false does nothing; the mode only changes when a radio-style binding
                 // selects this option.
-                if (value) { this.MappingSettingViewModel.MappingSetting.MappingMode = ETacticsGoodsMappingMode.NONE; }
+                if (value) { this.MappingSettingViewModel.MappingSetting.MappingMode = ETacticsGoodsMappingMode.None; }
             }
         }
         public bool IsMappingMain
         {
-            get { return this.MappingSettingViewModel.MappingSetting.MappingMode == ETacticsGoodsMappingMode.MAIN; }
+            get { return this.MappingSettingViewModel.MappingSetting.MappingMode == ETacticsGoodsMappingMode.D0ToMain; }
             set
             {
-                if (value) { this.MappingSettingViewModel.MappingSetting.MappingMode = ETacticsGoodsMappingMode.MAIN; }
+                if (value) { this.MappingSettingViewModel.MappingSetting.MappingMode = ETacticsGoodsMappingMode.D0ToMain; }
             }
         }
 

@@ -256,7 +256,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void BatchNewUnitGoods(string strPreFix, List<GoodsSettingModel> lsNewGoods, Dictionary<String, TradeTreeUnitModel> htAllNameUnits, EBatchNewUnitPromptResult sPrompt, EBatchNewUnitFlag newUnitFlag, List<CTacticSetting> lsNewTactics = null)
         {
-            if (newUnitFlag == EBatchNewUnitFlag.eNewUnit_Single)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 var tradeUnitProgressInfo = new TradeUnitProgressInfo()
                 {
@@ -275,14 +275,14 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // anyway, leaving the existing one in place.
                     if (htAllNameUnits.ContainsKey(temNameModel.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.eNeverModify)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             // A skipped item still advances progress, so Current reaches Total.
                             tradeUnitProgressInfo.Current += 1;
                             PushProgressInfo(tradeUnitProgressInfo);
                             continue;
                         }
-                        else if(sPrompt == EBatchNewUnitPromptResult.eAlwaysUpdate)
+                        else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
                             // The entry is dropped from the map right after removal, so a later
@@ -305,9 +305,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                         this.m_ProgramTradeService.AppendTradeFormulaItems(temUnit, lsNewTactics);
                     }
                     
-                    if (nativeError != null && nativeError.no != NativeErrCode.ERR_NONE) { 
+                    if (nativeError != null && nativeError.no != NativeErrCode.EN_OK) { 
                         ClientMessage.ShowMessage("提示",
-                            ENotifyMsgType.eMessageBox, ENotifyMsgLevel.eUserOperationError, string.Format("在策略单元:{0}上插入合约:{1}失败，原因:{2}", temUnit.ShowName, goods.DataRangeSetting.DataRange.GoodsKey.Goods, nativeError.note));
+                            ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("在策略单元:{0}上插入合约:{1}失败，原因:{2}", temUnit.ShowName, goods.DataRangeSetting.DataRange.GoodsKey.Goods, nativeError.note));
                     }
                     
                     tradeUnitProgressInfo.Current += 1;
@@ -332,12 +332,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 UnitNameBaseModel temNameModel =new UnitNameBaseModel(strPreFix, string.Format("{0}_{1}", first.DataRangeSetting.DataRange.GoodsKey.Goods, first.DataRangeSetting.DataRange.TermDescEx));
                 if (htAllNameUnits.ContainsKey(temNameModel.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.eNeverModify)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         PushProgressInfo(tradeUnitProgressInfo);
                         return;
                     }
-                    else if(sPrompt == EBatchNewUnitPromptResult.eAlwaysUpdate)
+                    else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
                         htAllNameUnits.Remove(temNameModel.FileName);
@@ -354,9 +354,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     this.m_ProgramTradeService.AppendTradeFormulaItems(temUnit, lsNewTactics);
                 }
-                if (nativeError != null && nativeError.no != NativeErrCode.ERR_NONE) { 
+                if (nativeError != null && nativeError.no != NativeErrCode.EN_OK) { 
                     ClientMessage.ShowMessage("提示",
-                        ENotifyMsgType.eMessageBox, ENotifyMsgLevel.eUserOperationError, string.Format("在策略单元:{0}上插入合约:{1}失败，原因:{2}", temUnit.ShowName, first.DataRangeSetting.DataRange.GoodsKey.Goods, nativeError.note));
+                        ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("在策略单元:{0}上插入合约:{1}失败，原因:{2}", temUnit.ShowName, first.DataRangeSetting.DataRange.GoodsKey.Goods, nativeError.note));
                 }
                 
                 PushProgressInfo(tradeUnitProgressInfo);
@@ -369,7 +369,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void BatchNewUnitWithPlate(string strPreFix, List<PlateModel> listNewPlate, Dictionary<String, TradeTreeUnitModel> htAllNameUnits, EBatchNewUnitPromptResult sPrompt, EBatchNewUnitFlag newUnitFlag, List<CTacticSetting> lsNewTactics = null)
         {
-            if (newUnitFlag == EBatchNewUnitFlag.eNewUnit_Single)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 var tradeUnitProgressInfo = new TradeUnitProgressInfo()
                 {
@@ -385,13 +385,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     UnitNameBaseModel temNameModel =new UnitNameBaseModel(strPreFix, plateModel.GoodsCode);
                     if (htAllNameUnits.ContainsKey(temNameModel.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.eNeverModify)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             tradeUnitProgressInfo.Current += 1;
                             PushProgressInfo(tradeUnitProgressInfo);
                             continue;
                         }
-                        else if(sPrompt == EBatchNewUnitPromptResult.eAlwaysUpdate)
+                        else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
                             htAllNameUnits.Remove(temNameModel.FileName);
@@ -407,9 +407,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         this.m_ProgramTradeService.AppendTradeFormulaItems(temUnit, lsNewTactics);
                     }
-                    if (nativeError != null && nativeError.no != NativeErrCode.ERR_NONE) { 
+                    if (nativeError != null && nativeError.no != NativeErrCode.EN_OK) { 
                         ClientMessage.ShowMessage("提示",
-                            ENotifyMsgType.eMessageBox, ENotifyMsgLevel.eUserOperationError, string.Format("在策略单元:{0}上插入板块合约:{1}失败，原因:{2}", temUnit.ShowName, plateModel.ReadGoodsDesc(), nativeError.note));
+                            ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("在策略单元:{0}上插入板块合约:{1}失败，原因:{2}", temUnit.ShowName, plateModel.ReadGoodsDesc(), nativeError.note));
                     }
                     
                     tradeUnitProgressInfo.Current += 1;
@@ -433,12 +433,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 UnitNameBaseModel temNameModel =new UnitNameBaseModel(strPreFix, first.GoodsCode);
                 if (htAllNameUnits.ContainsKey(temNameModel.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.eNeverModify)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         PushProgressInfo(tradeUnitProgressInfo);
                         return;
                     }
-                    else if(sPrompt == EBatchNewUnitPromptResult.eAlwaysUpdate)
+                    else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
                         htAllNameUnits.Remove(temNameModel.FileName);
@@ -466,9 +466,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     this.m_ProgramTradeService.AppendTradeFormulaItems(temUnit, lsNewTactics);
                 }
-                if (nativeError != null && nativeError.no != NativeErrCode.ERR_NONE) { 
+                if (nativeError != null && nativeError.no != NativeErrCode.EN_OK) { 
                     ClientMessage.ShowMessage("提示",
-                        ENotifyMsgType.eMessageBox, ENotifyMsgLevel.eUserOperationError, string.Format("在策略单元:{0}上叠加插入板块合约:{1}失败，原因:{2}", temUnit.ShowName, first.ReadGoodsDesc(), nativeError.note));
+                        ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("在策略单元:{0}上叠加插入板块合约:{1}失败，原因:{2}", temUnit.ShowName, first.ReadGoodsDesc(), nativeError.note));
                 }
                 
                 PushProgressInfo(tradeUnitProgressInfo);

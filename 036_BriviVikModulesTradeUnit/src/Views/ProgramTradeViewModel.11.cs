@@ -12,36 +12,19 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
-using BriviVik.Common.Enums;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.KChart.Views;
-using BriviVik.Modules.TradeUnit.Common;
-using BriviVik.Modules.TradeUnit.Interfaces;
-using BriviVik.Modules.TradeUnit.ViewDataLocators;
 using BriviVik.Modules.TradeUnit.ViewModels;
 using BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor;
-using BriviVik.Modules.TradeUnit.ViewModels.EditInfo;
 using BriviVik.Modules.TradeUnit.Views.ColumnEditor;
 using BriviVik.Modules.TradeUnit.Views.SettingSubItems;
-using BriviVik.Modules.TradeUnit.Wrappers;
-using BriviVik.Modules.TradeUnit.Wrappers.LastWrapper;
-using BriviVik.Modules.TradeUnit.Wrappers.StatisticWrapper;
-using BriviVik.Modules.TradeUnit.Wrappers.WrapperSetterBase;
-using ZenleTec.Modules.Common;
-using ZenleTec.Modules.Entities.Common;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Entities.TradeUnit.FileOffer;
-using ZenleTec.Modules.Interfaces.Common.FileRequests;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Interfaces.TradeUnit.Fetcher;
-using ZenleTec.Modules.Interfaces.TradeUnit.FileOfferService;
 using CyvaNix.Common;
-using CyvaNix.Extension;
 using CyvaNix.Log;
-using CyvaNix.ZipUtils;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -144,7 +127,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 CTradeUnitSelectedGoods noTradeItem = new CTradeUnitSelectedGoods(sel.TradeUnit);
                 foreach (var quote in goods)
                 {
-                    if (quote.Source == eTradeGoodsSource.EN_TRADE_GOODS_SOURCE_FORM)
+                    if (quote.Source == eTradeGoodsSource.Formular)
                     {
                         tradeItem.SelectedGoodsIDList.Add(quote.ID);
                         continue;
@@ -175,14 +158,14 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
 
             //策略单元设置
-            if (err != null && err.no != NativeErrCode.CError)
+            if (err != null && err.no != NativeErrCode.EN_OK)
             {
                 MessageBoxService.ShowMessage(String.Format("策略单元设置失败，原因:{0}", err.note), "提示", MessageButton.OK, MessageIcon.Information);
             }
 
             if (notTradeSetting.Count > 0 && viewModel.EnableBatchSettingModel.SelectNotTrade)
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("批量设置", ENotifyMsgType.EN_NOTIFY_MSG_TYPE_BATCH_SETTING, ENotifyMsgLevel.EN_NOTIFY_MSG_LEVEL_WARNING, string.Format("部分批量设置项失败，公式产生的数据源仅能设置以下项:{0}", viewModel.EnableBatchSettingModel.CanSetTradeDesc));
+                CyvaNix.Common.ClientMessage.ShowMessage("批量设置", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, string.Format("部分批量设置项失败，公式产生的数据源仅能设置以下项:{0}", viewModel.EnableBatchSettingModel.CanSetTradeDesc));
             }
 
 
@@ -246,7 +229,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 catch { }
 
-                var promptResult = ECoverPromptResult.None;
+                var promptResult = ECoverPromptResult.Cancel;
                 string exportFileName = string.Empty;
                 string originalGroupName = string.Empty;
                 try
@@ -271,10 +254,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                         // Once the user picks "cover all", later existing files are overwritten
                         // with no further prompts. "No change to all" skips every later file that
                         // already exists. Files that do not exist yet are always written.
-                        if (File.Exists(exportFileFullName) && promptResult != ECoverPromptResult.AllCover)
+                        if (File.Exists(exportFileFullName) && promptResult != ECoverPromptResult.AllYes)
                         {
                             //是否已经取消
-                            if (promptResult == ECoverPromptResult.AllNoChange)
+                            if (promptResult == ECoverPromptResult.AllNo)
                             {
                                 continue;
                             }
@@ -286,11 +269,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                             promptResult = covViewModel.Result;
                             // None means the prompt was closed without a choice. This ends the
                             // whole batch, and units already saved stay on disk.
-                            if (promptResult == ECoverPromptResult.None)
+                            if (promptResult == ECoverPromptResult.Cancel)
                                 return;
 
-                            if (promptResult == ECoverPromptResult.NoCover ||
-                                 promptResult == ECoverPromptResult.AllNoChange)
+                            if (promptResult == ECoverPromptResult.No ||
+                                 promptResult == ECoverPromptResult.AllNo)
                             {
                                 continue;
                             }
@@ -600,8 +583,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                         var err = m_ProgramTradeService.SetFormularParameterSetting(unit, newSetting);
                         // A failure is reported as a notice and the loop goes on with the
                         // remaining formulas and units.
-                        if (err != null && err.no != NativeErrCode.CError)
-                            CyvaNix.Common.ClientMessage.ShowMessage("策略交易参数复制", ENotifyMsgType.EN_NOTIFY_MSG_TYPE_COPY, ENotifyMsgLevel.EN_NOTIFY_MSG_LEVEL_WARNING,
+                        if (err != null && err.no != NativeErrCode.EN_OK)
+                            CyvaNix.Common.ClientMessage.ShowMessage("策略交易参数复制", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                                 $"在策略单元:{unit.ShowName}上修改策略:{form.Code}参数失败，原因:{err.note}");
                     }
                 }

@@ -12,71 +12,32 @@ using DevExpress.Utils;
 using CyvaNix;
 using CyvaNix.Common;
 using BriviVik.Common;
-using BriviVik.Common.Service;
-using BriviVik.Common.Stock;
 using BriviVik.Common.Interface;
-using BriviVik.Common.TradeSecond;
 
 using BriviVik.Modules.Model;
-using BriviVik.Modules.EntitiesEx;
-using BriviVik.Modules.EntitiesEx.Stock;
-using BriviVik.Modules.EntitiesEx.BackTest;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Common.Services;
 using BriviVik.Modules.TradeUnit.Resources;
-using BriviVik.Modules.Interfaces.TradeUnit;
-using BriviVik.Modules.Interfaces.Tactic;
-using BriviVik.Modules.Interfaces.KChart;
-using BriviVik.Modules.Interfaces.Trade;
 using BriviVik.Modules.Interfaces.Rpt;
-using BriviVik.Modules.Trade;
-using BriviVik.Modules.Trade.Services;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.ServicesEx;
-using BriviVik.Modules.ServicesEx.Helpers;
-using BriviVik.Modules.ServicesEx.TradeOptimize;
-using BriviVik.Modules.TradeUnit.Models;
 using BriviVik.Modules.TradeUnit.Services;
-using BriviVik.Modules.TradeUnit.Services.Trade;
-using BriviVik.Modules.TradeUnit.Services.Trade.AlgorithmTrade;
 using DalnoTia.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Services;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Interfaces.Entities;
 using ZenleTec.Modules.Entities.Tactic;
-using ZenleTec.Modules.Entities.TradeAccount;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Entities.BackTest;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Modules.Interfaces.BackTest;
 using ZenleTec.Modules.Interfaces.Rpt;
-using ZenleTec.Services.Model.Option;
-using ZenleTec.Modules.Entities.Stock;
-using ZenleTec.Modules.Entities.Goods;
 using ZenleTec.Services.Model.TradeAccount;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.Base.Common;
-using ZenleTec.Queue.Helper;
 using DalnoTia.Modules.Interfaces;
-using DalnoTia.Modules.Interfaces.Common;
-using DalnoTia.Modules.TradeUnit.Services;
 
 
 using BriviVik.Modules.TradeUnit.Views;
-using DalnoTia.Modules.TradeUnit.Services;
-using BriviVik.Modules.TradeUnit.Services.Trade;
-using BriviVik.Modules.TradeUnit.Services.Trade.NewTrade;
-using BriviVik.Modules.Interfaces.Quote;
 using DalnoTia.Modules.Entities;
-using ZenleTec.Modules.Entities.UserData;
-using TorsaFen.TradeAccount;
-using TorsaFen;
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Services.Model.Combin;
-using ZenleTec.Modules.Entities.Combin;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -294,7 +255,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             if (lstSameFiles.Count > 0)
             {
-                ClientMessage.ShowMessage("跳过单元", torsafen.ENotifyMsgType.NOTIFY_WARNING, torsafen.ENotifyMsgLevel.NOTIFY_MODAL,
+                ClientMessage.ShowMessage("跳过单元", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Prompt,
                     String.Format("以下策略单元已打开，被跳过：{0}", String.Join(",", lstSameFiles)));
             }
 
@@ -633,20 +594,20 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (tradeUnits.IsStatuLoaded)
                 {
                     // 预加载
-                    if (openKChartUnit.Goods.Exists(c=> c.GoodsSetting.DataRangeSetting.DataRange.RangeType!= torsafen.NativeDataRangeType.History))
+                    if (openKChartUnit.Goods.Exists(c=> c.GoodsSetting.DataRangeSetting.DataRange.RangeType!= torsafen.NativeDataRangeType.BEGINEND))
                     {
                         // 复制一份，加载历史数据
                         openKChartUnit = new TradeUnitModel(openKChartUnit, cloneGoods:false);
                         foreach (TradeGoodsModel goods in openKChartUnit.Goods)
                         {
-                            if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.History)
+                            if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.BEGINEND)
                             {
                                 TradeBaseModel goodsDataObject = tradeUnits.ReadGoods(goods.ID);
                                 // A goods row is converted only when it already has bars and a
                                 // start time. Otherwise the copy keeps its original range.
                                 if (goodsDataObject != null && goodsDataObject.BarCount != 0 && goodsDataObject.BeginTime != 0)
                                 {
-                                    goods.GoodsSetting.DataRangeSetting.RangeType = torsafen.NativeDataRangeType.History;
+                                    goods.GoodsSetting.DataRangeSetting.RangeType = torsafen.NativeDataRangeType.BEGINEND;
                                     goods.GoodsSetting.DataRangeSetting.EnableSampleEndDate = false;
                                     // BeginTime is in Unix milliseconds. The sample starts there,
                                     // has no fixed end, and the end date is reset from this

@@ -40,7 +40,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             viewModel.FixStr = CurrentTradeUnit.DataObject.GroupName;
             viewModel.OKCommand = new DelegateCommand<CancelEventArgs>(x =>
             {
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByFix)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (String.IsNullOrWhiteSpace(viewModel.FixStr))
                     {
@@ -55,7 +55,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         return;
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByReplace)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Replace)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.ReplaceSrc))
                     {
@@ -94,7 +94,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.ByFix:
+                case EUnitRenameFlag.Custom:
                     foreach (var oneUnit in targetList)
                     {
                         var newName = oneUnit.GetFileNameWithNewGroup(viewModel.FixStr);
@@ -112,7 +112,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     break;
 
-                case EUnitRenameFlag.ByMCode:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (var oneUnit in targetList)
                     {
                         var newName = oneUnit.GetNewGroupNameByGoodsCode();
@@ -127,7 +127,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     break;
 
-                case EUnitRenameFlag.ByTactics:
+                case EUnitRenameFlag.Tactics:
                     foreach (var oneUnit in targetList)
                     {
                         // ByTactics asks the unit for its name by tactics and uses that as the new
@@ -143,7 +143,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (var oneUnit in targetList)
                     {
                         string newName = oneUnit.GetNewGroupNameByGoodsName();
@@ -157,7 +157,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByCategory:
+                case EUnitRenameFlag.Category:
                     foreach (var oneUnit in targetList)
                     {
                         string newName = oneUnit.GetNewGroupNameByCategory();
@@ -171,7 +171,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByReplace:
+                case EUnitRenameFlag.Replace:
                     foreach (var oneUnit in targetList)
                     {
                         // Replace changes every occurrence within the group name. An empty result
@@ -220,21 +220,21 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (bOnlyFirst)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.ByFix;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = currentUnit.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.ByMCode;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
             // Setting x.Cancel keeps the dialog open so the user can correct the input. Modes
             // other than ByFix and ByReplace need no input and pass straight through.
             viewModel.OKCommand = new DelegateCommand<CancelEventArgs>(x =>
             {
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByFix)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (String.IsNullOrWhiteSpace(viewModel.Name))
                     {
@@ -258,7 +258,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         return;
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByReplace)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Replace)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.ReplaceSrc))
                     {
@@ -303,7 +303,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // WorkspaceIsChanged is set only when at least one unit was renamed.
             switch (viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.ByFix:
+                case EUnitRenameFlag.Custom:
                     foreach (var oneUnit in targetList)
                     {
                         string newName = viewModel.Name;
@@ -321,7 +321,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     break;
 
-                case EUnitRenameFlag.ByMCode:
+                case EUnitRenameFlag.GoodsAndTerm:
                     // Derived names can come back empty. Those units are skipped instead of being
                     // given an empty name.
                     foreach (var oneUnit in targetList)
@@ -340,7 +340,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByTactics:
+                case EUnitRenameFlag.Tactics:
                     foreach (var oneUnit in targetList)
                     {
                         string newName = oneUnit.GetNewUnitNameByTactics();
@@ -357,7 +357,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (var oneUnit in targetList)
                     {
                         string newName = oneUnit.GetNewUnitNameByGoodsNameAndTerm();
@@ -374,7 +374,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByCategory:
+                case EUnitRenameFlag.Category:
                     foreach (var oneUnit in targetList)
                     {
                         string newName = oneUnit.GetNewUnitNameByCategory();
@@ -391,7 +391,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByReplace:
+                case EUnitRenameFlag.Replace:
                     foreach (ZenleTec.Modules.Entities.TradeUnit.TradeUnitModel oneUnit in targetList)
                     {
                         // String.Replace replaces every occurrence. If the result is empty or

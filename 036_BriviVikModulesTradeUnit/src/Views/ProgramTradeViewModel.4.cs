@@ -9,18 +9,14 @@ using System.Windows.Forms;
 using DevExpress.Mvvm;
 using torsafen;
 using LanroVik;
-using LanroVik.Controls;
 using BriviVik.Base;
 using BriviVik.Common;
 using BriviVik.Common.CustomQuote;
 using BriviVik.Common.Interface;
 using BriviVik.Common.Quote;
-using BriviVik.Modules.Common.Commands;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.TradeUnit.Views.TradeUnit;
-using BriviVik.Services.ModelEx;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.Rpt;
@@ -29,7 +25,6 @@ using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Common;
 using Microsoft.Practices.ServiceLocation;
-using ZenleTec.Modules.Entities.Debug;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -177,7 +172,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void BatchInsertOptimizeTask_Executed()
         {
             // Aborts without a message of its own; the permission query shows any prompt.
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.BatchInsertOptimizeTask).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE).Enable)
             {
                 return;
             }
@@ -319,7 +314,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void ProfitTest_Executed()
         {
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.ProfitTestReport).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_PERFORMTEST).Enable)
             {
                 return;
             }
@@ -401,7 +396,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             ServiceLocator.Current.GetInstance<IModuleService>().ShowOnlyPortfolioReport(new CombiRptLoadDataArgs()
             {
-                ReportSource = EReportSource.TradeUnit,
+                ReportSource = EReportSource.PortfolioReport,
                 WorkSpace = ProgramTradeService.WorkSpaceName,
                 ExInfos = lstTradeTreeUnitModels.Select(c => new CAddDataSrcArg(ProgramTradeService.WorkSpaceName,
                     c.DataObject, ProgramTradeService.ReadTradeSolution(c.DataObject), c.DataObject.Goods)).ToList()

@@ -335,8 +335,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 				{
 					if (bMsgPropt)
 					{
-						ClientMessage.ShowMessage("提示", ENotifyMsgType.NApplication,
-							ENotifyMsgLevel.Confirm, msg);
+						ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+							ENotifyMsgLevel.Prompt, msg);
 					}
 					else
 					{
@@ -459,8 +459,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 					string msg = m_ProgramTradeService.StopTradeUnit(item);
 					if (!string.IsNullOrEmpty(msg))
 					{
-						ClientMessage.ShowMessage("提示", ENotifyMsgType.NApplication,
-							ENotifyMsgLevel.Confirm, msg);
+						ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+							ENotifyMsgLevel.Prompt, msg);
 					}
 				}
 			});
@@ -502,8 +502,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 				string msg = m_ProgramTradeService.StopTradeUnit(item);
 				if (!string.IsNullOrEmpty(msg))
 				{
-					ClientMessage.ShowMessage("提示", ENotifyMsgType.NApplication,
-						ENotifyMsgLevel.Confirm, msg);
+					ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+						ENotifyMsgLevel.Prompt, msg);
 				}
 			}
 		}
@@ -563,8 +563,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 
 						if (bMsgPropt)
 						{
-							ClientMessage.ShowMessage("提示", ENotifyMsgType.NTradeUnit,
-								ENotifyMsgLevel.Confirm, msg);
+							ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
+								ENotifyMsgLevel.Prompt, msg);
 						}
 						else
 						{
@@ -628,8 +628,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 				string strLog = "选择的"+ (tradableList.Count == 0 ? "" : "部分") +"策略单元" + string.Join("或", v) + "，不能启动自动交易！";
 				if (bMsgPropt)
 				{
-					ClientMessage.ShowMessage("提示", ENotifyMsgType.NTradeUnit,
-						ENotifyMsgLevel.Confirm, strLog);
+					ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_PROGRAM_TRADE,
+						ENotifyMsgLevel.Prompt, strLog);
 				}
 				else
 				{

@@ -271,8 +271,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                 Unit.DataObject.TradeLock = true;
                 // This relies on status order: only states at or past waiting-for-auto-trade
                 // become trade-locked. Lower states such as loading or idle stay as they are.
-                if (Unit.AutoTradeStatus >= torsafen.NativeLoadStatus.LoadStatuWaitingForAutoTrade) { 
-                    Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LoadStatuTradeLocked;
+                if (Unit.AutoTradeStatus >= torsafen.NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE) { 
+                    Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LS_FLAG_LOCK_TRADE;
                 }
                 m_ProgramTradeService.SetLockTrade(Unit.DataObject, true);
             }
@@ -296,7 +296,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 Unit.DataObject.RunLock = true;
                 // A run lock replaces the status whatever it was, unlike the trade lock, which
                 // only replaces auto-trade states.
-                Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LoadStatuRunLocked;
+                Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LS_FLAG_LOCK_RUN;
                 m_ProgramTradeService.SetLockRun(Unit.DataObject, true);
             }
         }
@@ -318,11 +318,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Unlocking maps each lock status back to where the matching lock came from:
                 // trade-locked to waiting-for-auto-trade, run-locked to idle. Other statuses are
                 // left unchanged.
-                if (Unit.AutoTradeStatus == torsafen.NativeLoadStatus.LoadStatuTradeLocked) {
-                    Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LoadStatuWaitingForAutoTrade;
-                }else if (Unit.AutoTradeStatus == torsafen.NativeLoadStatus.LoadStatuRunLocked)
+                if (Unit.AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_LOCK_TRADE) {
+                    Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
+                }else if (Unit.AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_LOCK_RUN)
                 {
-                    Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LoadStatuIdle;
+                    Unit.AutoTradeStatus = torsafen.NativeLoadStatus.LS_FLAG_TO_RUN;
                 }
                 // The service is only told about locks that were actually set, so unlocking a unit
                 // that is not locked sends no calls.

@@ -11,23 +11,18 @@ using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.KChart.Frm;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.TradeUnit.Rpt;
 using BriviVik.Modules.TradeUnit.Services;
-using BriviVik.ProcessProxyNamespace;
 using torsafen;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.EntityEx;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.Common;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using DalnoTia.Modules.Interfaces.TradeUnit;
-using DalnoTia.Modules.Services.StrategyData;
 
 namespace BriviVik.Modules.TradeUnit.Views {
     /// <summary>策略交易视图模型</summary>
@@ -87,10 +82,10 @@ namespace BriviVik.Modules.TradeUnit.Views {
                 List<TacticItem> _TacticItems = vm.TacticParamItemsViewModel.GetTacticItems(false);
                 List<CTacticsParameterSelect> _TacticParams = vm.TacticParamItemsViewModel.GetTacticParams(false);
                 switch(vm.AddType) {
-                case EAddType.Rewrite:
+                case EAddType.Cover:
                     CoverTradeFormulas(tradeunitlist, _TacticItems, _TacticParams);
                     break;
-                case EAddType.Append:
+                case EAddType.Add:
                     AppendTradeFormular(tradeunitlist, _TacticItems, _TacticParams);
                     break;
                 case EAddType.Delete:
@@ -136,10 +131,10 @@ namespace BriviVik.Modules.TradeUnit.Views {
             TacticItems = vm.TacticParamItemsViewModel.GetTacticItems(false);
             List<CTacticsParameterSelect> selects = vm.TacticParamItemsViewModel.GetTacticParams(false);
             switch (vm.AddType) {
-            case EAddType.Rewrite:
+            case EAddType.Cover:
                 CoverTradeFormulas(tradeunitlist1, TacticItems, selects);
                 break;
-            case EAddType.Append:
+            case EAddType.Add:
                 AppendTradeFormular(tradeunitlist1, TacticItems, selects);
                 break;
             case EAddType.Delete:
@@ -189,7 +184,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
                         settings.Add(new CTacticSetting(_Tactic.Tactic, true));
                     } else if (ResetTacticParameters(new List<CTacticSetting>() { formu.TacticSetting }, lsSelects)) {
                         NativeError err = m_ProgramTradeService.SetFormularParameterSetting(unit, formu.TacticSetting);
-                        if (err != null && err.no != NativeErrCode.ERR_SUCCESS) {
+                        if (err != null && err.no != NativeErrCode.EN_OK) {
                             MessageBoxService.ShowMessage(
                                 String.Format("在策略单元:{0}上修改策略:{1}参数失败，原因:{2}", unit.ShowName, formu.Code,
                                             err.note), "提示", MessageButton.OK, MessageIcon.Information);
@@ -204,7 +199,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
                 settings = CKChartCopyHelper.Instance.GetNewTacticSettings(settings);
                 ResetTacticParameters(settings, lsSelects);
                 NativeError error = m_ProgramTradeService.AppendTradeFormulaItems(unit, settings);
-                if (error != null && error.no != NativeErrCode.ERR_SUCCESS) {
+                if (error != null && error.no != NativeErrCode.EN_OK) {
                     MessageBoxService.ShowMessage(
                         String.Format("在策略单元:{0}上插入策略失败，原因:{1}", unit.ShowName, error.note), "提示",
                         MessageButton.OK, MessageIcon.Information);
@@ -236,7 +231,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
             foreach (TradeUnitModel unit in tradeunitlist) {
                 foreach (TacticItem item in lsTactics) {
                     NativeError error = m_ProgramTradeService.RemoveTradeFormular(unit, item.Code);
-                    if (error != null && error.no != NativeErrCode.ERR_SUCCESS) {
+                    if (error != null && error.no != NativeErrCode.EN_OK) {
                         MessageBoxService.ShowMessage(
                             String.Format("在策略单元:{0}上删除策略:{1}失败，原因:{2}", unit.ShowName, item.Code,
                                 error.note), "提示", MessageButton.OK, MessageIcon.Information);

@@ -26,42 +26,18 @@ using ZenleTec.Modules.Entities.Tactic;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.KChart.Views;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using BriviVik.Modules.Common.Event;
-using BriviVik.Modules.Entities.Layout;
-using ZenleTec.Services.Model.Tactic;
 using BriviVik.Modules.Common;
-using ZenleTec.Modules.Entities.TradeUnit.TransManage;
 using BriviVik.Modules.Interfaces;
 using ZenleTec.Modules.Entities.Insert;
-using BriviVik.Modules.Common.Controls;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Modules.Interfaces.Tactic;
 using DevExpress.Mvvm.UI;
 using ZenleTec.Services;
 using ZenleTec.Services.GoodsProperty;
-using ZenleTec.Services.Collections;
-using BriviVik.Modules.Common.Controls.WindowsChannel;
-using TorsaFen.Entities;
-using BriviVik.Common.Logger;
-using ZenleTec.Modules.Client.Channel;
 using BriviVik.Common;
-using BriviVik.Common.Event;
-using BriviVik.Common.Shell;
-using ZenleTec.Services.Enum;
-using ZenleTec.Modules.Entities.TradeUnit.Goods;
-using TorsaFen.Appearances;
-using BriviVik.Common.Displays;
 using Microsoft.Practices.ServiceLocation;
-using BriviVik.Modules.Common.ViewModels.Rpt;
-using BriviVik.Modules.Rpt.DC.Views;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Common.Tools;
-using CyvaNix.Tools;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Entities.MessageFilter;
-using BriviVik.Modules.Common.Controls.MessageFilter.ViewModels;
-using TorsaFen.Collections;
-using BriviVik.Modules.Entities.OperateConfig.AutoTrade;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -113,7 +89,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             ApplyToTradeUnitsUC v2 = new ApplyToTradeUnitsUC();
             var viewModel = v2.ViewModel;
             // The dialog opens in Append mode by default; the user may switch to Cover or Remove.
-            viewModel.Reset(tradeUnits, true, EAddType.Append, true);
+            viewModel.Reset(tradeUnits, true, EAddType.Add, true);
 
             var shell = ServiceLocator.Current.GetInstance<IModuleService>();
             if (shell.DialogUserControl(v2, new FormOptions("批量应用", v2.Size, true, null)) != DialogResult.OK)
@@ -175,12 +151,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                         CoverTradeFormulas(lsUnits, tactics, arg);
                         break;
                     }
-                case EAddType.Append:
+                case EAddType.Add:
                     {
                         AppendTradeFormular(lsUnits, tactics, arg);
                         break;
                     }
-                case EAddType.Remove:
+                case EAddType.Delete:
                     {
                         // Remove needs only the formula list; parameters do not matter when
                         // formulas are taken away.
@@ -345,7 +321,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                         break;
                     }
-                case EScreenGoodsAppendSubType.ActiveGoods:
+                case EScreenGoodsAppendSubType.MainGoods:
                     {
                         sepcGoods.AddRange(screenGoods.DesignPlateGoods);                        
                         break;
@@ -379,7 +355,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             foreach (TradeTreeUnitModel st in selectUnits)
             {
-                if (screenGoods.AppendSubType == EScreenGoodsAppendSubType.BoundGoods)
+                if (screenGoods.AppendSubType == EScreenGoodsAppendSubType.DesignGoods)
                 {
                     if (st.DataObject.Goods.Count < 1)
                     {
@@ -465,7 +441,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                         break;
                     }
-                case EAddType.Append:
+                case EAddType.Add:
                     {
                         foreach (KeyValuePair<TradeUnitModel, List<GoodsSettingModel>> item in tradeunit2AppendSubGoods)
                         {
@@ -474,7 +450,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                         break;
                     }
-                case EAddType.Remove:
+                case EAddType.Delete:
                     {
                         foreach (KeyValuePair<TradeUnitModel, List<GoodsSettingModel>> item in tradeunit2AppendSubGoods)
                         {
@@ -494,7 +470,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Every unit is cleared first; a failure is shown but does not stop the loop, so
                 // the goods are still appended to that unit.
                 torsafen.NativeError err = m_ProgramTradeService.ClearTradeGoods(unit);
-                if (err != null && err.no != torsafen.NativeErrCode.RC_Success)
+                if (err != null && err.no != torsafen.NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(String.Format("在策略单元:{0}上清空商品合约链失败，原因:{1}",
                         (unit as UnitNameBaseModel).ShowName, err.note), "提示", MessageButton.OK, MessageIcon.Information);

@@ -10,28 +10,15 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Entities.KChart;
-using BriviVik.Modules.Interfaces.Insert;
-using BriviVik.Modules.Interfaces.TradeUnit;
-using BriviVik.Modules.KChart.Helper;
 using BriviVik.Modules.KChart.Views;
-using BriviVik.Modules.Trade.ViewModels;
 using BriviVik.Modules.TradeUnit.Services;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.Dynamic;
 using ZenleTec.Modules.Entities.Insert;
-using ZenleTec.Modules.Entities.Kline;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Entities.SampleSetting;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Interfaces.DataRange;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Model;
 using ZenleTec.Services.Model;
-using ZenleTec.Services.Model.Sample;
-using ZenleTec.Services.Model.TradeUnit;
-using ZenleTec.Services.Model.TradeUnit.IndicatorConfigs;
 using CyvaNix.Common;
 
 namespace BriviVik.Modules.TradeUnit.Views
@@ -56,7 +43,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 List<GoodsSettingModel> lsins = lsGoods;
                 if (ignoreMainSame)
                 {
-                    var mainidx = tradeunit.Goods.FindIndex(c => c.Source == eTradeGoodsSource.eTGSMainGoods);
+                    var mainidx = tradeunit.Goods.FindIndex(c => c.Source == eTradeGoodsSource.User);
                     // With no main instrument on the unit, the first incoming setting is treated
                     // as the main one, so it always survives the filter below.
                     var mainGoods = (mainidx >= 0) ? tradeunit.Goods[mainidx].GoodsSetting : lsGoods.First();
@@ -70,7 +57,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // A failure on one unit is reported and the loop goes on with the rest, so a
                 // partial append across units is possible.
                 var err = m_ProgramTradeService.AppendTradeGoodsItems(tradeunit, lsins, false);
-                if (err != null && err.no != NativeErrCode.enmNError_OK)
+                if (err != null && err.no != NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(string.Format("在策略单元:{0}上插入合约失败，原因:{1}", tradeunit.ShowName, err.note), "提示", MessageButton.OK, MessageIcon.Information);
                 }
@@ -107,11 +94,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             foreach (var tg in tgs)
             {
                 // Formula-produced instruments are never removed here; they are skipped silently.
-                if (tg.Source == eTradeGoodsSource.eTGSFormulaGoods) continue;
+                if (tg.Source == eTradeGoodsSource.Formular) continue;
 
                 var err = m_ProgramTradeService.RemoveTradeGoods(tradeunit, tg.ID);
                 // Errors are reported per instrument and do not stop the remaining removals.
-                if (err != null && err.no != NativeErrCode.enmNError_OK)
+                if (err != null && err.no != NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(string.Format("在策略单元:{0}上删除合约:{1}失败，原因:{2}", tradeunit.ShowName, tg.Code, err.note), "提示", MessageButton.OK, MessageIcon.Information);
                 }
@@ -173,13 +160,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 //设置数据范围或覆盖数据源
                 switch (vmSetting.AddType)
                 {
-                    case EAddType.eAT_Cover://覆盖
+                    case EAddType.Cover://覆盖
                         CoverTradeGoods(lsTradeUnits, lsgoods);
                         break;
-                    case EAddType.eAT_Append://追加
+                    case EAddType.Add://追加
                         AppendTradeGoods(lsTradeUnits, lsgoods);
                         break;
-                    case EAddType.eAT_Remove://删除
+                    case EAddType.Delete://删除
                         RemoveTradeGoods(lsTradeUnits, lsgoods);
                         break;
                 }
@@ -261,16 +248,16 @@ namespace BriviVik.Modules.TradeUnit.Views
             WorkspaceIsChanged = true;
 
             //根据选择的商品进行设置
-            var lsgoods = firstUnit.ReadAllGoodsSettings().Where(c => c.Source == eTradeGoodsSource.eTGSMainGoods).ToList();
+            var lsgoods = firstUnit.ReadAllGoodsSettings().Where(c => c.Source == eTradeGoodsSource.User).ToList();
             switch (_ApplyToTradeUnitsVM.AddType)
             {
-                case EAddType.eAT_Cover://覆盖
+                case EAddType.Cover://覆盖
                     CoverTradeGoods(lsTradeUnits, lsgoods);
                     break;
-                case EAddType.eAT_Append://追加
+                case EAddType.Add://追加
                     AppendTradeGoods(lsTradeUnits, lsgoods);
                     break;
-                case EAddType.eAT_Remove://删除
+                case EAddType.Delete://删除
                     RemoveTradeGoods(lsTradeUnits, lsgoods);
                     break;
             }
@@ -321,7 +308,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
              
             };
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.eSTFuture | ESearchType.eSTGoodsIndex, func);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods | ESearchType.Category, func);
         }
 
         /// <summary>
@@ -334,7 +321,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // A negative GoodsID marks a node that is not an instrument, such as the unit row
                 // itself, so it is skipped along with formula instruments.
-                if (node.GoodsID >= 0 && node.DataObject.Loaded && node.Source != eTradeGoodsSource.eTGSFormulaGoods)
+                if (node.GoodsID >= 0 && node.DataObject.Loaded && node.Source != eTradeGoodsSource.Formular)
                 {
                     lsAllTradeUnitGoods.Add(new KeyValuePair<TradeUnitModel, int>(node.DataObject, node.GoodsID));
                 }

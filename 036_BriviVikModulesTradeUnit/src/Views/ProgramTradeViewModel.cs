@@ -413,7 +413,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
             //检查模块授权
-            if (ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.NPRTViewIndicator
+            if (ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(torsafen.NativePrivilegeType.PSA_INDICATE
                 , true).Enable == false)
             {
                 return;
@@ -493,7 +493,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             CombiRptLoadDataArgs addArg = new CombiRptLoadDataArgs()
             {
-                ReportSource = EReportSource.STTradeUnitBatch,
+                ReportSource = EReportSource.PortfolioReport,
                 LayerFlag=batchLayerFlag,
                 WorkSpace = ProgramTradeService.WorkSpaceName,
                 ExInfos = list
@@ -526,7 +526,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     ID = data.ID,
                     ShowName = data.ReadSolumnName(),
                     GoodsDesc = string.Join(",", data.GetGoodsAndTerms()),
-                    Status = EDataSourceStatus.NONE
+                    Status = EDataSourceStatus.Break
                 });
             }
             ServiceLocator.Current.GetInstance<IModuleService>().ShowCapitalCurveSelectDlg(dataSources);

@@ -12,17 +12,14 @@ using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Common.Security;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Common.View.Rpt;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.TradeUnit.Views.Chart;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Services.Rpt;
 using CyvaNix.Common;
 using CyvaNix.Log;
 

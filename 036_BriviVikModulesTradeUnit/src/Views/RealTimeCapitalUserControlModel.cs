@@ -45,7 +45,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void InstanceService_OnUnRegister(object sender, InstanceEventArgs e)
         {
             CapitalCurveDataSourceItem sourceItem;
-            UpdateStatus(e.RefID, EDataSourceStatus.UnKnown, out sourceItem);
+            UpdateStatus(e.RefID, EDataSourceStatus.Break, out sourceItem);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 dataSourceItem.ID = solution.SolutionID;
                 dataSourceItem.ShowName = solution.ReadSolumnName();
                 dataSourceItem.GoodsDesc = solution.ReadCodeAndTermDesc();
-                dataSourceItem.Status = EDataSourceStatus.AE;
+                dataSourceItem.Status = EDataSourceStatus.Connect;
             }
             else if (instance is TradeUnitModel)
             {
@@ -79,7 +79,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 dataSourceItem.ID = tradeUnit.ID;
                 dataSourceItem.ShowName = tradeUnit.ShowName;
                 dataSourceItem.GoodsDesc = string.Join(",", tradeUnit.GetGoodsAndTerms());
-                dataSourceItem.Status = EDataSourceStatus.AE;
+                dataSourceItem.Status = EDataSourceStatus.Connect;
             }
 
             if (idList.Count > 0)
@@ -92,7 +92,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // If the RefID is already tracked, the existing object is updated in place so the
             // references held by Config stay the same. Otherwise the new item becomes the tracked
             // entry.
-            if (UpdateStatus(e.RefID, EDataSourceStatus.AE, out sourceItem))
+            if (UpdateStatus(e.RefID, EDataSourceStatus.Connect, out sourceItem))
             {
                 sourceItem.ID = dataSourceItem.ID;
                 sourceItem.ShowName = dataSourceItem.ShowName;
@@ -483,7 +483,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         source.ID = solution.SolutionID;
                         source.ShowName = solution.ReadSolumnName();
                         source.GoodsDesc = solution.ReadCodeAndTermDesc();
-                        source.Status = EDataSourceStatus.AE;
+                        source.Status = EDataSourceStatus.Connect;
                         AddSourceID(source);
                     }
                     else if (instance is TradeUnitModel)
@@ -492,7 +492,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         source.ID = tradeUnit.ID;
                         source.ShowName = tradeUnit.ReadSolumnName();
                         source.GoodsDesc = string.Join(",", tradeUnit.GetGoodsAndTerms());
-                        source.Status = EDataSourceStatus.AE;
+                        source.Status = EDataSourceStatus.Connect;
                         AddSourceID(source);
                     }
                     // Only sources whose instance exists and was saved as shown are sent to the
@@ -594,7 +594,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 else
                 {
-                    dataSource.Status = EDataSourceStatus.UnKnown;
+                    dataSource.Status = EDataSourceStatus.Break;
                 }
             }
             return dataSourceList;

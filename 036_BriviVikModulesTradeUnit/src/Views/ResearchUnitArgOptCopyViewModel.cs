@@ -285,7 +285,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
             CancelCommand = new DelegateCommand(Cancel_Executed);
             ActitiveCheckedCommand = new DelegateCommand(ActitiveChecked_Executed);
             OptimizeTargetList = COptimizeSetting.GetDefaultOptFlagIntList();
-            SlidingUnitTypeList = NativeEnumCommon.NativeEnumToList(typeof(NativeSlidingUnitType), EDesciptionType.Normal);
+            SlidingUnitTypeList = NativeEnumCommon.NativeEnumToList(typeof(NativeSlidingUnitType), EDesciptionType.Name);
             CheckedCommand = new DelegateCommand(Checked_Executed);
             UnCheckedCommand = new DelegateCommand(UnChecked_Executed);
         }
@@ -403,7 +403,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
         void ActitiveChecked_Executed() {
             // Without the advanced sliding privilege, the activation the user just checked is
             // turned back off.
-            var result = ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.XHTrade_AdvancedSliding, true, null, "", "");
+            var result = ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_SLIDINGOPTIMIZE, true, null, "", "");
             if (!result.Enable) {
                 OptimizeSetting.SlidingArgsSetting.IsActitive = false;
                 return;

@@ -24,7 +24,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         [ImportingConstructor]
         public ScreenGoodsAddMarkModel()
         {
-            RemarkID = ECodeMarkID.Care;
+            RemarkID = ECodeMarkID.Mark1;
             RemarkDesc = string.Empty;
 
             InitCommands();

@@ -10,7 +10,6 @@ using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.KChart.Views;
 using torsafen;
-using BriviVik.Common.SysGlobals;
 using ZenleTec.Services.Model.GoodsProperty;
 using ZenleTec.Modules.Interfaces.Sys;
 using CyvaNix.Common;
@@ -20,9 +19,7 @@ using ZenleTec.Modules.Entities.Sys;
 using System;
 using System.Windows.Forms;
 using ZenleTec.Services.GoodsProperty;
-using BriviVik.Modules.Entities.Cgs.Client;
 using Microsoft.Practices.ServiceLocation;
-using TBNativeProxy;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -320,11 +317,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             if (EnableBatchSettingModel.EnableTerm)
             {
-                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSetting, EDataRangeCopyFlag.DataRange);
+                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSetting, EDataRangeCopyFlag.Range);
             }
             if(EnableBatchSettingModel.EnableRange)
             {
-                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSetting, EDataRangeCopyFlag.Sample);
+                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSetting, EDataRangeCopyFlag.Range);
             }
             if (EnableBatchSettingModel.EnableFormerRights)
             {
@@ -363,7 +360,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             DataRange defaultDataRange = GoodsSettingService.GetDataRangeSettingFromDefault().DataRange;
             // Both flags are needed so the term values and the sample values are restored
             // together.
-            DataRangeSetting.DataRange.CopyFrom(defaultDataRange, EDataRangeCopyFlag.DataRange | EDataRangeCopyFlag.Sample);
+            DataRangeSetting.DataRange.CopyFrom(defaultDataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Range);
             UnitTradeSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.UnitTradeSetting);
             // Must follow the DataRange copy, since the sample fields are rebuilt from the
             // restored range.

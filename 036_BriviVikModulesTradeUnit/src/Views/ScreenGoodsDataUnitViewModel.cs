@@ -142,7 +142,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 foreach (var item in stockUnit.Childs)
                 {
                     item.Expand = false;
-                    if (item.GoodsType == eScreenGoodsType.Layer)
+                    if (item.GoodsType == eScreenGoodsType.Plate)
                     {
                         StockUnitService.CreatePlateGoodsList(item);
                         id = item.ReadNextSeq();
@@ -462,7 +462,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Patch mode with plates is only allowed when plates are expanded into their
                 // member goods, because patching creates a single layer node per unit.
                 if (_ViewModel.EnablePlateCreate == true && _ViewModel.EnablePlateGoods == false
-                    && _ViewModel.NewUnitFlag == EBatchNewUnitFlag.Patch)
+                    && _ViewModel.NewUnitFlag == EBatchNewUnitFlag.BatchUnit)
                 {
                     MessageBoxService.ShowMessage("板块数据源创建时不支持叠加创建的方式", "提示", MessageButton.OK, MessageIcon.Information);
                     x.Cancel = true;
@@ -507,7 +507,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         _Setting.AddRange(model.GoodsSettingList);
                     }
 
-                    if (_ViewModel.NewUnitFlag == EBatchNewUnitFlag.Patch)
+                    if (_ViewModel.NewUnitFlag == EBatchNewUnitFlag.BatchUnit)
                     {
                         foreach (StockTreeUnitModel unitModel in listStockUnit)
                         {
@@ -544,7 +544,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             else
             {
-                if (_ViewModel.NewUnitFlag == EBatchNewUnitFlag.Patch)
+                if (_ViewModel.NewUnitFlag == EBatchNewUnitFlag.BatchUnit)
                 {
                     foreach (StockTreeUnitModel unitModel in listStockUnit)
                     {
@@ -650,7 +650,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 case EScreenGoodsAppendSubType.DesignGoods:
                     _CodeIDList.AddRange(_Model.DesignGoods);
                     break;
-                case EScreenGoodsAppendSubType.DesignPlateGoods:
+                case EScreenGoodsAppendSubType.DesignPlate:
                     _CodeIDList.AddRange(_Model.DesignPlateGoods);
                     break;
             }
@@ -678,7 +678,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // chosen codes. The CurrentGoods, HostGoods and MainContract modes replace it with
                 // one setting derived from that node.
                 List<GoodsSettingModel> _SettingList = _CodeList;
-                if (_Model.AppendSubType == EScreenGoodsAppendSubType.CurrentGoods)
+                if (_Model.AppendSubType == EScreenGoodsAppendSubType.DesignGoods)
                 {
                     if (tempGoodsModel.IsEmptyGoodsModel == true)
                     {
@@ -687,13 +687,13 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                     GoodsSettingModel _Setting = null;
 
-                    if (tempGoodsModel.GoodsModel.GoodsType == eScreenGoodsType.Layer)
+                    if (tempGoodsModel.GoodsModel.GoodsType == eScreenGoodsType.Plate)
                     {
                         // A layer node has no goods setting of its own, so its first plate member
                         // stands in for it. A layer with an empty plate is reported and skipped.
                         if (tempGoodsModel.GoodsModel.Plate.Count == 0)
                         {
-                            ClientMessage.ShowMessage("策略雷达添加商品", ENotifyMsgType.Notify_Client_Info, ENotifyMsgLevel.Level_3,
+                            ClientMessage.ShowMessage("策略雷达添加商品", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             "板块添加商品时，没有板块合约,添加失败!");
                             continue;
                         }
@@ -707,7 +707,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     _SettingList = new List<GoodsSettingModel>() { _Setting };
 
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.HostGoods)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
                 {
                     if (tempGoodsModel.IsEmptyGoodsModel == true)
                     {
@@ -716,11 +716,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                     GoodsKey cid = new GoodsKey(tempGoodsModel.GoodsModel.GoodsSetting.GoodsKey);
 
-                    if (tempGoodsModel.GoodsModel.GoodsType == eScreenGoodsType.Layer)
+                    if (tempGoodsModel.GoodsModel.GoodsType == eScreenGoodsType.Plate)
                     {
                         if (tempGoodsModel.GoodsModel.Plate.Count == 0)
                         {
-                            ClientMessage.ShowMessage("策略雷达添加商品", ENotifyMsgType.Notify_Client_Info, ENotifyMsgLevel.Level_3,
+                            ClientMessage.ShowMessage("策略雷达添加商品", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             "板块添加商品时，没有板块合约,添加失败!");
                             continue;
                         }
@@ -734,7 +734,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     _Setting.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(cid, ref _CodeName);
                     _SettingList = new List<GoodsSettingModel>() { _Setting };
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainContract)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
                 {
                     if (tempGoodsModel.IsEmptyGoodsModel == true)
                     {
@@ -743,11 +743,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                     GoodsKey cid = new GoodsKey(tempGoodsModel.GoodsModel.GoodsSetting.GoodsKey);
 
-                    if (tempGoodsModel.GoodsModel.GoodsType == eScreenGoodsType.Layer)
+                    if (tempGoodsModel.GoodsModel.GoodsType == eScreenGoodsType.Plate)
                     {
                         if (tempGoodsModel.GoodsModel.Plate.Count == 0)
                         {
-                            ClientMessage.ShowMessage("策略雷达添加商品", ENotifyMsgType.Notify_Client_Info, ENotifyMsgLevel.Level_3,
+                            ClientMessage.ShowMessage("策略雷达添加商品", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             "板块添加商品时，没有板块合约,添加失败!");
                             continue;
                         }
@@ -778,7 +778,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
 
             NativeError _Error = ScreenGoodsService.ModifyChildsOnGoods(opList.Keys.ToList(), _Model.AddType, _Model.IgnoreSameMain);
-            if (_Error != null && _Error.no != NativeErrCode.OK)
+            if (_Error != null && _Error.no != NativeErrCode.EN_OK)
             {
                 MessageBoxService.ShowMessage(string.Format("修改商品失败，原因:{0}", _Error.note), "提示", MessageButton.OK, MessageIcon.Information);
                 return;
@@ -824,7 +824,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (MessageBoxService.ShowMessage("确定要删除选中的数据源？", "确认删除", MessageButton.OKCancel, MessageIcon.Question) == DevExpress.Mvvm.MessageResult.OK)
             {
                 NativeError _Error = ScreenGoodsService.RemoveGoods(StockUnitModel, _OpList);
-                if (_Error != null && _Error.no != NativeErrCode.OK)
+                if (_Error != null && _Error.no != NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(string.Format("删除数据源失败，原因:{0}", _Error.note), "提示", MessageButton.OK, MessageIcon.Information);
                     return;
@@ -909,7 +909,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             delegate (EnableBatchSettingModel enableModel, GoodsSettingModel setting, CProgramTradeSetting unittradesetting)
             {
                 NativeError _Error = ScreenGoodsService.BatchSetting(_OpList, enableModel, setting, unittradesetting);
-                if (_Error != null && _Error.no != NativeErrCode.OK)
+                if (_Error != null && _Error.no != NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(string.Format("策略雷达---批量设置失败，原因:{0}", _Error.note), "提示", MessageButton.OK, MessageIcon.Information);
                     return;
@@ -987,7 +987,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // without one are turned away here.
                 if (string.IsNullOrEmpty(model.Version))
                 {
-                    ClientMessage.ShowMessage("策略雷达工作区恢复", ENotifyMsgType.Notify_Client_Info, ENotifyMsgLevel.Level_3,
+                    ClientMessage.ShowMessage("策略雷达工作区恢复", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             "旧版的策略雷达文件已不支持!");
                     return;
                 }
@@ -998,7 +998,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             else
             {
-                ClientMessage.ShowMessage("策略雷达工作区恢复", ENotifyMsgType.Notify_Client_Info, ENotifyMsgLevel.Level_3,
+                ClientMessage.ShowMessage("策略雷达工作区恢复", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                         "解析失败，仅支持导入由策略雷达导出的文件!");
             }
         }
@@ -1173,7 +1173,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
 
-            if ((CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.TacticsGroup) == EStockTreeGoodsDataMode.TacticsGroup)
+            if ((CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.Tactics) == EStockTreeGoodsDataMode.Tactics)
             {
                 this.ScreenGoodsService.RemoveTacticsGroup(CurrentTradeUnit.DataObject, CurrentTradeUnit.TacticsGroup);
 
@@ -1206,7 +1206,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
 
-            if (!(CurrentTradeUnit is StockTreeUnitModel) && (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.TacticsGroup) != EStockTreeGoodsDataMode.TacticsGroup)
+            if (!(CurrentTradeUnit is StockTreeUnitModel) && (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.Tactics) != EStockTreeGoodsDataMode.Tactics)
             {
                 MessageBoxService.ShowMessage("请选择要添加公式的策略分组", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
@@ -1220,7 +1220,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         void EditorTactics_Executed()
         {
-            if (CurrentTradeUnit == null || (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.TacticsGroup) != EStockTreeGoodsDataMode.TacticsGroup)
+            if (CurrentTradeUnit == null || (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.Tactics) != EStockTreeGoodsDataMode.Tactics)
             {
                 MessageBoxService.ShowMessage("请选择要编辑的策略分组", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
@@ -1278,7 +1278,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         void TacticsSetting_Executed()
         {
-            if (CurrentTradeUnit == null || (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.TacticsGroup) != EStockTreeGoodsDataMode.TacticsGroup)
+            if (CurrentTradeUnit == null || (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.Tactics) != EStockTreeGoodsDataMode.Tactics)
             {
                 MessageBoxService.ShowMessage("请选择要设定的策略分组", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
@@ -1334,7 +1334,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         void DeleteTactic_Executed()
         {
-            if (CurrentTradeUnit == null || (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.TacticsGroup) != EStockTreeGoodsDataMode.TacticsGroup)
+            if (CurrentTradeUnit == null || (CurrentTradeUnit.DataMode & EStockTreeGoodsDataMode.Tactics) != EStockTreeGoodsDataMode.Tactics)
             {
                 MessageBoxService.ShowMessage("请选择要册除策略的策略分组", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
@@ -1349,7 +1349,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         void AddTactic()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.ScreenGoods, insertTacticService_Inserted, true, true, false);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.PickStockTactic, insertTacticService_Inserted, true, true, false);
         }
 
         void insertTacticService_Inserted(object sender, InsertedEventArgs e)
@@ -1540,7 +1540,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // With onlyUserLayer set, nodes that come from section analysis are left out,
                     // as are empty nodes and plate members, so that only user-created goods are
                     // edited or removed.
-                    if (_TradeUnit.Source == eTradeGoodsSource.SECTIONANALYSIS)
+                    if (_TradeUnit.Source == eTradeGoodsSource.Plate)
                     {
                         continue;
                     }

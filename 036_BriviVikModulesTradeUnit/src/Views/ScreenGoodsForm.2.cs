@@ -16,8 +16,6 @@ using LanroVik.Forms;
 
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Common.Util;
-using BriviVik.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.StockUnit;
 
 namespace BriviVik.Modules.TradeUnit.Views {

@@ -153,7 +153,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (setting.Version.IsNullOrEmpty())
                 {
                     //老版本使用 给出该提示
-                    CyvaNix.Common.ClientMessage.ShowMessage("策略雷达工作区恢复", torsafen.ENotifyMsgType.NMT_InformationOnly, torsafen.ENotifyMsgLevel.NML_HIDE, "旧版的策略雷达文件已不支持!");
+                    CyvaNix.Common.ClientMessage.ShowMessage("策略雷达工作区恢复", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Info, "旧版的策略雷达文件已不支持!");
                     return;
 
                 }

@@ -11,9 +11,7 @@ using BriviVik.Common.Interface;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraBars.Docking;
-using BriviVik.Modules.Common.Enums;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.KChart.Events;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {

@@ -134,7 +134,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             var lstSelectedTacticParams = GetSelectedTacticParams();
             if (lstSelectedTacticParams.Count < 1)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.重要, "请勾选需要导入的参数！");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请勾选需要导入的参数！");
                 return;
             }
 
@@ -159,25 +159,25 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.重要, msg);
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, msg);
                     return;
                 }
                 // successHs only ever holds TacticCode, so it just records whether at least one
                 // row matched a selected parameter.
                 if (successHs.IsEmpty())
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.提示,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt,
                         "当前公式列表中，没有符合匹配原则:公式,名称,说明,类型,值的参数！");
                 else
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.提示,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt,
                         "符合匹配原则:公式,名称,说明,类型,值的参数导入成功！");
             }
             else
             {
                 if (successHs.IsEmpty())
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.提示,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt,
                         "当前公式列表中，没有符合匹配原则:公式,名称,说明,类型,值,选项的参数！");
                 else
-                    ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.提示,
+                    ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt,
                         "符合匹配原则:公式,名称,说明,类型,值,选项的参数导入成功！");
             }
         }
@@ -190,7 +190,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             var lstSelectedTacticParams = GetSelectedTacticParams();
             if (lstSelectedTacticParams.Count < 1)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.重要, "请勾选需要导出的参数！");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请勾选需要导出的参数！");
                 return;
             }
 
@@ -203,7 +203,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (sfd.ShowDialog() != DialogResult.OK) return;
             DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(sfd.FileName);
             ExportTacticParams(sfd.FileName, lstSelectedTacticParams);
-            ClientMessage.ShowMessage("提示", ENotifyMsgType.评估体系, ENotifyMsgLevel.提示, "导出成功！");
+            ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "导出成功！");
         }
 
         /// <summary>

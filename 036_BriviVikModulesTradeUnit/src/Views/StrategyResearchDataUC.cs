@@ -12,7 +12,6 @@ using LanroVik;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.TradeUnit.ViewModels;
-using BriviVik.Modules.TradeUnit.Views.TacticDetail;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -714,7 +713,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             else
             {
-                if (goods.Source == eTradeGoodsSource.ImportFromDataRange)
+                if (goods.Source == eTradeGoodsSource.User)
                 {
                     e.Appearance.BackColor = Color.LightYellow;
                 }
@@ -837,7 +836,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             var info = e.Node.Tag as ResearchTreeUnitModel;
             if (!e.Node.Selected)
             {                                
-                if (info.Source == eTradeGoodsSource.ImportFromDataRange)
+                if (info.Source == eTradeGoodsSource.User)
                 {
                     e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);                    
                 }
@@ -871,7 +870,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             var info = e.Node.Tag as ResearchTreeGoodsModel;
             if (!e.Node.Selected)
             {
-                if (info.Source == eTradeGoodsSource.ImportFromDataRange)
+                if (info.Source == eTradeGoodsSource.User)
                 {
                     e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);
                 }
@@ -1943,7 +1942,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             var stvm = ViewModel;
             if (stvm.IsCreatingUnits)
             {
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.INTERNAL, torsafen.ENotifyMsgLevel.Warning, "正在创建或加载策略单元，请稍后操作！");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "正在创建或加载策略单元，请稍后操作！");
                 return;
             }
 
@@ -1987,7 +1986,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (ViewModel.IsCreatingUnits)
             {
                 
-                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.INTERNAL, torsafen.ENotifyMsgLevel.Warning, "正在创建或加载策略单元，请稍后操作！");
+                ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "正在创建或加载策略单元，请稍后操作！");
                 return;
             }
             //更改为按序号排序

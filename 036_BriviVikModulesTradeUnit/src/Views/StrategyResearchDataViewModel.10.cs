@@ -12,87 +12,24 @@ using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.Entities.Tactic;
-using BriviVik.Modules.Insert;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Rpt;
-using BriviVik.Modules.Rpt.DataInspector;
-using BriviVik.Modules.Services.Experience;
-using BriviVik.Modules.Services.Goods;
-using BriviVik.Modules.Services.Tactic;
-using BriviVik.Modules.TradeUnit.Controls;
-using BriviVik.Modules.TradeUnit.FrmSetting;
-using BriviVik.Modules.TradeUnit.ViewModels.Backup;
-using BriviVik.Modules.TradeUnit.Views.Common;
-using BriviVik.Modules.TradeUnit.Views.StrategyResearchEx;
-using BriviVik.Modules.TradeUnit.Views.StrategyValidation;
-using BriviVik.Services.Model.GoodsProperty;
-using BriviVik.Services.Model.Navigation;
-using ZalveMex.Infrastructure.Helper;
-using ZalveMex.Infrastructure.MessageBox;
-using ZenleTec.Common.Entities;
-using ZenleTec.Design;
-using ZenleTec.Modules.Common;
-using ZenleTec.Modules.Common.Controls.TradeUnit;
-using ZenleTec.Modules.Common.Helper;
-using ZenleTec.Modules.Common.ModuleNavigation.CodeID;
-using ZenleTec.Modules.Common.Token.GoodsMonitor;
-using ZenleTec.Modules.Common.Token.StrategyResearch;
-using ZenleTec.Modules.Common.ViewModels;
-using ZenleTec.Modules.Common.ViewModels.BaseUnit;
-using ZenleTec.Modules.Common.ViewModels.StrategyEx;
-using ZenleTec.Modules.Common.ViewModels.TradeEx;
-using ZenleTec.Modules.Common.ViewModels.Unit;
-using ZenleTec.Modules.Common.Views.StrategyResearch;
-using ZenleTec.Modules.Common.Views.StrategyResearchEx;
-using ZenleTec.Modules.Common.Views.StrategyResearchEx.Common;
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.Backup;
 using ZenleTec.Modules.Entities.Insert;
-using ZenleTec.Modules.Entities.LaunchStrategyResearch;
-using ZenleTec.Modules.Entities.QuoteCodePool;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Modules.Interfaces.NameBasis;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Model;
-using ZenleTec.Modules.ModelEx;
-using ZenleTec.Modules.Services.UtilitiesEx;
 using ZenleTec.Services.Model.GoodsProperty;
-using ZenleTec.TBQ;
-using ZenleTec.TBQ.Controls;
-using ZenleTec.TBQ.Controls.CodeProperty;
-using ZenleTec.TBQ.Controls.Options;
-using ZenleTec.TBQ.Models.Data;
-using ZenleTec.TBQ.Models.Data.QuotationInspector;
 using CyvaNix;
-using BriviVik.Modules.Common.Token.DataInspector;
-using BriviVik.Modules.Trade.Views;
 using static ZenleTec.Design.BaseFrmFactory;
 using static ZenleTec.Modules.Common.Controls.TradeUnit.UCStrategyResearchNavSingle;
 using static ZenleTec.Modules.Common.PlusPopWinManager;
 using static ZenleTec.Modules.Common.ViewModels.BaseUnit.StrategyResearchAspectViewModel;
 using static BriviVik.Modules.TradeUnit.Views.StrategyResearchHelper;
-using ZenleTec.Modules.Common.Controls;
-using ZenleTec.Modules.Common.ViewModels.StrategyVidation;
-using ZenleTec.Modules.KChart.UnitFactory;
 using torsafen;
-using ZenleTec.Modules.KChart;
-using TorsaFen.Cpp.Core.Data;
-using TorsaFen.Cpp.Core.Tactic;
 using static ZenleTec.Modules.KChart.UnitFactory.NativeUnitCoreFactory;
-using BriviVik.Modules.TradeUnit.Messages;
-using ZenleTec.Modules.KChart.Const;
-using ZenleTec.Services.Model.Tactic;
-using ZenleTec.Services.Model.Tactics;
-using BriviVik.Modules.Entities.Insert;
-using ZenleTec.Modules.Entities.Common;
-using BriviVik.Modules.Backup;
-using BriviVik.Common.FormExtras;
-using BriviVik.Services.Definition;
-using BriviVik.Modules.KChart.Views.KChart.GridView.Predicates;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
@@ -294,7 +231,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 ResearchUnitSelectedGoods goodsItem;
 
-                if (onlyUserLayer && selectedItem.Source == eTradeGoodsSource.StrategyResearchSelfAdd) continue;
+                if (onlyUserLayer && selectedItem.Source == eTradeGoodsSource.User) continue;
 
                 if (!resultDic.ContainsKey(selectedItem.DataObject))
                 {
@@ -319,7 +256,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 ResearchUnitSelectedGoods goodsItem;
 
-                if (onlyUserLayer && selectedItem.Source == eTradeGoodsSource.StrategyResearchSelfAdd) continue;
+                if (onlyUserLayer && selectedItem.Source == eTradeGoodsSource.User) continue;
 
                 if (!resultDic.ContainsKey(selectedItem.DataObject))
                 {
@@ -363,7 +300,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             for (int i = 1, count = lsGoods.Count; i < count; ++i)
             {
                 var item = lsGoods[i];
-                if (item.Source == eTradeGoodsSource.StrategyResearchSelfAdd)
+                if (item.Source == eTradeGoodsSource.User)
                 {
                     selfSubs.Add(item);
                 }
@@ -380,7 +317,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // leaves the tree matching the native unit.
                 var no = ResearchService.ClearChildGoods(StrategyResearchModel, item.DataObject).no;
 
-                if (no == NativeErrCode.ERR_NATIVE_SUCCEED)
+                if (no == NativeErrCode.EN_OK)
                 {
                     item.ClearSubGoods();
                     item.RefreshGoodsCount();
@@ -396,14 +333,14 @@ namespace BriviVik.Modules.TradeUnit.Views
                         item.EndTime = string.Empty;
 
                         item.BarCount = 0;
-                        item.Source = eTradeGoodsSource.StrategyResearchDataCenter;
+                        item.Source = eTradeGoodsSource.Formular;
                     }
                     else
                     {
                         // The tree's goods model is replaced only on success; on failure it keeps
                         // the previous main.
                         var no1 =  ResearchService.ChangeMainGoods(StrategyResearchModel, item.DataObject, mainItem).no;
-                        if (no1 == NativeErrCode.ERR_NATIVE_SUCCEED)
+                        if (no1 == NativeErrCode.EN_OK)
                         {
                             item.GoodsModel = item.DataObject.Main;
                         }
@@ -464,7 +401,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                     // indexes is filled with the child slots the native call used; tree nodes are
                     // built from those slots so tree positions follow the native child order.
-                    if (ResearchService.AppendChildGoodsItems(StrategyResearchModel, _TradeUnit.DataObject, toAppendSubGoods, indexes).no != NativeErrCode.ERR_NATIVE_SUCCEED)
+                    if (ResearchService.AppendChildGoodsItems(StrategyResearchModel, _TradeUnit.DataObject, toAppendSubGoods, indexes).no != NativeErrCode.EN_OK)
                     {
                         continue;
                     }
@@ -474,8 +411,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                         _TradeUnit.AddSubGoods(new ResearchTreeGoodsModel(_TradeUnit.DataObject, _TradeUnit.DataObject.Childs[index]), index);
                     }
                 }
-                else if (_TradeUnit.DataObject.Main.Source == eTradeGoodsSource.StrategyResearchSelfAdd &&
-                    mainItem.Source == eTradeGoodsSource.StrategyResearchDataCenter)
+                else if (_TradeUnit.DataObject.Main.Source == eTradeGoodsSource.User &&
+                    mainItem.Source == eTradeGoodsSource.Formular)
                 {
                     // Read before SwitchMainGoods, because the switch replaces the main and the
                     // unit's bar count would no longer describe the self-added series.
@@ -493,7 +430,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                     if (toAppendSubGoods.Count == 0) continue;
 
-                    if (ResearchService.AppendChildGoodsItems(StrategyResearchModel, _TradeUnit.DataObject, toAppendSubGoods, indexes).no != NativeErrCode.ERR_NATIVE_SUCCEED)
+                    if (ResearchService.AppendChildGoodsItems(StrategyResearchModel, _TradeUnit.DataObject, toAppendSubGoods, indexes).no != NativeErrCode.EN_OK)
                     {
                         continue;
                     }
@@ -514,7 +451,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         // whole list, the first item included, because the unit already has a
                         // main.
                         _textItem = lsGoods.Where(c=>
-                        c.DataRangeSetting.DataRange.CheckChange(_TradeUnit.DataObject.Main.GoodsSetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Time | EDataRangeCopyFlag.Tactic)
+                        c.DataRangeSetting.DataRange.CheckChange(_TradeUnit.DataObject.Main.GoodsSetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Term)
                         ).ToList();
                     }
 
@@ -522,7 +459,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     if (_textItem.Count < 1)
                         continue;
 
-                    if (ResearchService.AppendChildGoodsItems(StrategyResearchModel, _TradeUnit.DataObject, _textItem, indexes).no != NativeErrCode.ERR_NATIVE_SUCCEED)
+                    if (ResearchService.AppendChildGoodsItems(StrategyResearchModel, _TradeUnit.DataObject, _textItem, indexes).no != NativeErrCode.EN_OK)
                     {
                         continue;
                     }
@@ -560,10 +497,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             foreach (var selectedItem in item)
             {
                 // Self-added children are never removed here.
-                if (selectedItem.Source == eTradeGoodsSource.StrategyResearchSelfAdd) continue;
+                if (selectedItem.Source == eTradeGoodsSource.User) continue;
 
                 NativeErrCode no = ResearchService.RemoveChildGoods(StrategyResearchModel, tradeunit.DataObject, selectedItem).no;
-                if (no == NativeErrCode.ERR_NATIVE_SUCCEED)
+                if (no == NativeErrCode.EN_OK)
                 {
                     // The tree node goes only after a successful native removal.
                     tradeunit.RemoveSubGoods(selectedItem);

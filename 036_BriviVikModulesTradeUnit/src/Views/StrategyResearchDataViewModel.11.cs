@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using DevExpress.Mvvm;
-using BriviVik.Services;
 using BriviVik.Modules.Common.ViewModels;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Interfaces.TradeUnit;
@@ -14,7 +13,6 @@ using CyvaNix.Common;
 using BriviVik.Common;
 using BriviVik.Modules.KChart.Services;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.ServicesEx;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Interfaces.Rpt;
 using ZenleTec.Modules.Entities.Tactic;
@@ -26,49 +24,20 @@ using ZenleTec.Services.Model.GoodsProperty;
 using System.IO;
 using Microsoft.Win32;
 using DevExpress.XtraEditors;
-using ZenleTec.Modules.Entities.STReport;
 using DevExpress.XtraTreeList;
 using ZenleTec.Modules.Interfaces.Insert;
 using ZenleTec.Modules.Entities.Rpt;
-using BriviVik.CommunicationProcess.Service.DataProvider;
-using BriviVik.CommunicationProcess;
-using ZenleTec.Modules.Interfaces.ReportHTML.Data;
-using ZenleTec.Modules.Interfaces.STReport;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.Rpt;
-using ZenleTec.Modules.Entities.Setting;
-using BriviVik.Common.Abstract;
 using System.Linq.Expressions;
-using BriviVik.Common.WCF;
-using ZenleTec.Modules.Entities.HistorySnapshot;
 using System.Threading.Tasks;
-using BriviVik.Client.Trade.Common.ViewModels;
-using BriviVik.Modules.Common.Views;
-using ZenleTec.Modules.Entities.SimObject;
 using ZenleTec.Modules.Interfaces.Trade;
-using BriviVik.Common.ForTrade;
-using ZenleTec.Modules.Interfaces.Tactics;
-using BriviVik.Modules.Common.Services;
 using BriviVik.Modules.Common;
-using ZenleTec.Modules.Entities.KLine;
-using BriviVik.Modules.Trade.Common;
 
 using Series = TBCommon.Series;
 using BriviVik.Modules.Model;
-using ZenleTec.Configurations;
-using BriviVik.Modules.Services.ReportOut;
-using BriviVik.Modules.Services.ReportOut.Support;
-using BriviVik.Modules.Rpt.DC.Util;
-using CyvaNix.Common.Help;
-using ZenleTec.Modules.Entities.Tradeday;
-using ZenleTec.Modules.Entities.Otc;
-using CyvaNix.Html.Sites;
 using ZenleTec.Modules.Interfaces;
 
-using BriviVik.Modules.Common.Controls;
-using BriviVik.Modules.Services.ResearchCaculate;
-using ZenleTec.Services.Model.Engine;
-using ZenleTec.Modules.Entities.Cfg;
 namespace BriviVik.Modules.TradeUnit.Views
 {
     public partial class StrategyResearchDataViewModel : BaseDocumentGangedViewModel
@@ -104,7 +73,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         if (bChangeA)
                         {
                             var error = ResearchService.SetFormularParameterSetting(StrategyResearchModel, tradeunit.DataObject, setting);
-                            if (error != null && error.no != torsafen.NativeErrCode.NO_ERROR)
+                            if (error != null && error.no != torsafen.NativeErrCode.EN_OK)
                             {
                                 // A failure is reported per unit and tactic and the loop goes on,
                                 // so one bad unit does not stop the rest.
@@ -124,7 +93,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // All new tactics for a unit go in one call; the error shown then covers the
                     // whole batch, not a single tactic.
                     var error = ResearchService.AppendTradeFormulaItems(StrategyResearchModel, tradeunit.DataObject, lsTempTactics);
-                    if (error != null && error.no != torsafen.NativeErrCode.NO_ERROR)
+                    if (error != null && error.no != torsafen.NativeErrCode.EN_OK)
                     {
                         MessageBoxService.ShowMessage(string.Format("在单元:{0}上插入策略失败，原因:{1}", tradeunit.DataObject.ShowName, error.note), "提示", MessageButton.OK, MessageIcon.Warning);
                     }
@@ -144,7 +113,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 foreach (var tactic in lsTactics)
                 {
                     var error = ResearchService.RemoveTradeFormular(StrategyResearchModel, tradeunit.DataObject, tactic.Code);
-                    if (error != null && error.no != torsafen.NativeErrCode.NO_ERROR)
+                    if (error != null && error.no != torsafen.NativeErrCode.EN_OK)
                     {
                         MessageBoxService.ShowMessage(string.Format("在策略单元:{0}上删除策略:{1}失败，原因:{2}", tradeunit.DataObject.ShowName, tactic.Code, error.note), "提示", MessageButton.OK, MessageIcon.Warning);
                     }
@@ -186,7 +155,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // behind.
             m_SwitchGoods = null;
 
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.All, insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.ValidGoods, insertGoodsService_Inserted, true, true, true);
         }
 
         private void insertGoodsService_Inserted(object sender, InsertedEventArgs e)
@@ -297,7 +266,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Holds the user's last overwrite answer across the loop. Yes/No To All suppress
                 // further prompts; Abort, the starting value, only matters once a prompt has
                 // returned it.
-                ECoverPromptResult result = ECoverPromptResult.Abort;
+                ECoverPromptResult result = ECoverPromptResult.Cancel;
                 string fileName = string.Empty;
                 string oldGroup = string.Empty;
                 try
@@ -315,9 +284,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                         var filePath = System.IO.Path.Combine(path, string.Format("{0}.{1}", fileName, bResearchUnit ? "spf" : "xml"));
                         // Once YesToAll is chosen existing files are overwritten without asking
                         // again.
-                        if (File.Exists(filePath) && result != ECoverPromptResult.YesToAll)
+                        if (File.Exists(filePath) && result != ECoverPromptResult.AllYes)
                         {
-                            if (result == ECoverPromptResult.NoToAll)
+                            if (result == ECoverPromptResult.AllNo)
                             {
                                 continue;
                             }
@@ -327,12 +296,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                             ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc1, new FormOptions(vm1.FixStr, uc1.Size, true, null));
 
                             result = vm1.Result;
-                            if (result == ECoverPromptResult.Abort)
+                            if (result == ECoverPromptResult.Cancel)
                             {
                                 // Abort ends the whole export; units already written stay on disk.
                                 return;
                             }
-                            if (result == ECoverPromptResult.No || result == ECoverPromptResult.NoToAll)
+                            if (result == ECoverPromptResult.No || result == ECoverPromptResult.AllNo)
                             {
                                 continue;
                             }

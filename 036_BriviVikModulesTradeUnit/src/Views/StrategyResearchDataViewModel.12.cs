@@ -4,17 +4,12 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using TB;
-using TB.ComponentModel;
 using torsafen;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.Entities.Parser;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Rpt.Services;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Services.Manager;
 using BriviVik.Modules.TradeUnit.Services;
 using ZenleTec.Modules.Entities.Rpt;
 using zenletec = ZenleTec.Modules.Entities.StrategyResearch;
@@ -209,7 +204,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // No message is shown when nothing succeeded and no unit reported an error.
             if (!string.IsNullOrEmpty(outputSuccess) || !string.IsNullOrEmpty(outputFail))
             {
-                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.NOTIFYMSG_TYPE_MESSAGEBOX, ENotifyMsgLevel.NOTIFYMSG_LEVEL_MID,
+                CyvaNix.Common.ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                     string.IsNullOrEmpty(outputSuccess) ? outputFail : outputSuccess + " " + outputFail);
             }
         }

@@ -6,48 +6,24 @@ using System.ComponentModel.Composition;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 
-using TBNative;
 using torsafen;
 
 using ZenleTec.Modules.Interfaces;
-using ZenleTec.Modules.Interfaces.Service;
 using ZenleTec.Modules.Interfaces.Common;
-using ZenleTec.Modules.Interfaces.Helpers;
 
 using ZenleTec.Modules.Services;
-using ZenleTec.Modules.Services.Impl;
 
 
-using ZenleTec.Modules.Common;
-using ZenleTec.Modules.Common.Interface;
-using ZenleTec.Modules.Common.Helpers;
-using ZenleTec.Modules.Common.ViewModels;
-using ZenleTec.Modules.Common.Utility;
-using ZenleTec.Modules.Common.Command;
-using ZenleTec.Modules.Common.User;
 
 using BriviVik.Modules.Common.ViewModels;
 
-using ZenleTec.Modules.EntitiesEx.Analysis;
-using ZenleTec.Modules.EntitiesEx.Tactics;
-using ZenleTec.Modules.EntitiesEx.Publish;
 
 using ZenleTec.Modules.Entities;
-using ZenleTec.Modules.Entities.MemoryInfos;
-using ZenleTec.Modules.Entities.Analysis;
 using ZenleTec.Modules.Entities.Chart;
-using ZenleTec.Modules.Entities.ContorlsSet;
-using ZenleTec.Modules.Entities.DataSets;
-using ZenleTec.Modules.Entities.Desktop;
-using ZenleTec.Modules.Entities.Jerrige;
-using ZenleTec.Modules.Entities.Public;
-using ZenleTec.Modules.Entities.Report;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Entities.Table;
-using ZenleTec.Modules.Entities.Publish;
 using ZenleTec.Modules.Entities.StrategyResearch;
 
 namespace BriviVik.Modules.TradeUnit.Views
@@ -209,7 +185,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // ResearchUnits tree, and the lookup dictionary. If the dictionary entry were left
                 // behind, a later unit in the same batch with this name would try to remove the
                 // unit a second time.
-                if (sPrompt == EBatchNewUnitPromptResult.cover)
+                if (sPrompt == EBatchNewUnitPromptResult.Recover)
                 {
                     //删除单元
                     ResearchService.RemoveUnits(StrategyResearchModel, new List<ResearchUnitModel> { htAllNameUnits[unitinfo.FileName].DataObject });
@@ -246,7 +222,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // Per-goods mode creates one unit for each goods setting and the progress total is the
             // number of goods; any other flag folds every goods setting into one unit, so its
             // total is 1.
-            if (newUnitFlag == EBatchNewUnitFlag.singlecreate)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 //进度
                 TradeUnitProgressInfo info = new TradeUnitProgressInfo();
@@ -274,13 +250,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // Total, which counts every goods setting.
                     if (htAllNameUnits.ContainsKey(unitinfo.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.skip)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             info.Current += 1;
                             PushProgressInfo(info);
                             continue;
                         }
-                        else if (sPrompt == EBatchNewUnitPromptResult.cover)
+                        else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             //删除单元
                             ResearchService.RemoveUnits(StrategyResearchModel, new List<ResearchUnitModel> { htAllNameUnits[unitinfo.FileName].DataObject });
@@ -339,13 +315,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // is only one unit to create; the remaining goods are never added anywhere.
                 if (htAllNameUnits.ContainsKey(unitinfo.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.skip)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         info.Current += 1;
                         PushProgressInfo(info);
                         return;
                     }
-                    else if (sPrompt == EBatchNewUnitPromptResult.cover)
+                    else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         //删除单元
                         ResearchService.RemoveUnits(StrategyResearchModel, new List<ResearchUnitModel> { htAllNameUnits[unitinfo.FileName].DataObject });
@@ -395,7 +371,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             , List<CTacticSetting> lsNewTactics)
         {
 
-            if (newUnitFlag == EBatchNewUnitFlag.singlecreate)
+            if (newUnitFlag == EBatchNewUnitFlag.BatchUnit)
             {
                 //单品种产生单元
                 TradeUnitProgressInfo info = new TradeUnitProgressInfo();
@@ -420,13 +396,13 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                     if (htAllNameUnits.ContainsKey(unitinfo.FileName))
                     {
-                        if (sPrompt == EBatchNewUnitPromptResult.skip)
+                        if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                         {
                             info.Current += 1;
                             PushProgressInfo(info);
                             continue;
                         }
-                        else if (sPrompt == EBatchNewUnitPromptResult.cover)
+                        else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
                             //删除单元
                             ResearchService.RemoveUnits(StrategyResearchModel, new List<ResearchUnitModel> { htAllNameUnits[unitinfo.FileName].DataObject });
@@ -495,13 +471,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // being built.
                 if (htAllNameUnits.ContainsKey(unitinfo.FileName))
                 {
-                    if (sPrompt == EBatchNewUnitPromptResult.skip)
+                    if (sPrompt == EBatchNewUnitPromptResult.Ignore)
                     {
                         info.Current += 1;
                         PushProgressInfo(info);
                         return;
                     }
-                    else if (sPrompt == EBatchNewUnitPromptResult.cover)
+                    else if (sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
                         //删除单元
                         ResearchService.RemoveUnits(StrategyResearchModel, new List<ResearchUnitModel> { htAllNameUnits[unitinfo.FileName].DataObject });
@@ -587,7 +563,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // workspace only marked as changed, when the service reports success; on failure the
             // tree stays as it was.
             NativeError error = ResearchService.RemoveUnits(StrategyResearchModel, lsTreeUnits.Select(c => c.DataObject).ToList());
-            if (error.no != NativeErrCode.success)
+            if (error.no != NativeErrCode.EN_OK)
             {
                 MessageBoxService.ShowMessage($@"删除失败，原因{error.note}", "提示", MessageButton.OK, MessageIcon.Information);
                 return;

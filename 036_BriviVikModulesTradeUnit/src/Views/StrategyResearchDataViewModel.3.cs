@@ -36,7 +36,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             List<GoodsKey> goodsSymbolsSource = new List<GoodsKey>();
             switch (screenGoodsAdd.AppendSubType)
             {
-                case EScreenGoodsAppendSubType.Design360:
+                case EScreenGoodsAppendSubType.Main999Goods:
                     goodsSymbolsSource.AddRange(screenGoodsAdd.DesignGoods);
                     break;
                 case EScreenGoodsAppendSubType.DesignPlate:
@@ -70,7 +70,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // In the three Append* modes the list built from the dialog is replaced per unit
                 // by one setting derived from that unit's own main instrument. Units with no main,
                 // or no setting on it, are skipped.
-                if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.AppendMain)
+                if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
                 {
                     if (unitInfo.DataObject.Main == null || unitInfo.DataObject.Main.GoodsSetting == null)
                     {
@@ -86,7 +86,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                        goodsSetting
                     };
                 }
-                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.Appendfixed)
+                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.DesignGoods)
                 {
                     if (unitInfo.DataObject.Main == null || unitInfo.DataObject.Main.GoodsSetting == null)
                     {
@@ -103,7 +103,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     goodsSetting.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(goodsSymbol, ref attitude);
                     defaultGoodsSettings = new List<GoodsSettingModel> { goodsSetting };
                 }
-                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.AppendContinuous)
+                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
                 {
                     if (unitInfo.DataObject.Main == null || unitInfo.DataObject.Main.GoodsSetting == null)
                     {
@@ -150,7 +150,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         AppendTradeGoods(new List<ResearchTreeUnitModel> { item.Key }, item.Value, screenGoodsAdd.IgnoreSameMain);
                     }
                     break;
-                case EAddType.Remove:
+                case EAddType.Delete:
                     foreach (var item in appendGoodsSettingSource)
                     {
                         RemoveTradeGoods(new List<ResearchTreeUnitModel> { item.Key }, item.Value);
@@ -224,7 +224,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     case EAddType.Add:
                         AppendTradeGoods(readyTradeUnits, goodsSettingSource, false);
                         break;
-                    case EAddType.Remove:
+                    case EAddType.Delete:
                         RemoveTradeGoods(readyTradeUnits, goodsSettingSource);
                         break;
                 }
@@ -334,7 +334,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 case EAddType.Add:
                     AppendTradeGoods(readyTradeUnits, goodsSettingSource, false);
                     break;
-                case EAddType.Remove:
+                case EAddType.Delete:
                     RemoveTradeGoods(readyTradeUnits, goodsSettingSource);
                     break;
             }
@@ -377,7 +377,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         // Sub instruments are removed through the service first. The tree entry is
                         // updated only when no error code comes back.
                         torsafen.NativeError error = ResearchService.RemoveChildGoods(this.StrategyResearchModel, _TradeUnit.UnitModel, _TradeUnit.SelectedGoodsList);
-                        if (error != null && error.no != torsafen.NativeErrCode.eErrNone)
+                        if (error != null && error.no != torsafen.NativeErrCode.EN_OK)
                         {
                             this.MessageBoxService.ShowMessage(string.Format("删除数据源失败，原因:{0}", error.note), "提示", MessageButton.OK, MessageIcon.Information);
                             // On the first failure the whole loop stops. Units already handled

@@ -68,7 +68,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var err = ResearchService.BatchSetting(this.StrategyResearchModel, _OpList.Where(c => c.UnitModel.EnableChange).ToList(), enableModel, setting, unittradesetting);
                 // A null error, or the no-error code, counts as success. Only then is the
                 // workspace marked modified.
-                if (err != null && err.no != torsafen.NativeErrCode.NATIVE_EC_NO_ERROR)
+                if (err != null && err.no != torsafen.NativeErrCode.EN_OK)
                 {
                     MessageBoxService.ShowMessage(string.Format("策略单元设置失败，原因:{0}", err.note), "提示", MessageButton.OK, MessageIcon.Information);
                     return;
@@ -143,7 +143,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
             var err = ResearchService.SwitchGoods(this.StrategyResearchModel, _OpList.Where(c => c.UnitModel.EnableChange).ToList(), m_SwitchGoods);
-            if (err != null && err.no != torsafen.NativeErrCode.NATIVE_EC_NO_ERROR)
+            if (err != null && err.no != torsafen.NativeErrCode.EN_OK)
             {
                 MessageBoxService.ShowMessage(string.Format("商品切换失败，原因:{0}", err.note), "提示", MessageButton.OK, MessageIcon.Information);
                 return;
@@ -250,13 +250,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 var _TacticsParameterSelect = _ViewModel.TacticParamItemsViewModel.GetTacticParams(false);
                 switch (_ViewModel.AddType)
                 {
-                    case EAddType.ADD_COVER:
+                    case EAddType.Cover:
                         CoverTradeFormulas(_OpList1, _TacticItems, _TacticsParameterSelect);
                         break;
-                    case EAddType.ADD_APPEND:
+                    case EAddType.Add:
                         AppendTradeFormular(_OpList1, _TacticItems, _TacticsParameterSelect);
                         break;
-                    case EAddType.TRADE_REMOVE:
+                    case EAddType.Delete:
                         RemoveTradeFormular(_OpList1, _TacticItems);
                         break;
                 }
@@ -302,13 +302,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             // to them, and remove deletes the listed items.
             switch (_ViewModel.AddType)
             {
-                case EAddType.ADD_COVER:
+                case EAddType.Cover:
                     CoverTradeFormulas(_OpList2, _TacticItems1, _TacticsParameterSelect1);
                     break;
-                case EAddType.ADD_APPEND:
+                case EAddType.Add:
                     AppendTradeFormular(_OpList2, _TacticItems1, _TacticsParameterSelect1);
                     break;
-                case EAddType.TRADE_REMOVE:
+                case EAddType.Delete:
                     RemoveTradeFormular(_OpList2, _TacticItems1);
                     break;
             }

@@ -82,7 +82,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             ApplyToTradeUnitsViewModel viewModel = applyUC.ViewModel;
             // Append is the preset mode. The other two flags are passed as shown, and the dialog
             // can still change the mode and EnableSetTrade.
-            viewModel.Reset(aLL, true, EAddType.Append, true);
+            viewModel.Reset(aLL, true, EAddType.Add, true);
             if (ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(applyUC, new FormOptions("批量应用", applyUC.Size, true)) != DialogResult.OK)
             {
                 return;
@@ -132,10 +132,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 case EAddType.Cover:
                     CoverTradeFormulas(selectedNew, tactics, webParameterSelected);
                     break;
-                case EAddType.Append:
+                case EAddType.Add:
                     AppendTradeFormular(selectedNew, tactics, webParameterSelected);
                     break;
-                case EAddType.Remove:
+                case EAddType.Delete:
                     // Remove needs only the strategy list, so the parameter list is not passed.
                     RemoveTradeFormular(selectedNew, tactics);
                     break;
@@ -185,7 +185,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             viewModel.OKCommand = new DelegateCommand<System.ComponentModel.CancelEventArgs>((x) => 
             {
                 //如果是按自定义方式修改组名
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.InputForPrefix)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if(string.IsNullOrWhiteSpace(viewModel.FixStr))
                     {
@@ -233,7 +233,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             switch(viewModel.UnitRenameFlag)
             {
-                case EUnitRenameFlag.InputForPrefix:
+                case EUnitRenameFlag.Custom:
                     foreach (ResearchTreeUnitModel item in selected)
                     {
                         //如果输入的分组名(包括输入的分组名为空或不为空)，与单元名拆分的分组名不同，更改单元名
@@ -250,7 +250,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByGoodsCode:
+                case EUnitRenameFlag.GoodsAndTerm:
                     foreach (ResearchTreeUnitModel item in selected)
                     {
                         //如果品种名与分组名不同，更改单元名
@@ -264,7 +264,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByTactics:
+                case EUnitRenameFlag.Tactics:
                     foreach (ResearchTreeUnitModel item in selected)
                     {
                         //如果策略组合名与分组名不同，更改单元名
@@ -278,7 +278,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByTradeUnitName:
+                case EUnitRenameFlag.GoodsNameAndTerm:
                     foreach (ResearchTreeUnitModel item in selected)
                     {
                         //如果品种名称与分组名不同，更改单元名
@@ -292,7 +292,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                     }
                     break;
-                case EUnitRenameFlag.ByCategory:
+                case EUnitRenameFlag.Category:
                     foreach (ResearchTreeUnitModel item in selected)
                     {
                         //如果分类名与分组名不同，更改单元名

@@ -8,17 +8,14 @@ namespace BriviVik.Modules.TradeUnit.Views
     using DevExpress.Mvvm;
     using BriviVik.Common.Interface;
     using BriviVik.Modules.Common;
-    using BriviVik.Modules.Common.ClientProxy;
     using BriviVik.Modules.Common.View.Common;
     using BriviVik.Modules.Common.ViewModel.Common;
     using BriviVik.Modules.Common.ViewModels;
-    using BriviVik.Modules.Entities.TradeUnit.ObjectBuilder;
     using ZenleTec.Modules.Entities.Rpt;
     using ZenleTec.Modules.Entities.StrategyResearch;
     using ZenleTec.Modules.Entities.TradeUnit;
     using ZenleTec.Modules.Rpt.Views;
     using System.ComponentModel.Composition;
-    using BriviVik.Modules.Common.ClientProxy.KLine;
     using CyvaNix.Common;
     using BriviVik.Common;
 
@@ -57,19 +54,19 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (bOnlyFirst)
             {
                 viewModel.SingleVisible = true;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.ByInput;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.Custom;
                 viewModel.OldName = currentUnit.DataObject.UnitName;
                 viewModel.Name = viewModel.OldName;
             }
             else
             {
                 viewModel.SingleVisible = false;
-                viewModel.UnitRenameFlag = EUnitRenameFlag.ByGoodsAndTerm;
+                viewModel.UnitRenameFlag = EUnitRenameFlag.GoodsAndTerm;
                 viewModel.Name = string.Empty;
             }
             viewModel.OKCommand = new DevExpress.Mvvm.DelegateCommand<CancelEventArgs>(x =>
             {
-                if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByInput)
+                if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
                 {
                     if (string.IsNullOrWhiteSpace(viewModel.Name))
                     {
@@ -100,7 +97,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         return;
                     }
                 }
-                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.ByCustom)
+                else if (viewModel.UnitRenameFlag == EUnitRenameFlag.Replace)
                 {
                     // ReplaceSrc must be non-blank here, because string.Replace throws on an empty
                     // old value when the rename is applied.
@@ -152,7 +149,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         {
                             return;
                         }
-                    case EUnitRenameFlag.ByInput:
+                    case EUnitRenameFlag.Custom:
                         {
                             // In ByInput mode every selected unit receives the same typed name.
                             // Each unit's file name is still built from its own data object.
@@ -175,7 +172,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             }
                             break;
                         }
-                    case EUnitRenameFlag.ByGoodsAndTerm:
+                    case EUnitRenameFlag.GoodsAndTerm:
                         {
                             foreach (var selectedUnit in selectedUnits)
                             {
@@ -195,7 +192,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             }
                             break;
                         }
-                    case EUnitRenameFlag.ByTactics:
+                    case EUnitRenameFlag.Tactics:
                         {
                             foreach (var selectedUnit in selectedUnits)
                             {
@@ -213,7 +210,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             }
                             break;
                         }
-                    case EUnitRenameFlag.ByGoodsNameAndTerm:
+                    case EUnitRenameFlag.GoodsNameAndTerm:
                         {
                             foreach (var selectedUnit in selectedUnits)
                             {
@@ -231,7 +228,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             }
                             break;
                         }
-                    case EUnitRenameFlag.ByCategory:
+                    case EUnitRenameFlag.Category:
                         {
                             foreach (var selectedUnit in selectedUnits)
                             {
@@ -249,7 +246,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             }
                             break;
                         }
-                    case EUnitRenameFlag.ByCustom:
+                    case EUnitRenameFlag.Replace:
                         {
                             foreach (var selectedUnit in selectedUnits)
                             {
@@ -425,7 +422,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             controlMode.BatchApplyAction = null;
             // EnableChange is checked again after the modal dialog closes. Settings are only
             // applied when the user chose to optimise and the unit can still be changed.
-            if (controlMode.eOptimizeViewResult != EOptimizeViewResult.GoOptimize
+            if (controlMode.eOptimizeViewResult != EOptimizeViewResult.eOK
                 || !CurrentResearchUnit.DataObject.EnableChange)
                 return;
             

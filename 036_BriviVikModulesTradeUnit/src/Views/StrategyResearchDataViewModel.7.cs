@@ -87,7 +87,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     // The status goes to ToStart and is broadcast before the service call, so the
                     // grid shows the units as pending while the reset runs.
-                    task.UnitStatus = EResearchUnitStatus.ToStart;
+                    task.UnitStatus = EResearchUnitStatus.Wait;
                     task.CallStatuChanged();
                     toResetTasks.Add(task);
                 }
@@ -122,7 +122,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // remaining units.
                     foreach (var item in toResetTasks)
                     {
-                        item.UnitStatus = EResearchUnitStatus.Error;
+                        item.UnitStatus = EResearchUnitStatus.RunError;
                         item.CallStatuChanged();
                     }
                 }
@@ -288,7 +288,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             CombiRptLoadDataArgs args = new CombiRptLoadDataArgs();
             args.WorkSpace = StrategyResearchModel.WorkSpaceName;
-            args.ReportSource = EReportSource.ArgOptimize;
+            args.ReportSource = EReportSource.BatchOptimize;
             args.ExInfos = exInfos;
 
             var service = ServiceLocator.Current.GetInstance<IModuleService>();
@@ -305,7 +305,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             // The permission prompt comes only after at least one finished unit is confirmed. A
             // denied permission ends the command without another message.
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.ADD_BATCH_RPT_DATASRC, true).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE, true).Enable)
             {
                 return;
             }
@@ -368,7 +368,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             CombiRptLoadDataArgs args = new CombiRptLoadDataArgs();
             args.WorkSpace = StrategyResearchModel.WorkSpaceName;
-            args.ReportSource = EReportSource.ArgOptimize;
+            args.ReportSource = EReportSource.BatchOptimize;
             // The caller's layer flag tells the selector which layers to add.
             args.LayerFlag = batchLayerFlag;
             args.ExInfos = exInfos;

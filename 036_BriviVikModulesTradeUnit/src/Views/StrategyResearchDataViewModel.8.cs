@@ -11,24 +11,17 @@ using SELREREX.TradeChart;
 using BriviVik.Base;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Services;
 using BriviVik.Modules.Common.ViewModels;
-using BriviVik.Modules.KChart.ViewModels;
 using BriviVik.Modules.TradeUnit.Services;
-using BriviVik.Modules.Rpt.Model;
 using ZenleTec.Modules.Rpt;
-using ZenleTec.Modules.Rpt.Ex;
 using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Modules.Rpt.Views.BatchOptimizeItems;
 using ZenleTec.Modules.Entities.Rpt;
-using ZenleTec.Modules.Entities.Rpt.GatherRpt;
 using ZenleTec.Modules.Entities.StrategyResearch;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Interfaces.Rpt;
-using ZenleTec.TradeUnit.Views;
-using BriviVik.Modules.TradeUnit.Model;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using BriviVik.Modules.Rpt.Views;
 
@@ -90,7 +83,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             // The third argument is true for same-parameter reports and false in the cross
             // combination.
-            model.Init(viewModel.OptimizeSetting, viewModel.Units.ToList(), true, EReportSource.TradeUnit, StrategyResearchModel);
+            model.Init(viewModel.OptimizeSetting, viewModel.Units.ToList(), true, EReportSource.PortfolioReport, StrategyResearchModel);
             string typeName = typeof(OptimizeResultView).AssemblyQualifiedName;
             moduleService.ShowDockDocument(optimizeResultView, typeName, model, ModuleItemConstant.OptimizeResultView);
         }
@@ -172,7 +165,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             var optimizeResultView = new OptimizeResultView();
             OptimizeResultViewModel model = optimizeResultView.ControlModel;
 
-            model.Init(viewModel.OptimizeSetting, viewModel.Units.ToList(), false, EReportSource.TradeUnit, StrategyResearchModel);
+            model.Init(viewModel.OptimizeSetting, viewModel.Units.ToList(), false, EReportSource.PortfolioReport, StrategyResearchModel);
             string typeName = typeof(OptimizeResultView).AssemblyQualifiedName;
             moduleService.ShowDockDocument(optimizeResultView, typeName, model, ModuleItemConstant.OptimizeResultView);
         }

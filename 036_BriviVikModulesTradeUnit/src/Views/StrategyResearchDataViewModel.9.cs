@@ -31,7 +31,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void BatchInsertOptimizeTask_Executed()
         {
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.eCreateOptimizeTask).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE).Enable)
                 return;
 
             List<ResearchUnitModel> listUnits = ReadSelectedResearchUnits();
@@ -307,7 +307,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             foreach (var unit in listUnit)
             {
                 //范围设置必须是Begin-End格式
-                if (unit.Main.GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.eRange_BeginEnd)
+                if (unit.Main.GoodsSetting.DataRangeSetting.RangeType != NativeDataRangeType.BEGINEND)
                 {
                     bInvalidDataRange = true;
                     continue;
@@ -706,7 +706,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (selGoods.DataObject.UnitStatus != EResearchUnitStatus.Running)
                     continue;
                 // With onlyUserLayer set, instruments added after opening are excluded.
-                if (onlyUserLayer && selGoods.Source == eTradeGoodsSource.AddAfterOpen)
+                if (onlyUserLayer && selGoods.Source == eTradeGoodsSource.User)
                     continue;
                 ResearchUnitSelectedGoodsEx goodsEx;
                 if (!dictUnits.ContainsKey(selGoods.DataObject))

@@ -9,56 +9,32 @@ using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Log;
 using System.Threading;
 using System.Threading.Tasks;
-using BriviVik.Modules.Trade;
 using static ZenleTec.Modules.Services.Misc.Global;
 using static BriviVik.Modules.Common.Data.Global;
 using static CyvaNix.Common.NormalCommon;
 using ZenleTec.Modules.Entities.Rpt;
 using BriviVik.Common.Interface;
-using BriviVik.Modules.Trade.Views;
 using BriviVik.Modules.Entities.Rpt;
 using System.ComponentModel;
-using ZenleTec.Modules.Jobs;
 using CyvaNix.Common;
-using BriviVik.Modules.Services.Rpt;
-using ZenleTec.Modules.Entities.FinancialEx;
 using System.IO;
 using System.Windows.Forms;
-using BriviVik.Modules.Services.TradeUnit;
 using System.Collections.Concurrent;
-using BriviVik.Common.parallelTask;
 using static BriviVik.Common.Misc.WinTBC;
-using BriviVik.Modules.Trade.Views.Tactics;
 using DevExpress.XtraEditors;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Modules.Common;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraEditors.Controls;
 using BriviVik.Modules.TradeUnit.ViewModels;
-using BriviVik.Common.PluginSvr.Interface;
-using BriviVik.Modules.Trade.Views.PerformanceAnalysis;
 using DevExpress.Mvvm;
 using System;
-using BriviVik.Common.PluginSvr.Misc.Profit;
-using BriviVik.Common.PluginSvr.Misc.Profit.ReportAnalysis;
-using BriviVik.Common.PluginSvr.Misc.Profit.TradeChartAnalysis;
-using BriviVik.Common.PluginSvr.Misc.Profit.TradeInfoAnalysis;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Entities.FinancialEx;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.ModelEx;
-using ZenleTec.Modules.Common;
 using System.Xml.Serialization;
 using static ZenleTec.Modules.Common.Consts.GoodsProperty;
-using BriviVik.Services;
-using ZenleTec.Modules.Services.StrategyDerivation;
-using BriviVik.Modules.Services.Tactic;
 using SELREREX.TradeChart;
-using BriviVik.Modules.Common.Data;
-using ZenleTec.Modules.TControl.MyPieComb;
 using BriviVik.Common;
-using ZenleTec.Debug;
-using BriviVik.Modules.TradeUnit.Misc;
 using DevExpress.XtraBars;
 
 namespace BriviVik.Modules.TradeUnit.Views
@@ -419,7 +395,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
 
             var lsAllFileNames = ResearchService.GetAllUnitFileNames(StrategyResearchModel);
-            var sPrompt = EBatchNewUnitPromptResult.PromptResultInvalid;
+            var sPrompt = EBatchNewUnitPromptResult.AutoRename;
             var uc = new CreateTradeUnitUC();
             var _ViewModel = uc.ViewModel;
 
@@ -445,7 +421,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 // Reset on every OK press, so a prompt answer from an earlier, cancelled attempt
                 // is not carried into the create call.
-                sPrompt = EBatchNewUnitPromptResult.PromptResultInvalid;
+                sPrompt = EBatchNewUnitPromptResult.AutoRename;
                 // The duplicate-name prompt only runs when a new name collides with an existing
                 // unit file; its answer is passed on to InternalCreate to decide how the names are
                 // handled.

@@ -98,11 +98,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // Finished units lose their summary file and drop back to the initial status,
                 // because their results were produced with the old trade settings.
-                if (model.UnitStatus==EResearchUnitStatus.完成)
+                if (model.UnitStatus==EResearchUnitStatus.Finished)
                 {
                     // 把完成状态都删除
                     this.ResearchService.DeleteSummaryFile(workspaceName, model);
-                    model.UnitStatus = EResearchUnitStatus.初始;
+                    model.UnitStatus = EResearchUnitStatus.Prepare;
                     
                 }
 
@@ -229,7 +229,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // ConvertToTradeUnit is called with false for every chart opened from here.
                 var modle = model.ConvertToTradeUnit(false);
 
-                moduleService.ShowKChartUserControl(modle, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.Yes, true);
+                moduleService.ShowKChartUserControl(modle, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting, true);
             }
         }
 

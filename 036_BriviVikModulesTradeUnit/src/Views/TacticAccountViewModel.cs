@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
-using TB;
 using BriviVik.Modules.Common.ViewModels;
 using BriviVik.Modules.TradeUnit.Services;
 using System.Linq;
@@ -150,8 +149,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                 TacticMonitorModel.IsQueryEnable = true;
 
                 CyvaNix.Common.ClientMessage.ShowMessage("策略运行管理---策略监控查询",
-                    ENotifyMsgType.NOTIFYMSG_TYPE_HOATIP,
-                    ENotifyMsgLevel.NOTIFYMSG_LEVEL_HIGH,
+                    ENotifyMsgType.G_MSG_PROGRAM_TRADE,
+                    ENotifyMsgLevel.Error,
                     errorMsg);
                 return;
             }
@@ -202,7 +201,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // the current filter.
                 item.IsSelected = FilterHandler(item, fOrignTradeAccount);//过滤账户数据
             }
-            TacticMonitorService.Recount(TacticMonitorModel, tbtp.ECurrentQueryLevel.ECurrentQueryLevel_Account, m_queryResult);
+            TacticMonitorService.Recount(TacticMonitorModel, tbtp.ECurrentQueryLevel.Account, m_queryResult);
             // Items are added inside a batch update so the grid refreshes once, not once per item.
             using (AccountItems.BatchUpdate<tbtp.CTacticMonitorAccount>(true))
             {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.Mvvm;
-using BriviVik.Common.Interfaces.Module;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Interfaces.Base;
 using ZenleTec.Modules.Interfaces.Trade;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using CyvaNix.Common;
@@ -63,7 +61,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
             if (string.IsNullOrEmpty(errorMsg) == false)
             {
-                ClientMessage.ShowMessage("组合报告查询", torsafen.ENotifyMsgType.NMTMessageBox, torsafen.ENotifyMsgLevel.NMLLarge, errorMsg);
+                ClientMessage.ShowMessage("组合报告查询", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, errorMsg);
                 return;
             }
 

@@ -64,7 +64,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // Re-enabled before showing the message so the user can retry after an error.
                 TradeMode.IsQueryEnable = true;
-                ClientMessage.ShowMessage("组合报告查询", torsafen.ENotifyMsgType.NMTMessageBox, torsafen.ENotifyMsgLevel.NMLLarge, errorMsg);
+                ClientMessage.ShowMessage("组合报告查询", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, errorMsg);
                 return;
             }
 

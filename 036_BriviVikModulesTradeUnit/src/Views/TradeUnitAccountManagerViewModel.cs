@@ -274,7 +274,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 code = item.Key;
                 InvestorAccountID account = item.Value;
                 bool enableAuto = true;
-                bool enableAlgo = AuthenService.Instance.QryTradeAccountPrivilege(account.Code, (int)account.BrokeID.ID, NativePrivilegeType.enumPrivilegeRDC3HaveAlgo, false).Enable;
+                bool enableAlgo = AuthenService.Instance.QryTradeAccountPrivilege(account.Code, (int)account.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false).Enable;
 
                 foreach (CTradeUnitAccountManagerUnitItem manageItem in lsTempItems)
                 {
@@ -836,7 +836,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 string account = item.AccountID.Key;
                 bool enableAuto = true;
-                bool enableAlgo = AuthenService.Instance.QryTradeAccountPrivilege(item.AccountID.Code, (int)item.AccountID.BrokeID.ID, NativePrivilegeType.enumPrivilegeRDC3HaveAlgo, false).Enable;
+                bool enableAlgo = AuthenService.Instance.QryTradeAccountPrivilege(item.AccountID.Code, (int)item.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false).Enable;
 
                 foreach (CTradeUnitAccountRateSetting baseUnitSetting in m_lsBaseAccountRateSettings)
                 {
@@ -1000,7 +1000,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                 tempModel.EnableAuto = lastModel.EnableAuto;
                                 m_lsBackupTradeAccountRateSettings.Insert(backupIndex + 1, tempModel);
                             }
-                            tempModel.EnableAlgo = !baseModel.HaveGoodsStartAlgo || AuthenService.Instance.QryTradeAccountPrivilege(tempModel.AccountID.Code, (int)tempModel.AccountID.BrokeID.ID, NativePrivilegeType.enumPrivilegeRDC3HaveAlgo, false).Enable;
+                            tempModel.EnableAlgo = !baseModel.HaveGoodsStartAlgo || AuthenService.Instance.QryTradeAccountPrivilege(tempModel.AccountID.Code, (int)tempModel.AccountID.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE, false).Enable;
                             tempModel.CopyUnitInfo(baseModel);
                             tempModel.Rate = rate;
                             lsSelectTemp.Add(tempModel);

@@ -9,7 +9,6 @@ using DevExpress.XtraTreeList;
 using BriviVik.Modules.Common.Forms;
 using DevExpress.XtraTreeList.Nodes;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.Common.Controls;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {

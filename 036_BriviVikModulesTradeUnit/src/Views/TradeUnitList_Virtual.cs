@@ -1,6 +1,5 @@
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.TreeList;
 using CyvaNix.Common;
 using System;
 using System.ComponentModel;
@@ -12,7 +11,7 @@ namespace BriviVik.Modules.TradeUnit.Views
     /// Each node's children sit in their own VirtualNode, so a child's change notice goes to the
     /// list that holds it, not to the top-level list.
     /// </summary>
-    public class VirtualNode : BindingList<ProjectNode>, IVirtualTreeListData
+    public class VirtualNode : BindingList<ProjectNode>, TreeList.IVirtualTreeListData
     {
         /// <summary>
         /// Owner is set before the base insert, so the node already knows its list when ListChanged
@@ -28,7 +27,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// Column FieldName values must match the ProjectNode property names exactly, since each
         /// case compares against nameof. A column with any other field name leaves CellData unset.
         /// </summary>
-        void IVirtualTreeListData.VirtualTreeGetCellValue(VirtualTreeGetCellValueInfo info)
+        void TreeList.IVirtualTreeListData.VirtualTreeGetCellValue(VirtualTreeGetCellValueInfo info)
         {
             ProjectNode node = info.Node as ProjectNode;
 
@@ -90,7 +89,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// The grid gets the node's own Childs list, so nodes added there are owned by that list
         /// and refresh through it.
         /// </summary>
-        void IVirtualTreeListData.VirtualTreeGetChildNodes(VirtualTreeGetChildNodesInfo info)
+        void TreeList.IVirtualTreeListData.VirtualTreeGetChildNodes(VirtualTreeGetChildNodesInfo info)
         {
             ProjectNode node = info.Node as ProjectNode;
             info.Children = node.Childs;
@@ -101,7 +100,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// throwing. Numeric columns unbox straight to double, so the new data must be a boxed
         /// double. A boxed int or decimal, or null, throws InvalidCastException.
         /// </summary>
-        void IVirtualTreeListData.VirtualTreeSetCellValue(VirtualTreeSetCellValueInfo info)
+        void TreeList.IVirtualTreeListData.VirtualTreeSetCellValue(VirtualTreeSetCellValueInfo info)
         {
             ProjectNode node = info.Node as ProjectNode;
 

@@ -20,7 +20,6 @@ namespace BriviVik.Modules.TradeUnit.Views
     using BriviVik.Common;
     using BriviVik.Common.Interface;
     using BriviVik.Modules.Common.Forms;
-    using BriviVik.Modules.Common.IniData;
     using BriviVik.Modules.Model;
     using ZenleTec.Modules.Entities.TradeUnit;
     using CyvaNix.Common;

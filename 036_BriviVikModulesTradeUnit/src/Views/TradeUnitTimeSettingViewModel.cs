@@ -13,7 +13,6 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using Microsoft.Practices.ServiceLocation;
 using System.Windows.Forms;
-using BriviVik.Modules.Trade.Views;
 using BriviVik.Modules.KChart.Views;
 using System.ComponentModel.Composition;
 using ZenleTec.Modules.Rpt.Views;
@@ -214,7 +213,7 @@ namespace BriviVik.Modules.TradeUnit.Views
          
 		    var uc = new ApplyToTradeUnitsUC();
 		    var viewModel = uc.ViewModel;
-		    viewModel.Reset(src, false,EAddType.TimeOptimize);
+		    viewModel.Reset(src, false,EAddType.Cover);
 		    var dr = ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc, new FormOptions("批量应用", uc.Size, true));
 		    if (dr != System.Windows.Forms.DialogResult.OK)
 		        return;
@@ -285,7 +284,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 			ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(optControl, option);
             // Settings are stored only when the dialog ends with the Optimize result; closing it
             // any other way discards the edits.
-            if (optViewModel.eOptimizeViewResult != EOptimizeViewResult.Optimize)
+            if (optViewModel.eOptimizeViewResult != EOptimizeViewResult.eOK)
 	            return;
             m_service.SetArgOptSettings(data, optViewModel.OptimizeOptions, optViewModel.CalcSetting);
 		}

@@ -359,7 +359,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void miActiveTacticAccount_ItemClick(object sender, ItemClickEventArgs e)
         {
-            this.ActiveFunctionPage?.Invoke(ETacticRunFunction.TacticAccount);
+            this.ActiveFunctionPage?.Invoke(ETacticRunFunction.TacticMonitor);
             this.FireFilterTacticMonintorOnAll();
         }
 

@@ -10,10 +10,7 @@ using DevExpress.XtraTreeList.Nodes;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor;
-using ZenleTec.Modules.ConstantLibrary;
 using ZenleTec.Modules.Entities.TradeUnit;
-using BriviVik.Services;
-using ZenleTec.Modules.StructLibrary;
 using BriviVik.Modules.TradeUnit.Views.ColumnEditor;
 using System.Collections; 
 

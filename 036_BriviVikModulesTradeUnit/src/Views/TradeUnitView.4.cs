@@ -14,15 +14,11 @@ using System.Windows.Forms;
 using LanroVik;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Entities.EntitiesEx.Account;
-using BriviVik.Modules.ServicesEx.Account;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using DalnoTia.Modules.Entities.Account;
 using DevExpress.Utils;
 using System.Xml.Serialization;
-using BriviVik.Services;
-using BriviVik.Common.Interface.Services.Configuration;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Drawing;
@@ -485,7 +481,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     formulaWithWorkspace.Add(formular.Code + "@" + ViewModel.ProgramTradeService.WorkSpaceName + "@" + tradeUnitModel.ShowName);
 
                 // The trade history page is activated before the filter is sent.
-                ActiveFunctionPage?.Invoke(ETacticRunFunction.TradeHistory);
+                ActiveFunctionPage?.Invoke(ETacticRunFunction.OrderTrade);
                 CellFilterMessage msgOrders = new CellFilterMessage
                 {
                     PageCode = this.GetPageCode(),
@@ -518,7 +514,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             else
             {
-                if (dataModel.Source == eTradeGoodsSource.订阅品种)
+                if (dataModel.Source == eTradeGoodsSource.Plate)
                 {
                     e.Appearance.BackColor = Color.LightYellow;
                 }
@@ -534,13 +530,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     e.Appearance.FontStyleDelta = FontStyle.Bold;
                     switch (dataModel.GoodsPostionStatus)
                     {
-                        case ETradeUnitGoodsPostionStatus.Long:
+                        case ETradeUnitGoodsPostionStatus.CurrentUnitOwner:
                             e.Appearance.ForeColor = Color.FromArgb(255, 0, 180, 0);
                             break;
-                        case ETradeUnitGoodsPostionStatus.Short:
+                        case ETradeUnitGoodsPostionStatus.OtherUnitOwner:
                             e.Appearance.ForeColor = Color.FromArgb(255, 255, 128, 0);
                             break;
-                        case ETradeUnitGoodsPostionStatus.Empty:
+                        case ETradeUnitGoodsPostionStatus.None:
                         default:
                             e.Appearance.ForeColor = Color.FromArgb(255, 0, 0, 0);
                             break;

@@ -15,26 +15,13 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using TB.ComponentModel;
 using SELREREX.TradeChart;
-using LanroVik.Control;
-using LanroVik.JYControl;
 using torsafen;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.TradeUnit.Common;
 using BriviVik.Modules.TradeUnit.ViewModels;
-using BriviVik.NativeProxy;
-using BriviVik.Services;
-using BriviVik.Services.Utils;
-using BriviVik.Services.Utils.Historical;
-using BriviVikEntities;
-using BriviVikFrame.Common;
 using ZenleTec.Modules.Entities.TradeUnit;
-using ZenleTec.Modules.EntitiesEx;
-using ZenleTec.Modules.ServicesEx;
-using ZenleTec.System.Services;
 using CyvaNix.Common;
 
 namespace BriviVik.Modules.TradeUnit.Views
@@ -181,7 +168,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             TradeTreeUnitModel Data = e.Node.Tag as TradeTreeUnitModel;
             // Offline groups get a yellow background unless selected, so the selection highlight
             // stays visible.
-            if (!e.Node.Selected && Data.Source == eTradeGoodsSource.Offline)
+            if (!e.Node.Selected && Data.Source == eTradeGoodsSource.None)
             {
                 e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);
             }
@@ -202,18 +189,18 @@ namespace BriviVik.Modules.TradeUnit.Views
             Icon iconStatus = null;
             switch (Data.AutoTradeStatus)
             {
-                case NativeLoadStatus.NLSNONE:
+                case NativeLoadStatus.LS_FLAG_TO_RUN:
                     // Icon.FromHandle wraps the helper's handle and is disposed right after
                     // drawing, so each paint creates and releases one wrapper.
                     iconStatus = Icon.FromHandle(treeListUIHelper.SS04.Handle);
                     break;
-                case NativeLoadStatus.NLSLOADED:
+                case NativeLoadStatus.LS_FLAG_FORMULAR_LOADED:
                     iconStatus = Icon.FromHandle(treeListUIHelper.SS03.Handle);
                     break;
-                case NativeLoadStatus.NLSLABINITERR:
+                case NativeLoadStatus.LS_FLAG_ERROR:
                     iconStatus = Icon.FromHandle(treeListUIHelper.SS05.Handle);
                     break;
-                case NativeLoadStatus.NLSINIT:
+                case NativeLoadStatus.LS_FLAG_ONINIT:
                     // In NLSINIT the icon shows only while RunLock is set. Otherwise no icon is
                     // drawn and the text still starts after the icon space.
                     if (Data.DataObject.RunLock)
@@ -264,7 +251,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
             TradeTreeUnitModel Data = e.Node.Tag as TradeTreeUnitModel;
-            if (!e.Node.Selected && Data.Source == eTradeGoodsSource.Offline)
+            if (!e.Node.Selected && Data.Source == eTradeGoodsSource.None)
             {
                 e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);
             }
@@ -285,12 +272,12 @@ namespace BriviVik.Modules.TradeUnit.Views
             Brush brush = e.Appearance.GetForeBrush(e.Cache);
             switch (Data.TradeUnitPostionStatus)
             {
-                case ETradeUnitGoodsPostionStatus.All:
+                case ETradeUnitGoodsPostionStatus.CurrentUnitOwner:
                     // Green means every instrument holds a position. Orange means only some do.
                     // Any other status keeps the normal fore colour.
                     brush = e.Cache.GetSolidBrush(Color.FromArgb(255, 0, 180, 0));
                     break;
-                case ETradeUnitGoodsPostionStatus.Part:
+                case ETradeUnitGoodsPostionStatus.OtherUnitOwner:
                     brush = e.Cache.GetSolidBrush(Color.FromArgb(255, 255, 128, 0));
                     break;
                 default:
@@ -313,7 +300,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
             TradeBaseModel Data = e.Node.Tag as TradeBaseModel;
-            if (!e.Node.Selected && Data.Source == eTradeGoodsSource.Offline)
+            if (!e.Node.Selected && Data.Source == eTradeGoodsSource.None)
             {
                 e.Cache.FillRectangle(Brushes.LightYellow, e.Bounds);
             }

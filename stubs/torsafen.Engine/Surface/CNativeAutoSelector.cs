@@ -8,9 +8,10 @@ namespace torsafen
     partial class CNativeAutoSelector
     {
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:54
-        public object Parse(string arg0)
+        // The stand-in has no formula parser: every expression is answered as not parsed.
+        public torsafen.NativeSelectResult Parse(string arg0)
         {
-            throw new NotSupportedException();
+            return new NativeSelectResult { blSuccess = false, strErrorInfo = "无法解析: " + arg0 };
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:79

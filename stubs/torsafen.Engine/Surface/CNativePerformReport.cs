@@ -50,7 +50,7 @@ namespace torsafen
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:97, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:161
-        public object getBenchCodeID()
+        public torsafen.NativeCodeID getBenchCodeID()
         {
             return m_benchCodeId;
         }

@@ -14,7 +14,6 @@ using BriviVik.Modules.Model.Settings;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using CyvaNix.Common;
-using CyvaNix.Utils;
 using torsafen;
 using FormOptions = BriviVik.Common.Interface.FormOptions;
 
@@ -44,7 +43,7 @@ namespace BriviVik.Common {
 		private static UpgradePolicy GetUpgradePolicy(Form host, TestMode testMode) {
 			try {
 				var updateInfo = GetUpdateInfo();
-				if (updateInfo == null || updateInfo.soft == null || updateInfo.soft.type == UpgradeType.Nothing ||
+				if (updateInfo == null || updateInfo.soft == null || updateInfo.soft.type == UpgradeType.UPGRADE_IGNORE ||
 				    string.IsNullOrEmpty(updateInfo.soft.updateUrl)) { //无需更新，或者没有下载链接
 					return NoNewVersion();
 				}
@@ -58,21 +57,21 @@ namespace BriviVik.Common {
 				switch (testMode) {
 					case TestMode.OnRun:
 						switch (sType) {
-							case UpgradeType.Force:
+							case UpgradeType.UPGRADE_REQUIRED:
 								// Force: cancelling the dialog returns ForceQuit, so the caller
 								// exits instead of running the old version.
 								return TryUpWhenStart("退出", UpgradePolicy.ForceQuit);
-							case UpgradeType.Options:
+							case UpgradeType.UPGRADE_OPTIONAL:
 								return TryUpWhenStart("不升级", UpgradePolicy.Nothing);
 							default:
 								return NoNewVersion();
 						}
 					case TestMode.DailyTimer:
 						switch (sType) {
-							case UpgradeType.Force: {
+							case UpgradeType.UPGRADE_REQUIRED: {
 								return TryUpWhenStart("退出", UpgradePolicy.ForceQuit);
 							}
-							case UpgradeType.Options: {
+							case UpgradeType.UPGRADE_OPTIONAL: {
 								// Daily timer with an optional update only shows the dialog when
 								// CheckVersionPrompt allows it; either way the repeat counter has
 								// been advanced.

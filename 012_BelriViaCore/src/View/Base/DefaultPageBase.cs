@@ -192,7 +192,7 @@ namespace BelriVia.Core.View.Base
                 form.Show();
             else if (isTypeLimitModule)
             {
-                ClientMessage.ShowMessage(String.Empty, torsafen.ENotifyMsgType.MSG_TYPE_UNKNOWN, torsafen.ENotifyMsgLevel.MSG_LEVEL_WARNNING, "打开工作区失败：工作区中包含平台限定的功能模块：" + platformTypeLimitModuleTitle+ "。");
+                ClientMessage.ShowMessage(String.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "打开工作区失败：工作区中包含平台限定的功能模块：" + platformTypeLimitModuleTitle+ "。");
                 form.Close();
             }
             else
@@ -229,8 +229,8 @@ namespace BelriVia.Core.View.Base
                         Logger.Warn(msg);
                         ClientMessage.ShowMessage(
                                 String.Empty,
-                                torsafen.ENotifyMsgType.MSG_TYPE_STRATEGYMANAGER_MODULEREPEAT,
-                                torsafen.ENotifyMsgLevel.MSG_LEVEL_WARNNING,
+                                torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                                torsafen.ENotifyMsgLevel.Warning,
                                 msg);
                         return;
                     }
@@ -343,7 +343,7 @@ namespace BelriVia.Core.View.Base
                 form.Show();
             else if (isTypeLimitModule)
             {
-                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.MSG_TYPE_UNKNOWN, torsafen.ENotifyMsgLevel.MSG_LEVEL_WARNNING, "打开工作区失败：工作区中包含平台限定的功能模块：" + platformTypeLimitModuleTitle + "。");
+                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, "打开工作区失败：工作区中包含平台限定的功能模块：" + platformTypeLimitModuleTitle + "。");
                 form.Close();
             }
             else
@@ -892,7 +892,7 @@ namespace BelriVia.Core.View.Base
             if (listNoPrivilegeItems.Count > 0)
             {
                 string msg = bTimeout ? $"权限查询超时,从工作区{userModuleItem.ModuleTitle}中移除了以下需要权限的模块:{string.Join(",", listNoPrivilegeItems)},请稍后重试!" :$"从工作区{userModuleItem.ModuleTitle}中移除了以下无权限模块:{string.Join(",", listNoPrivilegeItems)}";
-                ClientMessage.ShowMessage(String.Empty, torsafen.ENotifyMsgType.MSG_TYPE_UNKNOWN, torsafen.ENotifyMsgLevel.MSG_LEVEL_WARNNING, msg);
+                ClientMessage.ShowMessage(String.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, msg);
             }
 
             return false;
@@ -1143,7 +1143,7 @@ namespace BelriVia.Core.View.Base
                         if (!ce.Cancel)
                         {
                             form.Hide();
-                            SysGlobals.OpreateModule(moduleItem, OperateType.Unload);
+                            SysGlobals.OpreateModule(moduleItem, OperateType.Close);
                         }
                     }
                 }
@@ -1181,7 +1181,7 @@ namespace BelriVia.Core.View.Base
                 foreach (object o in page.GetModuleList())
                 {
                     if (o is BaseUserControl moduleItem)
-                        SysGlobals.OpreateModule(moduleItem.ModuleItemInfo, OperateType.Unload);
+                        SysGlobals.OpreateModule(moduleItem.ModuleItemInfo, OperateType.Close);
                     if (o is IClosing onModuleExit)
                         onModuleExit.Closed((int)e.CloseReason);
                 }
@@ -1292,7 +1292,7 @@ namespace BelriVia.Core.View.Base
             pictureBoxMain.TabIndex = 0;
             pictureBoxMain.TabStop = false;
             // The click handler opens whatever URL is stored in Tag.
-            pictureBoxMain.Tag = DefineHelper.Instance.UrlInfo.GetUrl(CyvaNix.Common.EUrlType.业务网站);
+            pictureBoxMain.Tag = DefineHelper.Instance.UrlInfo.GetUrl(CyvaNix.Common.EUrlType.Official);
             pictureBoxMain.Click += new EventHandler(LinkButton_Click);
             panelWeb.Controls.Add(pictureBoxMain);
 

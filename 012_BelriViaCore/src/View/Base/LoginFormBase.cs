@@ -40,7 +40,7 @@ namespace BelriVia.Core.View.Base
         SendSmsData m_ssd = null;
 
         protected readonly string URL_AD_IMAGE = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.Resource) + "/cms/img/banner/tbqlogin.png";
-        protected readonly string URL_AD_PAGE = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.Home) + "/dalnotia/login.html";
+        protected readonly string URL_AD_PAGE = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.Official) + "/dalnotia/login.html";
 
         #endregion
 
@@ -570,8 +570,8 @@ namespace BelriVia.Core.View.Base
             //  用户名
             if (!isByThird && string.IsNullOrWhiteSpace(comboBoxUser.Text))
             {
-                ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.PopMessageBox,
-                    torsafen.ENotifyMsgLevel.Notice, "请输入软件账户。");
+                ClientMessage.ShowMessage(Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                    torsafen.ENotifyMsgLevel.Prompt, "请输入软件账户。");
 
                 comboBoxUser.Focus();
                 return;
@@ -1015,7 +1015,7 @@ namespace BelriVia.Core.View.Base
         private CheckBindStatuResponse checkBindStatu(QrCodeUC.QrStatuResponseInfo qrinfo, bool showMsg = true)
         {
             var respJosn = string.Empty;
-            var ret = DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.FutuWxCheck,
+            var ret = DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SIT_CHK_BIND_STATUS,
                 JsonConvert.SerializeObject(new CheckBindStatuReq(qrinfo.source, qrinfo.unionid)), ref respJosn);
             if (!ret.Succcess)
             {
@@ -1148,7 +1148,7 @@ namespace BelriVia.Core.View.Base
             torsafen.NativeError result = new torsafen.NativeError();
             await Task.Run(delegate ()
             {
-                result = DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.FutuSMS,
+                result = DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SIT_SEND_SMS,
                 JsonConvert.SerializeObject(new BindUserUC.QryUserMobileResData
                 {
                     mobile = tel

@@ -629,7 +629,7 @@ namespace BelriVia.Core.View.Base
             if (workspaceSetting == null)
             {
                 var log = "恢复工作区:" + workspaceKey.Name + "失败，未找到正确的工作区文件.";
-                ClientMessage.ShowMessage("恢复工作区", ENotifyMsgType.Message, ENotifyMsgLevel.Error, log);
+                ClientMessage.ShowMessage("恢复工作区", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, log);
                 CyvaNix.Log.Logger.Warn(log);
                 return null;
             }
@@ -638,7 +638,7 @@ namespace BelriVia.Core.View.Base
             {
                 var log = "恢复工作区:" + workspaceKey.Name +
                 "失败，工作区文件从原分组:" + workspaceKey.Group + "已移至新分组:" + workspaceSetting.GroupName + ".";
-                ClientMessage.ShowMessage("恢复工作区", ENotifyMsgType.Message, ENotifyMsgLevel.Error, log);
+                ClientMessage.ShowMessage("恢复工作区", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, log);
                 CyvaNix.Log.Logger.Warn(log);
                 return null;
             }
@@ -649,7 +649,7 @@ namespace BelriVia.Core.View.Base
                 if (moduleItem == null)
                 {
                     var log = "恢复工作区:" + workspaceKey.Name + "失败，工作区文件解析出错.";
-                    ClientMessage.ShowMessage("恢复工作区", ENotifyMsgType.Message, ENotifyMsgLevel.Error, log);
+                    ClientMessage.ShowMessage("恢复工作区", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, log);
                     CyvaNix.Log.Logger.Warn(log);
                     return null;
                 }
@@ -1596,9 +1596,9 @@ namespace BelriVia.Core.View.Base
         /// </summary>
         private void OnNativeSystemEvent(NativeSystemEventType systemEventType, NativeError nativeError)
         {
-            this.SetStatusInfo($"{systemEventType.ConvertToDescription()}{(nativeError.no == NativeErrCode.E_Suc ? "完成" : nativeError.note)}");
-            if (systemEventType == NativeSystemEventType.NSET_INIT_COMPLETE_BASIC ||
-                systemEventType == NativeSystemEventType.NSET_INIT_COMPLETE_EXCBROKERS)
+            this.SetStatusInfo($"{systemEventType.ConvertToDescription()}{(nativeError.no == NativeErrCode.EN_OK ? "完成" : nativeError.note)}");
+            if (systemEventType == NativeSystemEventType.SE_UpdBasicData ||
+                systemEventType == NativeSystemEventType.SE_UpdBase)
             {
                 CustomQuoteHelper.RefreshCustomQuote();
                 CommonHelper.ApplyAllQuotesCustomFieldSetting(false);
@@ -2416,7 +2416,7 @@ namespace BelriVia.Core.View.Base
                 CaptionButton captionButton = contextMenu.Tag as CaptionButton;
                 if (captionButton != null)
                 {
-                    captionButton.State = CaptionButtonState.Check;
+                    captionButton.State = CaptionButtonState.Pressed;
                 }
             }
         }
@@ -3794,7 +3794,7 @@ namespace BelriVia.Core.View.Base
                     }
                     catch (Exception ex)
                     {
-                        ClientMessage.ShowMessage("公告", ENotifyMsgType.Notice, ENotifyMsgLevel.Fatal, ex.Message);
+                        ClientMessage.ShowMessage("公告", ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Fatal, ex.Message);
                     }
                 });
             }

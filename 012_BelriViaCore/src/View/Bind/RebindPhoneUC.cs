@@ -87,7 +87,7 @@ namespace BelriVia.Core.View.Bind
             await Task.Run(() =>
             {
                 string json = string.Empty;
-                err = BriviVik.Modules.Services.Futures.DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.NSINVTP_REBIND_PHONE, Newtonsoft.Json.JsonConvert.SerializeObject(req),ref json);
+                err = BriviVik.Modules.Services.Futures.DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SIT_CHG_SOCIAL_MOBILE, Newtonsoft.Json.JsonConvert.SerializeObject(req),ref json);
                 json = BindReqRes.ConvertToUtf8(json);
                 var res = JsonHelper.DeserializeObject<BindRes>(json);
 
@@ -179,7 +179,7 @@ namespace BelriVia.Core.View.Bind
             var err = new torsafen.NativeError { no = default(torsafen.NativeErrCode) };
             await Task.Run(() =>
             {
-                err = BriviVik.Modules.Services.Futures.DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.NSINVTP_SEND_MSG, Newtonsoft.Json.JsonConvert.SerializeObject(new BindUserUC.QryUserMobileResData { mobile = tel }), ref strJson);
+                err = BriviVik.Modules.Services.Futures.DataManager.Instance.AuthenService.SocialInvoke(torsafen.NativeSocialInvokeType.SIT_SEND_SMS, Newtonsoft.Json.JsonConvert.SerializeObject(new BindUserUC.QryUserMobileResData { mobile = tel }), ref strJson);
                 // After a close, the reply is dropped so m_ssd is not replaced.
                 if (!m_closed)
                 {

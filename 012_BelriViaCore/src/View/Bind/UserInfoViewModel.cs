@@ -319,7 +319,7 @@ namespace BelriVia.Core.View.Bind
             }
 
             string strJson = string.Empty;
-            var nativeError = DataManager.Instance.AuthenService.SocialInvoke(NativeSocialInvokeType.CheckBindStatu, JsonConvert.SerializeObject(new CheckBindStatuReq(qrinfo.source, qrinfo.unionid)), ref strJson);
+            var nativeError = DataManager.Instance.AuthenService.SocialInvoke(NativeSocialInvokeType.SIT_CHK_BIND_STATUS, JsonConvert.SerializeObject(new CheckBindStatuReq(qrinfo.source, qrinfo.unionid)), ref strJson);
             if (!nativeError.Succcess)
             {
                 MessageBox.Show(nativeError.note, "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -374,7 +374,7 @@ namespace BelriVia.Core.View.Bind
                 return;
 
 
-            NativeError error = new NativeError { no = NativeErrCode.Success };
+            NativeError error = new NativeError { no = NativeErrCode.EN_OK };
             ChangeBindRequest data = new ChangeBindRequest
             {
                 social = qrinfo.unionid,
@@ -390,7 +390,7 @@ namespace BelriVia.Core.View.Bind
             // result is read after the await.
             await Task.Run(() =>
             {
-                error = DataManager.Instance.AuthenService.SocialInvoke(NativeSocialInvokeType.ChangeBindWechart, JsonConvert.SerializeObject(data), ref strJson);
+                error = DataManager.Instance.AuthenService.SocialInvoke(NativeSocialInvokeType.SIT_BIND_CHG, JsonConvert.SerializeObject(data), ref strJson);
             });
             if (!error.Succcess)
             {

@@ -827,7 +827,7 @@ namespace BelriVia.Core.View.Page
             BriviVik.Common.DockingHelper.CreateSignedWordSpaceNoExportTactics(setting.IsSystem, workspaceName, setting.GroupName, setting.FileName, workspaceSavePath, pageAttr, signedworkspace);
             var filenames = new List<string>() { setting.FileName };
             // System workspaces refresh the cache in All mode and others in Local mode.
-            WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(setting.IsSystem ? WorkspaceMode.All : WorkspaceMode.Local, filenames);
+            WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(setting.IsSystem ? WorkspaceMode.System : WorkspaceMode.User, filenames);
             // The changed flag is cleared only after the signed file and the cache update have
             // both run.
             WorkspaceIsChanged = false;
@@ -1231,7 +1231,7 @@ namespace BelriVia.Core.View.Page
                 tabbedView1.Controller.Float(document);
             }
 
-            SysGlobals.OpreateModule(moduleItem, OperateType.Add);
+            SysGlobals.OpreateModule(moduleItem, OperateType.Open);
 
             tabbedView1.ActivateDocument(uc);
             return document;

@@ -301,7 +301,7 @@ namespace BelriVia.Core.View.Setting
             }
             else if (this.rdDefault.Checked)
             {
-                themeType = BriviVik.Common.ThemeType.Office_2010_Blue;
+                themeType = BriviVik.Common.ThemeType.Default;
             }
 
             return themeType;

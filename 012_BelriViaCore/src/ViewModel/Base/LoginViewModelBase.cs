@@ -18,7 +18,6 @@ using BriviVik.Modules.Entities.Bind;
 using BriviVik.Modules.Interfaces;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Futures;
-using BriviVik.Services;
 using torsafen;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Account;
@@ -191,7 +190,7 @@ namespace BelriVia.Core.ViewModel.Base
         {
             switch (systemEventType)
             {
-                case NativeSystemEventType.SOFt_LOGIN_SUCCESSFUL:
+                case NativeSystemEventType.SE_AfterSoftLogin:
                     {
                         this.OnAfterSoftLogin();
                         break;
@@ -278,10 +277,10 @@ namespace BelriVia.Core.ViewModel.Base
             // a phone number.
             bool isMobileLogin = isByThird == false && !AppHelper.BrokerInfo.BrokerCommFuncDisabled() && loginData.userName.IsTelPhone();
 
-            var nativeErr = dataManager.AuthenService.InitService(NativeLoginFlag.NORMAL_LOGIN_FLAG);
-            if (nativeErr.no != NativeErrCode.EC_SUCCESS)
+            var nativeErr = dataManager.AuthenService.InitService(NativeLoginFlag.L_ONLINE);
+            if (nativeErr.no != NativeErrCode.EN_OK)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_TIP, ENotifyMsgLevel.Important, string.Format("初始化错误: {0}", nativeErr.note));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("初始化错误: {0}", nativeErr.note));
                 return false;
             }
 
@@ -298,10 +297,10 @@ namespace BelriVia.Core.ViewModel.Base
                 loginData.userName = loginRsp.userId;
             }
 
-            if (nativeErr.no != NativeErrCode.EC_SUCCESS)
+            if (nativeErr.no != NativeErrCode.EN_OK)
             {
-                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.MSG_ERROR, ENotifyMsgLevel.Important, string.Format("用户登录错误: {0}", nativeErr.note));
-                if (nativeErr.no == NativeErrCode.EC_USER_PASSWORD_EXPIRED)
+                ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("用户登录错误: {0}", nativeErr.note));
+                if (nativeErr.no == NativeErrCode.EN_NEED_MOTIFY_PASSWORK)
                 {
                     ShowModifyPwdAction?.Invoke(loginData.userName);
                 }
@@ -321,7 +320,7 @@ namespace BelriVia.Core.ViewModel.Base
                 }));
             }
 
-            DefineHelper.Instance.LoginFlag = NativeLoginFlag.NORMAL_LOGIN_FLAG;
+            DefineHelper.Instance.LoginFlag = NativeLoginFlag.L_ONLINE;
             // Layout copying runs in the background and is not awaited, so it may still be running
             // while the services below start.
             Task.Run(() => FirstRun());
@@ -333,11 +332,11 @@ namespace BelriVia.Core.ViewModel.Base
         {
             // Offline login checks the name locally, since no server validates it.
             if (string.IsNullOrWhiteSpace(this.myUser.UserName)) {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_TIP, ENotifyMsgLevel.Important, "用户登录错误: 请指定用户名");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "用户登录错误: 请指定用户名");
                 return false;
             }
             if (myUser.UserName.IsValidEnglishCode() == false) {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_TIP, ENotifyMsgLevel.Important, "用户登录错误: 用户名不能含有特殊字符");
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "用户登录错误: 用户名不能含有特殊字符");
                 return false;
             }
 
@@ -347,10 +346,10 @@ namespace BelriVia.Core.ViewModel.Base
             SetProgressInfo("初始化认证服务...");
 
             NativeLoginData loginData = this.GetLoginData();
-            var nativeErr = dataManager.AuthenService.InitService(NativeLoginFlag.OFFLINE_LOGIN_FLAG);
-            if (nativeErr.no != NativeErrCode.EC_SUCCESS)
+            var nativeErr = dataManager.AuthenService.InitService(NativeLoginFlag.L_OFFLINE);
+            if (nativeErr.no != NativeErrCode.EN_OK)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_TIP, ENotifyMsgLevel.Important, string.Format("初始化错误: {0}", nativeErr.note));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("初始化错误: {0}", nativeErr.note));
                 return false;
             }
 
@@ -358,13 +357,13 @@ namespace BelriVia.Core.ViewModel.Base
 
             nativeErr = dataManager.AuthenService.LoginOffline(loginData.userName);
             Logger.Info("AuthenService.LoginOffline End");
-            if (nativeErr.no != NativeErrCode.EC_SUCCESS)
+            if (nativeErr.no != NativeErrCode.EN_OK)
             {
-                ClientMessage.ShowMessage("提示", ENotifyMsgType.MSG_TIP, ENotifyMsgLevel.Important, string.Format("用户登录错误: {0}", nativeErr.note));
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, string.Format("用户登录错误: {0}", nativeErr.note));
                 return false;
             }
 
-            DefineHelper.Instance.LoginFlag = NativeLoginFlag.OFFLINE_LOGIN_FLAG;
+            DefineHelper.Instance.LoginFlag = NativeLoginFlag.L_OFFLINE;
             // Set only after an offline success; online login sets CurrentUser before the attempt.
             SysGlobals.CurrentUser = this.myUser;
             InitOnLoginSuccessful(loginData);

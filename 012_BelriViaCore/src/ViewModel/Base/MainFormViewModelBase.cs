@@ -172,7 +172,7 @@ namespace BelriVia.Core.ViewModel.Base
         {
             // The second argument is true only for a removal; additions and other changes are
             // reported as false so listeners can tell a deletion from an upsert.
-            TradeAccountDataChanged?.Invoke(e.TradeAccountEntity, e.Action == DataCollectionChangedAction.Removed);
+            TradeAccountDataChanged?.Invoke(e.TradeAccountEntity, e.Action == DataCollectionChangedAction.Remove);
             // The count is refreshed after listeners have run, so a handler reading tradeAccCount
             // during the callback still sees the previous value.
             tradeAccCount = DataManager.Instance.DataCenter.TradeAccountData.Count();
@@ -208,7 +208,7 @@ namespace BelriVia.Core.ViewModel.Base
                 {
                     gangedMsg.TradeAccounts?.Add(tradeAccount);
                 }
-                gangedMsg.GangedType = GangedType.TRADEACCOUNT;
+                gangedMsg.GangedType = GangedType.TradeAccount;
                 SendGangedMsg(gangedMsg, code);
             }
         }
@@ -241,7 +241,7 @@ namespace BelriVia.Core.ViewModel.Base
         {
             // Removals never trigger the fill detail popup; only additions or changes that carry
             // feedback fills do.
-            if (e.Action == DataCollectionChangedAction.Removed)
+            if (e.Action == DataCollectionChangedAction.Remove)
             {
                 return;
             }

@@ -58,7 +58,7 @@ namespace BelriVia.Core.ViewModel.Common
             foreach (var item in list)
             {
                 ENotifyMsgType type = (ENotifyMsgType)item;
-                if (type == ENotifyMsgType.MSG_NONE)
+                if (type == ENotifyMsgType.G_MSG_NONE)
                     continue;
 
                 bool sel = ms.MsgUpdateTypeSetting.HsUpdateTypes.Contains(type);

@@ -141,7 +141,7 @@ namespace BelriVia.Core.ViewModel.Common
             MsgTypeList.Clear();
             foreach (ENotifyMsgType msgType in Enum.GetValues(typeof(ENotifyMsgType)))
             {
-                if (msgType == ENotifyMsgType.ENotifyMsgUnknow)
+                if (msgType == ENotifyMsgType.G_MSG_NONE)
                 {
                     continue;
                 }

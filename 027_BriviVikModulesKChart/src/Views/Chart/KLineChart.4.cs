@@ -256,7 +256,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 MasterKLineTitle = $"{goods.code} {GetTermDescription(term, nValue)}";
             }
-            tradeChart.SetXScaleField("日期", XScaleType.Keep);
+            tradeChart.SetXScaleField("日期", XScaleType.Date);
 
             var name = $"KLINE{layerId}";
             var candleShape = tradeChart.AddCandle(name, "OPEN" + layerId, "HIGH" + layerId,

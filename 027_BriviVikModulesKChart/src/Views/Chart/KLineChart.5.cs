@@ -92,7 +92,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // EnsureCloumns is called for every column before any row is written, so all later
             // SetObject calls have a column to write to.
             ITBColumn colTime = tradeChart.DataSource.Default.EnsureCloumns(tradeChart.XScaleField,
-                    EColumnDataType.DATETIME);
+                    EColumnDataType.Key);
             ITBColumn colOpen = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpen,
                     EColumnDataType.Numberic);
             ITBColumn colHigh = tradeChart.DataSource.Default.EnsureCloumns(strFieldHigh,
@@ -180,7 +180,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             string strFieldVol = "VOL" + klineGraph.LayerId;
 
             ITBColumn colTime = tradeChart.DataSource.Default.EnsureCloumns(tradeChart.XScaleField,
-                    EColumnDataType.DATETIME);
+                    EColumnDataType.Key);
             ITBColumn colOpen = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpen,
                     EColumnDataType.Numberic);
             ITBColumn colHigh = tradeChart.DataSource.Default.EnsureCloumns(strFieldHigh,
@@ -310,7 +310,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             string strFieldClose = "CLOSE" + shapeID;
 
             ITBColumn colTime = tradeChart.DataSource.Default.EnsureCloumns(tradeChart.XScaleField,
-                    EColumnDataType.DATETIME);
+                    EColumnDataType.Key);
             ITBColumn colOpen = tradeChart.DataSource.Default.EnsureCloumns(strFieldOpen,
                     EColumnDataType.Numberic);
             ITBColumn colHigh = tradeChart.DataSource.Default.EnsureCloumns(strFieldHigh,
@@ -388,7 +388,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 #endregion
 
                 string strFieldTradeSignals = "SIGNALINFO" + layerSignals.LayerIndex;
-                ITBColumn colTradeSignalInfo = tradeChart.DataSource.Default.EnsureCloumns(strFieldTradeSignals, EColumnDataType.CLASSDATA);
+                ITBColumn colTradeSignalInfo = tradeChart.DataSource.Default.EnsureCloumns(strFieldTradeSignals, EColumnDataType.Object);
                 List<int> barSignalRowIndexList = new List<int>(layerSignals.BarTradeSignalList.Count);
                 this.ReadBarSignalRowIndex(layerSignals, ref barSignalRowIndexList);
                 // Row indexes and signals are paired by position, which holds because
@@ -649,7 +649,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     ind.Init(fieldName, strategyCommentary.StrategyName, "Commentary", div.DivID, layerId, dnm, true);
                 }
                 ITBColumn colKeepInfo = tradeChart.DataSource.Default.EnsureCloumns(fieldName,
-                       EColumnDataType.CLASSDATA);
+                       EColumnDataType.Object);
                 foreach (BarCommentary barCommentary in layerCommentary.BarCommentaryList)
                 {
                     // Each bar's comments are wrapped in one object and stored at that bar's row,

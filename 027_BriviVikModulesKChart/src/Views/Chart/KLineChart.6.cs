@@ -426,7 +426,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private void tradeChart_CoordinateRangeChanged(object sender, EventArgs e)
         {
-            PageSettingModel.CoordinateSetting.CoordinateRange = ECoordinateRange.DataSource;
+            PageSettingModel.CoordinateSetting.CoordinateRange = ECoordinateRange.All;
         }
 
         private void TradeChart_VisibleRangeChanged(object sender, EventArgs e)
@@ -785,7 +785,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             foreach (BaseShape shape in tradeChart.ShapeManager.GetShapes(tradeChart.HoverDiv.DivID))
             {
                 // Volume shapes add no tooltip rows and no formula title.
-                if (shape.ShapeType == ShapeType.Volume)
+                if (shape.ShapeType == ShapeType.Bar)
                 {
                     continue;
                 }

@@ -45,7 +45,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 // reflect the current data.
                 tradeChart.RecalcMaxMinValue(PageSettingModel.CoordinateSetting.CoordinateRange);
             }
-            if (PageSettingModel.CoordinateSetting.CoordinateRange == ECoordinateRange.SpecifyRange)
+            if (PageSettingModel.CoordinateSetting.CoordinateRange == ECoordinateRange.Custom)
             {
                 ChartDiv selectChartDiv = tradeChart.GetChartDiv(tradeChart.SelectedChartDivID);
                 // If no pane is selected, the first pane in the dictionary is used.
@@ -342,7 +342,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             //设置纵坐标显示范围类型
             tradeChart.YScaleRangleType = pageSettingModel.CoordinateSetting.CoordinateRange;
             //右侧间距
-            tradeChart.SpacePixel = (float)pageSettingModel.CoordinateSetting.RightSpace;
+            tradeChart.SpacePixel = (int)pageSettingModel.CoordinateSetting.RightSpace;
             //是否显示辅助线
             tradeChart.AxisType = pageSettingModel.CoordinateSetting.AxisType;
             //三种坐标标签
@@ -423,7 +423,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                         // key of the selected pane gets the same high and low.
                         div.YScaleRangleType = pageSettingModel.CoordinateSetting.CoordinateRange;
                     }
-                    if (pageSettingModel.CoordinateSetting.CoordinateRange == ECoordinateRange.SpecifyRange)
+                    if (pageSettingModel.CoordinateSetting.CoordinateRange == ECoordinateRange.Custom)
                     {
                         foreach (var maxKey in div.MaxValue.Keys)
                         {

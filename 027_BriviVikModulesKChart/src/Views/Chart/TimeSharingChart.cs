@@ -148,7 +148,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             TradeChart.LeftCoordinateType = ECoordinateType.Percent;
             TradeChart.RightCoordinateType = ECoordinateType.Price;
             TradeChart.ShowHScrollBar = false;
-            TradeChart.SetXScaleField("日期", SELREREX.TradeChart.Enums.XScaleType.TimeSharing);
+            TradeChart.SetXScaleField("日期", SELREREX.TradeChart.Enums.XScaleType.Date);
 
             TradeChart.CanMoveShape = false;
 

@@ -37,7 +37,6 @@ using DalnoTia.Modules.Trader.View;
 using DalnoTia.Modules.Trader.View.Setting;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

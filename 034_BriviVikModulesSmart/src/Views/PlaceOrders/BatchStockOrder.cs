@@ -24,7 +24,6 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.View.Setting;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

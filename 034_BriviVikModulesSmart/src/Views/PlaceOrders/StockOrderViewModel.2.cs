@@ -23,7 +23,6 @@ using Microsoft.Practices.ServiceLocation;
 using BriviVik.Modules.Smart.Common;
 using CommonHelper = BriviVik.Common.CommonHelper;
 using TradeHelper = BriviVik.Modules.Smart.Common.TradeHelper;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

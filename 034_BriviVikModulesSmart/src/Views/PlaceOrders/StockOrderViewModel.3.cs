@@ -15,7 +15,6 @@ using System.Linq;
 using BriviVik.Modules.Services;
 using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Services;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

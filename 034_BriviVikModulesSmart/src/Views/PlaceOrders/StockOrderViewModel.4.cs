@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.ViewModel;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services.Futures;
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
@@ -32,7 +33,6 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     using torsafen;
     using torsafen.FutureBiz;
     using CyvaNix.Common;
-    using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
     public partial class StockOrderViewModel : BasePlaceOrderCommon
     {

@@ -30,7 +30,6 @@ using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;
 using TradeAccPositionEntity = BriviVik.Modules.Entities.TradeAccPositionEntity;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

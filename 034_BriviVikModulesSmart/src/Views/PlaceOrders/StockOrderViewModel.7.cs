@@ -17,7 +17,6 @@ using torsafen;
 using torsafen.FutureBiz;
 using CyvaNix.Common;
 using DalnoTia.Modules.Trader.Common;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
     public partial class StockOrderViewModel : BasePlaceOrderCommon

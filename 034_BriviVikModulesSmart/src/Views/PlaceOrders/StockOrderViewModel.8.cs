@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using DalnoTia.Modules.Trader.ViewModel;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.Services;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -28,7 +28,6 @@ using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {
@@ -435,7 +434,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 CallResult result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, TiggerOpenImplementRule);
                 // A failed request only shows a notice. The list is recorded in the order data
                 // whether the request succeeds or fails.
-                if (result.errCode != (int)ESTATUS.ST_SUCCESS)
+                if (result.errCode != (int)NativeErrCode.EN_OK)
                 {
                     ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Info, $"调仓失败: {result.errMsg}");
                 }

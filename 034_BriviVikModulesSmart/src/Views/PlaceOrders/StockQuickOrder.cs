@@ -23,7 +23,6 @@ using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using ViewModelCore = BriviVik.Modules.Common.ViewModels.ViewModelCore;
 using torsafen.FutureBiz;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.ViewModel;
 using BriviVik.Modules.Smart.Common;
 namespace BriviVik.Modules.Smart.Views.Trade {
     using DevExpress.XtraEditors;
@@ -20,7 +21,6 @@ namespace BriviVik.Modules.Smart.Views.Trade {
     using DalnoTia.Modules.Trader.View.Setting;
     using DalnoTia.Modules.Trader.ViewModel;
     using CyvaNix.Common;
-    using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
     public class BaseFuturePlaceOrder : BaseUserControl {
         protected bool isBindingTradeAcc;

@@ -21,7 +21,6 @@ using BriviVik.Modules.Smart.Views.Trade.Stock;
 using DalnoTia.Modules.Trader.View.Setting;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

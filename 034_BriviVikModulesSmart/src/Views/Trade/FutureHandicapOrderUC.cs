@@ -24,7 +24,6 @@ using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using BriviVik.Modules.Smart.Common;
 using CommonHelper = BriviVik.Common.CommonHelper;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 using IPlaceOrderView = BriviVik.Modules.Smart.Interface.IPlaceOrderView;
 
 namespace BriviVik.Modules.Smart.Views.Trade

@@ -19,7 +19,6 @@ using torsafen;
 using BriviVik.Modules.Services;
 using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 using IPlaceOrderView = BriviVik.Modules.Smart.Interface.IPlaceOrderView;
-using BasePlaceOrderCommon = BriviVik.Modules.Smart.ViewModels.BasePlaceOrderCommon;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

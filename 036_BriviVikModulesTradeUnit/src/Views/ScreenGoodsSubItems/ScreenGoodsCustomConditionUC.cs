@@ -104,12 +104,12 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
             ScreenTacticsCondiElement screenTacticsCondiElement = dgvConditions.Rows[e.RowIndex].DataBoundItem as ScreenTacticsCondiElement;
             if (screenTacticsCondiElement != null)
             {
-                if (screenTacticsCondiElement.ConditionFunctionType == EConditionFunctionType.VALUE)
+                if (screenTacticsCondiElement.ConditionFunctionType == EConditionFunctionType.Number)
                 {
                     // A double-click on the constant row first asks for its number, showing the
                     // current Num as the starting value; every other kind of row is chosen
                     // straight away.
-                    CTacticParamPopSettingResult resultTPPSR = ServiceLocator.Current.GetInstance<IModuleService>().ShowTacticParamPopSetting(screenTacticsCondiElement.Code, screenTacticsCondiElement.PlotName, torsafen.NativeTBLDataType.TBLDT_NUMERICVALUE, screenTacticsCondiElement.Code, screenTacticsCondiElement.Num + "", new List<string>(), false);
+                    CTacticParamPopSettingResult resultTPPSR = ServiceLocator.Current.GetInstance<IModuleService>().ShowTacticParamPopSetting(screenTacticsCondiElement.Code, screenTacticsCondiElement.PlotName, torsafen.NativeTBLDataType.DataType_Numeric, screenTacticsCondiElement.Code, screenTacticsCondiElement.Num + "", new List<string>(), false);
                     if (resultTPPSR.IsOk)
                     {
                         double d;
@@ -338,7 +338,7 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
             // The constant row is always first, even when no group is bound.
             ScreenTacticsConditions.Add(new ScreenTacticsCondiElement()
             {
-                ConditionFunctionType = EConditionFunctionType.VALUE,
+                ConditionFunctionType = EConditionFunctionType.Number,
                 Code = "常量",
                 PlotName = "数值"
             });
@@ -355,7 +355,7 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
                     // These rows set no Code, so their formula column is blank.
                     ScreenTacticsConditions.Add(new ScreenTacticsCondiElement()
                     {
-                        ConditionFunctionType = EConditionFunctionType.SYSTEMFUNC,
+                        ConditionFunctionType = EConditionFunctionType.SysFunction,
                         PlotName = nativeDeclare.strName,
                         Desc = nativeDeclare.strCommentary
                     });
@@ -380,7 +380,7 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
                         // tactic's code.
                         ScreenTacticsConditions.Add(new ScreenTacticsCondiElement()
                         {
-                            ConditionFunctionType = EConditionFunctionType.INDEX,
+                            ConditionFunctionType = EConditionFunctionType.Function,
                             Code = item.Code,
                             PlotName = nativePlot.strName,
                         });

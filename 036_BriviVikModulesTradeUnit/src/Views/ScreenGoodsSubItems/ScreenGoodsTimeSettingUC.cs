@@ -33,13 +33,13 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
             // them here. An unknown value falls back to the first option.
             switch (this.ControlMode.TimeScreenModel.TimeEndType)
             {
-                case EScreenGoodsTimeEndType.StartTime:
+                case EScreenGoodsTimeEndType.ApplyTime:
                     this.timeradioBtn1.Checked = true;
                     break;
-                case EScreenGoodsTimeEndType.IntegerTime:
+                case EScreenGoodsTimeEndType.WholeTime:
                     this.timeradioBtn2.Checked = true;
                     break;
-                case EScreenGoodsTimeEndType.HalfPastTime:
+                case EScreenGoodsTimeEndType.HalfTime:
                     this.timeradioBtn3.Checked = true;
                     break;
                 default:
@@ -50,7 +50,7 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
             // An unknown mode falls back to Append, which is also the designer's default.
             switch (this.ControlMode.TimeScreenModel.CustQuoteDataAddMode)
 			{
-                case ScreenResultCustQuoteDataAddMode.Replace:
+                case ScreenResultCustQuoteDataAddMode.Cover:
                     this.radioBtnReplace.Checked = true;
                     break;
                 case ScreenResultCustQuoteDataAddMode.Append:
@@ -118,22 +118,22 @@ namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
 
         private void radioBtnReplace_CheckedChanged(object sender, EventArgs e)
         {
-            this.ControlMode.TimeScreenModel.CustQuoteDataAddMode = ScreenResultCustQuoteDataAddMode.Replace;
+            this.ControlMode.TimeScreenModel.CustQuoteDataAddMode = ScreenResultCustQuoteDataAddMode.Cover;
         }
 
         private void timeradioBtn1_CheckedChanged(object sender, EventArgs e)
         {
-            this.ControlMode.TimeScreenModel.TimeEndType = EScreenGoodsTimeEndType.StartTime;
+            this.ControlMode.TimeScreenModel.TimeEndType = EScreenGoodsTimeEndType.ApplyTime;
         }
 
         private void timeradioBtn2_CheckedChanged(object sender, EventArgs e)
         {
-            this.ControlMode.TimeScreenModel.TimeEndType = EScreenGoodsTimeEndType.IntegerTime;
+            this.ControlMode.TimeScreenModel.TimeEndType = EScreenGoodsTimeEndType.WholeTime;
         }
 
         private void timeradioBtn3_CheckedChanged(object sender, EventArgs e)
         {
-            this.ControlMode.TimeScreenModel.TimeEndType = EScreenGoodsTimeEndType.HalfPastTime;
+            this.ControlMode.TimeScreenModel.TimeEndType = EScreenGoodsTimeEndType.HalfTime;
         }
     }
 }

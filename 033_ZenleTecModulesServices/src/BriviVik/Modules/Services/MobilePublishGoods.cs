@@ -33,7 +33,7 @@ namespace BriviVik.Modules.Services
         public string GoodsCode { get; set; }
         public string GoodsAbbr { get; set; }
         public string TacticDesc { get; set; }
-        public ulong Seq { get; set; }
+        public int Seq { get; set; }
         public long CreateDateTimett { get; set; }
     }
 }

@@ -55,14 +55,14 @@ namespace ZenleTec.Modules.Tactic.Services
             if (WaitTactics.Contains(tactic)) return;
             // Category 公式 requires the 仅公式 flag and any other category requires the 公式 flag, so
             // which items return to the wait list depends on the export type.
-            if (tactic.TacticsCategory == ETacticsCategory.公式)
+            if (tactic.TacticsCategory == ETacticsCategory.Formular)
             {
-                if ((ExportModel.ExportTacticType & ExportTacticType.仅公式) == ExportTacticType.仅公式)
+                if ((ExportModel.ExportTacticType & ETacticExportTacticType.UserFormula) == ETacticExportTacticType.UserFormula)
                 {
                     WaitTactics.Add(tactic);
                 }
             }
-            else if ((ExportModel.ExportTacticType & ExportTacticType.公式) == ExportTacticType.公式)
+            else if ((ExportModel.ExportTacticType & ETacticExportTacticType.UserFunc) == ETacticExportTacticType.UserFunc)
             {
                 WaitTactics.Add(tactic);
             }
@@ -106,11 +106,11 @@ namespace ZenleTec.Modules.Tactic.Services
         public string ExportTactics(string exportPath, bool bHideCode)
         {
             //公式、函数 其中的一部分拟导出的内容 不允许导出时被过滤
-            IEnumerable<CFuncModel> tmpFuncList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.公式);
+            IEnumerable<CFuncModel> tmpFuncList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.Formular);
             // The variable names have the categories swapped: tmpFuncList holds 公式 and
             // tmpFormulaList holds 函数, so the first key list passed to the export call is the 公式
             // keys.
-            IEnumerable<CFuncModel> tmpFormulaList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.函数);
+            IEnumerable<CFuncModel> tmpFormulaList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.Func);
             //带源码实际可以导出加集合
             List<torsafen.CNativeStrategyKey> lstExportFuncKey = tmpFuncList.Where(c => EnableTactic(c, true)).Select(c => c.NativeStrategyKey).ToList();
             List<torsafen.CNativeStrategyKey> lstExportFormulaKey = tmpFormulaList.Where(c => EnableTactic(c, true)).Select(c => c.NativeStrategyKey).ToList();
@@ -153,8 +153,8 @@ namespace ZenleTec.Modules.Tactic.Services
         public string ExportFormulasWithoutContent(string exportPath)
         {
             //公式、函数 其中的一部分拟导出的内容 不允许导出时被过滤
-            IEnumerable<CFuncModel> tmpFuncList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.公式);
-            IEnumerable<CFuncModel> tmpFormulaList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.函数);
+            IEnumerable<CFuncModel> tmpFuncList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.Formular);
+            IEnumerable<CFuncModel> tmpFormulaList = AddedTactics.Where(c => c.TacticsCategory == ETacticsCategory.Func);
             //不带源码实际可以导出加集合
             List<torsafen.CNativeStrategyKey> lstExportFuncKey = tmpFuncList.Where(c => EnableTactic(c, false)).Select(c => c.NativeStrategyKey).ToList();
             List<torsafen.CNativeStrategyKey> lstExportFormulaKey = tmpFormulaList.Where(c=> EnableTactic(c, false)).Select(c => c.NativeStrategyKey).ToList();

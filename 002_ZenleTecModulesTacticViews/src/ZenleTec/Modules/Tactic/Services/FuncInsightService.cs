@@ -69,7 +69,7 @@ namespace ZenleTec.Modules.Tactic.Services
                     foreach (CNativeStrategy nativeStrategy in lstFuncByCloud)
                     {
                         NativeStrategyType nType = nativeStrategy.GetStrategyType();
-                        if (nType == NativeStrategyType.eUserFunc || nType == NativeStrategyType.eUserFormula)
+                        if (nType == NativeStrategyType.EStrategyType_UserFunction || nType == NativeStrategyType.EStrategyType_UserFormula)
                         {
                              continue;
                         }
@@ -111,7 +111,7 @@ namespace ZenleTec.Modules.Tactic.Services
                     {
 
                         NativeStrategyType nType = nativeStrategy.GetStrategyType();
-                        if (nType != NativeStrategyType.eUserFunc && nType != NativeStrategyType.eUserFormula)
+                        if (nType != NativeStrategyType.EStrategyType_UserFunction && nType != NativeStrategyType.EStrategyType_UserFormula)
                         {
                             continue;
                         }
@@ -146,7 +146,7 @@ namespace ZenleTec.Modules.Tactic.Services
                             }
 
                             NativeStrategyType nType = nativeStrategy.GetStrategyType();
-                            if (nType != NativeStrategyType.eUserFunc && nType != NativeStrategyType.eUserFormula)
+                            if (nType != NativeStrategyType.EStrategyType_UserFunction && nType != NativeStrategyType.EStrategyType_UserFormula)
                             {
                                 continue;
                             }

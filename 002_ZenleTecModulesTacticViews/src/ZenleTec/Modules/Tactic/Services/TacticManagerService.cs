@@ -13,8 +13,6 @@ using System.IO;
 using torsafen;
 using DevExpress.Mvvm;
 
-using ZenleTec.Modules.Common.EventArgs;
-using ZenleTec.Modules.Common.Service;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using System.Collections.ObjectModel;
 using ZenleTec.Modules.Interfaces.StrategyCreator;
@@ -22,8 +20,8 @@ using ZenleTec.Services.Tactic;
 using ZenleTec.Services.Authen;
 using ZenleTec.Services.Model.NativeSpi;
 using ZenleTec.Modules.Interfaces.Tactic;
-using ZenleTec.Modules.Interfaces.Message;
 using CyvaNix;
+using Log = CyvaNix.Log;
 using CyvaNix.Common;
 using ZenleTec.Modules.Interfaces.Trade;
 
@@ -721,7 +719,7 @@ namespace ZenleTec.Modules.Tactic.Services
             SelectedFormuals = new BindingList<CFuncModel>();
 
             SystemFuncAndDeclares = new Dictionary<string, string>();
-            CompileStateFlag = ECompileStateFlag.Init;
+            CompileStateFlag = ECompileStateFlag.Null;
             TacticStatusInfo = new CTacticStatusInfo();
 
             ErrorGridIndicatorModel = new GridIndicatorModel();
@@ -1336,7 +1334,7 @@ namespace ZenleTec.Modules.Tactic.Services
         public string NewFormula(CFuncModel formula)
         {
             CNativeStrategyKey nativeStrategyKey = formula.NativeStrategyKey;
-            string strErrorMsg = TacticService.Instance.NewFormula(formula.Code, formula.Name, formula.Remark, formula.ShowMode == ETacticShowMode.MainKline, ref nativeStrategyKey);
+            string strErrorMsg = TacticService.Instance.NewFormula(formula.Code, formula.Name, formula.Remark, formula.ShowMode == ETacticShowMode.Main, ref nativeStrategyKey);
             if (string.IsNullOrEmpty(strErrorMsg))
             {
                 ChangeTacticGroup(formula, formula.GroupName, false);
@@ -1472,7 +1470,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 author = tactic.Author,
                 strName = strCode
             };
-            if (tactic.TacticsCategory == ETacticsCategory.Function)
+            if (tactic.TacticsCategory == ETacticsCategory.Func)
             {
                 if (ContainFunc(key))
                 {
@@ -1486,7 +1484,7 @@ namespace ZenleTec.Modules.Tactic.Services
 
             string strErrorMsg = string.Empty;
             CNativeStrategyKey retKey = new CNativeStrategyKey();
-            if (tactic.TacticsCategory == ETacticsCategory.Function)
+            if (tactic.TacticsCategory == ETacticsCategory.Func)
             {
                 strErrorMsg = TacticService.Instance.NewFunctionFromAnother(strCode, strName, ref retKey, tactic.NativeStrategyKey);
             }
@@ -1497,7 +1495,7 @@ namespace ZenleTec.Modules.Tactic.Services
 
             if (string.IsNullOrEmpty(strErrorMsg))
             {
-                if (tactic.TacticsCategory == ETacticsCategory.Function)
+                if (tactic.TacticsCategory == ETacticsCategory.Func)
                 {
                     newTactic = UpdateMixFuncFromCore(retKey);
                     this.RefreshShowMixFuncs(false);
@@ -1528,12 +1526,12 @@ namespace ZenleTec.Modules.Tactic.Services
 
         public string SaveTacticShowModel(CFuncModel tactic)
         {
-            return TacticService.Instance.SaveTacticShowModel(tactic.NativeStrategyKey, tactic.ShowMode == ETacticShowMode.MainKline);
+            return TacticService.Instance.SaveTacticShowModel(tactic.NativeStrategyKey, tactic.ShowMode == ETacticShowMode.Main);
         }
 
         public string SaveTacticScaleModel(CFuncModel tactic)
         {
-            return TacticService.Instance.SaveTacticScaleModel(tactic.NativeStrategyKey, tactic.ScaleMode == ETacticScaleMode.CrossIndependent);
+            return TacticService.Instance.SaveTacticScaleModel(tactic.NativeStrategyKey, tactic.ScaleMode == ETacticScaleMode.Absolute);
         }
 
         public string SaveTacticNameAndRemark(CFuncModel tactic)
@@ -1754,7 +1752,7 @@ namespace ZenleTec.Modules.Tactic.Services
         /// </summary>
         public void RefreshAffectFormulas(CFuncModel tactic)
         {
-            if (CompileStateFlag != ECompileStateFlag.Init)
+            if (CompileStateFlag != ECompileStateFlag.Null)
             {
                 return;
             }
@@ -1763,7 +1761,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 return;
             }
 
-            if (tactic.TacticsCategory != ETacticsCategory.Function)
+            if (tactic.TacticsCategory != ETacticsCategory.Func)
             {
                 return;
             }
@@ -1797,7 +1795,7 @@ namespace ZenleTec.Modules.Tactic.Services
         /// </summary>
         public void RefreshChildFuncs(CFuncModel tactic)
         {
-            if (CompileStateFlag != ECompileStateFlag.Init)
+            if (CompileStateFlag != ECompileStateFlag.Null)
             {
                 return;
             }
@@ -1810,7 +1808,7 @@ namespace ZenleTec.Modules.Tactic.Services
             {
                 // For a formula, the functions it referenced both before and after the rebuild get
                 // their affected-formula lists flagged stale.
-                if (tactic.TacticsCategory == ETacticsCategory.Formula)
+                if (tactic.TacticsCategory == ETacticsCategory.Formular)
                 {
                     foreach (var subfunc in tactic.ChildSysFuncs)
                     {
@@ -1833,7 +1831,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 tactic.ChildSysFuncs.Sort((a, b) => { return a.Code.CompareTo(b.Code); });
                 foreach (var func in tactic.ChildSysFuncs)
                 {
-                    if (tactic.TacticsCategory == ETacticsCategory.Formula)
+                    if (tactic.TacticsCategory == ETacticsCategory.Formular)
                     {
                         func.IsAffectFormulaUpdated = true;
                     }
@@ -1876,7 +1874,7 @@ namespace ZenleTec.Modules.Tactic.Services
             }
             else
             {
-                CFuncModel func = tactic.TacticsCategory == ETacticsCategory.Function ? ReadFunc(tactic.NativeStrategyKey) : ReadFormular(tactic.NativeStrategyKey);
+                CFuncModel func = tactic.TacticsCategory == ETacticsCategory.Func ? ReadFunc(tactic.NativeStrategyKey) : ReadFormular(tactic.NativeStrategyKey);
                 if (func == null)
                     return false;
                 tactic.ResetNative(func.NativeStrategy);
@@ -1925,7 +1923,7 @@ namespace ZenleTec.Modules.Tactic.Services
             {
                 author = author,
                 strName = code,
-                type = bFormular ? NativeStrategyType.NativeStg_Formula : NativeStrategyType.NativeStg_UserDefFunc,
+                type = bFormular ? NativeStrategyType.EStrategyType_UserFormula : NativeStrategyType.EStrategyType_UserFunction,
             };
 
             if(bFormular)
@@ -2119,14 +2117,14 @@ namespace ZenleTec.Modules.Tactic.Services
             {
                 switch (item.LineType)
                 {
-                    case EConditionFunctionType.ABS:
-                    case EConditionFunctionType.FSD:
-                    case EConditionFunctionType.REF://Formula
+                    case EConditionFunctionType.DrawLine:
+                    case EConditionFunctionType.Strategy:
+                    case EConditionFunctionType.NoLineStrategy://Formula
                         {
                             item.LinePairItems = item.LinePairItems.Where((c) => { return ContainFormular(c.Author, c.Code); }).ToList();
                         }
                         break;
-                    case EConditionFunctionType.MACD:
+                    case EConditionFunctionType.Function:
                         {
                             item.LinePairItems = item.LinePairItems.Where((c) => { return ContainFunc(c.Author, c.Code); }).ToList();
                         }
@@ -2153,13 +2151,13 @@ namespace ZenleTec.Modules.Tactic.Services
 
             if (!string.IsNullOrEmpty(strErrMsg))
             {
-                ClientMessage.ShowMessage("生成指标公式", ENotifyMsgType.AlertUser, ENotifyMsgLevel.Error, $"指标公式{func.Code}编译失败: {strErrMsg}");
+                ClientMessage.ShowMessage("生成指标公式", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"指标公式{func.Code}编译失败: {strErrMsg}");
                 return;
             }
 
             if (spi.IsHaveCompileError)
             {
-                ClientMessage.ShowMessage("生成指标公式", ENotifyMsgType.AlertUser, ENotifyMsgLevel.Error, $"指标公式{func.Code}编译失败: {string.Join(";", spi.ErrorMsgs.Select((c) => { return c.strMsg; }))}");
+                ClientMessage.ShowMessage("生成指标公式", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"指标公式{func.Code}编译失败: {string.Join(";", spi.ErrorMsgs.Select((c) => { return c.strMsg; }))}");
 
                 return;
             }
@@ -2381,7 +2379,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 List<CNativeStrategyKey> changedStrategys = new List<CNativeStrategyKey>();
                 changedStrategys.Add(tactic.NativeStrategyKey);
 
-                if(tactic.TacticsCategory == ETacticsCategory.Function)
+                if(tactic.TacticsCategory == ETacticsCategory.Func)
                 {
                     RenameStrategyGroup(this.listMixGroupByFunc, this.FuncListByMixGroup, tactic.GroupName, name, changedStrategys);
                 }
@@ -2476,7 +2474,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 }
                 if (lsErrors != null)
                 {
-                    int index = this.ErrorInfos.FindIndex((c) => { return c.eLevel == ErrorInfoLevel.Warn; });
+                    int index = this.ErrorInfos.FindIndex((c) => { return c.eLevel == ErrorInfoLevel.Warning; });
                     if (index < 0) index = 0;
                     foreach (ErrorInfoModel info in lsErrors)
                     {
@@ -2699,7 +2697,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 {
                     continue;
                 }
-                item.SrcText = CodeReplaceService.Instance.GetReplaceContent(item.SrcText);
+                item.SrcText = CodeReplaceService.Instance.GetReplaceContent(item.SrcText, item.TacticsCategory == ETacticsCategory.Formular);
                 this.SaveTactic(item);
             }
 
@@ -2740,7 +2738,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 {
                     continue;
                 }
-                item.SetContent(CodeReplaceService.Instance.GetReplaceContent(strContent));
+                item.SetContent(CodeReplaceService.Instance.GetReplaceContent(strContent, item.IsFormula()));
                 m_hsReplacedTactics.Add(item);
             }
 

@@ -41,6 +41,18 @@ namespace BriviVik.Modules.Model.Quote
 		/// </summary>
 		public bool CanAddWeightSetting => WeightSettings.Count < EnumInfo<IndexWeightType>.Count;
 
+		/// <summary>
+		/// Takes the code, its name, decimals and code.exchange from the code's properties.
+		/// </summary>
+		public void FillCodePorperty(long codeId)
+		{
+			CodeProperty = ZenleTec.Services.GoodsProperty.GoodsPropertyService.Instance.GetCodePropertyByID(codeId);
+			CodeID = CodeProperty?.codeId ?? new NativeCodeID { id = codeId };
+			StrSymbolName = CodeProperty?.symbolName ?? CodeID.code;
+			DecDigits = CodeProperty?.decDigits ?? DecDigits;
+			CodeExch = string.Format("{0}.{1}", CodeID.code, CNativeEnumConvert.ConvertToName(CodeID.exch));
+		}
+
 		public NativeTimeType GetNativeTimeType()
 		{
 			//默认为1分钟图

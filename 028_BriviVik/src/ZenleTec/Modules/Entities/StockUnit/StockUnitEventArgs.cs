@@ -9,6 +9,8 @@ namespace ZenleTec.Modules.Entities.StockUnit
     /// </summary>
     public class StockDataGroupProgressEventArgs : EventArgs
     {
+        public StockUnitModel Unit { get; set; }
+
         public int Current { get; set; }
 
         public int Total { get; set; }

@@ -1237,6 +1237,20 @@ namespace BriviVik.Modules.Rpt.Views
         /// per cell, so selecting two metric columns over three rows gives two series of three
         /// points.
         /// </summary>
+        /// <summary>
+        /// The chart draws listSeriesData: one series per column caption, the parameter set as argument.
+        /// </summary>
+        private void CreateChart()
+        {
+            chartTitle.Text = "折线图";
+            chartBar.Titles.Add(chartTitle);
+            chartBar.SeriesDataMember = nameof(RptChartSeriesData.SeriesName);
+            chartBar.SeriesTemplate.ArgumentDataMember = nameof(RptChartSeriesData.XTitle);
+            chartBar.SeriesTemplate.ValueDataMembers.AddRange(new[] { nameof(RptChartSeriesData.CellValue) });
+            chartBar.SeriesTemplate.ChangeView(CurrentViewType);
+            chartBar.DataSource = listSeriesData;
+        }
+
         private void CreateChartData()
         {
             var arrCells = mainView.GetSelectedCells();

@@ -569,6 +569,24 @@ namespace BriviVik.Modules.Rpt.Views
 
         #endregion
 
+        private static int s_nOnlyReportCount;
+
+        /// <summary>
+        /// 新开的“策略报告”窗口标题：模块标题加序号
+        /// </summary>
+        public static string GetNewOnlyReportTitle()
+        {
+            return ModuleItemConstant.MulStrategyReportsView.ModuleTitle + System.Threading.Interlocked.Increment(ref s_nOnlyReportCount);
+        }
+
+        /// <summary>
+        /// 工作区设置中保存报告单元的目录（PortfolioReportSetting.Dir），无则为空
+        /// </summary>
+        public static string GetSettingDir(string settingsXml)
+        {
+            return Serializer.XmlDeserializer<PortfolioReportSetting>(settingsXml)?.Dir;
+        }
+
         #region IWorkspacePart 成员
 
         public bool WorkspaceIsChanged

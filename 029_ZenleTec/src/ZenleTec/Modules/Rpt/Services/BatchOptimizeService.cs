@@ -235,7 +235,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 TradeGoodsModel item = null;
                 try
                 {
-                    firstTask.TradeUnitConfig.Goods.TryGetValue(layerIndex, out item);
+                    item = firstTask.TradeUnitConfig.Goods[layerIndex];
                 }
                 catch
                 {
@@ -1514,7 +1514,7 @@ namespace ZenleTec.Modules.Rpt.Services
                             var formular = mapper.TradeTreeUM.DataObject.Formulars.Find(x => string.Compare(x.TacticSetting.Master.Code, strategy1.StrategyName) == 0 && x.Layer == curlayer.Layer);
                             if (formular != null)
                             {
-                                ClientHelper.ApplyLayerToParams(strategy1.OptimizeParameters, formular.TacticSetting, false);
+                                ClientHelper.ApplyLayerToParams(strategy1.OptimizeParameters, formular.TacticSetting);
                                 serviceObject.SetFormularParameterSetting(mapper.TradeTreeUM.DataObject, formular.TacticSetting);
                             }
                         }
@@ -1547,7 +1547,7 @@ namespace ZenleTec.Modules.Rpt.Services
                         var formular = kInstance.TradeModel.ReadAllFormular().Find(x => string.Compare(x.TacticSetting.Master.Code, strategy1.StrategyName) == 0 && x.Layer == curlayer.Layer);
                         if (formular != null)
                         {
-                            ClientHelper.ApplyLayerToParams(strategy1.OptimizeParameters, formular.TacticSetting, false);
+                            ClientHelper.ApplyLayerToParams(strategy1.OptimizeParameters, formular.TacticSetting);
                             // The tactic's values are refreshed from its parameters before the
                             // chart layer reloads its formulas.
                             formular.TacticSetting.UpdateValueByParameter();

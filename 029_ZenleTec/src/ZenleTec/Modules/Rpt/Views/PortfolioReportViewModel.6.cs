@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 // The account column appears only when bOnlyReport is false. Each data row must
                 // follow the same rule so the columns stay aligned with the header.
                 sbTitle.Append((bOnlyReport ? string.Empty : "账户名,") + "报告单元,公式应用,数据源,起始时间,");
-                sbTitle.Append(string.Join(",", COptimizeSetting.GetOptimizekeyWords(CalcSettingBackup.n1, CalcSettingBackup.n2, CalcSettingBackup.n3)));
+                sbTitle.Append(string.Join(",", COptimizeSetting.GetOptimizekeyWords(new[] { CalcSettingBackup.LatestSetting1, CalcSettingBackup.LatestSetting2, CalcSettingBackup.LatestSetting3 })));
 
                 sw.WriteLine(sbTitle.ToString());
 
@@ -210,7 +210,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     sbInfo.Append(rptData.strFormulas + ",");
                     sbInfo.Append(rptData.strDataSrc + ",");
                     sbInfo.Append(rptData.strTime + ",");
-                    sbInfo.Append(string.Join(",", rptData.ConverToOptimizeKeyDatas()));
+                    sbInfo.Append(string.Join(",", COptimizeSetting.ConverToOptimizeKeyDatas(rptData)));
                     sw.WriteLine(sbInfo.ToString());
                 }
                 // The total row, when it exists, is written last after the unit rows.
@@ -221,7 +221,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     sbInfo.Append(TotalReportData.strFormulas + ",");
                     sbInfo.Append(TotalReportData.strDataSrc + ",");
                     sbInfo.Append(TotalReportData.strTime + ",");
-                    sbInfo.Append(string.Join(",", TotalReportData.ConverToOptimizeKeyDatas()));
+                    sbInfo.Append(string.Join(",", COptimizeSetting.ConverToOptimizeKeyDatas(TotalReportData)));
                     sw.WriteLine(sbInfo.ToString());
                 }
                 sw.Close();

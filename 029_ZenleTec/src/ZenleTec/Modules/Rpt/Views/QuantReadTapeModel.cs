@@ -253,7 +253,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 NativeCodeID cid = GoodsPropertyService.Instance.GetCodeidByCodeExchange(item);
                 // Codes the goods property service cannot resolve, giving an empty code or -1 for
                 // exchange or category, are dropped rather than added to the group.
-                if (string.IsNullOrEmpty(cid.code) || cid.exch == -1 || cid.category == -1)
+                if (string.IsNullOrEmpty(cid.code) || (int)cid.exch == -1 || (int)cid.category == -1)
                 {
                     continue;
                 }

@@ -574,7 +574,7 @@ namespace ZenleTec.Modules.Rpt.Views
             };
             newUnitModel.Formulars.Add(new TradeFormularModel(setting));
 
-            ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(newUnitModel, GoodsProperty.eTradeQuoteType.NewSummary, false);
+            ServiceLocator.Current.GetInstance<IModuleService>().ShowKChartUserControl(newUnitModel, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting, false);
         }
 
         /// <summary>

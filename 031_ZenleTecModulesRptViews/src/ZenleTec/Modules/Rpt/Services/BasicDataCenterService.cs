@@ -17,7 +17,7 @@ namespace ZenleTec.Modules.Rpt.Services
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class BasicDataCenterService : IBasicDataCenterService
     {
-        private TorsaFenFinanceInfo m_NativeFinanceInfo;
+        private TBNativeFinanceInfo m_NativeFinanceInfo;
 
         private Int32 _count;
 
@@ -39,7 +39,7 @@ namespace ZenleTec.Modules.Rpt.Services
 
             };
             //初始化服务
-            TorsaFenFinanceInfo InitService()
+            TBNativeFinanceInfo InitService()
             {
                 // The native callbacks are wired to this shared instance, so each raised event
                 // reaches this service's handlers.

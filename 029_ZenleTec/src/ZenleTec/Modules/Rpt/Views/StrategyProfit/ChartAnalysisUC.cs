@@ -145,7 +145,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             // Without a legend, SpacePixel is set to 20 pixels scaled by DPI.
             if (!showLegend)
             {
-                chartUC.Chart.SpacePixel = (float)CyvaNix.Common.Win32Helper.DpiW(20);
+                chartUC.Chart.SpacePixel = (int)CyvaNix.Common.Win32Helper.DpiW(20);
             }
 
         }
