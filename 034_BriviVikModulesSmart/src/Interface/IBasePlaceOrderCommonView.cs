@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.Interface;
 using System.Collections.Generic;
 
 using torsafen.FutureBiz;

@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.Interface;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

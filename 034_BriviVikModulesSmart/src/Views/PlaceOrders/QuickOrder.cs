@@ -19,7 +19,6 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using CyvaNix.Log;
-using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

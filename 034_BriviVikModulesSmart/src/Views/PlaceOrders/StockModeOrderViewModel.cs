@@ -34,7 +34,6 @@ using ETraderVolumeRule = BriviVik.Modules.Entities.ETraderVolumeRule;
 using ServiceLocator = Microsoft.Practices.ServiceLocation.ServiceLocator;
 using BriviVik.Modules.Smart.Common;
 using TradeHelper = BriviVik.Modules.Smart.Common.TradeHelper;
-using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

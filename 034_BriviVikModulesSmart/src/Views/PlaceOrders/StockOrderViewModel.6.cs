@@ -14,7 +14,6 @@ using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
-using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -15,7 +15,6 @@ using BriviVik.Modules.Smart.Views.PlaceOrders;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.Model;
 using CyvaNix.Common;
-using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

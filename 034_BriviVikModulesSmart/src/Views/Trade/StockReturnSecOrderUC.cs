@@ -19,7 +19,6 @@ using BriviVik.Modules.Entities;
 using BriviVik.Modules.Common.View;
 using DalnoTia.Modules.Trader.Interface;
 using CyvaNix.Common;
-using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

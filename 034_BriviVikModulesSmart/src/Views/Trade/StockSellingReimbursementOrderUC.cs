@@ -19,7 +19,6 @@ using BriviVik.Modules.Smart.Interface;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
 using DalnoTia.Modules.Trader.Interface;
 using CyvaNix.Common;
-using IBasePlaceOrderCommonView = BriviVik.Modules.Smart.Interface.IBasePlaceOrderCommonView;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

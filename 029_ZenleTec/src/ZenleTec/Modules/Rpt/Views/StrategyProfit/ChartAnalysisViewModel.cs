@@ -97,7 +97,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 var codeID = this.PerformReport.getBenchCodeID();
                 // An exchange or category of -1 means no benchmark is set, and it is shown as an
                 // empty string instead of the raw code.
-                ChartBaseGoods = codeID.exch == -1 || codeID.category == -1
+                ChartBaseGoods = (int)codeID.exch == -1 || (int)codeID.category == -1
                     ? string.Empty
                     : codeID.code;
             }
