@@ -436,6 +436,14 @@ namespace SELREREX.TradeChart
         RestoreBox,//还原图标
         Icon,//自定义图标
         Button,//按钮
+        SimpleIndicator,//简单指标
+        ComplexIndicator,//带信号的指标
+        MarkNormal,//普通标记
+        MarkTop,//顶部标记
+        MarkTopDownExceptDot,//顶底标记(不含点)
+        StopDot,//停止状态(灰点)
+        RunningDot,//运行状态
+        CloseDash,//关闭状态
     }
 
     /// <summary>

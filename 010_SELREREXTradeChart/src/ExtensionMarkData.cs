@@ -68,6 +68,7 @@ namespace SELREREX.TradeChart {
       TipText,
       Both,
       None,
+      RedGreen,
     }
 
   }

@@ -470,7 +470,7 @@ namespace BriviVik.Modules.KChart
             var extension = bs as ExtensionMarkShape;
 
             if (plotStyle.FontSize.HasValue)
-              extension.FontSize = plotStyle.FontSize.Value;
+              extension.FontSize = (int)plotStyle.FontSize.Value;
           }
           break;
         default:

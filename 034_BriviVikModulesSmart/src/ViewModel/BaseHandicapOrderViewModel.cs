@@ -1,3 +1,4 @@
+using DalnoTia.Modules.Trader.Interface;
 using DevExpress.Mvvm;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;

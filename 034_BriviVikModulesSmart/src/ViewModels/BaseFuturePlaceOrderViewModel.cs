@@ -55,7 +55,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// <paramref name="view">DalnoTia.Modules.Trader.Interface.IPlaceOrderView类型的参数</paramref>
         /// <paramref name="placeOrderPane">初始化的下单工具的样板</paramref>
         /// </summary>
-        public BaseFuturePlaceOrderViewModel(Smart.Interface.IPlaceOrderView view, PlaceOrderPane placeOrderPane)
+        public BaseFuturePlaceOrderViewModel(IPlaceOrderView view, PlaceOrderPane placeOrderPane)
             : base(view, placeOrderPane, EInputGoodsType.Future)
         {
             // Marks this panel as the common order entry before the multi-code list is set up.

@@ -1,4 +1,3 @@
-using DalnoTia.Modules.Trader.Interface;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

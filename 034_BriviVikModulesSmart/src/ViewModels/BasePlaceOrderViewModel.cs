@@ -23,7 +23,7 @@ namespace BriviVik.Modules.Smart.ViewModels
     /// </summary>
     public class BasePlaceOrderViewModel : BasePlaceOrderCommon
     {
-        public BasePlaceOrderViewModel(IPlaceOrderView view)
+        public BasePlaceOrderViewModel(IBasePlaceOrderCommonView view)
             : base(view)
         {
         }

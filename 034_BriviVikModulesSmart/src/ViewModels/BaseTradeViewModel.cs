@@ -1861,7 +1861,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             return !accountEntity.IsStockAccount;
         }
 
-        protected override void SetTradeAccPositionList()
+        protected override void SetTradeAccPositionList(bool isCustomRecal = false)
         {
             // A preset position list, when supplied, replaces the account×contract build.
             if (InitPositionSizeList != null)
@@ -1941,7 +1941,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
         }
 
-        internal override void CheckAllTradeAccOrder(bool isCheckedAll)
+        public override void CheckAllTradeAccOrder(bool isCheckedAll)
         {
             foreach (var tradeAccPosition in TradeAccPostionList)
             {
@@ -1949,7 +1949,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
         }
 
-        internal override void CheckOneTradeAccOrder(TradeAccPositionEntity tradeAccPosition)
+        public override void CheckOneTradeAccOrder(TradeAccPositionEntity tradeAccPosition)
         {
             foreach (var item in TradeAccPostionList)
             {

@@ -11,6 +11,7 @@ using CyvaNix.Log;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
     public partial class PatternHighFreqAgencyLogUC : BaseUserControl
     {
         private bool m_unload;

@@ -2,6 +2,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 {
     #region using
     using System;
+    using GoodsProperty = ZenleTec.Services.Model.GoodsProperty;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.ComponentModel.Composition;
@@ -21,7 +22,7 @@ namespace BriviVik.Modules.TradeUnit.Views
     using BriviVik.Common.Interface;
 
     using BriviVik.Entities;
-    using ZenleTec.Services.Model;
+    using GoodsProperty = ZenleTec.Services.Model.GoodsProperty;
     using ZenleTec.Modules.Entities.TradeUnit;
 
 

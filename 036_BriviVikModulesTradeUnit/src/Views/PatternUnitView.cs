@@ -29,6 +29,7 @@ using CyvaNix.Log;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
     public partial class PatternUnitView : BaseUserControl, ICleanup
     {
         private MVVMContext mvvmContext;

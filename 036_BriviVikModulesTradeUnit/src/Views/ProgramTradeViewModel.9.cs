@@ -1,3 +1,5 @@
+using GoodsProperty = ZenleTec.Services.Model.GoodsProperty;
+using ZenleTec.Modules.Interfaces.Insert;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -48,7 +50,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // as the main one, so it always survives the filter below.
                     var mainGoods = (mainidx >= 0) ? tradeunit.Goods[mainidx].GoodsSetting : lsGoods.First();
                     //忽略主商品相同的
-                    lsins = lsGoods.Where(c => c == mainGoods || c.DataRangeSetting.DataRange.CheckChange(mainGoods.DataRangeSetting.DataRange, GoodsProperty.EDataRangeCopyFlag.eAllExceptType)).ToList();
+                    lsins = lsGoods.Where(c => c == mainGoods || c.DataRangeSetting.DataRange.CheckChange(mainGoods.DataRangeSetting.DataRange, GoodsProperty.EDataRangeCopyFlag.All)).ToList();
                 }
 
                 // A unit left with nothing to insert after filtering is skipped, and its algo

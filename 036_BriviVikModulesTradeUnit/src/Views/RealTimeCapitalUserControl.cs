@@ -24,6 +24,7 @@ using CyvaNix.Common;
 using CyvaNix.Log;
 
 namespace BriviVik.Modules.TradeUnit.Views {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
 	public partial class RealTimeCapitalUserControl : BaseUserControl, ICleanup, IWorkspacePart {
 		public RealTimeCapitalUserControlModel ViewModel { get; set; } = new RealTimeCapitalUserControlModel();
 		private RTimeChart rtimeChart;
@@ -146,83 +147,83 @@ namespace BriviVik.Modules.TradeUnit.Views {
 
 			var gridColumns = new List<GridColumn>();
 
-			var capitalColumn = DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.TradeId), "资金帐户", cnt++, 180, false, DevExpress.Utils.HorzAlignment.Near);
+			var capitalColumn = DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.TradeId), "资金帐户", cnt++, 180, false, DevExpress.Utils.HorzAlignment.Near);
 			gridColumns.Add(capitalColumn);
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.curHighPoint), "相对高点", cnt++, 80, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.curHighPointTime), "相对高点时间", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Near));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.curLowPoint), "相对低点", cnt++, 80, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.curLowPointTime), "相对低点时间", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.curHighPoint), "相对高点", cnt++, 80, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.curHighPointTime), "相对高点时间", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.curLowPoint), "相对低点", cnt++, 80, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.curLowPointTime), "相对低点时间", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.maxHighPoint), "最大回撤高点", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.maxHighPointTime), "最大回撤高点时间", cnt++, 140, false, DevExpress.Utils.HorzAlignment.Near));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.maxLowPoint), "最大回撤低点", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.maxLowPointTime), "最大回撤低点时间", cnt++, 140, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.maxHighPoint), "最大回撤高点", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.maxHighPointTime), "最大回撤高点时间", cnt++, 140, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.maxLowPoint), "最大回撤低点", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.maxLowPointTime), "最大回撤低点时间", cnt++, 140, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.maxRetracement), "最大回撤值", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.maxRetracementTime), "最大回撤值时间", cnt++, 140, false, DevExpress.Utils.HorzAlignment.Near));
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.curRetracement), "当前回撤值", cnt++, 80, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.maxRetracement), "最大回撤值", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.maxRetracementTime), "最大回撤值时间", cnt++, 140, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.curRetracement), "当前回撤值", cnt++, 80, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(RealTimeAnalysisResultModel.totalProfit), "总收益", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn(nameof(CapitalCurveTargetModel.totalProfit), "总收益", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
 
 
-			// Nested paths bind to a field of the PeriodData held in periodDay, periodWeek or
+			// Nested paths bind to a field of the PeriodStatModel held in periodDay, periodWeek or
 			// periodMonth.
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.avgGain)}", "日平均盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.avgLoss)}", "日平均亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.avgProfit)}", "日平均盈亏", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.avgGain)}", "日平均盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.avgLoss)}", "日平均亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.avgProfit)}", "日平均盈亏", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.maxGain)}", "日最大盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.maxGainTime)}", "日最大盈利时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.maxGain)}", "日最大盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.maxGainTime)}", "日最大盈利时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.maxLoss)}", "日最大亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.maxLossTime)}", "日最大亏损时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.maxLoss)}", "日最大亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.maxLossTime)}", "日最大亏损时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
 
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.maxUnRecordHighCount)}", "日最大未创新高数量", cnt++, 160, false, DevExpress.Utils.HorzAlignment.Near));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.unRecordHighCount)}", "日未创新高数量", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.maxUnRecordHighCount)}", "日最大未创新高数量", cnt++, 160, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.unRecordHighCount)}", "日未创新高数量", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.profitCount)}", "日盈利数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.tradeCount)}", "日交易数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.profitCount)}", "日盈利数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.tradeCount)}", "日交易数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
 
 			// P2 shows a ratio as a percentage, for example 0.625 as 62.50%.
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodDay)}.{nameof(PeriodData.winRate)}", "日胜率", cnt++, 50, false, DevExpress.Utils.HorzAlignment.Far, "P2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodDay)}.{nameof(PeriodStatModel.winRate)}", "日胜率", cnt++, 50, false, DevExpress.Utils.HorzAlignment.Far, "P2"));
 
 			//week
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.avgGain)}", "周平均盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.avgLoss)}", "周平均亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.avgProfit)}", "周平均盈亏", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.avgGain)}", "周平均盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.avgLoss)}", "周平均亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.avgProfit)}", "周平均盈亏", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.maxGain)}", "周最大盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.maxGainTime)}", "周最大盈利时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.maxGain)}", "周最大盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.maxGainTime)}", "周最大盈利时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.maxLoss)}", "周最大亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.maxLossTime)}", "周最大亏损时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.maxLoss)}", "周最大亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.maxLossTime)}", "周最大亏损时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.maxUnRecordHighCount)}", "周最大未创新高数量", cnt++, 160, false, DevExpress.Utils.HorzAlignment.Near));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.unRecordHighCount)}", "周未创新高数量", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.maxUnRecordHighCount)}", "周最大未创新高数量", cnt++, 160, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.unRecordHighCount)}", "周未创新高数量", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.profitCount)}", "周盈利数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.tradeCount)}", "周交易数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodWeek)}.{nameof(PeriodData.winRate)}", "周胜率", cnt++, 50, false, DevExpress.Utils.HorzAlignment.Far, "P2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.profitCount)}", "周盈利数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.tradeCount)}", "周交易数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodWeek)}.{nameof(PeriodStatModel.winRate)}", "周胜率", cnt++, 50, false, DevExpress.Utils.HorzAlignment.Far, "P2"));
 
 			//month
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.avgGain)}", "月平均盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.avgLoss)}", "月平均亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.avgProfit)}", "月平均盈亏", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.avgGain)}", "月平均盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.avgLoss)}", "月平均亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.avgProfit)}", "月平均盈亏", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.maxGain)}", "月最大盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.maxGainTime)}", "月最大盈利时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.maxGain)}", "月最大盈利", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.maxGainTime)}", "月最大盈利时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.maxLoss)}", "月最大亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.maxLossTime)}", "月最大亏损时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.maxLoss)}", "月最大亏损", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far, "F2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.maxLossTime)}", "月最大亏损时间", cnt++, 120, false, DevExpress.Utils.HorzAlignment.Near));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.maxUnRecordHighCount)}", "月最大未创新高数量", cnt++, 160, false, DevExpress.Utils.HorzAlignment.Near));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.unRecordHighCount)}", "月未创新高数量", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.maxUnRecordHighCount)}", "月最大未创新高数量", cnt++, 160, false, DevExpress.Utils.HorzAlignment.Near));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.unRecordHighCount)}", "月未创新高数量", cnt++, 100, false, DevExpress.Utils.HorzAlignment.Far));
 
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.profitCount)}", "月盈利数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.tradeCount)}", "月交易数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
-			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(RealTimeAnalysisResultModel.periodMonth)}.{nameof(PeriodData.winRate)}", "月胜率", cnt++, 50, false, DevExpress.Utils.HorzAlignment.Far, "P2"));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.profitCount)}", "月盈利数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.tradeCount)}", "月交易数", cnt++, 60, false, DevExpress.Utils.HorzAlignment.Far));
+			gridColumns.Add(DevWfHelper.CreateGridColumn($"{nameof(CapitalCurveTargetModel.periodMonth)}.{nameof(PeriodStatModel.winRate)}", "月胜率", cnt++, 50, false, DevExpress.Utils.HorzAlignment.Far, "P2"));
 
 			DevWfHelper.InitGridControl(gcSummary, false, "", "", false, true);
 			viewSummary.BeginInit();
@@ -255,13 +256,13 @@ namespace BriviVik.Modules.TradeUnit.Views {
 			// The period cases are literal "periodX.field" paths and must match the nameof paths
 			// built in CreateSummaryColumns when a property is renamed.
 			switch (e.Column.FieldName) {
-				case nameof(RealTimeAnalysisResultModel.curHighPointTime):
-				case nameof(RealTimeAnalysisResultModel.curLowPointTime):
+				case nameof(CapitalCurveTargetModel.curHighPointTime):
+				case nameof(CapitalCurveTargetModel.curLowPointTime):
 
-				case nameof(RealTimeAnalysisResultModel.maxHighPointTime):
-				case nameof(RealTimeAnalysisResultModel.maxLowPointTime):
+				case nameof(CapitalCurveTargetModel.maxHighPointTime):
+				case nameof(CapitalCurveTargetModel.maxLowPointTime):
 
-				case nameof(RealTimeAnalysisResultModel.maxRetracementTime):
+				case nameof(CapitalCurveTargetModel.maxRetracementTime):
 
 				case "periodDay.maxGainTime":
 				case "periodDay.maxLossTime":

@@ -16,6 +16,7 @@ using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Services;
 
 namespace BriviVik.Modules.TradeUnit.Views {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
     public class ResearchUnitArgOptCopyViewModel : TBViewModel, IDocumentContent {
         IEnumerable<COptimizeRptArgsIDNamePair> overlayTasks;
         bool allowDifferent = false;

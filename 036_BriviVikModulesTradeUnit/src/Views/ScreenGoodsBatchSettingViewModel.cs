@@ -20,6 +20,7 @@ using System;
 using System.Windows.Forms;
 using ZenleTec.Services.GoodsProperty;
 using Microsoft.Practices.ServiceLocation;
+using BriviVik.Common;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {

@@ -16,6 +16,7 @@ using CyvaNix.Log;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
     /// <summary>
     /// 筛选行情窗口
     /// </summary>

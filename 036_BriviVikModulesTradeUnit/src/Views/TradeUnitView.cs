@@ -22,6 +22,7 @@ using torsafen;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
     public partial class TradeUnitView : BaseUserControl, ICleanup, IWorkspacePart
     {
         /// <summary>

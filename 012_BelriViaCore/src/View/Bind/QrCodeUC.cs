@@ -20,7 +20,7 @@ namespace BelriVia.Core.View.Bind
         public class QrStatuResponseInfo
         {
             public string unionid { get; set; }
-            public string source { get; set; }
+            public int source { get; set; }
             public string access_token { get; set; }
         }
 
@@ -28,12 +28,6 @@ namespace BelriVia.Core.View.Bind
         {
             public string ticket { get; set; }
             public string url { get; set; }
-        }
-
-        private class Response<T>
-        {
-            public BindErrorResData error { get; set; }
-            public T result { get; set; }
         }
 
         private readonly PictureBox picQr = new PictureBox();
@@ -106,14 +100,7 @@ namespace BelriVia.Core.View.Bind
 
         private T Invoke<T>(NativeSocialInvokeType type, object req) where T : class
         {
-            string json = string.Empty;
-            var err = DataManager.Instance.AuthenService.SocialInvoke(type, JsonConvert.SerializeObject(req), ref json);
-            if (!err.Succcess || string.IsNullOrEmpty(json))
-            {
-                return null;
-            }
-            var res = JsonConvert.DeserializeObject<Response<T>>(BindReqRes.ConvertToUtf8(json));
-            return res?.error != null ? null : res?.result;
+            return BindDialogUC.Invoke<T>(type, req, false);
         }
 
         protected override void Dispose(bool disposing)

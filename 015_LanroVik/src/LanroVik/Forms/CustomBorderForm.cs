@@ -15,6 +15,95 @@ namespace LanroVik.Forms
 
         public CaptionButtonCollection CaptionButtons { get; } = new CaptionButtonCollection();
 
+        // The system buttons, right-aligned in the title band.
+        protected CaptionButton closeButton = new CaptionButton { Key = "close", SystemCommand = WinConst.SC_CLOSE };
+        protected CaptionButton restoreButton = new CaptionButton { Key = "restore", SystemCommand = 0xF120 /* SC_RESTORE */, Visible = false };
+        protected CaptionButton maximizeButton = new CaptionButton { Key = "maximize", SystemCommand = WinConst.SC_MAXIMIZE };
+        protected CaptionButton minimizeButton = new CaptionButton { Key = "minimize", SystemCommand = WinConst.SC_MINIMIZE };
+        protected CaptionButton helpButton = new CaptionButton { Key = "help", SystemCommand = 0xF180 /* SC_CONTEXTHELP */ };
+
+        public CustomBorderForm()
+        {
+            CaptionButtons.Add(closeButton);
+            CaptionButtons.Add(restoreButton);
+            CaptionButtons.Add(maximizeButton);
+            CaptionButtons.Add(minimizeButton);
+            CaptionButtons.Add(helpButton);
+        }
+
+        public bool ShowTitle { get; set; } = true;
+        public int TitleWidth { get; set; }
+        public Font TitleFont { get; set; } = new Font(CaptionButton.AppFontFamily, 10.5f);
+        public Image TitleImage { get; set; }
+
+        // Fonts and colors the menu and tool bar buttons of the title band take.
+        public int MenuHeight { get; set; }
+        public Font MenuFont { get; set; }
+        public Color MenuForeColor { get; set; } = Color.Black;
+        public Color MenuBackColor { get; set; }
+        public Color MenuTextOverColor { get; set; } = Color.Gray;
+        public Color MenuChecedOverColor { get; set; } = Color.Black;
+        public Font BarFont { get; set; }
+        public Font BarFontBig { get; set; }
+        public Color BarColor { get; set; } = Color.Black;
+
+        /// <summary>
+        /// The window frame around the client area (zero on each side without a system frame).
+        /// </summary>
+        public Padding ClientAreaPadding
+        {
+            get
+            {
+                var client = RectangleToScreen(ClientRectangle);
+                var window = Bounds;
+                return new Padding(client.Left - window.Left, client.Top - window.Top, window.Right - client.Right, window.Bottom - client.Bottom);
+            }
+        }
+
+        /// <summary>
+        /// Disables (or enables again) every caption button.
+        /// </summary>
+        public bool DisableCaptionBar
+        {
+            get => disableCaptionBar;
+            set
+            {
+                disableCaptionBar = value;
+                foreach (CaptionButton button in CaptionButtons)
+                {
+                    button.Enabled = !value;
+                }
+                InvalidateWindow();
+            }
+        }
+        private bool disableCaptionBar;
+
+        /// <summary>
+        /// Screen point to window coordinates (from the window's top-left corner, frame included).
+        /// </summary>
+        public Point PointToWindow(Point screenPoint)
+        {
+            return new Point(screenPoint.X - Left, screenPoint.Y - Top);
+        }
+
+        /// <summary>
+        /// An empty, disabled button drawn in its back color between groups of tool bar buttons.
+        /// </summary>
+        public CustomCaptionButton CreateSeparatorButton(string key, int x, int y, int width, int height)
+        {
+            return new CustomCaptionButton
+            {
+                Key = key,
+                Enabled = false,
+                AlignmentLeft = true,
+                UseLocation = true,
+                UseImage = false,
+                Location = new Point(x, y),
+                Size = new Size(width, height),
+                Margin = Padding.Empty
+            };
+        }
+
         public Brush BorderBrush { get; set; } = SystemBrushes.ActiveBorder;
 
         public int TitleHeight
@@ -72,7 +161,7 @@ namespace LanroVik.Forms
             {
                 button.Bounds = new Rectangle(button.Location, button.Size);
             }
-            TextRenderer.DrawText(g, Text, Font, new Rectangle(left + 4, 0, System.Math.Max(0, right - left - 4), titleHeight), titleColor,
+            if (ShowTitle) TextRenderer.DrawText(g, Text, Font, new Rectangle(left + 4, 0, System.Math.Max(0, right - left - 4), titleHeight), titleColor,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
             foreach (CaptionButton button in CaptionButtons)
             {

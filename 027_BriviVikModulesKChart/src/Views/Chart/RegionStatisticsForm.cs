@@ -60,7 +60,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         #region private methods
         private void Init()
         {
-            ControlAutoSize(this, false, false, true, false);
+            this.ControlAutoSize(false, false, true, false);
             DoubleBuffered = true;
             StartPosition = FormStartPosition.Manual;
             this.VisibleChanged += RegionStatisticsForm_VisibleChanged;

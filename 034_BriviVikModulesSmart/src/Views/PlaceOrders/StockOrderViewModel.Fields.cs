@@ -7,9 +7,11 @@ using DevExpress.Mvvm;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using torsafen;
+using torsafen.FutureBiz;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
 using torsafen;
+using torsafen.FutureBiz;
 
 namespace BriviVik.Modules.Smart.Views.PlaceOrders
 {

@@ -24,7 +24,6 @@ using DalnoTia.Modules.Trader.ViewModel;
 using CyvaNix.Common;
 using BriviVik.Modules.Smart.Common;
 using CommonHelper = BriviVik.Common.CommonHelper;
-using IPlaceOrderView = BriviVik.Modules.Smart.Interface.IPlaceOrderView;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

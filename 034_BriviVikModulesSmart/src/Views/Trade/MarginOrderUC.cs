@@ -17,7 +17,6 @@ using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
 using torsafen;
 using BriviVik.Modules.Services;
-using IPlaceOrderView = BriviVik.Modules.Smart.Interface.IPlaceOrderView;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

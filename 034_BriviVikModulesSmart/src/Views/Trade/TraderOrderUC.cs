@@ -22,7 +22,6 @@ using BriviVik.Modules.Smart.Views.PlaceOrders;
 using ZenleTec.Modules.Interfaces;
 using DalnoTia.Modules.Trader.Interface;
 using DalnoTia.Modules.Trader.ViewModel;
-using IPlaceOrderView = BriviVik.Modules.Smart.Interface.IPlaceOrderView;
 
 namespace BriviVik.Modules.Smart.Views.Trade
 {

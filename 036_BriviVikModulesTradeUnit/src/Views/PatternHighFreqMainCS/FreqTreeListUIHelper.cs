@@ -9,6 +9,7 @@ using BriviVik.Common;
 
 namespace BriviVik.Modules.TradeUnit.Views.PatternHighFreqMainCS
 {
+    using Resources = global::BriviVik.Modules.TradeUnit.Properties.Resources;
     public class FreqTreeListUIHelper
     {
         /// <summary>

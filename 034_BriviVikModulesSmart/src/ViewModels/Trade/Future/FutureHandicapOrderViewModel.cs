@@ -32,7 +32,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
         public Action ActionRefreshHandicap;
 
         #region 构造函数
-        public FutureHandicapOrderViewModel(Smart.Interface.IPlaceOrderView view)
+        public FutureHandicapOrderViewModel(IPlaceOrderView view)
             : base(view, PlaceOrderPane.Handicap)
         {
 

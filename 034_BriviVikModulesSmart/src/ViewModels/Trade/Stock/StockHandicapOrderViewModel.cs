@@ -80,7 +80,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			}
 		}
 
-		public StockHandicapOrderViewModel(Smart.Interface.IPlaceOrderView view) : base(view, PlaceOrderPane.Handicap)
+		public StockHandicapOrderViewModel(IPlaceOrderView view) : base(view, PlaceOrderPane.Handicap)
 		{
 			QunantityUnitDesc = "股";
 			// Cleanup removes this handler; skipping Cleanup keeps the view model referenced by

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.CustomQuote;
 using BriviVik.Common;
-using BriviVik.Modules.Common.ViewModels.Common;
+using BriviVik.Modules.Common.ViewModel.Common;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;

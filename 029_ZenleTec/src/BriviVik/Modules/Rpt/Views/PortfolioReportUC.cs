@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.Mvvm;
@@ -377,12 +378,30 @@ namespace BriviVik.Modules.Rpt.Views
 
             ControlModel.CombiRptList.CollectionChanged += CombiRptList_CollectionChanged;
             ControlModel.RefreshTotalAction = () => tlSpace.InvalidateSummaryFooterPanel();
-            ControlModel.RefreshNColTextsAction = () => treeListUIHelper.RefreshColumns(tlSpace);
+            ControlModel.RefreshNColTextsAction = RefreshNColsTexts;
 
             gcUnits.DataSource = ControlModel.CombiRptList;
             gcCategory.DataSource = ControlModel.TotalItems;
             gvUnits.FocusedRowChanged += (s, e) => { if (!m_bEnableSetting) SetFocusedDetailGrid(false, true); };
             gvCategory.FocusedRowChanged += (s, e) => { if (!m_bEnableSetting) SetFocusedDetailGrid(true, true); };
+        }
+
+        /// <summary>
+        /// The nine N columns (dN1.. to dN3..) take the captions of the report's latest-time settings. They stay visible:
+        /// TreeListUIHelper places row values by VisibleIndex, which a hidden column does not have.
+        /// </summary>
+        private void RefreshNColsTexts()
+        {
+            if (ControlModel?.CalcSettingBackup == null)
+            {
+                return;
+            }
+            List<string> keys = ReportCalcSetting.GetLatestSettingKeys(ControlModel.CalcSettingBackup);
+            var nCols = tlSpace.Columns.Cast<DevExpress.XtraTreeList.Columns.TreeListColumn>().Where(c => c.FieldName.StartsWith("dN")).ToList();
+            for (int i = 0; i < nCols.Count && i < keys.Count; i++)
+            {
+                nCols[i].Caption = keys[i];
+            }
         }
 
         /// <summary>
@@ -392,6 +411,21 @@ namespace BriviVik.Modules.Rpt.Views
         {
             IsOnlyReport = true;
             pageDetailReports.PageVisible = false;
+        }
+
+        public override void Cleanup()
+        {
+            // A second call does nothing.
+            if (m_unload)
+                return;
+            m_unload = true;
+
+            base.Cleanup();
+            // RemoveControlEventHandler reads ControlModel, so it runs before the model stops its work and is dropped.
+            RemoveControlEventHandler();
+            ControlModel.OnDestroy();
+            ControlModel.Close();
+            ControlModel = null;
         }
 
         private void Timer_Tick(object sender, EventArgs e)
@@ -589,6 +623,11 @@ namespace BriviVik.Modules.Rpt.Views
 
         #region IWorkspacePart 成员
 
+        /// <summary>
+        /// 报告单元的保存目录（相对 AppConfig.CurrentPortfolioReports）、时间段与计算设置，随工作区保存
+        /// </summary>
+        private PortfolioReportSetting m_setting = new PortfolioReportSetting();
+
         public bool WorkspaceIsChanged
         {
             get { return ControlModel != null && ControlModel.WorkspaceIsChanged; }
@@ -596,15 +635,18 @@ namespace BriviVik.Modules.Rpt.Views
 
         public string GetWorkspaceSetting(string workspaceName)
         {
-            return string.Empty;
+            return Serializer.XmlSerializer(m_setting);
         }
 
         public void SaveWorkspaceSetting(string workspaceName)
         {
+            ControlModel?.SaveWorkSpace(AppConfig.Instance.CurrentPortfolioReports, m_setting);
         }
 
         public void LoadWorkspaceSetting(string settingsXml)
         {
+            m_setting = Serializer.XmlDeserializer<PortfolioReportSetting>(settingsXml) ?? new PortfolioReportSetting();
+            ControlModel?.LoadWorkSpace(AppConfig.Instance.CurrentPortfolioReports, m_setting);
         }
 
         #endregion

@@ -17,5 +17,10 @@ namespace BriviVik.Modules.Common.ViewModel.Common
         /// </summary>
         /// <param name="expr"></param>
         void SetMergeExpression(string expr);
+
+        /// <summary>
+        /// 计算完成后关闭
+        /// </summary>
+        void Close();
     }
 }

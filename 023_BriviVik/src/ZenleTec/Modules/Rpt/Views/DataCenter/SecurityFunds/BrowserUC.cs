@@ -144,6 +144,18 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         {
             this.form.Close();
         }
+        /// <summary>
+        /// 在模态窗口中打开登录页，窗口标题随网页标题更新
+        /// </summary>
+        internal DialogResult ShowDialog(string title)
+        {
+            using (var dialog = new Form { Text = title, ClientSize = this.Size, StartPosition = FormStartPosition.CenterScreen })
+            {
+                this.Dock = DockStyle.Fill;
+                dialog.Controls.Add(this);
+                return dialog.ShowDialog();
+            }
+        }
         private void Browser_OnTitleChangeCall(string title)
         {
             // Leading and trailing dashes and spaces are trimmed before the tail is added. For

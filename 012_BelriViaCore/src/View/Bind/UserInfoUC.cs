@@ -1,0 +1,31 @@
+using System.Windows.Forms;
+
+namespace BelriVia.Core.View.Bind
+{
+    /// <summary>
+    /// 用户信息：账户、积分、手机和微信绑定状态，可修改密码、绑定手机和微信。
+    /// </summary>
+    public class UserInfoUC : BindDialogUC
+    {
+        private readonly UserInfoViewModel viewModel = new UserInfoViewModel();
+
+        public UserInfoUC()
+        {
+            AddText("软件账户：" + viewModel.UserName);
+            Bind(AddText(string.Empty), nameof(UserInfoViewModel.AssetCredit));
+            Bind(AddText(string.Empty), nameof(UserInfoViewModel.PhoneStatu));
+            Bind(AddText(string.Empty), nameof(UserInfoViewModel.WechartStatu));
+            AddButton("修改密码", 20, (s, e) => viewModel.ChangePwd(FindForm()));
+            Bind(AddButton(string.Empty, 130, (s, e) => viewModel.BindPhone(FindForm())), nameof(UserInfoViewModel.BindPhoneText));
+            var btnWechart = AddButton(string.Empty, 240, async (s, e) => await viewModel.BindWechart(FindForm()));
+            Bind(btnWechart, nameof(UserInfoViewModel.BindWechartText));
+            btnWechart.DataBindings.Add("Enabled", viewModel, nameof(UserInfoViewModel.EnableBind));
+            NextRow(40);
+        }
+
+        private void Bind(Control control, string property)
+        {
+            control.DataBindings.Add("Text", viewModel, property);
+        }
+    }
+}

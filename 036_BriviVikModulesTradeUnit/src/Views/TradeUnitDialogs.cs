@@ -1,0 +1,237 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Practices.ServiceLocation;
+using BriviVik.Modules.Common.ViewModel.Common;
+using BriviVik.Modules.KChart.Views;
+using ZenleTec.Modules.Entities.Rpt;
+using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Modules.Rpt.Views;
+
+namespace BriviVik.Modules.TradeUnit.Views
+{
+    // 交易单元模块各对话框: 视图模型由属性表编辑(见 TradeUnitDialogUC).
+
+    public class UnitRenameUC : TradeUnitDialogUC
+    {
+        public UnitRenameUC(bool isHighFreq) { m_Grid.SelectedObject = ControlModel; }
+        public UnitRenameViewModel ControlModel { get; } = new UnitRenameViewModel();
+    }
+
+    public class UnitsRenameFixUC : TradeUnitDialogUC
+    {
+        public UnitsRenameFixUC(bool isHighFreq) { m_Grid.SelectedObject = ControlModel; }
+        public UnitsRenameFixViewModel ControlModel { get; } = new UnitsRenameFixViewModel();
+    }
+
+    public class ExportRenameUC : TradeUnitDialogUC
+    {
+        public ExportRenameUC() { m_Grid.SelectedObject = ViewModel; }
+        public ExportRenameViewModel ViewModel { get; } = new ExportRenameViewModel();
+    }
+
+    public class ImportRenameUC : TradeUnitDialogUC
+    {
+        public ImportRenameUC() { m_Grid.SelectedObject = ViewModel; }
+        public ImportRenameViewModel ViewModel { get; } = new ImportRenameViewModel();
+
+        /// <summary>由导入文件名得出单元名</summary>
+        public System.Func<string, string> Modifycodes { get; set; }
+    }
+
+    public class CloneRenameUC : TradeUnitDialogUC
+    {
+        public CloneRenameUC() { m_Grid.SelectedObject = ViewModel; }
+        public CloneRenameViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CloneRenameViewModel>();
+    }
+
+    public class CoverPromptUC : TradeUnitDialogUC
+    {
+        public CoverPromptUC() { m_Grid.SelectedObject = ViewModel; }
+        public CoverPromptViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CoverPromptViewModel>();
+    }
+
+    public class CreateTradeUnitUC : TradeUnitDialogUC
+    {
+        public CreateTradeUnitUC() { m_Grid.SelectedObject = ViewModel; }
+        public CreateTradeUnitViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CreateTradeUnitViewModel>();
+
+        /// <summary>
+        /// 新单元与已有单元同名时的处理: 是=覆盖, 否=跳过, 取消=返回修改.
+        /// </summary>
+        public EBatchNewUnitPromptResult GetPromptResult()
+        {
+            switch (MessageBox.Show(FindForm(), "已存在同名单元。是: 覆盖; 否: 跳过; 取消: 返回修改", "提示", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
+            {
+                case DialogResult.Yes: return EBatchNewUnitPromptResult.Recover;
+                case DialogResult.No: return EBatchNewUnitPromptResult.Ignore;
+                default: return EBatchNewUnitPromptResult.Change;
+            }
+        }
+    }
+
+    public class CreateTradeUnitForNewScreenUC : TradeUnitDialogUC
+    {
+        public CreateTradeUnitForNewScreenUC() { m_Grid.SelectedObject = ViewModel; }
+        public CreateTradeUnitViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CreateTradeUnitViewModel>();
+    }
+
+    public class TacticSettingUC : TradeUnitDialogUC
+    {
+        public TacticSettingUC(bool multiMode, bool onlyRead, bool showPanSettings)
+        {
+            m_Grid.SelectedObject = ViewModel;
+            m_Grid.Enabled = !onlyRead;
+        }
+        public TacticSettingViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<TacticSettingViewModel>();
+    }
+
+    public class ResearchUnitArgOptCopyUC : TradeUnitDialogUC
+    {
+        public ResearchUnitArgOptCopyUC(ResearchUnitArgOptCopyViewModel viewModel, bool allowDifferent = false)
+        {
+            ViewModel = viewModel;
+            m_Grid.SelectedObject = viewModel;
+        }
+        public ResearchUnitArgOptCopyViewModel ViewModel { get; }
+
+        protected override bool CanClose()
+        {
+            if (!ViewModel.EnsureValidation(out string message))
+            {
+                MessageBox.Show(FindForm(), message, "提示");
+                return false;
+            }
+            return base.CanClose();
+        }
+    }
+
+    public class TradeUnitTimeSettingUC : TradeUnitDialogUC
+    {
+        public TradeUnitTimeSettingUC() { m_Grid.SelectedObject = ViewModel; }
+        public TradeUnitTimeSettingViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<TradeUnitTimeSettingViewModel>();
+    }
+
+    public class TradeUnitAccountRateCopyUC : TradeUnitDialogUC
+    {
+        public TradeUnitAccountRateCopyUC() { m_Grid.SelectedObject = ViewModel; }
+        public TradeUnitAccountRateCopyViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<TradeUnitAccountRateCopyViewModel>();
+    }
+
+    public class TradeUnitAccountAppendUC : TradeUnitDialogUC
+    {
+        public TradeUnitAccountAppendUC() { m_Grid.SelectedObject = ViewModel; }
+        public TradeUnitAccountAppendViewModel ViewModel { get; } = new TradeUnitAccountAppendViewModel();
+    }
+
+    public class ChangeAccountRateUC : TradeUnitDialogUC
+    {
+        public ChangeAccountRateUC(string rateCaption)
+        {
+            Text = rateCaption;
+            m_Grid.SelectedObject = ViewModel;
+        }
+        public ChangeAccountRateViewModel ViewModel { get; } = new ChangeAccountRateViewModel();
+    }
+
+    public class ChangeRemarkUC : TradeUnitDialogUC
+    {
+        public ChangeRemarkUC() { m_Grid.SelectedObject = ViewModel; }
+        public ChangeRemarkViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<ChangeRemarkViewModel>();
+    }
+
+    public class CategoryTradeSettingUC : TradeUnitDialogUC
+    {
+        public CategoryTradeSettingUC() { m_Grid.SelectedObject = ViewModel; }
+        public CategoryTradeSettingViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CategoryTradeSettingViewModel>();
+    }
+
+    public class ScreenGoodsSetDataSourceGroupUC : TradeUnitDialogUC
+    {
+        public ScreenGoodsSetDataSourceGroupUC() { m_Grid.SelectedObject = ControlModel; }
+        public ScreenGoodsSetDataSourceGroupViewModel ControlModel { get; } = ServiceLocator.Current.GetInstance<ScreenGoodsSetDataSourceGroupViewModel>();
+    }
+
+    public class ScreenGoodsAddMarkUC : TradeUnitDialogUC
+    {
+        public ScreenGoodsAddMarkUC() { m_Grid.SelectedObject = ControlModel; }
+        public ScreenGoodsAddMarkModel ControlModel { get; } = ServiceLocator.Current.GetInstance<ScreenGoodsAddMarkModel>();
+    }
+
+    public class ScreenGoodsModifyLogicalUC : TradeUnitDialogUC
+    {
+        public ScreenGoodsModifyLogicalUC() { m_Grid.SelectedObject = ControlModel; }
+        public ScreenGoodsModifyLogicalViewModel ControlModel { get; } = ServiceLocator.Current.GetInstance<ScreenGoodsModifyLogicalViewModel>();
+    }
+
+    public class ResetTargetTemplateUC : TradeUnitDialogUC
+    {
+        private ResetTargetTemplateViewModel m_ViewModel;
+        public ResetTargetTemplateViewModel ViewModel
+        {
+            get { return m_ViewModel; }
+            set { m_ViewModel = value; m_Grid.SelectedObject = value; }
+        }
+    }
+
+    public class ResearchUnitPasteSettingUC : TradeUnitDialogUC
+    {
+        public ResearchUnitPasteSettingUC() { m_Grid.SelectedObject = ViewModel; }
+        public ResearchUnitPasteSettingViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<ResearchUnitPasteSettingViewModel>();
+    }
+
+    public class BatchCreateOptimizeTaskUC : TradeUnitDialogUC
+    {
+        public BatchCreateOptimizeTaskUC() { m_Grid.SelectedObject = ViewModel; }
+        public BatchCreateOptimizeTaskViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<BatchCreateOptimizeTaskViewModel>();
+    }
+
+    public class OptimizeThreadSettingUC : TradeUnitDialogUC
+    {
+        /// <summary>编辑的是副本, 调用方在确定后拷回</summary>
+        public OptimizeThreadSettingUC(COptimizeThreadSetting setting)
+        {
+            OptimizeThreadSetting = new COptimizeThreadSetting();
+            OptimizeThreadSetting.CopyFrom(setting);
+            m_Grid.SelectedObject = OptimizeThreadSetting;
+        }
+        public COptimizeThreadSetting OptimizeThreadSetting { get; }
+    }
+
+    public class StrategyResearchSelectUC : TradeUnitDialogUC
+    {
+        private readonly ComboBox m_Views = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly NumericUpDown m_Num = new NumericUpDown { Dock = DockStyle.Top, Minimum = 1, Maximum = 1000, Value = 10 };
+        private readonly TextBox m_Dir = new TextBox { Dock = DockStyle.Top };
+        private List<PortfolioReportSelectInfo> m_Infos = new List<PortfolioReportSelectInfo>();
+
+        public StrategyResearchSelectUC()
+        {
+            Controls.Remove(m_Grid);
+            Controls.Add(m_Dir);
+            Controls.Add(new Label { Dock = DockStyle.Top, Text = "导出目录(不导入视图时)" });
+            Controls.Add(m_Num);
+            Controls.Add(new Label { Dock = DockStyle.Top, Text = "前N个最优单元" });
+            Controls.Add(m_Views);
+            Controls.Add(new Label { Dock = DockStyle.Top, Text = "导入到策略研究视图" });
+        }
+
+        /// <summary>列出可导入的视图, 末项为新建</summary>
+        public void Init(List<PortfolioReportSelectInfo> infos)
+        {
+            m_Infos = infos;
+            m_Views.Items.AddRange(infos.Select(c => (object)c.Name).ToArray());
+            m_Views.Items.Add("新建策略研究");
+            m_Views.Items.Add("不导入");
+            m_Views.SelectedIndex = 0;
+        }
+
+        public PortfolioReportSelectInfo ResultInfo => m_Views.SelectedIndex < m_Infos.Count ? m_Infos[m_Views.SelectedIndex] : null;
+
+        public bool IsNew => m_Views.SelectedIndex == m_Infos.Count;
+
+        public int Num => (int)m_Num.Value;
+
+        public string ResultDir => m_Dir.Text;
+    }
+}
