@@ -815,7 +815,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 return false;
             }
 
-            if (DataSettingModel.QueryType == EBasicQueryType.HistoryType)
+            if (DataSettingModel.QueryType == EBasicQueryType.Des)
             {
                 if (codeCount > MaxCheckAllCount)
                 {

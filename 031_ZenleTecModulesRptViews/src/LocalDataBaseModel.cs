@@ -305,12 +305,12 @@ namespace ZenleTec.Modules.Rpt.Views
             ImportStr = string.Empty;
             if (e.Error != null || !(e.Result is torsafen.NativeConfigFileData))
             {
-                ClientMessage.ShowMessage("本地数据库导入", torsafen.ENotifyMsgType.NOTIFY_DATA_MANAGE, torsafen.ENotifyMsgLevel.ERROR, e.Error != null ? e.Error.Message : e.Result as string);
+                ClientMessage.ShowMessage("本地数据库导入", torsafen.ENotifyMsgType.G_MSG_BASICDATA, torsafen.ENotifyMsgLevel.Error, e.Error != null ? e.Error.Message : e.Result as string);
                 return;
             }
             // Sections are reloaded from the store only after a successful import.
             RefreshSections();
-            ClientMessage.ShowMessage("本地数据库导入", torsafen.ENotifyMsgType.NOTIFY_DATA_MANAGE, torsafen.ENotifyMsgLevel.INFO, "导入完成");
+            ClientMessage.ShowMessage("本地数据库导入", torsafen.ENotifyMsgType.G_MSG_BASICDATA, torsafen.ENotifyMsgLevel.Info, "导入完成");
         }
 
         private void _bg_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -174,7 +174,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 // The two time-zone values that mean no zone or not available are left out of the
                 // list.
-                return NativeEnumCommon.NativeEnumToList(typeof(NativeTimeZone), new List<int> { (int)NativeTimeZone.NativeTimeZone_NoCCTZ, (int)NativeTimeZone.NativeTimeZone_NoAvailable });
+                return NativeEnumCommon.NativeEnumToList(typeof(NativeTimeZone), new List<int> { (int)NativeTimeZone.TZ_UNKNOWN, (int)NativeTimeZone.TZ_MAX });
             }
         }
 
@@ -365,8 +365,8 @@ namespace ZenleTec.Modules.Rpt.Views
                         }
 
                         // 添加商品节点
-                        var nameList = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeNameListByCategoryid(new NativeCategoryID { ExchangeID = exchange, BigCategory = category.Catalog, CategoryCode = category.CategoryID }, NativeCodeIDType.NativeCodeIDType_Future);
-                        if (exchange == NativeExchange.NativeExchange_CNFFEX && parentCategory == NativeCategory.NativeCategory_OPTION)
+                        var nameList = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeNameListByCategoryid(new NativeCategoryID { ExchangeID = exchange, BigCategory = category.Catalog, CategoryCode = category.CategoryID }, NativeCodeIDType.kAll);
+                        if (exchange == NativeExchange.CFFE && parentCategory == NativeCategory.CategoryOptions)
                         {
                             // 中金所期权不添加品种中间节点，商品直接挂在交易所下
                             foreach (var name in nameList)
@@ -429,12 +429,12 @@ namespace ZenleTec.Modules.Rpt.Views
                         // 修改中间节点名称
                         if (dataItemCategory != null)
                         {
-                            if (parentCategory == NativeCategory.NativeCategory_INDEX)// 如果是指数,特殊用法
+                            if (parentCategory == NativeCategory.NC_Edb)// 如果是指数,特殊用法
                             {
                                 // Index categories on these two exchanges take their name from the
                                 // contract whose code is "CategoryID.Exchange"; if that lookup
                                 // fails the node keeps its default name.
-                                if (exchange == NativeExchange.NativeExchange_CNDCE || exchange == NativeExchange.NativeExchange_CNCZCE)
+                                if (exchange == NativeExchange.DCE || exchange == NativeExchange.ZCE)
                                 {
                                     NativeCodeID unitiCodeID = default(NativeCodeID);
                                     if (DataManager.Instance.NativeCodeProperty.GetCodeidByCodeExchange(string.Format("{0}.{1}", category.CategoryID, exchange), ref unitiCodeID).Succcess)
@@ -466,7 +466,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     // Exchanges with no category list get their contracts directly; this path has
                     // no duplicate check by code ID.
-                    var names = DataManager.Instance.DataCenter.ContractPropertyData.GetContractNameListByExchange(exchange, parentCategory, NativeCodeIDType.NativeCodeIDType_Future);
+                    var names = DataManager.Instance.DataCenter.ContractPropertyData.GetContractNameListByExchange(exchange, parentCategory, NativeCodeIDType.kAll);
                     foreach (var name in names)
                     {
                         // 添加硬编码的全局交易商品，内部使用的，ID取值都是小于0的，商品选择界面就不显示
@@ -759,9 +759,9 @@ namespace ZenleTec.Modules.Rpt.Views
                 DataItem addedCategoryItem = new DataItem(categoryID, exchangeDataItem) { UID = NewID() };
                 var exchange = categoryID.ExchangeID;
 
-                if (categoryID.BigCategory == NativeCategory.NativeCategory_INDEX)// 如果是指数,特殊用法
+                if (categoryID.BigCategory == NativeCategory.NC_Edb)// 如果是指数,特殊用法
                 {
-                    if (exchange == NativeExchange.NativeExchange_CNDCE || exchange == NativeExchange.NativeExchange_CNCZCE)
+                    if (exchange == NativeExchange.DCE || exchange == NativeExchange.ZCE)
                     {
                         NativeCodeID unitiCodeID = default(NativeCodeID);
                         if (DataManager.Instance.NativeCodeProperty.GetCodeidByCodeExchange(string.Format("{0}.{1}", categoryIDKey, exchange), ref unitiCodeID).Succcess)
@@ -842,7 +842,7 @@ namespace ZenleTec.Modules.Rpt.Views
             bool bIsCatalogExist = false;
             foreach (var item in this.CustomDataItems)
             {
-                if (item.DataMode == EDataMode.Catalog && item == catalogDataItem)
+                if (item.DataMode == EDataMode.BigCategory && item == catalogDataItem)
                 {
                     bIsCatalogExist = true;
                     break;
@@ -1176,7 +1176,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
 
             bool bStart = false;
-            SetDoState(EDataDoing.Importing);
+            SetDoState(EDataDoing.Import);
             // The service reports through bStart whether work actually began; if it did not, the
             // busy state is cleared here, otherwise the service is left to clear it.
             var errmsg = m_SysDataManagerService.ImportDatas(localfilenames, ref bStart);
@@ -1235,12 +1235,12 @@ namespace ZenleTec.Modules.Rpt.Views
             if (DataModel.EndDate.Date >= DateTime.Today)
             {
                 DataModel.SelectedDateTime = DataModel.StartDate;
-                DataModel.TimeSelectedType = ETimeSelectedType.Month;
+                DataModel.TimeSelectedType = ETimeSelectedType.Forward;
             }
             else
             {
                 DataModel.SelectedDateTime = DataModel.EndDate;
-                DataModel.TimeSelectedType = ETimeSelectedType.Day;
+                DataModel.TimeSelectedType = ETimeSelectedType.Backward;
             }
 
             var form = obj as Form;
@@ -1254,7 +1254,7 @@ namespace ZenleTec.Modules.Rpt.Views
             DataModel.SelectedDateTime = deleteform.Time;
             DataModel.IsNext = deleteform.IsNext;
 
-            SetDoState(EDataDoing.Deleting);
+            SetDoState(EDataDoing.Delete);
             // Only a failed start resets the state; a successful delete is left to the service to
             // finish.
             var errmsg = m_SysDataManagerService.DeleteDatasEx(checks.Select(c => { return c.Data as GoodsKey; }).ToList());
@@ -1268,7 +1268,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // The same command stops a running download: it cancels the request, clears progress
             // and returns to idle.
-            if (DataModel.DataDoing == EDataDoing.Downloading)
+            if (DataModel.DataDoing == EDataDoing.Download)
             {
                 this.m_SysDataManagerService.StopDownloadData();
                 DataModel.ReqID = -1;
@@ -1295,7 +1295,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 return;
             }
 
-            SetDoState(EDataDoing.Downloading);
+            SetDoState(EDataDoing.Download);
             // A non-empty string from DownloadData means the download did not start.
             if (!string.IsNullOrEmpty(m_SysDataManagerService.DownloadData(GetNativeMDQueries(checks.Select(c => { return c.Data as GoodsKey; }).ToList()))))
             {

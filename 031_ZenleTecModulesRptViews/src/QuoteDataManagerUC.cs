@@ -271,7 +271,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 var dataItem = tvExchanges.GetDataRecordByNode(node) as DataItem;
                 // Checked exchange and category nodes are also returned by the tree. Only
                 // Quote-mode items, the contracts themselves, are collected.
-                if (dataItem.DataMode == EDataMode.Quote)
+                if (dataItem.DataMode == EDataMode.Goods)
                 {
                     checkedItems.Add(dataItem);
                 }
@@ -593,7 +593,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void btQueryGoods_Click(object sender, EventArgs e)
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.OnlyDataGoodsExcludeUSOption, insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, insertGoodsService_Inserted, true, true, true);
         }
 
         private void insertGoodsService_Inserted(object sender, InsertedEventArgs e)
@@ -662,7 +662,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             // Only user-defined contract leaves can be deleted. Exchange and category nodes are
             // ignored.
-            if (dataItem.DataMode != EDataMode.Quote || !dataItem.IsUser)
+            if (dataItem.DataMode != EDataMode.Goods || !dataItem.IsUser)
             {
                 return;
             }

@@ -43,11 +43,11 @@ namespace BelriVia.Core.App
             {
                 cancellationTokenSource.Cancel();
                 var timeout = TimeSpan.FromSeconds(30);
-                Log.Logger.Info($"{nameof(AppTask)}: 正在等待任务运行结束... 最长等待时间：{timeout.TotalSeconds} 秒");
+                CyvaNix.Log.Logger.Info($"{nameof(AppTask)}: 正在等待任务运行结束... 最长等待时间：{timeout.TotalSeconds} 秒");
                 // WaitAll returns after at most 30 seconds even if tasks still run; exit is not
                 // blocked forever.
                 Task.WaitAll(initTaskList.ToArray(), timeout);
-                Log.Logger.Info($"{nameof(AppTask)}: 等待任务运行结束");
+                CyvaNix.Log.Logger.Info($"{nameof(AppTask)}: 等待任务运行结束");
             }
         }
         /// <summary>

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using torsafen;
@@ -9,6 +12,18 @@ using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using CalvaVia.Common;
+using DevExpress.Mvvm;
+using BriviVik.Modules.Model.Templates;
+using BriviVik.Modules.TradeUnit.Views;
+using BriviVik.Modules.Common.View.Common;
+using BriviVik.Modules.Common.Forms;
+using ZenleTec.Modules.Entities.Insert;
+using ZenleTec.Modules.Entities.Rpt;
+using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.Trade;
+using ZenleTec.Modules.Entities.TradeUnit;
+using CalvaVia.View.Common;
+using CyvaNix.Common;
 
 namespace CalvaVia.Services
 {
@@ -110,5 +125,822 @@ namespace CalvaVia.Services
         {
             AppHelper.CMainForm.SaveWorkspace(formPage, notPop);
         }
+
+        #region 模块窗口
+
+        /// <summary>
+        /// 以模块项打开窗口(模块类由ModuleItem.ModuleClass反射创建)
+        /// </summary>
+        private Form ShowModuleForm(ModuleItem moduleItem, Form owner = null, bool isShowDialog = false)
+        {
+            return FormHelper.ShowForm(moduleItem, owner ?? AppHelper.MainForm, isShowDialog);
+        }
+
+        /// <summary>
+        /// 打开系统页(已打开则激活)
+        /// </summary>
+        private void OpenSysPage(ModuleItem pageModuleItem)
+        {
+            AppHelper.CMainForm.OpenPage(pageModuleItem, false, false);
+        }
+
+        public override void ShowDocument(UserControl userControl, string documentType, object viewModel, ModuleItem moduleItem)
+        {
+            IDocumentContent document = viewModel as IDocumentContent;
+            ModuleItem item = moduleItem.Clone() as ModuleItem;
+            if (document != null && document.Title != null)
+            {
+                item.ModuleTitle = document.Title.ToString() + ReadDocumentIndex(documentType);
+            }
+            FormHelper.ShowForm(item, userControl as BaseUserControl, AppHelper.MainForm, false, true);
+        }
+
+        public Form ShowForm(ModuleItem moduleItem, IUserControl uc, Form owner, bool isShowDialog = false, bool isSetMDI = false, bool showMinimizeBox = true, bool showMaximizeBox = true, bool confirmClose = false)
+        {
+            return FormHelper.ShowForm(moduleItem, uc as BaseUserControl, owner, isShowDialog, isSetMDI, showMinimizeBox, showMaximizeBox, confirmClose);
+        }
+
+        public Form CreateUserControlForm(UserControl userControl, FormOptions formOptions)
+        {
+            return FormHelper.CreateUserControlForm(userControl, formOptions);
+        }
+
+        public Form CreateUserControlForm(UserControl userControl, Form owner, bool isDialog = false)
+        {
+            return FormHelper.CreateUserControlForm(userControl, owner, isDialog);
+        }
+
+        /// <summary>
+        /// 没有推广内容可提示时允许继续
+        /// </summary>
+        public bool CheckShowPromotion(List<Tuple<string, string>> typeKeyList)
+        {
+            return true;
+        }
+
+        public UserControl GetUserControl(ModuleUserControlID userControlID)
+        {
+            switch (userControlID)
+            {
+                case ModuleUserControlID.CodeTypePositionListUc:
+                    return FormHelper.CreateBaseUserControl(ModuleItemConstant.CodeTypePositionList);
+                case ModuleUserControlID.OrderTradeList:
+                    return FormHelper.CreateBaseUserControl(ModuleItemConstant.OrderTradeList);
+                default:
+                    return null;
+            }
+        }
+
+        public bool MaximizeOrRestoreModule(IUserControl uc)
+        {
+            Form form = (uc as Control)?.FindForm();
+            if (form == null || form == AppHelper.MainForm) { return false; }
+            form.WindowState = form.WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
+            return true;
+        }
+
+        public void CloseModule(IUserControl uc)
+        {
+            UserControl control = uc as UserControl;
+            if (control == null) { return; }
+            Form form = control.FindForm();
+            if (form is BaseForm)
+            {
+                form.Close();
+            }
+            else
+            {
+                AppHelper.CMainForm.RemoveDocumentByControl(control);
+            }
+        }
+
+        public void ShowF10Details(NativeCodeID codeId, bool isFloat = false)
+        {
+            if (isFloat)
+            {
+                ShowModuleForm(ModuleItemConstant.F10DetailsView);
+            }
+            else
+            {
+                OpenSysPage(ModuleItemConstant.F10DetailsPage);
+            }
+        }
+
+        /// <summary>
+        /// 打开公式管理
+        /// </summary>
+        public void ShowTacticEditor(string code, string author, bool isFloat = false)
+        {
+            if (isFloat)
+            {
+                ShowModuleForm(ModuleItemConstant.TacticView);
+            }
+            else
+            {
+                OpenSysPage(ModuleItemConstant.TacticViewPage);
+            }
+        }
+
+        public void ShowPatternMonitor()
+        {
+            OpenSysPage(ModuleItemConstant.PatternPagesViewPage);
+        }
+
+        public void ShowUserPatternMonitor()
+        {
+            OpenSysPage(ModuleItemConstant.PatternMonitoresViewPage);
+        }
+
+        public void ShowPatternHighFreqMonitor()
+        {
+            OpenSysPage(ModuleItemConstant.PatternHighFreqConstitutePage);
+        }
+
+        public void ShowUserPatternHighFreqMonitor()
+        {
+            OpenSysPage(ModuleItemConstant.PatternHighFreqConstitutePage);
+        }
+
+        public void ShowStrategyCreatorPage()
+        {
+            OpenSysPage(ModuleItemConstant.StrategyCreatorPage);
+        }
+
+        public void ShowCommoditySetting(Form owner, NativeCodeID codeId)
+        {
+            ShowSysSettings(ModuleItemConstant.GenericSettings);
+        }
+
+        public void ShowQueryPosition(object ownerElement, List<NativeCodeID> codeIdList)
+        {
+            ShowModuleForm(ModuleItemConstant.CodeTypePositionList, ClientHelper.GetOwnerForm(ownerElement));
+        }
+
+        public DialogResult ShowDialogQueryPosition(object ownerElement, EShowTradeAccountMode showTradeAccountMode, ref List<PositionSizeEntity> psList)
+        {
+            BaseForm form = FormHelper.ShowForm(ModuleItemConstant.CodeTypePositionList, ClientHelper.GetOwnerForm(ownerElement), true);
+            return form == null ? DialogResult.Cancel : form.DialogResult;
+        }
+
+        public void ShowAccountPosition(List<NativeCodeID> codeIdList)
+        {
+            ShowModuleForm(ModuleItemConstant.AccountPosition);
+        }
+
+        public void ShowComprehensiveQuery(NativeTradeAccountID choseTradeAcc)
+        {
+            ShowModuleForm(ModuleItemConstant.ComprehensiveQuery);
+        }
+
+        public void ShowAddToBatchOrder(object ownerElement, List<NativeCodeID> codeIdList)
+        {
+            ShowBatchOrder(ownerElement, codeIdList);
+        }
+
+        public void ShowModePlaceOrderWindow(object ownerElement, List<PositionSizeEntity> positions, CPatternItem patternItem, string strResetSide)
+        {
+            List<NativeCodeID> codeIds = positions?.Select(p => p.CodeID).Distinct().ToList();
+            List<NativeTradeAccountID> accIds = positions?.Select(p => p.GetTradeAccountID).Distinct().ToList();
+            CalvaVia.Common.Common.ShowModePlaceOrderWindow(ownerElement, null, null, codeIds, accIds, patternItem);
+        }
+
+        public void ShowModePlaceOrderWindow(object ownerElement, List<PmVolumnData> pmVolumns, CPatternItem patternItem, string strResetSide)
+        {
+            List<NativeCodeID> codeIds = pmVolumns?.Select(p => p.Goods).Distinct().ToList();
+            List<NativeTradeAccountID> accIds = pmVolumns?.Select(p => p.AccountId).Distinct().ToList();
+            CalvaVia.Common.Common.ShowModePlaceOrderWindow(ownerElement, null, null, codeIds, accIds, patternItem);
+        }
+
+        public void ShowCloneModePlaceOrder(PatternUnitModel patternUnit, CPatternItem patternItem)
+        {
+            CalvaVia.Common.Common.ShowModePlaceOrderWindow(AppHelper.MainForm, null, null, null, null, patternItem);
+        }
+
+        public void ShowChangePriceModePlaceOrder(object ownerElement, OrderTradeEntity orderEntity, double price, bool bShowParam, CPatternItem patternItem)
+        {
+            CalvaVia.Common.Common.ShowModePlaceOrderWindow(ownerElement, null, null, new List<NativeCodeID>() { orderEntity.CodeID }, new List<NativeTradeAccountID>() { orderEntity.TradeAccount }, patternItem);
+        }
+
+        public void ShowAppendPriceModePlaceOrder(object ownerElement, OrderTradeEntity orderEntity, CPatternItem patternItem)
+        {
+            CalvaVia.Common.Common.ShowModePlaceOrderWindow(ownerElement, null, null, new List<NativeCodeID>() { orderEntity.CodeID }, new List<NativeTradeAccountID>() { orderEntity.TradeAccount }, patternItem);
+        }
+
+        public Form ShowCustomIndexCode(Form owner, string indexKey)
+        {
+            UserControl uc = GetUserControl(ModuleUserControlID.CustomIndexCodeUC);
+            return uc == null ? null : FormHelper.ShowUserControl(uc, new FormOptions(uc.Text, uc.Size, false, owner));
+        }
+
+        public DialogResult ShowContractTree(object control, ref List<NativeCodeID> checkedCodeIDList)
+        {
+            ContractTree tree = new ContractTree();
+            tree.CheckedCodeIDList = checkedCodeIDList;
+            DialogResult result = FormHelper.DialogUserControl(tree, new FormOptions("选择合约", tree.Size, true, ClientHelper.GetOwnerForm(control)));
+            if (result == DialogResult.OK)
+            {
+                checkedCodeIDList = tree.CheckedCodeIDList;
+            }
+            return result;
+        }
+
+        public Form ShowConfirmPlaceOrder(object viewModel, PlaceOrderPane placeOrderPane, out IConfirmPlaceOrder confirmOrderUc)
+        {
+            ConfirmPlaceOrder uc = new ConfirmPlaceOrder(viewModel, placeOrderPane);
+            confirmOrderUc = uc;
+            return FormHelper.CreateUserControlForm(uc, new FormOptions("下单确认", uc.Size, true, AppHelper.MainForm));
+        }
+
+        public void ShowKChartUserControl(TradeUnitModel tradeuit, ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType quoteType = ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting, bool withUnit = false)
+        {
+            foreach (TradeGoodsModel goods in tradeuit.Goods)
+            {
+                ShowTradeChart(goods.Code.GetCodeID().id, true);
+            }
+        }
+
+        public int OneTimeOpenKChartLimit { get { return 10; } }
+
+        public void ShowMultiKLine(ModuleItem moduleItem, IControlFactory factory, int total, int startIndex, int pageMax)
+        {
+            for (int i = startIndex; i < total && i < startIndex + pageMax; i++)
+            {
+                BaseUserControl uc = factory.Create(i) as BaseUserControl;
+                if (uc != null)
+                {
+                    FormHelper.ShowForm(moduleItem, uc, AppHelper.MainForm, false, true);
+                }
+            }
+        }
+
+        #endregion
+
+        #region 工作区
+
+        public Dictionary<string, List<object>> GetDTTradeUnitServices()
+        {
+            return GetDTSpaceModuleList<object>();
+        }
+
+        public bool IsCurrentPageModuleCanModify()
+        {
+            BelriVia.Core.Interface.IPage page = AppHelper.CMainForm.CurrentPageForm as BelriVia.Core.Interface.IPage;
+            return page != null && !page.IsSystemWorkspaces;
+        }
+
+        public List<T> GetModuleList<T>(string workspaceName)
+        {
+            Form page = AppHelper.CMainForm.GetPageForm(workspaceName);
+            return GetPageModuleList<T>(page);
+        }
+
+        public List<T> GetPageModuleList<T>(object page)
+        {
+            List<T> ls = new List<T>();
+            Control control = page as Control;
+            if (control != null)
+            {
+                foreach (Control child in control.Controls)
+                {
+                    if (child is T) { ls.Add((T)(object)child); }
+                    ls.AddRange(GetPageModuleList<T>(child));
+                }
+            }
+            return ls;
+        }
+
+        public void OpenPage(string workspaceName)
+        {
+            Form page = AppHelper.CMainForm.GetPageForm(workspaceName);
+            if (page != null)
+            {
+                page.Activate();
+                return;
+            }
+            ModuleItem item = ModuleItemConstant.OpenCustomPage.Clone() as ModuleItem;
+            item.ModuleTitle = workspaceName;
+            AppHelper.CMainForm.OpenPage(item, false, false);
+        }
+
+        public void SetWorkspaceFlag(Form formPage, bool isCloseNotPopSave)
+        {
+            BelriVia.Core.View.Page.FormPage page = formPage as BelriVia.Core.View.Page.FormPage;
+            if (page != null)
+            {
+                page.IsCloseNotPopSave = isCloseNotPopSave;
+            }
+        }
+
+        public void ActivateQuotesType(QuotesType quotesType)
+        {
+            ActivateQuotesType(quotesType, default(NativeCodeID));
+        }
+
+        public List<ISearchItem> GetFunctionSearchItems()
+        {
+            return new List<ISearchItem>();
+        }
+
+        public void InvokeFunction(object functionObject)
+        {
+            ModuleItem item = functionObject as ModuleItem;
+            if (item != null)
+            {
+                ShowModuleForm(item);
+            }
+        }
+
+        public void LoginAllSavedTradeUsers(bool isOnlyLoginCheckedUsers = false)
+        {
+            // 交易登录的视图模型载入账户后在后台登录
+            new BriviVik.Modules.Smart.ViewModels.TradeLoginViewModel(isOnlyLoginCheckedUsers ? ETradeLoginActionType.IsLoginCheckedUsers : ETradeLoginActionType.IsLoginSavedUsers);
+        }
+
+        public void LogoutAllTradeUsers()
+        {
+            List<TradeUser> lsTradeUser = DataManager.Instance.TradeDataCallback.DataCenter.TradeAccountData.GetTradeAccountIDs()
+                .Select(c => new TradeUser() { accountIndex = c.userId, logInUser = c.tradeId, marketType = c.marketType }).ToList();
+            if (lsTradeUser.Count > 0)
+            {
+                DataManager.Instance.TradeDataCallback.LogoutTradeUsers(lsTradeUser);
+            }
+        }
+
+        public void ShowTradeLogin()
+        {
+            ShowModuleForm(ModuleItemConstant.TradeLogin, null, true);
+        }
+
+        public bool? ShowGeneralLogin(Form ower, bool isTop = false, bool notShowLogout = false)
+        {
+            BaseForm form = FormHelper.ShowForm(ModuleItemConstant.TradeLogin, ower, true);
+            return form == null ? (bool?)null : form.DialogResult == DialogResult.OK;
+        }
+
+        public bool? ShowFormulaPlatformLogin(Form ower, bool isTop = false, bool noShowLogout = false)
+        {
+            return ShowGeneralLogin(ower, isTop, noShowLogout);
+        }
+
+        public void ShowRegistSimulator()
+        {
+            ShowModuleForm(ModuleItemConstant.TradeSimulator);
+        }
+
+        public void ShowContactUsWindow(string contactType, string title, MailSentContent mail)
+        {
+            MessageBox.Show(AppHelper.MainForm, mail?.ToString() ?? contactType, title);
+        }
+
+        #endregion
+
+        #region K线模板
+
+        /// <summary>
+        /// K线模板及其与商品分类、板块的关系, 存于设置目录的KChartTemplates.json
+        /// </summary>
+        private class KChartTemplateFile
+        {
+            public List<KChartTemplateIdAndName> Names { get; set; } = new List<KChartTemplateIdAndName>();
+            public Dictionary<Guid, KChartTemplateItemData> Datas { get; set; } = new Dictionary<Guid, KChartTemplateItemData>();
+            public Dictionary<string, KChartRelationItem> Relations { get; set; } = new Dictionary<string, KChartRelationItem>();
+            public Dictionary<string, Guid> Boards { get; set; } = new Dictionary<string, Guid>();
+        }
+
+        private KChartTemplateFile m_KChartTemplates;
+
+        private string KChartTemplatePath { get { return Path.Combine(SystemConfig.SettingDirPath, "KChartTemplates.json"); } }
+
+        private KChartTemplateFile KChartTemplates
+        {
+            get
+            {
+                if (m_KChartTemplates == null)
+                {
+                    m_KChartTemplates = File.Exists(KChartTemplatePath) ? JsonHelper.DeserializeObject<KChartTemplateFile>(File.ReadAllText(KChartTemplatePath)) : null;
+                    if (m_KChartTemplates == null) { m_KChartTemplates = new KChartTemplateFile(); }
+                }
+                return m_KChartTemplates;
+            }
+        }
+
+        private void SaveKChartTemplates()
+        {
+            File.WriteAllText(KChartTemplatePath, JsonHelper.SerializeObject(KChartTemplates));
+        }
+
+        /// <summary>
+        /// 返回模板Id和错误信息(成功时为空)
+        /// </summary>
+        public KeyValuePair<Guid, string> SaveKChartTemplate(string name, KChartTemplateItemData data, bool cover = false)
+        {
+            KChartTemplateIdAndName item = KChartTemplates.Names.FirstOrDefault(c => c.Name == name);
+            if (item != null && (!cover || item.IsSystem))
+            {
+                return new KeyValuePair<Guid, string>(Guid.Empty, string.Format("模板[{0}]已存在", name));
+            }
+            if (item == null)
+            {
+                item = new KChartTemplateIdAndName(Guid.NewGuid(), name, false);
+                KChartTemplates.Names.Add(item);
+            }
+            KChartTemplates.Datas[item.Id] = data;
+            SaveKChartTemplates();
+            return new KeyValuePair<Guid, string>(item.Id, string.Empty);
+        }
+
+        public List<KChartTemplateIdAndName> GetKChartTemplateIdAndNames()
+        {
+            return KChartTemplates.Names.ToList();
+        }
+
+        /// <summary>
+        /// 用户的关系优先于系统的; getParent时依次退到交易所、大类
+        /// </summary>
+        public override KChartRelationItem GetKChartTemplateRelation(NativeCategory category, NativeExchange exchange, string classify, bool getParent = true)
+        {
+            KChartRelationItem item;
+            if (KChartTemplates.Relations.TryGetValue(KChartRelationItem.GetKey(category, exchange, classify, TemplateOwner.USER), out item)
+                || KChartTemplates.Relations.TryGetValue(KChartRelationItem.GetKey(category, exchange, classify, TemplateOwner.SYSTEM), out item))
+            {
+                return item;
+            }
+            if (!getParent) { return null; }
+            if (!string.IsNullOrEmpty(classify)) { return GetKChartTemplateRelation(category, exchange, string.Empty, true); }
+            if (exchange != NativeExchange.UnknownExchange) { return GetKChartTemplateRelation(category, NativeExchange.UnknownExchange, string.Empty, false); }
+            return null;
+        }
+
+        public void UpdateKChartTemplateRelation(KChartRelationItem item)
+        {
+            KChartTemplates.Relations[item.GetKey()] = item;
+            SaveKChartTemplates();
+        }
+
+        public Guid GetMapKChartTemplateID(QuotesType board, bool getParent = true)
+        {
+            for (QuotesType type = board; type != null; type = getParent ? type.ParentID : null)
+            {
+                Guid id;
+                if (KChartTemplates.Boards.TryGetValue(type.GetKeyValueStr(), out id)) { return id; }
+            }
+            return Guid.Empty;
+        }
+
+        public void UpdateKChartTemplateRelation(QuotesType board, Guid kchartTmplId)
+        {
+            KChartTemplates.Boards[board.GetKeyValueStr()] = kchartTmplId;
+            SaveKChartTemplates();
+        }
+
+        public KChartTemplateItemData GetKChartTemplateData(Guid id)
+        {
+            KChartTemplateItemData data;
+            return KChartTemplates.Datas.TryGetValue(id, out data) ? data : null;
+        }
+
+        public string GetKChartTemplateName(Guid id)
+        {
+            return KChartTemplates.Names.FirstOrDefault(c => c.Id == id)?.Name ?? string.Empty;
+        }
+
+        /// <summary>
+        /// 模板管理: 列出用户模板, 可删除; 有删除时返回true
+        /// </summary>
+        public bool ShowKChartTemplateManager(Guid currentTemplateId)
+        {
+            ListBox list = new ListBox { Dock = DockStyle.Fill, DisplayMember = "Name" };
+            list.Items.AddRange(KChartTemplates.Names.Where(c => !c.IsSystem).ToArray());
+            Button btnDelete = new Button { Text = "删除", Dock = DockStyle.Bottom };
+            bool changed = false;
+            btnDelete.Click += (s, e) =>
+            {
+                KChartTemplateIdAndName item = list.SelectedItem as KChartTemplateIdAndName;
+                if (item == null || item.Id == currentTemplateId) { return; }
+                KChartTemplates.Names.Remove(item);
+                KChartTemplates.Datas.Remove(item.Id);
+                list.Items.Remove(item);
+                SaveKChartTemplates();
+                changed = true;
+            };
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(360, 420) };
+            uc.Controls.Add(list);
+            uc.Controls.Add(btnDelete);
+            FormHelper.DialogUserControl(uc, new FormOptions("模板管理", uc.Size, true, AppHelper.MainForm));
+            return changed;
+        }
+
+        #endregion
+
+        #region 策略/模式对话框
+
+        /// <summary>
+        /// 以模块项弹出对话框, 确定时返回true
+        /// </summary>
+        private bool DialogModule(ModuleItem moduleItem, Form owner = null)
+        {
+            BaseForm form = FormHelper.ShowForm(moduleItem, owner ?? AppHelper.MainForm, true);
+            return form != null && form.DialogResult == DialogResult.OK;
+        }
+
+        /// <summary>
+        /// 弹出一个文本输入框, 确定时返回输入的文本, 取消时返回null
+        /// </summary>
+        private string InputText(string title, string text, bool password = false)
+        {
+            TextBox textBox = new TextBox { Dock = DockStyle.Top, Text = text, Multiline = !password, UseSystemPasswordChar = password, Height = password ? 24 : 200 };
+            Button btnOk = new Button { Text = "确定", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+            btnOk.Click += (s, e) => { Form f = btnOk.FindForm(); f.DialogResult = DialogResult.OK; f.Close(); };
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(420, password ? 90 : 260) };
+            uc.Controls.Add(textBox);
+            uc.Controls.Add(btnOk);
+            return FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, AppHelper.MainForm)) == DialogResult.OK ? textBox.Text : null;
+        }
+
+        public bool ShowScreenModifyLogicalUC(string title, string content, out string result, Action<string, CancelEventArgs> okAction)
+        {
+            result = InputText(title, content);
+            if (result == null) { return false; }
+            CancelEventArgs args = new CancelEventArgs();
+            okAction?.Invoke(result, args);
+            return !args.Cancel;
+        }
+
+        public bool ShowTacticExportPwd(string title, Func<string, string> checkFunc)
+        {
+            string pwd = InputText(title, string.Empty, true);
+            if (pwd == null) { return false; }
+            string error = checkFunc == null ? null : checkFunc(pwd);
+            if (!string.IsNullOrEmpty(error))
+            {
+                MessageBox.Show(AppHelper.MainForm, error, title);
+                return false;
+            }
+            return true;
+        }
+
+        public void SyncBatchCompile(List<CFuncModel> lsFuncs, List<CFuncModel> lsFormulars, Action<string> callTipAction)
+        {
+            foreach (CFuncModel func in lsFuncs.Concat(lsFormulars ?? new List<CFuncModel>()))
+            {
+                callTipAction?.Invoke(func.Code);
+            }
+            SyncBatchCompile(lsFuncs, lsFormulars, null, string.Empty);
+        }
+
+        public void SyncBatchCompile(List<CFuncModel> lsFuncs, List<CFuncModel> lsFormulars, ZenleTec.Services.Model.NativeSpi.CompilerTacticsSpi spi, string author = "")
+        {
+            ZenleTec.Services.TacticService.Instance.SyncBatchCompile(lsFuncs, lsFormulars, spi, author);
+        }
+
+        public void BeginUpdateDocumentList(List<CFuncModel> listTactics)
+        {
+            ZenleTec.Services.TacticService.Instance.BeginUpdate(listTactics);
+        }
+
+        public void EndUpdateDocumentList()
+        {
+            ZenleTec.Services.TacticService.Instance.EndUpdate();
+        }
+
+        public bool RemoveUserFormular(string code, string author)
+        {
+            return ZenleTec.Services.TacticService.Instance.RemoveFormular(code, author);
+        }
+
+        public void InitGeneralEventView(Component gvParams)
+        {
+            DevExpress.XtraGrid.Views.Grid.GridView view = gvParams as DevExpress.XtraGrid.Views.Grid.GridView;
+            if (view != null)
+            {
+                view.OptionsView.ShowGroupPanel = false;
+            }
+        }
+
+        public CPatternHighFreqParamSetting ShowHighFreqParamSetting(Form owner, CPatternHighFreqParamSetting setting)
+        {
+            PatternHighFreqParamUC uc = new PatternHighFreqParamUC();
+            return FormHelper.DialogUserControl(uc, new FormOptions("参数设置", uc.Size, true, owner)) == DialogResult.OK ? setting : null;
+        }
+
+        public string ReqHighFreqOrder(List<torsafen.FutureBiz.PlaceOrder> orders, CPatternHighFreqParamSetting setting)
+        {
+            return BriviVik.Modules.TradeUnit.Services.PatternHighFreqService.ReqHighFreqOrder(orders, setting);
+        }
+
+        public void ShowPortfolioReportSelect(CombiRptLoadDataArgs loadDataArg)
+        {
+            ShowNewPortfolioReport(loadDataArg, false);
+        }
+
+        public void ShowCapitalCurveSelectDlg(List<CapitalCurveDataSourceItem> dataSourceList)
+        {
+            ShowModuleForm(ModuleItemConstant.PortfolioReportView);
+        }
+
+        public void ShowNewPortfolioReportImportData(List<NativeTradeAccountID> lsAccounts, List<NativeCodeID> lsCodeIDs, NativeTradingDataReqFlag reqFlag)
+        {
+            ShowNewPortfolioReport(new CombiRptLoadDataArgs(), false);
+        }
+
+        public void ShowNewPortfolioReportImportDir(PortfolioReportNewReportInfo info)
+        {
+            ShowNewPortfolioReport(new CombiRptLoadDataArgs(), false);
+        }
+
+        /// <summary>
+        /// 打开投资分析, 装入数据; bCreate时随即生成报告
+        /// </summary>
+        public async void ShowNewPortfolioReport(CombiRptLoadDataArgs loadDataArg, bool bCreate = false)
+        {
+            AppHelper.CMainForm.AddAndDockActiveModulePane(ModuleItemConstant.PortfolioReportView.Clone() as ModuleItem);
+            BriviVik.Modules.Rpt.Views.PortfolioReportUC uc = SysGlobals.CurrentModule as BriviVik.Modules.Rpt.Views.PortfolioReportUC;
+            if (uc == null || uc.ControlModel == null) { return; }
+            await uc.ControlModel.AddDataSource(loadDataArg);
+            if (bCreate)
+            {
+                uc.ControlModel.CreateReportCommand.Execute(null);
+            }
+        }
+
+        public void ShowPatternOrderCreator(bool bBatch, List<CTacticSetting> tactics, List<CTradeUnitAccountBinding> accounts, Func<CreateTmpPatternOrderParams, string> orderFunc)
+        {
+            OpenSysPage(ModuleItemConstant.PatternCreatorPage);
+        }
+
+        public CFuncModel ShowStrategyCreator(List<CTacticSetting> tactics, CStrategyCreatorItem changeItem)
+        {
+            OpenSysPage(ModuleItemConstant.StrategyCreatorPage);
+            return null;
+        }
+
+        public void ShowPatternCreator(string name, string author, bool autoReCreate = false, Action<CPatternItem> CreatedAction = null)
+        {
+            OpenSysPage(ModuleItemConstant.PatternCreatorPage);
+        }
+
+        public List<CTacticSetting> ShowTacticWarningSettingUC(Form parentForm, string title, List<CTacticSetting> Setting)
+        {
+            return ShowTacticParamSettingUC(parentForm, title, Setting, false);
+        }
+
+        public bool ShowParamSettingUC(CTacticSetting Setting, bool ShowIsMustCol)
+        {
+            return ShowTacticParamSettingUC(AppHelper.MainForm, Setting.Master.Name, new List<CTacticSetting>() { Setting }, false) != null;
+        }
+
+        public List<GoodsSettingModel> ShowDataSourceSetting(object oUC, List<TradeGoodsModel> lsGoodsModels, string unitName)
+        {
+            return GetAppendSubGoodsSettingModel(null, lsGoodsModels.Select(g => g.GoodsSetting).ToList());
+        }
+
+        public void ShowOptimizeCopySetting(COptimizeRptArgs task)
+        {
+            ShowModuleForm(ModuleItemConstant.OptimizeResultView);
+        }
+
+        public void ShowBatchSetting(string title, GoodsSettingModel setting, CProgramTradeSetting unitsetting, Action<EnableBatchSettingModel, GoodsSettingModel, CProgramTradeSetting> applyAction)
+        {
+            BriviVik.Modules.KChart.Views.Plain.BatchSettingUC uc = new BriviVik.Modules.KChart.Views.Plain.BatchSettingUC();
+            uc.ViewModel.Init(setting, unitsetting);
+            if (FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, AppHelper.MainForm)) == DialogResult.OK)
+            {
+                applyAction?.Invoke(uc.ViewModel.EnableBatchSettingModel, setting, unitsetting);
+            }
+        }
+
+        public void ShowAccountManager(string title, List<CTradeUnitStrategyTradeSetting> settings, NativeImportSetting importSetting, Action<double, List<CTradeUnitAccountRateSetting>> applyAction)
+        {
+            ShowModuleForm(ModuleItemConstant.AccountManage);
+        }
+
+        public void CheckPermissionDoPickStock(Action action, PrivilegeQryResult privilege = null)
+        {
+            PrivilegeQryResult result = QryPermissionAndPrompt(ModuleItemConstant.SelectStockView.PrivilegeType, false, privilege);
+            if (result != null && result.HasPrivilege)
+            {
+                action?.Invoke();
+            }
+        }
+
+        public bool ShowWarningOnStartAutoTradeView(string title = "自动交易", Form fm = null)
+        {
+            WarningOnStartAutoTradeViewModel vm = new WarningOnStartAutoTradeViewModel();
+            return MessageBox.Show(fm ?? AppHelper.MainForm, vm.WarningText, title, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK;
+        }
+
+        public void ShowTradeRiskManagerView(Form fm = null)
+        {
+            ShowSysSettings(ModuleItemConstant.GenericSettings);
+        }
+
+        public CPatternItem ShowPatternItemsSelectUC(CPatternItem currentItem, bool isHighFreq = false, NativeRuleVisualType visualType = NativeRuleVisualType.ERuleVisual_Trade)
+        {
+            ShowPatternCreator(currentItem?.Name, string.Empty);
+            return currentItem;
+        }
+
+        public bool ShowPatternSettingUC(CPatternItem patternItem, CPatternSet set, bool bReadOnly = false)
+        {
+            return ShowPatternParamSettingUC(patternItem, new List<CTacticSetting>(), out bool sideChanged, true);
+        }
+
+        public bool ShowPatternParamSettingUC(CPatternItem patternItem, List<CTacticSetting> lsSettings, out bool sideChanged, bool ShowAllParam, bool showVolumeParam = false, Form fm = null, bool hideSideParam = false)
+        {
+            PatternParamSettingUC uc = new PatternParamSettingUC();
+            uc.Init(patternItem, lsSettings, ShowAllParam, false, false, false, showVolumeParam, null, hideSideParam);
+            bool ok = FormHelper.DialogUserControl(uc, new FormOptions("参数设置", uc.Size, true, fm ?? AppHelper.MainForm)) == DialogResult.OK;
+            sideChanged = ok && uc.IsDynamicModify;
+            return ok;
+        }
+
+        private AutoTradeOrderConfirmViewModel m_AutoTradeOrderConfirm;
+
+        public void AppendAutoTradeOrderConfirm(TradeUnitOrderConfirmModel model)
+        {
+            if (m_AutoTradeOrderConfirm == null) { m_AutoTradeOrderConfirm = new AutoTradeOrderConfirmViewModel(); }
+            m_AutoTradeOrderConfirm.AppendOrderConfirm(model);
+        }
+
+        public void ShowAutoTradeOrderConfirmView()
+        {
+            if (m_AutoTradeOrderConfirm == null) { m_AutoTradeOrderConfirm = new AutoTradeOrderConfirmViewModel(); }
+            DataGridView grid = new DataGridView { Dock = DockStyle.Fill, DataSource = m_AutoTradeOrderConfirm.OrderConfirmList, AutoGenerateColumns = true };
+            Button btnSend = new Button { Text = "发送", Dock = DockStyle.Bottom };
+            btnSend.Click += (s, e) => m_AutoTradeOrderConfirm.SendPlaceOrderCmd.Execute();
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(800, 400) };
+            uc.Controls.Add(grid);
+            uc.Controls.Add(btnSend);
+            m_AutoTradeOrderConfirm.ActiveForm = FormHelper.ShowUserControl(uc, new FormOptions("自动交易下单确认", uc.Size, false, AppHelper.MainForm));
+        }
+
+        public void ShowPickStockResultDetail(StockSelectResultDetailModel detailModel)
+        {
+            ShowModuleForm(ModuleItemConstant.BasicDataQueryResultView);
+        }
+
+        public ScreenGoodsAppendSubModel ShowGoodsAppendSubView()
+        {
+            ScreenGoodsAppendSubViewModel vm = new ScreenGoodsAppendSubViewModel(new GoodsTermSettingViewModel());
+            ContractTree tree = new ContractTree();
+            if (FormHelper.DialogUserControl(tree, new FormOptions("选择商品", tree.Size, true, AppHelper.MainForm)) != DialogResult.OK)
+            {
+                return null;
+            }
+            vm.AddByTreeCommand.Execute(tree.CheckedCodeIDList);
+            return vm.AppendSubModel;
+        }
+
+        public List<GoodsSettingModel> GetAppendSubGoodsSettingModel(List<ZenleTec.Services.Model.GoodsProperty.DataRange> lsTerms, List<GoodsSettingModel> lsDefaultSettings)
+        {
+            return lsDefaultSettings;
+        }
+
+        public List<TradeUnitIDNamePair> ShowApplyToTradeUnitsView(string title, ref EAddType resultType, List<TradeUnitIDNamePair> lsPairs, bool bTactic, EAddType addType = EAddType.Add, bool bAddVisible = true)
+        {
+            ApplyToTradeUnitsUC uc = new ApplyToTradeUnitsUC();
+            uc.ViewModel.Reset(lsPairs, bTactic, addType, bAddVisible);
+            if (FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, AppHelper.MainForm)) != DialogResult.OK)
+            {
+                return null;
+            }
+            resultType = uc.ViewModel.AddType;
+            return uc.ViewModel.TradeUnits.Where(c => c.IsChecked).ToList();
+        }
+
+        public void ShowBasicDataQueryResult()
+        {
+            ShowModuleForm(ModuleItemConstant.BasicDataQueryResultView);
+        }
+
+        public void ShowBasicDataClean()
+        {
+            OpenSysPage(ModuleItemConstant.BasicDataCenterPage);
+        }
+
+        public ECoverPromptResult ShowCoverPromptUC(string title, string msg, Form owner, bool bAllVisible = true)
+        {
+            CoverPromptUC uc = new CoverPromptUC();
+            CoverPromptViewModel vm = (CoverPromptViewModel)uc.ViewModel;
+            vm.Init(title, msg, bAllVisible);
+            FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, owner));
+            return vm.Result;
+        }
+
+        public bool ShowQuotesTypesDialog(Form owner, QuotesTypeResultMode quotesTypeResultMode, string locatekey, out string result)
+        {
+            result = InputText("选择板块", locatekey);
+            return result != null;
+        }
+
+        public bool ShowBasicDataSelectDialog(Form owner, string locatekey, out string result)
+        {
+            BasicDataSelectTreeUC uc = new BasicDataSelectTreeUC();
+            uc.Init(locatekey ?? string.Empty);
+            result = locatekey;
+            return FormHelper.DialogUserControl(uc, new FormOptions("选择基础数据", uc.Size, true, owner)) == DialogResult.OK;
+        }
+
+        #endregion
     }
 }

@@ -295,13 +295,13 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter
             // value types are ignored.
             switch (data.ValueType)
             {
-                case EBasicKeyValueDataType.Table1D:
+                case EBasicKeyValueDataType.Value1D:
                     if (data.NativeData.value1D.Count < 1)
                     {
                         return;
                     }
                     break;
-                case EBasicKeyValueDataType.Table2D:
+                case EBasicKeyValueDataType.Value2D:
                     if (data.NativeData.value2D.Count < 1)
                     {
                         return;

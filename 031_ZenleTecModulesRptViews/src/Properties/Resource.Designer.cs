@@ -54,6 +54,7 @@ namespace ZenleTec.Modules.Rpt.Properties {
             get {
                 return ResourceManager.GetString("SlideDifferenceString", resourceCulture);
             }
+        }
         
         /// <summary>
         ///   查詢類似 跳点 的当地语系化字串。
@@ -62,6 +63,7 @@ namespace ZenleTec.Modules.Rpt.Properties {
             get {
                 return ResourceManager.GetString("SlidePointString", resourceCulture);
             }
+        }
         
         /// <summary>
         ///   查詢類似 理论价 的当地语系化字串。
@@ -70,5 +72,6 @@ namespace ZenleTec.Modules.Rpt.Properties {
             get {
                 return ResourceManager.GetString("TheoryPriceString", resourceCulture);
             }
+        }
     }
 }

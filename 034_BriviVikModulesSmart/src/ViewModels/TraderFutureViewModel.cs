@@ -41,6 +41,25 @@ namespace BriviVik.Modules.Smart.ViewModels
             base.Cleanup();
         }
 
+        /// <summary>
+        /// Resets sizing to the coverage rule, taking its value from the saved futures order settings.
+        /// </summary>
+        public void SetCoverRuleRadio()
+        {
+            this.SelectedPlaceOrderRuleType = ETraderVolumeRule.Coverage_SameSide_NetPosition;
+            this.CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule.Coverage_SameSide_NetPosition);
+        }
+
+        public void CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule rule, bool ignoreSame = false)
+        {
+            double num = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.GetOrderRuleValue(rule);
+            if (ignoreSame && num == this.SelectedPlaceOrderRuleValue)
+            {
+                return;
+            }
+            this.SelectedPlaceOrderRuleValue = num;
+        }
+
         public List<TraderVolumeRuleItem> PlaceOrderRuleTypes
         {
             get

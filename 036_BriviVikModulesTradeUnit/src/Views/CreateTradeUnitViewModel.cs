@@ -27,6 +27,7 @@ using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Interfaces.Insert;
 using System.Threading.Tasks;
 using ZenleTec.Modules.Entities.Rpt;
+using DataRangeSettingViewModel = BriviVik.Modules.KChart.Views.DataRangeSettingViewModel;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {

@@ -350,7 +350,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理已失效或不存在");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理已失效或不存在");
                     }
                     else
                     {
@@ -362,7 +362,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理已过期");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理已过期");
                     }
                     else
                     {
@@ -378,7 +378,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理账户限制");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理账户限制");
                     }
                     else
                     {
@@ -397,7 +397,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: "代理已失效或不存在");
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, "代理已失效或不存在");
                     }
                     else
                     {
@@ -410,7 +410,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: patternErrorStr);
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, patternErrorStr);
                     }
                     else
                     {
@@ -428,7 +428,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     if (patternUnit.UpdateStatusAction != null)
                     {
-                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, upStatus: string.Format("不存在或未编译的公式[{0}]", invalidKeys.ToString()));
+                        patternUnit.UpdateStatusAction(NativeLoadStatus.LS_FLAG_ERROR, string.Format("不存在或未编译的公式[{0}]", invalidKeys.ToString()));
                     }
                     else
                     {

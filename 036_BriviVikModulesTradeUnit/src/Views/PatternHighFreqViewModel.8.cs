@@ -2,7 +2,6 @@ namespace BriviVik.Modules.TradeUnit.Views
 {
     #region using
     using System;
-    using GoodsProperty = ZenleTec.Services.Model.GoodsProperty;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.ComponentModel.Composition;

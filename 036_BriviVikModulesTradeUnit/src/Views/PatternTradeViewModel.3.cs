@@ -29,7 +29,6 @@ using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Entities;
 using BriviVik.Common;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using TbServices = BriviVik.Services;
 using torsafen;
 
 namespace BriviVik.Modules.TradeUnit.Views

@@ -20,7 +20,6 @@ using ZenleTec.Services.Tactic;
 using System.Windows.Forms;
 using BriviVik.Modules.KChart.Views;
 using ZenleTec.Modules.Entities.TradeUnit;
-using CreateDateSource = ZenleTec.Modules.Entities.GoodsAndTerms.CreateDateSource;
 using DalnoTia.Modules.Interfaces.TradeUnit;
 
 namespace BriviVik.Modules.TradeUnit.Views

@@ -240,7 +240,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
 				// This only queues the unit on the load task. Loading happens when Run is called
 				// after the loop.
-				m_ProgramTradeService.LoadTradeUnit(unit, loadTask, workThreadDoPost: true);
+				m_ProgramTradeService.LoadTradeUnit(unit, loadTask);
 				progress.Current += 1;
 				PushProgressInfo(progress);
             }
@@ -597,7 +597,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     if (openKChartUnit.Goods.Exists(c=> c.GoodsSetting.DataRangeSetting.DataRange.RangeType!= torsafen.NativeDataRangeType.BEGINEND))
                     {
                         // 复制一份，加载历史数据
-                        openKChartUnit = new TradeUnitModel(openKChartUnit, cloneGoods:false);
+                        openKChartUnit = new TradeUnitModel(openKChartUnit);
                         foreach (TradeGoodsModel goods in openKChartUnit.Goods)
                         {
                             if (goods.GoodsSetting.DataRangeSetting.DataRange.RangeType != torsafen.NativeDataRangeType.BEGINEND)
@@ -613,7 +613,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                     // has no fixed end, and the end date is reset from this
                                     // setting.
                                     goods.GoodsSetting.DataRangeSetting.SampleStartDate = NormalCommon.UnixMillTimeToDateTime(goodsDataObject.BeginTime);
-                                    goods.GoodsSetting.DataRangeSetting.SampleSettingToDataRange(resetEndDate :true);
+                                    goods.GoodsSetting.DataRangeSetting.SampleSettingToDataRange(bResetEndDate: true);
                                 }
                             }
                         }

@@ -14,10 +14,6 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using BriviVik.Common.Interface;
 
-using TradeUnitCommand = ZenleTec.Modules.Entities.TradeUnit.TradeUnitCommand;
-using TacticsControlsCommand = ZenleTec.Modules.Entities.Tactic.TacticsControlsCommand;
-using TBCommand = BriviVik.Modules.Common.Command;
-using LogCommand = BriviVik.Common.Logger.Command;
 
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;

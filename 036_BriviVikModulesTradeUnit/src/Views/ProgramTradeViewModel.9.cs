@@ -389,7 +389,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     sPrompt = uc.GetPromptResult();
                     // Abort keeps the dialog open; any other answer lets it close and is passed on
                     // as-is.
-                    if (sPrompt == EBatchNewUnitPromptResult.abort)
+                    if (sPrompt == EBatchNewUnitPromptResult.Change)
                     {
                         x.Cancel = true;
                     }

@@ -89,7 +89,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
 			var colInfoList = new List<TBColumnInfo>() {
 				new TBColumnInfo(){
 					Caption = "账户ID",
-					FieldName = nameof(CheckBoxItem.Caption),
+					FieldName = nameof(NormalCheckItem.Caption),
 					Width = 200
 				},
 			};
@@ -423,13 +423,13 @@ namespace BriviVik.Modules.TradeUnit.Views {
 		public string GetWorkspaceSetting(string workspaceName) {
 			// The workspace-changed flag is cleared only after serialization succeeds.
 			// SaveWorkspaceSetting leaves it unchanged.
-			var result = ViewModel.Config.XmlSerializer();
+			var result = Serializer.XmlSerializer(ViewModel.Config);
 			ViewModel.WorkspaceIsChanged = false;
 			return result;
 		}
 
 		public void SaveWorkspaceSetting(string workspaceName) {
-			ModuleItemInfo.SettingsXml = ViewModel.Config.XmlSerializer();
+			ModuleItemInfo.SettingsXml = Serializer.XmlSerializer(ViewModel.Config);
 		}
 
 		public void LoadWorkspaceSetting(string settingsXml) {

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows.Forms;
-using GridColumnType = DevExpress.XtraGrid.Columns.ColumnType;
 using BriviVik.Modules.Model;
 using ZenleTec.Modules.Entities;
 using BriviVik.Common.Interface;

@@ -1727,15 +1727,11 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
 
             // Built once. Each item passes its own flag, since a C# 5 foreach gives each pass a
-            // fresh item variable for the lambda. KLineRpt gets no entry.
+            // fresh item variable for the lambda.
             if (tsAdd2PortfolioReport.DropDownItems.Count == 0)
             {
                 foreach (var item in Enum.GetValues(typeof(BatchLayerFlag)))
                 {
-                    if ((BatchLayerFlag)item == BatchLayerFlag.KLineRpt)
-                    {
-                        continue;
-                    }
                     ToolStripMenuItem menu= new ToolStripMenuItem(NormalCommon.GetDesciption((Enum)item));
                     menu.Click += (o, eventArgs) =>
                     {

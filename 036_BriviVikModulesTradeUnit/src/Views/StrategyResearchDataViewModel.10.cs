@@ -23,13 +23,7 @@ using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix;
-using static ZenleTec.Design.BaseFrmFactory;
-using static ZenleTec.Modules.Common.Controls.TradeUnit.UCStrategyResearchNavSingle;
-using static ZenleTec.Modules.Common.PlusPopWinManager;
-using static ZenleTec.Modules.Common.ViewModels.BaseUnit.StrategyResearchAspectViewModel;
-using static BriviVik.Modules.TradeUnit.Views.StrategyResearchHelper;
 using torsafen;
-using static ZenleTec.Modules.KChart.UnitFactory.NativeUnitCoreFactory;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {

@@ -34,7 +34,6 @@ using System.Threading.Tasks;
 using ZenleTec.Modules.Interfaces.Trade;
 using BriviVik.Modules.Common;
 
-using Series = TBCommon.Series;
 using BriviVik.Modules.Model;
 using ZenleTec.Modules.Interfaces;
 
@@ -349,7 +348,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             else
             {
                 var unit = units.First();
-                SaveFileDialog fd = new SaveFileDialog();
+                var fd = new System.Windows.Forms.SaveFileDialog();
                 fd.FileName = unit.FileName;
                 fd.Filter = bResearchUnit ? "单元文件(*.spf)|*.spf" : "策略单元文件(*.xml)|*.xml";
                 fd.InitialDirectory = DefineHelper.Instance.LastWorkSpaceDirPath;

@@ -9,8 +9,6 @@ using ZenleTec.Services.Model.GoodsProperty;
 using CyvaNix.Log;
 using System.Threading;
 using System.Threading.Tasks;
-using static ZenleTec.Modules.Services.Misc.Global;
-using static BriviVik.Modules.Common.Data.Global;
 using static CyvaNix.Common.NormalCommon;
 using ZenleTec.Modules.Entities.Rpt;
 using BriviVik.Common.Interface;
@@ -20,7 +18,6 @@ using CyvaNix.Common;
 using System.IO;
 using System.Windows.Forms;
 using System.Collections.Concurrent;
-using static BriviVik.Common.Misc.WinTBC;
 using DevExpress.XtraEditors;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Modules.Common;
@@ -32,7 +29,6 @@ using System;
 using BriviVik.Modules.Common.View.Common;
 using ZenleTec.Modules.Entities.TradeUnit;
 using System.Xml.Serialization;
-using static ZenleTec.Modules.Common.Consts.GoodsProperty;
 using SELREREX.TradeChart;
 using BriviVik.Common;
 using DevExpress.XtraBars;
@@ -429,7 +425,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     sPrompt = uc.GetPromptResult();
 
-                    if (sPrompt == EBatchNewUnitPromptResult.PromptResultCancel)
+                    if (sPrompt == EBatchNewUnitPromptResult.Change)
                     {
                         x.Cancel = true;
                     }

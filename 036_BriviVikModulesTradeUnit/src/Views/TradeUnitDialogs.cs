@@ -234,4 +234,17 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         public string ResultDir => m_Dir.Text;
     }
+
+    public class ScreenGoodsCreateGroupUC : TradeUnitDialogUC
+    {
+        public ScreenGoodsCreateGroupUC() { m_Grid.SelectedObject = ControlModel; }
+        public ScreenGoodsCreateGroupViewModel ControlModel { get; } = new ScreenGoodsCreateGroupViewModel();
+
+        protected override bool CanClose()
+        {
+            var args = new System.ComponentModel.CancelEventArgs();
+            ControlModel.OkAction?.Invoke(args);
+            return !args.Cancel;
+        }
+    }
 }

@@ -378,9 +378,6 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 foreach (BatchLayerFlag item in Enum.GetValues(typeof(BatchLayerFlag)))
                 {
-                    // "All" gets no menu entry; only the single layer flags are offered.
-                    if (item == BatchLayerFlag.All)
-                        continue;
                     var menuItem = new ToolStripMenuItem(NormalCommon.GetDesciption(item));
                     // Each handler captures its own loop value of item. ViewModel may be null
                     // after Cleanup, so the null-conditional call does nothing then.

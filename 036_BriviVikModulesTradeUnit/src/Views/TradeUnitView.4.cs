@@ -355,10 +355,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 PageCode = this.GetPageCode(),
                 IsHistory = false,
                 FieldName = "OrderSource",
-                FilterCompareMode = ECellFilterCompareMode.等于,
+                FilterCompareMode = ECellFilterCompareMode.EQ,
                 FilterText = string.Empty,
                 FilterTextList = new List<string>(),
-                FilterObject = ECellFilterOpearateObject.子字段
+                FilterObject = ECellFilterOpearateObject.Order
             };
             Messenger.Default.Send(msgOrders);
             FireFilterTacticMonintorOnAll();
@@ -406,10 +406,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 PageCode = this.GetPageCode(),
                 IsHistory = false,
                 FieldName = "OrderSource",
-                FilterCompareMode = ECellFilterCompareMode.等于,
+                FilterCompareMode = ECellFilterCompareMode.EQ,
                 FilterText = string.Empty,
                 FilterTextList = formulaWithWorkspace,
-                FilterObject = ECellFilterOpearateObject.子字段
+                FilterObject = ECellFilterOpearateObject.Order
             };
             Messenger.Default.Send(msgOrders);
 
@@ -487,10 +487,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                     PageCode = this.GetPageCode(),
                     IsHistory = false,
                     FieldName = "OrderSource",
-                    FilterCompareMode = ECellFilterCompareMode.等于,
+                    FilterCompareMode = ECellFilterCompareMode.EQ,
                     FilterText = string.Empty,
                     FilterTextList = formulaWithWorkspace,
-                    FilterObject = ECellFilterOpearateObject.子字段
+                    FilterObject = ECellFilterOpearateObject.Order
                 };
                 Messenger.Default.Send(msgOrders);
             }

@@ -141,7 +141,7 @@ namespace BelriVia.Core.View.Base
 
             UIHelper.GetModulePhoto(pageModuleItem);
             form.Text = pageModuleItem.ModuleTitle;
-            form.SetFormIcon(pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
+            NormalCommon.SetFormIcon(form, pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
             // Zero or negative sizes keep the form's own size.
             if (pageModuleItem.Width > 0)
                 form.Width = pageModuleItem.Width;
@@ -253,7 +253,7 @@ namespace BelriVia.Core.View.Base
             if (formPage != null)
             {
                 SysGlobals.CurrentPageCode = formPage.GetHashCode();
-                formPage.SetFormIcon(pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
+                NormalCommon.SetFormIcon(formPage, pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
                 formPage.Show();
                 formPage.Activate();
                 return;
@@ -302,7 +302,7 @@ namespace BelriVia.Core.View.Base
 
             UIHelper.GetModulePhoto(pageModuleItem);
             form.Text = pageModuleItem.ModuleTitle;
-            form.SetFormIcon(pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
+            NormalCommon.SetFormIcon(form, pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
 
             bool isTypeLimitModule = false;
             bool haveSuperPageMode = IsHaveSuperRight(pageModuleItem);
@@ -458,7 +458,7 @@ namespace BelriVia.Core.View.Base
             if (formPage != null)
             {
                 SysGlobals.CurrentPageCode = formPage.GetHashCode();
-                formPage.SetFormIcon(pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
+                NormalCommon.SetFormIcon(formPage, pageModuleItem.ModuleImage, pageModuleItem.ModulePhoto);
                 formPage.Show();
                 formPage.Activate();
                 return;

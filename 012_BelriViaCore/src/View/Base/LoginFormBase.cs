@@ -680,7 +680,7 @@ namespace BelriVia.Core.View.Base
         /// </summary>
         void SetProgressBar(bool isVisible)
         {
-            TryBeginInvoke(new Action(() =>
+            this.TryBeginInvoke(new Action(() =>
             {
                 marqueeProgressBarControl1.Visible = isVisible;
                 if (isVisible)
@@ -876,12 +876,12 @@ namespace BelriVia.Core.View.Base
                         return;
                     }
                     var model = new FindUserPwdUC(userName);
-                    FormHelper.DialogUserControl(model, new FormOptions(Resources.ResetUserPwd, model.Size, true, this));
+                    FormHelper.DialogUserControl(model, new FormOptions(Properties.Resources.ResetUserPwd, model.Size, true, this));
                 }
                 else
                 {
                     var model = new ResetUserPwdUC();
-                    FormHelper.DialogUserControl(model, new FormOptions(Resources.ResetUserPwd, model.Size, true, this));
+                    FormHelper.DialogUserControl(model, new FormOptions(Properties.Resources.ResetUserPwd, model.Size, true, this));
                 } 
             }
         }

@@ -335,6 +335,7 @@ namespace BelriVia.Core.View.Base
 
         private CustomCaptionButton barUserInfo;
         private CustomCaptionButton barUpButton;
+        protected CustomCaptionButton barDropDownButton;
         private CustomCaptionButton barDownButton;
         private CustomCaptionButton barChangeTheme;
 
@@ -377,7 +378,7 @@ namespace BelriVia.Core.View.Base
 
             void InitSize()
             {
-                var size = panelStatus.GetWorkingAreaSize();
+                var size = ClientUtils.GetWorkingAreaSize(panelStatus);
                 ClientSize = new Size((int)(size.Width * 0.8), (int)(size.Height * 0.8));
             }
 
@@ -579,6 +580,25 @@ namespace BelriVia.Core.View.Base
         /// read right after MdiParent is set, which assumes the manager has created its tab by
         /// then.
         /// </summary>
+        /// <summary>
+        /// Activation is checked again at each daily reset; once it has expired, the home page is
+        /// shown, as on load.
+        /// </summary>
+        private void EnsureActivationExpired()
+        {
+            if (!ActivationHelper.CheckExpired())
+            {
+                this.ShowDefaultPage();
+            }
+        }
+
+        /// <summary>
+        /// Resets the helpers that run in the data-center process; the base has none.
+        /// </summary>
+        protected virtual void ResetHasDCProcess()
+        {
+        }
+
         private void ShowDefaultPage()
         {
             if (defaultPage != null)
@@ -2263,6 +2283,8 @@ namespace BelriVia.Core.View.Base
             UserInfoUC userInfoUC = new UserInfoUC();
             FormHelper.DialogUserControl(userInfoUC, new BriviVik.Common.Interface.FormOptions("用户信息", userInfoUC.Size, true, this));
         }
+
+        protected virtual bool ShowUpDownButton => true;
 
         private void InitToolBarUpDownButton()
         {

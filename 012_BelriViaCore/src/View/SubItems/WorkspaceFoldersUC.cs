@@ -148,7 +148,7 @@ namespace BelriVia.Core.View.SubItems
 			if (e.Column == colName)
 			{
 				var path = (string)e.Value;
-				e.DisplayText = path.EndsWith(PagePath) ? Resources.WorkspaceGroup : Path.GetFileNameWithoutExtension(path);
+				e.DisplayText = path.EndsWith(PagePath) ? Properties.Resources.WorkspaceGroup : Path.GetFileNameWithoutExtension(path);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace BelriVia.Core.View.SubItems
 		{
 			// The root is recognised by its display title. Index 2 is the root image, and 1 or 0
 			// are the open or closed folder.
-			if (e.Node.GetDisplayText("colName") == Resources.WorkspaceGroup)
+			if (e.Node.GetDisplayText("colName") == Properties.Resources.WorkspaceGroup)
 				e.NodeImageIndex = 2;
 			else
                 e.NodeImageIndex = e.Node.Expanded ? 1 : 0;
@@ -176,7 +176,7 @@ namespace BelriVia.Core.View.SubItems
             treeContextMenu.MenuItems.Add(menuItem);
             // Every menu item shares this tag, whose title is the folder's last path segment.
             var tag = new ModuleItem { ModuleTitle = Path.GetFileName(path) };
-            if (path != Resources.WorkspaceGroup)
+            if (path != Properties.Resources.WorkspaceGroup)
             {
                 menuItem = new MenuItem { Text = "打开所有工作区", Tag = tag };
                 menuItem.Click += MenuItemOpenAll_Click;

@@ -244,7 +244,7 @@ namespace BelriVia.Core.ViewModel.Base
         {
             // The password is stored only when the user chose to save it; otherwise an empty
             // string is kept.
-            MyUser.Password = myUser.IsSavePassword ? MyUser.PlainText.GetEncryptPwd() : string.Empty;
+            MyUser.Password = myUser.IsSavePassword ? DesEncrypt.GetEncryptPwd(MyUser.PlainText) : string.Empty;
             ReadUserVersionTypeAndReset();
         }
 
@@ -275,7 +275,7 @@ namespace BelriVia.Core.ViewModel.Base
             NativeLoginData loginData = this.GetLoginData(isByThird);
             // Third-party logins never count as mobile logins, even when the identifier looks like
             // a phone number.
-            bool isMobileLogin = isByThird == false && !AppHelper.BrokerInfo.BrokerCommFuncDisabled() && loginData.userName.IsTelPhone();
+            bool isMobileLogin = isByThird == false && !AppHelper.BrokerInfo.BrokerCommFuncDisabled() && NormalCommon.IsTelPhone(loginData.userName);
 
             var nativeErr = dataManager.AuthenService.InitService(NativeLoginFlag.L_ONLINE);
             if (nativeErr.no != NativeErrCode.EN_OK)
@@ -419,7 +419,7 @@ namespace BelriVia.Core.ViewModel.Base
             // "a" is sent only for real trading and only when the TBSmart build is not in use.
             ld.mode = this.IsTbRealTrade && !DefineHelper.Instance.IsTBSmart ? "a" : string.Empty;
             if (isByThird) {
-                if (this.thirdLoginType == (int)ENotifyThirdLoginType.WECHAT_MOBILE_TYPE) {
+                if (this.thirdLoginType == UserBindInfo.PhoneCodeTypeValue) {
                     ld.userName = this.m_smsData.mobile;
                     ld.password = this.thirdLoginUnionId;
                     ld.bizNo = this.m_smsData.biz_no;
@@ -511,7 +511,7 @@ namespace BelriVia.Core.ViewModel.Base
             {
                 // The fallback is encrypted the same way as saved values, so callers get the same
                 // format either way.
-                return ImageConsts.BrokerInfo.GetDefaultVersionType().ToString().GetEncryptPwd();
+                return DesEncrypt.GetEncryptPwd(ImageConsts.BrokerInfo.GetDefaultVersionType().ToString());
             }
             return userent.VersionType;
         }

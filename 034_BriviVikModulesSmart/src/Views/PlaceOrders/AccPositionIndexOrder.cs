@@ -133,7 +133,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     xtpStock.Controls.Add(StockOrder);
                     xtpStock.ResumeLayout(performLayout: true);
                 }
-                ControlAppearance.ControlAutoSize(StockOrder, forceEnable: false, semiForceEnable: false, forceDisable: false, semiForceDisable: false);
+                ControlAppearance.ControlAutoSize(StockOrder, false, false, false, false);
             }
         }
 
@@ -146,7 +146,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 xtpFutures.SuspendLayout();
                 xtpFutures.Controls.Add(FutureOrder);
                 xtpFutures.ResumeLayout(performLayout: true);
-                ControlAppearance.ControlAutoSize(FutureOrder, forceEnable: false, semiForceEnable: false, forceDisable: false, semiForceDisable: false);
+                ControlAppearance.ControlAutoSize(FutureOrder, false, false, false, false);
             }
         }
 

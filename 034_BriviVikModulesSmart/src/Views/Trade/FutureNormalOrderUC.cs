@@ -18,8 +18,8 @@ namespace BriviVik.Modules.Smart.Views.Trade
     public class FutureNormalOrderUC : BaseFuturePlaceOrder, IPlaceOrderView
     {
         private readonly BindingSource bs = new BindingSource();
-        private readonly FlowLayoutPanel panelMain = new FlowLayoutPanel { Dock = DockStyle.Fill };
-        private readonly SearchItemInput contractPropertyInput = new SearchItemInput();
+        protected readonly FlowLayoutPanel panelMain = new FlowLayoutPanel { Dock = DockStyle.Fill };
+        protected readonly SearchItemInput contractPropertyInput = new SearchItemInput();
         protected readonly NumericUpDown spinPrice = new NumericUpDown { DecimalPlaces = 2, Maximum = 100000000, Width = 100 };
         private readonly NumericUpDown spinVolume = new NumericUpDown { Maximum = 100000000, Width = 80 };
         protected readonly Button btnBuy = new Button { Text = "买入" };
@@ -37,7 +37,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             panelMain.Controls.AddRange(new Control[] { contractPropertyInput, new Label { Text = "价格", AutoSize = true }, spinPrice, new Label { Text = "手数", AutoSize = true }, spinVolume, btnBuy, btnSell });
             Controls.Add(panelMain);
-            ControlModel = vm ?? new BaseFuturePlaceOrderViewModel(this, placeOrderPane);
+            ControlModel = vm ?? CreateViewModel(placeOrderPane);
             ControlModel.PlaceOrderPaneIndex = placeOrderPane;
             ViewModel = ControlModel;
             contractPropertyInput.ContractPropertyTypeChanged += (s, e) =>
@@ -51,6 +51,14 @@ namespace BriviVik.Modules.Smart.Views.Trade
             btnSell.Click += (s, e) => ControlModel?.PlaceOrderCmd.Execute(nameof(Direct.Sell));
             ResetFormSize();
             UpdateUIData();
+        }
+
+        /// <summary>
+        /// The view model this form makes for itself when none is passed in.
+        /// </summary>
+        protected virtual BaseFuturePlaceOrderViewModel CreateViewModel(PlaceOrderPane placeOrderPane)
+        {
+            return new BaseFuturePlaceOrderViewModel(this, placeOrderPane);
         }
 
         protected virtual void OnBuyClick()

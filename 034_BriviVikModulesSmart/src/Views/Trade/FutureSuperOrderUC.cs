@@ -133,7 +133,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             bs.DataSource = ViewModel = ControlModel;
 			ControlModel.CodeIDChanged = CodeIDChanged;
             InitControls();
-            ControlAppearance.ControlAutoSize(this, enableAutoSize: true);
+            ControlAppearance.ControlAutoSize(this);
             splitterH.Paint += (o, e) =>
                                (o as Splitter)?.SplitterHorizontalPaint(e);
 

@@ -237,7 +237,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         /// <param name="userControl"></param>
         private void SetContent(UserControl userControl)
         {
-            this.panelContent.SetContent(userControl);
+            ClientHelper.SetContent(this.panelContent, userControl);
         }
 
         private BriviVik.Modules.Model.PlaceOrderPane GetSelectedOrderPane()

@@ -45,7 +45,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             InitializeComponent();
             this.contractPropertyInput.IsStock = true;
-            this.ControlModel = new StockOrderViewModel(this, PlaceOrderPane.MarginBuying);
+            this.ControlModel = CreateViewModel();
             this.Init();
             this.AddBinding();
             this.dynamicPricePlateUC.Init(ControlModel);
@@ -67,6 +67,14 @@ namespace BriviVik.Modules.Smart.Views.Trade
             this.Init();
             this.dynamicPricePlateUC.Init(ControlModel);
             ControlAppearance.ControlAutoSize(this);
+        }
+
+        /// <summary>
+        /// The view model this form makes for itself when none is passed in.
+        /// </summary>
+        protected virtual StockOrderViewModel CreateViewModel()
+        {
+            return new StockOrderViewModel(this, PlaceOrderPane.MarginBuying);
         }
 
         public void UpdateUIData()

@@ -31,6 +31,85 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
         public HandicapViewModel HandicapVM { get; private set; }
         public Action ActionRefreshHandicap;
 
+        /// <summary>
+        /// These flags act as radio buttons over SelectedPlaceOrderRuleType; setting one to false
+        /// does nothing, only true switches the rule.
+        /// </summary>
+        public bool IsUserDefVolume
+        {
+            get
+            {
+                return SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume;
+            }
+            set
+            {
+                if (value)
+                {
+                    SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
+                }
+            }
+        }
+
+        public bool IsFixdAmount
+        {
+            get
+            {
+                return SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedAmount;
+            }
+            set
+            {
+                if (value)
+                {
+                    SelectedPlaceOrderRuleType = ETraderVolumeRule.FixedAmount;
+                }
+            }
+        }
+
+        public bool IsFixedCapitalRatio
+        {
+            get
+            {
+                return SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedCapitalRatio;
+            }
+            set
+            {
+                if (value)
+                {
+                    SelectedPlaceOrderRuleType = ETraderVolumeRule.FixedCapitalRatio;
+                }
+            }
+        }
+
+        public bool IsMarketValue
+        {
+            get
+            {
+                return SelectedPlaceOrderRuleType == ETraderVolumeRule.MarketValue;
+            }
+            set
+            {
+                if (value)
+                {
+                    SelectedPlaceOrderRuleType = ETraderVolumeRule.MarketValue;
+                }
+            }
+        }
+
+        public bool IsLever
+        {
+            get
+            {
+                return SelectedPlaceOrderRuleType == ETraderVolumeRule.Lever;
+            }
+            set
+            {
+                if (value)
+                {
+                    SelectedPlaceOrderRuleType = ETraderVolumeRule.Lever;
+                }
+            }
+        }
+
         #region 构造函数
         public FutureHandicapOrderViewModel(IPlaceOrderView view)
             : base(view, PlaceOrderPane.Handicap)

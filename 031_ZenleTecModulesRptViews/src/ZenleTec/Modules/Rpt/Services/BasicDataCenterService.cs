@@ -184,7 +184,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 {
                     // Only the first item is named in the warning, so one message covers the whole
                     // batch.
-                    ClientMessage.ShowMessage("清理基础数据键名", ENotifyMsgType.Warning, ENotifyMsgLevel.AlertImmediately, $"清理基础数据键名;{lsKeys[0]}等出错, {errorMsg}");
+                    ClientMessage.ShowMessage("清理基础数据键名", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, $"清理基础数据键名;{lsKeys[0]}等出错, {errorMsg}");
                 }
             }
             if (lsCodes.Count > 0)
@@ -192,7 +192,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 string errorMsg = RemoveCodes(lsCodes);
                 if (!String.IsNullOrEmpty(errorMsg))
                 {
-                    ClientMessage.ShowMessage("基础数据清理关联标的", ENotifyMsgType.Warning, ENotifyMsgLevel.AlertImmediately, $"基础数据清理关联标的:{lsCodes[0]}等出错,{errorMsg}");
+                    ClientMessage.ShowMessage("基础数据清理关联标的", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, $"基础数据清理关联标的:{lsCodes[0]}等出错,{errorMsg}");
                 }
             }
         }

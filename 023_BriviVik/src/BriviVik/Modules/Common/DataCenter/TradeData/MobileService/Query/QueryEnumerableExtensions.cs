@@ -28,5 +28,13 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Query
                 yield return item;
             }
         }
+
+        /// <summary>
+        /// 已是数组时原样返回(不复制, 调用方与来源共用), 否则复制成数组
+        /// </summary>
+        public static T[] UnsafeToArray<T>(this IEnumerable<T> source)
+        {
+            return source as T[] ?? source.ToArray();
+        }
     }
 }

@@ -112,7 +112,8 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Query
                  from position in data1.poss
                  select new PositionSizeEntity(position, DataManager.Instance.NativeCodeProperty)
                  {
-                     CodeSymbolName = CommonHelper.GetCodeIDSymbolName(position.codeId)
+                     CodeSymbolName = CommonHelper.GetCodeIDSymbolName(position.codeId),
+                     TradingDay = data1.tradingDay
                  }).Do(x =>
                  {
                      DataManager.Instance.DataCenter.PsData.SetCodeType(x);
