@@ -81,7 +81,12 @@ namespace SELREREX.TradeChart
         /// <summary>
         /// 按钮类型。
         /// </summary>
-        PlotType_Button = 0x0040
+        PlotType_Button = 0x0040,
+        ePIT_MARK_CIRCLEMARK = 0x0080,
+        ePIT_MARK_TRIANGLEMARK = 0x0100,
+        ePIT_MARK_DIAMONDMARK = 0x0200,
+        VLine = 0x0400,
+        VStick = 0x0800
     }
 
     public enum EPlotType
@@ -159,7 +164,15 @@ namespace SELREREX.TradeChart
         [Description("相对坐标")]
         Relative = 1,
         [Description("绝对坐标")]
-        Absolute = 2
+        Absolute = 2,
+        [Description("普通坐标")]
+        Normal = 3,
+        [Description("对数坐标")]
+        Log = 4,
+        [Description("基准坐标")]
+        Based = 5,
+        [Description("过零坐标")]
+        SCALEMODE_CROSSZERO = 6
     }
 
     public enum EShowAxesLabelType
@@ -591,7 +604,9 @@ namespace SELREREX.TradeChart
         Buy = 1, //开多
         Sell = 2,//平多
         SellShort = 3,//开空
-        BuyToCover = 4//平空
+        BuyToCover = 4,//平空
+        CloseToOpen = 5,//平转开
+        OpenToClose = 6//开转平
     }
 
     /// <summary>

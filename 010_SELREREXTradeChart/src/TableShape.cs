@@ -48,9 +48,9 @@ namespace SELREREX.TradeChart
         public Color TitleColor { get; set; } = GdiHelper.ForeColor;
 
         /// <summary>
-        /// 每页行数，0 为不分页
+        /// 分页显示：只画一页（区域高度放得下的行）
         /// </summary>
-        public int DataPagination { get; set; }
+        public bool DataPagination { get; set; }
 
         public bool RealtimeSorted { get; set; }
 
@@ -178,9 +178,9 @@ namespace SELREREX.TradeChart
                 return;
             int rowHeight = ShapeFontHeight + 4;
             var rows = GetRows();
-            if (DataPagination > 0)
+            if (DataPagination)
             {
-                rows = rows.Take(DataPagination).ToList();
+                rows = rows.Take(System.Math.Max(1, (div.DisplayRectangle.Height - div.TitleHeight) / rowHeight - 1)).ToList();
             }
             foreach (var column in columns)
             {

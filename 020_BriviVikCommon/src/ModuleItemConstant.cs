@@ -1852,7 +1852,7 @@ namespace BriviVik.Common
 
 		public static readonly ModuleItem SlidingOptimizeResulView = new ModuleItem
 		{
-			ModuleClass = "ZenleTec.Modules.Rpt.Views.SlidingOptimizeResultUC,BriviVik.Modules.Rpt",
+			ModuleClass = "BriviVik.Modules.Rpt.Views.SlidingOptimizeResultUC,BriviVik.Modules.Rpt",
 			ModuleTitle = "递进优化结果",
 			HelpKeyWord = "yidongchuangkouyouhua_rst",
 			Width = 1120,

@@ -503,7 +503,6 @@ namespace BriviVik.Modules.KChart
         case EKLineType.Candel:
           mrCandleStyle = CandleStyle.Standard;
           break;
-        case EKLineType.SK_UnSolidCandle:
           mrCandleStyle = CandleStyle.American;
           break;
         case EKLineType.Hollow:

@@ -361,7 +361,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         else
                         {
                             parentGuid = NewID();
-                            dataItemCategory = new DataItem(category.Data, exchangeItem) { UID = parentGuid };
+                            dataItemCategory = new DataItem(new NativeCategoryID { ExchangeID = exchange, BigCategory = category.Catalog, CategoryCode = category.CategoryID }, exchangeItem) { UID = parentGuid };
                         }
 
                         // 添加商品节点

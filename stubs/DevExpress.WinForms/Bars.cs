@@ -541,7 +541,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Owns the bars, items and dock controls of a form.</summary>
-    public class BarManager : Component, ISupportInitialize
+    public partial class BarManager : Component, ISupportInitialize
     {
         private int initCount;
         private bool built;

@@ -78,3 +78,12 @@ namespace DevExpress.XtraPrintingLinks
         public void Dispose() { PrintingSystem?.Dispose(); }
     }
 }
+
+namespace DevExpress.XtraBars
+{
+    // The bar manager also serves as the menu manager of the grids and trees it sits beside
+    // (029 OptimizeResultView.Designer.cs `MenuManager = this.barManager`).
+    public partial class BarManager : DevExpress.Utils.Menu.IDXMenuManager
+    {
+    }
+}

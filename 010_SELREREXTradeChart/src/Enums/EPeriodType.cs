@@ -28,6 +28,8 @@ namespace SELREREX.TradeChart.Enums
         /// <summary>
         /// 月线
         /// </summary>
-        ptMonths = 5
+        ptMonths = 5,
+        Second = 6,
+        CrossDay = 7
     }
 }

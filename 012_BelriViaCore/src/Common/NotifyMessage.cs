@@ -310,7 +310,7 @@ namespace BelriVia.Core.Common
                 {
                     foreach (var msgArgs in msgLost)
                     {
-                        string msg = (msgArgs.MsgTime.HasValue ? msgArgs.MsgTime.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") : string.Empty) + "  " + NormalCommon.GetDescription(msgArgs.MsgType) + "  " + msgArgs.MsgContent + "\r\n";
+                        string msg = (msgArgs.MsgTime.HasValue ? msgArgs.MsgTime.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") : string.Empty) + "  " + NormalCommon.GetDescription((torsafen.ENotifyMsgType)(msgArgs.MsgType ?? 0)) + "  " + msgArgs.MsgContent + "\r\n";
                         byte[] msgBuf = System.Text.Encoding.UTF8.GetBytes(msg);
                         mStream.Write(msgBuf, 0, msgBuf.Length);
                     }

@@ -24,6 +24,12 @@ using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Entities.TradeUnit;
 using CalvaVia.View.Common;
 using CyvaNix.Common;
+using BriviVik.Modules.Services;
+using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.KChart.Views;
+using BriviVik.Modules.Common.ViewModels;
+using ZenleTec.Services.Model.Authen;
+using ZenleTec.Services.Tactic;
 
 namespace CalvaVia.Services
 {
@@ -300,7 +306,7 @@ namespace CalvaVia.Services
         public void ShowModePlaceOrderWindow(object ownerElement, List<PositionSizeEntity> positions, CPatternItem patternItem, string strResetSide)
         {
             List<NativeCodeID> codeIds = positions?.Select(p => p.CodeID).Distinct().ToList();
-            List<NativeTradeAccountID> accIds = positions?.Select(p => p.GetTradeAccountID).Distinct().ToList();
+            List<NativeTradeAccountID> accIds = positions?.Select(p => p.GetTradeAccountID()).Distinct().ToList();
             CalvaVia.Common.Common.ShowModePlaceOrderWindow(ownerElement, null, null, codeIds, accIds, patternItem);
         }
 
@@ -681,31 +687,45 @@ namespace CalvaVia.Services
 
         public void SyncBatchCompile(List<CFuncModel> lsFuncs, List<CFuncModel> lsFormulars, Action<string> callTipAction)
         {
-            foreach (CFuncModel func in lsFuncs.Concat(lsFormulars ?? new List<CFuncModel>()))
-            {
-                callTipAction?.Invoke(func.Code);
-            }
-            SyncBatchCompile(lsFuncs, lsFormulars, null, string.Empty);
+            ZenleTec.Services.Model.NativeSpi.CompilerTacticsSpi spi = new ZenleTec.Services.Model.NativeSpi.CompilerTacticsSpi();
+            spi.CompileTipChangeDelegate = tip => callTipAction?.Invoke(tip);
+            SyncBatchCompile(lsFuncs, lsFormulars, spi, string.Empty);
         }
 
         public void SyncBatchCompile(List<CFuncModel> lsFuncs, List<CFuncModel> lsFormulars, ZenleTec.Services.Model.NativeSpi.CompilerTacticsSpi spi, string author = "")
         {
-            ZenleTec.Services.TacticService.Instance.SyncBatchCompile(lsFuncs, lsFormulars, spi, author);
+            if (lsFuncs != null && lsFuncs.Count > 0)
+            {
+                TacticService.Instance.CompileFunctionInBatch(author, lsFuncs.Select(c => c.ConvertToNativeStrategyKey()).ToList(), spi, new List<CNativeStrategyKey>());
+            }
+            if (lsFormulars != null && lsFormulars.Count > 0)
+            {
+                TacticService.Instance.CompileFormulaInBatch(author, lsFormulars.Select(c => c.ConvertToNativeStrategyKey()).ToList(), spi);
+            }
         }
 
+        private List<CFuncModel> m_UpdatingDocuments = new List<CFuncModel>();
+
+        /// <summary>
+        /// 收集待更新的公式文档, EndUpdateDocumentList时一并刷新组件
+        /// </summary>
         public void BeginUpdateDocumentList(List<CFuncModel> listTactics)
         {
-            ZenleTec.Services.TacticService.Instance.BeginUpdate(listTactics);
+            m_UpdatingDocuments.AddRange(listTactics);
         }
 
         public void EndUpdateDocumentList()
         {
-            ZenleTec.Services.TacticService.Instance.EndUpdate();
+            if (m_UpdatingDocuments.Count > 0)
+            {
+                m_UpdatingDocuments.Clear();
+                AppHelper.CMainForm.RefreshModules();
+            }
         }
 
         public bool RemoveUserFormular(string code, string author)
         {
-            return ZenleTec.Services.TacticService.Instance.RemoveFormular(code, author);
+            return string.IsNullOrEmpty(TacticService.Instance.DeleteFormula(new CNativeStrategyKey() { strName = code, author = author, type = NativeStrategyType.EStrategyType_UserFormula }));
         }
 
         public void InitGeneralEventView(Component gvParams)
@@ -725,7 +745,14 @@ namespace CalvaVia.Services
 
         public string ReqHighFreqOrder(List<torsafen.FutureBiz.PlaceOrder> orders, CPatternHighFreqParamSetting setting)
         {
-            return BriviVik.Modules.TradeUnit.Services.PatternHighFreqService.ReqHighFreqOrder(orders, setting);
+            // 返回错误信息, 成功时为空
+            CallResult result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(orders);
+            if (result.errCode != 0)
+            {
+                return result.errMsg;
+            }
+            DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(orders);
+            return string.Empty;
         }
 
         public void ShowPortfolioReportSelect(CombiRptLoadDataArgs loadDataArg)
@@ -801,7 +828,7 @@ namespace CalvaVia.Services
 
         public void ShowBatchSetting(string title, GoodsSettingModel setting, CProgramTradeSetting unitsetting, Action<EnableBatchSettingModel, GoodsSettingModel, CProgramTradeSetting> applyAction)
         {
-            BriviVik.Modules.KChart.Views.Plain.BatchSettingUC uc = new BriviVik.Modules.KChart.Views.Plain.BatchSettingUC();
+            BatchSettingUC uc = new BatchSettingUC();
             uc.ViewModel.Init(setting, unitsetting);
             if (FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, AppHelper.MainForm)) == DialogResult.OK)
             {
@@ -817,7 +844,7 @@ namespace CalvaVia.Services
         public void CheckPermissionDoPickStock(Action action, PrivilegeQryResult privilege = null)
         {
             PrivilegeQryResult result = QryPermissionAndPrompt(ModuleItemConstant.SelectStockView.PrivilegeType, false, privilege);
-            if (result != null && result.HasPrivilege)
+            if (result != null && result.Enable)
             {
                 action?.Invoke();
             }
@@ -836,7 +863,7 @@ namespace CalvaVia.Services
 
         public CPatternItem ShowPatternItemsSelectUC(CPatternItem currentItem, bool isHighFreq = false, NativeRuleVisualType visualType = NativeRuleVisualType.ERuleVisual_Trade)
         {
-            ShowPatternCreator(currentItem?.Name, string.Empty);
+            ShowPatternCreator(currentItem?.StrategyName, string.Empty);
             return currentItem;
         }
 
@@ -867,7 +894,7 @@ namespace CalvaVia.Services
             if (m_AutoTradeOrderConfirm == null) { m_AutoTradeOrderConfirm = new AutoTradeOrderConfirmViewModel(); }
             DataGridView grid = new DataGridView { Dock = DockStyle.Fill, DataSource = m_AutoTradeOrderConfirm.OrderConfirmList, AutoGenerateColumns = true };
             Button btnSend = new Button { Text = "发送", Dock = DockStyle.Bottom };
-            btnSend.Click += (s, e) => m_AutoTradeOrderConfirm.SendPlaceOrderCmd.Execute();
+            btnSend.Click += (s, e) => m_AutoTradeOrderConfirm.SendPlaceOrderCmd.Execute(null);
             UserControl uc = new UserControl { Size = new System.Drawing.Size(800, 400) };
             uc.Controls.Add(grid);
             uc.Controls.Add(btnSend);
@@ -905,7 +932,7 @@ namespace CalvaVia.Services
                 return null;
             }
             resultType = uc.ViewModel.AddType;
-            return uc.ViewModel.TradeUnits.Where(c => c.IsChecked).ToList();
+            return uc.ViewModel.TradeUnits.Where(c => c.bSelected).ToList();
         }
 
         public void ShowBasicDataQueryResult()

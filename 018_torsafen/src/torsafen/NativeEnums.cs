@@ -80,6 +80,11 @@ namespace torsafen
         AT_FLAG_IGNORE_SELL = 16,
         AT_FLAG_IGNORE_SELLSHORT = 32,
         AT_FLAG_IGNORE_BUYTOCOVER = 64,
+        NatfOptionTradeTime = 128,
+        NatfOportunityB = 256,
+        NatfOportunityS = 512,
+        NatfOportunityH = 1024,
+        NatfOportunityC = 2048,
     }
 
     public enum NativeBanlanceRuleType
@@ -452,6 +457,8 @@ namespace torsafen
         // The client's own index and valuation quote sources.
         TB指数 = 47,
         TB评估 = 48,
+        NConsolidated = 49,
+        NCommodity = 50,
     }
 
     public enum NativeFutureCodeType
@@ -525,6 +532,7 @@ namespace torsafen
         LAYERFLAG_IGNORE_SWAPSIGNAL = 16,
         LAYERFLAG_NO_QUOTEREUSE = 32,
         LAYERFLAG_SWAPPOSITIOM_SAMEVOL = 64,
+        TRADING_LAYER = 128,
     }
 
     public enum NativeLayerMappingType
@@ -552,6 +560,7 @@ namespace torsafen
         ELineType_Bar = 2,
         ELineType_Cross = 3,
         ELineType_Hide = 4,
+        Segmented = 5,
     }
 
     /// <summary>

@@ -305,5 +305,10 @@ namespace torsafen
         /// PSA_HISTORYSUBSCRIBE, so the two compare equal and cannot be told apart.
         /// </summary>
         PT_MAX = 192,
+        NPT_LIVETRADE_PROFIT = 100,
+        incre_operatorTradeTask = 101,
+        logic_TradeEvent = 102,
+        nptPlusPatternTrading = 103,
+        nptPlusSendTacticOrder = 104,
     }    
 }

@@ -225,7 +225,16 @@ namespace torsafen
         PlotType_TradeSignal = 2048,
         PlotType_Heat = 4096,
         PlotType_Pie = 8192,
-        PlotType_Segment = 16384
+        PlotType_Segment = 16384,
+        tbPIT_MARK_CIRCLEMARK = 32768,
+        tbPIT_MARK_TRIANGLEMARK = 65536,
+        tbPIT_MARK_DIAMONDMARK = 131072,
+        tbPIT_VLine = 262144,
+        tbPIT_VStick = 524288,
+        // 图层与图形分组项
+        cntTBPlotLayer = 1048576,
+        cntTBPlotFigure = 2097152,
+        EPLOT_ITEM_USERBUFF = 4194304,
     }
 
     public enum NativeTargetNameType : int
@@ -334,7 +343,9 @@ namespace torsafen
         H4 = 8,
         D1 = 9,
         W1 = 10,
-        MON1 = 11
+        MON1 = 11,
+        EnumTimeTypeSecond15 = 12,
+        Second20 = 13,
     }
 
     /// <summary>

@@ -43,6 +43,10 @@ namespace torsafen
         ERuleStyle_EntryOnly= 16,   // 开仓
         ERuleStyle_ExitOnly = 32,   // 平仓
         NRST_3THAPP = 64,   // 第三方应用
+        RST_STOPPT_SKLINE_TERM_SINGLE = 128,
+        RST_STOPPT_CURINTERVAL_TERM_SINGLE = 256,
+        RST_STOPPT_OTHERINTERVAL_TERM_SINGLE = 512,
+        AlgoOrderLine = 1024,
     }
 
     // 条件单手机端可见类型
@@ -61,6 +65,7 @@ namespace torsafen
         /// above it.
         /// </summary>
         ERuleVisual_All = 0xFF,     // 标准监控菜单
+        PVT_KCHART = 0x100,
     }
 
     // 下单量类型(下单原则)

@@ -171,6 +171,7 @@ namespace BriviVik.Common
         public static Bitmap OptimizeReport_Chart_Line => Blank(16);
         public static Bitmap OptimizeReport_Chart_Table => Blank(16);
         public static Bitmap OptimizeReport_Clear => Blank(16);
+        public static Bitmap OptimizeReport_Close => Blank(16);
         public static Bitmap OptimizeReport_Delete => Blank(16);
         public static Bitmap OptimizeReport_Filter => Blank(16);
         public static Bitmap OptimizeReport_Open => Blank(16);

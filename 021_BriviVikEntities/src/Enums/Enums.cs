@@ -55,7 +55,11 @@ namespace BriviVik.Entities.Enums
         /// <summary>
         /// 半对数
         /// </summary>
-        HalfLog = 1
+        HalfLog = 1,
+        /// <summary>
+        /// 翻转坐标
+        /// </summary>
+        Flip,
     }
 
     /// <summary>
@@ -259,7 +263,30 @@ namespace BriviVik.Entities.Enums
         ltfRaiseColor = 43,
         ltfSpreadGreenColor = 44,
         ltfSpreadRedColor = 45,
-        ltfUpColor = 46
+        ltfUpColor = 46,
+        Text,
+        TextStrategy,
+        LabelField2,
+        LABEL_LONG,
+        LABEL_SHORT,
+        XFONT,
+        YMFONT,
+        YDFONT,
+        HIGHPRICELINE,
+        AVGPRICELINE,
+        Null,
+        NKJ,
+        TWRK,
+        YlSC,
+        StJs,
+        ZxmJGun,
+        ZfTx,
+        ZCTx,
+        Dbg,
+        DbgRzh,
+        HzrHl,
+        UpgKl,
+        YuTxs,
     }
 
     /// <summary>

@@ -85,6 +85,14 @@ namespace ZenleTec.Modules.Entities.Insert
         /// 选股策略
         /// </summary>
         PickStockTactic = 0x80000,
+        // The insert dialogs of the custom-column, enum-property, command, UI-designer and dynamic-variable editors.
+        InsertCustomColumn = 0x100000,
+        InsertEnumProperty = 0x200000,
+        InsertCMDProperty = 0x400000,
+        InsertUcDesigner = 0x800000,
+        InsertDynamicVariableExp = 0x1000000,
+        InsertDynamicVariableVarOut = 0x2000000,
+        InsertDynamicVariableSendOut = 0x4000000,
 
     }
 

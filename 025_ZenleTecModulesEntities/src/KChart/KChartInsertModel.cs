@@ -42,7 +42,9 @@ namespace ZenleTec.Modules.Entities.KChart
         [EnumDescriptionAttribute("插入公式应用(相同公式应用仅替换显示选项)")]
         Insert_SwapSameShowModel,
         [EnumDescriptionAttribute("仅插入新公式应用(相同公式应用过滤)")]
-        Insert_OnlyNew
+        Insert_OnlyNew,
+        tifNone,
+        tifTactic
     }
 
     /// <summary>

@@ -24,6 +24,8 @@ namespace ZenleTec.Modules.Entities.Rpt
 
         [EnumDescription("按图层拆分")]
         SplitLayer = 4,
+        SYSTEM_OPTIMIZE = 5,
+        FirstLayer = 6,
     }
 
 }

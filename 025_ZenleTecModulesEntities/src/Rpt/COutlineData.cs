@@ -15,6 +15,56 @@ namespace ZenleTec.Modules.Entities.Rpt
     public class COutlineRptData : BindableBase
     {
         /// <summary>
+        /// 属性名称（用于PropertyChanged判断）
+        /// </summary>
+        public static class PropertyNames
+        {
+            public const string Seq = "Seq"; //派生报表的序号
+            public const string dAdjustProfitRiskRate = nameof(COutlineRptData.dAdjustProfitRiskRate);
+            public const string dAnnualYieldRate = nameof(COutlineRptData.dAnnualYieldRate);
+            public const string dAvgNetProfit = nameof(COutlineRptData.dAvgNetProfit);
+            public const string dAvgNetProfitRateByOpenValue = nameof(COutlineRptData.dAvgNetProfitRateByOpenValue);
+            public const string dDayAvgYieldRate = nameof(COutlineRptData.dDayAvgYieldRate);
+            public const string dDayMaxGainRate = nameof(COutlineRptData.dDayMaxGainRate);
+            public const string dDayMaxLossRate = nameof(COutlineRptData.dDayMaxLossRate);
+            public const string dGainLossRate = nameof(COutlineRptData.dGainLossRate);
+            public const string dGainLossRateRatioByOpenValue = nameof(COutlineRptData.dGainLossRateRatioByOpenValue);
+            public const string dGainRateFactorByOpenValue = nameof(COutlineRptData.dGainRateFactorByOpenValue);
+            public const string dInitCapital = nameof(COutlineRptData.dInitCapital);
+            public const string dMaxAvgPositionLever = nameof(COutlineRptData.dMaxAvgPositionLever);
+            public const string dMaxAvgPositionValue = nameof(COutlineRptData.dMaxAvgPositionValue);
+            public const string dMaxRetracement = nameof(COutlineRptData.dMaxRetracement);
+            public const string dMonthAvgYieldRate = nameof(COutlineRptData.dMonthAvgYieldRate);
+            public const string dMonthMaxGainRate = nameof(COutlineRptData.dMonthMaxGainRate);
+            public const string dMonthMaxLossRate = nameof(COutlineRptData.dMonthMaxLossRate);
+            public const string dN1AvgYieldRate = nameof(COutlineRptData.dN1AvgYieldRate);
+            public const string dN1MaxGainRate = nameof(COutlineRptData.dN1MaxGainRate);
+            public const string dN1MaxLossRate = nameof(COutlineRptData.dN1MaxLossRate);
+            public const string dN2AvgYieldRate = nameof(COutlineRptData.dN2AvgYieldRate);
+            public const string dN2MaxGainRate = nameof(COutlineRptData.dN2MaxGainRate);
+            public const string dN2MaxLossRate = nameof(COutlineRptData.dN2MaxLossRate);
+            public const string dN3AvgYieldRate = nameof(COutlineRptData.dN3AvgYieldRate);
+            public const string dN3MaxGainRate = nameof(COutlineRptData.dN3MaxGainRate);
+            public const string dN3MaxLossRate = nameof(COutlineRptData.dN3MaxLossRate);
+            public const string dNetProfit = nameof(COutlineRptData.dNetProfit);
+            public const string dNetValue = nameof(COutlineRptData.dNetValue);
+            public const string dNetValueMaxRetracementRate = nameof(COutlineRptData.dNetValueMaxRetracementRate);
+            public const string dOddsRateByOpenValue = nameof(COutlineRptData.dOddsRateByOpenValue);
+            public const string dProfitFactor = nameof(COutlineRptData.dProfitFactor);
+            public const string dRevenueRiskRatio = nameof(COutlineRptData.dRevenueRiskRatio);
+            public const string dSharpRatio = nameof(COutlineRptData.dSharpRatio);
+            public const string dTotalGain = nameof(COutlineRptData.dTotalGain);
+            public const string dTotalLoss = nameof(COutlineRptData.dTotalLoss);
+            public const string dTradeCost = nameof(COutlineRptData.dTradeCost);
+            public const string dWeekAvgYieldRate = nameof(COutlineRptData.dWeekAvgYieldRate);
+            public const string dWeekMaxGainRate = nameof(COutlineRptData.dWeekMaxGainRate);
+            public const string dWeekMaxLossRate = nameof(COutlineRptData.dWeekMaxLossRate);
+            public const string dWinRate = nameof(COutlineRptData.dWinRate);
+            public const string nTradeCount = nameof(COutlineRptData.nTradeCount);
+            public const string nTradeDays = nameof(COutlineRptData.nTradeDays);
+        }
+
+        /// <summary>
         /// 用户的优化值
         /// </summary>
         public Dictionary<string, double> dUserOptimizeValue;

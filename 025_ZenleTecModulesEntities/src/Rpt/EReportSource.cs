@@ -11,6 +11,10 @@ namespace ZenleTec.Modules.Entities.Rpt
         StrategyResearch = 2,
         PortfolioReport = 3,
         AccountList = 4,
-        AccountPosition = 5
+        AccountPosition = 5,
+        CWF = 6,
+        CodingTest = 7,
+        HistoricalData = 8,
+        EvolveAccounts = 9
     }
 }

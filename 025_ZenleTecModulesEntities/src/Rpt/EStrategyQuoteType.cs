@@ -10,5 +10,6 @@ namespace ZenleTec.Modules.Entities.Rpt
         QuoteDouble,
         QuoteString,
         QuotePlot,
+        TableItem,
     }
 }

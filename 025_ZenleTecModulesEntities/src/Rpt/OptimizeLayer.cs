@@ -31,6 +31,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         public OptimizeLayer(OptimizeLayer src)
         {
             LayerName = src.LayerName;
+            Layer = src.Layer;
             StrategyArgSettings = new List<StrategyArgSetting>();
             foreach (StrategyArgSetting argSetting in src.StrategyArgSettings)
             {
@@ -52,6 +53,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         {
             // The name is built from the native layer number.
             LayerName = String.Format("第{0}层", optimalParams.layer);
+            Layer = (int)optimalParams.layer;
             StrategyArgSettings = new List<StrategyArgSetting>();
             foreach (NativeStrategyArgParam param in optimalParams.@params)
             {
@@ -72,6 +74,12 @@ namespace ZenleTec.Modules.Entities.Rpt
             get { return GetProperty(() => LayerName); }
             set { SetProperty(() => LayerName, value); }
         }
+
+        /// <summary>
+        /// 优化的图层
+        /// </summary>
+        [XmlAttribute]
+        public int Layer { get; set; }
 
         [XmlArray("StrategyArgSettings")]
         [XmlArrayItem("StrategyArgSetting")]

@@ -485,6 +485,14 @@ namespace ZenleTec.Modules.Entities.Tactic
                 return string.Join(";", Parameters.Where(c => c.IsMust).Select(c => c.Desc));
             }
         }
+
+        /// <summary>
+        /// 参数值变更后，刷新由参数得出的显示值
+        /// </summary>
+        public void UpdateValueByParameter()
+        {
+            RaisePropertiesChanged("ParamDesc", "CodeParamsDesc", "MustParamDesc");
+        }
         /// <summary>
         /// 线集合
         /// </summary>

@@ -11,6 +11,9 @@ namespace ZenleTec.Modules.Entities.Tactic
         [EnumDescription("相对坐标")]
         Relative = 1,
         [EnumDescription("绝对坐标")]
-        Absolute = 2
+        Absolute = 2,
+        Linear = 3,
+        LinearLog = 4,
+        AutoScale = 5
     }
 }

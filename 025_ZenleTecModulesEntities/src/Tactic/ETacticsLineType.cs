@@ -17,6 +17,12 @@ namespace ZenleTec.Modules.Entities.Tactic
         [EnumDescription("十字线")]
         Cross = 4,
         [EnumDescription("隐藏")]
-        Hide = 6
+        Hide = 6,
+        Segmented = 7,
+        DrawHorzIntLineOnLine = 8,
+        DrawLineOnLastValue = 9,
+        DrawLineOnLastLeftTopR = 10,
+        DrawLineOnLastLeftTopNext = 11,
+        DrawLineOnLastLeftTopNextR = 12
     }
 }

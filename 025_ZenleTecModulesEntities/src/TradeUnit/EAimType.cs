@@ -13,6 +13,9 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         [EnumDescription("保值")]
         Hedging = 1,
         [EnumDescription("套利")]
-        Arbitrage = 2
+        Arbitrage = 2,
+        保证金额 = 3,
+        亏损金额 = 4,
+        交易次数 = 5
     }
 }

@@ -13,6 +13,10 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         [EnumDescription("最新价")]
         ORDER_PRICE_LATEST = 2,
         [EnumDescription("对手价")]
-        ORDER_PRICE_OPP = 3
+        ORDER_PRICE_OPP = 3,
+        /// <summary>
+        /// 批量下单价格
+        /// </summary>
+        OrderPriceType_BatchOrderPrice = 4
     }
 }

@@ -12,5 +12,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         GoodsNameAndTerm = 3,//06-16 白糖主力合约-300F
         Category = 4,  //08-08
         Replace = 5,  //08-08 文本替换
+        TradeCode = 6, //优化任务代码
+        AppendCode = 7, //追加优化任务代码
     }
 }

@@ -28,7 +28,14 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         {
             // Builds a new setting from the source, so changes made to the clone do not reach src.
             this.TacticSetting = new CTacticSetting(src.TacticSetting);
+            this.Layer = src.Layer;
         }
+
+        /// <summary>
+        /// 所在图层
+        /// </summary>
+        [XmlAttribute]
+        public int Layer { get; set; }
 
         /// <summary>
         /// 参数

@@ -173,7 +173,7 @@ namespace BriviVik.Modules.KChart.Plot
                 switch (plotItem.PlotType)
                 {
                     // 根据图形类型添加相应数据.
-                    case NativeTBPlotItemType.EPLOT_ITEM_ELLIPSEMARK:
+                    case NativeTBPlotItemType.tbPIT_MARK_CIRCLEMARK:
                         if (strData != null)
                             markData.FormatingText = strData;
                         break;

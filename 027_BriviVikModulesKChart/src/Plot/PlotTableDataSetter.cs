@@ -239,7 +239,7 @@ namespace BriviVik.Modules.KChart.Plot
 
             //设置数据集的分页大小
             if (plotItem.DataPagination != null) {
-                ts.DataPagination = plotItem.DataPagination ?? 0;
+                ts.DataPagination = plotItem.DataPagination ?? false;
             }
         }
 

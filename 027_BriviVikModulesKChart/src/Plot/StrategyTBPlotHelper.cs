@@ -1825,7 +1825,7 @@ namespace BriviVik.Modules.KChart.Plot
                 case NativeTBLDataType.DataType_Integer2DArray:
                     wrapPlotItem.Int2Data = nData.content as List<List<int>>;
                     break;
-                case NativeTBLDataType.barList:
+                case NativeTBLDataType.DataType_BarArray:
                     wrapPlotItem.NavBar1Data = nData.content as List<NativeBar>;
                     break;
                 case NativeTBLDataType.DataType_String:

@@ -371,7 +371,7 @@ namespace BriviVik.Modules.KChart.Services
                     if (isSame)
                     {
                         //去掉之后如果没有产品属性，则取消缺省模板
-                        item.DefaultTemplate = item.DefaultCategorys.Exists(c=>c!=NativeCategory.NativeCategory_Other);
+                        item.DefaultTemplate = item.DefaultCategorys.Exists(c=>c!=NativeCategory.UnknownCategory);
                         //重新设置使用描述
                         item.ResetTemplateDesc();
                     }

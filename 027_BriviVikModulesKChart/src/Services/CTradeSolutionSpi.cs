@@ -2012,7 +2012,7 @@ namespace BriviVik.Modules.KChart.Services
         public override void OnOrder(NativeOrderReq orderInfo, NativeAutoTradeAlgoSettingInfo algoSetting)
         {
             m_OrderConfirmQueue.Enqueue(new TradeUnitOrderInfo(0, orderInfo, algoSetting));
-            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.OnOrder);
+            m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.OrderConfirm);
         }
         #endregion
 

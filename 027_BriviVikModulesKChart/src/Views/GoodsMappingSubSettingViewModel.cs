@@ -433,7 +433,7 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         void AddGoods()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.EST_MappingGoodsS, insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, insertGoodsService_Inserted, true, true, true);
         }
 
         /// <summary>

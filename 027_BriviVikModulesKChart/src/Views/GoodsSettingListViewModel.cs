@@ -781,7 +781,7 @@ namespace BriviVik.Modules.KChart.Views
         {
 			// Opens the insert picker; chosen goods arrive through insertGoodsService_Inserted.
 			BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(
-				ESearchType.Goods | ESearchType.Daily, 
+				ESearchType.Goods | ESearchType.Goods, 
 				insertGoodsService_Inserted, true, true, true);
         }
 

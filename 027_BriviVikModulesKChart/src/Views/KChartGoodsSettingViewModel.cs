@@ -501,7 +501,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 if (GoodsSettingListViewModel.CurrentGoods != null)
                     return GoodsSettingListViewModel.CurrentGoods.KChartGoodsDataSetting.eKChartDataRange;
-                return EKChartDataRange.EKCDR_NoCon;
+                return EKChartDataRange.All;
             }
             set
             {
@@ -545,7 +545,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 if (GoodsSettingListViewModel.CurrentGoods != null)
                     return GoodsSettingListViewModel.CurrentGoods.KChartGoodsDataSetting.KCutTradeTimeFlag;
-                return EKCutTradeTimeFlag.EKCTTF_OpenTime;
+                return EKCutTradeTimeFlag.Normal;
             }
             set
             {
@@ -647,7 +647,7 @@ namespace BriviVik.Modules.KChart.Views
             // Only the sections that are enabled in the editor become defaults. The six K-chart
             // flags below are always written into the in-memory system setting.
             if (DataRangeSettingViewModel.EnableTerm)
-                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSettingViewModel.DataRangeSetting, EDataRangeCopyFlag.DRCF_SampleSetting);
+                GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSettingViewModel.DataRangeSetting, EDataRangeCopyFlag.Range);
             if (DataRangeSettingViewModel.EnableRange)
                 GoodsSettingService.SetToDefaultCommoditySettingsEntity(DataRangeSettingViewModel.DataRangeSetting, EDataRangeCopyFlag.Range);
             var quoteSetting = SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.KChartGoodsDataSetting;
@@ -674,7 +674,7 @@ namespace BriviVik.Modules.KChart.Views
             // just restored.
             m_bRestoring = true;
             var dataRangeSetting = GoodsSettingService.GetDataRangeSettingFromDefault();
-            DataRangeSettingViewModel.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.DRCF_SampleSetting | EDataRangeCopyFlag.Range);
+            DataRangeSettingViewModel.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Range);
             DataRangeSettingViewModel.DataRangeSetting.SampleSettingFromDataRange();
             DataRangeSettingViewModel.RefreshUI();
             // The K-chart flags are restored from the system K-chart setting, not from
@@ -696,7 +696,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     // The other selected goods get the same copy followed by the same derivation,
                     // because propagation is suppressed while m_bRestoring is set.
-                    model.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.DRCF_SampleSetting | EDataRangeCopyFlag.Range);
+                    model.DataRangeSetting.DataRange.CopyFrom(dataRangeSetting.DataRange, EDataRangeCopyFlag.Range | EDataRangeCopyFlag.Range);
                     model.DataRangeSetting.SampleSettingFromDataRange();
                     model.KChartGoodsDataSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.KChartGoodsDataSetting, false);
                 }

@@ -940,7 +940,7 @@ namespace BriviVik.Modules.KChart.Views
 
             itemCollection.Add(miBtnSaveLinkBigCategory);
             miBtnSaveLinkBigCategory.Text = "大类" + "   (" + CNativeEnumConvert.ConvertToDescription(viewModel.CurCodeID.category) + ")";
-            item = moduleService.GetKChartTemplateRelation(viewModel.CurCodeID.category, NativeExchange.All, string.Empty, false);
+            item = moduleService.GetKChartTemplateRelation(viewModel.CurCodeID.category, NativeExchange.UnknownExchange, string.Empty, false);
             miBtnSaveLinkBigCategory.Checked = item != null && orginalTemplateID.Equals(item.KChartTemplateId);
         }
         /// <summary>
@@ -1763,7 +1763,7 @@ namespace BriviVik.Modules.KChart.Views
         private bool LoadCustomPatternMenuItem()
         {
             this.bsiModeSend.DropDownItems.Clear();
-            var orderLines = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true, NativeRuleVisualType.Client, NativeRuleStyleType.AlgoOrderLine, true, true);
+            var orderLines = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true, NativeRuleVisualType.ERuleVisual_All, NativeRuleStyleType.AlgoOrderLine, true, true);
             if (orderLines.Count < 1)
             {
                 return false;

@@ -199,7 +199,7 @@ namespace BriviVik.Modules.KChart.Views
                     case eTradeSolutionSpiEventType.Commentary:
                         this.RefreshStrategyCommentary();
                         break;
-                    case eTradeSolutionSpiEventType.StrategyIndicatorList:
+                    case eTradeSolutionSpiEventType.PlotItem:
                         this.RefreshStrategyIndicator();
                         break;
 				    case eTradeSolutionSpiEventType.TBPlotItem:
@@ -208,7 +208,7 @@ namespace BriviVik.Modules.KChart.Views
                     case eTradeSolutionSpiEventType.PlotKLine:
                         this.RefreshPlotKLineData();
                         break;
-                    case eTradeSolutionSpiEventType.CreateTradeGoods:
+                    case eTradeSolutionSpiEventType.LayerSetting:
                         this.RefreshRecreateTradeGoods();
                         // CheckShowPromotion runs on the goods keys of all trade goods after the
                         // recreate. When it returns false, the engine is halted and the loop ends

@@ -327,7 +327,7 @@ namespace BriviVik.Modules.KChart.Views {
 				// K-line patterns create units in one batch call over all goods. Other data types
 				// create one unit per goods and stop at the first error, keeping units already
 				// made.
-				if (orderParams.patternItem.DataType == NativeRuleDataType.ntKLine) {
+				if (orderParams.patternItem.DataType == NativeRuleDataType.ERuleDT_SINGLE) {
 					CreateTmpUnitParams unitParams = new CreateTmpUnitParams {
 						PatternItem = orderParams.patternItem,
 						PatternSet = orderParams.createItem.PatternSet,
@@ -400,7 +400,7 @@ namespace BriviVik.Modules.KChart.Views {
 			}
 			// Trading-rule strategies open in the strategy creator instead of the tactic editor.
 			// If the creator lacks the item, the editor is used.
-			if (TacticService.Instance.GetTradeRuleType(currentFormular.Code, false, "") == NativeTradeRuleType.nttrtTradingRule) {
+			if (TacticService.Instance.GetTradeRuleType(currentFormular.Code, false, "") == NativeTradeRuleType.ERule_Strategy) {
 				var strategyItem = ServiceLocator.Current.GetInstance<IStrategyCreatorService>().GetStrategyItem(currentFormular.Code);
 				if (null != strategyItem) {
 					var existStragryItems = TradeModel.ReadAllFormular().Where(c => c.TacticSetting.Lines.Count > 0).Select(r => r.TacticSetting);
@@ -477,7 +477,7 @@ namespace BriviVik.Modules.KChart.Views {
 		}
 
 		private void MNTerm_Executed() {
-			ChangeTerm(false, ETerm.etM2, 1);
+			ChangeTerm(false, ETerm.Minitus, 1);
 		}
 		/// <summary>
 		/// Not available on the TBSmart build. Every enabled trading formula must still resolve in

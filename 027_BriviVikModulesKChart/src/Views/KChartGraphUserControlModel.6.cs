@@ -256,7 +256,7 @@ namespace BriviVik.Modules.KChart.Views
 				RefID = m_TradeSolutionService.RefID,
 				ShowName = TradeModel.ReadSolumnName(),
 				GoodsDesc = TradeModel.ReadCodeAndTermDesc(),
-				Status = EDataSourceStatus.tsNormal
+				Status = EDataSourceStatus.Connect
 			});
 			ServiceLocator.Current.GetInstance<IModuleService>().ShowCapitalCurveSelectDlg(itemList);
 		}
@@ -392,7 +392,7 @@ namespace BriviVik.Modules.KChart.Views
 
 		private void KeyDown_Executed(KeyEventArgs arg)
 		{
-			var searchType = ESearchType.ePQ | ESearchType.eRootFileName;
+			var searchType = ESearchType.Goods | ESearchType.Tactic;
 			// Only the Insert key opens search in append mode, which adds goods beside the current
 			// ones instead of switching.
 			var showCode = arg.KeyData == Keys.Insert;
@@ -400,7 +400,7 @@ namespace BriviVik.Modules.KChart.Views
 			{
 				if (ModuleItem.IsUICanModify(ModuleImportSetting))
 				{
-					searchType |= ESearchType.eCS;
+					searchType |= ESearchType.CustomStrategys;
 				}
 			}
 			else
@@ -414,14 +414,14 @@ namespace BriviVik.Modules.KChart.Views
 
 		private void KeyPress_Executed(KeyPressEventArgs arg)
 		{
-			var searchType = ESearchType.ePQ | ESearchType.eRootFileName;
+			var searchType = ESearchType.Goods | ESearchType.Tactic;
 			// Typed characters never open append mode; they always use the switch/insert handler.
 			var showCode = false;
 			if (!AppHelper.IsCydaVik)
 			{
 				if (ModuleItem.IsUICanModify(ModuleImportSetting))
 				{
-					searchType |= ESearchType.eCS;
+					searchType |= ESearchType.CustomStrategys;
 				}
 			}
 			else
@@ -706,7 +706,7 @@ namespace BriviVik.Modules.KChart.Views
 			{
 				// A missing master layer falls back to metal futures, so callers always get a
 				// category.
-				return NativeCategory.ctMetalFutures;
+				return NativeCategory.CategoryFutures;
 			}
 			return goodsModel.GoodsSetting.GoodsKey.Category;
 		}

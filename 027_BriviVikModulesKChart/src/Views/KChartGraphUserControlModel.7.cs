@@ -647,7 +647,7 @@ namespace BriviVik.Modules.KChart.Views
 
         private void AddTacticAndGoods()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.GoodsTacticEx, AppendGoodsTactic_Inserted, 
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods | ESearchType.Tactic, AppendGoodsTactic_Inserted, 
                 true, false,false);
         }
 

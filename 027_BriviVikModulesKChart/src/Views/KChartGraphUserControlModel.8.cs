@@ -359,7 +359,7 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     DataRangeSetting dateRangeSetting = new DataRangeSetting(goodsSetting.DataRangeSetting);
                     dateRangeSetting.DataRange.GoodsKey = new GoodsKey(goodsSetting.DataRangeSetting.DataRange.GoodsKey);
-                    service.CopyToCommoditySettingsEntity(dateRangeSetting, this.CommoditySettings, EDataRangeCopyFlag.IntervalKeyCopy | EDataRangeCopyFlag.Term | EDataRangeCopyFlag.TimeValueCopy);
+                    service.CopyToCommoditySettingsEntity(dateRangeSetting, this.CommoditySettings, EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range);
                     this.FireTimeTypeChanged();
                 }
             }

@@ -176,7 +176,7 @@ namespace BriviVik.Modules.KChart.Views
 			m_TradeSolutionService.Spi.FuncReadLayerDisplayMode = new Func<int, bool>(ReadLayerDisplayMode);
 			m_TradeSolutionService.Spi.FuncReadStrategyLayerDisplayMode = new Func<string, long, bool>(ReadStrategyLayerDisplayMode);
 
-			TradeQuoteType = ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.Sys;
+			TradeQuoteType = ZenleTec.Services.Model.GoodsProperty.eTradeQuoteType.ByGoodsSetting;
 			if (SysGlobals.GlSysSettings.SysTradeSettings?.ProgramTradeSysSetting?.TacticTradeSetting?.TradeSetting != null)
 			{
 				TradeModel.SetTacticTradeSetting(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.TacticTradeSetting.TradeSetting);
@@ -542,10 +542,8 @@ namespace BriviVik.Modules.KChart.Views
                             case SecondType.S10:
                                 ret = torsafen.NativeTimeType.S10;
                                 break;
-                            case SecondType.Seconds20:
+                            case SecondType.SN:
                                 ret = torsafen.NativeTimeType.Second20;
-                                break;
-                            case SecondType.Seconds30:
                                 break;
                         }
                     }
@@ -582,8 +580,6 @@ namespace BriviVik.Modules.KChart.Views
                             case DayType.D1:
                                 ret = torsafen.NativeTimeType.D1;
                                 break;
-                            case DayType.Week1:
-                                break;
                         }
                     }
                     break;
@@ -596,8 +592,6 @@ namespace BriviVik.Modules.KChart.Views
                     {
                         ret = torsafen.NativeTimeType.MON1;
                     }
-                    break;
-                case TimeBigType.MinutesLevel:
                     break;
             }
 

@@ -47,7 +47,7 @@ namespace BriviVik.Modules.KChart.Views
 
             this.WorkspaceIsChanged = true;
 
-            List<GoodsSettingModel> tsSetting = viewModel.GoodsSettingListViewModel.GoodsItems.Where(c => { return c.Source == eTradeGoodsSource.traderaw; }).ToList();
+            List<GoodsSettingModel> tsSetting = viewModel.GoodsSettingListViewModel.GoodsItems.Where(c => { return c.Source == eTradeGoodsSource.User; }).ToList();
             if (tsSetting.Count > 0)
             {
                 // The sample count is taken from the first traderaw item only, so items with other

@@ -126,7 +126,7 @@
                   {
                       // Volume parameters are kept only when showVolumeParam is set.
                       // Default-hidden parameters are never kept.
-                      if (showVolumeParam || !CPatternItem.IsDefaultVolumeParam(x.DataType, x.Name, ETraderVolumeRule.FIX))
+                      if (showVolumeParam || !CPatternItem.IsDefaultVolumeParam(x.DataType, x.Name, ETraderVolumeRule.UserDefVolume))
                         this.m_dtNewOldParams.Add(new CTacticsParameter(x), new CParamDescInfo() { Parameter = x, TacitcCode = item.StrategyCode, Author = item.Master?.Author });
                       
                   }
@@ -211,7 +211,7 @@
                   // value. Without enums it falls through to the group or grid branches.
                   if (CPatternItem.IsDefaultSideParam(param.Value.Parameter.DataType, param.Value.Parameter.Name) && param.Value.Parameter.Enums.Count > 0)
                   {
-                      if ((checked_changed || param.Value.Parameter.IsMust) && !CPatternItem.IsDefaultHideOrVolumeParam(param.Value.Parameter, ETraderVolumeRule.FIX))
+                      if ((checked_changed || param.Value.Parameter.IsMust) && !CPatternItem.IsDefaultHideOrVolumeParam(param.Value.Parameter, ETraderVolumeRule.UserDefVolume))
                       {
                           listTradeSideParam.Add(new CParamDescInfo() { Parameter = param.Key, TacitcCode = param.Value.TacitcCode, Author = param.Value.Author });
                       }
@@ -262,7 +262,7 @@
                   if (checked_changed || param.Value.IsMust)
                   {
                       //过滤掉隐藏的参数和和手数参数，（除整手外）
-                      if (!CPatternItem.IsDefaultHideOrVolumeParam(param.Value, ETraderVolumeRule.FIX))
+                      if (!CPatternItem.IsDefaultHideOrVolumeParam(param.Value, ETraderVolumeRule.UserDefVolume))
                       {
                           PatternParams.Add(param.Value);
                       }
@@ -728,7 +728,7 @@
                   this.currentEditParameter = param;
                   // The symbol is written later by HandleSymbolEdit through currentEditParameter,
                   // not by this method.
-                  ClientHelper.ShowInsertGoodsTactic(ESearchType.ExactMatch, HandleSymbolEdit, true, true, true);
+                  ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, HandleSymbolEdit, true, true, true);
                   textBox.Text = param.Value;
               }
               else if (CPatternItem.IsDefaultIndustryParam(param.DataType, param.Name))
@@ -736,7 +736,7 @@
                   string result;
                   // The same dialog is used in MatchValue mode for industry and in MatchKey mode
                   // for industry ID.
-                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.MatchValue, textBox.Text, out result))
+                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.QuotesTypeResultMode_GoodsCode, textBox.Text, out result))
                   {
                       param.Value = result;
                       textBox.Text = result;
@@ -746,7 +746,7 @@
               else if (CPatternItem.IsDefaultIndustryIDParam(param.DataType, param.Name))
               {
                   string result;
-                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.MatchKey, textBox.Text, out result))
+                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.QuotesTypeResultMode_BoardID, textBox.Text, out result))
                   {
                       param.Value = result;
                       textBox.Text = result;
@@ -1028,13 +1028,13 @@
               else if (CPatternItem.IsDefaultSymbolParam(focusedPresentation.DataType, focusedPresentation.Name))
               {
                   e.Cancel = true;
-                  ClientHelper.ShowInsertGoodsTactic(ESearchType.ExactMatch, InsertGoodsService_Inserted, true, true, true);
+                  ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, InsertGoodsService_Inserted, true, true, true);
               }
               else if (CPatternItem.IsDefaultIndustryParam(focusedPresentation.DataType, focusedPresentation.Name))
               {
                   e.Cancel = true;
                   string result;
-                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.MatchValue, focusedPresentation.Value, out result))
+                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.QuotesTypeResultMode_GoodsCode, focusedPresentation.Value, out result))
                   {
                       gvParams.SetFocusedRowCellValue("Value", result);
                       focusedPresentation.Value = result;
@@ -1045,7 +1045,7 @@
               {
                   e.Cancel = true;
                   string result;
-                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.MatchKey, focusedPresentation.Value, out result))
+                  if (ServiceLocator.Current.GetInstance<IModuleService>().ShowQuotesTypesDialog(this.FindForm(), QuotesTypeResultMode.QuotesTypeResultMode_BoardID, focusedPresentation.Value, out result))
                   {
                       gvParams.SetFocusedRowCellValue("Value", result);
                       focusedPresentation.Value = result;

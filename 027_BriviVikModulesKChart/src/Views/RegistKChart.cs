@@ -311,7 +311,7 @@ namespace BriviVik.Modules.KChart.Views
         bool SaveAsFutureDefault_CanExecuted()
         {
             return (IsCanSaveAsFutureDefault = (CurrentTemplate != null)
-                && CurrentTemplate.KChartTemplateType == global::ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.CopyFlag_分析图
+                && CurrentTemplate.KChartTemplateType == global::ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.KChart
                 && !(CurrentTemplate.DefaultTemplate && CurrentTemplate.DefaultCategorys.Contains(torsafen.NativeCategory.CategoryForeignFutures)));
         }
         public bool IsCanSaveAsStockDefault
@@ -326,7 +326,7 @@ namespace BriviVik.Modules.KChart.Views
         bool SaveAsStockDefault_CanExecuted()
         {
             return (IsCanSaveAsStockDefault = (CurrentTemplate != null)
-                && CurrentTemplate.KChartTemplateType == global::ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.CopyFlag_分析图
+                && CurrentTemplate.KChartTemplateType == global::ZenleTec.Modules.Entities.KChart.EKChartCopyFlag.KChart
                 && !(CurrentTemplate.DefaultTemplate && CurrentTemplate.DefaultCategorys.Contains(torsafen.NativeCategory.CategoryStocks)));
         }
 

@@ -75,7 +75,7 @@ namespace ZenleTec.Modules.Rpt.Services
 
             // Only named patterns of the long or short rule type are listed. The default-settings
             // record is of the unknown type and so never appears here.
-            properties = properties.Where(c => (!string.IsNullOrEmpty(c.StrategyName) && (c.RuleType == torsafen.NativeTradeRuleType.NATIVE_ETI_RULE_TYPE_LONG || c.RuleType == torsafen.NativeTradeRuleType.NATIVE_ETI_RULE_TYPE_SHORT))).ToList();
+            properties = properties.Where(c => (!string.IsNullOrEmpty(c.StrategyName) && (c.RuleType == torsafen.NativeTradeRuleType.ERule_UserModel || c.RuleType == torsafen.NativeTradeRuleType.ERule_SystemModel))).ToList();
             
             List<CPatternItem> lsTemps = new List<CPatternItem>();
             //构建过滤器
@@ -93,7 +93,7 @@ namespace ZenleTec.Modules.Rpt.Services
                         continue;
                     }
 
-                    if (eCheckShowFlag != torsafen.NativeRuleVisualType.NATIVE_ERVT_ALL)
+                    if (eCheckShowFlag != torsafen.NativeRuleVisualType.ERuleVisual_All)
                     {
                         int nValue = (int)(p.VisualType);
                         // Keep a pattern only if its VisualType contains every bit of the
@@ -108,7 +108,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     // This check runs the other way from the visual check: the pattern's own style
                     // bits must all lie within the requested style. A pattern with no ExtProperty
                     // passes this filter.
-                    if (eCheckRuleStyle != torsafen.NativeRuleStyleType.NATIVE_ERST_NONE && p.ExtProperty != null && (p.ExtProperty.styleType & eCheckRuleStyle) != p.ExtProperty.styleType)
+                    if (eCheckRuleStyle != torsafen.NativeRuleStyleType.ERuleStyle_None && p.ExtProperty != null && (p.ExtProperty.styleType & eCheckRuleStyle) != p.ExtProperty.styleType)
                     {
                         continue;
                     }
@@ -145,7 +145,7 @@ namespace ZenleTec.Modules.Rpt.Services
             int i = 0;
             foreach (var v in lsTemps)
             {
-                if (v.RuleType == torsafen.NativeTradeRuleType.NATIVE_ETI_RULE_TYPE_LONG)
+                if (v.RuleType == torsafen.NativeTradeRuleType.ERule_UserModel)
                 {
                     lsTotal.Insert(i++, v);
                 }
@@ -358,14 +358,14 @@ namespace ZenleTec.Modules.Rpt.Services
             // sets priority. The first match wins over tactics, then parameters, then rules. A
             // value that cannot be parsed leaves dValue at 0.
             List<ETraderVolumeRule> lsDefaultTypes = bStock ? new List<ETraderVolumeRule>() {
-                ETraderVolumeRule.VOLUME_RULE_SPECIFY_PERCENT,
-                ETraderVolumeRule.VOLUME_RULE_SPECIFY_VOLUME,
-                ETraderVolumeRule.VOLUME_RULE_FORMULA
+                ETraderVolumeRule.UserDefRatio,
+                ETraderVolumeRule.UserDefVolume,
+                ETraderVolumeRule.Custom
             } : new List<ETraderVolumeRule>() { 
-                 ETraderVolumeRule.VOLUME_RULE_ASSET_PERCENT,
-                 ETraderVolumeRule.VOLUME_RULE_VOLUME,
-                 ETraderVolumeRule.VOLUME_RULE_SPECIFY_PERCENT,
-                 ETraderVolumeRule.VOLUME_RULE_SPECIFY_VOLUME
+                 ETraderVolumeRule.FixedCapitalRatio,
+                 ETraderVolumeRule.FixedOriginal,
+                 ETraderVolumeRule.UserDefRatio,
+                 ETraderVolumeRule.UserDefVolume
             };
 
             foreach (var t in lsTactics)
@@ -384,7 +384,7 @@ namespace ZenleTec.Modules.Rpt.Services
             }
             // When no volume parameter is found, the fixed-volume rule is returned and dValue is
             // left as it was passed in.
-            return ETraderVolumeRule.TB_VOLUME_RULE_FIX_EX1;
+            return ETraderVolumeRule.UserDefVolume;
         }
 
 
@@ -459,7 +459,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     return string.Format("包含的公式{0}未编译", tac.StrategyCode);
                 }
 
-                string msg = service.CheckLoadTacticErrMsg(tac.StrategyCode, tac.TacticSetting.Master.Author, ref bReCompile);
+                string msg = service.CheckLoadTacticErrMsg(tac.StrategyCode, tac.TacticSetting.Master.Author, out bReCompile);
                 if (!string.IsNullOrEmpty(msg))
                 {
                     bCheckedError = true;
@@ -646,7 +646,7 @@ namespace ZenleTec.Modules.Rpt.Services
             }
 
             m_DefaultPatterItem = new CPatternItem();
-            m_DefaultPatterItem.RuleType = torsafen.NativeTradeRuleType.NATIVE_ETI_RULE_TYPE_UNKNOWN;
+            m_DefaultPatterItem.RuleType = torsafen.NativeTradeRuleType.ERule_Unknown;
             m_DefaultPatterItem.StrategyName = torsafen.CNativeCompile.GetDefaultPatternConfigName();
             string strStrategyCfg = string.Empty;
             if (string.IsNullOrEmpty(TacticService.Instance.GetModelRulerSetting(m_DefaultPatterItem.StrategyName, ref strStrategyCfg, true, ""))
@@ -672,13 +672,13 @@ namespace ZenleTec.Modules.Rpt.Services
         public bool IsLineSystem(EConditionFunctionType type, string code)
         {
             switch (type) {
-                case EConditionFunctionType.CT_VARIABLE:
+                case EConditionFunctionType.SysFunction:
                     // Matching is ordinal and case-sensitive in every branch.
                     return m_lsDefaultSysFuncs.Exists(c => string.Compare(c.Code, code) == 0);
 
-                case EConditionFunctionType.CT_LINE:
+                case EConditionFunctionType.Strategy:
                     return m_lsDefaultStrategy.Contains(code);
-                case EConditionFunctionType.CT_NODRAW:
+                case EConditionFunctionType.NoLineStrategy:
                     return m_lsDefaultNoLineStrategy.Contains(code);
                 default:
                     return false;
@@ -691,9 +691,9 @@ namespace ZenleTec.Modules.Rpt.Services
             {
                 // Pattern mode fills in only the no-draw group. Other modes fill in every group
                 // except index and no-draw.
-                if (type == EConditionFunctionType.CT_INDEX //值类型参数拼装
-                    || (type == EConditionFunctionType.CT_NODRAW && !bPattern)
-                    || (type != EConditionFunctionType.CT_NODRAW && bPattern))
+                if (type == EConditionFunctionType.Number //值类型参数拼装
+                    || (type == EConditionFunctionType.NoLineStrategy && !bPattern)
+                    || (type != EConditionFunctionType.NoLineStrategy && bPattern))
                 {
                     continue;
                 }
@@ -708,7 +708,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 int nCount = item.LinePairItems.Count;
                 switch (type)
                 {
-                    case EConditionFunctionType.CT_VARIABLE:
+                    case EConditionFunctionType.SysFunction:
                         {
                             List<CStrategyCreatorLinePairItem> lsSysVaribales = m_lsDefaultSysFuncs;
                             foreach(var funcItem in lsSysVaribales)
@@ -723,10 +723,10 @@ namespace ZenleTec.Modules.Rpt.Services
                         }
 
                         break;
-                    case EConditionFunctionType.CT_LINE:
+                    case EConditionFunctionType.Strategy:
                         CheckGetDefaultStrategy(item.LinePairItems, m_lsDefaultStrategy);
                         break;
-                    case EConditionFunctionType.CT_NODRAW:
+                    case EConditionFunctionType.NoLineStrategy:
                         CheckGetDefaultStrategy(item.LinePairItems, m_lsDefaultNoLineStrategy);
                         break;
                 }

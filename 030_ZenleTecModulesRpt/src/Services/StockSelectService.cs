@@ -122,7 +122,7 @@ namespace ZenleTec.Modules.Rpt.Services
             {
                 // Only indicator or single-index-synth formulas with plot info qualify, and a key
                 // already in the list is skipped to avoid duplicates.
-                if (!func.IsHavePlotInfo || ((func.TacticsType != NativeStrategyType.st_Indicator) && (func.TacticsType != NativeStrategyType.st_SingleIndexSynth)))
+                if (!func.IsHavePlotInfo || ((func.TacticsType != NativeStrategyType.EStrategyType_UserFormula) && (func.TacticsType != NativeStrategyType.EStrategyType_EmbedFormula)))
                 {
                     return false;
                 }
@@ -216,7 +216,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     if (plan.DataModel != null)
                     {
                         TacticService.Instance.ExportStrategyToSignedFile(newPath, plan.Name, new List<CNativeStrategyKey>(), Serializer.XmlSerializer(plan.DataModel),
-                            NativeOptionExportType.na_OptionKeepAll, string.Empty);
+                            NativeOptionExportType.EOption_None, string.Empty);
                     }
                 }
             }
@@ -260,7 +260,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     // previous version back.
                     if (File.Exists(path)) { File.Move(path, tmp); }
                     var dataInfo = TacticService.Instance.ExportStrategyToSignedFile(path, plan.Name, new List<CNativeStrategyKey>(), Serializer.XmlSerializer(plan.DataModel),
-                        NativeOptionExportType.na_OptionKeepAll, string.Empty);
+                        NativeOptionExportType.EOption_None, string.Empty);
                     // An empty result means the export succeeded; any text is the error, shown to
                     // the user after restoring the old file.
                     if (string.IsNullOrEmpty(dataInfo))
@@ -272,7 +272,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     {
                         FileHelper.DeleteFile(path);
                         if (File.Exists(tmp)) { File.Move(tmp, path); }
-                        ClientMessage.ShowMessage("自定义方案保存失败", ENotifyMsgType.nm_TypePeriodAlert, ENotifyMsgLevel.nm_LevelNormal, dataInfo);
+                        ClientMessage.ShowMessage("自定义方案保存失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, dataInfo);
                     }
                 }
                 catch (Exception ex)
@@ -420,7 +420,7 @@ namespace ZenleTec.Modules.Rpt.Services
         private void runStockSelect(StockSelectModel model, List<StockSelectGroupSetting> lsRunGroups, string strDo, bool isLocalData)
         {
             if (!onStatu(model, "单元创建中...")) { return; }
-            string rootDir = RunningInfo.RunRootDir = Path.Combine(AppConfig.Instance.StrategyPickStockCachePath, Guid.NewGuid().ToPathString());
+            string rootDir = RunningInfo.RunRootDir = Path.Combine(AppConfig.Instance.StrategyPickStockCachePath, Guid.NewGuid().ToString("N"));
             FileCommon.EnsurePath(rootDir);
             var moduleService = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>();
             var tacticService = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ITacticManagerService>();
@@ -454,7 +454,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     });
                     if (mainSetting == null)
                     {
-                        ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "主公式加载失败");
+                        ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "主公式加载失败");
                         onStatu(model, string.Empty);
                         return;
                     }
@@ -495,7 +495,7 @@ namespace ZenleTec.Modules.Rpt.Services
                         foreach (var goodsKey in dtGoods.Values)
                         {
                             var goodsSetting = goodsService.GetGoodsSettingModelFromDefault(goodsKey, false);
-                            goodsSetting.DataRangeSetting.DataRange.CopyFrom(quote.DataRangeSetting.DataRange, EDataRangeCopyFlag.cf_Term | EDataRangeCopyFlag.cf_Range);
+                            goodsSetting.DataRangeSetting.DataRange.CopyFrom(quote.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range);
                             goodsSetting.DataRangeSetting.SampleSettingFromDataRange();
                             goodsSetting.KChartGoodsDataSetting.CopyFrom(quote.KChartGoodsDataSetting, true);
                             if (!quote.UseCategoryTradeSetting)
@@ -517,7 +517,7 @@ namespace ZenleTec.Modules.Rpt.Services
                         });
                         if (unitSetting == null)
                         {
-                            ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "分组选股公式加载失败");
+                            ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "分组选股公式加载失败");
                             onStatu(model, string.Empty);
                             return;
                         }
@@ -545,7 +545,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 Dictionary<long, GoodsSettingModel> dtGoodsModels = new Dictionary<long, GoodsSettingModel>();
                 {
                     DataRangeSetting rangeSetting = new DataRangeSetting();
-                    rangeSetting.RangeType = NativeDataRangeType.en_DateRange;
+                    rangeSetting.RangeType = NativeDataRangeType.BEGINEND;
                     rangeSetting.EnableSampleEndDate = false;
                     long lBeginTime = 0;
                     long lEndTime = 0;
@@ -563,7 +563,7 @@ namespace ZenleTec.Modules.Rpt.Services
                             {
                                 if (goodsRange.DataRange.RangeTerm > rangeSetting.DataRange.RangeTerm)
                                 {
-                                    rangeSetting.DataRange.CopyFrom(goodsRange.DataRange, EDataRangeCopyFlag.cf_Term);
+                                    rangeSetting.DataRange.CopyFrom(goodsRange.DataRange, EDataRangeCopyFlag.Term);
                                 }
                             }
                             else
@@ -571,11 +571,11 @@ namespace ZenleTec.Modules.Rpt.Services
                                 // EnableSampleEndDate is used here as a "term already set" flag;
                                 // it is set on the first goods.
                                 rangeSetting.EnableSampleEndDate = true;
-                                rangeSetting.DataRange.CopyFrom(goodsRange.DataRange, EDataRangeCopyFlag.cf_Term);
+                                rangeSetting.DataRange.CopyFrom(goodsRange.DataRange, EDataRangeCopyFlag.Term);
                             }
                             goodsRange.SampleSettingFromDataRange();
                             CNativeTradeTime tradeTime = new CNativeTradeTime(goods.GoodsSetting.GoodsKey.nCodeID);
-                            if (goodsRange.DataRange.RangeType == NativeDataRangeType.en_RecentCount)
+                            if (goodsRange.DataRange.RangeType == NativeDataRangeType.SAMPLESIZE)
                             {
                                 // For a recent-count range the start is counted back SampleValue
                                 // bars from now; the earliest start over all goods is kept, and
@@ -619,7 +619,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     rangeSetting.SampleSettingToDataRange(true);
                     foreach (var item in dtGoodsModels)
                     {
-                        item.Value.DataRangeSetting.DataRange.CopyFrom(rangeSetting.DataRange, EDataRangeCopyFlag.cf_Term | EDataRangeCopyFlag.cf_Range);
+                        item.Value.DataRangeSetting.DataRange.CopyFrom(rangeSetting.DataRange, EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range);
                         item.Value.DataRangeSetting.SampleSettingFromDataRange();
                         // The combining pass always reads local data, since the group runs have
                         // just loaded it.
@@ -636,7 +636,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 });
                 if (setSetting == null)
                 {
-                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "分组运算公式加载失败");
+                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "分组运算公式加载失败");
                     onStatu(model, string.Empty);
                     return;
                 }
@@ -649,7 +649,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 });
                 if (pickSetting == null)
                 {
-                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "选股发送公式加载失败");
+                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "选股发送公式加载失败");
                     onStatu(model, string.Empty);
                     return;
                 }
@@ -742,7 +742,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 });
             if (mainSetting == null)
             {
-                ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "测试公式加载失败");
+                ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "测试公式加载失败");
                 onStatu(model, string.Empty);
                 return;
             }
@@ -753,14 +753,14 @@ namespace ZenleTec.Modules.Rpt.Services
             string strTmpFile = string.Empty;
             if (bNeedRunTwo)
             {
-                strTmpFile = Path.Combine(rootDir, Guid.NewGuid().ToPathString() + ".tbf");
+                strTmpFile = Path.Combine(rootDir, Guid.NewGuid().ToString("N") + ".tbf");
                 CTacticSetting sysSetting = getPickSysTacticSetting(tacticService, "RecordPosition", new List<KeyValuePair<string, string>>()
                 {
                     new KeyValuePair<string, string>("path", strTmpFile),
                 });
                 if (sysSetting == null)
                 {
-                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "首次运行公式加载失败");
+                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "首次运行公式加载失败");
                     onStatu(model, string.Empty);
                     return;
                 }
@@ -843,7 +843,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     });
                     if (sysSetting == null)
                     {
-                        ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "二次运行测试公式加载失败");
+                        ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "二次运行测试公式加载失败");
                         onStatu(model, string.Empty);
                         return;
                     }
@@ -863,7 +863,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     {
                         if (!checkTaskInfo(model)) { return; }
                         programTradeService.StopTradeUnit(item);
-                        item.NativeLoadStatus = NativeLoadStatus.ls_LoadLoading;
+                        item.NativeLoadStatus = NativeLoadStatus.LS_FLAG_FORMULAR_LOADING;
                         var lsGoods = item.Goods.Select(c => c.GoodsSetting).ToList();
                         programTradeService.ClearTradeGoods(item);
                         item.Goods.Clear();
@@ -892,15 +892,15 @@ namespace ZenleTec.Modules.Rpt.Services
                 }
                 if (lsInfos.Count == 0 || totalLayer <= 0)
                 {
-                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "回测失败", ENotifyMsgType.nm_AppAlert, ENotifyMsgLevel.nm_LevelNormal, "无图层含交易信号，测试报告打开失败");
+                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "回测失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, "无图层含交易信号，测试报告打开失败");
                     onStatu(model, string.Empty);
                     return;
                 }
                 var portArg = new CombiRptLoadDataArgs()
                 {
-                    ReportSource = EReportSource.rs_PickStock,
+                    ReportSource = EReportSource.StrategyResearch,
                     WorkSpace = programTradeService.WorkSpaceName,
-                    LayerFlag = totalLayer > 0 ? BatchLayerFlag.eLayerItem : BatchLayerFlag.eNone,
+                    LayerFlag = totalLayer > 0 ? BatchLayerFlag.BatchLayer : BatchLayerFlag.BatchUnit,
                     ExInfos = lsInfos,
                 };
                 if (AppHelper.MainForm != null && AppHelper.MainForm.IsHandleCreated)
@@ -966,8 +966,8 @@ namespace ZenleTec.Modules.Rpt.Services
                 }
                 else
                 {
-                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.nm_TypePeriodAlert,
-                        ENotifyMsgLevel.nm_LevelNormal, result);
+                    ClientMessage.ShowMessage(ModuleItemConstant.SelectStockViewPage.ModuleTitle + "启动失败", ENotifyMsgType.G_MSG_MESSAGE_BOX,
+                        ENotifyMsgLevel.Commonly, result);
                 }
             }
             // With no unit started there is nothing to wait for, so the status is cleared and the
@@ -992,7 +992,7 @@ namespace ZenleTec.Modules.Rpt.Services
         {
             // Finds the first started unit that has neither finished loading nor failed; -1 means
             // every unit is done or in error, which ends the wait loop.
-            int startIndex = lsStartedUnits.FindIndex(c => !c.IsStatuLoaded && c.NativeLoadStatus != NativeLoadStatus.ls_LoadError);
+            int startIndex = lsStartedUnits.FindIndex(c => !c.IsStatuLoaded && c.NativeLoadStatus != NativeLoadStatus.LS_FLAG_ERROR);
             while (startIndex >= 0)
             {
                 var unit = programTradeService.ReadGoodsModel(lsStartedUnits[startIndex].ID, 0) as TradeTreeUnitModel;
@@ -1011,7 +1011,7 @@ namespace ZenleTec.Modules.Rpt.Services
                 {
                     runUnits_setStatuInfo(programTradeService, dtUnits);
                 }
-                startIndex = lsStartedUnits.FindIndex(c => !c.IsStatuLoaded && c.NativeLoadStatus != NativeLoadStatus.ls_LoadError);
+                startIndex = lsStartedUnits.FindIndex(c => !c.IsStatuLoaded && c.NativeLoadStatus != NativeLoadStatus.LS_FLAG_ERROR);
             }
             if (!onStatu(model, string.Empty)) { return false; }
             return true;
@@ -1052,7 +1052,7 @@ namespace ZenleTec.Modules.Rpt.Services
             // runUnits_init guarantees at least one started unit here.
             var tradeUnit = programTradeService.ReadGoodsModel(lsStartedUnits[0].ID, 0) as TradeTreeUnitModel;
             RunningInfo.RunStatuDesc = tradeUnit.AutoTradeStatusDesc;
-            if (tradeUnit.DataObject.NativeLoadStatus == NativeLoadStatus.ls_LoadError) { return false; }
+            if (tradeUnit.DataObject.NativeLoadStatus == NativeLoadStatus.LS_FLAG_ERROR) { return false; }
             return true;
         }
 
@@ -1099,7 +1099,7 @@ namespace ZenleTec.Modules.Rpt.Services
 
         private void resetDataRange(DataRangeSetting setting, int offsetBar)
         {
-            setting.RangeType = NativeDataRangeType.en_DateRange;
+            setting.RangeType = NativeDataRangeType.BEGINEND;
             setting.DataRange.GoodsKey.CheckRefreshId();
             CNativeTradeTime tradeTime = new CNativeTradeTime(setting.DataRange.GoodsKey.nCodeID);
             long lSampleBeginTime = 0;
@@ -1117,8 +1117,8 @@ namespace ZenleTec.Modules.Rpt.Services
         {
             // Every goods is set to the same quote type, with the local-only flag passed in by the
             // caller.
-            setting.Source = eTradeGoodsSource.tg_None;
-            setting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.tq_Wind;
+            setting.Source = eTradeGoodsSource.None;
+            setting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
             setting.KChartGoodsDataSetting.IsOnlyLocalData = isLocalData;
         }
 

@@ -255,7 +255,7 @@ namespace ZenleTec.Modules.Rpt.Services
             //------------------ [Add]保存设置项
             TacticService.Instance.ReplaceModelRulerSetting(
                     GetNativeTradeRuleProperty(item.OrderTradeRulerSet),
-                    Serializer.XmlSerializer(item));
+                    Serializer.XmlSerializer(item), false);
         }
 
         public void Remove(string strategyName)
@@ -294,8 +294,8 @@ namespace ZenleTec.Modules.Rpt.Services
             // Stored under the default config code. The description is already empty here.
             var prop = GetNativeTradeRuleProperty(m_DefaultItemCode, newItem.OrderTradeRulerSet.StrategyDesc);
             // Overrides the IOCALL type the helper sets, which marks this as the last-used record.
-            prop.RuleType = NativeTradeRuleType.NATIVE_TRADERULE_TYPE_LASTIMPORT;
-            TacticService.Instance.ReplaceModelRulerSetting(prop, Serializer.XmlSerializer(newItem));
+            prop.RuleType = NativeTradeRuleType.ERule_DefaultStrategy;
+            TacticService.Instance.ReplaceModelRulerSetting(prop, Serializer.XmlSerializer(newItem), false);
             // Order matters: persist first, then cache, then mirror into the global trade settings
             // and save them.
             m_DefaultItem = newItem;
@@ -333,7 +333,7 @@ namespace ZenleTec.Modules.Rpt.Services
             // Every property built here is IOCALL unless the caller changes RuleType.
             return new CNativeTradeRuleProperty
             {
-                RuleType = NativeTradeRuleType.NATIVE_TRADERULE_TYPE_IOCALL,
+                RuleType = NativeTradeRuleType.ERule_Strategy,
                 StrategyName = code,
                 StrategyDesc = desc,
                 ExtProperty = new CNativeExtendRuleProperty()
@@ -375,13 +375,13 @@ namespace ZenleTec.Modules.Rpt.Services
                     var ret = TacticService.Instance.GetTradeRuleType(item.OrderTradeRulerSet.StrategyName, false);
 
                     // 过去的导入的老规则
-                    if (ret != NativeTradeRuleType.NATIVE_TRADERULE_TYPE_LASTIMPORT
-                        && ret != NativeTradeRuleType.NATIVE_TRADERULE_TYPE_IOCALL)
+                    if (ret != NativeTradeRuleType.ERule_DefaultStrategy
+                        && ret != NativeTradeRuleType.ERule_Strategy)
                     {
                         //------------------ [Add]保存设置项
                         TacticService.Instance.ReplaceModelRulerSetting(
                             GetNativeTradeRuleProperty(item.OrderTradeRulerSet),
-                            Serializer.XmlSerializer(item));
+                            Serializer.XmlSerializer(item), false);
                         //------------------
                     }
                 }
@@ -410,7 +410,7 @@ namespace ZenleTec.Modules.Rpt.Services
             {
                 // 初始化计算的属性
                 m_DefaultItem = new CStrategyCreatorItem();
-                ServiceLocator.Current.GetInstance<IPatternCreatorService>().InitLineItems(m_DefaultItem.LineItems);
+                ServiceLocator.Current.GetInstance<IPatternCreatorService>().InitLineItems(m_DefaultItem.LineItems, false);
             }
         }
     }

@@ -27,13 +27,13 @@ namespace ZenleTec.Modules.Rpt.Views
 
             Dictionary<NativeRuleVolumeModeType, string> dicVolumeTypeDesc = new Dictionary<NativeRuleVolumeModeType, string>()
             {
-                {NativeRuleVolumeModeType.emUserDef, Resources.PlaceOrderRuleTypeUserDefVolume},
-                {NativeRuleVolumeModeType.emFixCapToTotalCapAsOpenPrice, Resources.PlaceOrderRuleTypeFixedCapitalRatio},
-                {NativeRuleVolumeModeType.emFixAmount, Resources.PlaceOrderRuleTypeFixedAmount },
-                {NativeRuleVolumeModeType.emByMarketValueA, Resources.PlaceOrderRuleTypeMarketValue },
-                {NativeRuleVolumeModeType.emByMarketValeExact, Resources.PlaceOrderRuleTypeLever},
-                {NativeRuleVolumeModeType.emUserDefRatio, Resources.StockOrderRuleTypeUserDefRatio},
-                {NativeRuleVolumeModeType.emContractMotifyLots, CNativeEnumConvert.ConvertToDescription(NativeRuleVolumeModeType.emContractMotifyLots)},
+                {NativeRuleVolumeModeType.UserDefVolume, Resources.PlaceOrderRuleTypeUserDefVolume},
+                {NativeRuleVolumeModeType.FixedCapitalRatio, Resources.PlaceOrderRuleTypeFixedCapitalRatio},
+                {NativeRuleVolumeModeType.FixedAmount, Resources.PlaceOrderRuleTypeFixedAmount },
+                {NativeRuleVolumeModeType.MarketValue, Resources.PlaceOrderRuleTypeMarketValue },
+                {NativeRuleVolumeModeType.Lever, Resources.PlaceOrderRuleTypeLever},
+                {NativeRuleVolumeModeType.UserDefRatio, Resources.StockOrderRuleTypeUserDefRatio},
+                {NativeRuleVolumeModeType.FixedOriginal, CNativeEnumConvert.ConvertToDescription(NativeRuleVolumeModeType.FixedOriginal)},
 
             };
 
@@ -67,12 +67,12 @@ namespace ZenleTec.Modules.Rpt.Views
             // capital-ratio and fixed-amount sizing modes, assuming NativeRuleVolumeModeType
             // declares them in that order. This must run only once per instance, because a second
             // call would remove further entries.
-            if (markeyType == EStrategyCreatorMarketType.emMTFuture)
+            if (markeyType == EStrategyCreatorMarketType.Future)
             {
                 ValueTypeList.RemoveAt(1);
                 ValueTypeList.RemoveAt(1);
             }
-            else if (markeyType == EStrategyCreatorMarketType.emMTStockScreen)
+            else if (markeyType == EStrategyCreatorMarketType.ScreenGoods)
             {
                 EnableOrderSettings = false;
             }
@@ -231,7 +231,7 @@ namespace ZenleTec.Modules.Rpt.Views
             get
             {
                 //挂价模式下左右价格
-                return EnableOrderSettings && (PriceType == (int)NativePriceMode.emExpress || PriceType == (int)NativePriceMode.emRatio);
+                return EnableOrderSettings && (PriceType == (int)NativePriceMode.FROM_MAX || PriceType == (int)NativePriceMode.FROM_MIN);
             }
         }
 
@@ -314,33 +314,33 @@ namespace ZenleTec.Modules.Rpt.Views
         private void InitOrderModelList(EStrategyCreatorMarketType markeyType,bool onlyBuySell,bool onlyShortCover)
         {
             OrderModelList = new List<KeyValuePair<Enum, string>>();
-            if (markeyType == EStrategyCreatorMarketType.emMTFuture)
+            if (markeyType == EStrategyCreatorMarketType.Future)
             {
-                OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emBuy, "买入"));
-                OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emSell, "卖出"));
+                OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Buy, "买入"));
+                OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Sell, "卖出"));
             }
-            else if (markeyType == EStrategyCreatorMarketType.emMTStockScreen)
+            else if (markeyType == EStrategyCreatorMarketType.ScreenGoods)
             {
-                OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emBuy, "选股"));
+                OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Buy, "选股"));
             }
             else
             {
                 if (onlyBuySell)
                 {
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emBuy, "买入开仓"));
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emSell, "卖出平仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Buy, "买入开仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Sell, "卖出平仓"));
                 }
                 else if (onlyShortCover)
                 {
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emSold, "卖出开仓"));
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emBought, "买入平仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_SellShort, "卖出开仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_BuyToCover, "买入平仓"));
                 }
                 else
                 {
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emBuy, "买入开仓"));
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emSold, "卖出开仓"));
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emBought, "买入平仓"));
-                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.emSell, "卖出平仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Buy, "买入开仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_SellShort, "卖出开仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_BuyToCover, "买入平仓"));
+                    OrderModelList.Add(new KeyValuePair<Enum, string>(NativeOrderChangeMode.PC_Sell, "卖出平仓"));
                 }
             }
 
@@ -365,7 +365,7 @@ namespace ZenleTec.Modules.Rpt.Views
             foreach (NativePriceMode eMode in Enum.GetValues(typeof(NativePriceMode)))
             {
                 //不使用第7个
-                if (eMode == NativePriceMode.emFuncModel)
+                if (eMode == NativePriceMode.FROM_PLOTFUNC)
                 {
                     break;
                 }
@@ -375,7 +375,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 PriceTypeList.Add(item);
 
                 //表达式中可用的
-                if (eMode < NativePriceMode.emExpress)
+                if (eMode < NativePriceMode.FROM_MAX)
                 {
                     LeftPriceTypeList.Add(item);
                     RightPriceTypeList.Add(item);
@@ -407,7 +407,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Any key at or above emFuncModel, including every indicator-line key, is stored as
             // emFuncModel. The specific line is kept in the COrderConditionFunction instead.
-            NativePriceMode eMode = NativePriceMode.emFuncModel;
+            NativePriceMode eMode = NativePriceMode.FROM_PLOTFUNC;
 
             if (nModel < (int)eMode)
             {
@@ -424,9 +424,9 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // For a plain price mode, any leftover indicator binding is cleared so a stale line is
             // not stored with the rule.
-            if (nModel < (int)NativePriceMode.emFuncModel)
+            if (nModel < (int)NativePriceMode.FROM_PLOTFUNC)
             {
-                funcModel.ConditionFunctionType = EConditionFunctionType.emNone;
+                funcModel.ConditionFunctionType = EConditionFunctionType.Number;
                 funcModel.Name = string.Empty;
                 funcModel.PlotName = string.Empty;
                 funcModel.ParamItems.Clear();
@@ -455,7 +455,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (tacticSetting == null)
                 return;
 
-            funcModel.ConditionFunctionType = tacticSetting.Master.IsFromDrawLine ? EConditionFunctionType.emDrawLineValue : EConditionFunctionType.emTacticValue;
+            funcModel.ConditionFunctionType = tacticSetting.Master.IsFromDrawLine ? EConditionFunctionType.DrawLine : EConditionFunctionType.Strategy;
             funcModel.Name = strCode;
             funcModel.PlotName = strFieldName;
             funcModel.ParamItems.Clear();
@@ -472,7 +472,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Plain price modes map directly to their integer key. Only emFuncModel and later
             // values need the line lookup.
-            if (eModel < NativePriceMode.emFuncModel)
+            if (eModel < NativePriceMode.FROM_PLOTFUNC)
             {
                 return (int)eModel;
             }

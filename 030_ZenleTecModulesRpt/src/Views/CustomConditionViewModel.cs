@@ -31,7 +31,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 Name = "数值",
                 Notes = "常量",
-                DataType = NativeTBLDataType.TBL_DATATYPE_NUMERIC,
+                DataType = NativeTBLDataType.DataType_Numeric,
                 Value = "0"
             };
         }
@@ -68,7 +68,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             // Only the first line item of each condition type is read; the optional pick lists
             // stay empty when that type is missing. lineItems must not be null.
-            var m = lineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.ConditionOtherTactic);
+            var m = lineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.Strategy);
             if (m != null)
             {
                 foreach (var item in m.LinePairItems)
@@ -88,7 +88,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
             }
 
-            m = lineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.Module);
+            m = lineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.Function);
             if (m != null)
             {
                 // Only compiled functions with a numeric return type and no ref or series
@@ -109,7 +109,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
             }
 
-            m = lineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.ConditionSysTactic);
+            m = lineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.SysFunction);
             if (m != null)
             {
                 var sysFuncs = TacticService.Instance.GetAllSystemFunc()
@@ -170,7 +170,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // The sys, func and tactic overloads expect a non-null argument. Only the tactic
             // overload sets PlotName, from the chosen line.
-            OrderConditionFunction.ConditionFunctionType = EConditionFunctionType.ConditionSysTactic;
+            OrderConditionFunction.ConditionFunctionType = EConditionFunctionType.SysFunction;
             OrderConditionFunction.Name = sysDeclare.strName;
             OrderConditionFunction.PlotName = string.Empty;
             GetParams();
@@ -178,7 +178,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         public void CreatConditon(CFuncModel func)
         {
-            OrderConditionFunction.ConditionFunctionType = EConditionFunctionType.Module;
+            OrderConditionFunction.ConditionFunctionType = EConditionFunctionType.Function;
             OrderConditionFunction.Name = func.Code;
             OrderConditionFunction.PlotName = string.Empty;
             GetParams();
@@ -186,7 +186,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         public void CreatConditon(CTacticSetting tactic, CTacticsLineType line)
         {
-            OrderConditionFunction.ConditionFunctionType = tactic.Master.IsFromDrawLine ? EConditionFunctionType.DrawTactic : EConditionFunctionType.ConditionOtherTactic;
+            OrderConditionFunction.ConditionFunctionType = tactic.Master.IsFromDrawLine ? EConditionFunctionType.DrawLine : EConditionFunctionType.Strategy;
             OrderConditionFunction.Name = tactic.Master.Code;
             OrderConditionFunction.PlotName = line.Code;
             GetParams();

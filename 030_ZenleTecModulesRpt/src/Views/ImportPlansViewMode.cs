@@ -406,9 +406,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
             // The flags are reset to eCSF_Unlock on both exit paths, the early return on failure
             // and the normal end, so leave no other return between here and there.
-            manager.CompileStateFlag = ECompileStateFlag.eCSF_Unlock
-                | ECompileStateFlag.eCSF_Sync
-                | ECompileStateFlag.eCSF_Read;
+            manager.CompileStateFlag = ECompileStateFlag.Import;
 
             //将所有方案中逐个获取公式作者，对方案里的公式一个作者下的公式一起编译
             var dirStrategyCode = new Dictionary<string, List<torsafen.CNativeStrategyKey>>();
@@ -444,7 +442,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     listErrMsg.Add($"导入方案公式失败:{Path.GetFileName(item.FileName)}");
                     listErrMsg.Add(errMsg);
-                    manager.CompileStateFlag = ECompileStateFlag.eCSF_Unlock;
+                    manager.CompileStateFlag = ECompileStateFlag.Null;
                     return;
                 }
             }
@@ -477,7 +475,7 @@ namespace ZenleTec.Modules.Rpt.Views
                             continue;
                         }
 
-                        if (csFuncModel.TacticsCategory == ETacticsCategory.eTC_Policy)
+                        if (csFuncModel.TacticsCategory == ETacticsCategory.Formular)
                         {
                             // The codes of formulas with hidden source are collected so
                             // RemoveDocumentsAction can close their documents after compilation.
@@ -524,7 +522,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // Called even when nothing was compiled; the lists are then empty.
             RemoveDocumentsAction?.Invoke(CacheHideTacticCodes, CacheHideStockSelectCodes);
 
-            manager.CompileStateFlag = ECompileStateFlag.eCSF_Unlock;
+            manager.CompileStateFlag = ECompileStateFlag.Null;
         }
         public void HandleCompileTipChangeDelegate(string tip)
         {

@@ -38,7 +38,7 @@ namespace ZenleTec.Modules.Rpt.Views
             PatternItems = new ObservableCollection<CPatternItem>();
 
             // One shared delete-icon buffer is assigned to every row added or replaced.
-            m_ImageBuffer = ((Image)BriviVik.Common.Resources.OptimizeReport_Delete).ImageToByteArray();
+            m_ImageBuffer = CyvaNix.Common.NormalCommon.ImageToByteArray((Image)BriviVik.Common.Resources.OptimizeReport_Delete);
         }
 
         public GoodsTermSettingViewModel GoodsTermSettingViewModel { get; set; }
@@ -356,7 +356,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         public void CheckInitWithOpenBage()
         {
-            var bLoad = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(true, false);
+            var bLoad = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(true, false, torsafen.NativeRuleVisualType.ERuleVisual_All, torsafen.NativeRuleStyleType.ERuleStyle_None, false);
             ReSetItemSeqs(bLoad);
             PatternItems.Clear();
             foreach (var item in bLoad)
@@ -370,7 +370,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 return new CStrategyCreatorLinePairItem(c.Code, c.Name, "");
             }).ToList(); ;
             ServiceLocator.Current.GetInstance<IPatternCreatorService>().InitLineItems(
-                new List<CStrategyCreatorLineItem>() { new CStrategyCreatorLineItem() { LineType = EConditionFunctionType.ETacticItem, LinePairItems = ResourceTactics } }, true);
+                new List<CStrategyCreatorLineItem>() { new CStrategyCreatorLineItem() { LineType = EConditionFunctionType.Strategy, LinePairItems = ResourceTactics } }, true);
 
                 RefreshDtTactics();
         }
@@ -599,7 +599,7 @@ namespace ZenleTec.Modules.Rpt.Views
             var settings = model.PatternSet.TacticSettings.Select((CPatternTacticSetting c) => { return c.TacticSetting; }).ToList();
 
             CompilerTacticsSpi spi = new CompilerTacticsSpi();
-            bool bSum = model.PatternSet.DataType == NativeRuleDataType.Sum;
+            bool bSum = model.PatternSet.DataType == NativeRuleDataType.ERuleDT_BATCH;
             //检查依赖
             foreach (var setting in settings)
             {
@@ -698,7 +698,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                 tacticCode, formal.Desc, item.StrategyName);
                             return errMsg;
                         }
-                        if (CPatternItem.IsDefaultVolumeParam(paramItem.dataType, paramItem.strName, ETraderVolumeRule.Volume))
+                        if (CPatternItem.IsDefaultVolumeParam(paramItem.dataType, paramItem.strName, ETraderVolumeRule.UserDefVolume))
                         {
                             errMsg = string.Format("模式[{2}]数据源为叠加方式，不能含有手数类的参数，请删除或修改依赖公式{0}中的参数[{1}]！",
                                 tacticCode, formal.Desc, item.StrategyName);
@@ -755,7 +755,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                 //检查依赖
                 CompilerTacticsSpi spi = new CompilerTacticsSpi();
-                bool bSum = DataType == NativeRuleDataType.Sum;
+                bool bSum = DataType == NativeRuleDataType.ERuleDT_BATCH;
                 foreach (var setting in settings)
                 {
                     //是不是存在
@@ -830,7 +830,7 @@ namespace ZenleTec.Modules.Rpt.Views
                                     tacticCode, formal.Desc);
                                 return ret;
                             }
-                            if (CPatternItem.IsDefaultVolumeParam(paramItem.dataType, paramItem.strName, ETraderVolumeRule.Volume))
+                            if (CPatternItem.IsDefaultVolumeParam(paramItem.dataType, paramItem.strName, ETraderVolumeRule.UserDefVolume))
                             {
                                 ret = string.Format("模式数据源为叠加方式，不能含有手数类的参数，请删除或修改依赖公式{0}中的参数[{1}]！",
                                     tacticCode, formal.Desc);
@@ -944,7 +944,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
             if (list.Count > 0)
             {
-                ClientMessage.ShowMessage("导出模式错误", torsafen.ENotifyMsgType.NMT_Strategy, torsafen.ENotifyMsgLevel.NML_Change, string.Join("; ", list));
+                ClientMessage.ShowMessage("导出模式错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Join("; ", list));
             }
         }
         /// <summary>
@@ -969,7 +969,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         public void ToPatternShop()
         {
-            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.Pattern);
+            CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.model);
         }
 
         #endregion

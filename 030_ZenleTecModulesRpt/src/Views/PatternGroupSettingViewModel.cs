@@ -5,14 +5,8 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Input;
 using DevExpress.Mvvm;
-using TBCommonLibrary.TBCommonDataMgr.TBCommonDataDefine;
-using TBCommonLibrary.TBCommonEnum;
-using TBCommonLibrary.TBCommonFunction;
 using LanroVik;
-using TBModelBase.ModelBase;
-using BriviVik.Services;
 using ZenleTec.Services.Tactic;
-using ZenleTec.Modules.Rpt.Core;
 using ZenleTec.Modules.Entities.StrategyCreator;
 
 namespace ZenleTec.Modules.Rpt.Views

@@ -178,7 +178,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // pattern set already holds.
             if (bBatch)
             {
-                DataType = torsafen.NativeRuleDataType.NRU_BATCH_PLOT_SINGLE_ORDER;
+                DataType = torsafen.NativeRuleDataType.ERuleDT_BATCH;
             }
             OrderFunc = orderFunc;
 
@@ -236,8 +236,8 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void InitWithTactics()
         {
-            var trendItem = LineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.CF_TREND_LINE);
-            var opCutItem = LineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.CF_OVER_CUT_LINE);
+            var trendItem = LineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.DrawLine);
+            var opCutItem = LineItems.FirstOrDefault(c => c.LineType == EConditionFunctionType.Strategy);
 
             List<CStrategyCreatorLinePairItem> pairItems = null;
             foreach (var item in TacticList)
@@ -279,7 +279,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void InitItems()
         {
             BuyConditionSettingItems.Clear();
-            var buySettingItems = TradeRuleSet.OrderSettingSet.GetRuleSetting(torsafen.NativeOrderChangeMode.NOCM_NEWWORD);
+            var buySettingItems = TradeRuleSet.OrderSettingSet.GetRuleSetting(torsafen.NativeOrderChangeMode.AutoPos);
             if (buySettingItems != null)
             {
                 foreach (var item in buySettingItems.ConditionItems)
@@ -320,7 +320,7 @@ namespace ZenleTec.Modules.Rpt.Views
             var cItems = BuyConditionSettingItems;
             if (cItems == null) return;
             cItems.Remove(item);
-            var ruleSet = TradeRuleSet.OrderSettingSet.GetRuleSetting(torsafen.NativeOrderChangeMode.NOCM_NEWWORD);
+            var ruleSet = TradeRuleSet.OrderSettingSet.GetRuleSetting(torsafen.NativeOrderChangeMode.AutoPos);
             if (ruleSet != null)
             {
                 ruleSet.ConditionItems.Remove(item);
@@ -334,11 +334,11 @@ namespace ZenleTec.Modules.Rpt.Views
             // from the count.
             SetItemSeq(cItems, item);
             cItems.Add(item);
-            var ruleSet = TradeRuleSet.OrderSettingSet.GetRuleSetting(torsafen.NativeOrderChangeMode.NOCM_NEWWORD);
+            var ruleSet = TradeRuleSet.OrderSettingSet.GetRuleSetting(torsafen.NativeOrderChangeMode.AutoPos);
             // The new-order rule set is created the first time a condition is added to it.
             if (ruleSet == null)
             {
-                ruleSet = new COrderTradeSettingSet { OrderMode = torsafen.NativeOrderChangeMode.NOCM_NEWWORD };
+                ruleSet = new COrderTradeSettingSet { OrderMode = torsafen.NativeOrderChangeMode.AutoPos };
                 TradeRuleSet.OrderSettingSet.SetItems.Add(ruleSet);
             }
             ruleSet.ConditionItems.Add(item);
@@ -349,11 +349,11 @@ namespace ZenleTec.Modules.Rpt.Views
             if (item == null) return;
             // Only trend-line and over-cut-line conditions refer to another formula by name.
             // Formulas without plot info are ignored. The first one found for a name is kept.
-            if (item.ConditionFunctionType == EConditionFunctionType.CF_TREND_LINE || item.ConditionFunctionType == EConditionFunctionType.CF_OVER_CUT_LINE)
+            if (item.ConditionFunctionType == EConditionFunctionType.DrawLine || item.ConditionFunctionType == EConditionFunctionType.Strategy)
             {
                 if (!dtSettings.ContainsKey(item.Name))
                 {
-                    var tactic = service.GetStrategy(item.Name);
+                    var tactic = service.GetStrategy(item.Name, true);
                     if (tactic != null && tactic.IsHavePlotInfo)
                     {
                         dtSettings.Add(item.Name, new CTacticSetting(tactic, true));
@@ -492,7 +492,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 // Before the order formula is generated, only the new-order rule set is kept. Buy,
                 // sell and close sets from an earlier call are dropped first, so running the
                 // command twice does not stack duplicate sets.
-                TradeRuleSet.OrderSettingSet.SetItems.RemoveAll(c => c.OrderMode != torsafen.NativeOrderChangeMode.NOCM_NEWWORD);
+                TradeRuleSet.OrderSettingSet.SetItems.RemoveAll(c => c.OrderMode != torsafen.NativeOrderChangeMode.AutoPos);
 
                 var ruleSet = TradeRuleSet.OrderSettingSet.SetItems.FirstOrDefault();
                 // Trade rules are present, so at least one new-order condition is required. The
@@ -503,11 +503,11 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 var modes = new List<torsafen.NativeOrderChangeMode>();
                 //买
-                modes.Add(torsafen.NativeOrderChangeMode.NOCM_BUY);
+                modes.Add(torsafen.NativeOrderChangeMode.PC_Buy);
                 //卖
-                modes.Add(torsafen.NativeOrderChangeMode.NOCM_SELL);
+                modes.Add(torsafen.NativeOrderChangeMode.PC_SellShort);
                 //平
-                modes.Add(torsafen.NativeOrderChangeMode.NOCM_CLOSE);
+                modes.Add(torsafen.NativeOrderChangeMode.PC_Sell);
                 // Each of buy, sell and close gets its own rule set. Each one shares the same
                 // condition item instances as the new-order set, because only the references are
                 // added.
@@ -558,7 +558,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 settings.Add(new CTacticSetting(ResultTactic, true));
             }
             var compile = new CompilerTacticsSpi();
-            var bBatchOrder = DataType == torsafen.NativeRuleDataType.NRU_BATCH_PLOT_SINGLE_ORDER;
+            var bBatchOrder = DataType == torsafen.NativeRuleDataType.ERuleDT_BATCH;
             foreach (var item in settings)
             {
                 // The generated formula is matched by reference. It skips the signed-formula check
@@ -572,7 +572,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     return string.Format("不能使用签名公式{0}生成模式！", sCode);
                 }
-                var tactic = bResult ? ResultTactic : managerService.GetStrategy(sCode);
+                var tactic = bResult ? ResultTactic : managerService.GetStrategy(sCode, true);
                 if (tactic == null)
                 {
                     return string.Format("公式{0}不存在！", sCode);
@@ -662,8 +662,8 @@ namespace ZenleTec.Modules.Rpt.Views
             patternSet.ModifyTime = DateTime.Now;
             patternSet.StrategyName = ("模式" + lTime);
             var patternItem = new CPatternItem(patternSet);
-            patternItem.ShowFlag = torsafen.NativeRuleVisualType.NRVT_REAL_TIME;
-            patternItem.RuleType = torsafen.NativeTradeRuleType.RULE_FUNC_PATTERN_PRINT_PROGRAM;
+            patternItem.ShowFlag = torsafen.NativeRuleVisualType.ERuleVisual_Trade;
+            patternItem.RuleType = torsafen.NativeTradeRuleType.ERule_TempModel;
             // The pattern is marked as verified and never expires. The author field carries the
             // per-build key instead of a person.
             patternItem.ExtProperty.Verify = true;

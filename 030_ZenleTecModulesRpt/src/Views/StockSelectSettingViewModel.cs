@@ -177,7 +177,7 @@ namespace ZenleTec.Modules.Rpt.Views
         q.UseCategoryTradeSetting = UseCategoryTradeSetting;
         // Bar ranges store a bar count and clear the dates. Date ranges store dates and set
         // BarVolume to 0, so only one form is ever stored.
-        if (this.DataRangeSettingViewModel.DataRangeSetting.RangeType == BaseNative.tbnative.NativeDataRangeType.DataRangeType_Bar)
+        if (this.DataRangeSettingViewModel.DataRangeSetting.RangeType == torsafen.NativeDataRangeType.SAMPLESIZE)
         {
           q.BeginDate = string.Empty;
           q.EndDate = string.Empty;
@@ -185,8 +185,8 @@ namespace ZenleTec.Modules.Rpt.Views
         }
         else
         {
-          q.BeginDate = this.DataRangeSettingViewModel.DataRangeSetting.SampleStartDate.DateTimeToDateFormatString(true);
-          q.EndDate = this.DataRangeSettingViewModel.DataRangeSetting.SampleEndDate.DateTimeToDateFormatString(true);
+          q.BeginDate = CyvaNix.Common.NormalCommon.DateTimeToDateFormatString(this.DataRangeSettingViewModel.DataRangeSetting.SampleStartDate, true);
+          q.EndDate = CyvaNix.Common.NormalCommon.DateTimeToDateFormatString(this.DataRangeSettingViewModel.DataRangeSetting.SampleEndDate, true);
           q.BarVolume = 0;
         }
         // Each quote gets its own copies, so editing one quote later does not change another.

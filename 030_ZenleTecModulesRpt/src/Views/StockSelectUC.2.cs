@@ -483,7 +483,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // 09:30:05 on the 1st of March 2024 gives a name ending in -20240301093005.
             var defaultFileName = $"DalnoTia选股方案V{DefineHelper.Instance.Version}-{DateTime.Now:yyyyMMddHHmmss}";
             var exportDirectoryName = string.Empty;
-            exportDirectoryName = ClientHelper.GetFileDialogFileName(defaultFileName, string.Empty, "DalnoTia选股方案目录|*.*", ExportType.Directory, description, false);
+            exportDirectoryName = ClientHelper.GetFileDialogFileName(defaultFileName, string.Empty, "DalnoTia选股方案目录|*.*", ExportType.Export, description, false);
             if (string.IsNullOrEmpty(exportDirectoryName))
             {
                 return;
@@ -510,13 +510,13 @@ namespace ZenleTec.Modules.Rpt.Views
         private void BtCsPlanImport_Click(object sender, EventArgs e)
         {
             // Import is blocked unless the tactic compiler is idle, that is, its state is Normal.
-            if (ServiceLocator.Current.GetInstance<ITacticManagerService>().CompileStateFlag != ECompileStateFlag.Normal)
+            if (ServiceLocator.Current.GetInstance<ITacticManagerService>().CompileStateFlag != ECompileStateFlag.Null)
             {
                 MessageBox.Show("编译器工作中，请完成后再导入", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
-            var fileName = ClientHelper.GetFileDialogFileName(string.Empty, "sscf", SscfDescription, ExportType.File, "导入自定义方案", true);
+            var fileName = ClientHelper.GetFileDialogFileName(string.Empty, "sscf", SscfDescription, ExportType.Import, "导入自定义方案", true);
             if (string.IsNullOrEmpty(fileName))
             {
                 return;
@@ -866,7 +866,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Each formula list uses its own search type and inserted handler, so the three add
             // buttons are not interchangeable.
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.ReportStockSTO, insertReportStrategyService_Inserted, true, true, false);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Tactic, insertReportStrategyService_Inserted, true, true, false);
         }
 
         /// <summary>
@@ -893,7 +893,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         private void BtPickTimeStrategyAdd_Click(object sender, EventArgs e)
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.TimeInterval, insertPickTimeStrategyService_Inserted, true, true, false);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.TradeTactic, insertPickTimeStrategyService_Inserted, true, true, false);
         }
 
         /// <summary>
@@ -917,7 +917,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         private void BtPickStockStrategyAdd_Click(object sender, EventArgs e)
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.UserStockTime, insertPickStockStrategyService_Inserted, true, true, false);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.PickStockTactic, insertPickStockStrategyService_Inserted, true, true, false);
         }
 
         #endregion

@@ -521,7 +521,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void LoadTreeConstNum()
         {
             var tn = new TreeNode("常量");
-            tn.Tag = EConditionFunctionType.ConstNum;
+            tn.Tag = EConditionFunctionType.Number;
             tvFuncs.Nodes.Add(tn);
         }
 
@@ -550,7 +550,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
             }
             var groupNode = new TreeNode(groupName);
-            groupNode.Tag = EConditionFunctionType.Tactic;
+            groupNode.Tag = EConditionFunctionType.Strategy;
             // This group is always inserted at the top of the tree; other groups are appended.
             if (groupName.Equals("指标公式"))
             {

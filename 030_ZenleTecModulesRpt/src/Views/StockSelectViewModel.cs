@@ -13,7 +13,7 @@ using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
-using BriviVik.Common.SysGlobals;
+using static BriviVik.Common.SysGlobals;
 using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.Model;
@@ -114,7 +114,7 @@ namespace ZenleTec.Modules.Rpt.Views
             // runs.
             if (IsRunningPickStock || m_Service.RunningInfo.IsRunning)
             {
-                Log.Logger.Info("策略选股定时执行跳过，执行中");
+                CyvaNix.Log.Logger.Info("策略选股定时执行跳过，执行中");
                 return;//正在执行选股
             }
 
@@ -125,9 +125,9 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 string err = StartOrStop();
                 if (string.IsNullOrEmpty(err))
-                    Log.Logger.Info("策略选股定时执行启动成功");
+                    CyvaNix.Log.Logger.Info("策略选股定时执行启动成功");
                 else
-                    Log.Logger.Info("策略选股定时执行启动失败，" + err);
+                    CyvaNix.Log.Logger.Info("策略选股定时执行启动失败，" + err);
             }));
         }
 
@@ -487,14 +487,14 @@ namespace ZenleTec.Modules.Rpt.Views
                 m_Service.Stop();
                 return string.Empty;
             }
-            var qryResult = ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.ePTStockReport);
+            var qryResult = ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_STRATEGYSTOCKSELECTION);
             if (!qryResult.Enable)
             {
                 if (qryResult.TimeOut)
                     return "性能测试权限查询超时,请稍后重试！";
 
                 var moduleService = ServiceLocator.Current.GetInstance<IModuleService>();
-                moduleService.ShowNoPermissionPrompt(true, NativePrivilegeType.ePTStockReport);
+                moduleService.ShowNoPermissionPrompt(true, NativePrivilegeType.PSA_STRATEGYSTOCKSELECTION);
                 return string.Empty;
             }
 
@@ -602,7 +602,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 detailModel.DtGoodsQuotes = m_Service.RunningInfo.DtGoodsQuotes;
                 // The source is reset so the matched models are treated as plain goods in later
                 // views.
-                lsModels.ForEach(x => x.GoodsSetting.Source = eTradeGoodsSource.EUnknown);
+                lsModels.ForEach(x => x.GoodsSetting.Source = eTradeGoodsSource.None);
                 detailModel.PickLayerModels = lsModels;
                 // Clone copies only the schema. Row values are carried per goods in
                 // StockSelectResultRowData below.
@@ -869,7 +869,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             CTacticSetting getReviewTactic()
             {
-                CFuncModel func = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("PickStockTradeCondition");
+                CFuncModel func = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("PickStockTradeCondition", true);
                 if (func == null)
                     return null;
                 CTacticSetting tactic = new CTacticSetting(func, true);
@@ -910,7 +910,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             CTacticSetting getReviewTactic()
             {
-                CFuncModel func = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("PickStockTradeReview");
+                CFuncModel func = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("PickStockTradeReview", true);
                 if (func == null)
                     return null;
                 CTacticSetting tactic = new CTacticSetting(func, true);
@@ -948,7 +948,7 @@ namespace ZenleTec.Modules.Rpt.Views
             string strType = isReport ? "回测" : "结果";
             TradeUnitModel unitModel = new TradeUnitModel();
             unitModel.UnitName = "复盘 " + ModuleItemConstant.SelectStockView.ModuleTitle + strType;
-            lsModels.ForEach(x => x.GoodsSetting.Source = eTradeGoodsSource.EUnknown);
+            lsModels.ForEach(x => x.GoodsSetting.Source = eTradeGoodsSource.None);
             unitModel.Goods.AddRange(lsModels);
             unitModel.Formulars.Add(new TradeFormularModel(tacticSetting));
             unitModel.UpdateTradeSetting(new NativeStrategyTradeSetting() { dInitCapital = m_Service.RunningInfo.RunModel.UnitTradeSetting.IniMargin });
@@ -1303,7 +1303,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     if (string.IsNullOrEmpty(inputText.Input))
                         return "请输入方案名称！";
-                    else if (!inputText.Input.IsValidCode())
+                    else if (!NormalCommon.IsValidCode(inputText.Input))
                         return "方案名称只能是字母、中文、数字或下划线！";
                     return string.Empty;
                 };
@@ -1369,7 +1369,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 {
                     if (string.IsNullOrEmpty(inputText.Input))
                         return "请输入方案名称！";
-                    else if (!inputText.Input.IsValidCode())
+                    else if (!NormalCommon.IsValidCode(inputText.Input))
                         return "方案名称只能是字母、中文、数字或下划线！";
                     else if (CustomPlans.FindIndex(c => c != item && c.Name.Equals(inputText.Input)) >= 0)
                         return "与其他自定义方案名称重复！";
@@ -1433,7 +1433,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // The new group's Seq is based on the current bound count. Groups default to
             // back-adjusted quotes with former rights.
-            StockSelectGroupSetting groupSetting = new StockSelectGroupSetting() { ImageDelete = m_ImageBuffer, Seq = GroupSettings.Count + 1, KChartGoodsDataSetting = { TradeQuoteType = eTradeQuoteType.BackAdjust, FormerRights = true } };
+            StockSelectGroupSetting groupSetting = new StockSelectGroupSetting() { ImageDelete = m_ImageBuffer, Seq = GroupSettings.Count + 1, KChartGoodsDataSetting = { TradeQuoteType = eTradeQuoteType.ByGoodsSetting, FormerRights = true } };
             groupSetting.UnitTradeSetting.CopyFrom(GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.UnitTradeSetting);
             return groupSetting;
         }
@@ -1519,7 +1519,7 @@ namespace ZenleTec.Modules.Rpt.Views
             items.Clear();
             for (int i = 0; i < StockSelectConstValue.PickStockDefaultCodes.Length; i++)
             {
-                CFuncModel tactic = service.GetStrategy(StockSelectConstValue.PickStockDefaultCodes[i]);
+                CFuncModel tactic = service.GetStrategy(StockSelectConstValue.PickStockDefaultCodes[i], true);
                 if (tactic != null)
                     items.Add(new CTacticSetting(tactic, true) { Enabled = i == 0 });
             }

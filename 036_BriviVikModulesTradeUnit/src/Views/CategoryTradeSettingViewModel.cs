@@ -651,7 +651,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // price type. ConvertTradeSetting reverses this by treating None as "market price
                 // disabled".
                 if (!src.DefaultDelegateSetting.EnableMarketPrice) this.OrderMode = EOrderMode.None;
-                else this.OrderMode = src.DefaultDelegateSetting.OrderPriceType;
+                else this.OrderMode = (EOrderMode)src.DefaultDelegateSetting.OrderPriceType;
             }
 
             /// <summary>
@@ -670,7 +670,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 else
                 {
                     result.DefaultDelegateSetting.EnableMarketPrice = true;
-                    result.DefaultDelegateSetting.OrderPriceType = this.OrderMode;
+                    result.DefaultDelegateSetting.OrderPriceType = (EOrderPriceType)this.OrderMode;
                 }
 
                 return result;

@@ -86,8 +86,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             // The picker allows a single selection and closes after OK; its result comes back
             // through insertGoodsService_Inserted.
             ClientHelper.ShowInsertGoodsTactic(
-                searchFlag: ESearchType.TradeGoods,
-                insertedEvent: insertGoodsService_Inserted, singleSelect: true, closeAfterOK: true, belongProduct: true);
+                ESearchType.TradeGoods,
+                insertGoodsService_Inserted, true, true, true);
         }
 
         /// <summary>

@@ -330,7 +330,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     if (!hi.Node.Expanded)
                     {
                         tlSpace.BeginSelection();
-                        foreach (TreeGoodsListNodeInfo info in parent.Childs.ReadChildList())
+                        foreach (PatternUnitMainCS.TreeGoodsListNodeInfo info in parent.Childs.ReadChildList())
                         {
                             tlSpace.Selection.Add(info.Node);
                         }
@@ -342,7 +342,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // When the unit is not selected, its child rows are taken out of the
                     // selection, so children do not stay selected without their unit.
                     tlSpace.BeginSelection();
-                    foreach (TreeGoodsListNodeInfo info in parent.Childs.ReadChildList())
+                    foreach (PatternUnitMainCS.TreeGoodsListNodeInfo info in parent.Childs.ReadChildList())
                     {
                         tlSpace.Selection.Remove(info.Node);
                     }
@@ -380,8 +380,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // The lazily created child rows are added in one unbound load.
                 tlSpace.BeginUnboundLoad();
-                List<TreeGoodsListNodeInfo> data = parent.Childs.ReadChildList();
-                foreach (TreeGoodsListNodeInfo info in data)
+                List<PatternUnitMainCS.TreeGoodsListNodeInfo> data = parent.Childs.ReadChildList();
+                foreach (PatternUnitMainCS.TreeGoodsListNodeInfo info in data)
                 {
                     TreeListNode node = parent.Node.Nodes.Add(treeListUIHelper.ConvertToRowData(info.Data));
                     node.Tag = info.Data;
@@ -393,7 +393,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 if (e.Node.Selected)
                 {
                     tlSpace.BeginSelection();
-                    foreach (TreeGoodsListNodeInfo info in data)
+                    foreach (PatternUnitMainCS.TreeGoodsListNodeInfo info in data)
                     {
                         tlSpace.Selection.Add(info.Node);
                     }
@@ -1171,7 +1171,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                     {
                                         if (!nodeInfo11.Childs.ContainsKey(goods.GoodsID))
                                         {
-                                            nodeInfo11.Childs.Add(goods.GoodsID, new TreeGoodsListNodeInfo { Data = goods, Node = null });
+                                            nodeInfo11.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = null });
                                         }
                                     }
                                 }
@@ -1183,7 +1183,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                         if (!nodeInfo11.Childs.ContainsKey(goods.GoodsID))
                                         {
                                             TreeListNode subnode = tlSpace.AppendNode(treeListUIHelper.ConvertToRowData(goods), node, goods);
-                                            nodeInfo11.Childs.Add(goods.GoodsID, new TreeGoodsListNodeInfo { Data = goods, Node = subnode });
+                                            nodeInfo11.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = subnode });
                                         }
                                     }
 
@@ -1222,7 +1222,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         item.Data.PropertyChanged -= TradeUnit_PropertyChanged;
                         item.Data.GoodsEx.CollectionChanged -= TreeGoods_CollectionChanged;
-                        foreach (TreeGoodsListNodeInfo item2 in item.Childs.ReadChildList())
+                        foreach (PatternUnitMainCS.TreeGoodsListNodeInfo item2 in item.Childs.ReadChildList())
                         {
                             item2.Data.PropertyChanged -= TradeGoods_PropertyChanged;
                             item2.Node = null;
@@ -1283,7 +1283,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                         }
 
                                     }
-                                    parent.Childs.Add(goods.GoodsID, new TreeGoodsListNodeInfo { Data = goods, Node = node });
+                                    parent.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = node });
                                 }
                             }
                         }

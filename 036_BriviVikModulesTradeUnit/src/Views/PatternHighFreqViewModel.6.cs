@@ -147,7 +147,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             List<PatternUnitModel> listTradable = StartAutoTrade(opList);
             if (listTradable.Count > 0)
             {
-                StartTradeUnits(listTradable);
+                StartTradeUnits(listTradable, true);
             }
         }
 
@@ -316,7 +316,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 MessageBoxService.ShowMessage("请选择要停止的代理单元！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
-            PatternHighFreqService.StopAutoTrade(opList);
+            PatternHighFreqService.StopAutoTrade(opList, true);
         }
         /// <summary>
         /// 停止当前用户下所有交易代理
@@ -365,7 +365,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 return;
             }
-            PatternHighFreqService.StopAutoTrade(opList);
+            PatternHighFreqService.StopAutoTrade(opList, bMsgPropt);
         }
 
         #endregion

@@ -118,7 +118,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             CFuncModel func = null;
             if (bOrderHistory == true)
             {
-                func = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("orderReview");
+                func = ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("orderReview", true);
                 if (func == null)
                 {
                     this.MessageBoxService.ShowMessage("公式获取失败", "提示", MessageButton.OK, MessageIcon.Warning);

@@ -213,7 +213,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             InputText uc = new InputText();
             uc.Description = "目标名称:";
             uc.Input = currentUnit.UnitName;
-            using (Form inputTextForm = ServiceLocator.Current.GetInstance<IModuleService>().CreateUserControlForm(uc))
+            using (Form inputTextForm = ServiceLocator.Current.GetInstance<IModuleService>().CreateUserControlForm(uc, (Form)null))
             {
                 inputTextForm.Text = "请输入新的代理事件目标";
                 inputTextForm.AcceptButton = uc.btnOk;

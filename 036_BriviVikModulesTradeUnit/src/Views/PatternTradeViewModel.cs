@@ -580,6 +580,8 @@ namespace BriviVik.Modules.TradeUnit.Views
         public DelegateCommand PatternCreatorCommand { get; set; }
         public DelegateCommand LayerDetailDataCommand { get; set; }
         public DelegateCommand CloseWinCommand { get; set; }
+        /// <summary>打开本视图模型的界面(由界面设置与清除)</summary>
+        public PatternUnitView View { get; set; }
         public DelegateCommand BatchCreateOptimizeTaskCommand { get; set; }
         public DelegateCommand BatchInsertOptimizeTaskCommand { get; set; }
         public DelegateCommand ProfitTestCommand { get; set; }

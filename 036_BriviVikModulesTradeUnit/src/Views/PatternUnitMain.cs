@@ -67,7 +67,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             InitializeComponent();
 
             //天图智能版本 隐藏模式创建功能
-            if (DefineHelper.Instance.IsQuasaTec)
+            if (AppHelper.IsQuasaTec)
             {
                 tsmiPatternCreator.Visible = false;
             }
@@ -426,7 +426,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (!unitNode.IsLoadChild)
             {
                 tlSpace.BeginUnboundLoad();
-                List<TreeGoodsListNodeInfo> childs = unitNode.Childs.ReadChildList();
+                List<PatternUnitMainCS.TreeGoodsListNodeInfo> childs = unitNode.Childs.ReadChildList();
                 foreach (var goodsNode in childs)
                 {
                     var node = unitNode.Node.Nodes.Add(treeListUIHelper.ConvertToRowData(goodsNode.Data));
@@ -1025,7 +1025,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                         {
                                             if (!unitNode.Childs.ContainsKey(goods.GoodsID))
                                             {
-                                                unitNode.Childs.Add(goods.GoodsID, new TreeGoodsListNodeInfo
+                                                unitNode.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo
                                                 {
                                                     Data = goods,
                                                     Node = null
@@ -1042,7 +1042,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                                 var goodsNode = tlSpace.AppendNode(
                                                     treeListUIHelper.ConvertToRowData(goods),
                                                     node, goods);
-                                                unitNode.Childs.Add(goods.GoodsID, new TreeGoodsListNodeInfo
+                                                unitNode.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo
                                                 {
                                                     Data = goods,
                                                     Node = goodsNode
@@ -1147,7 +1147,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                             }
                                         }
 
-                                        unitCache.Childs.Add(goods.GoodsID, new TreeGoodsListNodeInfo
+                                        unitCache.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo
                                         {
                                             Data = goods,
                                             Node = node

@@ -75,7 +75,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             barButtonMax.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
 
-            if (DefineHelper.Instance.IsQuasaTec) {
+            if (AppHelper.IsQuasaTec) {
                 tsmiPatternCreator.Visible = false;
             }
 
@@ -120,7 +120,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         }
 
         private void ControlAutoSize() {
-            ClientHelper.ControlAutoSize(this);
+            ControlAppearance.ControlAutoSize(this);
         }
 
         private void Timer_Tick(object sender, EventArgs e)
@@ -1559,7 +1559,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void miSetTactics_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            ViewModel.SetTacticsCommand.Execute(null);
+            ViewModel.PatternSettingCommand.Execute(null);
         }
         private void miParamSetting_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
@@ -1740,12 +1740,12 @@ namespace BriviVik.Modules.TradeUnit.Views
         }
         private void tsSetTactics_Click(object sender, EventArgs e)
         {
-            ViewModel.SetTacticsCommand.Execute(null);
+            ViewModel.PatternSettingCommand.Execute(null);
         }
 
         private void tsBatchSetTactics_Click(object sender, EventArgs e)
         {
-            ViewModel.BatchSetTacticsCommand.Execute(null);
+            ViewModel.BatchSettingCommand.Execute(null);
         }
 
         private void tsTacticArgCopy_Click(object sender, EventArgs e)

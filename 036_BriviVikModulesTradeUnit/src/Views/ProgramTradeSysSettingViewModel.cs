@@ -203,7 +203,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // on the next read.
                     foreach (QuoteFieldName setting in QuoteFieldNames)
                     {
-                        if (setting.FieldID == (int)SysGlobals.GlSysSettings.SysTradeSettings.TradeUnitCodeType)
+                        if ((int)setting.FieldID == (int)SysGlobals.GlSysSettings.SysTradeSettings.TradeUnitCodeType)
                         {
                             tradeUnitCodeType = setting;
                         }

@@ -172,7 +172,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void BatchInsertOptimizeTask_Executed()
         {
             // Aborts without a message of its own; the permission query shows any prompt.
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE, true).Enable)
             {
                 return;
             }
@@ -246,7 +246,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // setting passed to the constructor.
                     pOptimizeArgs.ReportCalcSetting.Update(unitModel.StrategyTradeSetting.TradeSetting);
 
-                    if (batchOptimizeService.PushTasksFast(pOptimizeArgs))
+                    if (batchOptimizeService.PushTasksFast(pOptimizeArgs, true))
                     {
                         nSuccess++;
                     }
@@ -314,7 +314,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void ProfitTest_Executed()
         {
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_PERFORMTEST).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_PERFORMTEST, true).Enable)
             {
                 return;
             }

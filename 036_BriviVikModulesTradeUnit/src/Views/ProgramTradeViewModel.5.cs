@@ -31,7 +31,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 			// the service must return the capital results in the same order as the ids it was
 			// given.
 			int[] idarr = ids.Keys.ToArray();
-			m_ProgramTradeService.getUnitCapitals(idarr, out uhclist);
+			m_ProgramTradeService.getUnitCapitals(idarr, ref uhclist);
 			string strFullFileCapital = Path.Combine(dir, strFileName + "_资金数据.csv");
 			FileCommon.FileIsExits(strFullFileCapital);
 			try
@@ -223,7 +223,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 			WorkspaceIsChanged = true;
 			// An empty result means every selected unit is already in the task, so the "already
 			// exists" message is shown.
-			List<TradeUnitTimeUnitModel> newUnitList = m_TimeOptimizeService.AppendTimeDatas(TimeOptimizeModel, opList);
+			List<TradeUnitTimeData> newUnitList = m_TimeOptimizeService.AppendTimeDatas(TimeOptimizeModel, opList);
 			if (newUnitList.Count < 1)
 			{
 				MessageBoxService.ShowMessage("该定时优化任务已存在！", "提示", MessageButton.OK, MessageIcon.Information);

@@ -102,7 +102,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
                     m_ProgramTradeService.SetStrategySetting(tradeunitlist.Select(c => c.StrategyTradeSetting).ToList());
                 }
             };
-            Form f = new FormOptions("策略交易--公式应用设置") {
+            FormOptions f = new FormOptions("策略交易--公式应用设置") {
                 Owner = null, FormSize = frmaSet.Size, ShowDialog = true, ShowMaximizeBox = false,
                 ShowMinimizeBox = false, ShowInTaskbar = false, NoResize = false,
                 PressEscKeyToClose = true

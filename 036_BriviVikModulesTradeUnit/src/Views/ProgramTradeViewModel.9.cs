@@ -178,7 +178,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             };
 
 
-            var lsgs = ServiceLocator.Current.GetInstance<IModuleService>().ShowDataSourceSetting(ucSetting);
+            var lsgs = ServiceLocator.Current.GetInstance<IModuleService>().ShowDataSourceSetting(ucSetting, null, string.Empty);
             // Cleared once the modal dialog returns so the closure, which captures this view
             // model, cannot be fired later.
             vmSetting.TradeUnitSetAction = null;
@@ -232,7 +232,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             var _ApplyToTradeUnitsUC = new ApplyToTradeUnitsUC();
             var _ApplyToTradeUnitsVM = _ApplyToTradeUnitsUC.ViewModel;
-            _ApplyToTradeUnitsVM.Reset(lsTradeUnitItems);
+            _ApplyToTradeUnitsVM.Reset(lsTradeUnitItems, false);
             if (ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(_ApplyToTradeUnitsUC, new FormOptions("批量应用", _ApplyToTradeUnitsUC.Size)) != System.Windows.Forms.DialogResult.OK)
             {
                 return;

@@ -89,7 +89,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
 			var colInfoList = new List<TBColumnInfo>() {
 				new TBColumnInfo(){
 					Caption = "账户ID",
-					FieldName = nameof(NormalCheckItem.Caption),
+					FieldName = nameof(ZenleTec.Modules.Entities.TradeUnit.NormalCheckItem.Caption),
 					Width = 200
 				},
 			};

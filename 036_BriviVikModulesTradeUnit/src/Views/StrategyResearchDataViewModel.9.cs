@@ -31,7 +31,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void BatchInsertOptimizeTask_Executed()
         {
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BATCHOPTIMIZE, true).Enable)
                 return;
 
             List<ResearchUnitModel> listUnits = ReadSelectedResearchUnits();

@@ -8,7 +8,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 {
     /// <summary>
     /// 交易单元模块设置对话框的最简界面: 属性表编辑视图模型, 底部确定/取消.
-    /// 确定时依次经 CheckFunc, CheckOkFunc 与视图模型的 OKCommand(参数可取消), 都通过才以 OK 关闭.
+    /// 确定时依次经 CheckFunc, CheckOkFunc 与视图模型的 OKCommand/OkCommand(参数可取消), 都通过才以 OK 关闭.
     /// </summary>
     public class TradeUnitDialogUC : UserControl
     {
@@ -37,7 +37,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (CheckFunc != null && !CheckFunc()) return false;
             if (CheckOkFunc != null && !CheckOkFunc()) return false;
             object vm = m_Grid.SelectedObject;
-            var command = vm == null ? null : TypeDescriptor.GetProperties(vm)["OKCommand"]?.GetValue(vm) as ICommand;
+            var command = vm == null ? null : TypeDescriptor.GetProperties(vm).Find("OKCommand", true)?.GetValue(vm) as ICommand;
             if (command == null) return true;
             var args = new CancelEventArgs();
             command.Execute(args);

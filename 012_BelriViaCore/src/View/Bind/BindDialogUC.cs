@@ -47,6 +47,15 @@ namespace BelriVia.Core.View.Bind
             return lbl;
         }
 
+        protected void AddLink(string url)
+        {
+            var link = new LinkLabel { Text = url };
+            link.SetBounds(20, top, 340, 24);
+            link.Click += (s, e) => System.Diagnostics.Process.Start(url);
+            this.Controls.Add(link);
+            NextRow();
+        }
+
         protected Button AddButton(string text, int left, System.EventHandler click)
         {
             var btn = new Button { Text = text };

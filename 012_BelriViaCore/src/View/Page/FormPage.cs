@@ -1171,7 +1171,7 @@ namespace BelriVia.Core.View.Page
 
             if (control == null)
             {
-                Log.Logger.Warn("工作区：添加组件时，组件实例化失败，无法完成组件添加");
+                CyvaNix.Log.Logger.Warn("工作区：添加组件时，组件实例化失败，无法完成组件添加");
                 return null;
             }
 

@@ -37,7 +37,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     foreColorEx = Color.FromArgb(204, 204, 204);
                     checkedForeColor = Color.FromArgb(245, 253, 166);
                     break;
-                case ThemeType.archers:
+                case ThemeType.Default:
                     backColor = Color.FromArgb(7, 7, 7);
                     borderColor = Color.FromArgb(60, 60, 60);
                     foreColor = Color.FromArgb(165, 165, 165);
@@ -62,7 +62,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public static void SetBarStyle(this BarBase extendBar)
         {
-            extendBar.ButtonType = MoreItemType.Small;
+            extendBar.ButtonType = MoreItemType.Arrow;
             extendBar.BackColor = backColor;
             extendBar.CheckedForeColor = checkedForeColor;
             extendBar.BorderColor = borderColor;

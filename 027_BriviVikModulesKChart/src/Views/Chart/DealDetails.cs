@@ -103,7 +103,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.FuturesAll, InsertGoodsTactic_Inserted);
+            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Goods, InsertGoodsTactic_Inserted);
         }
 
         private void InsertGoodsTactic_Inserted(object sender, InsertedEventArgs e)

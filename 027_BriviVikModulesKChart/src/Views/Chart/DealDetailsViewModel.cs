@@ -50,7 +50,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public Action RefreshUIAction;
 
-        public bool NormalOrder => SysGlobals.GlSysSettings.SysTradeSettings.ChooseOrder == ChooseOrderEnum.ASC;
+        public bool NormalOrder => SysGlobals.GlSysSettings.SysTradeSettings.ChooseOrder == ChooseOrderEnum.NormalOrder;
 
         private TickDeepLevelEntity currentTickEntity;
 
@@ -160,7 +160,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // Precedence: explicit date, then startDate, then today.
             DateTime dateTime = date ?? startDate ?? DateTime.Today;
             long beginTime = NormalCommon.DateTimeToUnixMillTime(dateTime);
-            List<NativeUtcTimePeriod> canTradePeriods = ChartHelper.GetCanTradePeriods(codeID, dateTime, NativeTrdDayDirction.TDD_Down);
+            List<NativeUtcTimePeriod> canTradePeriods = ChartHelper.GetCanTradePeriods(codeID, dateTime, NativeTrdDayDirction.DR_BACKWARD);
             // Falls back to midnight of that day when the contract has no trading periods.
             return canTradePeriods.Count > 0 ? canTradePeriods.First().begin : beginTime;
         }

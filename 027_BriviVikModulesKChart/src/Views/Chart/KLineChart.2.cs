@@ -712,13 +712,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     var titleStruct = tradeChart.LineTextStyles[item.LineTextField];
                     switch (item.LineTextField)
                     {
-                        case ELineTextField.Background:
+                        case ELineTextField.Backgroud:
                             if (titleStruct.FillColor != null)
                             {
                                 item.WfFontColor = titleStruct.FillColor.Value;
                             }
                             break;
-                        case ELineTextField.Border:
+                        case ELineTextField.ltfBorderColor:
                         case ELineTextField.Text:
                         case ELineTextField.TextStrategy:
                             if (titleStruct.TitleColor != null)

@@ -330,7 +330,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 return;
             }
-            string fileName = ClientHelper.GetFileDialogFileName("控制台数据", "txt", "控制台数据文件|*.txt", ExportType.Excel, "保存控制台数据", true);
+            string fileName = ClientHelper.GetFileDialogFileName("控制台数据", "txt", "控制台数据文件|*.txt", ExportType.Export, "保存控制台数据", true);
             if (string.IsNullOrEmpty(fileName))
             {
                 return;

@@ -88,7 +88,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             items.Add(more);
 
             DropDownBarItem manageItem = new DropDownBarItem();
-            manageItem.Direction = ButtonDirection.Right;
+            manageItem.Direction = ButtonDirection.Down;
             manageItem.Caption = "模板";
             manageItem.ItemClick += TemplateBarItem_ItemClick;
             items.Add(manageItem);

@@ -419,7 +419,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             menuToolBar = new TBToolBar();
             pTradeChart.Controls.Add(menuToolBar);
             menuToolBar.Height = Win32Helper.GetDpiAwareY(23);
-            menuToolBar.ButtonType = MoreItemType.Button_MoreLinkItems;
+            menuToolBar.ButtonType = MoreItemType.Menu;
             menuToolBar.BackColor = Color.FromArgb(7, 7, 7);
             menuToolBar.BorderColor = Color.FromArgb(60, 60, 60);
             menuToolBar.CheckedForeColor = Color.FromArgb(234, 85, 4);
@@ -810,7 +810,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             switch (themeType)
             {
-                case ThemeType.Red:
+                case ThemeType.Default:
                     this.ComItemCheckedForeColor = Color.FromArgb(234, 85, 4);
                     this.ComBackColor = Color.FromArgb(7, 7, 7);
                     this.ComTabColor = Color.FromArgb(35, 35, 35);
@@ -956,7 +956,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     shapeColor = Color.White;
                     avgShapeColor = Color.Yellow;
                     break;
-                case ThemeType.Red:
+                case ThemeType.Default:
                     shapeColor = Color.White;
                     avgShapeColor = Color.Yellow;
                     break;
@@ -1446,7 +1446,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
                 // Unmatched keys may open the contract search; pressing a letter starts a code
                 // lookup.
-                isHandleKeyBoard = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.All, InsertGoodsService_Inserted);
+                isHandleKeyBoard = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Goods, InsertGoodsService_Inserted);
             }
 
             // Keys not handled here are passed on through NewKeyDown so the host can react, e.g.
@@ -1461,7 +1461,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         public void TimeSharingChart_KeyPress(object sender, KeyPressEventArgs e)
         {
-            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.All, InsertGoodsService_Inserted);
+            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Goods, InsertGoodsService_Inserted);
         }
 
         public override void OnFormKeyDown(KeyEventArgs e)

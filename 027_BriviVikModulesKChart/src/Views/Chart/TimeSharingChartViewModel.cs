@@ -512,17 +512,17 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private NativeTimeSalesCenterType GetCenterType()
         {
-            NativeTimeSalesCenterType centerType = NativeTimeSalesCenterType.TSCENTER_TYPE_AVG;
+            NativeTimeSalesCenterType centerType = NativeTimeSalesCenterType.TSCV_PreSettle;
             switch(SysGlobals.GlSysSettings.SysTradeSettings.CenterValueType)
             {
-                case CenterValueTypeEnum.NONE:
+                case CenterValueTypeEnum.CLOSEPRICE:
                     centerType = NativeTimeSalesCenterType.TSCV_Preclose;
                     break;
-                case CenterValueTypeEnum.FIRST:
+                case CenterValueTypeEnum.OPENPRICE:
                     centerType = NativeTimeSalesCenterType.TSCV_Open;
                     break;
-                case CenterValueTypeEnum.AVG:
-                    centerType = NativeTimeSalesCenterType.TSCENTER_TYPE_AVG;
+                case CenterValueTypeEnum.SETTLEPRICE:
+                    centerType = NativeTimeSalesCenterType.TSCV_PreSettle;
                     break;
             }
             return centerType;
@@ -586,11 +586,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     flag |= FLAG_UPDATE;
                 }
-                if (SelectedIntradayType == IntradayEnum.IntradayDouble)
+                if (SelectedIntradayType == IntradayEnum.ALL)
                 {
                     flag |= FLAG_SUB_ONECODE;
                 }
-                else if (SelectedIntradayType == IntradayEnum.IntradaySingle)
+                else if (SelectedIntradayType == IntradayEnum.DAY)
                 {
                     flag |= FLAG_SUB_ALLCODE;
                 }
@@ -809,7 +809,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private void SwitchInstrument(NativeCodeID codeID, DataRangeSetting dataRangeSetting)
         {
-            var rehabilitationType = QuoteFlagType == NativeQuoteFlagType.BaseLP ? EFormerRights.None : EFormerRights.Pre;
+            var rehabilitationType = QuoteFlagType == NativeQuoteFlagType.QUOTEFLAG_NONE ? EFormerRights.None : EFormerRights.Pre;
             TradeChartService.SwitchInstrument(codeID, dataRangeSetting, rehabilitationType);
         }
 
@@ -892,7 +892,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     ClearIndicatorData();
                     break;
 
-                case eTradeSolutionSpiEventType.eTSSET_PHASE_QUERY_STRATEGY:
+                case eTradeSolutionSpiEventType.PlotItem:
                     RefreshStrategyIndicator();
                     break;
             }

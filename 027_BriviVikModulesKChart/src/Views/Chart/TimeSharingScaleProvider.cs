@@ -89,7 +89,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
     public override void PaintScale(Graphics g, ChartDiv div)
     {
-      TitleStruct gridStyle = RenderContext.LineTextStyles[ELineTextField.GRIDLINE];
+      TitleStruct gridStyle = RenderContext.LineTextStyles[ELineTextField.PriceGridLine];
       TitleStruct priceLineStyle = RenderContext.LineTextStyles[ELineTextField.HIGHPRICELINE];
       //底部高度
       int bottomY = div.DisplayRectangle.Y + div.DisplayRectangle.Height;
@@ -99,7 +99,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
       if (RenderContext.Height >= div.XScale.Height)
       {
-        Color xLineColor = RenderContext.LineTextStyles[ELineTextField.TIMEAXISSOLID].LineColor;
+        Color xLineColor = RenderContext.LineTextStyles[ELineTextField.TimeGridLine].LineColor;
         g.DrawLine(RenderContext.GetPen(xLineColor), 0, bottomY - div.XScale.Height, RenderContext.Width, bottomY - div.XScale.Height);
 
         //文本绘制余量

@@ -91,6 +91,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         public TickDeepLevelEntity CurrentTickEntity { get; set; }
 
+        /// <summary>
+        /// 交易规则匹配: kept for the mode window; stock mode orders are sent without rule matching.
+        /// </summary>
+        public bool EnableTradeRule { get; set; }
+
         public ObservableCollection<CTacticsParameter> PatternParams { get; set; } = new ObservableCollection<CTacticsParameter>();
 
         public BindingList<NativeCodeID> StockCodeIDList { get; private set; } = new BindingList<NativeCodeID>();

@@ -101,7 +101,7 @@ namespace BriviVik.Modules.TradeUnit.Views.Chart
             //画横坐标时间刻度
             foreach (long time in newListTime)
             {
-                capitalChart.UpdateData(e2: time, s: "", d: 0, shapeName: "MainShape");
+                capitalChart.UpdateData(x: time, label: "", val: 0, shapeName: "MainShape");
             }
 
             foreach (InvestorCapitalCurveModel investorCapitalCurveData in dataList)
@@ -128,7 +128,7 @@ namespace BriviVik.Modules.TradeUnit.Views.Chart
                     //总线
                     foreach (var d in investorCapitalCurveData.ReadCacheDataList())
                     {
-                        capitalChart.UpdateData(e2: d.time, s: "", d: d.capital, shapeName: "MainShape");
+                        capitalChart.UpdateData(x: d.time, label: "", val: d.capital, shapeName: "MainShape");
                     }
                 }
                 else
@@ -137,7 +137,7 @@ namespace BriviVik.Modules.TradeUnit.Views.Chart
                     string shapeName = GetShapeName(investorCapitalCurveData);
                     foreach (var d in investorCapitalCurveData.ReadCacheDataList())
                     {
-                        capitalChart.UpdateData(e2: d.time, s: string.Empty, d: d.capital, shapeName: shapeName);
+                        capitalChart.UpdateData(x: d.time, label: string.Empty, val: d.capital, shapeName: shapeName);
                     }
                 }
             }
@@ -303,7 +303,7 @@ namespace BriviVik.Modules.TradeUnit.Views.Chart
             chartUC.Dock = DockStyle.Fill;
             chartUC.Margin = new Padding(10, 5, 100, 0);
             // The x axis uses the time-based scale type.
-            chartUC.SetShapeXType(SELREREX.TradeChart.Enums.XScaleType.铁周期line, "", "");
+            chartUC.SetShapeXType(SELREREX.TradeChart.Enums.XScaleType.Date, "", "");
             chartUC.SetChartTitle(new TitleItem(chartTitle), 50);
 
             (chartUC.GetShape("MainShape") as LineShape).LineWidth = 2;
@@ -317,7 +317,7 @@ namespace BriviVik.Modules.TradeUnit.Views.Chart
             chartUC.Chart.ShowMaxMinBox = false;
             chartUC.Chart.IsShowAllDataRange = false;
             // Gap is 100 pixels scaled to the current DPI.
-            chartUC.Chart.SpacePixel = (float)Win32Helper.DpiW(100);
+            chartUC.Chart.SpacePixel = (int)Win32Helper.DpiW(100);
             chartUC.MainChartDiv.LeftYScale.MinDigit = 2;
         }
 

@@ -113,6 +113,14 @@ namespace ZenleTec.Services.Model.GoodsProperty
         /// </summary>
         [EnumDescription("月")]
         Month = 1u * 30 * 24 * 3600 * 1000,
+        [EnumDescription("毫秒")]
+        Msec = 1,
+        [EnumDescription("500Tick")]
+        Kline500Tick = 501,
+        [EnumDescription("1000Tick")]
+        Kline1000Tick = 502,
+        [EnumDescription("跨周期")]
+        TERM_CROSS = 503,
     }
 
     public enum eTradeQuoteType

@@ -9,5 +9,18 @@ namespace ZenleTec.Modules.Interfaces.KChart
 		TradeSolutionModel TradeModel { get; set; }
 
 		ITradeSolutionService TradeSolutionService { get; }
+
+		ITradeLayerService TradeLayerService { get; }
+	}
+
+	/// <summary>
+	/// 图表图层上的策略服务
+	/// </summary>
+	public interface ITradeLayerService
+	{
+		/// <summary>
+		/// 策略参数变更后，按各策略当前的参数重新加载图层上的策略
+		/// </summary>
+		void UpdateLayerFormulars();
 	}
 }

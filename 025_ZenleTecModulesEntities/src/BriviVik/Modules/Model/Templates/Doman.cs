@@ -6,7 +6,9 @@ namespace BriviVik.Modules.Model.Templates
         BigCategory = 1,
         Exchange = 2,
         Classify = 3,
-        Plate = 4
+        Plate = 4,
+        Breeding,
+        QuotesType
     }
 
     public enum TemplateOwner

@@ -44,13 +44,13 @@ namespace ZenleTec.Modules.Rpt.Views
                 case torsafen.NativeOptimizeFlag.eMaxRetracement:
                     Value = report.outlineData.dMaxRetracement;
                     break;
-                case torsafen.NativeOptimizeFlag.eGainLossRate_NetValueMaxRetracementRate:
+                case torsafen.NativeOptimizeFlag.eNetValueMaxRetracementRate:
                     Value = report.outlineData.dNetValueMaxRetracementRate;
                     break;
                 case torsafen.NativeOptimizeFlag.eSharpRatio:
                     Value = report.outlineData.dSharpRatio;
                     break;
-                case torsafen.NativeOptimizeFlag.eGainLossRate_AdjustProfitRiskRate:
+                case torsafen.NativeOptimizeFlag.eAdjustProfitRiskRate:
                     Value = report.outlineData.dAdjustProfitRiskRate;
                     break;
                 case torsafen.NativeOptimizeFlag.eTradeCount:

@@ -1,0 +1,68 @@
+using System.Windows.Forms;
+using Microsoft.Practices.ServiceLocation;
+using BriviVik.Modules.Common.Forms;
+using BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels;
+
+namespace BriviVik.Modules.TradeUnit.Views
+{
+    /// <summary>
+    /// 模式单元的已成交委托列表(PatternUnitOrderViewModel.ActualOrders). isBottom 时标题放在下方.
+    /// </summary>
+    public class PatternUnitOrderUC : BaseUserControl
+    {
+        public PatternUnitOrderUC(bool isBottom)
+        {
+            ViewModel = ServiceLocator.Current.GetInstance<PatternUnitOrderViewModel>();
+            Controls.Add(new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, DataSource = ViewModel.ActualOrders });
+            Controls.Add(new Label { Dock = isBottom ? DockStyle.Bottom : DockStyle.Top, Text = "已成交委托", Height = 20 });
+        }
+
+        public new PatternUnitOrderViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>
+    /// 模式单元的信号委托列表(PatternUnitTacticsSignViewModel.InventOrders).
+    /// </summary>
+    public class PatternUnitTacticsSignUC : BaseUserControl
+    {
+        public PatternUnitTacticsSignUC()
+        {
+            ViewModel = ServiceLocator.Current.GetInstance<PatternUnitTacticsSignViewModel>();
+            Controls.Add(new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, DataSource = ViewModel.InventOrders });
+            Controls.Add(new Label { Dock = DockStyle.Top, Text = "信号委托", Height = 20 });
+        }
+
+        public new PatternUnitTacticsSignViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>
+    /// 模式运行列表: 上为模式单元(PatternUnitMain), 下为所选单元的已成交委托.
+    /// </summary>
+    public class PatternUnitModRunConstituteUC : BaseUserControl
+    {
+        private readonly PatternUnitMain patternUnitMainUC = new PatternUnitMain(false) { Dock = DockStyle.Fill };
+        private readonly PatternUnitOrderUC patternUnitOrderUC = new PatternUnitOrderUC(false) { Dock = DockStyle.Bottom, Height = 220 };
+        private bool m_unload;
+
+        public PatternUnitModRunConstituteUC()
+        {
+            ModuleItemInfo = BriviVik.Common.ModuleItemConstant.PatternUnitModRunConstituteUC.Clone() as BriviVik.Modules.Model.ModuleItem;
+            ViewModelMain = ServiceLocator.Current.GetInstance<PatternUnitModRunConstituteViewModel>();
+            ViewModelMain.Init(patternUnitMainUC.ViewModel, patternUnitOrderUC.ViewModel);
+            Controls.Add(patternUnitMainUC);
+            Controls.Add(new Splitter { Dock = DockStyle.Bottom });
+            Controls.Add(patternUnitOrderUC);
+        }
+
+        public PatternUnitModRunConstituteViewModel ViewModelMain { get; private set; }
+
+        public override void Cleanup()
+        {
+            if (m_unload)
+                return;
+            m_unload = true;
+            patternUnitMainUC.Cleanup();
+            base.Cleanup();
+        }
+    }
+}
