@@ -127,6 +127,17 @@ namespace SELREREX.TradeChart
             base.ClearData(isRemoveColumn);
         }
 
+        /// <summary>
+        /// 清除指定行范围（含两端）的表格数据
+        /// </summary>
+        public void ClearData(int beginRow, int endRow)
+        {
+            RenderContext.DataSource.Default.RemoveRow(ShapeID, beginRow, endRow);
+            var rows = GetRows();
+            foreach (var key in keyDataRowDic.Where(it => !rows.Contains(it.Value)).Select(it => it.Key).ToList())
+                keyDataRowDic.Remove(key);
+        }
+
         private List<TableDataRow> GetRows()
         {
             var rows = new List<TableDataRow>();

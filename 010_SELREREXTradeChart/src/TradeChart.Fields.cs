@@ -372,9 +372,10 @@ namespace SELREREX.TradeChart
             return GetSortedChartDivList().Select(it => it.VerticalPercent).ToList();
         }
 
-        public void GetNormalChartDivHeightSet()
+        public List<int> GetNormalChartDivHeightSet()
         {
             normalChartDivHeightSet = GetChartDivHeightSet();
+            return normalChartDivHeightSet;
         }
 
         private void RaiseCrosshairIndexChanged()

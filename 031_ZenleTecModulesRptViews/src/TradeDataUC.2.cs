@@ -187,10 +187,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 // Each slide column gets its own Sum item with format {0:F0}, so it is shown as a
                 // whole number. This also ensures a summary request exists for the custom handler
                 // below.
-                view.gridViewPositionList.AddColumn(Resource.SlidePointString, "SlidePoint",
+                view.gridViewPositionList.AddColumn(Properties.Resource.SlidePointString, "SlidePoint",
                     align: DevExpress.Utils.HorzAlignment.Far)
                     .Summary.AddRange(new DevExpress.XtraGrid.GridSummaryItem[] { new DevExpress.XtraGrid.GridColumnSummaryItem(DevExpress.Data.SummaryItemType.Sum, "SlidePoint", "{0:F0}") });
-                view.gridViewPositionList.AddColumn(Resource.SlideDifferenceString, "SlideDifference",
+                view.gridViewPositionList.AddColumn(Properties.Resource.SlideDifferenceString, "SlideDifference",
                     align: DevExpress.Utils.HorzAlignment.Far)
                     .Summary.AddRange(new DevExpress.XtraGrid.GridSummaryItem[] { new DevExpress.XtraGrid.GridColumnSummaryItem(DevExpress.Data.SummaryItemType.Sum, "SlideDifference", "{0:F0}") });
                 // Shared grid setup runs after the extra columns are added, so they get the same

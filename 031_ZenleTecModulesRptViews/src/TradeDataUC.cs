@@ -651,9 +651,9 @@ namespace ZenleTec.Modules.Rpt.Views
 			gridColumn12.AppearanceCell.TextOptions.HAlignment = HorzAlignment.Center;
 
 			//理论价格
-			gridViewTradeList.AddColumn(Resource.TheoryPriceString, true, "TheoryPriceValue");
-			gridViewTradeList.AddColumn(Resource.SlidePointString, true, "SlideValue");
-			gridViewTradeList.AddColumn(Resource.SlideDifferenceString, true, "SlideDifferenceValue");
+			gridViewTradeList.AddColumn(Properties.Resource.TheoryPriceString, true, "TheoryPriceValue");
+			gridViewTradeList.AddColumn(Properties.Resource.SlidePointString, true, "SlideValue");
+			gridViewTradeList.AddColumn(Properties.Resource.SlideDifferenceString, true, "SlideDifferenceValue");
 
 			this.gridControlTradeList.DataSource = ViewModel.TradeEntityList;
 

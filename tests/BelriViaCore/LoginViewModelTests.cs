@@ -1,7 +1,12 @@
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using BelriVia.Core.ViewModel.Base;
+using BriviVik.Common.Interface;
 using CyvaNix.Common;
+using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using Xunit;
+using ZenleTec.Modules.Interfaces;
 
 namespace Tests.BelriViaCore
 {
@@ -11,9 +16,26 @@ namespace Tests.BelriViaCore
     /// </summary>
     public class LoginViewModelTests
     {
+        /// <summary>The program before its forms exist.</summary>
+        [Export(typeof(IAppService))]
+        public class NoFormsApp : IAppService
+        {
+            public void InitMainForm() { }
+            public IMainForm GetMainForm() { return null; }
+            public ILoginForm GetLoginForm() { return null; }
+            public void SetAppExiting(bool appExiting) { }
+            public bool GetAppExiting() { return false; }
+            public void SetAppIsInitFinished(bool isInitFinished) { }
+            public bool GetAppIsInitFinished() { return false; }
+            public void ApplicationExit() { }
+        }
+
         private static bool SignIn(string user, string password)
         {
-            var viewModel = new LoginViewModelBase(null);
+            var container = new CompositionContainer(new TypeCatalog(typeof(NoFormsApp)));
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            // The login form shows the progress text; here it is dropped.
+            var viewModel = new LoginViewModelBase(null) { SetProgressInfo = text => { } };
             viewModel.MyUser.UserName = user;
             viewModel.MyUser.PlainText = password;
             return viewModel.LoginByTBUser();

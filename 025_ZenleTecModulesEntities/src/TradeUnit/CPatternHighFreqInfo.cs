@@ -406,6 +406,28 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         public string ReportBase64Data { set; get; }
 
         /// <summary>
+        /// 从共享文件夹取报告: 取其中最新的PDF文件; 取到返回true
+        /// </summary>
+        public bool ReadProgramOrderInfoFromFolder()
+        {
+            if (string.IsNullOrEmpty(PatternReportSharedPath) || !System.IO.Directory.Exists(PatternReportSharedPath))
+            {
+                return false;
+            }
+            var pdf = new System.IO.DirectoryInfo(PatternReportSharedPath).GetFiles("*.pdf").OrderByDescending(f => f.LastWriteTime).FirstOrDefault();
+            if (pdf == null)
+            {
+                return false;
+            }
+            string strError = ErrorMsg;
+            ReportBase64Data = GetReportBase64DataFromFile(pdf.FullName, ref strError);
+            ErrorMsg = strError;
+            IsInfoGeted = !string.IsNullOrEmpty(ReportBase64Data);
+            IsFinished = IsInfoGeted;
+            return IsInfoGeted;
+        }
+
+        /// <summary>
         /// Returns the whole file as Base64. On any exception it logs, sets strError and returns an
         /// empty string. On success strError is left as it was. Base64 turns every 3 bytes into 4
         /// characters, so a 300 KB PDF becomes a string of about 400 KB.

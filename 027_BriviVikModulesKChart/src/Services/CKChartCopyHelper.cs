@@ -117,7 +117,8 @@ namespace BriviVik.Modules.KChart.Services
                     // An old line style is kept only when both the name and the plot type still
                     // match; otherwise a fresh line is built from the plot info.
                     var item = newSetting.Lines.FirstOrDefault(c => c.Code.Equals(plot.strName));
-                    lsLines.Add(item != null && item.PlotType == plot.ePlotType ? item : new CTacticsLineType(plot));
+                    var line = new CTacticsLineType(plot);
+                    lsLines.Add(item != null && item.PlotType == line.PlotType ? item : line);
                 }
                 newSetting.Lines = lsLines;
             }

@@ -835,7 +835,7 @@ namespace BriviVik.Modules.KChart.Services
                 settinglist.Add(new LayerGoodsSettingModel()
                 {
                     LayerId = layerSet.codeSeq,
-                    GoodsSetting = new GoodsSettingModel(layerSet.dataRange, layerSet.instrumentTradeSetting, layerSet.deviation_mapping, layerSet.priceOffset, layerSet.algoSetting.ConvertToNativeAutoTradeAlgoSettingInfo(), tradesource, layerSet.layerFlag),
+                    GoodsSetting = new GoodsSettingModel(layerSet.dataRange, layerSet.instrumentTradeSetting, layerSet.deviation_mapping, layerSet.priceOffset, CLRConverter.ConvertToNativeAutoTradeAlgoSettingInfo(layerSet.algoSetting), tradesource, layerSet.layerFlag),
                 });
             }
 

@@ -200,7 +200,7 @@ namespace BriviVik.Modules.KChart.Services
         public void Do()
         {
             // Removes a single layer by its ID, and the bool result picks which callback runs.
-            bool result = NativeTradeSolution.RemoveInstrument(LayerId);
+            bool result = NativeTradeSolution.RemoveInstrument(new List<int> { LayerId });
             if (result)
             {
                 if (null != ActionAfterSuceessful) { ActionAfterSuceessful(); };
@@ -453,9 +453,9 @@ namespace BriviVik.Modules.KChart.Services
                     nMaxBarBack = tacticSetting.Master.MaxBarBack
                 });
             }
-            // All tactics are inserted in one call, so a single result covers the whole list. The
+            // Every tactic is inserted; the result is true only when all inserts succeed. The
             // success or failure callback runs once, not once per tactic.
-            bool isSuccess = NativeTradeSolution.InsertStrategy(listNativeStrategyInfo);
+            bool isSuccess = listNativeStrategyInfo.Aggregate(true, (ok, info) => NativeTradeSolution.InsertStrategy(info) && ok);
             if (isSuccess)
             {
                 if (null != ActionAfterSuceessful) { ActionAfterSuceessful(); };

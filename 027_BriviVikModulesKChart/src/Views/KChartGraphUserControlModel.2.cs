@@ -360,7 +360,7 @@ namespace BriviVik.Modules.KChart.Views
 
             if (layer.HasHistoryData)
             {
-                var kLineList = layer.ReadHistoryData();
+                var kLineList = layer.ReadHistoryData(1);
                 kLineGraph.UpdateHistoryDataToGraph(kLineList);
             }
             else if (layer.HasMarketData)
@@ -407,7 +407,7 @@ namespace BriviVik.Modules.KChart.Views
             // KLineDataQueue, and that item is dropped.
             if (layer.HasHistoryData)
             {
-                var kLineList = layer.ReadHistoryData();
+                var kLineList = layer.ReadHistoryData(1);
                 if (m_KLineDataOnDataWin != null)
                 {
                     UpdateMarketDataToDataWin(kLineList);

@@ -534,9 +534,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             this.m_ViewActionQueue.Enqueue(() =>
                 {
-                    // TempIsStart takes precedence, so the title shows started whenever it is set,
-                    // regardless of IsStart.
-                    bool b = TempIsStart ? true : IsStart;
+                    bool b = IsStartEnable();
 
                     // The EndsWith checks stop the title from being rewritten when the suffix
                     // already matches the state.

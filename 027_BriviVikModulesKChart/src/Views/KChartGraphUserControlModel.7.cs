@@ -102,7 +102,7 @@ namespace BriviVik.Modules.KChart.Views
                     // Saving happens inside the validation callback, so the dialog stays open
                     // whenever a non-empty error text is returned, including a save failure
                     // reported by the service.
-                    KeyValuePair<Guid, string> result = moduleService.SaveKChartTemplate(strName, itemData, isShowTips: true);
+                    KeyValuePair<Guid, string> result = moduleService.SaveKChartTemplate(strName, itemData);
                     if (string.IsNullOrEmpty(result.Value))
                     {
                         // An empty Guid with no error text means nothing was saved, so the chart

@@ -238,7 +238,7 @@
                   }
               }
               //移除组参数中已经存在指定key的值，如果这部分不处理，本组参数将一直显示
-              foreach (var item in groupParameterManager)
+              foreach (CGroupParameter item in groupParameterManager)
               {
                   if (KeyParams.ContainsKey(item.GroupKey))
                   {
@@ -589,7 +589,7 @@
                   tableLayout.ColumnStyles[0].Width = lblDesc.PreferredSize.Width + (int)(6 * ScaleX);
               }
               //子项
-              foreach (var item in groupParameter.Items)
+              foreach (CGroupItemParameter item in groupParameter.Items)
               {
                   RadioButton radioBtn = new RadioButton();
                   radioBtn.CheckedChanged += GroupRadioButton_CheckedChanged;
@@ -943,7 +943,7 @@
               // every group has been built.
               using (Graphics graph = this.tplGroup.CreateGraphics())
               {
-                  foreach (var item in groupParameterManager)
+                  foreach (CGroupParameter item in groupParameterManager)
                   {
                       TableLayoutPanel panel = this.CreateGroupParamControl(graph, item, tabindex);
                       totalHeight += panel.Height;

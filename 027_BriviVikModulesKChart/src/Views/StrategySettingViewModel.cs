@@ -778,7 +778,7 @@ namespace BriviVik.Modules.KChart.Views
             BriviVik.Common.Interface.IModuleService moduleService = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<BriviVik.Common.Interface.IModuleService>();
             // The profit report needs the live-trade profit privilege; without it the dialog stays
             // open and no next action is set.
-            var result = moduleService.QryPermissionAndPrompt(torsafen.NativePrivilegeType.NPT_LIVETRADE_PROFIT);
+            var result = moduleService.QryPermissionAndPrompt(torsafen.NativePrivilegeType.NPT_LIVETRADE_PROFIT, false);
             if (!result.Enable)
             {
                 return;

@@ -342,7 +342,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private object GetImportPathObject(string path)
         {
-            PatternUnitModel patternUnitModel = XmlSerialize.Deserialize<PatternUnitModel>(path, "TradeUnit", true);
+            PatternUnitModel patternUnitModel = XmlSerialize.Deserialize<PatternUnitModel>(path, "PatternUnit", true);
             // Files saved with only OldName have their names rebuilt from it; a null result from
             // deserialization is returned as is.
             if (patternUnitModel != null

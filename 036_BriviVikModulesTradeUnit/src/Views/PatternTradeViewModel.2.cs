@@ -427,7 +427,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// <param name="path">文件路径</param>
         private object GetImportPathObject(string path)
         { 
-            var pUnit = XmlSerialize.Deserialize<PatternUnitModel>(path, "TradeUnit", true);
+            var pUnit = XmlSerialize.Deserialize<PatternUnitModel>(path, "PatternUnit", true);
             // Files without a unit name but with an old name get their names rebuilt from the old
             // name, so they have a usable file name before the clash checks.
             if (pUnit != null && string.IsNullOrEmpty(pUnit.UnitName) && !string.IsNullOrEmpty(pUnit.OldName))

@@ -654,5 +654,76 @@ namespace BriviVik.Modules.TradeUnit.Views
             // Unlike clone and delete, export passes every selected unit, loaded or not.
             ExportUnits(ReadSelectedTradeUnit(false),"导出策略单元");
         }
+
+        /// <summary>
+        ///     导入策略单元: 读入所选文件, 可统一改组名; 与已有单元重名时经确认后覆盖.
+        /// </summary>
+        private void ImportTradeUnit_Executed()
+        {
+            var uc = new ImportRenameUC();
+            var viewModel = uc.ViewModel;
+            viewModel.Init(path =>
+            {
+                var unit = BriviVik.Common.XmlSerialize.Deserialize<TradeUnitModel>(path, "TradeUnit", true);
+                if (unit != null && String.IsNullOrEmpty(unit.UnitName) && !String.IsNullOrEmpty(unit.OldName))
+                {
+                    unit.ResetNamesWithFileNameAndOldGroup(unit.OldName);
+                }
+                return unit;
+            }, "策略单元文件(*.xml)|*.xml");
+            var htAllNameUnits = ReadAllDtTreeUnits();
+            uc.CheckOkFunc = () =>
+            {
+                if (viewModel.DtUnits.Count < 1)
+                {
+                    MessageBoxService.ShowMessage("请选择要导入的策略单元！", "提示", MessageButton.OK, MessageIcon.Information);
+                    return false;
+                }
+                if (viewModel.EnableFix && !NormalCommon.IsValidCode(viewModel.FixStr, false))
+                {
+                    MessageBoxService.ShowMessage("组名只能是字母、中文、数字或下划线，请重新输入", "提示", MessageButton.OK, MessageIcon.Information);
+                    return false;
+                }
+                // Keyed by the final file names; of two files with the same new name the later one wins.
+                var htNewUnits = new Dictionary<string, object>();
+                foreach (var item in viewModel.DtUnits)
+                {
+                    var unit = (TradeUnitModel)item.Value;
+                    htNewUnits[viewModel.EnableFix ? unit.GetFileNameWithNewGroup(viewModel.FixStr) : item.Key] = unit;
+                }
+                var lsExitKeys = htNewUnits.Keys.Where(htAllNameUnits.ContainsKey).ToList();
+                if (lsExitKeys.Count > 0 && MessageBoxService.ShowMessage($"存在重名单元:{string.Join(",", lsExitKeys)}, [确认] 则覆盖这些单元, [取消] 可重新选择命名方式",
+                    "确认覆盖", MessageButton.OKCancel, MessageIcon.Question) != MessageResult.OK)
+                {
+                    return false;
+                }
+                viewModel.DtUnits = htNewUnits;
+                return true;
+            };
+            if (ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc, new FormOptions("批量导入命名", uc.Size, true)) != DialogResult.OK)
+            {
+                return;
+            }
+            var loadTask = ServiceLocator.Current.GetInstance<ITradeUnitLoadTask>();
+            foreach (var item in viewModel.DtUnits)
+            {
+                var unit = (TradeUnitModel)item.Value;
+                if (viewModel.EnableFix)
+                {
+                    unit.GroupName = viewModel.FixStr;
+                }
+                else
+                {
+                    unit.ResetNamesWithFileNameAndOldGroup(item.Key);
+                }
+                if (htAllNameUnits.TryGetValue(item.Key, out TradeTreeUnitModel oldUnit))
+                {
+                    m_ProgramTradeService.RemoveTradeUnit(oldUnit.DataObject as TradeUnitModel);
+                }
+                m_ProgramTradeService.LoadTradeUnit(unit, loadTask);
+                WorkspaceIsChanged = true;
+            }
+            loadTask.Run();
+        }
     }
 }

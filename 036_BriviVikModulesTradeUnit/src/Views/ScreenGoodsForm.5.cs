@@ -300,7 +300,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 rstData[this.htNameMapIndex["EndTime"]] = obj.EndTime;
                 // BarCount is written only when the Time flag is set in DataMode, so other data
                 // modes leave that cell null.
-                if ((obj.DataMode & EPeriodDataMode.Time) == EPeriodDataMode.Time)
+                if ((obj.DataMode & EStockTreeGoodsDataMode.Goods) == EStockTreeGoodsDataMode.Goods)
                 {
                     rstData[this.htNameMapIndex["BarCount"]] = obj.BarCount;
                 }

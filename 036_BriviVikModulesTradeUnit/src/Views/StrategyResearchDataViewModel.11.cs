@@ -204,6 +204,57 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         }
 
+        /// <summary>
+        /// 导入单元: bResearchUnit 时读研究单元文件(*.spf), 否则读策略单元文件(*.xml)并转为研究单元; 可统一改组名, 重名的自动改名.
+        /// </summary>
+        private void ImportUnits(bool bResearchUnit)
+        {
+            var uc = new ImportRenameUC();
+            var viewModel = uc.ViewModel;
+            if (bResearchUnit)
+                viewModel.Init(GetImportPathResearchUnitObject, "单元文件(*.spf)|*.spf");
+            else
+                viewModel.Init(path => BriviVik.Common.XmlSerialize.Deserialize<TradeUnitModel>(path, "TradeUnit", true), "策略单元文件(*.xml)|*.xml");
+            uc.CheckOkFunc = () =>
+            {
+                if (viewModel.DtUnits.Count < 1)
+                {
+                    MessageBoxService.ShowMessage("请选择要导入的单元！", "提示", MessageButton.OK, MessageIcon.Warning);
+                    return false;
+                }
+                if (viewModel.EnableFix && !NormalCommon.IsValidCode(viewModel.FixStr, false))
+                {
+                    MessageBoxService.ShowMessage("组名只能是字母、中文、数字或下划线，请重新输入", "提示", MessageButton.OK, MessageIcon.Warning);
+                    return false;
+                }
+                return true;
+            };
+            if (ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc, new FormOptions("导入单元文件", uc.Size)) != DialogResult.OK)
+            {
+                return;
+            }
+            foreach (var item in viewModel.DtUnits.Values)
+            {
+                if (viewModel.EnableFix)
+                    ((UnitNameBaseModel)item).GroupName = viewModel.FixStr;
+                if (item is TradeUnitModel tradeUnit)
+                {
+                    ImportTradeUnit(tradeUnit);
+                    continue;
+                }
+                var unit = (ResearchUnitModel)item;
+                unit.UnitName = this.ResearchService.NewUnitNameWithGroup(StrategyResearchModel, unit.GroupName, unit.UnitName);
+                ResearchTreeUnitModel ru = new ResearchTreeUnitModel(ResearchService.LoadUnit(StrategyResearchModel, unit));
+                ru.RefreshRangeShowValues(false);
+                foreach (var good in ru.Goods)
+                {
+                    good.RefreshRangeShowValues(false);
+                }
+                ResearchUnits.Add(ru);
+                WorkspaceIsChanged = true;
+            }
+        }
+
         private void ExportUnits(bool bResearchUnit)
         {
             // No selection shows a warning and does nothing; one unit uses a save dialog; more

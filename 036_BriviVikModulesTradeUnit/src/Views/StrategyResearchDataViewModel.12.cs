@@ -116,7 +116,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             {
                                 // Only numeric parameters that have a default optimize parameter
                                 // are recorded, and only those get values copied from the results.
-                                var op = GetDefaultOptimizeParameter(strategy.Code, param.Name, unit.OptimizeSetting.OptimizeLayers);
+                                var op = FindEnabledOptimizeParameter(strategy.Code, param.Name, unit.OptimizeSetting.OptimizeLayers);
                                 if (op != null)
                                     olist.Add(op);
                             }

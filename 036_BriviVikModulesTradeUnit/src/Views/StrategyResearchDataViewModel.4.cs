@@ -208,7 +208,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
 
-            var ucTradeSetting = new TacticSettingUC(false, !StrategyResearchModel.ModuleImportSetting.IsUICanModify(), false);
+            var ucTradeSetting = new TacticSettingUC(false, !ModuleItem.IsUICanModify(StrategyResearchModel.ModuleImportSetting), false);
             var _ViewModel = ucTradeSetting.ViewModel;
             // Every other research unit is passed as a possible target. The final flag tells the
             // dialog whether more than one unit is selected.

@@ -670,7 +670,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 ShowInTaskbar = false,
                 NoResize = true,
                 StartPosition = FormStartPosition.CenterScreen,
-                Owner = obj.GetOwnerForm()
+                Owner = ClientHelper.GetOwnerForm(obj)
             };
             DialogResult dialogResult = ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(userControl, options);
             // Cleared right after the dialog closes so the handler, and the view model it

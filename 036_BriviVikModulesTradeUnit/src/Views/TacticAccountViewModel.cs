@@ -86,7 +86,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         public void ManualClose()
         {
-            View = null;
+            view = null;
             RefreshGridAction = null;
             RefreshGridTotalAction = null;
             ResetGridTopIndexAction = null;

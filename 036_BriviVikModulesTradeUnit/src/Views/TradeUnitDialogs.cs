@@ -32,7 +32,31 @@ namespace BriviVik.Modules.TradeUnit.Views
 
     public class ImportRenameUC : TradeUnitDialogUC
     {
-        public ImportRenameUC() { m_Grid.SelectedObject = ViewModel; }
+        /// <summary>
+        /// 选择文件后按 GetPathObject 读出各单元, 以文件名(无扩展名, 经 Modifycodes 改写)为键放入 DtUnits; 读不出的文件略过.
+        /// </summary>
+        public ImportRenameUC()
+        {
+            m_Grid.SelectedObject = ViewModel;
+            var btnFiles = new Button { Dock = DockStyle.Top, Text = "选择文件..." };
+            btnFiles.Click += (s, e) =>
+            {
+                using (var dialog = new OpenFileDialog { Filter = ViewModel.StrFileFilter, Multiselect = true })
+                {
+                    if (dialog.ShowDialog(FindForm()) != DialogResult.OK) return;
+                    ViewModel.DtUnits.Clear();
+                    foreach (string path in dialog.FileNames)
+                    {
+                        object unit = ViewModel.GetPathObject(path);
+                        string name = System.IO.Path.GetFileNameWithoutExtension(path);
+                        if (unit != null) ViewModel.DtUnits[Modifycodes == null ? name : Modifycodes(name)] = unit;
+                    }
+                    ViewModel.StrFiles = string.Join(";", dialog.FileNames);
+                    m_Grid.Refresh();
+                }
+            };
+            Controls.Add(btnFiles);
+        }
         public ImportRenameViewModel ViewModel { get; } = new ImportRenameViewModel();
 
         /// <summary>由导入文件名得出单元名</summary>

@@ -1,9 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BriviVik.Modules.Entities.Bind;
-using BriviVik.Modules.Services.Futures;
-using Newtonsoft.Json;
 using torsafen;
 
 namespace BelriVia.Core.View.Bind

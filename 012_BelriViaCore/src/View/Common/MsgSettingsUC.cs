@@ -45,8 +45,10 @@ namespace BelriVia.Core.View.Common
             var selects = viewModel.MsgTypeSelects.ToList();
             model.MsgUpdateTypeSetting.HsUpdateTypes = new System.Collections.Generic.HashSet<torsafen.ENotifyMsgType>(selects.Where(it => it.Selected).Select(it => it.MsgType));
             model.MsgUpdateTypeSetting.HsPopupTypes = new System.Collections.Generic.HashSet<torsafen.ENotifyMsgType>(selects.Where(it => it.PopupSelected).Select(it => it.MsgType));
+            // Inited keeps the next load from replacing the choices with the defaults.
+            model.MsgUpdateTypeSetting.Inited = true;
             Serializer.XmlSerializerToFile(model, SystemConfig.MsgSettingsFile);
-            SysGlobals.GlMsgSettings = model;
+            CommonHelper.LoadMsgSettings();
             Close(DialogResult.OK);
         }
 

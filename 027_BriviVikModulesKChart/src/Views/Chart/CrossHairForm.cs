@@ -340,7 +340,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
                     tickValMeasure = g.MeasureString(tickValFulSpr, myFont);
                     pStart.X = (int)(DisplayRectangle.Right - padding.Right - tickValMeasure.Width);
-                    tickBgColor = CommonHelper.DataToColor(tipObj.FluctuationSpread);
+                    tickBgColor = CommonHelper.DataToColor((double)tipObj.FluctuationSpread);
                     using (SolidBrush tickValBrush = new SolidBrush(tickBgColor))
                     {
                         g.DrawString(tickValFulSpr, myFont, tickValBrush, pStart);

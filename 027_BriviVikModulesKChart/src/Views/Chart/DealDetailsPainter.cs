@@ -310,7 +310,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             // Stock contracts get the stock layout and the stock deal list. Every other contract,
             // including a null entity, falls through to the futures layout.
-            if (this.tickEntity?.IsStockContract() == true)
+            if (this.tickEntity?.CodeID.IsStockContract() == true)
             {
                 if (!this.IsOnlyShowDeals)
                 {

@@ -431,7 +431,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 string colorFlag = string.Empty;
                 string locatorFlag = string.Empty;
                 string styleFlag = string.Empty;
-                ChartHelper.UpdateShapeInfo(isr.Shape, cline, out colorFlag, out locatorFlag, out styleFlag);
+                ChartHelper.UpdateShapeInfo(isr.Shape, cline, ref colorFlag, ref locatorFlag, ref styleFlag);
                 isr.ColorFlag = colorFlag;
                 isr.LocatorFlag = locatorFlag;
                 isr.StyleFlag = styleFlag;
@@ -733,6 +733,15 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
             }
             Serializer.XmlSerializerToFile(PageSettingModel, SystemConfig.KlinePageSettingFile);
+        }
+
+        /// <summary>
+        /// 显示各区域的指标线（撤销 HideShape 对指标图形的隐藏）
+        /// </summary>
+        private void ShowTacticsLine()
+        {
+            foreach (var div in tradeChart.DicChartDiv.Values)
+                tradeChart.ShapeManager.GetShapes(div.DivID, ShapeType.shpTactic).ForEach(it => it.IsVisible = true);
         }
     }
 }

@@ -346,7 +346,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             //是否显示辅助线
             tradeChart.AxisType = pageSettingModel.CoordinateSetting.AxisType;
             //三种坐标标签
-            tradeChart.LabelFont = CommonUtils.CreateFont(pageSettingModel.LabelSetting.FontName, pageSettingModel.LabelSetting.FontSize, (FontStyle)pageSettingModel.LabelSetting.FStyle, pageSettingModel.LabelSetting.IsUnderLine, pageSettingModel.LabelSetting.IsDeleteLine);
+            tradeChart.LabelFont = CommonUtils.CreateFont(pageSettingModel.LabelSetting.FontName, pageSettingModel.LabelSetting.FontSize, pageSettingModel.LabelSetting.FStyle, pageSettingModel.LabelSetting.IsUnderLine, pageSettingModel.LabelSetting.IsDeleteLine);
             if (pageSettingModel.LabelSetting.FieldItemList != null)
             {
                 foreach (LabelFieldItem item in pageSettingModel.LabelSetting.FieldItemList)
@@ -372,7 +372,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     // then points the X and Y scales at the new fonts, so it must keep running
                     // after this loop or the scales would hold a disposed font.
                     lineTextStyle.TitleFont?.Dispose();
-                    lineTextStyle.TitleFont = CommonUtils.CreateFont(item.FontName, item.FontSize, (FontStyle)item.FStyle, item.IsUnderLine, item.IsDeleteLine);
+                    lineTextStyle.TitleFont = CommonUtils.CreateFont(item.FontName, item.FontSize, item.FStyle, item.IsUnderLine, item.IsDeleteLine);
                     lineTextStyle.LineWidth = item.LineWidth;
                     lineTextStyle.LineStyle = item.LineStyle;
                     lineTextStyle.LineColor = item.WfFontColor;

@@ -106,7 +106,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         private bool isUserSetVolumeType;
         private string lastSettingXml;
 
-        private Font tsFont = CommonUtils.CreateFont(NormalCommon.AppFontFamily, 9);
+        private Font tsFont = CommonUtils.CreateFont(NormalCommon.AppFontFamily, 9, LabelFontStyle.Normal);
         public bool IsShowDealDetails { get; set; } = true;
         public bool IsShowTermsAndIndexBar { get; set; } = true;
         private const int ShowDaysMax = 10;
@@ -1749,7 +1749,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             if (AppHelper.IsCydaVik)
                 return false;
             var itemPatterns = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(
-              false, true, NativeRuleVisualType.PVT_KCHART, NativeRuleStyleType.RST_STOPPT_SKLINE_TERM_SINGLE | NativeRuleStyleType.RST_STOPPT_CURINTERVAL_TERM_SINGLE | NativeRuleStyleType.RST_STOPPT_OTHERINTERVAL_TERM_SINGLE);
+              false, true, NativeRuleVisualType.PVT_KCHART, NativeRuleStyleType.RST_STOPPT_SKLINE_TERM_SINGLE | NativeRuleStyleType.RST_STOPPT_CURINTERVAL_TERM_SINGLE | NativeRuleStyleType.RST_STOPPT_OTHERINTERVAL_TERM_SINGLE, true);
             if (itemPatterns.Count < 1)
                 return false;
             var showModePlaceOrderMenu = new ToolStripMenuItem()

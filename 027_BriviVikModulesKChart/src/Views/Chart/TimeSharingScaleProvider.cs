@@ -78,7 +78,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
     /// Returns 0 when the row has no price column, so callers get 0 rather than an exception for
     /// rows without a price.
     /// </summary>
-    public override double GetClosePrice(ChartDiv div, int rowIndex)
+    public double GetClosePrice(ChartDiv div, int rowIndex)
     {
       double tmpClose = 0;
       ITBRow dr = RenderContext.DataSource.Default.GetRow(rowIndex);
@@ -493,7 +493,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
       return result;
     }
 
-    public override double GetCrossOverValue(ChartDiv chartDiv, bool isLeft)
+    public double GetCrossOverValue(ChartDiv chartDiv, bool isLeft)
     {
       if (RenderContext.GetWorkSpaceY(chartDiv.DivID) <= 0)
       {

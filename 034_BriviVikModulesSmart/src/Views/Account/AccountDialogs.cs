@@ -31,10 +31,15 @@ namespace BriviVik.Modules.Smart.Views.Account
             Controls.Add(panelButtons);
             Size = new Size(360, 220);
             btnOk.Click += (s, e) => OnOk();
-            btnCancel.Click += (s, e) => CloseWindow(false);
+            btnCancel.Click += (s, e) => OnCancel();
         }
 
         protected abstract void OnOk();
+
+        protected virtual void OnCancel()
+        {
+            CloseWindow(false);
+        }
 
         /// <summary>
         /// Binds the view model and closes the window when it asks to.
@@ -48,8 +53,9 @@ namespace BriviVik.Modules.Smart.Views.Account
 
         protected void CloseWindow(bool ok)
         {
-            if (Form != null)
-                Form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+            Form form = FindForm();
+            if (form != null)
+                form.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
         }
 
         protected T AddRow<T>(string caption, T control, string property = null, string member = "Text") where T : Control
@@ -99,7 +105,7 @@ namespace BriviVik.Modules.Smart.Views.Account
 
         protected override void OnOk()
         {
-            model.AddTradeUsersCmdExecute(Form);
+            model.AddTradeUsersCmdExecute(FindForm());
         }
     }
 

@@ -31,7 +31,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     {
         #region 属性
 
-        public StockQuickOrderViewModel ViewModel { get; set; }
+        public StockOrderViewModel ViewModel { get; set; }
 
         private Timer refreshTimer;
 
@@ -128,7 +128,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // The view model takes this view, so it can call back into the IStockOrderView members
             // below.
-            ViewModel = new StockQuickOrderViewModel(this);
+            ViewModel = new StockOrderViewModel(this);
             ModuleItemInfo = ModuleItemConstant.TradeQuickOrder;
             ControlAppearance.ControlAutoSize(this);
         }

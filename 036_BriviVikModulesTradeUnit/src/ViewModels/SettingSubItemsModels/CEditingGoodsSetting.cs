@@ -91,7 +91,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             }
             else
             {
-                OrderMode = src.DefaultDelegateSetting.OrderPriceType;
+                OrderMode = (EOrderMode)src.DefaultDelegateSetting.OrderPriceType;
             }
 
             ShortMargin = src.DefaultTradeSetting.ShortMargin;
@@ -144,7 +144,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             else
             {
                 src.DefaultDelegateSetting.EnableMarketPrice = true;
-                src.DefaultDelegateSetting.OrderPriceType = OrderMode;
+                src.DefaultDelegateSetting.OrderPriceType = (EOrderPriceType)OrderMode;
             }
 
             src.DefaultTradeSetting.ShortMargin = ShortMargin;

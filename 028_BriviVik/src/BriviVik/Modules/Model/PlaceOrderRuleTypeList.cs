@@ -25,6 +25,68 @@ namespace BriviVik.Modules.Model
             return volumeRules.ToArray();
         }
 
+        /// <summary>
+        /// The plain futures sizing rules (the 3-key order panel).
+        /// </summary>
+        public static List<ETraderVolumeRule> GetFutureVolumeRules()
+        {
+            return new List<ETraderVolumeRule>
+            {
+                ETraderVolumeRule.UserDefVolume,
+                ETraderVolumeRule.FixedCapitalRatio,
+                ETraderVolumeRule.FixedAmount,
+                ETraderVolumeRule.Lever,
+                ETraderVolumeRule.UserDefRatio
+            };
+        }
+
+        /// <summary>
+        /// The full futures rule set: the plain rules, then the group rules whose sub-rules
+        /// GetFutureVolumeRules2 lists.
+        /// </summary>
+        public static List<ETraderVolumeRule> GetValues()
+        {
+            var rules = GetFutureVolumeRules();
+            rules.AddRange(new[]
+            {
+                ETraderVolumeRule.OverWeightByPercent,
+                ETraderVolumeRule.UnderWeightByPercent,
+                ETraderVolumeRule.BackhandByPercent,
+                ETraderVolumeRule.Adjust,
+                ETraderVolumeRule.AdjustAcc
+            });
+            return rules;
+        }
+
+        /// <summary>
+        /// The stock order rules, then the group rules whose sub-rules GetStockVolumeRules2 lists.
+        /// </summary>
+        public static List<ETraderVolumeRule> GetStockVolumeRules()
+        {
+            var rules = GetStockOrderRules().Cast<ETraderVolumeRule>().ToList();
+            rules.Add(ETraderVolumeRule.Adjust);
+            rules.Add(ETraderVolumeRule.AdjustAcc);
+            return rules;
+        }
+
+        /// <summary>
+        /// The sub-rules of a futures group rule: those GetFutureVolumeRuleBy2 maps onto it.
+        /// </summary>
+        public static List<ETraderVolumeRule> GetFutureVolumeRules2(ETraderVolumeRule rule)
+        {
+            return Enum.GetValues(typeof(ETraderVolumeRule)).Cast<ETraderVolumeRule>()
+                .Where(x => x != rule && GetFutureVolumeRuleBy2(x) == rule).ToList();
+        }
+
+        /// <summary>
+        /// The sub-rules of a stock group rule: those GetStockVolumeRuleBy2 maps onto it.
+        /// </summary>
+        public static List<ETraderVolumeRule> GetStockVolumeRules2(ETraderVolumeRule rule)
+        {
+            return Enum.GetValues(typeof(ETraderVolumeRule)).Cast<ETraderVolumeRule>()
+                .Where(x => x != rule && GetStockVolumeRuleBy2(x) == rule).ToList();
+        }
+
         // 期货单合成双的时候
         public static ETraderVolumeRule GetFutureVolumeRuleBy2(ETraderVolumeRule rule)
         {

@@ -27,7 +27,7 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
     /// <summary>
     ///     盘口UC
     /// </summary>
-    public partial class HandicapUC : Common.Forms.BaseUserControl, IHandicap
+    public partial class HandicapUC : BriviVik.Modules.Common.Forms.BaseUserControl, IHandicap
     {
         #region 字段、属性
 
@@ -121,7 +121,7 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
         private void Init()
         {
             ModuleItemInfo = ModuleItemConstant.HandicapOrder;
-            Common.ClientHelper.InitGridView(dvHandicap, false, false);
+            BriviVik.Modules.Common.ClientHelper.InitGridView(dvHandicap, false, false);
             dvHandicap.ColumnHeadersHeight = Win32Helper.DpiH(27);
             dvHandicap.ReadOnly = true;
             dvHandicap.MultiSelect = false;

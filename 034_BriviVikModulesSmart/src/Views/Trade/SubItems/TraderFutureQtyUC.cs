@@ -121,7 +121,7 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
             {
                 m_ruleType = ruleType;
                 panel1.Controls.Clear();
-                PlaceOrderRuleTypeList.TypeDescArray(ruleType).ForEach(x =>
+                PlaceOrderRuleTypeList.TypeDescArray(ruleType, false).ForEach(x =>
                 {
                     RadioButton rb = new RadioButton();
                     rb.AutoSize = true;

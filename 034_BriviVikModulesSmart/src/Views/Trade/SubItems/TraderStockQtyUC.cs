@@ -117,7 +117,7 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
             {
                 m_ruleType = type;
                 panel1.Controls.Clear();
-                PlaceOrderRuleTypeList.TypeDescArray(type).ForEach(x =>
+                PlaceOrderRuleTypeList.TypeDescArray(type, true).ForEach(x =>
                 {
                     RadioButton rb = new RadioButton();
                     rb.AutoSize = true;
