@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using BelriVia.Core.ViewModel.Base;
+using BriviVik.Common;
 using BriviVik.Common.Interface;
 using CyvaNix.Common;
 using Microsoft.Practices.ServiceLocation;
@@ -34,6 +35,8 @@ namespace Tests.BelriViaCore
         {
             var container = new CompositionContainer(new TypeCatalog(typeof(NoFormsApp)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            // As the program does before it shows the login form.
+            SysGlobals.LoadInitSysSettings();
             // The login form shows the progress text; here it is dropped.
             var viewModel = new LoginViewModelBase(null) { SetProgressInfo = text => { } };
             viewModel.MyUser.UserName = user;

@@ -250,7 +250,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// Starts with a null code, so the first real SetCodeId is never equal to it and always
         /// runs the full switch.
         /// </summary>
-        protected NativeCodeID currentCodeId = new NativeCodeID(null, NativeExchange.NE_UNKNOWN, 0);
+        protected NativeCodeID currentCodeId = new NativeCodeID(null, NativeExchange.UnknownExchange, 0);
         private ContractPropertyEntity currentCPEntity;
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public string CodeInfo
         {
-            get { return PlaceOrderHelper.GetCodeIDInfo(CurrentTickEntity); }
+            get { return BriviVik.Modules.Smart.Common.PlaceOrderHelper.GetCodeIDInfo(CurrentTickEntity); }
         }
 
 
@@ -621,7 +621,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 if (placeOrderRuleTypes == null)
                 {
                     placeOrderRuleTypes = PlaceOrderRuleTypeList.GetValues()
-                                                                .Select(value => new KeyValuePair<string, ETraderVolumeRule>(value.GetPlaceOrderRuleTypeToStr(false, false), value))
+                                                                .Select(value => new KeyValuePair<string, ETraderVolumeRule>(CommonHelper.GetPlaceOrderRuleTypeToStr(value, false, false), value))
                                                                 .ToList();
                 }
                 return placeOrderRuleTypes;
@@ -1481,9 +1481,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             foreach (torsafen.NativeCodeID codeID in GetCodeIDs())
             {
                 PlaceOrderEntity poe = new PlaceOrderEntity();
-                poe.PO.detail.orderPriceType = FutureBiz.OrderPriceType.opt1;
+                poe.PO.detail.orderPriceType = torsafen.FutureBiz.OrderPriceType.OT_LIMIT;
                 poe.PO.detail.offset = 0;
-                poe.PO.detail.aimType = FutureBiz.AimType.at1;
+                poe.PO.detail.aimType = torsafen.FutureBiz.AimType.Speculate;
                 poe.CodeId = codeID;
                 poe.SetPlaceOrderRule(TransPlaceOrderRule(currentPlaceOrderRule));
                 poe.PO.detail.insertTime = ClientUtils.DateTimeToLongDate(DateTime.Now);
@@ -1618,10 +1618,10 @@ namespace BriviVik.Modules.Smart.ViewModels
                         // from the account totals, and every other type adds them. For example,
                         // cap.Margin 10000 plus an order margin of 2000 gives 12000 for an adding
                         // type and 8000 for pt1 or pt2.
-                        info.MarginTo = cap.Margin + info.Margin * ((info.PsType == FutureBiz.PositionType.pt1 || info.PsType == FutureBiz.PositionType.pt2)
+                        info.MarginTo = cap.Margin + info.Margin * ((info.PsType == torsafen.FutureBiz.PositionType.Cover || info.PsType == torsafen.FutureBiz.PositionType.CoverToday)
                                                                                ? -1
                                                                                : 1);
-                        info.MarketValueTo = cap.TotalMarketValue + info.MarketValue * ((info.PsType == FutureBiz.PositionType.pt1 || info.PsType == FutureBiz.PositionType.pt2)
+                        info.MarketValueTo = cap.TotalMarketValue + info.MarketValue * ((info.PsType == torsafen.FutureBiz.PositionType.Cover || info.PsType == torsafen.FutureBiz.PositionType.CoverToday)
                                                                                ? -1
                                                                                : 1);
                         info.LeverTo = info.MarketValueTo / balance;

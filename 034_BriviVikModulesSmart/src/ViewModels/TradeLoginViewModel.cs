@@ -224,7 +224,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     switch ((NativeChannelTradeType)tradeBrokerEntity.TradeBroker.tradeType)
                     {
-                        case NativeChannelTradeType.FUTR:
+                        case NativeChannelTradeType.CT_Simulated:
                             {
                                 if (TradeUserData.IsBrokerCloud(tradeBrokerEntity.Broker))
                                 {
@@ -243,7 +243,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                                 }
                             }
                             break;
-                        case NativeChannelTradeType.STK:
+                        case NativeChannelTradeType.CT_Firm:
                             lsRealBrokers.Add(tradeBrokerEntity);
                             break;
                         case NativeChannelTradeType.CT_FundCompany:
@@ -268,7 +268,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // Assigning ChannelTradeType runs its setter, which refills AddAccountsBrokerList
                 // from the lists built above. Simulator mode starts on futures and every other
                 // mode on stock.
-                ChannelTradeType = IsTradeSimulator ? NativeChannelTradeType.FUTR : NativeChannelTradeType.STK;
+                ChannelTradeType = IsTradeSimulator ? NativeChannelTradeType.CT_Simulated : NativeChannelTradeType.CT_Firm;
             }
         }
 
@@ -283,7 +283,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// <summary>分类渠道列表</summary>
         public BindingList<TradeBrokerEntity> AddAccountsBrokerList { get; private set; } = new BindingList<TradeBrokerEntity>();
 
-        private NativeChannelTradeType channelTradeType = NativeChannelTradeType.STK;
+        private NativeChannelTradeType channelTradeType = NativeChannelTradeType.CT_Firm;
         /// <summary>交易渠道类型</summary>
         public NativeChannelTradeType ChannelTradeType
         {
@@ -300,13 +300,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                     List<TradeBrokerEntity> raw;
                     switch (channelTradeType)
                     {
-                        case NativeChannelTradeType.FUTR:
+                        case NativeChannelTradeType.CT_Simulated:
                             raw = IsTradeSimulator ? m_lsTradeSimulatorBrokers : m_lsSimBrokers;
                             break;
                         case NativeChannelTradeType.CT_FundCompany:
                             raw = m_lsFundCompanyBrokers;
                             break;
-                        case NativeChannelTradeType.STK:
+                        case NativeChannelTradeType.CT_Firm:
                         default:
                             raw = m_lsRealBrokers;
                             break;

@@ -308,7 +308,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 {
                     if (orderEntity.TradeAccount.Equals(acId))
                     {
-                        if (orderEntity.CodeID.Equals(CurrentCodeId) && orderEntity.Status == OrderStatus.Unfinised)
+                        if (orderEntity.CodeID.Equals(CurrentCodeId) && (orderEntity.Status == OrderStatus.Unfilled || orderEntity.Status == OrderStatus.PartiallyFilled))
                         {
                             orderList.Add(orderEntity);
                         }

@@ -811,7 +811,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                     // Orders are matched by trade account, direction and the current contract.
                     if (entity.TradeId.Equals(nativeTradeAccount.tradeId) && entity.Direct == direct)
                     {
-                        if (entity.CodeID.Equals(CurrentTickEntity.CodeID) && !entity.Status.CheckOrderIsCanCancel())
+                        if (entity.CodeID.Equals(CurrentTickEntity.CodeID) && !CommonHelper.CheckOrderIsCanCancel(entity.Status))
                             DataManager.Instance.TradeCenterClr.ReqCancelOrder(new CancelOrder()
                             {
                                 tradeAcc = entity.TradeAccount,

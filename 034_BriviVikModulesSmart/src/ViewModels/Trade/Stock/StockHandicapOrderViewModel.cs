@@ -266,7 +266,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				{
 					if (obj.TradeAccount.Equals(account))
 					{
-						if (obj.CodeID.Equals(CurrentCodeId) && obj.Status == OrderStatus.Normal)
+						if (obj.CodeID.Equals(CurrentCodeId) && (obj.Status == OrderStatus.Unfilled || obj.Status == OrderStatus.PartiallyFilled))
 						{
 							newOrderList.Add(obj);
 						}
