@@ -52,7 +52,7 @@ namespace BriviVik.Modules.Entities
         public bool IsExpired { get; set; }
         public bool IsTB000 { get; set; }
         public bool IsTB888 { get; set; }
-        public bool IsTBMainCode { get; set; }
+        public bool? IsTBMainCode { get; set; }
 
         private bool isChecked;
         public bool IsChecked

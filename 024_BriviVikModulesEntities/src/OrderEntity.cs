@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using CyvaNix.Common;
 using torsafen;
 using torsafen.FutureBiz;
@@ -68,7 +69,7 @@ namespace BriviVik.Modules.Entities
         public string ClientOrderFlag { get; set; }
 
         // 成交明细
-        public List<TradeEntity> Childs { get; } = new List<TradeEntity>();
+        public ObservableCollection<TradeEntity> Childs { get; } = new ObservableCollection<TradeEntity>();
 
         public TradeUserEntity TradeUser { get; set; }
         public NativeTradeAccountID TradeAccount { get; set; }

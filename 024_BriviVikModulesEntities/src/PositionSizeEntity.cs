@@ -94,6 +94,7 @@ namespace BriviVik.Modules.Entities
         public string CustomType { get; set; }
         public string StrategySource { get; set; }
         public int DecimalDigits { get; set; }
+        public int TradingDay { get; set; }
         public bool LongChecked { get; set; }
         public bool ShortChecked { get; set; }
 

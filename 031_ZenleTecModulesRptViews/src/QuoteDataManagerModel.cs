@@ -365,7 +365,7 @@ namespace ZenleTec.Modules.Rpt.Views
                         }
 
                         // 添加商品节点
-                        var nameList = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeNameListByCategoryid(new NativeCategoryID { ExchangeID = exchange, BigCategory = category.Catalog, CategoryCode = category.CategoryID }, NativeCodeIDType.kAll);
+                        var nameList = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeNameListByCategoryid(new NativeCategoryID { ExchangeID = exchange, BigCategory = category.Catalog, CategoryCode = category.CategoryID }, NativeCodeIDType.kAll).ToList();
                         if (exchange == NativeExchange.CFFE && parentCategory == NativeCategory.CategoryOptions)
                         {
                             // 中金所期权不添加品种中间节点，商品直接挂在交易所下

@@ -1,7 +1,5 @@
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Columns.Info;
 using BriviVik.Modules.Entities;
-using BriviVik.Modules.EntitiesEx;
 using ZenleTec.Modules.Rpt.Properties;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Model;
@@ -15,9 +13,7 @@ using System.Collections.Concurrent;
 using DevExpress.XtraGrid.Views.Grid;
 using Microsoft.Practices.ServiceLocation;
 using CyvaNix.Log;
-using CyvaNix.Extensions;
 using DevExpress.Utils;
-using BriviVikUtils;
 using torsafen;
 using DevExpress.XtraGrid.Views.Base;
 
@@ -96,7 +92,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (e.TotalValue is double)
                 {
                     tmp = (double)e.TotalValue;
-                    e.TotalValue = tmp.ConvertDoubleValue();
+                    e.TotalValue = CommonHelper.ConvertDoubleValue(tmp);
                 }
             }
 
@@ -188,10 +184,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 // whole number. This also ensures a summary request exists for the custom handler
                 // below.
                 view.gridViewPositionList.AddColumn(Properties.Resource.SlidePointString, "SlidePoint",
-                    align: DevExpress.Utils.HorzAlignment.Far)
+                    DevExpress.Utils.HorzAlignment.Far)
                     .Summary.AddRange(new DevExpress.XtraGrid.GridSummaryItem[] { new DevExpress.XtraGrid.GridColumnSummaryItem(DevExpress.Data.SummaryItemType.Sum, "SlidePoint", "{0:F0}") });
                 view.gridViewPositionList.AddColumn(Properties.Resource.SlideDifferenceString, "SlideDifference",
-                    align: DevExpress.Utils.HorzAlignment.Far)
+                    DevExpress.Utils.HorzAlignment.Far)
                     .Summary.AddRange(new DevExpress.XtraGrid.GridSummaryItem[] { new DevExpress.XtraGrid.GridColumnSummaryItem(DevExpress.Data.SummaryItemType.Sum, "SlideDifference", "{0:F0}") });
                 // Shared grid setup runs after the extra columns are added, so they get the same
                 // setup as the designer columns.

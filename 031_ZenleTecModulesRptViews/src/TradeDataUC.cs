@@ -24,16 +24,79 @@ using ZenleTec.Modules.Rpt.Views.DataCenter.AdvZip;
 using CyvaNix.Common;
 using CyvaNix.Log;
 using torsafen;
-using CyvaNix.Common.DevExpressExtension;
 using System.Runtime.ExceptionServices;
 using BriviVik.Modules.Interfaces;
-using BriviVik.Modules.Entities.Interface;
-using CyvaNix.Common.StartupParams;
 
 namespace ZenleTec.Modules.Rpt.Views
 {
 	public partial class TradeDataUC : UserControl
 	{
+		public TradeDataModel ViewModel { get; }
+
+		private SuperQuery superQuery;
+
+		private System.Threading.CancellationTokenSource cancelImportCts;
+
+		private Dictionary<RecordType, GridControl> RecordGridMap;
+
+		public TradeDataUC()
+		{
+			InitializeComponent();
+			ViewModel = new TradeDataModel();
+			CreateProgressBar();
+			new AccountManager(this, ViewModel).Init();
+			new PositionManager(this, ViewModel).Init();
+			InitOrder();
+			InitTradeRecord();
+
+			rdbSourceLocal.Tag = SourceMode.Local;
+			rdbSourceImport.Tag = SourceMode.Import;
+			rdbSourceStock.Tag = SourceMode.Stock;
+			rdbSimulator.Tag = SourceMode.Simulator;
+			rdbCloud.Tag = SourceMode.Cloud;
+			rdbSourceLocal.Checked = true;
+			dtpStart.Value = ViewModel.StartTime;
+			dtpStop.Value = ViewModel.StopTime;
+			cmbRecordType.DataSource = ViewModel.RecordTypes.ToList();
+			cmbSource.DataSource = ViewModel.Sources;
+			cmbCategory.DataSource = ViewModel.Categories;
+			cmbGoods.DataSource = ViewModel.Codes;
+
+			//切换数据来源后记录类型随之改变
+			ViewModel.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(ViewModel.RecordTypes)) cmbRecordType.DataSource = ViewModel.RecordTypes.ToList();
+			};
+			cmbRecordType.SelectedValueChanged += (s, e) =>
+			{
+				if (cmbRecordType.SelectedItem is RecordType recordType) ViewModel.SelectedRecordType = recordType.Value;
+			};
+			//筛选链：账户、来源、品种、商品依次勾选
+			ViewModel.AccountNeedCheck += (s, e) => ViewModel.CheckAccounts(e);
+			ViewModel.SourceNeedCheck += (s, e) => ViewModel.CheckSources(e);
+			ViewModel.CategoryNeedCheck += (s, e) => ViewModel.CheckCategories(e);
+			ViewModel.CodeNeedCheck += (s, e) => ViewModel.CheckCodes(e);
+			ViewModel.NeedRefreshFilter += ViewModel_NeedRefreshFilter;
+			Load += async (s, e) => await RefreshFilterAsync();
+		}
+
+		private bool Confirm(string text)
+		{
+			return MessageBox.Show(text, "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+		}
+
+		private void HandleImportError(Exception exception)
+		{
+			HandleImportErrorMessage(exception, exception.Message);
+		}
+
+		private void HandleImportErrorMessage(Exception exception, string message)
+		{
+			Logger.FatalError(exception.ToString());
+			new ProgressBarControl(progressBar).Complete("导入失败");
+			this.AlertError(string.IsNullOrEmpty(message) ? exception.Message : message);
+		}
+
 		#region 常量
 
 		/// <summary>
@@ -134,9 +197,9 @@ namespace ZenleTec.Modules.Rpt.Views
 					#region  进度1：Excel 解析
 
 					var progressHelper = new ProgressHelper();
-					progressHelper.ProgressChanged += (value, current, exception) =>
+					progressHelper.ProgressChanged += (sender2, value, leftTime) =>
 					{
-						progressBar2.UpdateProgress(new ProgressState { Step = value }, exception);
+						progressBar2.UpdateProgress(new ProgressState { Step = value }, leftTime);
 					};
 
 
@@ -205,11 +268,11 @@ namespace ZenleTec.Modules.Rpt.Views
 			var ext = System.IO.Path.GetExtension(filePath);
 			if (ext == ".xls" || ext == ".xlsx")
 			{
-				return TradeDataModel.EImportType.TraderGoldExcelFile;
+				return TradeDataModel.EImportType.Excel;
 			}
 			else if (filePath.EndsWith(".tb.zip"))
 			{
-				return TradeDataModel.EImportType.TbZipFile;
+				return TradeDataModel.EImportType.TbZip;
 			}
 			else
 			{
@@ -221,10 +284,10 @@ namespace ZenleTec.Modules.Rpt.Views
 		{
 			switch (type)
 			{
-				case TradeDataModel.EImportType.TraderGoldExcelFile:
+				case TradeDataModel.EImportType.Excel:
 					return paths.Count();
 
-				case TradeDataModel.EImportType.TbZipFile:
+				case TradeDataModel.EImportType.TbZip:
 					return paths.Sum(x => Decompressor.GetCount(x));
 
 				default:
@@ -259,6 +322,12 @@ namespace ZenleTec.Modules.Rpt.Views
 
 		private async void btQuery_Click(object sender, EventArgs e)
 		{
+			if (superQuery != null && superQuery.Working)
+			{
+				await superQuery.StopAsync();
+				return;
+			}
+
 			using (DisposeMaker.Make(
 				() =>
 				{
@@ -270,7 +339,9 @@ namespace ZenleTec.Modules.Rpt.Views
 			{
 				try
 				{
-					await ViewModel.QueryAsync();
+					superQuery?.Dispose();
+					superQuery = new SuperQuery(this, CreateProgressControl, ViewModel, dtpStart.Value.Date, dtpStop.Value.Date);
+					await superQuery.StartAsync();
 				}
 				catch (TaskCanceledException)
 				{
@@ -572,11 +643,11 @@ namespace ZenleTec.Modules.Rpt.Views
 
 			if (e.Column == orderGridColumn6)
 			{
-				e.Appearance.ForeColor = ((torsafen.FutureBiz.Direct)e.CellValue).DataToColor(thenBeWeaker: true);
+				e.Appearance.ForeColor = CommonHelper.DataToColor((torsafen.FutureBiz.Direct)e.CellValue, true);
 			}
 			else if (e.Column == orderGridColumnPsType)
 			{
-				e.Appearance.ForeColor = ((torsafen.FutureBiz.PositionType)e.CellValue).DataToColor();
+				e.Appearance.ForeColor = CommonHelper.DataToColor((torsafen.FutureBiz.PositionType)e.CellValue);
 			}
 		}
 
@@ -588,7 +659,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
 			if (e.Column == orderGridColumn3)
 			{
-				e.DisplayText = ((NativeCodeID)e.Value).GetCodeIDSymbolName();
+				e.DisplayText = CommonHelper.GetCodeIDSymbolName((NativeCodeID)e.Value);
 			}
 			else if (e.Column == orderGridColumn5)
 			{
@@ -684,7 +755,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
 			if (e.Column == gridColumn2)
 			{
-				e.DisplayText = ((NativeCodeID)e.Value).GetCodeIDSymbolName();
+				e.DisplayText = CommonHelper.GetCodeIDSymbolName((NativeCodeID)e.Value);
 			}
 			else if (e.Column == gridColumn3)
 			{
@@ -704,15 +775,15 @@ namespace ZenleTec.Modules.Rpt.Views
 			}
 			else if (e.Column.FieldName == "TheoryPriceValue")
 			{
-				e.DisplayText = ((double)e.Value).FormatTheoryPriceString();
+				e.DisplayText = CommonHelper.FormatTheoryPriceString((double)e.Value);
 			}
 			else if (e.Column.FieldName == "SlideValue")
 			{
-				e.DisplayText = ((double?)e.Value).FormatSlidePointString();
+				e.DisplayText = CommonHelper.FormatSlidePointString((double?)e.Value);
 			}
 			else if (e.Column.FieldName == "SlideDifferenceValue")
 			{
-				e.DisplayText = ((double?)e.Value).FormatSlidePercentageString();
+				e.DisplayText = CommonHelper.FormatSlidePercentageString((double?)e.Value);
 			}
 		}
 	}

@@ -35,10 +35,12 @@ namespace Tests.BelriViaCore
         {
             var container = new CompositionContainer(new TypeCatalog(typeof(NoFormsApp)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
-            // As the program does before it shows the login form.
+            // The settings the program loads before it shows the login form.
             SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
             // The login form shows the progress text; here it is dropped.
             var viewModel = new LoginViewModelBase(null) { SetProgressInfo = text => { } };
+            viewModel.InitLoadData();
             viewModel.MyUser.UserName = user;
             viewModel.MyUser.PlainText = password;
             return viewModel.LoginByTBUser();

@@ -10,9 +10,9 @@ namespace BriviVik.Modules.Services.DAL
         /// 登录命令
         /// </summary>
         internal const string Root = "cmd.account";
-        public static readonly string Login = "cmd.account.login";
-        public static readonly string Logout = "cmd.account.logout";
-        public static readonly string GetAccounts = "cmd.account.getAccounts";
+        public const string Login = "cmd.account.login";
+        public const string Logout = "cmd.account.logout";
+        public const string GetAccounts = "cmd.account.getAccounts";
     }
 
     /// <summary>
@@ -25,13 +25,13 @@ namespace BriviVik.Modules.Services.DAL
         /// 系统设置命令
         /// </summary>
         internal const string Root = "sysSetting.access";
-        public static readonly string GetFutureAccountTradeMulti = "sysSetting.access/accTradeMulti/future/get";
-        public static readonly string SetFutureAccountTradeMulti = "sysSetting.access/accTradeMulti/future/set";
-        public static readonly string GetStockAccountTradeMulti = "sysSetting.access/accTradeMulti/stk/get";
-        public static readonly string SetStockAccountTradeMulti = "sysSetting.access/accTradeMulti/stk/set";
-        public static readonly string GetFutureBenchmarkInterest = "sysSetting.access/benchmarkInterest/future/get";
-        public static readonly string SetFutureBenchmarkInterest = "sysSetting.access/benchmarkInterest/future/set";
-        public static readonly string GetStockBenchmarkInterest = "sysSetting.access/benchmarkInterest/stk/get";
-        public static readonly string SetStockBenchmarkInterest = "sysSetting.access/benchmarkInterest/stk/set";
+        public const string GetFutureAccountTradeMulti = "sysSetting.access/accTradeMulti/future/get";
+        public const string SetFutureAccountTradeMulti = "sysSetting.access/accTradeMulti/future/set";
+        public const string GetStockAccountTradeMulti = "sysSetting.access/accTradeMulti/stk/get";
+        public const string SetStockAccountTradeMulti = "sysSetting.access/accTradeMulti/stk/set";
+        public const string GetFutureBenchmarkInterest = "sysSetting.access/benchmarkInterest/future/get";
+        public const string SetFutureBenchmarkInterest = "sysSetting.access/benchmarkInterest/future/set";
+        public const string GetStockBenchmarkInterest = "sysSetting.access/benchmarkInterest/stk/get";
+        public const string SetStockBenchmarkInterest = "sysSetting.access/benchmarkInterest/stk/set";
     }
 }

@@ -92,6 +92,14 @@ namespace BriviVik.Modules.Services.Futures
         }
 
         /// <summary>
+        /// 交易所在某大类下有品种分类
+        /// </summary>
+        public static bool IsHaveCategory(NativeCategory category, NativeExchange exch)
+        {
+            return ReadCategories(category, exch).Count > 0;
+        }
+
+        /// <summary>
         /// 交易所各大类下的品种分类
         /// </summary>
         public static List<CategoryEntity> GetCategoryList(NativeExchange exch)
@@ -193,6 +201,68 @@ namespace BriviVik.Modules.Services.Futures
         public bool IsMainCode(long codeId)
         {
             return new NativeCodeID() { id = codeId }.IsMainCode();
+        }
+
+        /// <summary>
+        /// 次主力合约:某次连合约(777)所跟随的合约
+        /// </summary>
+        public bool IsSecondCode(long codeId)
+        {
+            ContractPropertyEntity entity = GetContractPropertyEntity(codeId);
+            return entity != null && propertyDic.Values.Any(c => c.CodeID.exch == entity.CodeID.exch
+                && c.NativeCodeProperty?.futureProperty?.codeType == NativeFutureCodeType.FCT777 && c.NativeCodeProperty.futureProperty.relativeSymbol == entity.CodeID.code);
+        }
+
+        /// <summary>
+        /// 有效(未过期)合约
+        /// </summary>
+        public bool IsValidGoods(long codeId)
+        {
+            ContractPropertyEntity entity = GetContractPropertyEntity(codeId);
+            return entity != null && !entity.IsExpired;
+        }
+
+        /// <summary>
+        /// 品种分类名称:取该品种合约名称去掉月份数字的部分，取不到时用分类代码
+        /// </summary>
+        public static string GetCategoryName(string codeName, NativeCategoryID categoryId)
+        {
+            string name = (codeName ?? string.Empty).TrimEnd("0123456789".ToCharArray()).Trim();
+            return name.Length > 0 ? name : categoryId.CategoryCode;
+        }
+
+        private List<NativeCodeName> ReadCodeNameList(NativeCodeIDType codeIdType)
+        {
+            List<NativeCodeID> codeIds = new List<NativeCodeID>();
+            DataManager.Instance.NativeCodeProperty.GetAllCodeID(codeIdType, codeIds);
+            return ReadCodeNames(codeIds);
+        }
+
+        /// <summary>
+        /// 全部合约(有效及过期)，标明是否有效、是否可交易
+        /// </summary>
+        public List<NativeCodeNameEx> ReadAllCodeNameExList()
+        {
+            HashSet<long> valid = new HashSet<long>(GetAllCodeID().Select(c => c.id));
+            HashSet<long> tradable = new HashSet<long>(ReadTradableCodeNameList().Select(c => c.CodeID.id));
+            return ReadCodeNameList(NativeCodeIDType.kAll)
+                .Select(n => new NativeCodeNameEx(n) { IsValid = valid.Contains(n.CodeID.id), IsTradable = tradable.Contains(n.CodeID.id) }).ToList();
+        }
+
+        /// <summary>
+        /// 全部合约分为有效、过期、可交易三份
+        /// </summary>
+        public void GetCodeNameList(out List<NativeCodeName> valid, out List<NativeCodeName> expired, out List<NativeCodeName> tradable)
+        {
+            List<NativeCodeNameEx> all = ReadAllCodeNameExList();
+            valid = all.Where(n => n.IsValid).Select(n => n.CodeName).ToList();
+            expired = all.Where(n => n.IsExpired).Select(n => n.CodeName).ToList();
+            tradable = all.Where(n => n.IsTradable).Select(n => n.CodeName).ToList();
+        }
+
+        public IEnumerable<NativeCodeName> ReadTradableCodeNameList()
+        {
+            return ReadCodeNameList(NativeCodeIDType.kAllTradable);
         }
 
         /// <summary>

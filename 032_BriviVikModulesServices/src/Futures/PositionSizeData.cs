@@ -48,7 +48,7 @@ namespace BriviVik.Modules.Services.Futures
             foreach (var ps in psList)
             {
                 var entity = positionSizeEntityDic.AddOrUpdate(GetKey(ps.tradeAcc, ps.codeId),
-                    key => new PositionSizeEntity(ps, DataManager.Instance.NativeCodeProperty),
+                    key => { var e = new PositionSizeEntity(ps, DataManager.Instance.NativeCodeProperty); SetCodeType(e); return e; },
                     (key, old) => { old.SetPositionSizeInfo(ps); return old; });
                 list.Add(entity);
             }
@@ -108,6 +108,60 @@ namespace BriviVik.Modules.Services.Futures
         public List<PositionSizeRecord> GetPositionSizeList(NativeInterLoginId userId)
         {
             return positionSizeEntityDic.Where(it => it.Key.Item1.userId.Equals(userId)).Select(it => it.Value.GetPositionSizeInfo()).ToList();
+        }
+
+        /// <summary>
+        /// 给定账户在给定合约上的持仓；isClone时返回副本
+        /// </summary>
+        public List<PositionSizeEntity> GetPositionSizeList(List<NativeTradeAccountID> tradeAccs, List<NativeCodeID> codeIds, bool isClone = true)
+        {
+            var accounts = new HashSet<NativeTradeAccountID>(tradeAccs);
+            var ids = new HashSet<long>(codeIds.Select(it => it.id));
+            return positionSizeEntityDic.Where(it => accounts.Contains(it.Key.Item1) && ids.Contains(it.Key.Item2))
+                .Select(it => isClone ? (PositionSizeEntity)it.Value.TBMemberwiseClone() : it.Value).ToList();
+        }
+
+        /// <summary>
+        /// 持仓分类所取的自定义字段
+        /// </summary>
+        private QuoteCustomField positionSizeCodeType;
+
+        /// <summary>
+        /// 按持仓分类字段设置持仓的自定义分类
+        /// </summary>
+        public void SetCodeType(PositionSizeEntity entity)
+        {
+            CodeCustomTypeEntity customType = DataManager.Instance.DataCenter.MarketDataDeepLevelData.GetCodeCustomType(entity.CodeID.id);
+            switch (positionSizeCodeType)
+            {
+                case QuoteCustomField.CustomField1:
+                    entity.CustomType = customType?.CustomField1;
+                    break;
+                case QuoteCustomField.CustomField2:
+                    entity.CustomType = customType?.CustomField2;
+                    break;
+                case QuoteCustomField.CustomField3:
+                    entity.CustomType = customType?.CustomField3;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 改变持仓分类字段，给定持仓按新字段重设分类
+        /// </summary>
+        public void SetPositionSizeCodeType(QuoteCustomField field, List<PositionSizeEntity> list)
+        {
+            positionSizeCodeType = field;
+            list.ForEach(SetCodeType);
+        }
+
+        /// <summary>
+        /// 改变持仓分类字段，已缓存的持仓重设分类并通知
+        /// </summary>
+        public void SetPositionSizeCodeType(QuoteCustomField field)
+        {
+            SetPositionSizeCodeType(field, GetPositionList());
+            RefreshPatternUnitSummary();
         }
 
         /// <summary>

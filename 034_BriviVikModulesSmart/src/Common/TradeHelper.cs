@@ -521,7 +521,7 @@ namespace BriviVik.Modules.Smart.Common
 
             foreach (PositionSizeEntity ps in psList)
             {
-                if (ignoreStock && DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(ps.CodeID))
+                if (ignoreStock && ps.CodeID.IsStockContract())
                 {
                     continue;
                 }
@@ -547,7 +547,7 @@ namespace BriviVik.Modules.Smart.Common
                 {
                     if (useChecked == false || ps.ShortChecked)
                     {
-                        if (!DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(info.codeId))
+                        if (!info.codeId.IsStockContract())
                         {
                             adjustParam = new AdjustParam
                             {

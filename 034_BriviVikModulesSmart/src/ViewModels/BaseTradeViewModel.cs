@@ -131,7 +131,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             var flag = false;
 
-            if (DataManager.Instance.DataCenter.ContractPropertyData.IsFutureContract(codeID))
+            if (codeID.IsFutureContract())
             {
                 if (FutureCodeIDList?.Count < 2)
                 {
@@ -187,7 +187,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     currentCPEntity = contractProperty;
                     break;
                 case EInputGoodsType.Future:
-                    if (contractProperty != null && DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(contractProperty.CodeID))
+                    if (contractProperty != null && contractProperty.CodeID.IsStockContract())
                     {
                         currentCPEntity = null;
                     }
@@ -197,7 +197,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     }
                     break;
                 case EInputGoodsType.Stock:
-                    if (contractProperty != null && DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(contractProperty.CodeID))
+                    if (contractProperty != null && contractProperty.CodeID.IsStockContract())
                     {
                         currentCPEntity = contractProperty;
                     }
@@ -1450,7 +1450,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             var baseShares = 1;
             // Lot sizes apply only to stock contracts. Futures, and a null entity, fall back to
             // 1/1.
-            if (CurrentCPEntity != null && DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(CurrentCPEntity.CodeID))
+            if (CurrentCPEntity != null && CurrentCPEntity.CodeID.IsStockContract())
             {
                 incrementalShares = CurrentCPEntity.NativeCodeProperty.incrementalShares;
                 baseShares = CurrentCPEntity.NativeCodeProperty.baseShares;
@@ -1638,15 +1638,15 @@ namespace BriviVik.Modules.Smart.ViewModels
                             // When linking is locked, incoming contract messages are ignored.
                             if (UnlockContractProperty)
                             {
-                                if (DataManager.Instance.DataCenter.ContractPropertyData.IsExpiredContract(gangedMsg.ContractCodeId.id))
+                                if (gangedMsg.ContractCodeId.IsExpiredContract())
                                 {
                                     return;
                                 }
 
                                 // A contract of the other goods type is handed to
                                 // CodeCategoryChanged, and this pane keeps its current contract.
-                                if ((IsStock && !DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(gangedMsg.ContractCodeId))
-                                    || (!IsStock && DataManager.Instance.DataCenter.ContractPropertyData.IsStockContract(gangedMsg.ContractCodeId)))
+                                if ((IsStock && !gangedMsg.ContractCodeId.IsStockContract())
+                                    || (!IsStock && gangedMsg.ContractCodeId.IsStockContract()))
                                 {
                                     if (CodeCategoryChanged != null)
                                     {
@@ -1866,13 +1866,13 @@ namespace BriviVik.Modules.Smart.ViewModels
             // A preset position list, when supplied, replaces the account×contract build.
             if (InitPositionSizeList != null)
             {
-                PlaceOrderAccountHelper.ReadOrderPositionList(ref tradeAccPostionList, InitPositionSizeList);
+                DalnoTia.Modules.Trader.Services.PlaceOrderAccountHelper.ReadOrderPositionList(ref tradeAccPostionList, InitPositionSizeList);
             }
             else
             {
                 var arr = GetCodeIDs();
 
-                PlaceOrderAccountHelper.ReadOrderPositionList(
+                DalnoTia.Modules.Trader.Services.PlaceOrderAccountHelper.ReadOrderPositionList(
                        ref tradeAccPostionList,
                        TradeAccList,
                        arr,
@@ -3592,7 +3592,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 if (SelectPattern.EnableTrade)
                 {
                     //内置交易账户
-                    var ind = TradeAccPostionList.FindIndex(it => it.IsChecked && !string.IsNullOrWhiteSpace(it.Code));
+                    var ind = TradeAccPostionList.FindIndex(it => it.IsChecked && !string.IsNullOrWhiteSpace(it.CodeId.code));
                     if (ind < 0)
                     {
                         ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请选择商品！");

@@ -947,7 +947,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     // A trading pattern with a data source needs at least one checked row with a
                     // code.
-                    if (TradeAccPostionList.FindIndex(it => it.IsChecked && !string.IsNullOrWhiteSpace(it.Code)) < 0)
+                    if (TradeAccPostionList.FindIndex(it => it.IsChecked && !string.IsNullOrWhiteSpace(it.CodeId.code)) < 0)
                     {
                         ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请选择商品！");
                         return;

@@ -1809,10 +1809,10 @@ namespace BriviVik.Modules.Smart.ViewModels
             IsCheckBindSuccess = true;
 
             var strPhone = GetPhone(accountInfo?.tel);
-            if (strPhone.IsTelPhone())
+            if (NormalCommon.IsTelPhone(strPhone))
             {
                 m_BindUserTel = strPhone;
-                AddTradeUser.Phone = m_BindUserTel.GetShowTelPhone();
+                AddTradeUser.Phone = CyvaNix.Common.DefineHelper.GetShowTelPhone(m_BindUserTel);
                 PhoneReadOnly = true;
                 AddTradeUser.PhoneCode = string.Empty;
             }
@@ -1938,7 +1938,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // When the phone field is read-only it shows a masked number, so the full number kept
             // in m_BindUserTel is used instead.
             var strPhone = GetPhone(PhoneReadOnly ? m_BindUserTel : AddTradeUser.Phone);
-            if (!strPhone.IsTelPhone())
+            if (!NormalCommon.IsTelPhone(strPhone))
             {
                 ErrMsg = "请输入正确的手机号！";
                 return;
@@ -2096,7 +2096,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 return;
             }
             var strPhone = GetPhone(PhoneReadOnly ? m_BindUserTel : AddTradeUser.Phone);
-            if (!strPhone.IsTelPhone())
+            if (!NormalCommon.IsTelPhone(strPhone))
             {
                 ErrMsg = "请输入正确的手机号！";
                 return;
@@ -2344,7 +2344,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             Log.Logger.Info(string.Format("BindingAccount GetBindingAccountInfo {0} {1} {2}", ret.Succcess, ret.no, ret.note));
             // A user that does not exist counts as not bound, and the phone dialog opens with
             // empty info.
-            if (!ret.Succcess && ret.no != NativeErrCode.NES_USER_NOT_EXIST)
+            if (!ret.Succcess && ret.no != NativeErrCode.EN_NOT_EXIST)
             {
                 ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, string.Format("交易账户{0}绑定手机时账户信息获取失败,{1}", tradeAcc.LogInUser, ret.note));
                 return;

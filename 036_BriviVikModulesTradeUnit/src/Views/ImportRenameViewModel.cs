@@ -33,6 +33,17 @@ namespace BriviVik.Modules.TradeUnit.Views
             StrFileFilter = filter;
         }
 
+        /// <summary>
+        /// 导出用: 给定要导出的单元(按文件名), 文件名模式与文件过滤; GetPathObject 取 FilterReadCode.
+        /// </summary>
+        public void Init(Dictionary<string, object> units, string pattern, string filter)
+        {
+            DtUnits = units;
+            StrFiles = pattern;
+            StrFileFilter = filter;
+            GetPathObject = FilterReadCode;
+        }
+
         #region 公共数据
 
         /// <summary>
@@ -90,6 +101,40 @@ namespace BriviVik.Modules.TradeUnit.Views
             set;
         }
 
+        /// <summary>
+        /// 按文件路径读出对象(导出时用作 GetPathObject)
+        /// </summary>
+        public Func<string, object> FilterReadCode { get; set; }
+
+        /// <summary>
+        /// 由文件名取单元名的方法; 为空时只按 FixStr/FixPosition 改名
+        /// </summary>
+        public Func<string, string> FilterReadAction { get; set; }
+
+        /// <summary>
+        /// 取参数部分时可用的字符
+        /// </summary>
+        public string FilterRegEx { get; set; } = string.Empty;
+
+        /// <summary>
+        /// 改动名称插入文件名的位置
+        /// </summary>
+        public int FixPosition { get; set; }
+
+        /// <summary>
+        /// 参数文字
+        /// </summary>
+        public string ParamText { get; set; } = string.Empty;
+
+        /// <summary>
+        /// 缺省参数文字
+        /// </summary>
+        public string FilterParam { get; set; } = string.Empty;
+
+        /// <summary>
+        /// 导出目录
+        /// </summary>
+        public string PathStr { get; set; }
         #endregion 公共数据
     }
 }

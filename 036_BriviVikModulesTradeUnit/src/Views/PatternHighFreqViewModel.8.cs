@@ -357,7 +357,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // used as a pair.
                 if (selectTreeUnit.AutoTradeStatus >= NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
-                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_ERROR;
+                    selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_LOCK_TRADE;
                 }
                 // The lock flag is set on the model first and then passed to the service, so the
                 // service sees the value it is storing.
@@ -382,7 +382,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 selectTreeUnit.DataObject.RunLock = true;
                 // Locking a run sets every selected unit to AutoTradeLoaded, whatever its previous
                 // status. Unlocking then turns that status into NotLoad.
-                selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE;
+                selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_LOCK_RUN;
                 PatternHighFreqService.SetLockRun(selectTreeUnit.DataObject, true);
             }
         }
@@ -404,11 +404,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // This reverses the status changes made by the lock handlers: AutoTradeFail goes
                 // back to AutoTradeError and AutoTradeLoaded to NotLoad. Any other status is left
                 // as it is.
-                if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_ERROR)
+                if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_LOCK_TRADE)
                 {
                     selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
                 }
-                else if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_AUTO_TRADE)
+                else if (selectTreeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_LOCK_RUN)
                 {
                     selectTreeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
                 }

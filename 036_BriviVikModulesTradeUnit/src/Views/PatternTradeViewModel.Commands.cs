@@ -280,9 +280,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 treeUnit.DataObject.TradeLock = true;
                 // Only units at Running or above are paused; the check relies on the order of the
                 // NativeLoadStatus values.
-                if (treeUnit.AutoTradeStatus >= NativeLoadStatus.LS_FLAG_AUTO_TRADE)
+                if (treeUnit.AutoTradeStatus >= NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_LOCK_TRADE;
                 }
 
                 PatternTradeService.SetLockTrade(treeUnit.DataObject, true);
@@ -304,7 +304,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 treeUnit.DataObject.RunLock = true;
                 // A run lock resets the status to Ready whatever it was before, unlike a trade
                 // lock, which only pauses a running unit.
-                treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_FORMULAR_LOADED;
+                treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_LOCK_RUN;
 
                 PatternTradeService.SetLockRun(treeUnit.DataObject, true);
             }
@@ -324,13 +324,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // The status is moved back before the locks are cleared: Pausing returns to
                 // Running and Ready goes on to Continued, while any other status stays as it is.
-                if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
+                if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_LOCK_TRADE)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
                 }
-                else if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_FORMULAR_LOADED)
+                else if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_LOCK_RUN)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
                 }
 
                 // The service is called only for a lock that is actually set, so unlocking an

@@ -2227,7 +2227,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private async void tsmiExportOptimizeUnits_Click(object sender, EventArgs e)
         {
-            await ViewModel.ExportParamUnits();
+            await ViewModel.DataOptimize();
         }
         #endregion
 

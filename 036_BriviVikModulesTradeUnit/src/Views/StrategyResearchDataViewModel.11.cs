@@ -189,7 +189,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             // The unit is renamed first so it cannot clash with an existing unit name in the same
             // group.
             unit.UnitName = this.ResearchService.NewUnitNameWithGroup(StrategyResearchModel, unit.GroupName, unit.UnitName);
-            var tr = ResearchService.GetUnitByTradeUnit(StrategyResearchModel, unit);
+            AddImportedUnit(ResearchService.GetUnitByTradeUnit(StrategyResearchModel, unit));
+        }
+
+        private void AddImportedUnit(ResearchUnitModel tr)
+        {
             ResearchTreeUnitModel ru = new ResearchTreeUnitModel(ResearchService.LoadUnit(StrategyResearchModel, tr));
             // Range display values are refreshed on the unit and on every instrument before the
             // unit is shown.
@@ -244,14 +248,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 var unit = (ResearchUnitModel)item;
                 unit.UnitName = this.ResearchService.NewUnitNameWithGroup(StrategyResearchModel, unit.GroupName, unit.UnitName);
-                ResearchTreeUnitModel ru = new ResearchTreeUnitModel(ResearchService.LoadUnit(StrategyResearchModel, unit));
-                ru.RefreshRangeShowValues(false);
-                foreach (var good in ru.Goods)
-                {
-                    good.RefreshRangeShowValues(false);
-                }
-                ResearchUnits.Add(ru);
-                WorkspaceIsChanged = true;
+                AddImportedUnit(unit);
             }
         }
 
@@ -427,6 +424,21 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
             }
         }
+        /// <summary>导出单元对话框的状态, 对话框打开期间其他处理也可读取</summary>
+        private ImportRenameViewModel globeImportRenameVM;
+
+        /// <summary>
+        /// 在后台线程执行 action, 期间以单元进度显示 caption, 完成后进度置满.
+        /// </summary>
+        private async Task ShowProcessWindow(string caption, Action action, object owner)
+        {
+            var info = new TradeUnitProgressInfo { ProcName = caption, Current = 0, Total = 1 };
+            PushProgressInfo(info);
+            await Task.Run(action);
+            info.Current = 1;
+            PushProgressInfo(info);
+        }
+
         public async Task ExportParamUnits()
         {
             ImportRenameViewModel importRenameViewModel = new ImportRenameViewModel();
@@ -586,7 +598,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                               var dataFileName = CyvaNix.Common.NormalCommon.SubFileName(unitData.FileName, paramModel.ResultString, importRenameViewModel.FixPosition);
                               // Overwrites the unit's FileName in place, so the workspace unit
                               // keeps the exported name.
-                              unitData.FileName = dataFileName;
+                              unitData.ResetNamesWithFileNameAndOldGroup(dataFileName);
                               ResearchService.SaveUnit(StrategyResearchModel, unitData, path);
                           }
                       }, null);

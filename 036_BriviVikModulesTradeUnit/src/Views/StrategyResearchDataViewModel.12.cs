@@ -24,7 +24,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// Exports the top optimization results of each selected finished research unit as trade
         /// units, either into a chosen research view or as XML files in a directory.
         /// </summary>
-        async Task DataOptimize()
+        public async Task DataOptimize()
         {
             // Only finished units have optimization results to read, so unfinished selections are
             // dropped before the empty check.

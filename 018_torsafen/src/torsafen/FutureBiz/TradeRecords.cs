@@ -51,6 +51,12 @@ namespace torsafen.FutureBiz
         public PlaceOrderData detail;
         public long quantity;
         public long fillAmount;
+
+        /// <summary>The order is no longer live: filled or cancelled.</summary>
+        public bool IsFinish()
+        {
+            return status == OrderStatus.Filled || status == OrderStatus.Cancelled || status == OrderStatus.PartiallyCancelled || status == OrderStatus.SysCancelled;
+        }
     }
 
     /// <summary>
@@ -129,7 +135,7 @@ namespace torsafen.FutureBiz
         public NativeTradeAccountID tradeAcc;
         public NativeCodeID codeId;
         public string localOrderNo;
-        public int cancelSource;
+        public string cancelSource;
     }
 
     /// <summary>

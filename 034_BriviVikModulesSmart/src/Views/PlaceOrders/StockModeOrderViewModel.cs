@@ -1878,7 +1878,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     // The rule list is built once and then cached as name and type pairs.
                     stockOrderRules = (from ETraderVolumeRule value in BriviVik.Modules.Model.PlaceOrderRuleTypeList.GetStockOrderRules()
-                                       select new f<string, ETraderVolumeRule>(value.GetPlaceOrderRuleTypeToStr(), value)).ToList();
+                                       select new KeyValuePair<string, ETraderVolumeRule>(BriviVik.Common.CommonHelper.GetPlaceOrderRuleTypeToStr(value), value)).ToList();
                 }
                 return stockOrderRules;
             }
@@ -1926,7 +1926,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 else
                 {
-                    return SelectedPlaceOrderRuleType.GetStockOrderRuleTypeToUnit(CurrentCodeId);
+                    return BriviVik.Common.CommonHelper.GetStockOrderRuleTypeToUnit(SelectedPlaceOrderRuleType, CurrentCodeId);
                 }
             }
         }

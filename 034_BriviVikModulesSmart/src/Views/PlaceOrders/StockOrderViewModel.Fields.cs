@@ -19,6 +19,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     public partial class StockOrderViewModel
     {
         public Action<NativeCodeID> CodeIDChanged;
+        /// <summary>
+        /// The stock order view the constructor was given (the base keeps it as an IUserControl).
+        /// </summary>
+        protected new BriviVik.Modules.Smart.Interface.IStockOrderView view;
         protected Control control;
         protected bool isAmountWan;
         protected ETraderVolumeRule LastSelectedPlaceOrderRuleType;
@@ -31,7 +35,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         private int m_lastOrderColorFlag = 0;
         private bool m_PoTradeAccInfoGetting = false;
         private object stockPriceTypes;
-        private List<TraderVolumeRuleItem> stockOrderRules;
+        protected List<TraderVolumeRuleItem> stockOrderRules;
         private PlaceOrderPriceType selectedPlaceOrderPriceTypeTrigger;
         private TiggerLastPriceType selectedTiggerLastPriceType;
         private long? defOrderNum;

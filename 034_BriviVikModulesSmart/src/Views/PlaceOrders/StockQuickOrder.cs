@@ -16,7 +16,6 @@ using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Services;
-using BriviVik.Modules.Services.DataCenter;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Interface;
 using DalnoTia.Modules.Trader.ViewModel;

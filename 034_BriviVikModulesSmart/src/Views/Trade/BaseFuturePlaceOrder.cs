@@ -84,7 +84,7 @@ namespace BriviVik.Modules.Smart.Views.Trade {
             List<PositionSizeEntity> positionSizeList = new List<PositionSizeEntity>();
             // Position rows are used only when the dialog returns OK and the list holds at least
             // one entry.
-            if (ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Future, out positionSizeList) == DialogResult.OK) {
+            if (ServiceLocator.Current.GetInstance<IModuleService>().ShowDialogQueryPosition(this, EShowTradeAccountMode.Future, ref positionSizeList) == DialogResult.OK) {
                 if (positionSizeList == null || positionSizeList.Count == 0) {
                     return;
                 }

@@ -428,7 +428,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         public bool? ShowConfirmPlaceOrder(BasePlaceOrderCommon viewModel, PlaceOrderPane placeOrderPane)
         {
-            var moduleService = DataManager.Instance.ModuleService;
+            var moduleService = ServiceLocator.Current.GetInstance<IModuleService>();
             // The form and its content control are kept in fields so HideConfirmPlaceOrder and
             // UpdateTotalSummary can reach the open dialog.
             confirmPlaceOrderWin = moduleService.ShowConfirmPlaceOrder(viewModel, placeOrderPane, out confirmOrderUc);

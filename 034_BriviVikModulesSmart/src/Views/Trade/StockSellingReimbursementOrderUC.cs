@@ -417,6 +417,11 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         public void RefreshPositionData(List<PositionSizeEntity> changedPSEList, bool isRemove) { }
 
+        public void SetBuySellBtnStyle()
+        {
+            // The form keeps the designer's button style.
+        }
+
         public void SetMaxBuyNumber()
         {
             if (!IsHandleCreated || IsDisposed)

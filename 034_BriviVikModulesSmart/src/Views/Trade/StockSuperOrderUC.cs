@@ -291,7 +291,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             dealDetails = new DealDetails(ControlModel.CurrentCodeId);
             dealDetails.SetOpenPriceOrderAction = OrderUC.SetOpenPrice;
             dealDetails.DealsLocation = new Point(dealDetails.HeadWidth, 0);
-            dealDetails.DetailsType = EDetailsType.Current;
+            dealDetails.DetailsType = EDetailsType.InSuperOrder;
             dealDetails.TickInfoHeightChanged = OnTickInfoHeightChanged;
             dealDetails.ViewModel.CancelAllGroupCmd.Execute(null);
             panelDetails.Controls.Add(dealDetails);

@@ -59,7 +59,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 			}
 		}
 
-		public override bool IsGlobalGanged
+		public new bool IsGlobalGanged
 		{
 			get
 			{

@@ -90,7 +90,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             InitControls();
 
-            this.ControlAutoSize(autoWidth: true);
+            this.ControlAutoSize();
         }
         private void CodeIDChanged(torsafen.NativeCodeID codeID)
         {
@@ -109,7 +109,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             this.dealDetails = new DealDetails(this.ControlModel.CurrentCodeId);
             this.dealDetails.SetOpenPriceOrderAction = this.OrderUC.SetOpenPrice;
-            this.dealDetails.DetailsType = EDetailsType.TraderFutures;
+            this.dealDetails.DetailsType = EDetailsType.InTrader;
             this.dealDetails.ViewModel.CancelAllGroupCmd.Execute(null);
 
             this.dealDetails.Height = this.ModuleItemInfo.Height;

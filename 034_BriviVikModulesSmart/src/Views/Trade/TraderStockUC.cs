@@ -112,7 +112,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
                 this.ExpandNaviMenuAction?.Invoke(IsExpandedNavi);
             dealDetails = new DealDetails(this.ControlModel.CurrentCodeId);
             dealDetails.SetOpenPriceOrderAction = OrderUC.SetOpenPrice;
-            dealDetails.DetailsType = EDetailsType.Quotation;
+            dealDetails.DetailsType = EDetailsType.InTrader;
             dealDetails.ViewModel.CancelAllGroupCmd.Execute(null);
             dealDetails.Height = ModuleItemInfo.Height;
 

@@ -458,7 +458,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 }
                 SetTiggerOpenImplementRule();
                 var callResult = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, TiggerOpenImplementRule);//构建下单接口
-                if (callResult.errCode != erroCode.none)
+                if (callResult.errCode != 0)
                 {
                     CyvaNix.Common.ClientMessage.ShowMessage("", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Prompt, string.Format("触发单失败: {0}", callResult.errMsg));
                 }
@@ -553,7 +553,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 }
 
                 var callResult = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(poList, openImplementRule);//构建下单接口
-                if (callResult.errCode != erroCode.none)
+                if (callResult.errCode != 0)
                 {
                     CyvaNix.Common.ClientMessage.ShowMessage("", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Prompt, string.Format("下单失败: {0}", callResult.errMsg));
                 }

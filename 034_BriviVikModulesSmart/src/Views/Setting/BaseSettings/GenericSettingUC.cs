@@ -170,7 +170,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
             // saving, because the save and the three steps below all read the global settings.
             SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = ViewModel.GsSetting;
             SysGlobals.SaveSysGeneralSettings();
-            LanguageFactory.GetCulture(CommonHelper.LanguageToString(SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.SysLanguage));
+            LanguageFactory.GetCulture(BriviVik.Common.CommonHelper.LanguageToString(SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.SysLanguage));
             //设置界面数据刷新时间
             DataManager.Instance.DataCenter.WindowIdleTime = SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.RefreshDataInterval;
 

@@ -10,7 +10,7 @@ using CyvaNix.Sound;
 
 namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
 {
-public class SoundSettingsUC : BaseUserControl ,ISoundSettings
+public partial class SoundSettingsUC : BaseUserControl ,ISoundSettings
 {
     /// <summary>
     /// Guards Init so bindings and event handlers are attached only once, even if OnLoad runs
@@ -38,7 +38,7 @@ public class SoundSettingsUC : BaseUserControl ,ISoundSettings
         InitializeComponent();
         this.ViewModel = new SoundSettingsViewModel(this);
         // SSettings is what BtnOK_Click passes to SaveSysSoundSettings.
-        this.ViewModel.SSettings = new Model.Settings.SoundSettings(SysGlobals.GlSysSettings.SysBaseSettings.SysSoundSettings);
+        this.ViewModel.SSettings = new BriviVik.Modules.Model.Settings.SoundSettings(SysGlobals.GlSysSettings.SysBaseSettings.SysSoundSettings);
         
         ControlAppearance.ControlAutoSize(this,false,true, true, false);
     }

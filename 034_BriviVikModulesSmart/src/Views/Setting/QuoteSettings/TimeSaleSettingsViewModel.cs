@@ -12,7 +12,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
     /// </summary>
     public class TimeSaleSettingsViewModel : ViewModelCore
     {
-        public TradeSettings TradeSetting { get; set; }
+        public BriviVik.Modules.Model.Settings.TradeSettings TradeSetting { get; set; }
         
         public bool IsClosePrice
         {

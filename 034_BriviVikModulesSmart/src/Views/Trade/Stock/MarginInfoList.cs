@@ -77,7 +77,7 @@ namespace BriviVik.Modules.Smart.Views.Trade.Stock {
             // the focused row.
             SelecteMarginInfoList = GetSelectedRows();
             // Only a DialogResult of true maps to OK; false or null closes as Cancel.
-            this.CloseWindow(e.DialogResult == true ? DialogResult.OK : DialogResult.Cancel);
+            BriviVik.Modules.Common.ClientHelper.CloseWindow(this, e.DialogResult == true ? DialogResult.OK : DialogResult.Cancel);
         }
 
         /// <summary>

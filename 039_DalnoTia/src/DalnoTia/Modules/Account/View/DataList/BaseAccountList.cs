@@ -1456,7 +1456,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 }
                 // A non-empty ComdId must be numeric; int.Parse throws FormatException otherwise.
                 var comdid = int.Parse(tu.ComdId);
-                TBAuthResult authResult = AuthenService.Instance.QryTradeAccountPrivilege(c.tradeId, comdid, NativePrivilegeType.PSA_ACCOUNTANALYSIS, false);
+                ZenleTec.Services.Model.Authen.PrivilegeQryResult authResult = AuthenService.Instance.QryTradeAccountPrivilege(c.tradeId, comdid, NativePrivilegeType.PSA_ACCOUNTANALYSIS, false);
                 if (!authResult.Enable)
                 {
                     noPrivilegeAccountIDs.Add(c);

@@ -204,7 +204,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         protected virtual void Init()
         {
-            ViewModel = new OrderListViewModel(this);
+            ViewModel = new OrderListViewModel(this, false);
         }
 
         /// <summary>

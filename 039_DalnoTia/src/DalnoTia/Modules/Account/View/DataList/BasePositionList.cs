@@ -339,7 +339,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>.
         protected virtual void Init()
         {
-            ViewModel = new PositionListViewModel(this, this.ShowTradeAccountMode);
+            ViewModel = new PositionListViewModel(this, this.ShowTradeAccountMode, false);
         }
 
         /// <summary>
@@ -636,9 +636,8 @@ namespace DalnoTia.Modules.Account.View.DataList
                 SaveDisplayLayoutAction = SaveDisplayLayout,
                 PopColumnEditorAction = PopColumnEditorDlg
             };
-            // Layout changes are saved immediately. The tag supplies the restore, save and
-            // column-editor actions to the shared grid menus.
-            gridControlPositionList.AttachLayoutChangedEvent(saveLayoutImmediately: true, tag: tag);
+            // The tag supplies the restore, save and column-editor actions to the shared grid menus.
+            gridControlPositionList.AttachLayoutChangedEvent(true, tag);
 
             gridViewPositionList.CustomDrawFooterCell += new FooterCellCustomDrawEventHandler(GridViewPositionList_CustomDrawFooterCell);
             gridViewPositionList.MouseUp += new MouseEventHandler(PositionList_MouseUp);
@@ -1444,7 +1443,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             // to the plain item.
             if (codeIds.Count < 1) return false;
 
-            var patternItemList = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true, NativeRuleVisualType.ERuleVisual_All, CPatternItem.TradeStyles());
+            var patternItemList = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetPatternItems(false, true, NativeRuleVisualType.ERuleVisual_All, CPatternItem.TradeStyles(), true);
 
             if (patternItemList.Count < 1) return false;
 

@@ -16,6 +16,7 @@ using ZenleTec.Modules.Entities;
 using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using torsafen;
@@ -566,7 +567,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             IEnumerable<PositionSizeEntity> selectPositionSizes = getSameGoodsSelects(false);
             if (selectPositionSizes.Count() > 0)
             {
-                ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, getPO(), value);
+                ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes.ToList(), getPO(), value);
             }
         }
 
@@ -593,7 +594,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             IEnumerable<PositionSizeEntity> selectPositionSizes = getSameGoodsSelects(false);
             if (selectPositionSizes.Count() > 0)
             {
-                ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, getPO(), value);
+                ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes.ToList(), getPO(), value);
             }
         }
 
@@ -619,7 +620,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             IEnumerable<PositionSizeEntity> selectPositionSizes = getSameGoodsSelects(false);
             if (selectPositionSizes.Count() > 0)
             {
-                ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes, getPO(), value);
+                ServiceLocator.Current.GetInstance<IModuleService>().ShowPlaceOrder(this.Form, selectPositionSizes.ToList(), getPO(), value);
             }
         }
 

@@ -69,7 +69,7 @@ namespace DalnoTia.Modules.Account.View.DataList {
 				return c.FillPrice.FormatNumberString( c.CodeID );
 			});
 			htParentValues.Add( "FillAmount", ( OrderEntity c ) => {
-				return c.FillAmount.ToCommaString();
+				return ((double)c.FillAmount).ToCommaString();
 			});
 			htParentValues.Add( "CommissionCharge", ( OrderEntity c ) => {
 				return c.CommissionCharge.FormatNumberString( true, 2 );

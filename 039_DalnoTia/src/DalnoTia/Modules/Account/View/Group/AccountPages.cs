@@ -114,9 +114,9 @@ namespace DalnoTia.Modules.Account.View.Group
                 cmbAccount.EnableDoubleClickUnckeckedAllButThis();
                 cmbAccount.EditValueChanged += CmbAccount_EditValueChanged;
                 // The checked items are cast to string in CmbAccount_EditValueChanged, so
-                // AccountItem.Value must be a string.
-                cmbAccount.Properties.ValueMember = nameof(AccountItem.Value);
-                cmbAccount.Properties.DisplayMember = nameof(AccountItem.Display);
+                // Account.Value must be a string.
+                cmbAccount.Properties.ValueMember = nameof(ZenleTec.Modules.Rpt.Views.Account.Value);
+                cmbAccount.Properties.DisplayMember = nameof(ZenleTec.Modules.Rpt.Views.Account.Display);
                 cmbAccount.Properties.DataSource = ControlModel.Accounts;
                 cbFlag.AddBinding(nameof(cbFlag.Checked), ControlModel, nameof(ControlModel.ClosingSettle));
                 await RefreshFilterAsync();
@@ -138,7 +138,7 @@ namespace DalnoTia.Modules.Account.View.Group
 
         private void CmbAccount_EditValueChanged(object sender, EventArgs e)
         {
-            ControlModel.CheckAccounts(cmbAccount.Properties.GetCheckedItems().Cast<string>().ToArray());
+            ControlModel.CheckAccounts(cmbAccount.GetCheckedItems().Cast<string>().ToArray());
         }
 
         private void ViewModel_AccountNeedCheck(object sender, IEnumerable<string> toChecks)

@@ -1039,7 +1039,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         protected void BindDataSource(List<TradeAccountInfo> acctionInfoList)
         {
             var hashcode = new HashSet<int>();
-            using (TradeAccountInfoList.BatchUpdate(updateGUIAfterDone: true))
+            using (TradeAccountInfoList.BatchUpdate(true))
             {
                 foreach (var item in acctionInfoList)
                 {

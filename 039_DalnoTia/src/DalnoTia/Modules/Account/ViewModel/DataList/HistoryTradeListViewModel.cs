@@ -11,7 +11,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// </summary>
         List<TradeEntity> m_lsDatas = new List<TradeEntity>();
         public HistoryTradeListViewModel(ITradeList view)
-            : base(view, isReadOnly: true)
+            : base(view, true)
         {
             this.TradeRegion = ZenleTec.Modules.Entities.TradeUnit.TBTradeRegion.History;
         }

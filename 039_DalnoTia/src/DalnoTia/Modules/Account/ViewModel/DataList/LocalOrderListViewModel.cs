@@ -12,7 +12,6 @@ using BriviVik.Modules.Services.Futures;
 using DalnoTia.Modules.Account.ViewModel.DataList;
 using torsafen;
 using torsafen.FutureBiz;
-using static BriviVik.Modules.EntitiesEx.StyleViewManage;
 using CyvaNix.Common;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using torsafen.FutureBiz;
 using BriviVik.Common;
+using BriviVik.Modules.Model;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
