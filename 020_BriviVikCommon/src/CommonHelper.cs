@@ -35,6 +35,14 @@ namespace BriviVik.Common
     /// </summary>
     public static class CommonHelper
     {
+        /// <summary>
+        /// 确认提问(确定/取消), 选确定时为 true
+        /// </summary>
+        public static bool Confirm(this object owner, string message)
+        {
+            return System.Windows.Forms.MessageBox.Show(message, Resources.Confirm, System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.OK;
+        }
+
         private static CancellationTokenSource cancelSource;
         private const string QuotesIndexSettingFileTail = "_Indexs.xml";
         public static readonly double OneHundredMillion = 100000000;

@@ -1067,6 +1067,19 @@ namespace BriviVik.Common
 			IsAllowShowCopy = false
 		};
 
+		public static readonly ModuleItem PatternUnitView = new ModuleItem
+		{
+			ModuleType = ModuleItemConstant.ModuleTypeStrategy,
+			ModuleClass = "BriviVik.Modules.TradeUnit.Views.PatternUnitView,BriviVik.Modules.TradeUnit",
+			ModuleTitle = "模式运行",
+			HelpKeyWord = "moshiyunxing_home",
+			ModuleImage = ModuleItemConstant.ComponentResourcesPath + "Resources/Navigation/nav_28_32.png",
+			ModulePhoto = Resources.nav_28_32,
+			Width = 1000,
+			Height = 600,
+			IsAllowShowCopy = false
+		};
+
 		public static readonly ModuleItem PatternUnitConstituteUC = new ModuleItem
 		{
 			ModuleType = ModuleItemConstant.ModuleTypeFunc,

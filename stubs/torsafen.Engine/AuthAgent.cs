@@ -170,7 +170,8 @@ namespace torsafen
 
         public void GetSoftProduct(ref string brokerId, ref string brokerName)
         {
-            throw new NotSupportedException();
+            brokerId = (string)StandInEngine.Account.Attribute("broker");
+            brokerName = (string)StandInEngine.Account.Attribute("brokerName");
         }
 
         public List<NativeSoftVersion> GetAllSoftVersion()
@@ -180,7 +181,7 @@ namespace torsafen
 
         public string GetDataCenterDir()
         {
-            throw new NotSupportedException();
+            return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(StandInEngine.DataDir, "dc")).FullName;
         }
 
         public bool isGuestUser()
@@ -281,12 +282,12 @@ namespace torsafen
 
         public NativeError QryOssConfig(ref string json)
         {
-            throw new NotSupportedException();
+            return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置上传服务器");
         }
 
         public NativeError SocialInvoke(NativeSocialInvokeType invokeType, string req, ref string rsp)
         {
-            throw new NotSupportedException();
+            return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置社交服务器");
         }
 
         public string getAuthAccessToken()

@@ -48,11 +48,19 @@ namespace torsafen
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "名称不能为空");
             if (Find(newKey) != null)
                 return new NativeError(NativeErrCode.EN_NATIVE_ERR, code + " 已存在");
-            long now = DateTimeOffset.Now.ToUnixTimeSeconds();
+            long now = Timett();
             lock (Entries)
                 Entries.Add(new Entry { Id = Entries.Count == 0 ? 1 : Entries.Max(e => e.Id) + 1, Key = newKey, Name = name, Remark = remark, Created = now, Modified = now });
             key = newKey;
             return new NativeError();
+        }
+
+        /// <summary>
+        /// The engine gives creation and change times as "timett": the digits of yyyyMMddHHmmss.
+        /// </summary>
+        internal static long Timett()
+        {
+            return long.Parse(DateTime.Now.ToString("yyyyMMddHHmmss"));
         }
 
         internal static unsafe CNativeStrategy Wrap(Entry e)

@@ -49,7 +49,7 @@ namespace Tests.Rpt029
             Assert.True(open.Succcess && cover.Succcess);
             Trade[] fills = null;
             Assert.True(SpinWait.SpinUntil(() => (fills = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Where(t => t.codeId.id == CSI300.id).ToArray()).Length >= 2, 5000));
-            double profit = (fills.Last().tradePrice - fills.First().tradePrice) * 300;
+            double profit = (fills.Last(t => t.direct == Direct.Sell).tradePrice - fills.Last(t => t.direct == Direct.Buy).tradePrice) * 300;
 
             var after = Summary();
             Assert.Equal(before.nTradeCount + 1, after.nTradeCount);

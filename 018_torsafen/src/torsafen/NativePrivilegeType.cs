@@ -310,5 +310,7 @@ namespace torsafen
         logic_TradeEvent = 102,
         nptPlusPatternTrading = 103,
         nptPlusSendTacticOrder = 104,
+        CMD_RPT_SINGLE_PROFIT_ANALYSIS = 105,   // 单策略收益分析
+        CMD_RPT_PORT_LINESET_ADD_EDIT = 124,    // 组合线设置添加/编辑
     }    
 }

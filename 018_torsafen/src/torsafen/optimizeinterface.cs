@@ -58,6 +58,10 @@ namespace torsafen
         eMonthMaxLossRate,              // 月最大亏损
         eTradeCost,                     // 总交易成本
         eTradeDays,                     // 交易日数
+        eMaxTradingDaysRetracementRate_WinDays_LossDays_KRatio,         // 最大回撤天数_盈利天数_亏损天数_K比率
+        eKRatio_MaxContinuousWin_MaxContinuousLoss,                     // K比率_最大连续盈利_最大连续亏损
+        eWinDays_LossDays_MaxContinuousWinSeq_MaxContinuousLossSeq,     // 盈利天数_亏损天数_最大连续盈利次数_最大连续亏损次数
+        eOddsRate_FlatDays,                                             // 胜率_持平天数
     }
 
     // 导出选项

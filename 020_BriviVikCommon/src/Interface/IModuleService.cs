@@ -253,7 +253,7 @@ namespace BriviVik.Common.Interface
 		/// An existing qryResult can be passed to reuse an earlier query; empty comdid and account
 		/// mean no contract or account filter.
 		/// </summary>
-		PrivilegeQryResult QryPermissionAndPrompt(torsafen.NativePrivilegeType privilege, bool isSoftPrivilege, PrivilegeQryResult qryResult = null, string comdid = "", string account = ""); 
+		PrivilegeQryResult QryPermissionAndPrompt(torsafen.NativePrivilegeType privilege, bool isSoftPrivilege = false, PrivilegeQryResult qryResult = null, string comdid = "", string account = ""); 
 		void CheckPermissionDoPickStock(Action action, PrivilegeQryResult privilege = null);
 		/// <summary>
 		/// A lessDay of -1 means no remaining-day count is shown.

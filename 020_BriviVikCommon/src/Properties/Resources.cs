@@ -248,6 +248,15 @@ namespace BriviVik.Common
         public static Bitmap userInfo_b => Blank(16);
         public static Bitmap LockWhite => Blank(25);
         public static Bitmap LockWhiteOpen => Blank(25);
+        public static Bitmap arrow_left => Blank(16);
+        public static Bitmap arrow_right => Blank(16);
+        public static Bitmap BeishuSetting => Blank(16);
+        public static string PlaceOrderRuleTypeUserDefVolume => "按数量";
+        public static string PlaceOrderRuleTypeFixedCapitalRatio => "按风险度";
+        public static string PlaceOrderRuleTypeFixedAmount => "按固定保证金";
+        public static string PlaceOrderRuleTypeMarketValue => "按市值";
+        public static string PlaceOrderRuleTypeLever => "按杠杆";
+        public static string StockOrderRuleTypeUserDefRatio => "按比例";
         public static string Error => "错误";
         public static string Warning => "警告";
         public static string CustomGroup => "自选分组";
@@ -267,5 +276,6 @@ namespace BriviVik.Common
         public static string MultiLogin1String => "多账户登录1";
         public static string MultiLogin2String => "多账户登录2";
         public static string CleanCacheString => "清理缓存";
+        public static string DayString => "天";
     }
 }

@@ -68,5 +68,13 @@ namespace BriviVik.Common.Theme
         TextDownGreenDark,
         [System.ComponentModel.Description("数据列表置灰文字颜色")]
         TextDefaultGrayDark,
+        [System.ComponentModel.Description("卖价深色背景颜色")]
+        SellDark,
+        [System.ComponentModel.Description("买价浅色背景颜色")]
+        BuyLight,
+        [System.ComponentModel.Description("大单金额颜色")]
+        AmtBig,
+        [System.ComponentModel.Description("特大单金额颜色")]
+        AmtVeryBig,
     }
 }

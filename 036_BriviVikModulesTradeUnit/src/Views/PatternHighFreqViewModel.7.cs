@@ -23,7 +23,6 @@ namespace BriviVik.Modules.TradeUnit.Views
 {
     public partial class PatternHighFreqViewModel : BaseDocumentGangedViewModel
     {
-
         private void ProfitTest_Executed()
         {
             // A failed permission check returns silently, because QryPermissionAndPrompt is passed

@@ -330,7 +330,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 else if (treeUnit.AutoTradeStatus == NativeLoadStatus.LS_FLAG_LOCK_RUN)
                 {
-                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE;
+                    treeUnit.AutoTradeStatus = NativeLoadStatus.LS_FLAG_TO_RUN;
                 }
 
                 // The service is called only for a lock that is actually set, so unlocking an

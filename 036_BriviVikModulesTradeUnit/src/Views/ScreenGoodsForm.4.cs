@@ -106,7 +106,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // With no ViewModel (before it is set, or after Cleanup), the panel always reports
                 // no change.
-                if (ViewModel.IsNull())
+                if (ViewModel == null)
                     return false;
 
                 return ViewModel.WorkspaceIsChanged;
@@ -121,7 +121,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// <returns></returns>
         public string GetWorkspaceSetting(string workspaceName)
         {
-            if (ViewModel.IsNull())
+            if (ViewModel == null)
                 return string.Empty;
 
             // Taking the setting counts as saving it, so the changed flag is cleared here as a
@@ -143,12 +143,12 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
             // With no ViewModel, or a null or empty string, the current workspace is left as it
             // is.
-            if (ViewModel.IsNull() || string.IsNullOrEmpty(settingsXml))
+            if (ViewModel == null || string.IsNullOrEmpty(settingsXml))
                 return;
             ZenleTec.Modules.Entities.StockUnit.StockUnitModel setting = Serializer.XmlDeserializer<ZenleTec.Modules.Entities.StockUnit.StockUnitModel>(settingsXml);
 
             // A deserialize result of null is ignored in the same way as empty input.
-            if (setting.IsNotNull())
+            if (setting != null)
             {
                 //这个if语句是用于检查 是否是现用版本,保证工作区的正常加载
                 if (setting.Version.IsNullOrEmpty())
@@ -194,7 +194,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 return;
             }
-            if (ViewModel.IsNull())
+            if (ViewModel == null)
             {
                 return;
             }
@@ -371,7 +371,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void HandleTacticsSelection()
         {
-            if (this.tlTactics.FocusedNode.IsNull())
+            if (this.tlTactics.FocusedNode == null)
                 this.ViewModel.TacticViewModel.CurrentTactic = null;
             else
                 this.ViewModel.TacticViewModel.CurrentTactic = this.tlTactics.FocusedNode.Tag as StockTreeTacticsGroupModel;

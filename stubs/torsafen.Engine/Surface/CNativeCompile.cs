@@ -29,7 +29,11 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:627
         public torsafen.NativeError ChangeStrategyGroup(string arg0, torsafen.CNativeStrategyKey arg1)
         {
-            throw new NotSupportedException();
+            var e = StrategyStore.Find(arg1);
+            if (e == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            e.Group = arg0;
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:390
@@ -441,7 +445,7 @@ namespace torsafen
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
             e.Content = arg1 ?? string.Empty;
             e.Compiled = false;
-            e.Modified = DateTimeOffset.Now.ToUnixTimeSeconds();
+            e.Modified = StrategyStore.Timett();
             return new NativeError();
         }
 

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace LanroVik.Common
@@ -18,5 +19,15 @@ namespace LanroVik.Common
         }
 
         public Control Content { get; }
+
+        /// <summary>
+        /// Shows the popup at an area given in the control's client coordinates: below the area, or above it when the
+        /// drop direction is upward.
+        /// </summary>
+        public void Show(Control control, Rectangle area)
+        {
+            bool above = DefaultDropDownDirection == ToolStripDropDownDirection.AboveLeft || DefaultDropDownDirection == ToolStripDropDownDirection.AboveRight;
+            Show(control, above ? area.Location : new Point(area.Left, area.Bottom), DefaultDropDownDirection);
+        }
     }
 }

@@ -215,7 +215,7 @@ namespace DalnoTia.Modules.Account.View.Group
             if (klineChart == null)
             {
                 klineChart = new SuperChart(true, codeId, (KChartRelationItem)null);
-                klineChart.InsertStrategyesByCode(EStrategyCode.MA.ToString());
+                klineChart.InsertStrategyesByCode("MA");
                 klineChart.KLineChartInstance.KLineChart.IsShowHighLowInfo = false;
                 panelRBottom.Controls.Add(klineChart);
             }

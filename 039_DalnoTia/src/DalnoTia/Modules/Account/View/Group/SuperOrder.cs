@@ -165,7 +165,7 @@ namespace DalnoTia.Modules.Account.View.Group
             if (accountManageTypeOne == null)
             {
                 accountManageTypeOne = new AccountManageTypeOne();
-                accountManageTypeOne.SetUI(Models.AccountManageType.Two, 270);
+                accountManageTypeOne.SetUI(2, 270);
                 panelDatas.Controls.Add(accountManageTypeOne);
             }
 
