@@ -66,7 +66,7 @@ namespace CyvaNix.Common
             return time.ToString(bSplit ? "yyyy-MM-dd" : "yyyyMMdd");
         }
 
-        public static string DateTimeToSecFormatString(DateTime time, bool bSplit = true)
+        public static string DateTimeToSecFormatString(this DateTime time, bool bSplit = true)
         {
             return time.ToString(bSplit ? "yyyy-MM-dd HH:mm:ss" : "yyyyMMdd HH:mm:ss");
         }
@@ -309,7 +309,7 @@ namespace CyvaNix.Common
         /// <summary>
         /// 只能由字母、中文、数字、下划线组成
         /// </summary>
-        public static bool IsValidCode(string code, bool bAllowEmpty = false)
+        public static bool IsValidCode(this string code, bool bAllowEmpty = false)
         {
             if (string.IsNullOrEmpty(code))
             {

@@ -48,6 +48,51 @@ namespace torsafen
             return true;
         }
 
+        /// <summary>
+        /// The start of the bar offsetBars bars before the bar that holds unixMillTime. term is the bar length in
+        /// milliseconds; intraday bars start at each session's begin and count only trading time, a bar of a day or
+        /// more counts term / day trading days and starts at the day's first session. False for an unknown contract.
+        /// </summary>
+        public bool GetPreBarBeginTime(uint term, int flag, long unixMillTime, ref long beginUnixMs, int offsetBars)
+        {
+            const long day = 24 * 3600 * 1000;
+            if (term == 0 || StandInEngine.Contracts.All(c => c.CodeId.id != codeId))
+                return false;
+            bool first = true;
+            long left = term >= day ? offsetBars * (term / day) : (long)offsetBars * term;
+            DateTime date = DateTimeOffset.FromUnixTimeMilliseconds(unixMillTime).LocalDateTime.Date;
+            for (int i = 0; i < 366 * 50; i++, date = date.AddDays(-1))
+            {
+                var periods = new List<NativeUtcTimePeriod>();
+                GetCanTradePeriods(UnixMill(date), ref periods, NativeTrdDayDirction.DR_NONE);
+                if (periods.Count == 0)
+                    continue;
+                if (term >= day)
+                {
+                    if (left-- == 0)
+                    {
+                        beginUnixMs = periods[0].begin;
+                        return true;
+                    }
+                    continue;
+                }
+                foreach (var p in periods.Where(p => p.begin < unixMillTime).Reverse())
+                {
+                    long end = Math.Min(p.end, unixMillTime);
+                    if (first)
+                        end = p.begin + (end - p.begin) / term * term;
+                    first = false;
+                    if (end - p.begin >= left)
+                    {
+                        beginUnixMs = end - left;
+                        return true;
+                    }
+                    left -= end - p.begin;
+                }
+            }
+            return false;
+        }
+
         public static bool IsInTradeTime(long codeId, long time)
         {
             var periods = new List<NativeUtcTimePeriod>();

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Common.CustomQuote;
 using BriviVik.Modules.Model;
+using BriviVik.Modules.Common.View.Common;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {

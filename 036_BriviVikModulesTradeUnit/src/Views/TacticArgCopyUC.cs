@@ -1,3 +1,4 @@
+using BriviVik.Modules.Common.View.Common;
 using System.Windows.Forms;
 
 namespace BriviVik.Modules.TradeUnit.Views

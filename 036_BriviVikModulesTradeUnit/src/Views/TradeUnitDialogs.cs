@@ -1,3 +1,4 @@
+using BriviVik.Modules.Common.View.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -11,18 +12,6 @@ using ZenleTec.Modules.Rpt.Views;
 namespace BriviVik.Modules.TradeUnit.Views
 {
     // 交易单元模块各对话框: 视图模型由属性表编辑(见 TradeUnitDialogUC).
-
-    public class UnitRenameUC : TradeUnitDialogUC
-    {
-        public UnitRenameUC(bool isHighFreq) { m_Grid.SelectedObject = ControlModel; }
-        public UnitRenameViewModel ControlModel { get; } = new UnitRenameViewModel();
-    }
-
-    public class UnitsRenameFixUC : TradeUnitDialogUC
-    {
-        public UnitsRenameFixUC(bool isHighFreq) { m_Grid.SelectedObject = ControlModel; }
-        public UnitsRenameFixViewModel ControlModel { get; } = new UnitsRenameFixViewModel();
-    }
 
     public class ExportRenameUC : TradeUnitDialogUC
     {

@@ -54,6 +54,9 @@ namespace DevExpress.XtraGrid
         public event KeyEventHandler ProcessGridKey;
         public event EventHandler Load;
 
+        /// <summary>Exports the main grid view's shown rows (as tab-separated text).</summary>
+        public void ExportToXls(System.IO.Stream stream) { (MainView as DevExpress.XtraGrid.Views.Grid.GridView)?.ExportToXls(stream); }
+
         public BaseView MainView
         {
             get { return mainView; }

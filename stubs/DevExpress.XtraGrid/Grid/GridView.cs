@@ -1,6 +1,7 @@
 // Stand-in for DevExpress XtraGrid GridView: shows a ColumnView's rows in the GridControl's DataGridView
 // (virtual mode) and raises the view's events from it (written from the callers, no vendor code).
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -63,7 +64,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool KeepFocusedRowOnUpdate { get; set; } = true;
         public bool ImmediateUpdateRowPosition { get; set; } = true;
         public bool AutoScrollOnSorting { get; set; } = true;
-        public bool AllowPixelScrolling { get; set; }
+        public DefaultBoolean AllowPixelScrolling { get; set; }
         public DefaultBoolean AllowDeleteRows { get; set; }
         public DefaultBoolean AllowAddRows { get; set; }
         public EditorShowMode EditorShowMode { get; set; }
@@ -320,6 +321,14 @@ namespace DevExpress.XtraGrid.Views.Grid
             TextExport.Write(filePath, cols.Select(c => c.Caption).ToArray(), cols.Select(c => c.FieldName).ToArray(), rowsText, options, target == DevExpress.XtraPrinting.ExportTarget.Text ? "\t" : ",");
         }
         public void ExportToCsv(string filePath) { Export(DevExpress.XtraPrinting.ExportTarget.Csv, filePath, null); }
+        /// <summary>An XLS export writes the shown rows as tab-separated text.</summary>
+        public void ExportToXls(Stream stream)
+        {
+            string file = Path.GetTempFileName();
+            Export(DevExpress.XtraPrinting.ExportTarget.Text, file, null);
+            using (var source = File.OpenRead(file)) source.CopyTo(stream);
+            File.Delete(file);
+        }
 
         public void BestFitColumns() { foreach (var c in VisibleColumns) BestFitColumn(c); }
         internal void BestFitColumn(GridColumn column)

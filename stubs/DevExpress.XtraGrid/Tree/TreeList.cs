@@ -50,7 +50,7 @@ namespace DevExpress.XtraTreeList
         public bool PopulateServiceColumns { get; set; }
         public bool AutoNodeHeight { get; set; } = true;
         public bool AutoScrollOnSorting { get; set; } = true;
-        public bool AllowPixelScrolling { get; set; }
+        public DefaultBoolean AllowPixelScrolling { get; set; }
         public DevExpress.XtraEditors.Controls.EditorShowMode EditorShowMode { get; set; }
     }
     public class TreeListOptionsSelection
@@ -65,7 +65,7 @@ namespace DevExpress.XtraTreeList
     }
     public class TreeListOptionsLayout { public string LayoutVersion { get; set; } public bool AddNewColumns { get; set; } = true; public bool StoreAppearance { get; set; } }
     public class TreeListOptionsMenu { public bool EnableColumnMenu { get; set; } = true; public bool EnableFooterMenu { get; set; } = true; }
-    public class TreeListOptionsFilter { public bool AllowFilterEditor { get; set; } = true; public bool AllowMRUFilterList { get; set; } = true; public bool AllowColumnMRUFilterList { get; set; } = true; public bool AllowAutoFilterConditionChange { get; set; } }
+    public class TreeListOptionsFilter { public bool AllowFilterEditor { get; set; } = true; public bool AllowMRUFilterList { get; set; } = true; public bool AllowColumnMRUFilterList { get; set; } = true; public DefaultBoolean AllowAutoFilterConditionChange { get; set; } }
     public class TreeListOptionsFind { public bool AllowFindPanel { get; set; } = true; public bool AlwaysVisible { get; set; } }
     public class TreeListOptionsNavigation { public bool AutoFocusNewNode { get; set; } = true; public bool AutoMoveRowFocus { get; set; } }
     public class TreeListOptionsDragAndDrop { public DragNodesMode DragNodesMode { get; set; } public DropNodesMode DropNodesMode { get; set; } public bool ExpandNodeOnDrag { get; set; } = true; public bool CanCloneNodesOnDrop { get; set; } public bool AcceptOuterNodes { get; set; } }
@@ -775,6 +775,7 @@ namespace DevExpress.XtraTreeList
                 new System.Xml.Linq.XAttribute("VisibleIndex", c.VisibleIndex), new System.Xml.Linq.XAttribute("Width", c.Width)))).Save(file);
         }
         public void RestoreLayoutFromXml(string file) { using (var s = File.OpenRead(file)) RestoreLayoutFromStream(s); }
+        public void RestoreLayoutFromStream(Stream stream, OptionsLayoutBase options) { RestoreLayoutFromStream(stream); }
         public void RestoreLayoutFromStream(Stream stream)
         {
             var x = System.Xml.Linq.XElement.Load(stream);

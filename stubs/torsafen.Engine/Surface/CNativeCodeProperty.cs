@@ -78,9 +78,15 @@ namespace torsafen
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:672, 031_ZenleTecModulesRptViews/src/QuoteDataManagerModel.cs:440
-        public void GetCodeidByCodeExchange(string arg0, ref torsafen.NativeCodeID arg1)
+        public torsafen.NativeError GetCodeidByCodeExchange(string arg0, ref torsafen.NativeCodeID arg1)
         {
-            throw new NotSupportedException();
+            var c = StandInEngine.Find(new NativeCodeID { code = arg0.Split('.')[0] });
+            if (c == null)
+            {
+                return NoContract(arg0);
+            }
+            arg1 = c.CodeId;
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:228

@@ -73,10 +73,84 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/UserIndexCodeGroupGetter.cs:72
+        // 037_ZenleTecServices/src/UserIndexCodeGroupGetter.cs:72, 031 BasicDataCenterService.cs:377
         public torsafen.NativeError reqFundamentalValue(System.Collections.Generic.List<string> arg0, System.Collections.Generic.List<string> arg1, long arg2, long arg3, int arg4)
         {
-            throw new NotSupportedException();
+            return NoFundamentalServer();
+        }
+
+        // The stand-in holds no fundamental (basic) data and has no server to fetch it from: the relation builds
+        // empty, the lists stay empty, deleting finds nothing, and every request or download is refused.
+        private static NativeError NoFundamentalServer()
+        {
+            return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置基础数据服务器");
+        }
+
+        // 031 BasicDataCenterService.cs:371
+        public NativeError reqFundamentalValue(List<string> codes, List<string> keys, long sliceTimeMs, int reqId)
+        {
+            return NoFundamentalServer();
+        }
+
+        // 031 BasicDataCenterService.cs:402
+        public NativeError downloadFundamentalData(List<string> codes, List<string> keys, int reqId)
+        {
+            return NoFundamentalServer();
+        }
+
+        // 031 BasicDataCenterService.cs:436
+        public NativeError downloadFundamentalRelation(List<string> groups, int reqId)
+        {
+            return NoFundamentalServer();
+        }
+
+        // 031 BasicDataCenterService.cs:106
+        public NativeError buildRelation()
+        {
+            return new NativeError();
+        }
+
+        // 031 BasicDataCenterService.cs:118
+        public NativeError destroyRelation()
+        {
+            return new NativeError();
+        }
+
+        // 031 BasicDataCenterService.cs:154
+        public NativeError deleteFundamentalKeys(List<string> keys)
+        {
+            return new NativeError();
+        }
+
+        // 031 BasicDataCenterService.cs:129, 473
+        public void getBuildKeyInfo(List<NativeBasicDataKeyInfo> infos)
+        {
+        }
+
+        // 031 BasicDataCenterService.cs:142, 536
+        public void getBuildCodeInfo(List<NativeBasicDataCodeInfo> infos)
+        {
+        }
+
+        // 031 BasicDataCenterService.cs:469, 510
+        public void getBuildGroupInfo(ref List<NativeBasicDataGroupInfo> infos)
+        {
+        }
+
+        // 031 BasicDataCenterService.cs:519
+        public void getBuildKeyInfoByGroups(List<string> groups, ref List<NativeBasicDataKeyInfo> infos)
+        {
+        }
+
+        // 031 BasicDataCenterService.cs:528
+        public void getBuildGroupInfoByKey(string key, ref NativeBasicDataGroupInfo info)
+        {
+        }
+
+        // 031 BasicDataCenterService.cs:480
+        public NativeBasicDataInfo getBuildInfo(List<string> groups, List<string> keys, List<string> codes)
+        {
+            return new NativeBasicDataInfo { groupInfos = new List<NativeBasicDataGroupInfo>(), keyInfos = new List<NativeBasicDataKeyInfo>(), codeInfos = new List<NativeBasicDataCodeInfo>() };
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:414

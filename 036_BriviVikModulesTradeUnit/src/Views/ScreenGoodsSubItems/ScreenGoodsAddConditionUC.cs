@@ -1,3 +1,4 @@
+using BriviVik.Modules.Common.View.Common;
 using System;
 using ZenleTec.Modules.Rpt.Views;
 

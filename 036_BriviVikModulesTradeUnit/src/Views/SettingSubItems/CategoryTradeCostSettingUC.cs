@@ -1,3 +1,4 @@
+using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels;
 
 namespace BriviVik.Modules.TradeUnit.Views.SettingSubItems

@@ -102,7 +102,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
         /// </summary>
         /// <param name="ary">源列表</param>
         /// <param name="func">获取文本时调用的方法</param>
-        public void SetItemsFunc(ArrayList ary, Func<object, string> func)
+        public void SetItemsFunc(ArrayList ary, Func<object, string> func = null)
         {
             // Turned off because OnTextUpdate rebuilds Items itself.
             if (this.AutoCompleteMode != AutoCompleteMode.None)

@@ -130,7 +130,7 @@ namespace BriviVik.Modules.Common.View.Common
             var quotesType = dataGridView.Rows[e.RowIndex].DataBoundItem as BriviVik.Modules.Model.QuotesType;
             if (quotesType != null)
             {
-                e.CellStyle.BackColor = quotesType.Type == BriviVik.Modules.Model.EQuotesType.QUOTES_TYPE_PRINCIPAL
+                e.CellStyle.BackColor = quotesType.Type == BriviVik.Modules.Model.EQuotesType.MainContract
                     ? Color.LightGoldenrodYellow
                     : Color.White;
             }

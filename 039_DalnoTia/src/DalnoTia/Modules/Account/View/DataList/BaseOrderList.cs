@@ -39,6 +39,7 @@ using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
 using CyvaNix.Common;
 using Win32Helper = CyvaNix.Common.Win32Helper;
+using BriviVik.Modules.Smart.Views.Account;
 
 namespace DalnoTia.Modules.Account.View.DataList
 {

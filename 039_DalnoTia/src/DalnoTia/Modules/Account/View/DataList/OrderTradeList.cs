@@ -49,6 +49,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BriviVik.Modules.Smart.Views.Account;
 #endregion
 
 namespace DalnoTia.Modules.Account.View.DataList

@@ -28,6 +28,7 @@ using IPatternCreatorService = ZenleTec.Modules.Interfaces.StrategyCreator.IPatt
 using TBLayoutConfig = ZenleTec.Modules.Entities.TradeUnit.TBLayoutConfig;
 using TBTradeCompement = ZenleTec.Modules.Entities.TradeUnit.TBTradeCompement;
 using TBTradeRegion = ZenleTec.Modules.Entities.TradeUnit.TBTradeRegion;
+using BriviVik.Modules.Smart.Views.Account;
 
 namespace DalnoTia.Modules.Account.View.DataList
 {

@@ -24,6 +24,7 @@ using DalnoTia.Modules.Account.ViewModel.SubItems;
 using DalnoTia.Modules.Quote.ViewModel;
 using DalnoTia.Modules.Trader.Interface;
 using CyvaNix.Common;
+using BriviVik.Modules.Smart.Views.Account;
 
 namespace DalnoTia.Modules.Account.ViewModel.DataList
 {

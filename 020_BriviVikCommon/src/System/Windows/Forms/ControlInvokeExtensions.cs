@@ -4,7 +4,7 @@ namespace System.Windows.Forms
     /// <summary>
     /// 在控件的界面线程上执行; 控件已释放或尚无句柄时不执行
     /// </summary>
-    public static class ControlExtensions
+    public static class ControlInvokeExtensions
     {
         public static void TryInvoke(this Control control, Action action)
         {

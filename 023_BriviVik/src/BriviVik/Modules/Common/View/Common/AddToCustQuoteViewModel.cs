@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using DevExpress.Mvvm;
 
-namespace BriviVik.Modules.TradeUnit.Views
+namespace BriviVik.Modules.Common.View.Common
 {
     /// <summary>
     /// 持仓合约添加至自定义行情: 目标板块与取多头或空头持仓.

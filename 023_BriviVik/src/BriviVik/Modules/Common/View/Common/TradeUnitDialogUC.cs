@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Input;
 
-namespace BriviVik.Modules.TradeUnit.Views
+namespace BriviVik.Modules.Common.View.Common
 {
     /// <summary>
     /// 交易单元模块设置对话框的最简界面: 属性表编辑视图模型, 底部确定/取消.
