@@ -31,7 +31,6 @@ namespace BriviVik.Modules.TradeUnit.Views
     using BriviVik.Modules.Common.ViewModel;
     using BriviVik.Modules.Common.ViewModel.Common;
 
-    using System.Windows.Forms.Integration;
     using LanroVik;
     using DevExpress.Data;
     using BriviVik.Modules.Common.ViewModels;

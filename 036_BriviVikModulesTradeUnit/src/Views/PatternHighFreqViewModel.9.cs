@@ -8,7 +8,6 @@ using System.ComponentModel.Composition;
 using DevExpress.XtraEditors;
 using Microsoft.Practices.ServiceLocation;
 using DevExpress.XtraGrid.Columns;
-using System.Windows.Controls;
 using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI;
 using BriviVik.Modules.TradeUnit.Resources;
