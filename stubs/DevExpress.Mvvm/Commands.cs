@@ -4,7 +4,12 @@ using System.Windows.Input;
 
 namespace DevExpress.Mvvm
 {
-    public abstract class CommandBase<T> : ICommand
+    public interface IDelegateCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+    }
+
+    public abstract class CommandBase<T> : IDelegateCommand
     {
         public event EventHandler CanExecuteChanged;
 

@@ -20,7 +20,7 @@ namespace DevExpress.Mvvm
 
     public static class MessageBoxServiceExtensions
     {
-        public static MessageResult ShowMessage(this IMessageBoxService service, string messageBoxText, string caption, MessageButton button = MessageButton.OK, MessageIcon icon = MessageIcon.None)
+        public static MessageResult ShowMessage(this IMessageBoxService service, string messageBoxText, string caption = "", MessageButton button = MessageButton.OK, MessageIcon icon = MessageIcon.None)
         {
             return service.Show(messageBoxText, caption, button, icon, MessageResult.None);
         }

@@ -595,6 +595,7 @@ namespace DevExpress.XtraEditors
     {
         public bool ShowCaption { get; set; }
         public string Text2 { get; set; }
+        public int MinSize { get; set; }
     }
 
     /// <summary>Two panels with a splitter, on a SplitContainer.</summary>

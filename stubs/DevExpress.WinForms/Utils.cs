@@ -288,6 +288,7 @@ namespace DevExpress.Utils
         public ToolTipControlInfo() { }
         public ToolTipControlInfo(object tipObject, string text) { Object = tipObject; Text = text; }
         public ToolTipControlInfo(object tipObject, string text, string title) : this(tipObject, text) { Title = title; }
+        public string ToolTip { get { return Text; } set { Text = value; } }
         public object Object { get; set; }
         public string Text { get; set; }
         public string Title { get; set; }

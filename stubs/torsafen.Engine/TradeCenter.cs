@@ -64,8 +64,6 @@ namespace torsafen
                 psType = detail.psType, aimType = detail.aimType, price = detail.price, tradePrice = price, volume = placeOrder.quantity, tradeVolume = placeOrder.quantity,
                 fillAmount = placeOrder.quantity, tradeDate = DateTime.Now.ToString("yyyyMMdd"), tradeTime = DateTime.Now,
             };
-            callback.OnAddTrade(trade);
-
             FutureBiz.PositionSizeRecord ps;
             lock (positions)
             {
@@ -90,6 +88,8 @@ namespace torsafen
                 lock (StandInEngine.Fills)
                     StandInEngine.Fills.Add(new KeyValuePair<FutureBiz.Trade, double>(trade, closeProfit));
             }
+            // The fill is reported once the position, the closed profit and the report's fill list hold it.
+            callback.OnAddTrade(trade);
             callback.OnAddPositionsize(ps);
             callback.OnAddAccount(Capital());
             return trade;

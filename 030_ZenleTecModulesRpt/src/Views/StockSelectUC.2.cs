@@ -22,10 +22,8 @@ using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Entities.FormulaEx;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Common;
-using BriviVik.Modules.Common.Entities;
 using BriviVik.Modules.Rpt;
 using CyvaNix.Common;
 

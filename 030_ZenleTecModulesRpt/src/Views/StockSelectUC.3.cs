@@ -21,7 +21,6 @@ using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces.Insert;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Rpt.Views.StockSelect;
-using static BriviVik.Common.Global;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

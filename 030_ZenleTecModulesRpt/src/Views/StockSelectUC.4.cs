@@ -6,31 +6,14 @@ using System.Windows.Forms;
 using Microsoft.Practices.ServiceLocation;
 using LanroVik;
 using LanroVik.Common;
-using BriviVik.Common.Enums;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Common.Forms;
-using BriviVik.Modules.Common.ModelPras;
-using BriviVik.Modules.Common.Presenters.StockSelect;
-using BriviVik.Modules.Common.Quote;
 using BriviVik.Modules.Common.View.Common;
-using BriviVik.Modules.Common.Views.Function;
-using BriviVik.Modules.Common.Views.StockSelect;
-using BriviVik.Modules.Entities.Extended.Tactic;
-using BriviVik.Modules.Interfaces.Function;
-using BriviVik.Modules.Interfaces.StockSelect;
 using BriviVik.Modules.Model;
-using BriviVik.Modules.Tactic.Bus;
-using BriviVik.Modules.Tactic.Function;
-using BriviVik.Modules.Tactic.Presenters.StockSelect;
-using BriviVik.Modules.Tactic.Quote;
-using BriviVik.Modules.Tactic.StockSelect;
 using CyvaNix.Common;
 using ZenleTec.Modules.Rpt.Views.StockSelect;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
-using BriviVik.Views.Entity;
-using BriviVik.Modules.Rpt.Views.StockSelect;
-using BriviVik.Services;
 
 namespace ZenleTec.Modules.Rpt.Views
 {

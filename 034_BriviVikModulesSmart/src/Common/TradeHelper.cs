@@ -1211,7 +1211,7 @@ namespace BriviVik.Modules.Smart.Common
                                     foreach (PlaceOrder po in DataManager.Instance.AdjustPositionClr.PositionsToOrdersByRatio(buyAdjustParams, (-1).ToString(), isRoundToPrice, isMinOne))
                                     {
                                         po.quantity = (long)Math.Abs(Math.Round(targetNumTemp));
-                                        po.detail.psType = PositionType.Positions;
+                                        po.detail.psType = PositionType.Open;
                                         adjustOrderList.Add(po);
                                     }
                                 }
@@ -1265,7 +1265,7 @@ namespace BriviVik.Modules.Smart.Common
                                     foreach (PlaceOrder po in DataManager.Instance.AdjustPositionClr.PositionsToOrdersByRatio(buyAdjustParams, (-1).ToString(), isRoundToPrice, isMinOne))
                                     {
                                         po.quantity = (long)Math.Abs(Math.Round(targetNumTemp));
-                                        po.detail.psType = PositionType.Positions;
+                                        po.detail.psType = PositionType.Open;
                                         adjustOrderList.Add(po);
                                     }
                                 }
@@ -1583,18 +1583,18 @@ namespace BriviVik.Modules.Smart.Common
                 NativeMarginRate entity;
                 if (DataManager.Instance.TradeCenterClr.GetQryMargin(tradeAcc, codeId, out entity).Succcess && entity != null)
                 {
-                    if (entity.modelType != FeeModelType.makeMoney)
+                    if (entity.detail.modelType != FeeModelType.Ratio)
                     {
                         return 0;
                     }
                     // The larger of the long and short margin rates is used, so the figure holds
                     // for either side.
-                    rate = Math.Max(entity.longMargin, entity.shortMargin);
+                    rate = Math.Max(entity.detail.longMargin, entity.detail.shortMargin);
                 }
                 else
                 {
                     //使用系统默认码表中配置
-                    rate = GoodsTradeSetting(codeId).SecurityPercent / (float)100;
+                    rate = GoodsTradeSetting(codeId).CurrentPercent / (float)100;
                 }
                 return (int)Math.Floor(capitalEntity.AvailbaleTrade / (tickEntity.Last * contractProperty.NContractUnit
                      * contractProperty.FBigPointValue * rate) / coefficient);
@@ -1712,7 +1712,7 @@ namespace BriviVik.Modules.Smart.Common
                         lots = (rule.value) / (benchmarkPrice * unitMargin);
                         break;
 
-                    case ETraderVolumeRule.UserDefRatio:
+                    case ETraderVolumeRule.AvailableFunds:
                         //不乘以保证金率
                         double _compareData = 0;
 

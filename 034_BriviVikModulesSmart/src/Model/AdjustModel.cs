@@ -75,6 +75,10 @@ namespace BriviVik.Modules.Smart.Model
         /// Default when none of the above applies; it has no explicit number, so it follows
         /// AllAccount.
         /// </summary>
-        Unknown
+        Unknown,
+        /// <summary>
+        /// 间接交易账号
+        /// </summary>
+        IndirectAccount
     }
 }

@@ -2,7 +2,6 @@ using DevExpress.Mvvm.Native;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Mvvm;
-using System.Windows.Threading;
 using DevExpress.Mvvm.POCO;
 
 using BriviVik.Modules.Entities;

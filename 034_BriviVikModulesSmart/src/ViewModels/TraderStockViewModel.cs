@@ -10,7 +10,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 {
     public class TraderStockViewModel : StockOrderViewModel
     {
-        public TraderStockViewModel(IStockOrderView view , PlaceOrderPane placeOrderPane = PlaceOrderPane.StockOrderSetting) : base(view,placeOrderPane)
+        public TraderStockViewModel(IStockOrderView view , PlaceOrderPane placeOrderPane = PlaceOrderPane.StockNormal) : base(view,placeOrderPane)
         {
             
         }

@@ -400,7 +400,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 // The group prefix is only validated when formulas are not being added, and an
                 // empty prefix is accepted.
-                if (!_ViewModel.EnableAddFormula && !string.IsNullOrEmpty(_ViewModel.StrPreFix) && !IsValidCode(_ViewModel.StrPreFix, false))
+                if (!_ViewModel.EnableAddFormula && !string.IsNullOrEmpty(_ViewModel.StrPreFix) && !NormalCommon.IsValidCode(_ViewModel.StrPreFix, false))
                 {
                     this.MessageBoxService.ShowMessage("单元组名只能是字母、中文、数字或下划线，请重新输入", "提示", MessageButton.OK, MessageIcon.Information);
                     x.Cancel = true;

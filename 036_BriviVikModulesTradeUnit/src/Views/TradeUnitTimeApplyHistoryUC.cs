@@ -5,6 +5,7 @@ namespace BriviVik.Modules.TradeUnit.Views
     using DevExpress.Utils.Drawing;
     using DevExpress.XtraTreeList;
     using DevExpress.XtraTreeList.Columns;
+    using FixedStyle = DevExpress.XtraGrid.Columns.FixedStyle;
     using DevExpress.XtraTreeList.Nodes;
     using DevExpress.XtraTreeList.ViewInfo;
     using Microsoft.Practices.ServiceLocation;

@@ -106,6 +106,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsPrint { public bool ShowPrintExportProgress { get; set; } = true; public bool AutoWidth { get; set; } = true; }
     public class GridOptionsFilter { public bool AllowFilterEditor { get; set; } = true; public bool AllowMRUFilterList { get; set; } = true; public bool AllowColumnMRUFilterList { get; set; } = true; }
     public class GridOptionsNavigation { public bool AutoMoveRowFocus { get; set; } }
+    public class OptionsColumnLayout { public bool AddNewColumns { get; set; } = true; }
+    public class OptionsLayoutGrid : OptionsLayoutBase { public OptionsColumnLayout Columns { get; } = new OptionsColumnLayout(); }
 
     public class GridView : ColumnView
     {
@@ -126,6 +128,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsPrint OptionsPrint { get; } = new GridOptionsPrint();
         public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
         public GridOptionsNavigation OptionsNavigation { get; } = new GridOptionsNavigation();
+        public OptionsLayoutGrid OptionsLayout { get; } = new OptionsLayoutGrid();
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public GridColumn AutoFillColumn { get; set; }
         public int IndicatorWidth { get; set; } = -1;

@@ -292,11 +292,11 @@ namespace BriviVik.Modules.Smart.Views.Trade
             ShowPositionDlg();
         }
 
-        private void ContractPropertyInput_ContractPropertyTypeChanged(object sender, Services.ContractPropertyTypeChangedArgs e)
+        private void ContractPropertyInput_ContractPropertyTypeChanged(object sender, Modules.Services.ContractPropertyTypeChangedArgs e)
         {
             if (ControlModel == null) return;
             // A new code replaces the whole CurrentCPEntity rather than updating the existing one.
-            this.ControlModel.CurrentCPEntity = Services.Futures.DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(e.NewCodeID.id, true, false);
+            this.ControlModel.CurrentCPEntity = Modules.Services.Futures.DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(e.NewCodeID.id, true, false);
         }
 
         private void PanelMain_Paint(object sender, PaintEventArgs e)

@@ -819,35 +819,8 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
 
         void PatternCreator_Executed()
         {
-            // Outside doc mode, a logged-on account without the strategy-author role is offered a
-            // role upgrade instead of the creator, and the method returns either way.
-            if (!BriviVik.Modules.Common.Context.Context.Current.Contain(GC.OKEY_IS_DOC_MODE))
-            {
-                if (AuthorityAccountContext.Instance.IsLogonAccount())
-                {
-                    if (!AuthorityAccountContext.Instance.CurrentTradeAccount.IsRoleStrategyAuthor)
-                    {
-                        MailSentContent mail = new MailSentContent();
-                        mail.Content = string.Format("尊敬的 {0} ，您需要申请策略作者角色吗？", AuthorityAccountContext.Instance.CurrentTradeAccount.Account);
-                        if (LoginTraderContext.Current.LoginTrade != null)
-                        {
-                            mail.Content = string.Format("尊敬的 {0} ， 您当前的模拟交易身份为 【 {1} 】 ，需要申请策略作者角色吗？", AuthorityAccountContext.Instance.CurrentTradeAccount.Account, LoginTraderContext.Current.LoginTrade.TradeID);
-                        }
-                        if (ServiceLocator.Current.GetInstance<IModuleService>()
-                             .DialogUserControl(new BriviVik.Modules.Common.View.Account.AuthorityRoleUpgradeView(mail)
-                             , new FormOptions("申请策略作者角色", new System.Drawing.Size(500, 350), true)
-                             {
-                                 FormIcon = System.Drawing.Icon.FromHandle(Properties.Resources.Tradeunit.GetHicon())
-                             }) == System.Windows.Forms.DialogResult.OK)
-                        {
-                            ServiceLocator.Current.GetInstance<IModuleService>()
-                               .ShowContactUsWindow(BriviVik.Modules.Trade.Model.ContactConst.ROLE_UPGRADE, "角色升级", mail);
-                        }
-                        return;
-                    }
-                }
-            }
-
+            // The strategy-author role upgrade offered here before needs account-role and doc-mode
+            // contexts and an upgrade view that no part has; the creator opens for every account.
             // With no loaded selection, the creator opens with null code and author.
             var pattern = ReadSelectedTradeUnit().FirstOrDefault(c => c.Loaded);
 

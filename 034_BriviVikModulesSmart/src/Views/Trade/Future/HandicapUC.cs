@@ -624,11 +624,11 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
             {
                 if (!isDarkBackground)
                 {
-                    return ThemeColors.GetElementColor(EElementColor.ForegroundLabel);
+                    return ThemeColors.GetElementColor(EElementColor.TextDefaultBlack);
                 }
                 else
                 {
-                    return ThemeColors.GetElementColor(EElementColor.WindowText);
+                    return ThemeColors.GetElementColor(EElementColor.TextDefaultWhite);
                 }
             }
 
@@ -636,11 +636,11 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
             {
                 if (!isDarkBackground)
                 {
-                    return ThemeColors.GetElementColor(EElementColor.ControlText);
+                    return ThemeColors.GetElementColor(EElementColor.QuoteNormalTextDark);
                 }
                 else
                 {
-                    return ThemeColors.GetElementColor(EElementColor.RiseColor5);
+                    return ThemeColors.GetElementColor(EElementColor.QuoteNormalText);
                 }
             }
 
@@ -648,22 +648,22 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
             {
                 if (!isDarkBackground)
                 {
-                    return ThemeColors.GetElementColor(EElementColor.RiseColor1);
+                    return ThemeColors.GetElementColor(EElementColor.TextUpRedDark);
                 }
                 else
                 {
-                    return ThemeColors.GetElementColor(EElementColor.RiseColor6);
+                    return ThemeColors.GetElementColor(EElementColor.QuoteTextUp);
                 }
             }
             else
             {
                 if (!isDarkBackground)
                 {
-                    return ThemeColors.GetElementColor(EElementColor.RiseColor2);
+                    return ThemeColors.GetElementColor(EElementColor.TextDownGreenDark);
                 }
                 else
                 {
-                    return ThemeColors.GetElementColor(EElementColor.RiseColor7);
+                    return ThemeColors.GetElementColor(EElementColor.QuoteTextDown);
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BriviVik.Modules.Model;
 using torsafen;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -32,6 +33,18 @@ namespace ZenleTec.Modules.Entities.StockUnit
         /// 成分品种的设置，按行情文件中的次序
         /// </summary>
         public List<GoodsSettingModel> GoodsSettingList { get; set; }
+
+        /// <summary>
+        /// 板块代码及其成分品种代码，用于提示信息
+        /// </summary>
+        public string ReadGoodsDesc()
+        {
+            if (GoodsSettingList == null || GoodsSettingList.Count == 0)
+            {
+                return GoodsCode;
+            }
+            return string.Format("{0}({1})", GoodsCode, string.Join(",", GoodsSettingList.Select(g => g.GoodsCode)));
+        }
     }
 
     /// <summary>
