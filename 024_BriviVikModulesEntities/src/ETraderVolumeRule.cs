@@ -148,6 +148,9 @@ namespace BriviVik.Modules.Entities
         TotalEquity,
         TotalEquity_SEC,
         Balance,
-        FloatProfitLoss
+        FloatProfitLoss,
+        // 下单面板以价格列表代入(BaseFuturePlaceOrderViewModel)
+        [EnumDescription("按价格")]
+        Price
     }
 }

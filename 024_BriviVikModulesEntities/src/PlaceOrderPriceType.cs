@@ -108,7 +108,13 @@ namespace BriviVik.Modules.Entities
         UseSystem8 = 40,
         UseSystem9 = 41,
         UseSystem10 = 42,
-
+        // 对手价档位(市价类，下单面板隐藏价格输入)
+        [Description("对手3档")]
+        PriceTypeOtherSide3 = 43,
+        [Description("对手5档")]
+        PriceTypeOtherSide5 = 44,
+        [Description("对手10档")]
+        PriceTypeOtherSide10 = 45,
     }
 
     /// <summary>

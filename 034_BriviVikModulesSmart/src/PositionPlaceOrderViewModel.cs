@@ -239,8 +239,8 @@ namespace BriviVik.Modules.Smart
                 if (poPriceTypes == null)
                     poPriceTypes = (
                                 from value in PlaceOrderPriceTypeList.GetPoPriceTypes(withAppointPrice).Cast<PlaceOrderPriceType>()
-                                let field = value.GetType().GetField(value.ToString())
-                                let attris = field.GetCustomAttributes(typeof(DescriptionAttribute), true)
+                                let fieldInfo = value.GetType().GetField(value.ToString())
+                                let attris = fieldInfo.GetCustomAttributes(typeof(DescriptionAttribute), true)
                                 select new
                                 {
                                     Key = (attris[0] as DescriptionAttribute).Description,

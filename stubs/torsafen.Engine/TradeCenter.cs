@@ -17,9 +17,15 @@ namespace torsafen
         private double closeProfit;
         private int orderCount;
 
+        private static readonly object replyLock = new object();
+        private static System.Threading.Tasks.Task lastReply = System.Threading.Tasks.Task.FromResult(0);
+
+        // Replies go out on another thread, one after another in the order the requests came, as a
+        // trading channel answers them.
         private static void Reply(Action reply)
         {
-            System.Threading.Tasks.Task.Run(reply);
+            lock (replyLock)
+                lastReply = lastReply.ContinueWith(_ => reply());
         }
 
         private NativeTradeAccountID AccountId()

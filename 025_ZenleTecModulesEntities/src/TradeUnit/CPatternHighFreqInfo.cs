@@ -428,6 +428,15 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         }
 
         /// <summary>
+        /// 获取报告数据(供移动端): 共享文件夹中没有报告时调用; 此处没有可取报告的服务, 记下错误并结束
+        /// </summary>
+        public void ReadProgramOrderInfo()
+        {
+            ErrorMsg = "未取到报告数据";
+            IsFinished = true;
+        }
+
+        /// <summary>
         /// Returns the whole file as Base64. On any exception it logs, sets strError and returns an
         /// empty string. On success strError is left as it was. Base64 turns every 3 bytes into 4
         /// characters, so a 300 KB PDF becomes a string of about 400 KB.

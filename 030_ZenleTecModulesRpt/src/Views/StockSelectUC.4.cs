@@ -321,7 +321,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private void AttachEventForThirdBlocksCtrls()
         {
-            tsThirdBlocks.Renderer = new ToolStripRender();
+            tsThirdBlocks.Renderer = new BriviVik.Modules.KChart.Views.Chart.ToolStripRender();
             // The built-in overflow menu is disabled; hidden groups are reached through
             // buttonDropDownL and the scroll buttons instead.
             tsThirdBlocks.OverflowButton.Enabled = false;

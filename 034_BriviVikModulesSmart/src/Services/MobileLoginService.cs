@@ -59,7 +59,7 @@ namespace BriviVik.Modules.Smart.Services
                         // ToDictionary throws on a duplicate hashCode, and the catch below then
                         // reports it as the error.
                         Interlocked.Exchange(ref _allAccounts,
-                            allaccounts.ToDictionary(x => x.AccountIndex.hashCode));
+                            allaccounts.ToDictionary(x => (long)x.AccountIndex.hashCode));
                         //仅输出有密码的账户，代表可登录的账户
                         var accs = allaccounts.Where(x => !string.IsNullOrEmpty(x.Password))
                             .Select(x => new AccountItemReplyWrapper.AccountItemReply(x)).ToArray();

@@ -248,7 +248,7 @@ namespace BriviVik.Modules.Smart.ViewModel
                     codeId = this.SelectGoods.CodeID,
                     direct = Direct.Buy,
                     psType = PositionType.CoverAutoOpenClose,
-                    aimType = AimType.OPEN,
+                    aimType = AimType.Speculate,
                     orderPriceType = OrderPriceType.OT_FUTR_MARKET,
                     instructionType = bUnExer ? NativeInstructionType.OIT_Executive : NativeInstructionType.OIT_Executive,
                     orderSource = bUnExer ? "放弃行权" : "行权"

@@ -62,7 +62,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     orderPriceType = FutureBiz.OrderPriceType.OT_LIMIT,
                     orderSource = "账户调仓",
-                    aimType = FutureBiz.AimType.eNativeCodeId
+                    aimType = FutureBiz.AimType.Speculate
                 }
             }
         };
@@ -425,7 +425,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             else
             {
-                ((IBasePlaceOrderCommonView)view).ShowConfirmPlaceOrder(this,PlaceOrderPane.AdjustPositionPrompt);
+                ((IBasePlaceOrderCommonView)view).ShowConfirmPlaceOrder(this,PlaceOrderPane.AdjustPosition);
             }
         }
 

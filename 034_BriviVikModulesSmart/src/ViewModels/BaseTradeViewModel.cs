@@ -225,7 +225,7 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // Lot sizes come from the contract only for stock panes on a plain contract. Every
             // other case resets both to 1, so a futures order steps by single lots.
-            if (IsStock && CurrentCPEntity != null && CurrentCPEntity.CodeID.category == NativeCategory.NC_Contract)
+            if (IsStock && CurrentCPEntity != null && CurrentCPEntity.CodeID.category == NativeCategory.CategoryStocks)
             {
                 incrementalShares = CurrentCPEntity.NativeCodeProperty.incrementalShares;
                 baseShares = CurrentCPEntity.NativeCodeProperty.baseShares;
@@ -1339,7 +1339,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     isPosition = true;
                 }
             }
-            else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.minposition)))
+            else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name) && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.Unlock)))
             {
                 CalWithPositionFlag = ECalWithPositionFlag.Min;
                 if (TradeAccPostionList.Count > 0)
@@ -3471,7 +3471,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         private void TemplateSettingCmdExecute()
         {
             // Templates tied to a contract are offered only when a real contract is selected.
-            SetAlgorithmTradeTemplate(m_AlgoSetting, CurrentCodeId.category == NativeCategory.NC_Contract && !string.IsNullOrEmpty(CurrentCodeId.code), (selectedTemplate) =>
+            SetAlgorithmTradeTemplate(m_AlgoSetting, CurrentCodeId.category == NativeCategory.CategoryStocks && !string.IsNullOrEmpty(CurrentCodeId.code), (selectedTemplate) =>
               {
                   m_AlgoSetting.UpdateTemplateSetting(selectedTemplate);
                   m_AlgoSetting.EnableAlgo = true;

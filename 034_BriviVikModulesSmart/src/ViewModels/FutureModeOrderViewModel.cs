@@ -1756,7 +1756,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             bool calVolumeOnce = false;
             //获取模式参数
             if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false) 
-            && CPatternItem.GetOrderSideFromValue(d.Value)==NativeOrderChangeMode.OrderChange_CoverClose)))    
+            && CPatternItem.GetOrderSideFromValue(d.Value)==NativeOrderChangeMode.PC_Sell)))    
             {
                 CalWithPositionFlag = ECalWithPositionFlag.Long;
                 // Position-based lots are read only from the first row of the position list, and
@@ -1768,7 +1768,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
             }
             else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false)
-           && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.OrderChange_CoverOpen)))
+           && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.PC_BuyToCover)))
             {
                 CalWithPositionFlag = ECalWithPositionFlag.Short;
                 if (TradeAccPostionList.Count > 0 && InitVolumnList == null)
@@ -1778,7 +1778,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
             }
             else if (PatternTacticSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultSideParam(d.DataType, d.Name, false)
-           && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.OrderChange_CoverMaxToLight)))
+           && CPatternItem.GetOrderSideFromValue(d.Value) == NativeOrderChangeMode.Unlock)))
             {
                 CalWithPositionFlag = ECalWithPositionFlag.Min;
                 if (TradeAccPostionList.Count > 0 && InitVolumnList == null)

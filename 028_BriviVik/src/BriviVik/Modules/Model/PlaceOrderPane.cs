@@ -80,6 +80,14 @@ namespace BriviVik.Modules.Model
         /// <summary>
         /// 股票批量下单
         /// </summary>
-        BatchStockOrder = 18
+        BatchStockOrder = 18,
+        /// <summary>
+        /// 多代码下单
+        /// </summary>
+        MultiCode = 19,
+        /// <summary>
+        /// 触发下单
+        /// </summary>
+        Trigger = 20
     }
 }

@@ -264,7 +264,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
         long GetTotalPageCount()
         {
             string msgTypes = GetMsgType();
-            long count = ClientMessageDAL.GetRecordCount(SysGlobals.CurrentUser.UserName, msgTypes);
+            long count = ClientMessageDAL.GetRecordCount(SysGlobals.CurrentUser.UserName, msgTypes, null);
             long pageCount = 0, totalPageCount = 0;
             // A page size of 0 is treated as 1 to avoid dividing by zero.
             pageCount = SysGlobals.GlMsgSettings.MsgTip.PageMsgCount == 0 ? 1 : SysGlobals.GlMsgSettings.MsgTip.PageMsgCount;

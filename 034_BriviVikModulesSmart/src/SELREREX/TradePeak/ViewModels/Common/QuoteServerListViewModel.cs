@@ -45,7 +45,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
             servers = ServerData.GetServerList();
             // The list is replaced on every load, and connect times are refreshed for the new
             // list.
-            BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.ServerData.RefreshConnectMarketTimes(servers.Select(c => c.GetQuoteServer()).ToList());
+            BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.ServerData.RefreshConnectMarketTimes(servers.Select(c => c.GetQuoteServer()).ToList(), AppHelper.IsCydaVik);
             // The list is handed to the view, which is expected to call RefreshServers.
             RefreshServerList?.Invoke(servers);
             // Saving on every load keeps the file matching the latest server list.
@@ -103,7 +103,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
         }
         void AddServerCmdExecute()
         {
-            var view = new BriviVik.Modules.Smart.View.Common.QuoteServerEdit();
+            var view = new BriviVik.Modules.Common.View.QuoteServer.QuoteServerEdit();
             view.Init(null, () =>
             {
                 // Runs when the dialog is confirmed; a non-empty returned string is an error
@@ -113,7 +113,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
 
                 // Only QuoteChannel servers are passed to addServer, in list order, with the new
                 // one last.
-                List<NativeQuoteChannel> servers = ServerList.Where(c => c.ServerType == NativeServiceType.QuoteChannel).ToList().Select(c => c.GetQuoteServer()).ToList();
+                List<NativeQuoteChannel> servers = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList().Select(c => c.GetQuoteServer()).ToList();
                 servers.Add(view.Server);
                 BriviVik.Modules.Services.Futures.DataManager.Instance.MarketDataCenter.addServer(servers);
                 return string.Empty;
@@ -154,7 +154,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
         }
         void EditServerCmdExecute()
         {
-            var view = new BriviVik.Modules.Smart.View.Common.QuoteServerEdit();
+            var view = new BriviVik.Modules.Common.View.QuoteServer.QuoteServerEdit();
             view.Init(SelectedServer.GetQuoteServer(), () =>
             {
                 // On a rename the old entry is removed from the data center and the list before
@@ -166,7 +166,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
                     BriviVik.Modules.Services.Futures.DataManager.Instance.MarketDataCenter.removeServer(new List<NativeQuoteChannel>() { SelectedServer.GetQuoteServer() });
                     ServerList.Remove(SelectedServer);
                 }
-                List<ServerEntity> servers = ServerList.Where(c => c.ServerType == NativeServiceType.QuoteChannel).ToList();
+                List<ServerEntity> servers = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
                 // The index is taken within the QuoteChannel subset, so the edited server replaces
                 // its entry at the same position.
                 var index = servers.IndexOf(SelectedServer);
@@ -190,7 +190,7 @@ namespace SELREREX.TradePeak.ViewModels.Common
         {
             var servers = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
             var index = servers.IndexOf(SelectedServer);
-            var view = new BriviVik.Modules.Smart.View.Common.QuoteServerMove();
+            var view = new BriviVik.Modules.Common.View.QuoteServer.QuoteServerMove();
             view.Init(servers, index, () =>
             {
                 BriviVik.Modules.Services.Futures.DataManager.Instance.MarketDataCenter.addServer(view.ServerList.Select(c => c.GetQuoteServer()).ToList());

@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Mvvm;
+using Microsoft.Practices.ServiceLocation;
+using BriviVik.Common.Interface;
+using ZenleTec.Modules.Entities.Trade;
+using ZenleTec.Modules.Interfaces.Trade;
+
+namespace ZenleTec.Modules.Trade.Views
+{
+    /// <summary>
+    /// 监控页面的最简界面：命令按钮一行，下面一个表格
+    /// </summary>
+    public class MonitorUC : UserControl
+    {
+        protected readonly DataGridView m_Grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
+        private readonly FlowLayoutPanel m_Bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+
+        public MonitorUC()
+        {
+            Controls.Add(m_Grid);
+            Controls.Add(m_Bar);
+        }
+
+        protected void AddButton(string text, DelegateCommand command)
+        {
+            var bt = new Button { Text = text, AutoSize = true };
+            bt.Click += (s, e) => command.Execute(null);
+            m_Bar.Controls.Add(bt);
+        }
+    }
+
+    /// <summary>
+    /// 头寸监控
+    /// </summary>
+    public class PositionMonitorUC : MonitorUC
+    {
+        public PositionMonitorViewModel ViewModel { get; private set; }
+
+        public PositionMonitorUC()
+        {
+            ViewModel = ServiceLocator.Current.GetInstance<PositionMonitorViewModel>();
+            ViewModel.View = this;
+            AddButton("按信号查询", ViewModel.QueryBySignalCommand);
+            AddButton("按成交查询", ViewModel.QueryByTradeCommand);
+            AddButton("同步", ViewModel.SyncCheckedCommand);
+            AddButton("范围设置", ViewModel.RangeSettingCommand);
+            AddButton("刷新设置", ViewModel.RefreshSettingCommand);
+            AddButton("高级设置", ViewModel.AdvancedSettingCommand);
+            AddButton("导入", ViewModel.ImportCommand);
+            AddButton("导出", ViewModel.ExportCommand);
+            var service = ServiceLocator.Current.GetInstance<IPositionMonitorService>();
+            ViewModel.GetAllDatasFunc = () => service.PositionMonitorDatas.ToList();
+            ViewModel.GetSelectDatasFunc = () => m_Grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as PositionMonitorData).Where(d => d != null).ToList();
+            m_Grid.DataSource = service.PositionMonitorDatas;
+            ViewModel.Reload();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && ViewModel != null)
+            {
+                ViewModel.OnClosed();
+                ViewModel = null;
+            }
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>
+    /// 策略监控
+    /// </summary>
+    public class TacticMonitorUC : MonitorUC, IActivate
+    {
+        public TacticMonitorViewModel ViewModel { get; private set; }
+
+        public TacticMonitorUC()
+        {
+            ViewModel = ServiceLocator.Current.GetInstance<TacticMonitorViewModel>();
+            AddButton("查询", ViewModel.QueryCommand);
+            AddButton("交易日统计条件", ViewModel.ShowTradingDayOptionCommand);
+            ViewModel.RefreshGridAction = level => m_Grid.Refresh();
+            ViewModel.RefreshGridTotalAction = level => m_Grid.Refresh();
+            m_Grid.DataSource = ViewModel.GroupItems;
+        }
+
+        public void Activated()
+        {
+            m_Grid.Refresh();
+        }
+
+        public void Deactivate()
+        {
+        }
+    }
+}
