@@ -3134,7 +3134,7 @@ namespace BriviVik.Common
         /// 刷新时也有变化的需要处理的
         /// </summary>
         /// <returns></returns>
-        public static Color TickToColor(double price, TickDeepLevelEntity tick, bool isDarkText = false, bool isPreSettlePrice = false,
+        public static Color TickToColor(this double price, TickDeepLevelEntity tick, bool isDarkText = false, bool isPreSettlePrice = false,
             bool setLimit = true)
         {
             Color retColor = Color.Empty;
@@ -3207,7 +3207,7 @@ namespace BriviVik.Common
             return Color.Transparent;
         }
 
-        public static Color DataToColor(double value)
+        public static Color DataToColor(this double value)
         {
             if (value > 0)
             {

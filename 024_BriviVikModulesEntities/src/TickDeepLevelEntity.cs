@@ -115,7 +115,7 @@ namespace BriviVik.Modules.Entities
         /// <summary>
         /// 第 index 档的买(isBid)或卖价，isVolume 时取挂单量；没有该档为 0
         /// </summary>
-        public double GetBidAsk(int index, bool isBid, bool isVolume)
+        public double GetBidAsk(int index, bool isBid = true, bool isVolume = false)
         {
             return GetBidAsk(tick?.bidAsks, index, isBid, isVolume);
         }

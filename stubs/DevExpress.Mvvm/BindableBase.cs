@@ -49,6 +49,11 @@ namespace DevExpress.Mvvm
             return true;
         }
 
+        protected bool SetProperty<T>(ref T storage, T value, Expression<Func<T>> expression, Action changedCallback = null)
+        {
+            return SetProperty(ref storage, value, GetPropertyName(expression), changedCallback);
+        }
+
         protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
         {
             return SetProperty(ref storage, value, propertyName, null);

@@ -180,9 +180,15 @@ namespace DevExpress.Export
         public object Row { get; set; }
     }
 
+    /// <summary>The exported column as the export hook sees it.</summary>
+    public interface IColumn
+    {
+        string Header { get; }
+    }
+
     public class CustomizeCellEventArgsExtended : CustomizeCellEventArgs
     {
-        public object Column { get; set; }
+        public IColumn Column { get; set; }
         public DevExpress.XtraEditors.Repository.RepositoryItem Editor { get; set; }
     }
 

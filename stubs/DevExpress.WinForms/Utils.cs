@@ -117,6 +117,11 @@ namespace DevExpress.Utils
             using (var sf = GetStringFormat()) cache.Graphics.DrawString(text, Font, brush, bounds, sf);
         }
 
+        public void DrawString(GraphicsCache cache, string text, Rectangle bounds, Brush brush, StringFormat format)
+        {
+            cache.Graphics.DrawString(text, Font, brush, bounds, format);
+        }
+
         public void DrawBackground(GraphicsCache cache, Rectangle bounds)
         {
             if (!BackColor.IsEmpty) using (var b = new SolidBrush(BackColor)) cache.Graphics.FillRectangle(b, bounds);

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.Mvvm
 {
+    [Collection("Messenger")]
     public class ClientMessageTests
     {
         // The busy indicator listens through ClientMessage with the ShowBusyIndicator token: it gets the

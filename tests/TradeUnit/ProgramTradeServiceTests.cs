@@ -16,7 +16,7 @@ namespace Tests.TradeUnit
         [Fact]
         public void CreatedUnitStartsAndShowsItsRunStatus()
         {
-            var container = new CompositionContainer(new TypeCatalog(typeof(InstanceService), typeof(UnitNameManager)));
+            var container = new CompositionContainer(new TypeCatalog(typeof(InstanceService), typeof(UnitNameManager), typeof(ZenleTec.Modules.Rpt.Services.QuantReadTapeManagerService), typeof(ZenleTec.Modules.Rpt.Services.StockSelectService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             var service = new ProgramTradeService();
 

@@ -128,7 +128,7 @@ namespace CalvaVia.Common
 		{
 			// Only one trader form exists at a time. A later call reuses it and only replaces its
 			// instruments, leaving its owner and options as first created.
-			Form form = ModulesGlobals.GetSingleForm(SingleFormType.Trader);
+			Form form = ModulesGlobals.GetSingleForm(SingleFormType.TraderOrder);
 			TraderIndex uc = null;
 			if (form == null)
 			{
@@ -138,7 +138,7 @@ namespace CalvaVia.Common
 				FormOptions option = uc.ModuleItemInfo.GetFormOptions();
 				option.Owner = owner;
 				form = ServiceLocator.Current.GetInstance<IModuleService>().CreateUserControlForm(uc, option);
-				ModulesGlobals. SetSingleForm(SingleFormType.Trader, form);
+				ModulesGlobals. SetSingleForm(SingleFormType.TraderOrder, form);
 			}
 			else
 			{
@@ -625,7 +625,7 @@ namespace CalvaVia.Common
 			}
 			catch (Exception exe)
 			{
-				ClientMessage.ShowMessage("错误",torsafen.ENotifyMsgType.eNotifyMsgTypeControlToolBar,torsafen.ENotifyMsgLevel.Error,string.Format("添加批量下单品种失败:{0}",exe.Message));
+				ClientMessage.ShowMessage("错误",torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,torsafen.ENotifyMsgLevel.Error,string.Format("添加批量下单品种失败:{0}",exe.Message));
 				Logger.Error("添加批量下单品种失败:",exe);
 			}
 			// The returned list is always empty.

@@ -135,10 +135,10 @@ namespace CalvaVia.Common
         /// </summary>
         private static void OpenF10()
         {
-            // F10 acts only for codes on the IDX or Comb_Unite exchanges that are also listed in
+            // F10 acts only for codes on the TB指数 or NConsolidated exchanges that are also listed in
             // the F10 board data. Any other code does nothing and shows no message.
             NativeCodeID codeId = GetCurrentCodeID();
-            if (codeId.exch == NativeExchange.IDX || codeId.exch == NativeExchange.Comb_Unite)
+            if (codeId.exch == NativeExchange.TB指数 || codeId.exch == NativeExchange.NConsolidated)
             {
                 if (FinanceInfoService.Instance.ContainCodeIDOnSecData(FinanceInfoService.KEY_BoardIdOfF10, codeId))
                 {
@@ -302,11 +302,11 @@ namespace CalvaVia.Common
             // sent, so they stay in the list rather than being dropped.
             cmdData.FilterData.CatalogList.Add(new Tuple<string, bool>("贵金属", true));
             cmdData.FilterData.CatalogList.Add(new Tuple<string, bool>("有色金属", true));
-            // Each goods entry is a code, exchange and number, with the category set to Combo
+            // Each goods entry is a code, exchange and number, with the category set to CategoryFutures
             // after construction.
-            cmdData.FilterData.GoodsList.Add(new Tuple<NativeCodeID, bool>(new NativeCodeID("ag888", NativeExchange.SHFE, -767424689403530559) { category = NativeCategory.Combo }, true));
-            cmdData.FilterData.GoodsList.Add(new Tuple<NativeCodeID, bool>(new NativeCodeID("al888", NativeExchange.SHFE, 5021030795341713022) { category = NativeCategory.Combo }, true));
-            cmdData.FilterData.GoodsList.Add(new Tuple<NativeCodeID, bool>(new NativeCodeID("au888", NativeExchange.SHFE, 1769142920867399222) { category = NativeCategory.Combo }, true));
+            cmdData.FilterData.GoodsList.Add(new Tuple<NativeCodeID, bool>(new NativeCodeID("ag888", NativeExchange.SHFE, -767424689403530559) { category = NativeCategory.CategoryFutures }, true));
+            cmdData.FilterData.GoodsList.Add(new Tuple<NativeCodeID, bool>(new NativeCodeID("al888", NativeExchange.SHFE, 5021030795341713022) { category = NativeCategory.CategoryFutures }, true));
+            cmdData.FilterData.GoodsList.Add(new Tuple<NativeCodeID, bool>(new NativeCodeID("au888", NativeExchange.SHFE, 1769142920867399222) { category = NativeCategory.CategoryFutures }, true));
             cmdData.FilterData.AccountList.Add(new Tuple<string, bool>("sampleacct007_1_人民币", false));
             cmdData.FilterData.AccountList.Add(new Tuple<string, bool>("sampleacct008_1_人民币", true));
             cmdData.FilterData.AccountList.Add(new Tuple<string, bool>("虚拟账户", true));
@@ -732,59 +732,59 @@ namespace CalvaVia.Common
 
             switch (shortcustId)
             {
-                case SysShortcutID.Help:
+                case SysShortcutID.ShowHelp:
                     OpenHelp();
                     break;
-                case SysShortcutID.F10:
+                case SysShortcutID.ShowF10:
                     OpenF10();
                     break;
-                case SysShortcutID.PlaceOrder:
+                case SysShortcutID.ShowPlaceOrder:
                     // The single current code is wrapped in a list. With no main form, that list
                     // holds a default NativeCodeID.
                     Common.ShowPlaceOrderWindow(mainForm, new List<NativeCodeID>() { currentCodeId }, false);
                     break;
-                case SysShortcutID.AdjustPlaceOrder:
+                case SysShortcutID.ShowAdjustPositionPlaceOrderByAcc:
                     // Adjusted order entry is opened without a preset account, passing null.
                     Common.ShowAdjustPlaceOrderByAccWindow(mainForm, null);
                     break;
-                case SysShortcutID.ModePlaceOrder:
+                case SysShortcutID.ShowModePlaceOrder:
                     Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IModuleService>()
                                 .ShowModePlaceOrderWindow(mainForm, new List<NativeCodeID>() { currentCodeId }, null);
                     break;
-                case SysShortcutID.AccountList:
+                case SysShortcutID.ShowAccountList:
                     // The five list shortcuts open their modules with the same flag set. Changing
                     // one call makes that window behave differently from the others.
                     FormHelper.ShowForm(ModuleItemConstant.AccountList, AppHelper.MainForm, false, false, true, true, false);
                     break;
-                case SysShortcutID.PositionList:
+                case SysShortcutID.ShowPositionList:
                     FormHelper.ShowForm(ModuleItemConstant.PositionList, AppHelper.MainForm, false, false, true, true, false);
                     break;
-                case SysShortcutID.OrderList:
+                case SysShortcutID.ShowOrderList:
                     FormHelper.ShowForm(ModuleItemConstant.OrderList, AppHelper.MainForm, false, false, true, true, false);
                     break;
-                case SysShortcutID.TradeList:
+                case SysShortcutID.ShowTradeList:
                     FormHelper.ShowForm(ModuleItemConstant.TradeList, AppHelper.MainForm, false, false, true, true, false);
                     break;
-                case SysShortcutID.OrderTradeList:
+                case SysShortcutID.ShowOrderTradeList:
                     FormHelper.ShowForm(ModuleItemConstant.OrderTradeList, AppHelper.MainForm, false, false, true, true, false);
                     break;
-                case SysShortcutID.QueryPosition:
+                case SysShortcutID.ShowQueryPosition:
                     // Position query builds its own PositionList so it can preselect the current
                     // code, instead of opening the module by its constant.
                     ShowQueryPositionWindow(currentCodeId);
                     break;
-                case SysShortcutID.OpenHisKChart:
+                case SysShortcutID.ShowKLineChart:
                     Common.ShowKLineChartWindow(mainForm, currentCodeId, true);
                     break;
-                case SysShortcutID.OpenRealtimeKChart:
+                case SysShortcutID.ShowTimeSharingChart:
                     Common.ShowKLineChartWindow(mainForm, currentCodeId, false);
                     break;
-                case SysShortcutID.OpenPositionCalendar:
+                case SysShortcutID.ShowPositionCalculator:
                     Common.ShowPositionCalculation(mainForm, currentCodeId);
                     break;
 
                 default:
-                    ClientMessage.ShowMessage(messageTitle, torsafen.ENotifyMsgType.ShowInfo, torsafen.ENotifyMsgLevel.Normal, "未定义的快捷操作");
+                    ClientMessage.ShowMessage(messageTitle, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, "未定义的快捷操作");
                     break;
             }
         }

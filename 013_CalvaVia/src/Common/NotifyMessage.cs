@@ -85,7 +85,7 @@ namespace CalvaVia.Common
 
                             // Every message is saved and pushed whatever its level; the level only
                             // decides which pop-up list it joins.
-                            if (msg.MsgLevel == ENotifyMsgLevel.LOGIN_HINT)
+                            if (msg.MsgLevel == ENotifyMsgLevel.System)
                             {
                                 msgNoTip.Add(msg);
                             }
@@ -213,7 +213,7 @@ namespace CalvaVia.Common
                         string contentStr = string.Format(
                             "{0}  {1}  {2}\r\n",
                             msg.MsgTime.HasValue ? msg.MsgTime.Value.ToString("yyyy-MM-dd HH:mm:ss.fff") : string.Empty,
-                            NormalCommon.GetDescription(msg.MsgType),
+                            NormalCommon.GetDescription((ENotifyMsgType)(msg.MsgType ?? 0)),
                             msg.MsgContent
                         );
                         byte[] bytes = Encoding.UTF8.GetBytes(contentStr);
@@ -279,7 +279,7 @@ namespace CalvaVia.Common
                         icon = MessageBoxIcon.Error;
                         break;
                     case ENotifyMsgLevel.Info:
-                    case ENotifyMsgLevel.HINT:
+                    case ENotifyMsgLevel.Prompt:
                         icon = MessageBoxIcon.Information;
                         break;
                     case ENotifyMsgLevel.Warning:

@@ -103,7 +103,7 @@ namespace CalvaVia.View
             {
                 pageItem.ErrMsg = "工作区:" + pageItem.PageModule.ModuleTitle + " 中的策略运行管理组件仅可以打开一个. ";
                 Log.Logger.Warn(pageItem.ErrMsg);
-                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.ENotifyMsgType_WorkspaceMessage, torsafen.ENotifyMsgLevel.Error, pageItem.ErrMsg);
+                ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, pageItem.ErrMsg);
                 return true;
             }
             return false;
@@ -126,7 +126,7 @@ namespace CalvaVia.View
                     if (showErrMsg)
                     {
                         var strMsg = privilegeQryResult.TimeOut ? string.Format("查询{0}权限超时，打开失败，请稍后再试!", pageModuleItem.ModuleTitle) : string.Format("无{0}权限!", pageModuleItem.ModuleTitle);
-                        ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.ENotifyMsgType_NoAuthority, torsafen.ENotifyMsgLevel.Error, strMsg);
+                        ClientMessage.ShowMessage(string.Empty, torsafen.ENotifyMsgType.G_MSG_RIGHT, torsafen.ENotifyMsgLevel.Error, strMsg);
                     }
                     return false;
                 }

@@ -54,17 +54,17 @@ namespace CalvaVia.ViewModel
 
                     string jumpAppUrl = SystemConfig.GetAppSetting("JumpAppUrl");//跳转app链接
                     if (String.IsNullOrEmpty(jumpAppUrl))
-                        jumpAppUrl = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.JumpAppUrl);
+                        jumpAppUrl = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.JumpApp);
                     AppConfig.Instance.JumpAppUrl = jumpAppUrl;
 
                     string jumpShopUrl = SystemConfig.GetAppSetting("JumpShopUrl");//跳转商城链接
                     if (String.IsNullOrEmpty(jumpShopUrl))
-                        jumpShopUrl = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.JumpShopUrl);
+                        jumpShopUrl = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.JumpShop);
                     AppConfig.Instance.JumpShopUrl = jumpShopUrl;
 
                     string jumpResetPwdUrl = SystemConfig.GetAppSetting("JumpResetPwdUrl");//跳转重设密码链接
                     if (String.IsNullOrEmpty(jumpResetPwdUrl))
-                        jumpResetPwdUrl = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.Jump2ResetPwdUrl);
+                        jumpResetPwdUrl = DefineHelper.Instance.UrlInfo.GetUrl(EUrlType.JumpResetPwd);
                     AppConfig.Instance.JumpResetPwdUrl = jumpResetPwdUrl;
 
                     // Skip the costly ProcessStart once the task token is cancelled or the app is

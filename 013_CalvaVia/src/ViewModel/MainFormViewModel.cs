@@ -222,7 +222,7 @@ namespace CalvaVia.ViewModel
         /// </summary>
         private string OnShowPositionMonitorCmd()
         {
-            if (!ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PosMonitor).Enable)
+            if (!ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PSA_POSITIONMONITOR).Enable)
             {
                 return "无头寸监控权限,打开头寸监控失败";
             }
@@ -338,7 +338,7 @@ namespace CalvaVia.ViewModel
                             }
 
                             //读取品种筛选列表
-                            if ((type & EMobileModuleType.Screen) == EMobileModuleType.Screen)
+                            if ((type & EMobileModuleType.StrategyRadar) == EMobileModuleType.StrategyRadar)
                             {
                                 List<ScreenGoodsForm> lsScreenGoodsForm = moduleService.GetPageModuleList<ScreenGoodsForm>(form);
                                 if (lsScreenGoodsForm.Count > 0)
@@ -499,7 +499,7 @@ namespace CalvaVia.ViewModel
                         }
 
                         //读取品种筛选列表
-                        if ((type & EMobileModuleType.Screen) == EMobileModuleType.Screen)
+                        if ((type & EMobileModuleType.StrategyRadar) == EMobileModuleType.StrategyRadar)
                         {
                             List<ScreenGoodsForm> lsScreenGoodsForm = moduleService.GetPageModuleList<ScreenGoodsForm>(form);
                             if (lsScreenGoodsForm.Count > 0)
@@ -544,7 +544,7 @@ namespace CalvaVia.ViewModel
             {
                 if (obj is ScreenGoodsForm)
                 {
-                    type |= EMobileModuleType.Screen;
+                    type |= EMobileModuleType.StrategyRadar;
                 }
                 else if (obj is StrategyResearchView)
                 {
@@ -552,11 +552,11 @@ namespace CalvaVia.ViewModel
                 }
                 else if (obj is TradeUnitView)
                 {
-                    type |= EMobileModuleType.TradeUnit;
+                    type |= EMobileModuleType.StrategyTrader;
                 }
                 else if (obj is ZenleTec.Modules.Rpt.Views.QuantReadTapeUC)
                 {
-                    type |= EMobileModuleType.ReadTape;
+                    type |= EMobileModuleType.QuantReadTape;
                 }
             }
 
@@ -577,7 +577,7 @@ namespace CalvaVia.ViewModel
                 // The module class names are compared ordinal and case-sensitive.
                 if (string.Compare(moduleClass, ModuleItemConstant.ScreenGoodsView.ModuleClass) == 0)
                 {
-                    type |= EMobileModuleType.Screen;
+                    type |= EMobileModuleType.StrategyRadar;
                 }
                 else if (string.Compare(moduleClass, ModuleItemConstant.StrategyResearchView.ModuleClass) == 0)
                 {
@@ -585,11 +585,11 @@ namespace CalvaVia.ViewModel
                 }
                 else if (string.Compare(moduleClass, ModuleItemConstant.TradeUnitView.ModuleClass) == 0)
                 {
-                    type |= EMobileModuleType.TradeUnit;
+                    type |= EMobileModuleType.StrategyTrader;
                 }
                 else if (string.Compare(moduleClass, ModuleItemConstant.QuantReadTapeView.ModuleClass) == 0)
                 {
-                    type |= EMobileModuleType.ReadTape;
+                    type |= EMobileModuleType.QuantReadTape;
                 }
             }
 
@@ -1366,7 +1366,7 @@ namespace CalvaVia.ViewModel
                         }
 
                         //单品种和多品种都有缓存情况读取:高频类型的模式，有相同的模式名的情况下，文件被覆盖,只有一个文件
-                        if (patternItem.DataType == torsafen.NativeRuleDataType.BarSerial)
+                        if (patternItem.DataType == torsafen.NativeRuleDataType.ERuleDT_BATCH)
                         {
                             //多品种模式运行检查缓存报告
                             string codes = string.Join("_", searchCodes.Select(c => ZenleTec.Services.Model.GoodsProperty.GoodsKey.GetGoodsEx(c.exch, c.code)));
@@ -1493,7 +1493,7 @@ namespace CalvaVia.ViewModel
                             //步骤三:保存模式单
                             ServiceLocator.Current.GetInstance<IPatternHighFreqService>().SaveAllUnitConfigs();
                         }).Start();
-                        ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.Voice,
+                        ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.G_MSG_TRADE,
                             torsafen.ENotifyMsgLevel.Info,
                             "手机端添加模式单" + data.Name + "成功，可在[模式监控器]中查看");
                     }
@@ -1512,7 +1512,7 @@ namespace CalvaVia.ViewModel
                             //步骤三:保存模式单
                             ServiceLocator.Current.GetInstance<IPatternTradeService>().SaveAllUnitConfigs();
                         }).Start();
-                        ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.Voice,
+                        ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.G_MSG_TRADE,
                             torsafen.ENotifyMsgLevel.Info,
                             "手机端添加模式单" + data.Name + "成功，可在[模式监控器]中查看");
                     }
@@ -1522,7 +1522,7 @@ namespace CalvaVia.ViewModel
             // Bar-serial patterns create one unit for the whole goods batch, so per-contract
             // volume or price parameters cannot apply. Such patterns are rejected before anything
             // is created.
-            if (patternItem.DataType == torsafen.NativeRuleDataType.BarSerial)
+            if (patternItem.DataType == torsafen.NativeRuleDataType.ERuleDT_BATCH)
             {
                 //只需要多品种模式不支持高频模式
                 if (lsSettings.Exists(c => c.Parameters.Exists(d => CPatternItem.IsDefaultVolumeParam(d.DataType, d.Name, ETraderVolumeRule.FollowContractOnce))))
@@ -1539,7 +1539,7 @@ namespace CalvaVia.ViewModel
             }
 
             patternCreateItem.PatternSet.DataRangeSetting.SampleSettingToDataRange(true);
-            if (patternItem.DataType == torsafen.NativeRuleDataType.BarSerial)
+            if (patternItem.DataType == torsafen.NativeRuleDataType.ERuleDT_BATCH)
             {
                 createOption.DataRange = patternCreateItem.PatternSet.DataRangeSetting;
                 //步骤二:创建模式单元
@@ -1550,7 +1550,7 @@ namespace CalvaVia.ViewModel
                     return;
                 }
 
-                ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.Voice,
+                ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.G_MSG_TRADE,
                     torsafen.ENotifyMsgLevel.Info,
                     "手机端添加模式单" + data.Name + "成功，可在[模式监控器]中查看");
                 return;
@@ -1591,7 +1591,7 @@ namespace CalvaVia.ViewModel
                     ServiceLocator.Current.GetInstance<IPatternTradeService>().SaveAllUnitConfigs();
                 }).Start();
 
-                ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.Voice,
+                ClientMessage.ShowMessage("模式运行", torsafen.ENotifyMsgType.G_MSG_TRADE,
                     torsafen.ENotifyMsgLevel.Info,
                     "手机端添加模式单" + data.Name + "成功，可在[模式监控器]中查看");
             }
@@ -1747,7 +1747,7 @@ namespace CalvaVia.ViewModel
 
         internal void OnMoblileGetMonitorSetting(MobileMonitorGetResponseBody responseBody)
         {
-            if (!ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PosMonitor).Enable)
+            if (!ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PSA_POSITIONMONITOR).Enable)
             {
                 responseBody.ErrorMsg = "无头寸监控权限,查询失败";
                 return;
@@ -1759,13 +1759,13 @@ namespace CalvaVia.ViewModel
 
         internal void OnMoblileSetMonitorSetting(MonitorSettingDataItem data, MobileResponseBodyBase responseBody)
         {
-            if (!ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PosMonitor).Enable)
+            if (!ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PSA_POSITIONMONITOR).Enable)
             {
                 responseBody.ErrorMsg = "无头寸监控权限,设置失败";
                 return;
             }
 
-            if (data.EnableAutoSync && !ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PosMonitorAutoSync).Enable)
+            if (data.EnableAutoSync && !ZenleTec.Services.Authen.AuthenService.Instance.QryUserPrivilege(torsafen.NativePrivilegeType.PTA_POSITIONMONITORAUTOSYNC).Enable)
             {
                 data.EnableAutoSync = false;
                 responseBody.ErrorMsg = "无头寸监控自动同步权限，启动自动同步失败";
@@ -1854,7 +1854,7 @@ namespace CalvaVia.ViewModel
             // NotQuery recounts the cached result in place under the new selections without
             // fetching again, so the cached Item1 is changed and later pulls see the filtered
             // state.
-            ServiceLocator.Current.GetInstance<ITacticMonitorService>().Recount(monitorModel, ECurrentQueryLevel.NotQuery, monitorQueryResult.Item1);
+            ServiceLocator.Current.GetInstance<ITacticMonitorService>().Recount(monitorModel, ECurrentQueryLevel.None, monitorQueryResult.Item1);
             // The error from the original calculation is passed on with every filter response.
             filterData.ErrMsg = monitorQueryResult.Item2;
 
@@ -1982,7 +1982,7 @@ namespace CalvaVia.ViewModel
                 else
                 {
                     string error = "策略交易工作区:" + item + "不存在";
-                    ClientMessage.Prompt("移动端读取策略单元列表", torsafen.ENotifyMsgType.NoVioce, error);
+                    ClientMessage.Prompt("移动端读取策略单元列表", torsafen.ENotifyMsgType.G_MSG_MOBILE_APP, error);
                     listErrorInfos.Add(error);
                 }
             }
@@ -2020,7 +2020,7 @@ namespace CalvaVia.ViewModel
                     // Only the last workspace without a trade-unit component is kept in ErrMsg;
                     // earlier messages are overwritten.
                     response.ErrMsg = "工作区:" + wspName + " 没有包含策略交易组件.";
-                    ClientMessage.Prompt("移动端读取策略单元列表", torsafen.ENotifyMsgType.NoVioce, response.ErrMsg);
+                    ClientMessage.Prompt("移动端读取策略单元列表", torsafen.ENotifyMsgType.G_MSG_MOBILE_APP, response.ErrMsg);
                     continue;
                 }
                 foreach (var tradeUnitView in tradeUnitViews)
@@ -2214,7 +2214,7 @@ namespace CalvaVia.ViewModel
                     if (!dtContainer.TryGetValue(ids.Key, out tradeUnitView))
                     {
                         string error = kvpItem.Key + "." + ids.Key;
-                        ClientMessage.Prompt("移动端---策略交易", torsafen.ENotifyMsgType.NoVioce, "策略交易组件:" + error + " 不存在!");
+                        ClientMessage.Prompt("移动端---策略交易", torsafen.ENotifyMsgType.G_MSG_MOBILE_APP, "策略交易组件:" + error + " 不存在!");
                         noProgramTradeList.Add(error);
                         continue;
                     }
@@ -2233,7 +2233,7 @@ namespace CalvaVia.ViewModel
                         else
                         {
                             string error = string.Format("{0}.{1}.{2}", kvpItem.Key, ids.Key, id);
-                            ClientMessage.Prompt("移动端---策略交易", torsafen.ENotifyMsgType.NoVioce, "策略单元:" + error + " 不存在!");
+                            ClientMessage.Prompt("移动端---策略交易", torsafen.ENotifyMsgType.G_MSG_MOBILE_APP, "策略单元:" + error + " 不存在!");
                             noProgramTradeList.Add(error);
                         }
                     }
@@ -2429,7 +2429,7 @@ namespace CalvaVia.ViewModel
             }
             // The view model is created only for its construction side effects; its reference is
             // not kept.
-            var loginVm = new TradeLoginViewModel(ETradeLoginActionType.AutoLogin);
+            var loginVm = new TradeLoginViewModel(ETradeLoginActionType.IsAutoLogin);
         }
     }
 }

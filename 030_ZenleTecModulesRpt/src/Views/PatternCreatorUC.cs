@@ -68,7 +68,7 @@ namespace ZenleTec.Modules.Rpt.Views
             return gvPatterns.SelectedRows.Cast<DataGridViewRow>().Select(c => c.DataBoundItem as CPatternItem).Where(c => c != null).ToList();
         }
 
-        private static void AddButton(Control parent, string text, Action action)
+        internal static void AddButton(Control parent, string text, Action action)
         {
             Button button = new Button { Text = text, AutoSize = true };
             button.Click += (s, e) => action();

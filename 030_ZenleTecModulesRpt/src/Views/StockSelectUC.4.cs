@@ -356,9 +356,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (item == null || item.IsOnOverflow == false)
                     continue;
 
-                // Tags hold StockSelectGroupSetting; this cast yields a value only if that type is
-                // a TypeItemEntity, otherwise every item is skipped.
-                var tie = item.Tag as TypeItemEntity;
+                var tie = item.Tag as StockSelectGroupSetting;
 
                 if (tie == null)
                     continue;

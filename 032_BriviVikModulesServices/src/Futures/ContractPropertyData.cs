@@ -23,6 +23,31 @@ namespace BriviVik.Modules.Services.Futures
         }
 
         /// <summary>
+        /// 合约树上各大类的交易所(去重)
+        /// </summary>
+        public List<NativeExchange> GetExchangePlaceList()
+        {
+            return ReadCatalogListOnContractTree().SelectMany(c => ReadExchanges(c)).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 该交易所的任一股票代码(如直接还款时代替成交标的)，没有时为默认值
+        /// </summary>
+        public NativeCodeID GetOneStockCodeID(NativeExchange exch)
+        {
+            var cp = GetContractPropertyList(NativeCategory.CategoryStocks).FirstOrDefault(c => c.CodeID.exch == exch);
+            return cp != null ? cp.CodeID : default(NativeCodeID);
+        }
+
+        /// <summary>
+        /// 国内期货交易所的合约属性
+        /// </summary>
+        public List<ContractPropertyEntity> GetDomesticContractPropertyList(List<ContractPropertyEntity> list)
+        {
+            return list.Where(c => IsInlandFuturesExchangePlace(c.CodeID.exch)).ToList();
+        }
+
+        /// <summary>
         /// 取合约属性，未缓存时向原生服务查询；查不到返回null
         /// </summary>
         public ContractPropertyEntity GetContractPropertyEntity(long codeId, bool isGetIndex = true, bool isIncludeFee = true)

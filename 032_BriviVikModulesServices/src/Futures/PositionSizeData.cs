@@ -113,11 +113,12 @@ namespace BriviVik.Modules.Services.Futures
         /// <summary>
         /// 给定账户在给定合约上的持仓；isClone时返回副本
         /// </summary>
-        public List<PositionSizeEntity> GetPositionSizeList(List<NativeTradeAccountID> tradeAccs, List<NativeCodeID> codeIds, bool isClone = true)
+        public List<PositionSizeEntity> GetPositionSizeList(List<NativeTradeAccountID> tradeAccs, List<NativeCodeID> codeIds = null, bool isClone = true)
         {
+            // codeIds 为 null 时取这些账户的全部持仓
             var accounts = new HashSet<NativeTradeAccountID>(tradeAccs);
-            var ids = new HashSet<long>(codeIds.Select(it => it.id));
-            return positionSizeEntityDic.Where(it => accounts.Contains(it.Key.Item1) && ids.Contains(it.Key.Item2))
+            var ids = codeIds == null ? null : new HashSet<long>(codeIds.Select(it => it.id));
+            return positionSizeEntityDic.Where(it => accounts.Contains(it.Key.Item1) && (ids == null || ids.Contains(it.Key.Item2)))
                 .Select(it => isClone ? (PositionSizeEntity)it.Value.TBMemberwiseClone() : it.Value).ToList();
         }
 

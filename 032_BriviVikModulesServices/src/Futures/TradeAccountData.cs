@@ -198,6 +198,26 @@ namespace BriviVik.Modules.Services.Futures
         }
 
         /// <summary>
+        /// 按交易账户重建默认倍数列表：每个账户配上其交易用户和已保存的倍数；isInit 为 false 时保留列表中已有账户的倍数
+        /// </summary>
+        public static void InitTradeAccDefMultipleData(System.ComponentModel.BindingList<TradeAccDefMultipleEntity> list, List<TradeAccountEntity> tradeAccountList, List<TradeUserEntity> tradeUserEntityList, bool isInit)
+        {
+            var old = list.ToList();
+            list.Clear();
+            foreach (var tradeAcc in tradeAccountList ?? new List<TradeAccountEntity>())
+            {
+                var accountId = tradeAcc.GetTradeAccount();
+                var kept = isInit ? null : old.FirstOrDefault(c => c.TradeAccountEntity.GetTradeAccount().Equals(accountId));
+                list.Add(new TradeAccDefMultipleEntity()
+                {
+                    TradeAccountEntity = tradeAcc,
+                    TradeUserEntity = tradeUserEntityList?.FirstOrDefault(u => u.AccountIndex.Equals(accountId.userId)),
+                    MultipleValue = kept != null ? kept.MultipleValue : DataManager.Instance.TradeAccountConfig.GetUserDefineMultiple(accountId)
+                });
+            }
+        }
+
+        /// <summary>
         /// Option accounts count as stock accounts here along with A-share accounts.
         /// </summary>
         public static bool IsStockAccount(NativeTradeAccountID tradeAccount) { return tradeAccount.marketType == NativeMarketType.CHNStockMarket || tradeAccount.marketType == NativeMarketType.CHNOptionMarket; }

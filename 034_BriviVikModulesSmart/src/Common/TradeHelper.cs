@@ -1995,5 +1995,30 @@ namespace BriviVik.Modules.Smart.Common
 
             return status;
         }
+
+        /// <summary>
+        /// 批量下单：开仓单按 openRule、平仓单按 closeRule 发送，并交给委托缓存；失败时提示
+        /// </summary>
+        public static void PlaceOrderWithConditions(List<PlaceOrder> poList, ImplementRule openRule, ImplementRule closeRule)
+        {
+            if (poList == null || poList.Count < 1)
+            {
+                return;
+            }
+
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                foreach (var group in poList.GroupBy(po => po.detail.psType == PositionType.Open))
+                {
+                    var list = group.ToList();
+                    var result = DataManager.Instance.TradeCenterClr.ReqPlaceOrder(list, group.Key ? openRule : closeRule);
+                    if (result.errCode != 0)
+                    {
+                        ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Error, $"下单失败: {result.errMsg}");
+                    }
+                    DataManager.Instance.DataCenter.OrderData.SetPlaceOrderList(list);
+                }
+            });
+        }
     }
 }

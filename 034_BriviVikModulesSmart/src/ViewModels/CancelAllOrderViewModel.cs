@@ -791,7 +791,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             }
             if (OrderFilterCondition.SecurityReimbursement)
             { //担保品转入
-                returnStatus |= (orderEntity.Direct == Direct.TransferPledge);
+                returnStatus |= (orderEntity.Direct == Direct.SecurityReimbursement);
             }
             if (OrderFilterCondition.SellingReimbursement)
             { //卖券还款

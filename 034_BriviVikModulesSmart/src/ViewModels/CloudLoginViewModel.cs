@@ -112,4 +112,11 @@ namespace BriviVik.Modules.Smart.ViewModels {
 
         public int status { get; set; }
     }
+
+    /// <summary>
+    /// 云注册返回的 RegRspData.status；0 为普通成功(服务端编号未见于代码，1 为假定)
+    /// </summary>
+    internal enum CpsRegRetStaus {
+        GiveCloudStratergyNeedBuy = 1
+    }
 }

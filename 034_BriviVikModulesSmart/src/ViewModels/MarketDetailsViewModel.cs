@@ -113,7 +113,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             DateTime date = startDate.HasValue ? (DateTime)startDate : DateTime.Today;
             long startTime = (long)CyvaNix.Common.NormalCommon.DateTimeToUnixMillTime(date);
 
-            var canTradePeroids = ChartHelper.GetCanTradePeriods(codeID, date, torsafen.NativeTrdDayDirction.NTDD_NIGHT);
+            var canTradePeroids = ChartHelper.GetCanTradePeriods(codeID, date, torsafen.NativeTrdDayDirction.DR_BACKWARD);
             if (canTradePeroids.Count > 0)
             {
                 startTime = canTradePeroids.First().begin;

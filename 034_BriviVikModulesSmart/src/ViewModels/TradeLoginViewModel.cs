@@ -1812,7 +1812,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             if (NormalCommon.IsTelPhone(strPhone))
             {
                 m_BindUserTel = strPhone;
-                AddTradeUser.Phone = CyvaNix.Common.DefineHelper.GetShowTelPhone(m_BindUserTel);
+                AddTradeUser.Phone = CyvaNix.Common.UserBindInfo.GetShowTelPhone(m_BindUserTel);
                 PhoneReadOnly = true;
                 AddTradeUser.PhoneCode = string.Empty;
             }

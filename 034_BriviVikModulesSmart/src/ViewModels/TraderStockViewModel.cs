@@ -45,7 +45,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         public void SetCoverRuleRadio()
         {
             this.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
-            this.SelectedStockRatioType = EStockRatioType.Unit;
+            this.SelectedStockRatioType = EStockRatioType.NumRatioType1;
             this.CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule.UserDefVolume);
         }
 

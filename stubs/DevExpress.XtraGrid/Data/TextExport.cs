@@ -11,6 +11,9 @@ namespace DevExpress.Data
 {
     internal static class TextExport
     {
+        private class Column : IColumn { public string Header { get; set; } }
+
+
         public static void Write(string filePath, string[] captions, string[] fieldNames, IEnumerable<object[]> rows, object options, string defaultSeparator)
         {
             var text = options as TextExportOptionsBase;
@@ -25,7 +28,7 @@ namespace DevExpress.Data
             object Customize(SheetAreaType area, int row, int col, object value)
             {
                 if (ex == null) return value;
-                return ex.RaiseCustomizeCell(new CustomizeCellEventArgs { AreaType = area, ColumnFieldName = fieldNames[col], Value = value, RowHandle = row });
+                return ex.RaiseCustomizeCell(new CustomizeCellEventArgsExtended { AreaType = area, ColumnFieldName = fieldNames[col], Value = value, RowHandle = row, Column = new Column { Header = captions[col] } });
             }
             using (var w = new StreamWriter(filePath, false, text?.Encoding ?? System.Text.Encoding.UTF8))
             {

@@ -220,7 +220,7 @@ namespace CalvaVia.View.Base
         {
             // The trade helper is reset only when its privilege is enabled. The algorithm helper
             // is always reset.
-            if (AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.TradeHelper).Enable)
+            if (AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_TRADEHELPER).Enable)
                 TradeHelperService.Instance.Reset();
             CAlgorithmTradeHelper.Instance.Reset();
         }
@@ -310,7 +310,7 @@ namespace CalvaVia.View.Base
                     if (AuthenService.Instance.NetErrorTimes >= 3)
                     {
                         ClientMessage.ShowMessage(
-                            "重置权限失败", ENotifyMsgType.Red, ENotifyMsgLevel.Warning,
+                            "重置权限失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             $"重置权限时网络连接失败，已连续失败{AuthenService.Instance.NetErrorTimes}天，将停用所有权限，请检查网络连接！"
                             );
 
@@ -345,7 +345,7 @@ namespace CalvaVia.View.Base
                     else
                     {
                         ClientMessage.ShowMessage(
-                            "重置权限失败", ENotifyMsgType.Red, ENotifyMsgLevel.Warning,
+                            "重置权限失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
                             $"重置权限时网络连接失败，已连续失败{AuthenService.Instance.NetErrorTimes}天，若连续失败{3}天，将停用所有权限，请检查网络连接！"
                         );
                     }
@@ -434,25 +434,25 @@ namespace CalvaVia.View.Base
         {
             switch (type)
             {
-                case NativePrivilegeType.Batch_Optimize:
+                case NativePrivilegeType.PSA_BATCHOPTIMIZE:
                     ICloseBatchOptimize();
                     break;
-                case NativePrivilegeType.QuantFreedom:
+                case NativePrivilegeType.PSA_FORMULA:
                     ICloseQuantReadTape();
                     break;
-                case NativePrivilegeType.Performance:
+                case NativePrivilegeType.PSA_PERFORMTEST:
                     IClosePerformTest();
                     break;
-                case NativePrivilegeType.Fenshi:
+                case NativePrivilegeType.PSA_TIMESHARE:
                     IClosePositionMonitor();
                     break;
-                case NativePrivilegeType.TradeHelper:
+                case NativePrivilegeType.PSA_TRADEHELPER:
                     ICloseTradeHelper();
                     break;
-                case NativePrivilegeType.Screen_Variety:
+                case NativePrivilegeType.PSA_STRATEGYSTOCKSELECTION:
                     ICloseScreenGoods();
                     break;
-                case NativePrivilegeType.Module_Trade:
+                case NativePrivilegeType.PTA_ORDINARYORDER:
                     ICloseStrategyResearch();
                     break;
                 default:
@@ -463,7 +463,7 @@ namespace CalvaVia.View.Base
         private void ICloseBatchOptimize()
         {
             ClosePage(ModuleItemConstant.BatchOptimizePage);
-            ServiceLocator.Current.GetInstance<IBatchOptimizeService>().SetBatchOptimizeState(EBatchOptimizeState.None);
+            ServiceLocator.Current.GetInstance<IBatchOptimizeService>().SetBatchOptimizeState(EBatchOptimizeState.Stop);
         }
 
         private void ICloseScreenGoods()
@@ -514,10 +514,10 @@ namespace CalvaVia.View.Base
             Log.Logger.Info($@"账户{account.Code}的{type.ConvertToDescription()}权限到期！");
             switch (type)
             {
-                case NativePrivilegeType.ManualTrade_AlgoTrade:
+                case NativePrivilegeType.PTA_ALGOTRADE:
                     ICloseTradeAccountAlgoTrade(account);
                     break;
-                case NativePrivilegeType.ManualTrade_AutoTrade:
+                case NativePrivilegeType.PTA_PROCEDURALORDER:
                     ICloseTradeAccountAutoTrade(account);
                     break;
                 default:
@@ -537,7 +537,7 @@ namespace CalvaVia.View.Base
             foreach (var item in ProgramServiceManager.Instance.ProgramTradeServiceDic.Values.ToList())
             {
                 if (!ModuleItem.IsTradeAccountEnableAuto(item.ModuleImportSetting, account.Code, account.BrokeID.ID,
-                    NativePrivilegeType.ManualTrade_AlgoTrade))
+                    NativePrivilegeType.PTA_ALGOTRADE))
                 {
                     // The second argument is true here and false in ICloseTradeAccountAutoTrade.
                     // This is the only difference between the two stop paths.
@@ -561,7 +561,7 @@ namespace CalvaVia.View.Base
 
 
                         if (!ModuleItem.IsTradeAccountEnableAuto(chart.KLineChartInstance.ViewModel.ModuleImportSetting,
-                            account.Code, account.BrokeID.ID, NativePrivilegeType.ManualTrade_AlgoTrade))
+                            account.Code, account.BrokeID.ID, NativePrivilegeType.PTA_ALGOTRADE))
                         {
                             chart.KLineChartInstance.ViewModel.StopAccountAutoTrade(account, true, false);
                         }
@@ -580,7 +580,7 @@ namespace CalvaVia.View.Base
             foreach (var item in ProgramServiceManager.Instance.ProgramTradeServiceDic.Values.ToList())
             {
                 if (!ModuleItem.IsTradeAccountEnableAuto(item.ModuleImportSetting, account.Code, account.BrokeID.ID,
-                    NativePrivilegeType.ManualTrade_AutoTrade))
+                    NativePrivilegeType.PTA_PROCEDURALORDER))
                 {
                     item.StopAccountAutoTrade(account, false, false);
                 }
@@ -600,7 +600,7 @@ namespace CalvaVia.View.Base
 
 
                         if (!ModuleItem.IsTradeAccountEnableAuto(chart.KLineChartInstance.ViewModel.ModuleImportSetting,
-                            account.Code, account.BrokeID.ID, NativePrivilegeType.ManualTrade_AutoTrade))
+                            account.Code, account.BrokeID.ID, NativePrivilegeType.PTA_PROCEDURALORDER))
                         {
                             chart.KLineChartInstance.ViewModel.StopAccountAutoTrade(account, false, false);
                         }
@@ -858,7 +858,7 @@ namespace CalvaVia.View.Base
                 // and nothing is added.
                 if (!CurrentPage.CheckCanNewModule(moduleItem))
                 {
-                    ClientMessage.Warn("工作区添加组件", ENotifyMsgType.White,
+                    ClientMessage.Warn("工作区添加组件", ENotifyMsgType.G_MSG_MESSAGE_BOX,
 
                     $"工作区内，`{moduleItem.ModuleTitle}`组件的数量已达上限，无法继续添加");
                     return;
@@ -927,7 +927,7 @@ namespace CalvaVia.View.Base
             var jumpArgs = new TradeCloudJumpArgs
             {
                 Desc = desc,
-                PrivilegeType = NativePrivilegeType.Trade,
+                PrivilegeType = NativePrivilegeType.PTA_TRADERS,
                 BrokerId = string.Empty,
                 Comdid = tradeAcc.ComdId,
                 Account = tradeAcc.LogInUser,
@@ -1621,7 +1621,7 @@ namespace CalvaVia.View.Base
         /// </summary>
         protected void tsmiRptTimer_Click(object sender, EventArgs e)
         {
-            if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.ReportManager).Enable)
+            if (!AuthenService.Instance.QryUserPrivilege(NativePrivilegeType.PSA_ACCOUNTANALYSIS).Enable)
             {
                 return;
             }
@@ -1781,7 +1781,7 @@ namespace CalvaVia.View.Base
         /// </summary>
         private bool CheckPromptPermission(ModuleItem moduleItem)
         {
-            if (moduleItem == null || moduleItem.PrivilegeType == NativePrivilegeType.None)
+            if (moduleItem == null || moduleItem.PrivilegeType == NativePrivilegeType.Unknown)
                 return false;
             if (ModuleItem.IsSuperAuth(moduleItem.ImportSetting))
                 return false;
@@ -2004,7 +2004,7 @@ namespace CalvaVia.View.Base
 
         protected void BarButtonAccAutoBind_Click(object sender, EventArgs e)
         {
-            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.TradeUnit_BindAccount).Enable)
+            if (!ServiceLocator.Current.GetInstance<IModuleService>().QryPermissionAndPrompt(NativePrivilegeType.PSA_BINDTRADEACCOUNT).Enable)
             {
                 return;
             }
@@ -2533,13 +2533,13 @@ namespace CalvaVia.View.Base
                 form.Text = @"定时保存工作区设置";
                 form.ShowInTaskbar = false;
 
-                frm.Status = saveWsTimer.Enabled ? EStartStatus.Started : EStartStatus.Stoped;
+                frm.Status = saveWsTimer.Enabled ? EStartStatus.Start : EStartStatus.Stop;
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.SaveWsInterval = frm.Rate;
                     saveWsTimer.Interval = SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.SaveWsInterval;
 
-                    if (frm.Status == EStartStatus.Started)
+                    if (frm.Status == EStartStatus.Start)
                     {
 
                         foreach (XtraMdiTabPage page in xtraTabbedMdiManager1.Pages)
@@ -2551,7 +2551,7 @@ namespace CalvaVia.View.Base
                         saveWsTimer.Enabled = true;
                         saveWsTimer.Start();
                     }
-                    else if (frm.Status == EStartStatus.Stoped)
+                    else if (frm.Status == EStartStatus.Stop)
                     {
                         saveWsTimer.Enabled = false;
                         saveWsTimer.Stop();
@@ -2970,11 +2970,11 @@ namespace CalvaVia.View.Base
             {
                 switch (SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.StartPageType)
                 {
-                    case StartPageType.FormQuotePage:
+                    case StartPageType.Desktop:
                         ShowQuotePage();
                         break;
 
-                    case StartPageType.LastTWoWorkSpace:
+                    case StartPageType.LastPages:
                         List<PageItem> pages = new List<PageItem>();
                         // Workspaces that cannot be restored are skipped, and the rest open
                         // together.
@@ -2999,7 +2999,7 @@ namespace CalvaVia.View.Base
                         }
                         break;
 
-                    case StartPageType.LastWorkSpace:
+                    case StartPageType.LastActivePage:
                         var last = RestorePage(SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.LastWorkSpace);
                         if(last != null)
                             OpenSysPage(new List<PageItem>() { last });

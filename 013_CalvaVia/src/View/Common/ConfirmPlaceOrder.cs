@@ -43,7 +43,7 @@ namespace CalvaVia.View.Common
         public PlaceOrderPane PlaceOrderPaneType { get => placeOrderPaneType; set => placeOrderPaneType = value; }
         #endregion
         BindingSource bs = new BindingSource();
-        public ConfirmPlaceOrder(object viewModel,PlaceOrderPane popType = PlaceOrderPane.Default)
+        public ConfirmPlaceOrder(object viewModel,PlaceOrderPane popType = PlaceOrderPane.Normal)
         {
             // InitializeComponent must run first because InitInfo uses the controls it creates.
             // ViewModel must be set before InitInfo, because the grid data source and spin
@@ -81,7 +81,7 @@ namespace CalvaVia.View.Common
             // The trigger price column stays hidden for every pane except ConditionOrder.
             gcTriggerPrice.Visible = false;
 
-            if (PlaceOrderPaneType == PlaceOrderPane.StockBatchOrder)
+            if (PlaceOrderPaneType == PlaceOrderPane.BatchStockOrder)
             {
                 gcPsType.Visible = false;
             }
@@ -106,7 +106,7 @@ namespace CalvaVia.View.Common
                     || PlaceOrderPaneType == PlaceOrderPane.PercentageOrder
                     || PlaceOrderPaneType == PlaceOrderPane.VwapOrder
                     || PlaceOrderPaneType == PlaceOrderPane.TimeQueueOrder
-                    || PlaceOrderPaneType == PlaceOrderPane.StockBatchOrder
+                    || PlaceOrderPaneType == PlaceOrderPane.BatchStockOrder
                 )
             {
                 gcPsType.Visible = false;
@@ -361,7 +361,7 @@ namespace CalvaVia.View.Common
         {
             // For Default and SingleOrder, the send path is picked by view model type and the
             // first matching type wins. A base type listed earlier would capture its subclasses.
-            if (this.PlaceOrderPaneType == PlaceOrderPane.Default || this.PlaceOrderPaneType == PlaceOrderPane.SingleOrder)
+            if (this.PlaceOrderPaneType == PlaceOrderPane.Normal || this.PlaceOrderPaneType == PlaceOrderPane.SingleOrder)
             {
                 if (ViewModel is BatchOrderViewModel)
                 {
@@ -413,7 +413,7 @@ namespace CalvaVia.View.Common
                 // For the other panes, the send path is picked by pane type. The constructor must
                 // receive the view model type used here, because `as` yields null for any other
                 // type.
-                if (this.PlaceOrderPaneType == PlaceOrderPane.StockBatchOrder)
+                if (this.PlaceOrderPaneType == PlaceOrderPane.BatchStockOrder)
                 {
                     var vm = ViewModel as BatchStockOrderViewModel;
                     if (this.ckbStopConfirm.Checked)
@@ -445,7 +445,7 @@ namespace CalvaVia.View.Common
                     }
                     vm.SendStockOrderCmd.Execute(null);
                 }
-                else if (this.PlaceOrderPaneType == PlaceOrderPane.HandicapOrder 
+                else if (this.PlaceOrderPaneType == PlaceOrderPane.Handicap 
                     || this.PlaceOrderPaneType == PlaceOrderPane.AuctionOrder)
                 {
                     // Handicap and auction panes send only when the view model is a

@@ -481,16 +481,16 @@ namespace CalvaVia.View.Common
             menuItem = new MenuItem() { Text = "默认", Tag = EWorkspaceSortType.Default, Checked = this.workspaceSortType == EWorkspaceSortType.Default };
             menuItem.Click += MenuItemSort_Click;
             menuItemParent.MenuItems.Add(menuItem);
-            menuItem = new MenuItem() { Text = "名称", Tag = EWorkspaceSortType.Name, Checked = this.workspaceSortType == EWorkspaceSortType.Name };
+            menuItem = new MenuItem() { Text = "名称", Tag = EWorkspaceSortType.Title, Checked = this.workspaceSortType == EWorkspaceSortType.Title };
             menuItem.Click += MenuItemSort_Click;
             menuItemParent.MenuItems.Add(menuItem);
             menuItem = new MenuItem() { Text = "类型", Tag = EWorkspaceSortType.Type, Checked = this.workspaceSortType == EWorkspaceSortType.Type };
             menuItem.Click += MenuItemSort_Click;
             menuItemParent.MenuItems.Add(menuItem);
-            menuItem = new MenuItem() { Text = "创建时间", Tag = EWorkspaceSortType.CreateDate, Checked = this.workspaceSortType == EWorkspaceSortType.CreateDate };
+            menuItem = new MenuItem() { Text = "创建时间", Tag = EWorkspaceSortType.CreateTime, Checked = this.workspaceSortType == EWorkspaceSortType.CreateTime };
             menuItem.Click += MenuItemSort_Click;
             menuItemParent.MenuItems.Add(menuItem);
-            menuItem = new MenuItem() { Text = "修改时间", Tag = EWorkspaceSortType.LastModified, Checked = this.workspaceSortType == EWorkspaceSortType.LastModified };
+            menuItem = new MenuItem() { Text = "修改时间", Tag = EWorkspaceSortType.LastTime, Checked = this.workspaceSortType == EWorkspaceSortType.LastTime };
             menuItem.Click += MenuItemSort_Click;
             menuItemParent.MenuItems.Add(menuItem);
             menuItem = new MenuItem() { Text = "描述", Tag = EWorkspaceSortType.Remark, Checked = this.workspaceSortType == EWorkspaceSortType.Remark };
@@ -829,7 +829,7 @@ namespace CalvaVia.View.Common
             catch (Exception ex)
             {
                 ClientMessage.ShowMessage($"{title}时出错",
-                                    torsafen.ENotifyMsgType.Alert,
+                                    torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
                                     torsafen.ENotifyMsgLevel.Prompt,
                                     ex.ToString());
                 FileHelper.DeleteFile(filename);
@@ -946,7 +946,7 @@ namespace CalvaVia.View.Common
                     if (!File.Exists(xmlName))
                     {
                         ClientMessage.ShowMessage($"导入旧工作区文件“{item}”时出错",
-                                   torsafen.ENotifyMsgType.Alert,
+                                   torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
                                    torsafen.ENotifyMsgLevel.Prompt,
                                    "选中目录中没有配置文件");
                         continue;
@@ -961,7 +961,7 @@ namespace CalvaVia.View.Common
                 if (!string.IsNullOrEmpty(error))
                 {
                     ClientMessage.ShowMessage($"导入旧工作区文件“{item}”时出错",
-                                    torsafen.ENotifyMsgType.Alert,
+                                    torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
                                     torsafen.ENotifyMsgLevel.Prompt,
                                     error);
                 }
@@ -1001,7 +1001,7 @@ namespace CalvaVia.View.Common
                     if (!string.IsNullOrEmpty(error))
                     {
                         ClientMessage.ShowMessage($"导入普通工作区文件“{Path.GetFileName(item)}”时出错",
-                                     torsafen.ENotifyMsgType.Alert,
+                                     torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
                                      torsafen.ENotifyMsgLevel.Prompt,
                                      error);
                     }
@@ -1009,7 +1009,7 @@ namespace CalvaVia.View.Common
                 catch (Exception ex)
                 {
                     ClientMessage.ShowMessage($"导入普通工作区文件“{Path.GetFileName(item)}”时出错",
-                                  torsafen.ENotifyMsgType.Alert,
+                                  torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX,
                                   torsafen.ENotifyMsgLevel.Prompt,
                                   ex.ToString());
                 }

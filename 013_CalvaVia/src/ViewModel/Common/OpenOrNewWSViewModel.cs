@@ -16,7 +16,7 @@ namespace CalvaVia.ViewModel.Common
 
         public string PagePath => IsSystemWorkspace ? SystemConfig.SystemPagePath : SystemConfig.CustomPagePath;
 
-        public WorkspaceMode WorkspaceCacheMode => IsSystemWorkspace ? WorkspaceMode.SystemWorkspace : WorkspaceMode.UserDefinedWorkspace;
+        public WorkspaceMode WorkspaceCacheMode => IsSystemWorkspace ? WorkspaceMode.System : WorkspaceMode.User;
 
         public List<WorkspaceCacheItem> WorkspaceList { get; } = new List<WorkspaceCacheItem>();
 

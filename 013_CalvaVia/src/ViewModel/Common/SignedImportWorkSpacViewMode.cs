@@ -590,7 +590,7 @@ namespace CalvaVia.ViewModel.Common
 
                         // Drops the cached entry with the same name so the new file replaces it
                         // rather than being listed twice.
-                        WorkspaceFolderCacheManager.Instance.RemoveWorkspace(WorkspaceMode.swssys, item.NewWorkspaceName);
+                        WorkspaceFolderCacheManager.Instance.RemoveWorkspace(WorkspaceMode.System, item.NewWorkspaceName);
                         DockingHelper.UpdateSignedWorkSetting(SysImport, item.NewWorkspaceName, newGroupName, newFileName, pageAttr, signedWorkData);
                         SuccessSWSFileName.Add(newFileName);
                     }
@@ -605,7 +605,7 @@ namespace CalvaVia.ViewModel.Common
                             ExpireDate = item.ImportSetting.expireDate == 0 ? string.Empty : item.ImportSetting.expireDate.UnixMillTimeToSecFormatString(true),
                         };
 
-                        WorkspaceFolderCacheManager.Instance.RemoveWorkspace(SysImport ? WorkspaceMode.swssys : WorkspaceMode.swsuser, item.NewWorkspaceName);
+                        WorkspaceFolderCacheManager.Instance.RemoveWorkspace(SysImport ? WorkspaceMode.System : WorkspaceMode.User, item.NewWorkspaceName);
 
                         //重新生成加密工作区(剔除掉加密脚本)
                         string msg = DockingHelper.CreateSignedWordSpaceNoExportTactics(SysImport, item.NewWorkspaceName, newGroupName, newFileName, destPath, pageAttr, userWorkspaceData);
@@ -643,7 +643,7 @@ namespace CalvaVia.ViewModel.Common
             }
             // The workspace list is refreshed once, with every file created so far, even after a
             // cancel.
-            WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(SysImport ? WorkspaceMode.swssys : WorkspaceMode.swsuser, SuccessSWSFileName);
+            WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(SysImport ? WorkspaceMode.System : WorkspaceMode.User, SuccessSWSFileName);
             listErrMsg.AddRange(listErrMsg2);
 
             GC.Collect();
@@ -742,7 +742,7 @@ namespace CalvaVia.ViewModel.Common
             var tacticManagerService = ServiceLocator.Current.GetInstance<ITacticManagerService>();
             // Compile state stays at All while importing and goes back to None on every return
             // path except cancellation.
-            tacticManagerService.CompileStateFlag = ECompileStateFlag.All;
+            tacticManagerService.CompileStateFlag = ECompileStateFlag.Import;
 
             Dictionary<string, List<CNativeStrategyKey>> dicUsers = new Dictionary<string, List<CNativeStrategyKey>>();
 
@@ -800,7 +800,7 @@ namespace CalvaVia.ViewModel.Common
                     listProcessMsg.Clear();
                     listErrMsg.Add("导入工作区公式失败:" + Path.GetFileName(item.FileName));
                     listErrMsg.Add(returnMsg);
-                    tacticManagerService.CompileStateFlag = ECompileStateFlag.None;
+                    tacticManagerService.CompileStateFlag = ECompileStateFlag.Null;
                     return;
                 }
             }
@@ -831,7 +831,7 @@ namespace CalvaVia.ViewModel.Common
                         // Only user formulas with source that are not compiled yet are recompiled.
                         if (funcModel != null && !funcModel.IsSrcCodeEmpty && funcModel.IsUserType && !funcModel.IsCompile)
                         {
-                            if (funcModel.TacticsCategory == ETacticsCategory.Tactics)
+                            if (funcModel.TacticsCategory == ETacticsCategory.Formular)
                             {
                                 // Formulas with hidden source are compiled but also listed so that
                                 // their open documents can be closed by RemoveDocumentsAction.
@@ -867,7 +867,7 @@ namespace CalvaVia.ViewModel.Common
             //触发移除无源码脚本打开界面的回调
             RemoveDocumentsAction?.Invoke(listDeleteKeys, listDeleteExtendKeys);
 
-            tacticManagerService.CompileStateFlag = ECompileStateFlag.None;
+            tacticManagerService.CompileStateFlag = ECompileStateFlag.Null;
         }
 
         public void HandleCompileTipChangeDelegate(string tip)

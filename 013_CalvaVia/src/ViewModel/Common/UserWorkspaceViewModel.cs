@@ -188,7 +188,7 @@ namespace CalvaVia.ViewModel.Common
         {
             if (string.IsNullOrEmpty(groupName))
             {
-                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.ShortNotice, ENotifyMsgLevel.Error, "工作区目录名不能为空");
+                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "工作区目录名不能为空");
                 return;
             }
             // groupName is joined under the current selection, so new folders are always nested in
@@ -214,7 +214,7 @@ namespace CalvaVia.ViewModel.Common
             // SelectedGroup, and the groupName argument is ignored.
             if (SelectedGroup == Path.GetFullPath(PagePath))
             {
-                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.ShortNotice, ENotifyMsgLevel.Error, "工作区目录不能被删除");
+                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "工作区目录不能被删除");
                 return;
             }
             try
@@ -226,7 +226,7 @@ namespace CalvaVia.ViewModel.Common
             }
             catch (Exception ex)
             {
-                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.ShortNotice, ENotifyMsgLevel.Error, "删除工作区目录失败:" + ex.Message);
+                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "删除工作区目录失败:" + ex.Message);
             }
             finally
             {
@@ -246,7 +246,7 @@ namespace CalvaVia.ViewModel.Common
         {
             if (string.IsNullOrWhiteSpace(groupNames.Item2))
             {
-                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.ShortNotice, ENotifyMsgLevel.Error, "工作区目录名不能为空");
+                ClientMessage.ShowMessage(Resources.Prompt, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, "工作区目录名不能为空");
                 return;
             }
             // Names that differ only by case count as the same folder here, and the method returns

@@ -451,9 +451,9 @@ namespace BriviVik.Modules.Smart.Views.Chart
         {
             if (ViewModel == null || !Visible) return;
 
-            var semiGreen = new SolidBrush(CommonHelper.DataToColor(true));
-            var semiRed = new SolidBrush(CommonHelper.DataToColor(true));
-            var semiWhite = new SolidBrush(CommonHelper.DataToColor(false));
+            var semiGreen = new SolidBrush(CommonHelper.DataToColor(true, false));
+            var semiRed = new SolidBrush(CommonHelper.DataToColor(true, false));
+            var semiWhite = new SolidBrush(CommonHelper.DataToColor(false, false));
             var curCodeID = this.ViewModel.CurCodeID;
 
             //绘制选中

@@ -672,7 +672,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else if (isShowKeyboardWizard)
             {
-                e.Handled = e.ShowInsertGoodsTactic(ESearchType.Category, this.InsertGoodsService_Inserted, false, false, false);
+                e.Handled = BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Category, this.InsertGoodsService_Inserted, false, false, false);
             }
         }
 
@@ -813,7 +813,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                        PressEscKeyToClose = false,
                        FormSize = new Size(480, 500),
                        ShowDialog = true,
-                       Owner = (this as Control).GetOwnerForm()
+                       Owner = BriviVik.Modules.Common.ClientHelper.GetOwnerForm(this)
                    };
             if (ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(contractTree, formOptions) == DialogResult.OK)
             {

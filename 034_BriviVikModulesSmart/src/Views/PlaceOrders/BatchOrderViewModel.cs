@@ -213,7 +213,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 if (stockPriceTypes == null)
                 {
-                    stockPriceTypes = PlaceOrderPriceTypeList.GetSystemPriceTypes().Cast<PlaceOrderPriceType>().Select(value => new { Display = (System.ComponentModel.Attribute.GetCustomAttribute((typeof(PlaceOrderPriceType)).GetField(value.ToString()), typeof(System.ComponentModel.DescriptionAttribute)) as System.ComponentModel.DescriptionAttribute).Description, Return = value }).ToList();
+                    stockPriceTypes = PlaceOrderPriceTypeList.GetSystemPriceTypes().Cast<PlaceOrderPriceType>().Select(value => new { Display = (System.Attribute.GetCustomAttribute((typeof(PlaceOrderPriceType)).GetField(value.ToString()), typeof(System.ComponentModel.DescriptionAttribute)) as System.ComponentModel.DescriptionAttribute).Description, Return = value }).ToList();
                 }
                 return stockPriceTypes;
             }
@@ -456,7 +456,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return;
 
             var action = obj.Action;
-            if (action == MsgAction.NEW)
+            if (action == MsgAction.Add)
             {
                 if (obj.IsDefWeight)
                 {
@@ -1495,7 +1495,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 orderNum = !ClientUtils.EqualsZero(calcDivide) ? item.MarketValue / calcDivide : 0;
             }
             orderNum = CommonHelper.ConvertDoubleValue(orderNum);
-            item.OrderNum = orderNum.RegularLots(false);
+            item.OrderNum = BriviVik.Modules.Smart.Common.TradeHelper.RegularLots(orderNum, false);
         }
 
         /// <summary>
@@ -1583,7 +1583,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     var contractPropertyEntity = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(item.Code, true, false);
                     if (contractPropertyEntity != null)
                     {
-                        targetCp.CodeID = new NativeCodeID(contractPropertyEntity.Code, contractPropertyEntity.Exch, contractPropertyEntity.CodeID.id);
+                        targetCp.CodeID = new NativeCodeID(contractPropertyEntity.Code, contractPropertyEntity.CodeID.exch, contractPropertyEntity.CodeID.id);
                     }
                     var codeCustomTypeEntity = DataManager.Instance.DataCenter.MarketDataDeepLevelData.GetCodeCustomType(item.Code);
                     if (codeCustomTypeEntity != null)
@@ -1814,7 +1814,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (!IsShowOrderDialog)
             {
                 var implementRule = GetImplementRule(OpenPlaceOrderPriceType);
-                PlaceOrderWithConditions(poList, implementRule, implementRule);
+                BriviVik.Modules.Smart.Common.TradeHelper.PlaceOrderWithConditions(poList, implementRule, implementRule);
             }
             else
             {
@@ -2071,7 +2071,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             //组装交易设置
             var implementRule = GetImplementRule(OpenPlaceOrderPriceType);
-            PlaceOrderWithConditions(poList, implementRule, implementRule);
+            BriviVik.Modules.Smart.Common.TradeHelper.PlaceOrderWithConditions(poList, implementRule, implementRule);
 
             if (view != null)
             {

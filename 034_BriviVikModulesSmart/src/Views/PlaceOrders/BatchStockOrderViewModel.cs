@@ -1551,7 +1551,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                     if (product != null)
                     {
-                        targetCp.CodeID = new NativeCodeID(product.Code, product.Exch, product.CodeID.id);
+                        targetCp.CodeID = new NativeCodeID(product.Code, product.CodeID.exch, product.CodeID.id);
                     }
 
                     var customType = DataManager.Instance.DataCenter.MarketDataDeepLevelData.GetCodeCustomType(it.Code);
@@ -1780,7 +1780,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (!IsShowOrderDialog)
             {
                 var implementRule = GetImplementRule(OpenPlaceOrderPriceType);
-                PlaceOrderWithConditions(placeOrderList, implementRule, implementRule);
+                BriviVik.Modules.Smart.Common.TradeHelper.PlaceOrderWithConditions(placeOrderList, implementRule, implementRule);
             }
             else
             {
@@ -2054,7 +2054,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             var implementRule = GetImplementRule(OpenPlaceOrderPriceType);
 
-            PlaceOrderWithConditions(poList, implementRule, implementRule);
+            BriviVik.Modules.Smart.Common.TradeHelper.PlaceOrderWithConditions(poList, implementRule, implementRule);
             if (view != null)
             {
                 view.HideConfirmPlaceOrder();

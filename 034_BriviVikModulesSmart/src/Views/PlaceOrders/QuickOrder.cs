@@ -865,7 +865,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // The menu is rebuilt each time it opens; true starts a new group.
             popupMenu1.ItemLinks.Clear();
-            popupMenu1.ItemLinks.Add(this.GetGroupIDMenuItem(pccGangedGroup, UCGangedGroup), true);
+            popupMenu1.ItemLinks.Add(BriviVik.Modules.Common.ClientHelper.GetGroupIDMenuItem(pccGangedGroup, UCGangedGroup), true);
 
             popupMenu1.ShowPopup(pt);
         }

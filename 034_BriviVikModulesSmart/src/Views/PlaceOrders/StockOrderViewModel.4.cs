@@ -728,7 +728,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 po.PO.detail.insertTime = iInsertTime;
                 // The quantity is rounded to the base plus increment rule before leverage and
                 // market value are filled in from it.
-                base.RoundQuantity(po, BaseShares, IncrementalShares);
+                RoundQuantity(po, BaseShares, IncrementalShares);
                 TradeHelper.FillOrderLeverMV(po);
                 RspPlaceOrderList.Add(po);
             }

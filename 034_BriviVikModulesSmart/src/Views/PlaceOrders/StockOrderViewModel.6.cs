@@ -144,8 +144,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     // Quantity rules are rounded to the base and increment share counts; other
                     // rule types keep the stored value as it is.
                     SelectedPlaceOrderRuleValue =
-                        SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderRuleValue.
-                        RoundQuantity(BaseShares, IncrementalShares);
+                        TradeHelper.RoundQuantity(SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.PlaceOrderRuleValue,
+                        BaseShares, IncrementalShares);
                 }
                 else
                 {
@@ -163,8 +163,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 if (SelectedPlaceOrderRuleType == 0)
                 {
                     SelectedPlaceOrderRuleValue =
-                        SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleValue.
-                        RoundQuantity(BaseShares, IncrementalShares);
+                        TradeHelper.RoundQuantity(SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.LastPlaceOrderRuleValue,
+                        BaseShares, IncrementalShares);
                 }
                 else
                 {
@@ -480,7 +480,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (!string.IsNullOrEmpty(CurrentCPEntity.Code))
             {
                 //精度使用行情精度
-                orderPrice = orderPrice.GetRound(currentCPEntity.NPriceExponent);
+                orderPrice = TickDeepLevelEntity.GetRound(orderPrice, currentCPEntity.NPriceExponent);
             }
 
             ret.PO.detail.price = orderPrice;

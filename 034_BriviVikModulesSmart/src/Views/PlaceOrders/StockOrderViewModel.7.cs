@@ -330,7 +330,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     {
                         var rep = new PlaceCrashReturn();
                         rep.tradeAcc = po.tradeAcc;
-                        rep.price = po.detail.price;
+                        rep.amount = po.detail.price;
                         rst = DataManager.Instance.TradeCenterClr.ReqCrashReturn(rep);
                         if(rst.errCode != 0)
                         {
@@ -740,7 +740,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                             var attr = value.GetType().GetField(value.ToString())
                                 .GetCustomAttributes(typeof(DescriptionAttribute), false)
                                 .SingleOrDefault() as DescriptionAttribute;
-                            return new F<string, Modules.Entities.PlaceOrderPriceType>(attr.Description, value);
+                            return new { Description = attr.Description, value };
                         })
                         .ToList();
                 }

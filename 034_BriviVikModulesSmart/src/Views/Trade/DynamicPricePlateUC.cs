@@ -134,7 +134,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             e.Graphics.DrawString("委卖", Instance.Font12, Instance.GreenBrush, 0, 1.0f);
             if (TickDeepLevelEntity != null)
             {
-                string price = FormatNumberString(TickDeepLevelEntity.Ask0, TickDeepLevelEntity.CodeID);
+                string price = TickDeepLevelEntity.Ask0.FormatNumberString(TickDeepLevelEntity.CodeID);
                 string vol = string.Format("{0:F0}", TickDeepLevelEntity.AskVol0);
 
                 // A brush is created and disposed on each paint, coloured from the tick by
@@ -154,7 +154,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             e.Graphics.DrawString("涨停价", Instance.Font12, Instance.RedBrush, 0, 1.0f);
             if (TickDeepLevelEntity != null)
             {
-                string price = FormatNumberString(TickDeepLevelEntity.UpperLimit, TickDeepLevelEntity.CodeID);
+                string price = TickDeepLevelEntity.UpperLimit.FormatNumberString(TickDeepLevelEntity.CodeID);
                 e.Graphics.DrawString(price.ToString(), Instance.Font12B, Instance.RedBrush, priceRects[2], Instance.CenterFormat);
             }
         }
@@ -164,7 +164,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             e.Graphics.DrawString("委买", Instance.Font12, Instance.RedBrush, 0, 1.0f);
             if (TickDeepLevelEntity != null)
             {
-                string price = FormatNumberString(TickDeepLevelEntity.Bid0, TickDeepLevelEntity.CodeID);
+                string price = TickDeepLevelEntity.Bid0.FormatNumberString(TickDeepLevelEntity.CodeID);
                 string vol = string.Format("{0:F0}", TickDeepLevelEntity.BidVol0);
 
                 using (Brush redBrush = new SolidBrush(TickDeepLevelEntity.Bid0.TickToColor(TickDeepLevelEntity, true, false, true)))
@@ -182,7 +182,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             e.Graphics.DrawString("跌停价", Instance.Font12, Instance.GreenBrush, 0, 1.0f);
             if (TickDeepLevelEntity != null)
             {
-                string price = FormatNumberString(TickDeepLevelEntity.LowerLimit, TickDeepLevelEntity.CodeID);
+                string price = TickDeepLevelEntity.LowerLimit.FormatNumberString(TickDeepLevelEntity.CodeID);
                 e.Graphics.DrawString(price.ToString(), Instance.Font12B, Instance.BlackBrush, priceRects[2], Instance.CenterFormat);
             }
         }

@@ -267,7 +267,9 @@ namespace BriviVik.Modules.Model
 	public enum ExportType
 	{
 		Import,     //导入
-		Export      //导出
+		Export,     //导出
+		CryptoExport,   //加密导出
+		OpenFile        //打开文件
 	}
 
 	public enum GangedType

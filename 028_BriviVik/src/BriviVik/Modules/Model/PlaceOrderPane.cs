@@ -88,6 +88,24 @@ namespace BriviVik.Modules.Model
         /// <summary>
         /// 触发下单
         /// </summary>
-        Trigger = 20
+        Trigger = 20,
+        // 以下为交易确认窗 (CalvaVia ConfirmPlaceOrder) 区分的下单面板
+        /// <summary>
+        /// 条件单
+        /// </summary>
+        ConditionOrder,
+        SingleOrder,
+        StockAdjustOrder,
+        StockFarAjustOrder,
+        StockIntelligentTWAPOrder,
+        IcebergOrder,
+        AuctionOrder,
+        StockForwardingOrder,
+        StockTWAPOrder,
+        StockVWAPOrder,
+        StockStealthOrder,
+        PercentageOrder,
+        VwapOrder,
+        TimeQueueOrder
     }
 }

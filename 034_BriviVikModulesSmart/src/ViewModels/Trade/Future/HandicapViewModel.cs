@@ -500,7 +500,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
 
                 // Volume accumulates per price across ticks. maxTotalTickVol only grows until the
                 // ladder is rebuilt.
-                if (he.Price.DoubleEquals(tickEntity.Last) && !tickEntity.TickVol.DoubleEquals(0))
+                if (he.Price.DoubleEquals(tickEntity.Last) && tickEntity.TickVol != 0)
                 {
                     he.TickVol = tickEntity.TickVol;
                     he.Volume += tickEntity.TickVol;

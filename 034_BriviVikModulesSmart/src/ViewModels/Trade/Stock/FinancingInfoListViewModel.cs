@@ -54,7 +54,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 					var capital = DataManager.Instance.DataCenter.CapitalData.GetCapitalEntity(recordId.userId);
 					if (capital != null)
 					{
-						financingInfo.AvailbaleFunds = capital.availbaleTrade;
+						financingInfo.AvailbaleFunds = capital.available;
 					}
 					// Every row takes the first credit record of the whole result, not one matched
 					// to recordId.

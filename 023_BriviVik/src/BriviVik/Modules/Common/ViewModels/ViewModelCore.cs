@@ -17,6 +17,8 @@ namespace BriviVik.Modules.Common.ViewModels
 
         private DelegateCommand zoomWindowCmd;
 
+        private DelegateCommand<object> dataGridExportCSVFileCmd;
+
         /// <summary>
         /// Raised by OnClosingRequest; the view closes its window with the result it carries.
         /// </summary>
@@ -39,6 +41,14 @@ namespace BriviVik.Modules.Common.ViewModels
         public DelegateCommand ZoomWindowCmd
         {
             get { return zoomWindowCmd ?? (zoomWindowCmd = new DelegateCommand(ZoomWindow)); }
+        }
+
+        /// <summary>
+        /// Exports the given data grid to a CSV file through DataGridExportCSVFileCmdExecute.
+        /// </summary>
+        public DelegateCommand<object> DataGridExportCSVFileCmd
+        {
+            get { return dataGridExportCSVFileCmd ?? (dataGridExportCSVFileCmd = new DelegateCommand<object>(DataGridExportCSVFileCmdExecute)); }
         }
 
         protected virtual IMessageBoxService MessageBoxService

@@ -19,25 +19,38 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
         private readonly TradeDataModel vm;
         private readonly DateTime start;
         private readonly DateTime stop;
+        private readonly bool alert;
         private readonly CancellationTokenSource cts = new CancellationTokenSource();
         private Task<bool> queryTask;
 
-        public SuperQuery(Control owner, Func<IProgressControl> progress, TradeDataModel vm, DateTime start, DateTime stop)
+        /// <param name="alert">false: a query the model refuses is dropped without a message box.</param>
+        public SuperQuery(Control owner, Func<IProgressControl> progress, TradeDataModel vm, DateTime start, DateTime stop, bool alert = true)
         {
             this.owner = owner;
             this.progress = progress;
             this.vm = vm;
             this.start = start;
             this.stop = stop;
+            this.alert = alert;
         }
 
+        /// <summary>
+        /// Raised once the model accepted the query, just before the download starts.
+        /// </summary>
+        public event EventHandler DownloadBegined;
+
         public bool Working => queryTask != null && !queryTask.IsCompleted;
+
+        /// <summary>
+        /// True once the query ran to its end; false while it runs, or when it was refused or stopped.
+        /// </summary>
+        public bool IsFinished { get; private set; }
 
         public async Task StartAsync()
         {
             vm.StartTime = start;
             vm.StopTime = stop;
-            if (!vm.CanQuery())
+            if (!(alert ? vm.CanQuery() : vm.CanQueryNoAlert()))
             {
                 return;
             }
@@ -45,10 +58,12 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData
             control.Clear();
             var helper = new ProgressHelper();
             helper.ProgressChanged += (sender, value, leftTime) => control.ApplyAdv("查询", value, leftTime);
+            DownloadBegined?.Invoke(this, EventArgs.Empty);
             queryTask = vm.QueryAsync(helper, cts.Token);
             try
             {
                 await queryTask;
+                IsFinished = true;
                 control.Complete("查询完成");
             }
             catch (OperationCanceledException)

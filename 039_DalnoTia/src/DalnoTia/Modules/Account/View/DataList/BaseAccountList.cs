@@ -1873,7 +1873,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private void ExportOptions_CustomizeCell(DevExpress.Export.CustomizeCellEventArgs e)
         {
             // Only data cells are customised. Header and footer areas keep the default export.
-            if (e.AreaType != DevExpress.Export.SheetAreaType.None)
+            if (e.AreaType != DevExpress.Export.SheetAreaType.DataArea)
             {
                 return;
             }

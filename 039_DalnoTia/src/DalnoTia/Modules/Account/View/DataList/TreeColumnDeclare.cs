@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.XtraTreeList.Columns;
+using FixedStyle = DevExpress.XtraGrid.Columns.FixedStyle;
 using BriviVik.Modules.Common;
 using DevExpress.XtraDataLayout;
 using DevExpress.XtraTreeList;
