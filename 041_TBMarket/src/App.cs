@@ -201,6 +201,8 @@ namespace TBMarket
                 Task.Run(() =>
                 {
                     SysGlobals.LoadInitSysSettings();
+                    //导入常规设置和初始化全局常规设置 (登录成功后 SaveAutoLoginConfig 读它)
+                    SysGlobals.LoadAndInitGeneralSettings();
                 });
 
                 // C++异常处理

@@ -1,5 +1,5 @@
 using BriviVik.Modules.Services.Futures;
-using CalvaVia.View.SubItems;
+using BelriVia.Core.View.SubItems;
 using torsafen;
 using Xunit;
 

@@ -19,7 +19,7 @@ namespace DalnoTia.View
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
-            if (!CalvaVia.View.SubItems.ActivationHelper.CheckExpired())
+            if (!BelriVia.Core.View.SubItems.ActivationHelper.CheckExpired())
             {
                 new CalvaVia.View.SubItems.FormActivation().ShowDialog(this);
             }

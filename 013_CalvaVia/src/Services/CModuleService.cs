@@ -740,6 +740,7 @@ namespace CalvaVia.Services
         public CPatternHighFreqParamSetting ShowHighFreqParamSetting(Form owner, CPatternHighFreqParamSetting setting)
         {
             PatternHighFreqParamUC uc = new PatternHighFreqParamUC();
+            uc.ViewModel.Init(setting);
             return FormHelper.DialogUserControl(uc, new FormOptions("参数设置", uc.Size, true, owner)) == DialogResult.OK ? setting : null;
         }
 

@@ -68,7 +68,7 @@ namespace BriviVik.Common
             }
             try
             {
-                using (var reader = XmlReader.Create(fileName))
+                using (var reader = XmlReader.Create(File.OpenRead(fileName), new XmlReaderSettings { CloseInput = true }))
                 {
                     return (T)GetXmlSerializer(typeof(T)).Deserialize(reader);
                 }

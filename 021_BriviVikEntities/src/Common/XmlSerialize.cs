@@ -52,7 +52,7 @@ namespace BriviVik.Common
                 return default(T);
             }
             var serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(rootName));
-            using (var reader = XmlReader.Create(filename))
+            using (var reader = XmlReader.Create(File.OpenRead(filename), new XmlReaderSettings { CloseInput = true }))
             {
                 return reader.ReadToFollowing(rootName) ? (T)serializer.Deserialize(reader) : default(T);
             }

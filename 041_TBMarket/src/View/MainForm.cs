@@ -219,7 +219,7 @@ namespace TBMarket.View
         /// </summary>
         private void CheckActivation()
         {
-            var isActivation = CalvaVia.View.SubItems.ActivationHelper.CheckExpired();
+            var isActivation = BelriVia.Core.View.SubItems.ActivationHelper.CheckExpired();
 
             if (!isActivation)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using BelriVia.Core.View.SubItems;
 using torsafen;
 
 namespace CalvaVia.View.SubItems

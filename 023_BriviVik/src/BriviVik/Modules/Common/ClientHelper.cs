@@ -37,7 +37,7 @@ namespace BriviVik.Modules.Common
 
         }
 
-        public static FormOptions GetFormOptions(ModuleItem moduleItem)
+        public static FormOptions GetFormOptions(this ModuleItem moduleItem)
         {
             FormOptions options = new FormOptions(string.Empty);
             if (moduleItem == null) return options;
