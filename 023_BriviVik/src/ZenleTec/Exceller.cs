@@ -25,15 +25,6 @@ namespace ZenleTec
         };
 
         /// <summary>
-        /// 出错时返回 null
-        /// </summary>
-        public static NativeTradingData Parse(string path)
-        {
-            NativeTradingData data;
-            return string.IsNullOrEmpty(Parse(path, out data)) ? data : null;
-        }
-
-        /// <summary>
         /// 返回错误信息，成功时为空
         /// </summary>
         public static string Parse(string path, out NativeTradingData data)

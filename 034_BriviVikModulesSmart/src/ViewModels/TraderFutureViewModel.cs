@@ -40,6 +40,28 @@ namespace BriviVik.Modules.Smart.ViewModels
             base.Cleanup();
         }
 
+        private EStockRatioType selectedVolumeRatioType;
+        /// <summary>
+        /// 报单份数(数量面板的份数单选)
+        /// </summary>
+        public EStockRatioType SelectedVolumeRatioType
+        {
+            get { return selectedVolumeRatioType; }
+            set
+            {
+                selectedVolumeRatioType = value;
+                RaisePropertyChanged("SelectedVolumeRatioType");
+            }
+        }
+
+        /// <summary>
+        /// 当前是否可下单，以有可平仓为准
+        /// </summary>
+        public bool IsHavePosition
+        {
+            get { return TradeAccPostionList.Any(c => c.LongAvailablePosition > 0 || c.ShortAvailablePosition > 0); }
+        }
+
         /// <summary>
         /// Resets sizing to the coverage rule, taking its value from the saved futures order settings.
         /// </summary>

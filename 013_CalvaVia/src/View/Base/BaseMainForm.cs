@@ -1762,7 +1762,7 @@ namespace CalvaVia.View.Base
             {
                 if (DefineHelper.Instance.UrlInfo.ShopUrl.Equals(skinName))
                 {
-                    CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.None);
+                    CommonHelper.ExploerShopUrl(CommonHelper.EShopUrlCategory.none);
                     return;
                 }
                 CommonHelper.ExploerUrlWithUserToken(skinName);

@@ -322,7 +322,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     {
                         // Only holdings that are financing targets for this account count toward
                         // buying power, each at 56% of its long market value.
-                        mtValue += item.GetPositionSizeInfo().Long.marketValue * 0.56;
+                        mtValue += item.LongMarketValue * 0.56;
                     }
                 }
 

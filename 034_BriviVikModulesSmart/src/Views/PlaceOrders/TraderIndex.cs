@@ -286,7 +286,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (FutureOrder?.ControlModel != null && (!FutureUC.Visible || FutureOrder.ControlModel.UnlockContractProperty))
             {
-                FutureOrder.ControlModel.SetCPEntity(curCodeID.GetContractPropertyEntity(), false, false);
+                FutureOrder.ControlModel.SetCPEntity(curCodeID.GetContractPropertyEntity(), false);
             }
 
             if (activeUC != FutureOrder)
@@ -302,7 +302,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 FutureUC.ResetFormSize();
             }
 
-            FutureOrder.ControlModel.LoadTradeAccList();
+            FutureOrder.ControlModel.LoadTradeAccList(FutureOrder.ControlModel.PlaceOrderPaneIndex);
         }
 
         private void tcMain_SelectedPageChanged(object sender, TabPageChangedEventArgs e)

@@ -114,7 +114,7 @@ namespace BriviVik.Modules.Smart.Views.Setting
             {
                 ModuleList.Add(ModuleItemConstant.ChangPwd);
             }
-            if (ImageConsts.BrokerInfo.GetVersionType() != NativeVersionType.tvtSigma)
+            if (ImageConsts.BrokerInfo.GetVersionType() != NativeVersionType.Standard)
             {
                 ModuleList.Add(ModuleItemConstant.PermissionSettings);
             }

@@ -187,7 +187,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             if (IsSuperUI || AccountManageUI != null)
             {
                 ShowAccountSetting();
-                AccountManageUI?.SwitchUI(PlaceOrderPane.RiskControl);
+                AccountManageUI?.SwitchUI((int)PlaceOrderPane.RiskControl);
             }
             else
             {
@@ -208,7 +208,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         public void ShowAccountSetting()
         {
             InitTradeAccountSetting();
-            AccountManageUI?.AddOrUpdateUI(PlaceOrderPane.RiskControl, stockAccountSetting);
+            AccountManageUI?.AddOrUpdateUI((int)PlaceOrderPane.RiskControl, stockAccountSetting);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         /// </summary>
         private void OnJump2Order()
         {
-            AccountManageUI?.SwitchUI(PlaceOrderPane.Normal);
+            AccountManageUI?.SwitchUI((int)PlaceOrderPane.Normal);
         }
 
         /// <summary>

@@ -359,7 +359,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 				{
 					if (!this.NormalOrderView.Visible || NormalOrderView.ControlModel.UnlockContractProperty)
 					{
-						this.NormalOrderView.ControlModel.SetCPEntity(codeID.GetContractPropertyEntity(), false, false);
+						this.NormalOrderView.ControlModel.SetCPEntity(codeID.GetContractPropertyEntity(), false);
 						this.SwitchToFutureUI(this.NormalOrderView, this.IsExpanded, setFocus);
 					}
 				}

@@ -837,7 +837,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             {
                 return;
             }
-            var tradeOrderSetting = settingsXml.XmlDeserializer<TradeOrderSetting>();
+            var tradeOrderSetting = BriviVik.Common.Serializer.XmlDeserializer<TradeOrderSetting>(settingsXml);
             // An empty or unreadable setting leaves WorkspaceIsLoaded false, so a later call can
             // still apply a valid one. Meanwhile the current pane is shown as is.
             if (tradeOrderSetting == null)

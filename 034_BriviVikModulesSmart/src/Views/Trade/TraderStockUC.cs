@@ -128,7 +128,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // An empty or blank code leaves the deal details unchanged.
             if (!string.IsNullOrWhiteSpace(codeID.code))//左侧切换不需要更改对应模块的代码
             {
-                this.dealDetails?.ViewModel?.ChangeCodeIDExecute(codeID, isChangeBinding: false);
+                this.dealDetails?.ViewModel?.ChangeCodeIDExecute(codeID, isSendMsg: false);
             }
         }
 

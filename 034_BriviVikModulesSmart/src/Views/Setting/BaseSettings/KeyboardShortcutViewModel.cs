@@ -324,7 +324,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
                 SysGlobals.ShortcutKey.ClearShortcutKey();
                 if (AppHelper.IsQuasaTec)
                 {
-                    FileHelper.FileCopy(SystemConfig.SysDefaultHotKeysFile_NordeRia, SystemConfig.SysHotKeysFile_NordeRia, false);
+                    FileHelper.FileCopy(SystemConfig.SysDefaultHotKeysFile_TBQuote, SystemConfig.SysHotKeysFile_TBQuote, false);
                 }
                 else
                 {

@@ -215,7 +215,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.PermissionSettings
 
             this.ViewModel.RefreshTradeAccDatas();  // 会发送UI变更通知
 
-            int index = this.ViewModel.TradeAccList.FindIndex(c => c.Equals(accountID));
+            int index = this.ViewModel.TradeAccList.ToList().FindIndex(c => c.Equals(accountID));
 
             // If the account is no longer in the list, the combo box keeps whatever selection the
             // rebinding left.

@@ -53,19 +53,17 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
 
         private void SetBindings()
         {
-            // Property paths come from nameof, so a rename of these members breaks the build
-            // rather than the binding.
-            numericUpDownPrice.AddBinding("Value", bs, nameof(POrderEntity.PoEntityPrice));
-            numericUpDownPrice.AddBinding("DecimalPlaces", bs, $"{nameof(PlaceOrderViewModel.CurrentCPEntity)}.{nameof(CommodityPriceEntity.DecDigits)}");
-            numericUpDownPrice.AddBinding("Increment", bs, $"{nameof(PlaceOrderViewModel.CurrentCPEntity)}.{nameof(CommodityPriceEntity.PriceTick)}");
-            btnPrice.DataBindings.Add("Text", bs, nameof(PlaceOrderViewModel.OrderPriceText), false, DataSourceUpdateMode.Never);
+            numericUpDownPrice.AddBinding("Value", bs, "PoEntityPrice");
+            numericUpDownPrice.AddBinding("DecimalPlaces", bs, "CurrentCPEntity.DecDigits");
+            numericUpDownPrice.AddBinding("Increment", bs, "CurrentCPEntity.PriceTick");
+            btnPrice.DataBindings.Add("Text", bs, "OrderPriceText", false, DataSourceUpdateMode.Never);
             // The overlay is shown while PoPriceHidden is true, hiding the number behind a text
             // label.
-            btnPrice.DataBindings.Add("Visible", bs, nameof(PlaceOrderViewModel.PoPriceHidden), false, DataSourceUpdateMode.Never);
+            btnPrice.DataBindings.Add("Visible", bs, "PoPriceHidden", false, DataSourceUpdateMode.Never);
             // The handler is attached before the Enabled binding so the first bound value already
             // sets the font style.
             EnabledChanged += OrderPriceInput_EnabledChanged;
-            DataBindings.Add("Enabled", bs, nameof(PlaceOrderViewModel.EnablePriceUC), false, DataSourceUpdateMode.Never);
+            DataBindings.Add("Enabled", bs, "EnablePriceUC", false, DataSourceUpdateMode.Never);
         }
 
         private void OrderPriceInput_EnabledChanged(object sender, EventArgs e)

@@ -11,9 +11,6 @@ namespace ZenleTec.Modules.Tactic.AvalonEdit
     /// </summary>
     public class TBSchemaHelper
     {
-        private static readonly TBSchemaHelper m_Instance = new TBSchemaHelper();
-        public static TBSchemaHelper Instance { get { return m_Instance; } }
-
         //Begin/Defs/Events 之前可用的关键字
         private static readonly string[] PreBeginKeyWords = { "Params", "Vars", "Defs", "Events", "Begin", "End",
             "Numeric", "Integer", "Bool", "String", "NumericSeries", "IntegerSeries", "BoolSeries", "StringSeries",
@@ -21,6 +18,10 @@ namespace ZenleTec.Modules.Tactic.AvalonEdit
         private static readonly string[] KeyWords = { "If", "Then", "Else", "For", "To", "DownTo", "While", "Break",
             "Continue", "Return", "True", "False", "And", "Or", "Not", "Plot", "Global" };
         private static readonly string[] EventFunctions = { "OnInit", "OnReady", "OnBar", "OnBarOpen", "OnDestroy" };
+
+        // After the keyword tables: static fields start in the order they are written.
+        private static readonly TBSchemaHelper m_Instance = new TBSchemaHelper();
+        public static TBSchemaHelper Instance { get { return m_Instance; } }
 
         private Dictionary<string, List<string>> m_UserFuncKeyWords = new Dictionary<string, List<string>>();
 

@@ -434,7 +434,10 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     break;
                 case EImportType.Excel:
-                    yield return new ParseResult(path, Exceller.Parse(path));
+                    {
+                        var error = Exceller.Parse(path, out var data);
+                        yield return string.IsNullOrEmpty(error) ? new ParseResult(path, data) : new ParseResult(path, error);
+                    }
                     break;
             }
         }
