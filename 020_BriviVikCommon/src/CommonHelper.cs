@@ -3241,7 +3241,7 @@ namespace BriviVik.Common
             return ThemeColors.GetElementColor(isDarkText ? EElementColor.QuoteNormalTextDark : EElementColor.QuoteNormalText);
         }
 
-        public static Color DataToColor(FutureBiz.Direct direct, bool isDarkText = true)
+        public static Color DataToColor(this FutureBiz.Direct direct, bool isDarkText = true)
         {
             if (direct.IsBuy())
             {
@@ -3255,7 +3255,7 @@ namespace BriviVik.Common
             return ThemeColors.GetElementColor(isDarkText ? EElementColor.QuoteNormalTextDark : EElementColor.QuoteNormalText);
         }
 
-        public static Color DataToColor(FutureBiz.PositionType psType)
+        public static Color DataToColor(this FutureBiz.PositionType psType)
         {
             if (psType.IsOpen())
             {

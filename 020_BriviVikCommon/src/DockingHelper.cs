@@ -283,7 +283,7 @@ namespace BriviVik.Common
 			}
 		}
 
-		public static ModuleItem GetPageModuleItem(PageDockAttr pageAttr)
+		public static ModuleItem GetPageModuleItem(this PageDockAttr pageAttr)
 		{
 			var moduledockpage = new ModuleItem()
 			{

@@ -1,6 +1,10 @@
 using System.ComponentModel.Composition.Hosting;
+using BriviVik.Common;
+using BriviVik.Modules.Model.Settings;
 using Microsoft.Practices.ServiceLocation;
+using torsafen;
 using Xunit;
+using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Tactic.Services;
@@ -19,8 +23,11 @@ namespace Tests.Tactic
         {
             var container = new CompositionContainer(new TypeCatalog(typeof(TacticManagerService), typeof(FuncInsightService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            // Login loads the look settings before any editor opens; here they are the defaults.
+            SysGlobals.GlSysSettings.SysFacadeSettings = new FacadeSettings();
             var document = new DocumentUC();
-            document.ViewModel.DocumentContent = "Begin\n    x = Close + Close[1];\n    y = Close2 + Close;\nEnd";
+            document.ViewModel.FuncModel = new CFuncModel { TacticsType = NativeStrategyType.EStrategyType_UserFunction,
+                SrcText = "Begin\n    x = Close + Close[1];\n    y = Close2 + Close;\nEnd" };
             document.CreateControl();
             var search = ServiceLocator.Current.GetInstance<ITacticManagerService>().SearchModel;
             search.SearchText = "Close";

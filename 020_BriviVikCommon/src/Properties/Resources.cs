@@ -38,6 +38,13 @@ namespace BriviVik.Common
         public static string MarketMaker => "做市";
         public static string MutiAccTradeSettings => "多账户交易设置";
         public static string OpenCustomPage => "打开工作区";
+        public static string ResetUserPwd => "重置密码";
+        public static Bitmap login_bg => Blank(32);
+        public static Bitmap nav_files_32 => Blank(32);
+        public static Bitmap BuyL => Blank(16);
+        public static Bitmap BuyS => Blank(16);
+        public static Bitmap SellL => Blank(16);
+        public static Bitmap SellS => Blank(16);
         public static string PTCover => "平仓";
         public static string PTCoverAutoOpenClose => "自动开平";
         public static string PTCoverCloseYesterday => "平昨";

@@ -1390,7 +1390,7 @@ namespace CalvaVia.View.Base
                             // The badge sits in the bottom-right corner. For a 16x16 image with
                             // text measuring 7x11, the point is (9,5) and the rectangle is 8x12,
                             // with one extra pixel kept for the border.
-                            Size sizeImg = this.pictureTradeAccOn.BackgroundImage.Size.DpiSize();
+                            Size sizeImg = Win32Helper.DpiSize(this.pictureTradeAccOn.BackgroundImage.Size);
                             SizeF sz = g.MeasureString(strNum, font);
                             Point point = new Point(sizeImg.Width - (int)Math.Round(sz.Width, 0), sizeImg.Height - (int)Math.Round(sz.Height));
                             //预留边框，内部应该保留1个像素
