@@ -132,4 +132,25 @@ namespace SELREREX.TradeChart
 
         public RectangleF ButtonRect { get; set; }
     }
+
+    /// <summary>
+    /// The chart's title and line styles by field: a field without a style of its own gets a default one the
+    /// first time it is read, so the settings can set the colours of every field.
+    /// </summary>
+    public class TitleStyleTable<TField> : System.Collections.Generic.Dictionary<TField, TitleStruct>
+    {
+        public new TitleStruct this[TField field]
+        {
+            get
+            {
+                TitleStruct style;
+                if (!TryGetValue(field, out style))
+                {
+                    base[field] = style = new TitleStruct();
+                }
+                return style;
+            }
+            set { base[field] = value; }
+        }
+    }
 }

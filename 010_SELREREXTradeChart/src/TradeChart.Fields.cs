@@ -32,8 +32,8 @@ namespace SELREREX.TradeChart
         private ToolTip toolTip;
         private Pen m_pen;
         private SolidBrush m_brush;
-        private Dictionary<ELineTextField, TitleStruct> lineTextStyles = new Dictionary<ELineTextField, TitleStruct>();
-        private Dictionary<EDisplayField, TitleStruct> displayStyles = new Dictionary<EDisplayField, TitleStruct>();
+        private TitleStyleTable<ELineTextField> lineTextStyles = new TitleStyleTable<ELineTextField>();
+        private TitleStyleTable<EDisplayField> displayStyles = new TitleStyleTable<EDisplayField>();
         private Dictionary<int, LayerInfo> layersDic = new Dictionary<int, LayerInfo>();
         private List<int> normalChartDivHeightSet;
         private ChartDiv userResizeDiv;
@@ -78,8 +78,8 @@ namespace SELREREX.TradeChart
         public ToolTip ToolTip => toolTip ?? (toolTip = new ToolTip());
         public LegendInfo LegendLayout { get; set; }
         internal HScrollBar HScrollBar => hScrollBar ?? (hScrollBar = new HScrollBar(this));
-        public Dictionary<ELineTextField, TitleStruct> LineTextStyles => lineTextStyles;
-        public Dictionary<EDisplayField, TitleStruct> DisplayStyles => displayStyles;
+        public TitleStyleTable<ELineTextField> LineTextStyles => lineTextStyles;
+        public TitleStyleTable<EDisplayField> DisplayStyles => displayStyles;
         public Dictionary<string, Indicator> Indicators { get; private set; } = new Dictionary<string, Indicator>();
         public List<BaseIndicatorEx> IndicatorExs { get; } = new List<BaseIndicatorEx>();
         public Indicator SelectedIndicator { get; set; }

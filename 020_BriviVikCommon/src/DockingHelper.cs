@@ -283,6 +283,43 @@ namespace BriviVik.Common
 			}
 		}
 
+		/// <summary>
+		/// 工作区更名; isSaveCopy 为 true 时另存为新名的副本, 原工作区保留.
+		/// 已打开的该工作区窗体改用新名, 之后由它按新名保存
+		/// </summary>
+		public static void ChangeSignedWorkspaceName(string oldName, string newName, bool isSaveCopy)
+		{
+			var setting = SignedWorkspaceCacheManager.Instance.Get(oldName);
+			if (setting != null)
+			{
+				var newFile = Path.Combine(Path.GetDirectoryName(setting.FileName), newName + ".sws");
+				var oldLayout = SystemConfig.GetCurrentPageLayoutFile(oldName, setting.IsSystem);
+				var newLayout = SystemConfig.GetCurrentPageLayoutFile(newName, setting.IsSystem);
+				FileHelper.FileCopy(setting.FileName, newFile);
+				FileHelper.FileCopy(oldLayout, newLayout);
+				if (isSaveCopy)
+				{
+					var mode = setting.IsSystem ? WorkspaceMode.System : WorkspaceMode.User;
+					WorkspaceCacheExtensions.UpdateByPath(mode, new List<string>(), new List<string> { newFile });
+				}
+				else
+				{
+					FileHelper.DeleteFile(setting.FileName);
+					FileHelper.DeleteFile(oldLayout);
+					WorkspaceCacheExtensions.Rename(oldName, newName);
+				}
+				WorkspaceAbstractionManager.Instance.Flush();
+			}
+
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form.Text == oldName)
+				{
+					form.Text = newName;
+				}
+			}
+		}
+
 		public static ModuleItem GetPageModuleItem(this PageDockAttr pageAttr)
 		{
 			var moduledockpage = new ModuleItem()

@@ -83,6 +83,18 @@ namespace BriviVik.Common
             Win32Helper.DpiW(180),
         };
         /// <summary>
+        /// 列表表头: 首列为默认排序, 其余与 ButtonInfoWidths 同序
+        /// </summary>
+        public static readonly BriviVik.Modules.Model.Settings.EWorkspaceSortType[] HeaderInfos = new[]
+        {
+            BriviVik.Modules.Model.Settings.EWorkspaceSortType.Default,
+            BriviVik.Modules.Model.Settings.EWorkspaceSortType.Title,
+            BriviVik.Modules.Model.Settings.EWorkspaceSortType.Type,
+            BriviVik.Modules.Model.Settings.EWorkspaceSortType.CreateTime,
+            BriviVik.Modules.Model.Settings.EWorkspaceSortType.LastTime,
+            BriviVik.Modules.Model.Settings.EWorkspaceSortType.Remark,
+        };
+        /// <summary>
         /// 小按钮高度
         /// </summary>
         private static readonly int SmlButtonHeight = Win32Helper.DpiH(24);

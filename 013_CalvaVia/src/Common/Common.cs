@@ -68,7 +68,7 @@ namespace CalvaVia.Common
 			TradeQuickOrder uc = new TradeQuickOrder();
 			uc.CurCodeID = codeId;
 			uc.IsGlobalGanged = true;
-			FormHelper.ShowUserControlForm(uc, form, CyvaNix.Common.ImageHelper.ConvertToIcon(uc.ModuleItemInfo.ModuleImage, uc.ModuleItemInfo.ModulePhoto), isModal: false, isShowNotSaveClose: true);
+			FormHelper.ShowUserControlForm(uc, form, CyvaNix.Common.ImageHelper.ConvertToIcon(uc.ModuleItemInfo.ModuleImage, uc.ModuleItemInfo.ModulePhoto));
 			// The position size is applied after the form is shown. A null pse is passed through
 			// as it is.
 			uc.SetPositionSize(pse);
@@ -99,7 +99,7 @@ namespace CalvaVia.Common
 			if (createNew)
 			{
 				uc.InitOrderData(codeID, price, isBuy);
-				FormHelper.ShowUserControlForm(uc, form, CyvaNix.Common.ImageHelper.ConvertToIcon(uc.ModuleItemInfo.ModuleImage, uc.ModuleItemInfo.ModulePhoto), isModal: false, isShowNotSaveClose: true);
+				FormHelper.ShowUserControlForm(uc, form, CyvaNix.Common.ImageHelper.ConvertToIcon(uc.ModuleItemInfo.ModuleImage, uc.ModuleItemInfo.ModulePhoto));
 			}
 			else
 			{
@@ -401,7 +401,7 @@ namespace CalvaVia.Common
 			normalOrderUC.CurCodeID = codeId;
 			normalOrderUC.IsGlobalGanged = true;
 
-			FormHelper.ShowUserControlForm(normalOrderUC,form, CyvaNix.Common.ImageHelper.ConvertToIcon(normalOrderUC.ModuleItemInfo.ModuleImage, normalOrderUC.ModuleItemInfo.ModulePhoto), isModal: false,isShowNotSaveClose:true);
+			FormHelper.ShowUserControlForm(normalOrderUC,form, CyvaNix.Common.ImageHelper.ConvertToIcon(normalOrderUC.ModuleItemInfo.ModuleImage, normalOrderUC.ModuleItemInfo.ModulePhoto));
 		}
 		
 		/// <summary>
@@ -417,7 +417,7 @@ namespace CalvaVia.Common
 
             adjustPlaceOrderUC.CurCodeID = codeId;
             adjustPlaceOrderUC.IsGlobalGanged = true;
-			FormHelper.ShowUserControlForm(adjustPlaceOrderUC, form, CyvaNix.Common.ImageHelper.ConvertToIcon(adjustPlaceOrderUC.ModuleItemInfo.ModuleImage, adjustPlaceOrderUC.ModuleItemInfo.ModulePhoto),isModal:false,isShowNotSaveClose:true);
+			FormHelper.ShowUserControlForm(adjustPlaceOrderUC, form, CyvaNix.Common.ImageHelper.ConvertToIcon(adjustPlaceOrderUC.ModuleItemInfo.ModuleImage, adjustPlaceOrderUC.ModuleItemInfo.ModulePhoto));
 		}
 		
 		/// <summary>
@@ -432,7 +432,7 @@ namespace CalvaVia.Common
 			AccPositionIndexOrder adjustPlaceOrderUC = new AccPositionIndexOrder();
 			adjustPlaceOrderUC.IsGlobalGanged = true;
 			adjustPlaceOrderUC.InitTradeAccounts(tradeAccList);
-			FormHelper.ShowUserControlForm(adjustPlaceOrderUC, form, CyvaNix.Common.ImageHelper.ConvertToIcon(adjustPlaceOrderUC.ModuleItemInfo.ModuleImage, adjustPlaceOrderUC.ModuleItemInfo.ModulePhoto),isModal:false,isShowNotSaveClose:true);
+			FormHelper.ShowUserControlForm(adjustPlaceOrderUC, form, CyvaNix.Common.ImageHelper.ConvertToIcon(adjustPlaceOrderUC.ModuleItemInfo.ModuleImage, adjustPlaceOrderUC.ModuleItemInfo.ModulePhoto));
 		}
 		
 		/// <summary>
@@ -567,7 +567,7 @@ namespace CalvaVia.Common
 			HandicapIndexOrder handicapOrderUC = new HandicapIndexOrder();
             handicapOrderUC.IsGlobalGanged = true;
             handicapOrderUC.CurCodeID = codeId;
-			FormHelper.ShowUserControlForm(handicapOrderUC, form, CyvaNix.Common.ImageHelper.ConvertToIcon(handicapOrderUC.ModuleItemInfo.ModuleImage, handicapOrderUC.ModuleItemInfo.ModulePhoto),isModal:false,isShowNotSaveClose:true);
+			FormHelper.ShowUserControlForm(handicapOrderUC, form, CyvaNix.Common.ImageHelper.ConvertToIcon(handicapOrderUC.ModuleItemInfo.ModuleImage, handicapOrderUC.ModuleItemInfo.ModulePhoto));
 		}
 
 		/// <summary>

@@ -1682,7 +1682,7 @@ namespace CalvaVia.ViewModel
             }
 
             //步骤一:获取模式单元是否存在
-            ZenleTec.Modules.Entities.TradeUnit.PatternTreeUnitModel patternUnit = ServiceLocator.Current.GetInstance<IPatternTradeService>().ReadPatternTreeUnit(data.ID);
+            ZenleTec.Modules.Entities.TradeUnit.PatternTreeUnitModel patternUnit = ServiceLocator.Current.GetInstance<IPatternTradeService>().ReadPatternTreeUnit((int)data.ID);
             strProfix = "报告模式单元" + data.Pattern + "@" + data.Code;
             if (patternUnit == null || patternUnit.DataObject == null || !patternUnit.DataObject.EnablePatternReport)
             {

@@ -333,7 +333,7 @@ namespace BriviVik.Common.Interface
 		/// <summary>
 		/// 以窗口对话框或非对话框形式显示模块窗口，并设置窗口属性
 		/// </summary>
-		Form ShowForm(ModuleItem moduleItem, IUserControl uc, Form owner, bool isShowDialog = false, bool isSetMDI = false
+		Form ShowForm(ModuleItem moduleItem, IUserControl uc, Form owner = null, bool isShowDialog = false, bool isSetMDI = false
 			, bool showMinimizeBox = true
 			, bool showMaximizeBox = true
 			, bool confirmClose = false);		

@@ -389,11 +389,11 @@ namespace CalvaVia.ViewModel.Common
                 }
                 else
                 {
-                    // System import accepts only packages carrying the OsSigned flag whose author
+                    // System import accepts only packages carrying the signed flag whose author
                     // differs from the current user; every other file is skipped with a message.
                     if (SysImport)
                     {//系统导入
-                        if ((hSOptInfo & NativeOptionImportInfo.OsSigned) == NativeOptionImportInfo.OsSigned)
+                        if ((hSOptInfo & NativeOptionImportInfo.EImportInfo_Signed) == NativeOptionImportInfo.EImportInfo_Signed)
                         {
                             if (!ZenleTec.Services.Authen.AuthenService.Instance.UserName.Equals(tbStrategyInfo.Author))
                             {
@@ -415,7 +415,7 @@ namespace CalvaVia.ViewModel.Common
                     {//用户导入
                         // User import turns away officially signed packages from other authors;
                         // unsigned packages, and signed ones by the current user, go on.
-                        if ((hSOptInfo & NativeOptionImportInfo.OsSigned) == NativeOptionImportInfo.OsSigned && !ZenleTec.Services.Authen.AuthenService.Instance.UserName.Equals(tbStrategyInfo.Author))
+                        if ((hSOptInfo & NativeOptionImportInfo.EImportInfo_Signed) == NativeOptionImportInfo.EImportInfo_Signed && !ZenleTec.Services.Authen.AuthenService.Instance.UserName.Equals(tbStrategyInfo.Author))
                         {
                             ListDelScriptListErrMsg.Add($"工作区文件:{Path.GetFileName(tbStrategyInfo.FileName)}, 已经过Contoso官方认证，只能导入至系统应用!");
                             continue;

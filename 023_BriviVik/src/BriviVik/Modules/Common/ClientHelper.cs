@@ -55,7 +55,7 @@ namespace BriviVik.Modules.Common
         }
 
         public static FormOptions GetFormOptions(string title, double width, double height,
-            bool showMaximizeBox = true, bool showMinimizeBox = true, bool noResize = false, bool showDialog = false, bool showInTaskbar = false)
+            bool showMaximizeBox = true, bool showMinimizeBox = true, bool noResize = false, bool showDialog = false, bool showInTaskbar = false, bool openMaximized = false)
         {
             return new FormOptions(title)
             {
@@ -65,7 +65,8 @@ namespace BriviVik.Modules.Common
                 ShowMinimizeBox = showMinimizeBox,
                 NoResize = noResize,
                 ShowDialog = showDialog,
-                ShowInTaskbar = showInTaskbar
+                ShowInTaskbar = showInTaskbar,
+                Init = openMaximized ? (f => f.WindowState = FormWindowState.Maximized) : (Action<Form>)null
             };
         }
 

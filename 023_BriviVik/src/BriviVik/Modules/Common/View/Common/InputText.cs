@@ -1,5 +1,7 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using DevExpress.XtraEditors.Mask;
 
 namespace BriviVik.Modules.Common.View.Common
 {
@@ -27,6 +29,11 @@ namespace BriviVik.Modules.Common.View.Common
 
         private void BtnOk_Click(object sender, EventArgs e)
         {
+            if (MaskType == MaskType.RegEx && !Regex.IsMatch(Input, "^(?:" + EditMask + ")$"))
+            {
+                FindForm().DialogResult = DialogResult.None;
+                return;
+            }
             string error = CheckError?.Invoke();
             if (!string.IsNullOrEmpty(error))
             {
@@ -34,6 +41,13 @@ namespace BriviVik.Modules.Common.View.Common
                 FindForm().DialogResult = DialogResult.None;
             }
         }
+
+        /// <summary>
+        /// 输入格式: RegEx 时输入须整段符合 EditMask
+        /// </summary>
+        public MaskType MaskType { get; set; }
+
+        public string EditMask { get; set; }
 
         public string Description
         {
