@@ -46,6 +46,18 @@ namespace DevExpress.XtraBars.Docking2010
 
 namespace DevExpress.XtraBars.Docking2010.Views
 {
+    public static class ContentNameExtensions
+    {
+        /// <summary>A control name no document of the view uses yet: the type's name and a number.</summary>
+        public static string GenericUniqueContentName(this Control control, BaseView view)
+        {
+            var used = new HashSet<string>(view.Documents.Concat(view.FloatDocuments).Where(d => d.Control != null).Select(d => d.Control.Name));
+            int i = 1;
+            while (used.Contains(control.GetType().Name + i)) i++;
+            return control.GetType().Name + i;
+        }
+    }
+
     public enum PropertiesRestoreMode { None, All, View }
 
     public interface IDocumentGroupInfo { bool IsActive { get; } }
@@ -60,7 +72,7 @@ namespace DevExpress.XtraBars.Docking2010.Views
         public object Tag { get; set; }
         public bool IsActive { get; internal set; }
         public DocumentManager Manager { get; internal set; }
-        public System.Drawing.Size FloatSize { get; set; }
+        public System.Drawing.Size? FloatSize { get; set; }
         public System.Drawing.Point FloatLocation { get; set; }
         public void Dispose() { Control?.Dispose(); }
     }
@@ -218,7 +230,7 @@ namespace DevExpress.XtraBars.Docking2010.Views
             UnplaceDocument(doc);
             Documents.Remove(doc);
             FloatDocuments.Add(doc);
-            var form = new DevExpress.XtraBars.Docking2010.FloatDocumentForm(doc) { Size = doc.FloatSize.IsEmpty ? new System.Drawing.Size(Math.Max(300, doc.Control.Width), Math.Max(200, doc.Control.Height) + 30) : doc.FloatSize };
+            var form = new DevExpress.XtraBars.Docking2010.FloatDocumentForm(doc) { Size = doc.FloatSize ?? new System.Drawing.Size(Math.Max(300, doc.Control.Width), Math.Max(200, doc.Control.Height) + 30) };
             if (!doc.FloatLocation.IsEmpty) { form.StartPosition = FormStartPosition.Manual; form.Location = doc.FloatLocation; }
             doc.Control.Dock = DockStyle.Fill;
             form.Controls.Add(doc.Control);

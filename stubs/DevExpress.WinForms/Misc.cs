@@ -128,7 +128,7 @@ namespace DevExpress.XtraSplashScreen
         public Type ActiveSplashFormTypeInfo { get; set; }
         public SplashFormStartPosition SplashFormStartPosition { get; set; }
         public Point SplashFormLocation { get; set; }
-        public bool ClosingDelay { get; set; }
+        public int ClosingDelay { get; set; }
 
         public void ShowWaitForm()
         {

@@ -10,7 +10,7 @@ namespace LanroVik
         /// </summary>
         private const int WM_GETTEXT = 0x000D;
 
-        bool m_textEnable = false;
+        protected bool m_textEnable = false;
 
         public void SetText(string strText)
         {

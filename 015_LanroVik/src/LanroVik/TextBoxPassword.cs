@@ -12,6 +12,21 @@ namespace LanroVik
 
         public string NullValuePrompt { get; set; }
 
+        private int checkPass;
+
+        /// <summary>
+        /// Twice the box's handle value opens its text to reading and writing; any other value closes it.
+        /// </summary>
+        public int CheckPass
+        {
+            get { return checkPass; }
+            set
+            {
+                checkPass = value;
+                m_textEnable = value != 0 && value == Handle.ToInt32() * 2;
+            }
+        }
+
         public Font NullPromptFont { get; set; }
 
         protected override void WndProc(ref Message m)

@@ -102,6 +102,7 @@ namespace DevExpress.XtraTreeList
         public Rectangle EmptyRows { get; private set; }
     }
 
+    public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
     public class CustomColumnDisplayTextEventArgs : EventArgs
     {
         public CustomColumnDisplayTextEventArgs(TreeListNode node, TreeListColumn column, object value, string displayText) { Node = node; Column = column; Value = value; DisplayText = displayText; }
@@ -235,7 +236,7 @@ namespace DevExpress.XtraTreeList
         public DXDragEventArgs(DragEventArgs e, TreeListNode targetNode) { Args = e; TargetNode = targetNode; }
         public DragEventArgs Args { get; private set; }
         public TreeListNode TargetNode { get; private set; }
-        public object Data { get { return Args.Data; } }
+        public IDataObject Data { get { return Args.Data; } }
         public DragDropEffects Effect { get { return Args.Effect; } set { Args.Effect = value; } }
     }
 }

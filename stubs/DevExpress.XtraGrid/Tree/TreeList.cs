@@ -256,7 +256,7 @@ namespace DevExpress.XtraTreeList
         public event CustomDrawFooterCellEventHandler CustomDrawFooterCell;
         public event EventHandler<CustomDrawColumnHeaderEventArgs> CustomDrawColumnHeader;
         public event EventHandler<CustomDrawEmptyAreaEventArgs> CustomDrawEmptyArea;
-        public event EventHandler<CustomColumnDisplayTextEventArgs> CustomColumnDisplayText;
+        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
         public event EventHandler<CustomColumnSortEventArgs> CustomColumnSort;
         public event EventHandler<CustomRowFilterEventArgs> CustomRowFilter;
         public event EventHandler<CellValueChangedEventArgs> CellValueChanged;

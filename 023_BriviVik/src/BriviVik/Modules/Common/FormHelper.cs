@@ -89,7 +89,7 @@ namespace BriviVik.Modules.Common
         /// <param name="confirmClose"></param>
         /// <param name="isMaximized"></param>
         /// <returns></returns>
-        public static BaseForm ShowForm(ModuleItem moduleItem, BaseUserControl uc, Form owner, bool isShowDialog = false, bool isSetMDI = false, bool showMinimizeBox = true, bool showMaximizeBox = true, bool confirmClose = false, bool isMaximized = false, bool pressEscKeyToClose = true)
+        public static BaseForm ShowForm(ModuleItem moduleItem, BaseUserControl uc, Form owner, bool isShowDialog = false, bool isSetMDI = false, bool showMinimizeBox = true, bool showMaximizeBox = true, bool confirmClose = false, bool isMaximized = false, bool pressEscKeyToClose = true, bool relativeParent = false)
         {
             // When no control is passed one is built from the module item; if that fails no form
             // is created and null is returned.
@@ -107,7 +107,8 @@ namespace BriviVik.Modules.Common
                 Tag = uc
             };
             frm.Text = moduleItem.ModuleTitle;
-            frm.StartPosition = FormStartPosition.CenterScreen;
+            // relativeParent: centred on the owner instead of the screen.
+            frm.StartPosition = relativeParent ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
             SetIcon(frm, moduleItem);
             frm.Controls.Add(uc);
             frm.MinimizeBox = showMinimizeBox;
