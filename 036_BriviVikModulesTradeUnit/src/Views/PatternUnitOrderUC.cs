@@ -40,12 +40,21 @@ namespace BriviVik.Modules.TradeUnit.Views
     /// </summary>
     public class PatternUnitModRunConstituteUC : BaseUserControl
     {
-        private readonly PatternUnitMain patternUnitMainUC = new PatternUnitMain(false) { Dock = DockStyle.Fill };
-        private readonly PatternUnitOrderUC patternUnitOrderUC = new PatternUnitOrderUC(false) { Dock = DockStyle.Bottom, Height = 220 };
+        private readonly PatternUnitMain patternUnitMainUC;
+        private readonly PatternUnitOrderUC patternUnitOrderUC;
         private bool m_unload;
 
-        public PatternUnitModRunConstituteUC()
+        public PatternUnitModRunConstituteUC() : this(false, false)
         {
+        }
+
+        /// <summary>
+        /// The two flags go to the children's constructors, as PatternHighFreqAlgoAgentConstituteUC passes its own.
+        /// </summary>
+        public PatternUnitModRunConstituteUC(bool isPatternUnitMainUCBottom, bool isPatternUnitOrderUCBottom)
+        {
+            patternUnitMainUC = new PatternUnitMain(isPatternUnitMainUCBottom) { Dock = DockStyle.Fill };
+            patternUnitOrderUC = new PatternUnitOrderUC(isPatternUnitOrderUCBottom) { Dock = DockStyle.Bottom, Height = 220 };
             ModuleItemInfo = BriviVik.Common.ModuleItemConstant.PatternUnitModRunConstituteUC.Clone() as BriviVik.Modules.Model.ModuleItem;
             ViewModelMain = ServiceLocator.Current.GetInstance<PatternUnitModRunConstituteViewModel>();
             ViewModelMain.Init(patternUnitMainUC.ViewModel, patternUnitOrderUC.ViewModel);
@@ -55,6 +64,12 @@ namespace BriviVik.Modules.TradeUnit.Views
         }
 
         public PatternUnitModRunConstituteViewModel ViewModelMain { get; private set; }
+
+        /// <summary>The pattern list follows the account filter of the page that hosts it.</summary>
+        public void EnablePatternFilter()
+        {
+            patternUnitMainUC.EnablePatternFilter();
+        }
 
         public override void Cleanup()
         {
