@@ -151,6 +151,8 @@ namespace BriviVik.Modules.Entities
         FloatProfitLoss,
         // 下单面板以价格列表代入(BaseFuturePlaceOrderViewModel)
         [EnumDescription("按价格")]
-        Price
+        Price,
+        // 移动端回传参数时按合约只跟随一次
+        FollowContractOnce
     }
 }

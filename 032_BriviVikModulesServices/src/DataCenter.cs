@@ -51,6 +51,14 @@ namespace BriviVik.Modules.Services
         /// 云交易账户待支付或到期时由主窗体提示购买
         /// </summary>
         public Action<TradeUserEntity, string, int> ShowBuyCloudAction { get; set; }
+
+        /// <summary>
+        /// 合约属性变化后清空缓存的合约，下次取用时重新查询
+        /// </summary>
+        public void Reset()
+        {
+            ContractPropertyData.Clear();
+        }
     }
 
     /// <summary>

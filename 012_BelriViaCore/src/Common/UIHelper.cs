@@ -15,6 +15,21 @@ namespace BelriVia.Core.Common
     /// </summary>
     public static class UIHelper
     {
+        /// <summary>
+        /// 拖动时跟随光标的控件图像
+        /// </summary>
+        public static System.Drawing.Image CreateItemImage(Control control, string text)
+        {
+            var image = new System.Drawing.Bitmap(control.Width, control.Height);
+            control.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, control.Width, control.Height));
+            return image;
+        }
+
+        public static Cursor GetItemCursor(System.Drawing.Image image)
+        {
+            return new Cursor(((System.Drawing.Bitmap)image).GetHicon());
+        }
+
         private class LockState
         {
             public bool IsLock;

@@ -128,7 +128,7 @@ namespace CalvaVia.ViewModel
             AppConfig.Instance.bPrivilegeInited = true;
             // Order accounts depend on privileges, so this must stay after the privilege refresh.
             ServiceLocator.Current.GetInstance<IPlaceOrderAccountService>().Init();//只有在登陆之后去初始化，此时的权限才能确定
-            SystemTemplateHelper.Init();
+            // No part loads system templates, so there is nothing to initialise here.
         }
 
         protected override void OnAfterSoftLogin()

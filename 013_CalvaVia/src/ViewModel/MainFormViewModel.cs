@@ -1225,8 +1225,8 @@ namespace CalvaVia.ViewModel
         {
             var service = ServiceLocator.Current.GetInstance<IPatternCreatorService>();
             //读取所有发布模式(七种进阶模式,非系统模式，未失效或者过期)
-            var patternItems = service.GetPatternItems(false, true, torsafen.NativeRuleVisualType.Exclusive,
-                                                       CPatternItem.AdvancedPatternTypeSet, false, true);
+            var patternItems = service.GetPatternItems(false, true, torsafen.NativeRuleVisualType.ERuleVisual_Mobile,
+                                                       CPatternItem.TradeStyles(), false, true);
             foreach (var patternItem in patternItems)
             {
                 responseBody.Data.Add(new MobilePatternListDataItem

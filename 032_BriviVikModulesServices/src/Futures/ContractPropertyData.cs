@@ -13,6 +13,11 @@ namespace BriviVik.Modules.Services.Futures
     {
         private readonly ConcurrentDictionary<long, ContractPropertyEntity> propertyDic = new ConcurrentDictionary<long, ContractPropertyEntity>();
 
+        public void Clear()
+        {
+            propertyDic.Clear();
+        }
+
         /// <summary>
         /// 国内期货交易所
         /// </summary>

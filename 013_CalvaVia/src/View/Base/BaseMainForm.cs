@@ -1103,7 +1103,8 @@ namespace CalvaVia.View.Base
             if (page == null)
                 return;
 
-            void ProcessSubscribe(Quotes quotes)
+            // Quotes and QuotesGroup live in the quote module assembly, which is loaded at run time.
+            void ProcessSubscribe(dynamic quotes)
             {
                 if (isSubscribe)
                     quotes.SubscribeVisibleCodes();
@@ -1113,13 +1114,13 @@ namespace CalvaVia.View.Base
 
             foreach (var module in page.GetModuleList())
             {
-                if (module is QuotesGroup quotesGroup)
+                if (module.GetType().Name == "QuotesGroup")
                 {
-                    ProcessSubscribe(quotesGroup.Quotes);
+                    ProcessSubscribe(((dynamic)module).Quotes);
                 }
 
-                if (module is Quotes quotes)
-                    ProcessSubscribe(quotes);
+                if (module.GetType().Name == "Quotes")
+                    ProcessSubscribe(module);
             }
         }
 
@@ -2260,7 +2261,7 @@ namespace CalvaVia.View.Base
             if (keyboardForm == null || keyboardForm.IsDisposed)
             {
                 e.Handled = BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(
-                        e, ESearchType.SpecialStaticType, InsertGoodsService_Inserted);
+                        e, ESearchType.Goods | ESearchType.Category, InsertGoodsService_Inserted);
                 return;
             }
 
@@ -2269,7 +2270,7 @@ namespace CalvaVia.View.Base
             if (model.SearchGoods != keyName)
             {
                 IInsertGoodsService inserGoodsS = ServiceLocator.Current.GetInstance<IInsertGoodsService>();
-                inserGoodsS.SetSearchType(ESearchType.BasicSearch);
+                inserGoodsS.SetSearchType(ESearchType.Goods);
                 inserGoodsS.InsertedAction = this.InsertGoodsService_Inserted;
                 model.Reset(false, false, false);
                 model.SearchGoods = keyName.ToLower();
@@ -2291,13 +2292,13 @@ namespace CalvaVia.View.Base
             {
                 //当前模块为SuperChart、QuotesGroup或按住Shift的MulStrategyReportsUC时，输入字母不弹出合约下单
                 if (((SysGlobals.CurrentModule is MulStrategyReportsUC) && ((ModifierKeys & Keys.Shift) == Keys.Shift)) ||
-                     SysGlobals.CurrentModule is SuperChart || SysGlobals.CurrentModule is QuotesGroup)
+                     SysGlobals.CurrentModule is SuperChart || SysGlobals.CurrentModule?.GetType().Name == "QuotesGroup")
                 {
                     return;
                 }
 
                 e.Handled = BriviVik.Modules.Common.ClientHelper.ShowInsertGoodsTactic(
-                        e, ESearchType.SpecialStaticType, InsertGoodsService_Inserted);
+                        e, ESearchType.Goods | ESearchType.Category, InsertGoodsService_Inserted);
                 return;
             }
 
@@ -2306,7 +2307,7 @@ namespace CalvaVia.View.Base
             if (model.SearchGoods != keyName)
             {
                 IInsertGoodsService inserGoodsS = ServiceLocator.Current.GetInstance<IInsertGoodsService>();
-                inserGoodsS.SetSearchType(ESearchType.BasicSearch);
+                inserGoodsS.SetSearchType(ESearchType.Goods);
                 inserGoodsS.InsertedAction = this.InsertGoodsService_Inserted;
                 model.Reset(false, false, false);
                 model.SearchGoods = keyName.ToLower();
@@ -2830,7 +2831,7 @@ namespace CalvaVia.View.Base
             // LeftDay days become the retention span. For example, 7 gives 7.00:00:00.
             var saveTime = TimeSpan.FromDays(day).Normalize();
 
-            var operationParam = new BriviVik.Modules.Smart.Views.Setting.DataSettings.CleanParam(chosedGroups.ToArray(), saveTime);
+            var operationParam = new BriviVik.Modules.Smart.Views.Setting.DataSettings.CleanParam { Groups = chosedGroups.ToArray(), ReserveLifeTime = saveTime };
             // The token source is never cancelled here, so the cleaner runs to completion.
             var tokenSource = new System.Threading.CancellationTokenSource();
             Log.Logger.Info($@"系统重置时----自动理日志设定:{day}, " + $@"客户端日志清理{autocleanSet.EnableClientLog}, 数据中心日志清理:{autocleanSet.EnableDataCenterLog},云行情日志清理:{autocleanSet.EnableCloudLog}, dmp文件清理:{autocleanSet.EnableDmp}");

@@ -13,6 +13,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
         public String Guid { get; set; } = System.Guid.NewGuid().ToString();
         public String Description { get; set; }
         public PathItem[] Items { get; set; } = new PathItem[0];
+        // 清理时是否选中该组
+        public bool IsChecked { get; set; }
     }
 
     /// <summary>
