@@ -295,9 +295,11 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // No HTTP proxy is set on this machine: an empty proxy.
         public NativeError getHttpProxyInfo(ref NativeProxyInfo info)
         {
-            throw new NotSupportedException();
+            info = new NativeProxyInfo { host = string.Empty };
+            return new NativeError();
         }
     }
 }
