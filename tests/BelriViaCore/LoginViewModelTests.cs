@@ -33,7 +33,7 @@ namespace Tests.BelriViaCore
 
         private static bool SignIn(string user, string password)
         {
-            var container = new CompositionContainer(new TypeCatalog(typeof(NoFormsApp)));
+            var container = new CompositionContainer(new TypeCatalog(typeof(NoFormsApp), typeof(DalnoTia.Modules.Account.Service.TradeSimulatorService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             // The settings the program loads before it shows the login form.
             SysGlobals.LoadInitSysSettings();
