@@ -89,16 +89,6 @@ namespace BriviVik.Modules.TradeUnit.Views
         public CreateTradeUnitViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CreateTradeUnitViewModel>();
     }
 
-    public class TacticSettingUC : TradeUnitDialogUC
-    {
-        public TacticSettingUC(bool multiMode, bool onlyRead, bool showPanSettings)
-        {
-            m_Grid.SelectedObject = ViewModel;
-            m_Grid.Enabled = !onlyRead;
-        }
-        public TacticSettingViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<TacticSettingViewModel>();
-    }
-
     public class ResearchUnitArgOptCopyUC : TradeUnitDialogUC
     {
         public ResearchUnitArgOptCopyUC(ResearchUnitArgOptCopyViewModel viewModel, bool allowDifferent = false)
