@@ -5,6 +5,8 @@ set -euo pipefail
 cd "$(dirname "$0")"
 export LANG=C.UTF-8 MONO_IOMAP=all
 dotnet build Client.sln -nologo -v:q -clp:ErrorsOnly
+# Stand-in for the user32 calls the client makes while painting (stubs/user32), found by Mono beside the programs.
+gcc -shared -fPIC -O2 -o bin/libuser32.so stubs/user32/user32.c
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 rm -f results.xml
 status=0

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using SELREREX.TradeChart.Enums;
+using CyvaNix.Common;
 
 namespace SELREREX.TradeChart
 {
@@ -120,7 +122,11 @@ namespace SELREREX.TradeChart
                 int x = RenderContext.GetX(i);
                 if (x < lastRight + 80)
                     continue;
-                string text = table.GetPrimaryKeyValue(i).ToString(div.XScale.Format);
+                // Date keys are Unix milliseconds, shown as dates as the crosshair tip does.
+                double key = table.GetPrimaryKeyValue(i);
+                string text = RenderContext.XScaleType == XScaleType.Date
+                    ? CommonUtils.GetCalenderFormatTimeKey(ClientUtils.LongDateToDateTimeWithMS((long)key), div.XScale.Format)
+                    : key.ToString(div.XScale.Format);
                 g.DrawString(text, font, brush, x, y);
                 lastRight = x;
             }

@@ -309,9 +309,9 @@ namespace SELREREX.TradeChart
             var clipRect = RenderContext.GetDivClipRect(div);
             Region newRegion = new Region(clipRect);
             g.Clip = newRegion;
-            //bar是一种特殊的线图
+            //线：每点连到前一个有值的点；柱、点、十字按坐标逐点绘制
 
-            if (LineType == LineType.Bar)
+            if (LineType == LineType.Line)
             {
                 // A non-default line style draws with a custom dash pattern.
                 DashStyle dashStyle = (LineStyle == default(ELineStyle)) ? DashStyle.Solid : DashStyle.Custom;
@@ -444,8 +444,8 @@ namespace SELREREX.TradeChart
             //数据过少个或者索引列表少一个，不会绘制线                    
             if (RenderContext.ResampleDataSource.RowCount == 1 || RenderContext.ResampleXList.Count < 1)
                 return;
-            //bar是一种特殊的线图
-            if (LineType == LineType.Bar)
+            //线：每点连到前一个有值的点；柱、点、十字按坐标逐点绘制
+            if (LineType == LineType.Line)
             {
                 DashStyle dashStyle = (LineStyle == default(ELineStyle)) ? DashStyle.Solid : DashStyle.Custom;
                 Pen pen = RenderContext.GetPen(LineColor, LineWidth, dashStyle, LineStyle);
@@ -476,7 +476,7 @@ namespace SELREREX.TradeChart
                     PointF pEnd = new PointF();
                     ITBRow dRow = null;
                     double dVal = 0;
-                    // Same backward search as the normal bar path, but over resampled rows;
+                    // Same backward search as the normal line path, but over resampled rows;
                     // without an earlier value nothing is drawn here.
                     for (int j = i - 1; j >= firstIndex; j--)
                     {

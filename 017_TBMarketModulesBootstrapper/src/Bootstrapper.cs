@@ -72,6 +72,8 @@ namespace TBMarket.Modules.Bootstrapper
             // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
             // AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(TradeAccountService).Assembly));
+            // The trade simulator that the sign-in starts when the broker enables it.
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(DalnoTia.Modules.Account.Service.TradeSimulatorService).Assembly));
         }
 
         protected CompositionContainer CreateContainer()

@@ -3,6 +3,8 @@
 // is always refused; members no client path reaches throw NotSupportedException.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using torsafen.FutureBiz;
 
 namespace torsafen
@@ -189,49 +191,81 @@ namespace torsafen
             return false;
         }
 
+        // There is no privilege server here either: refreshing is refused, and every privilege asked for is not granted.
         public NativeError RefreshAuthenFromServer(NativeReqUserPrivilegeField reqUserPrivilege)
         {
-            throw new NotSupportedException();
+            return new NativeError(NativeErrCode.EN_FORBIDDEN, "无法连接授权服务");
         }
 
         public NativeError RefreshAllAccountAuthenFromServer(NativeReqUserPrivilegeField reqUserPrivilege)
         {
-            throw new NotSupportedException();
+            return new NativeError(NativeErrCode.EN_FORBIDDEN, "无法连接授权服务");
         }
 
         public NativeRspUserPrivilegeField QryUserPrivilegeAll(bool complete)
         {
-            throw new NotSupportedException();
+            return new NativeRspUserPrivilegeField { userId = (string)StandInEngine.Users.Element("user").Attribute("name"), version = "-1", functions = new NativePrivilegeField[0] };
         }
 
         public NativePrivilegeField QryUserPrivilege(NativePrivilegeType privilegeType)
         {
-            throw new NotSupportedException();
+            return new NativePrivilegeField { type = privilegeType, valid = false };
         }
 
         public NativePrivilegeField QryUserPrivilegeChargeOrFree(NativePrivilegeType privilegeType)
         {
-            throw new NotSupportedException();
+            return new NativePrivilegeField { type = privilegeType, valid = false };
         }
 
         public NativeRspTradeAccountPrivilegeField QryTradeAccountPrivilegeAll(string tradeId, int comdId, bool qryNext, bool complete)
         {
-            throw new NotSupportedException();
+            return new NativeRspTradeAccountPrivilegeField { tradeId = tradeId, comdId = comdId, version = "-1", functions = new NativePrivilegeField[0] };
         }
 
         public NativePrivilegeField QryTradeAccountPrivilege(string tradeId, int comdId, NativePrivilegeType privilegeType, bool qryNext)
         {
-            throw new NotSupportedException();
+            return new NativePrivilegeField { type = privilegeType, valid = false };
+        }
+
+        // The engine's INI store: sections of key/value pairs, kept in ini.xml beside the stand-in's data.
+        private static readonly string IniFile = System.IO.Path.Combine(StandInEngine.DataDir, "ini.xml");
+
+        private static XElement IniSection(XElement root, string section)
+        {
+            var element = root.Elements("section").FirstOrDefault(x => (string)x.Attribute("name") == section);
+            if (element == null)
+            {
+                root.Add(element = new XElement("section", new XAttribute("name", section)));
+            }
+            return element;
         }
 
         public NativeError WriteINIData(string section, List<NativeDataPair> dataPairs)
         {
-            throw new NotSupportedException();
+            lock (IniFile)
+            {
+                var root = System.IO.File.Exists(IniFile) ? XElement.Load(IniFile) : new XElement("ini");
+                var element = IniSection(root, section);
+                foreach (var pair in dataPairs)
+                {
+                    element.Elements("pair").Where(x => (string)x.Attribute("key") == pair.key).Remove();
+                    element.Add(new XElement("pair", new XAttribute("key", pair.key), new XAttribute("value", pair.value ?? string.Empty)));
+                }
+                root.Save(IniFile);
+            }
+            return new NativeError();
         }
 
+        // Only the keys the store holds are answered.
         public NativeError ReadINIData(string section, List<string> key, ref List<NativeDataPair> dataPairs)
         {
-            throw new NotSupportedException();
+            lock (IniFile)
+            {
+                var root = System.IO.File.Exists(IniFile) ? XElement.Load(IniFile) : new XElement("ini");
+                dataPairs = IniSection(root, section).Elements("pair").Where(x => key.Contains((string)x.Attribute("key")))
+                    .Select(x => new NativeDataPair { key = (string)x.Attribute("key"), value = (string)x.Attribute("value") }).ToList();
+            }
+            return new NativeError();
         }
 
         public NativeError UploadModuleOperationStat(List<NativeModuleOperation> operations)
@@ -265,9 +299,11 @@ namespace torsafen
             return new NativeError();
         }
 
+        // The user of users.xml, who has no phone number bound.
         public NativeError QryUserInfo(ref NativeUserInfoRsp info)
         {
-            throw new NotSupportedException();
+            info = new NativeUserInfoRsp { user = (string)StandInEngine.Users.Element("user").Attribute("name"), phoneNumber = string.Empty };
+            return new NativeError();
         }
 
         public NativeError SendPwdBizSmsCode(string user, ref NativeSendPwdBizSmsCodeRsp info)

@@ -13,6 +13,7 @@ using BriviVik.Modules.Model;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using CalvaVia.Common;
 using DevExpress.Mvvm;
+using Microsoft.Practices.ServiceLocation;
 using BriviVik.Modules.Model.Templates;
 using BriviVik.Modules.TradeUnit.Views;
 using BriviVik.Modules.Common.View.Common;
@@ -230,6 +231,7 @@ namespace CalvaVia.Services
             {
                 OpenSysPage(ModuleItemConstant.F10DetailsPage);
             }
+            ServiceLocator.Current.GetInstance<ZenleTec.Modules.Sys.Views.F10DetailsViewModel>().ShowF10Details(codeId);
         }
 
         /// <summary>
@@ -244,6 +246,10 @@ namespace CalvaVia.Services
             else
             {
                 OpenSysPage(ModuleItemConstant.TacticViewPage);
+            }
+            if (!string.IsNullOrEmpty(code))
+            {
+                ServiceLocator.Current.GetInstance<ZenleTec.Modules.Tactic.Views.TacticViewModel>().ShowTacticDocument(code, author);
             }
         }
 
@@ -274,7 +280,7 @@ namespace CalvaVia.Services
 
         public void ShowCommoditySetting(Form owner, NativeCodeID codeId)
         {
-            ShowSysSettings(ModuleItemConstant.GenericSettings);
+            ShowSysSettings(ModuleItemConstant.GlobalContractSettings);
         }
 
         public void ShowQueryPosition(object ownerElement, List<NativeCodeID> codeIdList)
@@ -282,10 +288,18 @@ namespace CalvaVia.Services
             ShowModuleForm(ModuleItemConstant.CodeTypePositionList, ClientHelper.GetOwnerForm(ownerElement));
         }
 
+        /// <summary>
+        /// 持仓列表对话框, 确定时psList为选中的持仓
+        /// </summary>
         public DialogResult ShowDialogQueryPosition(object ownerElement, EShowTradeAccountMode showTradeAccountMode, ref List<PositionSizeEntity> psList)
         {
-            BaseForm form = FormHelper.ShowForm(ModuleItemConstant.CodeTypePositionList, ClientHelper.GetOwnerForm(ownerElement), true);
-            return form == null ? DialogResult.Cancel : form.DialogResult;
+            DalnoTia.Modules.Account.View.DataList.PositionList list = new DalnoTia.Modules.Account.View.DataList.PositionList(showTradeAccountMode, false) { Dock = DockStyle.Fill };
+            if (!DialogWithOk(list, "持仓", new System.Drawing.Size(900, 420)))
+            {
+                return DialogResult.Cancel;
+            }
+            psList = list.GetSelectedRows();
+            return DialogResult.OK;
         }
 
         public void ShowAccountPosition(List<NativeCodeID> codeIdList)
@@ -442,15 +456,26 @@ namespace CalvaVia.Services
             ActivateQuotesType(quotesType, default(NativeCodeID));
         }
 
+        /// <summary>
+        /// 键盘精灵可搜索的功能: 主菜单的各页面
+        /// </summary>
         public List<ISearchItem> GetFunctionSearchItems()
         {
-            return new List<ISearchItem>();
+            return ModuleItemConstant.MainPages.Select(c => new FunctionSearchItem(c) { Name = c.ModuleTitle, Group = "功能" }).ToList<ISearchItem>();
         }
 
         public void InvokeFunction(object functionObject)
         {
             ModuleItem item = functionObject as ModuleItem;
-            if (item != null)
+            if (item == null)
+            {
+                return;
+            }
+            if (item.ModuleClass.StartsWith("BelriVia.Core.View.Page."))
+            {
+                OpenSysPage(item);
+            }
+            else
             {
                 ShowModuleForm(item);
             }
@@ -495,7 +520,7 @@ namespace CalvaVia.Services
 
         public void ShowContactUsWindow(string contactType, string title, MailSentContent mail)
         {
-            MessageBox.Show(AppHelper.MainForm, mail?.ToString() ?? contactType, title);
+            MessageBox.Show(AppHelper.MainForm, mail?.Content ?? contactType, title);
         }
 
         #endregion
@@ -655,12 +680,20 @@ namespace CalvaVia.Services
         private string InputText(string title, string text, bool password = false)
         {
             TextBox textBox = new TextBox { Dock = DockStyle.Top, Text = text, Multiline = !password, UseSystemPasswordChar = password, Height = password ? 24 : 200 };
+            return DialogWithOk(textBox, title, new System.Drawing.Size(420, password ? 90 : 260)) ? textBox.Text : null;
+        }
+
+        /// <summary>
+        /// 以带确定按钮的对话框显示控件, 确定时返回true
+        /// </summary>
+        private bool DialogWithOk(Control content, string title, System.Drawing.Size size)
+        {
             Button btnOk = new Button { Text = "确定", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
             btnOk.Click += (s, e) => { Form f = btnOk.FindForm(); f.DialogResult = DialogResult.OK; f.Close(); };
-            UserControl uc = new UserControl { Size = new System.Drawing.Size(420, password ? 90 : 260) };
-            uc.Controls.Add(textBox);
+            UserControl uc = new UserControl { Size = size };
+            uc.Controls.Add(content);
             uc.Controls.Add(btnOk);
-            return FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, AppHelper.MainForm)) == DialogResult.OK ? textBox.Text : null;
+            return FormHelper.DialogUserControl(uc, new FormOptions(title, uc.Size, true, AppHelper.MainForm)) == DialogResult.OK;
         }
 
         public bool ShowScreenModifyLogicalUC(string title, string content, out string result, Action<string, CancelEventArgs> okAction)
@@ -761,9 +794,13 @@ namespace CalvaVia.Services
             ShowNewPortfolioReport(loadDataArg, false);
         }
 
+        /// <summary>
+        /// 打开实时资金曲线并加入这些数据源
+        /// </summary>
         public void ShowCapitalCurveSelectDlg(List<CapitalCurveDataSourceItem> dataSourceList)
         {
-            ShowModuleForm(ModuleItemConstant.PortfolioReportView);
+            Form form = ShowModuleForm(ModuleItemConstant.RTimeChart);
+            ((form?.Tag as BaseUserControl)?.ModuleContent as RealTimeCapitalUserControl)?.ViewModel.AddDataSource(dataSourceList);
         }
 
         public void ShowNewPortfolioReportImportData(List<NativeTradeAccountID> lsAccounts, List<NativeCodeID> lsCodeIDs, NativeTradingDataReqFlag reqFlag)
@@ -796,15 +833,41 @@ namespace CalvaVia.Services
             OpenSysPage(ModuleItemConstant.PatternCreatorPage);
         }
 
+        /// <summary>
+        /// 以对话框打开策略生成器(changeItem为要修改的策略), 生成过时返回所生成策略的公式, 否则返回null
+        /// </summary>
         public CFuncModel ShowStrategyCreator(List<CTacticSetting> tactics, CStrategyCreatorItem changeItem)
         {
-            OpenSysPage(ModuleItemConstant.StrategyCreatorPage);
-            return null;
+            ZenleTec.Modules.Rpt.Views.StrategyCreatorUC uc = new ZenleTec.Modules.Rpt.Views.StrategyCreatorUC();
+            if (changeItem != null)
+            {
+                uc.Item = changeItem;
+            }
+            DateTime modifyTime = uc.Item.OrderTradeRulerSet.ModifyTime;
+            FormHelper.DialogUserControl(uc, new FormOptions(ModuleItemConstant.StrategyCreatorView.ModuleTitle, uc.Size, true, AppHelper.MainForm));
+            if (uc.Item.OrderTradeRulerSet.ModifyTime == modifyTime)
+            {
+                return null;
+            }
+            return ServiceLocator.Current.GetInstance<ZenleTec.Modules.Interfaces.Tactic.ITacticManagerService>().GetStrategy(uc.Item.OrderTradeRulerSet.StrategyName, true);
         }
 
+        /// <summary>
+        /// 打开模式生成器并载入该模式; autoReCreate时随即覆盖生成, 成功后回调CreatedAction
+        /// </summary>
         public void ShowPatternCreator(string name, string author, bool autoReCreate = false, Action<CPatternItem> CreatedAction = null)
         {
             OpenSysPage(ModuleItemConstant.PatternCreatorPage);
+            ZenleTec.Modules.Rpt.Views.PatternCreatorUC uc = GetCurrentPageModuleList<ZenleTec.Modules.Rpt.Views.PatternCreatorUC>(null).FirstOrDefault();
+            CPatternItem item = uc?.ViewModel.PatternItems.FirstOrDefault(c => c.StrategyName == name && c.Author == author);
+            if (item == null || !string.IsNullOrEmpty(uc.ViewModel.LoadPatternItem(item)) || !autoReCreate)
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(uc.ViewModel.CreatStrategy(true)))
+            {
+                CreatedAction?.Invoke(item);
+            }
         }
 
         public List<CTacticSetting> ShowTacticWarningSettingUC(Form parentForm, string title, List<CTacticSetting> Setting)
@@ -859,13 +922,18 @@ namespace CalvaVia.Services
 
         public void ShowTradeRiskManagerView(Form fm = null)
         {
-            ShowSysSettings(ModuleItemConstant.GenericSettings);
+            ShowSysSettings(ModuleItemConstant.RiskManageSettings);
         }
 
         public CPatternItem ShowPatternItemsSelectUC(CPatternItem currentItem, bool isHighFreq = false, NativeRuleVisualType visualType = NativeRuleVisualType.ERuleVisual_Trade)
         {
-            ShowPatternCreator(currentItem?.StrategyName, string.Empty);
-            return currentItem;
+            // 列出可用的模式, 确定时返回选中的, 取消时返回null
+            List<CPatternItem> items = ServiceLocator.Current.GetInstance<ZenleTec.Modules.Interfaces.StrategyCreator.IPatternCreatorService>()
+                .GetPatternItems(false, true, visualType, isHighFreq ? NativeRuleStyleType.ERuleStyle_Freq : CPatternItem.TradeStyles(), false);
+            ListBox list = new ListBox { Dock = DockStyle.Fill, DisplayMember = "StrategyName" };
+            list.Items.AddRange(items.ToArray());
+            list.SelectedItem = items.FirstOrDefault(c => c.Equals(currentItem));
+            return DialogWithOk(list, "选择模式", new System.Drawing.Size(360, 420)) ? list.SelectedItem as CPatternItem : null;
         }
 
         public bool ShowPatternSettingUC(CPatternItem patternItem, CPatternSet set, bool bReadOnly = false)
@@ -902,9 +970,15 @@ namespace CalvaVia.Services
             m_AutoTradeOrderConfirm.ActiveForm = FormHelper.ShowUserControl(uc, new FormOptions("自动交易下单确认", uc.Size, false, AppHelper.MainForm));
         }
 
+        /// <summary>
+        /// 选股结果详情: 以表格列出回测结果数据集
+        /// </summary>
         public void ShowPickStockResultDetail(StockSelectResultDetailModel detailModel)
         {
-            ShowModuleForm(ModuleItemConstant.BasicDataQueryResultView);
+            DataGridView grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, DataSource = detailModel.Datas };
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(900, 500) };
+            uc.Controls.Add(grid);
+            FormHelper.ShowUserControl(uc, new FormOptions("选股结果详情", uc.Size, false, AppHelper.MainForm));
         }
 
         public ScreenGoodsAppendSubModel ShowGoodsAppendSubView()
@@ -936,9 +1010,20 @@ namespace CalvaVia.Services
             return uc.ViewModel.TradeUnits.Where(c => c.bSelected).ToList();
         }
 
+        /// <summary>
+        /// 打开基础数据查询结果并发出查询
+        /// </summary>
         public void ShowBasicDataQueryResult()
         {
-            ShowModuleForm(ModuleItemConstant.BasicDataQueryResultView);
+            ZenleTec.Modules.Rpt.DC.BasicDataQueryResultViewModel vm = new ZenleTec.Modules.Rpt.DC.BasicDataQueryResultViewModel();
+            ZenleTec.Modules.Rpt.Views.DataCenter.BasicDataQueryResultUC uc = new ZenleTec.Modules.Rpt.Views.DataCenter.BasicDataQueryResultUC();
+            uc.SetCotrolModel(vm);
+            FormHelper.ShowForm(ModuleItemConstant.BasicDataQueryResultView, uc, AppHelper.MainForm);
+            string error = vm.Query();
+            if (!string.IsNullOrEmpty(error))
+            {
+                MessageBox.Show(AppHelper.MainForm, error, ModuleItemConstant.BasicDataQueryResultView.ModuleTitle);
+            }
         }
 
         public void ShowBasicDataClean()
@@ -957,8 +1042,15 @@ namespace CalvaVia.Services
 
         public bool ShowQuotesTypesDialog(Form owner, QuotesTypeResultMode quotesTypeResultMode, string locatekey, out string result)
         {
-            result = InputText("选择板块", locatekey);
-            return result != null;
+            // 单选板块: 按结果方式返回板块ID或板块指数代码
+            QuotesBlocksUC uc = new QuotesBlocksUC(true, false);
+            result = locatekey;
+            if (FormHelper.DialogUserControl(uc, new FormOptions(uc.Text, uc.Size, true, owner)) != DialogResult.OK || uc.SelectedQuotesType == null)
+            {
+                return false;
+            }
+            result = quotesTypeResultMode == QuotesTypeResultMode.QuotesTypeResultMode_BoardID ? uc.SelectedQuotesType.NativeSecDataID : uc.SelectedQuotesType.IndexCode;
+            return true;
         }
 
         public bool ShowBasicDataSelectDialog(Form owner, string locatekey, out string result)

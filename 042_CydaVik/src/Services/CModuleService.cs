@@ -124,10 +124,16 @@ namespace CydaVik.Services
 
         public virtual void ActivateQuotesType(QuotesType quotesType, torsafen.NativeCodeID codeID)
         {
+            OpenQuotesPage(quotesType, codeID);
         }
 
         public virtual void OpenQuotesPage(QuotesType quotesType, torsafen.NativeCodeID codeID)
         {
+            // 以板块为参数打开报价模块
+            ModuleItem item = ModuleItemConstant.QuoteUC.Clone() as ModuleItem;
+            item.Parameters = new object[] { quotesType };
+            item.ModuleTitle = quotesType.Title;
+            BriviVik.Common.AppHelper.CMainForm.AddAndDockActiveModulePane(item);
         }
 
         /// <summary>
@@ -631,7 +637,8 @@ namespace CydaVik.Services
 
         public virtual void ActiveOnAccountPage(int tabIndex, int childIndex)
         {
-
+            ShowAccountPages();
+            SetSelectPageEvent?.Invoke(this, new SelectedPageEventArgs() { TabIndex = tabIndex, ChildIndex = childIndex });
         }
 
         /// <summary>

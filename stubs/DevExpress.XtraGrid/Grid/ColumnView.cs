@@ -103,9 +103,18 @@ namespace DevExpress.XtraGrid.Views.Base
         public const int InvalidRowHandle = int.MinValue;
         private IList list;
         private IBindingList boundList;
+        private object liveSource;
         private PropertyDescriptorCollection props;
         internal List<int> rows = new List<int>();
-        private readonly HashSet<object> selected = new HashSet<object>();
+        private static readonly SameRow sameRow = new SameRow();
+        private readonly HashSet<object> selected = new HashSet<object>(sameRow);
+        /// <summary>Rows are the same when they wrap the same object: a real-time source gives new snapshots of its rows on each change.</summary>
+        private class SameRow : IEqualityComparer<object>
+        {
+            private static object Key(object row) { return (row as RealTimeProxyForObject)?.Row ?? row; }
+            public new bool Equals(object a, object b) { return object.Equals(Key(a), Key(b)); }
+            public int GetHashCode(object row) { return Key(row)?.GetHashCode() ?? 0; }
+        }
         private int focusedRowHandle = InvalidRowHandle;
         private GridColumn focusedColumn;
         private string findText = "", filterString = "";
@@ -162,6 +171,18 @@ namespace DevExpress.XtraGrid.Views.Base
         // ---- data source ----
         internal void OnDataSourceChanged()
         {
+            if (liveSource is RealTimeSource oldRts) oldRts.Changed -= OnLiveSourceChanged;
+            if (liveSource is DevExpress.Data.PLinq.PLinqInstantFeedbackSource oldPl) oldPl.Changed -= OnLiveSourceChanged;
+            liveSource = DataSource;
+            if (liveSource is RealTimeSource rts) rts.Changed += OnLiveSourceChanged;
+            if (liveSource is DevExpress.Data.PLinq.PLinqInstantFeedbackSource pl) pl.Changed += OnLiveSourceChanged;
+            ReadList();
+            if (list != null && Columns.Count == 0 && OptionsBehaviorAutoPopulate) PopulateColumns();
+            RaiseDataSourceChanged();
+            RefreshData();
+        }
+        private void ReadList()
+        {
             if (boundList != null) boundList.ListChanged -= OnListChanged;
             object ds = DataSource;
             if (ds is IListSource ls) ds = ls.GetList();
@@ -169,8 +190,13 @@ namespace DevExpress.XtraGrid.Views.Base
             boundList = list as IBindingList;
             if (boundList != null) boundList.ListChanged += OnListChanged;
             props = list == null ? null : ListBindingHelper.GetListItemProperties(list);
-            if (list != null && Columns.Count == 0 && OptionsBehaviorAutoPopulate) PopulateColumns();
-            RaiseDataSourceChanged();
+        }
+        /// <summary>A real-time or instant-feedback source changed: its rows are read again (on the grid's thread).</summary>
+        private void OnLiveSourceChanged(object sender, EventArgs e)
+        {
+            var c = GridControl;
+            if (c != null && c.IsHandleCreated && c.InvokeRequired) { c.BeginInvoke((EventHandler)OnLiveSourceChanged, sender, e); return; }
+            ReadList();
             RefreshData();
         }
         protected virtual bool OptionsBehaviorAutoPopulate { get { return true; } }
@@ -220,7 +246,8 @@ namespace DevExpress.XtraGrid.Views.Base
             if (SortInfo.Count > 0) newRows = newRows.OrderBy(r => r, Comparer<int>.Create(CompareRows)).ToList();
             rows = newRows;
             EndSorting?.Invoke(this, EventArgs.Empty);
-            selected.RemoveWhere(o => list == null || !list.Contains(o));
+            var present = new HashSet<object>(list?.Cast<object>() ?? Enumerable.Empty<object>(), sameRow);
+            selected.RemoveWhere(o => !present.Contains(o));
             int newFocus = focusedRow == null ? InvalidRowHandle : FindRow(focusedRow);
             if (newFocus < 0 && rows.Count > 0) newFocus = Math.Max(0, Math.Min(focusedRowHandle, rows.Count - 1));
             if (rows.Count == 0) newFocus = InvalidRowHandle;
@@ -326,7 +353,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public int GetRowHandle(int dataSourceIndex) { int h = rows.IndexOf(dataSourceIndex); return h < 0 ? InvalidRowHandle : h; }
         public int GetVisibleRowHandle(int visibleIndex) { return IsValidRowHandle(visibleIndex) ? visibleIndex : InvalidRowHandle; }
         public int GetVisibleIndex(int rowHandle) { return IsValidRowHandle(rowHandle) ? rowHandle : -1; }
-        public int FindRow(object row) { return list == null || row == null ? InvalidRowHandle : GetRowHandle(list.IndexOf(row)); }
+        public int FindRow(object row)
+        {
+            if (list == null || row == null) return InvalidRowHandle;
+            for (int i = 0; i < list.Count; i++) if (sameRow.Equals(list[i], row)) return GetRowHandle(i);
+            return InvalidRowHandle;
+        }
         public object GetRowCellValue(int rowHandle, GridColumn column) { return IsValidRowHandle(rowHandle) ? GetListValue(rows[rowHandle], column) : null; }
         public object GetRowCellValue(int rowHandle, string fieldName) { return GetRowCellValue(rowHandle, Columns.ColumnByFieldName(fieldName) ?? new GridColumn { FieldName = fieldName, view = this }); }
         public object GetFocusedRowCellValue(GridColumn column) { return GetRowCellValue(focusedRowHandle, column); }

@@ -164,8 +164,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.CurrentCellChanged += (s, e) =>
             {
                 if (syncing || g.CurrentCell == null) return;
-                FocusedColumn = ColumnAt(g.CurrentCell.ColumnIndex);
-                FocusedRowHandle = g.CurrentCell.RowIndex;
+                // Both come from the cell the user moved to; the view must not move the grid back in between.
+                int row = g.CurrentCell.RowIndex;
+                var column = ColumnAt(g.CurrentCell.ColumnIndex);
+                syncing = true;
+                try { FocusedColumn = column; FocusedRowHandle = row; }
+                finally { syncing = false; }
             };
             g.SelectionChanged += (s, e) => { if (!syncing && OptionsSelection.MultiSelect) SetSelection(g.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index)); };
             g.ColumnHeaderMouseClick += (s, e) => { var c = ColumnAt(e.ColumnIndex); if (e.Button == MouseButtons.Left && c != null && OptionsCustomization.AllowSort) MouseSortColumn(c, Control.ModifierKeys); };
@@ -308,7 +312,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             int top = Math.Max(0, grid.FirstDisplayedScrollingRowIndex), n = grid.DisplayedRowCount(true);
             for (int i = top; i < Math.Min(grid.RowCount, top + n); i++) yield return i;
         }
-        public GridViewInfo GetViewInfo() { return new GridViewInfo(this); }
+        public GridViewInfo GetViewInfo() { return ViewInfo; }
+        /// <summary>Non-public: 023's GridControlExtensions binds its getter by reflection.</summary>
+        internal GridViewInfo ViewInfo { get { return new GridViewInfo(this); } }
         public bool CanResizeColumn(GridColumn column) { return column != null && column.OptionsColumn.AllowSize && OptionsCustomization.AllowColumnResizing; }
 
         public void BeginSort() { BeginDataUpdate(); }

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace LanroVik.Forms
 {
     /// <summary>
-    /// A form that carries its own caption buttons, border brush and title colors. Without a system
-    /// frame (FormBorderStyle.None) it draws its title band at the top of the client area.
+    /// A form that carries its own caption buttons, border brush and title colors. It draws its
+    /// title band, with the caption buttons, at the top of the client area.
     /// </summary>
     public class CustomBorderForm : Form
     {
@@ -132,10 +132,84 @@ namespace LanroVik.Forms
             Invalidate(true);
         }
 
+        /// <summary>
+        /// With a system frame the title band takes the top of the client area, so the controls
+        /// docked in the form lie below it.
+        /// </summary>
+        public override Rectangle DisplayRectangle
+        {
+            get
+            {
+                var rect = base.DisplayRectangle;
+                if (FormBorderStyle == FormBorderStyle.None || titleHeight <= 0) return rect;
+                return new Rectangle(rect.X, rect.Y + titleHeight, rect.Width, System.Math.Max(0, rect.Height - titleHeight));
+            }
+        }
+
+        private CaptionButton HitButton(Point point)
+        {
+            foreach (CaptionButton button in CaptionButtons)
+            {
+                if (button.Visible && !button.Collapse && button.Enabled && button.Bounds.Contains(point)
+                    && (!button.IsSystemButton || FormBorderStyle == FormBorderStyle.None))
+                {
+                    return button;
+                }
+            }
+            return null;
+        }
+
+        private CaptionButton hoverButton;
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            var button = HitButton(e.Location);
+            if (button == hoverButton) return;
+            if (hoverButton != null && hoverButton.State == CaptionButtonState.Over) hoverButton.State = CaptionButtonState.Normal;
+            hoverButton = button;
+            if (button != null && button.State == CaptionButtonState.Normal) button.State = CaptionButtonState.Over;
+            (button as CustomCaptionButton)?.OnMouseOver();
+            Invalidate(new Rectangle(0, 0, ClientSize.Width, titleHeight));
+        }
+
+        protected override void OnMouseLeave(System.EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            if (hoverButton != null && hoverButton.State == CaptionButtonState.Over) hoverButton.State = CaptionButtonState.Normal;
+            hoverButton = null;
+            Invalidate(new Rectangle(0, 0, ClientSize.Width, titleHeight));
+        }
+
+        /// <summary>
+        /// A left click on a caption button: a tool bar or menu button raises its Click, a system
+        /// button carries out its command.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            var button = e.Button == MouseButtons.Left ? HitButton(e.Location) : null;
+            if (button is CustomCaptionButton customButton)
+            {
+                customButton.OnClick();
+            }
+            else if (button != null)
+            {
+                switch (button.SystemCommand)
+                {
+                    case WinConst.SC_CLOSE: Close(); break;
+                    case WinConst.SC_MINIMIZE: WindowState = FormWindowState.Minimized; break;
+                    case WinConst.SC_MAXIMIZE: WindowState = FormWindowState.Maximized; break;
+                    case 0xF120: WindowState = FormWindowState.Normal; break;
+                }
+            }
+            Invalidate(new Rectangle(0, 0, ClientSize.Width, titleHeight));
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (FormBorderStyle != FormBorderStyle.None || titleHeight <= 0)
+            if (titleHeight <= 0)
             {
                 return;
             }
@@ -165,6 +239,8 @@ namespace LanroVik.Forms
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
             foreach (CaptionButton button in CaptionButtons)
             {
+                // A system frame has its own close, maximize and minimize buttons.
+                if (button.IsSystemButton && FormBorderStyle != FormBorderStyle.None) continue;
                 button.DrawButton(g, false);
             }
             g.DrawRectangle(new Pen(BorderBrush), 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
