@@ -72,8 +72,12 @@ namespace TBMarket.Modules.Bootstrapper
             // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
             // AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(TradeAccountService).Assembly));
-            // The trade simulator that the sign-in starts when the broker enables it.
+            // Modules the sign-in and the main form's menus reach that the list above does not hold: the trade
+            // simulator, the pattern creator, the basic data centre and the general event manager.
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(DalnoTia.Modules.Account.Service.TradeSimulatorService).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(PatternCreatorViewModel).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(BasicDataQueryViewModel).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(GeneralEventManagerViewModel).Assembly));
         }
 
         protected CompositionContainer CreateContainer()
