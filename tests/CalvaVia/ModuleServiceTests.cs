@@ -58,7 +58,7 @@ namespace Tests.CalvaVia
             Control dialogView = null;
             EventHandler closeDialog = (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                 dialogView = dialog?.Controls.Cast<Control>().FirstOrDefault();
                 dialog?.Close();
             };

@@ -29,9 +29,11 @@ namespace CalvaVia.View.SubItems
             textLicense = new TextBox { Location = new Point(80, 16), Width = 320, Multiline = true, Height = 50 };
             buttonActivate = new Button { Text = "激活", Location = new Point(325, 76), Width = 75 };
             labelResult = new Label { Location = new Point(16, 110), AutoSize = true, ForeColor = Color.Red };
+            var buttonClose = new Button { Text = "关闭", Location = new Point(244, 76), Width = 75, DialogResult = DialogResult.Cancel };
             buttonActivate.Click += ButtonActivate_Click;
-            this.Controls.AddRange(new Control[] { labelLicense, textLicense, buttonActivate, labelResult });
+            this.Controls.AddRange(new Control[] { labelLicense, textLicense, buttonClose, buttonActivate, labelResult });
             this.AcceptButton = buttonActivate;
+            this.CancelButton = buttonClose;
         }
 
         /// <summary>
