@@ -109,7 +109,7 @@ namespace LanroVik.Forms
         public int TitleHeight
         {
             get => titleHeight;
-            set { titleHeight = value; InvalidateWindow(); }
+            set { titleHeight = value; PerformLayout(); InvalidateWindow(); }
         }
 
         public Color TitleColor
