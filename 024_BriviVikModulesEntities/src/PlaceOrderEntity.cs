@@ -60,7 +60,7 @@ namespace BriviVik.Modules.Entities
         public int TriggerOffset { get; set; }
         public string ShowPlacePrice { get; set; }
         public string ShowTriggerPrice { get; set; }
-        public PlaceOrderDisplayPriceEntity PlaceOrderDisplayPrice { get; set; }
+        public PlaceOrderDisplayPriceEntity PlaceOrderDisplayPrice { get; set; } = new PlaceOrderDisplayPriceEntity();
 
         public string OrderSource { get; set; }
         public bool IsChecked { get; set; }

@@ -179,10 +179,10 @@ namespace DevExpress.XtraEditors.Controls
 
     public class CheckedListBoxItemCollection : ItemCollection<CheckedListBoxItem>
     {
-        public int Add(object value) { return Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value)); }
-        public int Add(object value, bool isChecked) { return Add(new CheckedListBoxItem(value, isChecked)); }
-        public int Add(object value, string description) { return Add(new CheckedListBoxItem(value, description)); }
-        public int Add(object value, string description, CheckState state, bool enabled) { return Add(new CheckedListBoxItem(value, description, state, enabled)); }
+        public int Add(object value) { return base.Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value)); }
+        public int Add(object value, bool isChecked) { return base.Add(new CheckedListBoxItem(value, isChecked)); }
+        public int Add(object value, string description) { return base.Add(new CheckedListBoxItem(value, description)); }
+        public int Add(object value, string description, CheckState state, bool enabled) { return base.Add(new CheckedListBoxItem(value, description, state, enabled)); }
         public void AddRange(CheckedListBoxItem[] items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
         public CheckedListBoxItem this[object value] { get { return this.Cast<CheckedListBoxItem>().FirstOrDefault(i => Equals(i.Value, value)); } }
         public IEnumerable<CheckedListBoxItem> GetCheckedValues() { return this.Cast<CheckedListBoxItem>().Where(i => i.Checked); }

@@ -7,6 +7,9 @@ using System.Linq;
 using System.Xml.Linq;
 using torsafen.FutureBiz;
 
+// GrantedPrivileges is for the tests' own calls only.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+
 namespace torsafen
 {
     public partial class CAuthenticationWrapper
@@ -191,7 +194,15 @@ namespace torsafen
             return false;
         }
 
-        // There is no privilege server here either: refreshing is refused, and every privilege asked for is not granted.
+        // There is no privilege server here either: refreshing is refused, and no privilege is granted (Unknown is
+        // what a function that needs none asks for). Only a test's own call adds one to GrantedPrivileges.
+        internal static readonly HashSet<NativePrivilegeType> GrantedPrivileges = new HashSet<NativePrivilegeType>();
+
+        private static NativePrivilegeField Privilege(NativePrivilegeType privilegeType)
+        {
+            return new NativePrivilegeField { type = privilegeType, valid = privilegeType == NativePrivilegeType.Unknown || GrantedPrivileges.Contains(privilegeType) };
+        }
+
         public NativeError RefreshAuthenFromServer(NativeReqUserPrivilegeField reqUserPrivilege)
         {
             return new NativeError(NativeErrCode.EN_FORBIDDEN, "无法连接授权服务");
@@ -209,12 +220,12 @@ namespace torsafen
 
         public NativePrivilegeField QryUserPrivilege(NativePrivilegeType privilegeType)
         {
-            return new NativePrivilegeField { type = privilegeType, valid = false };
+            return Privilege(privilegeType);
         }
 
         public NativePrivilegeField QryUserPrivilegeChargeOrFree(NativePrivilegeType privilegeType)
         {
-            return new NativePrivilegeField { type = privilegeType, valid = false };
+            return Privilege(privilegeType);
         }
 
         public NativeRspTradeAccountPrivilegeField QryTradeAccountPrivilegeAll(string tradeId, int comdId, bool qryNext, bool complete)
@@ -224,7 +235,7 @@ namespace torsafen
 
         public NativePrivilegeField QryTradeAccountPrivilege(string tradeId, int comdId, NativePrivilegeType privilegeType, bool qryNext)
         {
-            return new NativePrivilegeField { type = privilegeType, valid = false };
+            return Privilege(privilegeType);
         }
 
         // The engine's INI store: sections of key/value pairs, kept in ini.xml beside the stand-in's data.

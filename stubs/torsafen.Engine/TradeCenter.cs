@@ -165,6 +165,7 @@ namespace torsafen
                     {
                         status = NativeAccountStatus.AS_LOGINED;
                         callback.OnUserLogin(user.accountIndex, new RspResult());
+                        callback.OnAddTradeAccount(AccountId());
                         callback.OnUserDetailStatus(user.accountIndex, status);
                         callback.OnAddAccount(Capital());
                     }
@@ -281,9 +282,12 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The margin ratio of market.xml's contract, the same for long and short.
         public CallResult GetQryMargin(NativeTradeAccountID userId, NativeCodeID codeId, out NativeMarginRate data)
         {
-            throw new NotSupportedException();
+            var contract = StandInEngine.Find(codeId);
+            data = contract == null ? null : new NativeMarginRate { codeId = contract.CodeId, detail = new NativeMarginRateDetail { modelType = FeeModelType.Ratio, longMargin = contract.Margin, shortMargin = contract.Margin } };
+            return contract == null ? new CallResult((int)NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + codeId.code) : new CallResult(0, string.Empty);
         }
 
         public NativeAccountStatus Status(NativeTradeAccountID userId)

@@ -171,6 +171,21 @@ namespace BriviVik.Modules.Smart.ViewModels
             SetSelectedTradeAccount();
         }
 
+        //根据复选框的情况更新选择的交易账户：只算既勾选又可用的账户
+        protected override void SetSelectedTradeAccount()
+        {
+            SelectedTradeAccounts.Clear();
+            var list = (view as IBasePlaceOrderCommonView)?.GetSelectedTradeAccount(TradeAccList);
+            var selected = list == null ? new List<TradeAccountEntity>() : list.Where(it => it.IsChecked && it.IsEnabled).ToList();
+            foreach (var tradeAcc in selected)
+            {
+                SelectedTradeAccounts.Add(tradeAcc.GetTradeAccount());
+            }
+            int count = selected.Count;
+            SelectedTradeInfo = count == 0 ? "请选取账户" : (count > 1 ? string.Format("多账户 ({0})", count) : string.Format("账户：{0}", selected[0].TradeId));
+            SetTradeAccPositionList();
+        }
+
         //自定义倍数
         private DelegateCommand showAccountTradeSettingsCmd;
         public DelegateCommand ShowAccountTradeSettingsCmd

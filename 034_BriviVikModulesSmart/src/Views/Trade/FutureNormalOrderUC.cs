@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using torsafen;
 using torsafen.FutureBiz;
@@ -22,6 +23,9 @@ namespace BriviVik.Modules.Smart.Views.Trade
         protected readonly SearchItemInput contractPropertyInput = new SearchItemInput();
         protected readonly NumericUpDown spinPrice = new NumericUpDown { DecimalPlaces = 2, Maximum = 100000000, Width = 100 };
         private readonly NumericUpDown spinVolume = new NumericUpDown { Maximum = 100000000, Width = 80 };
+        // 数量规则：按数量、按比例等，数量框的值按所选规则解释
+        private readonly ComboBox comboRule = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90, DisplayMember = "Description", ValueMember = "value",
+            DataSource = PlaceOrderRuleTypeList.GetValues().Select(v => new TraderVolumeRuleItem(BriviVik.Common.CommonHelper.GetPlaceOrderRuleTypeToStr(v), v)).ToList() };
         protected readonly Button btnBuy = new Button { Text = "买入" };
         protected readonly Button btnSell = new Button { Text = "卖出" };
 
@@ -35,11 +39,13 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         protected FutureNormalOrderUC(BaseFuturePlaceOrderViewModel vm, PlaceOrderPane placeOrderPane)
         {
-            panelMain.Controls.AddRange(new Control[] { contractPropertyInput, new Label { Text = "价格", AutoSize = true }, spinPrice, new Label { Text = "手数", AutoSize = true }, spinVolume, btnBuy, btnSell });
+            panelMain.Controls.AddRange(new Control[] { contractPropertyInput, new Label { Text = "价格", AutoSize = true }, spinPrice, comboRule, spinVolume, btnBuy, btnSell });
             Controls.Add(panelMain);
             ControlModel = vm ?? CreateViewModel(placeOrderPane);
             ControlModel.PlaceOrderPaneIndex = placeOrderPane;
             ViewModel = ControlModel;
+            // 单个对象作数据源时 Mono 的 BindingSource 不转发属性变化：视图模型一变就把界面刷新一次
+            ControlModel.PropertyChanged += (s, e) => this.TryBeginInvoke(() => bs.ResetBindings(false));
             contractPropertyInput.ContractPropertyTypeChanged += (s, e) =>
             {
                 if (ControlModel != null)
@@ -77,6 +83,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             bs.DataSource = ControlModel;
             contractPropertyInput.DataBindings.Add("Text", bs, "CurrentCPEntity.Code", false, DataSourceUpdateMode.Never);
             spinPrice.DataBindings.Add("Value", bs, "PoEntityPrice", true, DataSourceUpdateMode.OnPropertyChanged);
+            comboRule.DataBindings.Add("SelectedValue", bs, "SelectedPlaceOrderRuleType", true, DataSourceUpdateMode.OnPropertyChanged);
             spinVolume.DataBindings.Add("Value", bs, "SelectedPlaceOrderRuleValue", true, DataSourceUpdateMode.OnPropertyChanged);
         }
 
@@ -84,12 +91,13 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             contractPropertyInput.DataBindings.Clear();
             spinPrice.DataBindings.Clear();
+            comboRule.DataBindings.Clear();
             spinVolume.DataBindings.Clear();
         }
 
         public void ResetFormSize()
         {
-            Size = new Size(Win32Helper.DpiW(460), Win32Helper.DpiH(80));
+            Size = new Size(Win32Helper.DpiW(560), Win32Helper.DpiH(80));
         }
 
         public void ResetFocus()

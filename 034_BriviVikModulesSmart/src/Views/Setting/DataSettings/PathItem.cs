@@ -62,7 +62,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 
         public static String GetBackupSourceFullPath(String path, String userName, String root, String dcRoot)
         {
-            var full = path.Replace(UserMark, userName);
+            // 清单路径按 Windows 写法用反斜杠，换成本机的分隔符
+            var full = path.Replace(UserMark, userName).Replace('\\', System.IO.Path.DirectorySeparatorChar);
             if (full.StartsWith(DcRootMark))
                 return dcRoot + full.Substring(DcRootMark.Length);
             if (full.StartsWith(AppRootMark))
