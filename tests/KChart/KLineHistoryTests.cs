@@ -1,42 +1,85 @@
-using System.Collections.Generic;
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Drawing;
+using System.Linq;
 using BriviVik.Common;
+using BriviVik.Common.Interface;
+using BriviVik.Modules.KChart;
+using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.Model.Settings;
-using BriviVik.Modules.KChart.Views.Chart;
+using Microsoft.Practices.ServiceLocation;
+using SELREREX.TradeChart;
 using torsafen;
 using Xunit;
-using ZenleTec.Modules.Entities.KChart;
-using ZenleTec.Services.Model.GoodsProperty;
+using ZenleTec.Modules.Interfaces;
+using ZenleTec.Modules.Interfaces.TradeUnit;
 
 namespace Tests.KChart
 {
     public class KLineHistoryTests
     {
-        private static KLineDataModel Bar(long time, double open, double high, double low, double close)
+        private static long Minute(int m)
         {
-            return new NativeKLineData { Time = time, OpenPrice = open, HighPrice = high, LowPrice = low, ClosePrice = close, Vol = 10 };
+            return CyvaNix.Common.ClientUtils.DateTimeToUnixTimestamp(new DateTime(2025, 5, 6, 9, m, 0));
         }
 
-        // History bars go into the layer's OHLC columns one row per bar time; a bar whose time is
-        // already there overwrites its row, and the caller's list is emptied.
+        private static NativeKLineData Bar(int minute, double open, double high, double low, double close, long vol)
+        {
+            return new NativeKLineData { Time = Minute(minute), OpenPrice = open, HighPrice = high, LowPrice = low, ClosePrice = close, Vol = vol };
+        }
+
+        // A K-line chart built as SuperChart builds it gets its history the way the engine sends it
+        // (the solution's observer, then the view model's refresh); the region statistics over
+        // the last three bars count rising, falling and flat bars and add up the volume.
         [Fact]
-        public void HistoryBarsFillTheLayerColumnsAndRepeatedTimesOverwrite()
+        public void HistoryFromTheEngineFeedsTheRegionStatistics()
         {
             // Login loads these settings before any chart opens; here they are the defaults.
             SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new GeneralSettings();
             SysGlobals.GlSysSettings.SysFacadeSettings = new FacadeSettings();
             SysGlobals.GlSysSettings.SysTradeSettings = new TradeSettings();
-            var chart = new KLineChart();
-            var graph = chart.CreateMasterGraph(0, 0, new NativeCodeID { code = "rb2410" }, ETerm.Minitus, 1, 0);
-            var bars = new List<KLineDataModel> { Bar(202401020901, 10, 12, 9, 11), Bar(202401020902, 11, 15, 10, 14), Bar(202401020903, 14, 14, 8, 9) };
-            chart.UpdateHistoryDataToGraph(graph, bars);
-            Assert.Empty(bars);
-            chart.UpdateHistoryDataToGraph(graph, new List<KLineDataModel> { Bar(202401020903, 14, 16, 8, 15) });
+            SysGlobals.GlSysSettings.SysQuoteSettings = new QuoteSettings();
+            // The user's default chart period: 1 minute.
+            SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.TimeBigType = TimeBigType.Minute;
+            SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.SelectedMinuteType = MinuteType.M1;
+            // The services the chart asks for, from the assemblies TBMarket's bootstrapper composes.
+            var container = new CompositionContainer(new AggregateCatalog(new[] { typeof(BriviVik.Common.GoodsSettingService), typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService),
+                typeof(BriviVik.Modules.TradeUnit.Services.InstanceService), typeof(ZenleTec.Modules.Tactic.Services.TacticManagerService), typeof(ZenleTec.Modules.Rpt.Services.QuantReadTapeManagerService) }
+                .Select(t => new AssemblyCatalog(t.Assembly))));
+            container.ComposeExportedValue<IModuleService>(new CalvaVia.Services.CModuleService());
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
 
-            var table = chart.tradeChart.DataSource.Default;
-            Assert.Equal(3, table.RowCount);
-            Assert.Equal(15.0, chart.tradeChart.GetValue("HIGH0", 1));
-            Assert.Equal(8.0, chart.tradeChart.GetValue("LOW0", 2));
-            Assert.Equal(15.0, chart.tradeChart.GetValue("CLOSE0", 2));
+            var viewModel = new KChartGraphUserControlModel(ServiceLocator.Current.GetInstance<IGoodsSettingService>());
+            viewModel.DiplayMode = EKChartDisplayMode.Single;
+            viewModel.CurCodeID = new NativeCodeID { code = "rb2510" };
+            var view = new KChartGraphUserControl();
+            view.SetViewModel(viewModel);
+            viewModel.RegUIAction(new KChartFormAction(view));
+            viewModel.InitData(null);
+            viewModel.StartOrStop(true);
+
+            var graph = view.KLineChart.CurrentKLineGraph;
+            var bars = new[] { Bar(0, 10, 12, 9, 11, 5), Bar(1, 11, 15, 10, 14, 7), Bar(2, 14, 14, 8, 9, 3), Bar(3, 9, 10, 8, 9, 4) };
+            ((CNativeTradeSolutionObserver)viewModel.TradeSolutionService.Spi).OnKlineDataUpdate((ulong)graph.LayerId, graph.GoodsCode, 1, (int)NativeKLineOption.OPT_HIST_FIRST, bars, (ulong)bars.Length);
+            viewModel.Refresh();
+
+            // The user marks minutes 1 to 3 with the region tool and picks "区域统计".
+            var chart = view.KLineChart;
+            var div = chart.tradeChart.GetCandleDivByLayer(graph.LayerId);
+            var region = new PlotRegionStatistics(Color.Orange, Color.Yellow) { Graph = chart.tradeChart, OwnedDivID = div.DivID };
+            region.PointList.Add(new PlotBase.PlotMark(0, Minute(1), 0));
+            region.PointList.Add(new PlotBase.PlotMark(1, Minute(3), 0));
+            div.PlotList.Add(region);
+            chart.ShowRegionStatistics(region);
+
+            var stats = ChartHelper.GetRegionStatisticsWindow().StatisticsInfo;
+            Assert.Equal(4, chart.tradeChart.DataSource.Default.RowCount);
+            Assert.Equal(11.0, stats.PreClose);
+            Assert.Equal(new[] { 11.0, 15.0, 8.0, 9.0 }, new[] { stats.Open, stats.High, stats.Low, stats.Close });
+            Assert.Equal(14L, stats.Vol);
+            // Against the close before it: 14 > 11 rises, 9 < 14 falls, 9 = 9 is flat.
+            Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { stats.CycleNumber, stats.UpNumber, stats.DownNumber, stats.BalancePNumber });
         }
     }
 }
