@@ -72,12 +72,14 @@ namespace TBMarket.Modules.Bootstrapper
             // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
             // AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(TradeAccountService).Assembly));
-            // Modules the sign-in and the main form's menus reach that the list above does not hold: the trade
-            // simulator, the pattern creator, the basic data centre and the general event manager.
+            // Modules the sign-in, the main form's menus and the exit reach that the list above does not hold: the
+            // trade simulator, the pattern creator, the basic data centre, the general event manager and the
+            // position monitor.
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(DalnoTia.Modules.Account.Service.TradeSimulatorService).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(PatternCreatorViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(BasicDataQueryViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(GeneralEventManagerViewModel).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ZenleTec.Modules.Trade.Views.PositionMonitorViewModel).Assembly));
         }
 
         protected CompositionContainer CreateContainer()

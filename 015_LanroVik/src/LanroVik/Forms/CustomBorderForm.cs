@@ -150,8 +150,7 @@ namespace LanroVik.Forms
         {
             foreach (CaptionButton button in CaptionButtons)
             {
-                if (button.Visible && !button.Collapse && button.Enabled && button.Bounds.Contains(point)
-                    && (!button.IsSystemButton || FormBorderStyle == FormBorderStyle.None))
+                if (button.Visible && !button.Collapse && button.Enabled && button.Bounds.Contains(point))
                 {
                     return button;
                 }
@@ -239,8 +238,6 @@ namespace LanroVik.Forms
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
             foreach (CaptionButton button in CaptionButtons)
             {
-                // A system frame has its own close, maximize and minimize buttons.
-                if (button.IsSystemButton && FormBorderStyle != FormBorderStyle.None) continue;
                 button.DrawButton(g, false);
             }
             g.DrawRectangle(new Pen(BorderBrush), 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Modules.Services.Futures;
+using DalnoTia.Modules.Account.Service;
+using DalnoTia.Modules.Account.View.DataList;
+using torsafen;
+using torsafen.FutureBiz;
+using Xunit;
+
+namespace Tests.Account039
+{
+    /// <summary>
+    /// The account page's position and order lists (039 PositionList, OrderTradeList) over the engine stand-in's
+    /// simulated account, after fills made here in a contract no other test trades.
+    /// </summary>
+    public class AccountListsTests
+    {
+        private static readonly NativeCodeID Soymeal = new NativeCodeID("m2509", NativeExchange.DCE, 1002);
+        private static readonly DataManager dm = DataManager.Instance;
+
+        /// <summary>Signs in the stand-in's account and loads what the program loads at start and sign-in.</summary>
+        private static TradeUser SignIn()
+        {
+            dm.TradeCenterClr.GetAccountList(out List<TradeUser> accounts);
+            var account = accounts.Single();
+            Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null && !dm.DataCenter.TradeAccountData.IsEmpty(), 5000));
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            // The layout templates are read relative to the working folder, the program's own folder when it runs.
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try { TradeLayoutService.Instance.Init(); }
+            finally { Environment.CurrentDirectory = cwd; }
+            return account;
+        }
+
+        private static void Place(long quantity, Direct direct, PositionType psType)
+        {
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = quantity, detail = new PlaceOrderData { codeId = Soymeal, direct = direct, psType = psType } }).Succcess);
+        }
+
+        private static string[] Cells(string line)
+        {
+            return Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)").Select(c => c.Trim('"')).ToArray();
+        }
+
+        [Fact]
+        public void PositionListShowsFilledLotsAndSumsItsRows()
+        {
+            var account = SignIn();
+            // The account page hands the list the accounts of its account list.
+            var accounts = dm.DataCenter.TradeAccountData.GetTradeAccountList();
+            var list = new PositionList();
+            list.HandleAccountFilter(accounts);
+            long before = list.ViewModel.PositionSizeList.Where(p => p.CodeID.id == Soymeal.id).Sum(p => p.LongTotal);
+
+            int fills = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count(t => t.codeId.id == Soymeal.id);
+            Place(3, Direct.Buy, PositionType.Open);
+            Place(1, Direct.Sell, PositionType.Cover);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count(t => t.codeId.id == Soymeal.id) >= fills + 2, 5000));
+
+            list = new PositionList();
+            list.HandleAccountFilter(accounts);
+            var rows = list.ViewModel.PositionSizeList.ToList();
+            var row = rows.Single(p => p.CodeID.id == Soymeal.id);
+            Assert.Equal(before + 2, row.LongTotal);
+            Assert.Equal(row.LongTotal - row.ShortTotal, row.NetPosition);
+            var sum = list.ViewModel.PositionSizeSummary;
+            Assert.Equal(rows.Sum(p => p.LongTotal), sum.LongTotal);
+            Assert.Equal(rows.Sum(p => p.NetPosition), sum.NetPosition);
+            Assert.Equal($"{rows.Count(p => p.TotalPosition != 0)}/{rows.Count}", sum.TradeId);
+        }
+
+        [Fact]
+        public void ExportedOrderListReadsBackWithOneRowPerOrder()
+        {
+            SignIn();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            Place(1, Direct.Buy, PositionType.Open);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Count > known.Count, 5000));
+            var orders = dm.DataCenter.OrderData.GetOrderEntityList();
+            string placed = orders.Single(o => !known.Contains(o.OrderNo)).OrderNo;
+
+            var list = new OrderTradeList { Dock = DockStyle.Fill };
+            var form = new Form();
+            form.Controls.Add(list);
+            form.Show();
+            // The account page hands the list the accounts ticked in its account list.
+            list.HandleAccountFilter(dm.DataCenter.TradeAccountData.GetTradeAccountList());
+            // The list fills and filters on its timer: wait until it shows every order.
+            var tree = form.Controls.Find("treeListOrderTradeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+            for (int i = 0; i < 100 && tree.VisibleNodesCount < orders.Count; i++) { Application.DoEvents(); Thread.Sleep(50); }
+
+            string path = Path.Combine(Path.GetTempPath(), "t039_" + Guid.NewGuid().ToString("N") + ".csv");
+            EventHandler save = (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (dialog == null) return;
+                // The user types a path into the name box (the list's title is in it) and saves; a dialog
+                // not laid out so is closed, and the test then fails on the missing file instead of waiting.
+                try
+                {
+                    dialog.Controls.OfType<ComboBox>().Single(c => c.Text == list.Title).Text = path;
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                }
+                catch (InvalidOperationException) { dialog.Close(); }
+            };
+            Application.Idle += save;
+            list.ExportToCsvFile();
+            Application.Idle -= save;
+            form.Close();
+
+            var lines = File.ReadAllLines(path);
+            File.Delete(path);
+            var header = Cells(lines[0]);
+            var rows = lines.Skip(1).Select(Cells).ToList();
+            Func<string, int> col = caption => Array.IndexOf(header, caption);
+            // One row per order of the account (fills stay folded under their order), the cancel column left empty.
+            Assert.Equal(orders.Select(o => o.OrderNo).OrderBy(n => n), rows.Select(r => r[col("委托/成交编号")]).OrderBy(n => n));
+            Assert.All(rows, r => Assert.Equal(string.Empty, r[col("全撤")]));
+            var mine = rows.Single(r => r[col("委托/成交编号")] == placed);
+            Assert.Equal("Soymeal 2509", mine[col("商品名称")]);
+            Assert.Equal("880001", mine[col("资金账户")]);
+            Assert.Equal("1", mine[col("委托/成交数量")]);
+        }
+    }
+}

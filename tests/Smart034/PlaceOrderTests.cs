@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using System.Threading;
+using BriviVik.Common;
+using BriviVik.Modules.Entities;
+using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.Smart.ViewModels;
+using BriviVik.Modules.Smart.Views.PlaceOrders;
+using CyvaNix.Common;
+using DevExpress.Mvvm;
+using Microsoft.Practices.ServiceLocation;
+using torsafen;
+using Xunit;
+using ZenleTec.Modules.Interfaces;
+
+namespace Tests.Smart034
+{
+    /// <summary>
+    /// The normal order form (NormalIndexOrder, its futures form and that form's view model) on the engine
+    /// stand-in's simulated account, after the trade account has signed in as in tests/Torsafen.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class PlaceOrderTests
+    {
+        private static readonly NativeCodeID Rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+
+        private static NativeInterLoginId LogIn()
+        {
+            var dm = DataManager.Instance;
+            dm.Init(false);
+            List<TradeUser> accounts;
+            dm.TradeCenterClr.GetAccountList(out accounts);
+            var account = accounts.Single();
+            Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.GetTradeAccountList().Any(), 5000));
+            return account.accountIndex;
+        }
+
+        /// <summary>The form as the Trade menu opens it for rebar, with the account ticked and lots as the quantity rule.</summary>
+        private static BaseFuturePlaceOrderViewModel OpenForm()
+        {
+            // The services the form asks for, from the modules that export them (as TBMarket's bootstrapper composes them).
+            var container = new CompositionContainer(new AggregateCatalog(new AssemblyCatalog(typeof(NormalIndexOrder).Assembly),
+                new AssemblyCatalog(typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService).Assembly), new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly)));
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            // The settings the program loads at start (TBMarket's App and the login form).
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+
+            // Ordinary orders are a privilege of the account that the stand-in grants only on a test's own call.
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_ORDINARYORDER);
+            var form = new NormalIndexOrder { CurCodeID = Rebar };
+            var vm = form.FutureOrder.ControlModel;
+            vm.InitOnLoad();
+            vm.IsShowOrderDialog = false;
+            vm.SetTradeAccounts(DataManager.Instance.DataCenter.TradeAccountData.GetTradeAccountList());
+            vm.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
+            // The user sees the contract's quote in the form before clicking.
+            Assert.True(SpinWait.SpinUntil(() => vm.CurrentTickEntity != null, 5000));
+            return vm;
+        }
+
+        [Fact]
+        public void BuyFromOrderFormFillsOnSimulatedAccount()
+        {
+            var index = LogIn();
+            var vm = OpenForm();
+            var ps = DataManager.Instance.DataCenter.PsData;
+            Func<long> longTotal = () => ps.GetPositionSizeList(index).Where(p => p.codeId.id == Rebar.id).Sum(p => p.Long.total);
+            long before = longTotal();
+
+            vm.SelectedPlaceOrderRuleValue = 3;
+            vm.PlaceOrderCmd.Execute("Buy");
+
+            Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 3, 5000));
+        }
+
+        [Fact]
+        public void EmptyQuantityIsRefusedWithClientMessage()
+        {
+            LogIn();
+            var vm = OpenForm();
+            var messages = new List<IndicatorInfo>();
+            var recipient = new object();
+            Messenger.Default.Register<IndicatorInfo>(recipient, messages.Add);
+
+            vm.SelectedPlaceOrderRuleValue = double.NaN;
+            vm.PlaceOrderCmd.Execute("Buy");
+
+            Messenger.Default.Unregister<IndicatorInfo>(recipient);
+            // Only the message box: the account's sign-in notices may still be arriving.
+            Assert.Equal("下单数量不能为0手", Assert.Single(messages, m => m.MsgType == ENotifyMsgType.G_MSG_MESSAGE_BOX).StatusInfo);
+        }
+    }
+}
