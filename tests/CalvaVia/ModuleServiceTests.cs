@@ -59,8 +59,11 @@ namespace Tests.CalvaVia
             EventHandler closeDialog = (s, e) =>
             {
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                dialogView = dialog?.Controls.Cast<Control>().FirstOrDefault();
-                dialog?.Close();
+                if (dialog != null)
+                {
+                    dialogView = dialog.Controls.Cast<Control>().FirstOrDefault();
+                    dialog.Close();
+                }
             };
             Application.Idle += closeDialog;
             service.ShowQuotesMarks(new List<long> { 1001 });
