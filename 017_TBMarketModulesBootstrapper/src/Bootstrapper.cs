@@ -17,7 +17,7 @@ using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Modules.Services;
 using ZenleTec.Modules.Services.Config;
 using ZenleTec.Modules.Sys.Services;
-// using DalnoTia.Modules.Quote.ViewModel.SubItems; (assembly not among the parts)
+using DalnoTia.Modules.Quote.ViewModel.SubItems;
 using BriviVik.Common.StockUnit;
 using ZenleTec.Modules.Tactic.Views;
 
@@ -69,8 +69,7 @@ namespace TBMarket.Modules.Bootstrapper
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(KChartGoodsSettingViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(GoodsDataRangeSettingViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(MarkSymbolService).Assembly));
-            // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
-            // AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(QuoteStockPickerViewModel).Assembly));
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(TradeAccountService).Assembly));
             // Modules the sign-in, the main form's menus and the exit reach that the list above does not hold: the
             // trade simulator, the pattern creator, the basic data centre, the general event manager and the

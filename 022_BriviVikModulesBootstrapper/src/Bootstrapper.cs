@@ -80,8 +80,7 @@ namespace BriviVik.Modules.Bootstrapper
             AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( BriviVik.Modules.Common.ViewModels.GoodsDataRangeSettingViewModel ).Assembly ) );
             AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( MarkSymbolService ).Assembly ) );
 
-            // DalnoTia.Modules.Quote (QuoteStockPickerViewModel's assembly) is not among the parts, so it gets no catalog.
-            // AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( DalnoTia.Modules.Quote.ViewModel.SubItems.QuoteStockPickerViewModel ).Assembly ) );
+            AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof( DalnoTia.Modules.Quote.ViewModel.SubItems.QuoteStockPickerViewModel ).Assembly ) );
             AggregateCatalog.Catalogs.Add( new AssemblyCatalog( typeof(DalnoTia.Modules.Smart.Services.TradeAccountService).Assembly ) );
 
            

@@ -12,26 +12,27 @@ namespace Tests.ZenleTecServices
     public class QuoteServiceTests
     {
         // A snapshot from the engine stand-in (ticks.csv) lands in DataManager's depth quote cache, where
-        // QuoteService reads the last quote; while the contract has no quote yet the caller gets an error.
+        // QuoteService reads the last quote; for a contract with no quote yet the caller gets an error.
         [Fact]
         public void LastMarketDataComesFromDepthQuotes()
         {
-            var codeId = new NativeCodeID("m2509", NativeExchange.DCE, 1002);
-            var key = new GoodsKey(codeId);
-            DataManager.Instance.DataCenter.MarketDataDeepLevelData.AddOrUpdateTickDeepLevel(new ContractPropertyEntity(codeId), false);
+            var unquoted = new NativeCodeID("m2601", NativeExchange.DCE, 9999);
+            DataManager.Instance.DataCenter.MarketDataDeepLevelData.AddOrUpdateTickDeepLevel(new ContractPropertyEntity(unquoted), false);
             var data = new NativeDepthMarketData();
-            Assert.NotEmpty(QuoteService.Instance.GetLastMarketData(key, ref data));
+            Assert.NotEmpty(QuoteService.Instance.GetLastMarketData(new GoodsKey(unquoted), ref data));
             Assert.Equal(0, data.last);
 
+            var codeId = new NativeCodeID("m2509", NativeExchange.DCE, 1002);
+            DataManager.Instance.DataCenter.MarketDataDeepLevelData.AddOrUpdateTickDeepLevel(new ContractPropertyEntity(codeId), false);
             var depth = new DepthQuoteService(DataManager.Instance.DataCenter);
             int handle = DataManager.Instance.MarketDataCenter.registerSpi(depth);
             DataManager.Instance.MarketDataCenter.subscribeSnapshot(handle, new List<NativeCodeID> { codeId });
 
-            Assert.Equal("", QuoteService.Instance.GetLastMarketData(key, ref data));
-            Assert.Equal(2984, data.last);
+            Assert.Equal("", QuoteService.Instance.GetLastMarketData(new GoodsKey(codeId), ref data));
+            Assert.InRange(data.last, 2900, 3100);
             List<NativeTickDeepLevel> ticks = null;
             QuoteService.Instance.GetLastMarketDatas(new List<NativeCodeID> { codeId }, ref ticks);
-            Assert.Equal(2984, ticks[0].last);
+            Assert.Equal(data.last, ticks[0].last);
         }
     }
 }

@@ -9,6 +9,7 @@ using BriviVik.Modules.Model.Templates;
 using BriviVik.Modules.Smart.Views.Trade;
 using torsafen;
 using CyvaNix.Common;
+using DalnoTia.Modules.Quote.View.Group;
 
 namespace DalnoTia.Modules.Account.View.Group
 {

@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Modules.Common;
+using BriviVik.Modules.Services.Futures;
+using DalnoTia.Modules.Quote.View.Group;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using Xunit;
+
+namespace Tests.Quote045
+{
+    /// <summary>
+    /// The quote board of the 行情报价 page (ModuleItem QuotesGroup) over the engine stand-in's contracts and ticks.
+    /// </summary>
+    public class QuotesBoardTests
+    {
+        [Fact]
+        public void BoardListsTheContractsAndTheirPricesMoveWithTheTicks()
+        {
+            DataManager.Instance.Init(false);
+            // Built as the page that 行情 → 期货行情 opens (FormPage(QuotesGroup).AddModulePane) builds its board.
+            var group = (QuotesGroup)FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup).ModuleContent;
+            var rows = group.Quotes.QuotesUC.ViewModel.QuotesList;
+            Assert.Equal(new[] { "rb2510", "m2509", "IF2507" }, rows.Select(r => r.TickEntity.Code).ToArray());
+
+            using (var form = new Form())
+            {
+                form.Controls.Add(group);
+                form.Show();
+                var rebar = rows[0].TickEntity;
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != 0; }, 5000));
+                double first = rebar.Last;
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != first; }, 5000));
+                // The grid reads the template's "TickEntity.*" fields of each row.
+                var view = (GridView)((GridControl)group.Quotes.QuotesUC.Controls[0]).MainView;
+                Assert.Equal("rb2510", view.GetRowCellDisplayText(0, "TickEntity.Code"));
+                form.Close();
+            }
+            // Closing releases the board's subscription.
+            Assert.True(group.Quotes.QuotesUC.ViewModel == null || group.Quotes.QuotesUC.ViewModel.IsCleaned);
+        }
+
+        [Fact]
+        public void ClosingOneBoardKeepsTheOtherBoardsQuotesMoving()
+        {
+            DataManager.Instance.Init(false);
+            var forms = Enumerable.Range(0, 2).Select(i => new Form()).ToArray();
+            var boards = forms.Select(f => (QuotesGroup)FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup).ModuleContent).ToArray();
+            for (int i = 0; i < 2; i++)
+            {
+                forms[i].Controls.Add(boards[i]);
+                forms[i].Show();
+            }
+            // The first board's close releases its own subscription only; the contracts the second shows stay subscribed.
+            forms[0].Close();
+            var rebar = boards[1].Quotes.QuotesUC.ViewModel.QuotesList[0].TickEntity;
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != 0; }, 5000));
+            double last = rebar.Last;
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != last; }, 5000));
+            forms[1].Close();
+        }
+    }
+}
