@@ -15,7 +15,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         public DataCenterUC()
         {
-            pageCreators = new Func<Control>[] { () => new BasicDataCleanUC(), () => new QuoteDataManagerUC(), () => new TradeDataUC() };
+            pageCreators = new Func<Control>[] { () => new BasicDataCleanUC { ViewModel = new BasicDataCleanViewModel() }, () => new QuoteDataManagerUC(), () => new TradeDataUC() };
             tabControl.TabPages.Add("基础数据");
             tabControl.TabPages.Add("数据维护");
             tabControl.TabPages.Add("成交记录");

@@ -77,9 +77,10 @@ namespace BriviVik.Modules.Common
                 return strResult;
             }
 
-            // Encoding.Default is the machine's ANSI code page, so the two-byte code below depends
-            // on the system locale. A single-byte result is returned as is.
-            byte[] arrCN = Encoding.Default.GetBytes(cnChar);
+            // The table holds GB2312 area codes, so the character is encoded in code page 936 (the ANSI
+            // code page of the Chinese systems the table was written for), whatever the machine's own
+            // code page is. A single-byte result is returned as is.
+            byte[] arrCN = Encoding.GetEncoding(936).GetBytes(cnChar);
             if (arrCN.Length > 1)
             {
                 int area = (short)arrCN[0];
@@ -95,7 +96,7 @@ namespace BriviVik.Modules.Common
                     if (i != 25) max = areacode[i + 1];
                     if (areacode[i] <= code && code < max)
                     {
-                        string strChar = Encoding.Default.GetString(new byte[] { (byte)(97 + i) });
+                        string strChar = Encoding.GetEncoding(936).GetString(new byte[] { (byte)(97 + i) });
                         pinyinDic.AddOrUpdate(cnChar, strChar, (key, value) => strChar);
                         return strChar;
                     }
