@@ -34,8 +34,17 @@ namespace Tests.DalnoTia003
         [Fact]
         public void OfflineLoginNeedsNoServer()
         {
-            Assert.True(LoginOffline("demo"));
-            Assert.Equal(NativeLoginFlag.L_OFFLINE, DefineHelper.Instance.LoginFlag);
+            var before = DefineHelper.Instance.LoginFlag;
+            try
+            {
+                Assert.True(LoginOffline("demo"));
+                Assert.Equal(NativeLoginFlag.L_OFFLINE, DefineHelper.Instance.LoginFlag);
+            }
+            finally
+            {
+                // The other tests run signed in.
+                DefineHelper.Instance.LoginFlag = before;
+            }
         }
 
         /// <summary>No server checks an offline name; the name becomes a folder under users/, so it is checked here.</summary>
