@@ -109,7 +109,10 @@ namespace torsafen
             return c.Last ?? NextTick(c);
         }
 
-        /// <summary>One-minute bars of bars_&lt;code&gt;.csv (time yyyyMMddHHmm, open, high, low, close, volume).</summary>
+        /// <summary>
+        /// One-minute bars of bars_&lt;code&gt;.csv (time yyyyMMddHHmm of this machine's clock, open, high, low, close,
+        /// volume); a bar's Time is handed out as Unix milliseconds, as the client reads it.
+        /// </summary>
         internal static List<NativeKLineData> Bars(NativeCodeID codeId)
         {
             string file = Path.Combine(DataDir, "bars_" + codeId.code + ".csv");
@@ -117,7 +120,7 @@ namespace torsafen
                 return new List<NativeKLineData>();
             return File.ReadAllLines(file).Where(l => l.Length > 0).Select(l => l.Split(',')).Select(r => new NativeKLineData
             {
-                Time = long.Parse(r[0]),
+                Time = new DateTimeOffset(DateTime.ParseExact(r[0], "yyyyMMddHHmm", CultureInfo.InvariantCulture)).ToUnixTimeMilliseconds(),
                 OpenPrice = double.Parse(r[1], CultureInfo.InvariantCulture),
                 HighPrice = double.Parse(r[2], CultureInfo.InvariantCulture),
                 LowPrice = double.Parse(r[3], CultureInfo.InvariantCulture),

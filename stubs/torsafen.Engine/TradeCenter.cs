@@ -131,14 +131,13 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The account and its channel are those of users.xml: there is no server to refresh them from.
         public void RefreshAccountChannelCache()
         {
-            throw new NotSupportedException();
         }
 
         public void RefreshTradeAccountFromServer()
         {
-            throw new NotSupportedException();
         }
 
         public CallResult GetAuthenAccountList(out List<TradeUser> tradeAccList)
@@ -305,14 +304,29 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // Imported trading days by trade account; a day imported again replaces the one held.
+        private readonly Dictionary<string, Dictionary<int, NativeTradingData1Day>> imported = new Dictionary<string, Dictionary<int, NativeTradingData1Day>>();
+
         public CallResult Import(List<NativeTradingData> importDatas)
         {
-            throw new NotSupportedException();
+            lock (imported)
+                foreach (var data in importDatas)
+                {
+                    Dictionary<int, NativeTradingData1Day> days;
+                    if (!imported.TryGetValue(data.tid.tradeId, out days))
+                        imported[data.tid.tradeId] = days = new Dictionary<int, NativeTradingData1Day>();
+                    foreach (var day in data.datas)
+                        days[day.tradingDay] = day;
+                }
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult GetImportDay(string userCode, out List<int> importDayList)
         {
-            throw new NotSupportedException();
+            Dictionary<int, NativeTradingData1Day> days;
+            lock (imported)
+                importDayList = imported.TryGetValue(userCode, out days) ? days.Keys.OrderBy(d => d).ToList() : new List<int>();
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult GetTradingDataInfo(NativeTradingDataReq req, out List<NativeTradingDataInfo> infos)

@@ -21,7 +21,7 @@ namespace Tests.KChart
     {
         private static long Minute(int m)
         {
-            return CyvaNix.Common.ClientUtils.DateTimeToUnixTimestamp(new DateTime(2025, 5, 6, 9, m, 0));
+            return global::CyvaNix.Common.ClientUtils.DateTimeToUnixTimestamp(new DateTime(2025, 5, 6, 9, m, 0));
         }
 
         private static NativeKLineData Bar(int minute, double open, double high, double low, double close, long vol)
@@ -47,7 +47,7 @@ namespace Tests.KChart
             var container = new CompositionContainer(new AggregateCatalog(new[] { typeof(BriviVik.Common.GoodsSettingService), typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService),
                 typeof(BriviVik.Modules.TradeUnit.Services.InstanceService), typeof(ZenleTec.Modules.Tactic.Services.TacticManagerService), typeof(ZenleTec.Modules.Rpt.Services.QuantReadTapeManagerService) }
                 .Select(t => new AssemblyCatalog(t.Assembly))));
-            container.ComposeExportedValue<IModuleService>(new CalvaVia.Services.CModuleService());
+            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
 
             var viewModel = new KChartGraphUserControlModel(ServiceLocator.Current.GetInstance<IGoodsSettingService>());
@@ -80,6 +80,9 @@ namespace Tests.KChart
             Assert.Equal(14L, stats.Vol);
             // Against the close before it: 14 > 11 rises, 9 < 14 falls, 9 = 9 is flat.
             Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { stats.CycleNumber, stats.UpNumber, stats.DownNumber, stats.BalancePNumber });
+            // As the chart's page does when it closes.
+            viewModel.StartOrStop(false);
+            view.Dispose();
         }
     }
 }

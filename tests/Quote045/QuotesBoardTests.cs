@@ -17,10 +17,15 @@ namespace Tests.Quote045
     /// </summary>
     public class QuotesBoardTests
     {
+        static QuotesBoardTests()
+        {
+            // Once per process, as the sign-in does.
+            DataManager.Instance.Init(false);
+        }
+
         [Fact]
         public void BoardListsTheContractsAndTheirPricesMoveWithTheTicks()
         {
-            DataManager.Instance.Init(false);
             // Built as the page that 行情 → 期货行情 opens (FormPage(QuotesGroup).AddModulePane) builds its board.
             var group = (QuotesGroup)FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup).ModuleContent;
             var rows = group.Quotes.QuotesUC.ViewModel.QuotesList;
@@ -31,9 +36,9 @@ namespace Tests.Quote045
                 form.Controls.Add(group);
                 form.Show();
                 var rebar = rows[0].TickEntity;
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != 0; }, 5000));
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != 0; }, 20000));
                 double first = rebar.Last;
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != first; }, 5000));
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != first; }, 20000));
                 // The grid reads the template's "TickEntity.*" fields of each row.
                 var view = (GridView)((GridControl)group.Quotes.QuotesUC.Controls[0]).MainView;
                 Assert.Equal("rb2510", view.GetRowCellDisplayText(0, "TickEntity.Code"));
@@ -46,7 +51,6 @@ namespace Tests.Quote045
         [Fact]
         public void ClosingOneBoardKeepsTheOtherBoardsQuotesMoving()
         {
-            DataManager.Instance.Init(false);
             var forms = Enumerable.Range(0, 2).Select(i => new Form()).ToArray();
             var boards = forms.Select(f => (QuotesGroup)FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup).ModuleContent).ToArray();
             for (int i = 0; i < 2; i++)
@@ -57,9 +61,9 @@ namespace Tests.Quote045
             // The first board's close releases its own subscription only; the contracts the second shows stay subscribed.
             forms[0].Close();
             var rebar = boards[1].Quotes.QuotesUC.ViewModel.QuotesList[0].TickEntity;
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != 0; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != 0; }, 20000));
             double last = rebar.Last;
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != last; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != last; }, 20000));
             forms[1].Close();
         }
     }

@@ -1,9 +1,15 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
+using System.Threading;
+using BriviVik.Common;
+using BriviVik.Entities.SoftUser;
+using BriviVik.Modules.Services.Futures;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
+using torsafen.FutureBiz;
 using Xunit;
+using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Trade.Services;
 
@@ -12,31 +18,52 @@ namespace Tests.Trade005
     [Collection("ServiceLocator")]
     public class AlgorithmOrderSplitTests
     {
-        // The engine reports an algorithm order of 5 lots split by SingleNum 2 one child at a time,
-        // as the trade center's engine does; the centre lists the parent with its children in
-        // order, and drops it once the engine reports it finished.
+        private static readonly NativeCodeID Rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+
+        // An order of 5 lots sent with an algorithm template of SingleNum 2 (as the order forms send it)
+        // runs in the engine as child orders of 2, 2 and 1 lots; the algorithm centre, started as at
+        // sign-in, lists the running parent with the children sent so far and drops it once filled.
         [Fact]
-        public void ChildOrdersGatherUnderTheirParentUntilItFinishes()
+        public void AlgorithmOrderIsSplitBySingleNumAndFilled()
         {
-            var container = new CompositionContainer(new TypeCatalog(typeof(CAlgorithmTradeHelper)));
+            var dm = DataManager.Instance;
+            dm.Init(false);
+            dm.TradeCenterClr.GetAccountList(out List<TradeUser> accounts);
+            var account = accounts.Single();
+            Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+
+            var container = new CompositionContainer(new TypeCatalog(typeof(CAlgorithmTradeHelper), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            AppConfig.Instance.User = AppConfig.Instance.User ?? new AppUser { Code = "demo" };
             var helper = CAlgorithmTradeHelper.Instance;
+            helper.Init();
             helper.IsOpened = true;
 
-            var parent = new NativeAlgoOrder { index = 7, volume = 5, codeId = new NativeCodeID(), id = new NativeInvestorAccountID { BrokerCode = new NativeBrokerCode { name = "stand-in" } }, status = NativeAlgoStatus.ALGO_STATUS_RUNNING, createSrcId = new NativeSourceID { name = string.Empty } };
-            var volumes = new long[] { 2, 2, 1 };
-            for (int i = 0; i < 2; i++)
+            // Fills of earlier orders on this account reach the trade list on the data centre's next pass (up to 5 s):
+            // the list is taken once it has settled, so that only this order's fills come after it.
+            int settled;
+            do
             {
-                parent.fillVolume += volumes[i];
-                helper.OnAlgoOrderChg(parent, new List<NativeOrderRecord> { new NativeOrderRecord { OrderIndex = i + 1, volume = volumes[i], TradeVolume = volumes[i], status = NativeOrderStatus.OS_ALL_FILL } });
+                settled = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count();
+                Thread.Sleep(6000);
             }
-            helper.RefreshDatas();
-            Assert.Equal(7, helper.CurrentOrder.Seq);
-            Assert.Equal(new[] { 1, 2 }, helper.CurrentOrder.SpliteOrders.Select(c => c.SubIndex));
-            Assert.Equal(new long[] { 2, 2 }, helper.CurrentOrder.SpliteOrders.Select(c => (long)c.OrderNum));
+            while (dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count() != settled);
+            var trades = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).ToList();
+            var template = new CAlgorithmTradeTemplate { bCanAlgoTrade = true, bSingleOrHandicap = true, SingleNum = 2 };
+            var order = new PlaceOrder
+            {
+                quantity = 5, orderType = 1, algorithmTradeDatas = ObjectToJsonStringHelper.ObjectToString(template.ConvertToApi()),
+                detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open },
+            };
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
 
-            parent.status = NativeAlgoStatus.ALGO_STATUS_FINISHED;
-            helper.OnAlgoOrderChg(parent, new List<NativeOrderRecord> { new NativeOrderRecord { OrderIndex = 3, volume = 1, TradeVolume = 1, status = NativeOrderStatus.OS_ALL_FILL } });
+            Assert.True(SpinWait.SpinUntil(() => { helper.RefreshDatas(); return helper.CurrentOrder?.SpliteOrders.Count > 0; }, 5000));
+            Assert.Equal(5, helper.CurrentOrder.TotalNum);
+            Assert.Equal(2, (long)helper.CurrentOrder.SpliteOrders[0].OrderNum);
+            // The trade list fills on the data centre's next pass, which idles up to 5 s while it holds no account or position.
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Count() == 3, 10000));
+            Assert.Equal(new long[] { 1, 2, 2 }, dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Select(c => (long)c.tradeVolume).OrderBy(c => c));
             helper.RefreshDatas();
             Assert.Null(helper.CurrentOrder);
         }

@@ -5,6 +5,7 @@ using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Interface;
 using ZenleTec.Modules.Entities.Trade;
+using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Interfaces.Trade;
 
 namespace ZenleTec.Modules.Trade.Views
@@ -92,6 +93,42 @@ namespace ZenleTec.Modules.Trade.Views
 
         public void Deactivate()
         {
+        }
+    }
+}
+
+namespace ZenleTec.Modules.Trade.Views.TradeCenter
+{
+    /// <summary>
+    /// 算法中心设置：执行间隔在属性表中编辑，下面是模板命令和模板列表；保存时校验模板并应用到算法中心
+    /// </summary>
+    public class AlgoCenterSettingUC : MonitorUC
+    {
+        public AlgoCenterSettingViewModel ViewModel { get; private set; }
+
+        public AlgoCenterSettingUC()
+        {
+            ViewModel = ServiceLocator.Current.GetInstance<AlgoCenterSettingViewModel>();
+            ViewModel.AlgoCenterSetting.CopyFrom(ServiceLocator.Current.GetInstance<ISysSettingService>().SystemSetting.AlgoCenterSetting);
+            AddButton("新建模板", ViewModel.AddTemplateCommand);
+            AddButton("删除模板", ViewModel.DeleteTemplateCommand);
+            AddButton("设置模板", ViewModel.SetTemplateCommand);
+            AddButton("适用合约", ViewModel.SetContractCommand);
+            AddButton("导入", ViewModel.ImportTemplateCommand);
+            AddButton("导出", ViewModel.ExportTemplateCommand);
+            AddButton("保存", new DelegateCommand(Save));
+            m_Grid.DataSource = ViewModel.AlgoTradeTemplateSettings;
+            m_Grid.SelectionChanged += (s, e) => ViewModel.SelectedAlgoTradeTemplateSettings = m_Grid.CurrentRow?.DataBoundItem as CAlgorithmTradeTemplateSettings ?? ViewModel.SelectedAlgoTradeTemplateSettings;
+            ViewModel.RefreshTradeTemplateAction = () => m_Grid.Refresh();
+            Controls.Add(new PropertyGrid { Dock = DockStyle.Top, Height = 150, ToolbarVisible = false, SelectedObject = ViewModel.AlgoCenterSetting });
+        }
+
+        private void Save()
+        {
+            if (ViewModel.ValidatingAlgoTemplates())
+            {
+                Services.CAlgorithmTradeHelper.Instance.ApplyAlgoCenterSetting(ViewModel.AlgoCenterSetting);
+            }
         }
     }
 }

@@ -28,6 +28,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(StrategyResearchDataUC));
             this.barManager = new DevExpress.XtraBars.BarManager(this.components);
             this.barRealTime = new DevExpress.XtraBars.Bar();

@@ -1,6 +1,6 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraTreeList;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Forms;
 
@@ -8,11 +8,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 {
     /// <summary>
     /// 策略统计表: 起止日期与查询按钮, 下方按单元列出统计结果(TradeSummaryRptUserControlModel).
-    /// 打开时查询全部工作区的策略单元.
+    /// 打开时查询全部工作区的策略单元; 结果在后台填入, 查询结束后表格取其快照.
     /// </summary>
     public class TradeSummaryRptView : BaseUserControl
     {
-        private readonly TreeList tlResult = new TreeList { Dock = DockStyle.Fill };
+        private readonly DataGridView gridResult = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoGenerateColumns = false };
         private readonly DateTimePicker dtStart = new DateTimePicker { Width = 120 };
         private readonly DateTimePicker dtEnd = new DateTimePicker { Width = 120 };
         private readonly Button btnQuery = new Button { Text = "查询" };
@@ -35,13 +35,12 @@ namespace BriviVik.Modules.TradeUnit.Views
             };
             for (int i = 0; i < columns.GetLength(0); i++)
             {
-                tlResult.Columns.AddVisible(columns[i, 0], columns[i, 1]);
+                gridResult.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = columns[i, 0], HeaderText = columns[i, 1] });
             }
-            tlResult.DataSource = ControlModel.NodeDataSource;
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
             bar.Controls.AddRange(new Control[] { new Label { Text = "开始", AutoSize = true }, dtStart, new Label { Text = "结束", AutoSize = true }, dtEnd, btnQuery, lbStatus });
-            Controls.Add(tlResult);
+            Controls.Add(gridResult);
             Controls.Add(bar);
 
             btnQuery.Click += (s, e) =>
@@ -55,6 +54,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 btnQuery.Enabled = ControlModel.TradeMode.IsQueryEnable;
                 lbStatus.Text = ControlModel.TradeMode.LoadStatusDesc;
+                if (btnQuery.Enabled && gridResult.RowCount != ControlModel.NodeDataSource.Count)
+                {
+                    gridResult.DataSource = ControlModel.NodeDataSource.ToList();
+                }
             };
         }
 

@@ -70,6 +70,16 @@ namespace BriviVik.Modules.TradeUnit.Views
         public CreateTradeUnitViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CreateTradeUnitViewModel>();
 
         /// <summary>
+        /// 确定时先由打开对话框的一方检查输入(OkAction), 它取消时对话框保持打开.
+        /// </summary>
+        protected override bool CanClose()
+        {
+            var args = new System.ComponentModel.CancelEventArgs();
+            ViewModel.OkAction?.Invoke(args);
+            return !args.Cancel && base.CanClose();
+        }
+
+        /// <summary>
         /// 新单元与已有单元同名时的处理: 是=覆盖, 否=跳过, 取消=返回修改.
         /// </summary>
         public EBatchNewUnitPromptResult GetPromptResult()
@@ -83,10 +93,8 @@ namespace BriviVik.Modules.TradeUnit.Views
         }
     }
 
-    public class CreateTradeUnitForNewScreenUC : TradeUnitDialogUC
+    public class CreateTradeUnitForNewScreenUC : CreateTradeUnitUC
     {
-        public CreateTradeUnitForNewScreenUC() { m_Grid.SelectedObject = ViewModel; }
-        public CreateTradeUnitViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CreateTradeUnitViewModel>();
     }
 
     public class ResearchUnitArgOptCopyUC : TradeUnitDialogUC

@@ -57,14 +57,19 @@ namespace DalnoTia.Modules.Quote.ViewModel
             depthMarketDataHelper.RefreshLastMarketDatas(QuotesList);
         }
 
+        /// <summary>
+        /// 本列表在SubscribeHelper中的窗口键：它只登记正的键，而Mono下GetHashCode有一半为负
+        /// </summary>
+        private int WindowKey => GetHashCode() & int.MaxValue;
+
         public void SubscribeVisibleCodes()
         {
-            SubscribeHelper.SubscribeMarketData(CodeIDs, GetHashCode());
+            SubscribeHelper.SubscribeMarketData(CodeIDs, WindowKey);
         }
 
         public void UnSubscribeVisibleCodes()
         {
-            SubscribeHelper.UnSubscribeQuote(GetHashCode());
+            SubscribeHelper.UnSubscribeQuote(WindowKey);
         }
 
         private void MarketDataDeepLevelData_DataDeepLevelDataChanged(object sender, DataDeepLevelDataArgs e)

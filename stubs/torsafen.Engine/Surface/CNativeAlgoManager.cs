@@ -65,7 +65,10 @@ namespace torsafen
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:105
         public void InitAlgoTradeParam(int arg0, object arg1)
         {
-            // The algorithm centre's intervals: the stand-in sends every child order at once, so none apply.
+            // The algorithm centre's settings: the stand-in keeps the interval between two child orders.
+            var match = Regex.Match(arg1 as string ?? "", "\"exec_interval_millsecs\"\\s*:\\s*(\\d+)");
+            if (match.Success)
+                s_execInterval = int.Parse(match.Groups[1].Value);
         }
 
         // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:73
@@ -92,11 +95,13 @@ namespace torsafen
         private static readonly Dictionary<NativeAlgoOrder, List<NativeOrderRecord>> s_orders = new Dictionary<NativeAlgoOrder, List<NativeOrderRecord>>();
         private static readonly List<CNativeAlgoDataSpi> s_spis = new List<CNativeAlgoDataSpi>();
         private static long s_lastIndex;
+        private static int s_execInterval;
 
         /// <summary>
         /// Runs an algorithm order of the trade center (PlaceOrder.orderType bit 1): it is split into child
         /// orders of the template's SingleNum lots (the whole order when the template has none), each sent
-        /// to fill; every child and the finished parent are reported to the registered SPIs.
+        /// to fill, one every exec_interval_millsecs; every child and the finished parent are reported to the
+        /// registered SPIs.
         /// </summary>
         internal static void Run(FutureBiz.PlaceOrder order, StandInEngine.Contract contract, Func<FutureBiz.PlaceOrder, FutureBiz.Trade> fill)
         {
@@ -117,6 +122,8 @@ namespace torsafen
                 s_orders[algo] = children;
             for (long left = order.quantity; left > 0; left -= lots)
             {
+                if (left < order.quantity)
+                    Thread.Sleep(s_execInterval);
                 long volume = Math.Min(lots, left);
                 var trade = fill(new FutureBiz.PlaceOrder { tradeAcc = order.tradeAcc, detail = order.detail, quantity = volume, clientOrderFlag = order.clientOrderFlag });
                 var child = new NativeOrderRecord

@@ -68,7 +68,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:261
         public int getCodeClassification(torsafen.NativeCodeID arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in has no custom classifications: none (0) for every contract.
+            return 0;
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:267
@@ -149,7 +150,13 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:528, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:616
         public torsafen.NativeError GetMiniCodePropByID(long arg0, ref torsafen.NativeMiniCodeProp arg1)
         {
-            throw new NotSupportedException();
+            var c = StandInEngine.Find(new NativeCodeID { id = arg0 });
+            if (c == null)
+            {
+                return NoContract(arg0.ToString());
+            }
+            arg1 = new NativeMiniCodeProp { codeId = c.CodeId, contractUnit = (int)c.Multiplier, bigPointValue = c.Multiplier, categoryCode = CategoryOf(c).CategoryCode, categoryExch = c.CodeId.exch, codeType = NativeFutureCodeType.FCTNormal };
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:466, 024_BriviVikModulesEntities/src/Services/CodePropertyExtensions.cs:12

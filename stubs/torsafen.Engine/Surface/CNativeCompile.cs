@@ -8,6 +8,31 @@ namespace torsafen
 {
     partial class CNativeCompile
     {
+        // The model rules (strategy and pattern creators): each rule's property and content, by pattern or
+        // strategy, author and name, kept in memory.
+        private class ModelRule
+        {
+            public CNativeTradeRuleProperty Property;
+            public string Content;
+        }
+
+        private static readonly Dictionary<string, ModelRule> s_rules = new Dictionary<string, ModelRule>();
+
+        private static string RuleKey(string author, string name, bool isPattern)
+        {
+            return (isPattern ? "P|" : "S|") + author + "|" + name;
+        }
+
+        private static ModelRule Rule(CNativeTradeRuleProperty property, bool isPattern)
+        {
+            string key = RuleKey(property.ExtProperty == null ? string.Empty : property.ExtProperty.Author ?? string.Empty, property.StrategyName, isPattern);
+            ModelRule rule;
+            if (!s_rules.TryGetValue(key, out rule))
+                s_rules[key] = rule = new ModelRule();
+            rule.Property = property;
+            return rule;
+        }
+
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:410
         public torsafen.NativeError ChangeFormulaScaleMode(torsafen.CNativeStrategyKey arg0, bool arg1)
         {
@@ -155,7 +180,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:831
         public void DeleteModelRulerSetting(string arg0, string arg1, bool arg2)
         {
-            throw new NotSupportedException();
+            lock (s_rules)
+                s_rules.Remove(RuleKey(arg0, arg1, arg2));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:841
@@ -203,7 +229,10 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:758
         public torsafen.NativeError GetAllRuleProerty(ref System.Collections.Generic.List<torsafen.CNativeTradeRuleProperty> arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            string prefix = arg1 ? "P|" : "S|";
+            lock (s_rules)
+                arg0 = s_rules.Where(r => r.Key.StartsWith(prefix)).Select(r => r.Value.Property).ToList();
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:195, 037_ZenleTecServices/src/Tactic/TacticService.cs:205
@@ -241,13 +270,15 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:1021, 037_ZenleTecServices/src/Tactic/TacticService.cs:1032
         public System.Collections.Generic.List<torsafen.CNativeStrategy> GetGroupMembers(string arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            lock (StrategyStore.Entries)
+                return StrategyStore.Entries.Where(e => StrategyStore.IsFunction(e.Key.type) == arg1 && e.Group == arg0).Select(StrategyStore.Wrap).ToList();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:1016
         public System.Collections.Generic.List<string> GetGroupNames(bool arg0)
         {
-            throw new NotSupportedException();
+            lock (StrategyStore.Entries)
+                return StrategyStore.Entries.Where(e => StrategyStore.IsFunction(e.Key.type) == arg0).Select(e => e.Group).Distinct().ToList();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:579
@@ -259,7 +290,12 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:801
         public torsafen.NativeError GetModelRulerSetting(string arg0, string arg1, ref string arg2, bool arg3)
         {
-            throw new NotSupportedException();
+            ModelRule rule;
+            lock (s_rules)
+                if (!s_rules.TryGetValue(RuleKey(arg0, arg1, arg3), out rule))
+                    return new NativeError(NativeErrCode.EN_NOT_EXIST, "规则不存在: " + arg1);
+            arg2 = rule.Content;
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:211
@@ -295,7 +331,10 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:789
         public void GetTradeRuleProerty(string arg0, string arg1, ref torsafen.CNativeTradeRuleProperty arg2, bool arg3)
         {
-            throw new NotSupportedException();
+            ModelRule rule;
+            lock (s_rules)
+                if (s_rules.TryGetValue(RuleKey(arg0, arg1, arg3), out rule))
+                    arg2 = rule.Property;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:133
@@ -422,19 +461,29 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:821
         public void ReplaceModelRulerProperty(torsafen.CNativeTradeRuleProperty arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            lock (s_rules)
+                Rule(arg0, arg1);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:816
         public void ReplaceModelRulerSetting(torsafen.CNativeTradeRuleProperty arg0, string arg1, bool arg2)
         {
-            throw new NotSupportedException();
+            lock (s_rules)
+                Rule(arg0, arg2).Content = arg1;
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:812
         public void ReplaceModelSetting(string arg0, string arg1, torsafen.NativeTradeRuleType arg2, string arg3, bool arg4)
         {
-            throw new NotSupportedException();
+            ModelRule rule;
+            lock (s_rules)
+            {
+                if (s_rules.TryGetValue(RuleKey(arg0, arg1, arg4), out rule))
+                    rule.Property.RuleType = arg2;
+                else
+                    rule = Rule(new CNativeTradeRuleProperty { RuleType = arg2, StrategyName = arg1, ExtProperty = new CNativeExtendRuleProperty { Author = arg0 } }, arg4);
+                rule.Content = arg3;
+            }
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:369

@@ -40,13 +40,20 @@ namespace torsafen
         // 037_ZenleTecServices/src/Trade/TradeService.cs:81, 037_ZenleTecServices/src/Trade/TradeService.cs:251
         public List<NativeInvestorAccountID> GetAllInvestorAccountID()
         {
-            throw new NotSupportedException();
+            // The simulated account once the trade center has signed it in.
+            var logined = CTradeServiceClr.Instatnce().GetTradeCenter().Status(null) == NativeAccountStatus.AS_LOGINED;
+            return logined ? GetAllInvestorAccountIDIgnoreStatus() : new List<NativeInvestorAccountID>();
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:235
         public List<NativeInvestorAccountID> GetAllInvestorAccountIDIgnoreStatus()
         {
-            throw new NotSupportedException();
+            // The simulated account of users.xml, as the trade center lists it.
+            var user = StandInEngine.TradeUsers(NativeAccountStatus.AS_INIT)[0];
+            return new List<NativeInvestorAccountID>
+            {
+                new NativeInvestorAccountID { index = 1, AccountIndex = user.accountIndex.hashCode, BrokerCode = new NativeBrokerCode { id = uint.Parse(user.broker), name = user.AccName }, UserName = user.investor, UserCode = user.investor, MarketType = user.marketType }
+            };
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:264
@@ -64,7 +71,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Trade/TradeService.cs:62
         public void Init(object arg0, object arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in's trade manager sends no message or data of its own, so it keeps neither spi.
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:209

@@ -8,14 +8,16 @@ namespace torsafen
 {
     partial class CNativeTradeSolution
     {
-        // The stand-in solution: its instruments by layer, answered with the one-minute bars of
-        // bars_<code>.csv (the last RangeValue of them for a SAMPLESIZE range), and its strategies.
+        // The stand-in solution: its instruments by layer, answered with the bars of the layer's period made
+        // from the one-minute bars of bars_<code>.csv (the last RangeValue of them for a SAMPLESIZE range),
+        // and its strategies.
         private static readonly Dictionary<int, CNativeTradeSolution> s_solutions = new Dictionary<int, CNativeTradeSolution>();
         private readonly int m_id;
         private readonly Dictionary<int, NativeDataRange> m_layers = new Dictionary<int, NativeDataRange>();
         private readonly List<NativeStrategyInfo> m_strategies = new List<NativeStrategyInfo>();
         private NativeGroupKey m_name;
         private NativeStrategyTradeSetting m_tradeSetting;
+        private int m_lastSeq;
         private CNativeTradeSolutionObserver m_observer;
 
         public CNativeTradeSolution()
@@ -31,6 +33,20 @@ namespace torsafen
         {
             var contract = StandInEngine.Find(range.CodeID);
             var bars = contract == null ? new List<NativeKLineData>() : StandInEngine.Bars(contract.CodeId);
+            // A longer period takes the minutes of each period of local time: first open, highest high,
+            // lowest low, last close, summed volume.
+            if (range.Term > 60000)
+                bars = bars.GroupBy(b => (b.Time + (long)TimeZoneInfo.Local.GetUtcOffset(DateTimeOffset.FromUnixTimeMilliseconds(b.Time)).TotalMilliseconds) / range.Term).Select(g => new NativeKLineData
+                {
+                    Time = g.First().Time,
+                    OpenPrice = g.First().OpenPrice,
+                    HighPrice = g.Max(b => b.HighPrice),
+                    LowPrice = g.Min(b => b.LowPrice),
+                    ClosePrice = g.Last().ClosePrice,
+                    Vol = g.Sum(b => b.Vol),
+                    TurnOver = g.Sum(b => b.TurnOver),
+                    OpenInt = g.Sum(b => b.OpenInt),
+                }).ToList();
             if (range.RangeType == NativeDataRangeType.SAMPLESIZE && range.RangeValue > 0 && range.RangeValue < bars.Count)
                 bars = bars.Skip(bars.Count - (int)range.RangeValue).ToList();
             return bars;
@@ -51,7 +67,13 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:301
         public void AssignmentCodeSeq(int arg0, ref System.Collections.Generic.List<int> arg1)
         {
-            throw new NotSupportedException();
+            // Layer numbers not in use: above every layer held and every number handed out before.
+            arg1 = arg1 ?? new List<int>();
+            for (int i = 0; i < arg0; i++)
+            {
+                m_lastSeq = Math.Max(m_lastSeq, m_layers.Keys.DefaultIfEmpty(0).Max()) + 1;
+                arg1.Add(m_lastSeq);
+            }
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:522
@@ -178,7 +200,7 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:550
         public void PauseStrategy()
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:245, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:158
@@ -232,13 +254,13 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:620
         public void SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:683
         public void SetAutoStrategyTradeStatus(bool arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:336, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:128
@@ -253,25 +275,27 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:705
         public void SetIgnoreSingle(torsafen.NativeIgnoreAutoTrade arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:239
         public bool SetInstrumentTradeSetting(int arg0, torsafen.NativeInstrumentTradeSetting arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
+            return m_layers.ContainsKey(arg0);
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:312, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:727
         public torsafen.NativeError SetLayerMapping(torsafen.NativeLayerMappingInfo[] arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
+            return new NativeError();
         }
 
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:157, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:170
         public void SetModuleMode(torsafen.NativeModuleMode arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.5.cs:114, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.5.cs:134
@@ -283,43 +307,48 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:801
         public void setOrderConfirm(bool arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:761
         public void SetPriceOffset(torsafen.NativeOrderPriceOffset[] arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionSpi.cs:2005
         public void SetShowDialogData(torsafen.NativeShowDialogResult arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:823
         public void setShowDialogEnable(bool arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:395
         public bool SetStrategyParams(string arg0, System.Collections.Generic.List<torsafen.NativeStrategyParam> arg1)
         {
-            throw new NotSupportedException();
+            var strategy = m_strategies.FirstOrDefault(s => s.name == arg0);
+            if (strategy == null)
+                return false;
+            strategy.@params = arg1;
+            return true;
         }
 
         // 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:196
         public void SetSubWithQuant()
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:307, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:872
         public torsafen.NativeError SetTradeAccountBinding(torsafen.NativeTradeAccountBindingInfo[] arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:300, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:597
@@ -331,13 +360,13 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:570
         public void StartStrategy()
         {
-            throw new NotSupportedException();
+            // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:283
         public NativeError SwitchInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, torsafen.NativeEntrustmentDeviation arg3)
         {
-            throw new NotSupportedException();
+            return InsertInstrument(arg1, arg2, arg0);
         }
     }
 }

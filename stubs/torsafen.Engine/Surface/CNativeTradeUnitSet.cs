@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -82,13 +83,22 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:936, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1208
         public torsafen.NativeError DeleteAllInstrument(int arg0)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Breeds.Clear();
+            unit.Solution.RemoveAllInstrument();
+            return new NativeError();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:749, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1269
         public torsafen.NativeError DeleteAllStrategy(int arg0)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Solution.DeleteAllStrategy();
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:317
@@ -101,13 +111,20 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1179
         public torsafen.NativeError DeleteInstrument(int arg0, int arg1)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Solution.RemoveInstrument(new List<int> { arg1 });
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1409
         public torsafen.NativeError DeleteStrategy(int arg0, string arg1)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            return unit.Solution.RemoveStrategy(arg1) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在: " + arg1);
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:656, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:730
@@ -157,7 +174,8 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:322
         public System.Collections.Generic.List<torsafen.NativeMarkSymbolInfo> GetMarkSymbols(int arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in runs no strategy, so a unit has put no signal on any layer.
+            return new List<NativeMarkSymbolInfo>();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:331
@@ -181,7 +199,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2313
         public void GetTradeSetting(int arg0, ref torsafen.NativeStrategyTradeSetting arg1)
         {
-            throw new NotSupportedException();
+            Find(arg0)?.Solution.GetTradeSetting(ref arg1);
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:773, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1439
@@ -220,7 +238,11 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1237
         public torsafen.NativeError RefreshData(int arg0, int arg1, object arg2)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Solution.ReFreshData(arg1, (NativeRefreshRange)arg2);
+            return new NativeError();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:113, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:113
@@ -245,7 +267,9 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2090, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2099
         public torsafen.NativeError SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeTradeUnitAlgoSetting> arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in runs no strategy, so no signal of the units is sent as an algorithm order.
+            var missing = arg0.FirstOrDefault(setting => Find(setting.tradeUnitId) == null);
+            return missing == null ? new NativeError() : NoUnit(missing.tradeUnitId);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1974, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2011
@@ -272,7 +296,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:583, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:894
         public void SetEventTarget(int arg0, string arg1)
         {
-            throw new NotSupportedException();
+            // Strategy events of the unit are published under its name; the stand-in publishes none.
         }
 
         // 013_CalvaVia/src/View/Base/BaseMainForm.cs:2182, 013_CalvaVia/src/View/Base/BaseMainForm.cs:2199
@@ -297,19 +321,21 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2476
         public void SetInstrumentRange(int arg0, int arg1, torsafen.NativeDataRange arg2)
         {
-            throw new NotSupportedException();
+            Find(arg0)?.Solution.SetDataRange(arg1, arg2);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1989
         public torsafen.NativeError SetLockRun(int arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in runs no strategy, so the setting has nothing to act on.
+            return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1984
         public torsafen.NativeError SetLockTrade(int arg0, bool arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in runs no strategy, so the setting has nothing to act on.
+            return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:511, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:574
@@ -333,7 +359,8 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1387
         public torsafen.NativeError SetStrategyParam(int arg0, string arg1, System.Collections.Generic.List<torsafen.NativeStrategyParam> arg2)
         {
-            throw new NotSupportedException();
+            // The stand-in runs no strategy, so the setting has nothing to act on.
+            return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:793, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2255
@@ -370,7 +397,11 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2635
         public torsafen.NativeError SwitchInstrument(int arg0, int arg1, torsafen.NativeDataRange arg2, torsafen.NativeInstrumentTradeSetting arg3, torsafen.NativeEntrustmentDeviation arg4)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Solution.RemoveInstrument(new List<int> { arg1 });
+            return unit.Solution.InsertInstrument(arg2, arg3, arg1);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:872
@@ -382,7 +413,11 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.2.cs:501, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
         public torsafen.NativeError InsertStrategy(int arg0, torsafen.NativeStrategyInfo arg1)
         {
-            throw new NotSupportedException();
+            var unit = Find(arg0);
+            if (unit == null)
+                return NoUnit(arg0);
+            unit.Solution.InsertStrategy(arg1);
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.4.cs:560, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs

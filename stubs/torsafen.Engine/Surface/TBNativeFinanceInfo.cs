@@ -10,7 +10,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:452
         public void cancelReq(int arg0)
         {
-            throw new NotSupportedException();
+            // Every request is refused when it is made, so none is pending.
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:774
@@ -22,19 +22,20 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:196, 037_ZenleTecServices/src/FinanceInfoService.cs:208
         public System.Collections.Generic.List<torsafen.NativeSecData> getCategoryChildrenByParentID(string arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in holds no classification tree of securities: a root with no id or name, and no children.
+            return new List<NativeSecData>();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:200
         public System.Collections.Generic.List<long> getCategoryCodesByParentID(string arg0)
         {
-            throw new NotSupportedException();
+            return new List<long>();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:192
         public torsafen.NativeSecData getCategoryRootData()
         {
-            throw new NotSupportedException();
+            return new NativeSecData();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:595
@@ -70,7 +71,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:165
         public void registerSpi(object arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in holds no fundamental data and answers no request through the spi, so it keeps none.
         }
 
         // 037_ZenleTecServices/src/UserIndexCodeGroupGetter.cs:72, 031 BasicDataCenterService.cs:377
@@ -156,7 +157,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:414
         public torsafen.NativeError reqStockFinancialData(string arg0, int arg1)
         {
-            throw new NotSupportedException();
+            return NoFundamentalServer();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:752

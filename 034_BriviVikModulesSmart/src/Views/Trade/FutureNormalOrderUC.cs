@@ -72,6 +72,20 @@ namespace BriviVik.Modules.Smart.Views.Trade
             ControlModel?.PlaceOrderCmd.Execute(nameof(Direct.Buy));
         }
 
+        private bool isLoaded;
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            // As the handicap order pane: the view model loads its settings and accounts and subscribes once.
+            if (isLoaded || ControlModel == null)
+            {
+                return;
+            }
+            isLoaded = true;
+            ControlModel.InitOnLoad();
+        }
+
         public bool DisableSuperUI { get; set; }
 
         public Action<bool> ExpandNaviMenuAction;
