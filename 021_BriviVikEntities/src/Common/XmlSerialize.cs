@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -41,15 +42,16 @@ namespace BriviVik.Common
 
         /// <summary>
         /// Reads the object from the first element with the given name: the document root, or an
-        /// element inside it (a workspace layout is written wrapped in an "App" element). A missing
-        /// file, or one without that element, gives the default. The flag is the one the file was
-        /// written with; reading accepts either form.
+        /// element inside it (a workspace layout is written wrapped in an "App" element); either
+        /// namespace form is read. A file without that element gives the default. For a missing file
+        /// the callers that pass true check for null (imported files); the others use the object at
+        /// once (settings of a new user), so they get a new one.
         /// </summary>
-        public static T Deserialize<T>(string filename, string rootName, bool omitNamespaces = false)
+        public static T Deserialize<T>(string filename, string rootName, bool nullIfMissing = false)
         {
             if (!File.Exists(filename))
             {
-                return default(T);
+                return nullIfMissing ? default(T) : Activator.CreateInstance<T>();
             }
             var serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(rootName));
             using (var reader = XmlReader.Create(File.OpenRead(filename), new XmlReaderSettings { CloseInput = true }))
