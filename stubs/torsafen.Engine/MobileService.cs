@@ -23,9 +23,9 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // No connection to a mobile push server is ever made here, so there is none to stop.
         public void stop()
         {
-            throw new NotSupportedException();
         }
 
         public void mock(AppMessageClr appMsg)

@@ -13,9 +13,10 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The engine ends its trade and market processes here; the stand-in runs none.
         public CallResult MTPExit()
         {
-            throw new NotSupportedException();
+            return new CallResult(0, string.Empty);
         }
     }
 }

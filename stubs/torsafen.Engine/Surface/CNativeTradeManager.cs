@@ -89,7 +89,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/Trade/TradeService.cs:203
         public torsafen.NativeError Release()
         {
-            throw new NotSupportedException();
+            // It holds nothing to release (see Init).
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:292
