@@ -27,10 +27,7 @@ namespace Tests.Trade005
         public void AlgorithmOrderIsSplitBySingleNumAndFilled()
         {
             var dm = DataManager.Instance;
-            dm.Init(false);
-            dm.TradeCenterClr.GetAccountList(out List<TradeUser> accounts);
-            var account = accounts.Single();
-            Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
+            var account = SignIn();
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
 
             var container = new CompositionContainer(new TypeCatalog(typeof(CAlgorithmTradeHelper), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
@@ -66,6 +63,17 @@ namespace Tests.Trade005
             Assert.Equal(new long[] { 1, 2, 2 }, dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Select(c => (long)c.tradeVolume).OrderBy(c => c));
             helper.RefreshDatas();
             Assert.Null(helper.CurrentOrder);
+        }
+
+        // Signs the simulated account of the engine stand-in in.
+        internal static TradeUser SignIn()
+        {
+            var dm = DataManager.Instance;
+            dm.Init(false);
+            dm.TradeCenterClr.GetAccountList(out List<TradeUser> accounts);
+            var account = accounts.Single();
+            Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
+            return account;
         }
     }
 }

@@ -6,7 +6,7 @@ namespace torsafen
     /// <summary>
     /// 持仓监控
     /// </summary>
-    public  class CNativePositionMonitor: IDisposable
+    public partial class CNativePositionMonitor: IDisposable
     {
         /// <summary>
         /// Native pointer with no managed ownership tracking; it is set only in the constructor.
