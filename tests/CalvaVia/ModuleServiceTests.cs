@@ -75,5 +75,23 @@ namespace Tests.CalvaVia
             Assert.NotNull(OpenModule<ZenleTec.Modules.Tactic.Views.TacticUC>());
             Assert.NotNull(OpenModule<DalnoTia.Modules.Account.View.Simulator.TradeSimulatorView>());
         }
+
+        /// <summary>Sub-goods for a screen: each default goods once per chosen period, the default itself unchanged.</summary>
+        [Fact]
+        public void AppendSubGoodsTakeEachChosenPeriod()
+        {
+            var main = new ZenleTec.Modules.Entities.TradeUnit.GoodsSettingModel();
+            var terms = new List<ZenleTec.Services.Model.GoodsProperty.DataRange>
+            {
+                new ZenleTec.Services.Model.GoodsProperty.DataRange { Term = ZenleTec.Services.Model.GoodsProperty.ETerm.Minitus, NValue = 5 },
+                new ZenleTec.Services.Model.GoodsProperty.DataRange { Term = ZenleTec.Services.Model.GoodsProperty.ETerm.Day, NValue = 1 },
+            };
+
+            var subs = new global::CalvaVia.Services.CModuleService().GetAppendSubGoodsSettingModel(terms, new List<ZenleTec.Modules.Entities.TradeUnit.GoodsSettingModel> { main });
+
+            Assert.Equal(new[] { "Minitus5", "Day1" }, subs.Select(c => c.DataRangeSetting.DataRange.Term.ToString() + c.DataRangeSetting.DataRange.NValue));
+            Assert.Equal(ZenleTec.Services.Model.GoodsProperty.ETerm.Minitus, main.DataRangeSetting.DataRange.Term);
+            Assert.Equal(1, main.DataRangeSetting.DataRange.NValue);
+        }
     }
 }

@@ -144,6 +144,18 @@ namespace CalvaVia.Services
         }
 
         /// <summary>
+        /// 以模块项建出模块, 显示前由init把参数交给模块
+        /// </summary>
+        private Form ShowModuleForm<T>(ModuleItem moduleItem, Action<T> init, Form owner = null) where T : class
+        {
+            BaseUserControl uc = FormHelper.CreateBaseUserControl(moduleItem);
+            T module = uc?.ModuleContent as T;
+            if (module == null) { return null; }
+            init(module);
+            return FormHelper.ShowForm(moduleItem, uc, owner ?? AppHelper.MainForm);
+        }
+
+        /// <summary>
         /// 打开系统页(已打开则激活)
         /// </summary>
         private void OpenSysPage(ModuleItem pageModuleItem)
@@ -285,7 +297,7 @@ namespace CalvaVia.Services
 
         public void ShowQueryPosition(object ownerElement, List<NativeCodeID> codeIdList)
         {
-            ShowModuleForm(ModuleItemConstant.CodeTypePositionList, ClientHelper.GetOwnerForm(ownerElement));
+            ShowModuleForm<DalnoTia.Modules.Account.View.Group.AccountPosition>(ModuleItemConstant.AccountPosition, m => m.SetPositionList(codeIdList), ClientHelper.GetOwnerForm(ownerElement));
         }
 
         /// <summary>
@@ -304,12 +316,12 @@ namespace CalvaVia.Services
 
         public void ShowAccountPosition(List<NativeCodeID> codeIdList)
         {
-            ShowModuleForm(ModuleItemConstant.AccountPosition);
+            ShowModuleForm<DalnoTia.Modules.Account.View.Group.AccountPosition>(ModuleItemConstant.AccountPosition, m => m.SetPositionList(codeIdList));
         }
 
         public void ShowComprehensiveQuery(NativeTradeAccountID choseTradeAcc)
         {
-            ShowModuleForm(ModuleItemConstant.ComprehensiveQuery);
+            ShowModuleForm<DalnoTia.Modules.Account.View.Group.ComprehensiveQuery>(ModuleItemConstant.ComprehensiveQuery, m => m.SetChoseTradeAccount(choseTradeAcc));
         }
 
         public void ShowAddToBatchOrder(object ownerElement, List<NativeCodeID> codeIdList)
@@ -803,14 +815,39 @@ namespace CalvaVia.Services
             ((form?.Tag as BaseUserControl)?.ModuleContent as RealTimeCapitalUserControl)?.ViewModel.AddDataSource(dataSourceList);
         }
 
+        /// <summary>
+        /// 投资分析载入这些账户的成交(报告按账户的成交列出商品, 不另按代码和请求标志筛选)
+        /// </summary>
         public void ShowNewPortfolioReportImportData(List<NativeTradeAccountID> lsAccounts, List<NativeCodeID> lsCodeIDs, NativeTradingDataReqFlag reqFlag)
         {
-            ShowNewPortfolioReport(new CombiRptLoadDataArgs(), false);
+            ShowNewPortfolioReport(new CombiRptLoadDataArgs() { ReportSource = EReportSource.AccountPosition, ExInfos = lsAccounts, WorkSpace = ModuleItemConstant.AccountPages.ModuleTitle }, false);
         }
 
-        public void ShowNewPortfolioReportImportDir(PortfolioReportNewReportInfo info)
+        /// <summary>
+        /// 打开新的投资分析, 等调用方在后台导出到缓存目录(info.IsOk)后导入该目录
+        /// </summary>
+        public async void ShowNewPortfolioReportImportDir(PortfolioReportNewReportInfo info)
         {
-            ShowNewPortfolioReport(new CombiRptLoadDataArgs(), false);
+            BriviVik.Modules.Rpt.Views.PortfolioReportUC uc = OpenNewPortfolioReport();
+            if (uc == null) { return; }
+            while (!info.IsOk && !uc.IsDisposed)
+            {
+                await System.Threading.Tasks.Task.Delay(100);
+            }
+            if (info.IsOk)
+            {
+                uc.ControlModel.ImportFromTmpDir(info.DirPath);
+            }
+        }
+
+        /// <summary>
+        /// 停靠打开一个新的投资分析, 返回其界面(没有视图模型时为null)
+        /// </summary>
+        private BriviVik.Modules.Rpt.Views.PortfolioReportUC OpenNewPortfolioReport()
+        {
+            AppHelper.CMainForm.AddAndDockActiveModulePane(ModuleItemConstant.PortfolioReportView.Clone() as ModuleItem);
+            BriviVik.Modules.Rpt.Views.PortfolioReportUC uc = SysGlobals.CurrentModule as BriviVik.Modules.Rpt.Views.PortfolioReportUC;
+            return uc?.ControlModel == null ? null : uc;
         }
 
         /// <summary>
@@ -818,9 +855,8 @@ namespace CalvaVia.Services
         /// </summary>
         public async void ShowNewPortfolioReport(CombiRptLoadDataArgs loadDataArg, bool bCreate = false)
         {
-            AppHelper.CMainForm.AddAndDockActiveModulePane(ModuleItemConstant.PortfolioReportView.Clone() as ModuleItem);
-            BriviVik.Modules.Rpt.Views.PortfolioReportUC uc = SysGlobals.CurrentModule as BriviVik.Modules.Rpt.Views.PortfolioReportUC;
-            if (uc == null || uc.ControlModel == null) { return; }
+            BriviVik.Modules.Rpt.Views.PortfolioReportUC uc = OpenNewPortfolioReport();
+            if (uc == null) { return; }
             await uc.ControlModel.AddDataSource(loadDataArg);
             if (bCreate)
             {
@@ -830,7 +866,47 @@ namespace CalvaVia.Services
 
         public void ShowPatternOrderCreator(bool bBatch, List<CTacticSetting> tactics, List<CTradeUnitAccountBinding> accounts, Func<CreateTmpPatternOrderParams, string> orderFunc)
         {
-            OpenSysPage(ModuleItemConstant.PatternCreatorPage);
+            ZenleTec.Modules.Rpt.Views.PatternOrderCreatorViewModel vm = new ZenleTec.Modules.Rpt.Views.PatternOrderCreatorViewModel();
+            vm.Init(bBatch, tactics, accounts, orderFunc);
+            vm.CheckInitWithOpenBage();
+            // 勾选下单账户, 生成模式后交给orderFunc下单, 出错时提示并留在对话框
+            CheckedListBox lstAccounts = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+            foreach (CTradeUnitAccountBinding item in vm.TradeAccList)
+            {
+                lstAccounts.Items.Add(item, item.Selected);
+            }
+            lstAccounts.ItemCheck += (s, e) => ((CTradeUnitAccountBinding)lstAccounts.Items[e.Index]).Selected = e.NewValue == System.Windows.Forms.CheckState.Checked;
+            CheckBox chkTradeRule = new CheckBox { Text = "交易规则", Dock = DockStyle.Bottom };
+            CheckBox chkIgnoreHistory = new CheckBox { Text = "忽略历史挂单", Dock = DockStyle.Bottom };
+            Button btnOrder = new Button { Text = "生成并下单", Dock = DockStyle.Bottom };
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(420, 360) };
+            btnOrder.Click += (s, e) =>
+            {
+                string error = vm.CreatStrategyPattern();
+                if (string.IsNullOrEmpty(error))
+                {
+                    error = vm.OrderFunc(new CreateTmpPatternOrderParams()
+                    {
+                        patternItem = vm.ResultPatternItem,
+                        createItem = vm.ResultPatternCreatorItem,
+                        form = uc.FindForm(),
+                        bTradeRule = chkTradeRule.Checked,
+                        bIgnoreHistory = chkIgnoreHistory.Checked,
+                        SelectAccounts = vm.TradeAccList.Where(c => c.Selected).ToList()
+                    });
+                }
+                if (!string.IsNullOrEmpty(error))
+                {
+                    MessageBox.Show(uc.FindForm(), error, "模式下单");
+                    return;
+                }
+                uc.FindForm().Close();
+            };
+            uc.Controls.Add(lstAccounts);
+            uc.Controls.Add(chkTradeRule);
+            uc.Controls.Add(chkIgnoreHistory);
+            uc.Controls.Add(btnOrder);
+            FormHelper.DialogUserControl(uc, new FormOptions("模式下单", uc.Size, true, AppHelper.MainForm));
         }
 
         /// <summary>
@@ -882,12 +958,25 @@ namespace CalvaVia.Services
 
         public List<GoodsSettingModel> ShowDataSourceSetting(object oUC, List<TradeGoodsModel> lsGoodsModels, string unitName)
         {
-            return GetAppendSubGoodsSettingModel(null, lsGoodsModels.Select(g => g.GoodsSetting).ToList());
+            // oUC为调用方已备好的数据源设置界面; 确定时返回其商品列表, 取消时返回null
+            SetUnitDataSourceUC uc = oUC as SetUnitDataSourceUC;
+            if (uc == null)
+            {
+                uc = new SetUnitDataSourceUC();
+                uc.ViewModel.Init(lsGoodsModels?.Select(g => g.GoodsSetting).ToList(), unitName);
+            }
+            // 关闭时界面的Cleanup会清掉ViewModel, 先留住
+            SetUnitDataSourceViewModel vm = uc.ViewModel;
+            FormHelper.DialogUserControl(uc, new FormOptions("设置数据源", uc.Size, true, AppHelper.MainForm));
+            return vm.IsResultOK ? vm.GoodsItems.ToList() : null;
         }
 
         public void ShowOptimizeCopySetting(COptimizeRptArgs task)
         {
-            ShowModuleForm(ModuleItemConstant.OptimizeResultView);
+            // 只读显示该优化任务的设置
+            ZenleTec.Modules.Rpt.Views.OptimizeSettingUC uc = new ZenleTec.Modules.Rpt.Views.OptimizeSettingUC(false);
+            uc.ViewModel.Init(task, false);
+            FormHelper.DialogUserControl(uc, new FormOptions(uc.ViewModel.FixedTitle, uc.Size, true, AppHelper.MainForm));
         }
 
         public void ShowBatchSetting(string title, GoodsSettingModel setting, CProgramTradeSetting unitsetting, Action<EnableBatchSettingModel, GoodsSettingModel, CProgramTradeSetting> applyAction)
@@ -902,7 +991,21 @@ namespace CalvaVia.Services
 
         public void ShowAccountManager(string title, List<CTradeUnitStrategyTradeSetting> settings, NativeImportSetting importSetting, Action<double, List<CTradeUnitAccountRateSetting>> applyAction)
         {
-            ShowModuleForm(ModuleItemConstant.AccountManage);
+            // 头寸管理: 属性表编辑视图模型, 应用时由视图模型回调applyAction
+            TradeUnitAccountManagerViewModel vm = ServiceLocator.Current.GetInstance<TradeUnitAccountManagerViewModel>();
+            vm.Reset(settings, importSetting);
+            vm.ApplyAction = applyAction;
+            PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = vm };
+            vm.RefreshAccountsAction = vm.RefreshGridAction = () => grid.Refresh();
+            Button btnAppend = new Button { Text = "添加账户", Dock = DockStyle.Bottom };
+            btnAppend.Click += (s, e) => vm.AppendCommand.Execute(null);
+            Button btnApply = new Button { Text = "应用", Dock = DockStyle.Bottom };
+            btnApply.Click += (s, e) => vm.ApplyCommand.Execute(null);
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(600, 480) };
+            uc.Controls.Add(grid);
+            uc.Controls.Add(btnAppend);
+            uc.Controls.Add(btnApply);
+            FormHelper.DialogUserControl(uc, new FormOptions(string.IsNullOrEmpty(title) ? ModuleItemConstant.AccountManage.ModuleTitle : title, uc.Size, true, AppHelper.MainForm));
         }
 
         public void CheckPermissionDoPickStock(Action action, PrivilegeQryResult privilege = null)
@@ -995,7 +1098,18 @@ namespace CalvaVia.Services
 
         public List<GoodsSettingModel> GetAppendSubGoodsSettingModel(List<ZenleTec.Services.Model.GoodsProperty.DataRange> lsTerms, List<GoodsSettingModel> lsDefaultSettings)
         {
-            return lsDefaultSettings;
+            // 每个默认商品按所选的各周期各得一份
+            List<GoodsSettingModel> ls = new List<GoodsSettingModel>();
+            foreach (GoodsSettingModel setting in lsDefaultSettings)
+            {
+                foreach (ZenleTec.Services.Model.GoodsProperty.DataRange term in lsTerms ?? new List<ZenleTec.Services.Model.GoodsProperty.DataRange>())
+                {
+                    GoodsSettingModel item = new GoodsSettingModel(setting);
+                    item.DataRangeSetting.DataRange.CopyFrom(term, ZenleTec.Services.Model.GoodsProperty.EDataRangeCopyFlag.Term);
+                    ls.Add(item);
+                }
+            }
+            return ls;
         }
 
         public List<TradeUnitIDNamePair> ShowApplyToTradeUnitsView(string title, ref EAddType resultType, List<TradeUnitIDNamePair> lsPairs, bool bTactic, EAddType addType = EAddType.Add, bool bAddVisible = true)
