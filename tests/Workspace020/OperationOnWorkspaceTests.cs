@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using BelriVia.Core.View.Page;
+using BriviVik.Common;
+using BriviVik.Common.Services;
+using BriviVik.Modules.Model;
+using CalvaVia.ViewModel.Common;
+using Microsoft.Practices.ServiceLocation;
+using Xunit;
+using ZenleTec.Modules.Interfaces;
+
+namespace Tests.Workspace020
+{
+    /// <summary>
+    /// The workspace service keeps the workspace caches in step with the pages: components added
+    /// to or closed in a page show in its summary (which the open-or-new dialog filters by), and a
+    /// deleted workspace loses its file and its cache entries.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class OperationOnWorkspaceTests
+    {
+        /// <summary>A saved custom workspace that the caches know, with no components yet.</summary>
+        private static string SavedWorkspace(string name)
+        {
+            var container = new CompositionContainer(new AssemblyCatalog(typeof(OperationOnWorkspaceService).Assembly));
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            Directory.CreateDirectory(Path.GetFullPath(SystemConfig.CustomPagePath));
+            var file = Path.Combine(Path.GetTempPath(), name + ".sws");
+            File.WriteAllText(file, name);
+            WorkspaceAbstractionManager.Instance.Build(new string[0], new string[0]);
+            WorkspaceCacheExtensions.Update(name, new SignedWorkSpaceSetting
+            {
+                Name = name,
+                FileName = file,
+                PageAttr = new PageDockAttr { PageTitle = name, ModuleItems = new List<ModuleItem>() }
+            });
+            return file;
+        }
+
+        [Fact]
+        public void ComponentAddedToPage_IsInWorkspaceSummary_UntilClosed()
+        {
+            var name = "组件同步测试";
+            SavedWorkspace(name);
+            // The settings (theme) the program loads before its pages exist.
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            using (var page = new FormPage { Text = name })
+            {
+                Assert.NotNull(page.NewFloatingModulePane(ModuleItemConstant.DealReport));
+                Assert.NotNull(page.NewFloatingModulePane(ModuleItemConstant.DealReport));
+            }
+            WorkspaceAbstractionManager.Instance.TryGetItemByName(name, out var item);
+            Assert.Equal("成交明细,成交明细", item.Modules);
+
+            // Closing one of the two copies leaves the other in the summary.
+            var service = ServiceLocator.Current.GetInstance<IOperationOnWorkspaceService>();
+            service.RemoveComponent(name, ModuleItemConstant.DealReport);
+            Assert.True(item.ContainsModule(ModuleItemConstant.DealReport.ModuleClass));
+            service.RemoveComponent(name, ModuleItemConstant.DealReport);
+            Assert.False(item.ContainsModule(ModuleItemConstant.DealReport.ModuleClass));
+            Assert.Equal(string.Empty, item.Modules);
+        }
+
+        [Fact]
+        public void DeletedWorkspace_LosesItsFileAndCacheEntries()
+        {
+            var name = "删除测试工作区";
+            var file = SavedWorkspace(name);
+            new OpenOrNewWSViewModel().DeleteWorkspaceCmd.Execute(new ModuleItem { ModuleTitle = name });
+            Assert.False(File.Exists(file));
+            Assert.Null(SignedWorkspaceCacheManager.Instance.Get(name));
+            Assert.False(WorkspaceAbstractionManager.Instance.TryGetItemByName(name, out _));
+        }
+    }
+}
