@@ -3,7 +3,7 @@
 # Prints one closing line "N passed, N failed, N skipped" and fails when a test fails.
 set -euo pipefail
 cd "$(dirname "$0")"
-export LANG=C.UTF-8 MONO_IOMAP=all
+export LANG=C.UTF-8
 dotnet build Client.sln -nologo -v:q -clp:ErrorsOnly
 # Stand-in for the user32 calls the client makes while painting (stubs/user32), found by Mono beside the programs.
 gcc -shared -fPIC -O2 -o bin/libuser32.so stubs/user32/user32.c

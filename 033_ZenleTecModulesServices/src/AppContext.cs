@@ -360,6 +360,8 @@ namespace ZenleTec.Modules.Services
                     ShowProcessInfo("初始化通用事件...");
                     ServiceLocator.Current.GetInstance<DalnoTia.Modules.Interfaces.TradeUnit.ISysGeneralEventService>()
                         .Init(AppConfig.Instance.CurrentUserConfigPath);
+                    // The timed report that ProcessStop closes.
+                    ServiceLocator.Current.GetInstance<BriviVik.Modules.Interfaces.Rpt.IRptTimerService>().Init();
                 }
             }
             // The message is the compile summary or error from first login, or empty. It is shown

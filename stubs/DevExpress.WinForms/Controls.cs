@@ -95,7 +95,7 @@ namespace DevExpress.XtraEditors
         public bool DoValidate() { var e = new CancelEventArgs(); OnValidating(e); if (!e.Cancel) OnValidated(EventArgs.Empty); return !e.Cancel; }
         public void Reset() { EditValue = null; }
         public virtual void SelectAll() { }
-        public void RefreshEditValue() { OnEditValueShown(); }
+        public void RefreshEditValue() { bool was = updating; updating = true; try { OnEditValueShown(); } finally { updating = was; } }
         public void SendKey(Message message, KeyEventArgs e) { }
 
         /// <summary>The name the editor is registered under.</summary>
@@ -148,7 +148,7 @@ namespace DevExpress.XtraEditors
             if (!Inner.Focused) Inner.Text = DisplayText;
         }
         protected override void OnReadOnlyChanged() { Inner.ReadOnly = Properties.ReadOnly; }
-        protected override void OnCreateControl() { base.OnCreateControl(); OnEditValueShown(); }
+        protected override void OnCreateControl() { base.OnCreateControl(); RefreshEditValue(); }
         public override void SelectAll() { Inner.SelectAll(); }
         public int SelectionStart { get { return Inner.SelectionStart; } set { Inner.SelectionStart = value; } }
         public int SelectionLength { get { return Inner.SelectionLength; } set { Inner.SelectionLength = value; } }
@@ -295,13 +295,30 @@ namespace DevExpress.XtraEditors
         /// <summary>The list shown in the open drop-down.</summary>
         public CheckedListBoxControl InternalListBox { get { return list; } }
 
+        private int offset;
+        private bool filling;
+
+        /// <summary>One list for the editor's life (callers hook its events once), filled again at each opening.</summary>
         protected override Control CreatePopupControl()
         {
-            list = new CheckedListBoxControl { CheckOnClick = true, Height = Math.Min(Properties.DropDownRows + 1, Properties.Items.Count + 1) * 18 + 8 };
+            if (list == null)
+            {
+                list = new CheckedListBoxControl { CheckOnClick = true };
+                list.ItemCheck += (s, e) =>
+                {
+                    if (filling) return;
+                    // A disabled item keeps its check.
+                    if (e.Index >= offset && !Properties.Items[e.Index - offset].Enabled) e.NewValue = e.CurrentValue;
+                    else { int n = offset; BeginInvoke(new Action(() => OnListCheck(e.Index, n))); }
+                };
+            }
+            filling = true;
+            list.Items.Clear();
+            list.Height = Math.Min(Properties.DropDownRows + 1, Properties.Items.Count + 1) * 18 + 8;
             if (Properties.SelectAllItemVisible) list.Items.Add(Properties.SelectAllItemCaption, Properties.Items.Count > 0 && Properties.Items.GetCheckedValues().Count() == Properties.Items.Count);
-            int offset = list.Items.Count;
+            offset = list.Items.Count;
             foreach (CheckedListBoxItem item in Properties.Items) list.Items.Add(item, item.Checked);
-            list.ItemCheck += (s, e) => BeginInvoke(new Action(() => OnListCheck(e.Index, offset)));
+            filling = false;
             return list;
         }
 
@@ -320,6 +337,10 @@ namespace DevExpress.XtraEditors
         public new void RefreshEditValue() { EditValue = Properties.GetCheckedItems(); base.RefreshEditValue(); }
 
         public override string DisplayText { get { return Properties.GetDisplayText(EditValue); } }
+        /// <summary>The text is not typed here, so it follows the checks even while the editor has the focus.</summary>
+        protected override void OnEditValueShown() { base.OnEditValueShown(); Inner.Text = DisplayText; }
+        /// <summary>Repaints with the text for the items as they are now checked.</summary>
+        public override void Refresh() { base.RefreshEditValue(); base.Refresh(); }
 
         /// <summary>Checks the items whose values EditValue names.</summary>
         public void SetEditValue(object value)

@@ -184,6 +184,7 @@ namespace DevExpress.XtraEditors.Controls
         public int Add(object value, string description) { return base.Add(new CheckedListBoxItem(value, description)); }
         public int Add(object value, string description, CheckState state, bool enabled) { return base.Add(new CheckedListBoxItem(value, description, state, enabled)); }
         public void AddRange(CheckedListBoxItem[] items) { BeginUpdate(); foreach (var i in items) Add(i); EndUpdate(); }
+        public new CheckedListBoxItem this[int index] { get { return base[index]; } set { base[index] = value; } }
         public CheckedListBoxItem this[object value] { get { return this.Cast<CheckedListBoxItem>().FirstOrDefault(i => Equals(i.Value, value)); } }
         public IEnumerable<CheckedListBoxItem> GetCheckedValues() { return this.Cast<CheckedListBoxItem>().Where(i => i.Checked); }
     }

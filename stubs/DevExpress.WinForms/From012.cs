@@ -29,8 +29,8 @@ namespace DevExpress.Utils.MVVM.Services
 {
     public enum DefaultMessageBoxServiceType { Default, XtraMessageBox, FlyoutMessageBox }
 
-    /// <summary>A message-box service that shows its messages with XtraMessageBox (or MessageBox).</summary>
-    public class MessageBoxService
+    /// <summary>A message-box service that shows its messages with XtraMessageBox (or MessageBox); the view models find it as IMessageBoxService.</summary>
+    public class MessageBoxService : DevExpress.Mvvm.IMessageBoxService
     {
         private readonly DefaultMessageBoxServiceType type;
 
@@ -46,6 +46,21 @@ namespace DevExpress.Utils.MVVM.Services
             return type == DefaultMessageBoxServiceType.XtraMessageBox
                 ? XtraMessageBox.Show(Form.ActiveForm, text, caption, buttons, icon)
                 : MessageBox.Show(Form.ActiveForm, text, caption, buttons, icon);
+        }
+
+        /// <summary>The view models' form: their buttons and icon shown as the Windows Forms ones, the answer given back as theirs.</summary>
+        DevExpress.Mvvm.MessageResult DevExpress.Mvvm.IMessageBoxService.Show(string messageBoxText, string caption, DevExpress.Mvvm.MessageButton button, DevExpress.Mvvm.MessageIcon icon, DevExpress.Mvvm.MessageResult defaultResult)
+        {
+            var buttons = new[] { MessageBoxButtons.OK, MessageBoxButtons.OKCancel, MessageBoxButtons.YesNoCancel, MessageBoxButtons.YesNo }[(int)button];
+            var icons = new[] { MessageBoxIcon.None, MessageBoxIcon.Error, MessageBoxIcon.Question, MessageBoxIcon.Warning, MessageBoxIcon.Information }[(int)icon];
+            switch (Show(messageBoxText, caption, buttons, icons))
+            {
+                case DialogResult.OK: return DevExpress.Mvvm.MessageResult.OK;
+                case DialogResult.Cancel: return DevExpress.Mvvm.MessageResult.Cancel;
+                case DialogResult.Yes: return DevExpress.Mvvm.MessageResult.Yes;
+                case DialogResult.No: return DevExpress.Mvvm.MessageResult.No;
+                default: return DevExpress.Mvvm.MessageResult.None;
+            }
         }
     }
 }

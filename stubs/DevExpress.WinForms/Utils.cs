@@ -181,20 +181,24 @@ namespace DevExpress.Utils
         public override string ToString() { return Key == Keys.None ? "" : new KeysConverter().ConvertToString(Key); }
     }
 
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         private readonly ImageList list = new ImageList();
+        private ImageCollectionStreamer imageStream;
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public ImageCollection() { }
         public ImageCollection(IContainer container) { container?.Add(this); }
         public ImageList.ImageCollection Images { get { return list.Images; } }
         public Size ImageSize { get { return list.ImageSize; } set { list.ImageSize = value; } }
-        public ImageCollectionStreamer ImageStream { get; set; }
+        /// <summary>The designer's images: they fill the list.</summary>
+        public ImageCollectionStreamer ImageStream { get { return imageStream; } set { imageStream = value; if (value?.Stream != null) list.ImageStream = value.Stream; } }
         public void AddImage(Image image) { list.Images.Add(image); }
     }
 
-    /// <summary>The designer's serialized image list; the images are not read from it.</summary>
+    /// <summary>The designer's serialized image list (a Windows Forms image list stream).</summary>
     [Serializable]
-    public class ImageCollectionStreamer { }
+    public class ImageCollectionStreamer { internal ImageListStreamer Stream; }
 
     public enum PopupToolWindowAnchor { TopLeft, TopRight, BottomLeft, BottomRight, Center, Left, Top, Right, Bottom, Manual }
 

@@ -1,8 +1,11 @@
 // Stand-in for the native engine behind CNativeQuoteAgent (the C++ half of torsafen is not here): the members
 // of IQuoteAgentClr that called into native code. Quotes are the contracts and ticks of market.xml/ticks.csv,
-// pushed on a timer to the depth callbacks; members no client path reaches throw NotSupportedException.
+// pushed on a timer to the depth callbacks; each pushed tick also goes to the deal-list and time-sales
+// callbacks subscribed to its contract (there is no history before the first push). Members no client
+// path reaches throw NotSupportedException.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using torsafen.FutureBiz;
@@ -14,13 +17,21 @@ namespace torsafen
         private readonly Dictionary<int, CNativeDepthSpi> depthSpis = new Dictionary<int, CNativeDepthSpi>();
         private readonly Dictionary<int, HashSet<long>> subscribed = new Dictionary<int, HashSet<long>>();
         private Timer timer;
+        private readonly Dictionary<int, CNativeDealListsSpi> dealSpis = new Dictionary<int, CNativeDealListsSpi>();
+        private readonly Dictionary<int, CNativeTimeSalesSpi> timeSalesSpis = new Dictionary<int, CNativeTimeSalesSpi>();
+        private readonly Dictionary<int, long> dealCodes = new Dictionary<int, long>();
+        private readonly Dictionary<int, long> timeSalesCodes = new Dictionary<int, long>();
 
         private void PushQuotes(object state)
         {
             List<KeyValuePair<CNativeDepthSpi, long[]>> targets;
+            List<KeyValuePair<CNativeDealListsSpi, long>> deals;
+            List<KeyValuePair<CNativeTimeSalesSpi, long>> sales;
             lock (depthSpis)
             {
                 targets = depthSpis.Select(kv => new KeyValuePair<CNativeDepthSpi, long[]>(kv.Value, subscribed[kv.Key].ToArray())).ToList();
+                deals = dealCodes.Select(kv => new KeyValuePair<CNativeDealListsSpi, long>(dealSpis[kv.Key], kv.Value)).ToList();
+                sales = timeSalesCodes.Select(kv => new KeyValuePair<CNativeTimeSalesSpi, long>(timeSalesSpis[kv.Key], kv.Value)).ToList();
             }
             var ticks = targets.SelectMany(t => t.Value).Distinct().ToDictionary(id => id, id => StandInEngine.NextTick(StandInEngine.Contracts.First(c => c.CodeId.id == id)));
             foreach (var t in targets)
@@ -29,6 +40,19 @@ namespace torsafen
                 {
                     t.Key.onQuote(ticks[id]);
                 }
+            }
+            // Deals and time sales are stamped in Unix milliseconds, as their views read them.
+            long now = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+            NativeTickDeepLevel tick;
+            foreach (var d in deals.Where(d => ticks.ContainsKey(d.Value)))
+            {
+                tick = ticks[d.Value];
+                d.Key.onDealLists(new List<NativeDealList> { new NativeDealList { time = now, price = tick.last, volume = tick.tickVol, openInt = tick.openInt } }, 0);
+            }
+            foreach (var t in sales.Where(t => ticks.ContainsKey(t.Value)))
+            {
+                tick = ticks[t.Value];
+                t.Key.onTimeSales(new List<NativeTimeSale> { new NativeTimeSale { time = now, price = tick.last, avgPrice = tick.avgPrice, turnOver = tick.totalTurnOver, volume = tick.tickVol, openInt = tick.openInt } });
             }
         }
 
@@ -40,6 +64,10 @@ namespace torsafen
                 timer = null;
                 depthSpis.Clear();
                 subscribed.Clear();
+                dealSpis.Clear();
+                dealCodes.Clear();
+                timeSalesSpis.Clear();
+                timeSalesCodes.Clear();
             }
         }
 
@@ -79,12 +107,22 @@ namespace torsafen
 
         public int registerSpi(CNativeDealListsSpi passivityCallBackDealLists)
         {
-            throw new NotSupportedException();
+            int handle = Module1.GetRequestID();
+            lock (depthSpis)
+            {
+                dealSpis[handle] = passivityCallBackDealLists;
+            }
+            return handle;
         }
 
         public int registerSpi(CNativeTimeSalesSpi passivityCallBackTimeSales)
         {
-            throw new NotSupportedException();
+            int handle = Module1.GetRequestID();
+            lock (depthSpis)
+            {
+                timeSalesSpis[handle] = passivityCallBackTimeSales;
+            }
+            return handle;
         }
 
         public int registerSpi(CNativeDepthSpi passivityCallBackKDepth)
@@ -144,22 +182,65 @@ namespace torsafen
 
         public void subscribeTimeSales(int timeSalesHandle, NativeTimeSalesReq timeSalesReq)
         {
-            throw new NotSupportedException();
+            // The answer heads the feed, centred on the previous close, with the sessions of one trading day:
+            // the latest (baseTime long.MaxValue) or the one at the yyyyMMdd baseTime moved by days. Only the
+            // current day is real-time and gets the pushed ticks; the stand-in keeps no earlier ones.
+            var c = StandInEngine.Find(timeSalesReq.codeid);
+            CNativeTimeSalesSpi spi;
+            lock (depthSpis)
+            {
+                spi = timeSalesSpis[timeSalesHandle];
+                timeSalesCodes.Remove(timeSalesHandle);
+            }
+            if (c == null)
+            {
+                spi.onError(new NativeError(NativeErrCode.EN_INVALID_PARAM, "合约不存在: " + timeSalesReq.codeid.code));
+                return;
+            }
+            DateTime day = timeSalesReq.baseTime == long.MaxValue ? DateTime.Now
+                : DateTime.ParseExact(timeSalesReq.baseTime.ToString(), "yyyyMMdd", CultureInfo.InvariantCulture).AddDays(timeSalesReq.days);
+            var periods = new List<NativeUtcTimePeriod>();
+            using (var tradeTime = new CNativeTradeTime(c.CodeId.id))
+                tradeTime.GetCanTradePeriods(new DateTimeOffset(day).ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_BACKWARD);
+            bool today = periods.Count > 0 && DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.Date == DateTime.Today;
+            if (today)
+            {
+                lock (depthSpis)
+                    timeSalesCodes[timeSalesHandle] = c.CodeId.id;
+            }
+            int tradingDate = periods.Count > 0 ? int.Parse(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.ToString("yyyyMMdd")) : 0;
+            spi.onTimesalesInit(new NativeTimeSalesRsp
+            {
+                flag = today ? 1 : 0,
+                centerPrice = StandInEngine.Quote(c).preClosePrice,
+                periods = new List<NativeTimeSalesPeriod> { new NativeTimeSalesPeriod { periods = periods, tradingDate = tradingDate } },
+            });
         }
 
         public void unsubscribeTimeSales(int timeSalesHandle)
         {
-            throw new NotSupportedException();
+            lock (depthSpis)
+            {
+                timeSalesCodes.Remove(timeSalesHandle);
+            }
         }
 
         public void subscribeDealLists(int quoteHandle, NativeMDQuery mdq)
         {
-            throw new NotSupportedException();
+            lock (depthSpis)
+            {
+                var c = StandInEngine.Find(mdq.codeID);
+                if (c != null)
+                    dealCodes[quoteHandle] = c.CodeId.id;
+            }
         }
 
         public void unsubscribeDealLists(int quoteHandle)
         {
-            throw new NotSupportedException();
+            lock (depthSpis)
+            {
+                dealCodes.Remove(quoteHandle);
+            }
         }
 
         public void unregisterSpi(int TKHandle)
@@ -168,6 +249,10 @@ namespace torsafen
             {
                 depthSpis.Remove(TKHandle);
                 subscribed.Remove(TKHandle);
+                dealSpis.Remove(TKHandle);
+                dealCodes.Remove(TKHandle);
+                timeSalesSpis.Remove(TKHandle);
+                timeSalesCodes.Remove(TKHandle);
             }
         }
     }

@@ -74,7 +74,7 @@ namespace torsafen
 
         /// <summary>
         /// Moves the contract to its next tick row (the rows repeat) and returns it as a quote; open, high,
-        /// low and total volume run over the ticks pushed so far.
+        /// low, total volume, turnover and average price run over the ticks pushed so far.
         /// </summary>
         internal static NativeTickDeepLevel NextTick(Contract c)
         {
@@ -95,10 +95,12 @@ namespace torsafen
                     preClosePrice = prev == null ? last : prev.preClosePrice,
                     tickVol = vol,
                     totalVol = (prev == null ? 0 : prev.totalVol) + vol,
+                    totalTurnOver = (prev == null ? 0 : prev.totalTurnOver) + last * vol * c.Multiplier,
                     time = Module1.GetAuthenServerTime(),
                     bidAsks = new List<NativeBidAsk> { new NativeBidAsk { bid = double.Parse(row[2], CultureInfo.InvariantCulture), ask = double.Parse(row[3], CultureInfo.InvariantCulture), bidVol = 10, askVol = 10 } },
                 };
                 c.Last.tickChg = last - c.Last.preClosePrice;
+                c.Last.avgPrice = c.Last.totalVol == 0 ? last : c.Last.totalTurnOver / c.Last.totalVol / c.Multiplier;
                 return c.Last;
             }
         }
@@ -143,6 +145,13 @@ namespace torsafen
                     tradeServerAddr = (string)a.Attribute("channel"), enable = true, status = status, marketType = NativeMarketType.CHNFutureMarket,
                 }
             };
+        }
+
+        /// <summary>The simulated account of users.xml as an investor account, as the trade center lists it.</summary>
+        internal static NativeInvestorAccountID InvestorAccount()
+        {
+            var user = TradeUsers(NativeAccountStatus.AS_INIT)[0];
+            return new NativeInvestorAccountID { index = 1, AccountIndex = user.accountIndex.hashCode, BrokerCode = new NativeBrokerCode { id = uint.Parse(user.broker), name = user.AccName }, UserName = user.investor, UserCode = user.investor, MarketType = user.marketType };
         }
 
         internal static NativeInterLoginId LoginId

@@ -12,11 +12,6 @@ namespace torsafen
         private void wom() { }
     }
 
-    public partial class CNativeCapitalCurve
-    {
-        private void wwk() { }
-    }
-
     public partial class CNativeGeneralEventManager
     {
         private void unm() { }

@@ -98,6 +98,7 @@ namespace torsafen
             callback.OnAddTrade(trade);
             callback.OnAddPositionsize(ps);
             callback.OnAddAccount(Capital());
+            CNativeCapitalCurve.OnFill();
             return trade;
         }
 
@@ -341,7 +342,16 @@ namespace torsafen
 
         public CallResult GetTradingData(NativeTradingDataReq req, out List<NativeTradingData> datas)
         {
-            throw new NotSupportedException();
+            // The imported days of each asked account within the asked trading days, by day.
+            datas = new List<NativeTradingData>();
+            lock (imported)
+                foreach (var tid in req.tids)
+                {
+                    Dictionary<int, NativeTradingData1Day> days;
+                    if (imported.TryGetValue(tid.tradeId, out days))
+                        datas.Add(new NativeTradingData { tid = tid, datas = days.Values.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList() });
+                }
+            return new CallResult(0, string.Empty);
         }
 
         public void SetTradeForbid(List<NativeTradeForbidList> forbidOrderInfos)

@@ -53,7 +53,8 @@ namespace DevExpress.XtraGrid.Views.Base
         internal void RaiseKeyPress(KeyPressEventArgs e) { KeyPress?.Invoke(this, e); }
         protected void RaiseDataSourceChanged() { DataSourceChanged?.Invoke(this, EventArgs.Empty); }
 
-        public void BeginInit() { initCount++; }
+        /// <summary>Holds the view's refreshes until EndInit; once its grid control is initialised, a BeginInit no longer holds them.</summary>
+        public void BeginInit() { if (gridControl == null || !gridControl.initialized) initCount++; }
         public void EndInit() { if (--initCount <= 0) { initCount = 0; RefreshData(); } }
         public virtual void BeginUpdate() { updateCount++; }
         public virtual void EndUpdate() { if (--updateCount <= 0) { updateCount = 0; RefreshData(); } }
@@ -105,6 +106,16 @@ namespace DevExpress.XtraGrid.Views.Base
         private IBindingList boundList;
         private object liveSource;
         private PropertyDescriptorCollection props;
+        private readonly Dictionary<string, PropertyDescriptor> fields = new Dictionary<string, PropertyDescriptor>();
+        private PropertyDescriptorCollection fieldsOf;
+        /// <summary>The row property a column's field name names (dotted names go through nested properties).</summary>
+        private PropertyDescriptor Field(string name)
+        {
+            if (fieldsOf != props) { fields.Clear(); fieldsOf = props; }
+            PropertyDescriptor pd;
+            if (!fields.TryGetValue(name ?? "", out pd)) fields[name ?? ""] = pd = FieldPath.Find(props, name);
+            return pd;
+        }
         internal List<int> rows = new List<int>();
         private static readonly SameRow sameRow = new SameRow();
         private readonly HashSet<object> selected = new HashSet<object>(sameRow);
@@ -219,7 +230,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
         internal Type GetColumnType(GridColumn col)
         {
-            var pd = props?.Find(col.FieldName, false);
+            var pd = Field(col.FieldName);
             if (pd != null) return pd.PropertyType;
             switch (col.UnboundType)
             {
@@ -324,14 +335,14 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (list == null || listIndex < 0 || listIndex >= list.Count || col == null) return null;
             object row = list[listIndex];
-            if (col.UnboundType != UnboundColumnType.Bound || props?.Find(col.FieldName, false) == null)
+            if (col.UnboundType != UnboundColumnType.Bound || Field(col.FieldName) == null)
             {
                 if (CustomUnboundColumnData == null) return null;
                 var e = new CustomColumnDataEventArgs(col, listIndex, row, null, true);
                 CustomUnboundColumnData(this, e);
                 return e.Value;
             }
-            return props.Find(col.FieldName, false).GetValue(row);
+            return Field(col.FieldName).GetValue(row);
         }
         private string GetDisplayText(int listIndex, GridColumn col)
         {
@@ -371,7 +382,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (!IsValidRowHandle(rowHandle) || column == null) return;
             int li = rows[rowHandle];
             CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
-            var pd = props?.Find(column.FieldName, false);
+            var pd = Field(column.FieldName);
             if (column.UnboundType == UnboundColumnType.Bound && pd != null)
             {
                 if (value != null && !pd.PropertyType.IsInstanceOfType(value))

@@ -23,6 +23,7 @@ namespace DevExpress.XtraGrid
         private BaseView mainView;
         private object dataSource;
         private bool loaded;
+        internal bool initialized;
 
         public GridControl()
         {
@@ -76,7 +77,7 @@ namespace DevExpress.XtraGrid
         }
 
         public void BeginInit() { }
-        public void EndInit() { (mainView as ColumnView)?.RefreshData(); }
+        public void EndInit() { initialized = true; (mainView as ColumnView)?.RefreshData(); }
         public void BeginUpdate() { mainView?.BeginUpdate(); }
         public void EndUpdate() { mainView?.EndUpdate(); }
         public void RefreshDataSource() { mainView?.RefreshData(); }

@@ -23,7 +23,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:64
         public torsafen.NativeError configUpdate()
         {
-            throw new NotSupportedException();
+            // The contracts of market.xml are read as they stand: nothing to update.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:121
@@ -43,7 +44,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:138, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:157
         public torsafen.NativeError GetAllUserCodeID(System.Collections.Generic.List<torsafen.NativeCodeID> arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in holds no user-defined contracts (InsertUserCodeProperty is not supported): none.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:581

@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -14,27 +15,31 @@ namespace torsafen
         }
 
         // 020_BriviVikCommon/src/SysGlobals.cs:448
+        // The simulated account charges no commission and knows no stocks: no rates.
         public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getClassifiedCommissionRates(torsafen.NativeCategory arg0)
         {
-            throw new NotSupportedException();
+            return new List<NativeCommissionRate>();
         }
 
         // 020_BriviVikCommon/src/SysGlobals.cs:449
         public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getClassifiedMarginRates(torsafen.NativeCategory arg0)
         {
-            throw new NotSupportedException();
+            return new List<NativeMarginRate>();
         }
 
         // 020_BriviVikCommon/src/SysGlobals.cs:441
         public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getProductCommissionRates(torsafen.NativeCategory arg0)
         {
-            throw new NotSupportedException();
+            return new List<NativeCommissionRate>();
         }
 
         // 020_BriviVikCommon/src/SysGlobals.cs:442
+        // The futures of market.xml with their margin ratio, the same for long and short.
         public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getProductMarginRates(torsafen.NativeCategory arg0)
         {
-            throw new NotSupportedException();
+            if (arg0 != NativeCategory.CategoryFutures)
+                return new List<NativeMarginRate>();
+            return StandInEngine.Contracts.Select(c => new NativeMarginRate { codeId = c.CodeId, detail = new NativeMarginRateDetail { modelType = FeeModelType.Ratio, longMargin = c.Margin, shortMargin = c.Margin } }).ToList();
         }
 
         // 032_BriviVikModulesServices/src/Futures/DataManager.cs:332

@@ -238,7 +238,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:195, 037_ZenleTecServices/src/Tactic/TacticService.cs:205
         public void GetAllSystemFunctions(System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in compiler knows no system functions: the list stays empty.
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:514

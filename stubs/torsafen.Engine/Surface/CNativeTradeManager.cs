@@ -48,12 +48,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Trade/TradeService.cs:235
         public List<NativeInvestorAccountID> GetAllInvestorAccountIDIgnoreStatus()
         {
-            // The simulated account of users.xml, as the trade center lists it.
-            var user = StandInEngine.TradeUsers(NativeAccountStatus.AS_INIT)[0];
-            return new List<NativeInvestorAccountID>
-            {
-                new NativeInvestorAccountID { index = 1, AccountIndex = user.accountIndex.hashCode, BrokerCode = new NativeBrokerCode { id = uint.Parse(user.broker), name = user.AccName }, UserName = user.investor, UserCode = user.investor, MarketType = user.marketType }
-            };
+            return new List<NativeInvestorAccountID> { StandInEngine.InvestorAccount() };
         }
 
         // 037_ZenleTecServices/src/Trade/TradeService.cs:264

@@ -86,13 +86,14 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:331
         public void getCreateSource(ref string[] arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in's strategies run nothing and create no event source.
+            arg0 = new string[0];
         }
 
         // 006_ZenleTecModulesRptViews/src/GeneralEventManagerViewModel.cs:351, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.deal_with_action.cs:560
         public string GetCreateSource(string arg0)
         {
-            throw new NotSupportedException();
+            return string.Empty;
         }
 
         // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:254
@@ -104,7 +105,8 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:322
         public System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>> GetEventSub()
         {
-            throw new NotSupportedException();
+            // No strategy of the stand-in subscribes to general events.
+            return new Dictionary<string, Dictionary<string, List<string>>>();
         }
 
         // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:204

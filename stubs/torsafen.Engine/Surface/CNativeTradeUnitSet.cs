@@ -144,13 +144,14 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2227
         public void getCreateSource(int arg0, ref string[] arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in's units run no strategy and create no event source.
+            arg1 = new string[0];
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:322
         public string GetCreateSource(int arg0, string arg1)
         {
-            throw new NotSupportedException();
+            return string.Empty;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:456

@@ -35,7 +35,19 @@ namespace BelriVia.Core.View.SubItems
 
         public string PageName { get; private set; }
 
-        public string GroupName => WorkspaceFolder;
+        /// <summary>
+        /// The sub-folder of the page root (the system or the user's page folder) that WorkspaceFolder names;
+        /// empty at the root.
+        /// </summary>
+        public string GroupName
+        {
+            get
+            {
+                string root = System.IO.Path.GetFullPath(page.IsSystemWorkspaces ? BriviVik.Common.SystemConfig.SystemPagePath : BriviVik.Common.SystemConfig.CustomPagePath);
+                string folder = string.IsNullOrEmpty(WorkspaceFolder) ? root : System.IO.Path.GetFullPath(WorkspaceFolder);
+                return folder.StartsWith(root) ? folder.Substring(root.Length).Trim('\\', '/') : string.Empty;
+            }
+        }
 
         public SaveOperation SaveResult { get; private set; }
 
