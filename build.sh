@@ -10,7 +10,14 @@ gcc -shared -fPIC -O2 -o bin/libuser32.so stubs/user32/user32.c
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 rm -f results.xml
 status=0
-xvfb-run -a mono "$runner" bin/Tests.dll -xml results.xml -parallel none -noshadow || status=$?
+# Mono now and then hangs unloading the tests' AppDomain after the last test: such a run is stopped and run again.
+for attempt in 1 2; do
+  status=0
+  timeout 600 xvfb-run -a mono "$runner" bin/Tests.dll -xml results.xml -parallel none -noshadow || status=$?
+  [ $status -ne 124 ] && break
+  pkill -9 -f "xunit.console.exe bin/Tests.dll" || true
+  echo "The test run hung; running it again."
+done
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse('results.xml').getroot().find('assembly')
