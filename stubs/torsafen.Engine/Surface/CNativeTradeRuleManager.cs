@@ -1,5 +1,6 @@
 // Stand-in for the native engine behind CNativeTradeRuleManager (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+// the client calls. Each call site is named above its member. The stand-in keeps the rules it is given, by kind and
+// contract category; its simulated account does not apply them.
 using System;
 using System.Collections.Generic;
 
@@ -7,76 +8,89 @@ namespace torsafen
 {
     partial class CNativeTradeRuleManager
     {
+        private readonly Dictionary<string, object> rules = new Dictionary<string, object>();
+
+        private void Keep(string kind, string category, object rule)
+        {
+            lock (rules)
+            {
+                if (rule == null)
+                    rules.Remove(kind + ":" + category);
+                else
+                    rules[kind + ":" + category] = rule;
+            }
+        }
+
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:126
         public void ClearBanlancePositionAfterLimit(string arg0)
         {
-            throw new NotSupportedException();
+            Keep("BanlancePositionAfterLimit", arg0, null);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:117
         public void ClearNetPosition(string arg0)
         {
-            throw new NotSupportedException();
+            Keep("NetPosition", arg0, null);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:108
         public void ClearRiskLimit(string arg0)
         {
-            throw new NotSupportedException();
+            Keep("RiskLimit", arg0, null);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:91
         public void ClearSingleVolumeLimit(string arg0)
         {
-            throw new NotSupportedException();
+            Keep("SingleVolumeLimit", arg0, null);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:99
         public void ClearTotalVolumeLimit(string arg0)
         {
-            throw new NotSupportedException();
+            Keep("TotalVolumeLimit", arg0, null);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:122
         public void SetBanlancePositionAfterLimit(string arg0, torsafen.NativeBanlanceOpenRuleInfo arg1)
         {
-            throw new NotSupportedException();
+            Keep("BanlancePositionAfterLimit", arg0, arg1);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:134
         public void SetIOCflag(bool arg0)
         {
-            throw new NotSupportedException();
+            Keep("IOCflag", string.Empty, arg0);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:113
         public void SetNetPosition(string arg0, torsafen.NativeClosePriority arg1)
         {
-            throw new NotSupportedException();
+            Keep("NetPosition", arg0, arg1);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:104
         public void SetRiskLimit(string arg0, torsafen.NativeRiskLimitInfo arg1)
         {
-            throw new NotSupportedException();
+            Keep("RiskLimit", arg0, arg1);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:87
         public void SetSingleVolumeLimit(string arg0, torsafen.NativeVolumeLimitInfo arg1)
         {
-            throw new NotSupportedException();
+            Keep("SingleVolumeLimit", arg0, arg1);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:143
         public void SetSpeedLimit(bool arg0, int arg1)
         {
-            throw new NotSupportedException();
+            Keep("SpeedLimit", string.Empty, arg0 ? (object)arg1 : null);
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:95
         public void SetTotalVolumeLimit(string arg0, torsafen.NativeVolumeLimitInfo arg1)
         {
-            throw new NotSupportedException();
+            Keep("TotalVolumeLimit", arg0, arg1);
         }
     }
 }
