@@ -50,8 +50,9 @@ namespace Tests.GeneralEvent006
             vm.OptionModel.XLSPath = Path.Combine(dir, "template.xls");
             vm.OptionModel.SavePath = Path.Combine(dir, "out");
             vm.OptionModel.RangeStart = new DateTime(2025, 1, 1);
-            var progress = new List<RptTimerProgressEventArgs>();
-            vm.ProgressChanged += (s, e) => progress.Add(e);
+            // The run reports from its own thread.
+            var progress = new System.Collections.Concurrent.ConcurrentQueue<RptTimerProgressEventArgs>();
+            vm.ProgressChanged += (s, e) => progress.Enqueue(e);
             vm.Run();
             Assert.True(SpinWait.SpinUntil(() => progress.Any(c => c.Percent == 100), 10000));
             Assert.Equal("报告生成完成", progress.Last().Msg);

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -51,6 +52,14 @@ namespace Tests.Grid
             SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new GeneralSettings { EnableGangedMsg = true };
             SysGlobals.GlSysSettings.SysFacadeSettings = new FacadeSettings();
             SysGlobals.GlSysSettings.SysTradeSettings = new TradeSettings();
+            // Fills of other tests' orders reach the data centre on its next pass (up to 5 s): the list is shown once they are in.
+            int settled;
+            do
+            {
+                settled = DataManager.Instance.DataCenter.TradeData.GetTradeEntityList().Count;
+                Thread.Sleep(6000);
+            }
+            while (DataManager.Instance.DataCenter.TradeData.GetTradeEntityList().Count != settled);
             DataManager.Instance.DataCenter.TradeData.AddTadeBatch(new[] { Fill("A1", "rb2501", 9101, 2, 1), Fill("A1", "cu2502", 9102, 3, 5), Fill("B2", "al2503", 9103, 1, 3) });
 
             var sent = new List<string>();

@@ -22,7 +22,8 @@ namespace Tests.Trade005
     [Collection("ServiceLocator")]
     public class PositionMonitorTests
     {
-        private static readonly NativeCodeID Csi300 = new NativeCodeID("IF2507", NativeExchange.CFFE, 1003);
+        // Rebar: the stand-in account's IF2507 trades belong to the trade summary test.
+        private static readonly NativeCodeID Rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
 
         // Started as at sign-in, the position monitor compares the simulated account with the theoretical position
         // (manual positions, no strategy runs): the grid's first load lists the account; a check point makes every row
@@ -35,6 +36,10 @@ namespace Tests.Trade005
             var container = new CompositionContainer(new TypeCatalog(typeof(PositionMonitorService), typeof(PositionMonitorDataViewModel)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             AppConfig.Instance.User = AppConfig.Instance.User ?? new AppUser { Code = "demo" };
+            // A user who has not used the monitor yet: no saved settings or manual positions.
+            var saved = System.IO.Path.Combine(AppConfig.Instance.CurrentUserConfigPath, "positionmonitor");
+            if (System.IO.Directory.Exists(saved))
+                System.IO.Directory.Delete(saved, true);
             var service = ServiceLocator.Current.GetInstance<IPositionMonitorService>();
             service.Init();
             Place();
@@ -74,18 +79,18 @@ namespace Tests.Trade005
             var next = new PositionMonitorService();
             next.Init();
             Assert.Equal(7, next.PositionMonitorModel.refreshOrderSec);
-            Assert.Equal(before, next.GetManualPositions().Single(c => c.codeId.id == Csi300.id).posInfo.longPos);
+            Assert.Equal(before, next.GetManualPositions().Single(c => c.codeId.id == Rebar.id).posInfo.longPos);
             next.ReleaseNavive();
         }
 
         private static PositionMonitorData Row(IPositionMonitorService service)
         {
-            return service.PositionMonitorDatas.ToList().FirstOrDefault(c => c.goods.nCodeID == Csi300.id);
+            return service.PositionMonitorDatas.ToList().FirstOrDefault(c => c.goods.nCodeID == Rebar.id);
         }
 
         private static void Place()
         {
-            Assert.True(DataManager.Instance.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = Csi300, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
+            Assert.True(DataManager.Instance.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
         }
     }
 }
