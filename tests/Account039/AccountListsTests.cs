@@ -67,11 +67,18 @@ namespace Tests.Account039
             Place(1, Direct.Sell, PositionType.Cover);
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count(t => t.codeId.id == Soymeal.id) >= fills + 2, 5000));
 
-            list = new PositionList();
-            list.HandleAccountFilter(accounts);
-            var rows = list.ViewModel.PositionSizeList.ToList();
-            var row = rows.Single(p => p.CodeID.id == Soymeal.id);
-            Assert.Equal(before + 2, row.LongTotal);
+            // The position reaches the data centre after the fills: the list is opened again until it shows it.
+            List<BriviVik.Modules.Entities.PositionSizeEntity> rows = null;
+            BriviVik.Modules.Entities.PositionSizeEntity row = null;
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                Thread.Sleep(200);
+                list = new PositionList();
+                list.HandleAccountFilter(accounts);
+                rows = list.ViewModel.PositionSizeList.ToList();
+                row = rows.SingleOrDefault(p => p.CodeID.id == Soymeal.id);
+                return row?.LongTotal == before + 2;
+            }, 10000));
             Assert.Equal(row.LongTotal - row.ShortTotal, row.NetPosition);
             var sum = list.ViewModel.PositionSizeSummary;
             Assert.Equal(rows.Sum(p => p.LongTotal), sum.LongTotal);
