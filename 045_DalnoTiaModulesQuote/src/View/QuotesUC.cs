@@ -37,7 +37,6 @@ namespace DalnoTia.Modules.Quote.View
                 var fieldName = item.FieldName == "SortIndex" ? nameof(TickDeepLevelModel.Index) : item.FieldName;
                 gridView.Columns.Add(DevWfHelper.CreateGridColumn(fieldName, item.Caption, index++, item.Width, false, DevWfHelper.ConvertHAligment(item.HeaderHAlign), "0.####"));
             }
-            gridView.CustomUnboundColumnData += GridView_CustomUnboundColumnData;
             gridView.FocusedRowChanged += GridView_FocusedRowChanged;
             gridControl.DataSource = ViewModel.QuotesList;
             ViewModel.RefreshUIAction = RefreshUI;
@@ -68,20 +67,6 @@ namespace DalnoTia.Modules.Quote.View
             {
                 BeginInvoke((Action)gridControl.RefreshDataSource);
             }
-        }
-
-        /// <summary>
-        /// 行情栏位的字段是"TickEntity.Last"这样的属性路径
-        /// </summary>
-        private void GridView_CustomUnboundColumnData(object sender, CustomColumnDataEventArgs e)
-        {
-            if (!e.IsGetData) return;
-            object value = e.Row;
-            foreach (var name in e.Column.FieldName.Split('.'))
-            {
-                value = value?.GetType().GetProperty(name)?.GetValue(value);
-            }
-            e.Value = value;
         }
 
         private void GridView_FocusedRowChanged(object sender, FocusedRowChangedEventArgs e)
