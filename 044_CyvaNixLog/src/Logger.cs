@@ -9,7 +9,7 @@ using log4net.Repository.Hierarchy;
 namespace CyvaNix.Log
 {
     /// <summary>
-    /// 客户端日志，写到程序目录下 Log\yyyyMMdd.log
+    /// 客户端日志，写到程序目录下 log\yyyyMMdd.log
     /// </summary>
     public static class Logger
     {
@@ -24,7 +24,7 @@ namespace CyvaNix.Log
                 layout.ActivateOptions();
                 var appender = new RollingFileAppender
                 {
-                    File = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log") + Path.DirectorySeparatorChar,
+                    File = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log") + Path.DirectorySeparatorChar,
                     AppendToFile = true,
                     StaticLogFileName = false,
                     RollingStyle = RollingFileAppender.RollingMode.Date,

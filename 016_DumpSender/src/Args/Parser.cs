@@ -85,8 +85,6 @@ namespace DumpSender.Args
                 // Advances the shared loop index past the value, so the loop skips it next time.
                 string GetHeaderContent()
                 {
-                    // A flag at the end only logs a warning and then reads args[index + 1], which
-                    // throws IndexOutOfRangeException.
                     if (index + 1 >= args.Length)
                     {
                         ThrowLackParam();
@@ -101,10 +99,10 @@ namespace DumpSender.Args
                     return result;
                 }
 
-                // Despite its name this only logs a warning; callers keep running after it.
                 void ThrowLackParam()
                 {
                     logger.Warn("缺少" + header + "参数");
+                    throw new ArgParseException("缺少" + header + "参数");
                 }
 
                 string[] SeperateContent(string content)
@@ -112,7 +110,6 @@ namespace DumpSender.Args
                     // Quotes are split off like semicolons, so "1;2" and '1;2' both give two
                     // entries.
                     var result = content.Split(new[] { ';', '"', '\'' }, StringSplitOptions.RemoveEmptyEntries);
-                    // On an empty result the caller's [0] access still throws after this warning.
                     if (result.Length == 0)
                     {
                         ThrowLackParam();

@@ -2272,6 +2272,9 @@ namespace BelriVia.Core.View.Base
             {
                 Key = "barUserInfo",
                 NormalState = BriviVik.Common.Resources.userInfo,
+                // The user's name stands in for the image, which the resources here leave blank.
+                Text = AuthenService.Instance.UserName,
+                Type = CaptionButtonType.Text,
                 Margin = new Padding(0, 0, 1, 1)
             };
             barUserInfo.Click += BarUserInfo_Click;

@@ -824,7 +824,12 @@ namespace BelriVia.Core.View.Page
                 ExpireDate = setting.ExpireDate,
             };
 
-            BriviVik.Common.DockingHelper.CreateSignedWordSpaceNoExportTactics(setting.IsSystem, workspaceName, setting.GroupName, setting.FileName, workspaceSavePath, pageAttr, signedworkspace);
+            var err = BriviVik.Common.DockingHelper.CreateSignedWordSpaceNoExportTactics(setting.IsSystem, workspaceName, setting.GroupName, setting.FileName, workspaceSavePath, pageAttr, signedworkspace);
+            if (!string.IsNullOrEmpty(err))
+            {
+                MessageBox.Show(this, $"工作区[{workspaceName}]保存失败！{err}", Resources.Confirm, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
             var filenames = new List<string>() { setting.FileName };
             // System workspaces refresh the cache in All mode and others in Local mode.
             WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFiles(setting.IsSystem ? WorkspaceMode.System : WorkspaceMode.User, filenames);

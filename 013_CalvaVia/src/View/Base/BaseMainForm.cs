@@ -1114,12 +1114,12 @@ namespace CalvaVia.View.Base
 
             foreach (var module in page.GetModuleList())
             {
-                if (module.GetType().Name == "QuotesGroup")
+                if (module?.GetType().Name == "QuotesGroup")
                 {
                     ProcessSubscribe(((dynamic)module).Quotes);
                 }
 
-                if (module.GetType().Name == "Quotes")
+                if (module?.GetType().Name == "Quotes")
                     ProcessSubscribe(module);
             }
         }

@@ -1,16 +1,15 @@
-using System.Windows.Forms;
+using BelriVia.Core.View.Bind;
 
 namespace CalvaVia.View
 {
     /// <summary>
-    /// 移动端绑定: a plain page inside the dialog the main form opens.
+    /// 移动端绑定: the bind QR code of the authentication service (not a login one), polled until the
+    /// mobile side has scanned it, inside the dialog the main form opens.
     /// </summary>
-    public class MobileBindingUC : UserControl
+    public class MobileBindingUC : QrCodeUC
     {
-        public MobileBindingUC()
+        public MobileBindingUC() : base(false, false)
         {
-            Size = new System.Drawing.Size(320, 120);
-            Controls.Add(new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleCenter, Text = "请在移动端登录同一账户完成绑定" });
         }
     }
 }

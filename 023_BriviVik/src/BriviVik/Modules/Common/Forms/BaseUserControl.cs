@@ -906,7 +906,10 @@ namespace BriviVik.Modules.Common.Forms
             if (!result)
             {
                 SetNoPrivilegeUI();
+                // The refused component stays on its page, which saves it with its module item.
+                var moduleItem = moduleinfo;
                 Cleanup();
+                moduleinfo = moduleItem;
             }
             return result;
         }
