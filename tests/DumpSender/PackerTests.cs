@@ -61,6 +61,7 @@ namespace Tests.DumpSender
         [Theory]
         [InlineData("Init", "不识别的子命令参数")]
         [InlineData("collect -d x -x y", "非法参数：-x")]
+        [InlineData("collect -d", "缺少-d参数")]
         public void ParserRejectsUnknownSubCommandAndFlag(string args, string message)
         {
             var e = Assert.Throws<ArgParseException>(() => new Parser().CreateFromArgs(args.Split(' ')));
