@@ -97,7 +97,8 @@ namespace torsafen
         public NativeError GetAllBrokers(out List<Broker> brokerList)
         {
             var a = StandInEngine.Account;
-            brokerList = new List<Broker> { new Broker { id = (string)a.Attribute("broker"), name = (string)a.Attribute("brokerName") } };
+            // The simulated account's broker is a simulated counter.
+            brokerList = new List<Broker> { new Broker { id = (string)a.Attribute("broker"), name = (string)a.Attribute("brokerName"), tradeType = (int)NativeChannelTradeType.CT_Simulated } };
             return new NativeError();
         }
 
@@ -196,11 +197,14 @@ namespace torsafen
 
         // There is no privilege server here either: refreshing is refused, and no privilege is granted (Unknown is
         // what a function that needs none asks for). Only a test's own call adds one to GrantedPrivileges.
+        // The count a granted PSA_TRADEACCOUNTMAXCOUNT carries is the number of trade accounts in users.xml.
         internal static readonly HashSet<NativePrivilegeType> GrantedPrivileges = new HashSet<NativePrivilegeType>();
 
         private static NativePrivilegeField Privilege(NativePrivilegeType privilegeType)
         {
-            return new NativePrivilegeField { type = privilegeType, valid = privilegeType == NativePrivilegeType.Unknown || GrantedPrivileges.Contains(privilegeType) };
+            bool valid = privilegeType == NativePrivilegeType.Unknown || GrantedPrivileges.Contains(privilegeType);
+            long value = valid && privilegeType == NativePrivilegeType.PSA_TRADEACCOUNTMAXCOUNT ? StandInEngine.Users.Elements("account").Count() : 0;
+            return new NativePrivilegeField { type = privilegeType, valid = valid, value = value };
         }
 
         public NativeError RefreshAuthenFromServer(NativeReqUserPrivilegeField reqUserPrivilege)

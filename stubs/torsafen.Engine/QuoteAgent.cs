@@ -1,8 +1,7 @@
 // Stand-in for the native engine behind CNativeQuoteAgent (the C++ half of torsafen is not here): the members
 // of IQuoteAgentClr that called into native code. Quotes are the contracts and ticks of market.xml/ticks.csv,
-// pushed on a timer to the depth callbacks; each pushed tick also goes to the deal-list and time-sales
-// callbacks subscribed to its contract (there is no history before the first push). Members no client
-// path reaches throw NotSupportedException.
+// pushed on a timer to the depth, deal-list and time-sales callbacks subscribed to their contract (there is
+// no history before the first push). Members no client path reaches throw NotSupportedException.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -33,7 +32,8 @@ namespace torsafen
                 deals = dealCodes.Select(kv => new KeyValuePair<CNativeDealListsSpi, long>(dealSpis[kv.Key], kv.Value)).ToList();
                 sales = timeSalesCodes.Select(kv => new KeyValuePair<CNativeTimeSalesSpi, long>(timeSalesSpis[kv.Key], kv.Value)).ToList();
             }
-            var ticks = targets.SelectMany(t => t.Value).Distinct().ToDictionary(id => id, id => StandInEngine.NextTick(StandInEngine.Contracts.First(c => c.CodeId.id == id)));
+            // A contract moves when a depth, deal-list or time-sales subscription holds it.
+            var ticks = targets.SelectMany(t => t.Value).Concat(deals.Select(d => d.Value)).Concat(sales.Select(t => t.Value)).Distinct().ToDictionary(id => id, id => StandInEngine.NextTick(StandInEngine.Contracts.First(c => c.CodeId.id == id)));
             foreach (var t in targets)
             {
                 foreach (long id in t.Value)
@@ -44,12 +44,12 @@ namespace torsafen
             // Deals and time sales are stamped in Unix milliseconds, as their views read them.
             long now = DateTimeOffset.Now.ToUnixTimeMilliseconds();
             NativeTickDeepLevel tick;
-            foreach (var d in deals.Where(d => ticks.ContainsKey(d.Value)))
+            foreach (var d in deals)
             {
                 tick = ticks[d.Value];
                 d.Key.onDealLists(new List<NativeDealList> { new NativeDealList { time = now, price = tick.last, volume = tick.tickVol, openInt = tick.openInt } }, 0);
             }
-            foreach (var t in sales.Where(t => ticks.ContainsKey(t.Value)))
+            foreach (var t in sales)
             {
                 tick = ticks[t.Value];
                 t.Key.onTimeSales(new List<NativeTimeSale> { new NativeTimeSale { time = now, price = tick.last, avgPrice = tick.avgPrice, turnOver = tick.totalTurnOver, volume = tick.tickVol, openInt = tick.openInt } });
@@ -143,11 +143,17 @@ namespace torsafen
             lock (depthSpis)
             {
                 subscribed[requestId].UnionWith(ids.Select(id => StandInEngine.Find(id)).Where(c => c != null).Select(c => c.CodeId.id));
-                if (timer == null)
-                {
-                    int interval = (int)StandInEngine.Num(StandInEngine.Market, "interval");
-                    timer = new Timer(PushQuotes, null, interval, interval);
-                }
+                StartTimer();
+            }
+        }
+
+        // Called under the lock of depthSpis.
+        private void StartTimer()
+        {
+            if (timer == null)
+            {
+                int interval = (int)StandInEngine.Num(StandInEngine.Market, "interval");
+                timer = new Timer(PushQuotes, null, interval, interval);
             }
         }
 
@@ -206,7 +212,10 @@ namespace torsafen
             if (today)
             {
                 lock (depthSpis)
+                {
                     timeSalesCodes[timeSalesHandle] = c.CodeId.id;
+                    StartTimer();
+                }
             }
             int tradingDate = periods.Count > 0 ? int.Parse(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.ToString("yyyyMMdd")) : 0;
             spi.onTimesalesInit(new NativeTimeSalesRsp
@@ -231,7 +240,10 @@ namespace torsafen
             {
                 var c = StandInEngine.Find(mdq.codeID);
                 if (c != null)
+                {
                     dealCodes[quoteHandle] = c.CodeId.id;
+                    StartTimer();
+                }
             }
         }
 

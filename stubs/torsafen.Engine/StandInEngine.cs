@@ -40,6 +40,8 @@ namespace torsafen
             public double MinMove;
             public double Multiplier;
             public double Margin;
+            public double UpperLimit;
+            public double LowerLimit;
             public List<string[]> Ticks = new List<string[]>();
             public int Next;
             public NativeTickDeepLevel Last;
@@ -59,6 +61,8 @@ namespace torsafen
                         MinMove = Num(e, "minMove"),
                         Multiplier = Num(e, "multiplier"),
                         Margin = Num(e, "margin"),
+                        UpperLimit = Num(e, "upperLimit"),
+                        LowerLimit = Num(e, "lowerLimit"),
                     }).ToList();
                     foreach (var c in contracts)
                         c.Ticks = rows.Where(r => r[0] == c.CodeId.code).ToList();
@@ -93,6 +97,8 @@ namespace torsafen
                     high = prev == null ? last : Math.Max(prev.high, last),
                     low = prev == null ? last : Math.Min(prev.low, last),
                     preClosePrice = prev == null ? last : prev.preClosePrice,
+                    upperLimit = c.UpperLimit,
+                    lowerLimit = c.LowerLimit,
                     tickVol = vol,
                     totalVol = (prev == null ? 0 : prev.totalVol) + vol,
                     totalTurnOver = (prev == null ? 0 : prev.totalTurnOver) + last * vol * c.Multiplier,

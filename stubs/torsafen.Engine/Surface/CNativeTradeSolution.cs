@@ -189,7 +189,16 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:86
         public NativeError InsertInstrument(System.Collections.Generic.List<torsafen.NativeDataRange> arg0, System.Collections.Generic.List<torsafen.NativeInstrumentTradeSetting> arg1, System.Collections.Generic.List<int> arg2, torsafen.NativeLayerMappingInfo[] arg3, torsafen.NativeOrderPriceOffset[] arg4, System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg5)
         {
-            throw new NotSupportedException();
+            // Each layer as the single overload takes it; the mappings, offsets and algorithm settings act
+            // on no strategy here. The first failure is answered.
+            var result = new NativeError();
+            for (int i = 0; i < arg0.Count; i++)
+            {
+                var err = InsertInstrument(arg0[i], arg1[i], arg2[i]);
+                if (err.no != NativeErrCode.EN_OK && result.no == NativeErrCode.EN_OK)
+                    result = err;
+            }
+            return result;
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:209, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:458
