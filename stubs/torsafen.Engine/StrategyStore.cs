@@ -22,6 +22,8 @@ namespace torsafen
         }
 
         internal static readonly List<Entry> Entries = new List<Entry>();
+        /// <summary>Strategies read from signed files and not imported yet; their ids are negative.</summary>
+        internal static readonly List<Entry> Read = new List<Entry>();
         internal static string UserName = string.Empty;
 
         internal static bool IsFunction(NativeStrategyType type)
@@ -38,7 +40,7 @@ namespace torsafen
         internal static Entry Find(int id)
         {
             lock (Entries)
-                return Entries.FirstOrDefault(e => e.Id == id);
+                return Entries.Concat(Read).FirstOrDefault(e => e.Id == id);
         }
 
         internal static NativeError New(NativeStrategyType type, string code, string name, string remark, ref CNativeStrategyKey key)

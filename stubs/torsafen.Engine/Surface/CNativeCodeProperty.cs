@@ -146,7 +146,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:370
         public torsafen.NativeError GetMainCodeidByCategoryid(torsafen.NativeCategoryID arg0, ref torsafen.NativeCodeID arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in has no main contracts: not found, the id stays as it is.
+            return NoContract(arg0.CategoryCode);
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:528, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:616

@@ -205,7 +205,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:978
         public torsafen.NativeError ExportStrategyWithExtendToFile(string arg0, string arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2, string arg3, torsafen.NativeExportSetting arg4)
         {
-            throw new NotSupportedException();
+            return SignedFile.Write(arg0, arg2, arg3, arg4);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:216
@@ -364,7 +364,27 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:946
         public torsafen.NativeError ImportStrategyWithSpi(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg4, torsafen.CNativeRuleImportSpi arg5)
         {
-            throw new NotSupportedException();
+            // Strategies read from a signed file join the store under the file's author; one of the same
+            // key is replaced.
+            arg4 = new List<CNativeStrategyKey>();
+            long now = StrategyStore.Timett();
+            foreach (var strategy in arg1.Concat(arg2))
+            {
+                lock (StrategyStore.Entries)
+                {
+                    var e = StrategyStore.Read.FirstOrDefault(x => x.Id == strategy.GetID());
+                    if (e == null)
+                        return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+                    StrategyStore.Read.Remove(e);
+                    e.Key.author = arg0;
+                    StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == arg0);
+                    e.Id = StrategyStore.Entries.Count == 0 ? 1 : StrategyStore.Entries.Max(x => x.Id) + 1;
+                    e.Created = e.Modified = now;
+                    StrategyStore.Entries.Add(e);
+                    arg4.Add(e.Key);
+                }
+            }
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
@@ -437,7 +457,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:918
         public torsafen.NativeError ReadExtendContentFromFile(string arg0, ref string arg1, ref torsafen.NativeImportSetting arg2)
         {
-            throw new NotSupportedException();
+            System.Xml.Linq.XElement body;
+            return SignedFile.Read(arg0, ref arg1, ref arg2, out body);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:526
@@ -449,7 +470,22 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:897
         public torsafen.NativeError ReadStrategyWithExtendFromFile(string arg0, ref string arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.List<torsafen.CNativeStrategy> arg3, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg4, ref torsafen.NativeImportSetting arg5)
         {
-            throw new NotSupportedException();
+            // The file's strategies are held apart until ImportStrategyWithSpi takes them; no function
+            // relations are kept.
+            System.Xml.Linq.XElement body;
+            var err = SignedFile.Read(arg0, ref arg1, ref arg5, out body);
+            if (!err.Succcess)
+                return err;
+            foreach (var e in SignedFile.Strategies(body, arg5.author))
+            {
+                lock (StrategyStore.Entries)
+                {
+                    e.Id = StrategyStore.Read.Select(x => x.Id).DefaultIfEmpty(0).Min() - 1;
+                    StrategyStore.Read.Add(e);
+                }
+                (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
+            }
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:606

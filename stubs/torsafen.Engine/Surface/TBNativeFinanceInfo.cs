@@ -10,7 +10,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:452
         public void cancelReq(int arg0)
         {
-            // Every request is refused when it is made, so none is pending.
+            // A request is refused or answered at once, so none is left to cancel.
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:774
@@ -71,8 +71,10 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:165
         public void registerSpi(object arg0)
         {
-            // The stand-in holds no fundamental data and answers no request through the spi, so it keeps none.
+            m_spi = arg0 as CNativeBaiscDataSpi;
         }
+
+        private CNativeBaiscDataSpi m_spi;
 
         // 037_ZenleTecServices/src/UserIndexCodeGroupGetter.cs:72, 031 BasicDataCenterService.cs:377
         public torsafen.NativeError reqFundamentalValue(System.Collections.Generic.List<string> arg0, System.Collections.Generic.List<string> arg1, long arg2, long arg3, int arg4)
@@ -81,7 +83,8 @@ namespace torsafen
         }
 
         // The stand-in holds no fundamental (basic) data and has no server to fetch it from: the relation builds
-        // empty, the lists stay empty, deleting finds nothing, and every request or download is refused.
+        // empty, the lists stay empty, deleting finds nothing, and every request or download but a contract's
+        // financial data (answered empty) is refused.
         private static NativeError NoFundamentalServer()
         {
             return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置基础数据服务器");
@@ -157,7 +160,12 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:414
         public torsafen.NativeError reqStockFinancialData(string arg0, int arg1)
         {
-            return NoFundamentalServer();
+            // No contract of the stand-in has financial data: the answer is empty (every figure 0). It comes
+            // after the call has returned, as the client records the request only then.
+            var spi = m_spi;
+            if (spi != null)
+                System.Threading.Tasks.Task.Delay(200).ContinueWith(t => spi.OnStockFinancialData(new NativeStockFinancialData(), arg1));
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:752
