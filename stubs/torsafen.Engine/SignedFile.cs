@@ -45,7 +45,9 @@ namespace torsafen
             XElement root;
             try
             {
-                root = XElement.Load(file);
+                // Read through a stream: a path string would be taken as a URI, its backslashes turned into folders.
+                using (var stream = System.IO.File.OpenRead(file))
+                    root = XElement.Load(stream);
             }
             catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException || ex is System.Xml.XmlException)
             {

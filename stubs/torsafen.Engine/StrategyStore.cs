@@ -1,5 +1,6 @@
 // Stand-in for the strategy store and compiler of the native engine (the C++ half of torsafen is not here):
-// the formulas and functions made in this session, held in memory. A CNativeStrategy points at a CStrategy
+// the built-in formulas of formulas.xml and the formulas and functions made in this session, held in memory; a
+// strategy's parameters are the Params section of its text. A CNativeStrategy points at a CStrategy
 // block whose id finds its entry here. Compiling checks only that the text is not empty and that its
 // brackets balance.
 using System;
@@ -21,10 +22,53 @@ namespace torsafen
             public NativeTradeLineSetting TradeLine = new NativeTradeLineSetting();
         }
 
-        internal static readonly List<Entry> Entries = new List<Entry>();
+        internal static readonly List<Entry> Entries = BuiltIn();
         /// <summary>Strategies read from signed files and not imported yet; their ids are negative.</summary>
         internal static readonly List<Entry> Read = new List<Entry>();
         internal static string UserName = string.Empty;
+
+        /// <summary>
+        /// The built-in formulas of formulas.xml: each a formula of its group, compiled if its text passes the
+        /// check, under no author (the local one).
+        /// </summary>
+        private static List<Entry> BuiltIn()
+        {
+            long now = Timett();
+            int id = 0;
+            return System.Xml.Linq.XElement.Load(System.IO.Path.Combine(StandInEngine.DataDir, "formulas.xml")).Elements("formula").Select(x => new Entry
+            {
+                Id = ++id,
+                Key = new CNativeStrategyKey { author = string.Empty, strName = (string)x.Attribute("code"), type = NativeStrategyType.EStrategyType_UserFormula },
+                Name = (string)x.Attribute("name"),
+                Remark = string.Empty,
+                Group = (string)x.Attribute("group"),
+                ShowInMain = (bool)x.Attribute("showInMain"),
+                Content = x.Value,
+                Compiled = Check(x.Value).Count == 0,
+                Created = now,
+                Modified = now,
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The parameters a text declares in its Params section, one "Type Name(default);" each, e.g.
+        /// "Numeric Length(10);" is Length of DataType_Numeric with default 10.
+        /// </summary>
+        internal static NativeStrategyParam[] Params(string content)
+        {
+            var section = System.Text.RegularExpressions.Regex.Match(content ?? string.Empty, @"\bParams\b(.*?)(\b(Vars|Defs|Events|Begin)\b|$)", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            return System.Text.RegularExpressions.Regex.Matches(section.Groups[1].Value, @"(\w+)\s+(\w+)\s*\(([^)]*)\)\s*;").Cast<System.Text.RegularExpressions.Match>().Select(m =>
+            {
+                NativeTBLDataType type;
+                return new NativeStrategyParam
+                {
+                    dataType = Enum.TryParse("DataType_" + m.Groups[1].Value, true, out type) ? type : NativeTBLDataType.DataType_Numeric,
+                    strName = m.Groups[2].Value,
+                    defaultValue = m.Groups[3].Value.Trim(),
+                    strNotes = string.Empty,
+                };
+            }).ToArray();
+        }
 
         internal static bool IsFunction(NativeStrategyType type)
         {

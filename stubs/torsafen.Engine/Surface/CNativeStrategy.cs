@@ -96,7 +96,7 @@ namespace torsafen
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:234, 002_ZenleTecModulesTacticViews/src/TacticSettingViewModel.cs:155
         public torsafen.NativeStrategyParam[] GetStrategyParam()
         {
-            return new NativeStrategyParam[0];
+            return StrategyStore.Params(Entry.Content);
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:240, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/SetParamRangeViewModel.cs:159
