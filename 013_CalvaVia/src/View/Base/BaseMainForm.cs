@@ -1485,7 +1485,7 @@ namespace CalvaVia.View.Base
             }
         }
 
-        private void ToolStripMenuItemRestoreLayout_Click(object sender, EventArgs e)
+        protected void ToolStripMenuItemRestoreLayout_Click(object sender, EventArgs e)
         {
             if (CurrentPage != null)
             {
