@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using ZenleTec.Modules.Trade.Views.TradeCenter;
@@ -7,11 +8,11 @@ using ZenleTec.Modules.Trade.Views.TradeCenter;
 namespace ZenleTec.Modules.Trade.Views
 {
     /// <summary>
-    /// 设置对话框的最简界面：属性表编辑视图模型的数据，确定/取消按钮执行视图模型的命令并关闭对话框
+    /// 设置对话框的最简界面：PlainViewModelPanel 编辑视图模型的数据，确定/取消按钮执行视图模型的命令并关闭对话框
     /// </summary>
     public class PlainDialogUC : UserControl, IDocumentOwner
     {
-        private readonly PropertyGrid m_Grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
+        private readonly PlainViewModelPanel m_Grid = new PlainViewModelPanel { Dock = DockStyle.Fill };
         protected Func<object> m_Target;
         private readonly Func<bool> m_Ok;
         private readonly Action m_Cancel;
@@ -33,7 +34,7 @@ namespace ZenleTec.Modules.Trade.Views
             var panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
             panel.Controls.Add(btCancel);
             panel.Controls.Add(btOk);
-            btOk.Click += (s, e) => { if (m_Ok == null || m_Ok()) CloseDialog(DialogResult.OK); };
+            btOk.Click += (s, e) => { m_Grid.CommitEdits(); if (m_Ok == null || m_Ok()) CloseDialog(DialogResult.OK); };
             btCancel.Click += (s, e) => { m_Cancel?.Invoke(); CloseDialog(DialogResult.Cancel); };
             Controls.Add(m_Grid);
             Controls.Add(panel);

@@ -66,7 +66,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
     public class CreateTradeUnitUC : TradeUnitDialogUC
     {
-        public CreateTradeUnitUC() { m_Grid.SelectedObject = ViewModel; }
+        public CreateTradeUnitUC() { Size = new System.Drawing.Size(640, 640); m_Grid.SelectedObject = ViewModel; }
         public CreateTradeUnitViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<CreateTradeUnitViewModel>();
 
         /// <summary>

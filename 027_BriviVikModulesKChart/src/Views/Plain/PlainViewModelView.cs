@@ -4,18 +4,19 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Input;
+using BriviVik.Modules.Common.View.Common;
 using DevExpress.Mvvm;
 
 namespace BriviVik.Modules.KChart.Views
 {
     /// <summary>
-    /// 设置对话框的朴素视图（这些视图的设计器文件不在）：属性表编辑视图模型，
-    /// 视图模型的其他命令各成一个按钮，确定/取消执行 OK/Cancel 命令后以相应结果关闭对话框。
+    /// 设置对话框的朴素视图（这些视图的设计器文件不在）：PlainViewModelPanel 编辑视图模型，
+    /// 其他命令各成一个按钮，确定/取消执行 OK/Cancel 命令后以相应结果关闭对话框。
     /// 视图模型经 DocumentOwner.Close 关闭时也关闭对话框。
     /// </summary>
     public class PlainViewModelView : UserControl, IDocumentOwner
     {
-        private readonly PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, HelpVisible = false };
+        private readonly PlainViewModelPanel grid = new PlainViewModelPanel { Dock = DockStyle.Fill };
         private readonly FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
         private DialogResult pendingResult = DialogResult.Cancel;
         private object viewModel;
@@ -39,13 +40,6 @@ namespace BriviVik.Modules.KChart.Views
             if (model is IDocumentContent content)
             {
                 content.DocumentOwner = this;
-            }
-            foreach (PropertyInfo p in model.GetType().GetProperties().Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType)))
-            {
-                if (IsOkName(p.Name) || p.Name == "CancelCommand") { continue; }
-                ICommand command = p.GetValue(model) as ICommand;
-                if (command == null) { continue; }
-                AddButton(p.Name.Replace("Command", ""), () => { if (command.CanExecute(null)) { command.Execute(null); grid.Refresh(); } });
             }
         }
 
@@ -86,6 +80,7 @@ namespace BriviVik.Modules.KChart.Views
         private void CloseWith(DialogResult result, Action action)
         {
             pendingResult = result;
+            grid.CommitEdits();
             action();
             Close(viewModel as IDocumentContent);
         }
