@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common.Interface;
@@ -100,7 +101,7 @@ namespace ZenleTec.Modules.Trade.Views
 namespace ZenleTec.Modules.Trade.Views.TradeCenter
 {
     /// <summary>
-    /// 算法中心设置：执行间隔在属性表中编辑，下面是模板命令和模板列表；保存时校验模板并应用到算法中心
+    /// 算法中心设置：执行间隔在 PlainViewModelPanel 中编辑，下面是模板命令和模板列表；保存时校验模板并应用到算法中心
     /// </summary>
     public class AlgoCenterSettingUC : MonitorUC
     {
@@ -120,7 +121,7 @@ namespace ZenleTec.Modules.Trade.Views.TradeCenter
             m_Grid.DataSource = ViewModel.AlgoTradeTemplateSettings;
             m_Grid.SelectionChanged += (s, e) => ViewModel.SelectedAlgoTradeTemplateSettings = m_Grid.CurrentRow?.DataBoundItem as CAlgorithmTradeTemplateSettings ?? ViewModel.SelectedAlgoTradeTemplateSettings;
             ViewModel.RefreshTradeTemplateAction = () => m_Grid.Refresh();
-            Controls.Add(new PropertyGrid { Dock = DockStyle.Top, Height = 150, ToolbarVisible = false, SelectedObject = ViewModel.AlgoCenterSetting });
+            Controls.Add(new PlainViewModelPanel { Dock = DockStyle.Top, Height = 150, SelectedObject = ViewModel.AlgoCenterSetting });
         }
 
         private void Save()

@@ -12,7 +12,7 @@ using Microsoft.Practices.ServiceLocation;
 
 namespace ZenleTec.Modules.Rpt.Views
 {
-    // 策略选股的各对话框: 设置项由属性表编辑(见 TradeUnitDialogUC), 列表与消息用普通控件.
+    // 策略选股的各对话框: 设置项由 PlainViewModelPanel 编辑(见 TradeUnitDialogUC), 列表与消息用普通控件.
 
     /// <summary>
     /// 询问执行方式: 仅用本地数据, 或补充数据后执行

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using Microsoft.Practices.ServiceLocation;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Forms;
@@ -7,11 +8,11 @@ using BriviVik.Modules.Common.Forms;
 namespace BriviVik.Modules.TradeUnit.Views
 {
     /// <summary>
-    /// 系统设置中的策略交易页: 属性表编辑全局策略交易设置的副本, 每次改动即写回全局设置并保存.
+    /// 系统设置中的策略交易页: PlainViewModelPanel 编辑全局策略交易设置的副本, 每次改动即写回全局设置并保存.
     /// </summary>
     public class ProgramTradeSysSettingUC : BaseUserControl
     {
-        private readonly PropertyGrid m_Grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
+        private readonly PlainViewModelPanel m_Grid = new PlainViewModelPanel { Dock = DockStyle.Fill };
 
         public ProgramTradeSysSettingViewModel ControlModel { get; } = ServiceLocator.Current.GetInstance<ProgramTradeSysSettingViewModel>();
 

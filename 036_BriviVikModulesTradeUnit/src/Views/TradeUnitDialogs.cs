@@ -11,7 +11,7 @@ using ZenleTec.Modules.Rpt.Views;
 
 namespace BriviVik.Modules.TradeUnit.Views
 {
-    // 交易单元模块各对话框: 视图模型由属性表编辑(见 TradeUnitDialogUC).
+    // 交易单元模块各对话框: 视图模型由 PlainViewModelPanel 编辑(见 TradeUnitDialogUC).
 
     public class ExportRenameUC : TradeUnitDialogUC
     {

@@ -1,19 +1,20 @@
 using System.Drawing;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.KChart.Views;
 
 namespace CydaVik.Services
 {
     /// <summary>
-    /// 公式参数弹出设置 (CModuleService.ShowTacticParamPopSetting): 属性表编辑 TacticParamPopSettingModel, 确定/取消关闭对话框.
+    /// 公式参数弹出设置 (CModuleService.ShowTacticParamPopSetting): PlainViewModelPanel 编辑 TacticParamPopSettingModel, 确定/取消关闭对话框.
     /// </summary>
     public class TacticParamPopSettingUC : BaseUserControl
     {
         public TacticParamPopSettingUC()
         {
             Size = new Size(360, 240);
-            var grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, HelpVisible = false, SelectedObject = ViewModel };
+            var grid = new PlainViewModelPanel { Dock = DockStyle.Fill, SelectedObject = ViewModel };
             var panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
             var btnCancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel };
             var btnOk = new Button { Text = "确定", DialogResult = DialogResult.OK };

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using torsafen;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
@@ -39,7 +40,7 @@ namespace BriviVik.Modules.Smart.Views.Account
     /// </summary>
     public class AccountDetailUC : BriviVik.Modules.Common.Forms.BaseUserControl
     {
-        private readonly PropertyGrid propertyCapital = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, HelpVisible = false };
+        private readonly PlainViewModelPanel propertyCapital = new PlainViewModelPanel { Dock = DockStyle.Fill };
 
         public AccountDetailUC()
         {

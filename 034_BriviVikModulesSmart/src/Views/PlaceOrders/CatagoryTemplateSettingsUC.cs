@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Common.ViewModels;
 using ZenleTec.Modules.Entities.Trade;
@@ -53,7 +54,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
     public class CatagoryTemplateSettingsUC : BaseUserControl
     {
         private readonly ListBox listGoods = new ListBox { Dock = DockStyle.Left, Width = 100 };
-        private readonly PropertyGrid propertyTemplate = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
+        private readonly PlainViewModelPanel propertyTemplate = new PlainViewModelPanel { Dock = DockStyle.Fill };
         private readonly Button btnOk = new Button { Text = "确定", Dock = DockStyle.Bottom };
 
         public CatagoryTemplateSettingsUC()

@@ -5,7 +5,7 @@ using ZenleTec.Modules.Rpt.Views;
 namespace BriviVik.Modules.TradeUnit.Views.ScreenGoodsSubItems
 {
     /// <summary>
-    /// 公式组过滤条件: 以属性表编辑 LoadSetting 载入的条件.
+    /// 公式组过滤条件: 以 PlainViewModelPanel 编辑 LoadSetting 载入的条件.
     /// </summary>
     public class ScreenGoodsAddConditionUC : TradeUnitDialogUC
     {

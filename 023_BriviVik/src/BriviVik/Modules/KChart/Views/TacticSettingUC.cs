@@ -4,7 +4,7 @@ using BriviVik.Modules.Common.View.Common;
 namespace BriviVik.Modules.KChart.Views
 {
     /// <summary>
-    /// 公式参数设置对话框: 属性表编辑 TacticSettingViewModel (见 TradeUnitDialogUC), 只读时不可编辑.
+    /// 公式参数设置对话框: PlainViewModelPanel 编辑 TacticSettingViewModel (见 TradeUnitDialogUC), 只读时不可编辑.
     /// </summary>
     public class TacticSettingUC : TradeUnitDialogUC
     {

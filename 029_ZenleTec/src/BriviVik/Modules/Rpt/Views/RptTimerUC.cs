@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using BriviVik.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Model;
@@ -8,11 +9,11 @@ using BriviVik.Modules.Interfaces.Rpt;
 namespace BriviVik.Modules.Rpt.Views
 {
     /// <summary>
-    /// 定时报告：以属性表编辑报告选项，“保存设置”写入设置并交给服务，“立即生成”手动运行一次，进度显示在下方。
+    /// 定时报告：PlainViewModelPanel 编辑报告选项，“保存设置”写入设置并交给服务，“立即生成”手动运行一次，进度显示在下方。
     /// </summary>
     public class RptTimerUC : BaseUserControl
     {
-        private readonly PropertyGrid propertyOption = new PropertyGrid { Dock = DockStyle.Fill };
+        private readonly PlainViewModelPanel propertyOption = new PlainViewModelPanel { Dock = DockStyle.Fill };
         private readonly ListBox lstAccounts = new ListBox { Dock = DockStyle.Right, Width = 180 };
         private readonly Label lblProgress = new Label { Dock = DockStyle.Bottom, Height = 20 };
 
@@ -26,7 +27,7 @@ namespace BriviVik.Modules.Rpt.Views
             Controls.Add(lstAccounts);
             Controls.Add(lblProgress);
             var toolBar = new ToolStrip { Dock = DockStyle.Top };
-            toolBar.Items.Add("保存设置", null, (s, e) => { ViewModel.SetOption(ViewModel.OptionModel); RefreshAccounts(); });
+            toolBar.Items.Add("保存设置", null, (s, e) => { propertyOption.CommitEdits(); ViewModel.SetOption(ViewModel.OptionModel); RefreshAccounts(); });
             toolBar.Items.Add("立即生成", null, (s, e) => ViewModel.Run());
             Controls.Add(toolBar);
             propertyOption.SelectedObject = ViewModel.OptionModel;

@@ -1,14 +1,15 @@
 using System;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 
 namespace ZenleTec.Modules.Rpt.Views
 {
     /// <summary>
-    /// 优化任务属性：以属性表显示 OptimizeViewModel，确定执行 OkCommand，模型经 CloseFormAction 关闭窗体。
+    /// 优化任务属性：PlainViewModelPanel 显示 OptimizeViewModel，确定执行 OkCommand，模型经 CloseFormAction 关闭窗体。
     /// </summary>
     public class OptimizeSettingUC : UserControl
     {
-        private readonly PropertyGrid propertyGrid = new PropertyGrid { Dock = DockStyle.Fill };
+        private readonly PlainViewModelPanel propertyGrid = new PlainViewModelPanel { Dock = DockStyle.Fill };
 
         public OptimizeViewModel ViewModel { get; private set; }
 
@@ -20,6 +21,7 @@ namespace ZenleTec.Modules.Rpt.Views
             Controls.Add(propertyGrid);
             RptDialogButtons.Add(this, () =>
             {
+                propertyGrid.CommitEdits();
                 ViewModel.OkCommand.Execute(null);
                 return false;
             });

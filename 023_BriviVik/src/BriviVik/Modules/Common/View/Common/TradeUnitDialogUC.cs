@@ -91,6 +91,9 @@ namespace BriviVik.Modules.Common.View.Common
         /// <summary>命令执行后</summary>
         public event EventHandler CommandExecuted;
 
+        /// <summary>用户改了一项之后</summary>
+        public event EventHandler PropertyValueChanged;
+
         public object SelectedObject
         {
             get { return m_Object; }
@@ -389,6 +392,7 @@ namespace BriviVik.Modules.Common.View.Common
             if (Equals(p.GetValue(model), value)) return;
             p.SetValue(model, value);
             ReadAll();
+            PropertyValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void ReadAll()

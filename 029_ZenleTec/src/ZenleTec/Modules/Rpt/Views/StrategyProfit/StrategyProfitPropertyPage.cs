@@ -3,18 +3,19 @@ using System.ComponentModel;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
 using DevExpress.XtraRichEdit.API.Native;
 using torsafen;
 
 namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
 {
     /// <summary>
-    /// 策略报告中以属性表显示其模型的页面（策略分析、交易汇总、系统设置等）。
+    /// 策略报告中以 PlainViewModelPanel 显示其模型的页面（策略分析、交易汇总、系统设置等）。
     /// 页面名即导出 PDF 时的章节名；导出内容为模型各属性的名称与值。
     /// </summary>
     public class StrategyProfitPropertyPage : UserControl, IStrategyProfitPage
     {
-        private readonly PropertyGrid propertyGrid = new PropertyGrid { Dock = DockStyle.Fill, HelpVisible = false, ToolbarVisible = false };
+        private readonly PlainViewModelPanel propertyGrid = new PlainViewModelPanel { Dock = DockStyle.Fill };
         private readonly Func<CNativePerformReport, Task<bool>> setDataFunc;
         private readonly object model;
 
