@@ -46,7 +46,9 @@ namespace BriviVik.Modules.Entities
         public string StrRelativeCode { get; set; }
         public string TargetName { get; set; }
         public NativeCodeID? TargetCodeID { get; set; }
-        public string OptionPairID { get; set; }
+        // 同一标的、到期与行权价的看涨看跌期权为一对
+        public string OptionPairID => CodeID.category == NativeCategory.CategoryOptions && NativeCodeProperty.optionProperty != null
+            ? $"{NativeCodeProperty.futureProperty?.relativeSymbol}|{NativeCodeProperty.futureProperty?.expiredUtcTime}|{NativeCodeProperty.optionProperty.strikePrice}" : null;
         public bool OptionIsAOrM { get; set; }
         public int ValidDays { get; set; }
         public bool IsExpired { get; set; }

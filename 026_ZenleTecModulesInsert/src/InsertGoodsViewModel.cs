@@ -351,6 +351,11 @@ namespace ZenleTec.Modules.Insert
 
                 }
                 AddRange(searchItems, ShowSearchItems);
+                // 完全匹配的合约下插入"(打开图表)"与"(所属板块)"两行
+                if (!IsIgnoreOther)
+                {
+                    InsertOtherActionItems();
+                }
 
             }
             else

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
+using torsafen;
+using ZenleTec.Modules.Entities.Insert;
+using ZenleTec.Modules.Interfaces.Insert;
 using BriviVik;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
@@ -21,13 +25,27 @@ namespace DalnoTia.Modules.Quote.View
         private readonly GridControl gridControl = new GridControl { Dock = DockStyle.Fill };
         private readonly GridView gridView = new GridView();
 
-        public QuotesUC() : this(null)
+        public QuotesUC() : this((QuotesType)null)
         {
         }
 
         public QuotesUC(QuotesType quotesType)
         {
             base.ViewModel = new QuotesViewModel(this, quotesType);
+            InitGrid();
+        }
+
+        /// <summary>
+        /// 所给合约的报价列表
+        /// </summary>
+        public QuotesUC(List<NativeCodeID> codeIDs)
+        {
+            base.ViewModel = new QuotesViewModel(this, codeIDs);
+            InitGrid();
+        }
+
+        private void InitGrid()
+        {
             gridControl.MainView = gridView;
             gridView.InitGridViewOptions();
             int index = 0;
@@ -38,6 +56,7 @@ namespace DalnoTia.Modules.Quote.View
                 gridView.Columns.Add(DevWfHelper.CreateGridColumn(fieldName, item.Caption, index++, item.Width, false, DevWfHelper.ConvertHAligment(item.HeaderHAlign), "0.####"));
             }
             gridView.FocusedRowChanged += GridView_FocusedRowChanged;
+            gridView.RowClick += GridView_RowClick;
             gridControl.DataSource = ViewModel.QuotesList;
             ViewModel.RefreshUIAction = RefreshUI;
             Controls.Add(gridControl);
@@ -67,6 +86,41 @@ namespace DalnoTia.Modules.Quote.View
             {
                 BeginInvoke((Action)gridControl.RefreshDataSource);
             }
+        }
+
+        private void GridView_RowClick(object sender, RowClickEventArgs e)
+        {
+            var row = gridView.GetRow(e.RowHandle) as TickDeepLevelModel;
+            if (row != null && ViewModel != null)
+            {
+                ViewModel.SelectCode(row.TickEntity.CodeID);
+            }
+        }
+
+        /// <summary>
+        /// 在列表上键入代码或拼音时打开键盘精灵
+        /// </summary>
+        public override void OnFormKeyPress(KeyPressEventArgs e)
+        {
+            e.Handled = ClientHelper.ShowInsertGoodsTactic(e, ESearchType.Goods, InsertGoodsService_Inserted);
+        }
+
+        /// <summary>
+        /// 键盘精灵选中的合约：列表中有它时移到它所在的行，并发给联动的窗口
+        /// </summary>
+        private void InsertGoodsService_Inserted(object sender, InsertedEventArgs e)
+        {
+            if (ViewModel == null || e.InsertGoodsItems == null || e.InsertGoodsItems.Count == 0)
+            {
+                return;
+            }
+            NativeCodeID codeID = e.InsertGoodsItems[0].CodeID.ConvertToCodeID();
+            int index = ViewModel.QuotesList.FindIndex(x => x.TickEntity.CodeID.Equals(codeID));
+            if (index >= 0)
+            {
+                gridView.FocusedRowHandle = gridView.GetRowHandle(index);
+            }
+            ViewModel.SelectCode(codeID);
         }
 
         private void GridView_FocusedRowChanged(object sender, FocusedRowChangedEventArgs e)

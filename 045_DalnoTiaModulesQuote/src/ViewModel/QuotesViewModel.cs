@@ -14,9 +14,9 @@ using BriviVik.Modules.Services.Futures;
 namespace DalnoTia.Modules.Quote.ViewModel
 {
     /// <summary>
-    /// 行情报价列表：某一行情品种的合约行情，随行情推送刷新
+    /// 行情报价列表：某一行情品种的合约行情，随行情推送刷新；点选的合约发给同组联动的窗口
     /// </summary>
-    public class QuotesViewModel : ViewModelCore
+    public class QuotesViewModel : BaseGangedViewModel
     {
         private readonly DepthMarketDataHelper depthMarketDataHelper = new DepthMarketDataHelper();
 
@@ -41,13 +41,26 @@ namespace DalnoTia.Modules.Quote.ViewModel
             DataManager.Instance.DataCenter.MarketDataDeepLevelData.DataDeepLevelDataChanged += MarketDataDeepLevelData_DataDeepLevelDataChanged;
         }
 
+        /// <summary>
+        /// 所给合约的报价列表(如指数报价)
+        /// </summary>
+        public QuotesViewModel(IUserControl view, List<NativeCodeID> codeIDs) : base(view)
+        {
+            LoadQuotes(codeIDs);
+            DataManager.Instance.DataCenter.MarketDataDeepLevelData.DataDeepLevelDataChanged += MarketDataDeepLevelData_DataDeepLevelDataChanged;
+        }
+
         public List<NativeCodeID> CodeIDs => QuotesList.Select(x => x.TickEntity.CodeID).ToList();
 
         private void LoadQuotes()
         {
-            var codeIDs = QuotesType == null
+            LoadQuotes(QuotesType == null
                 ? DataManager.Instance.DataCenter.ContractPropertyData.GetAllCodeID()
-                : QuotesTypeDatas.GetCodeIDsByQuotesType(QuotesType);
+                : QuotesTypeDatas.GetCodeIDsByQuotesType(QuotesType));
+        }
+
+        private void LoadQuotes(List<NativeCodeID> codeIDs)
+        {
             int index = 0;
             QuotesList = QuotesTypeDatas.GetTickEntityList(codeIDs).Select(x => new TickDeepLevelModel { Index = ++index, TickEntity = x }).ToList();
             if (QuotesList.Count > 0)
@@ -61,6 +74,15 @@ namespace DalnoTia.Modules.Quote.ViewModel
         /// 本列表在SubscribeHelper中的窗口键：它只登记正的键，而Mono下GetHashCode有一半为负
         /// </summary>
         private int WindowKey => GetHashCode() & int.MaxValue;
+
+        /// <summary>
+        /// 选中合约并发给同组联动的窗口(图表、盘口等)
+        /// </summary>
+        public void SelectCode(NativeCodeID codeID)
+        {
+            SelectedCodeID = codeID;
+            SendCodeId(codeID);
+        }
 
         public void SubscribeVisibleCodes()
         {

@@ -26,7 +26,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
     /// Label spans of fixed-display time points, refilled on every PaintScale; ordinary labels
     /// whose right edge falls inside one of these are skipped.
     /// </summary>
-    private List<RectangleF> collisonRects;
+    private List<RectangleF> collisonRects = new List<RectangleF>();
 
     public TimeSharingScaleProvider(TradeChart renderContext) : base(renderContext)
     {

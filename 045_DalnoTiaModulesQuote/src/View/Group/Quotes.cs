@@ -28,6 +28,19 @@ namespace DalnoTia.Modules.Quote.View.Group
             Controls.Add(QuotesUC);
         }
 
+        /// <summary>
+        /// 添加组件时以功能项的参数创建(ModuleItemExtensions.GetQuoteItem)
+        /// </summary>
+        public Quotes(bool disableFilterQuotesTypes) : this()
+        {
+            DisableFilterQuotesTypes = disableFilterQuotesTypes;
+        }
+
+        public override void OnFormKeyPress(KeyPressEventArgs e)
+        {
+            QuotesUC.OnFormKeyPress(e);
+        }
+
         public bool ShowExpandLeftButton
         {
             get { return buttonExpandLeft != null && buttonExpandLeft.Visible; }

@@ -14,6 +14,11 @@ namespace DalnoTia.Modules.Quote.View.Group
             Controls.Add(Quotes);
         }
 
+        public override void OnFormKeyPress(System.Windows.Forms.KeyPressEventArgs e)
+        {
+            Quotes.OnFormKeyPress(e);
+        }
+
         public override void Cleanup()
         {
             Quotes.Cleanup();
