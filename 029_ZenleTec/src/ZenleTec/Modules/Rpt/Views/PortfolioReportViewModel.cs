@@ -55,7 +55,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private NativeEReportType m_reportCreating;
 
-        private List<int> m_lsDetailIDCalcing = new List<int>();
+        private List<int> m_lsDetailIDCalcing = null;
 
         private List<NativePosOptimizeReport> m_PosOptimizeReports;
 
