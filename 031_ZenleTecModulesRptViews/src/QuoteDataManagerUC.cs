@@ -208,6 +208,8 @@ namespace ZenleTec.Modules.Rpt.Views
             // Any focus change leaves edit mode, so unsaved edits on the previous contract are
             // dropped, not carried to the new one.
             ViewModel.IsGoodsModify = false;
+            // Mono's bindings do not follow the contract model's PropertyChanged: the fields read it again here.
+            m_bsProperty.ResetBindings(false);
         }
 
         private void TvExchanges_AfterCheckNode(object sender, NodeEventArgs e)
