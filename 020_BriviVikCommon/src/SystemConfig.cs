@@ -419,9 +419,7 @@ namespace BriviVik.Common
 
                 // The directory is checked and created on every read, not just the first one.
                 var dir = Path.GetDirectoryName(customQuoteFile);
-                // Because of the ||, any non-empty dir is passed to CreateDirectory, even one that
-                // already exists. CreateDirectory does nothing for an existing folder.
-                if (!string.IsNullOrEmpty(dir) || !Directory.Exists(dir))
+                if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                     Directory.CreateDirectory(dir);
 
                 return customQuoteFile;

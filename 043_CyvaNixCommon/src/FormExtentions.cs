@@ -11,6 +11,8 @@ namespace CyvaNix.Common
         {
             var atvField = typeof(Form).GetField("formState", BindingFlags.Instance | BindingFlags.NonPublic);
             var atvProp = typeof(Form).GetField("FormStateIsWindowActivated", BindingFlags.Static | BindingFlags.NonPublic);
+            if (atvField == null || atvProp == null) // Mono's Form keeps it in its own IsActive
+                return (bool)typeof(Form).GetProperty("IsActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
             var formState = (System.Collections.Specialized.BitVector32)atvField.GetValue(form);
             var section = (System.Collections.Specialized.BitVector32.Section)atvProp.GetValue(form);
             return formState[section] == 1;

@@ -67,7 +67,7 @@ namespace BelriVia.Core.View.SubItems
 			while (selNode == null && foldPath.Length > 0)
 			{
                 selNode = treeListGroups.FindNodeByFieldValue("colName", foldPath);
-				foldPath = Directory.GetParent(foldPath).FullName;
+				foldPath = Directory.GetParent(foldPath)?.FullName ?? "";
 			}
             if (selNode != null)
             {
