@@ -19,7 +19,7 @@ namespace BriviVik.Common
         /// treats an empty setting as unset, so that setting is read again on each access.
         /// </summary>
         private static string appType = null;
-        public const string DefaultLayoutPath = @"Resources\Layout";
+        public static readonly string DefaultLayoutPath = Path.Combine("Resources", "Layout");
         private const string UserDefaultLayoutDir = "DefaultLayout";
         private static string userDefaultLayoutFilePath = null;
         public const string UIDataPrefix = "uidata";
@@ -31,7 +31,7 @@ namespace BriviVik.Common
         /// Relative path, resolved against the process working directory rather than the executable
         /// folder.
         /// </summary>
-        private static readonly string ResourceSettingDir = @"Resources\Setting";
+        private static readonly string ResourceSettingDir = Path.Combine("Resources", "Setting");
         private static string settingsDir = null;
         private static string userTmpDir = null;
         private static string userBackUpDir = null;
@@ -81,20 +81,20 @@ namespace BriviVik.Common
         {
             // Example: pageName "Main" gives Resources\Workspace\Main.DAT.
             return DefaultWorkspacePath +
-                @"\" + pageName + ".DAT";
+                Path.DirectorySeparatorChar + pageName + ".DAT";
         }
 
         public static string GetSysSettingFile(string settingName)
         {
             // Reading SettingDirPath creates the settings folder as a side effect, so this call
             // can touch the disk.
-            return $@"{SettingDirPath}\{settingName}.XML";
+            return Path.Combine(SettingDirPath, $"{settingName}.XML");
         }
 
         public static string GetDefaultSystemWorkspaceLayoutFile(string pageName)
         {
             return DefaultSystemWorkspacePath +
-                @"\" + pageName + ".DAT";
+                Path.DirectorySeparatorChar + pageName + ".DAT";
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace BriviVik.Common
             {
                 // Relative path, so it lands under the working directory. Throws if CurrentUser is
                 // null.
-                userDataDir = $@"{UserPrefix}\{SysGlobals.CurrentUser.UserName}\{UIDataPrefix}";
+                userDataDir = Path.Combine(UserPrefix, SysGlobals.CurrentUser.UserName, UIDataPrefix);
                 if (!Directory.Exists(userDataDir))
                     Directory.CreateDirectory(userDataDir);
                 return userDataDir;
@@ -169,7 +169,7 @@ namespace BriviVik.Common
                 // under it will fail to write until restart.
                 if (string.IsNullOrEmpty(tbUserSettingsFile))
                 {
-                    tbUserSettingsFile = UserDataDir + $@"\{SettingsDir}";
+                    tbUserSettingsFile = Path.Combine(UserDataDir, $"{SettingsDir}");
                     if (!Directory.Exists(tbUserSettingsFile))
                         Directory.CreateDirectory(tbUserSettingsFile);
                 }
@@ -186,7 +186,7 @@ namespace BriviVik.Common
                 // UserDataDir plus a trailing backslash.
                 if (string.IsNullOrEmpty(userLayoutFilePath))
                 {
-                    userLayoutFilePath = $@"{UserDataDir}\{GetAppSetting("LayoutPath")}";
+                    userLayoutFilePath = Path.Combine(UserDataDir, $"{GetAppSetting("LayoutPath")}");
                 }
 
                 if (!Directory.Exists(userLayoutFilePath))
@@ -198,15 +198,15 @@ namespace BriviVik.Common
             }
         }
 
-        public static string DefaultWorkspacePath { get; } = @"Resources\Workspace";
+        public static string DefaultWorkspacePath { get; } = Path.Combine("Resources", "Workspace");
 
-        public static string DefaultSystemWorkspacePath { get; } = @"Resources\SystemWorkspace";
+        public static string DefaultSystemWorkspacePath { get; } = Path.Combine("Resources", "SystemWorkspace");
 
         public static string ResourcesImagePath
         {
             get
             {
-                string path = @"Resources\Images";
+                string path = Path.Combine("Resources", "Images");
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
                 return path;
@@ -269,7 +269,7 @@ namespace BriviVik.Common
         {
             get
             {
-                string path = $@"{DataPrefix}\{SettingsDir}";
+                string path = Path.Combine(DataPrefix, $"{SettingsDir}");
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
                 return path;
@@ -290,7 +290,7 @@ namespace BriviVik.Common
             }
         }
 
-        public static string TempDataDir => $@"{TempDataPrefix}\";
+        public static string TempDataDir => TempDataPrefix + Path.DirectorySeparatorChar;
 
         /// <summary>
         /// Prefixes "Temp" directly onto DataPrefix, so ConfigPath "Config" gives "TempConfig".
@@ -335,7 +335,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(quoteServerListFile))
                 {
-                    quoteServerListFile = $@"{TBUserSettingsFile}\QuoteServerListFile.xml";
+                    quoteServerListFile = Path.Combine(TBUserSettingsFile, "QuoteServerListFile.xml");
                 }
                 return quoteServerListFile;
             }
@@ -347,7 +347,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(quoteReadTapeFile))
                 {
-                    quoteReadTapeFile = $@"{TBUserSettingsFile}\QuoteReadTapeFile.xml";
+                    quoteReadTapeFile = Path.Combine(TBUserSettingsFile, "QuoteReadTapeFile.xml");
                 }
 
                 return quoteReadTapeFile;
@@ -362,7 +362,7 @@ namespace BriviVik.Common
         {
             get
             {
-                return $@"{TBUserSettingsFile}\DefQuoteGridLayoutFile.xml";
+                return Path.Combine(TBUserSettingsFile, "DefQuoteGridLayoutFile.xml");
             }
         }
 
@@ -370,7 +370,7 @@ namespace BriviVik.Common
         {
             get
             {
-                return $@"{TBUserSettingsFile}\QuoteSetting.xml";
+                return Path.Combine(TBUserSettingsFile, "QuoteSetting.xml");
             }
         }
 
@@ -384,13 +384,13 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(defCustomQuoteFile))
                 {
-                    defCustomQuoteFile = $@"{ResourceSettingDir}\CustomQuote.xml";
+                    defCustomQuoteFile = Path.Combine(ResourceSettingDir, "CustomQuote.xml");
                 }
                 return defCustomQuoteFile;
             }
         }
 
-        public static string DefaultQuotesCustomFieldSettingFile => $@"{ResourceSettingDir}\QuotesCustomFieldSetting.XML";
+        public static string DefaultQuotesCustomFieldSettingFile => Path.Combine(ResourceSettingDir, "QuotesCustomFieldSetting.XML");
 
         /// <summary>
         /// Assigned on every read, so it follows the current user. The field works only as scratch
@@ -400,7 +400,7 @@ namespace BriviVik.Common
         {
             get
             {
-                allTradeAccFile = $@"{UserDataDir}\AllTradeAccFile.xml";
+                allTradeAccFile = Path.Combine(UserDataDir, "AllTradeAccFile.xml");
 
                 return allTradeAccFile;
             }
@@ -414,7 +414,7 @@ namespace BriviVik.Common
                 {
                     // The CustomQuoteFile setting may contain subfolders; the directory of the
                     // final path is created below.
-                    customQuoteFile = $@"{TBUserSettingsFile}\{GetAppSetting("CustomQuoteFile")}";
+                    customQuoteFile = Path.Combine(TBUserSettingsFile, $"{GetAppSetting("CustomQuoteFile")}");
                 }
 
                 // The directory is checked and created on every read, not just the first one.
@@ -433,7 +433,7 @@ namespace BriviVik.Common
                 if (string.IsNullOrEmpty(customOptionQuoteFile))
                 {
                     // No extension is appended, so callers work with this path as it stands.
-                    customOptionQuoteFile = $@"{TBUserSettingsFile}\CustomOptionQuote";
+                    customOptionQuoteFile = Path.Combine(TBUserSettingsFile, "CustomOptionQuote");
                 }
 
                 return customOptionQuoteFile;
@@ -446,7 +446,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(customIndexQuoteFile))
                 {
-                    customIndexQuoteFile = $@"{TBUserSettingsFile}\CustomIndexQuote";
+                    customIndexQuoteFile = Path.Combine(TBUserSettingsFile, "CustomIndexQuote");
                 }
 
                 return customIndexQuoteFile;
@@ -459,7 +459,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(userCustomIndexSettingsFile))
                 {
-                    userCustomIndexSettingsFile = $@"{TBUserSettingsFile}\UserCustomIndexSettings.xml";
+                    userCustomIndexSettingsFile = Path.Combine(TBUserSettingsFile, "UserCustomIndexSettings.xml");
                 }
 
                 return userCustomIndexSettingsFile;
@@ -472,7 +472,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(klinePageSettingFile))
                 {
-                    klinePageSettingFile = $@"{TBUserSettingsFile}\{GetAppSetting("KlinePageSettingFile")}";
+                    klinePageSettingFile = Path.Combine(TBUserSettingsFile, $"{GetAppSetting("KlinePageSettingFile")}");
                 }
 
                 return klinePageSettingFile;
@@ -485,7 +485,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(klineFormularTemplateFile))
                 {
-                    klineFormularTemplateFile = $@"{TBUserSettingsFile}\{GetAppSetting("KlineFormularTemplateFile")}";
+                    klineFormularTemplateFile = Path.Combine(TBUserSettingsFile, $"{GetAppSetting("KlineFormularTemplateFile")}");
                 }
 
                 return klineFormularTemplateFile;
@@ -498,19 +498,19 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(positionManagerAccountFile))
                 {
-                    positionManagerAccountFile = $@"{TBUserSettingsFile}\PositionManagerAccountFile.xml";
+                    positionManagerAccountFile = Path.Combine(TBUserSettingsFile, "PositionManagerAccountFile.xml");
                 }
                 return positionManagerAccountFile;
             }
         }
 
-        public static string MsgCenterSettingsFile => $@"{TBUserSettingsFile}\MsgCenterSettingsFile.XML";
-        public static string MsgSettingsFile => $@"{TBUserSettingsFile}\MsgSettingsFile.XML";
-        public static string MsgSettingsLog => $@"{TBUserSettingsFile}\MsgManageLog.log";
-        public static string FormSettingsFile => $@"{TBUserSettingsFile}\FormSettings.XML";
-        public static string BlackAndWhiteNameSettingsFile => $@"{TBUserSettingsFile}\BlackAndWhiteNameSettings.XML";
-        public static string RptTimerSettingsFile => $@"{TBUserSettingsFile}\RptTimerSettings.XML";
-        public static string RptTimerAccountsFile => $@"{TBUserSettingsFile}\RptTimerAccounts.XML";
+        public static string MsgCenterSettingsFile => Path.Combine(TBUserSettingsFile, "MsgCenterSettingsFile.XML");
+        public static string MsgSettingsFile => Path.Combine(TBUserSettingsFile, "MsgSettingsFile.XML");
+        public static string MsgSettingsLog => Path.Combine(TBUserSettingsFile, "MsgManageLog.log");
+        public static string FormSettingsFile => Path.Combine(TBUserSettingsFile, "FormSettings.XML");
+        public static string BlackAndWhiteNameSettingsFile => Path.Combine(TBUserSettingsFile, "BlackAndWhiteNameSettings.XML");
+        public static string RptTimerSettingsFile => Path.Combine(TBUserSettingsFile, "RptTimerSettings.XML");
+        public static string RptTimerAccountsFile => Path.Combine(TBUserSettingsFile, "RptTimerAccounts.XML");
 
         /// <summary>
         /// Shipped read-only default. SysHotKeysFile under SettingDirPath is the editable copy with
@@ -522,7 +522,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysDefaultHotKeysFile))
                 {
-                    sysDefaultHotKeysFile = $@"{ResourceSettingDir}\SysHotKeysFile.xml";
+                    sysDefaultHotKeysFile = Path.Combine(ResourceSettingDir, "SysHotKeysFile.xml");
                 }
 
                 return sysDefaultHotKeysFile;
@@ -534,7 +534,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysDefaultHotKeysFile_TBQuote))
                 {
-                    sysDefaultHotKeysFile_TBQuote = $@"{ResourceSettingDir}\SysHotKeysFile_TBQuote.xml";
+                    sysDefaultHotKeysFile_TBQuote = Path.Combine(ResourceSettingDir, "SysHotKeysFile_TBQuote.xml");
                 }
 
                 return sysDefaultHotKeysFile_TBQuote;
@@ -549,7 +549,7 @@ namespace BriviVik.Common
                 {
                     // The next three files sit directly in UserDataDir, not in the settings
                     // subfolder, and take their names from app settings.
-                    bankInfoFile = $@"{UserDataDir}\{GetAppSetting("BankInfoFile")}";
+                    bankInfoFile = Path.Combine(UserDataDir, $"{GetAppSetting("BankInfoFile")}");
                 }
 
                 return bankInfoFile;
@@ -562,7 +562,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(tradeAccPwdFile))
                 {
-                    tradeAccPwdFile = $@"{UserDataDir}\{GetAppSetting("TradeAccPwdFile")}";
+                    tradeAccPwdFile = Path.Combine(UserDataDir, $"{GetAppSetting("TradeAccPwdFile")}");
                 }
                 return tradeAccPwdFile;
             }
@@ -577,7 +577,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(tradeAccSingleFile))
                 {
-                    tradeAccSingleFile = $@"{UserDataDir}\{GetAppSetting("TradeAccSingleFile")}";
+                    tradeAccSingleFile = Path.Combine(UserDataDir, $"{GetAppSetting("TradeAccSingleFile")}");
                 }
                 return tradeAccSingleFile;
             }
@@ -589,7 +589,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(userSettingFile))
                 {
-                    userSettingFile = $@"{UserDataDir}\UserSetting.XML";
+                    userSettingFile = Path.Combine(UserDataDir, "UserSetting.XML");
                 }
                 return userSettingFile;
             }
@@ -604,7 +604,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(codeCommentFile))
                 {
-                    codeCommentFile = $@"{UserDataDir}\CodeComment.XML";
+                    codeCommentFile = Path.Combine(UserDataDir, "CodeComment.XML");
                 }
                 return codeCommentFile;
             }
@@ -619,7 +619,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(baseDataStatusFile))
                 {
-                    baseDataStatusFile = $@"{UserDataDir}\BaseDataStatus.XML";
+                    baseDataStatusFile = Path.Combine(UserDataDir, "BaseDataStatus.XML");
                 }
                 return baseDataStatusFile;
             }
@@ -630,7 +630,7 @@ namespace BriviVik.Common
             get
             {
                 if (string.IsNullOrEmpty(tbUserPwdFile))
-                    tbUserPwdFile = $@"{SettingDirPath}\{GetAppSetting("TBUserPwdFile")}";
+                    tbUserPwdFile = Path.Combine(SettingDirPath, $"{GetAppSetting("TBUserPwdFile")}");
                 return tbUserPwdFile;
             }
         }
@@ -641,7 +641,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(selectedSoundFile))
                 {
-                    selectedSoundFile = $@"{SettingDirPath}\{GetAppSetting("SelectedSoundFile")}";
+                    selectedSoundFile = Path.Combine(SettingDirPath, $"{GetAppSetting("SelectedSoundFile")}");
                 }
                 return selectedSoundFile;
             }
@@ -655,7 +655,7 @@ namespace BriviVik.Common
                 {
                     // The file names below are fixed literals, not app settings. They are shared
                     // by all users under SettingDirPath.
-                    sysBenchmarkInterestsFile = $@"{SettingDirPath}\{"SysBenchmarkInterestsFile.csv"}";
+                    sysBenchmarkInterestsFile = Path.Combine(SettingDirPath, "SysBenchmarkInterestsFile.csv");
                 }
                 return sysBenchmarkInterestsFile;
             }
@@ -667,7 +667,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysCodeTypeBenchmarkPriceFile))
                 {
-                    sysCodeTypeBenchmarkPriceFile = $@"{SettingDirPath}\{"SysCodeTypeBenchmarkPriceFile.xml"}";
+                    sysCodeTypeBenchmarkPriceFile = Path.Combine(SettingDirPath, "SysCodeTypeBenchmarkPriceFile.xml");
                 }
                 return sysCodeTypeBenchmarkPriceFile;
             }
@@ -679,7 +679,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysStockBenchmarkPriceFile))
                 {
-                    sysStockBenchmarkPriceFile = $@"{SettingDirPath}\{"SysStockBenchmarkPriceFile.xml"}";
+                    sysStockBenchmarkPriceFile = Path.Combine(SettingDirPath, "SysStockBenchmarkPriceFile.xml");
                 }
                 return sysStockBenchmarkPriceFile;
             }
@@ -691,7 +691,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysHotKeysFile))
                 {
-                    sysHotKeysFile = $@"{SettingDirPath}\{"SysHotKeysFile.xml"}";
+                    sysHotKeysFile = Path.Combine(SettingDirPath, "SysHotKeysFile.xml");
                 }
                 return sysHotKeysFile;
             }
@@ -702,7 +702,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysHotKeysFile_TBQuote))
                 {
-                    sysHotKeysFile_TBQuote = $@"{SettingDirPath}\{"SysHotKeysFile_TBQuote.xml"}";
+                    sysHotKeysFile_TBQuote = Path.Combine(SettingDirPath, "SysHotKeysFile_TBQuote.xml");
                 }
                 return sysHotKeysFile_TBQuote;
             }
@@ -714,7 +714,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysFacadeSettingsFile))
                 {
-                    sysFacadeSettingsFile = $@"{SettingDirPath}\{"SysFacadeSettings.XML"}";
+                    sysFacadeSettingsFile = Path.Combine(SettingDirPath, "SysFacadeSettings.XML");
                 }
                 return sysFacadeSettingsFile;
             }
@@ -726,7 +726,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysGeneralSettinsFile))
                 {
-                    sysGeneralSettinsFile = $@"{SettingDirPath}\{"SysGeneralSettins.XML"}";
+                    sysGeneralSettinsFile = Path.Combine(SettingDirPath, "SysGeneralSettins.XML");
                 }
                 return sysGeneralSettinsFile;
             }
@@ -738,7 +738,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysSoundSettingsFile))
                 {
-                    sysSoundSettingsFile = $@"{SettingDirPath}\{"SysSoundSettings.XML"}";
+                    sysSoundSettingsFile = Path.Combine(SettingDirPath, "SysSoundSettings.XML");
                 }
                 return sysSoundSettingsFile;
             }
@@ -750,7 +750,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysTradeSettingsFile))
                 {
-                    sysTradeSettingsFile = $@"{SettingDirPath}\{"SysTradeSettings.XML"}";
+                    sysTradeSettingsFile = Path.Combine(SettingDirPath, "SysTradeSettings.XML");
                 }
                 return sysTradeSettingsFile;
             }
@@ -762,7 +762,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(sysQuoteSettingsFile))
                 {
-                    sysQuoteSettingsFile = $@"{SettingDirPath}\{"SysQuoteSettings.XML"}";
+                    sysQuoteSettingsFile = Path.Combine(SettingDirPath, "SysQuoteSettings.XML");
                 }
                 return sysQuoteSettingsFile;
             }
@@ -774,7 +774,7 @@ namespace BriviVik.Common
             {
                 if (string.IsNullOrEmpty(colorSettingsFile))
                 {
-                    colorSettingsFile = $@"{SettingDirPath}\{"ColorSettingsFile.XML"}";
+                    colorSettingsFile = Path.Combine(SettingDirPath, "ColorSettingsFile.XML");
                 }
                 return colorSettingsFile;
             }
@@ -834,7 +834,7 @@ namespace BriviVik.Common
         //指定pageName及工作集类型，返回工作集文件布局
         public static string GetCurrentPageLayoutFile(string pageName, bool isSystemPage)
         {
-            return $@"{(isSystemPage ? SystemPagePath : CustomPagePath)}\{pageName}.DAT";
+            return Path.Combine((isSystemPage ? SystemPagePath : CustomPagePath), $"{pageName}.DAT");
         }
 
         public static string GetPageDockAttrFileName(string pageName)
@@ -846,7 +846,7 @@ namespace BriviVik.Common
         //指定pageName及工作集类型，返回工作集文件属性
         public static string GetPageDockAttrFileName(string pageName, bool isSystemPage)
         {
-            return $@"{(isSystemPage ? SystemPagePath : CustomPagePath)}\{pageName}.XML";
+            return Path.Combine((isSystemPage ? SystemPagePath : CustomPagePath), $"{pageName}.XML");
         }
 
         //指定pageName及工作集类型，返回保存文件路径（模拟工作集文件保存格式）
@@ -854,7 +854,7 @@ namespace BriviVik.Common
         {
             // string.Format is given the path as its format string. A page name containing { or }
             // throws FormatException.
-            return string.Format((isSystemPage ? SystemPagePath : CustomPagePath) + @"\" + pageName + ".sws");
+            return string.Format((isSystemPage ? SystemPagePath : CustomPagePath) + Path.DirectorySeparatorChar + pageName + ".sws");
         }
 
         /// <summary>
@@ -865,7 +865,7 @@ namespace BriviVik.Common
         {
             get
             {
-                customPagePath = $@"{UserDataDir}\{"Workspace"}";
+                customPagePath = Path.Combine(UserDataDir, "Workspace");
                 if (!Directory.Exists(customPagePath))
                 {
                     Directory.CreateDirectory(customPagePath);
@@ -879,7 +879,7 @@ namespace BriviVik.Common
         {
             get
             {
-                systemPagePath = $@"{UserDataDir}\{"SystemWorkspace"}";
+                systemPagePath = Path.Combine(UserDataDir, "SystemWorkspace");
                 if (!Directory.Exists(systemPagePath))
                 {
                     Directory.CreateDirectory(systemPagePath);
@@ -893,7 +893,7 @@ namespace BriviVik.Common
         {
             get
             {
-                buildPagePath = $@"{UserDataDir}\{"BuildPage"}";
+                buildPagePath = Path.Combine(UserDataDir, "BuildPage");
                 if (!Directory.Exists(buildPagePath))
                 {
                     Directory.CreateDirectory(buildPagePath);
@@ -907,7 +907,7 @@ namespace BriviVik.Common
         {
             get
             {
-                return $@"{TBUserSettingsFile}\{"CommoditySetting"}\";
+                return Path.Combine(TBUserSettingsFile, "CommoditySetting") + Path.DirectorySeparatorChar;
             }
         }
 
