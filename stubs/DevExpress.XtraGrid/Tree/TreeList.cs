@@ -294,7 +294,7 @@ namespace DevExpress.XtraTreeList
             var expanded = new HashSet<object>(AllNodes().Where(n => n.Expanded && n.record != null).Select(n => n.record));
             object focused = focusedNode?.record;
             Nodes.list.Clear();
-            if (dataSource is IVirtualTreeListData)
+            if (IsVirtual)
             {
                 var root = new TreeListNode(null) { record = dataSource };
                 root.nodes = Nodes;
@@ -325,6 +325,8 @@ namespace DevExpress.XtraTreeList
             var f = focused == null ? null : AllNodes().FirstOrDefault(n => n.record == focused);
             FocusedNode = f ?? (shown.Count > 0 ? shown[0] : null);
         }
+        // Virtual mode: the data source answers for its nodes itself, or (any other non-list object) the VirtualTree* events do.
+        private bool IsVirtual => dataSource is IVirtualTreeListData || list == null && VirtualTreeGetChildNodes != null;
         internal void LoadVirtualChildren(TreeListNode node)
         {
             var info = new VirtualTreeGetChildNodesInfo(node.record);
@@ -348,7 +350,7 @@ namespace DevExpress.XtraTreeList
             if (c == null) { var pd0 = props?.Find(column as string ?? "", false); return pd0 != null && node.record != null ? pd0.GetValue(node.record) : null; }
             if (node.values.TryGetValue(c, out var v)) return v;
             if (node.record == null) return null;
-            if (node.record is IVirtualTreeListData vd || dataSource is IVirtualTreeListData)
+            if (node.record is IVirtualTreeListData vd || IsVirtual)
             {
                 var info = new VirtualTreeGetCellValueInfo(node.record, c);
                 if (node.record is IVirtualTreeListData vr) vr.VirtualTreeGetCellValue(info); else VirtualTreeGetCellValue?.Invoke(this, info);
@@ -476,15 +478,20 @@ namespace DevExpress.XtraTreeList
         public void ExpandAll() { BeginUpdate(); foreach (var n in AllNodes().ToList()) n.Expanded = true; EndUpdate(); }
         public void CollapseAll() { BeginUpdate(); foreach (var n in AllNodes().ToList()) n.Expanded = false; EndUpdate(); }
         public void ExpandToLevel(int level) { BeginUpdate(); foreach (var n in AllNodes().ToList()) n.Expanded = n.Level < level; EndUpdate(); }
+        // A check set in code raises no Before/AfterCheckNode: DevExpress raises those for the user's clicks only (CheckByUser).
         public void SetNodeCheckState(TreeListNode node, CheckState state, bool recursive = false)
+        {
+            node.CheckState = state;
+            if (recursive) foreach (var c in node.Nodes) SetNodeCheckState(c, state, true);
+            InvalidateNodes();
+        }
+        private void CheckByUser(TreeListNode node, CheckState state)
         {
             var e = new CheckNodeEventArgs(node, node.CheckState, state);
             BeforeCheckNode?.Invoke(this, e);
             if (!e.CanCheck) return;
-            node.CheckState = e.State;
-            if (recursive) foreach (var c in node.Nodes) SetNodeCheckState(c, e.State, true);
+            SetNodeCheckState(node, e.State, OptionsBehavior.AllowRecursiveNodeChecking);
             AfterCheckNode?.Invoke(this, new NodeEventArgs(node));
-            InvalidateNodes();
         }
         public TreeListNode FocusedNode
         {
@@ -670,7 +677,7 @@ namespace DevExpress.XtraTreeList
             int x = e.X - n.Level * Indent;
             if (x >= 0 && x < Indent && n.HasChildren) n.Expanded = !n.Expanded;
             else if (OptionsView.ShowCheckBoxes && x >= Indent && x < 2 * Indent)
-                SetNodeCheckState(n, n.CheckState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked, OptionsBehavior.AllowRecursiveNodeChecking);
+                CheckByUser(n, n.CheckState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked);
         }
 
         private AppearanceObject CellAppearance(TreeListNode n, TreeListColumn c)
