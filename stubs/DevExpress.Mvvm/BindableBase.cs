@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
@@ -13,6 +14,94 @@ namespace DevExpress.Mvvm
         readonly Dictionary<string, object> propertyBag = new Dictionary<string, object>();
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// .NET's property descriptors follow INotifyPropertyChanged, so a control bound to a view model shows each
+        /// change; Mono's Windows Forms bindings follow only "&lt;Property&gt;Changed" events. Where the runtime is
+        /// Mono, every INotifyPropertyChanged type is given those events, raised from its PropertyChanged.
+        /// </summary>
+        static BindableBase()
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+                TypeDescriptor.AddProvider(new ChangedEventsProvider(TypeDescriptor.GetProvider(typeof(object))), typeof(object));
+        }
+
+        sealed class ChangedEventsProvider : TypeDescriptionProvider
+        {
+            public ChangedEventsProvider(TypeDescriptionProvider parent) : base(parent) { }
+
+            public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+            {
+                var descriptor = base.GetTypeDescriptor(objectType, instance);
+                return typeof(INotifyPropertyChanged).IsAssignableFrom(objectType) ? new Descriptor(descriptor) : descriptor;
+            }
+
+            sealed class Descriptor : CustomTypeDescriptor
+            {
+                public Descriptor(ICustomTypeDescriptor parent) : base(parent) { }
+                public override EventDescriptorCollection GetEvents() { return WithChangedEvents(base.GetEvents()); }
+                public override EventDescriptorCollection GetEvents(Attribute[] attributes) { return WithChangedEvents(base.GetEvents(attributes)); }
+
+                EventDescriptorCollection WithChangedEvents(EventDescriptorCollection events)
+                {
+                    var added = GetProperties().Cast<PropertyDescriptor>().Where(p => events.Find(p.Name + "Changed", false) == null)
+                        .Select(p => (EventDescriptor)new ChangedEvent(p.Name));
+                    return new EventDescriptorCollection(events.Cast<EventDescriptor>().Concat(added).ToArray(), true);
+                }
+            }
+
+            /// <summary>
+            /// "&lt;Property&gt;Changed": raised when the component's PropertyChanged names the property (or none). A binding
+            /// through a nested member ("MyUser.UserName") is moved to the new object when its manager's current one is
+            /// replaced, as .NET's binding does.
+            /// </summary>
+            sealed class ChangedEvent : EventDescriptor
+            {
+                readonly Dictionary<Delegate, Tuple<object, PropertyChangedEventHandler>> handlers = new Dictionary<Delegate, Tuple<object, PropertyChangedEventHandler>>();
+                readonly string property;
+                public ChangedEvent(string property) : base(property + "Changed", null) { this.property = property; }
+                public override Type ComponentType { get { return typeof(INotifyPropertyChanged); } }
+                public override Type EventType { get { return typeof(EventHandler); } }
+                public override bool IsMulticast { get { return true; } }
+
+                public override void AddEventHandler(object component, Delegate value)
+                {
+                    Hook(component, value);
+                    var manager = (value.Target as System.Windows.Forms.Binding)?.BindingManagerBase;
+                    if (manager != null && manager.Current == component)
+                        manager.CurrentChanged += (s, e) =>
+                        {
+                            Tuple<object, PropertyChangedEventHandler> hooked;
+                            lock (handlers) handlers.TryGetValue(value, out hooked);
+                            var current = manager.Current;
+                            if (hooked == null || hooked.Item1 == current || !(current is INotifyPropertyChanged)) return;
+                            RemoveEventHandler(hooked.Item1, value);
+                            Hook(current, value);
+                            ((EventHandler)value)(current, EventArgs.Empty);
+                        };
+                }
+
+                void Hook(object component, Delegate value)
+                {
+                    PropertyChangedEventHandler handler = (s, e) =>
+                    {
+                        if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == property)
+                            ((EventHandler)value)(s, EventArgs.Empty);
+                    };
+                    lock (handlers) handlers[value] = Tuple.Create(component, handler);
+                    ((INotifyPropertyChanged)component).PropertyChanged += handler;
+                }
+
+                public override void RemoveEventHandler(object component, Delegate value)
+                {
+                    Tuple<object, PropertyChangedEventHandler> hooked;
+                    lock (handlers)
+                        if (handlers.TryGetValue(value, out hooked) && hooked.Item1 == component) handlers.Remove(value);
+                        else hooked = null;
+                    if (hooked != null) ((INotifyPropertyChanged)component).PropertyChanged -= hooked.Item2;
+                }
+            }
+        }
 
         static string GetPropertyName<T>(Expression<Func<T>> expression)
         {
