@@ -1114,12 +1114,12 @@ namespace CalvaVia.View.Base
 
             foreach (var module in page.GetModuleList())
             {
-                if (module.GetType().Name == "QuotesGroup")
+                if (module?.GetType().Name == "QuotesGroup")
                 {
                     ProcessSubscribe(((dynamic)module).Quotes);
                 }
 
-                if (module.GetType().Name == "Quotes")
+                if (module?.GetType().Name == "Quotes")
                     ProcessSubscribe(module);
             }
         }
@@ -1485,7 +1485,7 @@ namespace CalvaVia.View.Base
             }
         }
 
-        private void ToolStripMenuItemRestoreLayout_Click(object sender, EventArgs e)
+        protected void ToolStripMenuItemRestoreLayout_Click(object sender, EventArgs e)
         {
             if (CurrentPage != null)
             {
