@@ -91,9 +91,11 @@ namespace TBMarket.Modules.Bootstrapper
             // Composing this instance satisfies the imports declared on the bootstrapper itself.
             AttributedModelServices.ComposeParts(Container, this);
             // The adapter is exported as IServiceLocator so parts can import it and
-            // ConfigureServiceLocator can fetch it from the container.
+            // ConfigureServiceLocator can fetch it from the container; the catalog and the
+            // container export themselves too (the chart service asks for the container).
             AttributedModelServices.ComposeExportedValue(Container, (IServiceLocator) new MefServiceLocatorAdapter(Container));
             AttributedModelServices.ComposeExportedValue(Container, AggregateCatalog);
+            AttributedModelServices.ComposeExportedValue(Container, Container);
         }
 
         protected void ConfigureServiceLocator()

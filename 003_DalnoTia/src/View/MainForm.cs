@@ -127,7 +127,7 @@ namespace DalnoTia.View
         }
 
         /// <summary>
-        /// 导航工具栏: 工作区的小按钮, 再是行情、策略、账户与系统的大按钮, 图标为模块的ModulePhoto.
+        /// 导航工具栏: 工作区的小按钮, 再是行情、策略、账户、监控与系统的大按钮, 图标为模块的ModulePhoto.
         /// </summary>
         protected override void InitMainToolBar()
         {
@@ -148,7 +148,6 @@ namespace DalnoTia.View
             helper.CreateSeparatorButton();
 
             barButtonQuotes = helper.CreateBigBarButton("barButtonQuotes", ModuleItemConstant.FormQuotePage.ModuleTitle, ModuleItemConstant.FormQuotePage.ModulePhoto, BarButtonQuotes_Click);
-            barButtonKChart = helper.CreateBigBarButton("barButtonKChart", ModuleItemConstant.SuperChart.ModuleTitle, ModuleItemConstant.SuperChart.ModulePhoto, BarButtonKChart_Click);
             barButtonTimeChart = helper.CreateBigBarButton("barButtonTimeChart", ModuleItemConstant.TimeSharingChart.ModuleTitle, ModuleItemConstant.TimeSharingChart.ModulePhoto, BarButtonTimeChart_Click);
             barButtonQuant = helper.CreateBigBarButton("barButtonQuant", ModuleItemConstant.QuantReadTapeView.ModuleTitle, ModuleItemConstant.QuantReadTapeView.ModulePhoto, BarButtonQuant_Click);
 
@@ -163,16 +162,15 @@ namespace DalnoTia.View
 
             helper.CreateSeparatorButton();
 
-            helper.CreateBigBarButton("barButtonPosMonitor", ModuleItemConstant.PositionMonitorViewPage.ModuleTitle, ModuleItemConstant.PositionMonitorViewPage.ModulePhoto, BarButtonPosMonitor_Click, action: Tagged(ModuleItemConstant.PositionMonitorViewPage));
-            helper.CreateBigBarButton("barButtonTacticMonitor", ModuleItemConstant.TacticMonitorViewPage.ModuleTitle, ModuleItemConstant.TacticMonitorViewPage.ModulePhoto, barButtonTacticMonitor_Click, action: Tagged(ModuleItemConstant.TacticMonitorViewPage));
-            barButtonMonitores = helper.CreateBigBarButton("barButtonMonitores", ModuleItemConstant.MonitoresViewPage.ModuleTitle, ModuleItemConstant.MonitoresViewPage.ModulePhoto, barButtonMonitores_Click, action: Tagged(ModuleItemConstant.MonitoresViewPage));
-
-            helper.CreateSeparatorButton();
-
             barBtnLogin = helper.CreateBigBarButton("barBtnLogin", ModuleItemConstant.TradeLogin.ModuleTitle, ModuleItemConstant.TradeLogin.ModulePhoto, BarButtonMultiTradeLogin_Click);
             barButtonAccQuery = helper.CreateBigBarButton("barButtonAccQuery", ModuleItemConstant.AccountPages.ModuleTitle, ModuleItemConstant.AccountPagesPage.ModulePhoto, BarButtonAccQuery_Click);
             barBtnTradeAsst = helper.CreateBigBarButton("barBtnTradeAsst", ModuleItemConstant.TradeAssistantView.ModuleTitle, ModuleItemConstant.TradeAssistantView.ModulePhoto, BarButtonTradeAssist_Click);
-            barButtonSuperOrderPage = helper.CreateBigBarButton("barButtonSuperOrderPage", ModuleItemConstant.SuperOrderGroup.ModuleTitle, ModuleItemConstant.SuperOrderGroup.ModulePhoto, BarButtonSuperOrderPage_Click);
+
+            helper.CreateSeparatorButton();
+
+            helper.CreateBigBarButton("barButtonPosMonitor", ModuleItemConstant.PositionMonitorViewPage.ModuleTitle, ModuleItemConstant.PositionMonitorViewPage.ModulePhoto, BarButtonPosMonitor_Click, action: Tagged(ModuleItemConstant.PositionMonitorViewPage));
+            helper.CreateBigBarButton("barButtonTacticMonitor", ModuleItemConstant.TacticMonitorViewPage.ModuleTitle, ModuleItemConstant.TacticMonitorViewPage.ModulePhoto, barButtonTacticMonitor_Click, action: Tagged(ModuleItemConstant.TacticMonitorViewPage));
+            barButtonMonitores = helper.CreateBigBarButton("barButtonMonitores", ModuleItemConstant.MonitoresViewPage.ModuleTitle, ModuleItemConstant.MonitoresViewPage.ModulePhoto, barButtonMonitores_Click, action: Tagged(ModuleItemConstant.MonitoresViewPage));
 
             helper.CreateSeparatorButton();
 

@@ -60,7 +60,7 @@ namespace ZenleTec.Modules.Interfaces.Trade
         Action<Action> UIUpdate { get; set; }
 
         /// <summary>
-        /// Adds addItems to source and returns whether any item was already present.
+        /// Adds the items of addItems that source lacks and returns whether any was added.
         /// </summary>
         bool DuplicateAddBatch(IList<GoodsKey> source, IList<GoodsKey> addItems);
     }
