@@ -261,6 +261,8 @@ namespace BelriVia.Core.View.Setting
             this.bs.DataSource = this.ViewModel;          
             this.listBoxMenuLeft.DataBindings.Add("DataSource", this.bs, "SubModuleList", false, DataSourceUpdateMode.OnPropertyChanged);
             this.listBoxMenuLeft.DataBindings.Add("SelectedItem", this.bs, "SelectedSubModuleItem", false, DataSourceUpdateMode.OnPropertyChanged);
+            // Mono's BindingSource does not pass an item's PropertyChanged on to its bindings: the page list follows SubModuleList here.
+            this.ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(this.ViewModel.SubModuleList)) this.bs.ResetBindings(false); };
         }
         
         /// <summary>设计ListBox的样式</summary>
