@@ -12,6 +12,9 @@ using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Mask;
 
+// The grid stand-in raises a button column's ButtonClick for a click on its cell.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DevExpress.XtraGrid")]
+
 namespace DevExpress.XtraEditors.Repository
 {
     public enum EditValueTypeCollection { CSV, List, Delimited }

@@ -183,6 +183,12 @@ namespace DevExpress.XtraGrid.Views.Grid
                 var c = ColumnAt(e.ColumnIndex);
                 RowCellClick?.Invoke(this, new RowCellClickEventArgs(me, e.RowIndex, c, GetRowCellValue(e.RowIndex, c)));
                 RowClick?.Invoke(this, new RowClickEventArgs(me, e.RowIndex));
+                // A cell that shows only its editor's button (登录/登出): a left click on it is a click of that button.
+                if (e.Button == MouseButtons.Left && c?.ColumnEdit is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.HideTextEditor)
+                {
+                    var button = be.Buttons.Cast<EditorButton>().FirstOrDefault(b => b.Visible && b.Enabled);
+                    if (button != null) be.RaiseButtonClick(GridControl, button);
+                }
             };
             g.Scroll += (s, e) => { if (e.ScrollOrientation == ScrollOrientation.VerticalScroll) RaiseTopRowChanged(); };
             g.MouseDown += (s, e) => RaiseMouseDown(DXMouseEventArgs.GetMouseArgs(e));
@@ -225,7 +231,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 gc.MinimumWidth = Math.Max(c.MinWidth, 2);
                 gc.Frozen = c.Fixed == FixedStyle.Left;
                 gc.SortMode = DataGridViewColumnSortMode.Programmatic;
-                gc.ReadOnly = !(editable && c.OptionsColumn.AllowEdit && !c.OptionsColumn.ReadOnly);
+                gc.ReadOnly = !(editable && c.OptionsColumn.AllowEdit && !c.OptionsColumn.ReadOnly) || (c.ColumnEdit as RepositoryItemButtonEdit)?.TextEditStyle == TextEditStyles.HideTextEditor;
                 gc.Resizable = c.OptionsColumn.AllowSize && !c.OptionsColumn.FixedWidth ? DataGridViewTriState.True : DataGridViewTriState.False;
                 if (OptionsView.ColumnAutoWidth) gc.AutoSizeMode = c == AutoFillColumn || AutoFillColumn == null ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
                 grid.Columns.Add(gc);
