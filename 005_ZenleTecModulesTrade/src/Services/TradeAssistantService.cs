@@ -68,6 +68,8 @@ namespace ZenleTec.Modules.Trade.Services
                 AssistantConfig = TradeAssistantConfig.Deserialize(ConfigFile) ?? new TradeAssistantConfig();
             }
             AssistantModel.TradeAssistantOpened = AssistantConfig.TradeAssistantOpened;
+            AssistantModel.OpenSetting.CopyFrom(AssistantConfig.OpenOrderAssistantSetting);
+            AssistantModel.CloseSetting.CopyFrom(AssistantConfig.CloseOrderAssistantSetting);
             SetSettingToCore(AssistantConfig.OpenOrderAssistantSetting, NativeTradeHelperSettingsType.OPEN_ORDER);
             SetSettingToCore(AssistantConfig.CloseOrderAssistantSetting, NativeTradeHelperSettingsType.CLOSE_ORDER);
             StartOrStop();
@@ -103,13 +105,11 @@ namespace ZenleTec.Modules.Trade.Services
 
         #region 窗口
         /// <summary>
-        /// 窗口打开时：界面设置取保存的设置，账户列表为当前登录账户(根节点为所有账户)
+        /// 窗口打开时(其设置页已绑定界面设置)：账户列表为当前登录账户(根节点为所有账户)，商品为界面设置的商品
         /// </summary>
         public void ResetWindowSetting()
         {
             IsNeedCheckResetAccountLoginState = false;
-            AssistantModel.OpenSetting.CopyFrom(AssistantConfig.OpenOrderAssistantSetting);
-            AssistantModel.CloseSetting.CopyFrom(AssistantConfig.CloseOrderAssistantSetting);
             AssistantModel.TradeAssistantOpened = AssistantConfig.TradeAssistantOpened;
             ResetList(OpenAccounts, GetAccountStates(AssistantModel.OpenSetting));
             ResetList(CloseAccounts, GetAccountStates(AssistantModel.CloseSetting));

@@ -44,6 +44,8 @@ namespace ZenleTec.Modules.Trade.Views
             // Unsubscribes on the first run, so this setup happens once even if Load fires again.
             this.Load -= TradeAssistantUC_Load;
             m_bs.DataSource = ViewModel.AssistantModel;
+            // Mono's BindingSource does not pass an item's PropertyChanged on to its bindings: the buttons follow the model here.
+            ViewModel.AssistantModel.PropertyChanged += AssistantModel_PropertyChanged;
             // FindForm is null when the control is not hosted. Then there is no close cleanup
             // hook, and CheckResetICon returns without setting an icon.
             m_ParentForm = this.FindForm();
@@ -67,6 +69,11 @@ namespace ZenleTec.Modules.Trade.Views
 
             // Set last, after the bindings and handler are in place; cleared again on close.
             ViewModel.AssistantModel.FormLoaded = true;
+        }
+
+        private void AssistantModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            HandleUIUpdate(() => m_bs?.ResetBindings(false));
         }
 
         private void HandleUIUpdate(Action action)
@@ -108,6 +115,7 @@ namespace ZenleTec.Modules.Trade.Views
             m_OpenUC.Closed();
             m_CloseUC.Closed();
             ViewModel.AssistantModel.FormLoaded = false;
+            ViewModel.AssistantModel.PropertyChanged -= AssistantModel_PropertyChanged;
 
             // Detached so the service stops calling into this closed control.
             ServiceLocator.Current.GetInstance<ITradeAssistantService>().UIUpdate = null;
