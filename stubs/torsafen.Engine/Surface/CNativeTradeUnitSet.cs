@@ -163,8 +163,11 @@ namespace torsafen
         // 013_CalvaVia/src/View/Base/BaseMainForm.cs:2169, 013_CalvaVia/src/View/Base/BaseMainForm.cs:2195
         public static bool getGlobeIgnoreStatus()
         {
-            throw new NotSupportedException();
+            return globeIgnore;
         }
+
+        /// <summary>Whether every unit's auto trading is ignored (the main form's 忽略所有自动交易).</summary>
+        private static volatile bool globeIgnore;
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:341
         public System.Collections.Generic.Dictionary<int, torsafen.NativeKLineData> GetLastkline(int arg0)
@@ -303,7 +306,7 @@ namespace torsafen
         // 013_CalvaVia/src/View/Base/BaseMainForm.cs:2182, 013_CalvaVia/src/View/Base/BaseMainForm.cs:2199
         public static void setGlobeIgnoreStatus(bool arg0)
         {
-            throw new NotSupportedException();
+            globeIgnore = arg0;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2677, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2704
