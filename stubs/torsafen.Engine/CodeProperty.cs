@@ -1,6 +1,7 @@
 // Stand-in for the native contract-property lookup of the torsafen engine (the C++ half is not
-// here): the contracts of market.xml, all of them futures, each the only contract of its variety
-// (the letters of its code). The stand-in has no main (continuous) contracts.
+// here): the contracts of market.xml (futures, an index and options on a future, each of its category), grouped
+// in varieties (the letters of its code unless market.xml names one). The stand-in has no main (continuous)
+// contracts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +10,6 @@ namespace torsafen
 {
     public partial class CNativeCodeProperty
     {
-        private static readonly char[] Digits = "0123456789".ToCharArray();
 
         private static NativeError NoContract(string code)
         {
@@ -18,7 +18,7 @@ namespace torsafen
 
         private static NativeCategoryID CategoryOf(StandInEngine.Contract c)
         {
-            return new NativeCategoryID { BigCategory = c.CodeId.category, ExchangeID = c.CodeId.exch, CategoryCode = c.CodeId.code.TrimEnd(Digits), CategoryName = c.Name.TrimEnd(Digits).Trim() };
+            return new NativeCategoryID { BigCategory = c.CodeId.category, ExchangeID = c.CodeId.exch, CategoryCode = c.Variety, CategoryName = c.VarietyName };
         }
 
         private static NativeCodeProperty PropertyOf(StandInEngine.Contract c)
@@ -26,7 +26,12 @@ namespace torsafen
             return new NativeCodeProperty
             {
                 codeId = c.CodeId, symbolName = c.Name, priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin,
-                futureProperty = new NativeFutureProperty { codeType = NativeFutureCodeType.FCTNormal, categoryName = CategoryOf(c).CategoryName },
+                futureProperty = new NativeFutureProperty
+                {
+                    codeType = NativeFutureCodeType.FCTNormal, categoryName = CategoryOf(c).CategoryName, relativeSymbol = c.Target,
+                    expiredUtcTime = c.Expire == DateTime.MinValue ? 0 : new DateTimeOffset(c.Expire.AddHours(15)).ToUnixTimeMilliseconds(),
+                },
+                optionProperty = c.OptionType == NativeOptionType.OT_Unknown ? null : new NativeOptionProperty { opType = c.OptionType, opStyle = NativeOptionStyle.OS_American, strikePrice = c.Strike },
             };
         }
 

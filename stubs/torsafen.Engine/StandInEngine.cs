@@ -42,6 +42,13 @@ namespace torsafen
             public double Margin;
             public double UpperLimit;
             public double LowerLimit;
+            /// <summary>An option's or index's underlying ("code.exchange"), an option's call/put, strike and expiry.</summary>
+            public string Target;
+            public NativeOptionType OptionType;
+            public double Strike;
+            public DateTime Expire;
+            /// <summary>The variety's code and name: by default the code's letters and the name without its digits.</summary>
+            public string Variety, VarietyName;
             public List<string[]> Ticks = new List<string[]>();
             public int Next;
             public NativeTickDeepLevel Last;
@@ -56,13 +63,22 @@ namespace torsafen
                     var rows = File.ReadAllLines(Path.Combine(DataDir, "ticks.csv")).Where(l => l.Length > 0).Select(l => l.Split(',')).ToList();
                     contracts = Market.Elements("contract").Select(e => new Contract
                     {
-                        CodeId = new NativeCodeID((string)e.Attribute("code"), (NativeExchange)Enum.Parse(typeof(NativeExchange), (string)e.Attribute("exch")), (long)Num(e, "id")),
+                        CodeId = new NativeCodeID((string)e.Attribute("code"), (NativeExchange)Enum.Parse(typeof(NativeExchange), (string)e.Attribute("exch")), (long)Num(e, "id"))
+                        {
+                            category = e.Attribute("category") == null ? NativeCategory.CategoryFutures : (NativeCategory)Enum.Parse(typeof(NativeCategory), (string)e.Attribute("category")),
+                        },
                         Name = (string)e.Attribute("name"),
                         MinMove = Num(e, "minMove"),
                         Multiplier = Num(e, "multiplier"),
                         Margin = Num(e, "margin"),
-                        UpperLimit = Num(e, "upperLimit"),
-                        LowerLimit = Num(e, "lowerLimit"),
+                        UpperLimit = e.Attribute("upperLimit") == null ? double.NaN : Num(e, "upperLimit"),
+                        LowerLimit = e.Attribute("lowerLimit") == null ? double.NaN : Num(e, "lowerLimit"),
+                        Target = (string)e.Attribute("target"),
+                        OptionType = e.Attribute("option") == null ? NativeOptionType.OT_Unknown : (NativeOptionType)Enum.Parse(typeof(NativeOptionType), "OT_" + (string)e.Attribute("option")),
+                        Strike = e.Attribute("strike") == null ? 0 : Num(e, "strike"),
+                        Expire = e.Attribute("expire") == null ? DateTime.MinValue : DateTime.ParseExact((string)e.Attribute("expire"), "yyyyMMdd", CultureInfo.InvariantCulture),
+                        Variety = (string)e.Attribute("variety") ?? ((string)e.Attribute("code")).TrimEnd("0123456789".ToCharArray()),
+                        VarietyName = (string)e.Attribute("varietyName") ?? ((string)e.Attribute("name")).TrimEnd("0123456789".ToCharArray()).Trim(),
                     }).ToList();
                     foreach (var c in contracts)
                         c.Ticks = rows.Where(r => r[0] == c.CodeId.code).ToList();
