@@ -43,6 +43,8 @@ namespace BriviVik.Modules.Entities
             Fee = capital.commission;
             PositionProfit = capital.positionProfit;
             CloseProfit = capital.closeProfit;
+            FutureBalance = capital.futureBalance;
+            TradingDay = capital.tradingDay == 0 ? DateTime.MinValue : DateTime.ParseExact(capital.tradingDay.ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
             RaisePropertyChanged(null);
         }
 

@@ -34,7 +34,11 @@ namespace torsafen
             return new NativeTradeAccountID(id, id.id, (string)StandInEngine.Account.Attribute("brokerName"), id.hashCode, NativeMarketType.CHNFutureMarket);
         }
 
-        /// <summary>Balance is the starting capital plus closed profit; the margin is held on open positions at their average price.</summary>
+        /// <summary>
+        /// Balance is the starting capital plus closed profit (also the latest equity: open positions carry no
+        /// profit here); the margin is held on open positions at their average price; the trading day is today's,
+        /// or the next one on a day without trading.
+        /// </summary>
         private Capital Capital()
         {
             lock (positions)
@@ -45,7 +49,11 @@ namespace torsafen
                     return (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
                 });
                 double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit;
-                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit };
+                var periods = new List<NativeUtcTimePeriod>();
+                using (var tradeTime = new CNativeTradeTime(StandInEngine.Contracts[0].CodeId.id))
+                    tradeTime.GetCanTradePeriods(DateTimeOffset.Now.ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_FORWARD);
+                int tradingDay = int.Parse(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.ToString("yyyyMMdd"));
+                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit, futureBalance = balance, tradingDay = tradingDay };
             }
         }
 

@@ -220,5 +220,9 @@ namespace torsafen
         public double commission;
         public double positionProfit;
         public double closeProfit;
+        /// <summary>The latest equity: balance with the open positions' profit.</summary>
+        public double futureBalance;
+        /// <summary>The trading day, yyyyMMdd.</summary>
+        public int tradingDay;
     }
 }
