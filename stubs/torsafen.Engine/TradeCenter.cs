@@ -16,6 +16,11 @@ namespace torsafen
         private readonly Dictionary<long, FutureBiz.PositionSizeRecord> positions = new Dictionary<long, FutureBiz.PositionSizeRecord>();
         private double closeProfit;
         private int orderCount;
+        // Bank transfers: money moved into the account (out of it when negative), the bank card's balance
+        // (users.xml's until the first transfer) and each transfer made.
+        private double transferred;
+        private double? bankBalance;
+        private readonly List<NotifyTransferSerialFieldClr> transfers = new List<NotifyTransferSerialFieldClr>();
 
         private static readonly object replyLock = new object();
         private static System.Threading.Tasks.Task lastReply = System.Threading.Tasks.Task.FromResult(0);
@@ -48,7 +53,7 @@ namespace torsafen
                     var c = StandInEngine.Contracts.First(x => x.CodeId.id == p.codeId.id);
                     return (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
                 });
-                double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit;
+                double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit + transferred;
                 var periods = new List<NativeUtcTimePeriod>();
                 using (var tradeTime = new CNativeTradeTime(StandInEngine.Contracts[0].CodeId.id))
                     tradeTime.GetCanTradePeriods(DateTimeOffset.Now.ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_FORWARD);
@@ -260,29 +265,92 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        /// <summary>The bank card of users.xml, bound to the simulated account.</summary>
+        private static BankCardClr BankCard()
+        {
+            var bank = StandInEngine.Users.Element("bank");
+            return new BankCardClr { BankID = (string)bank.Attribute("id"), BankBrchID = (string)bank.Attribute("branch"), BankAccount = (string)bank.Attribute("account"), BankName = (string)bank.Attribute("name"), AccountName = (string)bank.Attribute("accountName") };
+        }
+
         public CallResult ReqAllBankAccount(NativeTradeAccountID tradeAccount)
         {
-            throw new NotSupportedException();
+            var card = BankCard();
+            Reply(() => callback.OnRspQryAccountregister(new AccountregisterFieldClr
+            {
+                bankCards = new List<BankCardClr> { card }, AccountID = (string)StandInEngine.Account.Attribute("tradeId"), BankAccount = card.BankAccount, BankBranchID = card.BankBrchID,
+                BankID = card.BankID, BrokerID = (string)StandInEngine.Account.Attribute("broker"), CurrencyID = "CNY",
+            }));
+            return new CallResult(0, string.Empty);
+        }
+
+        /// <summary>
+        /// Moves the amount between the bank card and the account (into the account when toAccount), after the
+        /// bank and account passwords are checked and the side paid from holds the amount; the fault otherwise.
+        /// </summary>
+        private RspResult Transfer(TransferFieldClr transfer, bool toAccount)
+        {
+            var bank = StandInEngine.Users.Element("bank");
+            if (transfer.BankPassWord != (string)bank.Attribute("password"))
+                return new RspResult { errCode = (int)NativeErrCode.EN_INVALID_ACCOUNT_OR_PASSWORD, errMsg = "银行密码错误" };
+            if (transfer.Password != (string)StandInEngine.Account.Attribute("password"))
+                return new RspResult { errCode = (int)NativeErrCode.EN_INVALID_ACCOUNT_OR_PASSWORD, errMsg = "资金密码错误" };
+            if (transfer.TradeAmount <= 0)
+                return new RspResult { errCode = (int)NativeErrCode.EN_INVALID_PARAM, errMsg = "转账金额必须大于0" };
+            lock (positions)
+            {
+                double bankNow = bankBalance ?? StandInEngine.Num(bank, "balance");
+                if (transfer.TradeAmount > (toAccount ? bankNow : Capital().available))
+                    return new RspResult { errCode = (int)NativeErrCode.EN_INVALID_PARAM, errMsg = toAccount ? "银行余额不足" : "可用资金不足" };
+                double amount = toAccount ? transfer.TradeAmount : -transfer.TradeAmount;
+                bankBalance = bankNow - amount;
+                transferred += amount;
+                transfers.Add(new NotifyTransferSerialFieldClr { transfers = new List<TransferFieldClr> { transfer }, BankAccount = transfer.BankAccount, PlateSerial = (transfers.Count + 1).ToString() });
+            }
+            return new RspResult { errMsg = "转账成功" };
         }
 
         public CallResult ReqFromBankToFutureByFuture(NativeTradeAccountID tradeAccount, FutureBiz.TransferFieldClr _transfer)
         {
-            throw new NotSupportedException();
+            var result = Transfer(_transfer, true);
+            Reply(() =>
+            {
+                callback.OnRspFromBankToFutureByFuture(result);
+                callback.OnAddAccount(Capital());
+            });
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqFromFutureToBankByFuture(NativeTradeAccountID tradeAccount, FutureBiz.TransferFieldClr _transfer)
         {
-            throw new NotSupportedException();
+            var result = Transfer(_transfer, false);
+            Reply(() =>
+            {
+                callback.OnRspFromFutureToBankByFuture(result);
+                callback.OnAddAccount(Capital());
+            });
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqQryTransferSerial(NativeTradeAccountID tradeAccount, FutureBiz.TransferSerialFieldClr _transferField)
         {
-            throw new NotSupportedException();
+            List<NotifyTransferSerialFieldClr> made;
+            lock (positions)
+                made = transfers.ToList();
+            Reply(() => made.ForEach(callback.OnRspQryTransferSerial));
+            return new CallResult(0, string.Empty);
         }
 
+        // On success the answer's message is the balance, as the client reads it.
         public CallResult ReqQueryBankBalanceByFuture(NativeTradeAccountID tradeAccount, FutureBiz.NotifyQueryAccountFieldClr _BankBalance)
         {
-            throw new NotSupportedException();
+            var bank = StandInEngine.Users.Element("bank");
+            RspResult result;
+            lock (positions)
+                result = _BankBalance.BankPassWord != (string)bank.Attribute("password")
+                    ? new RspResult { errCode = (int)NativeErrCode.EN_INVALID_ACCOUNT_OR_PASSWORD, errMsg = "银行密码错误" }
+                    : new RspResult { errMsg = (bankBalance ?? StandInEngine.Num(bank, "balance")).ToString("F2", System.Globalization.CultureInfo.InvariantCulture) };
+            Reply(() => callback.OnRspQueryBankBalanceByFuture(result));
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqQryCFMMCTradingAccountToken(NativeTradeAccountID userId)
