@@ -406,9 +406,42 @@ namespace torsafen
             return new CallResult(0, string.Empty);
         }
 
+        // What the imported days of each account hold within the asked trading days (every account when none is
+        // asked): the contracts of their positions, and of their orders and fills, by contract and by source.
         public CallResult GetTradingDataInfo(NativeTradingDataReq req, out List<NativeTradingDataInfo> infos)
         {
-            throw new NotSupportedException();
+            infos = new List<NativeTradingDataInfo>();
+            lock (imported)
+                foreach (var account in imported)
+                {
+                    var tid = req.tids.FirstOrDefault(t => t.tradeId == account.Key);
+                    if (tid == null && req.tids.Count > 0)
+                        continue;
+                    var days = account.Value.Values.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).ToList();
+                    var orders = days.SelectMany(d => d.orders ?? new List<FutureBiz.Order>()).Select(o => new KeyValuePair<NativeCodeID, string>(o.codeId, string.Empty)).ToList();
+                    var fills = days.SelectMany(d => d.fills ?? new List<FutureBiz.Trade>()).Select(f => new KeyValuePair<NativeCodeID, string>(f.codeId, f.orederSource ?? string.Empty)).ToList();
+                    infos.Add(new NativeTradingDataInfo
+                    {
+                        tid = tid ?? days.Select(d => d.capital?.tradeAcccount).FirstOrDefault(t => t != null) ?? new NativeTradeAccountID { tradeId = account.Key },
+                        detail = new NativeTradingDataInfoDetail
+                        {
+                            posCodeIds = days.SelectMany(d => d.poss ?? new List<FutureBiz.PositionSizeRecord>()).Select(p => p.codeId).Distinct().ToList(),
+                            orderCodeIds = ByCode(orders), orderSources = BySource(orders),
+                            fillCodeIds = ByCode(fills), fillSources = BySource(fills),
+                        },
+                    });
+                }
+            return new CallResult(0, string.Empty);
+        }
+
+        private static List<NativeICodeIDSource> ByCode(List<KeyValuePair<NativeCodeID, string>> records)
+        {
+            return records.GroupBy(r => r.Key).Select(g => new NativeICodeIDSource { codeId = g.Key, sources = g.Select(r => r.Value).Distinct().ToList() }).ToList();
+        }
+
+        private static List<NativeSourceICodeID> BySource(List<KeyValuePair<NativeCodeID, string>> records)
+        {
+            return records.GroupBy(r => r.Value).Select(g => new NativeSourceICodeID { source = g.Key, codeIds = g.Select(r => r.Key).Distinct().ToList() }).ToList();
         }
 
         public CallResult GetReportTradingDataInfo(NativeTradingDataReq req, out List<NativeTradingDataInfo> infos)

@@ -2,7 +2,7 @@
 // members the batch optimisation service calls (029_ZenleTec/src/ZenleTec/Modules/Rpt/Services/BatchOptimizeService.cs).
 // It keeps the queue of tasks it was given, in order, with their settings. The stand-in has no optimiser: a
 // started task is reported finished (ARG_OPT_OVER, nothing tested) to the registered status callback, and it
-// has no summary reports. Task lists are saved to and read from a file as XML.
+// has no summary reports. Task lists are saved to and read from a file as XML, its own in opttasks.xml.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -158,7 +158,13 @@ namespace torsafen
             return Find(taskId) != null;
         }
 
-        public void saveTaskProfile() { }
+        // The engine's own task list, beside the stand-in's data.
+        private static readonly string OwnTaskFile = Path.Combine(StandInEngine.DataDir, "opttasks.xml");
+
+        public void saveTaskProfile()
+        {
+            saveTaskProfile(OwnTaskFile, m_tasks.Select(t => t.basic_profile.task_info.task_id).ToArray());
+        }
 
         public bool saveTaskProfile(string filePath, string[] taskIds)
         {
@@ -167,9 +173,12 @@ namespace torsafen
             return true;
         }
 
+        // A null path reads the engine's own task list: none before the first save.
         public NativeOptTaskProfile[] getTaskProfile(string filePath)
         {
-            using (var stream = File.OpenRead(filePath))
+            if (filePath == null && !File.Exists(OwnTaskFile))
+                return new NativeOptTaskProfile[0];
+            using (var stream = File.OpenRead(filePath ?? OwnTaskFile))
                 return (NativeOptTaskProfile[])new XmlSerializer(typeof(NativeOptTaskProfile[])).Deserialize(stream);
         }
     }
