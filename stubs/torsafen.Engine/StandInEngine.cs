@@ -153,6 +153,15 @@ namespace torsafen
             }).ToList();
         }
 
+        /// <summary>Writes the contract's bars back to bars_&lt;code&gt;.csv, in time order, as Bars reads them.</summary>
+        internal static void SaveBars(NativeCodeID codeId, IEnumerable<NativeKLineData> bars)
+        {
+            File.WriteAllLines(Path.Combine(DataDir, "bars_" + codeId.code + ".csv"), bars.OrderBy(b => b.Time).Select(b => string.Join(",",
+                DateTimeOffset.FromUnixTimeMilliseconds(b.Time).LocalDateTime.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture),
+                b.OpenPrice.ToString(CultureInfo.InvariantCulture), b.HighPrice.ToString(CultureInfo.InvariantCulture), b.LowPrice.ToString(CultureInfo.InvariantCulture),
+                b.ClosePrice.ToString(CultureInfo.InvariantCulture), b.Vol.ToString(CultureInfo.InvariantCulture))));
+        }
+
         /// <summary>The simulated trade account of users.xml as the account lists report it.</summary>
         internal static List<TradeUser> TradeUsers(NativeAccountStatus status)
         {
