@@ -1,9 +1,12 @@
 // Stand-in for the native general event manager of the torsafen engine (the C++ half is not here): it keeps
 // which subscriber (a running strategy's create source, or another subscriber) listens to which named event
-// with which keys, and hands every published key/value event to its targets by keeping it in Delivered,
-// the list a strategy of the stand-in (today: the tests) reads. Called by 006's SysGeneralEventService.
+// with which keys, and hands every published key/value event to its targets by keeping it in Delivered and
+// writing it to delivered.txt beside the stand-in's data (its strategies run nothing to act on it). The events
+// a running strategy subscribes to are those events.xml declares for its code. Called by 006's SysGeneralEventService.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace torsafen
 {
@@ -21,9 +24,26 @@ namespace torsafen
     {
         // The target that stands for every subscriber of an event.
         public const string AllSubscribers = "所有订阅者";
-        // target -> event name -> keys; the stand-in's strategies declare none, a subscriber adds its own.
+        // target -> event name -> keys: a running strategy's from events.xml, or another subscriber's own.
         internal static readonly Dictionary<string, Dictionary<string, List<string>>> Subscriptions = new Dictionary<string, Dictionary<string, List<string>>>();
         internal static readonly List<NativeGeneralEventRecord> Delivered = new List<NativeGeneralEventRecord>();
+
+        /// <summary>The events (name -> keys) events.xml declares for a strategy's code, and those it declares for every strategy ("*").</summary>
+        internal static Dictionary<string, List<string>> Declared(string strategyCode)
+        {
+            return XElement.Load(Path.Combine(StandInEngine.DataDir, "events.xml")).Elements("strategy")
+                .Where(x => (string)x.Attribute("code") == strategyCode || (string)x.Attribute("code") == "*")
+                .SelectMany(x => x.Elements("event"))
+                .GroupBy(x => (string)x.Attribute("name"))
+                .ToDictionary(g => g.Key, g => g.SelectMany(x => ((string)x.Attribute("keys")).Split(',')).Distinct().ToList());
+        }
+
+        private static void Deliver(NativeGeneralEventRecord record)
+        {
+            Delivered.Add(record);
+            File.AppendAllText(Path.Combine(StandInEngine.DataDir, "delivered.txt"), System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + record.eventTarget + " " + record.eventName + " "
+                + string.Join(";", record.eventValue.Select(kv => kv.Key + "=" + kv.Value)) + System.Environment.NewLine);
+        }
 
         public List<string> getTargetExceptAutoTrade()
         {
@@ -55,7 +75,7 @@ namespace torsafen
                     ? Subscriptions.Where(c => c.Value.ContainsKey(eventName)).Select(c => c.Key).ToList()
                     : eventTargets;
                 foreach (var target in targets.Distinct())
-                    Delivered.Add(new NativeGeneralEventRecord { eventName = eventName, eventValue = new Dictionary<string, string>(eventValue), eventTarget = target });
+                    Deliver(new NativeGeneralEventRecord { eventName = eventName, eventValue = new Dictionary<string, string>(eventValue), eventTarget = target });
             }
         }
 
@@ -63,7 +83,7 @@ namespace torsafen
         {
             // A parameter change is no named event: its record carries no event name.
             lock (Subscriptions)
-                Delivered.Add(new NativeGeneralEventRecord { eventValue = new Dictionary<string, string>(paramNameValues), eventTarget = strategyTarget });
+                Deliver(new NativeGeneralEventRecord { eventValue = new Dictionary<string, string>(paramNameValues), eventTarget = strategyTarget });
         }
     }
 }

@@ -86,14 +86,37 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:331
         public void getCreateSource(ref string[] arg0)
         {
-            // The stand-in's strategies run nothing and create no event source.
-            arg0 = new string[0];
+            lock (CNativeGeneralEventManager.Subscriptions)
+                arg0 = m_strategies.Select(s => Source(s.name)).Where(CNativeGeneralEventManager.Subscriptions.ContainsKey).ToArray();
         }
 
         // 006_ZenleTecModulesRptViews/src/GeneralEventManagerViewModel.cs:351, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.deal_with_action.cs:560
         public string GetCreateSource(string arg0)
         {
-            return string.Empty;
+            lock (CNativeGeneralEventManager.Subscriptions)
+                return CNativeGeneralEventManager.Subscriptions.ContainsKey(Source(arg0)) ? Source(arg0) : string.Empty;
+        }
+
+        // A strategy of a running solution is the event source "code#solution id".
+        private string Source(string code)
+        {
+            return code + "#" + m_id;
+        }
+
+        /// <summary>
+        /// While the solution runs (a started trade unit), each of its strategies subscribes to the general events
+        /// events.xml declares for it, as a running strategy declares them; stopped, it subscribes to none.
+        /// </summary>
+        internal void Subscribe(bool running)
+        {
+            lock (CNativeGeneralEventManager.Subscriptions)
+                foreach (var strategy in m_strategies)
+                {
+                    if (running)
+                        CNativeGeneralEventManager.Subscriptions[Source(strategy.name)] = CNativeGeneralEventManager.Declared(strategy.name);
+                    else
+                        CNativeGeneralEventManager.Subscriptions.Remove(Source(strategy.name));
+                }
         }
 
         // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:254
@@ -105,8 +128,10 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:322
         public System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>> GetEventSub()
         {
-            // No strategy of the stand-in subscribes to general events.
-            return new Dictionary<string, Dictionary<string, List<string>>>();
+            string[] sources = null;
+            getCreateSource(ref sources);
+            lock (CNativeGeneralEventManager.Subscriptions)
+                return sources.ToDictionary(s => s, s => CNativeGeneralEventManager.Subscriptions[s].ToDictionary(e => e.Key, e => new List<string>(e.Value)));
         }
 
         // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:204

@@ -10,7 +10,8 @@ namespace torsafen
     {
         // The stand-in keeps its trade units in memory: each is a trade solution (its instruments and
         // strategies) with the settings given to it; a started unit runs until stopped or deleted, and
-        // every change of its run or auto-trade state is reported to the registered SPI.
+        // every change of its run or auto-trade state is reported to the registered SPI; while it runs, its
+        // strategies subscribe to the general events events.xml declares for them.
         private class Unit
         {
             public CNativeTradeSolution Solution;
@@ -45,6 +46,7 @@ namespace torsafen
             if (unit == null)
                 return NoUnit(id);
             unit.Running = running;
+            unit.Solution.Subscribe(running);
             ReportStatus(id, unit);
             return new NativeError();
         }
@@ -130,6 +132,7 @@ namespace torsafen
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:656, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:730
         public torsafen.NativeError DeleteTradeUnit(int arg0)
         {
+            Find(arg0)?.Solution.Subscribe(false);
             lock (m_units)
                 return m_units.Remove(arg0) ? new NativeError() : NoUnit(arg0);
         }
@@ -144,14 +147,16 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2227
         public void getCreateSource(int arg0, ref string[] arg1)
         {
-            // The stand-in's units run no strategy and create no event source.
+            // A running unit's strategies are event sources (see CNativeTradeSolution.Subscribe).
+            var unit = Find(arg0);
             arg1 = new string[0];
+            unit?.Solution.getCreateSource(ref arg1);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:322
         public string GetCreateSource(int arg0, string arg1)
         {
-            return string.Empty;
+            return Find(arg0)?.Solution.GetCreateSource(arg1) ?? string.Empty;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:456
