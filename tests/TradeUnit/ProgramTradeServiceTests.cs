@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Reflection;
@@ -32,6 +33,7 @@ namespace Tests.TradeUnit
             BriviVik.Common.SysGlobals.LoadInitSysSettings();
             BriviVik.Common.SysGlobals.LoadSysSettings();
             var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
+            container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             var service = ServiceLocator.Current.GetInstance<IProgramTradeService>();
 
