@@ -30,7 +30,7 @@ namespace Tests.GeneralEvent006
             var container = new CompositionContainer(new AggregateCatalog(new AssemblyCatalog(typeof(SysGeneralEventService).Assembly)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             ServiceLocator.Current.GetInstance<ISysGeneralEventService>().Init(dir);
-            // A subscriber declares event 开关 with key 状态 (the stand-in's own strategies declare none).
+            // A subscriber declares event 开关 with key 状态.
             CNativeGeneralEventManager.Subscriptions[Subscriber] = new Dictionary<string, List<string>> { { "开关", new List<string> { "状态" } } };
 
             var vm = new GeneralEventManagerViewModel();

@@ -258,7 +258,9 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
         public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in's compile builds no library, so no author has a directory of its own: the
+            // client's default directory stays.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
