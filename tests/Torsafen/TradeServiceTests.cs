@@ -14,7 +14,7 @@ namespace Tests.Torsafen
     /// the DataCenter its callbacks fill) on the engine stand-in, with the user, account and contracts
     /// of bin/torsafen.Engine.
     /// </summary>
-    public class TradeServiceTests
+    public partial class TradeServiceTests
     {
         private static readonly NativeCodeID Rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
 

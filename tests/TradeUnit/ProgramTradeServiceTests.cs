@@ -13,7 +13,7 @@ using ZenleTec.Services.Model.GoodsProperty;
 namespace Tests.TradeUnit
 {
     [Collection("ServiceLocator")]
-    public class ProgramTradeServiceTests
+    public partial class ProgramTradeServiceTests
     {
         // The module assemblies whose parts the bootstrappers' catalogs (022's list) hold.
         private static readonly string[] CatalogAssemblies =

@@ -14,8 +14,7 @@ using ZenleTec.Services.Model.GoodsProperty;
 
 namespace Tests.TradeUnit
 {
-    [Collection("ServiceLocator")]
-    public class UnitEventTests
+    public partial class ProgramTradeServiceTests
     {
         // A unit running the built-in MACD formula is an event source with the events the engine declares for it;
         // an event sent to it with two keys reaches it. Before it starts it is no source.
@@ -24,9 +23,7 @@ namespace Tests.TradeUnit
         {
             BriviVik.Common.SysGlobals.LoadInitSysSettings();
             BriviVik.Common.SysGlobals.LoadSysSettings();
-            var assemblies = new[] { "ZenleTec", "ZenleTec.Modules.Services", "BriviVik.Modules.Services", "BriviVik.Modules.Tactic", "BriviVik.Modules.Rpt", "BriviVik.Modules.Rpt.Creator",
-                "BriviVik.Modules.Rpt.GeneralEvent", "BriviVik.Modules.TradeUnit", "ZenleTec.Modules.Insert", "BriviVik.Modules.KChart", "BriviVik.Modules.Common", "BriviVik.Common" };
-            var container = new CompositionContainer(new AggregateCatalog(assemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
+            var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
             container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             var service = ServiceLocator.Current.GetInstance<IProgramTradeService>();

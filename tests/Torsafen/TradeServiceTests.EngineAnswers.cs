@@ -16,7 +16,7 @@ namespace Tests.Torsafen
     /// privilege carries, a signed workspace file read back, local bars imported from the client's export format,
     /// and a bank transfer reaching the account's capital.
     /// </summary>
-    public class EngineAnswersTests
+    public partial class TradeServiceTests
     {
         [Fact]
         public void GrantedTradeAccountCountIsTheAccountsOfTheData()
