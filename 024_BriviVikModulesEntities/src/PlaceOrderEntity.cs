@@ -63,7 +63,7 @@ namespace BriviVik.Modules.Entities
         public PlaceOrderDisplayPriceEntity PlaceOrderDisplayPrice { get; set; } = new PlaceOrderDisplayPriceEntity();
 
         public string OrderSource { get; set; }
-        public bool IsChecked { get; set; }
+        public bool IsChecked { get; set; } = true;
         public bool UseAssistant { get; set; }
         public double OrderMarketValue { get; set; }
         public double OrderLever { get; set; }

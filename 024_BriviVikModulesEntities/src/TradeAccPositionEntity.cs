@@ -23,7 +23,8 @@ namespace BriviVik.Modules.Entities
         public NativeTradeAccountID TradeAcc { get; set; }
         public string TradeId => TradeAcc == null ? string.Empty : TradeAcc.tradeId;
         public NativeCodeID CodeId { get; set; }
-        public bool IsChecked { get; set; }
+        // 行只为勾选的账户建立
+        public bool IsChecked { get; set; } = true;
         public bool IsStockAccount { get; set; }
 
         // 本次下单

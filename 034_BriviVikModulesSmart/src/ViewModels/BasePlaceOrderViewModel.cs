@@ -394,20 +394,6 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public Action Jump2OrderAction { get; set; }
 
-        private List<PlaceOrderEntity> rspPlaceOrderList;
-        /// <summary>
-        /// 计算出的下单动作,带priceTick与tradeAcc
-        /// </summary>
-        public List<PlaceOrderEntity> RspPlaceOrderList
-        {
-            get { return rspPlaceOrderList ?? (rspPlaceOrderList = new List<PlaceOrderEntity>()); }
-            set
-            {
-                rspPlaceOrderList = value;
-                RaisePropertyChanged("RspPlaceOrderList");
-            }
-        }
-
         private ObservableCollection<POTradeAccInfo> poTradeAccInfoList;
         public ObservableCollection<POTradeAccInfo> POTradeAccInfoList
         {

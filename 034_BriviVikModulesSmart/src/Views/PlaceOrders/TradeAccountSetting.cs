@@ -19,6 +19,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             gridAccounts.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = nameof(TradeAccPositionEntity.TradeId), HeaderText = "帐户", ReadOnly = true });
             gridAccounts.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = nameof(TradeAccPositionEntity.Quantity), HeaderText = "数量" });
             gridAccounts.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = nameof(TradeAccPositionEntity.Direct), HeaderText = "方向", ReadOnly = true });
+            gridAccounts.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = nameof(TradeAccPositionEntity.LongTotal), HeaderText = "多持仓", ReadOnly = true });
+            gridAccounts.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = nameof(TradeAccPositionEntity.ShortTotal), HeaderText = "空持仓", ReadOnly = true });
+            // 方向列显示方向的文字
+            gridAccounts.CellFormatting += (s, e) =>
+            {
+                if (e.Value is torsafen.FutureBiz.Direct direct)
+                {
+                    e.Value = BriviVik.Common.CommonHelper.GetDirectText(direct);
+                    e.FormattingApplied = true;
+                }
+            };
             gridAccounts.DataSource = bs;
             gridAccounts.DataMember = isStock ? "StockTradeAccPostionList" : "TradeAccPostionList";
             Controls.Add(gridAccounts);

@@ -342,7 +342,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                     lsEntities.Add(orderEntity);
                 }
             }
-            using (FilterOrderList.BatchUpdate())
+            using (FilterOrderList.BatchUpdate(true))
             {
                 lsEntities.ForEach(it => FilterOrderList.Add(it));
             }
@@ -580,7 +580,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         {
             // Orders are added in one batch, then the filtered list is built, then the view is
             // refreshed every time.
-            using (OrderEntityList.BatchUpdate())
+            using (OrderEntityList.BatchUpdate(true))
             {
                 orderEntities.ForEach(it => OrderEntityList.Add(it));
             }

@@ -610,8 +610,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             lock(objLock)
             {
                 // All adds run inside one BatchUpdate scope. The using block ends it even if an
-                // Add throws. This method appends and does not clear existing rows.
-                using (PositionSizeList.BatchUpdate())
+                // Add throws. The rows replace the ones shown.
+                using (PositionSizeList.BatchUpdate(true))
                 {
                     positionSizeList.ForEach(it => PositionSizeList.Add(it));
                 }

@@ -142,8 +142,8 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
 
         protected void BindDataSource(List<TradeEntity> tradeEntities)
         {
-            // Appends to the existing rows; it does not clear them.
-            using (TradeEntityList.BatchUpdate())
+            // The rows replace the ones shown.
+            using (TradeEntityList.BatchUpdate(true))
             {
                 tradeEntities.ForEach(it => TradeEntityList.Add(it));
             }
