@@ -16,7 +16,8 @@ namespace DalnoTia.Modules.Account.View.Simulator
     /// </summary>
     public class TradeSimulatorView : BaseUserControl
     {
-        private readonly ComboBox cmbUsers = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
+        // 选已有账户，或输入新的模拟账户名
+        private readonly ComboBox cmbUsers = new ComboBox { DropDownStyle = ComboBoxStyle.DropDown, Width = 160 };
         private readonly TextBox txtAmount = new TextBox { Width = 100, Text = "100000" };
         private readonly DataGridView gridCapitals = newGrid();
         private readonly DataGridView gridOrders = newGrid();
@@ -35,7 +36,9 @@ namespace DalnoTia.Modules.Account.View.Simulator
             addButton(bar, "添加账户", () =>
             {
                 var user = cmbUsers.SelectedItem as TradeUserEntity;
-                if (user != null) ViewModel.OnAddAccount(Form, user, user.Broker);
+                if (user == null || user.LogInUser != cmbUsers.Text)
+                    user = new TradeUserEntity(new torsafen.TradeUser { logInUser = cmbUsers.Text.Trim() });
+                ViewModel.OnAddAccount(Form, user, user.Broker);
             });
             bar.Controls.Add(txtAmount);
             addButton(bar, "入金", () => ViewModel.Deposit(selectedCapitals(), amount()));

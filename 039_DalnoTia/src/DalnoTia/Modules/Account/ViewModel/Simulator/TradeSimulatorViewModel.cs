@@ -107,12 +107,17 @@ namespace DalnoTia.Modules.Account.ViewModel.Simulator
         }
 
         /// <summary>
-        /// Registration always happens; the privilege check and prompt are skipped when ComdId is
-        /// empty or not an integer, or when no form is available to invoke on.
+        /// A refused registration goes to the message list; the privilege check and prompt are
+        /// skipped then, when ComdId is empty or not an integer, or when no form is available.
         /// </summary>
         public void OnAddAccount(Form owner, TradeUserEntity tradeUser, string channelBrokerID)
         {
-            m_Service.RegisterAccount(tradeUser.TradeUser.logInUser, tradeUser.Password, channelBrokerID);
+            var ne = m_Service.RegisterAccount(tradeUser.TradeUser.logInUser, tradeUser.Password, channelBrokerID);
+            if (!ne.Succcess)
+            {
+                OnFuncError("注册账户", tradeUser.TradeUser.logInUser, ne);
+                return;
+            }
             string comdIdStr = tradeUser.TradeUser.ComdId;
             int comdId;
             //如果登录时comd配成空了，或者非整数，就不走权限了
