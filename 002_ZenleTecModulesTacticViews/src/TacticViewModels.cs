@@ -192,9 +192,15 @@ namespace ZenleTec.Modules.Tactic.Views
 
         public string Import(string file)
         {
+            // 先读出文件中的函数与公式, 再导入读出的这些.
             var funcs = new List<CNativeStrategy>();
             var formulas = new List<CNativeStrategy>();
-            string err = m_service.ImportTactics(file, funcs, formulas, new Dictionary<string, List<string>>());
+            var relations = new Dictionary<string, List<string>>();
+            string err = m_service.ReadTacticsFile(file, funcs, formulas, relations);
+            if (string.IsNullOrEmpty(err))
+            {
+                err = m_service.ImportTactics(file, funcs, formulas, relations);
+            }
             if (!string.IsNullOrEmpty(err))
             {
                 return err;

@@ -144,8 +144,10 @@ namespace DevExpress.Data
             set
             {
                 if (dataSource is IBindingList old) old.ListChanged -= OnSourceListChanged;
+                if (dataSource is System.Collections.Specialized.INotifyCollectionChanged oldCollection) oldCollection.CollectionChanged -= OnSourceCollectionChanged;
                 dataSource = value;
                 if (dataSource is IBindingList now) now.ListChanged += OnSourceListChanged;
+                else if (dataSource is System.Collections.Specialized.INotifyCollectionChanged collection) collection.CollectionChanged += OnSourceCollectionChanged;
                 OnChanged();
             }
         }
@@ -166,6 +168,8 @@ namespace DevExpress.Data
             if (IgnoreItemEvents && e.ListChangedType == ListChangedType.ItemChanged) return;
             OnChanged();
         }
+
+        private void OnSourceCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) { OnChanged(); }
 
         protected void OnChanged() { if (!suspended) Changed?.Invoke(this, EventArgs.Empty); }
 

@@ -16,7 +16,7 @@ namespace torsafen
             public CNativeStrategyKey Key;
             public string Name, Remark, Content = string.Empty, Group = CNativeCompile.GetDefaultPatternGroup();
             public NativeTBLReturnType ReturnType;
-            public bool ShowInMain, Compiled;
+            public bool ShowInMain, Compiled, NoContent;
             public long Created, Modified;
             public NativeTradeLineSetting TradeLine = new NativeTradeLineSetting();
         }
@@ -38,7 +38,8 @@ namespace torsafen
         internal static Entry Find(int id)
         {
             lock (Entries)
-                return Entries.FirstOrDefault(e => e.Id == id);
+                lock (StrategyFile.Read)
+                    return Entries.FirstOrDefault(e => e.Id == id) ?? StrategyFile.Read.FirstOrDefault(e => e.Id == id);
         }
 
         internal static NativeError New(NativeStrategyType type, string code, string name, string remark, ref CNativeStrategyKey key)

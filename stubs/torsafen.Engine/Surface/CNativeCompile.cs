@@ -199,7 +199,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:551, 037_ZenleTecServices/src/Tactic/TacticService.cs:563
         public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, string arg2, object arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.Export(arg0.Concat(arg1), arg2, (NativeOptionExportType)arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:978
@@ -358,7 +358,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:538
         public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg2, string arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.Import(arg0.Concat(arg1));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:946
@@ -443,7 +443,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:526
         public torsafen.NativeError ReadStrategyFromImportFile(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.ReadFile(arg0, arg1, arg2);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:897

@@ -162,7 +162,7 @@ namespace torsafen
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:80, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:124
         public bool IsNoContent()
         {
-            return string.IsNullOrWhiteSpace(Entry.Content);
+            return Entry.NoContent;
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:71, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:117

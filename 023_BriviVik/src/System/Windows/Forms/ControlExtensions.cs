@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace System.Windows.Forms
 {
     /// <summary>
@@ -11,7 +13,9 @@ namespace System.Windows.Forms
         /// </summary>
         public static Control GetFocusedControl()
         {
-            Control control = Form.ActiveForm;
+            // Without a window manager (Mono under Xvfb) no form is reported active: the form that holds
+            // the focus is then taken.
+            Control control = Form.ActiveForm ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.ContainsFocus);
             while (control is ContainerControl container && container.ActiveControl != null)
             {
                 control = container.ActiveControl;
