@@ -17,7 +17,7 @@ namespace torsafen
             public CNativeStrategyKey Key;
             public string Name, Remark, Content = string.Empty, Group = CNativeCompile.GetDefaultPatternGroup();
             public NativeTBLReturnType ReturnType;
-            public bool ShowInMain, Compiled;
+            public bool ShowInMain, Compiled, NoContent;
             public long Created, Modified;
             public NativeTradeLineSetting TradeLine = new NativeTradeLineSetting();
         }
