@@ -991,20 +991,16 @@ namespace CalvaVia.Services
 
         public void ShowAccountManager(string title, List<CTradeUnitStrategyTradeSetting> settings, NativeImportSetting importSetting, Action<double, List<CTradeUnitAccountRateSetting>> applyAction)
         {
-            // 头寸管理: 属性表编辑视图模型, 应用时由视图模型回调applyAction
+            // 头寸管理: PlainViewModelPanel 编辑视图模型(命令各成按钮), 应用时由视图模型回调applyAction
             TradeUnitAccountManagerViewModel vm = ServiceLocator.Current.GetInstance<TradeUnitAccountManagerViewModel>();
             vm.Reset(settings, importSetting);
             vm.ApplyAction = applyAction;
-            PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = vm };
+            var grid = new BriviVik.Modules.Common.View.Common.PlainViewModelPanel { Dock = DockStyle.Fill };
+            grid.HiddenCommands.Add("CloseCommand");
+            grid.SelectedObject = vm;
             vm.RefreshAccountsAction = vm.RefreshGridAction = () => grid.Refresh();
-            Button btnAppend = new Button { Text = "添加账户", Dock = DockStyle.Bottom };
-            btnAppend.Click += (s, e) => vm.AppendCommand.Execute(null);
-            Button btnApply = new Button { Text = "应用", Dock = DockStyle.Bottom };
-            btnApply.Click += (s, e) => vm.ApplyCommand.Execute(null);
-            UserControl uc = new UserControl { Size = new System.Drawing.Size(600, 480) };
+            UserControl uc = new UserControl { Size = new System.Drawing.Size(640, 520) };
             uc.Controls.Add(grid);
-            uc.Controls.Add(btnAppend);
-            uc.Controls.Add(btnApply);
             FormHelper.DialogUserControl(uc, new FormOptions(string.IsNullOrEmpty(title) ? ModuleItemConstant.AccountManage.ModuleTitle : title, uc.Size, true, AppHelper.MainForm));
         }
 
