@@ -1207,7 +1207,8 @@ namespace SELREREX.TradeChart
         {
             TitleStruct ts = LineTextStyles[ELineTextField.TimeScale];
             TitleStruct tsTemp = LineTextStyles[ELineTextField.MainIndex];
-            chartDiv.XScale.Font = ts.TitleFont;
+            // A style that sets no font keeps the scale's own.
+            chartDiv.XScale.Font = ts.TitleFont ?? chartDiv.XScale.Font;
             if (ts.TitleColor != null)
             {
                 chartDiv.XScale.ForeColor = ts.TitleColor.Value;
@@ -1222,8 +1223,8 @@ namespace SELREREX.TradeChart
             }
             chartDiv.CrossLineColor = ChartColorProvider.ForeColor;
             chartDiv.ForeColor = ChartColorProvider.ForeColor;
-            chartDiv.LeftYScale.Font = tsTemp.TitleFont;
-            chartDiv.RightYScale.Font = tsTemp.TitleFont;
+            chartDiv.LeftYScale.Font = tsTemp.TitleFont ?? chartDiv.LeftYScale.Font;
+            chartDiv.RightYScale.Font = tsTemp.TitleFont ?? chartDiv.RightYScale.Font;
             if (tsTemp.TitleColor != null)
             {
                 chartDiv.LeftYScale.ForeColor = tsTemp.TitleColor.Value;

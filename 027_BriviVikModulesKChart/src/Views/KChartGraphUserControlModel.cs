@@ -1874,7 +1874,7 @@ namespace BriviVik.Modules.KChart.Views
             goodsSetting.Display = displaymode;
             // When the master graph comes from the service, a new instrument replaces the master
             // instead of being stacked as a child.
-            if (this.ViewAction.MasterKLineGraphSource == eTradeGoodsSource.User)
+            if (this.ViewAction.MasterKLineGraphSource == eTradeGoodsSource.Formular)
             {
                 this.SwitchMasterInstrument(goodsSetting);
             }
@@ -2033,7 +2033,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             // Goods supplied by the service cannot be switched from here, and neither can missing
             // layers.
-            if (tradegoods.Source == eTradeGoodsSource.User)
+            if (tradegoods.Source == eTradeGoodsSource.Formular)
             {
                 return;
             }
@@ -2094,7 +2094,7 @@ namespace BriviVik.Modules.KChart.Views
         public void ChangeInstrument(int layerId, DataRangeSetting goods, KChartGoodsDataSetting kChartGoodsDataSetting)
         {
             TradeGoodsModel tradegoods = this.TradeModel.ReadTradeGoods(layerId);
-            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.User)
+            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.Formular)
             {
                 return;
             }
@@ -2221,7 +2221,7 @@ namespace BriviVik.Modules.KChart.Views
         public void ChangeInstrumentTradeSetting(int layerId, GoodsTradeSetting tradeSetting)
         {
             TradeGoodsModel tradegoods = this.TradeModel.ReadTradeGoods(layerId);
-            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.User)
+            if (tradegoods == null || tradegoods.Source == eTradeGoodsSource.Formular)
             {
                 return;
             }

@@ -5376,7 +5376,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     yColor = xTitleStyle.TitleColor.Value;
                 }
 
-                div.XScale.Font = xTitleStyle.TitleFont;
+                // A style that sets no font keeps the scale's own.
+                div.XScale.Font = xTitleStyle.TitleFont ?? div.XScale.Font;
                 div.XScale.ForeColor = yColor;
                 if (div.IsMain)
                 {
@@ -5391,8 +5392,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     xColor = titleStyle.TitleColor.Value;
                 }
 
-                div.LeftYScale.Font = titleStyle.TitleFont;
-                div.RightYScale.Font = titleStyle.TitleFont;
+                div.LeftYScale.Font = titleStyle.TitleFont ?? div.LeftYScale.Font;
+                div.RightYScale.Font = titleStyle.TitleFont ?? div.RightYScale.Font;
                 div.LeftYScale.ForeColor = xColor;
                 div.RightYScale.ForeColor = xColor;
                 ChartDiv selectChart = tradeChart.GetChartDiv(tradeChart.SelectedChartDivID);
