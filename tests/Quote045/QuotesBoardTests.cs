@@ -21,6 +21,8 @@ namespace Tests.Quote045
         {
             // Once per process, as the sign-in does.
             DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
         }
 
         [Fact]
