@@ -23,7 +23,7 @@ namespace torsafen
         }
 
         internal static readonly List<Entry> Entries = BuiltIn();
-        /// <summary>Strategies read from signed files and not imported yet; their ids are negative.</summary>
+        /// <summary>Strategies read from files and not imported yet; their ids follow those of the store.</summary>
         internal static readonly List<Entry> Read = new List<Entry>();
         internal static string UserName = string.Empty;
 
@@ -98,7 +98,7 @@ namespace torsafen
                 return new NativeError(NativeErrCode.EN_NATIVE_ERR, code + " 已存在");
             long now = Timett();
             lock (Entries)
-                Entries.Add(new Entry { Id = Entries.Count == 0 ? 1 : Entries.Max(e => e.Id) + 1, Key = newKey, Name = name, Remark = remark, Created = now, Modified = now });
+                Entries.Add(new Entry { Id = Entries.Concat(Read).Select(e => e.Id).DefaultIfEmpty(0).Max() + 1, Key = newKey, Name = name, Remark = remark, Created = now, Modified = now });
             key = newKey;
             return new NativeError();
         }

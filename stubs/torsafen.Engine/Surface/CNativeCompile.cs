@@ -380,7 +380,6 @@ namespace torsafen
                     StrategyStore.Read.Remove(e);
                     e.Key.author = arg0;
                     StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == arg0);
-                    e.Id = StrategyStore.Entries.Count == 0 ? 1 : StrategyStore.Entries.Max(x => x.Id) + 1;
                     e.Created = e.Modified = now;
                     StrategyStore.Entries.Add(e);
                     arg4.Add(e.Key);
@@ -482,7 +481,7 @@ namespace torsafen
             {
                 lock (StrategyStore.Entries)
                 {
-                    e.Id = StrategyStore.Read.Select(x => x.Id).DefaultIfEmpty(0).Min() - 1;
+                    e.Id = StrategyStore.Entries.Concat(StrategyStore.Read).Select(x => x.Id).DefaultIfEmpty(0).Max() + 1;
                     StrategyStore.Read.Add(e);
                 }
                 (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
