@@ -357,7 +357,8 @@ namespace DevExpress.XtraGrid.Views.Base
             return text ?? "";
         }
 
-        public bool IsValidRowHandle(int rowHandle) { return rowHandle >= 0 && rowHandle < rows.Count; }
+        // A row whose list item is gone (the list shrank before the view read it again) is no longer valid.
+        public bool IsValidRowHandle(int rowHandle) { return rowHandle >= 0 && rowHandle < rows.Count && rows[rowHandle] < (list?.Count ?? 0); }
         public object GetRow(int rowHandle) { return IsValidRowHandle(rowHandle) ? list[rows[rowHandle]] : null; }
         public object GetFocusedRow() { return GetRow(focusedRowHandle); }
         public int GetDataSourceRowIndex(int rowHandle) { return IsValidRowHandle(rowHandle) ? rows[rowHandle] : -1; }
@@ -431,7 +432,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public int[] GetSelectedRows()
         {
             var r = new List<int>();
-            for (int h = 0; h < rows.Count; h++) if (selected.Contains(list[rows[h]])) r.Add(h);
+            for (int h = 0; h < rows.Count; h++) if (IsValidRowHandle(h) && selected.Contains(list[rows[h]])) r.Add(h);
             if (r.Count == 0 && IsValidRowHandle(focusedRowHandle)) r.Add(focusedRowHandle);
             return r.ToArray();
         }
