@@ -53,6 +53,11 @@ namespace BriviVik.Modules.Smart.Views.Trade
                     ControlModel.CurrentCPEntity = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(e.NewCodeID.id, true, false);
                 }
             };
+            // Mono's NumericUpDown may hold a typed number it has not taken (after its text was set again to the same
+            // value): the number in the box reaches the binding before the order's command runs, as on Windows.
+            EventHandler commitVolume = (s, e) => { if (decimal.TryParse(spinVolume.Text, out var typed)) spinVolume.Value = Math.Max(spinVolume.Minimum, Math.Min(spinVolume.Maximum, typed)); };
+            btnBuy.Click += commitVolume;
+            btnSell.Click += commitVolume;
             btnBuy.Click += (s, e) => OnBuyClick();
             btnSell.Click += (s, e) => ControlModel?.PlaceOrderCmd.Execute(nameof(Direct.Sell));
             ResetFormSize();

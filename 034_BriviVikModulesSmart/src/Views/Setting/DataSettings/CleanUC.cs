@@ -19,6 +19,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
 
         protected override OperationParamBase CreateParam()
         {
+            // The days typed in the box count even where Mono's NumericUpDown has not taken them yet.
+            if (decimal.TryParse(nudDays.Text, out var typed)) nudDays.Value = Math.Max(nudDays.Minimum, Math.Min(nudDays.Maximum, typed));
             return new CleanParam { Name = "清理缓存", Groups = ExportUC.LogGroups, ReserveLifeTime = TimeSpan.FromDays((double)nudDays.Value) };
         }
     }
