@@ -150,7 +150,7 @@ namespace BriviVik.Common
             {
                 // Relative path, so it lands under the working directory. Throws if CurrentUser is
                 // null.
-                userDataDir = Path.Combine(UserPrefix, SysGlobals.CurrentUser.UserName, UIDataPrefix);
+                userDataDir = Path.Combine(UserPrefix, $"{SysGlobals.CurrentUser.UserName}", UIDataPrefix);
                 if (!Directory.Exists(userDataDir))
                     Directory.CreateDirectory(userDataDir);
                 return userDataDir;
