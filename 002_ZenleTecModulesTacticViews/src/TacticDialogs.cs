@@ -332,7 +332,7 @@ namespace ZenleTec.Modules.Tactic.Views
         public TacticExportUC()
         {
             Size = new System.Drawing.Size(460, 320);
-            AddRow("已选公式", new ListBox { DataSource = ServiceLocator.Current.GetInstance<IExportTacticService>().AddedTactics, DisplayMember = "Code", Height = 120 });
+            AddRow("已选公式", m_Tactics);
             AddField("隐藏源码", ViewModel, "HideCode");
             AddRow("导出文件", m_File);
             AddButton("浏览...", () =>
@@ -346,6 +346,15 @@ namespace ZenleTec.Modules.Tactic.Views
                 }
             });
         }
+        private readonly ListBox m_Tactics = new ListBox { DisplayMember = "Code", Height = 120 };
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            // 待导出列表由 InitAddedTactics 在显示前换新.
+            m_Tactics.DataSource = ServiceLocator.Current.GetInstance<IExportTacticService>().AddedTactics;
+        }
+
         public TacticExportViewModel ViewModel { get; } = new TacticExportViewModel(ServiceLocator.Current.GetInstance<IExportTacticService>());
         protected override string Check()
         {

@@ -87,6 +87,13 @@ namespace ZenleTec.Modules.Tactic.Views
             ViewModel.RegisterCreateDocumentAction(item => RunOnUI(() => CreateDocument(item)));
             ViewModel.RegisterRemoveDocumentAction(keys => RunOnUI(() => RemoveDocuments(keys)));
             ViewModel.RegisterResetDocumentContent(doc => RunOnUI(() => doc.CheckResetText()));
+            ViewModel.RegisterUpdateUIStatusAction(func => RunOnUI(() =>
+            {
+                if (func != null && func == (ViewModel.ActivedDocumentViewModel as DocumentViewModel)?.FuncModel)
+                {
+                    ViewModel.TacticStatusInfo.ResetInfo(func);
+                }
+            }));
             ViewModel.RegisterShowFindReplaceDialog(arg => RunOnUI(() => ShowFindReplace(arg)));
             ViewModel.PropertyChanged += (s, e) =>
             {

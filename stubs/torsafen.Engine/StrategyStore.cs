@@ -140,6 +140,7 @@ namespace torsafen
             {
                 spi.onMsgListFetched(new NativeCompilerError { arrayErrMsg = errors, author = e.Key.author });
                 spi.onStatusChanged(e.Key, e.Compiled);
+                spi.onTipChanged(e.Key.strName + (e.Compiled ? " 编译成功" : " 编译失败, " + errors.Count + " 个错误"));
             }
             return e.Compiled ? new NativeError() : new NativeError(NativeErrCode.EN_NATIVE_ERR, string.Join("\n", errors.Select(x => "第" + x.nLineNum + "行: " + x.strMsg)));
         }
