@@ -56,6 +56,25 @@ namespace torsafen
             return new NativeError();
         }
 
+        /// <summary>A copy of another strategy (its text and settings) under a new code and name.</summary>
+        internal static NativeError NewFromAnother(string code, string name, ref CNativeStrategyKey key, CNativeStrategyKey srcKey)
+        {
+            var src = Find(srcKey);
+            if (src == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            var type = IsFunction(src.Key.type) ? NativeStrategyType.EStrategyType_UserFunction : NativeStrategyType.EStrategyType_UserFormula;
+            var err = New(type, code, name, src.Remark, ref key);
+            if (err.Succcess)
+            {
+                var e = Find(key);
+                e.Content = src.Content;
+                e.Group = src.Group;
+                e.ReturnType = src.ReturnType;
+                e.ShowInMain = src.ShowInMain;
+            }
+            return err;
+        }
+
         /// <summary>
         /// The engine gives creation and change times as "timett": the digits of yyyyMMddHHmmss.
         /// </summary>

@@ -404,7 +404,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
         public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
@@ -419,7 +419,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
         public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
