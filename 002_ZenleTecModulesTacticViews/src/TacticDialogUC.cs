@@ -42,6 +42,8 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void OnOk()
         {
+            // 编辑中的数字框等先提交其值, 检查才读到所见的内容.
+            ValidateChildren();
             string err = Check();
             if (!string.IsNullOrEmpty(err))
             {
