@@ -12,9 +12,6 @@ namespace torsafen
 {
     internal static class StrategyFile
     {
-        /// <summary>Strategies read from a file, found by their id until they are imported.</summary>
-        internal static readonly List<StrategyStore.Entry> Read = new List<StrategyStore.Entry>();
-
         internal static NativeError Export(IEnumerable<CNativeStrategyKey> keys, string path, NativeOptionExportType option)
         {
             var entries = keys.Select(StrategyStore.Find).Where(e => e != null).ToList();
@@ -68,8 +65,8 @@ namespace torsafen
                     NoContent = (bool)x.Attribute("noContent"),
                     Content = x.Value,
                 };
-                lock (Read)
-                    Read.Add(entry);
+                lock (StrategyStore.Entries)
+                    StrategyStore.Read.Add(entry);
                 (StrategyStore.IsFunction(type) ? funcs : formulas).Add(StrategyStore.Wrap(entry));
             }
             return new NativeError();
@@ -81,8 +78,8 @@ namespace torsafen
             foreach (var s in strategies)
             {
                 StrategyStore.Entry entry;
-                lock (Read)
-                    entry = Read.FirstOrDefault(e => e.Id == s.GetID());
+                lock (StrategyStore.Entries)
+                    entry = StrategyStore.Read.FirstOrDefault(e => e.Id == s.GetID());
                 if (entry == null)
                     continue;
                 var old = StrategyStore.Find(entry.Key);
@@ -102,8 +99,8 @@ namespace torsafen
                     continue;
                 }
                 entry.Created = entry.Modified = now;
-                lock (Read)
-                    Read.Remove(entry);
+                lock (StrategyStore.Entries)
+                    StrategyStore.Read.Remove(entry);
                 lock (StrategyStore.Entries)
                     StrategyStore.Entries.Add(entry);
             }
@@ -113,8 +110,7 @@ namespace torsafen
         private static int NextId()
         {
             lock (StrategyStore.Entries)
-                lock (Read)
-                    return StrategyStore.Entries.Concat(Read).Select(e => e.Id).DefaultIfEmpty(0).Max() + 1;
+                return StrategyStore.Entries.Concat(StrategyStore.Read).Select(e => e.Id).DefaultIfEmpty(0).Max() + 1;
         }
     }
 }
