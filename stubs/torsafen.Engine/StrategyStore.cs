@@ -103,6 +103,25 @@ namespace torsafen
             return new NativeError();
         }
 
+        /// <summary>A copy of another strategy (its text and settings) under a new code and name.</summary>
+        internal static NativeError NewFromAnother(string code, string name, ref CNativeStrategyKey key, CNativeStrategyKey srcKey)
+        {
+            var src = Find(srcKey);
+            if (src == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            var type = IsFunction(src.Key.type) ? NativeStrategyType.EStrategyType_UserFunction : NativeStrategyType.EStrategyType_UserFormula;
+            var err = New(type, code, name, src.Remark, ref key);
+            if (err.Succcess)
+            {
+                var e = Find(key);
+                e.Content = src.Content;
+                e.Group = src.Group;
+                e.ReturnType = src.ReturnType;
+                e.ShowInMain = src.ShowInMain;
+            }
+            return err;
+        }
+
         /// <summary>
         /// The engine gives creation and change times as "timett": the digits of yyyyMMddHHmmss.
         /// </summary>
@@ -187,6 +206,7 @@ namespace torsafen
             {
                 spi.onMsgListFetched(new NativeCompilerError { arrayErrMsg = errors, author = e.Key.author });
                 spi.onStatusChanged(e.Key, e.Compiled);
+                spi.onTipChanged(e.Key.strName + (e.Compiled ? " 编译成功" : " 编译失败, " + errors.Count + " 个错误"));
             }
             return e.Compiled ? new NativeError() : new NativeError(NativeErrCode.EN_NATIVE_ERR, string.Join("\n", errors.Select(x => "第" + x.nLineNum + "行: " + x.strMsg)));
         }
