@@ -66,6 +66,8 @@ namespace torsafen
                     strName = m.Groups[2].Value,
                     defaultValue = m.Groups[3].Value.Trim(),
                     strNotes = string.Empty,
+                    enumList = new string[0],
+                    strAttEnumInfo = new List<NativeParamAttachedEnum>(),
                 };
             }).ToArray();
         }

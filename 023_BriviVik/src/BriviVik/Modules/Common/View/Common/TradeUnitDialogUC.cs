@@ -72,6 +72,7 @@ namespace BriviVik.Modules.Common.View.Common
         private readonly List<Action> m_Readers = new List<Action>();
         private readonly List<Action> m_Unhooks = new List<Action>();
         private readonly List<DataGridView> m_Grids = new List<DataGridView>();
+        private readonly HashSet<object> m_Listed = new HashSet<object>(new ReferenceComparer());
         private object m_Object;
         private bool m_Reading;
         private bool m_Rebinding;
@@ -129,6 +130,7 @@ namespace BriviVik.Modules.Common.View.Common
             Unhook();
             m_Readers.Clear();
             m_Grids.Clear();
+            m_Listed.Clear();
             SuspendLayout();
             foreach (Control c in m_Table.Controls.Cast<Control>().Concat(m_Buttons.Controls.Cast<Control>()).ToList()) c.Dispose();
             m_Table.Controls.Clear();
@@ -166,7 +168,7 @@ namespace BriviVik.Modules.Common.View.Common
             foreach (PropertyInfo p in nested)
             {
                 object value = p.GetValue(model);
-                if (value == null || owners.Contains(value) || owners.Count >= 3) continue;
+                if (value == null || owners.Contains(value) || owners.Count >= 3 || !m_Listed.Add(value)) continue;
                 AddSection(value, (caption == null ? "" : caption + " / ") + Caption(p), owners.Concat(new[] { model }).ToList());
                 readers[p.Name] = () => { if (!ReferenceEquals(p.GetValue(model), value)) Rebind(); };
             }
@@ -340,16 +342,22 @@ namespace BriviVik.Modules.Common.View.Common
         private Control AddGrid(object model, List<PropertyInfo> props, PropertyInfo p, out Action read)
         {
             PropertyInfo[] partners = Partners(props, p);
-            var grid = new DataGridView { Size = new Size(480, 130), AllowUserToAddRows = false, AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, RowHeadersVisible = false };
+            var grid = new DataGridView { Size = new Size(480, 130), AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, RowHeadersVisible = false };
             var source = new BindingSource();
             object bound = null;
+            // 列: 元素的简单成员, 文字在前
+            foreach (PropertyInfo c in ElementType(p.PropertyType).GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(c => c.GetIndexParameters().Length == 0 && IsSimple(c.PropertyType) && c.GetCustomAttribute<BrowsableAttribute>()?.Browsable != false)
+                .OrderBy(c => c.PropertyType == typeof(string) ? 0 : 1))
+            {
+                DataGridViewColumn column = c.PropertyType == typeof(bool) ? new DataGridViewCheckBoxColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+                column.DataPropertyName = c.Name;
+                column.HeaderText = Caption(c);
+                column.ReadOnly = !c.CanWrite || c.GetSetMethod() == null;
+                grid.Columns.Add(column);
+            }
             grid.DataSource = source;
             grid.DataError += (s, e) => e.ThrowException = false;
-            grid.ColumnAdded += (s, e) =>
-            {
-                e.Column.Visible = IsSimple(e.Column.ValueType);
-                if (e.Column.ValueType == typeof(string)) e.Column.DisplayIndex = grid.Columns.Cast<DataGridViewColumn>().Count(c => c != e.Column && c.ValueType == typeof(string));
-            };
             grid.SelectionChanged += (s, e) =>
             {
                 if (m_Reading) return;
@@ -425,6 +433,12 @@ namespace BriviVik.Modules.Common.View.Common
         {
             if (value == null || type.IsInstanceOfType(value)) return value;
             return type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type);
+        }
+
+        private class ReferenceComparer : IEqualityComparer<object>
+        {
+            bool IEqualityComparer<object>.Equals(object x, object y) => ReferenceEquals(x, y);
+            public int GetHashCode(object obj) => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
         }
 
         private class Choice
