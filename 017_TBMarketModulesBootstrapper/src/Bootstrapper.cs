@@ -94,6 +94,7 @@ namespace TBMarket.Modules.Bootstrapper
             // ConfigureServiceLocator can fetch it from the container.
             AttributedModelServices.ComposeExportedValue(Container, (IServiceLocator) new MefServiceLocatorAdapter(Container));
             AttributedModelServices.ComposeExportedValue(Container, AggregateCatalog);
+            AttributedModelServices.ComposeExportedValue(Container, Container);
         }
 
         protected void ConfigureServiceLocator()
