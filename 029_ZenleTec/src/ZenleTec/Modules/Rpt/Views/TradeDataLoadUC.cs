@@ -39,7 +39,9 @@ namespace ZenleTec.Modules.Rpt.Views
             Controls.Add(spinCapital);
             Controls.Add(new Label { Dock = DockStyle.Top, Text = "初始资金(万元)" });
             Controls.Add(Progressbar);
-            lstAccounts.DisplayMember = "tradeId";
+            // tradeId is a field, which DisplayMember does not read.
+            lstAccounts.FormattingEnabled = true;
+            lstAccounts.Format += (s, e) => e.Value = ((NativeTradeAccountID)e.ListItem).tradeId;
             foreach (NativeTradeAccountID account in model.Accounts)
             {
                 lstAccounts.Items.Add(account, model.DtAccountItems.ContainsKey(account.tradeId));
@@ -54,6 +56,11 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 model.InitCapital = (double)spinCapital.Value;
                 model.IsUseAccountCapital = chkAccountCapital.Checked;
+                // Without given contracts the ticked accounts of this machine are the units.
+                if (model.CodeIDs.Count == 0)
+                {
+                    model.SelectedRecordType = NativeTradingDataReqFlag.TDR_Local;
+                }
                 model.IsResultOK = model.DtAccountItems.Count > 0;
                 if (model.IsResultOK)
                 {
