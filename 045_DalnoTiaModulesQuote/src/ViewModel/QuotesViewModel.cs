@@ -21,7 +21,7 @@ namespace DalnoTia.Modules.Quote.ViewModel
         private readonly DepthMarketDataHelper depthMarketDataHelper = new DepthMarketDataHelper();
 
         /// <summary>
-        /// 行情品种，为null时列出全部有效合约
+        /// 行情品种，为null时列出全部期货合约
         /// </summary>
         public QuotesType QuotesType { get; private set; }
 
@@ -55,7 +55,7 @@ namespace DalnoTia.Modules.Quote.ViewModel
         private void LoadQuotes()
         {
             LoadQuotes(QuotesType == null
-                ? DataManager.Instance.DataCenter.ContractPropertyData.GetAllCodeID()
+                ? DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.CategoryFutures).Select(x => x.CodeID).ToList()
                 : QuotesTypeDatas.GetCodeIDsByQuotesType(QuotesType));
         }
 
