@@ -199,7 +199,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:551, 037_ZenleTecServices/src/Tactic/TacticService.cs:563
         public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, string arg2, object arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.Export(arg0.Concat(arg1), arg2, (NativeOptionExportType)arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:978
@@ -258,7 +258,9 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
         public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in's compile builds no library, so no author has a directory of its own: the
+            // client's default directory stays.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
@@ -358,7 +360,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:538
         public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg2, string arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.Import(arg0.Concat(arg1));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:946
@@ -378,7 +380,6 @@ namespace torsafen
                     StrategyStore.Read.Remove(e);
                     e.Key.author = arg0;
                     StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == arg0);
-                    e.Id = StrategyStore.Entries.Count == 0 ? 1 : StrategyStore.Entries.Max(x => x.Id) + 1;
                     e.Created = e.Modified = now;
                     StrategyStore.Entries.Add(e);
                     arg4.Add(e.Key);
@@ -424,7 +425,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
         public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
@@ -439,7 +440,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
         public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
@@ -464,7 +465,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:526
         public torsafen.NativeError ReadStrategyFromImportFile(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.ReadFile(arg0, arg1, arg2);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:897
@@ -480,7 +481,7 @@ namespace torsafen
             {
                 lock (StrategyStore.Entries)
                 {
-                    e.Id = StrategyStore.Read.Select(x => x.Id).DefaultIfEmpty(0).Min() - 1;
+                    e.Id = StrategyStore.Entries.Concat(StrategyStore.Read).Select(x => x.Id).DefaultIfEmpty(0).Max() + 1;
                     StrategyStore.Read.Add(e);
                 }
                 (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
