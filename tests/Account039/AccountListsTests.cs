@@ -87,6 +87,20 @@ namespace Tests.Account039
         }
 
         [Fact]
+        public void PositionListLoadedAgainKeepsOneRowPerPosition()
+        {
+            SignIn();
+            Place(1, Direct.Buy, PositionType.Open);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id), 5000));
+            var accounts = dm.DataCenter.TradeAccountData.GetTradeAccountList();
+            var list = new PositionList();
+            // The list loads on its first show and again with each account filter of its page.
+            list.HandleAccountFilter(accounts);
+            list.HandleAccountFilter(accounts);
+            Assert.Single(list.ViewModel.PositionSizeList.Where(p => p.CodeID.id == Soymeal.id));
+        }
+
+        [Fact]
         public void ExportedOrderListReadsBackWithOneRowPerOrder()
         {
             SignIn();

@@ -64,6 +64,21 @@ namespace Tests.Smart034
         }
 
         [Fact]
+        public void ConfirmSummaryCountsTheCalculatedTickedOrder()
+        {
+            LogIn();
+            var vm = OpenForm();
+            vm.SelectedPlaceOrderRuleValue = 2;
+            vm.PlaceOrderCmd.Execute("Buy");
+
+            // The confirm dialog binds and counts the list the order calculation fills, its rows ticked.
+            var row = Assert.Single(((DalnoTia.Modules.Trader.ViewModel.BasePlaceOrderCommon)vm).RspPlaceOrderList);
+            Assert.True(row.IsChecked);
+            Assert.Equal("1", vm.ConfirmPoeSummary.TradeId);
+            Assert.Equal(2, vm.ConfirmPoeSummary.Quantity);
+        }
+
+        [Fact]
         public void BuyFromOrderFormFillsOnSimulatedAccount()
         {
             var index = LogIn();

@@ -16,6 +16,20 @@ namespace Tests.Trader040
         }
 
         [Fact]
+        public void AccountRowTakesItsOrdersQuantityAndDirection()
+        {
+            var code = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+            var acc = new NativeTradeAccountID(new NativeInterLoginId("880001", 1), "880001", "9999", 1, NativeMarketType.CHNFutureMarket);
+            var row = new BriviVik.Modules.Entities.TradeAccPositionEntity(acc, code);
+            var order = new BriviVik.Modules.Entities.PlaceOrderEntity(new PlaceOrder { tradeAcc = acc, quantity = 2, detail = new PlaceOrderData { codeId = code, direct = Direct.Buy, psType = PositionType.Open } });
+
+            TradeHelper.SetTradeAccPositionQuantity(new[] { row }, new[] { order });
+
+            Assert.Equal(2, row.Quantity);
+            Assert.Equal(Direct.Buy, row.Direct);
+        }
+
+        [Fact]
         public void CloneGivesEachAccountItsOwnOrder()
         {
             var src = new PlaceOrderData { codeId = new NativeCodeID("IF2110", NativeExchange.CFFE, 7), direct = Direct.Sell, psType = PositionType.Cover, appointFillVolume = 3, price = 4000.2, offset = 2, orderSource = "交易师" };
