@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace torsafen
 {
@@ -451,7 +452,28 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:258
         public torsafen.NativeError QueryKeyWordAllFiles(string arg0, torsafen.NativeQuerySpaceType arg1, torsafen.NativeQueryFlagType arg2, System.Collections.Generic.List<torsafen.NativeQueryResult> arg3)
         {
-            throw new NotSupportedException();
+            // Each line of the user's functions and/or formulas that holds the word (whole word and case as
+            // the flags say) is one result, with its line and column from 1.
+            string pattern = Regex.Escape(arg0);
+            if ((arg2 & NativeQueryFlagType.EQuery_Whole) != 0)
+                pattern = @"\b" + pattern + @"\b";
+            var regex = new Regex(pattern, (arg2 & NativeQueryFlagType.EQuery_Icase) != 0 ? RegexOptions.IgnoreCase : RegexOptions.None);
+            List<StrategyStore.Entry> entries;
+            lock (StrategyStore.Entries)
+                entries = StrategyStore.Entries.Where(e => arg1 == NativeQuerySpaceType.EAll_File
+                    || (arg1 == NativeQuerySpaceType.EFunction_File && StrategyStore.IsFunction(e.Key.type))
+                    || (arg1 == NativeQuerySpaceType.EFormula_File && !StrategyStore.IsFunction(e.Key.type))).ToList();
+            foreach (var e in entries)
+            {
+                string[] lines = (e.Content ?? string.Empty).Split('\n');
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    var m = regex.Match(lines[i]);
+                    if (m.Success)
+                        arg3.Add(new NativeQueryResult { nLineNum = i + 1, nColumnNum = m.Index + 1, strContent = lines[i].TrimEnd('\r'), strategyKey = e.Key });
+                }
+            }
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:918
