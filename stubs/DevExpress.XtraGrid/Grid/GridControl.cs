@@ -41,6 +41,8 @@ namespace DevExpress.XtraGrid
             Controls.Add(Grid);
             Controls.Add(footer);
             Grid.KeyDown += (s, e) => ProcessGridKey?.Invoke(this, e);
+            // The grid control itself is clicked in DevExpress: a double click on its rows is its own.
+            Grid.MouseDoubleClick += (s, e) => OnMouseDoubleClick(e);
         }
 
         public List<BaseView> ViewCollection { get; } = new List<BaseView>();
