@@ -343,7 +343,6 @@ namespace BriviVik.Modules.Common.View.Common
         {
             PropertyInfo[] partners = Partners(props, p);
             var grid = new DataGridView { Size = new Size(480, 130), AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, RowHeadersVisible = false };
-            var source = new BindingSource();
             object bound = null;
             // 列: 元素的简单成员, 文字在前
             foreach (PropertyInfo c in ElementType(p.PropertyType).GetProperties(BindingFlags.Public | BindingFlags.Instance)
@@ -356,7 +355,6 @@ namespace BriviVik.Modules.Common.View.Common
                 column.ReadOnly = !c.CanWrite || c.GetSetMethod() == null;
                 grid.Columns.Add(column);
             }
-            grid.DataSource = source;
             grid.DataError += (s, e) => e.ThrowException = false;
             grid.SelectionChanged += (s, e) =>
             {
@@ -369,7 +367,13 @@ namespace BriviVik.Modules.Common.View.Common
                     foreach (object row in rows) selected.Add(row);
                 }
             };
-            NotifyCollectionChangedEventHandler changedHandler = (s, e) => Run(() => { m_Reading = true; try { source.ResetBindings(false); } finally { m_Reading = false; } });
+            // 集合变了就重新绑定整个表(行数变化时 Mono 的表格不能只刷新)
+            Action rebind = () =>
+            {
+                grid.DataSource = null;
+                grid.DataSource = new BindingSource { DataSource = bound is IList ? bound : (object)((IEnumerable)bound)?.Cast<object>().ToList() ?? new List<object>() };
+            };
+            NotifyCollectionChangedEventHandler changedHandler = (s, e) => Run(() => { m_Reading = true; try { rebind(); } finally { m_Reading = false; } });
             read = () =>
             {
                 object value = p.GetValue(model);
@@ -378,12 +382,9 @@ namespace BriviVik.Modules.Common.View.Common
                     if (bound is INotifyCollectionChanged old) old.CollectionChanged -= changedHandler;
                     bound = value;
                     if (value is INotifyCollectionChanged changed) changed.CollectionChanged += changedHandler;
-                    source.DataSource = value is IList ? value : (object)((IEnumerable)value)?.Cast<object>().ToList() ?? new List<object>();
                 }
-                else
-                {
-                    source.ResetBindings(false);
-                }
+                if (!(bound is IList list) || grid.RowCount != list.Count) rebind();
+                else grid.Invalidate();
                 object current = partners[0]?.GetValue(model);
                 foreach (DataGridViewRow row in grid.Rows) row.Selected = current != null && ReferenceEquals(row.DataBoundItem, current);
             };
