@@ -397,7 +397,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // Child divs are linked to the main div and all div heights are recomputed so the new
             // pane gets space.
             ChartDiv childDiv = TradeChart.AddChartDiv(-1, false, 100);
-            childDiv.DivType = ChartDivType.Defualt;
+            childDiv.DivType = ChartDivType.TimeSharingChild;
             childDiv.KLineID = mainDiv.DivID;
             childDiv.RefCode = indicatorInfo.Code;
             childDiv.Icon = MarkStyle.SimpleIndicator;
@@ -2426,7 +2426,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             // Only the first Sub div is changed, which is the volume div created in
             // InitCreateChart.
-            var dic = TradeChart.DicChartDiv.Values.Where(it => it.DivType == ChartDivType.Defualt);
+            var dic = TradeChart.DicChartDiv.Values.Where(it => it.DivType == ChartDivType.ValueAmount);
             if (dic != null && dic.Count() > 0)
             {
                 var item = dic.FirstOrDefault();
@@ -2813,7 +2813,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 return;
             }
 
-            volumeDiv.DivType = ChartDivType.Defualt;
+            volumeDiv.DivType = ChartDivType.ValueAmount;
             volumeDiv.ScaleMode = EScaleMode.Based;
             volumeDiv.Title = ViewModel.CurCodeID.IsFutureContract() == true ? "量仓" : string.Empty;
             volumeDiv.LeftYScale.Font = tsFont;
