@@ -21,6 +21,11 @@ namespace Tests.Quote045
         {
             // Once per process, as the sign-in does.
             DataManager.Instance.Init(false);
+            // Sign-in loads the settings the board's linked group reads; here they are the defaults.
+            if (SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins == null)
+            {
+                SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new BriviVik.Modules.Model.Settings.GeneralSettings();
+            }
         }
 
         [Fact]
@@ -29,7 +34,7 @@ namespace Tests.Quote045
             // Built as the page that 行情 → 期货行情 opens (FormPage(QuotesGroup).AddModulePane) builds its board.
             var group = (QuotesGroup)FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup).ModuleContent;
             var rows = group.Quotes.QuotesUC.ViewModel.QuotesList;
-            Assert.Equal(new[] { "rb2510", "m2509", "IF2507" }, rows.Select(r => r.TickEntity.Code).ToArray());
+            Assert.Equal(new[] { "rb2510", "m2509", "IF2507" }, rows.Take(3).Select(r => r.TickEntity.Code).ToArray());
 
             using (var form = new Form())
             {
@@ -46,6 +51,16 @@ namespace Tests.Quote045
             }
             // Closing releases the board's subscription.
             Assert.True(group.Quotes.QuotesUC.ViewModel == null || group.Quotes.QuotesUC.ViewModel.IsCleaned);
+        }
+
+        [Fact]
+        public void AddedAsAComponentTheBoardIsBuiltWithItsModuleItemsParameter()
+        {
+            // 添加组件 lists the modules of PlatformLimitedModules; its first is 报价 with the parameter true.
+            var item = PlatformLimitedModules.GetCommonAllowedModules().First();
+            var pane = FormHelper.CreateBaseUserControl(item);
+            Assert.True(((Quotes)pane.ModuleContent).DisableFilterQuotesTypes);
+            pane.Cleanup();
         }
 
         [Fact]

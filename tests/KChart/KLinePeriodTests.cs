@@ -1,0 +1,60 @@
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using BriviVik.Common;
+using BriviVik.Common.Interface;
+using BriviVik.Modules.KChart;
+using BriviVik.Modules.KChart.Views;
+using BriviVik.Modules.Model.Settings;
+using Microsoft.Practices.ServiceLocation;
+using torsafen;
+using Xunit;
+using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Modules.Interfaces;
+using ZenleTec.Modules.Interfaces.TradeUnit;
+
+namespace Tests.KChart
+{
+    public class KLinePeriodTests
+    {
+        // A layer the user put on the chart switches to 5 minutes (the 5分钟 button), then to another
+        // contract (picked in the keyboard wizard), keeping its period.
+        [Fact]
+        public void TheUsersLayerChangesItsPeriodAndContract()
+        {
+            SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new GeneralSettings();
+            SysGlobals.GlSysSettings.SysFacadeSettings = new FacadeSettings();
+            SysGlobals.GlSysSettings.SysTradeSettings = new TradeSettings();
+            SysGlobals.GlSysSettings.SysQuoteSettings = new QuoteSettings();
+            SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.TimeBigType = TimeBigType.Minute;
+            SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.SelectedMinuteType = MinuteType.M1;
+            var container = new CompositionContainer(new AggregateCatalog(new[] { typeof(BriviVik.Common.GoodsSettingService), typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService),
+                typeof(BriviVik.Modules.TradeUnit.Services.InstanceService), typeof(ZenleTec.Modules.Tactic.Services.TacticManagerService), typeof(ZenleTec.Modules.Rpt.Services.QuantReadTapeManagerService) }
+                .Select(t => new AssemblyCatalog(t.Assembly))));
+            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+
+            var viewModel = new KChartGraphUserControlModel(ServiceLocator.Current.GetInstance<IGoodsSettingService>());
+            viewModel.DiplayMode = EKChartDisplayMode.Single;
+            viewModel.CurCodeID = new NativeCodeID { code = "rb2510" };
+            var view = new KChartGraphUserControl();
+            view.SetViewModel(viewModel);
+            viewModel.RegUIAction(new KChartFormAction(view));
+            viewModel.InitData(null);
+            viewModel.StartOrStop(true);
+            int layer = view.KLineChart.CurrentKLineGraph.LayerId;
+
+            viewModel.ChangeTerm(NativeTimeType.M5);
+            var range = viewModel.TradeModel.ReadTradeGoods(layer).GoodsSetting.DataRangeSetting.DataRange;
+            Assert.Equal(5, range.NValue);
+
+            var goods = viewModel.TradeModel.ReadTradeGoods(layer);
+            var switched = new DataRangeSetting(goods.GoodsSetting.DataRangeSetting);
+            switched.DataRange.GoodsKey = new ZenleTec.Services.Model.GoodsProperty.GoodsKey(new NativeCodeID { code = "m2509" });
+            viewModel.SwitchInstrument(layer, switched, goods.GoodsSetting.KChartGoodsDataSetting, goods.GoodsSetting.TradeSetting, goods.GoodsSetting.DelegateSetting);
+            Assert.Equal("m2509", viewModel.CurCodeID.code);
+            viewModel.StartOrStop(false);
+            view.Dispose();
+        }
+    }
+}
