@@ -21,11 +21,8 @@ namespace Tests.Quote045
         {
             // Once per process, as the sign-in does.
             DataManager.Instance.Init(false);
-            // Sign-in loads the settings the board's linked group reads; here they are the defaults.
-            if (SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins == null)
-            {
-                SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new BriviVik.Modules.Model.Settings.GeneralSettings();
-            }
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
         }
 
         [Fact]

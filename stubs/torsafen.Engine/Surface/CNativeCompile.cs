@@ -199,13 +199,13 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:551, 037_ZenleTecServices/src/Tactic/TacticService.cs:563
         public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, string arg2, object arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.Export(arg0.Concat(arg1), arg2, (NativeOptionExportType)arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:978
         public torsafen.NativeError ExportStrategyWithExtendToFile(string arg0, string arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2, string arg3, torsafen.NativeExportSetting arg4)
         {
-            throw new NotSupportedException();
+            return SignedFile.Write(arg0, arg2, arg3, arg4);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:216
@@ -258,7 +258,9 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
         public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in's compile builds no library, so no author has a directory of its own: the
+            // client's default directory stays.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
@@ -358,13 +360,32 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:538
         public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg2, string arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.Import(arg0.Concat(arg1));
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:946
         public torsafen.NativeError ImportStrategyWithSpi(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg4, torsafen.CNativeRuleImportSpi arg5)
         {
-            throw new NotSupportedException();
+            // Strategies read from a signed file join the store under the file's author; one of the same
+            // key is replaced.
+            arg4 = new List<CNativeStrategyKey>();
+            long now = StrategyStore.Timett();
+            foreach (var strategy in arg1.Concat(arg2))
+            {
+                lock (StrategyStore.Entries)
+                {
+                    var e = StrategyStore.Read.FirstOrDefault(x => x.Id == strategy.GetID());
+                    if (e == null)
+                        return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+                    StrategyStore.Read.Remove(e);
+                    e.Key.author = arg0;
+                    StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == arg0);
+                    e.Created = e.Modified = now;
+                    StrategyStore.Entries.Add(e);
+                    arg4.Add(e.Key);
+                }
+            }
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
@@ -404,7 +425,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
         public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
@@ -419,7 +440,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
         public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
@@ -437,19 +458,35 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:918
         public torsafen.NativeError ReadExtendContentFromFile(string arg0, ref string arg1, ref torsafen.NativeImportSetting arg2)
         {
-            throw new NotSupportedException();
+            System.Xml.Linq.XElement body;
+            return SignedFile.Read(arg0, ref arg1, ref arg2, out body);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:526
         public torsafen.NativeError ReadStrategyFromImportFile(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3)
         {
-            throw new NotSupportedException();
+            return StrategyFile.ReadFile(arg0, arg1, arg2);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:897
         public torsafen.NativeError ReadStrategyWithExtendFromFile(string arg0, ref string arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.List<torsafen.CNativeStrategy> arg3, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg4, ref torsafen.NativeImportSetting arg5)
         {
-            throw new NotSupportedException();
+            // The file's strategies are held apart until ImportStrategyWithSpi takes them; no function
+            // relations are kept.
+            System.Xml.Linq.XElement body;
+            var err = SignedFile.Read(arg0, ref arg1, ref arg5, out body);
+            if (!err.Succcess)
+                return err;
+            foreach (var e in SignedFile.Strategies(body, arg5.author))
+            {
+                lock (StrategyStore.Entries)
+                {
+                    e.Id = StrategyStore.Entries.Concat(StrategyStore.Read).Select(x => x.Id).DefaultIfEmpty(0).Max() + 1;
+                    StrategyStore.Read.Add(e);
+                }
+                (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
+            }
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:606
