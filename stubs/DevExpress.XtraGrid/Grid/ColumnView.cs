@@ -195,11 +195,14 @@ namespace DevExpress.XtraGrid.Views.Base
         private void ReadList()
         {
             if (boundList != null) boundList.ListChanged -= OnListChanged;
+            if (boundList == null && list is System.Collections.Specialized.INotifyCollectionChanged oldNcc) oldNcc.CollectionChanged -= OnCollectionChanged;
             object ds = DataSource;
             if (ds is IListSource ls) ds = ls.GetList();
             list = ds as IList ?? (ds is IEnumerable en ? en.Cast<object>().ToList() : null);
             boundList = list as IBindingList;
             if (boundList != null) boundList.ListChanged += OnListChanged;
+            // A list that tells its changes otherwise (ObservableCollection) is followed as well.
+            else if (list is System.Collections.Specialized.INotifyCollectionChanged ncc) ncc.CollectionChanged += OnCollectionChanged;
             props = list == null ? null : ListBindingHelper.GetListItemProperties(list);
         }
         /// <summary>A real-time or instant-feedback source changed: its rows are read again (on the grid's thread).</summary>
@@ -211,6 +214,10 @@ namespace DevExpress.XtraGrid.Views.Base
             RefreshData();
         }
         protected virtual bool OptionsBehaviorAutoPopulate { get { return true; } }
+        private void OnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            OnListChanged(sender, new ListChangedEventArgs(ListChangedType.Reset, -1));
+        }
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
             var c = GridControl;
