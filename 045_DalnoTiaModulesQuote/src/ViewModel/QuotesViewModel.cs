@@ -55,7 +55,7 @@ namespace DalnoTia.Modules.Quote.ViewModel
         private void LoadQuotes()
         {
             LoadQuotes(QuotesType == null
-                ? DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyList(NativeCategory.CategoryFutures).Select(x => x.CodeID).ToList()
+                ? DataManager.Instance.DataCenter.ContractPropertyData.GetAllCodeID().Where(x => x.category == NativeCategory.CategoryFutures).ToList()
                 : QuotesTypeDatas.GetCodeIDsByQuotesType(QuotesType));
         }
 
