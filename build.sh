@@ -10,13 +10,15 @@ gcc -shared -fPIC -O2 -o bin/libuser32.so stubs/user32/user32.c
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 rm -f results.xml
 status=0
-# Mono now and then hangs unloading the tests' AppDomain after the last test: such a run is stopped and run again.
-for attempt in 1 2; do
+# Mono now and then hangs or aborts unloading the tests' AppDomain after the last test, before the results are
+# written: such a run is stopped and run again.
+for attempt in 1 2 3; do
   status=0
+  rm -f results.xml
   timeout 600 xvfb-run -a mono "$runner" bin/Tests.dll -xml results.xml -parallel none -noshadow || status=$?
-  [ $status -ne 124 ] && break
+  [ $status -ne 124 ] && [ -f results.xml ] && break
   pkill -9 -f "xunit.console.exe bin/Tests.dll" || true
-  echo "The test run hung; running it again."
+  echo "The test run hung or aborted before writing its results; running it again."
 done
 python3 - <<'PY'
 import xml.etree.ElementTree as ET

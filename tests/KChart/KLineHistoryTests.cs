@@ -52,7 +52,8 @@ namespace Tests.KChart
 
             var viewModel = new KChartGraphUserControlModel(ServiceLocator.Current.GetInstance<IGoodsSettingService>());
             viewModel.DiplayMode = EKChartDisplayMode.Single;
-            viewModel.CurCodeID = new NativeCodeID { code = "rb2510" };
+            // A contract the engine has no bars of: only the bars sent here reach the chart.
+            viewModel.CurCodeID = new NativeCodeID { code = "rb2599" };
             var view = new KChartGraphUserControl();
             view.SetViewModel(viewModel);
             viewModel.RegUIAction(new KChartFormAction(view));

@@ -22,6 +22,7 @@ namespace Tests.Quote045
             // Once per process, as the sign-in does.
             DataManager.Instance.Init(false);
             SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
             SysGlobals.LoadSysSettings();
         }
 
