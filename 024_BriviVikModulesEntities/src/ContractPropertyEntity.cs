@@ -52,8 +52,8 @@ namespace BriviVik.Modules.Entities
         public bool OptionIsAOrM { get; set; }
         public int ValidDays { get; set; }
         public bool IsExpired { get; set; }
-        public bool IsTB000 { get; set; }
-        public bool IsTB888 { get; set; }
+        public bool IsTB000 => NativeCodeProperty.futureProperty?.codeType == NativeFutureCodeType.FCT000;
+        public bool IsTB888 => NativeCodeProperty.futureProperty?.codeType == NativeFutureCodeType.FCT888;
         public bool? IsTBMainCode { get; set; }
 
         private bool isChecked;

@@ -133,9 +133,17 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The account's saved password and trade password (empty when not to be saved), kept in memory and
+        // listed with the account.
         public NativeError UpdateTradeLoginUser(LoginAccountIn loginUser)
         {
-            throw new NotSupportedException();
+            if (loginUser.loginUserId != (string)StandInEngine.Account.Attribute("tradeId"))
+            {
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "交易账户不存在");
+            }
+            StandInEngine.SavedPassword = loginUser.psw;
+            StandInEngine.SavedPin = loginUser.pin;
+            return new NativeError();
         }
 
         public NativeError ApplyVerificationCode(string accountId, string comdId, string tel, ref int intervalTime)

@@ -1,7 +1,7 @@
 // Stand-in for the native contract-property lookup of the torsafen engine (the C++ half is not
 // here): the contracts of market.xml (futures, an index and options on a future, each of its category), grouped
-// in varieties (the letters of its code unless market.xml names one). The stand-in has no main (continuous)
-// contracts.
+// in varieties (the letters of its code unless market.xml names one). A variety's main continuous contract
+// (codeType FCT888) is its main contract.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,11 +28,23 @@ namespace torsafen
                 codeId = c.CodeId, symbolName = c.Name, priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin,
                 futureProperty = new NativeFutureProperty
                 {
-                    codeType = NativeFutureCodeType.FCTNormal, categoryName = CategoryOf(c).CategoryName, relativeSymbol = c.Target,
+                    codeType = c.CodeType, categoryName = CategoryOf(c).CategoryName, relativeSymbol = c.Target,
                     expiredUtcTime = c.Expire == DateTime.MinValue ? 0 : new DateTimeOffset(c.Expire.AddHours(15)).ToUnixTimeMilliseconds(),
                 },
                 optionProperty = c.OptionType == NativeOptionType.OT_Unknown ? null : new NativeOptionProperty { opType = c.OptionType, opStyle = NativeOptionStyle.OS_American, strikePrice = c.Strike },
             };
+        }
+
+        /// <summary>The main continuous contract of the variety, or not found.</summary>
+        private static NativeError MainOf(NativeExchange exch, string variety, ref NativeCodeID mainCodeId)
+        {
+            var main = StandInEngine.Contracts.FirstOrDefault(x => x.CodeType == NativeFutureCodeType.FCT888 && x.CodeId.exch == exch && x.Variety == variety);
+            if (main == null)
+            {
+                return NoContract(variety);
+            }
+            mainCodeId = main.CodeId;
+            return new NativeError();
         }
 
         public NativeError GetCodePropertyByCodeid(NativeCodeID source_codeid, long time, ref NativeCodeProperty codeproperty)

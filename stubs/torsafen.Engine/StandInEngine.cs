@@ -49,6 +49,8 @@ namespace torsafen
             public DateTime Expire;
             /// <summary>The variety's code and name: by default the code's letters and the name without its digits.</summary>
             public string Variety, VarietyName;
+            /// <summary>Normal, or FCT888 for a main continuous contract, which quotes as its target (the main contract) does.</summary>
+            public NativeFutureCodeType CodeType;
             public List<string[]> Ticks = new List<string[]>();
             public int Next;
             public NativeTickDeepLevel Last;
@@ -79,12 +81,19 @@ namespace torsafen
                         Expire = e.Attribute("expire") == null ? DateTime.MinValue : DateTime.ParseExact((string)e.Attribute("expire"), "yyyyMMdd", CultureInfo.InvariantCulture),
                         Variety = (string)e.Attribute("variety") ?? ((string)e.Attribute("code")).TrimEnd("0123456789".ToCharArray()),
                         VarietyName = (string)e.Attribute("varietyName") ?? ((string)e.Attribute("name")).TrimEnd("0123456789".ToCharArray()).Trim(),
+                        CodeType = e.Attribute("codeType") == null ? NativeFutureCodeType.FCTNormal : (NativeFutureCodeType)Enum.Parse(typeof(NativeFutureCodeType), (string)e.Attribute("codeType")),
                     }).ToList();
                     foreach (var c in contracts)
-                        c.Ticks = rows.Where(r => r[0] == c.CodeId.code).ToList();
+                        c.Ticks = rows.Where(r => r[0] == QuotedAs(c)).ToList();
                 }
                 return contracts;
             }
+        }
+
+        /// <summary>The code whose ticks and bars a contract has: a main continuous contract's target's, else its own.</summary>
+        internal static string QuotedAs(Contract c)
+        {
+            return c.CodeType == NativeFutureCodeType.FCT888 ? c.Target.Split('.')[0] : c.CodeId.code;
         }
 
         internal static Contract Find(NativeCodeID codeId)
@@ -92,12 +101,16 @@ namespace torsafen
             return Contracts.FirstOrDefault(c => c.CodeId.id == codeId.id || (codeId.id == 0 && c.CodeId.code == codeId.code));
         }
 
+        /// <summary>Raised with each contract's new price after a tick is pushed.</summary>
+        internal static event Action<Contract, double> Ticked;
+
         /// <summary>
         /// Moves the contract to its next tick row (the rows repeat) and returns it as a quote; open, high,
         /// low, total volume, turnover and average price run over the ticks pushed so far.
         /// </summary>
         internal static NativeTickDeepLevel NextTick(Contract c)
         {
+            NativeTickDeepLevel tick;
             lock (c)
             {
                 string[] row = c.Ticks[c.Next++ % c.Ticks.Count];
@@ -123,8 +136,10 @@ namespace torsafen
                 };
                 c.Last.tickChg = last - c.Last.preClosePrice;
                 c.Last.avgPrice = c.Last.totalVol == 0 ? last : c.Last.totalTurnOver / c.Last.totalVol / c.Multiplier;
-                return c.Last;
+                tick = c.Last;
             }
+            Ticked?.Invoke(c, tick.last);
+            return tick;
         }
 
         /// <summary>The quote the contract stands at: the last one pushed, or its first tick row.</summary>
@@ -140,6 +155,9 @@ namespace torsafen
         internal static List<NativeKLineData> Bars(NativeCodeID codeId)
         {
             string file = Path.Combine(DataDir, "bars_" + codeId.code + ".csv");
+            var c = Find(codeId);
+            if (!File.Exists(file) && c != null)
+                file = Path.Combine(DataDir, "bars_" + QuotedAs(c) + ".csv");
             if (!File.Exists(file))
                 return new List<NativeKLineData>();
             return File.ReadAllLines(file).Where(l => l.Length > 0).Select(l => l.Split(',')).Select(r => new NativeKLineData
@@ -162,6 +180,9 @@ namespace torsafen
                 b.ClosePrice.ToString(CultureInfo.InvariantCulture), b.Vol.ToString(CultureInfo.InvariantCulture))));
         }
 
+        /// <summary>The simulated account's password and trade password as the client last saved them.</summary>
+        internal static string SavedPassword, SavedPin;
+
         /// <summary>The simulated trade account of users.xml as the account lists report it.</summary>
         internal static List<TradeUser> TradeUsers(NativeAccountStatus status)
         {
@@ -173,7 +194,7 @@ namespace torsafen
                 {
                     accountIndex = LoginId, logInUser = tradeId, investor = tradeId, broker = (string)a.Attribute("broker"),
                     ComdId = (string)a.Attribute("broker"), AccName = (string)a.Attribute("brokerName"), tradeChannelId = (string)a.Attribute("broker"),
-                    tradeServerAddr = (string)a.Attribute("channel"), enable = true, status = status, marketType = NativeMarketType.CHNFutureMarket,
+                    tradeServerAddr = (string)a.Attribute("channel"), psw = SavedPassword, pin = SavedPin, enable = true, status = status, marketType = NativeMarketType.CHNFutureMarket,
                 }
             };
         }

@@ -1,6 +1,7 @@
 // Stand-in for the native engine behind CTradeCenterWrapper (the C++ half of torsafen is not here): the members
 // of ITradeCenterClr that called into native code. One simulated account of users.xml; orders fill at the
-// quoted price and are reported through the trade data callback; members no client path reaches throw
+// quoted price (a limit order beyond it waits for the price or a cancel) and are reported through the trade
+// data callback; members no client path reaches throw
 // NotSupportedException.
 using System;
 using System.Collections.Generic;
@@ -21,6 +22,8 @@ namespace torsafen
         private double transferred;
         private double? bankBalance;
         private readonly List<NotifyTransferSerialFieldClr> transfers = new List<NotifyTransferSerialFieldClr>();
+        // Limit orders not yet filled, each with its request.
+        private readonly Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder> openOrders = new Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder>();
 
         private static readonly object replyLock = new object();
         private static System.Threading.Tasks.Task lastReply = System.Threading.Tasks.Task.FromResult(0);
@@ -62,18 +65,47 @@ namespace torsafen
             }
         }
 
-        /// <summary>
-        /// The order is accepted and filled whole at the contract's quoted price: order, fill, position and
-        /// capital are reported in that order. Buy opens long or covers short; sell opens short or covers long.
-        /// </summary>
+        /// <summary>The order is accepted and reported unfilled.</summary>
+        private FutureBiz.Order Accept(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract)
+        {
+            string orderNo = System.Threading.Interlocked.Increment(ref orderCount).ToString();
+            var order = new FutureBiz.Order { tradeAcc = AccountId(), codeId = contract.CodeId, orderNo = orderNo, localOrderNo = orderNo, status = OrderStatus.Unfilled, detail = placeOrder.detail, quantity = placeOrder.quantity };
+            callback.OnAddOrder(order);
+            return order;
+        }
+
+        /// <summary>A limit order waits while the price is beyond it: above a buy's limit, below a sell's.</summary>
+        private static bool Waits(PlaceOrderData detail, double price)
+        {
+            return detail.orderPriceType == OrderPriceType.OT_LIMIT && (detail.direct == Direct.Buy ? price > detail.price : price < detail.price);
+        }
+
+        /// <summary>Fills the open limit orders of the contract that the new price reaches.</summary>
+        private void OnTick(StandInEngine.Contract contract, double price)
+        {
+            lock (openOrders)
+            {
+                foreach (var open in openOrders.Where(o => o.Key.codeId.id == contract.CodeId.id && !Waits(o.Key.detail, price)).ToList())
+                {
+                    openOrders.Remove(open.Key);
+                    Reply(() => Fill(open.Key, open.Value, contract, price));
+                }
+            }
+        }
+
         private FutureBiz.Trade Fill(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract)
         {
-            var detail = placeOrder.detail;
-            string orderNo = System.Threading.Interlocked.Increment(ref orderCount).ToString();
-            var order = new FutureBiz.Order { tradeAcc = AccountId(), codeId = contract.CodeId, orderNo = orderNo, localOrderNo = orderNo, status = OrderStatus.Unfilled, detail = detail, quantity = placeOrder.quantity };
-            callback.OnAddOrder(order);
+            return Fill(Accept(placeOrder, contract), placeOrder, contract, StandInEngine.Quote(contract).last);
+        }
 
-            double price = StandInEngine.Quote(contract).last;
+        /// <summary>
+        /// The order is filled whole at the price: order, fill, position and capital are reported in that
+        /// order. Buy opens long or covers short; sell opens short or covers long.
+        /// </summary>
+        private FutureBiz.Trade Fill(FutureBiz.Order order, FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract, double price)
+        {
+            var detail = placeOrder.detail;
+            string orderNo = order.orderNo;
             order.status = OrderStatus.Filled;
             order.fillAmount = placeOrder.quantity;
             callback.OnAddOrder(order);
@@ -122,6 +154,8 @@ namespace torsafen
 
         public void SetTradeDataCallback(ITradeDataCallbackClr pCallback)
         {
+            if (callback == null)
+                StandInEngine.Ticked += OnTick;
             callback = pCallback;
         }
 
@@ -238,13 +272,37 @@ namespace torsafen
             if ((order.orderType & 1) != 0)
                 Reply(() => CNativeAlgoManager.Run(order, contract, child => Fill(child, contract)));
             else
-                Reply(() => Fill(order, contract));
+                Reply(() =>
+                {
+                    var accepted = Accept(order, contract);
+                    double price = StandInEngine.Quote(contract).last;
+                    lock (openOrders)
+                    {
+                        if (Waits(order.detail, price))
+                        {
+                            openOrders.Add(accepted, order);
+                            return;
+                        }
+                    }
+                    Fill(accepted, order, contract, price);
+                });
             return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqCancelOrder(FutureBiz.CancelOrder cancelOrder)
         {
-            // Orders fill as they are accepted, so nothing is left to cancel.
+            // An open limit order is cancelled; any other has filled as it was accepted.
+            lock (openOrders)
+            {
+                var open = openOrders.Keys.FirstOrDefault(o => o.localOrderNo == cancelOrder.localOrderNo);
+                if (open != null)
+                {
+                    openOrders.Remove(open);
+                    open.status = OrderStatus.Cancelled;
+                    Reply(() => callback.OnAddOrder(open));
+                    return new CallResult(0, string.Empty);
+                }
+            }
             Reply(() => callback.OnRspCancelOrder(new FutureBiz.CancelOrderRsp { tradeAcc = cancelOrder.tradeAcc, codeId = cancelOrder.codeId, localOrderNo = cancelOrder.localOrderNo, sysOrderId = cancelOrder.localOrderNo },
                 new RspResult { errCode = -1, errMsg = "委托已成交, 不能撤单" }));
             return new CallResult(0, string.Empty);

@@ -139,15 +139,19 @@ namespace torsafen
         // 032_BriviVikModulesServices/src/Futures/MarketDataDeepLevelData.cs:442, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:358
         public torsafen.NativeError GetMainCodeID(torsafen.NativeCodeID arg0, ref torsafen.NativeCodeID arg1)
         {
-            // The stand-in has no main contracts: not found, the id stays as it is.
-            return NoContract(arg0.code);
+            // The main continuous contract of the contract's variety; not found, the id stays as it is.
+            var c = StandInEngine.Find(arg0);
+            if (c == null)
+            {
+                return NoContract(arg0.code);
+            }
+            return MainOf(c.CodeId.exch, c.Variety, ref arg1);
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:370
         public torsafen.NativeError GetMainCodeidByCategoryid(torsafen.NativeCategoryID arg0, ref torsafen.NativeCodeID arg1)
         {
-            // The stand-in has no main contracts: not found, the id stays as it is.
-            return NoContract(arg0.CategoryCode);
+            return MainOf(arg0.ExchangeID, arg0.CategoryCode, ref arg1);
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:528, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:616
@@ -158,7 +162,7 @@ namespace torsafen
             {
                 return NoContract(arg0.ToString());
             }
-            arg1 = new NativeMiniCodeProp { codeId = c.CodeId, contractUnit = (int)c.Multiplier, bigPointValue = c.Multiplier, categoryCode = CategoryOf(c).CategoryCode, categoryExch = c.CodeId.exch, codeType = NativeFutureCodeType.FCTNormal };
+            arg1 = new NativeMiniCodeProp { codeId = c.CodeId, contractUnit = (int)c.Multiplier, bigPointValue = c.Multiplier, categoryCode = CategoryOf(c).CategoryCode, categoryExch = c.CodeId.exch, codeType = c.CodeType };
             return new NativeError();
         }
 

@@ -8,9 +8,10 @@ namespace torsafen
     partial class TradeUser
     {
         // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1702
+        // The account for the log: its counter, broker and login user, without passwords.
         public string GetSimpleInfo()
         {
-            throw new NotSupportedException();
+            return string.Format("[{0} {1} {2}]", ComdId, broker, logInUser);
         }
     }
 }

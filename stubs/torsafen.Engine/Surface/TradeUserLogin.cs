@@ -8,9 +8,10 @@ namespace torsafen
     partial class TradeUserLogin
     {
         // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1675, 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1679
+        // The account for the log: its counter, login id and channel, without passwords.
         public string GetSimpleInfo()
         {
-            throw new NotSupportedException();
+            return string.Format("[{0} {1} {2}]", comdid, accountIndex.id, channel == null ? "null" : channel.id);
         }
     }
 }
