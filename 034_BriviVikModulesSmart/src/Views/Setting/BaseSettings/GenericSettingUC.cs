@@ -105,6 +105,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
             lblSoftTitle.DataBindings.Add("Enabled", bs, "GsSetting.EnableSafePassword", false, DataSourceUpdateMode.OnPropertyChanged);
             lblSoftUnit.DataBindings.Add("Enabled", bs, "GsSetting.EnableSafePassword", false, DataSourceUpdateMode.OnPropertyChanged);
             chkEnableSoftLock.DataBindings.Add("Checked", bs, "GsSetting.EnableSafePassword", false, DataSourceUpdateMode.OnPropertyChanged);
+            // Mono's BindingSource does not follow a plain object's value changes (.NET's refreshes the other bindings on it): they are read again here.
+            chkEnableSoftLock.CheckedChanged += (s, e) => (chkEnableSoftLock.DataBindings["Checked"].BindingManagerBase as CurrencyManager)?.Refresh();
 
             tbUpdateTimeServer.DataBindings.Add("Text", bs, "GsSetting.UpdateTimeServer", false, DataSourceUpdateMode.OnPropertyChanged);
             ckbAutoUpdateTime.DataBindings.Add("Checked", bs, "GsSetting.UpdateTimeEnable", false, DataSourceUpdateMode.OnPropertyChanged);

@@ -74,7 +74,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.PermissionSettings
             //交易账户下拉列表,使用viewmodel中定好的
             cobTradeAccList.DataBindings.Add(new Binding("DataSource", bs, "TradeAccList", false, DataSourceUpdateMode.OnPropertyChanged));
             // Matched against each item's Index, the ValueMember set in the designer.
-            cobTradeAccList.SelectedValue = this.ViewModel.SelectedTradeAcc;
+            cobTradeAccList.SelectedValue = this.ViewModel.SelectedTradeAcc?.Index;
 
             btnBoolPay.DataBindings.Add(new Binding("Enabled", bs, "BoolPayType", false, DataSourceUpdateMode.OnPropertyChanged));
 
