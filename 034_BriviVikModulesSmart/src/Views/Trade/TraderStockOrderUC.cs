@@ -30,6 +30,8 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             if (ControlModel != null)
             {
+                // 盘口的价格为指定价，不随行情变动
+                ControlModel.SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
                 ControlModel.PoEntityPrice = price;
             }
         }
