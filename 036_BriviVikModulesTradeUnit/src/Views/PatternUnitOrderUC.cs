@@ -13,7 +13,12 @@ namespace BriviVik.Modules.TradeUnit.Views
         public PatternUnitOrderUC(bool isBottom)
         {
             ViewModel = ServiceLocator.Current.GetInstance<PatternUnitOrderViewModel>();
-            Controls.Add(new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, DataSource = ViewModel.ActualOrders });
+            var grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoGenerateColumns = false };
+            // 列同 PatternUnitView 的已成交委托表(gvActualOrders)
+            foreach (var c in new[] { "StrTime:委托时间", "GoodsCode:商品", "ExchID:委托编号", "StrStatus:状态", "StrSide:方向", "StrClose:开平", "StrVolume:委托数量", "StrPrice:委托价", "StrTradeVolume:成交数量", "StrTradeAvgPrice:成交均价", "StrLastTradeTime:最后成交时间", "Details:详情" })
+                grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = c.Split(':')[0], HeaderText = c.Split(':')[1] });
+            grid.DataSource = ViewModel.ActualOrders;
+            Controls.Add(grid);
             Controls.Add(new Label { Dock = isBottom ? DockStyle.Bottom : DockStyle.Top, Text = "已成交委托", Height = 20 });
         }
 
