@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BriviVik.Modules.Common.View.Common;
+using BriviVik.Modules.Common.ViewModels;
+using BriviVik.Modules.TradeUnit.Views;
+using ZenleTec.Modules.Entities.StockUnit;
+using ZenleTec.Modules.Entities.StrategyCreator;
+using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Rpt.Views;
+using ZenleTec.Services.Model.GoodsProperty;
+using Xunit;
+
+namespace Tests.TradeUnit
+{
+    public class PlainViewModelPanelTests
+    {
+        private static IEnumerable<Control> All(Control root) => root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        private static T Row<T>(Control root, string caption) where T : Control
+        {
+            var table = All(root).OfType<TableLayoutPanel>().First(t => t.Controls.OfType<Label>().Any(l => l.Text == caption));
+            var label = table.Controls.OfType<Label>().First(l => l.Text == caption);
+            return (T)table.GetControlFromPosition(1, table.GetRow(label));
+        }
+
+        [Fact]
+        public void NewUnitPeriod_ChosenInItsCombo_ReachesTheRangeAndShowsItsDescription()
+        {
+            var vm = new DataRangeSettingViewModel();
+            using (var form = new Form())
+            {
+                var panel = new PlainViewModelPanel { Dock = DockStyle.Fill, SelectedObject = vm };
+                form.Controls.Add(panel);
+                form.Show();
+
+                var term = Row<ComboBox>(panel, "Term");
+                term.SelectedItem = term.Items.Cast<object>().First(c => c.ToString() == "Day");
+
+                Assert.Equal(ETerm.Day, vm.DataRangeSetting.DataRange.Term);
+                Assert.Equal("1日", Row<TextBox>(panel, "TermDesc").Text);
+            }
+        }
+
+        [Fact]
+        public void FormulaList_RowChosenInGrid_IsWhatTheMoveUpButtonMoves()
+        {
+            var vm = new TacticsOnCreateUnitViewModel();
+            vm.Tactics.Add(new StockFormularModel(new CTacticSetting()) { Group = "A" });
+            vm.Tactics.Add(new StockFormularModel(new CTacticSetting()) { Group = "B" });
+            using (var form = new Form { Width = 700, Height = 500 })
+            {
+                var panel = new PlainViewModelPanel { Dock = DockStyle.Fill, SelectedObject = vm };
+                form.Controls.Add(panel);
+                form.Show();
+
+                var grid = All(panel).OfType<DataGridView>().Single();
+                grid.ClearSelection();
+                grid.Rows[1].Selected = true;
+                All(panel).OfType<Button>().First(b => b.Text == "MoveUp").PerformClick();
+
+                Assert.Equal("B", vm.Tactics[0].Group);
+                Assert.Same(vm.Tactics[0], vm.CurrentTactic);
+            }
+        }
+
+        [Fact]
+        public void PatternCreator_ExportIsOfferedOnlyWhileAPatternRowIsChosen()
+        {
+            using (var uc = new PatternCreatorUC { BindingContext = new BindingContext() })
+            {
+                var export = All(uc).OfType<Button>().First(b => b.Text == "导出");
+                Assert.False(export.Enabled);
+
+                uc.ViewModel.AddPatternItem(new CPatternItem(new CPatternSet { StrategyName = "P1" }));
+                var grid = All(uc).OfType<DataGridView>().First(g => g.Columns.Cast<DataGridViewColumn>().Any(c => c.HeaderText == "形态"));
+                ((BindingSource)grid.DataSource).ResetBindings(false);
+                grid.Rows[0].Selected = true;
+
+                Assert.True(export.Enabled);
+            }
+        }
+    }
+}
