@@ -23,7 +23,7 @@ namespace torsafen
         }
 
         internal static readonly List<Entry> Entries = BuiltIn();
-        /// <summary>Strategies read from signed files and not imported yet; their ids are negative.</summary>
+        /// <summary>Strategies read from files and not imported yet; their ids follow those of the store.</summary>
         internal static readonly List<Entry> Read = new List<Entry>();
         internal static string UserName = string.Empty;
 
@@ -98,9 +98,28 @@ namespace torsafen
                 return new NativeError(NativeErrCode.EN_NATIVE_ERR, code + " 已存在");
             long now = Timett();
             lock (Entries)
-                Entries.Add(new Entry { Id = Entries.Count == 0 ? 1 : Entries.Max(e => e.Id) + 1, Key = newKey, Name = name, Remark = remark, Created = now, Modified = now });
+                Entries.Add(new Entry { Id = Entries.Concat(Read).Select(e => e.Id).DefaultIfEmpty(0).Max() + 1, Key = newKey, Name = name, Remark = remark, Created = now, Modified = now });
             key = newKey;
             return new NativeError();
+        }
+
+        /// <summary>A copy of another strategy (its text and settings) under a new code and name.</summary>
+        internal static NativeError NewFromAnother(string code, string name, ref CNativeStrategyKey key, CNativeStrategyKey srcKey)
+        {
+            var src = Find(srcKey);
+            if (src == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            var type = IsFunction(src.Key.type) ? NativeStrategyType.EStrategyType_UserFunction : NativeStrategyType.EStrategyType_UserFormula;
+            var err = New(type, code, name, src.Remark, ref key);
+            if (err.Succcess)
+            {
+                var e = Find(key);
+                e.Content = src.Content;
+                e.Group = src.Group;
+                e.ReturnType = src.ReturnType;
+                e.ShowInMain = src.ShowInMain;
+            }
+            return err;
         }
 
         /// <summary>
@@ -187,6 +206,7 @@ namespace torsafen
             {
                 spi.onMsgListFetched(new NativeCompilerError { arrayErrMsg = errors, author = e.Key.author });
                 spi.onStatusChanged(e.Key, e.Compiled);
+                spi.onTipChanged(e.Key.strName + (e.Compiled ? " 编译成功" : " 编译失败, " + errors.Count + " 个错误"));
             }
             return e.Compiled ? new NativeError() : new NativeError(NativeErrCode.EN_NATIVE_ERR, string.Join("\n", errors.Select(x => "第" + x.nLineNum + "行: " + x.strMsg)));
         }

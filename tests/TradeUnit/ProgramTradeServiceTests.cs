@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +13,7 @@ using ZenleTec.Services.Model.GoodsProperty;
 namespace Tests.TradeUnit
 {
     [Collection("ServiceLocator")]
-    public class ProgramTradeServiceTests
+    public partial class ProgramTradeServiceTests
     {
         // The module assemblies whose parts the bootstrappers' catalogs (022's list) hold.
         private static readonly string[] CatalogAssemblies =
@@ -32,6 +33,7 @@ namespace Tests.TradeUnit
             BriviVik.Common.SysGlobals.LoadInitSysSettings();
             BriviVik.Common.SysGlobals.LoadSysSettings();
             var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
+            container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             var service = ServiceLocator.Current.GetInstance<IProgramTradeService>();
 

@@ -195,11 +195,14 @@ namespace DevExpress.XtraGrid.Views.Base
         private void ReadList()
         {
             if (boundList != null) boundList.ListChanged -= OnListChanged;
+            if (boundList == null && list is System.Collections.Specialized.INotifyCollectionChanged oldNcc) oldNcc.CollectionChanged -= OnCollectionChanged;
             object ds = DataSource;
             if (ds is IListSource ls) ds = ls.GetList();
             list = ds as IList ?? (ds is IEnumerable en ? en.Cast<object>().ToList() : null);
             boundList = list as IBindingList;
             if (boundList != null) boundList.ListChanged += OnListChanged;
+            // A list that tells its changes otherwise (ObservableCollection) is followed as well.
+            else if (list is System.Collections.Specialized.INotifyCollectionChanged ncc) ncc.CollectionChanged += OnCollectionChanged;
             props = list == null ? null : ListBindingHelper.GetListItemProperties(list);
         }
         /// <summary>A real-time or instant-feedback source changed: its rows are read again (on the grid's thread).</summary>
@@ -211,6 +214,10 @@ namespace DevExpress.XtraGrid.Views.Base
             RefreshData();
         }
         protected virtual bool OptionsBehaviorAutoPopulate { get { return true; } }
+        private void OnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            OnListChanged(sender, new ListChangedEventArgs(ListChangedType.Reset, -1));
+        }
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
             var c = GridControl;
@@ -357,7 +364,8 @@ namespace DevExpress.XtraGrid.Views.Base
             return text ?? "";
         }
 
-        public bool IsValidRowHandle(int rowHandle) { return rowHandle >= 0 && rowHandle < rows.Count; }
+        // A row whose list item is gone (the list shrank before the view read it again) is no longer valid.
+        public bool IsValidRowHandle(int rowHandle) { return rowHandle >= 0 && rowHandle < rows.Count && rows[rowHandle] < (list?.Count ?? 0); }
         public object GetRow(int rowHandle) { return IsValidRowHandle(rowHandle) ? list[rows[rowHandle]] : null; }
         public object GetFocusedRow() { return GetRow(focusedRowHandle); }
         public int GetDataSourceRowIndex(int rowHandle) { return IsValidRowHandle(rowHandle) ? rows[rowHandle] : -1; }
@@ -431,7 +439,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public int[] GetSelectedRows()
         {
             var r = new List<int>();
-            for (int h = 0; h < rows.Count; h++) if (selected.Contains(list[rows[h]])) r.Add(h);
+            for (int h = 0; h < rows.Count; h++) if (IsValidRowHandle(h) && selected.Contains(list[rows[h]])) r.Add(h);
             if (r.Count == 0 && IsValidRowHandle(focusedRowHandle)) r.Add(focusedRowHandle);
             return r.ToArray();
         }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace torsafen
 {
@@ -258,7 +259,9 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
         public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
         {
-            throw new NotSupportedException();
+            // The stand-in's compile builds no library, so no author has a directory of its own: the
+            // client's default directory stays.
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
@@ -378,7 +381,6 @@ namespace torsafen
                     StrategyStore.Read.Remove(e);
                     e.Key.author = arg0;
                     StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == arg0);
-                    e.Id = StrategyStore.Entries.Count == 0 ? 1 : StrategyStore.Entries.Max(x => x.Id) + 1;
                     e.Created = e.Modified = now;
                     StrategyStore.Entries.Add(e);
                     arg4.Add(e.Key);
@@ -424,7 +426,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
         public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
@@ -439,7 +441,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
         public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
-            throw new NotSupportedException();
+            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
@@ -451,7 +453,28 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:258
         public torsafen.NativeError QueryKeyWordAllFiles(string arg0, torsafen.NativeQuerySpaceType arg1, torsafen.NativeQueryFlagType arg2, System.Collections.Generic.List<torsafen.NativeQueryResult> arg3)
         {
-            throw new NotSupportedException();
+            // Each line of the user's functions and/or formulas that holds the word (whole word and case as
+            // the flags say) is one result, with its line and column from 1.
+            string pattern = Regex.Escape(arg0);
+            if ((arg2 & NativeQueryFlagType.EQuery_Whole) != 0)
+                pattern = @"\b" + pattern + @"\b";
+            var regex = new Regex(pattern, (arg2 & NativeQueryFlagType.EQuery_Icase) != 0 ? RegexOptions.IgnoreCase : RegexOptions.None);
+            List<StrategyStore.Entry> entries;
+            lock (StrategyStore.Entries)
+                entries = StrategyStore.Entries.Where(e => arg1 == NativeQuerySpaceType.EAll_File
+                    || (arg1 == NativeQuerySpaceType.EFunction_File && StrategyStore.IsFunction(e.Key.type))
+                    || (arg1 == NativeQuerySpaceType.EFormula_File && !StrategyStore.IsFunction(e.Key.type))).ToList();
+            foreach (var e in entries)
+            {
+                string[] lines = (e.Content ?? string.Empty).Split('\n');
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    var m = regex.Match(lines[i]);
+                    if (m.Success)
+                        arg3.Add(new NativeQueryResult { nLineNum = i + 1, nColumnNum = m.Index + 1, strContent = lines[i].TrimEnd('\r'), strategyKey = e.Key });
+                }
+            }
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:918
@@ -480,7 +503,7 @@ namespace torsafen
             {
                 lock (StrategyStore.Entries)
                 {
-                    e.Id = StrategyStore.Read.Select(x => x.Id).DefaultIfEmpty(0).Min() - 1;
+                    e.Id = StrategyStore.Entries.Concat(StrategyStore.Read).Select(x => x.Id).DefaultIfEmpty(0).Max() + 1;
                     StrategyStore.Read.Add(e);
                 }
                 (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
