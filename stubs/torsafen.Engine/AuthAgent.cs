@@ -341,9 +341,11 @@ namespace torsafen
             return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置社交服务器");
         }
 
+        // There is no sign-in token server here: the answer is the error of one that cannot be reached, which the
+        // client logs before it opens its page without a token.
         public string getAuthAccessToken()
         {
-            throw new NotSupportedException();
+            return "{\"error\":{\"code\":" + (int)NativeErrCode.EN_FAIL_CONNECT + ",\"message\":\"授权服务器连接失败\"}}";
         }
 
         // No HTTP proxy is set on this machine: an empty proxy.

@@ -235,6 +235,9 @@ namespace torsafen
                 return new CallResult((int)NativeErrCode.EN_NOT_CONNECT, "资金账号未登录");
             if (contract == null)
                 return new CallResult((int)NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + order.detail.codeId.code);
+            var forbidden = Forbidden(order);
+            if (!forbidden.Succcess)
+                return forbidden;
             if ((order.orderType & 1) != 0)
                 Reply(() => CNativeAlgoManager.Run(order, contract, child => Fill(child, contract)));
             else
@@ -461,16 +464,6 @@ namespace torsafen
                         datas.Add(new NativeTradingData { tid = tid, datas = days.Values.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList() });
                 }
             return new CallResult(0, string.Empty);
-        }
-
-        public void SetTradeForbid(List<NativeTradeForbidList> forbidOrderInfos)
-        {
-            throw new NotSupportedException();
-        }
-
-        public NativeTradeForbid GetTradeForbid()
-        {
-            throw new NotSupportedException();
         }
     }
 }
