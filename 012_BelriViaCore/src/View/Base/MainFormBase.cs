@@ -402,6 +402,7 @@ namespace BelriVia.Core.View.Base
             ShowTitle = false;
             TitleWidth = Win32Helper.DpiW(200);
             MenuHeight = Win32Helper.DpiH(25);
+            TitleHeight = Win32Helper.DpiH(77);
             BarFont = new Font(TitleFont.FontFamily, 9f, FontStyle.Regular, GraphicsUnit.Point);
             BarFontBig = new Font(TitleFont.FontFamily, 10f, FontStyle.Regular, GraphicsUnit.Point);
             MenuFont = new Font(TitleFont.FontFamily, 10.5f, FontStyle.Regular, GraphicsUnit.Point);

@@ -140,6 +140,7 @@ namespace BriviVik.Modules.Common.View.Common
             // 
             this.clbDirection.CheckOnClick = true;
             this.clbDirection.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.clbDirection.IntegralHeight = false;
             this.clbDirection.Name = "clbDirection";
             this.clbDirection.TabIndex = 0;
             // 
@@ -156,6 +157,7 @@ namespace BriviVik.Modules.Common.View.Common
             // 
             this.clbEvent.CheckOnClick = true;
             this.clbEvent.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.clbEvent.IntegralHeight = false;
             this.clbEvent.Name = "clbEvent";
             this.clbEvent.TabIndex = 0;
             // 
@@ -172,6 +174,7 @@ namespace BriviVik.Modules.Common.View.Common
             // lbWhite
             // 
             this.lbWhite.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lbWhite.IntegralHeight = false;
             this.lbWhite.Name = "lbWhite";
             this.lbWhite.TabIndex = 0;
             // 
