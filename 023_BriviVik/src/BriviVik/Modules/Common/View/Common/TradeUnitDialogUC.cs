@@ -213,7 +213,8 @@ namespace BriviVik.Modules.Common.View.Common
             if (p.GetCustomAttribute<BrowsableAttribute>()?.Browsable == false) return false;
             if (typeof(Delegate).IsAssignableFrom(type) || type == typeof(object) || type.IsPointer) return false;
             if (type.IsInterface && type.Name.EndsWith("Service")) return false;
-            return !IsOptions(type) && !typeof(IDictionary).IsAssignableFrom(type);
+            // 选项表、字典和数据块(byte[] 等)不是给用户编辑的
+            return !IsOptions(type) && !typeof(IDictionary).IsAssignableFrom(type) && ElementType(type)?.IsPrimitive != true;
         }
 
         /// <summary>选项表: 键值对的集合, 为同名(去掉 List/s)成员的下拉框提供选项</summary>
