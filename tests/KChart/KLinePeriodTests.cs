@@ -15,6 +15,7 @@ using ZenleTec.Modules.Interfaces.TradeUnit;
 
 namespace Tests.KChart
 {
+    [Collection("ServiceLocator")]
     public class KLinePeriodTests
     {
         // A layer the user put on the chart switches to 5 minutes (the 5分钟 button), then to another
