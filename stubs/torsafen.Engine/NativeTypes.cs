@@ -41,7 +41,8 @@ namespace strategy
         public torsafen.NativeStrategyType type;
     }
 
-    [StructLayout(LayoutKind.Sequential)] public struct CGroup { private long nativeData; }
+    /// <summary>A group of the stand-in compile engine: its id finds its name among StrategyGroups.</summary>
+    [StructLayout(LayoutKind.Sequential)] public struct CGroup { public int id; }
 }
 
 namespace autotrade

@@ -22,7 +22,7 @@ namespace torsafen
             public NativeTradeLineSetting TradeLine = new NativeTradeLineSetting();
         }
 
-        internal static readonly List<Entry> Entries = BuiltIn();
+        internal static readonly List<Entry> Entries = SystemFunctions.Add(BuiltIn());
         /// <summary>Strategies read from files and not imported yet; their ids follow those of the store.</summary>
         internal static readonly List<Entry> Read = new List<Entry>();
         internal static string UserName = string.Empty;

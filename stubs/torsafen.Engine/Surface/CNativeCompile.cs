@@ -172,12 +172,6 @@ namespace torsafen
             return Delete(arg0);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:616
-        public torsafen.NativeError DeleteGroup(string arg0, bool arg1)
-        {
-            throw new NotSupportedException();
-        }
-
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:831
         public void DeleteModelRulerSetting(string arg0, string arg1, bool arg2)
         {
@@ -236,12 +230,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:195, 037_ZenleTecServices/src/Tactic/TacticService.cs:205
-        public void GetAllSystemFunctions(System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg0)
-        {
-            // The stand-in compiler knows no system functions: the list stays empty.
-        }
-
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:514
         public System.Collections.Generic.List<string> GetAuthors()
         {
@@ -262,32 +250,6 @@ namespace torsafen
             // The stand-in's compile builds no library, so no author has a directory of its own: the
             // client's default directory stays.
             return new NativeError();
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
-        public System.Collections.Generic.List<torsafen.CNativeStrategyKey> GetGroupMemberIDs(string arg0, string arg1, bool arg2)
-        {
-            throw new NotSupportedException();
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:1021, 037_ZenleTecServices/src/Tactic/TacticService.cs:1032
-        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetGroupMembers(string arg0, bool arg1)
-        {
-            lock (StrategyStore.Entries)
-                return StrategyStore.Entries.Where(e => StrategyStore.IsFunction(e.Key.type) == arg1 && e.Group == arg0).Select(StrategyStore.Wrap).ToList();
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:1016
-        public System.Collections.Generic.List<string> GetGroupNames(bool arg0)
-        {
-            lock (StrategyStore.Entries)
-                return StrategyStore.Entries.Where(e => StrategyStore.IsFunction(e.Key.type) == arg0).Select(e => e.Group).Distinct().ToList();
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:579
-        public System.Collections.Generic.List<torsafen.CNativeGroup> GetGroups(string arg0, bool arg1)
-        {
-            throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:801
@@ -338,18 +300,6 @@ namespace torsafen
             lock (s_rules)
                 if (s_rules.TryGetValue(RuleKey(arg0, arg1, arg3), out rule))
                     arg2 = rule.Property;
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:133
-        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg1, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg2, torsafen.CursorPos arg3)
-        {
-            throw new NotSupportedException();
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:137
-        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, string arg1, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg2, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg3, torsafen.CursorPos arg4)
-        {
-            throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:853
@@ -444,12 +394,6 @@ namespace torsafen
             return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
-        public torsafen.NativeError NewGroup(string arg0, string arg1, bool arg2)
-        {
-            throw new NotSupportedException();
-        }
-
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:258
         public torsafen.NativeError QueryKeyWordAllFiles(string arg0, torsafen.NativeQuerySpaceType arg1, torsafen.NativeQueryFlagType arg2, System.Collections.Generic.List<torsafen.NativeQueryResult> arg3)
         {
@@ -509,12 +453,6 @@ namespace torsafen
                 (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
             }
             return new NativeError();
-        }
-
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:606
-        public torsafen.NativeError RenameGroup(string arg0, string arg1, bool arg2)
-        {
-            throw new NotSupportedException();
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:821
@@ -602,7 +540,11 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:446
         public torsafen.NativeError UpdateTradeLineSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeTradeLineSetting arg1)
         {
-            throw new NotSupportedException();
+            var e = StrategyStore.Find(arg0);
+            if (e == null)
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
+            e.TradeLine = arg1;
+            return new NativeError();
         }
 
         /// <summary>Compiles each strategy; the result is the first failure, else success.</summary>

@@ -8,15 +8,17 @@ namespace torsafen
     partial class CNativeGroup
     {
         // 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2209
+        // Every group is the user's own here (there are no third-party ones); the default group's name is
+        // kept by RenameGroup and DeleteGroup.
         public bool CanModify()
         {
-            throw new NotSupportedException();
+            return true;
         }
 
         // 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2211
-        public string GetName()
+        public unsafe string GetName()
         {
-            throw new NotSupportedException();
+            return StrategyGroups.Find(m_pGroup->id).Name;
         }
     }
 }
