@@ -42,8 +42,16 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void OnOk()
         {
-            // 编辑中的数字框等先提交其值, 检查才读到所见的内容.
+            // 编辑中的数字框等先提交其值, 检查才读到所见的内容 (Mono 的数字框失去焦点后不再提交键入的文字: 由其文字取值).
             ValidateChildren();
+            foreach (var number in m_Fields.Controls.OfType<NumericUpDown>())
+            {
+                decimal value;
+                if (decimal.TryParse(number.Text, out value))
+                {
+                    number.Value = Math.Max(number.Minimum, Math.Min(number.Maximum, value));
+                }
+            }
             string err = Check();
             if (!string.IsNullOrEmpty(err))
             {
