@@ -133,9 +133,17 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The account's saved password and trade password (empty when not to be saved), kept in memory and
+        // listed with the account.
         public NativeError UpdateTradeLoginUser(LoginAccountIn loginUser)
         {
-            throw new NotSupportedException();
+            if (loginUser.loginUserId != (string)StandInEngine.Account.Attribute("tradeId"))
+            {
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "交易账户不存在");
+            }
+            StandInEngine.SavedPassword = loginUser.psw;
+            StandInEngine.SavedPin = loginUser.pin;
+            return new NativeError();
         }
 
         public NativeError ApplyVerificationCode(string accountId, string comdId, string tel, ref int intervalTime)
@@ -341,9 +349,11 @@ namespace torsafen
             return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置社交服务器");
         }
 
+        // There is no sign-in token server here: the answer is the error of one that cannot be reached, which the
+        // client logs before it opens its page without a token.
         public string getAuthAccessToken()
         {
-            throw new NotSupportedException();
+            return "{\"error\":{\"code\":" + (int)NativeErrCode.EN_FAIL_CONNECT + ",\"message\":\"授权服务器连接失败\"}}";
         }
 
         // No HTTP proxy is set on this machine: an empty proxy.
