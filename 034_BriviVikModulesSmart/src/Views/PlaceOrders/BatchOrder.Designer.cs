@@ -376,14 +376,14 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // 
             // comboBoxPriceType
             // 
-            this.comboBoxPriceType.DisplayMember = "Description";
+            this.comboBoxPriceType.DisplayMember = "Display";
             this.comboBoxPriceType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxPriceType.FormattingEnabled = true;
             this.comboBoxPriceType.Location = new System.Drawing.Point(40, 104);
             this.comboBoxPriceType.Name = "comboBoxPriceType";
             this.comboBoxPriceType.Size = new System.Drawing.Size(63, 20);
             this.comboBoxPriceType.TabIndex = 107;
-            this.comboBoxPriceType.ValueMember = "value";
+            this.comboBoxPriceType.ValueMember = "Return";
             // 
             // label2
             // 

@@ -360,7 +360,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // 
             // comboBoxPriceType
             // 
-            this.comboBoxPriceType.DisplayMember = "Description";
+            this.comboBoxPriceType.DisplayMember = "Title";
             this.comboBoxPriceType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxPriceType.FormattingEnabled = true;
             this.comboBoxPriceType.Location = new System.Drawing.Point(40, 104);
