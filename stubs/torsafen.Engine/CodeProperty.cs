@@ -1,7 +1,8 @@
 // Stand-in for the native contract-property lookup of the torsafen engine (the C++ half is not
 // here): the contracts of market.xml (futures, an index and options on a future, each of its category), grouped
 // in varieties (the letters of its code unless market.xml names one). A variety's main continuous contract
-// (codeType FCT888) is its main contract.
+// (codeType FCT888) is its main contract. The exchanges of market.xml are all in the Shanghai time zone; every
+// contract trades in the sessions of market.xml.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace torsafen
         {
             return new NativeCodeProperty
             {
-                codeId = c.CodeId, symbolName = c.Name, priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin,
+                codeId = c.CodeId, symbolName = c.Name, region = NativeTimeZone.TZ_AS_SHANGHAI, dealTimes = "|||" + ((string)StandInEngine.Market.Attribute("sessions")).Replace(',', ';') + "|||", priceScale = c.MinMove, minMove = 1, bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin,
                 futureProperty = new NativeFutureProperty
                 {
                     codeType = c.CodeType, categoryName = CategoryOf(c).CategoryName, relativeSymbol = c.Target,

@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -82,9 +83,12 @@ namespace torsafen
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:325
+        // Each source is the simulated account: its capital, from today.
         public NativeError GetDataSrcCapital(System.Collections.Generic.List<int> arg0, torsafen.NativeWeightSetting arg1, ref double arg2, ref int arg3)
         {
-            throw new NotSupportedException();
+            arg2 = StandInEngine.Num(StandInEngine.Account, "capital");
+            arg3 = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+            return new NativeError();
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:655, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:684
@@ -144,13 +148,28 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:270, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:473
         public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
         {
-            // The stand-in has one data source, the simulated account: its report is sent to the spi at once.
+            // Every data source is the simulated account: each source group gets the report of its fills (outline
+            // and performance), then the total goes under an empty group key.
             var spi = arg2 as CNativeReportComboSpi;
             if (spi != null)
             {
                 var report = new CNativePerformReport(arg1);
                 report.calcReport();
                 spi.onPerformReport(report);
+                List<List<int>> groups;
+                lock (s_groupKeys)
+                    groups = arg0.Where(s_groupKeys.ContainsKey).GroupBy(id => s_groupKeys[id].group_name + "\\" + s_groupKeys[id].unit_name).Select(g => g.ToList()).ToList();
+                foreach (var group in groups)
+                {
+                    NativeGroupKey groupKey;
+                    lock (s_groupKeys)
+                        groupKey = s_groupKeys[group[0]];
+                    var groupReport = new CNativePerformReport(arg1);
+                    groupReport.calcReport();
+                    spi.onOutLineReport(groupKey, OutlineOf(groupReport, groupKey, group));
+                    spi.onPerformReport(groupKey, groupReport);
+                }
+                spi.onOutLineReport(new NativeGroupKey(), OutlineOf(report, new NativeGroupKey(), arg0));
                 spi.onFinishMsg(new NativeError());
             }
             return new NativeError();
@@ -241,7 +260,29 @@ namespace torsafen
         public torsafen.NativeError AddDataSrc(torsafen.NativeInvestTaskInfo taskInfo, ref int srcId)
         {
             srcId = NewSrcId();
+            lock (s_groupKeys)
+                s_groupKeys[srcId] = taskInfo.groupKey;
             return new NativeError();
+        }
+
+        // The group key of each trade-data source, as AddDataSrc was given it.
+        private static readonly Dictionary<int, NativeGroupKey> s_groupKeys = new Dictionary<int, NativeGroupKey>();
+
+        // The outline of a report: the figures of its summary of the account's fills.
+        private static NativeOutlineReport OutlineOf(CNativePerformReport report, NativeGroupKey groupKey, List<int> srcIds)
+        {
+            var summary = report.getSummary();
+            var time = report.getBeginEndTime();
+            return new NativeOutlineReport
+            {
+                nBeginTime = time.nBeginTime, nEndTime = time.nEndTime, vnDataSrcId = srcIds,
+                stOutlineReportData = new NativeOutlineReportData
+                {
+                    groupKey = groupKey, dNetValue = summary.dNetValue, dNetProfit = summary.dNetProfit, nTradeCount = summary.nTradeCount, dWinRate = summary.dWinRate,
+                    dTotalGain = summary.dTotalGain, dTotalLoss = summary.dTotalLoss, dMaxRetracement = summary.dMaxRetracement, dRevenueRiskRatio = summary.dRevenueRiskRatio,
+                    dGainLossRate = summary.dTotalLoss == 0 ? 0 : summary.dTotalGain / -summary.dTotalLoss, dMaxCash = StandInEngine.Num(StandInEngine.Account, "capital"),
+                },
+            };
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:531
