@@ -155,82 +155,82 @@ namespace ZenleTec.Services
         {
             string strDesc = string.Empty; //返回字符串
 
-            // Matches the full type name, so only tbnative enums listed here get text; any other
+            // Matches the full type name, so only torsafen enums listed here get text; any other
             // enum gets an empty string and no error is raised.
             switch (value.GetType().ToString())
             {
-                case "tbnative.NativeCloseFlag":
+                case "torsafen.NativeCloseFlag":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeCloseFlag)value);
                     break;
-                case "tbnative.NativeHedgeFlag":
+                case "torsafen.NativeHedgeFlag":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeHedgeFlag)value);
                     break;
-                case "tbnative.NativeCategory":
+                case "torsafen.NativeCategory":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeCategory)value);
                     break;
-                case "tbnative.NativeExchange":
+                case "torsafen.NativeExchange":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeExchange)value);
                     break;
-                case "tbnative.NativeMarketType":
+                case "torsafen.NativeMarketType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeMarketType)value);
                     break;
-                case "tbnative.NativeMoneyMark":
+                case "torsafen.NativeMoneyMark":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeMoneyMark)value);
                     break;
-                case "tbnative.NativeOrderStatus":
+                case "torsafen.NativeOrderStatus":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeOrderStatus)value);
                     break;
-                case "tbnative.NativePriceType":
+                case "torsafen.NativePriceType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativePriceType)value);
                     break;
-                case "tbnative.NativeServiceType":
+                case "torsafen.NativeServiceType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeServiceType)value);
                     break;
-                case "tbnative.NativeSide":
+                case "torsafen.NativeSide":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeSide)value);
                     break;
-                case "tbnative.NativeStrategyType":
+                case "torsafen.NativeStrategyType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeStrategyType)value);
                     break;
-                case "tbnative.NativeTBLReturnType":
+                case "torsafen.NativeTBLReturnType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeTBLReturnType)value);
                     break;
-                case "tbnative.NativeSyncRuleType":
+                case "torsafen.NativeSyncRuleType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeSyncRuleType)value);
                     break;
-                case "tbnative.NativeOptimizeFlag":
+                case "torsafen.NativeOptimizeFlag":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeOptimizeFlag)value);
                     break;
-                case "tbnative.NativeOptimizeStatus":
+                case "torsafen.NativeOptimizeStatus":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeOptimizeStatus)value);
                     break;
-                case "tbnative.NativeSlidingUnitType":
+                case "torsafen.NativeSlidingUnitType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeSlidingUnitType)value);
                     break;
-                case "tbnative.NativeOrderOperatorType":
+                case "torsafen.NativeOrderOperatorType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeOrderOperatorType)value);
                     break;
-                case "tbnative.NativePriceMode":
+                case "torsafen.NativePriceMode":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativePriceMode)value);
                     break;
                 // Plot and data types use the name converter; all the other types use the
                 // description converter.
-                case "tbnative.NativePlotType":
+                case "torsafen.NativePlotType":
                     strDesc = CNativeEnumConvert.ConvertToName((NativePlotType)value);
                     break;
-                case "tbnative.NativeTBLDataType":
+                case "torsafen.NativeTBLDataType":
                     strDesc = CNativeEnumConvert.ConvertToName((NativeTBLDataType)value);
                     break;
-                case "tbnative.NativeSequenceType":
+                case "torsafen.NativeSequenceType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeSequenceType)value);
                     break;
-                case "tbnative.NativeTimeZone":
+                case "torsafen.NativeTimeZone":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeTimeZone)value);
                     break;
-                case "tbnative.NativeNightTradeType":
+                case "torsafen.NativeNightTradeType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeNightTradeType)value);
                     break;
-                case "tbnative.NativeRuleStyleType":
+                case "torsafen.NativeRuleStyleType":
                     strDesc = CNativeEnumConvert.ConvertToDescription((NativeRuleStyleType)value);
                     break;
                 default:
