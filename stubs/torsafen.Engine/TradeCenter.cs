@@ -74,10 +74,13 @@ namespace torsafen
             return order;
         }
 
-        /// <summary>A limit order waits while the price is beyond it: above a buy's limit, below a sell's.</summary>
+        /// <summary>
+        /// A limit order with a price waits while the quote is beyond it: above a buy's limit, below a sell's
+        /// (one without a price is taken at the quote).
+        /// </summary>
         private static bool Waits(PlaceOrderData detail, double price)
         {
-            return detail.orderPriceType == OrderPriceType.OT_LIMIT && (detail.direct == Direct.Buy ? price > detail.price : price < detail.price);
+            return detail.orderPriceType == OrderPriceType.OT_LIMIT && detail.price > 0 && (detail.direct == Direct.Buy ? price > detail.price : price < detail.price);
         }
 
         /// <summary>Fills the open limit orders of the contract that the new price reaches.</summary>
@@ -321,9 +324,14 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The bank card of users.xml when the bank and branch asked for are its own.
         public CallResult ReqBankAccountName(NativeTradeAccountID tradeAccount, FutureBiz.BankCardClr _bankField)
         {
-            throw new NotSupportedException();
+            var card = BankCard();
+            if (_bankField.BankID != card.BankID || _bankField.BankBrchID != card.BankBrchID)
+                return new CallResult((int)NativeErrCode.EN_NOT_EXIST, "银行账户不存在");
+            Reply(() => callback.OnRspBankCard(card));
+            return new CallResult(0, string.Empty);
         }
 
         /// <summary>The bank card of users.xml, bound to the simulated account.</summary>
@@ -333,9 +341,12 @@ namespace torsafen
             return new BankCardClr { BankID = (string)bank.Attribute("id"), BankBrchID = (string)bank.Attribute("branch"), BankAccount = (string)bank.Attribute("account"), BankName = (string)bank.Attribute("name"), AccountName = (string)bank.Attribute("accountName") };
         }
 
+        // The bank's accounts come back after the bank's round trip (users.xml's answerMs), as through a counter.
         public CallResult ReqAllBankAccount(NativeTradeAccountID tradeAccount)
         {
             var card = BankCard();
+            int answerMs = (int)StandInEngine.Num(StandInEngine.Users.Element("bank"), "answerMs");
+            Reply(() => System.Threading.Thread.Sleep(answerMs));
             Reply(() => callback.OnRspQryAccountregister(new AccountregisterFieldClr
             {
                 bankCards = new List<BankCardClr> { card }, AccountID = (string)StandInEngine.Account.Attribute("tradeId"), BankAccount = card.BankAccount, BankBranchID = card.BankBrchID,

@@ -143,6 +143,9 @@ namespace BriviVik.Modules.Smart.Views.Account
         {
             ViewModel = new BankFuturesTransferViewModel(this, tradeAccountInfo);
             base.ViewModel = ViewModel;
+            // The bank's answers come on the trade channel's thread, before or after this view has a handle.
+            var ui = System.Threading.SynchronizationContext.Current;
+            ViewModel.BankInfoDataChangedAction = e => ui.Post(_ => ViewModel.BankInfoDataChanged(e), null);
             panelTop.Height = 64;
             panelTop.Controls.AddRange(new Control[] { comboBank, new Label { Text = "金额", AutoSize = true }, spinAmount,
                 new Label { Text = "银行密码", AutoSize = true }, txtBankPwd, new Label { Text = "资金密码", AutoSize = true }, txtPwd });
