@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
+using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.ViewModels;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
@@ -52,6 +53,9 @@ namespace Tests.Smart034
 
             // Ordinary orders are a privilege of the account that the stand-in grants only on a test's own call.
             CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_ORDINARYORDER);
+            // The contract's quote runs (as on the quote board) when the form opens on it.
+            DataManager.Instance.SubscribeMarketData(new List<long> { Rebar.id });
+            Assert.True(SpinWait.SpinUntil(() => Rebar.GetTickDeepLevelEntity()?.Last > 0, 5000));
             var form = new NormalIndexOrder { CurCodeID = Rebar };
             var vm = form.FutureOrder.ControlModel;
             vm.InitOnLoad();
@@ -87,6 +91,9 @@ namespace Tests.Smart034
             Func<long> longTotal = () => ps.GetPositionSizeList(index).Where(p => p.codeId.id == Rebar.id).Sum(p => p.Long.total);
             long before = longTotal();
 
+            // 指定价 starts from the latest price; the user raises it 10 ticks so the buy limit meets the market.
+            vm.SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
+            vm.PoEntityPrice += 10 * vm.CurrentCPEntity.PriceTick;
             vm.SelectedPlaceOrderRuleValue = 3;
             vm.PlaceOrderCmd.Execute("Buy");
 
