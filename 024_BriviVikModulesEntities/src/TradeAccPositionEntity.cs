@@ -28,9 +28,11 @@ namespace BriviVik.Modules.Entities
         public bool IsStockAccount { get; set; }
 
         // 本次下单
-        public long Quantity { get; set; }
+        private long quantity;
+        public long Quantity { get => quantity; set => SetProperty(ref quantity, value); }
         public double MultipleValue { get; set; } = 1;
-        public Direct Direct { get; set; }
+        private Direct direct;
+        public Direct Direct { get => direct; set => SetProperty(ref direct, value); }
         public PositionType PsType { get; set; }
         public double OrderMarketValue { get; set; }
         public double OrderLever { get; set; }
@@ -45,8 +47,11 @@ namespace BriviVik.Modules.Entities
         }
 
         // 持仓
-        public long LongTotal { get; set; }
-        public long ShortTotal { get; set; }
+        // 面板表格随持仓和下单数量刷新
+        private long longTotal;
+        public long LongTotal { get => longTotal; set => SetProperty(ref longTotal, value); }
+        private long shortTotal;
+        public long ShortTotal { get => shortTotal; set => SetProperty(ref shortTotal, value); }
         public double LongTodayPosition { get; set; }
         public double ShortTodayPosition { get; set; }
         public long LongAvailablePosition { get; set; }
