@@ -49,6 +49,10 @@ namespace DalnoTia.Modules.Account.View.Simulator
             addButton(bar, "导出", () => chooseDir(ViewModel.ExportData));
             addButton(bar, "导入", () => chooseDir(ViewModel.ImportData));
 
+            // 列名同账户、委托列表
+            setColumns(gridCapitals, "TradeId:资金账户", "TradingDay:交易日", "Balance:动态权益", "PreBalance:昨日结存S", "Deposite:入金", "Withdraw:出金", "AvailbaleTrade:可用资金", "Margin:持仓保证金");
+            setColumns(gridOrders, "TradeId:资金账户", "Code:代码", "Direct:买卖", "PsType:开平", "Price:委托价格", "OrderVolume:委托数量", "FilledVolume:成交数量", "Status:状态", "OrderNo:委托编号", "InsertTime:委托时间");
+            setColumns(gridMsgs, "note:消息", "Time:消息时间");
             gridCapitals.DataSource = ViewModel.BsCapitals;
             gridOrders.DataSource = ViewModel.BsOrders;
             gridMsgs.DataSource = ViewModel.BsMsgs;
@@ -67,6 +71,13 @@ namespace DalnoTia.Modules.Account.View.Simulator
         private static DataGridView newGrid()
         {
             return new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
+        }
+
+        private static void setColumns(DataGridView grid, params string[] columns)
+        {
+            grid.AutoGenerateColumns = false;
+            foreach (var column in columns.Select(c => c.Split(':')))
+                grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column[0], HeaderText = column[1] });
         }
 
         private static void addButton(Control bar, string text, Action click)
