@@ -69,7 +69,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
             ModuleItemInfo = ModuleItemConstant.DealDetails;
             ViewModel = new DealDetailsViewModel(this, codeID);
             ViewModel.GetMaxCount = GetMaxCount;
-            ViewModel.RefreshUIAction = Invalidate;
+            // Quote updates call this off the UI thread: the repaint is posted to it.
+            ViewModel.RefreshUIAction = () => this.TryBeginInvoke(Invalidate);
             ViewModel.OnDealListAction = OnDealList;
         }
 
