@@ -46,7 +46,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/StrategyResearchService.cs:1336
         public torsafen.NativeOptTaskParamSize GetParamSize()
         {
-            throw new NotSupportedException();
+            return OptSize.Of(m_argProfile);
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/StrategyResearchService.cs:1670

@@ -194,7 +194,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:846
         public torsafen.NativeError ExportRuleCondition(string arg0, string arg1, torsafen.CNativeTradeRuleProperty arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
         {
-            throw new NotSupportedException();
+            return RuleFile.Write(arg0, arg1, arg2, arg3);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:551, 037_ZenleTecServices/src/Tactic/TacticService.cs:563
@@ -355,7 +355,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:853
         public torsafen.NativeError ImportRuleCondition(string arg0, ref string arg1, ref torsafen.CNativeTradeRuleProperty arg2, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3, torsafen.CNativeRuleImportSpi arg4)
         {
-            throw new NotSupportedException();
+            return RuleFile.Read(arg0, ref arg1, ref arg2, ref arg3, arg4);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:538
