@@ -95,7 +95,9 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 pnlPattern.Refresh();
             });
-            gvTactics.DataSource = ViewModel.TacticSettingItems;
+            BindingSource bsTactics = new BindingSource { DataSource = ViewModel.TacticSettingItems };
+            ViewModel.TacticSettingItems.CollectionChanged += (s, e) => bsTactics.ResetBindings(false);
+            gvTactics.DataSource = bsTactics;
             GroupBox gbPattern = new GroupBox { Text = "当前形态", Dock = DockStyle.Bottom, Height = 330 };
             gbPattern.Controls.Add(pnlPattern);
             gbPattern.Controls.Add(gvTactics);
