@@ -21,9 +21,13 @@ namespace torsafen
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:45
+        // The column names the reports' values follow, kept for the selections made on them.
+        private List<string> m_colNames = new List<string>();
+
         public bool SetColName(System.Collections.Generic.List<string> arg0)
         {
-            throw new NotSupportedException();
+            m_colNames = new List<string>(arg0 ?? new List<string>());
+            return true;
         }
     }
 }
