@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Modules.Common.View.Common;
 
@@ -31,7 +33,23 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             base.OnLoad(e);
             ViewModel.CloseFormAction = () => FindForm().DialogResult = DialogResult.OK;
+            // 参数表中双击一个参数即设置它的优化范围(SetParamRangeCommand 取所选参数)
+            propertyGrid.HiddenCommands.Add("SetParamRangeCommand");
             propertyGrid.SelectedObject = ViewModel;
+            foreach (DataGridView grid in Descendants(propertyGrid).OfType<DataGridView>().Where(g => (g.DataSource as BindingSource)?.DataSource == ViewModel.Parameters))
+            {
+                grid.CellDoubleClick += (s, a) =>
+                {
+                    if (a.RowIndex < 0) return;
+                    ViewModel.SetParamRangeCommand.Execute(grid.Rows[a.RowIndex].DataBoundItem);
+                    propertyGrid.Refresh();
+                };
+            }
+        }
+
+        private static IEnumerable<Control> Descendants(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
     }
 }
