@@ -41,8 +41,10 @@ namespace torsafen
                     t.Key.onQuote(ticks[id]);
                 }
             }
-            // Deals and time sales are stamped in Unix milliseconds, as their views read them.
+            // Deals and time sales are stamped in Unix milliseconds, as their views read them; a time sale is a
+            // minute's summary, stamped with the start of its minute (the minutes of the time-sharing axis).
             long now = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+            long minute = now - now % 60000;
             NativeTickDeepLevel tick;
             foreach (var d in deals)
             {
@@ -52,7 +54,7 @@ namespace torsafen
             foreach (var t in sales)
             {
                 tick = ticks[t.Value];
-                t.Key.onTimeSales(new List<NativeTimeSale> { new NativeTimeSale { time = now, price = tick.last, avgPrice = tick.avgPrice, turnOver = tick.totalTurnOver, volume = tick.tickVol, openInt = tick.openInt } });
+                t.Key.onTimeSales(new List<NativeTimeSale> { new NativeTimeSale { time = minute, price = tick.last, avgPrice = tick.avgPrice, turnOver = tick.totalTurnOver, volume = tick.tickVol, openInt = tick.openInt } });
             }
         }
 

@@ -77,7 +77,8 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:267
         public string getCodeClassificationDesc(torsafen.NativeCodeID arg0)
         {
-            throw new NotSupportedException();
+            // No custom classification (getCodeClassification gives 0): no description.
+            return string.Empty;
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:672, 031_ZenleTecModulesRptViews/src/QuoteDataManagerModel.cs:440
@@ -102,7 +103,11 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:248
         public void getCodeLocalDealTimes(torsafen.NativeCodeID arg0, ref string arg1)
         {
-            throw new NotSupportedException();
+            // Every contract trades in the sessions of market.xml, clock times of this machine.
+            if (StandInEngine.Find(arg0) != null)
+            {
+                arg1 = (string)StandInEngine.Market.Attribute("sessions");
+            }
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:164
