@@ -474,6 +474,8 @@ namespace BriviVik.Modules.KChart.Views
                 }
 
                 InitData(CommoditySettings);
+                // As after a code change, the loaded layers start running.
+                StartOrStop(true);
             }
         }
 
