@@ -17,6 +17,18 @@ namespace Tests.ModulesEntities
             Assert.Equal(ETradeUserLoginStatu.LoginOrLogouting, TradeUserEntity.ConverToLoginStatu(NativeAccountStatus.AS_CONNCTING));
         }
 
+        // A contract is a main continuous (888) contract when the engine's code type says so; the default
+        // contract of components that open without one is picked by this flag.
+        [Fact]
+        public void MainContinuousContractIsTB888()
+        {
+            var main = new ContractPropertyEntity(new NativeCodeProperty { futureProperty = new NativeFutureProperty { codeType = NativeFutureCodeType.FCT888 } });
+            var normal = new ContractPropertyEntity(new NativeCodeProperty { futureProperty = new NativeFutureProperty { codeType = NativeFutureCodeType.FCTNormal } });
+
+            Assert.True(main.IsTB888);
+            Assert.False(normal.IsTB888 || normal.IsTB000);
+        }
+
         // An order row shows what is still open: ordered minus filled.
         [Fact]
         public void OrderRowShowsRemainingVolume()
