@@ -1374,6 +1374,7 @@ namespace BriviVik.Modules.Smart.Common
                             if (tradeAccPostion.CodeId.Equals(po.CodeId))
                             {
                                 tempQty = tempQty + po.Quantity;
+                                tradeAccPostion.Direct = po.Direct;
                             }
                         }
                     }
