@@ -53,6 +53,14 @@ namespace BriviVik.Modules.Entities
                 this.RaisePropertyChanged("BankCard");
             }
         }
+
+        /// <summary>
+        /// 银行名称，转账界面的银行框显示
+        /// </summary>
+        public string BankName
+        {
+            get { return this.bankCard.BankName; }
+        }
         #endregion
 
         #region Public Methods

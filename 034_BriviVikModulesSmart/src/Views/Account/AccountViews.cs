@@ -133,7 +133,7 @@ namespace BriviVik.Modules.Smart.Views.Account
     /// </summary>
     public class BankFuturesTransfer : AccountGridViewBase
     {
-        private readonly ComboBox comboBank = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 140 };
+        private readonly ComboBox comboBank = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 140, DisplayMember = "BankName" };
         private readonly NumericUpDown spinAmount = new NumericUpDown { Maximum = 1000000000, DecimalPlaces = 2, Width = 100 };
         private readonly TextBox txtBankPwd = new TextBox { UseSystemPasswordChar = true, Width = 80 };
         private readonly TextBox txtPwd = new TextBox { UseSystemPasswordChar = true, Width = 80 };

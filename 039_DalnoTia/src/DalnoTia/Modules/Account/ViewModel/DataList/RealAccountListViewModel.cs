@@ -110,7 +110,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
         /// <param name="e">资金账户数据变化参数</param>
         private void CapitalData_CapitalDataChanged(object sender, CapitalDataArgs e)
         {
-            this.RefreshCapitalData(e.ChangedCEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
+            this.RefreshCapitalData(e.ChangedCEList, e.Action == DataCollectionChangedAction.Remove);
             // Totals are recomputed after every capital change, with no throttling.
             this.UpdateSummaries();
         }
