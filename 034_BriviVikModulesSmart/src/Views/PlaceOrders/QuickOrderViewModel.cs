@@ -280,9 +280,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             if (posEntity == null)
             {
-                posEntity = new PositionSizeEntity(DataManager.Instance.NativeCodeProperty);
-                posEntity.GetPositionSizeInfo().tradeAcc = tradeAcc;
-                posEntity.GetPositionSizeInfo().codeId = codeId;
+                posEntity = new PositionSizeEntity(new PositionSizeRecord { tradeAcc = tradeAcc, codeId = codeId }, DataManager.Instance.NativeCodeProperty);
             }
 
             SetPositionSize(posEntity,true);
