@@ -116,5 +116,18 @@ namespace Tests.Smart034
             // Only the message box: the account's sign-in notices may still be arriving.
             Assert.Equal("下单数量不能为0手", Assert.Single(messages, m => m.MsgType == ENotifyMsgType.G_MSG_MESSAGE_BOX).StatusInfo);
         }
+
+        [Fact]
+        public void QuickOrderTakesTypedCodeWithoutPosition()
+        {
+            LogIn();
+            OpenForm();
+            var quick = new QuickOrder();
+
+            // The code typed in 代码 for a contract the account holds no position in.
+            quick.ViewModel.CurrentCodeId = Rebar;
+
+            Assert.Equal(Rebar.id, quick.ViewModel.CurrentCPEntity.CodeID.id);
+        }
     }
 }
