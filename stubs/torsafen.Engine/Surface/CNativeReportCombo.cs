@@ -149,7 +149,7 @@ namespace torsafen
         public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
         {
             // Every data source is the simulated account: each source group gets the report of its fills (outline
-            // and performance), then the total goes under an empty group key.
+            // and performance), then the total goes under an empty group key, and the total's progress is complete.
             var spi = arg2 as CNativeReportComboSpi;
             if (spi != null)
             {
@@ -170,6 +170,7 @@ namespace torsafen
                     spi.onPerformReport(groupKey, groupReport);
                 }
                 spi.onOutLineReport(new NativeGroupKey(), OutlineOf(report, new NativeGroupKey(), arg0));
+                spi.onReportProgress(new NativeGroupKey(), 1.0);
                 spi.onFinishMsg(new NativeError());
             }
             return new NativeError();
