@@ -106,7 +106,7 @@ namespace ZenleTec.Modules.Rpt.Views
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this.tableLayoutPanel1.Controls.Add(this.flowLayoutPanel2, 3, 2);
+            this.tableLayoutPanel1.Controls.Add(this.flowLayoutPanel2, 2, 2);
             this.tableLayoutPanel1.Controls.Add(this.chkEnableOrignal, 1, 0);
             this.tableLayoutPanel1.Controls.Add(this.tlpRange, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.edtOrignal, 2, 0);
