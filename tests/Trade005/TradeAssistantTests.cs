@@ -47,7 +47,11 @@ namespace Tests.Trade005
             Assert.True(vm.AssistantModel.EnableSaveConfig);
             vm.SaveConfigCommand.Execute(null);
             Assert.True(SpinWait.SpinUntil(() => File.Exists(file), 5000));
+            // Both commands write the file on a pool thread; under Mono a second writer or a reader while one writes
+            // makes that write fail, so each is given the time to end, as a user's clicks are.
+            Thread.Sleep(1000);
             vm.StartOrStopCommand.Execute(null);
+            Thread.Sleep(1000);
             Assert.True(SpinWait.SpinUntil(() => TradeAssistantConfig.Deserialize(file)?.TradeAssistantOpened == true, 5000));
 
             var next = new TradeAssistantService();
