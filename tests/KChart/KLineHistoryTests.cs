@@ -29,18 +29,16 @@ namespace Tests.KChart
             return new NativeKLineData { Time = Minute(minute), OpenPrice = open, HighPrice = high, LowPrice = low, ClosePrice = close, Vol = vol };
         }
 
-        // A K-line chart built as SuperChart builds it gets its history the way the engine sends it
-        // (the solution's observer, then the view model's refresh); the region statistics over
-        // the last three bars count rising, falling and flat bars and add up the volume.
-        [Fact]
-        public void HistoryFromTheEngineFeedsTheRegionStatistics()
+        /// <summary>
+        /// A K-line chart of the code, built and started as SuperChart builds it, over the services the chart asks for
+        /// and the settings login loads (here their defaults, 1-minute period).
+        /// </summary>
+        internal static KChartGraphUserControl OpenChart(string code)
         {
-            // Login loads these settings before any chart opens; here they are the defaults.
             SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new GeneralSettings();
             SysGlobals.GlSysSettings.SysFacadeSettings = new FacadeSettings();
             SysGlobals.GlSysSettings.SysTradeSettings = new TradeSettings();
             SysGlobals.GlSysSettings.SysQuoteSettings = new QuoteSettings();
-            // The user's default chart period: 1 minute.
             SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.TimeBigType = TimeBigType.Minute;
             SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.SelectedMinuteType = MinuteType.M1;
             // The services the chart asks for, from the assemblies TBMarket's bootstrapper composes.
@@ -52,13 +50,24 @@ namespace Tests.KChart
 
             var viewModel = new KChartGraphUserControlModel(ServiceLocator.Current.GetInstance<IGoodsSettingService>());
             viewModel.DiplayMode = EKChartDisplayMode.Single;
-            // A contract the engine has no bars of: only the bars sent here reach the chart.
-            viewModel.CurCodeID = new NativeCodeID { code = "rb2599" };
+            viewModel.CurCodeID = new NativeCodeID { code = code };
             var view = new KChartGraphUserControl();
             view.SetViewModel(viewModel);
             viewModel.RegUIAction(new KChartFormAction(view));
             viewModel.InitData(null);
             viewModel.StartOrStop(true);
+            return view;
+        }
+
+        // A K-line chart built as SuperChart builds it gets its history the way the engine sends it
+        // (the solution's observer, then the view model's refresh); the region statistics over
+        // the last three bars count rising, falling and flat bars and add up the volume.
+        [Fact]
+        public void HistoryFromTheEngineFeedsTheRegionStatistics()
+        {
+            // A contract the engine has no bars of: only the bars sent here reach the chart.
+            var view = OpenChart("rb2599");
+            var viewModel = view.ViewModel;
 
             var graph = view.KLineChart.CurrentKLineGraph;
             var bars = new[] { Bar(0, 10, 12, 9, 11, 5), Bar(1, 11, 15, 10, 14, 7), Bar(2, 14, 14, 8, 9, 3), Bar(3, 9, 10, 8, 9, 4) };

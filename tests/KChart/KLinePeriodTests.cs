@@ -23,26 +23,8 @@ namespace Tests.KChart
         [Fact]
         public void TheUsersLayerChangesItsPeriodAndContract()
         {
-            SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new GeneralSettings();
-            SysGlobals.GlSysSettings.SysFacadeSettings = new FacadeSettings();
-            SysGlobals.GlSysSettings.SysTradeSettings = new TradeSettings();
-            SysGlobals.GlSysSettings.SysQuoteSettings = new QuoteSettings();
-            SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.TimeBigType = TimeBigType.Minute;
-            SysGlobals.GlSysSettings.SysQuoteSettings.CommoditySettings.SelectedMinuteType = MinuteType.M1;
-            var container = new CompositionContainer(new AggregateCatalog(new[] { typeof(BriviVik.Common.GoodsSettingService), typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService),
-                typeof(BriviVik.Modules.TradeUnit.Services.InstanceService), typeof(ZenleTec.Modules.Tactic.Services.TacticManagerService), typeof(ZenleTec.Modules.Rpt.Services.QuantReadTapeManagerService) }
-                .Select(t => new AssemblyCatalog(t.Assembly))));
-            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
-            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
-
-            var viewModel = new KChartGraphUserControlModel(ServiceLocator.Current.GetInstance<IGoodsSettingService>());
-            viewModel.DiplayMode = EKChartDisplayMode.Single;
-            viewModel.CurCodeID = new NativeCodeID { code = "rb2510" };
-            var view = new KChartGraphUserControl();
-            view.SetViewModel(viewModel);
-            viewModel.RegUIAction(new KChartFormAction(view));
-            viewModel.InitData(null);
-            viewModel.StartOrStop(true);
+            var view = KLineHistoryTests.OpenChart("rb2510");
+            var viewModel = view.ViewModel;
             int layer = view.KLineChart.CurrentKLineGraph.LayerId;
 
             viewModel.ChangeTerm(NativeTimeType.M5);
