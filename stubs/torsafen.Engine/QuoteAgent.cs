@@ -192,7 +192,9 @@ namespace torsafen
         {
             // The answer heads the feed, centred on the previous close, with the sessions of one trading day:
             // the latest (baseTime long.MaxValue) or the one at the yyyyMMdd baseTime moved by days. Only the
-            // current day is real-time and gets the pushed ticks; the stand-in keeps no earlier ones.
+            // current day is real-time and gets the pushed ticks. The day's minutes before now follow the answer:
+            // the contract's one-minute bars at the same clock times (its one recorded session stands for every
+            // trading day's, as the rows of ticks.csv do for every day's ticks).
             var c = StandInEngine.Find(timeSalesReq.codeid);
             CNativeTimeSalesSpi spi;
             lock (depthSpis)
@@ -226,6 +228,19 @@ namespace torsafen
                 centerPrice = StandInEngine.Quote(c).preClosePrice,
                 periods = new List<NativeTimeSalesPeriod> { new NativeTimeSalesPeriod { periods = periods, tradingDate = tradingDate } },
             });
+            var sales = new List<NativeTimeSale>();
+            double turnOver = 0;
+            long volume = 0;
+            foreach (var bar in periods.Count == 0 ? new List<NativeKLineData>() : StandInEngine.Bars(c.CodeId))
+            {
+                long time = new DateTimeOffset(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.Date + DateTimeOffset.FromUnixTimeMilliseconds(bar.Time).LocalDateTime.TimeOfDay).ToUnixTimeMilliseconds();
+                if (time >= DateTimeOffset.Now.ToUnixTimeMilliseconds() || !periods.Any(p => p.begin <= time && time < p.end))
+                    continue;
+                volume += bar.Vol;
+                turnOver += bar.ClosePrice * bar.Vol * c.Multiplier;
+                sales.Add(new NativeTimeSale { time = time, price = bar.ClosePrice, avgPrice = volume == 0 ? bar.ClosePrice : turnOver / volume / c.Multiplier, turnOver = turnOver, volume = bar.Vol });
+            }
+            spi.onTimeSales(sales);
         }
 
         public void unsubscribeTimeSales(int timeSalesHandle)

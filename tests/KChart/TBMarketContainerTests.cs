@@ -10,7 +10,7 @@ namespace Tests.KChart
     {
         /// <summary>TBMarket's bootstrapper up to its service locator, as Run composes it, over the catalogs of the chart
         /// module and the quant board service it imports (the entry assembly it also adds is the test runner's here).</summary>
-        private class Boot : TBMarket.Modules.Bootstrapper.Bootstrapper
+        internal class Boot : TBMarket.Modules.Bootstrapper.Bootstrapper
         {
             public void Compose()
             {

@@ -808,6 +808,11 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
             if (dvHandicap.Rows.Count > 0 && index >= 0 && index < dvHandicap.Rows.Count)
             {
                 dvHandicap.FirstDisplayedScrollingRowIndex = index;
+                // Mono's grid only keeps that index: moving the current cell to the view's last row and then
+                // to its first scrolls the grid there on either runtime; the cell leaves no selection box.
+                dvHandicap.CurrentCell = dvHandicap.Rows[Math.Min(index + GetVisibleRowCount() - 1, dvHandicap.Rows.Count - 1)].Cells[ColMiddle.Index];
+                dvHandicap.CurrentCell = dvHandicap.Rows[index].Cells[ColMiddle.Index];
+                dvHandicap.ClearSelection();
             }
         }
 

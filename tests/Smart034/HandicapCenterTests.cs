@@ -1,0 +1,46 @@
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Modules.Services;
+using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.Smart.Views.Trade.Future;
+using Xunit;
+
+namespace Tests.Smart034
+{
+    public class HandicapCenterTests
+    {
+        // 虚拟盘口 (ModuleItem HandicapDetails: HandicapUC(true, true)) with 居中 on shows the contract's last price
+        // in the middle row of its ladder.
+        [Fact]
+        public void TheLastPriceRowIsShownInTheMiddle()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            SysGlobals.GlSysSettings.SysTradeSettings.IsScroll = true;
+            using (var form = new Form { Height = 700 })
+            {
+                var view = new HandicapUC(true, true) { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                form.Show();
+                var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("rb2510.SHFE");
+                SubscribeHelper.SubscribeMarketData(codeID.id);
+                Assert.True(SpinWait.SpinUntil(() => codeID.GetTickDeepLevelEntity()?.UpperLimit > 0, 20000));
+                view.ViewModel.SetContractCode(codeID);
+                var grid = view.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)).OfType<DataGridView>().First();
+                int middle = 0;
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    Application.DoEvents();
+                    var hit = grid.HitTest(10, grid.ColumnHeadersHeight + (grid.Height - grid.ColumnHeadersHeight) / 2);
+                    middle = hit.RowIndex;
+                    return view.ViewModel.HeRowIndex > 0 && System.Math.Abs(middle - view.ViewModel.HeRowIndex) <= 1;
+                }, 20000), "middle row " + middle + ", last price row " + view.ViewModel.HeRowIndex);
+                form.Close();
+            }
+        }
+    }
+}
