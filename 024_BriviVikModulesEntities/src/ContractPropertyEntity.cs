@@ -34,7 +34,7 @@ namespace BriviVik.Modules.Entities
         public int HandShares => NativeCodeProperty.handShares;
         public double FMarginRate => NativeCodeProperty.marginRate;
         // 最小变动价位 = 最小变动单位 / 报价放大倍数
-        public double PriceTick => NativeCodeProperty.priceScale == 0 ? 0 : NativeCodeProperty.minMove / NativeCodeProperty.priceScale;
+        public double PriceTick => NativeCodeProperty.priceScale * NativeCodeProperty.minMove;
         public double ContractValue => NContractUnit * FBigPointValue;
 
         public string Category { get; set; }

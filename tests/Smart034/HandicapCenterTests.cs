@@ -12,7 +12,7 @@ namespace Tests.Smart034
     public class HandicapCenterTests
     {
         // 虚拟盘口 (ModuleItem HandicapDetails: HandicapUC(true, true)) with 居中 on shows the contract's last price
-        // in the middle row of its ladder.
+        // in the middle row of its ladder, which steps by the contract's tick (0.2 here).
         [Fact]
         public void TheLastPriceRowIsShownInTheMiddle()
         {
@@ -26,7 +26,7 @@ namespace Tests.Smart034
                 var view = new HandicapUC(true, true) { Dock = DockStyle.Fill };
                 form.Controls.Add(view);
                 form.Show();
-                var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("rb2510.SHFE");
+                var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("IF2507.CFFE");
                 SubscribeHelper.SubscribeMarketData(codeID.id);
                 Assert.True(SpinWait.SpinUntil(() => codeID.GetTickDeepLevelEntity()?.UpperLimit > 0, 20000));
                 view.ViewModel.SetContractCode(codeID);
