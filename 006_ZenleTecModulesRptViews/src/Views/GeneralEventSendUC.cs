@@ -70,6 +70,15 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (e.PropertyName == "EnableSendEvents") btnSend.Enabled = ViewModel.EnableSendEvents;
                 else if (e.PropertyName == "SelectEventIndex" && cbEvents.SelectedIndex != ViewModel.SelectEventIndex && ViewModel.SelectEventIndex < cbEvents.Items.Count) cbEvents.SelectedIndex = ViewModel.SelectEventIndex;
             };
+            // Mono's bound combo box drops its selection when a second event is added to the list; the
+            // view model's index, unchanged, raises nothing, so the selection is set again once the change is done.
+            ViewModel.Events.ListChanged += (s, e) =>
+            {
+                if (IsHandleCreated) BeginInvoke(new Action(() =>
+                {
+                    if (cbEvents.SelectedIndex != ViewModel.SelectEventIndex && ViewModel.SelectEventIndex < cbEvents.Items.Count) cbEvents.SelectedIndex = ViewModel.SelectEventIndex;
+                }));
+            };
             btnSend.Enabled = ViewModel.EnableSendEvents;
         }
 
