@@ -1,7 +1,8 @@
 // Stand-in for the native engine behind CNativeQuoteAgent (the C++ half of torsafen is not here): the members
 // of IQuoteAgentClr that called into native code. Quotes are the contracts and ticks of market.xml/ticks.csv,
-// pushed on a timer to the depth, deal-list and time-sales callbacks subscribed to their contract (there is
-// no history before the first push). Members no client path reaches throw NotSupportedException.
+// pushed on a timer to the depth, deal-list and time-sales callbacks subscribed to their contract (no history
+// before the first push, but for a time-sales day's minutes from bars_<code>.csv). Members no client path reaches
+// throw NotSupportedException.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
