@@ -28,7 +28,8 @@ namespace BriviVik.Modules.Entities
         public string Exch => NativeCodeProperty.codeId.exch.ToString();
         public string StrSymbolName => NativeCodeProperty.symbolName;
         public int DecDigits => NativeCodeProperty.decDigits;
-        public int NPriceExponent => NativeCodeProperty.decDigits;
+        // 价格指数：小数位数的负数（两位小数为 -2）
+        public int NPriceExponent => -NativeCodeProperty.decDigits;
         public double FBigPointValue => NativeCodeProperty.bigPointValue;
         public int NContractUnit => NativeCodeProperty.contractUnit;
         public int HandShares => NativeCodeProperty.handShares;

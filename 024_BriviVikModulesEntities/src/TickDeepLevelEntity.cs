@@ -144,12 +144,13 @@ namespace BriviVik.Modules.Entities
 
         public double GetRound(double value)
         {
-            return GetRound(value, contractProperty.DecDigits);
+            return GetRound(value, contractProperty.NPriceExponent);
         }
 
-        public static double GetRound(double value, int digits)
+        // 按价格指数取整：指数 -2 保留两位小数
+        public static double GetRound(double value, int priceExponent)
         {
-            return Math.Round(value, Math.Max(0, digits));
+            return Math.Round(value, Math.Max(0, -priceExponent));
         }
     }
 }
