@@ -408,7 +408,13 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             // BeginInvoke lets callers on any thread ask for a refresh. OnTick then runs on the UI
             // thread with whatever tick is current at that moment.
             this.BeginInvoke(
-                new Action(() => { ViewModel?.OnTick(ViewModel?.CurrentTickEntity); }));
+                new Action(() =>
+                {
+                    // A contract set before its first quote came has no limits and so no rows: they are laid
+                    // out (and centred) when its quote comes.
+                    if (ViewModel?.HandicapList.Count == 0) ViewModel.InitHandicapDataForCodeId();
+                    ViewModel?.OnTick(ViewModel?.CurrentTickEntity);
+                }));
         }
 
         /// <summary>
