@@ -1,0 +1,43 @@
+using System.Threading;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Modules.Services;
+using BriviVik.Modules.Services.Futures;
+using DalnoTia.Modules.Trader.View.Handicap;
+using Xunit;
+
+namespace Tests.Trader040
+{
+    public class HandicapLadderTests
+    {
+        // The ladder of 盘口下单 set to a contract before its first quote came (no limits yet) lays out its
+        // rows when the quote comes and shows the last price's row.
+        [Fact]
+        public void AContractSetBeforeItsFirstQuoteGetsItsRowsWhenTheQuoteComes()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            SysGlobals.GlSysSettings.SysTradeSettings.IsScroll = true;
+            using (var form = new Form { Height = 700 })
+            {
+                var view = new HandicapUC(true, false) { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                form.Show();
+                var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("m2509-P-3000.DCE");
+                view.ViewModel.SetContractCode(codeID);
+                SubscribeHelper.SubscribeMarketData(codeID.id);
+                int[] rows = null;
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    Application.DoEvents();
+                    rows = view.GetMaxMinRowIndex();
+                    return view.ViewModel.HeRowIndex > 0 && rows[1] <= view.ViewModel.HeRowIndex && view.ViewModel.HeRowIndex <= rows[0];
+                }, 20000), "last price row " + view.ViewModel.HeRowIndex + ", shown rows " + rows?[1] + ".." + rows?[0]);
+                SubscribeHelper.UnSubscribeMarketData(codeID.id);
+                form.Close();
+            }
+        }
+    }
+}
