@@ -90,7 +90,7 @@ namespace SELREREX.TradeChart
             for (double v = Math.Ceiling(min / step) * step; v <= max; v += step)
             {
                 int y = RenderContext.GetY(div.DivID, v);
-                string text = v.ToString("F" + scale.Digit);
+                string text = v.ToString("F" + (div.IsMain ? div.Precision : scale.Digit));
                 var size = g.MeasureString(text, scale.Font);
                 g.DrawLine(pen, axisX - (isLeft ? TradeChart.MajorScaleLength : 0), y, axisX + (isLeft ? 0 : TradeChart.MajorScaleLength), y);
                 float x = isLeft ? axisX - size.Width - TradeChart.MajorScaleLength : axisX + TradeChart.MajorScaleLength;

@@ -36,6 +36,7 @@ namespace Tests.Trader040
                     return view.ViewModel.HeRowIndex > 0 && rows[1] <= view.ViewModel.HeRowIndex && view.ViewModel.HeRowIndex <= rows[0];
                 }, 20000), "last price row " + view.ViewModel.HeRowIndex + ", shown rows " + rows?[1] + ".." + rows?[0]);
                 SubscribeHelper.UnSubscribeMarketData(codeID.id);
+                view.ViewModel.Cleanup();
                 form.Close();
             }
         }
