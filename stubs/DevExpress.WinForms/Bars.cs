@@ -497,6 +497,8 @@ namespace DevExpress.XtraBars
                 strip = IsStatusBar ? new StatusStrip { SizingGrip = false } : IsMainMenu ? new MenuStrip() : new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
                 strip.Dock = dock.Dock == System.Windows.Forms.DockStyle.Left || dock.Dock == System.Windows.Forms.DockStyle.Right ? System.Windows.Forms.DockStyle.Left : System.Windows.Forms.DockStyle.Top;
                 if (dock is StandaloneBarDockControl || !IsMainMenu && !IsStatusBar) strip.AutoSize = true;
+                // a bar wider than its dock wraps its items to further rows (Mono's overflow button lays them over each other)
+                if (!(dock is StandaloneBarDockControl) && !IsMainMenu && !IsStatusBar && strip.Dock == System.Windows.Forms.DockStyle.Top) strip.LayoutStyle = ToolStripLayoutStyle.Flow;
                 if (!BarAppearance.BackColor.IsEmpty) strip.BackColor = BarAppearance.BackColor;
                 strip.Visible = visible;
                 strip.Tag = this;

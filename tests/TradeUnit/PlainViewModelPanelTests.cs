@@ -7,8 +7,10 @@ using BriviVik.Modules.TradeUnit.Views;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Services.Model.GoodsProperty;
+using ZenleTec.Services.Model.TradeAccount;
 using Xunit;
 
 namespace Tests.TradeUnit
@@ -61,6 +63,20 @@ namespace Tests.TradeUnit
 
                 Assert.Equal("B", vm.Tactics[0].Group);
                 Assert.Same(vm.Tactics[0], vm.CurrentTactic);
+            }
+        }
+
+        [Fact]
+        public void AccountAppend_AccountsInitAfterTheDialogIsBuilt_AreListedWhenItShows()
+        {
+            using (var form = new Form { Width = 700, Height = 500 })
+            {
+                var uc = new TradeUnitAccountAppendUC { Dock = DockStyle.Fill };
+                uc.ViewModel.Init(new List<CTradeUnitAccountBinding> { new CTradeUnitAccountBinding(new InvestorAccountID()) });
+                form.Controls.Add(uc);
+                form.Show();
+
+                Assert.Equal(1, All(uc).OfType<DataGridView>().Single().RowCount);
             }
         }
 

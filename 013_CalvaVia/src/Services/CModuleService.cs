@@ -1001,6 +1001,10 @@ namespace CalvaVia.Services
             vm.RefreshAccountsAction = vm.RefreshGridAction = () => grid.Refresh();
             UserControl uc = new UserControl { Size = new System.Drawing.Size(640, 520) };
             uc.Controls.Add(grid);
+            // 视图模型的 CloseCommand 无 DocumentOwner 可关, 对话框由关闭按钮关
+            var btnClose = new Button { Text = "关闭", Dock = DockStyle.Bottom };
+            btnClose.Click += (s, e) => uc.FindForm()?.Close();
+            uc.Controls.Add(btnClose);
             FormHelper.DialogUserControl(uc, new FormOptions(string.IsNullOrEmpty(title) ? ModuleItemConstant.AccountManage.ModuleTitle : title, uc.Size, true, AppHelper.MainForm));
         }
 

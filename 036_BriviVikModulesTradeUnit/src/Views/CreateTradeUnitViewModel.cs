@@ -400,6 +400,8 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         }
 
+        // 新单元的公式在 TacticsOnCreateUnitViewModel.Tactics (见 GetTactics), 这个表不给用户
+        [System.ComponentModel.Browsable(false)]
         public List<TacticTreeItemModel> Tactics
         {
             get;

@@ -113,6 +113,13 @@ namespace BriviVik.Modules.Common.View.Common
             base.Refresh();
         }
 
+        /// <summary>显示时再读一遍: 绑定之后、显示之前换掉的集合(如 Init 换上的新表)也列出</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            ReadAll();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing) Unhook();
