@@ -133,6 +133,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 buttonMBSZ.Visible = false;
             }
             this.ControlAutoSize();
+            // Mono lays out a number box's filling text box before its spin buttons, which then cover right-aligned
+            // numbers and the caret: the text box goes in front, so it is laid out beside them.
+            foreach (var box in new[] { numericUpDownD, numericUpDownK, numericUpDownPrice, numericUpDownPY })
+                box.Controls.SetChildIndex(box.Controls.OfType<TextBox>().Single(), 0);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -247,6 +251,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             rdkFOK.AddBinding("Checked", bs, "IsFok");
             rdFAK.AddBinding("Checked", bs, "IsFak");
+
+            // Mono's CurrencyManager passes an item's change on to its bindings only while the item is edited: the
+            // controls bound to the order's members read them again on each change, as on Windows.
+            ViewModel.PositionSizePlaceOrder.PropertyChanged += (s, e) => this.TryBeginInvoke(() => ((CurrencyManager)bs.GetRelatedCurrencyManager("PositionSizePlaceOrder")).Refresh());
         }
 
         private void Timer_Tick(object sender, EventArgs e)

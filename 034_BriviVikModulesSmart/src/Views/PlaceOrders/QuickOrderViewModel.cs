@@ -985,14 +985,15 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             // With the dialog on, sending happens later through SendPlaceOrderCmd. This then
             // returns only the dialog's result, and the order is placed from the checked entries
-            // in RspPlaceOrderList.
+            // in RspPlaceOrderList. The dialog's 发送 runs that command for this view model on the
+            // normal pane.
             if (IsShowOrderDialog)
             {
                 if (!ValidatePlaceOrder())
                 {
                     return false;
                 }
-                result = this.view.ShowConfirmPlaceOrder(this, PlaceOrderPane.Handicap) == true;
+                result = this.view.ShowConfirmPlaceOrder(this, PlaceOrderPane.Normal) == true;
             }
             else
             {
