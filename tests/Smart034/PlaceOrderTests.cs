@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Threading;
 using BriviVik.Common;
+using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
@@ -14,6 +16,7 @@ using DevExpress.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using Xunit;
+using WinForms = System.Windows.Forms;
 using ZenleTec.Modules.Interfaces;
 
 namespace Tests.Smart034
@@ -44,7 +47,10 @@ namespace Tests.Smart034
         {
             // The services the form asks for, from the modules that export them (as TBMarket's bootstrapper composes them).
             var container = new CompositionContainer(new AggregateCatalog(new AssemblyCatalog(typeof(NormalIndexOrder).Assembly),
-                new AssemblyCatalog(typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService).Assembly), new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly)));
+                new AssemblyCatalog(typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService).Assembly), new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly),
+                new TypeCatalog(typeof(Tests.BelriViaCore.LoginViewModelTests.NoFormsApp))));
+            // The shell's module service, through which the views open their dialogs (with no main form here).
+            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             // The settings the program loads at start (TBMarket's App and the login form).
             SysGlobals.LoadInitSysSettings();
@@ -128,6 +134,48 @@ namespace Tests.Smart034
             quick.ViewModel.CurrentCodeId = Rebar;
 
             Assert.Equal(Rebar.id, quick.ViewModel.CurrentCPEntity.CodeID.id);
+        }
+
+        [Fact]
+        public void QuickOrderSendsTheQuantityTypedInItsBox()
+        {
+            LogIn();
+            OpenForm();
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
+            // The account's orders of 3 lots of rebar (自动开平, which the engine stand-in fills without opening a position).
+            Func<int> ordersOf3 = () => DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().Count(o => o.CodeID.id == Rebar.id && o.OrderVolume == 3);
+            int before = ordersOf3();
+            Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents(); };
+            // Opened before a contract is typed: no quantity yet, so 买入开仓 starts disabled.
+            var quick = new QuickOrder();
+            quick.ViewModel.PositionSizePlaceOrder.ShortQuantity = 0;
+            using (var form = new WinForms.Form())
+            {
+                form.Controls.Add(quick);
+                form.Show();
+                quick.ViewModel.CurrentCodeId = Rebar;
+                quick.ViewModel.IsShowOrderDialog = true;
+                pump(1000);
+                // 买入开仓's quantity box: the number typed shows beside its spin buttons.
+                var box = (WinForms.NumericUpDown)quick.Controls.Find("numericUpDownK", true).Single();
+                Assert.True(box.Controls.OfType<WinForms.TextBox>().Single().Right <= box.Controls.Cast<WinForms.Control>().Max(c => c.Left));
+                box.Text = "3";
+                pump(200);
+
+                // 买入开仓 opens the confirm dialog; its 发送 sends (a dialog still open after that is closed).
+                int ticks = 0;
+                var timer = new WinForms.Timer { Interval = 300 };
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = WinForms.Application.OpenForms.Cast<WinForms.Form>().FirstOrDefault(f => f.Controls.Find("btnSend", true).Any());
+                    if (dialog != null && ticks++ == 0) ((WinForms.Button)dialog.Controls.Find("btnSend", true)[0]).PerformClick();
+                    else dialog?.Close();
+                };
+                timer.Start();
+                ((WinForms.Button)quick.Controls.Find("buttonKD", true).Single()).PerformClick();
+                timer.Stop();
+            }
+            Assert.True(SpinWait.SpinUntil(() => ordersOf3() == before + 1, 5000));
         }
     }
 }
