@@ -1,7 +1,8 @@
 // Stand-in for the native engine behind CNativeQuoteAgent (the C++ half of torsafen is not here): the members
 // of IQuoteAgentClr that called into native code. Quotes are the contracts and ticks of market.xml/ticks.csv,
-// pushed on a timer to the depth, deal-list and time-sales callbacks subscribed to their contract (there is
-// no history before the first push). Members no client path reaches throw NotSupportedException.
+// pushed on a timer to the depth, deal-list and time-sales callbacks subscribed to their contract (no history
+// before the first push, but for a time-sales day's minutes from bars_<code>.csv). Members no client path reaches
+// throw NotSupportedException.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -192,7 +193,9 @@ namespace torsafen
         {
             // The answer heads the feed, centred on the previous close, with the sessions of one trading day:
             // the latest (baseTime long.MaxValue) or the one at the yyyyMMdd baseTime moved by days. Only the
-            // current day is real-time and gets the pushed ticks; the stand-in keeps no earlier ones.
+            // current day is real-time and gets the pushed ticks. The day's minutes before now follow the answer:
+            // the contract's one-minute bars at the same clock times (its one recorded session stands for every
+            // trading day's, as the rows of ticks.csv do for every day's ticks).
             var c = StandInEngine.Find(timeSalesReq.codeid);
             CNativeTimeSalesSpi spi;
             lock (depthSpis)
@@ -226,6 +229,19 @@ namespace torsafen
                 centerPrice = StandInEngine.Quote(c).preClosePrice,
                 periods = new List<NativeTimeSalesPeriod> { new NativeTimeSalesPeriod { periods = periods, tradingDate = tradingDate } },
             });
+            var sales = new List<NativeTimeSale>();
+            double turnOver = 0;
+            long volume = 0;
+            foreach (var bar in periods.Count == 0 ? new List<NativeKLineData>() : StandInEngine.Bars(c.CodeId))
+            {
+                long time = new DateTimeOffset(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.Date + DateTimeOffset.FromUnixTimeMilliseconds(bar.Time).LocalDateTime.TimeOfDay).ToUnixTimeMilliseconds();
+                if (time >= DateTimeOffset.Now.ToUnixTimeMilliseconds() || !periods.Any(p => p.begin <= time && time < p.end))
+                    continue;
+                volume += bar.Vol;
+                turnOver += bar.ClosePrice * bar.Vol * c.Multiplier;
+                sales.Add(new NativeTimeSale { time = time, price = bar.ClosePrice, avgPrice = volume == 0 ? bar.ClosePrice : turnOver / volume / c.Multiplier, turnOver = turnOver, volume = bar.Vol });
+            }
+            spi.onTimeSales(sales);
         }
 
         public void unsubscribeTimeSales(int timeSalesHandle)
