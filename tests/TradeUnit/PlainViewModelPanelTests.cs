@@ -37,7 +37,7 @@ namespace Tests.TradeUnit
                 form.Show();
 
                 var term = Row<ComboBox>(panel, "Term");
-                term.SelectedItem = term.Items.Cast<object>().First(c => c.ToString() == "Day");
+                term.SelectedItem = term.Items.Cast<object>().First(c => c.ToString() == "日");
 
                 Assert.Equal(ETerm.Day, vm.DataRangeSetting.DataRange.Term);
                 Assert.Equal("1日", Row<TextBox>(panel, "TermDesc").Text);

@@ -286,7 +286,8 @@ namespace BriviVik.Modules.Common.View.Common
             string caption = Caption(p);
             Control editor;
             Action read;
-            PropertyInfo options = props.FirstOrDefault(c => (c.Name == p.Name + "List" || c.Name == p.Name + "s") && IsOptions(c.PropertyType));
+            // 选项表不是给用户的成员(不在 props 中), 按名字在视图模型上找
+            PropertyInfo options = new[] { p.Name + "List", p.Name + "s" }.Select(n => model.GetType().GetProperty(n)).FirstOrDefault(c => c != null && IsOptions(c.PropertyType));
             Type baseType = Nullable.GetUnderlyingType(type) ?? type;
             if (type == typeof(bool))
             {
@@ -301,7 +302,7 @@ namespace BriviVik.Modules.Common.View.Common
                 var combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 220, Enabled = canWrite };
                 Func<List<Choice>> choices = () => options != null
                     ? ((IEnumerable)options.GetValue(model) ?? new object[0]).Cast<object>().Select(Choice.FromPair).ToList()
-                    : Enum.GetValues(baseType).Cast<Enum>().Select(c => new Choice(c, c.GetDescription())).ToList();
+                    : Enum.GetValues(baseType).Cast<Enum>().Select(c => new Choice(c, c.GetDesciption())).ToList();
                 combo.SelectedIndexChanged += (s, e) => { if (combo.SelectedItem is Choice c) Write(model, p, ConvertTo(c.Value, baseType)); };
                 read = () =>
                 {
