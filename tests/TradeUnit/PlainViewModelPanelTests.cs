@@ -45,6 +45,24 @@ namespace Tests.TradeUnit
         }
 
         [Fact]
+        public void TradeRulePrice_ChosenFromItsOptionList_ReachesTheViewModel()
+        {
+            BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings = BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings ?? new BriviVik.Modules.Model.Settings.TradeSettings();
+            var vm = new AddTradeRuleViewModel();
+            vm.LoadSetting(null, new List<CTacticSetting>(), EStrategyCreatorMarketType.Future);
+            using (var form = new Form { Width = 700, Height = 500 })
+            {
+                var panel = new PlainViewModelPanel { Dock = DockStyle.Fill, SelectedObject = vm };
+                form.Controls.Add(panel);
+                form.Show();
+
+                Row<ComboBox>(panel, "PriceType").SelectedIndex = 1;
+
+                Assert.Equal(vm.PriceTypeList[1].Key, vm.PriceType);
+            }
+        }
+
+        [Fact]
         public void FormulaList_RowChosenInGrid_IsWhatTheMoveUpButtonMoves()
         {
             var vm = new TacticsOnCreateUnitViewModel();
