@@ -57,5 +57,21 @@ namespace Tests.Rpt029
             Assert.Equal(profit > 0 ? before.nGainTradeCount + 1 : before.nGainTradeCount, after.nGainTradeCount);
             Assert.Equal((double)after.nGainTradeCount / after.nTradeCount, after.dWinRate, 6);
         }
+
+        [Fact]
+        public void SummaryPageListsTheSummaryFigures()
+        {
+            var spi = new ReportSpi();
+            new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting(), spi);
+            var page = new TradeSummaryUC();
+            // The page's awaits go on off this thread, which runs no message loop.
+            SynchronizationContext.SetSynchronizationContext(null);
+            page.SetData(spi.Report).Wait();
+
+            // The summary keeps its figures in fields: the page lists each by name with its value.
+            var grid = page.Controls.OfType<System.Windows.Forms.DataGridView>().Single();
+            var row = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "nTradeCount");
+            Assert.Equal(spi.Report.getSummary().nTradeCount, row.Cells[1].Value);
+        }
     }
 }

@@ -78,8 +78,10 @@ namespace torsafen
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:151, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:496
+        // Both callers give the folder the user chose: the fills go to trades.csv in it.
         public torsafen.NativeError saveCsv(string arg0)
         {
+            arg0 = Path.Combine(arg0, "trades.csv");
             var lines = new List<string> { "时间,合约,买卖,开平,成交价,数量,平仓盈亏" };
             lines.AddRange(m_fills.Select(f => string.Join(",", f.Key.tradeTime.ToString("yyyy-MM-dd HH:mm:ss"), f.Key.codeId.code, f.Key.direct, f.Key.psType,
                 f.Key.tradePrice.ToString(CultureInfo.InvariantCulture), f.Key.tradeVolume, f.Value.ToString(CultureInfo.InvariantCulture))));
@@ -90,7 +92,7 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.cs:561, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:546
         public torsafen.NativeError saveTradeReview(string arg0)
         {
-            return saveCsv(Path.Combine(arg0, "trades.csv"));
+            return saveCsv(arg0);
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:164, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:184

@@ -138,6 +138,7 @@ namespace BriviVik.Modules.Rpt.Views
             this.tlSpace = new TreeList { Dock = DockStyle.Fill, Name = "tlSpace" };
             this.tlSpace.OptionsSelection.MultiSelect = true;
             this.tlSpace.OptionsSelection.MultiSelectMode = TreeListMultiSelectMode.RowSelect;
+            this.tlSpace.OptionsView.AutoWidth = false;
             for (int i = 0; i < TreeColumns.Length; i++)
             {
                 var column = this.tlSpace.Columns.Add();

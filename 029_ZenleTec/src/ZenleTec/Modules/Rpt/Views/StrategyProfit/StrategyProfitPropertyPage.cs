@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -12,19 +15,29 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
     /// <summary>
     /// 策略报告中以 PlainViewModelPanel 显示其模型的页面（策略分析、交易汇总、系统设置等）。
     /// 页面名即导出 PDF 时的章节名；导出内容为模型各属性的名称与值。
+    /// 给了引擎记录（交易汇总的 NativeSummary，其数值都在字段中，面板不列字段）的页面改以表格列出记录各字段的名称与值。
     /// </summary>
     public class StrategyProfitPropertyPage : UserControl, IStrategyProfitPage
     {
         private readonly PlainViewModelPanel propertyGrid = new PlainViewModelPanel { Dock = DockStyle.Fill };
         private readonly Func<CNativePerformReport, Task<bool>> setDataFunc;
         private readonly object model;
+        private readonly Func<object> record;
+        private readonly DataGridView recordGrid = new DataGridView
+        {
+            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, RowHeadersVisible = false,
+            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
+        };
 
-        public StrategyProfitPropertyPage(string name, object model, Func<CNativePerformReport, Task<bool>> setDataFunc)
+        public StrategyProfitPropertyPage(string name, object model, Func<CNativePerformReport, Task<bool>> setDataFunc, Func<object> record = null)
         {
             this.model = model;
             this.setDataFunc = setDataFunc;
+            this.record = record;
             Tag = model;
-            Controls.Add(propertyGrid);
+            recordGrid.Columns.Add("name", "名称");
+            recordGrid.Columns.Add("value", "值");
+            Controls.Add(record == null ? (Control)propertyGrid : recordGrid);
             PdfExporter = new PdfExporter_(this, name);
         }
 
@@ -39,6 +52,18 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 await setDataFunc(performReport);
             }
             propertyGrid.SelectedObject = performReport == null ? null : model;
+            recordGrid.Rows.Clear();
+            foreach (var row in RecordRows())
+            {
+                recordGrid.Rows.Add(row.Key, row.Value);
+            }
+        }
+
+        private IEnumerable<KeyValuePair<string, object>> RecordRows()
+        {
+            object value = record?.Invoke();
+            return value == null ? Enumerable.Empty<KeyValuePair<string, object>>()
+                : value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => new KeyValuePair<string, object>(f.Name, f.GetValue(value)));
         }
 
         public void Release()
@@ -52,7 +77,14 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
         private string GetModelText()
         {
             var sb = new StringBuilder();
-            if (model != null)
+            if (record != null)
+            {
+                foreach (var row in RecordRows())
+                {
+                    sb.Append(row.Key).Append(": ").Append(row.Value).Append('\n');
+                }
+            }
+            else if (model != null)
             {
                 foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(model))
                 {
@@ -107,7 +139,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
     public class TradeSummaryUC : StrategyProfitPropertyPage
     {
         public TradeSummaryUC() : this(new TradeSummaryViewModel()) { }
-        private TradeSummaryUC(TradeSummaryViewModel vm) : base("交易汇总", vm, vm.SetData) { }
+        private TradeSummaryUC(TradeSummaryViewModel vm) : base("交易汇总", vm, vm.SetData, () => vm.Summary) { }
     }
 
     public class SysSettingUC : StrategyProfitPropertyPage
