@@ -130,7 +130,8 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:736, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:130
         public void SetDataSrcGroupKey(int arg0, torsafen.NativeGroupKey arg1)
         {
-            throw new NotSupportedException();
+            lock (s_groupKeys)
+                s_groupKeys[arg0] = arg1;
         }
 
         // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:150
@@ -266,7 +267,7 @@ namespace torsafen
             return new NativeError();
         }
 
-        // The group key of each trade-data source, as AddDataSrc was given it.
+        // The group key of each trade-data source, as AddDataSrc or SetDataSrcGroupKey was given it.
         private static readonly Dictionary<int, NativeGroupKey> s_groupKeys = new Dictionary<int, NativeGroupKey>();
 
         // The outline of a report: the figures of its summary of the account's fills.
