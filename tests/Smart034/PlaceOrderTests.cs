@@ -40,7 +40,9 @@ namespace Tests.Smart034
         }
 
         /// <summary>The form as the Trade menu opens it for rebar, with the account ticked and lots as the quantity rule.</summary>
-        private static BaseFuturePlaceOrderViewModel OpenForm()
+        private static BaseFuturePlaceOrderViewModel OpenForm() => OpenForm(out _);
+
+        private static BaseFuturePlaceOrderViewModel OpenForm(out NormalIndexOrder form)
         {
             // The services the form asks for, from the modules that export them (as TBMarket's bootstrapper composes them).
             var container = new CompositionContainer(new AggregateCatalog(new AssemblyCatalog(typeof(NormalIndexOrder).Assembly),
@@ -56,7 +58,7 @@ namespace Tests.Smart034
             // The contract's quote runs (as on the quote board) when the form opens on it.
             DataManager.Instance.SubscribeMarketData(new List<long> { Rebar.id });
             Assert.True(SpinWait.SpinUntil(() => Rebar.GetTickDeepLevelEntity()?.Last > 0, 5000));
-            var form = new NormalIndexOrder { CurCodeID = Rebar };
+            form = new NormalIndexOrder { CurCodeID = Rebar };
             var vm = form.FutureOrder.ControlModel;
             vm.InitOnLoad();
             vm.IsShowOrderDialog = false;
@@ -98,6 +100,26 @@ namespace Tests.Smart034
             vm.PlaceOrderCmd.Execute("Buy");
 
             Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 3, 5000));
+        }
+
+        [Fact]
+        public void AccountRowKeepsItsLongPositionAfterRefreshes()
+        {
+            var index = LogIn();
+            var vm = OpenForm(out var form);
+            var ps = DataManager.Instance.DataCenter.PsData;
+            Func<long> longTotal = () => ps.GetPositionSizeList(index).Where(p => p.codeId.id == Rebar.id).Sum(p => p.Long.total);
+            // The form is on screen: its position updates reach the account rows on its UI thread.
+            var handle = form.FutureOrder.Handle;
+            vm.SelectedPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
+            vm.PoEntityPrice += 10 * vm.CurrentCPEntity.PriceTick;
+            vm.SelectedPlaceOrderRuleValue = 2;
+            vm.PlaceOrderCmd.Execute("Buy");
+            Func<bool> rowShowsPosition = () => { System.Windows.Forms.Application.DoEvents(); return longTotal() > 0 && vm.TradeAccPostionList.Single().LongTotal == longTotal(); };
+            Assert.True(SpinWait.SpinUntil(rowShowsPosition, 5000));
+
+            // The account's positions are sent again every 200 ms as updates: the row keeps the position, not 0.
+            Assert.False(SpinWait.SpinUntil(() => !rowShowsPosition(), 1500));
         }
 
         [Fact]

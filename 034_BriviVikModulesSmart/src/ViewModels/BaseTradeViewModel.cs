@@ -3981,11 +3981,11 @@ namespace BriviVik.Modules.Smart.ViewModels
                 control.IsDisposed)
                 return;
 
-            // Position updates are merged on the UI thread. Add actions insert and other actions
-            // update or remove.
+            // Position updates are merged on the UI thread. A removal removes the row; an add or
+            // update updates it, or inserts one that is new.
             control.BeginInvoke(new Action(() =>
             {
-                TradeHelper.RefreshPositionData(this.positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
+                TradeHelper.RefreshPositionData(this.positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.Remove);
 
                 if (IsModeOrder)
                 {

@@ -42,7 +42,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 // The change is merged into positionSizeList before the account rows are derived
                 // from it, so the rows always see the merged data.
-                TradeHelper.RefreshPositionData(positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
+                TradeHelper.RefreshPositionData(positionSizeList, e.ChangedPSEList, e.Action == DataCollectionChangedAction.Remove);
                 // In multi-contract mode every contract's positions are applied. Otherwise only
                 // positions for CurrentCodeId are applied.
                 if (IsMulGoods)
