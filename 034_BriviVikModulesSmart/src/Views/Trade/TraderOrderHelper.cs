@@ -11,10 +11,15 @@ namespace BriviVik.Modules.Smart.Views.Trade
     internal static class TraderOrderHelper
     {
         /// <summary>
-        /// Checks the first count accounts and unchecks the rest; returns the checked ones.
+        /// Checks the first count accounts and unchecks the rest; returns the checked ones. A negative count (the
+        /// order window opened with no account count, e.g. from the price ladder) leaves the ticks as they are.
         /// </summary>
         internal static List<TradeAccountEntity> CheckFirst(IEnumerable<TradeAccountEntity> accounts, int count)
         {
+            if (count < 0)
+            {
+                return accounts.Where(c => c.IsChecked).ToList();
+            }
             int index = 0;
             foreach (var account in accounts)
             {

@@ -665,7 +665,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                 if (!TryGetParentNodeInfo(order.Index, out parentInfo))
                     return;
                 if (parentInfo.Node == null) return;
-                parentInfo.Node.SetValue(e.PropertyName, treeListUIHelper.ReadClumnValue(e.PropertyName, order));
+                // 无属性名的通知（委托收到新回报）：各列都重读
+                foreach (var fieldName in string.IsNullOrEmpty(e.PropertyName) ? this.treeListOrderTradeList.Columns.Select(c => c.FieldName).Where(f => f != string.Empty).ToArray() : new[] { e.PropertyName })
+                    parentInfo.Node.SetValue(fieldName, treeListUIHelper.ReadClumnValue(fieldName, order));
             }
             else if (sender is TradeEntity && (trade = sender as TradeEntity) != null)
             {
