@@ -101,6 +101,31 @@ namespace Tests.Account039
         }
 
         [Fact]
+        public void OrderListShowsAnOpenOrderCancelled()
+        {
+            SignIn();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            // A buy limit far below the quote stays open.
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Soymeal, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 2000 } }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Count > known.Count, 5000));
+            var order = dm.DataCenter.OrderData.GetOrderEntityList().Single(o => !known.Contains(o.OrderNo));
+
+            var list = new OrderTradeList { Dock = DockStyle.Fill };
+            var form = new Form();
+            form.Controls.Add(list);
+            form.Show();
+            list.HandleAccountFilter(dm.DataCenter.TradeAccountData.GetTradeAccountList());
+            var tree = form.Controls.Find("treeListOrderTradeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+            Func<string> status = () => { Application.DoEvents(); return tree.FindNodeByFieldValue("OrderNo", order.OrderNo)?.GetValue("Status") as string; };
+            Assert.True(SpinWait.SpinUntil(() => status() == OrderStatus.Unfilled.GetOrderStatusText(), 5000));
+
+            // The cancel's report reaches the list's row.
+            Assert.True(dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = order.TradeAccount, codeId = Soymeal, localOrderNo = order.LocalOrderNo }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => status() == OrderStatus.Cancelled.GetOrderStatusText(), 5000));
+            form.Close();
+        }
+
+        [Fact]
         public void ExportedOrderListReadsBackWithOneRowPerOrder()
         {
             SignIn();
