@@ -349,7 +349,7 @@ namespace torsafen
             Reply(() => System.Threading.Thread.Sleep(answerMs));
             Reply(() => callback.OnRspQryAccountregister(new AccountregisterFieldClr
             {
-                bankCards = new List<BankCardClr> { card }, AccountID = (string)StandInEngine.Account.Attribute("tradeId"), BankAccount = card.BankAccount, BankBranchID = card.BankBrchID,
+                bankCards = new List<BankCardClr> { card }, AccountID = (string)StandInEngine.Account.Attribute("tradeId"), BankAccount = card.BankAccount, BankBranchID = card.BankBrchID, BrokerBranchID = card.BankBrchID,
                 BankID = card.BankID, BrokerID = (string)StandInEngine.Account.Attribute("broker"), CurrencyID = "CNY",
             }));
             return new CallResult(0, string.Empty);
