@@ -129,6 +129,24 @@ namespace Tests.Smart034
         }
 
         [Fact]
+        public void TraderOpenedFromTheLadderKeepsItsTickedAccount()
+        {
+            LogIn();
+            OpenForm();
+            var trader = new TraderIndex();
+            trader.setCodeIDs(new List<NativeCodeID> { Rebar });
+            var vm = trader.Controls.OfType<BriviVik.Modules.Smart.Views.Trade.TraderFutureUC>().Single().OrderUC.ControlModel;
+            vm.InitOnLoad();
+            vm.SetTradeAccounts(DataManager.Instance.DataCenter.TradeAccountData.GetTradeAccountList());
+
+            // A click in the price ladder opens the trader at a price, with no account count.
+            trader.SetInitAccountCount(-1);
+
+            Assert.NotEmpty(vm.TradeAccList);
+            Assert.All(vm.TradeAccList, a => Assert.True(a.IsChecked));
+        }
+
+        [Fact]
         public void EmptyQuantityIsRefusedWithClientMessage()
         {
             LogIn();
