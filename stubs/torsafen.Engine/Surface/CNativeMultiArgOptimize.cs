@@ -1,8 +1,9 @@
 // Stand-in for the native engine behind CNativeMultiArgOptimize (the C++ half of torsafen is not here): the
 // members the batch optimisation service calls (029_ZenleTec/src/ZenleTec/Modules/Rpt/Services/BatchOptimizeService.cs).
-// It keeps the queue of tasks it was given, in order, with their settings. The stand-in has no optimiser: a
-// started task is reported finished (ARG_OPT_OVER, nothing tested) to the registered status callback, and it
-// has no summary reports. Task lists are saved to and read from a file as XML, its own in opttasks.xml.
+// It keeps the queue of tasks it was given, in order, with their settings, and counts each task's runs from its
+// parameter ranges (OptSize). The stand-in has no optimiser: a started task is reported finished (ARG_OPT_OVER,
+// its run count, nothing tested) to the registered status callback, and it has no summary reports. Task lists
+// are saved to and read from a file as XML, its own in opttasks.xml.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,7 +34,6 @@ namespace torsafen
             string id = task.basic_profile.task_info.task_id;
             if (string.IsNullOrEmpty(id) || Find(id) != null)
                 task.basic_profile.task_info.task_id = id = "task" + (++m_nextId);
-            task.basic_profile.opt_status.status = NativeOptimizeStatus.ARG_OPT_WAIT;
             m_tasks.Add(task);
             return id;
         }
@@ -59,9 +59,11 @@ namespace torsafen
             return Insert(task);
         }
 
+        // The runs of each layer, from the parameter ranges the client gave the task.
         public NativeOptTaskParamSize getTaskParamSize(string taskId)
         {
-            return new NativeOptTaskParamSize { layerSize = new long[0], total_count = Find(taskId)?.basic_profile.opt_status.total_count ?? 0 };
+            var task = Find(taskId);
+            return task == null ? new NativeOptTaskParamSize { layerSize = new long[0] } : OptSize.Of(task.opt_profile);
         }
 
         public bool setArgOptProfile(string taskId, NativeArgOptProfile argProfile)
@@ -110,6 +112,7 @@ namespace torsafen
             foreach (var task in m_tasks.Where(t => t.basic_profile.opt_status.status == NativeOptimizeStatus.ARG_OPT_WAIT).ToList())
             {
                 var status = task.basic_profile.opt_status;
+                status.total_count = OptSize.Of(task.opt_profile).total_count;
                 status.status = NativeOptimizeStatus.ARG_OPT_OVER;
                 status.progress = 1;
                 m_spi?.onStatus(task.basic_profile.task_info.task_id, status);

@@ -137,7 +137,8 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:204
         public int getExecuteMaxBarsBack()
         {
-            throw new NotSupportedException();
+            // The stand-in runs no strategy: no bar has been looked back.
+            return 0;
         }
 
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:420, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:437
@@ -159,7 +160,8 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:205
         public int getSetedMaxBarsBack()
         {
-            throw new NotSupportedException();
+            // None is set on a solution here: the client's trade settings carry no bar count back.
+            return 0;
         }
 
         // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:446

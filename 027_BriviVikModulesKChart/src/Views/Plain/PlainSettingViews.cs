@@ -36,11 +36,12 @@ namespace BriviVik.Modules.KChart.Views
     /// </summary>
     public class StrategySettingUC : PlainViewModelView
     {
-        public StrategySettingUC(bool canModify)
+        /// <param name="noEditing">导入的界面不允许修改(调用方传入 !IsUICanModify)</param>
+        public StrategySettingUC(bool noEditing)
         {
             ViewModel = ServiceLocator.Current.GetInstance<StrategySettingViewModel>();
             Bind(ViewModel);
-            Enabled = canModify;
+            Enabled = !noEditing;
         }
 
         public StrategySettingViewModel ViewModel { get; }

@@ -68,6 +68,35 @@ namespace BriviVik.Modules.Rpt.Views
             m_service.GetSelectFinishedTasksFunc = FinishedModel.GetSelectTasksFunc;
             RunningModel.CommandExecutedNotify += (s, e) => HandleCommand(e.CommandType);
             FinishedModel.CommandExecutedNotify += (s, e) => HandleCommand(e.CommandType);
+
+            m_RefreshTimer.Tick += (s, e) => RefreshRunningTasks();
+            m_RefreshTimer.Start();
+        }
+
+        private readonly Timer m_RefreshTimer = new Timer { Interval = 1000 };
+
+        /// <summary>
+        /// 引擎的状态回调只更新任务的 ViewInfo: 定时把它显示到运行中的任务上, 结束(完成、终止或出错)的任务移到已完成列表。
+        /// </summary>
+        private void RefreshRunningTasks()
+        {
+            foreach (COptimizeRptArgs task in RunningModel.RunningDatas.ToList())
+            {
+                task.GetAllPropertyFromViewInfo();
+                if (task.ViewInfo.IsStateFinished)
+                {
+                    RunningModel.RunningDatas.Remove(task);
+                    m_service.RefreshSeqs(RunningModel.RunningDatas);
+                    m_service.RunningTaskFinished(task.TaskID);
+                }
+            }
+            gridRunning.Invalidate();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) m_RefreshTimer.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>

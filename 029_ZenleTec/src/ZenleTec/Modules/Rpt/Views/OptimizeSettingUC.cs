@@ -38,6 +38,9 @@ namespace ZenleTec.Modules.Rpt.Views
             propertyGrid.SelectedObject = ViewModel;
             foreach (DataGridView grid in Descendants(propertyGrid).OfType<DataGridView>().Where(g => (g.DataSource as BindingSource)?.DataSource == ViewModel.Parameters))
             {
+                // 参数的文字列不在表中编辑(范围在双击打开的设置中改), 双击才到达表格而不是单元格的编辑框
+                foreach (DataGridViewColumn column in grid.Columns)
+                    column.ReadOnly |= !(column is DataGridViewCheckBoxColumn);
                 grid.CellDoubleClick += (s, a) =>
                 {
                     if (a.RowIndex < 0) return;
