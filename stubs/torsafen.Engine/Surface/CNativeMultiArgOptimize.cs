@@ -1,9 +1,9 @@
 // Stand-in for the native engine behind CNativeMultiArgOptimize (the C++ half of torsafen is not here): the
 // members the batch optimisation service calls (029_ZenleTec/src/ZenleTec/Modules/Rpt/Services/BatchOptimizeService.cs).
-// It keeps the queue of tasks it was given, in order, with their settings, and counts each task's runs from its
-// parameter ranges (OptSize). The stand-in has no optimiser: a started task is reported finished (ARG_OPT_OVER,
-// its run count, nothing tested) to the registered status callback, and it has no summary reports. Task lists
-// are saved to and read from a file as XML, its own in opttasks.xml.
+// It keeps the queue of tasks it was given, in order, with their settings and their solution's instruments, and
+// counts each task's runs from its parameter ranges (OptSize). The stand-in has no optimiser: a started task is
+// reported finished (ARG_OPT_OVER, its run count, nothing tested) to the registered status callback, and it has
+// no summary reports. Task lists are saved to and read from a file as XML, its own in opttasks.xml.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,13 +45,15 @@ namespace torsafen
 
         public string insertOptimizeTask(NativeOptTaskBasicProfile profile, NativeArgOptProfile argProfile, CNativeTradeSolution tradeSolution)
         {
-            return Insert(new NativeOptTaskProfile { basic_profile = profile, opt_profile = argProfile });
+            return Insert(new NativeOptTaskProfile { basic_profile = profile, opt_profile = argProfile, sln_profile = tradeSolution.Profile() });
         }
 
+        // goodsIds are the layers of the data ranges and instrument settings at the same index.
         public string insertOptimizeTask(NativeOptTaskBasicProfile profile, NativeArgOptProfile argProfile, int[] goodsIds, NativeDataRange[] dataRanges,
             NativeInstrumentTradeSetting[] instrumentSettings, NativeStrategyTradeSetting strategySetting)
         {
-            return Insert(new NativeOptTaskProfile { basic_profile = profile, opt_profile = argProfile });
+            var instruments = goodsIds.Select((layer, i) => new NativeInstrumentInfo { layerFlag = layer, dataRange = dataRanges[i], instrumentTradeSetting = instrumentSettings[i] }).ToArray();
+            return Insert(new NativeOptTaskProfile { basic_profile = profile, opt_profile = argProfile, sln_profile = new NativeTradeSlnProfile { stratTradeSetting = strategySetting, instrumentInfos = instruments } });
         }
 
         public string insertOptimizeTask(NativeOptTaskProfile task, string filePath)

@@ -14,6 +14,7 @@ namespace torsafen
         private static readonly Dictionary<int, CNativeTradeSolution> s_solutions = new Dictionary<int, CNativeTradeSolution>();
         private readonly int m_id;
         private readonly Dictionary<int, NativeDataRange> m_layers = new Dictionary<int, NativeDataRange>();
+        private readonly Dictionary<int, NativeInstrumentTradeSetting> m_instrumentSettings = new Dictionary<int, NativeInstrumentTradeSetting>();
         private readonly List<NativeStrategyInfo> m_strategies = new List<NativeStrategyInfo>();
         private NativeGroupKey m_name;
         private NativeStrategyTradeSetting m_tradeSetting;
@@ -209,8 +210,20 @@ namespace torsafen
             if (StandInEngine.Find(arg0.CodeID) == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "没有该合约的数据");
             m_layers[arg2] = arg0;
+            m_instrumentSettings[arg2] = arg1;
             PushBars(arg2);
             return new NativeError();
+        }
+
+        // The solution as an optimisation task keeps it (CNativeMultiArgOptimize): its trade setting and its
+        // layers' data ranges and trade settings.
+        internal NativeTradeSlnProfile Profile()
+        {
+            return new NativeTradeSlnProfile
+            {
+                stratTradeSetting = m_tradeSetting ?? new NativeStrategyTradeSetting(),
+                instrumentInfos = m_layers.OrderBy(l => l.Key).Select(l => new NativeInstrumentInfo { layerFlag = l.Key, dataRange = l.Value, instrumentTradeSetting = m_instrumentSettings[l.Key] }).ToArray()
+            };
         }
 
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:86
@@ -319,8 +332,10 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:239
         public bool SetInstrumentTradeSetting(int arg0, torsafen.NativeInstrumentTradeSetting arg1)
         {
-            // The stand-in solution runs no strategy, so there is nothing for this to act on.
-            return m_layers.ContainsKey(arg0);
+            if (!m_layers.ContainsKey(arg0))
+                return false;
+            m_instrumentSettings[arg0] = arg1;
+            return true;
         }
 
         // 037_ZenleTecServices/src/Chart/ChartService.cs:312, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:727

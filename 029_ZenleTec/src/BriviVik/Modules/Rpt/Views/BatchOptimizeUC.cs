@@ -17,6 +17,7 @@ namespace BriviVik.Modules.Rpt.Views
     /// <summary>
     /// 策略优化：运行中与已完成的优化任务两个列表，工具栏执行两个模型的命令。
     /// 模型交给界面做的命令（删除、清空、移动、导入导出任务）在 HandleCommand 中执行，其余命令此界面不提供。
+    /// 双击运行中的任务打开其优化设置，双击已完成的任务打开其优化结果。
     /// </summary>
     public class BatchOptimizeUC : BaseUserControl
     {
@@ -59,6 +60,7 @@ namespace BriviVik.Modules.Rpt.Views
             BindGrid(gridRunning, RunningModel.RunningDatas);
             BindGrid(gridFinished, FinishedModel.FinishedDatas);
             gridRunning.CellDoubleClick += (s, e) => RunningModel.OpenCommand.Execute(CurrentTask(gridRunning));
+            gridFinished.CellDoubleClick += (s, e) => FinishedModel.OpenCommand.Execute(CurrentTask(gridFinished));
 
             RunningModel.GetSelectTasksFunc = b => SelectedTasks(gridRunning);
             RunningModel.GetCurrentTaskFunc = b => SelectedTasks(gridRunning).FirstOrDefault();

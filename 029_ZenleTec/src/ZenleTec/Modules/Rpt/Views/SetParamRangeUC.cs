@@ -180,10 +180,12 @@ namespace ZenleTec.Modules.Rpt.Views
             edtOrignal.Properties.MaxValue = decimal.MaxValue;
             edtOrignal.Properties.IsFloatValue = true;
             edtOrignal.DataBindings.Add("Value", ViewModel, "Orignal", false, DataSourceUpdateMode.OnPropertyChanged);
-            edtOrignal.DataBindings.Add("Enabled", ViewModel, "EnableOrignal", false, DataSourceUpdateMode.OnPropertyChanged);
+            edtOrignal.DataBindings.Add("Enabled", ViewModel, "EnableOrignal", false, DataSourceUpdateMode.Never);
 
             // 优化设置是算术或者是第几项到第几项等时进行可用性不可用性设置
-            tlpRange.DataBindings.Add("Enabled", ViewModel, "EnableRange", false, DataSourceUpdateMode.OnPropertyChanged);
+            // Enabled is only shown, never written back: Mono disables the form while a message box is open,
+            // which would otherwise clear EnableRange and leave the range fields disabled.
+            tlpRange.DataBindings.Add("Enabled", ViewModel, "EnableRange", false, DataSourceUpdateMode.Never);
             #endregion
 
 
