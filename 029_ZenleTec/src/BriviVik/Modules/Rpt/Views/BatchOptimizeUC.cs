@@ -17,6 +17,7 @@ namespace BriviVik.Modules.Rpt.Views
     /// <summary>
     /// 策略优化：运行中与已完成的优化任务两个列表，工具栏执行两个模型的命令。
     /// 模型交给界面做的命令（删除、清空、移动、导入导出任务）在 HandleCommand 中执行，其余命令此界面不提供。
+    /// 双击运行中的任务打开其优化设置，双击已完成的任务打开其优化结果。
     /// </summary>
     public class BatchOptimizeUC : BaseUserControl
     {
@@ -59,6 +60,7 @@ namespace BriviVik.Modules.Rpt.Views
             BindGrid(gridRunning, RunningModel.RunningDatas);
             BindGrid(gridFinished, FinishedModel.FinishedDatas);
             gridRunning.CellDoubleClick += (s, e) => RunningModel.OpenCommand.Execute(CurrentTask(gridRunning));
+            gridFinished.CellDoubleClick += (s, e) => FinishedModel.OpenCommand.Execute(CurrentTask(gridFinished));
 
             RunningModel.GetSelectTasksFunc = b => SelectedTasks(gridRunning);
             RunningModel.GetCurrentTaskFunc = b => SelectedTasks(gridRunning).FirstOrDefault();
@@ -68,6 +70,35 @@ namespace BriviVik.Modules.Rpt.Views
             m_service.GetSelectFinishedTasksFunc = FinishedModel.GetSelectTasksFunc;
             RunningModel.CommandExecutedNotify += (s, e) => HandleCommand(e.CommandType);
             FinishedModel.CommandExecutedNotify += (s, e) => HandleCommand(e.CommandType);
+
+            m_RefreshTimer.Tick += (s, e) => RefreshRunningTasks();
+            m_RefreshTimer.Start();
+        }
+
+        private readonly Timer m_RefreshTimer = new Timer { Interval = 1000 };
+
+        /// <summary>
+        /// 引擎的状态回调只更新任务的 ViewInfo: 定时把它显示到运行中的任务上, 结束(完成、终止或出错)的任务移到已完成列表。
+        /// </summary>
+        private void RefreshRunningTasks()
+        {
+            foreach (COptimizeRptArgs task in RunningModel.RunningDatas.ToList())
+            {
+                task.GetAllPropertyFromViewInfo();
+                if (task.ViewInfo.IsStateFinished)
+                {
+                    RunningModel.RunningDatas.Remove(task);
+                    m_service.RefreshSeqs(RunningModel.RunningDatas);
+                    m_service.RunningTaskFinished(task.TaskID);
+                }
+            }
+            gridRunning.Invalidate();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) m_RefreshTimer.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>
