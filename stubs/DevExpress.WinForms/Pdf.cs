@@ -1,15 +1,18 @@
 // Stand-in for the DevExpress PDF document processor (DevExpress.Pdf), written from the report export's
-// calls, no vendor code. It does NOT read or write PDF: LoadDocument takes the text the rich-edit
-// stand-in's ExportToPdf wrote, one page per '\f'-separated part (each page A4, 595 x 842 points). Text
-// drawn with CreateGraphics and added to a page's foreground is kept as that page's stamped text; attached
-// files are kept. SaveDocument writes, as UTF-8 text: each page's text followed by a line
-// "[watermark] <text>" per stamped string, pages separated by '\f', then per attachment a line
-// "[attachment] <file name> | <description> | <creation date>" and its data in base64 on the next line.
+// calls, no vendor code; it writes a real PDF through PDFsharp 6.2.4. LoadDocument takes the text the
+// rich-edit stand-in's ExportToPdf wrote, one page per '\f'-separated part (each page A4, 595 x 842 points).
+// Text, turns and shifts drawn with CreateGraphics and added to a page's foreground are kept for that page.
+// SaveDocument writes each page's text on A4 pages (lines wrapped to the width; a part longer than a page
+// goes on over further pages, each with the page's foreground drawn over it) and embeds the attached files
+// (PDFsharp keeps their names and data; their descriptions and dates are not written). Every font family
+// resolves to the CJK font of fonts-wqy-microhei (the first face of /usr/share/fonts/truetype/wqy/wqy-microhei.ttc).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 
 namespace DevExpress.Pdf
 {
@@ -37,7 +40,7 @@ namespace DevExpress.Pdf
     public class PdfPage
     {
         internal readonly string text;
-        internal readonly List<string> foreground = new List<string>();
+        internal readonly List<Action<XGraphics>> foreground = new List<Action<XGraphics>>();
         internal PdfPage(string text) { this.text = text; }
         public PdfRectangle CropBox { get; } = new PdfRectangle(0, 0, 595, 842);
     }
@@ -53,25 +56,44 @@ namespace DevExpress.Pdf
         public PdfAssociatedFileRelationship Relationship { get; set; }
     }
 
-    /// <summary>Collects the strings drawn on it; measuring uses a screen-resolution GDI+ surface.</summary>
+    /// <summary>Keeps what is drawn on it for the page's foreground; measuring uses a screen-resolution GDI+ surface.</summary>
     public class PdfGraphics : IDisposable
     {
         private readonly Bitmap bitmap = new Bitmap(1, 1);
         private readonly Graphics measure;
-        private readonly List<string> drawn = new List<string>();
+        private readonly List<Action<XGraphics>> drawn = new List<Action<XGraphics>>();
         internal PdfGraphics() { measure = Graphics.FromImage(bitmap); }
         public SizeF MeasureString(string text, Font font) { return measure.MeasureString(text, font); }
-        public void TranslateTransform(float dx, float dy) { }
-        public void RotateTransform(float degree) { }
-        public void DrawString(string text, Font font, Brush brush, RectangleF layout, PdfStringFormat format) { drawn.Add(text); }
-        public void AddToPageForeground(PdfPage page, float dpiX, float dpiY) { page.foreground.AddRange(drawn); drawn.Clear(); }
+        public void TranslateTransform(float dx, float dy) { drawn.Add(g => g.TranslateTransform(dx, dy)); }
+        public void RotateTransform(float degree) { drawn.Add(g => g.RotateTransform(degree)); }
+
+        public void DrawString(string text, Font font, Brush brush, RectangleF layout, PdfStringFormat format)
+        {
+            var c = (brush as SolidBrush)?.Color ?? Color.Black;
+            var xformat = new XStringFormat { Alignment = (XStringAlignment)format.Alignment, LineAlignment = (XLineAlignment)format.LineAlignment };
+            drawn.Add(g => g.DrawString(text, PdfDocumentProcessor.Font(font.Name, font.SizeInPoints),
+                new XSolidBrush(XColor.FromArgb(c.A, c.R, c.G, c.B)), new XRect(layout.X, layout.Y, layout.Width, layout.Height), xformat));
+        }
+
+        public void AddToPageForeground(PdfPage page, float dpiX, float dpiY)
+        {
+            var ops = drawn.ToArray();
+            drawn.Clear();
+            page.foreground.Add(g => { foreach (var op in ops) op(g); });
+        }
+
         public void Dispose() { measure.Dispose(); bitmap.Dispose(); }
     }
 
     public class PdfDocumentProcessor : IDisposable
     {
+        private const double Margin = 50, TextSize = 10;
         private readonly List<PdfFileAttachment> attachments = new List<PdfFileAttachment>();
         public PdfDocument Document { get; private set; } = new PdfDocument();
+
+        static PdfDocumentProcessor() { if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new CjkFontResolver(); }
+
+        internal static XFont Font(string family, double size) { return new XFont(family, size, XFontStyleEx.Regular, new XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode)); }
 
         public void LoadDocument(Stream stream)
         {
@@ -86,23 +108,59 @@ namespace DevExpress.Pdf
 
         public void SaveDocument(string path)
         {
-            using (var w = new StreamWriter(path, false, new UTF8Encoding(false)))
+            var font = Font("Text", TextSize);
+            using (var pdf = new PdfSharp.Pdf.PdfDocument())
             {
-                for (int i = 0; i < Document.Pages.Count; i++)
+                foreach (var page in Document.Pages)
                 {
-                    if (i > 0) w.Write('\f');
-                    var page = Document.Pages[i];
-                    w.Write(page.text);
-                    foreach (var s in page.foreground) w.Write("\n[watermark] " + s);
+                    var lines = new List<string>(page.text.Replace("\r", "").Replace("\t", "    ").Split('\n'));
+                    do
+                    {
+                        var pdfPage = pdf.AddPage();
+                        pdfPage.Size = PdfSharp.PageSize.A4;
+                        using (var g = XGraphics.FromPdfPage(pdfPage))
+                        {
+                            double width = pdfPage.Width.Point - 2 * Margin, lineHeight = font.GetHeight();
+                            for (double y = Margin; lines.Count > 0 && y + lineHeight <= pdfPage.Height.Point - Margin; y += lineHeight)
+                            {
+                                // Cuts a line too wide for the page at the last character that fits; the rest goes on the next line.
+                                string line = lines[0];
+                                int n = line.Length;
+                                while (n > 1 && g.MeasureString(line.Substring(0, n), font).Width > width) n--;
+                                lines.RemoveAt(0);
+                                if (n < line.Length) lines.Insert(0, line.Substring(n));
+                                g.DrawString(line.Substring(0, n), font, XBrushes.Black, new XRect(Margin, y, width, lineHeight), XStringFormats.TopLeft);
+                            }
+                            foreach (var draw in page.foreground)
+                            {
+                                var state = g.Save();
+                                draw(g);
+                                g.Restore(state);
+                            }
+                        }
+                    } while (lines.Count > 0);
                 }
-                foreach (var a in attachments)
-                {
-                    w.Write("\n[attachment] " + a.FileName + " | " + a.Description + " | " + a.CreationDate);
-                    w.Write("\n" + Convert.ToBase64String(a.Data ?? new byte[0]));
-                }
+                foreach (var a in attachments) pdf.AddEmbeddedFile(a.FileName, new MemoryStream(a.Data ?? new byte[0]));
+                pdf.Save(path);
             }
         }
 
         public void Dispose() { }
+
+        /// <summary>Gives every font family the CJK font face of fonts-wqy-microhei.</summary>
+        private class CjkFontResolver : IFontResolver
+        {
+            public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic) { return new FontResolverInfo("wqy-microhei", bold, italic); }
+
+            /// <summary>PDFsharp reads no font collection: the first face's table directory is copied over the
+            /// collection's header, its tables' offsets counting from the file's start as before.</summary>
+            public byte[] GetFont(string faceName)
+            {
+                var b = File.ReadAllBytes("/usr/share/fonts/truetype/wqy/wqy-microhei.ttc");
+                int face = b[12] << 24 | b[13] << 16 | b[14] << 8 | b[15], tables = b[face + 4] << 8 | b[face + 5];
+                Array.Copy(b, face, b, 0, 12 + 16 * tables);
+                return b;
+            }
+        }
     }
 }
