@@ -5288,8 +5288,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                 viewModel.DataRangeSetting.SampleSettingToDataRange();  //样本区间转数据区间
             }
 
-            // Selected sources are split by origin. Sources with source FORM go to tradeSetting
-            // and all others go to notTradeSetting, because each group is applied with a different
+            // Selected sources are split by origin. User sources go to tradeSetting and all
+            // others (formula sources) go to notTradeSetting, because each group is applied with a different
             // OnlyTrade flag. A unit whose goods are all of one kind adds no empty entry to the
             // other list.
             List<CTradeUnitSelectedGoods> tradeSetting = new List<CTradeUnitSelectedGoods>();
@@ -5302,7 +5302,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 CTradeUnitSelectedGoods noTradeItem = new CTradeUnitSelectedGoods(sel.TradeUnit);
                 foreach (var quote in goods)
                 {
-                    if (quote.Source == eTradeGoodsSource.Formular)
+                    if (quote.Source == eTradeGoodsSource.User)
                     {
                         tradeItem.SelectedGoodsIDList.Add(quote.ID);
                         continue;

@@ -15,7 +15,8 @@ namespace torsafen
         private class Unit
         {
             public CNativeTradeSolution Solution;
-            public List<NativeTradeUnitBreedSetting> Breeds = new List<NativeTradeUnitBreedSetting>();
+            public Dictionary<int, NativeTradeUnitBreedSetting> Breeds = new Dictionary<int, NativeTradeUnitBreedSetting>();
+            public SortedSet<int> RunDays = new SortedSet<int>();
             public int LastSeq;
             public bool Running;
             public bool AutoTrade;
@@ -46,6 +47,8 @@ namespace torsafen
             if (unit == null)
                 return NoUnit(id);
             unit.Running = running;
+            if (running)
+                unit.RunDays.Add(int.Parse(DateTime.Now.ToString("yyyyMMdd")));
             unit.Solution.Subscribe(running);
             ReportStatus(id, unit);
             return new NativeError();
@@ -116,6 +119,7 @@ namespace torsafen
             var unit = Find(arg0);
             if (unit == null)
                 return NoUnit(arg0);
+            unit.Breeds.Remove(arg1);
             unit.Solution.RemoveInstrument(new List<int> { arg1 });
             return new NativeError();
         }
@@ -162,7 +166,8 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:456
         public int getExecuteMaxBarsBack(int arg0)
         {
-            throw new NotSupportedException();
+            // The stand-in detects no count while running (it runs no strategy): it executes with the count set.
+            return getSetedMaxBarsBack(arg0);
         }
 
         // 013_CalvaVia/src/View/Base/BaseMainForm.cs:2169, 013_CalvaVia/src/View/Base/BaseMainForm.cs:2195
@@ -202,7 +207,10 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:460
         public int getSetedMaxBarsBack(int arg0)
         {
-            throw new NotSupportedException();
+            // The largest count the unit's strategies were inserted with (0, the engine's default, when none was set).
+            var strategies = new List<NativeStrategyInfo>();
+            Find(arg0)?.Solution.GetStrategySetting(ref strategies);
+            return strategies.Select(s => s.nMaxBarBack).DefaultIfEmpty(0).Max();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2313
@@ -223,7 +231,8 @@ namespace torsafen
             var unit = Find(arg0);
             if (unit == null)
                 return NoUnit(arg0);
-            unit.Breeds.AddRange(arg1);
+            for (int i = 0; i < arg1.Count; i++)
+                unit.Breeds[arg2[i]] = arg1[i];
             return new NativeError();
         }
 
@@ -299,7 +308,28 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2462
         public torsafen.NativeError SetBreedSetting(torsafen.NativeTradeUnitBreedSetting arg0)
         {
-            throw new NotSupportedException();
+            // Each named contract of each unit keeps the parts of the setting whose flags are set.
+            foreach (var id in arg0.ids)
+            {
+                var unit = Find(id.id);
+                if (unit == null)
+                    return NoUnit(id.id);
+                foreach (int seq in id.codeSeqs)
+                {
+                    NativeTradeUnitBreedSetting breed;
+                    if (!unit.Breeds.TryGetValue(seq, out breed))
+                        return new NativeError(NativeErrCode.EN_INVALID_PARAM, "合约不存在: " + seq);
+                    if (arg0.isSettingPeriod || arg0.isSettingRange || arg0.isSettingDayOrNight || arg0.isSettingCCData || arg0.isSettingKCut || arg0.isSettingRollover)
+                        breed.dataRange = arg0.dataRange;
+                    if (arg0.isTradeRate || arg0.isTradeCommission || arg0.isTradeSlipPoint)
+                        breed.tradeSetting = arg0.tradeSetting;
+                    if (arg0.isDeviation_mapping)
+                        breed.deviationMapping = arg0.deviationMapping;
+                    if (arg0.isEntrustment_deviation)
+                        breed.entrustmentDeviation = arg0.entrustmentDeviation;
+                }
+            }
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:583, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:894
@@ -450,7 +480,26 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
         public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitHisCapital[] arg1)
         {
-            throw new NotSupportedException();
+            // In the order of the ids: the stand-in runs no strategy, so each day the unit ran keeps its initial
+            // capital (the trade setting's) with no margin, profit or drawdown, each contract holds no position,
+            // and no layer has a signal.
+            arg1 = arg0.Select(id =>
+            {
+                var unit = Find(id);
+                var capital = new NativeUnitHisCapital { capitals = new List<NativeDayCapital>(), layerPositions = new List<NativeLayerDayPosition>(), showSingals = new List<List<NativeShowSingal>>() };
+                if (unit == null)
+                    return capital;
+                var setting = new NativeStrategyTradeSetting();
+                unit.Solution.GetTradeSetting(ref setting);
+                double init = setting != null && setting.isSettingInitCapital ? setting.dInitCapital : 0;
+                capital.capitals.AddRange(unit.RunDays.Select(day => new NativeDayCapital { tradingDay = day, initCapital = init, currentCapital = init, currentEquity = init }));
+                foreach (var breed in unit.Breeds.OrderBy(b => b.Key))
+                {
+                    capital.layerPositions.Add(new NativeLayerDayPosition { code = breed.Value.dataRange.CodeID.code, dayPositions = unit.RunDays.Select(day => new NativeDayPosition { tradingDay = day, longPos = "0", shortPos = "0" }).ToList() });
+                    capital.showSingals.Add(new List<NativeShowSingal>());
+                }
+                return capital;
+            }).ToArray();
         }
     }
 }

@@ -2,6 +2,7 @@ using DevExpress.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
 using System.Linq;
 using BriviVik.Modules.Common;
 using ZenleTec.Modules.Entities.Insert;
@@ -16,6 +17,8 @@ namespace BriviVik.Modules.KChart.Views
     /// groups are kept in step: StrategyAllSelect follows each formula's StrategyEnable, and
     /// AllSelect follows the formula-level and parameter-level bSelected flags.
     /// </summary>
+    [Export(typeof(TacticParamItemsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public class TacticParamItemsViewModel : ZenleTec.Modules.Interfaces.DocumentModuleViewModel
     {
         #region Method
