@@ -9,7 +9,7 @@ namespace torsafen
     partial class CNativeTradeUnitSet
     {
         // The stand-in keeps its trade units in memory: each is a trade solution (its instruments and
-        // strategies) with the settings given to it; a started unit runs until stopped or deleted, and
+        // strategies) with the settings given to it (each contract's by its layer number); a started unit runs until stopped or deleted, and
         // every change of its run or auto-trade state is reported to the registered SPI; while it runs, its
         // strategies subscribe to the general events events.xml declares for them.
         private class Unit
@@ -240,7 +240,12 @@ namespace torsafen
         public torsafen.NativeError InsertInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, int arg3)
         {
             var unit = Find(arg0);
-            return unit == null ? NoUnit(arg0) : unit.Solution.InsertInstrument(arg1, arg2, arg3);
+            if (unit == null)
+                return NoUnit(arg0);
+            var err = unit.Solution.InsertInstrument(arg1, arg2, arg3);
+            if (err.no == NativeErrCode.EN_OK)
+                unit.Breeds[arg3] = new NativeTradeUnitBreedSetting { dataRange = arg1, tradeSetting = arg2 };
+            return err;
         }
 
         // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:988, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1315
@@ -320,7 +325,10 @@ namespace torsafen
                     if (!unit.Breeds.TryGetValue(seq, out breed))
                         return new NativeError(NativeErrCode.EN_INVALID_PARAM, "合约不存在: " + seq);
                     if (arg0.isSettingPeriod || arg0.isSettingRange || arg0.isSettingDayOrNight || arg0.isSettingCCData || arg0.isSettingKCut || arg0.isSettingRollover)
+                    {
                         breed.dataRange = arg0.dataRange;
+                        unit.Solution.SetDataRange(seq, arg0.dataRange);
+                    }
                     if (arg0.isTradeRate || arg0.isTradeCommission || arg0.isTradeSlipPoint)
                         breed.tradeSetting = arg0.tradeSetting;
                     if (arg0.isDeviation_mapping)
@@ -439,6 +447,7 @@ namespace torsafen
             var unit = Find(arg0);
             if (unit == null)
                 return NoUnit(arg0);
+            unit.Breeds[arg1] = new NativeTradeUnitBreedSetting { dataRange = arg2, tradeSetting = arg3, entrustmentDeviation = arg4 };
             unit.Solution.RemoveInstrument(new List<int> { arg1 });
             return unit.Solution.InsertInstrument(arg2, arg3, arg1);
         }

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Practices.ServiceLocation;
+using torsafen;
+using Xunit;
+using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Modules.Interfaces;
+using ZenleTec.Modules.Interfaces.TradeUnit;
+using ZenleTec.Services.Model.GoodsProperty;
+
+namespace Tests.TradeUnit
+{
+    public partial class ProgramTradeServiceTests
+    {
+        private static IProgramTradeService StartProgramTradeService()
+        {
+            BriviVik.Common.SysGlobals.LoadInitSysSettings();
+            BriviVik.Common.SysGlobals.LoadSysSettings();
+            var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
+            container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            return ServiceLocator.Current.GetInstance<IProgramTradeService>();
+        }
+
+        // 公式应用设置: the dialog's model comes from the container with its parameter list, and the engine
+        // answers the unit's bar counts (none set: 0).
+        [Fact]
+        public void TacticSettingDialogOpensWithTheUnitsBarCounts()
+        {
+            var service = StartProgramTradeService();
+            TradeUnitModel unit = service.CreateTradeUnit("设置组", "公式单元");
+
+            var dialog = new BriviVik.Modules.KChart.Views.TacticSettingUC(false, false, false);
+
+            Assert.NotNull(dialog.ViewModel.TacticParamItemsViewModel);
+            Assert.Equal(0, service.GetSetedMaxBarsBack(unit.ID));
+            Assert.Equal(0, service.GetExecuteMaxBarsBack(unit.ID));
+        }
+
+        // 策略单元设置: a new sample size for the unit's contract is accepted by the engine and kept by the unit.
+        [Fact]
+        public void BatchSettingChangesTheContractsSampleSize()
+        {
+            var service = StartProgramTradeService();
+            TradeUnitModel unit = service.CreateTradeUnit("设置组", "单元设置");
+            Assert.True(service.AppendTradeGoods(unit, new GoodsKey(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001))).Succcess);
+            var selected = new CTradeUnitSelectedGoods(unit);
+            selected.SelectedGoodsIDList.Add(unit.Goods.Single().ID);
+            GoodsSettingModel setting = unit.Goods.Single().GoodsSetting;
+            setting.DataRangeSetting.DataRange.RangeValue = 500;
+
+            NativeError err = service.BatchSetting(new List<CTradeUnitSelectedGoods> { selected }, new EnableBatchSettingModel { EnableRange = true }, setting, unit.ProgramTradeSetting);
+
+            Assert.Equal(NativeErrCode.EN_OK, err.no);
+            Assert.Equal(500, unit.Goods.Single().GoodsSetting.DataRangeSetting.DataRange.RangeValue);
+        }
+    }
+}
