@@ -7,8 +7,10 @@ using BriviVik.Modules.TradeUnit.Views;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Rpt.Views;
 using ZenleTec.Services.Model.GoodsProperty;
+using ZenleTec.Services.Model.TradeAccount;
 using Xunit;
 
 namespace Tests.TradeUnit
@@ -35,10 +37,28 @@ namespace Tests.TradeUnit
                 form.Show();
 
                 var term = Row<ComboBox>(panel, "Term");
-                term.SelectedItem = term.Items.Cast<object>().First(c => c.ToString() == "Day");
+                term.SelectedItem = term.Items.Cast<object>().First(c => c.ToString() == "日");
 
                 Assert.Equal(ETerm.Day, vm.DataRangeSetting.DataRange.Term);
                 Assert.Equal("1日", Row<TextBox>(panel, "TermDesc").Text);
+            }
+        }
+
+        [Fact]
+        public void TradeRulePrice_ChosenFromItsOptionList_ReachesTheViewModel()
+        {
+            BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings = BriviVik.Common.SysGlobals.GlSysSettings.SysTradeSettings ?? new BriviVik.Modules.Model.Settings.TradeSettings();
+            var vm = new AddTradeRuleViewModel();
+            vm.LoadSetting(null, new List<CTacticSetting>(), EStrategyCreatorMarketType.Future);
+            using (var form = new Form { Width = 700, Height = 500 })
+            {
+                var panel = new PlainViewModelPanel { Dock = DockStyle.Fill, SelectedObject = vm };
+                form.Controls.Add(panel);
+                form.Show();
+
+                Row<ComboBox>(panel, "PriceType").SelectedIndex = 1;
+
+                Assert.Equal(vm.PriceTypeList[1].Key, vm.PriceType);
             }
         }
 
@@ -61,6 +81,20 @@ namespace Tests.TradeUnit
 
                 Assert.Equal("B", vm.Tactics[0].Group);
                 Assert.Same(vm.Tactics[0], vm.CurrentTactic);
+            }
+        }
+
+        [Fact]
+        public void AccountAppend_AccountsInitAfterTheDialogIsBuilt_AreListedWhenItShows()
+        {
+            using (var form = new Form { Width = 700, Height = 500 })
+            {
+                var uc = new TradeUnitAccountAppendUC { Dock = DockStyle.Fill };
+                uc.ViewModel.Init(new List<CTradeUnitAccountBinding> { new CTradeUnitAccountBinding(new InvestorAccountID()) });
+                form.Controls.Add(uc);
+                form.Show();
+
+                Assert.Equal(1, All(uc).OfType<DataGridView>().Single().RowCount);
             }
         }
 
