@@ -9,6 +9,7 @@ using torsafen;
 using ZenleTec.Modules.Entities.Insert;
 using ZenleTec.Modules.Interfaces.Insert;
 using BriviVik;
+using BriviVik.Common;
 using BriviVik.Modules.Common;
 using BriviVik.Modules.Common.Forms;
 using BriviVik.Modules.Model;
@@ -24,6 +25,18 @@ namespace DalnoTia.Modules.Quote.View
     {
         private readonly GridControl gridControl = new GridControl { Dock = DockStyle.Fill };
         private readonly GridView gridView = new GridView();
+
+        /// <summary>
+        /// 价格栏位：按合约的价格小数位显示
+        /// </summary>
+        private static readonly HashSet<string> PriceFieldNames = new HashSet<string>
+        {
+            AllHeaderItemConstant.Name_TickEntity_Last, AllHeaderItemConstant.Name_TickEntity_FluctuationC, AllHeaderItemConstant.Name_TickEntity_Fluctuation,
+            AllHeaderItemConstant.Name_TickEntity_Bid0, AllHeaderItemConstant.Name_TickEntity_Ask0, AllHeaderItemConstant.Name_TickEntity_AvgPrice,
+            AllHeaderItemConstant.Name_TickEntity_High, AllHeaderItemConstant.Name_TickEntity_Low, AllHeaderItemConstant.Name_TickEntity_Open,
+            AllHeaderItemConstant.Name_TickEntity_PreClosePrice, AllHeaderItemConstant.Name_TickEntity_PreSettlePrice, AllHeaderItemConstant.Name_TickEntity_UpperLimit,
+            AllHeaderItemConstant.Name_TickEntity_LowerLimit, AllHeaderItemConstant.Name_TickEntity_TodayClose, AllHeaderItemConstant.Name_TickEntity_SettlePrice,
+        };
 
         public QuotesUC() : this((QuotesType)null)
         {
@@ -56,6 +69,7 @@ namespace DalnoTia.Modules.Quote.View
                 gridView.Columns.Add(DevWfHelper.CreateGridColumn(fieldName, item.Caption, index++, item.Width, false, DevWfHelper.ConvertHAligment(item.HeaderHAlign), "0.####"));
             }
             gridView.FocusedRowChanged += GridView_FocusedRowChanged;
+            gridView.CustomColumnDisplayText += GridView_CustomColumnDisplayText;
             gridView.RowClick += GridView_RowClick;
             gridControl.DataSource = ViewModel.QuotesList;
             ViewModel.RefreshUIAction = RefreshUI;
@@ -85,6 +99,14 @@ namespace DalnoTia.Modules.Quote.View
             if (IsHandleCreated && !IsDisposed)
             {
                 BeginInvoke((Action)gridControl.RefreshDataSource);
+            }
+        }
+
+        private void GridView_CustomColumnDisplayText(object sender, CustomColumnDisplayTextEventArgs e)
+        {
+            if (e.Value is double && PriceFieldNames.Contains(e.Column.FieldName) && e.ListSourceRowIndex >= 0 && e.ListSourceRowIndex < ViewModel.QuotesList.Count)
+            {
+                e.DisplayText = CommonHelper.FormatNumberString((double)e.Value, ViewModel.QuotesList[e.ListSourceRowIndex].TickEntity.GetContractProperty());
             }
         }
 
