@@ -2344,6 +2344,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             tradeChart.CrosshairVisibleChanged += TradeChart_CrosshairVisibleChanged;
             tradeChart.CrosshairIndexChanged += TradeChart_CrosshairIndexChanged;
             tradeChart.KeyDown += TradeChart_KeyDown;
+            tradeChart.KeyPress += KLineChart_KeyPress;
             tradeChart.VisibleRangeChanged += TradeChart_VisibleRangeChanged;
             tradeChart.TradeChartZoomChanged += TradeChart_TradeChartZoomChanged;
         }

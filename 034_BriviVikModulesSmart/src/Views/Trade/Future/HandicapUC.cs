@@ -308,6 +308,9 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
 
             BeginInvoke(new Action(() =>
             {
+                // A contract set before its first quote came has no limits and so no rows: they are laid
+                // out when its quote comes.
+                if (this.ViewModel?.HandicapList.Count == 0) this.ViewModel.InitHandicapDataForCodeId();
                 this.ViewModel?.OnTick(this.ViewModel?.CurrentTickEntity);
             }));
         }
