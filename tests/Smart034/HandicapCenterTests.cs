@@ -42,5 +42,33 @@ namespace Tests.Smart034
                 form.Close();
             }
         }
+
+        // 虚拟盘口 set to a contract before its first quote came (no limits yet, so no rows) lays out its ladder
+        // when the quote comes.
+        [Fact]
+        public void AContractSetBeforeItsFirstQuoteGetsItsRowsWhenTheQuoteComes()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            using (var form = new Form { Height = 700 })
+            {
+                var view = new HandicapUC(true, true) { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                form.Show();
+                var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("m2509-C-3000.DCE");
+                view.ViewModel.SetContractCode(codeID);
+                SubscribeHelper.SubscribeMarketData(codeID.id);
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    Application.DoEvents();
+                    return view.ViewModel.HandicapList.Count > 0;
+                }, 20000));
+                SubscribeHelper.UnSubscribeMarketData(codeID.id);
+                view.ViewModel.Cleanup();
+                form.Close();
+            }
+        }
     }
 }
