@@ -929,12 +929,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <returns></returns>
         protected OrderPriceType GetOrderPriceType(PlaceOrderPriceType placeOrderPriceType)
         {
-            // Anything not Market or a Range type maps to ShiJia, and Market maps to YaoJia. Both
-            // names are kept as the enum declares them.
-            OrderPriceType orderPriceType = OrderPriceType.OT_LIMIT;
+            // Anything not Market or a Range type is sent as a limit order, and Market as a market order.
+            OrderPriceType orderPriceType = OrderPriceType.OT_FUTR_MARKET;
             if (placeOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
-                orderPriceType = OrderPriceType.OT_LIMIT;//市价
+                orderPriceType = OrderPriceType.OT_FUTR_MARKET;//市价
             }
             else if (placeOrderPriceType == PlaceOrderPriceType.SellAble0)
             {
@@ -954,7 +953,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             else
             {
-                orderPriceType = OrderPriceType.OT_FUTR_MARKET;
+                orderPriceType = OrderPriceType.OT_LIMIT;
             }
             return orderPriceType;
         }
