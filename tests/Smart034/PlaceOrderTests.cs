@@ -182,8 +182,8 @@ namespace Tests.Smart034
             LogIn();
             OpenForm();
             CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
-            // The account's orders of 3 lots of rebar (自动开平, which the engine stand-in fills without opening a position).
-            Func<int> ordersOf3 = () => DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().Count(o => o.CodeID.id == Rebar.id && o.OrderVolume == 3);
+            // The account's open orders of 3 lots of rebar at 3000, below the quote (a limit order the engine stand-in keeps open).
+            Func<int> ordersOf3 = () => DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().Count(o => o.CodeID.id == Rebar.id && o.OrderVolume == 3 && o.Price == 3000 && o.Status == torsafen.FutureBiz.OrderStatus.Unfilled);
             int before = ordersOf3();
             Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents(); };
             // Opened before a contract is typed: no quantity yet, so 买入开仓 starts disabled.
@@ -200,6 +200,12 @@ namespace Tests.Smart034
                 var box = (WinForms.NumericUpDown)quick.Controls.Find("numericUpDownK", true).Single();
                 Assert.True(box.Controls.OfType<WinForms.TextBox>().Single().Right <= box.Controls.Cast<WinForms.Control>().Max(c => c.Left));
                 box.Text = "3";
+                // 指定价 shows the price box, whose price the order takes.
+                ((WinForms.ComboBox)quick.Controls.Find("comboBoxPriceType", true).Single()).SelectedValue = PlaceOrderPriceType.AppointPrice;
+                pump(200);
+                var price = (WinForms.NumericUpDown)quick.Controls.Find("numericUpDownPrice", true).Single();
+                Assert.True(price.Visible);
+                price.Value = 3000;
                 pump(200);
 
                 // 买入开仓 opens the confirm dialog; its 发送 sends (a dialog still open after that is closed).
