@@ -55,7 +55,8 @@ namespace ZenleTec.Modules.Rpt.Views
                 UnitNameBaseModel newBase = null;
                 NativeError nativeError = null;
 
-                if (loadDataArg.ReportSource == EReportSource.AccountList)
+                // Trade-unit sources (chart, strategy trade, research) all pass their trade solutions.
+                if (loadDataArg.ExInfos is List<CAddDataSrcArg>)
                 {
                     int SrcID = 0;
                     var ls = loadDataArg.ExInfos as List<CAddDataSrcArg>;
