@@ -51,7 +51,14 @@ namespace torsafen
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:581
         public NativeError GetCategoryIdByCodeId(torsafen.NativeCodeID arg0, ref torsafen.NativeCategoryID arg1)
         {
-            throw new NotSupportedException();
+            // The variety of the contract in market.xml.
+            var c = StandInEngine.Find(arg0);
+            if (c == null)
+            {
+                return NoContract(arg0.code ?? arg0.id.ToString());
+            }
+            arg1 = CategoryOf(c);
+            return new NativeError();
         }
 
         // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:196, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:221
