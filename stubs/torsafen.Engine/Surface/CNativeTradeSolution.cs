@@ -181,7 +181,7 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:105
         public void GetTradeSetting(ref torsafen.NativeStrategyArgParam[] arg0)
         {
-            throw new NotSupportedException();
+            arg0 = m_strategies.Select(s => new NativeStrategyArgParam { strategy_name = s.name, strategy_path = s.dllPath, nMaxBarBack = s.nMaxBarBack, @params = s.@params?.ToArray() }).ToArray();
         }
 
         // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:280
