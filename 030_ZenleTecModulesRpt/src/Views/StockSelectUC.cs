@@ -239,7 +239,8 @@ namespace ZenleTec.Modules.Rpt.Views {
             ckbCoverOutput.DataBindings.Add("Checked", m_BsData, "IsCoverOutput", false, DataSourceUpdateMode.OnPropertyChanged);
             ckbOutputMobile.DataBindings.Add("Checked", m_BsData, "IsOutPutMobile", false, DataSourceUpdateMode.OnPropertyChanged);
             ckbOutputPlate.DataBindings.Add("Checked", m_BsData, "IsOutPutPlate", false, DataSourceUpdateMode.OnPropertyChanged);
-            teOutputDest.DataBindings.Add("EditValue", m_BsData, "OutPutPlate", false, DataSourceUpdateMode.OnPropertyChanged);
+            // Formatting on: Mono pushes an unset plate as DBNull and, without it, writes that back into the string.
+            teOutputDest.DataBindings.Add("EditValue", m_BsData, "OutPutPlate", true, DataSourceUpdateMode.OnPropertyChanged);
             teOutputDest.DoubleClick += TeOutputDest_DoubleClick;
 
             // The initial state is set before the handler is attached, so startup does not trigger
