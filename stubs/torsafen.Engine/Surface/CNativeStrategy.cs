@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace torsafen
@@ -76,9 +77,15 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CTacticSetting.cs:256, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:87
+        // The plots the text outputs, one per PlotNumeric/PlotBool/PlotString("Name", ...) call, e.g. 均线's MA1..MA4.
         public torsafen.NativePlotSetting[] GetPlotInfo()
         {
-            return new NativePlotSetting[0];
+            return System.Text.RegularExpressions.Regex.Matches(Entry.Content ?? string.Empty, @"\bPlot(Numeric|Bool|String)\s*\(\s*""([^""]+)""")
+                .Cast<System.Text.RegularExpressions.Match>().GroupBy(m => m.Groups[2].Value).Select(g => new NativePlotSetting
+                {
+                    strName = g.Key, isShow = true, nLineWidth = 1,
+                    ePlotType = (NativePlotType)Enum.Parse(typeof(NativePlotType), "EPlotType_" + g.First().Groups[1].Value),
+                }).ToArray();
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:69
