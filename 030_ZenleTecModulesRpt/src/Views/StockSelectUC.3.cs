@@ -172,6 +172,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (DialogResult.OK != ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(parse, option))
                 return;
             ControlModel.CurrentGroup.SelectStockExpression = parse.ResultStr;
+            m_BsGroup.ResetBindings(false); // Mono's binding does not follow the group's PropertyChanged
         }
         #endregion
 
@@ -449,6 +450,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (0 > index)
             {
                 ControlModel.AddCondition(strategy, plot);
+                m_BsGroup.ResetBindings(false); // Mono's binding does not follow the group's PropertyChanged
                 index = ControlModel.CurrentGroup.ConditionSettings.Count - 1;
             }
             gvConditions.FocusedRowHandle = index;
