@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
@@ -475,6 +476,7 @@ namespace DevExpress.XtraTabbedMdi
             if (e.Cancel) return;
             Pages.Remove(page);
             form.MdiParent = null;
+            DropMdiHandlers(form);
             form.WindowState = FormWindowState.Normal;
             form.StartPosition = FormStartPosition.Manual;
             form.Location = location;
@@ -484,6 +486,18 @@ namespace DevExpress.XtraTabbedMdi
             form.Deactivate += (s, a) => FloatMDIChildDeactivated?.Invoke(form, EventArgs.Empty);
             form.Show();
             EndFloating?.Invoke(this, new FloatEventArgs(form));
+        }
+
+        /// <summary>
+        /// Mono's MDI window manager leaves its handlers on a form taken out of its parent, and they read
+        /// MdiParent (null now) when the form moves or is resized or renamed: they are taken off.
+        /// </summary>
+        private static void DropMdiHandlers(Form form)
+        {
+            var events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            foreach (var key in typeof(Control).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Concat(typeof(Form).GetFields(BindingFlags.NonPublic | BindingFlags.Static)).Where(f => f.FieldType == typeof(object)).Select(f => f.GetValue(null)))
+                foreach (var handler in events[key]?.GetInvocationList().Where(d => d.Target?.GetType().Name == "MdiWindowManager") ?? Enumerable.Empty<Delegate>())
+                    events.RemoveHandler(key, handler);
         }
 
         /// <summary>Puts a floating form back as an MDI child.</summary>

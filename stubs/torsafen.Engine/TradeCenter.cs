@@ -103,7 +103,8 @@ namespace torsafen
 
         /// <summary>
         /// The order is filled whole at the price: order, fill, position and capital are reported in that
-        /// order. Buy opens long or covers short; sell opens short or covers long.
+        /// order. Buy opens long or covers short; sell opens short or covers long; an auto open-close order
+        /// covers what the other side holds and opens the rest.
         /// </summary>
         private FutureBiz.Trade Fill(FutureBiz.Order order, FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract, double price)
         {
@@ -124,21 +125,24 @@ namespace torsafen
                 if (!positions.TryGetValue(contract.CodeId.id, out ps))
                     positions[contract.CodeId.id] = ps = new FutureBiz.PositionSizeRecord { tradeAcc = order.tradeAcc, codeId = contract.CodeId };
                 bool buy = detail.direct == Direct.Buy;
-                var side = detail.psType == PositionType.Open ? (buy ? ps.Long : ps.Short) : (buy ? ps.Short : ps.Long);
-                if (detail.psType == PositionType.Open)
+                var opened = buy ? ps.Long : ps.Short;
+                var covered = buy ? ps.Short : ps.Long;
+                long cover = detail.psType.IsOpen() ? 0 : Math.Min(covered.total, placeOrder.quantity);
+                long open = detail.psType.IsOpen() || detail.psType == PositionType.CoverAutoOpenClose ? placeOrder.quantity - cover : 0;
+                if (open > 0)
                 {
-                    side.avgPrice = (side.avgPrice * side.total + price * placeOrder.quantity) / (side.total + placeOrder.quantity);
-                    side.total += placeOrder.quantity;
-                    side.today += placeOrder.quantity;
+                    opened.avgPrice = (opened.avgPrice * opened.total + price * open) / (opened.total + open);
+                    opened.total += open;
+                    opened.today += open;
+                    opened.availablePosition = opened.total;
                 }
-                else
+                if (cover > 0)
                 {
-                    long volume = Math.Min(side.total, placeOrder.quantity);
-                    closeProfit += (buy ? side.avgPrice - price : price - side.avgPrice) * volume * contract.Multiplier;
-                    side.total -= volume;
-                    side.today = Math.Min(side.today, side.total);
+                    closeProfit += (buy ? covered.avgPrice - price : price - covered.avgPrice) * cover * contract.Multiplier;
+                    covered.total -= cover;
+                    covered.today = Math.Min(covered.today, covered.total);
+                    covered.availablePosition = covered.total;
                 }
-                side.availablePosition = side.total;
                 lock (StandInEngine.Fills)
                     StandInEngine.Fills.Add(new KeyValuePair<FutureBiz.Trade, double>(trade, closeProfit));
             }
