@@ -475,8 +475,8 @@ namespace DevExpress.XtraTabbedMdi
             BeginFloating?.Invoke(this, e);
             if (e.Cancel) return;
             Pages.Remove(page);
-            form.MdiParent = null;
             DropMdiHandlers(form);
+            form.MdiParent = null;
             form.WindowState = FormWindowState.Normal;
             form.StartPosition = FormStartPosition.Manual;
             form.Location = location;
@@ -490,7 +490,8 @@ namespace DevExpress.XtraTabbedMdi
 
         /// <summary>
         /// Mono's MDI window manager leaves its handlers on a form taken out of its parent, and they read
-        /// MdiParent (null now) when the form moves or is resized or renamed: they are taken off.
+        /// MdiParent (null then) when the form is shown again, moves, or is resized or renamed: they are
+        /// taken off before the form leaves.
         /// </summary>
         private static void DropMdiHandlers(Form form)
         {
