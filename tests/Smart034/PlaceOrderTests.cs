@@ -182,7 +182,7 @@ namespace Tests.Smart034
             LogIn();
             OpenForm();
             CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
-            // The account's orders of 3 lots of rebar (自动开平, which the engine stand-in fills without opening a position).
+            // The account's orders of 3 lots of rebar (自动开平).
             Func<int> ordersOf3 = () => DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().Count(o => o.CodeID.id == Rebar.id && o.OrderVolume == 3);
             int before = ordersOf3();
             Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents(); };
