@@ -3204,6 +3204,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             LoadMultiple();
 
             var lsPo = CalcPlaceOrder(direct);
+            // Copies the computed quantities and side to the account rows, as the adjust pane does.
+            TradeHelper.SetTradeAccPositionQuantity(TradeAccPostionList, RspPlaceOrderList);
 
             if (!ValidatePlaceOrder(lsPo))
             {
