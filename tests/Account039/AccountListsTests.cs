@@ -177,5 +177,32 @@ namespace Tests.Account039
             Assert.Equal("880001", mine[col("资金账户")]);
             Assert.Equal("1", mine[col("委托/成交数量")]);
         }
+
+        [Fact]
+        public void OrderListHidesFilledOrdersWithItsTradedBoxUnticked()
+        {
+            SignIn();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            Place(1, Direct.Buy, PositionType.Open);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled), 5000));
+            var order = dm.DataCenter.OrderData.GetOrderEntityList().Single(o => !known.Contains(o.OrderNo));
+
+            // The order list of the 盘口下单 page's account tabs.
+            var list = new OrderList { Dock = DockStyle.Fill };
+            var form = new Form();
+            form.Controls.Add(list);
+            form.Show();
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)form.Controls.Find("gridControlOrderList", true).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
+            Func<bool> shown = () => { Application.DoEvents(); return Enumerable.Range(0, view.DataRowCount).Any(i => view.GetRowCellValue(i, "OrderNo")?.ToString() == order.OrderNo); };
+            Assert.True(SpinWait.SpinUntil(shown, 5000));
+
+            // A single click on 已成 unticks it: the filled order leaves the list.
+            var box = form.Controls.Find("chkFilterTraded", true).OfType<global::LanroVik.DoubleCheckBox>().Single();
+            Thread.Sleep(400);
+            box.Checked = false;
+            typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            Assert.False(shown());
+            form.Close();
+        }
     }
 }

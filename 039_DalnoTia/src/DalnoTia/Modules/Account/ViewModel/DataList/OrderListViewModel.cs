@@ -130,7 +130,7 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                     return true;
                 }
             }
-            if ((FilterType & EOrderFilterType.Ordered) == EOrderFilterType.Ordered)
+            if ((FilterType & EOrderFilterType.Traded) == EOrderFilterType.Traded)
             {
                 if (orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartiallyCancelled
                     || orderEntity.Status == torsafen.FutureBiz.OrderStatus.PartiallyFilled
