@@ -184,8 +184,9 @@ namespace Tests.Account039
             SignIn();
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Place(1, Direct.Buy, PositionType.Open);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled), 5000));
-            var order = dm.DataCenter.OrderData.GetOrderEntityList().Single(o => !known.Contains(o.OrderNo));
+            Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled);
+            Assert.True(SpinWait.SpinUntil(() => filled() != null, 5000));
+            var order = filled();
 
             // The order list of the 盘口下单 page's account tabs.
             var list = new OrderList { Dock = DockStyle.Fill };

@@ -91,6 +91,20 @@ namespace Tests.Smart034
         }
 
         [Fact]
+        public void AccountRowTakesTheSideOfTheOrderPlaced()
+        {
+            LogIn();
+            var vm = OpenForm();
+            vm.SelectedPlaceOrderRuleValue = 1;
+            vm.PlaceOrderCmd.Execute("Sell");
+
+            // The 账户持仓 row shows the order just calculated: 1 lot, 卖出 (not the side of the previous calculation).
+            var row = vm.TradeAccPostionList.Single();
+            Assert.Equal(torsafen.FutureBiz.Direct.Sell, row.Direct);
+            Assert.Equal(1, row.Quantity);
+        }
+
+        [Fact]
         public void BuyFromOrderFormFillsOnSimulatedAccount()
         {
             var index = LogIn();
