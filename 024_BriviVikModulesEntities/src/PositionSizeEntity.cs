@@ -11,6 +11,7 @@ namespace BriviVik.Modules.Entities
     {
         private readonly CNativeCodeProperty codePropertyService;
         private PositionSizeRecord positionSize;
+        private static readonly CNativeRtQuoteManager quoteManager = new CNativeRtQuoteManager();
 
         public PositionSizeEntity(CNativeCodeProperty codePropertyService)
         {
@@ -43,9 +44,9 @@ namespace BriviVik.Modules.Entities
             TradeId = positionSize.tradeAcc == null ? string.Empty : positionSize.tradeAcc.tradeId;
             CodeID = positionSize.codeId;
             Code = positionSize.codeId.code;
+            NativeCodeProperty codeProperty = null;
             if (codePropertyService != null)
             {
-                NativeCodeProperty codeProperty = null;
                 codePropertyService.GetCodePropertyByCodeid(positionSize.codeId, ref codeProperty);
                 if (codeProperty != null)
                 {
@@ -54,6 +55,17 @@ namespace BriviVik.Modules.Entities
             }
 
             PositionSize l = positionSize.Long, s = positionSize.Short;
+            if (codeProperty != null)
+            {
+                // 市值 = 最新价 * 手数 * 合约单位 * 合约乘数
+                NativeDepthMarketData marketData = new NativeDepthMarketData();
+                quoteManager.GetLastMarketData(positionSize.codeId, ref marketData);
+                LastPrice = marketData.last;
+                LongMarketValue = LastPrice * l.total * codeProperty.contractUnit * codeProperty.bigPointValue;
+                ShortMarketValue = LastPrice * s.total * codeProperty.contractUnit * codeProperty.bigPointValue;
+                TotalMarketValue = LongMarketValue + ShortMarketValue;
+                NetMarketValue = LongMarketValue - ShortMarketValue;
+            }
             LongTotal = l.total;
             ShortTotal = s.total;
             LongTodayPosition = l.today;
