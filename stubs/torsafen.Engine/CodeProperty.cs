@@ -28,7 +28,7 @@ namespace torsafen
             int digits = (decimal.GetBits((decimal)c.MinMove)[3] >> 16) & 0xFF;
             return new NativeCodeProperty
             {
-                codeId = c.CodeId, symbolName = c.Name, region = NativeTimeZone.TZ_AS_SHANGHAI, dealTimes = "|||" + ((string)StandInEngine.Market.Attribute("sessions")).Replace(',', ';') + "|||", decDigits = digits, priceScale = Math.Pow(0.1, digits), minMove = (int)Math.Round(c.MinMove * Math.Pow(10, digits)), bigPointValue = c.Multiplier, contractUnit = (int)c.Multiplier, marginRate = c.Margin,
+                codeId = c.CodeId, symbolName = c.Name, region = NativeTimeZone.TZ_AS_SHANGHAI, dealTimes = "|||" + ((string)StandInEngine.Market.Attribute("sessions")).Replace(',', ';') + "|||", decDigits = digits, priceScale = Math.Pow(0.1, digits), minMove = (int)Math.Round(c.MinMove * Math.Pow(10, digits)), bigPointValue = c.Multiplier, contractUnit = 1, marginRate = c.Margin,
                 futureProperty = new NativeFutureProperty
                 {
                     codeType = c.CodeType, categoryName = CategoryOf(c).CategoryName, relativeSymbol = c.Target,
