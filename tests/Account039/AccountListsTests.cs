@@ -87,6 +87,22 @@ namespace Tests.Account039
         }
 
         [Fact]
+        public void CategoryRowSumsThePositionsMarketValueAtTheLastPrice()
+        {
+            SignIn();
+            Place(1, Direct.Buy, PositionType.Open);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id && p.LongTotal > 0), 5000));
+            var users = dm.DataCenter.TradeAccountData.GetTradeAccountList().Select(a => a.GetTradeAccount()).ToList();
+            dm.DataCenter.PsData.GetCodeTypePositions(users, true, true, true, out List<CodeTypePosition> datas);
+            var soymeal = dm.DataCenter.PsData.GetPositionList().Single(p => p.CodeID.id == Soymeal.id);
+            // 市值 = 最新价 * 手数 * 10 (the stand-in's m2509 multiplier); the category sums its positions'.
+            Assert.True(soymeal.LastPrice > 0);
+            Assert.Equal(soymeal.LastPrice * soymeal.TotalPosition * 10, soymeal.TotalMarketValue, 6);
+            Assert.Equal(dm.DataCenter.PsData.GetPositionList().Sum(p => p.TotalMarketValue), datas.Single().totalMarketValue, 6);
+            Assert.True(datas.Single().totalLever > 0);
+        }
+
+        [Fact]
         public void PositionListLoadedAgainKeepsOneRowPerPosition()
         {
             SignIn();
