@@ -85,6 +85,8 @@ namespace BriviVik.Modules.Smart.Views.Trade
             this.ControlModel.InitMultiCode();
 
             this.bs.DataSource = this.ViewModel = this.ControlModel;
+            // Mono's BindingSource made for a member ("TradeAccPostionList") reads it only once: it is given the new list.
+            this.ControlModel.PropertyChanged += (s, e) => { if (e.PropertyName == "TradeAccPostionList" && bs?.GetRelatedCurrencyManager("TradeAccPostionList").List is BindingSource related) this.TryBeginInvoke(() => related.DataSource = ControlModel?.TradeAccPostionList); };
 
             this.ControlModel.CodeIDChanged = CodeIDChanged;
 
