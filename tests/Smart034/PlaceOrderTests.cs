@@ -161,6 +161,32 @@ namespace Tests.Smart034
         }
 
         [Fact]
+        public void TraderAccountPanelFollowsTheContractChosen()
+        {
+            LogIn();
+            OpenForm();
+            var trader = new TraderIndex();
+            trader.setCodeIDs(new List<NativeCodeID> { Rebar });
+            var futureUC = trader.Controls.OfType<BriviVik.Modules.Smart.Views.Trade.TraderFutureUC>().Single();
+            var vm = futureUC.OrderUC.ControlModel;
+            vm.InitOnLoad();
+            vm.SetTradeAccounts(DataManager.Instance.DataCenter.TradeAccountData.GetTradeAccountList());
+            // The form is on screen; 账户持仓 is opened with the account ticked, then m2509 is typed in the code box.
+            var handle = trader.Handle;
+            futureUC.SetAccountPosiontsInfoVisible();
+            vm.TradeAccList.Single().IsChecked = true;
+            var grid = AllControls(futureUC).OfType<TradeAccountSetting>().Single().Controls.OfType<WinForms.DataGridView>().Single();
+            var soymeal = new NativeCodeID("m2509", NativeExchange.DCE, 1002);
+            trader.CurCodeID = soymeal;
+
+            // The panel shows the view model's rows for m2509.
+            Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return vm.TradeAccPostionList.Any(r => r.CodeId.id == soymeal.id)
+                && grid.Rows.Cast<WinForms.DataGridViewRow>().Select(r => r.DataBoundItem).SequenceEqual(vm.TradeAccPostionList); }, 5000));
+        }
+
+        private static IEnumerable<WinForms.Control> AllControls(WinForms.Control c) => c.Controls.Cast<WinForms.Control>().SelectMany(x => new[] { x }.Concat(AllControls(x)));
+
+        [Fact]
         public void EmptyQuantityIsRefusedWithClientMessage()
         {
             LogIn();
