@@ -11,21 +11,28 @@ namespace Tests.Smart034
 {
     public class HandicapCenterTests
     {
-        // 虚拟盘口 (ModuleItem HandicapDetails: HandicapUC(true, true)) with 居中 on shows the contract's last price
-        // in the middle row of its ladder, which steps by the contract's tick (0.2 here).
-        [Fact]
-        public void TheLastPriceRowIsShownInTheMiddle()
+        /// <summary>虚拟盘口 (ModuleItem HandicapDetails: HandicapUC(true, true)) shown in the form, with the settings it reads.</summary>
+        private static HandicapUC OpenLadder(Form form, bool centre)
         {
             DataManager.Instance.Init(false);
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadAndInitGeneralSettings();
             SysGlobals.LoadSysSettings();
-            SysGlobals.GlSysSettings.SysTradeSettings.IsScroll = true;
+            SysGlobals.GlSysSettings.SysTradeSettings.IsScroll = centre;
+            var view = new HandicapUC(true, true) { Dock = DockStyle.Fill };
+            form.Controls.Add(view);
+            form.Show();
+            return view;
+        }
+
+        // 虚拟盘口 (ModuleItem HandicapDetails: HandicapUC(true, true)) with 居中 on shows the contract's last price
+        // in the middle row of its ladder, which steps by the contract's tick (0.2 here).
+        [Fact]
+        public void TheLastPriceRowIsShownInTheMiddle()
+        {
             using (var form = new Form { Height = 700 })
             {
-                var view = new HandicapUC(true, true) { Dock = DockStyle.Fill };
-                form.Controls.Add(view);
-                form.Show();
+                var view = OpenLadder(form, true);
                 var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("IF2507.CFFE");
                 SubscribeHelper.SubscribeMarketData(codeID.id);
                 Assert.True(SpinWait.SpinUntil(() => codeID.GetTickDeepLevelEntity()?.UpperLimit > 0, 20000));
@@ -48,15 +55,9 @@ namespace Tests.Smart034
         [Fact]
         public void AContractSetBeforeItsFirstQuoteGetsItsRowsWhenTheQuoteComes()
         {
-            DataManager.Instance.Init(false);
-            SysGlobals.LoadInitSysSettings();
-            SysGlobals.LoadAndInitGeneralSettings();
-            SysGlobals.LoadSysSettings();
             using (var form = new Form { Height = 700 })
             {
-                var view = new HandicapUC(true, true) { Dock = DockStyle.Fill };
-                form.Controls.Add(view);
-                form.Show();
+                var view = OpenLadder(form, false);
                 var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("m2509-C-3000.DCE");
                 view.ViewModel.SetContractCode(codeID);
                 SubscribeHelper.SubscribeMarketData(codeID.id);
