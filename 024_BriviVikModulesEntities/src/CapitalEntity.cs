@@ -44,6 +44,9 @@ namespace BriviVik.Modules.Entities
             PositionProfit = capital.positionProfit;
             CloseProfit = capital.closeProfit;
             FutureBalance = capital.futureBalance;
+            PreBalance = capital.preBalance;
+            Deposite = capital.deposit;
+            Withdraw = capital.withdraw;
             TradingDay = capital.tradingDay == 0 ? DateTime.MinValue : DateTime.ParseExact(capital.tradingDay.ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
             RaisePropertyChanged(null);
         }

@@ -32,6 +32,10 @@ namespace torsafen
             {
                 return null;
             }
+            catch (ArgumentException)
+            {
+                return null;
+            }
         }
 
         public void Init(IGlobalMsgNotify msgNotify, IUIProxyClr uiProxy)

@@ -180,6 +180,15 @@ namespace torsafen
                 b.ClosePrice.ToString(CultureInfo.InvariantCulture), b.Vol.ToString(CultureInfo.InvariantCulture))));
         }
 
+        /// <summary>Today's trading day (yyyyMMdd), or the next one on a day without trading.</summary>
+        internal static int TradingDay()
+        {
+            var periods = new List<NativeUtcTimePeriod>();
+            using (var tradeTime = new CNativeTradeTime(Contracts[0].CodeId.id))
+                tradeTime.GetCanTradePeriods(DateTimeOffset.Now.ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_FORWARD);
+            return int.Parse(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.ToString("yyyyMMdd"));
+        }
+
         /// <summary>The simulated account's password and trade password as the client last saved them.</summary>
         internal static string SavedPassword, SavedPin;
 

@@ -22,8 +22,21 @@ namespace torsafen
         private double transferred;
         private double? bankBalance;
         private readonly List<NotifyTransferSerialFieldClr> transfers = new List<NotifyTransferSerialFieldClr>();
-        // Limit orders not yet filled, each with its request.
+        // Limit orders not yet filled, each with its request; when each order was accepted; what an algorithm
+        // order does when its resting child fills.
         private readonly Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder> openOrders = new Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder>();
+        private readonly Dictionary<FutureBiz.Order, DateTime> acceptedAt = new Dictionary<FutureBiz.Order, DateTime>();
+        private readonly Dictionary<FutureBiz.Order, Action<FutureBiz.Trade>> whenFilled = new Dictionary<FutureBiz.Order, Action<FutureBiz.Trade>>();
+
+        /// <summary>The open order is cancelled and reported so (the caller holds openOrders' lock).</summary>
+        private void Cancel(FutureBiz.Order open)
+        {
+            openOrders.Remove(open);
+            whenFilled.Remove(open);
+            acceptedAt.Remove(open);
+            open.status = OrderStatus.Cancelled;
+            Reply(() => callback.OnAddOrder(open));
+        }
 
         private static readonly object replyLock = new object();
         private static System.Threading.Tasks.Task lastReply = System.Threading.Tasks.Task.FromResult(0);
@@ -57,11 +70,7 @@ namespace torsafen
                     return (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
                 });
                 double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit + transferred;
-                var periods = new List<NativeUtcTimePeriod>();
-                using (var tradeTime = new CNativeTradeTime(StandInEngine.Contracts[0].CodeId.id))
-                    tradeTime.GetCanTradePeriods(DateTimeOffset.Now.ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_FORWARD);
-                int tradingDay = int.Parse(DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.ToString("yyyyMMdd"));
-                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit, futureBalance = balance, tradingDay = tradingDay };
+                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit, futureBalance = balance, tradingDay = StandInEngine.TradingDay() };
             }
         }
 
@@ -71,6 +80,8 @@ namespace torsafen
             string orderNo = System.Threading.Interlocked.Increment(ref orderCount).ToString();
             var order = new FutureBiz.Order { tradeAcc = AccountId(), codeId = contract.CodeId, orderNo = orderNo, localOrderNo = orderNo, status = OrderStatus.Unfilled, detail = placeOrder.detail, quantity = placeOrder.quantity };
             callback.OnAddOrder(order);
+            lock (openOrders)
+                acceptedAt[order] = DateTime.Now;
             return order;
         }
 
@@ -91,14 +102,35 @@ namespace torsafen
                 foreach (var open in openOrders.Where(o => o.Key.codeId.id == contract.CodeId.id && !Waits(o.Key.detail, price)).ToList())
                 {
                     openOrders.Remove(open.Key);
-                    Reply(() => Fill(open.Key, open.Value, contract, price));
+                    Action<FutureBiz.Trade> filled;
+                    whenFilled.TryGetValue(open.Key, out filled);
+                    whenFilled.Remove(open.Key);
+                    acceptedAt.Remove(open.Key);
+                    Reply(() => filled?.Invoke(Fill(open.Key, open.Value, contract, price)));
                 }
             }
         }
 
-        private FutureBiz.Trade Fill(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract)
+        /// <summary>
+        /// The order is accepted and filled at the quote, or rests while the quote is beyond its limit;
+        /// filled (if any) is told of its fill.
+        /// </summary>
+        private void Place(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract, Action<FutureBiz.Trade> filled)
         {
-            return Fill(Accept(placeOrder, contract), placeOrder, contract, StandInEngine.Quote(contract).last);
+            var accepted = Accept(placeOrder, contract);
+            double price = StandInEngine.Quote(contract).last;
+            lock (openOrders)
+            {
+                if (Waits(placeOrder.detail, price))
+                {
+                    openOrders.Add(accepted, placeOrder);
+                    if (filled != null)
+                        whenFilled[accepted] = filled;
+                    return;
+                }
+            }
+            var trade = Fill(accepted, placeOrder, contract, price);
+            filled?.Invoke(trade);
         }
 
         /// <summary>
@@ -117,7 +149,7 @@ namespace torsafen
             {
                 tradeAcc = order.tradeAcc, codeId = contract.CodeId, tradeNo = orderNo, orderSysID = orderNo, userOrderLocalID = orderNo, direct = detail.direct, directType = detail.direct,
                 psType = detail.psType, aimType = detail.aimType, price = detail.price, tradePrice = price, volume = placeOrder.quantity, tradeVolume = placeOrder.quantity,
-                fillAmount = placeOrder.quantity, tradeDate = DateTime.Now.ToString("yyyyMMdd"), tradeTime = DateTime.Now,
+                fillAmount = (long)Math.Round(price * placeOrder.quantity * contract.Multiplier), tradeDate = DateTime.Now.ToString("yyyyMMdd"), tradeTime = DateTime.Now,
             };
             FutureBiz.PositionSizeRecord ps;
             lock (positions)
@@ -147,9 +179,19 @@ namespace torsafen
                     StandInEngine.Fills.Add(new KeyValuePair<FutureBiz.Trade, double>(trade, closeProfit));
             }
             // The fill is reported once the position, the closed profit and the report's fill list hold it.
+            var capital = Capital();
+            lock (ownDays)
+            {
+                NativeTradingData1Day day;
+                if (!ownDays.TryGetValue(capital.tradingDay, out day))
+                    ownDays[capital.tradingDay] = day = new NativeTradingData1Day { tradingDay = capital.tradingDay, fills = new List<FutureBiz.Trade>() };
+                day.fills.Add(trade);
+                capital.commission = day.fills.Sum(f => f.commissionCharge);
+                day.capital = capital;
+            }
             callback.OnAddTrade(trade);
             callback.OnAddPositionsize(ps);
-            callback.OnAddAccount(Capital());
+            callback.OnAddAccount(capital);
             CNativeCapitalCurve.OnFill();
             return trade;
         }
@@ -162,8 +204,62 @@ namespace torsafen
         public void SetTradeDataCallback(ITradeDataCallbackClr pCallback)
         {
             if (callback == null)
+            {
                 StandInEngine.Ticked += OnTick;
+                helperTimer = new System.Threading.Timer(_ => Help(), null, 1000, 1000);
+            }
             callback = pCallback;
+        }
+
+        private System.Threading.Timer helperTimer;
+        // How often each order (by its first order) was sent again by the trade helper.
+        private readonly Dictionary<FutureBiz.Order, int> resent = new Dictionary<FutureBiz.Order, int>();
+
+        /// <summary>
+        /// The trade helper (交易助手), once a second: a resting order its settings watch is cancelled when it was
+        /// left unfilled past the delay, or the quote moved the set ticks away from its price; then, when the
+        /// settings say so and the resend limit allows, the rest is sent again at the latest price (with the
+        /// offset), the order's price with its offset, or the limit price.
+        /// </summary>
+        private void Help()
+        {
+            lock (openOrders)
+                foreach (var open in openOrders.ToList())
+                {
+                    var order = open.Key;
+                    var contract = StandInEngine.Find(order.codeId);
+                    var s = CNativeTradeHelperManager.Instance.Watching(order, contract.Variety);
+                    var cancel = s?.stCancelOrderSettings;
+                    double last = StandInEngine.Quote(contract).last;
+                    if (cancel == null || !(cancel.stDelayCancel?.bDelayCancelFlag == true && (DateTime.Now - acceptedAt[order]).TotalSeconds >= cancel.stDelayCancel.nDelayCancelSecond
+                        || cancel.stPriceCancel?.bPriceCancelFlag == true && Math.Abs(last - order.detail.price) >= cancel.stPriceCancel.nPriceCancelOffset * contract.MinMove))
+                        continue;
+                    Cancel(order);
+                    int times;
+                    resent.TryGetValue(order, out times);
+                    resent.Remove(order);
+                    var again = s.stCancelOrderSuccessSettings;
+                    if (again?.enSettingType != NativeCancelSuccessSettingType.CANCEL_SUCCESS_SETTING_RESEND || s.stResendLimit?.bResendLimitFlag == true && times >= s.stResendLimit.nReSendLimitNum)
+                        continue;
+                    bool buy = order.detail.direct == Direct.Buy;
+                    var priceSetting = again.stResendPriceSetting;
+                    double price = priceSetting.enPriceSettingType == NativeResendPriceSettingType.RESEND_SETTING_LIMIT_PRICE ? (buy ? contract.UpperLimit : contract.LowerLimit)
+                        : priceSetting.enPriceSettingType == NativeResendPriceSettingType.RESEND_SETTING_CONSIGN_PRICE ? order.detail.price + (buy ? 1 : -1) * priceSetting.stConsignPriceSetting.nConsignPriceOffset * contract.MinMove
+                        : last + (priceSetting.stCurrentPriceSetting.bCurrentPriceOffsetFlag ? (buy ? 1 : -1) * priceSetting.stCurrentPriceSetting.nCurrentPriceOffset * contract.MinMove : 0);
+                    var request = open.Value;
+                    var detail = new PlaceOrderData { codeId = order.detail.codeId, direct = order.detail.direct, psType = order.detail.psType, price = price, orderPriceType = order.detail.orderPriceType, orderSource = order.detail.orderSource, aimType = order.detail.aimType };
+                    Reply(() =>
+                    {
+                        var sent = new FutureBiz.PlaceOrder { tradeAcc = request.tradeAcc, detail = detail, quantity = order.quantity - order.fillAmount, clientOrderFlag = request.clientOrderFlag };
+                        Place(sent, contract, null);
+                        lock (openOrders)
+                        {
+                            var rest = openOrders.Keys.FirstOrDefault(o => o.detail == detail);
+                            if (rest != null)
+                                resent[rest] = times + 1;
+                        }
+                    });
+                }
         }
 
         public CallResult GetCommissionRate(NativeTradeAccountID tradeAccount, NativeCodeID codeId, out NativeCommissionRate rate)
@@ -248,9 +344,16 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The old password must be the account's; the new one then takes its place (for the next login and
+        // transfers) and the change is answered through the callback.
         public CallResult ChangePassword(NativeInterLoginId userId, TradeChannel channel, string oldPasswd, string newPasswd, string pin)
         {
-            throw new NotSupportedException();
+            var account = StandInEngine.Account;
+            if (userId.id != StandInEngine.LoginId.id || oldPasswd != (string)account.Attribute("password"))
+                return new CallResult((int)NativeErrCode.EN_INVALID_ACCOUNT_OR_PASSWORD, "原密码错误");
+            account.SetAttributeValue("password", newPasswd);
+            Reply(() => callback.OnChangePassword(userId, new RspResult()));
+            return new CallResult(0, string.Empty);
         }
 
         public CallResult ReqPlaceOrder(List<FutureBiz.PlaceOrder> orders, FutureBiz.ImplementRule implementRule)
@@ -280,22 +383,9 @@ namespace torsafen
             if (!forbidden.Succcess)
                 return forbidden;
             if ((order.orderType & 1) != 0)
-                Reply(() => CNativeAlgoManager.Run(order, contract, child => Fill(child, contract)));
+                Reply(() => CNativeAlgoManager.Run(order, contract, (child, filled) => Place(child, contract, filled)));
             else
-                Reply(() =>
-                {
-                    var accepted = Accept(order, contract);
-                    double price = StandInEngine.Quote(contract).last;
-                    lock (openOrders)
-                    {
-                        if (Waits(order.detail, price))
-                        {
-                            openOrders.Add(accepted, order);
-                            return;
-                        }
-                    }
-                    Fill(accepted, order, contract, price);
-                });
+                Reply(() => Place(order, contract, null));
             return new CallResult(0, string.Empty);
         }
 
@@ -307,9 +397,7 @@ namespace torsafen
                 var open = openOrders.Keys.FirstOrDefault(o => o.localOrderNo == cancelOrder.localOrderNo);
                 if (open != null)
                 {
-                    openOrders.Remove(open);
-                    open.status = OrderStatus.Cancelled;
-                    Reply(() => callback.OnAddOrder(open));
+                    Cancel(open);
                     return new CallResult(0, string.Empty);
                 }
             }
@@ -525,17 +613,27 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        // The simulated account's own trading days: its fills of each day and its capital after the day's last one.
+        private readonly Dictionary<int, NativeTradingData1Day> ownDays = new Dictionary<int, NativeTradingData1Day>();
+
         public CallResult GetTradingData(NativeTradingDataReq req, out List<NativeTradingData> datas)
         {
-            // The imported days of each asked account within the asked trading days, by day.
+            // The imported days of each asked account within the asked trading days, by day; asked for local
+            // records too, the simulated account's own days that were not imported.
             datas = new List<NativeTradingData>();
             lock (imported)
-                foreach (var tid in req.tids)
-                {
-                    Dictionary<int, NativeTradingData1Day> days;
-                    if (imported.TryGetValue(tid.tradeId, out days))
-                        datas.Add(new NativeTradingData { tid = tid, datas = days.Values.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList() });
-                }
+                lock (ownDays)
+                    foreach (var tid in req.tids)
+                    {
+                        Dictionary<int, NativeTradingData1Day> days;
+                        if (!imported.TryGetValue(tid.tradeId, out days))
+                            days = new Dictionary<int, NativeTradingData1Day>();
+                        var own = (req.flags & (int)NativeTradingDataReqFlag.TDR_Local) != 0 && tid.tradeId == (string)StandInEngine.Account.Attribute("tradeId")
+                            ? ownDays.Values.Where(d => !days.ContainsKey(d.tradingDay)) : Enumerable.Empty<NativeTradingData1Day>();
+                        var asked = days.Values.Concat(own).Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList();
+                        if (imported.ContainsKey(tid.tradeId) || asked.Count > 0)
+                            datas.Add(new NativeTradingData { tid = tid, datas = asked });
+                    }
             return new CallResult(0, string.Empty);
         }
     }

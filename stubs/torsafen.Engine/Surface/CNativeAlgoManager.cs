@@ -99,11 +99,12 @@ namespace torsafen
 
         /// <summary>
         /// Runs an algorithm order of the trade center (PlaceOrder.orderType bit 1): it is split into child
-        /// orders of the template's SingleNum lots (the whole order when the template has none), each sent
-        /// to fill, one every exec_interval_millsecs; every child and the finished parent are reported to the
-        /// registered SPIs.
+        /// orders of the template's SingleNum lots (the whole order when the template has none), one placed
+        /// every exec_interval_millsecs as a plain order (a child with a limit beyond the quote rests until a
+        /// tick reaches it); every child placed or filled, and the parent finished when all have filled, are
+        /// reported to the registered SPIs.
         /// </summary>
-        internal static void Run(FutureBiz.PlaceOrder order, StandInEngine.Contract contract, Func<FutureBiz.PlaceOrder, FutureBiz.Trade> fill)
+        internal static void Run(FutureBiz.PlaceOrder order, StandInEngine.Contract contract, Action<FutureBiz.PlaceOrder, Action<FutureBiz.Trade>> place)
         {
             var match = Regex.Match(order.algorithmTradeDatas ?? "", "\"SingleNum\"\\s*:\\s*(\\d+)");
             long lots = match.Success && long.Parse(match.Groups[1].Value) > 0 ? long.Parse(match.Groups[1].Value) : order.quantity;
@@ -125,25 +126,40 @@ namespace torsafen
                 if (left < order.quantity)
                     Thread.Sleep(s_execInterval);
                 long volume = Math.Min(lots, left);
-                var trade = fill(new FutureBiz.PlaceOrder { tradeAcc = order.tradeAcc, detail = order.detail, quantity = volume, clientOrderFlag = order.clientOrderFlag });
                 var child = new NativeOrderRecord
                 {
-                    InvestorAccountID = algo.id, CodeID = contract.CodeId, status = NativeOrderStatus.OS_ALL_FILL, OrderIndex = children.Count + 1, ExchOrderID = trade.orderSysID,
-                    OrderTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(), LastTradeTimeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(), volume = volume, TradeVolume = volume,
-                    TradeAvgPrice = trade.tradePrice, price = trade.tradePrice, theoryPrice = trade.tradePrice, side = side, OrderDetails = string.Empty,
+                    InvestorAccountID = algo.id, CodeID = contract.CodeId, status = NativeOrderStatus.OS_NEW_DONE, OrderIndex = children.Count + 1, OrderTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(),
+                    volume = volume, price = order.detail.price, theoryPrice = order.detail.price, side = side, OrderDetails = string.Empty,
                 };
                 lock (s_orders)
                     children.Add(child);
-                algo.fillVolume += volume;
-                algo.fillAmount += trade.tradePrice * volume * contract.Multiplier;
-                if (algo.fillVolume == algo.volume)
+                Report(algo, child);
+                place(new FutureBiz.PlaceOrder { tradeAcc = order.tradeAcc, detail = order.detail, quantity = volume, clientOrderFlag = order.clientOrderFlag }, trade =>
                 {
-                    algo.status = NativeAlgoStatus.ALGO_STATUS_FINISHED;
-                    algo.detailStatus = NativeAlgoDetailStatus.ALGO_DETAIL_FINISH;
-                }
-                lock (s_spis)
-                    s_spis.ForEach(spi => spi.OnAlgoOrderChg(algo, new List<NativeOrderRecord> { child }));
+                    lock (s_orders)
+                    {
+                        child.status = NativeOrderStatus.OS_ALL_FILL;
+                        child.ExchOrderID = trade.orderSysID;
+                        child.LastTradeTimeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+                        child.TradeVolume = volume;
+                        child.TradeAvgPrice = child.price = trade.tradePrice;
+                        algo.fillVolume += volume;
+                        algo.fillAmount += trade.tradePrice * volume * contract.Multiplier;
+                        if (algo.fillVolume == algo.volume)
+                        {
+                            algo.status = NativeAlgoStatus.ALGO_STATUS_FINISHED;
+                            algo.detailStatus = NativeAlgoDetailStatus.ALGO_DETAIL_FINISH;
+                        }
+                    }
+                    Report(algo, child);
+                });
             }
+        }
+
+        private static void Report(NativeAlgoOrder algo, NativeOrderRecord child)
+        {
+            lock (s_spis)
+                s_spis.ForEach(spi => spi.OnAlgoOrderChg(algo, new List<NativeOrderRecord> { child }));
         }
 
         // The algorithm templates the client saved, by algorithm type and template name.

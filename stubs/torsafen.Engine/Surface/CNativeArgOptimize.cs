@@ -1,5 +1,7 @@
 // Stand-in for the native engine behind CNativeArgOptimize (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+// the client calls. Each call site is named above its member; the engine stand-in fills the bodies. The stand-in has
+// no optimiser: a run is reported over with its run count (OptSize) and nothing tested to the registered status
+// callback, with an empty result, as batch optimisation (CNativeMultiArgOptimize) does.
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +18,13 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:1320, 036_BriviVikModulesTradeUnit/src/Services/ResearchUnitExecOptAction.cs:455
         public bool BeginOptimize(torsafen.NativeArgOptProfile arg0, int arg1)
         {
-            throw new NotSupportedException();
+            var spi = m_statusSpi;
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                spi?.onStatus(new NativeCurrentOptInfo { opt_status = NativeOptimizeStatus.ARG_OPT_OVER, total_test_count = OptSize.Of(arg0).total_count, progress = 1 });
+                spi?.onFilterData(new NativeOptimalResult { @params = new NativeOptimalParams[0], report = new NativeSummaryReport[0], finishTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), note = string.Empty });
+            });
+            return true;
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:1396, 036_BriviVikModulesTradeUnit/src/Services/ResearchUnitExecOptAction.cs:478
@@ -28,7 +36,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/ResearchUnitExecOptAction.cs:584
         public void clearPersistReports()
         {
-            throw new NotSupportedException();
+            // No run keeps a report.
         }
 
         // 025_ZenleTecModulesEntities/src/Rpt/COptimizeRptArgs.cs:388
@@ -64,8 +72,10 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:510, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2895
         public void registerStatusSpi(object arg0)
         {
-            throw new NotSupportedException();
+            m_statusSpi = arg0 as CNativeArgOptimizeSpi;
         }
+
+        private CNativeArgOptimizeSpi m_statusSpi;
 
         // 036_BriviVikModulesTradeUnit/src/Services/ResearchUnitReFilterAction.cs:41
         public void ResetFilterSetting(string arg0, torsafen.NativeFilterSetting arg1)
@@ -76,7 +86,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/ResearchUnitExecOptAction.cs:583
         public void saveSummaryReport(object arg0)
         {
-            throw new NotSupportedException();
+            // A run has no summary report to save.
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Services/BatchOptimizeService.cs:972
@@ -88,7 +98,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/ResearchUnitExecOptAction.cs:448
         public bool SetTradeSlnSetting(torsafen.NativeTradeSlnSetting arg0)
         {
-            throw new NotSupportedException();
+            return true;
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/StrategyResearchService.cs:1691

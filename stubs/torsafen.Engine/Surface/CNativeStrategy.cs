@@ -137,9 +137,10 @@ namespace torsafen
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:77, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:122
+        // A pick formula calls a system function of the group 选股函数.
         public bool HasPickStockFunc()
         {
-            return false;
+            return SystemFunctions.Declares.Any(d => d.strGroupName == "选股函数" && Regex.IsMatch(Entry.Content ?? string.Empty, @"\b" + d.strName + @"\s*\(", RegexOptions.IgnoreCase));
         }
 
         // 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:76, 025_ZenleTecModulesEntities/src/Tactic/CFuncModel.cs:121

@@ -1,9 +1,10 @@
 // Stand-in for the native engine behind CNativeTradeHelperManager (the C++ half of torsafen is not here): the members
 // the client calls. Each call site is named above its member. The trade helper keeps each order side's settings and
-// whether its monitor runs; the simulated account fills every order as it is accepted, so the monitor finds no
-// unfilled order to cancel or send again.
+// whether its monitor runs; the simulated trade center asks it which of its resting orders a running side watches
+// (Watching) and cancels and sends them again as the settings say.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -28,6 +29,25 @@ namespace torsafen
             lock (settings)
                 settings[arg1] = arg0;
             return true;
+        }
+
+        /// <summary>
+        /// The settings of the running side (open or close) that watch the order: its source is a model's
+        /// ("模式运行") or another's as the flags allow, its account is one of the side's, and, with the goods
+        /// range on, its contract (or its variety, when filtered by category) is listed; null otherwise.
+        /// </summary>
+        internal NativeTradeHelperSettings Watching(FutureBiz.Order order, string variety)
+        {
+            var type = order.detail.psType.IsOpen() ? NativeTradeHelperSettingsType.OPEN_ORDER : NativeTradeHelperSettingsType.CLOSE_ORDER;
+            NativeTradeHelperSettings s;
+            lock (settings)
+                if (!running.Contains(type) || !settings.TryGetValue(type, out s))
+                    return null;
+            bool watched = (order.detail.orderSource == "模式运行" ? s.bMonitorModelFlag : s.bMonitorOtherFlag)
+                && (s.vecTradeHelperAccount ?? new NativeTraderHelperAccount[0]).Any(a => a.InvestorAccountID?.UserCode == order.tradeAcc.tradeId)
+                && (!s.bGoodsRangeFlag || (s.vecTradeHelperGoods ?? new NativeTraderHelperGoods[0]).Any(g => s.bProductFilterFlag
+                    ? g.stICodeID.code.TrimEnd("0123456789".ToCharArray()) == variety : g.stICodeID.code == order.codeId.code));
+            return watched ? s : null;
         }
 
         // 037_ZenleTecServices/src/TradeHelperService.cs:23

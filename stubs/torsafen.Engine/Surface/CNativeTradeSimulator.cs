@@ -1,7 +1,8 @@
 // Stand-in for the native engine behind CNativeTradeSimulator (the C++ half of torsafen is not here): the members
 // the client calls (039 Service/TradeSimulatorService.cs). Simulated accounts live in memory: registering opens an
-// account with no capital, deposits and withdrawals move its balance, fills are kept per account and charge their
-// commission, settle/reset/unregister/import/export answer at once with progress 100. Rates come from market.xml.
+// account with no capital, deposits and withdrawals move its balance and are summed for the trading day, fills are
+// kept per account and charge their commission, settling starts a new day from the balance; settle/reset/unregister/
+// import/export answer at once with progress 100. Rates come from market.xml.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,6 +17,8 @@ namespace torsafen
         {
             public NativeTradeAccountID Id;
             public double Balance;
+            /// <summary>The balance at the last settlement, and the deposits and withdrawals since.</summary>
+            public double PreBalance, Deposit, Withdraw;
             public List<FutureBiz.Trade> Fills = new List<FutureBiz.Trade>();
         }
 
@@ -36,7 +39,11 @@ namespace torsafen
         private Capital capital(SimAccount acc)
         {
             double commission = acc.Fills.Sum(t => t.commissionCharge);
-            return new Capital { tradeAcccount = acc.Id, balance = acc.Balance, available = acc.Balance, commission = commission };
+            return new Capital
+            {
+                tradeAcccount = acc.Id, balance = acc.Balance, available = acc.Balance, commission = commission, preBalance = acc.PreBalance, deposit = acc.Deposit, withdraw = acc.Withdraw,
+                tradingDay = StandInEngine.TradingDay(),
+            };
         }
 
         private NativeError find(NativeTradeAccountID account, out SimAccount acc)
@@ -81,6 +88,10 @@ namespace torsafen
             if (acc.Balance - amount < 0)
                 return new NativeError(NativeErrCode.EN_INVALID_ACCOUNT, "可用资金不足");
             acc.Balance -= amount;
+            if (amount > 0)
+                acc.Withdraw += amount;
+            else
+                acc.Deposit -= amount;
             spi?.onTradingAccount(capital(acc));
             return error;
         }
@@ -107,7 +118,12 @@ namespace torsafen
             SimAccount acc;
             NativeError error = find(account, out acc);
             if (error.Succcess)
+            {
+                acc.PreBalance = acc.Balance;
+                acc.Deposit = acc.Withdraw = 0;
                 spi?.onSettleAccount(new List<NativeTradeAccountID> { acc.Id });
+                spi?.onTradingAccount(capital(acc));
+            }
             spi?.onRspSettle(account, error, 100, requestId);
             return error;
         }
@@ -118,7 +134,7 @@ namespace torsafen
             NativeError error = find(account, out acc);
             if (error.Succcess)
             {
-                acc.Balance = 0;
+                acc.Balance = acc.PreBalance = acc.Deposit = acc.Withdraw = 0;
                 acc.Fills.Clear();
                 spi?.onTradingAccount(capital(acc));
             }

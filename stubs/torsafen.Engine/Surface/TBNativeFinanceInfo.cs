@@ -2,6 +2,7 @@
 // the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace torsafen
 {
@@ -50,16 +51,30 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        /// <summary>
+        /// The boards of market.xml's contracts, in the client's category ids: futures under F102, options under F103,
+        /// others under F101; below each an exchange ("F102.SHFE") and below that a variety ("F102.SHFE.rb"), the
+        /// board a contract belongs to.
+        /// </summary>
+        private static NativeSecData Board(StandInEngine.Contract c, int level)
+        {
+            string top = c.CodeId.category == NativeCategory.CategoryFutures ? "F102" : c.CodeId.category == NativeCategory.CategoryOptions ? "F103" : "F101";
+            string exchange = top + "." + c.CodeId.exch;
+            return level == 0 ? new NativeSecData { id = top, name = top == "F102" ? "国内期货" : top == "F103" ? "期权" : "股票" }
+                : level == 1 ? new NativeSecData { id = exchange, name = c.CodeId.exch.ToString(), parentId = top }
+                : new NativeSecData { id = exchange + "." + c.Variety, name = c.VarietyName, parentId = exchange };
+        }
+
         // 037_ZenleTecServices/src/FinanceInfoService.cs:228
         public System.Collections.Generic.List<torsafen.NativeSecData> getSecDataByCode(long arg0)
         {
-            throw new NotSupportedException();
+            return StandInEngine.Contracts.Where(c => c.CodeId.id == arg0).Select(c => Board(c, 2)).ToList();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:238
         public torsafen.NativeSecData getSecDataById(string arg0)
         {
-            throw new NotSupportedException();
+            return StandInEngine.Contracts.SelectMany(c => new[] { Board(c, 0), Board(c, 1), Board(c, 2) }).FirstOrDefault(b => b.id == arg0);
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:646, 037_ZenleTecServices/src/FinanceInfoService.cs:810

@@ -224,5 +224,9 @@ namespace torsafen
         public double futureBalance;
         /// <summary>The trading day, yyyyMMdd.</summary>
         public int tradingDay;
+        /// <summary>The balance the trading day began with, and the money deposited and withdrawn in it.</summary>
+        public double preBalance;
+        public double deposit;
+        public double withdraw;
     }
 }
