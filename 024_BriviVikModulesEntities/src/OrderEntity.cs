@@ -43,6 +43,7 @@ namespace BriviVik.Modules.Entities
             FillAmount = order.fillAmount;
             FilledVolume = order.fillAmount;
             SurplusVolume = order.quantity - order.fillAmount;
+            FillPrice = order.fillPrice;
             if (order.detail != null)
             {
                 Direct = order.detail.direct;

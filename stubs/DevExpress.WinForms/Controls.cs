@@ -364,8 +364,16 @@ namespace DevExpress.XtraEditors
         {
             Inner.Minimum = decimal.MinValue; Inner.Maximum = decimal.MaxValue;
             Inner.ValueChanged += (s, e) => SetValueFromUser(Inner.Value);
+            // A number typed is the value at once, as on Windows, where the box hands it on when focus moves to a button.
+            Inner.TextChanged += (s, e) =>
+            {
+                if (!Inner.ContainsFocus || !decimal.TryParse(Inner.Text, out decimal typed)) return;
+                typing = true;
+                try { SetValueFromUser(typed); } finally { typing = false; }
+            };
             base.EditValue = 0m;
         }
+        private bool typing;
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemSpinEdit(); }
         public new RepositoryItemSpinEdit Properties { get { return (RepositoryItemSpinEdit)base.Properties; } }
         public decimal Value { get { return Convert.ToDecimal(EditValue ?? 0m); } set { EditValue = value; } }
@@ -386,7 +394,7 @@ namespace DevExpress.XtraEditors
             Inner.Increment = p.Increment;
             Inner.ReadOnly = p.ReadOnly;
             if (p.MaxValue > p.MinValue) { Inner.Minimum = p.MinValue; Inner.Maximum = p.MaxValue; }
-            Inner.Value = Math.Max(Inner.Minimum, Math.Min(Inner.Maximum, Value));
+            if (!typing) Inner.Value = Math.Max(Inner.Minimum, Math.Min(Inner.Maximum, Value));
         }
 
         private static int DecimalsOf(string format)

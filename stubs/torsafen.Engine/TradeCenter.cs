@@ -144,6 +144,7 @@ namespace torsafen
             string orderNo = order.orderNo;
             order.status = OrderStatus.Filled;
             order.fillAmount = placeOrder.quantity;
+            order.fillPrice = price;
             callback.OnAddOrder(order);
             var trade = new FutureBiz.Trade
             {

@@ -138,6 +138,7 @@ namespace ZenleTec.Modules.Entities.Tactic
 
 
         [XmlIgnore]
+        [Newtonsoft.Json.JsonIgnore]
         public torsafen.CNativeStrategy NativeStrategy { get; set; }
 
         [XmlAttribute]

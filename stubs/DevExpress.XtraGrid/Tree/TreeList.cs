@@ -233,6 +233,12 @@ namespace DevExpress.XtraTreeList
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
         public string CheckBoxFieldName { get; set; }
+        /// <summary>The bool field of a node's record named by CheckBoxFieldName, or null.</summary>
+        internal PropertyDescriptor CheckBoxField(TreeListNode node)
+        {
+            var field = node.record == null || IsVirtual ? null : props?.Find(CheckBoxFieldName ?? "", false);
+            return field?.PropertyType == typeof(bool) ? field : null;
+        }
         public object RootValue { get; set; } = 0;
         public int RowHeight { get; set; } = -1;
         public int ColumnPanelRowHeight { get; set; } = -1;

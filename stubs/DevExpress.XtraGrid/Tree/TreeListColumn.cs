@@ -151,7 +151,13 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
-        public CheckState CheckState { get; set; }
+        private CheckState checkState;
+        /// <summary>With the tree's CheckBoxFieldName, a node's check is read from and written to that field of its record.</summary>
+        public CheckState CheckState
+        {
+            get { var checkField = TreeList?.CheckBoxField(this); return checkField == null || checkState == CheckState.Indeterminate ? checkState : (bool)checkField.GetValue(record) ? CheckState.Checked : CheckState.Unchecked; }
+            set { checkState = value; var checkField = TreeList?.CheckBoxField(this); if (checkField != null && value != CheckState.Indeterminate) checkField.SetValue(record, value == CheckState.Checked); }
+        }
         public bool Checked { get { return CheckState == CheckState.Checked; } set { CheckState = value ? CheckState.Checked : CheckState.Unchecked; TreeList?.InvalidateNodes(); } }
         public bool Selected { get { return TreeList != null && TreeList.Selection.Contains(this); } }
         public bool Focused { get { return TreeList != null && TreeList.FocusedNode == this; } }

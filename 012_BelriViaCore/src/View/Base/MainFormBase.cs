@@ -470,9 +470,9 @@ namespace BelriVia.Core.View.Base
             DataManager.Instance.OnUserCodeImporting = OnUserCodeImporting;
             DataManager.Instance.GlobalMsgNotify.SoftInitMsgAction = SetStatusInfo;
             SysGlobals.GlobalRefreshTimer.Tick += GlobalRefreshTimer_Tick;
-            // The idle lock (once loaded) and the other background checks run on AppConfig's worker thread.
+            // The idle lock (once loaded) and the other background checks run on AppConfig's worker thread (the sign-in
+            // starts it, AppContext).
             AppConfig.Instance.ThreadWork += MainForm_BackThreadWork;
-            AppConfig.Instance.StartThreadWork();
             var service = ServiceLocator.Current.GetInstance<IMarkSymbolService>();
             service.StockRunProgress += MarkSymbolService_StockRunProgress;
 

@@ -51,6 +51,8 @@ namespace torsafen.FutureBiz
         public PlaceOrderData detail;
         public long quantity;
         public long fillAmount;
+        /// <summary>The average price of its fills.</summary>
+        public double fillPrice;
 
         /// <summary>The order is no longer live: filled or cancelled.</summary>
         public bool IsFinish()

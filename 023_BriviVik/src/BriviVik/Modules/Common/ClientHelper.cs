@@ -334,6 +334,7 @@ namespace BriviVik.Modules.Common
             switch (exportType)
             {
                 case ExportType.Import:
+                case ExportType.OpenFile:
                     fileDialog = new OpenFileDialog();
                     if (string.IsNullOrEmpty(title))
                     {
@@ -342,6 +343,7 @@ namespace BriviVik.Modules.Common
 
                     break;
                 case ExportType.Export:
+                case ExportType.CryptoExport:
                     fileDialog = new SaveFileDialog();
                     if (string.IsNullOrEmpty(title))
                     {
@@ -351,8 +353,6 @@ namespace BriviVik.Modules.Common
                     break;
             }
 
-            // An exportType other than Import or Export leaves fileDialog null, so the property
-            // assignments below would throw.
             if (fileDialog is OpenFileDialog)
             {
                 (fileDialog as OpenFileDialog).Multiselect = multiselect;

@@ -11,7 +11,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
     {
         internal static readonly Group[] LogGroups =
         {
-            new Group { Description = "日志", Items = new[] { new PathItem { Path = PathConsts.AppRootMark + @"\Log", Description = "客户端日志" } } }
+            new Group { Description = "日志", Items = new[] { new PathItem { Path = PathConsts.AppRootMark + @"\log", Description = "客户端日志" } } }
         };
 
         private readonly TextBox tbDestDir;
