@@ -218,6 +218,8 @@ namespace DevExpress.XtraBars.Docking2010.Views
 
         internal void DockCore(BaseDocument doc, DocumentGroup group)
         {
+            // A floating document docks back into the pane it floated from, while the view still has it.
+            if (group == null && doc is Document floated && floated.FloatedFrom != null && (this as TabbedView)?.DocumentGroups.Contains(floated.FloatedFrom) == true) group = floated.FloatedFrom;
             if (doc.Form != null) { doc.Form.Controls.Remove(doc.Control); var f = doc.Form; doc.Form = null; f.Close(); }
             FloatDocuments.Remove(doc);
             if (!Documents.Contains(doc)) Documents.Add(doc);
@@ -227,6 +229,7 @@ namespace DevExpress.XtraBars.Docking2010.Views
 
         internal void FloatCore(BaseDocument doc)
         {
+            if (doc is Document d) d.FloatedFrom = d.Group;
             UnplaceDocument(doc);
             Documents.Remove(doc);
             FloatDocuments.Add(doc);
@@ -235,6 +238,20 @@ namespace DevExpress.XtraBars.Docking2010.Views
             doc.Control.Dock = DockStyle.Fill;
             form.Controls.Add(doc.Control);
             form.FormClosing += (s, e) => { if (doc.Form == form) { e.Cancel = true; DockCore(doc, null); } };
+            // Moved by the user (the window manager's drag gives the client no button state) and left with its middle over
+            // the page, the window docks into the page; the moves that place it at first don't count.
+            var settled = new Timer { Interval = 500 };
+            bool shown = false;
+            form.Shown += (s, e) => form.BeginInvoke((Action)(() => settled.Start()));
+            form.Move += (s, e) => { if (shown) { settled.Stop(); settled.Start(); } };
+            settled.Tick += (s, e) =>
+            {
+                settled.Stop();
+                if (!shown) { shown = true; return; }
+                var middle = new System.Drawing.Point(form.Left + form.Width / 2, form.Top + form.Height / 2);
+                if (doc.Form == form && Host.RectangleToScreen(Host.ClientRectangle).Contains(middle)) DockCore(doc, null);
+            };
+            form.FormClosed += (s, e) => settled.Dispose();
             doc.Form = form;
             form.Show(Host.FindForm());
         }
@@ -252,6 +269,7 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
     {
         public Document(Control control) : base(control) { }
         internal DocumentGroup Group { get; set; }
+        internal DocumentGroup FloatedFrom { get; set; }
         internal TabPage Page { get; set; }
     }
 
@@ -328,6 +346,7 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
             doc.Page.Controls.Add(holder);
             group.Tabs.TabPages.Add(doc.Page);
             group.Tabs.SelectedTab = doc.Page;
+            if (group.Items.Count == 1) LayoutChanged();
         }
 
         protected override void UnplaceDocument(BaseDocument document)
@@ -337,7 +356,9 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
             doc.Control.Parent?.Controls.Remove(doc.Control);
             doc.Group.Tabs.TabPages.Remove(doc.Page);
             doc.Group.Items.Remove(doc);
+            bool emptied = doc.Group.Items.Count == 0;
             doc.Group = null; doc.Page = null;
+            if (emptied) LayoutChanged();
         }
 
         private void Wire(DocumentGroup group)
@@ -364,18 +385,19 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
             if (c != null) { c.Dock = DockStyle.Fill; Host.Controls.Add(c); }
         }
 
-        private static bool HasGroups(DockingContainer c) { return c.Element != null || c.Nodes.Any(HasGroups); }
+        // A group without documents takes no room, as the page's layout goes on without it.
+        private static bool HasGroups(DockingContainer c) { return c.Element != null && c.Element.Items.Count > 0 || c.Nodes.Any(HasGroups); }
 
         private Control Build(DockingContainer node)
         {
-            if (node.Element != null) { if (!DocumentGroups.Contains(node.Element)) DocumentGroups.Add(node.Element); Wire(node.Element); return node.Element.Tabs; }
+            if (node.Element != null && node.Element.Items.Count > 0) { if (!DocumentGroups.Contains(node.Element)) DocumentGroups.Add(node.Element); Wire(node.Element); return node.Element.Tabs; }
             var parts = node.Nodes.Where(HasGroups).Select(Build).ToList();
             return parts.Count == 1 ? parts[0] : Split(parts, node.Orientation);
         }
 
         private Control BuildFlat()
         {
-            var parts = DocumentGroups.Select(g => (Control)g.Tabs).ToList();
+            var parts = DocumentGroups.Where(g => g.Items.Count > 0).Select(g => (Control)g.Tabs).ToList();
             return parts.Count == 0 ? null : parts.Count == 1 ? parts[0] : Split(parts, Orientation);
         }
 

@@ -59,7 +59,7 @@ namespace torsafen
             body = b;
             extInfo = (string)b.Element("ext");
             setting = new NativeImportSetting { flag = (int)b.Attribute("flag"), desc = (string)b.Attribute("desc"), author = (string)b.Attribute("author"), accountList = new List<string>() };
-            return new NativeError();
+            return new NativeError(NativeErrCode.EN_OK, string.Empty); // no note: the client takes any note as the file's fault
         }
 
         /// <summary>The strategies of a file read, held apart from the store until they are imported.</summary>

@@ -336,7 +336,7 @@ namespace torsafen
                     arg4.Add(e.Key);
                 }
             }
-            return new NativeError();
+            return new NativeError(NativeErrCode.EN_OK, string.Empty);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
@@ -452,7 +452,7 @@ namespace torsafen
                 }
                 (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
             }
-            return new NativeError();
+            return new NativeError(NativeErrCode.EN_OK, string.Empty);
         }
 
         // 037_ZenleTecServices/src/Tactic/TacticService.cs:821

@@ -536,7 +536,7 @@ namespace CalvaVia.ViewModel.Common
                     // workspace XML is searched for.
                     this.ImportPortfolioReportDirs(destPath);
 
-                    IEnumerable<string> fileNames = Directory.EnumerateFiles(destPath, "*.xml", SearchOption.AllDirectories);
+                    IEnumerable<string> fileNames = Directory.EnumerateFiles(destPath, "*.XML", SearchOption.AllDirectories);
                     if (fileNames.Count() == 0)
                     {
                         listErrMsg2.Add("工作区:" + workName + "文件损坏，丢失配置文件!");
