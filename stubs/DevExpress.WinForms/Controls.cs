@@ -364,16 +364,10 @@ namespace DevExpress.XtraEditors
         {
             Inner.Minimum = decimal.MinValue; Inner.Maximum = decimal.MaxValue;
             Inner.ValueChanged += (s, e) => SetValueFromUser(Inner.Value);
-            // A number typed is the value at once, as on Windows, where the box hands it on when focus moves to a button.
-            Inner.TextChanged += (s, e) =>
-            {
-                if (!Inner.ContainsFocus || !decimal.TryParse(Inner.Text, out decimal typed)) return;
-                typing = true;
-                try { SetValueFromUser(typed); } finally { typing = false; }
-            };
+            // A number typed is taken when the box loses focus (to a button too), as on Windows: reading Value parses it.
+            Inner.Leave += (s, e) => { var typed = Inner.Value; };
             base.EditValue = 0m;
         }
-        private bool typing;
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemSpinEdit(); }
         public new RepositoryItemSpinEdit Properties { get { return (RepositoryItemSpinEdit)base.Properties; } }
         public decimal Value { get { return Convert.ToDecimal(EditValue ?? 0m); } set { EditValue = value; } }
@@ -394,7 +388,7 @@ namespace DevExpress.XtraEditors
             Inner.Increment = p.Increment;
             Inner.ReadOnly = p.ReadOnly;
             if (p.MaxValue > p.MinValue) { Inner.Minimum = p.MinValue; Inner.Maximum = p.MaxValue; }
-            if (!typing) Inner.Value = Math.Max(Inner.Minimum, Math.Min(Inner.Maximum, Value));
+            Inner.Value = Math.Max(Inner.Minimum, Math.Min(Inner.Maximum, Value));
         }
 
         private static int DecimalsOf(string format)

@@ -174,7 +174,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             // A grid being disposed clears its selection: that is not relayed.
             g.SelectionChanged += (s, e) => { if (!syncing && OptionsSelection.MultiSelect && GridControl?.Disposing != true) SetSelection(g.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index)); };
             g.ColumnHeaderMouseClick += (s, e) => { var c = ColumnAt(e.ColumnIndex); if (e.Button == MouseButtons.Left && c != null && OptionsCustomization.AllowSort) MouseSortColumn(c, Control.ModifierKeys); };
-            g.ColumnWidthChanged += (s, e) => { var c = ColumnAt(e.Column.Index); if (c != null && !syncing) { c.Width = e.Column.Width; RaiseColumnWidthChanged(c); } };
+            // A filled column's width is the grid's share for it (squeezed while the grid is still small), not the column's own.
+            g.ColumnWidthChanged += (s, e) => { var c = ColumnAt(e.Column.Index); if (c != null && !syncing && e.Column.InheritedAutoSizeMode != DataGridViewAutoSizeColumnMode.Fill) { c.Width = e.Column.Width; RaiseColumnWidthChanged(c); } };
             g.ColumnDisplayIndexChanged += (s, e) => { var c = e.Column.Tag as GridColumn; if (c != null && !syncing) { c.VisibleIndexSilent(e.Column.DisplayIndex); RaiseColumnPositionChanged(c); } };
             g.CellMouseClick += (s, e) =>
             {

@@ -169,7 +169,8 @@ namespace DevExpress.XtraTreeList
                 if (Control.ModifierKeys != Keys.Shift) ClearSortingCore();
                 c.SortOrder = order;
             };
-            grid.ColumnWidthChanged += (s, e) => { var c = ColumnAt(e.Column.Index); if (c != null && !syncing) { c.Width = e.Column.Width; ColumnWidthChanged?.Invoke(this, new ColumnChangedEventArgs(c)); } };
+            // A filled column's width is the grid's share for it (squeezed while the grid is still small), not the column's own.
+            grid.ColumnWidthChanged += (s, e) => { var c = ColumnAt(e.Column.Index); if (c != null && !syncing && e.Column.InheritedAutoSizeMode != DataGridViewAutoSizeColumnMode.Fill) { c.Width = e.Column.Width; ColumnWidthChanged?.Invoke(this, new ColumnChangedEventArgs(c)); } };
             grid.ColumnDisplayIndexChanged += (s, e) => { var c = e.Column.Tag as TreeListColumn; if (c != null && !syncing) { c.VisibleIndexSilent(e.Column.DisplayIndex); ColumnPositionChanged?.Invoke(c, EventArgs.Empty); } };
             grid.Scroll += (s, e) => { if (e.ScrollOrientation == ScrollOrientation.VerticalScroll) TopVisibleNodeIndexChanged?.Invoke(this, EventArgs.Empty); };
             grid.MouseDown += (s, e) => OnMouseDown(e);
