@@ -102,6 +102,8 @@ namespace ZenleTec.Modules.Rpt.Views
             progressBar1.DataBindings.Add(nameof(ProgressBar.Value), m_bsData, "Progress", false, DataSourceUpdateMode.Never);
             lbProgressDesc.DataBindings.Add(nameof(Label.Text), m_bsData, "strProgress", false, DataSourceUpdateMode.Never);
             tlpDataRanges.DataBindings.Add(nameof(TableLayoutPanel.Enabled), m_bsData, "EnableDownload", false, DataSourceUpdateMode.Never);
+            // Mono's BindingSource over one object does not follow its PropertyChanged: the progress is read again at each change.
+            ViewModel.DataModel.PropertyChanged += DataModel_PropertyChanged;
 
 
             //合约设置
@@ -421,6 +423,11 @@ namespace ZenleTec.Modules.Rpt.Views
             RefreshButtons();
         }
 
+        private void DataModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            HandleUIUpdate(() => m_bsData.ResetBindings(false));
+        }
+
         private void HandleUpdateTree()
         {
             tvExchanges.RefreshDataSource();
@@ -537,6 +544,7 @@ namespace ZenleTec.Modules.Rpt.Views
             ViewModel.RefreshDoingAction = null;
             ViewModel.UIUpdate = null;
             ViewModel.UpdateTree = null;
+            ViewModel.DataModel.PropertyChanged -= DataModel_PropertyChanged;
             // The delegates are cleared before ManualClose, so work that finishes during the close
             // cannot call back into this control.
             ViewModel.ManualClose();
