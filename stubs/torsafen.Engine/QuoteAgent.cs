@@ -212,7 +212,15 @@ namespace torsafen
                 : DateTime.ParseExact(timeSalesReq.baseTime.ToString(), "yyyyMMdd", CultureInfo.InvariantCulture).AddDays(timeSalesReq.days);
             var periods = new List<NativeUtcTimePeriod>();
             using (var tradeTime = new CNativeTradeTime(c.CodeId.id))
+            {
                 tradeTime.GetCanTradePeriods(new DateTimeOffset(day).ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_BACKWARD);
+                // The latest trading day is one that has begun: before today's first session it is the day before.
+                if (timeSalesReq.baseTime == long.MaxValue && periods.Count > 0 && periods[0].begin > DateTimeOffset.Now.ToUnixTimeMilliseconds())
+                {
+                    periods.Clear();
+                    tradeTime.GetCanTradePeriods(new DateTimeOffset(day.Date.AddDays(-1)).ToUnixTimeMilliseconds(), ref periods, NativeTrdDayDirction.DR_BACKWARD);
+                }
+            }
             bool today = periods.Count > 0 && DateTimeOffset.FromUnixTimeMilliseconds(periods[0].begin).LocalDateTime.Date == DateTime.Today;
             if (today)
             {
