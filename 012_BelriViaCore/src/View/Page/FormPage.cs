@@ -112,7 +112,13 @@ namespace BelriVia.Core.View.Page
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            // Windows posts Shown after the code that opened the page has run (and added its chosen module); Mono raises
+            // it at once, so the page is looked at once that code is done.
+            BeginInvoke((Action)ShowAddModulesWhenEmpty);
+        }
 
+        private void ShowAddModulesWhenEmpty()
+        {
             var instances = this.GetModuleList();
             // An empty page counts as new. isCreate makes its first save stamp a CreateTime.
             if (instances.Count == 0)
