@@ -162,25 +162,38 @@ namespace DalnoTia.View
 
             helper.CreateSeparatorButton();
 
-            barBtnLogin = helper.CreateBigBarButton("barBtnLogin", ModuleItemConstant.TradeLogin.ModuleTitle, ModuleItemConstant.TradeLogin.ModulePhoto, BarButtonMultiTradeLogin_Click);
-            barButtonAccQuery = helper.CreateBigBarButton("barButtonAccQuery", ModuleItemConstant.AccountPages.ModuleTitle, ModuleItemConstant.AccountPagesPage.ModulePhoto, BarButtonAccQuery_Click);
-            barBtnTradeAsst = helper.CreateBigBarButton("barBtnTradeAsst", ModuleItemConstant.TradeAssistantView.ModuleTitle, ModuleItemConstant.TradeAssistantView.ModulePhoto, BarButtonTradeAssist_Click);
+            // The trading, monitoring and system buttons stand two to a column, as in 041's band, so that every button
+            // stays within the window.
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                barBtnLogin = helper.CreateBarButton("barBtnLogin", ModuleItemConstant.TradeLogin.ModuleTitle, ModuleItemConstant.TradeLogin.ModulePhoto, BarButtonMultiTradeLogin_Click);
+                barButtonAccQuery = helper.CreateBarButton("barButtonAccQuery", ModuleItemConstant.AccountPages.ModuleTitle, ModuleItemConstant.AccountPagesPage.ModulePhoto, BarButtonAccQuery_Click);
+            }
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                barBtnTradeAsst = helper.CreateBarButton("barBtnTradeAsst", ModuleItemConstant.TradeAssistantView.ModuleTitle, ModuleItemConstant.TradeAssistantView.ModulePhoto, BarButtonTradeAssist_Click);
+                helper.CreateBarButton("barButtonPosMonitor", ModuleItemConstant.PositionMonitorViewPage.ModuleTitle, ModuleItemConstant.PositionMonitorViewPage.ModulePhoto, BarButtonPosMonitor_Click, action: Tagged(ModuleItemConstant.PositionMonitorViewPage));
+            }
 
             helper.CreateSeparatorButton();
-
-            helper.CreateBigBarButton("barButtonPosMonitor", ModuleItemConstant.PositionMonitorViewPage.ModuleTitle, ModuleItemConstant.PositionMonitorViewPage.ModulePhoto, BarButtonPosMonitor_Click, action: Tagged(ModuleItemConstant.PositionMonitorViewPage));
-            helper.CreateBigBarButton("barButtonTacticMonitor", ModuleItemConstant.TacticMonitorViewPage.ModuleTitle, ModuleItemConstant.TacticMonitorViewPage.ModulePhoto, barButtonTacticMonitor_Click, action: Tagged(ModuleItemConstant.TacticMonitorViewPage));
-            barButtonMonitores = helper.CreateBigBarButton("barButtonMonitores", ModuleItemConstant.MonitoresViewPage.ModuleTitle, ModuleItemConstant.MonitoresViewPage.ModulePhoto, barButtonMonitores_Click, action: Tagged(ModuleItemConstant.MonitoresViewPage));
-
-            helper.CreateSeparatorButton();
-
-            barBtnSysSetting = helper.CreateBigBarButton("barBtnSysSetting", "系统设置", Resources.bar_14_32, BarButtonSysSetting_Click);
-            barButtonDC = helper.CreateBigBarButton("barButtonDC", ModuleItemConstant.BasicDataCenterPage.ModuleTitle, ModuleItemConstant.BasicDataCenterPage.ModulePhoto, tsmiBasicDataCenter_Click);
-            // 按钮的Tag是BarButtonUrl_Click要打开的网址
-            barButtonTBMall = helper.CreateBigBarButton("barButtonTBMall", "商城", Resources.bar_42_32, BarButtonUrl_Click, action: button => button.Tag = DefineHelper.Instance.UrlInfo.ShopUrl);
 
             using (helper.CreateSmlButtonGroupScope())
             {
+                helper.CreateBarButton("barButtonTacticMonitor", ModuleItemConstant.TacticMonitorViewPage.ModuleTitle, ModuleItemConstant.TacticMonitorViewPage.ModulePhoto, barButtonTacticMonitor_Click, action: Tagged(ModuleItemConstant.TacticMonitorViewPage));
+                barButtonMonitores = helper.CreateBarButton("barButtonMonitores", ModuleItemConstant.MonitoresViewPage.ModuleTitle, ModuleItemConstant.MonitoresViewPage.ModulePhoto, barButtonMonitores_Click, action: Tagged(ModuleItemConstant.MonitoresViewPage));
+            }
+
+            helper.CreateSeparatorButton();
+
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                barBtnSysSetting = helper.CreateBarButton("barBtnSysSetting", "系统设置", Resources.bar_14_32, BarButtonSysSetting_Click);
+                barButtonDC = helper.CreateBarButton("barButtonDC", ModuleItemConstant.BasicDataCenterPage.ModuleTitle, ModuleItemConstant.BasicDataCenterPage.ModulePhoto, tsmiBasicDataCenter_Click);
+            }
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                // 按钮的Tag是BarButtonUrl_Click要打开的网址
+                barButtonTBMall = helper.CreateBarButton("barButtonTBMall", "商城", Resources.bar_42_32, BarButtonUrl_Click, action: button => button.Tag = DefineHelper.Instance.UrlInfo.ShopUrl);
                 barDropDownButton = helper.CreateBarButton("barDropDownButton", "", Resources.arrow_down_16, BarButtonDropDown_Click, action: CreateDropDownButtonPostAction);
             }
         }
