@@ -365,7 +365,7 @@ namespace DevExpress.XtraEditors
             Inner.Minimum = decimal.MinValue; Inner.Maximum = decimal.MaxValue;
             Inner.ValueChanged += (s, e) => SetValueFromUser(Inner.Value);
             // A number typed is taken when the box loses focus (to a button too), as on Windows: reading Value parses it.
-            Inner.Leave += (s, e) => { var typed = Inner.Value; };
+            Inner.Leave += (s, e) => { _ = Inner.Value; };
             base.EditValue = 0m;
         }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemSpinEdit(); }

@@ -22,8 +22,8 @@ namespace torsafen
         private double transferred;
         private double? bankBalance;
         private readonly List<NotifyTransferSerialFieldClr> transfers = new List<NotifyTransferSerialFieldClr>();
-        // Limit orders not yet filled, each with its request; when each order was accepted; what an algorithm
-        // order does when its resting child fills.
+        // Limit orders not yet filled, each with its request; since when each rests; what an algorithm order does
+        // when its resting child fills.
         private readonly Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder> openOrders = new Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder>();
         private readonly Dictionary<FutureBiz.Order, DateTime> acceptedAt = new Dictionary<FutureBiz.Order, DateTime>();
         private readonly Dictionary<FutureBiz.Order, Action<FutureBiz.Trade>> whenFilled = new Dictionary<FutureBiz.Order, Action<FutureBiz.Trade>>();
@@ -80,8 +80,6 @@ namespace torsafen
             string orderNo = System.Threading.Interlocked.Increment(ref orderCount).ToString();
             var order = new FutureBiz.Order { tradeAcc = AccountId(), codeId = contract.CodeId, orderNo = orderNo, localOrderNo = orderNo, status = OrderStatus.Unfilled, detail = placeOrder.detail, quantity = placeOrder.quantity };
             callback.OnAddOrder(order);
-            lock (openOrders)
-                acceptedAt[order] = DateTime.Now;
             return order;
         }
 
@@ -112,10 +110,10 @@ namespace torsafen
         }
 
         /// <summary>
-        /// The order is accepted and filled at the quote, or rests while the quote is beyond its limit;
-        /// filled (if any) is told of its fill.
+        /// The order is accepted and filled at the quote, or rests while the quote is beyond its limit (then it is
+        /// returned); filled (if any) is told of its fill.
         /// </summary>
-        private void Place(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract, Action<FutureBiz.Trade> filled)
+        private FutureBiz.Order Place(FutureBiz.PlaceOrder placeOrder, StandInEngine.Contract contract, Action<FutureBiz.Trade> filled)
         {
             var accepted = Accept(placeOrder, contract);
             double price = StandInEngine.Quote(contract).last;
@@ -124,13 +122,15 @@ namespace torsafen
                 if (Waits(placeOrder.detail, price))
                 {
                     openOrders.Add(accepted, placeOrder);
+                    acceptedAt[accepted] = DateTime.Now;
                     if (filled != null)
                         whenFilled[accepted] = filled;
-                    return;
+                    return accepted;
                 }
             }
             var trade = Fill(accepted, placeOrder, contract, price);
             filled?.Invoke(trade);
+            return null;
         }
 
         /// <summary>
@@ -212,6 +212,7 @@ namespace torsafen
             callback = pCallback;
         }
 
+        // Kept so that the trade helper's timer is not collected.
         private System.Threading.Timer helperTimer;
         // How often each order (by its first order) was sent again by the trade helper.
         private readonly Dictionary<FutureBiz.Order, int> resent = new Dictionary<FutureBiz.Order, int>();
@@ -251,14 +252,10 @@ namespace torsafen
                     var detail = new PlaceOrderData { codeId = order.detail.codeId, direct = order.detail.direct, psType = order.detail.psType, price = price, orderPriceType = order.detail.orderPriceType, orderSource = order.detail.orderSource, aimType = order.detail.aimType };
                     Reply(() =>
                     {
-                        var sent = new FutureBiz.PlaceOrder { tradeAcc = request.tradeAcc, detail = detail, quantity = order.quantity - order.fillAmount, clientOrderFlag = request.clientOrderFlag };
-                        Place(sent, contract, null);
-                        lock (openOrders)
-                        {
-                            var rest = openOrders.Keys.FirstOrDefault(o => o.detail == detail);
-                            if (rest != null)
+                        var rest = Place(new FutureBiz.PlaceOrder { tradeAcc = request.tradeAcc, detail = detail, quantity = order.quantity - order.fillAmount, clientOrderFlag = request.clientOrderFlag }, contract, null);
+                        if (rest != null)
+                            lock (openOrders)
                                 resent[rest] = times + 1;
-                        }
                     });
                 }
         }
