@@ -47,6 +47,9 @@ namespace BriviVik.Modules.Entities
             PreBalance = capital.preBalance;
             Deposite = capital.deposit;
             Withdraw = capital.withdraw;
+            TotalMarketValue = capital.totalMarketValue;
+            TotalLever = capital.totalLever;
+            Risk = capital.risk;
             TradingDay = capital.tradingDay == 0 ? DateTime.MinValue : DateTime.ParseExact(capital.tradingDay.ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
             RaisePropertyChanged(null);
         }

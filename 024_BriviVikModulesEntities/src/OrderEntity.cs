@@ -56,6 +56,8 @@ namespace BriviVik.Modules.Entities
                 OrderSource = Convert.ToString(order.detail.orderSource);
                 InstructionTypeDesc = CNativeEnumConvert.ConvertToDescription(order.detail.instructionType);
             }
+            // Lists that show the entity (the order lists' real-time sources) read it again.
+            RaisePropertyChanged(null);
         }
 
         /// <summary>
@@ -64,7 +66,6 @@ namespace BriviVik.Modules.Entities
         public void UpdateOrder(Order order)
         {
             SetOrder(order);
-            RaisePropertyChanged(null);
         }
 
         public string ClientOrderFlag { get; set; }
@@ -84,7 +85,8 @@ namespace BriviVik.Modules.Entities
         public string LocalOrderNo { get; set; }
         public long Index { get; set; }
         public OrderStatus Status { get; set; }
-        public string StatusText { get; set; }
+        private string statusText;
+        public string StatusText { get { return statusText; } set { SetProperty(ref statusText, value); } }
         public Direct Direct { get; set; }
         public PositionType PsType { get; set; }
         public AimType AimType { get; set; }

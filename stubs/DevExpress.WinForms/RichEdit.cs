@@ -3,7 +3,8 @@
 // starts with '\f', positions are character offsets. Character and paragraph formatting is accepted and
 // kept on the range but not laid out; images are kept in a list; HTML is added as its text. Fields keep
 // their code; updating a TOC field writes the TC entries' texts after it. ExportToPdf writes NO PDF: it
-// writes the document's text (UTF-8), each section preceded by its header text and followed by its footer.
+// writes the document's text (UTF-8), each section preceded by its header text and followed by its footer,
+// whose PAGE and NUMPAGES fields show the section's number and the count of sections.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -39,7 +40,7 @@ namespace DevExpress.XtraRichEdit
                 var section = i < Document.Sections.Count ? Document.Sections[i] : null;
                 if (section?.header != null) w.WriteLine(section.header.Text);
                 w.Write(parts[i]);
-                if (section?.footer != null) w.Write("\n" + section.footer.Text);
+                if (section?.footer != null) w.Write("\n" + section.footer.TextWithPageFields(i + 1, parts.Length));
             }
             w.Flush();
         }
@@ -148,6 +149,17 @@ namespace DevExpress.XtraRichEdit.API.Native
         internal readonly List<ParagraphProperties> paragraphFormats = new List<ParagraphProperties>();
         public SubDocument() { Paragraphs = new ParagraphCollection(this); Fields = new FieldCollection(this); }
         public string Text { get { return text.ToString(); } }
+        /// <summary>The text with its PAGE and NUMPAGES fields showing the given page number and count (a section is a page).</summary>
+        internal string TextWithPageFields(int page, int pages)
+        {
+            var result = new StringBuilder(Text);
+            foreach (var f in Fields.OrderByDescending(f => f.Range.Start.pos))
+            {
+                var code = f.Code.Trim().ToUpperInvariant();
+                if (code == "PAGE" || code == "NUMPAGES") result.Remove(f.Range.Start.pos, f.Range.Length).Insert(f.Range.Start.pos, code == "PAGE" ? page : pages);
+            }
+            return result.ToString();
+        }
         public ParagraphCollection Paragraphs { get; private set; }
         public FieldCollection Fields { get; private set; }
         public void BeginUpdate() { }

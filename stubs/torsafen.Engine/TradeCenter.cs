@@ -58,7 +58,8 @@ namespace torsafen
         /// <summary>
         /// Balance is the starting capital plus closed profit (also the latest equity: open positions carry no
         /// profit here); the margin is held on open positions at their average price; the trading day is today's,
-        /// or the next one on a day without trading.
+        /// or the next one on a day without trading. The market value is the positions' at the latest price; the total
+        /// lever is it over the balance, the risk the margin over the balance.
         /// </summary>
         private Capital Capital()
         {
@@ -69,8 +70,14 @@ namespace torsafen
                     var c = StandInEngine.Contracts.First(x => x.CodeId.id == p.codeId.id);
                     return (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
                 });
+                double marketValue = positions.Values.Sum(p =>
+                {
+                    var c = StandInEngine.Contracts.First(x => x.CodeId.id == p.codeId.id);
+                    return (p.Long.total + p.Short.total) * StandInEngine.Quote(c).last * c.Multiplier;
+                });
                 double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit + transferred;
-                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit, futureBalance = balance, tradingDay = StandInEngine.TradingDay() };
+                return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit, futureBalance = balance, tradingDay = StandInEngine.TradingDay(),
+                    totalMarketValue = marketValue, totalLever = balance > 0 ? marketValue / balance : 0, risk = balance > 0 ? margin / balance : 0 };
             }
         }
 

@@ -223,7 +223,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             foreach (var c in VisibleColumns)
             {
                 var t = Nullable.GetUnderlyingType(c.ColumnType) ?? c.ColumnType;
-                DataGridViewColumn gc = t == typeof(bool) || c.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                DataGridViewColumn gc = t == typeof(bool) || c.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn()
+                    // A picture (an image or its bytes) is drawn, not written as its type name.
+                    : t == typeof(byte[]) || typeof(System.Drawing.Image).IsAssignableFrom(t) ? new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom, DefaultCellStyle = { NullValue = null } }
+                    : new DataGridViewTextBoxColumn();
                 gc.Tag = c;
                 gc.Name = c.Name;
                 gc.HeaderText = c.OptionsColumn.ShowCaption ? c.Caption : "";
@@ -234,7 +237,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 gc.SortMode = DataGridViewColumnSortMode.Programmatic;
                 gc.ReadOnly = !(editable && c.OptionsColumn.AllowEdit && !c.OptionsColumn.ReadOnly) || (c.ColumnEdit as RepositoryItemButtonEdit)?.TextEditStyle == TextEditStyles.HideTextEditor;
                 gc.Resizable = c.OptionsColumn.AllowSize && !c.OptionsColumn.FixedWidth ? DataGridViewTriState.True : DataGridViewTriState.False;
-                if (OptionsView.ColumnAutoWidth) gc.AutoSizeMode = c == AutoFillColumn || AutoFillColumn == null ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
+                gc.FillWeight = gc.Width;
                 grid.Columns.Add(gc);
             }
         }
@@ -258,6 +261,9 @@ namespace DevExpress.XtraGrid.Views.Grid
                 foreach (DataGridViewColumn gc in grid.Columns)
                 {
                     var c = (GridColumn)gc.Tag;
+                    // Auto width may be switched off after the columns were made (the client's grid helpers do so).
+                    var mode = OptionsView.ColumnAutoWidth && (c == AutoFillColumn || AutoFillColumn == null) ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
+                    if (gc.AutoSizeMode != mode) { gc.AutoSizeMode = mode; if (mode == DataGridViewAutoSizeColumnMode.None) gc.Width = Math.Max(c.Width, 5); }
                     gc.HeaderCell.SortGlyphDirection = c.SortOrder == ColumnSortOrder.Ascending ? SortOrder.Ascending : c.SortOrder == ColumnSortOrder.Descending ? SortOrder.Descending : SortOrder.None;
                 }
                 grid.Invalidate();

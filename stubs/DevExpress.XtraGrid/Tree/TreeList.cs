@@ -570,7 +570,7 @@ namespace DevExpress.XtraTreeList
                             MinimumWidth = Math.Max(2, c.MinWidth), SortMode = DataGridViewColumnSortMode.Programmatic, Frozen = c.Fixed == DevExpress.XtraGrid.Columns.FixedStyle.Left,
                             ReadOnly = !(OptionsBehavior.Editable && !OptionsBehavior.ReadOnly && c.OptionsColumn.AllowEdit && !c.OptionsColumn.ReadOnly),
                         };
-                        if (OptionsView.AutoWidth) gc.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                        gc.FillWeight = gc.Width;
                         grid.Columns.Add(gc);
                     }
                 }
@@ -584,6 +584,9 @@ namespace DevExpress.XtraTreeList
                 {
                     var c = (TreeListColumn)gc.Tag;
                     gc.HeaderCell.SortGlyphDirection = c.SortOrder;
+                    // Auto width may be switched off after the columns were made (the client's tree helpers do so).
+                    var mode = OptionsView.AutoWidth ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
+                    if (gc.AutoSizeMode != mode) { gc.AutoSizeMode = mode; if (mode == DataGridViewAutoSizeColumnMode.None) gc.Width = Math.Max(5, c.Width); }
                 }
             }
             finally { syncing = false; }

@@ -230,5 +230,9 @@ namespace torsafen
         public double preBalance;
         public double deposit;
         public double withdraw;
+        /// <summary>The positions' market value, it over the balance, and the margin over the balance.</summary>
+        public double totalMarketValue;
+        public double totalLever;
+        public double risk;
     }
 }

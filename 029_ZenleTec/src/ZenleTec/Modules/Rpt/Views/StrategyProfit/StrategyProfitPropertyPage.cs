@@ -114,7 +114,9 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 docInfo.ThrowIfCancellationRequested();
                 if (RootOptions.Checked)
                 {
-                    document.AppendText(Name + "\n" + host.GetModelText());
+                    // The page's heading is its catalogue line, written before the page.
+                    document.AppendLine();
+                    document.AppendText(host.GetModelText());
                 }
                 docInfo.CompletePayload(Name, 1, Name);
                 return Task.FromResult(true);
