@@ -1292,6 +1292,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             TradeHelper.RefreshPositionData(positionSizeList, changedPSEList, isRemove);
             TradeHelper.SetTradeAccPosition(TradeAccPostionList, CurrentCodeId, positionSizeList);
             TradeHelper.SetTradeAccPositionQuantity(TradeAccPostionList, RspPlaceOrderList);
+            // A contract shown without a position has an empty one standing in: the position opened since is shown.
+            var stored = SelectedTradeAcc == null ? null : DataManager.Instance.DataCenter.PsData.GetPositionSize(SelectedTradeAcc.GetTradeAccount(), CurrentCodeId);
+            if (stored != null && stored != PositionSizePlaceOrder.PsEntity)
+            {
+                PositionSizePlaceOrder.SetPositionSize(stored);
+                CalcPlaceOrderLever();
+            }
         }
         #endregion
 
