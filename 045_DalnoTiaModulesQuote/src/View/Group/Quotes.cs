@@ -49,7 +49,9 @@ namespace DalnoTia.Modules.Quote.View.Group
                 if (buttonExpandLeft == null)
                 {
                     buttonExpandLeft = new Button { Dock = DockStyle.Left, Width = 16, Text = "<" };
-                    buttonExpandLeft.Click += (s, e) => MaximizeAction?.Invoke(!IsMaximize);
+                    // The group keeps the inner list's flag the inverse of its own state (SuperOrder.SwitchUI); this
+                    // control's own flag also follows its window's maximised state, so the inner one is read.
+                    buttonExpandLeft.Click += (s, e) => MaximizeAction?.Invoke(QuotesUC.IsMaximize);
                     Controls.Add(buttonExpandLeft);
                 }
                 buttonExpandLeft.Visible = value;
