@@ -118,6 +118,10 @@ namespace BriviVik.Modules.KChart.Views
     /// </summary>
     public class GoodsMappingSettingUC : PlainViewModelView
     {
+        public GoodsMappingSettingUC() : base(false)
+        {
+        }
+
         private GoodsMappingSettingViewModel viewModel;
 
         public GoodsMappingSettingViewModel ViewModel
@@ -132,6 +136,10 @@ namespace BriviVik.Modules.KChart.Views
     /// </summary>
     public class GoodsDataRangeSettingUC : PlainViewModelView
     {
+        public GoodsDataRangeSettingUC() : base(false)
+        {
+        }
+
         private GoodsDataRangeSettingViewModel viewModel;
 
         public GoodsDataRangeSettingViewModel ViewModel

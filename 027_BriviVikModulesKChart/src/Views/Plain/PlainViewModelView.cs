@@ -11,7 +11,7 @@ namespace BriviVik.Modules.KChart.Views
 {
     /// <summary>
     /// 设置对话框的朴素视图（这些视图的设计器文件不在）：PlainViewModelPanel 编辑视图模型，
-    /// 其他命令各成一个按钮，确定/取消执行 OK/Cancel 命令后以相应结果关闭对话框。
+    /// 其他命令各成一个按钮，确定/取消执行 OK/Cancel 命令后以相应结果关闭对话框（嵌在设置页里的视图没有自己的确定/取消）。
     /// 视图模型经 DocumentOwner.Close 关闭时也关闭对话框。
     /// </summary>
     public class PlainViewModelView : UserControl, IDocumentOwner
@@ -21,13 +21,30 @@ namespace BriviVik.Modules.KChart.Views
         private DialogResult pendingResult = DialogResult.Cancel;
         private object viewModel;
 
-        public PlainViewModelView()
+        public PlainViewModelView() : this(true)
+        {
+        }
+
+        /// <param name="ownButtons">false: 嵌在设置页里，用宿主对话框的确定/取消</param>
+        protected PlainViewModelView(bool ownButtons)
         {
             Size = new Size(520, 440);
             Controls.Add(grid);
+            // 视图模型的 LoadedCommand 在视图加载时执行(OnLoad)，不成按钮
+            grid.HiddenCommands.Add("LoadedCommand");
+            if (!ownButtons)
+            {
+                return;
+            }
             Controls.Add(buttons);
             AddButton("取消", () => CloseWith(DialogResult.Cancel, OnCancel));
             AddButton("确定", () => CloseWith(DialogResult.OK, OnOk));
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Execute(viewModel?.GetType().GetProperty("LoadedCommand"));
         }
 
         /// <summary>
