@@ -90,7 +90,9 @@ namespace torsafen
 
         public List<NativeQuoteChannel> getServer()
         {
-            return StandInEngine.Market.Elements("server").Select(e => new NativeQuoteChannel { name = (string)e.Attribute("name"), address = (string)e.Attribute("address"), status = NativeServerStatus.kConnect }).ToList();
+            // The stand-in's contracts are Chinese futures: each server serves that market.
+            return StandInEngine.Market.Elements("server").Select(e => new NativeQuoteChannel { name = (string)e.Attribute("name"), address = (string)e.Attribute("address"), status = NativeServerStatus.kConnect,
+                supportMarkets = new List<NativeMarketType> { NativeMarketType.CHNFutureMarket } }).ToList();
         }
 
         public void addServer(List<NativeQuoteChannel> costomizeserver)

@@ -156,7 +156,7 @@ namespace torsafen
             var trade = new FutureBiz.Trade
             {
                 tradeAcc = order.tradeAcc, codeId = contract.CodeId, tradeNo = orderNo, orderSysID = orderNo, userOrderLocalID = orderNo, direct = detail.direct, directType = detail.direct,
-                psType = detail.psType, aimType = detail.aimType, price = detail.price, tradePrice = price, volume = placeOrder.quantity, tradeVolume = placeOrder.quantity,
+                psType = detail.psType, aimType = detail.aimType, orederSource = detail.orderSource, price = detail.price, tradePrice = price, volume = placeOrder.quantity, tradeVolume = placeOrder.quantity,
                 fillAmount = (long)Math.Round(price * placeOrder.quantity * contract.Multiplier), tradeDate = DateTime.Now.ToString("yyyyMMdd"), tradeTime = DateTime.Now,
             };
             FutureBiz.PositionSizeRecord ps;
@@ -587,7 +587,7 @@ namespace torsafen
                     if (tid == null && req.tids.Count > 0)
                         continue;
                     var days = account.Value.Values.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).ToList();
-                    var orders = days.SelectMany(d => d.orders ?? new List<FutureBiz.Order>()).Select(o => new KeyValuePair<NativeCodeID, string>(o.codeId, string.Empty)).ToList();
+                    var orders = days.SelectMany(d => d.orders ?? new List<FutureBiz.Order>()).Select(o => new KeyValuePair<NativeCodeID, string>(o.codeId, o.detail?.orderSource ?? string.Empty)).ToList();
                     var fills = days.SelectMany(d => d.fills ?? new List<FutureBiz.Trade>()).Select(f => new KeyValuePair<NativeCodeID, string>(f.codeId, f.orederSource ?? string.Empty)).ToList();
                     infos.Add(new NativeTradingDataInfo
                     {
