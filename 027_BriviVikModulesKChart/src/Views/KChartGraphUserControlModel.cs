@@ -4464,7 +4464,8 @@ namespace BriviVik.Modules.KChart.Views
                         // keeps its current template link.
                         if (!Guid.Empty.Equals(result.Key))
                         {
-                            TradeModel.RelationItem.KChartTemplateId = result.Key;
+                            // A chart opened without a template relation has none yet.
+                            (TradeModel.RelationItem ?? (TradeModel.RelationItem = new KChartRelationItem())).KChartTemplateId = result.Key;
                             if (!relationFlag.Equals(EKChartRelationFlag.None))
                             {
                                 // The link is updated only after the new template id is stored on
