@@ -45,6 +45,8 @@ namespace BriviVik.Modules.KChart.Views
         {
             base.OnLoad(e);
             Execute(viewModel?.GetType().GetProperty("LoadedCommand"));
+            // 命令改的是成员对象里的值(如头寸计算的 Calculation)，再读一遍
+            grid.Refresh();
         }
 
         /// <summary>
