@@ -364,8 +364,8 @@ namespace DevExpress.XtraEditors
         {
             Inner.Minimum = decimal.MinValue; Inner.Maximum = decimal.MaxValue;
             Inner.ValueChanged += (s, e) => SetValueFromUser(Inner.Value);
-            // A number typed is taken when the box loses focus (to a button too), as on Windows: reading Value parses it.
-            Inner.Leave += (s, e) => { _ = Inner.Value; };
+            // A number typed is taken when the box loses focus (to a button too), as on Windows.
+            Inner.Leave += (s, e) => { if (decimal.TryParse(Inner.Text, out decimal typed)) Inner.Value = Math.Max(Inner.Minimum, Math.Min(Inner.Maximum, typed)); };
             base.EditValue = 0m;
         }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemSpinEdit(); }
