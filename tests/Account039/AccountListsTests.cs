@@ -89,7 +89,7 @@ namespace Tests.Account039
         [Fact]
         public void CategoryRowSumsThePositionsMarketValueAtTheLastPrice()
         {
-            SignIn();
+            var account = SignIn();
             Place(1, Direct.Buy, PositionType.Open);
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id && p.LongTotal > 0), 5000));
             var users = dm.DataCenter.TradeAccountData.GetTradeAccountList().Select(a => a.GetTradeAccount()).ToList();
@@ -100,6 +100,11 @@ namespace Tests.Account039
             Assert.Equal(soymeal.LastPrice * soymeal.TotalPosition * 10, soymeal.TotalMarketValue, 6);
             Assert.Equal(dm.DataCenter.PsData.GetPositionList().Sum(p => p.TotalMarketValue), datas.Single().totalMarketValue, 6);
             Assert.True(datas.Single().totalLever > 0);
+            // The account's own row: its market value over its balance (总杠杆) and its margin over it (风险度).
+            var capital = new BriviVik.Modules.Entities.CapitalEntity(dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex));
+            Assert.True(capital.TotalLever > 0);
+            Assert.Equal(capital.TotalMarketValue / capital.Balance, capital.TotalLever, 6);
+            Assert.Equal(capital.Margin / capital.Balance, capital.Risk, 6);
         }
 
         [Fact]

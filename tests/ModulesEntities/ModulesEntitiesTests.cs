@@ -17,6 +17,20 @@ namespace Tests.ModulesEntities
             Assert.Equal(ETradeUserLoginStatu.LoginOrLogouting, TradeUserEntity.ConverToLoginStatu(NativeAccountStatus.AS_CONNCTING));
         }
 
+        // An order's new report (here its cancel) is told to the lists that hold the order, so the order lists'
+        // real-time sources show the new status without another change of the list.
+        [Fact]
+        public void OrderReportIsToldToTheListsHoldingTheOrder()
+        {
+            var order = new OrderEntity(new Order { status = OrderStatus.Unfilled, quantity = 1 });
+            var list = new System.ComponentModel.BindingList<OrderEntity> { order };
+            int changes = 0;
+            list.ListChanged += (s, e) => changes++;
+            order.SetOrder(new Order { status = OrderStatus.Cancelled, quantity = 1 });
+            Assert.Equal(OrderStatus.Cancelled, list[0].Status);
+            Assert.True(changes > 0);
+        }
+
         // A contract is a main continuous (888) contract when the engine's code type says so; the default
         // contract of components that open without one is picked by this flag.
         [Fact]
