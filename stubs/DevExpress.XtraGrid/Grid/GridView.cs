@@ -156,7 +156,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (grid == g) return;
             grid = g;
-            g.CellValueNeeded += (s, e) => { var c = ColumnAt(e.ColumnIndex); if (c != null) e.Value = g.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn ? (object)(GetRowCellValue(e.RowIndex, c) as bool? ?? false) : GetRowCellDisplayText(e.RowIndex, c); };
+            g.CellValueNeeded += (s, e) => { var c = ColumnAt(e.ColumnIndex); if (c != null) e.Value = g.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn ? (object)(GetRowCellValue(e.RowIndex, c) as bool? ?? false) : g.Columns[e.ColumnIndex] is DataGridViewImageColumn ? GetRowCellValue(e.RowIndex, c) : GetRowCellDisplayText(e.RowIndex, c); };
             g.CellValuePushed += (s, e) => SetRowCellValue(e.RowIndex, ColumnAt(e.ColumnIndex), e.Value);
             g.CellBeginEdit += (s, e) => { e.Cancel = !RaiseShowingEditor(); };
             g.CellFormatting += OnCellFormatting;
@@ -225,7 +225,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 var t = Nullable.GetUnderlyingType(c.ColumnType) ?? c.ColumnType;
                 DataGridViewColumn gc = t == typeof(bool) || c.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn()
                     // A picture (an image or its bytes) is drawn, not written as its type name.
-                    : t == typeof(byte[]) || typeof(System.Drawing.Image).IsAssignableFrom(t) ? new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom, DefaultCellStyle = { NullValue = null } }
+                    : IsPicture(c) ? new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom, DefaultCellStyle = { NullValue = null } }
                     : new DataGridViewTextBoxColumn();
                 gc.Tag = c;
                 gc.Name = c.Name;
@@ -242,13 +242,20 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
+        private static bool IsPicture(GridColumn c)
+        {
+            var t = Nullable.GetUnderlyingType(c.ColumnType) ?? c.ColumnType;
+            return t == typeof(byte[]) || typeof(Image).IsAssignableFrom(t) || c.ColumnEdit is RepositoryItemPictureEdit;
+        }
+
         protected override void OnRowsChanged()
         {
             if (grid == null) return;
             syncing = true;
             try
             {
-                if (columnsDirty) SyncColumns();
+                // A column given its picture editor after the columns were made is made again.
+                if (columnsDirty || grid.Columns.Cast<DataGridViewColumn>().Any(gc => gc.Tag is GridColumn c && (gc is DataGridViewImageColumn) != IsPicture(c))) SyncColumns();
                 grid.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
                 grid.RowHeadersVisible = OptionsView.ShowIndicator;
                 if (IndicatorWidth > 0) grid.RowHeadersWidth = IndicatorWidth;
@@ -412,10 +419,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (from.Options.UseFont) to.Font = from.Font;
             if (from.Options.UseTextOptions) { to.TextOptions.HAlignment = from.TextOptions.HAlignment; to.Options.UseTextOptions = true; }
         }
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<byte[], Image> pictures = new System.Runtime.CompilerServices.ConditionalWeakTable<byte[], Image>();
         private void OnCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             var c = ColumnAt(e.ColumnIndex);
             if (c == null || e.RowIndex < 0) return;
+            if (grid.Columns[e.ColumnIndex] is DataGridViewImageColumn)
+            {
+                // A picture's bytes are drawn as the picture; anything else shows nothing.
+                e.Value = e.Value as Image ?? (e.Value is byte[] bytes && bytes.Length > 0 ? pictures.GetValue(bytes, b => Image.FromStream(new MemoryStream(b))) : null);
+                e.FormattingApplied = true;
+            }
             var a = CellAppearance(e.RowIndex, c);
             if (a.Options.UseBackColor && !a.BackColor.IsEmpty) e.CellStyle.BackColor = a.BackColor;
             if (a.Options.UseForeColor && !a.ForeColor.IsEmpty) e.CellStyle.ForeColor = a.ForeColor;
