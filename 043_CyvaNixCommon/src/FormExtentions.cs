@@ -20,7 +20,9 @@ namespace CyvaNix.Common
 
         public static bool IsClosing(this Form form)
         {
-            return (bool)typeof(Form).GetProperty("IsClosing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            // Mono's Form keeps the flag in its field "closing" (no IsClosing property).
+            var property = typeof(Form).GetProperty("IsClosing", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (bool)(property != null ? property.GetValue(form) : typeof(Form).GetField("closing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
         }
 
         public static void ResetFormSize(this Form Form, Size formSize, Size minSize, bool isCenter = false)

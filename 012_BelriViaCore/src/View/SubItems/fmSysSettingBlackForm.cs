@@ -47,6 +47,13 @@ namespace BelriVia.Core.View.SubItems
 
         private void fmSysSettingBlackForm_Shown(object sender, EventArgs e)
         {
+            // Mono raises Shown before this form's modal loop runs: the unlock dialog is shown from within the loop, as
+            // on Windows, so that closing this form when the dialog unlocks ends it.
+            BeginInvoke(new Action(ShowUnlockDialog));
+        }
+
+        private void ShowUnlockDialog()
+        {
             Point point = new Point();
             point = new Point();
             // The dialog is centred on the cover. For example, a 1000-wide cover at X=0 with a
@@ -69,6 +76,11 @@ namespace BelriVia.Core.View.SubItems
             AppHelper.CMainForm.SetWindowState(FormWindowState.Minimized);
             AppHelper.CMainForm.SetWindowEnable(false);
             fmSysSettingDeSafe.Instance.ShowIt(this);
+            // Mono drops the close the unlocked dialog asked for while its own loop ran: it is done now.
+            if (fmSysSettingDeSafe.Instance.IsOk() && Visible)
+            {
+                Close();
+            }
 
         }
         protected override void OnSizeChanged(EventArgs e)
