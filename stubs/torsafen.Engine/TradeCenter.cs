@@ -65,16 +65,13 @@ namespace torsafen
         {
             lock (positions)
             {
-                double margin = positions.Values.Sum(p =>
+                double margin = 0, marketValue = 0;
+                foreach (var p in positions.Values)
                 {
                     var c = StandInEngine.Contracts.First(x => x.CodeId.id == p.codeId.id);
-                    return (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
-                });
-                double marketValue = positions.Values.Sum(p =>
-                {
-                    var c = StandInEngine.Contracts.First(x => x.CodeId.id == p.codeId.id);
-                    return (p.Long.total + p.Short.total) * StandInEngine.Quote(c).last * c.Multiplier;
-                });
+                    margin += (p.Long.total * p.Long.avgPrice + p.Short.total * p.Short.avgPrice) * c.Multiplier * c.Margin;
+                    marketValue += (p.Long.total + p.Short.total) * StandInEngine.Quote(c).last * c.Multiplier;
+                }
                 double balance = StandInEngine.Num(StandInEngine.Account, "capital") + closeProfit + transferred;
                 return new Capital { tradeAcccount = AccountId(), balance = balance, margin = margin, available = balance - margin, closeProfit = closeProfit, futureBalance = balance, tradingDay = StandInEngine.TradingDay(),
                     totalMarketValue = marketValue, totalLever = balance > 0 ? marketValue / balance : 0, risk = balance > 0 ? margin / balance : 0 };
