@@ -83,9 +83,9 @@ namespace Tests.Grid
             Assert.Equal(new[] { "al2503", "rb2501", "cu2502" }, shown().Where(mine.Contains));
 
             int row = Array.IndexOf(shown(), "rb2501");
-            // Other tests' fills come first: the user scrolls the row into view before clicking it.
+            // Other tests' fills come first: the user scrolls the row into view before clicking it (with no pass of the
+            // message loop in between, where a late fill would reload the list and move the row).
             cells.FirstDisplayedScrollingRowIndex = row;
-            Application.DoEvents();
             Click(cells, cells.GetCellDisplayRectangle(column("成交价"), row, false));
             Assert.Equal(row, view.FocusedRowHandle);
             Assert.Equal(new[] { "rb2501" }, sent);
