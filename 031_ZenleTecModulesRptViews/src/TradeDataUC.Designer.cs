@@ -42,6 +42,7 @@ namespace ZenleTec.Modules.Rpt.Views
 			this.rdbCloud = new System.Windows.Forms.RadioButton { Text = "模拟柜台", AutoSize = true };
 			this.rdbCloud.CheckedChanged += new System.EventHandler(this.RdbSource_CheckedChanged);
 			this.cmbRecordType = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList, DisplayMember = "Display" };
+			this.cmbAccount = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList, DisplayMember = "Display", ValueMember = "Value" };
 			this.cmbSource = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList };
 			this.cmbCategory = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList };
 			this.cmbGoods = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList, DisplayMember = "Display" };
@@ -64,7 +65,7 @@ namespace ZenleTec.Modules.Rpt.Views
 			this.tlpSettings.RowCount = 1;
 			this.tlpSettings.GrowStyle = System.Windows.Forms.TableLayoutPanelGrowStyle.AddColumns;
 			this.tlpSettings.Controls.AddRange(new System.Windows.Forms.Control[] { this.rdbSourceLocal, this.rdbSourceImport, this.rdbSourceStock, this.rdbSimulator, this.rdbCloud,
-				this.cmbRecordType, this.cmbSource, this.cmbCategory, this.cmbGoods });
+				this.cmbRecordType, this.cmbAccount, this.cmbSource, this.cmbCategory, this.cmbGoods });
 			//
 			// tableLayoutPanel8
 			//
@@ -228,6 +229,7 @@ namespace ZenleTec.Modules.Rpt.Views
 		private System.Windows.Forms.RadioButton rdbSimulator;
 		private System.Windows.Forms.RadioButton rdbCloud;
 		private System.Windows.Forms.ComboBox cmbRecordType;
+		private System.Windows.Forms.ComboBox cmbAccount;
 		private System.Windows.Forms.ComboBox cmbSource;
 		private System.Windows.Forms.ComboBox cmbCategory;
 		private System.Windows.Forms.ComboBox cmbGoods;

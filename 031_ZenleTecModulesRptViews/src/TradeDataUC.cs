@@ -58,6 +58,7 @@ namespace ZenleTec.Modules.Rpt.Views
 			dtpStart.Value = ViewModel.StartTime;
 			dtpStop.Value = ViewModel.StopTime;
 			cmbRecordType.DataSource = ViewModel.RecordTypes.ToList();
+			cmbAccount.DataSource = ViewModel.Accounts;
 			cmbSource.DataSource = ViewModel.Sources;
 			cmbCategory.DataSource = ViewModel.Categories;
 			cmbGoods.DataSource = ViewModel.Codes;
@@ -72,7 +73,12 @@ namespace ZenleTec.Modules.Rpt.Views
 				if (cmbRecordType.SelectedItem is RecordType recordType) ViewModel.SelectedRecordType = recordType.Value;
 			};
 			//筛选链：账户、来源、品种、商品依次勾选
-			ViewModel.AccountNeedCheck += (s, e) => ViewModel.CheckAccounts(e);
+			ViewModel.AccountNeedCheck += (s, e) =>
+			{
+				if (e.Any()) cmbAccount.SelectedValue = e.First();
+				ViewModel.CheckAccounts(e);
+			};
+			cmbAccount.SelectionChangeCommitted += (s, e) => ViewModel.CheckAccounts(new[] { (string)cmbAccount.SelectedValue });
 			ViewModel.SourceNeedCheck += (s, e) => ViewModel.CheckSources(e);
 			ViewModel.CategoryNeedCheck += (s, e) => ViewModel.CheckCategories(e);
 			ViewModel.CodeNeedCheck += (s, e) => ViewModel.CheckCodes(e);

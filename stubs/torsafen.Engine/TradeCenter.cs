@@ -52,7 +52,8 @@ namespace torsafen
         private NativeTradeAccountID AccountId()
         {
             var id = StandInEngine.LoginId;
-            return new NativeTradeAccountID(id, id.id, (string)StandInEngine.Account.Attribute("brokerName"), id.hashCode, NativeMarketType.CHNFutureMarket);
+            // Its hash is the investor account's index, as the client's own ids of the account carry (TradingAccountID.ConverToNativeTradeAccountID).
+            return new NativeTradeAccountID(id, id.id, (string)StandInEngine.Account.Attribute("brokerName"), StandInEngine.InvestorAccount().index, NativeMarketType.CHNFutureMarket);
         }
 
         /// <summary>
@@ -572,31 +573,43 @@ namespace torsafen
             return new CallResult(0, string.Empty);
         }
 
-        // What the imported days of each account hold within the asked trading days (every account when none is
-        // asked): the contracts of their positions, and of their orders and fills, by contract and by source.
+        // What the imported (and, for local records, the simulated account's own) days of each account hold within the
+        // asked trading days (every account when none is asked): the contracts of their positions, and of their orders
+        // and fills, by contract and by source.
         public CallResult GetTradingDataInfo(NativeTradingDataReq req, out List<NativeTradingDataInfo> infos)
         {
             infos = new List<NativeTradingDataInfo>();
+            Dictionary<string, List<NativeTradingData1Day>> accounts;
             lock (imported)
-                foreach (var account in imported)
+                accounts = imported.ToDictionary(a => a.Key, a => a.Value.Values.ToList());
+            lock (ownDays)
+                if ((req.flags & (int)NativeTradingDataReqFlag.TDR_Local) != 0 && ownDays.Count > 0)
                 {
-                    var tid = req.tids.FirstOrDefault(t => t.tradeId == account.Key);
-                    if (tid == null && req.tids.Count > 0)
-                        continue;
-                    var days = account.Value.Values.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).ToList();
-                    var orders = days.SelectMany(d => d.orders ?? new List<FutureBiz.Order>()).Select(o => new KeyValuePair<NativeCodeID, string>(o.codeId, o.detail?.orderSource ?? string.Empty)).ToList();
-                    var fills = days.SelectMany(d => d.fills ?? new List<FutureBiz.Trade>()).Select(f => new KeyValuePair<NativeCodeID, string>(f.codeId, f.orederSource ?? string.Empty)).ToList();
-                    infos.Add(new NativeTradingDataInfo
-                    {
-                        tid = tid ?? days.Select(d => d.capital?.tradeAcccount).FirstOrDefault(t => t != null) ?? new NativeTradeAccountID { tradeId = account.Key },
-                        detail = new NativeTradingDataInfoDetail
-                        {
-                            posCodeIds = days.SelectMany(d => d.poss ?? new List<FutureBiz.PositionSizeRecord>()).Select(p => p.codeId).Distinct().ToList(),
-                            orderCodeIds = ByCode(orders), orderSources = BySource(orders),
-                            fillCodeIds = ByCode(fills), fillSources = BySource(fills),
-                        },
-                    });
+                    List<NativeTradingData1Day> known;
+                    var own = (string)StandInEngine.Account.Attribute("tradeId");
+                    if (!accounts.TryGetValue(own, out known))
+                        accounts[own] = known = new List<NativeTradingData1Day>();
+                    known.AddRange(ownDays.Values.Where(d => known.All(k => k.tradingDay != d.tradingDay)).ToList());
                 }
+            foreach (var account in accounts)
+            {
+                var tid = req.tids.FirstOrDefault(t => t.tradeId == account.Key);
+                if (tid == null && req.tids.Count > 0)
+                    continue;
+                var days = account.Value.Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).ToList();
+                var orders = days.SelectMany(d => d.orders ?? new List<FutureBiz.Order>()).Select(o => new KeyValuePair<NativeCodeID, string>(o.codeId, o.detail?.orderSource ?? string.Empty)).ToList();
+                var fills = days.SelectMany(d => d.fills ?? new List<FutureBiz.Trade>()).Select(f => new KeyValuePair<NativeCodeID, string>(f.codeId, f.orederSource ?? string.Empty)).ToList();
+                infos.Add(new NativeTradingDataInfo
+                {
+                    tid = tid ?? days.Select(d => d.capital?.tradeAcccount).FirstOrDefault(t => t != null) ?? new NativeTradeAccountID { tradeId = account.Key },
+                    detail = new NativeTradingDataInfoDetail
+                    {
+                        posCodeIds = days.SelectMany(d => d.poss ?? new List<FutureBiz.PositionSizeRecord>()).Select(p => p.codeId).Distinct().ToList(),
+                        orderCodeIds = ByCode(orders), orderSources = BySource(orders),
+                        fillCodeIds = ByCode(fills), fillSources = BySource(fills),
+                    },
+                });
+            }
             return new CallResult(0, string.Empty);
         }
 

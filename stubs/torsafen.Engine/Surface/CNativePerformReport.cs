@@ -130,6 +130,8 @@ namespace torsafen
             summary.dTotalLoss = trades.Where(t => t.Value < 0).Sum(t => t.Value);
             summary.dNetProfit = m_fills.Count == 0 ? 0 : m_fills.Last().Value;
             summary.dWinRate = trades.Count == 0 ? 0 : (double)summary.nGainTradeCount / trades.Count;
+            summary.dLongWinRate = summary.nLongTradeCount == 0 ? 0 : (double)trades.Count(t => t.Key.direct == FutureBiz.Direct.Sell && t.Value > 0) / summary.nLongTradeCount;
+            summary.dShortWinRate = summary.nShortTradeCount == 0 ? 0 : (double)trades.Count(t => t.Key.direct == FutureBiz.Direct.Buy && t.Value > 0) / summary.nShortTradeCount;
             summary.dAvgProfit = trades.Count == 0 ? 0 : (summary.dTotalGain + summary.dTotalLoss) / trades.Count;
             summary.dNetValue = capital == 0 ? 0 : (capital + summary.dNetProfit) / capital;
             // Retracement of the closed profit curve: the largest fall from a peak.

@@ -214,7 +214,7 @@ namespace torsafen
 
         /// <summary>
         /// One row per monitored account and contract that has an account or manual position. The simulated
-        /// account is the one whose AccountIndex the trade center's positions carry.
+        /// account is the one whose AccountIndex the trade center's positions carry as their login's hash.
         /// </summary>
         private List<NativeMonitorPosition> Positions()
         {
@@ -223,13 +223,13 @@ namespace torsafen
             var result = new List<NativeMonitorPosition>();
             foreach (var tid in accounts)
             {
-                var codes = records.Where(r => r.tradeAcc.hashCode == tid.AccountIndex).Select(r => r.codeId)
+                var codes = records.Where(r => r.tradeAcc.userId.hashCode == tid.AccountIndex).Select(r => r.codeId)
                     .Concat(manualList.Where(m => m.tid.AccountIndex == tid.AccountIndex).Select(m => m.codeId))
                     .GroupBy(c => c.id).Select(g => g.First())
                     .Where(c => goods.Any(g => g.id == c.id) == isGoodsInclude || (isGoodsInclude && goods.Count == 0));
                 foreach (var code in codes)
                 {
-                    var record = records.FirstOrDefault(r => r.tradeAcc.hashCode == tid.AccountIndex && r.codeId.id == code.id);
+                    var record = records.FirstOrDefault(r => r.tradeAcc.userId.hashCode == tid.AccountIndex && r.codeId.id == code.id);
                     var manual = manualList.FirstOrDefault(m => m.tid.AccountIndex == tid.AccountIndex && m.codeId.id == code.id);
                     var account = record == null ? new NativeMonitorPosInfo() : new NativeMonitorPosInfo { longPos = record.Long.total, shortPos = record.Short.total, netPos = record.Long.total - record.Short.total };
                     var manualPos = manual == null ? new NativeMonitorPosInfo() : manual.posInfo;
