@@ -3,8 +3,9 @@
 // starts with '\f', positions are character offsets. Character and paragraph formatting is accepted and
 // kept on the range but not laid out; images are kept in a list; HTML is added as its text. Fields keep
 // their code; updating a TOC field writes the TC entries' texts after it. ExportToPdf writes NO PDF: it
-// writes the document's text (UTF-8), each section preceded by its header text and followed by its footer,
-// whose PAGE and NUMPAGES fields show the section's number and the count of sections.
+// writes the document's text (UTF-8), each section preceded by its header text and followed by its footer (a
+// section without one has the previous section's), whose PAGE and NUMPAGES fields show the section's number and
+// the count of sections.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -34,13 +35,17 @@ namespace DevExpress.XtraRichEdit
         {
             var w = new StreamWriter(stream, new UTF8Encoding(false));
             var parts = Document.Text.Split('\f');
+            SubDocument header = null, footer = null;
             for (int i = 0; i < parts.Length; i++)
             {
                 if (i > 0) w.Write('\f');
+                // A section without a header or footer of its own shows the previous section's (they are linked).
                 var section = i < Document.Sections.Count ? Document.Sections[i] : null;
-                if (section?.header != null) w.WriteLine(section.header.Text);
+                header = section?.header ?? header;
+                footer = section?.footer ?? footer;
+                if (header != null) w.WriteLine(header.Text);
                 w.Write(parts[i]);
-                if (section?.footer != null) w.Write("\n" + section.footer.TextWithPageFields(i + 1, parts.Length));
+                if (footer != null) w.Write("\n" + footer.TextWithPageFields(i + 1, parts.Length));
             }
             w.Flush();
         }

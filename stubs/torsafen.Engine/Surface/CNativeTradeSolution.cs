@@ -245,6 +245,8 @@ namespace torsafen
         public bool InsertStrategy(torsafen.NativeStrategyInfo arg0)
         {
             m_strategies.Add(arg0);
+            // The strategy is loaded (its formula is compiled); it trades only once auto trading is switched on.
+            m_observer?.OnAutoStrategyTradeStatus(new NativeAutoTradeStatus { loadStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE });
             return true;
         }
 
