@@ -66,7 +66,7 @@ namespace Tests.Grid
             Messenger.Default.Register<GangedMsg>(sent, MessageIDs.GangedGroup, m => sent.Add(m.ContractCodeId.code));
             TradeLayoutService.Instance.Init();
             var list = new TradeList { Dock = DockStyle.Fill };
-            var form = new Form { Size = new Size(900, 300) };
+            var form = new Form { Size = new Size(900, 900) };
             form.Controls.Add(list);
             form.Show();
             Application.DoEvents();
@@ -83,8 +83,8 @@ namespace Tests.Grid
             Assert.Equal(new[] { "al2503", "rb2501", "cu2502" }, shown().Where(mine.Contains));
 
             int row = Array.IndexOf(shown(), "rb2501");
-            // Other tests' fills come first: the user scrolls the row into view before clicking it (with no pass of the
-            // message loop in between, where a late fill would reload the list and move the row).
+            // Other tests' fills come first: the window shows them all, and the user scrolls the row into view before
+            // clicking it (with no pass of the message loop in between, where a late fill would reload the list and move the row).
             cells.FirstDisplayedScrollingRowIndex = row;
             Click(cells, cells.GetCellDisplayRectangle(column("成交价"), row, false));
             Assert.Equal(row, view.FocusedRowHandle);

@@ -15,6 +15,8 @@ namespace ZenleTec.Modules.Entities.Tactic
     /// Wraps one native strategy or function: identity (Code, Author, type) lives in
     /// nativeStrategyKey, display and state flags live in bindable properties.
     /// </summary>
+    // A formula or function made in 新建 is kept as its dialog's model, which a saved pattern's settings then hold.
+    [XmlInclude(typeof(ZenleTec.Modules.Tactic.Views.NewUserFuncViewModel)), XmlInclude(typeof(ZenleTec.Modules.Tactic.Views.NewUserFormularViewModel))]
     public class CFuncModel : BindableBase
     {
         /// <summary>
