@@ -355,7 +355,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
             // The callback runs later when the user confirms the insert dialog, so it reads
             // OperaterTacticsGroupModel at that time.
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, (o, e) => insertTacticService_Inserted(o, e), true, true, false);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.PickStockTactic, (o, e) => insertTacticService_Inserted(o, e), true, true, false);
         }
 
         private void insertTacticService_Inserted(object sender, InsertedEventArgs e)
