@@ -235,7 +235,13 @@ namespace torsafen
                 {
                     var order = open.Key;
                     var contract = StandInEngine.Find(order.codeId);
-                    var s = CNativeTradeHelperManager.Instance.Watching(order, contract.Variety);
+                    // An automatic open/close order opens when there is no opposite position to cover.
+                    FutureBiz.PositionSizeRecord ps;
+                    bool opens;
+                    lock (positions)
+                        opens = order.detail.psType.IsOpen() || order.detail.psType == PositionType.CoverAutoOpenClose
+                            && (!positions.TryGetValue(contract.CodeId.id, out ps) || (order.detail.direct == Direct.Buy ? ps.Short : ps.Long).total == 0);
+                    var s = CNativeTradeHelperManager.Instance.Watching(order, contract.Variety, opens);
                     var cancel = s?.stCancelOrderSettings;
                     double last = StandInEngine.Quote(contract).last;
                     if (cancel == null || !(cancel.stDelayCancel?.bDelayCancelFlag == true && (DateTime.Now - acceptedAt[order]).TotalSeconds >= cancel.stDelayCancel.nDelayCancelSecond

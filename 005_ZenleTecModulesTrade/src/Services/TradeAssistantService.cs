@@ -217,11 +217,11 @@ namespace ZenleTec.Modules.Trade.Services
         #region 设置送到引擎
         /// <summary>
         /// 1秒不成交即撤单是延时1秒的撤单；撤单后重发按最新价(可偏移)、原委托价偏移或涨跌停价。
-        /// 账户只送已登录且勾选的账户
+        /// 账户送勾选的账户(启动时送设置，账户尚未登录，所以不限已登录的)
         /// </summary>
         private void SetSettingToCore(CTradeAssistantSetting setting, NativeTradeHelperSettingsType type)
         {
-            var logined = TradeService.Instance.ReadDTLoginedInvestorAccounts().Values.ToList();
+            var known = TradeService.Instance.GetAllInvestorAccount(false);
             var settings = new NativeTradeHelperSettings
             {
                 bMonitorOtherFlag = setting.watchOtherbillOrNot,
@@ -260,7 +260,7 @@ namespace ZenleTec.Modules.Trade.Services
                 bProductFilterFlag = setting.filterbyGoodsCategory,
                 vecTradeHelperGoods = setting.watchGoodsList.Select(c => new NativeTraderHelperGoods { stICodeID = c.ConvertToCodeID() }).ToArray(),
                 vecTradeHelperAccount = setting.accountInfo.Where(c => c.IsSelect)
-                    .Select(c => logined.FirstOrDefault(a => a.Key == c.TradeAccountKey))
+                    .Select(c => known.FirstOrDefault(a => a.Key == c.TradeAccountKey))
                     .Where(c => c != null)
                     .Select(c => new NativeTraderHelperAccount { InvestorAccountID = c.ConverToNativeInvestorAccountID() }).ToArray()
             };

@@ -32,13 +32,13 @@ namespace torsafen
         }
 
         /// <summary>
-        /// The settings of the running side (open or close) that watch the order: its source is a model's
+        /// The settings of the running side (open or close, as the order opens) that watch the order: its source is a model's
         /// ("模式运行") or another's as the flags allow, its account is one of the side's, and, with the goods
         /// range on, its contract (or its variety, when filtered by category) is listed; null otherwise.
         /// </summary>
-        internal NativeTradeHelperSettings Watching(FutureBiz.Order order, string variety)
+        internal NativeTradeHelperSettings Watching(FutureBiz.Order order, string variety, bool opens)
         {
-            var type = order.detail.psType.IsOpen() ? NativeTradeHelperSettingsType.OPEN_ORDER : NativeTradeHelperSettingsType.CLOSE_ORDER;
+            var type = opens ? NativeTradeHelperSettingsType.OPEN_ORDER : NativeTradeHelperSettingsType.CLOSE_ORDER;
             NativeTradeHelperSettings s;
             lock (settings)
                 if (!running.Contains(type) || !settings.TryGetValue(type, out s))
