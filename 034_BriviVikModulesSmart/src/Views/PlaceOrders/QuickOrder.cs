@@ -258,8 +258,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // Mono's BindingSource made for a member ("CurrentCPEntity") reads it only once: it is given the new contract.
             ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "CurrentCPEntity" && bs.GetRelatedCurrencyManager("CurrentCPEntity").List is BindingSource related) this.TryBeginInvoke(() => related.DataSource = ViewModel.CurrentCPEntity); };
             // Mono's BindingSource over the view model (a single object) does not pass its changes on: 模板设置 follows
-            // 启用算法交易 (EnableTemplate) by reading the bindings again.
-            ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "EnableTemplate") this.TryBeginInvoke(() => bs.ResetBindings(false)); };
+            // 启用算法交易 (EnableTemplate).
+            ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "EnableTemplate") this.TryBeginInvoke(() => buttonMBSZ.Enabled = ViewModel.EnableTemplate); };
         }
 
         private void Timer_Tick(object sender, EventArgs e)
