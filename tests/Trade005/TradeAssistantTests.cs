@@ -21,7 +21,8 @@ namespace Tests.Trade005
     {
         // The trade assistant window's view model over the service, as sign-in and the window's load start them: the
         // open-order side takes the signed-in account and a contract (a second add of it is no change), 保存设置 is
-        // offered once the settings differ, and 启动监控 is saved; the next start reads both back.
+        // offered once the settings differ, and 启动监控 is saved; the next start reads both back and watches the
+        // account: an open order left unfilled is cancelled after the 1 s delay.
         [Fact]
         public void AssistantSettingsAreSavedAndReadBackAtTheNextStart()
         {
@@ -40,6 +41,7 @@ namespace Tests.Trade005
 
             open.AccountStates[1].Checked = true;
             open.OrderSetting.EnabledStart = true;
+            open.OrderSetting.watchOtherbillOrNot = true;
             var rebar = new GoodsKey(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001));
             Assert.True(service.DuplicateAddBatch(open.GoodItems, new[] { rebar }));
             Assert.False(service.DuplicateAddBatch(open.GoodItems, new[] { new GoodsKey(rebar) }));
@@ -62,6 +64,16 @@ namespace Tests.Trade005
             Assert.True(next.OpenAccounts[1].Checked);
             Assert.Equal(rebar, next.OpenGoods.Single());
             Assert.Empty(next.CloseGoods);
+
+            var dm = BriviVik.Modules.Services.Futures.DataManager.Instance;
+            dm.SubscribeMarketData(new System.Collections.Generic.List<long> { 1001 });
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(1001, out var tick) && tick.Last > 3000, 5000));
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            var order = new torsafen.FutureBiz.PlaceOrder { quantity = 1, detail = new torsafen.FutureBiz.PlaceOrderData { codeId = rebar.ConvertToCodeID(), direct = torsafen.FutureBiz.Direct.Buy,
+                psType = torsafen.FutureBiz.PositionType.Open, orderPriceType = torsafen.FutureBiz.OrderPriceType.OT_LIMIT, price = 3000 } };
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Status == torsafen.FutureBiz.OrderStatus.Cancelled), 5000));
+            next.CloseService();
         }
     }
 }
