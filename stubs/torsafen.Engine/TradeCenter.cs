@@ -585,18 +585,7 @@ namespace torsafen
         public CallResult GetTradingDataInfo(NativeTradingDataReq req, out List<NativeTradingDataInfo> infos)
         {
             infos = new List<NativeTradingDataInfo>();
-            Dictionary<string, List<NativeTradingData1Day>> accounts;
-            lock (imported)
-                accounts = imported.ToDictionary(a => a.Key, a => a.Value.Values.ToList());
-            lock (ownDays)
-                if ((req.flags & (int)NativeTradingDataReqFlag.TDR_Local) != 0 && ownDays.Count > 0)
-                {
-                    List<NativeTradingData1Day> known;
-                    var own = (string)StandInEngine.Account.Attribute("tradeId");
-                    if (!accounts.TryGetValue(own, out known))
-                        accounts[own] = known = new List<NativeTradingData1Day>();
-                    known.AddRange(ownDays.Values.Where(d => known.All(k => k.tradingDay != d.tradingDay)).ToList());
-                }
+            var accounts = Days(req);
             foreach (var account in accounts)
             {
                 var tid = req.tids.FirstOrDefault(t => t.tradeId == account.Key);
@@ -637,24 +626,43 @@ namespace torsafen
         // The simulated account's own trading days: its fills of each day and its capital after the day's last one.
         private readonly Dictionary<int, NativeTradingData1Day> ownDays = new Dictionary<int, NativeTradingData1Day>();
 
+        /// <summary>
+        /// The imported days of each account and, when local records are asked, the simulated account's own days that
+        /// were not imported.
+        /// </summary>
+        private Dictionary<string, List<NativeTradingData1Day>> Days(NativeTradingDataReq req)
+        {
+            Dictionary<string, List<NativeTradingData1Day>> accounts;
+            lock (imported)
+                accounts = imported.ToDictionary(a => a.Key, a => a.Value.Values.ToList());
+            lock (ownDays)
+                if ((req.flags & (int)NativeTradingDataReqFlag.TDR_Local) != 0 && ownDays.Count > 0)
+                {
+                    List<NativeTradingData1Day> known;
+                    var own = (string)StandInEngine.Account.Attribute("tradeId");
+                    if (!accounts.TryGetValue(own, out known))
+                        accounts[own] = known = new List<NativeTradingData1Day>();
+                    known.AddRange(ownDays.Values.Where(d => known.All(k => k.tradingDay != d.tradingDay)).ToList());
+                }
+            return accounts;
+        }
+
         public CallResult GetTradingData(NativeTradingDataReq req, out List<NativeTradingData> datas)
         {
-            // The imported days of each asked account within the asked trading days, by day; asked for local
-            // records too, the simulated account's own days that were not imported.
+            // The days of each asked account within the asked trading days, by day (an imported account even with none).
             datas = new List<NativeTradingData>();
-            lock (imported)
-                lock (ownDays)
-                    foreach (var tid in req.tids)
-                    {
-                        Dictionary<int, NativeTradingData1Day> days;
-                        if (!imported.TryGetValue(tid.tradeId, out days))
-                            days = new Dictionary<int, NativeTradingData1Day>();
-                        var own = (req.flags & (int)NativeTradingDataReqFlag.TDR_Local) != 0 && tid.tradeId == (string)StandInEngine.Account.Attribute("tradeId")
-                            ? ownDays.Values.Where(d => !days.ContainsKey(d.tradingDay)) : Enumerable.Empty<NativeTradingData1Day>();
-                        var asked = days.Values.Concat(own).Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList();
-                        if (imported.ContainsKey(tid.tradeId) || asked.Count > 0)
-                            datas.Add(new NativeTradingData { tid = tid, datas = asked });
-                    }
+            var accounts = Days(req);
+            foreach (var tid in req.tids)
+            {
+                List<NativeTradingData1Day> days;
+                accounts.TryGetValue(tid.tradeId, out days);
+                var asked = (days ?? new List<NativeTradingData1Day>()).Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList();
+                bool wasImported;
+                lock (imported)
+                    wasImported = imported.ContainsKey(tid.tradeId);
+                if (wasImported || asked.Count > 0)
+                    datas.Add(new NativeTradingData { tid = tid, datas = asked });
+            }
             return new CallResult(0, string.Empty);
         }
     }

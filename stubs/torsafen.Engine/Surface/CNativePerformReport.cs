@@ -120,18 +120,21 @@ namespace torsafen
         {
             double capital = StandInEngine.Num(StandInEngine.Account, "capital");
             var trades = ClosedTrades();
+            // A long trade is closed by a sell, a short one by a buy.
+            var longs = trades.Where(t => t.Key.direct == FutureBiz.Direct.Sell).ToList();
+            var shorts = trades.Where(t => t.Key.direct == FutureBiz.Direct.Buy).ToList();
             var summary = new NativeSummary();
             summary.nTradeCount = trades.Count;
-            summary.nLongTradeCount = trades.Count(t => t.Key.direct == FutureBiz.Direct.Sell);
-            summary.nShortTradeCount = trades.Count(t => t.Key.direct == FutureBiz.Direct.Buy);
+            summary.nLongTradeCount = longs.Count;
+            summary.nShortTradeCount = shorts.Count;
             summary.nGainTradeCount = trades.Count(t => t.Value > 0);
             summary.nLossTradeCount = trades.Count(t => t.Value < 0);
             summary.dTotalGain = trades.Where(t => t.Value > 0).Sum(t => t.Value);
             summary.dTotalLoss = trades.Where(t => t.Value < 0).Sum(t => t.Value);
             summary.dNetProfit = m_fills.Count == 0 ? 0 : m_fills.Last().Value;
             summary.dWinRate = trades.Count == 0 ? 0 : (double)summary.nGainTradeCount / trades.Count;
-            summary.dLongWinRate = summary.nLongTradeCount == 0 ? 0 : (double)trades.Count(t => t.Key.direct == FutureBiz.Direct.Sell && t.Value > 0) / summary.nLongTradeCount;
-            summary.dShortWinRate = summary.nShortTradeCount == 0 ? 0 : (double)trades.Count(t => t.Key.direct == FutureBiz.Direct.Buy && t.Value > 0) / summary.nShortTradeCount;
+            summary.dLongWinRate = longs.Count == 0 ? 0 : (double)longs.Count(t => t.Value > 0) / longs.Count;
+            summary.dShortWinRate = shorts.Count == 0 ? 0 : (double)shorts.Count(t => t.Value > 0) / shorts.Count;
             summary.dAvgProfit = trades.Count == 0 ? 0 : (summary.dTotalGain + summary.dTotalLoss) / trades.Count;
             summary.dNetValue = capital == 0 ? 0 : (capital + summary.dNetProfit) / capital;
             // Retracement of the closed profit curve: the largest fall from a peak.
