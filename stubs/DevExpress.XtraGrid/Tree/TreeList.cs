@@ -735,10 +735,11 @@ namespace DevExpress.XtraTreeList
             var a = new AppearanceObject { BackColor = sel ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor, ForeColor = sel ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor, Font = e.CellStyle.Font };
             var text = Convert.ToString(e.FormattedValue);
             var args = new CustomDrawNodeCellEventArgs(cache, e.CellBounds, a, n, c, GetNodeValue(n, c), text);
+            // The row's background (the selection's in a selected row) is under what a handler draws.
+            e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | DataGridViewPaintParts.SelectionBackground);
             CustomDrawNodeCell?.Invoke(this, args);
             if (args.Handled) { e.Handled = true; return; }
             if (e.ColumnIndex != 0 && args.CellText == text) return;
-            e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | DataGridViewPaintParts.SelectionBackground);
             var r = e.CellBounds;
             int x = r.X;
             if (e.ColumnIndex == 0)

@@ -138,12 +138,15 @@ namespace BriviVik.Modules.Common.View.Common
             m_Readers.Clear();
             m_Grids.Clear();
             m_Listed.Clear();
+            // The table lays its rows out once, not again for every row added (a long sheet took seconds)
             SuspendLayout();
+            m_Table.SuspendLayout();
             foreach (Control c in m_Table.Controls.Cast<Control>().Concat(m_Buttons.Controls.Cast<Control>()).ToList()) c.Dispose();
             m_Table.Controls.Clear();
             m_Buttons.Controls.Clear();
             m_Table.RowCount = 0;
             if (m_Object != null) AddSection(m_Object, null, new List<object>());
+            m_Table.ResumeLayout();
             ResumeLayout();
             ReadAll();
         }
