@@ -53,6 +53,27 @@ namespace torsafen
             return bars;
         }
 
+        /// <summary>Each layer's data as a running trade unit reports it: its bars' count and span (all loaded) and the last price.</summary>
+        internal static List<NativeTradeUnitSourceData> LayerData(IEnumerable<KeyValuePair<int, NativeDataRange>> layers)
+        {
+            return layers.Select(l =>
+            {
+                var bars = LayerBars(l.Value);
+                var contract = StandInEngine.Find(l.Value.CodeID);
+                long end = bars.Count > 0 ? bars[bars.Count - 1].Time : 0;
+                return new NativeTradeUnitSourceData
+                {
+                    codeSeq = l.Key,
+                    barCount = (uint)bars.Count,
+                    beginTime = bars.Count > 0 ? bars[0].Time : 0,
+                    endTime = end,
+                    updateTime = end,
+                    klineReqProgress = 1,
+                    lastPrice = contract == null ? 0 : StandInEngine.Quote(contract).last,
+                };
+            }).ToList();
+        }
+
         /// <summary>Sends the bars of the layer to the observer as its whole history; false if there is no such layer.</summary>
         private bool PushBars(int layer)
         {

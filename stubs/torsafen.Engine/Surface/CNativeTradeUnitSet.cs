@@ -51,6 +51,8 @@ namespace torsafen
                 unit.RunDays.Add(int.Parse(DateTime.Now.ToString("yyyyMMdd")));
             unit.Solution.Subscribe(running);
             ReportStatus(id, unit);
+            if (running)
+                m_spi?.OnData(id, new NativeTradeUnitData { sourceData = CNativeTradeSolution.LayerData(unit.Breeds.Select(b => new KeyValuePair<int, NativeDataRange>(b.Key, b.Value.dataRange))), tradingDay = int.Parse(DateTime.Now.ToString("yyyyMMdd")) });
             return new NativeError();
         }
 
