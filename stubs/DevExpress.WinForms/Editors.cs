@@ -64,7 +64,9 @@ namespace DevExpress.XtraEditors.Controls
 
     public class EditorButtonCollection : ItemCollection<EditorButton>
     {
-        public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+        /// <summary>The button a new editor starts with; a designer's list of buttons (AddRange) takes its place.</summary>
+        internal EditorButton Default;
+        public void AddRange(EditorButton[] buttons) { if (Count == 1 && List[0] == Default) Clear(); foreach (var b in buttons) Add(b); }
         public int IndexOf(EditorButton button) { return List.IndexOf(button); }
     }
 

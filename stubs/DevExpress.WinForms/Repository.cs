@@ -162,7 +162,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemButtonEdit : RepositoryItemTextEdit
     {
-        public RepositoryItemButtonEdit() { Buttons.Add(new EditorButton()); }
+        public RepositoryItemButtonEdit() { Buttons.Add(Buttons.Default = new EditorButton()); }
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
         public TextEditStyles TextEditStyle { get; set; }
         public bool ShowButtons { get; set; } = true;
@@ -180,7 +180,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemPopupBase : RepositoryItemButtonEdit
     {
-        public RepositoryItemPopupBase() { Buttons.Clear(); Buttons.Add(new EditorButton(ButtonPredefines.Combo)); }
+        public RepositoryItemPopupBase() { Buttons.Clear(); Buttons.Add(Buttons.Default = new EditorButton(ButtonPredefines.Combo)); }
         public Size PopupFormMinSize { get; set; }
         public Size PopupFormSize { get; set; }
         public bool ShowPopupCloseButton { get; set; } = true;
