@@ -119,7 +119,16 @@ namespace BriviVik.Modules.TradeUnit.Views
 
     public class TradeUnitTimeSettingUC : TradeUnitDialogUC
     {
-        public TradeUnitTimeSettingUC() { m_Grid.SelectedObject = ViewModel; }
+        public TradeUnitTimeSettingUC()
+        {
+            m_Grid.SelectedObject = ViewModel;
+            // 单元的命令作用于列表中选中的单元: 关闭取全部选中的, 其余取第一个
+            m_Grid.CommandParameter = name =>
+            {
+                List<object> rows = m_Grid.SelectedRows(ViewModel.TradeUnitTimeDatas);
+                return name == nameof(ViewModel.CloseTradeUnitCommand) ? rows : rows.FirstOrDefault();
+            };
+        }
         public TradeUnitTimeSettingViewModel ViewModel { get; } = ServiceLocator.Current.GetInstance<TradeUnitTimeSettingViewModel>();
     }
 

@@ -89,6 +89,16 @@ namespace BriviVik.Modules.Common.View.Common
         /// <summary>对话框的确定/取消等已有按钮执行的命令, 不再成按钮</summary>
         public HashSet<string> HiddenCommands { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "OKCommand", "CancelCommand", "CloseViewCommand" };
 
+        /// <summary>命令的参数(按命令名), 如表中选中的行; 为 null 时取默认</summary>
+        public Func<string, object> CommandParameter { get; set; }
+
+        /// <summary>列出该集合的表中选中的行</summary>
+        public List<object> SelectedRows(object collection)
+        {
+            return m_Grids.Where(g => ReferenceEquals((g.DataSource as BindingSource)?.DataSource, collection))
+                .SelectMany(g => g.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => r.DataBoundItem)).Where(c => c != null).ToList();
+        }
+
         /// <summary>命令执行后</summary>
         public event EventHandler CommandExecuted;
 
@@ -266,7 +276,7 @@ namespace BriviVik.Modules.Common.View.Common
                 CommitEdits();
                 var command = p.GetValue(model) as ICommand;
                 Type arg = p.PropertyType.IsGenericType ? p.PropertyType.GetGenericArguments()[0] : null;
-                object parameter = arg != null && arg.IsInstanceOfType(this) ? this : null;
+                object parameter = CommandParameter?.Invoke(p.Name) ?? (arg != null && arg.IsInstanceOfType(this) ? this : null);
                 if (command == null || !command.CanExecute(parameter)) return;
                 command.Execute(parameter);
                 ReadAll();
