@@ -570,20 +570,30 @@ namespace DevExpress.XtraTabbedMdi
 
 namespace DevExpress.Utils.Drawing
 {
-    /// <summary>An off-screen buffer for one paint.</summary>
+    /// <summary>An off-screen buffer for one paint: drawn in the target's coordinates, copied to the same place (Mono's
+    /// BufferedGraphics draws at the buffer's own origin, so a repaint of part of a strip showed it shifted there).</summary>
     public class XtraBufferedGraphics : IDisposable
     {
-        private readonly BufferedGraphics buffer;
-        internal XtraBufferedGraphics(BufferedGraphics buffer) { this.buffer = buffer; }
-        public Graphics Graphics { get { return buffer.Graphics; } }
-        public void Render() { buffer.Render(); }
-        public void RenderFrame(Rectangle r) { buffer.Render(); }
-        public void Dispose() { buffer.Dispose(); }
+        private readonly Graphics target;
+        private readonly Rectangle bounds;
+        private readonly Bitmap bitmap;
+        internal XtraBufferedGraphics(Graphics target, Rectangle bounds)
+        {
+            this.target = target;
+            this.bounds = bounds;
+            bitmap = new Bitmap(Math.Max(1, bounds.Width), Math.Max(1, bounds.Height));
+            Graphics = Graphics.FromImage(bitmap);
+            Graphics.TranslateTransform(-bounds.X, -bounds.Y);
+        }
+        public Graphics Graphics { get; }
+        public void Render() { target.DrawImageUnscaled(bitmap, bounds.Location); }
+        public void RenderFrame(Rectangle r) { Render(); }
+        public void Dispose() { Graphics.Dispose(); bitmap.Dispose(); }
     }
 
     public class XtraBufferedGraphicsManager
     {
         public static XtraBufferedGraphicsManager Current { get; } = new XtraBufferedGraphicsManager();
-        public XtraBufferedGraphics Allocate(Graphics target, Rectangle bounds) { return new XtraBufferedGraphics(BufferedGraphicsManager.Current.Allocate(target, bounds)); }
+        public XtraBufferedGraphics Allocate(Graphics target, Rectangle bounds) { return new XtraBufferedGraphics(target, bounds); }
     }
 }
