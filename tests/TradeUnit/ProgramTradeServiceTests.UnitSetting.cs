@@ -57,5 +57,28 @@ namespace Tests.TradeUnit
             Assert.Equal(NativeErrCode.EN_OK, err.no);
             Assert.Equal(500, unit.Goods.Single().GoodsSetting.DataRangeSetting.DataRange.RangeValue);
         }
+
+        // 定时优化设置: 关闭 takes the unit picked in the sheet's list off the list.
+        [Fact]
+        public void TimedOptimisationClosesThePickedUnit()
+        {
+            StartProgramTradeService();
+            var sheet = new BriviVik.Modules.TradeUnit.Views.TradeUnitTimeSettingUC();
+            sheet.ViewModel.TradeUnitTimeDatas.Add(new TradeUnitTimeData("unit-1"));
+            using (var form = new System.Windows.Forms.Form())
+            {
+                form.Controls.Add(sheet);
+                form.Show();
+                var controls = Descendants(sheet).ToList();
+                controls.OfType<System.Windows.Forms.DataGridView>().Single(g => g.RowCount == 1).Rows[0].Selected = true;
+                controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "CloseTradeUnit").PerformClick();
+            }
+            Assert.Empty(sheet.ViewModel.TradeUnitTimeDatas);
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Descendants(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
     }
 }
