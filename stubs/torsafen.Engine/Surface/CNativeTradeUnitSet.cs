@@ -47,12 +47,13 @@ namespace torsafen
             if (unit == null)
                 return NoUnit(id);
             unit.Running = running;
+            int today = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
             if (running)
-                unit.RunDays.Add(int.Parse(DateTime.Now.ToString("yyyyMMdd")));
+                unit.RunDays.Add(today);
             unit.Solution.Subscribe(running);
             ReportStatus(id, unit);
             if (running)
-                m_spi?.OnData(id, new NativeTradeUnitData { sourceData = CNativeTradeSolution.LayerData(unit.Breeds.Select(b => new KeyValuePair<int, NativeDataRange>(b.Key, b.Value.dataRange))), tradingDay = int.Parse(DateTime.Now.ToString("yyyyMMdd")) });
+                m_spi?.OnData(id, new NativeTradeUnitData { sourceData = CNativeTradeSolution.LayerData(unit.Breeds.Select(b => new KeyValuePair<int, NativeDataRange>(b.Key, b.Value.dataRange))), tradingDay = today });
             return new NativeError();
         }
 

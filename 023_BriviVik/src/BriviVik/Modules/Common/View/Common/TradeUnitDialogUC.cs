@@ -95,8 +95,13 @@ namespace BriviVik.Modules.Common.View.Common
         /// <summary>列出该集合的表中选中的行</summary>
         public List<object> SelectedRows(object collection)
         {
-            return m_Grids.Where(g => ReferenceEquals((g.DataSource as BindingSource)?.DataSource, collection))
-                .SelectMany(g => g.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => r.DataBoundItem)).Where(c => c != null).ToList();
+            return m_Grids.Where(g => ReferenceEquals((g.DataSource as BindingSource)?.DataSource, collection)).SelectMany(Picked).ToList();
+        }
+
+        /// <summary>表中选中的行(按行序)</summary>
+        private static List<object> Picked(DataGridView grid)
+        {
+            return grid.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => r.DataBoundItem).Where(c => c != null).ToList();
         }
 
         /// <summary>命令执行后</summary>
@@ -381,7 +386,7 @@ namespace BriviVik.Modules.Common.View.Common
             grid.SelectionChanged += (s, e) =>
             {
                 if (m_Reading) return;
-                List<object> rows = grid.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index).Select(r => r.DataBoundItem).Where(c => c != null).ToList();
+                List<object> rows = Picked(grid);
                 if (partners[0] != null) Write(model, partners[0], rows.FirstOrDefault());
                 if (partners[1] != null && partners[1].GetValue(model) is IList selected && !selected.IsReadOnly)
                 {
