@@ -109,7 +109,11 @@ namespace torsafen
                     whenFilled.TryGetValue(open.Key, out filled);
                     whenFilled.Remove(open.Key);
                     acceptedAt.Remove(open.Key);
-                    Reply(() => filled?.Invoke(Fill(open.Key, open.Value, contract, price)));
+                    Reply(() =>
+                    {
+                        var trade = Fill(open.Key, open.Value, contract, price);
+                        filled?.Invoke(trade);
+                    });
                 }
             }
         }

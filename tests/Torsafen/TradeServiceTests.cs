@@ -70,5 +70,28 @@ namespace Tests.Torsafen
             Assert.Equal(2, trade.tradeVolume);
             Assert.True(trade.tradePrice > 0);
         }
+
+        // A buy limit below the quote rests until a pushed tick reaches its price (rb2510's ticks run from 3242 to 3256,
+        // 500 ms apart); then it fills there: the order is reported filled and the long position grows.
+        [Fact]
+        public void RestingLimitOrderFillsWhenTheQuoteReachesIt()
+        {
+            var dm = DataManager.Instance;
+            var account = Tests.Trade005.AlgorithmOrderSplitTests.SignIn();
+            dm.SubscribeMarketData(new List<long> { Rebar.id });
+            Assert.True(WaitFor(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(Rebar.id, out var tick) && tick.Last > 3247));
+            Func<long> longTotal = () => dm.DataCenter.PsData.GetPositionSizeList(account.accountIndex).Where(p => p.codeId.id == Rebar.id).Sum(p => p.Long.total);
+            long before = longTotal();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            var trades = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).ToList();
+
+            var order = new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3245 } };
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
+
+            Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 1, 15000));
+            Assert.True(WaitFor(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Price == 3245 && o.Status == OrderStatus.Filled && o.FillPrice <= 3245)));
+            // The fill reaches the trade list on the data centre's next pass (up to 5 s).
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any(t => t.tradePrice <= 3245), 10000));
+        }
     }
 }
