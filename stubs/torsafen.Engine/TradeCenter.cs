@@ -23,19 +23,28 @@ namespace torsafen
         private double? bankBalance;
         private readonly List<NotifyTransferSerialFieldClr> transfers = new List<NotifyTransferSerialFieldClr>();
         // Limit orders not yet filled, each with its request; since when each rests; what an algorithm order does
-        // when its resting child fills.
+        // when its resting child fills (told the fill) or is cancelled (told null).
         private readonly Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder> openOrders = new Dictionary<FutureBiz.Order, FutureBiz.PlaceOrder>();
         private readonly Dictionary<FutureBiz.Order, DateTime> acceptedAt = new Dictionary<FutureBiz.Order, DateTime>();
         private readonly Dictionary<FutureBiz.Order, Action<FutureBiz.Trade>> whenFilled = new Dictionary<FutureBiz.Order, Action<FutureBiz.Trade>>();
 
-        /// <summary>The open order is cancelled and reported so (the caller holds openOrders' lock).</summary>
+        /// <summary>
+        /// The open order is cancelled and reported so, then its algorithm order (if any) is told (the caller holds
+        /// openOrders' lock).
+        /// </summary>
         private void Cancel(FutureBiz.Order open)
         {
             openOrders.Remove(open);
+            Action<FutureBiz.Trade> filled;
+            whenFilled.TryGetValue(open, out filled);
             whenFilled.Remove(open);
             acceptedAt.Remove(open);
             open.status = OrderStatus.Cancelled;
-            Reply(() => callback.OnAddOrder(open));
+            Reply(() =>
+            {
+                callback.OnAddOrder(open);
+                filled?.Invoke(null);
+            });
         }
 
         private static readonly object replyLock = new object();

@@ -30,12 +30,7 @@ namespace Tests.Trade005
             var account = SignIn();
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
 
-            var container = new CompositionContainer(new TypeCatalog(typeof(CAlgorithmTradeHelper), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
-            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
-            AppConfig.Instance.User = AppConfig.Instance.User ?? new AppUser { Code = "demo" };
-            var helper = CAlgorithmTradeHelper.Instance;
-            helper.Init();
-            helper.IsOpened = true;
+            var helper = OpenCentre();
 
             // Fills of earlier orders on this account reach the trade list on the data centre's next pass (up to 5 s):
             // the list is taken once it has settled, so that only this order's fills come after it.
@@ -63,6 +58,45 @@ namespace Tests.Trade005
             Assert.Equal(new long[] { 1, 2, 2 }, dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Select(c => (long)c.tradeVolume).OrderBy(c => c));
             helper.RefreshDatas();
             Assert.Null(helper.CurrentOrder);
+        }
+
+        // A 2-lot algorithm order of one child, a buy limit at 3000 below rebar's quote: its child rests until 撤单 in the
+        // order list cancels it; the algorithm centre then lists the child cancelled, and the parent, all its children done.
+        [Fact]
+        public void CancelledChildIsListedCancelled()
+        {
+            var dm = DataManager.Instance;
+            var account = SignIn();
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+            var helper = OpenCentre();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            var template = new CAlgorithmTradeTemplate { bCanAlgoTrade = true, bSingleOrHandicap = true, SingleNum = 2 };
+            var order = new PlaceOrder
+            {
+                quantity = 2, orderType = 1, algorithmTradeDatas = ObjectToJsonStringHelper.ObjectToString(template.ConvertToApi()),
+                detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3000 },
+            };
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
+            BriviVik.Modules.Entities.OrderEntity child = null;
+            Assert.True(SpinWait.SpinUntil(() => (child = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 10000));
+
+            Assert.True(dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = child.TradeAccount, codeId = Rebar, localOrderNo = child.LocalOrderNo }).Succcess);
+
+            Assert.True(SpinWait.SpinUntil(() => { helper.RefreshDatas(); return helper.CurrentOrder?.SpliteOrders.Single().eRunState == NativeOrderStatus.OS_CANCELED; }, 5000));
+            Assert.Equal(NativeAlgoStatus.ALGO_STATUS_CANCELED, helper.CurrentOrder.eRunState);
+            helper.Reset();
+        }
+
+        // The algorithm centre as sign-in starts it.
+        private static CAlgorithmTradeHelper OpenCentre()
+        {
+            var container = new CompositionContainer(new TypeCatalog(typeof(CAlgorithmTradeHelper), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            AppConfig.Instance.User = AppConfig.Instance.User ?? new AppUser { Code = "demo" };
+            var helper = CAlgorithmTradeHelper.Instance;
+            helper.Init();
+            helper.IsOpened = true;
+            return helper;
         }
 
         // Signs the simulated account of the engine stand-in in.

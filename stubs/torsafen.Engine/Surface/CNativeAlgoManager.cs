@@ -101,8 +101,8 @@ namespace torsafen
         /// Runs an algorithm order of the trade center (PlaceOrder.orderType bit 1): it is split into child
         /// orders of the template's SingleNum lots (the whole order when the template has none), one placed
         /// every exec_interval_millsecs as a plain order (a child with a limit beyond the quote rests until a
-        /// tick reaches it); every child placed or filled, and the parent finished when all have filled, are
-        /// reported to the registered SPIs.
+        /// tick reaches it); every child placed, filled or cancelled, and the parent finished when all have filled
+        /// (cancelled when all are done and some were cancelled), are reported to the registered SPIs.
         /// </summary>
         internal static void Run(FutureBiz.PlaceOrder order, StandInEngine.Contract contract, Action<FutureBiz.PlaceOrder, Action<FutureBiz.Trade>> place)
         {
@@ -119,6 +119,7 @@ namespace torsafen
                 createSrcId = new NativeSourceID { name = order.detail.orderSource },
             };
             var children = new List<NativeOrderRecord>();
+            long cancelled = 0;
             lock (s_orders)
                 s_orders[algo] = children;
             for (long left = order.quantity; left > 0; left -= lots)
@@ -138,16 +139,25 @@ namespace torsafen
                 {
                     lock (s_orders)
                     {
-                        child.status = NativeOrderStatus.OS_ALL_FILL;
-                        child.ExchOrderID = trade.orderSysID;
-                        child.LastTradeTimeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
-                        child.TradeVolume = volume;
-                        child.TradeAvgPrice = child.price = trade.tradePrice;
-                        algo.fillVolume += volume;
-                        algo.fillAmount += trade.tradePrice * volume * contract.Multiplier;
-                        if (algo.fillVolume == algo.volume)
+                        if (trade == null)
                         {
-                            algo.status = NativeAlgoStatus.ALGO_STATUS_FINISHED;
+                            child.status = NativeOrderStatus.OS_CANCELED;
+                            child.CancelTradeTimeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+                            cancelled += volume;
+                        }
+                        else
+                        {
+                            child.status = NativeOrderStatus.OS_ALL_FILL;
+                            child.ExchOrderID = trade.orderSysID;
+                            child.LastTradeTimeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+                            child.TradeVolume = volume;
+                            child.TradeAvgPrice = child.price = trade.tradePrice;
+                            algo.fillVolume += volume;
+                            algo.fillAmount += trade.tradePrice * volume * contract.Multiplier;
+                        }
+                        if (algo.fillVolume + cancelled == algo.volume)
+                        {
+                            algo.status = cancelled > 0 ? NativeAlgoStatus.ALGO_STATUS_CANCELED : NativeAlgoStatus.ALGO_STATUS_FINISHED;
                             algo.detailStatus = NativeAlgoDetailStatus.ALGO_DETAIL_FINISH;
                         }
                     }
