@@ -378,9 +378,45 @@ namespace torsafen
             return new CallResult(0, string.Empty);
         }
 
+        // Each order is priced by the rule it was sent with, from the contract's quote as it stands now.
         public CallResult ReqPlaceOrder(List<FutureBiz.PlaceOrder> orders, FutureBiz.ImplementRule implementRule)
         {
+            foreach (var order in orders)
+            {
+                var contract = StandInEngine.Find(order.detail.codeId);
+                if (contract != null)
+                    order.detail.price = Price(order.detail, implementRule, contract);
+            }
             return ReqPlaceOrder(orders);
+        }
+
+        /// <summary>
+        /// An order's price by its rule and side: 对手价 the other side's best (a buy at the ask, a sell at the bid),
+        /// 挂单价 its own side's, 最新价 the last, each moved the rule's offset in ticks towards the order's side (up for
+        /// a buy); 指定价 the rule's value; 涨停价/跌停价 the contract's limits; any other (市价) keeps the order's price.
+        /// </summary>
+        private static double Price(PlaceOrderData detail, FutureBiz.ImplementRule rule, StandInEngine.Contract contract)
+        {
+            var quote = StandInEngine.Quote(contract);
+            bool buy = detail.direct == Direct.Buy;
+            double offset = (buy ? 1 : -1) * rule.offset * contract.MinMove;
+            switch (rule.type)
+            {
+                case ImplementRuleType.OpponentPrice:
+                    return (buy ? quote.bidAsks[0].ask : quote.bidAsks[0].bid) + offset;
+                case ImplementRuleType.RestingOrderPrice:
+                    return (buy ? quote.bidAsks[0].bid : quote.bidAsks[0].ask) + offset;
+                case ImplementRuleType.LastPrice:
+                    return quote.last + offset;
+                case ImplementRuleType.AppointPrice:
+                    return rule.value;
+                case ImplementRuleType.UpperLimitPrice:
+                    return contract.UpperLimit;
+                case ImplementRuleType.LowerLimitPrice:
+                    return contract.LowerLimit;
+                default:
+                    return detail.price;
+            }
         }
 
         public CallResult ReqPlaceOrder(List<FutureBiz.PlaceOrder> orders)

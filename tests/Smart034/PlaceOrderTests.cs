@@ -263,5 +263,42 @@ namespace Tests.Smart034
             }
             Assert.True(SpinWait.SpinUntil(() => ordersOf3() == before + 1, 5000));
         }
+
+        // 快速下单's 对手价 buy is sent with its price rule: it goes at the ask the quote shows, not at the price the
+        // window's one price box holds for both sides.
+        [Fact]
+        public void QuickOrderOpponentPriceBuyGoesAtTheAsk()
+        {
+            LogIn();
+            OpenForm();
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
+            var known = DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            // The asks the quote shows while the order is sent (the engine prices it from the latest quote).
+            var asks = new HashSet<double>();
+            Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) { WinForms.Application.DoEvents(); asks.Add(Rebar.GetTickDeepLevelEntity().Ask0); } };
+            var quick = new QuickOrder();
+            double shown;
+            using (var form = new WinForms.Form())
+            {
+                form.Controls.Add(quick);
+                form.Show();
+                quick.ViewModel.CurrentCodeId = Rebar;
+                quick.ViewModel.IsShowOrderDialog = false;
+                pump(1000);
+                ((WinForms.NumericUpDown)quick.Controls.Find("numericUpDownK", true).Single()).Text = "1";
+                ((WinForms.ComboBox)quick.Controls.Find("comboBoxPriceType", true).Single()).SelectedValue = PlaceOrderPriceType.OpponentPrice;
+                pump(200);
+                asks.Clear();
+                pump(300);
+                // The one price box shows the price last set for either side; 买入开仓 sends the 对手价 rule.
+                shown = quick.ViewModel.PositionSizePlaceOrder.PoEntityPrice;
+                ((WinForms.Button)quick.Controls.Find("buttonKD", true).Single()).PerformClick();
+                pump(300);
+            }
+            OrderEntity order = null;
+            Assert.True(SpinWait.SpinUntil(() => (order = DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.CodeID.id == Rebar.id)) != null, 5000));
+            Assert.NotEqual(shown, order.Price);
+            Assert.Contains(order.Price, asks);
+        }
     }
 }
