@@ -127,7 +127,7 @@ namespace DalnoTia.View
         }
 
         /// <summary>
-        /// 导航工具栏: 工作区的小按钮, 再是行情、策略、账户、监控与系统的大按钮, 图标为模块的ModulePhoto.
+        /// 导航工具栏: 工作区的小按钮, 行情的大按钮, 再是策略、账户、监控与系统的小按钮(两个一列), 图标为模块的ModulePhoto.
         /// </summary>
         protected override void InitMainToolBar()
         {
@@ -153,17 +153,26 @@ namespace DalnoTia.View
 
             helper.CreateSeparatorButton();
 
-            barButtonTactic = helper.CreateBigBarButton("barButtonTactic", ModuleItemConstant.TacticView.ModuleTitle, ModuleItemConstant.TacticView.ModulePhoto, BarButtonTactic_Click);
-            barButtonTradeUnit = helper.CreateBigBarButton("barButtonTradeUnit", ModuleItemConstant.TradeUnitView.ModuleTitle, ModuleItemConstant.TradeUnitView.ModulePhoto, BarButtonTradeUnit);
-            barButtonScreenGoods = helper.CreateBigBarButton("barButtonScreenGoods", ModuleItemConstant.ScreenGoodsPage.ModuleTitle, ModuleItemConstant.ScreenGoodsPage.ModulePhoto, BarButtonScreenGoods_Click, action: Tagged(ModuleItemConstant.ScreenGoodsPage));
-            barButtonStrategyResearch = helper.CreateBigBarButton("barButtonStrategyResearch", ModuleItemConstant.StrategyResearchPage.ModuleTitle, ModuleItemConstant.StrategyResearchPage.ModulePhoto, BarButtonStrategyResearch_Click, action: Tagged(ModuleItemConstant.StrategyResearchPage));
-            barButtonOptimize = helper.CreateBigBarButton("barButtonOptimize", ModuleItemConstant.BatchOptimizePage.ModuleTitle, ModuleItemConstant.BatchOptimizePage.ModulePhoto, BarButtonOptimize_Click, action: Tagged(ModuleItemConstant.BatchOptimizePage));
-            barButtonAT = helper.CreateBigBarButton("barButtonAT", ModuleItemConstant.AlgorithmTradePage.ModuleTitle, ModuleItemConstant.AlgorithmTradePage.ModulePhoto, BarButtonAT_Click);
+            // The strategy buttons too stand two to a column, so that the band fits the window at its start size.
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                barButtonTactic = helper.CreateBarButton("barButtonTactic", ModuleItemConstant.TacticView.ModuleTitle, ModuleItemConstant.TacticView.ModulePhoto, BarButtonTactic_Click);
+                barButtonTradeUnit = helper.CreateBarButton("barButtonTradeUnit", ModuleItemConstant.TradeUnitView.ModuleTitle, ModuleItemConstant.TradeUnitView.ModulePhoto, BarButtonTradeUnit);
+            }
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                barButtonScreenGoods = helper.CreateBarButton("barButtonScreenGoods", ModuleItemConstant.ScreenGoodsPage.ModuleTitle, ModuleItemConstant.ScreenGoodsPage.ModulePhoto, BarButtonScreenGoods_Click, action: Tagged(ModuleItemConstant.ScreenGoodsPage));
+                barButtonStrategyResearch = helper.CreateBarButton("barButtonStrategyResearch", ModuleItemConstant.StrategyResearchPage.ModuleTitle, ModuleItemConstant.StrategyResearchPage.ModulePhoto, BarButtonStrategyResearch_Click, action: Tagged(ModuleItemConstant.StrategyResearchPage));
+            }
+            using (helper.CreateSmlButtonGroupScope())
+            {
+                barButtonOptimize = helper.CreateBarButton("barButtonOptimize", ModuleItemConstant.BatchOptimizePage.ModuleTitle, ModuleItemConstant.BatchOptimizePage.ModulePhoto, BarButtonOptimize_Click, action: Tagged(ModuleItemConstant.BatchOptimizePage));
+                barButtonAT = helper.CreateBarButton("barButtonAT", ModuleItemConstant.AlgorithmTradePage.ModuleTitle, ModuleItemConstant.AlgorithmTradePage.ModulePhoto, BarButtonAT_Click);
+            }
 
             helper.CreateSeparatorButton();
 
-            // The trading, monitoring and system buttons stand two to a column, as in 041's band, so that every button
-            // stays within the window.
+            // The trading, monitoring and system buttons stand two to a column, as in 041's band.
             using (helper.CreateSmlButtonGroupScope())
             {
                 barBtnLogin = helper.CreateBarButton("barBtnLogin", ModuleItemConstant.TradeLogin.ModuleTitle, ModuleItemConstant.TradeLogin.ModulePhoto, BarButtonMultiTradeLogin_Click);

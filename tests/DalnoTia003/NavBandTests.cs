@@ -1,0 +1,38 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BriviVik.Common;
+using CyvaNix.Common;
+using ZenleTec.Modules.Interfaces;
+using LanroVik.Forms;
+using Microsoft.Practices.ServiceLocation;
+using Xunit;
+
+namespace Tests.DalnoTia003
+{
+    /// <summary>The quant program's main form (003 DalnoTia.View.MainForm, loaded from the program beside the tests).</summary>
+    public class NavBandTests
+    {
+        [Fact]
+        public void NavBandFitsTheStartSize()
+        {
+            // What the program sets up before it makes its main form: its type and version, its settings.
+            DefineHelper.Instance.InitAppType(ImageConsts.BrokerInfo.GetDefaultPlatformType(), ImageConsts.BrokerInfo.GetDefaultVersionType(), "");
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            var container = new CompositionContainer(new TypeCatalog(typeof(BriviVik.Common.StockUnit.MarkSymbolService), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            var type = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalnoTia.exe")).GetType("DalnoTia.View.MainForm");
+            using (var form = (CustomBorderForm)Activator.CreateInstance(type))
+            {
+                var band = form.CaptionButtons.OfType<CustomCaptionButton>().Where(b => b.UseLocation && b.AlignmentLeft).ToList();
+                Assert.Contains(band, b => b.Text == "商城");
+                // The start size on the 1400 x 900 screen the programs are run on is 80 % of it: 1120 px wide.
+                Assert.All(band, b => Assert.True(b.Location.X + b.Size.Width <= 1120, b.Text));
+            }
+        }
+    }
+}
