@@ -2,8 +2,9 @@
 // calls, no vendor code; it writes a real PDF through PDFsharp 6.2.4. LoadDocument takes the text the
 // rich-edit stand-in's ExportToPdf wrote, one page per '\f'-separated part (each page A4, 595 x 842 points).
 // Text, turns and shifts drawn with CreateGraphics and added to a page's foreground are kept for that page.
-// SaveDocument writes each page's text on A4 pages (lines wrapped to the width; a part longer than a page
-// goes on over further pages, each with the page's foreground drawn over it) and embeds the attached files
+// SaveDocument writes each page's text on A4 pages (lines wrapped to the width, by the same layout the rich-edit
+// stand-in pages its document with; a part longer than a page goes on over further pages, each with the page's
+// foreground drawn over it) and embeds the attached files
 // (PDFsharp keeps their names and data; their descriptions and dates are not written). Every font family
 // resolves to the CJK font of fonts-wqy-microhei (the first face of /usr/share/fonts/truetype/wqy/wqy-microhei.ttc).
 using System;
@@ -113,23 +114,17 @@ namespace DevExpress.Pdf
             {
                 foreach (var page in Document.Pages)
                 {
-                    var lines = new List<string>(page.text.Replace("\r", "").Replace("\t", "    ").Split('\n'));
-                    do
+                    foreach (var lines in Paginate(page.text, 0))
                     {
                         var pdfPage = pdf.AddPage();
                         pdfPage.Size = PdfSharp.PageSize.A4;
                         using (var g = XGraphics.FromPdfPage(pdfPage))
                         {
-                            double width = pdfPage.Width.Point - 2 * Margin, lineHeight = font.GetHeight();
-                            for (double y = Margin; lines.Count > 0 && y + lineHeight <= pdfPage.Height.Point - Margin; y += lineHeight)
+                            double y = Margin;
+                            foreach (var line in lines)
                             {
-                                // Cuts a line too wide for the page at the last character that fits; the rest goes on the next line.
-                                string line = lines[0];
-                                int n = line.Length;
-                                while (n > 1 && g.MeasureString(line.Substring(0, n), font).Width > width) n--;
-                                lines.RemoveAt(0);
-                                if (n < line.Length) lines.Insert(0, line.Substring(n));
-                                g.DrawString(line.Substring(0, n), font, XBrushes.Black, new XRect(Margin, y, width, lineHeight), XStringFormats.TopLeft);
+                                g.DrawString(line, font, XBrushes.Black, new XRect(Margin, y, pdfPage.Width.Point - 2 * Margin, font.GetHeight()), XStringFormats.TopLeft);
+                                y += font.GetHeight();
                             }
                             foreach (var draw in page.foreground)
                             {
@@ -138,11 +133,40 @@ namespace DevExpress.Pdf
                                 g.Restore(state);
                             }
                         }
-                    } while (lines.Count > 0);
+                    }
                 }
                 foreach (var a in attachments) pdf.AddEmbeddedFile(a.FileName, new MemoryStream(a.Data ?? new byte[0]));
                 pdf.Save(path);
             }
+        }
+
+        /// <summary>The text's lines as they fall on A4 pages, each page holding what fits between its margins less
+        /// <paramref name="reserved"/> lines (kept for a header and a footer).</summary>
+        internal static List<List<string>> Paginate(string text, int reserved)
+        {
+            var font = Font("Text", TextSize);
+            var lines = new List<string>(text.Replace("\r", "").Replace("\t", "    ").Split('\n'));
+            var pages = new List<List<string>>();
+            using (var g = XGraphics.CreateMeasureContext(new XSize(595, 842), XGraphicsUnit.Point, XPageDirection.Downwards))
+            {
+                do
+                {
+                    var page = new List<string>();
+                    double width = 595 - 2 * Margin, lineHeight = font.GetHeight();
+                    for (double y = Margin + reserved * lineHeight; lines.Count > 0 && y + lineHeight <= 842 - Margin; y += lineHeight)
+                    {
+                        // Cuts a line too wide for the page at the last character that fits; the rest goes on the next line.
+                        string line = lines[0];
+                        int n = line.Length;
+                        while (n > 1 && g.MeasureString(line.Substring(0, n), font).Width > width) n--;
+                        lines.RemoveAt(0);
+                        if (n < line.Length) lines.Insert(0, line.Substring(n));
+                        page.Add(line.Substring(0, n));
+                    }
+                    pages.Add(page);
+                } while (lines.Count > 0);
+            }
+            return pages;
         }
 
         public void Dispose() { }

@@ -3,9 +3,10 @@
 // starts with '\f', positions are character offsets. Character and paragraph formatting is accepted and
 // kept on the range but not laid out; images are kept in a list; HTML is added as its text. Fields keep
 // their code; updating a TOC field writes the TC entries' texts after it. ExportToPdf writes NO PDF: it
-// writes the document's text (UTF-8), each section preceded by its header text and followed by its footer (a
-// section without one has the previous section's), whose PAGE and NUMPAGES fields show the section's number and
-// the count of sections.
+// writes the document's text (UTF-8) laid out on A4 pages as the PDF stand-in prints them (a section starts a
+// page and goes on over as many as its text fills), '\f' between pages, each page's text preceded by its
+// section's header text and followed by its footer (a section without one has the previous section's), whose
+// PAGE and NUMPAGES fields show the page's number and the count of pages.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -35,17 +36,25 @@ namespace DevExpress.XtraRichEdit
         {
             var w = new StreamWriter(stream, new UTF8Encoding(false));
             var parts = Document.Text.Split('\f');
+            var pages = new List<Tuple<SubDocument, string, SubDocument>>();
             SubDocument header = null, footer = null;
             for (int i = 0; i < parts.Length; i++)
             {
-                if (i > 0) w.Write('\f');
                 // A section without a header or footer of its own shows the previous section's (they are linked).
                 var section = i < Document.Sections.Count ? Document.Sections[i] : null;
                 header = section?.header ?? header;
                 footer = section?.footer ?? footer;
-                if (header != null) w.WriteLine(header.Text);
-                w.Write(parts[i]);
-                if (footer != null) w.Write("\n" + footer.TextWithPageFields(i + 1, parts.Length));
+                // The section's text goes on as many pages as it fills, each keeping room for the header and the footer.
+                int reserved = (header == null ? 0 : header.Text.Split('\n').Length) + (footer == null ? 0 : footer.Text.Split('\n').Length);
+                foreach (var lines in DevExpress.Pdf.PdfDocumentProcessor.Paginate(parts[i], reserved))
+                    pages.Add(Tuple.Create(header, string.Join("\n", lines), footer));
+            }
+            for (int p = 0; p < pages.Count; p++)
+            {
+                if (p > 0) w.Write('\f');
+                if (pages[p].Item1 != null) w.WriteLine(pages[p].Item1.Text);
+                w.Write(pages[p].Item2);
+                if (pages[p].Item3 != null) w.Write("\n" + pages[p].Item3.TextWithPageFields(p + 1, pages.Count));
             }
             w.Flush();
         }
@@ -154,7 +163,7 @@ namespace DevExpress.XtraRichEdit.API.Native
         internal readonly List<ParagraphProperties> paragraphFormats = new List<ParagraphProperties>();
         public SubDocument() { Paragraphs = new ParagraphCollection(this); Fields = new FieldCollection(this); }
         public string Text { get { return text.ToString(); } }
-        /// <summary>The text with its PAGE and NUMPAGES fields showing the given page number and count (a section is a page).</summary>
+        /// <summary>The text with its PAGE and NUMPAGES fields showing the given page number and count.</summary>
         internal string TextWithPageFields(int page, int pages)
         {
             var result = new StringBuilder(Text);
