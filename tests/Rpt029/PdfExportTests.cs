@@ -86,5 +86,15 @@ namespace Tests.Rpt029
             for (int i = 0; i < pages.Count; i++)
                 Assert.Equal(new[] { $"{i + 1} / {pages.Count}" }, pages[i].Where(l => Regex.IsMatch(l, "^\\d+ / \\d+$")));
         }
+
+        /// <summary>系统设置 prints the rows of its settings list, as its page's table lists them.</summary>
+        [Fact]
+        public void SysSettingSectionListsItsSettingsRows()
+        {
+            var lines = PageLines(Export(new SysSettingUC())).SelectMany(p => p).ToList();
+
+            Assert.Contains("    Name: 模拟账户", lines);
+            Assert.DoesNotContain(lines, l => l.Contains("BindingList"));
+        }
     }
 }

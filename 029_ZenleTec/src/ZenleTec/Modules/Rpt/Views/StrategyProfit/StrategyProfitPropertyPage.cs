@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -88,10 +89,23 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             {
                 foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(model))
                 {
-                    sb.Append(pd.DisplayName).Append(": ").Append(pd.GetValue(model)).Append('\n');
+                    // A list is written as its rows, one a line, as the page's table lists them.
+                    var value = pd.GetValue(model);
+                    sb.Append(pd.DisplayName).Append(": ");
+                    if (value is IEnumerable rows && !(value is string)) foreach (var row in rows) sb.Append("\n    ").Append(RowText(row));
+                    else sb.Append(RowText(value));
+                    sb.Append('\n');
                 }
             }
             return sb.ToString();
+        }
+
+        /// <summary>A value the page shows in a box as it is; an object as the names and values of its simple members (its table's columns).</summary>
+        private static object RowText(object value)
+        {
+            if (value == null || TypeDescriptor.GetConverter(value).CanConvertFrom(typeof(string))) return value;
+            return string.Join(", ", TypeDescriptor.GetProperties(value).Cast<PropertyDescriptor>()
+                .Where(c => c.Converter.CanConvertFrom(typeof(string))).Select(c => c.DisplayName + ": " + c.GetValue(value)));
         }
 
         class PdfExporter_ : IExportPdf
