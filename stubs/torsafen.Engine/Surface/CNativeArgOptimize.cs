@@ -58,15 +58,18 @@ namespace torsafen
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/StrategyResearchService.cs:1670
+        // A run tests nothing, so it has no parameter sets to give.
         public torsafen.NativeError GetSummaryParams(object arg0, int arg1, ref torsafen.NativeStrategyArgParam[][] arg2)
         {
-            throw new NotSupportedException();
+            arg2 = new NativeStrategyArgParam[0][];
+            return new NativeError();
         }
 
         // 036_BriviVikModulesTradeUnit/src/Services/StrategyResearchService.cs:1649
+        // A run tests nothing: its report has no rows and no time span.
         public System.Collections.Generic.IEnumerable<torsafen.NativeSummaryReport> getSummaryReport(object arg0, torsafen.NativeReportSetting arg1, ref long arg2, ref long arg3, int arg4)
         {
-            throw new NotSupportedException();
+            return new NativeSummaryReport[0];
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:510, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2895
@@ -104,7 +107,7 @@ namespace torsafen
         // 036_BriviVikModulesTradeUnit/src/Services/StrategyResearchService.cs:1691
         public void Stop(int arg0)
         {
-            throw new NotSupportedException();
+            // A report is answered at once, so none is left to stop.
         }
     }
 }

@@ -101,14 +101,25 @@ namespace torsafen
             m_benchCodeId = arg0;
         }
 
-        // The closing fills with the profit each made: the change of the account's closed profit at that fill.
+        // The closing fills (those that closed lots, as the account's positions went from the first fill on) with the
+        // profit each made: the change of the account's closed profit at that fill.
         private List<KeyValuePair<FutureBiz.Trade, double>> ClosedTrades()
         {
             var trades = new List<KeyValuePair<FutureBiz.Trade, double>>();
+            var held = new Dictionary<long, long[]>();
             double last = 0;
             foreach (var f in m_fills)
             {
-                if (f.Key.psType != FutureBiz.PositionType.Open && f.Key.psType != FutureBiz.PositionType.OpenAuto)
+                long[] side;
+                if (!held.TryGetValue(f.Key.codeId.id, out side))
+                    held[f.Key.codeId.id] = side = new long[2];
+                // As the trade center fills: a buy covers short (side[1]) and opens long (side[0]), a sell the reverse.
+                int opened = f.Key.direct == FutureBiz.Direct.Buy ? 0 : 1;
+                long cover = f.Key.psType.IsOpen() ? 0 : Math.Min(side[1 - opened], f.Key.tradeVolume);
+                side[1 - opened] -= cover;
+                if (f.Key.psType.IsOpen() || f.Key.psType == FutureBiz.PositionType.CoverAutoOpenClose)
+                    side[opened] += f.Key.tradeVolume - cover;
+                if (cover > 0)
                     trades.Add(new KeyValuePair<FutureBiz.Trade, double>(f.Key, f.Value - last));
                 last = f.Value;
             }

@@ -23,20 +23,21 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:196, 037_ZenleTecServices/src/FinanceInfoService.cs:208
         public System.Collections.Generic.List<torsafen.NativeSecData> getCategoryChildrenByParentID(string arg0)
         {
-            // The stand-in holds no classification tree of securities: a root with no id or name, and no children.
-            return new List<NativeSecData>();
+            return StandInEngine.Contracts.SelectMany(Boards).Where(b => b.parentId != null && b.parentId == arg0)
+                .GroupBy(b => b.id).Select(g => g.First()).ToList();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:200
+        // The contracts of a board and of the boards below it.
         public System.Collections.Generic.List<long> getCategoryCodesByParentID(string arg0)
         {
-            return new List<long>();
+            return StandInEngine.Contracts.Where(c => Boards(c).Any(b => b.id == arg0)).Select(c => c.CodeId.id).ToList();
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:192
         public torsafen.NativeSecData getCategoryRootData()
         {
-            return new NativeSecData();
+            return Root;
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:595
@@ -51,18 +52,29 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
+        private static NativeSecData Root
+        {
+            get { return new NativeSecData { id = "F1", name = "所有板块" }; }
+        }
+
         /// <summary>
-        /// The boards of market.xml's contracts, in the client's category ids: futures under F102, options under F103,
-        /// others under F101; below each an exchange ("F102.SHFE") and below that a variety ("F102.SHFE.rb"), the
-        /// board a contract belongs to.
+        /// The boards of market.xml's contracts below the root (level -1), in the client's category ids: futures under
+        /// F102, options under F103, others under F101; below each an exchange ("F102.SHFE") and below that a variety
+        /// ("F102.SHFE.rb"), the board a contract belongs to.
         /// </summary>
         private static NativeSecData Board(StandInEngine.Contract c, int level)
         {
             string top = c.CodeId.category == NativeCategory.CategoryFutures ? "F102" : c.CodeId.category == NativeCategory.CategoryOptions ? "F103" : "F101";
             string exchange = top + "." + c.CodeId.exch;
-            return level == 0 ? new NativeSecData { id = top, name = top == "F102" ? "国内期货" : top == "F103" ? "期权" : "股票" }
+            return level < 0 ? Root : level == 0 ? new NativeSecData { id = top, name = top == "F102" ? "国内期货" : top == "F103" ? "期权" : "股票", parentId = Root.id }
                 : level == 1 ? new NativeSecData { id = exchange, name = c.CodeId.exch.ToString(), parentId = top }
                 : new NativeSecData { id = exchange + "." + c.Variety, name = c.VarietyName, parentId = exchange };
+        }
+
+        // A contract's boards from the root down to its variety.
+        private static IEnumerable<NativeSecData> Boards(StandInEngine.Contract c)
+        {
+            return Enumerable.Range(-1, 4).Select(level => Board(c, level));
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:228
@@ -74,7 +86,7 @@ namespace torsafen
         // 037_ZenleTecServices/src/FinanceInfoService.cs:238
         public torsafen.NativeSecData getSecDataById(string arg0)
         {
-            return StandInEngine.Contracts.SelectMany(c => new[] { Board(c, 0), Board(c, 1), Board(c, 2) }).FirstOrDefault(b => b.id == arg0);
+            return StandInEngine.Contracts.SelectMany(Boards).FirstOrDefault(b => b.id == arg0);
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:646, 037_ZenleTecServices/src/FinanceInfoService.cs:810
