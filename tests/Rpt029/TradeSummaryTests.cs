@@ -44,8 +44,9 @@ namespace Tests.Rpt029
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
 
             var before = Summary();
-            var open = center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = CSI300, direct = Direct.Buy, psType = PositionType.Open } });
-            var cover = center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = CSI300, direct = Direct.Sell, psType = PositionType.Cover } });
+            // Both sent as 快速下单 sends them, 自动开平: the buy opens, the sell closes.
+            var open = center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = CSI300, direct = Direct.Buy, psType = PositionType.CoverAutoOpenClose } });
+            var cover = center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = CSI300, direct = Direct.Sell, psType = PositionType.CoverAutoOpenClose } });
             Assert.True(open.Succcess && cover.Succcess);
             Trade[] fills = null;
             Assert.True(SpinWait.SpinUntil(() => (fills = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Where(t => t.codeId.id == CSI300.id).ToArray()).Length >= 2, 5000));
