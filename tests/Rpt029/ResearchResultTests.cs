@@ -17,7 +17,7 @@ namespace Tests.Rpt029
     [Collection("ServiceLocator")]
     public class ResearchResultTests
     {
-        // 策略研究's 优化任务结果 of a unit the engine ran: nothing was tested, so the page opens with no rows.
+        // 策略研究's 优化任务结果 of a unit: the stand-in's optimiser tests nothing, so the page opens with no rows.
         [Fact]
         public void FinishedUnitsResultsOpenWithNoRows()
         {
