@@ -3,6 +3,8 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using BriviVik.Modules.Rpt.Views;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
 using ZenleTec.Modules.Entities.StrategyResearch;
@@ -10,7 +12,6 @@ using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Modules.Interfaces.TradeUnit;
-using ZenleTec.Modules.Rpt.Views;
 
 namespace Tests.Rpt029
 {
@@ -35,11 +36,17 @@ namespace Tests.Rpt029
             var research = new StrategyResearchModel { WorkSpaceName = "工作区2" };
             var unit = new ResearchUnitModel { GroupName = "MA", UnitName = "m2509_D1", Tactics = new List<CTacticSetting>() };
             Assert.True(ServiceLocator.Current.GetInstance<IStrategyResearchService>().AppendTradeFormulaItems(research, unit, new List<CTacticSetting> { new CTacticSetting(ma) }).Succcess);
-            var page = new OptimizeResultViewModel();
-            page.Init(research, unit);
+            // As 优化任务结果 opens it: the page is set, then docked and shown.
+            var view = new OptimizeResultView();
+            view.ControlModel.Init(research, unit);
+            var form = new Form();
+            form.Controls.Add(view);
+            form.Show();
+            Application.DoEvents();
 
-            Assert.True(page.IsEnableSetting);
-            Assert.Empty(page.CombiRptList);
+            Assert.True(view.Controls.Find("tlSpace", true).Single().Visible);
+            Assert.Empty(view.ControlModel.CombiRptList);
+            form.Close();
         }
     }
 }

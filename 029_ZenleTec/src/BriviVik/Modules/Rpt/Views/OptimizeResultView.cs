@@ -854,6 +854,9 @@ namespace BriviVik.Modules.Rpt.Views
             this.HandleRefreshOptimizeColumns(0, 0);           
             _ViewModel.RefreshNColTextsAction = this.RefreshNColsTexts;
             RefreshNColsTexts();
+            // The page was set (Init) after the bindings were made; Mono's BindingSource over one object passes no
+            // change on, so the bindings read it again (which panel shows, the chart's name).
+            m_bsVM.ResetBindings(false);
             tlpProcess.Visible = _ViewModel.RptProcessVisible;
             barRealTime.GetBarControl().Enabled = _ViewModel.IsEnableSetting;
             // With DataSourceUpdateMode.Never the grid only reads Datas from the view model and
