@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using BriviVik.Common;
+using BriviVik.Modules.Services.Futures;
 using CyvaNix.Common;
 using ZenleTec.Modules.Interfaces;
 using LanroVik.Forms;
@@ -33,6 +34,8 @@ namespace Tests.DalnoTia003
                 // The start size on the 1400 x 900 screen the programs are run on is 80 % of it: 1120 px wide.
                 Assert.All(band, b => Assert.True(b.Location.X + b.Size.Width <= 1120, b.Text));
             }
+            // The form took the data manager's system events; they go to no disposed form in later tests.
+            DataManager.Instance.OnReqNativeSystemEvent = null;
         }
     }
 }
