@@ -69,33 +69,6 @@ namespace ZenleTec.Modules.Trade.Views
             base.Dispose(disposing);
         }
     }
-
-    /// <summary>
-    /// 策略监控
-    /// </summary>
-    public class TacticMonitorUC : MonitorUC, IActivate
-    {
-        public TacticMonitorViewModel ViewModel { get; private set; }
-
-        public TacticMonitorUC()
-        {
-            ViewModel = ServiceLocator.Current.GetInstance<TacticMonitorViewModel>();
-            AddButton("查询", ViewModel.QueryCommand);
-            AddButton("交易日统计条件", ViewModel.ShowTradingDayOptionCommand);
-            ViewModel.RefreshGridAction = level => m_Grid.Refresh();
-            ViewModel.RefreshGridTotalAction = level => m_Grid.Refresh();
-            m_Grid.DataSource = ViewModel.GroupItems;
-        }
-
-        public void Activated()
-        {
-            m_Grid.Refresh();
-        }
-
-        public void Deactivate()
-        {
-        }
-    }
 }
 
 namespace ZenleTec.Modules.Trade.Views.TradeCenter
