@@ -411,7 +411,8 @@ namespace CalvaVia.Services
 
         public Dictionary<string, List<object>> GetDTTradeUnitServices()
         {
-            return GetDTSpaceModuleList<object>();
+            // 各工作区中策略单元页的交易服务（策略监控、策略汇总由此遍历交易单元）
+            return GetDTSpaceModuleList<TradeUnitView>().ToDictionary(kv => kv.Key, kv => kv.Value.Select(c => (object)c.ViewModel.ProgramTradeService).ToList());
         }
 
         public bool IsCurrentPageModuleCanModify()

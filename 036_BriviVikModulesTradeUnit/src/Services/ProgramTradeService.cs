@@ -1626,6 +1626,49 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             List<CTacticMonitorSummaryItem> result = new List<CTacticMonitorSummaryItem>();
 
+            // 引擎最近一次推送的单元数据：每层的持仓、市值和单元的收益率、交易日
+            TradeUnitModel unit = treeUnit.DataObject;
+            ProgramUnitData unitData = m_Spi.ReadTradeUnitLastData(unit.ID);
+            if (unitData == null)
+            {
+                return result;
+            }
+
+            double dBaseRate = unit.StrategyTradeSetting.BaseAccountSetting.Rate;
+            double dEquity = unit.StrategyTradeSetting.BaseAccountSetting.Equity;
+            bool bVirtualAccount = !NormalCommon.IsZero(dBaseRate, 0.01);
+            // htLoginedInvestorAccount 为空时取全部账户，否则只取登录账户
+            List<CTradeUnitAccountBinding> listAccount = unit.StrategyTradeSetting.AccountBindingList.Where(c => c.Selected && c.AccountID != null && !NormalCommon.IsZero(c.Rate, 0.01)
+                && (htLoginedInvestorAccount == null || htLoginedInvestorAccount.ContainsKey(c.AccountID.Key))).ToList();
+
+            foreach (NativeTradeUnitSourceData layer in unitData.sourceData)
+            {
+                TradeGoodsModel goods = unit.Goods.FirstOrDefault(c => c.ID == layer.codeSeq);
+                if (goods == null)
+                {
+                    continue;
+                }
+                NativeTradeUnitStrategy strategy = new NativeTradeUnitStrategy
+                {
+                    positionInfos = new NativePositionInfo[] { new NativePositionInfo { codeSeqId = layer.codeSeq, longPos = layer.longPos, shortPos = layer.shortPos, longPosValue = layer.longPosValue, shortPosValue = layer.shortPosValue, dRatios = layer.ratios, dLastEntryPrice = layer.lastEntryPrice, tradeStatusType = layer.tradeStatusType } },
+                    tradingDay = unitData.TradingDay,
+                    dTodayProfitRate = unitData.TodayProfitRate,
+                    dPositionProfitRate = unitData.PositionProfitRate,
+                    dTotalProfitRate = unitData.TotalProfitRate,
+                    dMaxDrawDownRate = unitData.MaxDrawDownRate,
+                };
+                GoodsKey goodsKey = goods.GoodsSetting.GoodsKey;
+
+                if (bVirtualAccount)
+                {
+                    result.Add(new CTacticMonitorSummaryItem(unit.ID, treeUnit.GroupName, goods.CodeType, goodsKey, goods.Abbr, CTacticMonitorSummaryItem.BaseAccountCode, CTacticMonitorSummaryItem.BaseAccountCode, true, strategy, dBaseRate, dBaseRate, dEquity, true, null));
+                }
+                foreach (CTradeUnitAccountBinding binding in listAccount)
+                {
+                    result.Add(new CTacticMonitorSummaryItem(unit.ID, treeUnit.GroupName, goods.CodeType, goodsKey, goods.Abbr, binding.AccountID.Key, binding.AccountID.Desc, false, strategy, binding.Rate, dBaseRate, dEquity, bVirtualAccount, null));
+                }
+            }
+
             return result;
         }
 
