@@ -152,6 +152,7 @@ namespace ZenleTec.Modules.Trade.Views
                 if (Grid.CurrentRow?.DataBoundItem != null)
                 {
                     m_onlyCheckOne(Grid.CurrentRow.DataBoundItem);
+                    ShowAllSelect();
                 }
             }
 
