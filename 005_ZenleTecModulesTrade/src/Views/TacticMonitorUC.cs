@@ -99,14 +99,14 @@ namespace ZenleTec.Modules.Trade.Views
                 m_unChecked = unCheckedCommand;
                 m_onlyCheckOne = onlyCheckOne;
                 Grid.Tag = this;
-                Grid.Columns.Add(new DataGridViewCheckBoxColumn { HeaderText = "选择", DataPropertyName = "IsSelected", Width = 40 });
-                Total.Columns.Add(new DataGridViewTextBoxColumn { Width = 40 });
+                Grid.Columns.Add(new DataGridViewCheckBoxColumn { HeaderText = "选择", DataPropertyName = "IsSelected", FillWeight = 40 });
+                Total.Columns.Add(new DataGridViewTextBoxColumn { FillWeight = 40 });
                 foreach (string spec in specs)
                 {
                     string[] parts = spec.Split('|');
                     foreach (DataGridView grid in new[] { Grid, Total })
                     {
-                        var column = new DataGridViewTextBoxColumn { HeaderText = parts[0], DataPropertyName = parts[1], Width = 90 };
+                        var column = new DataGridViewTextBoxColumn { HeaderText = parts[0], DataPropertyName = parts[1] };
                         column.DefaultCellStyle.Format = parts[2];
                         if (parts[2].Length > 0)
                         {
@@ -120,7 +120,6 @@ namespace ZenleTec.Modules.Trade.Views
                 Total.DefaultCellStyle.SelectionForeColor = Total.DefaultCellStyle.ForeColor;
                 Total.Height = Total.RowTemplate.Height + 3;
                 Total.ScrollBars = ScrollBars.None;
-                Grid.Scroll += (s, e) => Total.HorizontalScrollingOffset = Grid.HorizontalScrollingOffset;
                 Grid.CellClick += Grid_CellClick;
                 Grid.CellMouseDown += (s, e) => { if (e.Button == MouseButtons.Right && e.RowIndex >= 0) Grid.CurrentCell = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex < 0 ? 0 : e.ColumnIndex]; };
                 AllSelect.Click += (s, e) => setAll(AllSelect.Checked);
@@ -128,7 +127,12 @@ namespace ZenleTec.Modules.Trade.Views
 
             private static DataGridView NewGrid(DockStyle dock)
             {
-                return new DataGridView { Dock = dock, ReadOnly = true, AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
+                var grid = new DataGridView { Dock = dock, ReadOnly = true, AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
+                // 列多时标题折成两行
+                grid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+                grid.ColumnHeadersHeight = 38;
+                grid.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.True;
+                return grid;
             }
 
             // 勾选一行：改该行的选中，再交给视图模型的选中/取消命令重新统计
