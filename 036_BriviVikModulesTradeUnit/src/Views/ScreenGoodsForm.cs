@@ -386,6 +386,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             // controls.
             this.miProcName.DataBindings.Add("Caption", this.m_bsStock, "RunStatusInfo", false, DataSourceUpdateMode.OnPropertyChanged);
             this.miTimerStatusInfo.DataBindings.Add("Caption", this.m_bsStock, "TimerStatusInfo", false, DataSourceUpdateMode.OnPropertyChanged);
+            // Mono's BindingSource over the model (a single object) does not pass its changes on: the captions are read again.
+            ViewModel.StockUnitModel.PropertyChanged += (s, e) => { if (e.PropertyName == "RunStatusInfo" || e.PropertyName == "TimerStatusInfo") this.TryBeginInvoke(() => m_bsStock.ResetBindings(false)); };
 
             InitGoodsTreeList();
             InitTacticsTreeList();

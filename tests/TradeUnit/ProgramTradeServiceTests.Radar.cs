@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Practices.ServiceLocation;
+using torsafen;
+using Xunit;
+using ZenleTec.Modules.Entities.StockUnit;
+using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Modules.Interfaces;
+using ZenleTec.Modules.Interfaces.Tactic;
+using ZenleTec.Modules.Interfaces.TradeUnit;
+using ZenleTec.Services.Model.GoodsProperty;
+
+namespace Tests.TradeUnit
+{
+    public partial class ProgramTradeServiceTests
+    {
+        // 策略雷达's 执行选股 on a data source of two contracts with a formula group: the scan runs a unit in the engine
+        // and ends (完成), and a second scan runs and ends again.
+        [Fact]
+        public void RadarScanOfTwoContractsEndsAndASecondScanRuns()
+        {
+            BriviVik.Common.SysGlobals.LoadInitSysSettings();
+            BriviVik.Common.SysGlobals.LoadSysSettings();
+            var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
+            container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            var screen = ServiceLocator.Current.GetInstance<IScreenGoodsService>();
+            var goods = ServiceLocator.Current.GetInstance<IGoodsSettingService>();
+
+            var model = new StockUnitModel();
+            var group = screen.AppendGoodsGroup(model, "分组1");
+            screen.AddGoodsOnUnit(group, new List<GoodsSettingModel>
+            {
+                goods.GetGoodsSettingModelFromDefault(new GoodsKey(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001))),
+                goods.GetGoodsSettingModelFromDefault(new GoodsKey(new NativeCodeID("m2509", NativeExchange.DCE, 1002))),
+            });
+            screen.AppendTacitcsGroup(model, group).Add(new CTacticSetting(ServiceLocator.Current.GetInstance<ITacticManagerService>().GetStrategy("MACD", true)));
+
+            for (int scan = 0; scan < 2; scan++)
+            {
+                string before = model.RunStatusInfo;
+                screen.Exec(model);
+                Assert.True(SpinWait.SpinUntil(() => model.RunStatusInfo != before && model.RunStatusInfo.EndsWith(" 完成"), 10000), model.RunStatusInfo);
+            }
+        }
+    }
+}
