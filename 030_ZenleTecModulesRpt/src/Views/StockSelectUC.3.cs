@@ -213,6 +213,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 if (null != data)
                 {
                     ControlModel.RemoveCondition(new List<CSelectStockConditionSetting> { data });
+                    m_BsGroup.ResetBindings(false); // Mono's binding does not follow the group's PropertyChanged
                 }
                 return;
             }

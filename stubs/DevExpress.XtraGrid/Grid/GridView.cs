@@ -177,20 +177,27 @@ namespace DevExpress.XtraGrid.Views.Grid
             // A filled column's width is the grid's share for it (squeezed while the grid is still small), not the column's own.
             g.ColumnWidthChanged += (s, e) => { var c = ColumnAt(e.Column.Index); if (c != null && !syncing && e.Column.InheritedAutoSizeMode != DataGridViewAutoSizeColumnMode.Fill) { c.Width = e.Column.Width; RaiseColumnWidthChanged(c); } };
             g.ColumnDisplayIndexChanged += (s, e) => { var c = e.Column.Tag as GridColumn; if (c != null && !syncing) { c.VisibleIndexSilent(e.Column.DisplayIndex); RaiseColumnPositionChanged(c); } };
-            g.CellMouseClick += (s, e) =>
+            DataGridViewCellMouseEventHandler rowClick = (s, e) =>
             {
                 if (e.RowIndex < 0) return;
                 var me = new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
                 var c = ColumnAt(e.ColumnIndex);
-                RowCellClick?.Invoke(this, new RowCellClickEventArgs(me, e.RowIndex, c, GetRowCellValue(e.RowIndex, c)));
-                RowClick?.Invoke(this, new RowClickEventArgs(me, e.RowIndex));
-                // A cell that shows only its editor's button (登录/登出): a left click on it is a click of that button.
-                if (e.Button == MouseButtons.Left && c?.ColumnEdit is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.HideTextEditor)
+                var cellClick = new RowCellClickEventArgs(me, e.RowIndex, c, GetRowCellValue(e.RowIndex, c));
+                // Raised once the grid has handled its click (Mono's reads the clicked cell again after this event), so a
+                // handler may remove the clicked row, as on Windows.
+                g.BeginInvoke((Action)(() =>
                 {
-                    var button = be.Buttons.Cast<EditorButton>().FirstOrDefault(b => b.Visible && b.Enabled);
-                    if (button != null) be.RaiseButtonClick(GridControl, button);
-                }
+                    RowCellClick?.Invoke(this, cellClick);
+                    RowClick?.Invoke(this, new RowClickEventArgs(me, e.RowIndex));
+                    // A cell that shows only its editor's button (登录/登出): a left click on it is a click of that button.
+                    if (e.Button == MouseButtons.Left && c?.ColumnEdit is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.HideTextEditor)
+                    {
+                        var button = be.Buttons.Cast<EditorButton>().FirstOrDefault(b => b.Visible && b.Enabled);
+                        if (button != null) be.RaiseButtonClick(GridControl, button);
+                    }
+                }));
             };
+            g.CellMouseClick += rowClick;
             g.Scroll += (s, e) => { if (e.ScrollOrientation == ScrollOrientation.VerticalScroll) RaiseTopRowChanged(); };
             g.MouseDown += (s, e) => RaiseMouseDown(DXMouseEventArgs.GetMouseArgs(e));
             g.MouseMove += (s, e) => RaiseMouseMove(DXMouseEventArgs.GetMouseArgs(e));
