@@ -24,7 +24,8 @@ namespace torsafen
             var body = new XElement("body",
                 new XAttribute("flag", setting == null ? 0 : setting.flag),
                 new XAttribute("desc", setting?.desc ?? string.Empty),
-                new XAttribute("author", StrategyStore.UserName),
+                // Only a signed export (shared with others) names its author; the user's own files (workspaces, plans) name none.
+                new XAttribute("author", setting != null && (setting.flag & (int)NativeOptionExportType.EOption_Signed) != 0 ? StrategyStore.UserName : string.Empty),
                 new XElement("ext", extInfo ?? string.Empty));
             foreach (var key in keys ?? new List<CNativeStrategyKey>())
             {
@@ -67,7 +68,7 @@ namespace torsafen
         {
             return body.Elements("strategy").Select(x => new StrategyStore.Entry
             {
-                Key = new CNativeStrategyKey { author = author, strName = (string)x.Attribute("code"), type = (NativeStrategyType)Enum.Parse(typeof(NativeStrategyType), (string)x.Attribute("type")) },
+                Key = new CNativeStrategyKey { author = string.IsNullOrEmpty(author) ? StrategyStore.UserName : author, strName = (string)x.Attribute("code"), type = (NativeStrategyType)Enum.Parse(typeof(NativeStrategyType), (string)x.Attribute("type")) },
                 Name = (string)x.Attribute("name"),
                 Remark = (string)x.Attribute("remark"),
                 ReturnType = (NativeTBLReturnType)Enum.Parse(typeof(NativeTBLReturnType), (string)x.Attribute("returnType")),

@@ -229,12 +229,17 @@ namespace ZenleTec.Modules.Rpt.Views {
 			for (int i = 0; i < 4; i++) this.tlpReportSetting.RowStyles.Add(new System.Windows.Forms.RowStyle());
 			this.btOpenKChart.Text = "打开图表"; this.btOpenKChart.AutoSize = true;
 			this.tlpPlans.Dock = System.Windows.Forms.DockStyle.Left; this.tlpPlans.AutoSize = false; this.tlpPlans.Width = 240;
+			// The plan pane is one column: its buttons (three a row) above the plan lists, which take the rest of its height.
+			this.tlpPlans.ColumnCount = 1; this.tlpPlans.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F)); this.tlpPlans.RowStyles[1] = new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F);
+			this.tableLayoutPanel1.ColumnCount = 3;
+			this.tableLayoutPanel4.Dock = System.Windows.Forms.DockStyle.Fill; this.tableLayoutPanel4.AutoSize = false; this.tableLayoutPanel4.ColumnCount = 1; this.tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F)); this.tableLayoutPanel4.RowStyles[0] = new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F);
+			this.tableLayoutPanel5.Dock = System.Windows.Forms.DockStyle.Fill; this.tableLayoutPanel5.AutoSize = false; this.tableLayoutPanel5.ColumnCount = 1; this.tableLayoutPanel5.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F)); this.tableLayoutPanel5.RowStyles[0] = new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F);
 			this.tlpGroups.Dock = System.Windows.Forms.DockStyle.Fill; this.tlpGroups.AutoSize = false; this.tlpGroups.AutoScroll = true; this.tlpGroups.ColumnCount = 1;
 			this.splitter1.Dock = System.Windows.Forms.DockStyle.Left;
 			this.splitter2.Visible = false; this.splitter3.Visible = false;
 			this.panelGroupQuote.AutoSize = true; this.panelGroupQuote.Dock = System.Windows.Forms.DockStyle.Top;
 			this.panelBottom.Height = 0; this.panelBottom.Dock = System.Windows.Forms.DockStyle.Top;
-			this.tcPlans.Height = 400; this.tcPlans.Dock = System.Windows.Forms.DockStyle.Top;
+			this.tcPlans.Height = 400; this.tcPlans.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.pageSysPlans.Text = "系统方案"; this.pageCustomPlans.Text = "自定义方案";
 			this.tcPlans.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] { this.pageSysPlans, this.pageCustomPlans });
 			this.colSysPlanDelete.FieldName = "ImageDelete"; this.colSysPlanDelete.Caption = ""; this.colSysPlanDelete.Visible = true;

@@ -190,7 +190,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     RowCellClick?.Invoke(this, cellClick);
                     RowClick?.Invoke(this, new RowClickEventArgs(me, e.RowIndex));
                     // A cell that shows only its editor's button (登录/登出): a left click on it is a click of that button.
-                    if (e.Button == MouseButtons.Left && c?.ColumnEdit is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.HideTextEditor)
+                    if (e.Button == MouseButtons.Left && e.Clicks == 1 && c?.ColumnEdit is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.HideTextEditor)
                     {
                         var button = be.Buttons.Cast<EditorButton>().FirstOrDefault(b => b.Visible && b.Enabled);
                         if (button != null) be.RaiseButtonClick(GridControl, button);
@@ -198,6 +198,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 }));
             };
             g.CellMouseClick += rowClick;
+            // Mono raises the second click of a double click only as CellMouseDoubleClick: it is a row click with two clicks.
+            g.CellMouseDoubleClick += rowClick;
             g.Scroll += (s, e) => { if (e.ScrollOrientation == ScrollOrientation.VerticalScroll) RaiseTopRowChanged(); };
             g.MouseDown += (s, e) => RaiseMouseDown(DXMouseEventArgs.GetMouseArgs(e));
             g.MouseMove += (s, e) => RaiseMouseMove(DXMouseEventArgs.GetMouseArgs(e));
