@@ -150,7 +150,7 @@ namespace DalnoTia.Modules.Quote.View
             var row = gridView.GetRow(e.FocusedRowHandle) as TickDeepLevelModel;
             if (row != null && ViewModel != null)
             {
-                ViewModel.SelectedCodeID = row.TickEntity.CodeID;
+                ViewModel.SelectCode(row.TickEntity.CodeID);
             }
         }
     }
