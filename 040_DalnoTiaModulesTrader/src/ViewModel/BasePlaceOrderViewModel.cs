@@ -97,6 +97,17 @@ namespace DalnoTia.Modules.Trader.ViewModel
             SetSelectedTradeAccount();
         }
 
+        //根据复选框的情况更新选择的交易账户：只算既勾选又可用的账户
+        protected override void SetSelectedTradeAccount()
+        {
+            SelectedTradeAccounts.Clear();
+            var list = (view as IBasePlaceOrderCommonView)?.GetSelectedTradeAccount(TradeAccList);
+            foreach (var tradeAcc in list?.Where(it => it.IsChecked && it.IsEnabled) ?? Enumerable.Empty<TradeAccountEntity>())
+            {
+                SelectedTradeAccounts.Add(tradeAcc.GetTradeAccount());
+            }
+        }
+
         protected virtual void SetDefaultOrderAccount()
         {
         }
