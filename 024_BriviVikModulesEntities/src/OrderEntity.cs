@@ -13,6 +13,7 @@ namespace BriviVik.Modules.Entities
     public class OrderEntity : ObservableEntity
     {
         private Order order;
+        private static readonly CNativeCodeProperty codePropertyService = new CNativeCodeProperty();
 
         public OrderEntity(Order order)
         {
@@ -40,7 +41,7 @@ namespace BriviVik.Modules.Entities
             Index = string.IsNullOrWhiteSpace(order.localOrderNo) ? 0 : Convert.ToInt64(order.localOrderNo);
             Status = order.status;
             OrderVolume = order.quantity;
-            FillAmount = order.fillAmount;
+            FillAmount = GetFillAmount(order);
             FilledVolume = order.fillAmount;
             SurplusVolume = order.quantity - order.fillAmount;
             FillPrice = order.fillPrice;
@@ -58,6 +59,16 @@ namespace BriviVik.Modules.Entities
             }
             // Lists that show the entity (the order lists' real-time sources) read it again.
             RaisePropertyChanged(null);
+        }
+
+        /// <summary>
+        /// 成交额 = 成交均价 * 成交手数 * 合约单位 * 合约乘数，与成交列表的成交额一致
+        /// </summary>
+        private static long GetFillAmount(Order order)
+        {
+            NativeCodeProperty codeProperty = null;
+            codePropertyService.GetCodePropertyByCodeid(order.codeId, ref codeProperty);
+            return codeProperty == null ? 0 : (long)Math.Round(order.fillPrice * order.fillAmount * codeProperty.contractUnit * codeProperty.bigPointValue);
         }
 
         /// <summary>

@@ -79,5 +79,18 @@ namespace Tests.Quote045
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.Last != last; }, 20000));
             forms[1].Close();
         }
+
+        // The board's first row is the linked windows' contract as soon as its rows bind: 交易 → 交易师 opened before any
+        // row is clicked takes the page's ganged code (013 BaseMainForm.BarButtonTraderOrder_Click).
+        [Fact]
+        public void BoardSendsItsFirstRowToItsPageWhenItsRowsBind()
+        {
+            // As FormPage's constructor makes itself the current page before its modules are built.
+            SysGlobals.CurrentPageCode = 4801;
+            var pane = FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup);
+            var codes = new BriviVik.Modules.Common.ViewModels.BaseGangedViewModel().GetGangedMsg(SysGlobals.CurrentPageCode).GetCodeIDList();
+            Assert.Equal("rb2510", codes.Single().code);
+            pane.Cleanup();
+        }
     }
 }
