@@ -45,7 +45,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             ControlModel.PlaceOrderPaneIndex = placeOrderPane;
             ViewModel = ControlModel;
             // 单个对象作数据源时 Mono 的 BindingSource 不转发属性变化：视图模型一变就把界面刷新一次
-            ControlModel.PropertyChanged += (s, e) => this.TryBeginInvoke(() => bs.ResetBindings(false));
+            ControlModel.PropertyChanged += (s, e) => this.TryBeginInvoke(() => { if (e.PropertyName == "CurrentCPEntity") ReadCurrentContract(); bs.ResetBindings(false); });
             contractPropertyInput.ContractPropertyTypeChanged += (s, e) =>
             {
                 if (ControlModel != null)
@@ -79,9 +79,23 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         private bool isLoaded;
 
+        /// <summary>
+        /// Mono's BindingSource made for a member ("CurrentCPEntity") reads it only once: the code box's binding reads
+        /// the contract again (one set before the form showed, or a new one).
+        /// </summary>
+        private void ReadCurrentContract()
+        {
+            if (bs.GetRelatedCurrencyManager("CurrentCPEntity").List is BindingSource related)
+            {
+                related.DataMember = string.Empty;
+                related.DataMember = "CurrentCPEntity";
+            }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            ReadCurrentContract();
             // As the handicap order pane: the view model loads its settings and accounts and subscribes once.
             if (isLoaded || ControlModel == null)
             {
