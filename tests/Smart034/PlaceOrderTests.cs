@@ -184,6 +184,23 @@ namespace Tests.Smart034
                 && grid.Rows.Cast<WinForms.DataGridViewRow>().Select(r => r.DataBoundItem).SequenceEqual(vm.TradeAccPostionList); }, 5000));
         }
 
+        // 交易 → 交易师 hands the trader its contract before the window shows: its code box shows the contract.
+        [Fact]
+        public void TraderCodeBoxShowsTheContractItOpensOn()
+        {
+            LogIn();
+            OpenForm();
+            var trader = new TraderIndex();
+            trader.setCodeIDs(new List<NativeCodeID> { Rebar });
+            using (var host = new WinForms.Form())
+            {
+                host.Controls.Add(trader);
+                host.Show();
+                var box = AllControls(trader).OfType<BriviVik.Modules.Common.View.Common.SearchItemInput>().Single();
+                Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return box.Text == "rb2510"; }, 5000));
+            }
+        }
+
         private static IEnumerable<WinForms.Control> AllControls(WinForms.Control c) => c.Controls.Cast<WinForms.Control>().SelectMany(x => new[] { x }.Concat(AllControls(x)));
 
         [Fact]
