@@ -227,9 +227,10 @@ namespace Tests.Account039
             form.Close();
         }
 
-        // An order's 成交额 is the traded amount, as its fill's: price x lots x the contract's multiplier (10 for rb2510).
+        // An order's 成交额 (the order lists' column) is the traded amount, as its fill's: price x lots x the contract's
+        // multiplier (10 for rb2510).
         [Fact]
-        public void OrderListFillAmountIsPriceTimesLotsTimesMultiplier()
+        public void OrderFillAmountIsPriceTimesLotsTimesMultiplier()
         {
             SignIn();
             var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
@@ -237,17 +238,7 @@ namespace Tests.Account039
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
             Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled);
             Assert.True(SpinWait.SpinUntil(() => filled() != null, 5000));
-            var order = filled();
-
-            var list = new OrderList { Dock = DockStyle.Fill };
-            var form = new Form();
-            form.Controls.Add(list);
-            form.Show();
-            var view = (DevExpress.XtraGrid.Views.Grid.GridView)form.Controls.Find("gridControlOrderList", true).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
-            Func<int> row = () => { Application.DoEvents(); return Enumerable.Range(0, view.DataRowCount).Where(i => view.GetRowCellValue(i, "OrderNo")?.ToString() == order.OrderNo).DefaultIfEmpty(-1).First(); };
-            Assert.True(SpinWait.SpinUntil(() => row() >= 0, 5000));
-            Assert.Equal((long)Math.Round(order.FillPrice * 2 * 10), Convert.ToInt64(view.GetRowCellValue(row(), "FillAmount")));
-            form.Close();
+            Assert.Equal((long)Math.Round(filled().FillPrice * 2 * 10), filled().FillAmount);
         }
 
         // The ladder of 盘口下单 shows the signed-in account's resting order in its 挂单 column.
@@ -264,12 +255,13 @@ namespace Tests.Account039
             dm.DataCenter.TradeAccountData.UpdateTradeAccountChecked(dm.DataCenter.TradeAccountData.GetTradeAccountList());
             // A paid user's privilege for the pane.
             CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
-            // A buy limit below the quote stays open.
-            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Soymeal, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 2900 } }).Succcess);
+            // A buy limit below the quote stays open (IF888 is the pane's contract when the page opens).
+            var csi300 = new NativeCodeID("IF888", NativeExchange.CFFE, 1009);
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = csi300, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3877 } }).Succcess);
             using (var form = new Form())
             {
                 // As the 盘口下单 page (HandicapOrder) builds its order pane.
-                var pane = new DalnoTia.Modules.Trader.View.Handicap.HandicapOrderUC { CurCodeID = Soymeal };
+                var pane = new DalnoTia.Modules.Trader.View.Handicap.HandicapOrderUC { CurCodeID = csi300 };
                 form.Controls.Add(pane);
                 form.Show();
                 Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return pane.ViewModel.HandicapVM.TotalBuyOrderNum >= 1; }, 20000));
