@@ -226,5 +226,47 @@ namespace Tests.Account039
             Assert.False(shown());
             form.Close();
         }
+
+        // An order's 成交额 (the order lists' column) is the traded amount, as its fill's: price x lots x the contract's
+        // multiplier (10 for rb2510).
+        [Fact]
+        public void OrderFillAmountIsPriceTimesLotsTimesMultiplier()
+        {
+            SignIn();
+            var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
+            Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled);
+            Assert.True(SpinWait.SpinUntil(() => filled() != null, 5000));
+            Assert.Equal((long)Math.Round(filled().FillPrice * 2 * 10), filled().FillAmount);
+        }
+
+        // The ladder of 盘口下单 shows the signed-in account's resting order in its 挂单 column.
+        [Fact]
+        public void HandicapLadderCountsTheAccountsRestingOrder()
+        {
+            // The quotes start with the data center, as at the program's sign-in.
+            dm.Init(false);
+            SignIn();
+            // The settings service the order pane asks for, from the module that exports it.
+            var container = new System.ComponentModel.Composition.Hosting.CompositionContainer(new System.ComponentModel.Composition.Hosting.AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly));
+            Microsoft.Practices.ServiceLocation.ServiceLocator.SetLocatorProvider(() => new ZenleTec.Modules.Interfaces.MefServiceLocatorAdapter(container));
+            // The account page, opened at sign-in, ticks the accounts it lists.
+            dm.DataCenter.TradeAccountData.UpdateTradeAccountChecked(dm.DataCenter.TradeAccountData.GetTradeAccountList());
+            // A paid user's privilege for the pane.
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
+            // A buy limit below the quote stays open (IF888 is the pane's contract when the page opens).
+            var csi300 = new NativeCodeID("IF888", NativeExchange.CFFE, 1009);
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = csi300, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3877 } }).Succcess);
+            using (var form = new Form())
+            {
+                // As the 盘口下单 page (HandicapOrder) builds its order pane.
+                var pane = new DalnoTia.Modules.Trader.View.Handicap.HandicapOrderUC { CurCodeID = csi300 };
+                form.Controls.Add(pane);
+                form.Show();
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return pane.ViewModel.HandicapVM.TotalBuyOrderNum >= 1; }, 20000));
+                form.Close();
+            }
+        }
     }
 }
