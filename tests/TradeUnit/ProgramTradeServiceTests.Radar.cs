@@ -47,6 +47,8 @@ namespace Tests.TradeUnit
                 screen.Exec(model);
                 Assert.True(SpinWait.SpinUntil(() => model.RunStatusInfo != before && model.RunStatusInfo.EndsWith(" 完成"), 10000), model.RunStatusInfo);
             }
+            // Its loop stops, as at the program's exit, so no later test shares the locator with it.
+            screen.Close();
         }
     }
 }
