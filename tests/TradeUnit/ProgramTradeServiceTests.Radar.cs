@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
-using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
@@ -24,11 +20,8 @@ namespace Tests.TradeUnit
         [Fact]
         public void RadarScanOfTwoContractsEndsAndASecondScanRuns()
         {
-            BriviVik.Common.SysGlobals.LoadInitSysSettings();
-            BriviVik.Common.SysGlobals.LoadSysSettings();
-            var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
-            container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
-            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            // The modules' container, as the program's bootstrapper makes it.
+            StartProgramTradeService();
             var screen = ServiceLocator.Current.GetInstance<IScreenGoodsService>();
             var goods = ServiceLocator.Current.GetInstance<IGoodsSettingService>();
 
