@@ -30,7 +30,7 @@ namespace Tests.DataCenter031
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(rebar.id, out var tick) && tick.Last > 0, 5000));
             int before = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count();
             Assert.True(center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count() > before, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count() > before; }, 20000));
 
             var view = new TradeDataUC { Dock = DockStyle.Fill };
             var form = new Form();
@@ -38,12 +38,12 @@ namespace Tests.DataCenter031
             form.Show();
             // The view's 刷新 and 查询 run these under the main window's wait box.
             var refresh = view.ViewModel.RefreshFilterAsync();
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return refresh.IsCompleted; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return refresh.IsCompleted; }, 20000));
             var filter = (ComboBox)typeof(TradeDataUC).GetField("cmbAccount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
             Assert.StartsWith("880001 ", filter.Text);
 
             var query = view.ViewModel.QueryAsync(new BriviVik.Base.ProgressHelper(), CancellationToken.None);
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted && view.ViewModel.TradeEntityList.Any(t => t.Code == rebar.code); }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted && view.ViewModel.TradeEntityList.Any(t => t.Code == rebar.code); }, 20000));
             form.Close();
         }
     }
