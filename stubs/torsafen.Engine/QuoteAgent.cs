@@ -30,7 +30,8 @@ namespace torsafen
             lock (depthSpis)
             {
                 targets = depthSpis.Select(kv => new KeyValuePair<CNativeDepthSpi, long[]>(kv.Value, subscribed[kv.Key].ToArray())).ToList();
-                deals = dealCodes.Select(kv => new KeyValuePair<CNativeDealListsSpi, long>(dealSpis[kv.Key], kv.Value)).ToList();
+                // A deal-list subscription whose callback is gone (unregistered, or after exit) gets no tick.
+                deals = dealCodes.Where(kv => dealSpis.ContainsKey(kv.Key)).Select(kv => new KeyValuePair<CNativeDealListsSpi, long>(dealSpis[kv.Key], kv.Value)).ToList();
                 sales = timeSalesCodes.Select(kv => new KeyValuePair<CNativeTimeSalesSpi, long>(timeSalesSpis[kv.Key], kv.Value)).ToList();
             }
             // A contract moves when a depth, deal-list or time-sales subscription holds it.

@@ -34,5 +34,25 @@ namespace Tests.ZenleTecServices
             QuoteService.Instance.GetLastMarketDatas(new List<NativeCodeID> { codeId }, ref ticks);
             Assert.Equal(data.last, ticks[0].last);
         }
+
+        // A deal list that subscribes again after its callback was unregistered (027 DealDetailsViewModel's
+        // Resubscribe after Cleanup) leaves a subscription for a gone callback: the quote timer passes it and
+        // goes on pushing the other subscriptions' ticks.
+        [Fact]
+        public void TickForADealListWhoseCallbackIsGonePasses()
+        {
+            var center = DataManager.Instance.MarketDataCenter;
+            var codeId = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+            var deals = new BriviVik.Modules.KChart.Services.DealListsService(null);
+            deals.RegisterSpi();
+            deals.UnregisterSpi();
+            center.subscribeDealLists(deals.SpiID, new NativeMDQuery { codeID = codeId });
+            var depth = new DepthQuoteService(DataManager.Instance.DataCenter);
+            int handle = center.registerSpi(depth);
+            center.subscribeQuote(handle, new List<NativeCodeID> { codeId });
+            var quotes = DataManager.Instance.DataCenter.MarketDataDeepLevelData;
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => quotes.CodeDics.TryGetValue(codeId.id, out var tick) && tick.Last > 0, 5000));
+            center.unregisterSpi(handle);
+        }
     }
 }

@@ -71,10 +71,12 @@ namespace torsafen
                 : new NativeSecData { id = exchange + "." + c.Variety, name = c.VarietyName, parentId = exchange };
         }
 
-        // A contract's boards from the root down to its variety.
+        // A contract's boards from the root down to its variety, and the boards of market.xml that list it ("code.exchange").
         private static IEnumerable<NativeSecData> Boards(StandInEngine.Contract c)
         {
-            return Enumerable.Range(-1, 4).Select(level => Board(c, level));
+            return Enumerable.Range(-1, 4).Select(level => Board(c, level)).Concat(StandInEngine.Market.Elements("board")
+                .Where(b => ((string)b.Attribute("codes")).Split(',').Contains(c.CodeId.code + "." + c.CodeId.exch))
+                .Select(b => new NativeSecData { id = (string)b.Attribute("id"), name = (string)b.Attribute("name"), parentId = (string)b.Attribute("parent") }));
         }
 
         // 037_ZenleTecServices/src/FinanceInfoService.cs:228
