@@ -17,7 +17,7 @@ namespace Tests.ZenleTecServices
     public class F10BoardTests
     {
         // F10 (013 HotKeyHelper.OpenF10) opens its page for a TB指数 code that board F1010030000 lists; the page's
-        // code box offers the board's stocks, and 000300 picked there gets its F10 address.
+        // code box offers the board's stocks, 000300 among them, and the page gives 000300 its F10 address.
         [Fact]
         public void F10BoardListsTheTBIndexAndThePageOffers000300()
         {
