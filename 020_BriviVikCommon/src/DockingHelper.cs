@@ -306,7 +306,7 @@ namespace BriviVik.Common
 				{
 					FileHelper.DeleteFile(setting.FileName);
 					FileHelper.DeleteFile(oldLayout);
-					WorkspaceCacheExtensions.Rename(oldName, newName);
+					WorkspaceFolderCacheManager.Instance.ChangeWorkspaceFileName(setting.IsSystem ? WorkspaceMode.System : WorkspaceMode.User, setting.FileName, newFile);
 				}
 				WorkspaceAbstractionManager.Instance.Flush();
 			}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using BelriVia.Core.View.Page;
 using BriviVik.Common;
 using BriviVik.Common.Services;
@@ -61,6 +62,24 @@ namespace Tests.Workspace020
             service.RemoveComponent(name, ModuleItemConstant.DealReport);
             Assert.False(item.ContainsModule(ModuleItemConstant.DealReport.ModuleClass));
             Assert.Equal(string.Empty, item.Modules);
+        }
+
+        [Fact]
+        public void RenamedWorkspace_IsListedUnderItsNewName()
+        {
+            var folder = Path.GetFullPath(SystemConfig.CustomPagePath);
+            File.Delete(Path.Combine(folder, "WS_R4B.sws"));
+            // A user's workspace: the shipped QuoteKLine page signed again as the user's own.
+            WorkspaceIOOperator.ExtractSignedFile(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "SystemWorkspace", "QuoteKLine.sws"), out var info);
+            WorkspaceIOOperator.CreateSignedFile(Path.Combine(folder, "WS_R4A.sws"), new List<torsafen.CNativeStrategyKey>(), info.ExtInfo, torsafen.NativeOptionExportType.EOption_None, "");
+            WorkspaceFolderCacheManager.Instance.Build();
+
+            DockingHelper.ChangeSignedWorkspaceName("WS_R4A", "WS_R4B", false);
+
+            // The list that 打开工作区 shows for the folder.
+            var listed = WorkspaceFolderCacheManager.Instance.ReadWorkspaceCaches(WorkspaceMode.User, folder, true).Select(x => x.ModuleTitle).ToList();
+            Assert.Contains("WS_R4B", listed);
+            Assert.DoesNotContain("WS_R4A", listed);
         }
 
         [Fact]

@@ -205,6 +205,33 @@ namespace LanroVik.Forms
             Invalidate(new Rectangle(0, 0, ClientSize.Width, titleHeight));
         }
 
+        /// <summary>
+        /// The band's buttons stand at their fixed places. Its last one (the ▼ that lists the
+        /// folded buttons) stays inside the window: past the right edge it stands at the edge.
+        /// Every other band button that passes the room left of it (or of the edge) is marked
+        /// Collapse, and shown again once the room is there.
+        /// </summary>
+        private void LayoutAbsoluteCaptionButtons()
+        {
+            var buttons = CaptionButtons.GetAbsoluteCaptionButtons();
+            if (buttons.Count == 0) return;
+            var more = buttons[buttons.Count - 1];
+            int room = ClientSize.Width;
+            if (more.Location.X + more.Size.Width > room) room -= more.Size.Width;
+            foreach (var button in buttons)
+            {
+                button.Collapse = button != more && button.AlignmentLeft && button.Location.X + button.Size.Width > room;
+                button.Bounds = new Rectangle(button != more ? button.Location.X : System.Math.Min(more.Location.X, room), button.Location.Y, button.Size.Width, button.Size.Height);
+            }
+        }
+
+        protected override void OnSizeChanged(System.EventArgs e)
+        {
+            LayoutAbsoluteCaptionButtons();
+            Invalidate(new Rectangle(0, 0, ClientSize.Width, titleHeight));
+            base.OnSizeChanged(e);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
@@ -230,10 +257,7 @@ namespace LanroVik.Forms
                 right -= button.Size.Width;
                 button.Bounds = new Rectangle(right, 0, button.Size.Width, button.Size.Height);
             }
-            foreach (var button in CaptionButtons.GetAbsoluteCaptionButtons())
-            {
-                button.Bounds = new Rectangle(button.Location, button.Size);
-            }
+            LayoutAbsoluteCaptionButtons();
             if (ShowTitle) TextRenderer.DrawText(g, Text, Font, new Rectangle(left + 4, 0, System.Math.Max(0, right - left - 4), titleHeight), titleColor,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
             foreach (CaptionButton button in CaptionButtons)
