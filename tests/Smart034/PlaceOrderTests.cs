@@ -201,6 +201,22 @@ namespace Tests.Smart034
             }
         }
 
+        // 综合下单 opened on rebar: its code box shows the contract, not the view model's type name.
+        [Fact]
+        public void SuperOrderCodeBoxShowsItsContract()
+        {
+            LogIn();
+            OpenForm();
+            var super = new BriviVik.Modules.Smart.Views.Trade.SuperOrderUC { CurCodeID = Rebar };
+            using (var host = new WinForms.Form())
+            {
+                host.Controls.Add(super);
+                host.Show();
+                var box = AllControls(super.NormalOrderView.OrderUC).OfType<BriviVik.Modules.Common.View.Common.SearchItemInput>().Single();
+                Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return box.Text == "rb2510"; }, 5000), box.Text);
+            }
+        }
+
         private static IEnumerable<WinForms.Control> AllControls(WinForms.Control c) => c.Controls.Cast<WinForms.Control>().SelectMany(x => new[] { x }.Concat(AllControls(x)));
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -81,14 +82,15 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         /// <summary>
         /// Mono's BindingSource made for a member ("CurrentCPEntity") reads it only once: the code box's binding reads
-        /// the contract again (one set before the form showed, or a new one).
+        /// the contract again (one set before the form showed, or a new one). Its initialisation's end reads it once;
+        /// a change of its member would show the view model itself in the box in between.
         /// </summary>
         private void ReadCurrentContract()
         {
-            if (bs.GetRelatedCurrencyManager("CurrentCPEntity").List is BindingSource related)
+            if (bs.GetRelatedCurrencyManager("CurrentCPEntity").List is ISupportInitialize related)
             {
-                related.DataMember = string.Empty;
-                related.DataMember = "CurrentCPEntity";
+                related.BeginInit();
+                related.EndInit();
             }
         }
 

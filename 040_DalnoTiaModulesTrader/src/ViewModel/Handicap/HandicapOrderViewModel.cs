@@ -135,19 +135,10 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
                 .ToList();
             foreach (HandicapEntity entity in HandicapVM.HandicapList)
             {
-                entity.LongAvailablePosition = positions.Where(p => IsRowPrice(entity.Price, p.LongAvgPriceO)).Sum(p => p.LongAvailablePosition);
-                entity.ShortAvailablePosition = positions.Where(p => IsRowPrice(entity.Price, p.ShortAvgPriceO)).Sum(p => p.ShortAvailablePosition);
+                entity.LongAvailablePosition = positions.Where(p => HandicapVM.IsInHandicapPrice(entity.Price, p.LongAvgPriceO)).Sum(p => p.LongAvailablePosition);
+                entity.ShortAvailablePosition = positions.Where(p => HandicapVM.IsInHandicapPrice(entity.Price, p.ShortAvgPriceO)).Sum(p => p.ShortAvailablePosition);
             }
             ActionRefreshHandicap?.Invoke();
-        }
-
-        /// <summary>
-        /// A price belongs to the row whose price lies within half a tick of it.
-        /// </summary>
-        private bool IsRowPrice(double rowPrice, double price)
-        {
-            double tick = HandicapVM.PriceTick > 0 ? HandicapVM.PriceTick : 1;
-            return price > 0 && Math.Abs(rowPrice - price) < tick / 2;
         }
 
         private void OrderData_OrderDataChanged(object sender, OrderDataArgs e)
