@@ -40,5 +40,31 @@ namespace Tests.Trader040
                 form.Close();
             }
         }
+
+        // 盘口下单's quote panel, built while the page the menu came from was current (its page builds its modules before
+        // it is made the current page, 012 DefaultPageBase.ShowSysPage), follows the ladder to another contract.
+        [Fact]
+        public void QuotePanelBuiltBeforeItsPageIsCurrentFollowsTheLadder()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            SysGlobals.CurrentPageCode = 5203;
+            var panel = new BriviVik.Modules.KChart.Views.Chart.DealDetails(default(torsafen.NativeCodeID));
+            using (var form = new Form())
+            {
+                SysGlobals.CurrentPageCode = form.GetHashCode();
+                var ladder = new HandicapUC(true, false);
+                form.Controls.Add(panel);
+                form.Controls.Add(ladder);
+                form.Show();
+                Application.DoEvents();
+                var rebar = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("rb2510.SHFE");
+                ladder.ViewModel.SetContractCode(rebar, true);
+                Assert.Equal("rb2510", panel.ViewModel.CurCodeID.code);
+                form.Close();
+            }
+        }
     }
 }

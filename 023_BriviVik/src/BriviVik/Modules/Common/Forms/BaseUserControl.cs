@@ -100,12 +100,17 @@ namespace BriviVik.Modules.Common.Forms
         public int PageCode { get; private set; }
 
         /// <summary>
-        /// Taken on the first call (OnLoad): the page current while the control loads is its page.
+        /// Taken when the control loads (OnLoad): the page current while the control loads is its page.
+        /// Before that (a page's modules are built before it is made the current page) the current page is answered.
         /// </summary>
         public int GetPageCode()
         {
             if (PageCode == 0)
             {
+                if (Form == null)
+                {
+                    return SysGlobals.CurrentPageCode;
+                }
                 PageCode = SysGlobals.CurrentPageCode;
             }
             return PageCode;
