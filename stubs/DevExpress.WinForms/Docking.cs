@@ -66,7 +66,18 @@ namespace DevExpress.XtraBars.Docking2010.Views
     {
         public BaseDocument(Control control) { Control = control; Caption = control?.Text; }
         public Control Control { get; internal set; }
-        public string Caption { get; set; }
+        private string caption;
+        /// <summary>Shown on the document's tab, or as its floating form's title.</summary>
+        public string Caption
+        {
+            get { return caption; }
+            set
+            {
+                caption = value;
+                if (Form != null) Form.Text = value;
+                if (this is DevExpress.XtraBars.Docking2010.Views.Tabbed.Document d && d.Page != null) d.Page.Text = value;
+            }
+        }
         public bool IsFloating { get { return Form != null; } }
         public Form Form { get; internal set; }
         public object Tag { get; set; }

@@ -784,7 +784,9 @@ namespace BriviVik.Modules.Smart.Views.Chart
                 if (ViewModel != null)
                 {
                     ViewModel.SetGroupIds(settingsObj.GroupIds);
-                    ViewModel.CurCodeID = settingsObj.CodeID;
+                    // The trades are those of the saved contract too: the ones loaded since the panel was built
+                    // (the page's contract then) are replaced.
+                    ViewModel.ChangeCodeIDExecute(settingsObj.CodeID);
                 }
             }
         }

@@ -1,0 +1,41 @@
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.Smart.Views.Chart;
+using Xunit;
+
+namespace Tests.Smart034
+{
+    public class DealReportRestoreTests
+    {
+        // 成交明细 (ModuleItem DealReport) of a workspace saved on m2509, restored on a page whose board sent its first row
+        // (rb2510) when the panel was built, shows m2509 in its caption and m2509's trades.
+        [Fact]
+        public void RestoredOnItsSavedContractItShowsThatContractsTrades()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            var contracts = DataManager.Instance.DataCenter.ContractPropertyData;
+            var rebar = contracts.GetCodeID("rb2510.SHFE");
+            var soymeal = contracts.GetCodeID("m2509.DCE");
+            var saved = new DealReport(soymeal).GetWorkspaceSetting("成交明细恢复");
+            using (var form = new Form())
+            {
+                var view = new DealReport(rebar);
+                form.Controls.Add(view);
+                form.Show();
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return view.ViewModel.DealList.Count > 0; }, 20000));
+                view.LoadWorkspaceSetting(saved);
+                Assert.StartsWith("m2509", view.ViewModel.CodeIdtip);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return view.ViewModel.DealList.Count > 0; }, 20000));
+                // m2509 trades near 2980, rb2510 near 3250.
+                Assert.All(view.ViewModel.DealList, d => Assert.InRange(d.Price, 2800, 3100));
+                form.Close();
+            }
+        }
+    }
+}
