@@ -10,8 +10,8 @@ namespace Tests.Smart034
 {
     public class DealReportRestoreTests
     {
-        // 成交明细 (ModuleItem DealReport) of a workspace saved on m2509, restored on a page whose board sent its first row
-        // (rb2510) when the panel was built, shows m2509 in its caption and m2509's trades.
+        // 成交明细 (ModuleItem DealReport) of a workspace saved on m2509, built on the page's contract (rb2510, the board's
+        // first row) and then restored, shows m2509 in its caption and m2509's trades.
         [Fact]
         public void RestoredOnItsSavedContractItShowsThatContractsTrades()
         {
@@ -22,7 +22,9 @@ namespace Tests.Smart034
             var contracts = DataManager.Instance.DataCenter.ContractPropertyData;
             var rebar = contracts.GetCodeID("rb2510.SHFE");
             var soymeal = contracts.GetCodeID("m2509.DCE");
-            var saved = new DealReport(soymeal).GetWorkspaceSetting("成交明细恢复");
+            var source = new DealReport(soymeal);
+            var saved = source.GetWorkspaceSetting("成交明细恢复");
+            source.ViewModel.Cleanup();
             using (var form = new Form())
             {
                 var view = new DealReport(rebar);

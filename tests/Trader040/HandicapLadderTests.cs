@@ -63,6 +63,8 @@ namespace Tests.Trader040
                 var rebar = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("rb2510.SHFE");
                 ladder.ViewModel.SetContractCode(rebar, true);
                 Assert.Equal("rb2510", panel.ViewModel.CurCodeID.code);
+                ladder.ViewModel.Cleanup();
+                panel.ViewModel.Cleanup();
                 form.Close();
             }
         }
