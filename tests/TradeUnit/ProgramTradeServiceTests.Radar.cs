@@ -1,8 +1,13 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading;
 using Microsoft.Practices.ServiceLocation;
+using BriviVik.Modules.TradeUnit.Views;
 using torsafen;
 using Xunit;
+using ZenleTec.Modules.Insert;
+using ZenleTec.Modules.Interfaces.Insert;
 using ZenleTec.Modules.Entities.StockUnit;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -42,6 +47,34 @@ namespace Tests.TradeUnit
             }
             // Its loop stops, as at the program's exit, so no later test shares the locator with it.
             screen.Close();
+        }
+
+        // 策略雷达 → 添加数据源 → Add (我的键盘): rb2510 typed into the keyboard is listed, and Enter adds it to the
+        // source's contracts.
+        [Fact]
+        public void RadarSourceKeyboardFindsATypedContractAndAddsIt()
+        {
+            StartProgramTradeService();
+            BriviVik.Modules.Services.Futures.DataManager.Instance.Init(false);
+            ServiceLocator.Current.GetInstance<IInsertGoodsService>().InitData();
+            var source = new CreateTradeUnitForNewScreenUC().ViewModel;
+            source.Reset(false, false);
+            var keyboard = ServiceLocator.Current.GetInstance<InsertGoodsViewModel>();
+            // The keyboard is modal: the user types once it shows.
+            string listed = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                keyboard.SearchGoods = "rb2510";
+                listed = keyboard.SelectedSearchItem?.Code;
+                if (listed == null) keyboard.CloseCommand.Execute(null);
+                else keyboard.InsertGoods(new ObservableCollection<object> { keyboard.SelectedSearchItem }, false);
+            };
+            timer.Start();
+            source.AddCommand.Execute(null);
+            Assert.Equal("rb2510", listed);
+            Assert.Equal(new[] { "rb2510" }, source.GoodsItems.Select(g => g.GoodsKey.Goods).ToArray());
         }
     }
 }

@@ -21,6 +21,7 @@ namespace Tests.TradeUnit
             BriviVik.Common.SysGlobals.LoadSysSettings();
             var container = new CompositionContainer(new AggregateCatalog(CatalogAssemblies.Select(c => new AssemblyCatalog(Assembly.Load(c)))));
             container.ComposeExportedValue<BriviVik.Common.Interface.IModuleService>(new global::CalvaVia.Services.CModuleService());
+            container.ComposeExportedValue<BriviVik.Common.Interface.IAppService>(new Tests.BelriViaCore.LoginViewModelTests.NoFormsApp());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             return ServiceLocator.Current.GetInstance<IProgramTradeService>();
         }

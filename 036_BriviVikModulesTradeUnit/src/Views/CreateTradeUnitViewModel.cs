@@ -1183,7 +1183,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void AddGoods()
         {
-            ClientHelper.ShowInsertGoodsTactic(ESearchType.QuotesType | ESearchType.UserGoods, insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods | ESearchType.UserGoods, insertGoodsService_Inserted, true, true, true);
         }
 
         void insertGoodsService_Inserted(object sender, InsertedEventArgs e)

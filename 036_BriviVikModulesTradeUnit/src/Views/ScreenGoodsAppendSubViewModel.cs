@@ -183,7 +183,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void AddGoods()
         {
             // The result arrives through the Inserted callback, not as a return value.
-            ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.UserGoods, this.insertGoodsService_Inserted, true, true, true);
+            ClientHelper.ShowInsertGoodsTactic(ZenleTec.Modules.Entities.Insert.ESearchType.Goods, this.insertGoodsService_Inserted, true, true, true);
         }
 
         private void insertGoodsService_Inserted(object sender, InsertedEventArgs e)
