@@ -80,8 +80,11 @@ namespace ZenleTec.Modules.Rpt.Views
 			};
 			cmbAccount.SelectionChangeCommitted += (s, e) => ViewModel.CheckAccounts(new[] { (string)cmbAccount.SelectedValue });
 			ViewModel.SourceNeedCheck += (s, e) => ViewModel.CheckSources(e);
+			cmbSource.SelectionChangeCommitted += (s, e) => ViewModel.CheckSources(new[] { (string)cmbSource.SelectedItem });
 			ViewModel.CategoryNeedCheck += (s, e) => ViewModel.CheckCategories(e);
+			cmbCategory.SelectionChangeCommitted += (s, e) => ViewModel.CheckCategories(new[] { (string)cmbCategory.SelectedItem });
 			ViewModel.CodeNeedCheck += (s, e) => ViewModel.CheckCodes(e);
+			cmbGoods.SelectionChangeCommitted += (s, e) => ViewModel.CheckCodes(new[] { ((Code)cmbGoods.SelectedItem).Value });
 			ViewModel.NeedRefreshFilter += ViewModel_NeedRefreshFilter;
 			Load += async (s, e) => await RefreshFilterAsync();
 		}

@@ -705,7 +705,7 @@ namespace torsafen
             {
                 List<NativeTradingData1Day> days;
                 accounts.TryGetValue(tid.tradeId, out days);
-                var asked = (days ?? new List<NativeTradingData1Day>()).Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).ToList();
+                var asked = (days ?? new List<NativeTradingData1Day>()).Where(d => d.tradingDay >= req.beginTradingDay && d.tradingDay <= req.endTradingDay).OrderBy(d => d.tradingDay).Select(d => Matching(d, req)).ToList();
                 bool wasImported;
                 lock (imported)
                     wasImported = imported.ContainsKey(tid.tradeId);
@@ -713,6 +713,20 @@ namespace torsafen
                     datas.Add(new NativeTradingData { tid = tid, datas = asked });
             }
             return new CallResult(0, string.Empty);
+        }
+
+        // A day's positions, orders and fills of the asked contracts and sources (all when none is asked).
+        private static NativeTradingData1Day Matching(NativeTradingData1Day day, NativeTradingDataReq req)
+        {
+            Func<NativeCodeID, bool> code = c => req.codeIds == null || req.codeIds.Count == 0 || req.codeIds.Any(x => x.CompareTo(c) == 0);
+            Func<string, bool> source = s => req.sources == null || req.sources.Count == 0 || req.sources.Contains(s ?? string.Empty);
+            return new NativeTradingData1Day
+            {
+                tradingDay = day.tradingDay, capital = day.capital, closeDetails = day.closeDetails, posDetails = day.posDetails, codeExtras = day.codeExtras,
+                poss = day.poss?.Where(p => code(p.codeId)).ToList(),
+                orders = day.orders?.Where(o => code(o.codeId) && source(o.detail?.orderSource)).ToList(),
+                fills = day.fills?.Where(f => code(f.codeId) && source(f.orederSource)).ToList(),
+            };
         }
     }
 }

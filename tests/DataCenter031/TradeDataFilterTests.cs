@@ -18,6 +18,31 @@ namespace Tests.DataCenter031
         [Fact]
         public void AccountFilterNamesTheAccountOfALocalFillAndTheQueryListsIt()
         {
+            var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+            var view = OpenAfterFills(rebar);
+            var filter = (ComboBox)typeof(TradeDataUC).GetField("cmbAccount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            Assert.StartsWith("880001 ", filter.Text);
+
+            var query = view.ViewModel.QueryAsync(new BriviVik.Base.ProgressHelper(), CancellationToken.None);
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted && view.ViewModel.TradeEntityList.Any(t => t.Code == rebar.code); }, 20000));
+            view.FindForm().Close();
+        }
+
+        // 成交记录 after fills on two contracts: a 商品 picked in its box lists that contract's fills only, then a 品种 its own.
+        [Fact]
+        public void GoodsAndCategoryPicksNarrowTheListToOneContract()
+        {
+            var view = OpenAfterFills(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001), new NativeCodeID("m2509", NativeExchange.DCE, 1002));
+            Pick(view, "cmbGoods", item => ((Code)item).Value.code == "m2509");
+            Assert.Equal(new[] { "m2509" }, QueriedCodes(view));
+            Pick(view, "cmbCategory", item => (string)item == "(rb)");
+            Assert.Equal(new[] { "rb2510" }, QueriedCodes(view));
+            view.FindForm().Close();
+        }
+
+        // The signed-in account's fills on the contracts, then the page (shown) with its filters refreshed.
+        private static TradeDataUC OpenAfterFills(params NativeCodeID[] codes)
+        {
             var dm = DataManager.Instance;
             dm.Init(false);
             ITradeCenterClr center = dm.TradeCenterClr;
@@ -25,12 +50,14 @@ namespace Tests.DataCenter031
             var account = accounts.Single();
             Assert.True(center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
-            var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
-            dm.SubscribeMarketData(new List<long> { rebar.id });
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(rebar.id, out var tick) && tick.Last > 0, 5000));
-            int before = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count();
-            Assert.True(center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count() > before; }, 20000));
+            foreach (var code in codes)
+            {
+                dm.SubscribeMarketData(new List<long> { code.id });
+                Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(code.id, out var tick) && tick.Last > 0, 5000));
+                int before = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count();
+                Assert.True(center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = code, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count() > before; }, 20000));
+            }
 
             var view = new TradeDataUC { Dock = DockStyle.Fill };
             var form = new Form();
@@ -39,12 +66,22 @@ namespace Tests.DataCenter031
             // The view's 刷新 and 查询 run these under the main window's wait box.
             var refresh = view.ViewModel.RefreshFilterAsync();
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return refresh.IsCompleted; }, 20000));
-            var filter = (ComboBox)typeof(TradeDataUC).GetField("cmbAccount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-            Assert.StartsWith("880001 ", filter.Text);
+            return view;
+        }
 
+        // The user's pick in one of the filter boxes.
+        private static void Pick(TradeDataUC view, string box, System.Func<object, bool> which)
+        {
+            var combo = (ComboBox)typeof(TradeDataUC).GetField(box, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            combo.SelectedItem = combo.Items.Cast<object>().First(which);
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { System.EventArgs.Empty });
+        }
+
+        private static string[] QueriedCodes(TradeDataUC view)
+        {
             var query = view.ViewModel.QueryAsync(new BriviVik.Base.ProgressHelper(), CancellationToken.None);
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted && view.ViewModel.TradeEntityList.Any(t => t.Code == rebar.code); }, 20000));
-            form.Close();
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted; }, 20000));
+            return view.ViewModel.TradeEntityList.Select(t => t.Code).Distinct().ToArray();
         }
     }
 }

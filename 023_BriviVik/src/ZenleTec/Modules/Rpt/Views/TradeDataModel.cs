@@ -47,7 +47,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // Adds happen inside one batch, so bound grids get a single refresh rather than one
             // per row.
-            using (TradeAccountInfoList.BatchUpdate())
+            using (TradeAccountInfoList.BatchUpdate(true))
             {
                 // Each account contributes one row per day entry in datas, so a multi-day query
                 // gives several rows per account, all summed below.
@@ -173,7 +173,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// <param name="items"></param>
         private void SetOrderData(IEnumerable<NativeTradingData> items)
         {
-            using (OrderEntityList.BatchUpdate())
+            using (OrderEntityList.BatchUpdate(true))
             {
                 items.SelectMany(x => x.datas.SelectMany(y => y.orders))
                     .Select(x => new OrderEntity(x) { CodeSymbolName = x.codeId.GetCodeIDSymbolName() })
@@ -199,7 +199,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 return entity;
             }))).ToArray();
 
-            using (PositionSizeList.BatchUpdate())
+            using (PositionSizeList.BatchUpdate(true))
             {
                 posData.ForEach(x =>
                 {
@@ -558,7 +558,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 checkedAccounts = new string[] { accounts.First().Value };
             }
-            using (this.Accounts.BatchUpdate())
+            using (this.Accounts.BatchUpdate(true))
             {
                 foreach (var account in accounts)
                 {
@@ -582,7 +582,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void ChangeSources(IEnumerable<string> sources)
         {
             var notify = sources;
-            using (this.Sources.BatchUpdate())
+            using (this.Sources.BatchUpdate(true))
             {
                 foreach (var source in sources)
                 {
@@ -634,7 +634,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void ChangeCategories(IEnumerable<string> categories)
         {
             var notify = categories;
-            using (this.Categories.BatchUpdate())
+            using (this.Categories.BatchUpdate(true))
             {
                 foreach (var category in categories)
                 {
@@ -686,7 +686,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private void ChangeCodes(IEnumerable<Code> codes)
         {
             var matches = codes.Select(x => x.Value).ToArray();
-            using (this.Codes.BatchUpdate())
+            using (this.Codes.BatchUpdate(true))
             {
                 foreach (var code in codes)
                 {
@@ -1122,7 +1122,7 @@ namespace ZenleTec.Modules.Rpt.Views
         /// <param name="items"></param>
         private void SetTradeData(IEnumerable<NativeTradingData> items)
         {
-            using (TradeEntityList.BatchUpdate())
+            using (TradeEntityList.BatchUpdate(true))
             {
                 foreach (var data in items.SelectMany(x => x.datas.SelectMany(y => y.fills)).Select(x => new TradeEntity(x, DataManager.Instance.NativeCodeProperty) { CodeSymbolName = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeIDSymbolName(x.codeId) }).ToArray())
                 {
