@@ -4,12 +4,15 @@
 // Text, turns and shifts drawn with CreateGraphics and added to a page's foreground are kept for that page.
 // SaveDocument writes each page's text on A4 pages (lines wrapped to the width, by the same layout the rich-edit
 // stand-in pages its document with; a part longer than a page goes on over further pages, each with the page's
-// foreground drawn over it) and embeds the attached files
+// foreground drawn over it; an image line (U+FFFC, its width and height in points, its PNG in base64, as the rich-edit
+// stand-in writes it) is drawn as that picture at the margin, made smaller where it is wider or taller than a page
+// holds) and embeds the attached files
 // (PDFsharp keeps their names and data; their descriptions and dates are not written). Every font family
 // resolves to the CJK font of fonts-wqy-microhei (the first face of /usr/share/fonts/truetype/wqy/wqy-microhei.ttc).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using PdfSharp.Drawing;
@@ -123,6 +126,14 @@ namespace DevExpress.Pdf
                             double y = Margin;
                             foreach (var line in lines)
                             {
+                                double width, height;
+                                byte[] png;
+                                if (ReadImageLine(line, out width, out height, out png))
+                                {
+                                    g.DrawImage(XImage.FromStream(new MemoryStream(png)), Margin, y, width, height);
+                                    y += height;
+                                    continue;
+                                }
                                 g.DrawString(line, font, XBrushes.Black, new XRect(Margin, y, pdfPage.Width.Point - 2 * Margin, font.GetHeight()), XStringFormats.TopLeft);
                                 y += font.GetHeight();
                             }
@@ -153,10 +164,22 @@ namespace DevExpress.Pdf
                 {
                     var page = new List<string>();
                     double width = 595 - 2 * Margin, lineHeight = font.GetHeight();
-                    for (double y = Margin + reserved * lineHeight; lines.Count > 0 && y + lineHeight <= 842 - Margin; y += lineHeight)
+                    double top = Margin + reserved * lineHeight, imageWidth, imageHeight;
+                    byte[] png;
+                    for (double y = top, h = lineHeight; lines.Count > 0 && y + h <= 842 - Margin; y += h, h = lineHeight)
                     {
-                        // Cuts a line too wide for the page at the last character that fits; the rest goes on the next line.
                         string line = lines[0];
+                        if (ReadImageLine(line, out imageWidth, out imageHeight, out png))
+                        {
+                            // An image is made as small as the page's width and height (less the reserved lines) need.
+                            double scale = Math.Min(1, Math.Min(width / imageWidth, (842 - Margin - top) / imageHeight));
+                            h = imageHeight * scale;
+                            if (y + h > 842 - Margin && page.Count > 0) break;
+                            lines.RemoveAt(0);
+                            page.Add(scale < 1 ? ImageLine(imageWidth * scale, h, png) : line);
+                            continue;
+                        }
+                        // Cuts a line too wide for the page at the last character that fits; the rest goes on the next line.
                         int n = line.Length;
                         while (n > 1 && g.MeasureString(line.Substring(0, n), font).Width > width) n--;
                         lines.RemoveAt(0);
@@ -167,6 +190,24 @@ namespace DevExpress.Pdf
                 } while (lines.Count > 0);
             }
             return pages;
+        }
+
+        /// <summary>An image's line: U+FFFC, its width and height in points and its PNG in base64.</summary>
+        internal static string ImageLine(double width, double height, byte[] png)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "\uFFFC{0};{1};{2}", width, height, Convert.ToBase64String(png));
+        }
+
+        private static bool ReadImageLine(string line, out double width, out double height, out byte[] png)
+        {
+            width = height = 0;
+            png = null;
+            var parts = line.StartsWith("\uFFFC") ? line.Substring(1).Split(';') : new string[0];
+            if (parts.Length != 3) return false;
+            width = double.Parse(parts[0], CultureInfo.InvariantCulture);
+            height = double.Parse(parts[1], CultureInfo.InvariantCulture);
+            png = Convert.FromBase64String(parts[2]);
+            return true;
         }
 
         public void Dispose() { }

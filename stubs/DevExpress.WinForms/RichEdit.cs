@@ -1,10 +1,12 @@
 // Stand-in for the DevExpress rich-edit document server (DevExpress.XtraRichEdit), written from the report
 // export's calls, no vendor code. The document holds plain text: paragraphs end with '\n', a new section
 // starts with '\f', positions are character offsets. Character and paragraph formatting is accepted and
-// kept on the range but not laid out; images are kept in a list; HTML is added as its text. Fields keep
+// kept on the range but not laid out; an appended image stands on a line of its own as U+FFFC (the i-th
+// U+FFFC is Images[i]); HTML is added as its text. Fields keep
 // their code; updating a TOC field writes the TC entries' texts after it. ExportToPdf writes NO PDF: it
 // writes the document's text (UTF-8) laid out on A4 pages as the PDF stand-in prints them (a section starts a
-// page and goes on over as many as its text fills), '\f' between pages, each page's text preceded by its
+// page and goes on over as many as its text fills; an image is a line of U+FFFC, its size in points and its PNG
+// in base64, as the PDF stand-in reads it), '\f' between pages, each page's text preceded by its
 // section's header text and followed by its footer (a section without one has the previous section's), whose
 // PAGE and NUMPAGES fields show the page's number and the count of pages.
 using System;
@@ -35,7 +37,7 @@ namespace DevExpress.XtraRichEdit
         public void ExportToPdf(Stream stream, DevExpress.XtraPrinting.PdfExportOptions options)
         {
             var w = new StreamWriter(stream, new UTF8Encoding(false));
-            var parts = Document.Text.Split('\f');
+            var parts = Document.TextWithImages().Split('\f');
             var pages = new List<Tuple<SubDocument, string, SubDocument>>();
             SubDocument header = null, footer = null;
             for (int i = 0; i < parts.Length; i++)
@@ -152,7 +154,15 @@ namespace DevExpress.XtraRichEdit.API.Native
 
     public class DocumentImageCollection : List<DocumentImage>
     {
-        public DocumentImage Append(Image image) { var i = new DocumentImage(image); Add(i); return i; }
+        private readonly SubDocument doc;
+        internal DocumentImageCollection(SubDocument doc) { this.doc = doc; }
+        /// <summary>Adds the image at the end of the document, on a line of its own.</summary>
+        public DocumentImage Append(Image image)
+        {
+            if (doc.text.Length > 0 && doc.text[doc.text.Length - 1] != '\n' && doc.text[doc.text.Length - 1] != '\f') doc.text.Append('\n');
+            doc.text.Append(Document.ImageMark);
+            var i = new DocumentImage(image); Add(i); return i;
+        }
     }
 
     /// <summary>Text of a document, header or footer.</summary>
@@ -191,9 +201,30 @@ namespace DevExpress.XtraRichEdit.API.Native
 
     public class Document : SubDocument
     {
-        public Document() { Sections = new SectionCollection { new Section() }; }
+        internal const char ImageMark = '\uFFFC';
+        public Document() { Sections = new SectionCollection { new Section() }; Images = new DocumentImageCollection(this); }
         public SectionCollection Sections { get; private set; }
-        public DocumentImageCollection Images { get; } = new DocumentImageCollection();
+        public DocumentImageCollection Images { get; private set; }
+        /// <summary>The text with each image's mark given its line: the mark, the image's size in points (as scaled) and its PNG in base64.</summary>
+        internal string TextWithImages()
+        {
+            var result = new StringBuilder();
+            string text = Text;
+            int next = 0;
+            for (int at = 0; at < text.Length; at++)
+            {
+                if (text[at] != ImageMark || next >= Images.Count) { result.Append(text[at]); continue; }
+                var image = Images[next++];
+                using (var png = new MemoryStream())
+                {
+                    image.Image.NativeImage.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                    result.Append(DevExpress.Pdf.PdfDocumentProcessor.ImageLine(image.Size.Width * image.ScaleX * 72 / 300, image.Size.Height * image.ScaleY * 72 / 300, png.ToArray()));
+                }
+                // Text after the image goes on the next line.
+                if (at + 1 < text.Length && text[at + 1] != '\n' && text[at + 1] != '\f') result.Append('\n');
+            }
+            return result.ToString();
+        }
         public Section AppendSection() { text.Append('\f'); var s = new Section(); Sections.Add(s); return s; }
         /// <summary>Adds the HTML's text (tags dropped, entities decoded) as paragraphs.</summary>
         public DocumentRange AppendHtmlText(string html)

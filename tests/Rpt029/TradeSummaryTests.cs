@@ -28,8 +28,13 @@ namespace Tests.Rpt029
         {
             var spi = new ReportSpi();
             new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting(), spi);
+            return Summary(spi.Report);
+        }
+
+        private static NativeSummary Summary(CNativePerformReport report)
+        {
             var vm = new TradeSummaryViewModel();
-            Assert.True(vm.SetData(spi.Report).Result);
+            Assert.True(vm.SetData(report).Result);
             return vm.Summary;
         }
 
@@ -57,6 +62,61 @@ namespace Tests.Rpt029
             Assert.Equal(profit, after.dNetProfit - before.dNetProfit, 6);
             Assert.Equal(profit > 0 ? before.nGainTradeCount + 1 : before.nGainTradeCount, after.nGainTradeCount);
             Assert.Equal((double)after.nGainTradeCount / after.nTradeCount, after.dWinRate, 6);
+        }
+
+        private static readonly NativeCodeID SoymealPut = new NativeCodeID("m2509-P-3000", NativeExchange.DCE, 1008);
+
+        private class OutlineSpi : ReportSpi
+        {
+            public NativeOutlineReportData Total;
+            public override void onOutLineReport(NativeGroupKey groupKey, NativeOutlineReport report) { if (string.IsNullOrEmpty(groupKey.group_name)) Total = report.stOutlineReportData; }
+        }
+
+        /// <summary>Signs the account in and makes a round trip of one lot of the put (自动开平), its quote moving down in between: a loss.</summary>
+        private static void LosingRoundTrip()
+        {
+            var dm = DataManager.Instance;
+            ITradeCenterClr center = dm.TradeCenterClr;
+            center.GetAccountList(out List<TradeUser> accounts);
+            center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = accounts.Single().accountIndex, psw = "880001" } });
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(accounts.Single().accountIndex) != null, 5000));
+            var put = StandInEngine.Find(SoymealPut);
+            double bought = StandInEngine.Quote(put).last;
+            foreach (var direct in new[] { Direct.Buy, Direct.Sell })
+            {
+                int fills = StandInEngine.Fills.Count;
+                Assert.True(center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = SoymealPut, direct = direct, psType = PositionType.CoverAutoOpenClose } }).Succcess);
+                Assert.True(SpinWait.SpinUntil(() => StandInEngine.Fills.Count > fills, 5000));
+                while (direct == Direct.Buy && StandInEngine.NextTick(put).last >= bought) { }
+            }
+        }
+
+        /// <summary>Two losing trades in a row: the summary's longest losing run counts them, the outline's 平均利润 is the net profit over the trades.</summary>
+        [Fact]
+        public void TwoLossesInARowAreALosingRunAndTheAverageIsTheNetProfitPerTrade()
+        {
+            LosingRoundTrip();
+            LosingRoundTrip();
+
+            var spi = new OutlineSpi();
+            new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting(), spi);
+            Assert.True(Summary(spi.Report).nMaxConsLossCount >= 2);
+            Assert.Equal(spi.Total.dNetProfit / spi.Total.nTradeCount, spi.Total.dAvgNetProfit, 6);
+        }
+
+        /// <summary>The report's capital is its setting's 最大投入资金: half the capital doubles the net value's change.</summary>
+        [Fact]
+        public void NetValueFollowsTheMaximumCapital()
+        {
+            LosingRoundTrip();
+
+            var spi = new ReportSpi();
+            new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting { dMaxCash = 1000000 }, spi);
+            var full = Summary(spi.Report);
+            new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting { dMaxCash = 500000 }, spi);
+            var half = Summary(spi.Report);
+            Assert.NotEqual(0, full.dNetProfit);
+            Assert.Equal(2 * (full.dNetValue - 1), half.dNetValue - 1, 9);
         }
 
         [Fact]

@@ -11,7 +11,8 @@ namespace torsafen
     partial class CNativePerformReport
     {
         // The stand-in report: the fills of the simulated account (with the closed profit after each),
-        // or, for a merged report, those of its child reports once calcReport has run.
+        // or, for a merged report, those of its child reports once calcReport has run. Its capital (net values,
+        // profit rates) is the setting's maximum invested capital (最大投入资金, dMaxCash).
         private List<KeyValuePair<FutureBiz.Trade, double>> m_fills;
         private readonly List<CNativePerformReport> m_children;
         private readonly NativeCalcSetting m_setting;
@@ -70,7 +71,7 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:117
         public System.Collections.Generic.List<torsafen.NativeMultiNetValue> reqNetValues()
         {
-            double capital = StandInEngine.Num(StandInEngine.Account, "capital");
+            double capital = m_setting.dMaxCash;
             return new List<NativeMultiNetValue>
             {
                 new NativeMultiNetValue { type = NativeNetValueType.Alpha, values = m_fills.Select(f => new NativeNetValue { dTime = Ms(f.Key.tradeTime), dNetValue = (capital + f.Value) / capital }).ToList() }
@@ -129,7 +130,7 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/TradeSummaryViewModel.cs:24
         public torsafen.NativeSummary getSummary()
         {
-            double capital = StandInEngine.Num(StandInEngine.Account, "capital");
+            double capital = m_setting.dMaxCash;
             var trades = ClosedTrades();
             // A long trade is closed by a sell, a short one by a buy.
             var longs = trades.Where(t => t.Key.direct == FutureBiz.Direct.Sell).ToList();
@@ -140,6 +141,15 @@ namespace torsafen
             summary.nShortTradeCount = shorts.Count;
             summary.nGainTradeCount = trades.Count(t => t.Value > 0);
             summary.nLossTradeCount = trades.Count(t => t.Value < 0);
+            // The longest runs of winning and of losing trades in a row (a trade that made nothing ends both).
+            int gains = 0, losses = 0;
+            foreach (var t in trades)
+            {
+                gains = t.Value > 0 ? gains + 1 : 0;
+                losses = t.Value < 0 ? losses + 1 : 0;
+                summary.nMaxConsGainCount = Math.Max(summary.nMaxConsGainCount, gains);
+                summary.nMaxConsLossCount = Math.Max(summary.nMaxConsLossCount, losses);
+            }
             summary.dTotalGain = trades.Where(t => t.Value > 0).Sum(t => t.Value);
             summary.dTotalLoss = trades.Where(t => t.Value < 0).Sum(t => t.Value);
             summary.dNetProfit = m_fills.Count == 0 ? 0 : m_fills.Last().Value;
@@ -166,7 +176,7 @@ namespace torsafen
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:59
         public System.Collections.Generic.List<torsafen.NativeProfitCurve> getProfitCurve()
         {
-            double capital = StandInEngine.Num(StandInEngine.Account, "capital");
+            double capital = m_setting.dMaxCash;
             return m_fills.Select((f, i) => new NativeProfitCurve
             {
                 nBarIndex = i,

@@ -280,9 +280,9 @@ namespace torsafen
                 nBeginTime = time.nBeginTime, nEndTime = time.nEndTime, vnDataSrcId = srcIds,
                 stOutlineReportData = new NativeOutlineReportData
                 {
-                    groupKey = groupKey, dNetValue = summary.dNetValue, dNetProfit = summary.dNetProfit, nTradeCount = summary.nTradeCount, dWinRate = summary.dWinRate,
+                    groupKey = groupKey, dNetValue = summary.dNetValue, dNetProfit = summary.dNetProfit, nTradeCount = summary.nTradeCount, dWinRate = summary.dWinRate, dAvgNetProfit = summary.dAvgProfit,
                     dTotalGain = summary.dTotalGain, dTotalLoss = summary.dTotalLoss, dMaxRetracement = summary.dMaxRetracement, dRevenueRiskRatio = summary.dRevenueRiskRatio,
-                    dGainLossRate = summary.dTotalLoss == 0 ? 0 : summary.dTotalGain / -summary.dTotalLoss, dMaxCash = StandInEngine.Num(StandInEngine.Account, "capital"),
+                    dGainLossRate = summary.dTotalLoss == 0 ? 0 : summary.dTotalGain / -summary.dTotalLoss, dMaxCash = report.getSysSetting()[0].stCalcSetting.dMaxCash,
                 },
             };
         }
