@@ -143,8 +143,8 @@ namespace DevExpress.XtraRichEdit.API.Native
         internal DocumentImage(Image image)
         {
             Image = new OfficeImage(image);
-            // Document units are 1/300 inch.
-            Size = new SizeF(image.Width * 300f / image.HorizontalResolution, image.Height * 300f / image.VerticalResolution);
+            // Document units are 1/300 inch. A new bitmap has 96 dpi on Windows; Mono's GDI+ gives it none (0).
+            Size = new SizeF(image.Width * 300f / (image.HorizontalResolution > 0 ? image.HorizontalResolution : 96), image.Height * 300f / (image.VerticalResolution > 0 ? image.VerticalResolution : 96));
         }
         public OfficeImage Image { get; private set; }
         public SizeF Size { get; private set; }

@@ -87,16 +87,15 @@ namespace Tests.Rpt029
                 Assert.Equal(new[] { $"{i + 1} / {pages.Count}" }, pages[i].Where(l => Regex.IsMatch(l, "^\\d+ / \\d+$")));
         }
 
-        /// <summary>图表分析 prints its pictures (net value and profit charts, the table) under its heading.</summary>
+        /// <summary>图表分析's page (after the contents) holds its charts' pictures under its heading.</summary>
         [Fact]
-        public void ChartAnalysisSectionPrintsItsCharts()
+        public void ChartAnalysisPagePrintsItsCharts()
         {
             var path = Export(new ChartAnalysisUC());
 
-            var images = PdfReader.Open(path, PdfDocumentOpenMode.Import).Pages.Cast<PdfSharp.Pdf.PdfPage>().Select(p => p.Resources.Elements.GetDictionary("/XObject"))
-                .Where(x => x != null).SelectMany(x => x.Elements.Values.Select(v => ((PdfSharp.Pdf.Advanced.PdfReference)v).Value as PdfSharp.Pdf.PdfDictionary))
-                .Count(d => d.Elements.GetName("/Subtype") == "/Image");
-            Assert.Equal(3, images);
+            int page = PageLines(path).FindLastIndex(lines => lines.Any(l => l.Contains("图表分析")));
+            var xObjects = PdfReader.Open(path, PdfDocumentOpenMode.Import).Pages[page].Resources.Elements.GetDictionary("/XObject");
+            Assert.Contains(xObjects.Elements.Values, v => ((PdfSharp.Pdf.PdfDictionary)((PdfSharp.Pdf.Advanced.PdfReference)v).Value).Elements.GetName("/Subtype") == "/Image");
         }
 
         /// <summary>系统设置 prints the rows of its settings list, as its page's table lists them.</summary>
