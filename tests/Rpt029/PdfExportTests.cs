@@ -87,15 +87,27 @@ namespace Tests.Rpt029
                 Assert.Equal(new[] { $"{i + 1} / {pages.Count}" }, pages[i].Where(l => Regex.IsMatch(l, "^\\d+ / \\d+$")));
         }
 
-        /// <summary>图表分析's page (after the contents) holds its charts' pictures under its heading.</summary>
+        /// <summary>
+        /// 图表分析's page (after the contents) holds its charts' pictures under its heading, drawn (the dark title and scale
+        /// text), also while the print's progress dialog is modal (Mono then disables the report's window).
+        /// </summary>
         [Fact]
         public void ChartAnalysisPagePrintsItsCharts()
         {
-            var path = Export(new ChartAnalysisUC());
+            var page = new ChartAnalysisUC();
+            var tab = new DevExpress.XtraTab.XtraTabPage();
+            tab.Controls.Add(page);
+            new System.Windows.Forms.Form { Enabled = false }.Controls.Add(tab);
+            var path = Export(page);
 
-            int page = PageLines(path).FindLastIndex(lines => lines.Any(l => l.Contains("图表分析")));
-            var xObjects = PdfReader.Open(path, PdfDocumentOpenMode.Import).Pages[page].Resources.Elements.GetDictionary("/XObject");
-            Assert.Contains(xObjects.Elements.Values, v => ((PdfSharp.Pdf.PdfDictionary)((PdfSharp.Pdf.Advanced.PdfReference)v).Value).Elements.GetName("/Subtype") == "/Image");
+            int index = PageLines(path).FindLastIndex(lines => lines.Any(l => l.Contains("图表分析")));
+            var xObjects = PdfReader.Open(path, PdfDocumentOpenMode.Import).Pages[index].Resources.Elements.GetDictionary("/XObject");
+            var images = xObjects.Elements.Values.Select(v => (PdfSharp.Pdf.PdfDictionary)((PdfSharp.Pdf.Advanced.PdfReference)v).Value).Where(d => d.Elements.GetName("/Subtype") == "/Image");
+            Assert.Contains(images, image =>
+            {
+                var rgb = image.Stream.UnfilteredValue;
+                return Enumerable.Range(0, rgb.Length / 3).Any(i => rgb[3 * i] < 64 && rgb[3 * i + 1] < 64 && rgb[3 * i + 2] < 64);
+            });
         }
 
         /// <summary>系统设置 prints the rows of its settings list, as its page's table lists them.</summary>

@@ -29,7 +29,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             token.ThrowIfCancellationRequested();
 
             var bm = new Bitmap(control.ClientSize.Width, control.ClientSize.Height);
-            control.DrawToBitmap(bm, control.ClientRectangle);
+            control.DrawWithChildren(bm, control.ClientRectangle);
             await ExportToCoreAsync(bm, document,token);
         }
 
@@ -39,7 +39,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
 
             var height = control.ClientSize.Height;
             var bm = new Bitmap(control.ClientSize.Width, height);
-            control.DrawToBitmap(bm, control.ClientRectangle);
+            control.DrawWithChildren(bm, control.ClientRectangle);
             // Slices are taken top to bottom; an empty control gives no slices and nothing is
             // appended.
             var heights = GetCropHeights(height, maxHeight);
@@ -63,7 +63,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             token.ThrowIfCancellationRequested();
 
             var bm = new Bitmap(control.ClientSize.Width, control.ClientSize.Height);
-            control.DrawToBitmap(bm, control.ClientRectangle);
+            control.DrawWithChildren(bm, control.ClientRectangle);
             // The first part includes row specialY and the second starts at it, so that row
             // appears at the bottom of one page and the top of the next.
             var rect1 = new Rectangle(0, 0, bm.Width, specialY+1);
@@ -80,6 +80,52 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 var b = bm.Clone(rect, bm.PixelFormat);
                 token.ThrowIfCancellationRequested();
                 await ExportToCoreAsync(b, document, token);
+            }
+        }
+
+        /// <summary>
+        /// The control's picture as Windows' DrawToBitmap takes it. Mono's paints the control alone: its child controls
+        /// are drawn over it at their places (a child of a control on a hidden page reads hidden too, so it is drawn
+        /// then). And while a dialog is modal Mono disables the other forms (Windows leaves their Enabled as it is), so
+        /// that a chart, which paints nothing while disabled, would print blank: the picture is taken with those forms
+        /// (the window and the forms docked in it) enabled.
+        /// </summary>
+        private static void DrawWithChildren(this Control control, Bitmap bm, Rectangle rect)
+        {
+            var disabledForms = new List<Control>();
+            var ancestors = new List<Control>();
+            for (var parent = control.Parent; parent != null; parent = parent.Parent)
+                ancestors.Insert(0, parent);
+            // From the window down, so that a form found disabled is disabled itself, not through its parent.
+            foreach (var form in ancestors.OfType<Form>().Where(f => !f.Enabled))
+            {
+                form.Enabled = true;
+                disabledForms.Add(form);
+            }
+            try
+            {
+                Draw(control, bm, rect);
+            }
+            finally
+            {
+                foreach (var form in disabledForms)
+                    form.Enabled = false;
+            }
+
+            void Draw(Control parent, Bitmap parentBm, Rectangle parentRect)
+            {
+                parent.DrawToBitmap(parentBm, parentRect);
+                for (int i = parent.Controls.Count - 1; i >= 0; i--)
+                {
+                    var child = parent.Controls[i];
+                    if ((!child.Visible && parent.Visible) || child.Width <= 0 || child.Height <= 0) continue;
+                    using (var childBm = new Bitmap(child.Width, child.Height))
+                    using (var g = Graphics.FromImage(parentBm))
+                    {
+                        Draw(child, childBm, new Rectangle(0, 0, child.Width, child.Height));
+                        g.DrawImage(childBm, parentRect.X + child.Left, parentRect.Y + child.Top);
+                    }
+                }
             }
         }
 
