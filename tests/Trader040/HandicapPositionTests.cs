@@ -45,8 +45,9 @@ namespace Tests.Trader040
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rows.Count > 2 && rows[1].Price > 0; }, 20000));
             var account = new NativeTradeAccountID { tradeId = "880052" };
             double average = Math.Round(rows[rows.Count / 2].Price) + 0.5;
-            DataManager.Instance.DataCenter.PsData.AddPositionSizes(new[] { new PositionSizeRecord { tradeAcc = account, codeId = rebar,
-                Long = new PositionSize { total = 2, availablePosition = 2, avgPrice = average } } });
+            var position = new[] { new PositionSizeRecord { tradeAcc = account, codeId = rebar,
+                Long = new PositionSize { total = 2, availablePosition = 2, avgPrice = average } } };
+            DataManager.Instance.DataCenter.PsData.AddPositionSizes(position);
             // Only this account ticked (earlier tests' signed-in account may hold rebar too).
             uc.ViewModel.SelectedTradeAccounts.Clear();
             uc.ViewModel.SelectedTradeAccounts.Add(account);
@@ -55,6 +56,8 @@ namespace Tests.Trader040
 
             SubscribeHelper.UnSubscribeMarketData(rebar.id);
             form.Close();
+            // The account's position is not left to the tests that sum every position.
+            DataManager.Instance.DataCenter.PsData.DelPositionSize(position);
             var row = Assert.Single(rows, r => r.LongAvailablePosition > 0);
             Assert.Equal(2, row.LongAvailablePosition);
             Assert.Equal(average + 0.5, Math.Round(row.Price));
