@@ -43,9 +43,9 @@ namespace ZenleTec.Modules.Rpt.Views
 			this.rdbCloud.CheckedChanged += new System.EventHandler(this.RdbSource_CheckedChanged);
 			this.cmbRecordType = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList, DisplayMember = "Display" };
 			this.cmbAccount = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList, DisplayMember = "Display", ValueMember = "Value" };
-			this.cmbSource = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList };
-			this.cmbCategory = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList };
-			this.cmbGoods = new System.Windows.Forms.ComboBox { DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList, DisplayMember = "Display" };
+			this.cmbSource = new DevExpress.XtraEditors.CheckedComboBoxEdit { Width = 121, Properties = { EditValueType = DevExpress.XtraEditors.Repository.EditValueTypeCollection.List, SelectAllItemCaption = "所有来源" } };
+			this.cmbCategory = new DevExpress.XtraEditors.CheckedComboBoxEdit { Width = 121, Properties = { EditValueType = DevExpress.XtraEditors.Repository.EditValueTypeCollection.List, SelectAllItemCaption = "所有品种" } };
+			this.cmbGoods = new DevExpress.XtraEditors.CheckedComboBoxEdit { Width = 160, Properties = { EditValueType = DevExpress.XtraEditors.Repository.EditValueTypeCollection.List, SelectAllItemCaption = "所有商品", DisplayMember = "Display", ValueMember = "Value" } };
 			this.dtpStart = new System.Windows.Forms.DateTimePicker { Width = 110, Format = System.Windows.Forms.DateTimePickerFormat.Short };
 			this.dtpStop = new System.Windows.Forms.DateTimePicker { Width = 110, Format = System.Windows.Forms.DateTimePickerFormat.Short };
 			this.btQuery = new System.Windows.Forms.Button { Text = "查询" };
@@ -230,9 +230,9 @@ namespace ZenleTec.Modules.Rpt.Views
 		private System.Windows.Forms.RadioButton rdbCloud;
 		private System.Windows.Forms.ComboBox cmbRecordType;
 		private System.Windows.Forms.ComboBox cmbAccount;
-		private System.Windows.Forms.ComboBox cmbSource;
-		private System.Windows.Forms.ComboBox cmbCategory;
-		private System.Windows.Forms.ComboBox cmbGoods;
+		private DevExpress.XtraEditors.CheckedComboBoxEdit cmbSource;
+		private DevExpress.XtraEditors.CheckedComboBoxEdit cmbCategory;
+		private DevExpress.XtraEditors.CheckedComboBoxEdit cmbGoods;
 		private System.Windows.Forms.DateTimePicker dtpStart;
 		private System.Windows.Forms.DateTimePicker dtpStop;
 		private System.Windows.Forms.Button btQuery;

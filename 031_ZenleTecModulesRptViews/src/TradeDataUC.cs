@@ -59,9 +59,9 @@ namespace ZenleTec.Modules.Rpt.Views
 			dtpStop.Value = ViewModel.StopTime;
 			cmbRecordType.DataSource = ViewModel.RecordTypes.ToList();
 			cmbAccount.DataSource = ViewModel.Accounts;
-			cmbSource.DataSource = ViewModel.Sources;
-			cmbCategory.DataSource = ViewModel.Categories;
-			cmbGoods.DataSource = ViewModel.Codes;
+			cmbSource.Properties.DataSource = ViewModel.Sources;
+			cmbCategory.Properties.DataSource = ViewModel.Categories;
+			cmbGoods.Properties.DataSource = ViewModel.Codes;
 
 			//切换数据来源后记录类型随之改变
 			ViewModel.PropertyChanged += (s, e) =>
@@ -79,12 +79,12 @@ namespace ZenleTec.Modules.Rpt.Views
 				ViewModel.CheckAccounts(e);
 			};
 			cmbAccount.SelectionChangeCommitted += (s, e) => ViewModel.CheckAccounts(new[] { (string)cmbAccount.SelectedValue });
-			ViewModel.SourceNeedCheck += (s, e) => ViewModel.CheckSources(e);
-			cmbSource.SelectionChangeCommitted += (s, e) => ViewModel.CheckSources(new[] { (string)cmbSource.SelectedItem });
-			ViewModel.CategoryNeedCheck += (s, e) => ViewModel.CheckCategories(e);
-			cmbCategory.SelectionChangeCommitted += (s, e) => ViewModel.CheckCategories(new[] { (string)cmbCategory.SelectedItem });
-			ViewModel.CodeNeedCheck += (s, e) => ViewModel.CheckCodes(e);
-			cmbGoods.SelectionChangeCommitted += (s, e) => ViewModel.CheckCodes(new[] { ((Code)cmbGoods.SelectedItem).Value });
+			ViewModel.SourceNeedCheck += (s, e) => cmbSource.SetEditValue(e);
+			cmbSource.EditValueChanged += (s, e) => ViewModel.CheckSources(cmbSource.GetCheckedItems<string>());
+			ViewModel.CategoryNeedCheck += (s, e) => cmbCategory.SetEditValue(e);
+			cmbCategory.EditValueChanged += (s, e) => ViewModel.CheckCategories(cmbCategory.GetCheckedItems<string>());
+			ViewModel.CodeNeedCheck += (s, e) => cmbGoods.SetEditValue(e);
+			cmbGoods.EditValueChanged += (s, e) => ViewModel.CheckCodes(cmbGoods.GetCheckedItems<NativeCodeID>());
 			ViewModel.NeedRefreshFilter += ViewModel_NeedRefreshFilter;
 			Load += async (s, e) => await RefreshFilterAsync();
 		}

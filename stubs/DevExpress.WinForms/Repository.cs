@@ -268,20 +268,28 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowAllItemVisible { get; set; }
 
         private object dataSource;
+        /// <summary>The items follow a binding list's changes (filled again, unchecked, as when the source is set).</summary>
         public object DataSource
         {
             get { return dataSource; }
             set
             {
+                if (dataSource is IBindingList old) old.ListChanged -= OnDataSourceChanged;
                 dataSource = value;
-                Items.BeginUpdate();
-                Items.Clear();
-                var list = value as IEnumerable ?? (value as IListSource)?.GetList();
-                if (list != null)
-                    foreach (var row in list)
-                        Items.Add(new CheckedListBoxItem(Member(row, ValueMember), Convert.ToString(Member(row, DisplayMember))));
-                Items.EndUpdate();
+                if (value is IBindingList now) now.ListChanged += OnDataSourceChanged;
+                OnDataSourceChanged(value, null);
             }
+        }
+
+        private void OnDataSourceChanged(object sender, ListChangedEventArgs e)
+        {
+            Items.BeginUpdate();
+            Items.Clear();
+            var list = dataSource as IEnumerable ?? (dataSource as IListSource)?.GetList();
+            if (list != null)
+                foreach (var row in list)
+                    Items.Add(new CheckedListBoxItem(Member(row, ValueMember), Convert.ToString(Member(row, DisplayMember))));
+            Items.EndUpdate();
         }
 
         internal static object Member(object row, string name)

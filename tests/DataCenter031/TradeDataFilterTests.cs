@@ -4,6 +4,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BriviVik.Modules.Services.Futures;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using torsafen;
 using torsafen.FutureBiz;
 using Xunit;
@@ -28,15 +30,20 @@ namespace Tests.DataCenter031
             view.FindForm().Close();
         }
 
-        // 成交记录 after fills on two contracts: a 商品 picked in its box lists that contract's fills only, then a 品种 its own.
+        // 成交记录 after fills on two contracts: a 商品 ticked alone in its box lists that contract's fills only, then a 品种
+        // its own; ticking all again lists both.
         [Fact]
         public void GoodsAndCategoryPicksNarrowTheListToOneContract()
         {
             var view = OpenAfterFills(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001), new NativeCodeID("m2509", NativeExchange.DCE, 1002));
-            Pick(view, "cmbGoods", item => ((Code)item).Value.code == "m2509");
+            Pick(view, "cmbGoods", value => ((NativeCodeID)value).code == "m2509");
             Assert.Equal(new[] { "m2509" }, QueriedCodes(view));
-            Pick(view, "cmbCategory", item => (string)item == "(rb)");
+            Pick(view, "cmbGoods", value => true);
+            Assert.Equal(new[] { "m2509", "rb2510" }, QueriedCodes(view));
+            Pick(view, "cmbCategory", value => (string)value == "(rb)");
             Assert.Equal(new[] { "rb2510" }, QueriedCodes(view));
+            Pick(view, "cmbCategory", value => true);
+            Assert.Equal(new[] { "m2509", "rb2510" }, QueriedCodes(view));
             view.FindForm().Close();
         }
 
@@ -69,19 +76,19 @@ namespace Tests.DataCenter031
             return view;
         }
 
-        // The user's pick in one of the filter boxes.
+        // The user's ticks in one of the filter boxes: the items whose values pass, as the box's drop-down list sets them.
         private static void Pick(TradeDataUC view, string box, System.Func<object, bool> which)
         {
-            var combo = (ComboBox)typeof(TradeDataUC).GetField(box, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-            combo.SelectedItem = combo.Items.Cast<object>().First(which);
-            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { System.EventArgs.Empty });
+            var edit = (CheckedComboBoxEdit)typeof(TradeDataUC).GetField(box, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            foreach (CheckedListBoxItem item in edit.Properties.Items) item.Checked = which(item.Value);
+            edit.RefreshEditValue();
         }
 
         private static string[] QueriedCodes(TradeDataUC view)
         {
             var query = view.ViewModel.QueryAsync(new BriviVik.Base.ProgressHelper(), CancellationToken.None);
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted; }, 20000));
-            return view.ViewModel.TradeEntityList.Select(t => t.Code).Distinct().ToArray();
+            return view.ViewModel.TradeEntityList.Select(t => t.Code).Distinct().OrderBy(c => c).ToArray();
         }
     }
 }
