@@ -92,5 +92,27 @@ namespace Tests.Quote045
             Assert.Equal("rb2510", codes.Single().code);
             pane.Cleanup();
         }
+
+        // A floating component docked back into the page lays the page out again and so moves the board to another parent: the
+        // clicked row stays the board's and the page's contract (the grid went back to its first row as it re-bound).
+        [Fact]
+        public void ClickedRowStaysThePagesContractWhenTheBoardMovesToAnotherParent()
+        {
+            SysGlobals.CurrentPageCode = 4802;
+            var pane = FormHelper.CreateBaseUserControl(ModuleItemConstant.QuotesGroup);
+            var view = (GridView)((GridControl)((QuotesGroup)pane.ModuleContent).Quotes.QuotesUC.Controls[0]).MainView;
+            var form = new Form();
+            form.Controls.Add(pane);
+            form.Show();
+            view.FocusedRowHandle = 1;
+            var holder = new Panel { Dock = DockStyle.Fill };
+            form.Controls.Add(holder);
+            holder.Controls.Add(pane);
+            Application.DoEvents();
+            var codes = new BriviVik.Modules.Common.ViewModels.BaseGangedViewModel().GetGangedMsg(SysGlobals.CurrentPageCode).GetCodeIDList();
+            Assert.Equal(new[] { 1, 1 }, new[] { view.FocusedRowHandle, codes.Count });
+            Assert.Equal("m2509", codes[0].code);
+            form.Close();
+        }
     }
 }

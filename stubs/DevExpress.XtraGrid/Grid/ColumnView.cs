@@ -275,7 +275,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (oldCount != rows.Count) RowCountChanged?.Invoke(this, EventArgs.Empty);
         }
         protected virtual void OnRowsChanged() { }
-        protected virtual void SyncFocus() { }
+        protected internal virtual void SyncFocus() { }
         protected virtual void OnBeforeSorting() { }
 
         private bool IsDataRowVisible(int i)

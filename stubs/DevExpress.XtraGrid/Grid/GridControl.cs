@@ -23,7 +23,7 @@ namespace DevExpress.XtraGrid
         private BaseView mainView;
         private object dataSource;
         private bool loaded;
-        internal bool initialized;
+        internal bool initialized, rebinding;
 
         public GridControl()
         {
@@ -84,6 +84,18 @@ namespace DevExpress.XtraGrid
         public void EndUpdate() { mainView?.EndUpdate(); }
         public void RefreshDataSource() { mainView?.RefreshData(); }
         public void ForceInitialize() { }
+
+        // Mono's grid moves its current cell to the first row when its binding context changes (the control is re-parented, as
+        // when a page lays its docked components out again): the view keeps its focused row, as in DevExpress, and shows it again
+        // once the grid is laid out in its new place (so that nothing scrolls).
+        protected override void OnBindingContextChanged(EventArgs e)
+        {
+            rebinding = true;
+            try { base.OnBindingContextChanged(e); }
+            finally { rebinding = false; }
+            Action show = () => (mainView as ColumnView)?.SyncFocus();
+            if (IsHandleCreated) BeginInvoke(show); else show();
+        }
 
         protected override void OnCreateControl()
         {

@@ -163,7 +163,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.CellPainting += OnCellPainting;
             g.CurrentCellChanged += (s, e) =>
             {
-                if (syncing || g.CurrentCell == null) return;
+                if (syncing || g.CurrentCell == null || GridControl?.rebinding == true) return;
                 // Both come from the cell the user moved to; the view must not move the grid back in between.
                 int row = g.CurrentCell.RowIndex;
                 var column = ColumnAt(g.CurrentCell.ColumnIndex);
@@ -288,7 +288,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             (grid.Parent as GridControl)?.InvalidateFooter();
         }
 
-        protected override void SyncFocus()
+        protected internal override void SyncFocus()
         {
             if (grid == null || syncing) return;
             syncing = true;
