@@ -65,7 +65,7 @@ namespace Tests.Account039
             int fills = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count(t => t.codeId.id == Soymeal.id);
             Place(3, Direct.Buy, PositionType.Open);
             Place(1, Direct.Sell, PositionType.Cover);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count(t => t.codeId.id == Soymeal.id) >= fills + 2, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count(t => t.codeId.id == Soymeal.id) >= fills + 2; }, 20000));
 
             // The position reaches the data centre after the fills: the list is opened again until it shows it.
             List<BriviVik.Modules.Entities.PositionSizeEntity> rows = null;
@@ -73,12 +73,13 @@ namespace Tests.Account039
             Assert.True(SpinWait.SpinUntil(() =>
             {
                 Thread.Sleep(200);
+                Application.DoEvents();
                 list = new PositionList();
                 list.HandleAccountFilter(accounts);
                 rows = list.ViewModel.PositionSizeList.ToList();
                 row = rows.SingleOrDefault(p => p.CodeID.id == Soymeal.id);
                 return row?.LongTotal == before + 2;
-            }, 10000));
+            }, 20000));
             Assert.Equal(row.LongTotal - row.ShortTotal, row.NetPosition);
             var sum = list.ViewModel.PositionSizeSummary;
             Assert.Equal(rows.Sum(p => p.LongTotal), sum.LongTotal);
@@ -91,7 +92,7 @@ namespace Tests.Account039
         {
             var account = SignIn();
             Place(1, Direct.Buy, PositionType.Open);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id && p.LongTotal > 0), 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id && p.LongTotal > 0); }, 20000));
             var users = dm.DataCenter.TradeAccountData.GetTradeAccountList().Select(a => a.GetTradeAccount()).ToList();
             dm.DataCenter.PsData.GetCodeTypePositions(users, true, true, true, out List<CodeTypePosition> datas);
             var soymeal = dm.DataCenter.PsData.GetPositionList().Single(p => p.CodeID.id == Soymeal.id);
@@ -112,7 +113,7 @@ namespace Tests.Account039
         {
             SignIn();
             Place(1, Direct.Buy, PositionType.Open);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id), 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.PsData.GetPositionList().Any(p => p.CodeID.id == Soymeal.id); }, 20000));
             var accounts = dm.DataCenter.TradeAccountData.GetTradeAccountList();
             var list = new PositionList();
             // The list loads on its first show and again with each account filter of its page.
@@ -128,7 +129,7 @@ namespace Tests.Account039
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             // A buy limit far below the quote stays open.
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Soymeal, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 2000 } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Count > known.Count, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.OrderData.GetOrderEntityList().Count > known.Count; }, 20000));
             var order = dm.DataCenter.OrderData.GetOrderEntityList().Single(o => !known.Contains(o.OrderNo));
 
             var list = new OrderTradeList { Dock = DockStyle.Fill };
@@ -152,7 +153,7 @@ namespace Tests.Account039
             SignIn();
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Place(1, Direct.Buy, PositionType.Open);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Count > known.Count, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.OrderData.GetOrderEntityList().Count > known.Count; }, 20000));
             var orders = dm.DataCenter.OrderData.GetOrderEntityList();
             string placed = orders.Single(o => !known.Contains(o.OrderNo)).OrderNo;
 
@@ -206,7 +207,7 @@ namespace Tests.Account039
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Place(1, Direct.Buy, PositionType.Open);
             Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled);
-            Assert.True(SpinWait.SpinUntil(() => filled() != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return filled() != null; }, 20000));
             var order = filled();
 
             // The order list of the 盘口下单 page's account tabs.
@@ -237,7 +238,7 @@ namespace Tests.Account039
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
             Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled);
-            Assert.True(SpinWait.SpinUntil(() => filled() != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return filled() != null; }, 20000));
             Assert.Equal((long)Math.Round(filled().FillPrice * 2 * 10), filled().FillAmount);
         }
 

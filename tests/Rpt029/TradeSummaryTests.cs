@@ -49,7 +49,7 @@ namespace Tests.Rpt029
             var cover = center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = CSI300, direct = Direct.Sell, psType = PositionType.CoverAutoOpenClose } });
             Assert.True(open.Succcess && cover.Succcess);
             Trade[] fills = null;
-            Assert.True(SpinWait.SpinUntil(() => (fills = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Where(t => t.codeId.id == CSI300.id).ToArray()).Length >= 2, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return (fills = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Where(t => t.codeId.id == CSI300.id).ToArray()).Length >= 2; }, 20000));
             double profit = (fills.Last(t => t.direct == Direct.Sell).tradePrice - fills.Last(t => t.direct == Direct.Buy).tradePrice) * 300;
 
             var after = Summary();

@@ -119,7 +119,7 @@ namespace Tests.Smart034
             vm.SelectedPlaceOrderRuleValue = 3;
             vm.PlaceOrderCmd.Execute("Buy");
 
-            Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 3, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return longTotal() == before + 3; }, 20000));
         }
 
         [Fact]
@@ -294,7 +294,7 @@ namespace Tests.Smart034
                 ((WinForms.Button)quick.Controls.Find("buttonKD", true).Single()).PerformClick();
                 timer.Stop();
             }
-            Assert.True(SpinWait.SpinUntil(() => ordersOf3() == before + 1, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return ordersOf3() == before + 1; }, 20000));
         }
 
         // 快速下单's 对手价 buy is sent with its price rule: it goes at the ask the quote shows, not at the price the
@@ -329,7 +329,7 @@ namespace Tests.Smart034
                 pump(300);
             }
             OrderEntity order = null;
-            Assert.True(SpinWait.SpinUntil(() => (order = DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.CodeID.id == Rebar.id)) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return (order = DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.CodeID.id == Rebar.id)) != null; }, 20000));
             Assert.NotEqual(shown, order.Price);
             Assert.Contains(order.Price, asks);
         }

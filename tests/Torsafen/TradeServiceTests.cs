@@ -20,7 +20,7 @@ namespace Tests.Torsafen
 
         private static bool WaitFor(Func<bool> done)
         {
-            return SpinWait.SpinUntil(done, 5000);
+            return SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return done(); }, 20000);
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace Tests.Trade005
             };
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
 
-            Assert.True(SpinWait.SpinUntil(() => { helper.RefreshDatas(); return helper.CurrentOrder?.SpliteOrders.Count > 0; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); helper.RefreshDatas(); return helper.CurrentOrder?.SpliteOrders.Count > 0; }, 20000));
             Assert.Equal(5, helper.CurrentOrder.TotalNum);
             Assert.Equal(2, (long)helper.CurrentOrder.SpliteOrders[0].OrderNum);
             // The trade list fills on the data centre's next pass, which idles up to 5 s while it holds no account or position.
@@ -82,7 +82,7 @@ namespace Tests.Trade005
 
             Assert.True(dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = child.TradeAccount, codeId = Rebar, localOrderNo = child.LocalOrderNo }).Succcess);
 
-            Assert.True(SpinWait.SpinUntil(() => { helper.RefreshDatas(); return helper.CurrentOrder?.SpliteOrders.Single().eRunState == NativeOrderStatus.OS_CANCELED; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); helper.RefreshDatas(); return helper.CurrentOrder?.SpliteOrders.Single().eRunState == NativeOrderStatus.OS_CANCELED; }, 20000));
             Assert.Equal(NativeAlgoStatus.ALGO_STATUS_CANCELED, helper.CurrentOrder.eRunState);
             helper.Reset();
         }

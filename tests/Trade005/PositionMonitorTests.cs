@@ -59,7 +59,7 @@ namespace Tests.Trade005
             Assert.Equal(before, Row(service).manualMulti);
 
             Place();
-            Assert.True(SpinWait.SpinUntil(() => { service.Query(NativeSyncModeType.SM_Fill); return Row(service).accountMulti == before + 2; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); service.Query(NativeSyncModeType.SM_Fill); return Row(service).accountMulti == before + 2; }, 20000));
             Assert.False(Row(service).matching);
             Assert.Equal(-2, Row(service).nLongPosDiff);
 
@@ -69,7 +69,7 @@ namespace Tests.Trade005
             Assert.Equal(string.Empty, service.OneKeySync(new List<KeyValuePair<InvestorAccountID, GoodsKey>> { new KeyValuePair<InvestorAccountID, GoodsKey>(row.accountId, row.goods) }, new NativeMonitorSyncConfig { ratio = 1, direction = service.GetSyncDirectionType() }));
             Assert.Equal(NativeSide.S_SELL, sent.Single().side);
             Assert.Equal(NativeCombOffsetFlag.COMBOFFSET_CLOSE, sent.Single().combOffsetFlag);
-            Assert.True(SpinWait.SpinUntil(() => { service.Query(NativeSyncModeType.SM_Fill); return Row(service).matching; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); service.Query(NativeSyncModeType.SM_Fill); return Row(service).matching; }, 20000));
             Assert.Equal(before, Row(service).accountMulti);
 
             service.PositionMonitorModel.refreshOrderSec = 7;

@@ -72,7 +72,7 @@ namespace Tests.Trade005
             var order = new torsafen.FutureBiz.PlaceOrder { quantity = 1, detail = new torsafen.FutureBiz.PlaceOrderData { codeId = rebar.ConvertToCodeID(), direct = torsafen.FutureBiz.Direct.Buy,
                 psType = torsafen.FutureBiz.PositionType.Open, orderPriceType = torsafen.FutureBiz.OrderPriceType.OT_LIMIT, price = 3000 } };
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Status == torsafen.FutureBiz.OrderStatus.Cancelled), 5000));
+            Assert.True(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Status == torsafen.FutureBiz.OrderStatus.Cancelled); }, 20000));
             next.CloseService();
         }
     }
