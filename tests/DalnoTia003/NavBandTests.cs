@@ -16,18 +16,23 @@ namespace Tests.DalnoTia003
     /// <summary>The quant program's main form (003 DalnoTia.View.MainForm, loaded from the program beside the tests).</summary>
     public class NavBandTests
     {
-        [Fact]
-        public void NavBandFitsTheStartSize()
+        /// <summary>A program's main form, made after what the program sets up first: its type and version, its settings.</summary>
+        internal static CustomBorderForm MainForm(string program, string typeName)
         {
-            // What the program sets up before it makes its main form: its type and version, its settings.
             DefineHelper.Instance.InitAppType(ImageConsts.BrokerInfo.GetDefaultPlatformType(), ImageConsts.BrokerInfo.GetDefaultVersionType(), "");
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadSysSettings();
             SysGlobals.LoadAndInitGeneralSettings();
             var container = new CompositionContainer(new TypeCatalog(typeof(BriviVik.Common.StockUnit.MarkSymbolService), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
-            var type = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DalnoTia.exe")).GetType("DalnoTia.View.MainForm");
-            using (var form = (CustomBorderForm)Activator.CreateInstance(type))
+            var type = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program)).GetType(typeName);
+            return (CustomBorderForm)Activator.CreateInstance(type);
+        }
+
+        [Fact]
+        public void NavBandFitsTheStartSize()
+        {
+            using (var form = MainForm("DalnoTia.exe", "DalnoTia.View.MainForm"))
             {
                 var band = form.CaptionButtons.OfType<CustomCaptionButton>().Where(b => b.UseLocation && b.AlignmentLeft).ToList();
                 Assert.Contains(band, b => b.Text == "商城");
