@@ -218,7 +218,8 @@ namespace ZenleTec.Modules.Entities.KChart
         {
             get
             {
-                return (AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE
+                // LS_FLAG_NOT_AUTO_TRADE is the loaded state auto trading starts from (StartAutoTrade), not a running one.
+                return (AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_TRADE_CONFIRM
                     || AutoTradeStatus == torsafen.NativeLoadStatus.LS_FLAG_AUTO_TRADE);
             }
         }
