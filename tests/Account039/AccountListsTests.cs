@@ -78,8 +78,11 @@ namespace Tests.Account039
                 list.HandleAccountFilter(accounts);
                 rows = list.ViewModel.PositionSizeList.ToList();
                 row = rows.SingleOrDefault(p => p.CodeID.id == Soymeal.id);
-                return row?.LongTotal == before + 2;
-            }, 20000));
+                // The row shows the data centre's position, the 2 lots on what it held before (an earlier test's order
+                // may fill meanwhile).
+                return row != null && row.LongTotal == dm.DataCenter.PsData.GetPositionList().Where(p => p.CodeID.id == Soymeal.id).Sum(p => p.LongTotal)
+                    && row.LongTotal >= before + 2;
+            }, 20000), $"long {row?.LongTotal}, before {before}");
             Assert.Equal(row.LongTotal - row.ShortTotal, row.NetPosition);
             var sum = list.ViewModel.PositionSizeSummary;
             Assert.Equal(rows.Sum(p => p.LongTotal), sum.LongTotal);

@@ -31,19 +31,22 @@ namespace Tests.DataCenter031
         }
 
         // 成交记录 after fills on two contracts: a 商品 ticked alone in its box lists that contract's fills only, then a 品种
-        // its own; ticking all again lists both.
+        // its own; ticking all again lists all again.
         [Fact]
         public void GoodsAndCategoryPicksNarrowTheListToOneContract()
         {
             var view = OpenAfterFills(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001), new NativeCodeID("m2509", NativeExchange.DCE, 1002));
+            // All ticked: the account's fills on every contract (earlier tests' fills too).
+            var all = QueriedCodes(view);
+            Assert.Subset(new HashSet<string>(all), new HashSet<string> { "m2509", "rb2510" });
             Pick(view, "cmbGoods", value => ((NativeCodeID)value).code == "m2509");
             Assert.Equal(new[] { "m2509" }, QueriedCodes(view));
             Pick(view, "cmbGoods", value => true);
-            Assert.Equal(new[] { "m2509", "rb2510" }, QueriedCodes(view));
+            Assert.Equal(all, QueriedCodes(view));
             Pick(view, "cmbCategory", value => (string)value == "(rb)");
             Assert.Equal(new[] { "rb2510" }, QueriedCodes(view));
             Pick(view, "cmbCategory", value => true);
-            Assert.Equal(new[] { "m2509", "rb2510" }, QueriedCodes(view));
+            Assert.Equal(all, QueriedCodes(view));
             view.FindForm().Close();
         }
 

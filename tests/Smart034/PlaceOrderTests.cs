@@ -47,10 +47,11 @@ namespace Tests.Smart034
 
         private static BaseFuturePlaceOrderViewModel OpenForm(out NormalIndexOrder form)
         {
-            // The services the form asks for, from the modules that export them (as TBMarket's bootstrapper composes them).
+            // The services the form asks for, from the modules that export them (as TBMarket's bootstrapper composes them);
+            // thread-safe, as earlier tests' background work asks the locator too.
             var container = new CompositionContainer(new AggregateCatalog(new AssemblyCatalog(typeof(NormalIndexOrder).Assembly),
                 new AssemblyCatalog(typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService).Assembly), new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly),
-                new TypeCatalog(typeof(Tests.BelriViaCore.LoginViewModelTests.NoFormsApp))));
+                new TypeCatalog(typeof(Tests.BelriViaCore.LoginViewModelTests.NoFormsApp))), true);
             // The shell's module service, through which the views open their dialogs (with no main form here).
             container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
