@@ -90,10 +90,10 @@ namespace torsafen
             }
         }
 
-        /// <summary>The code whose ticks and bars a contract has: a main continuous contract's target's, else its own.</summary>
+        /// <summary>The code whose ticks and bars a contract has: a main continuous contract's or a TB指数 index's target's, else its own.</summary>
         internal static string QuotedAs(Contract c)
         {
-            return c.CodeType == NativeFutureCodeType.FCT888 ? c.Target.Split('.')[0] : c.CodeId.code;
+            return c.CodeType == NativeFutureCodeType.FCT888 || c.CodeId.exch == NativeExchange.TB指数 ? c.Target.Split('.')[0] : c.CodeId.code;
         }
 
         internal static Contract Find(NativeCodeID codeId)
