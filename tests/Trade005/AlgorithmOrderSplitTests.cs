@@ -11,6 +11,7 @@ using torsafen.FutureBiz;
 using Xunit;
 using ZenleTec.Modules.Entities.Trade;
 using ZenleTec.Modules.Interfaces;
+using ZenleTec.Modules.Interfaces.Sys;
 using ZenleTec.Modules.Trade.Services;
 
 namespace Tests.Trade005
@@ -30,7 +31,8 @@ namespace Tests.Trade005
             var account = SignIn();
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
 
-            var helper = OpenCentre();
+            // The children a second apart (the centre's 报单间隔), so that a loaded run's polling sees the parent running.
+            var helper = OpenCentre(1000);
 
             // Fills of earlier orders on this account reach the trade list on the data centre's next pass (up to 5 s):
             // the list is taken once it has settled, so that only this order's fills come after it.
@@ -54,7 +56,7 @@ namespace Tests.Trade005
             Assert.Equal(5, helper.CurrentOrder.TotalNum);
             Assert.Equal(2, (long)helper.CurrentOrder.SpliteOrders[0].OrderNum);
             // The trade list fills on the data centre's next pass, which idles up to 5 s while it holds no account or position.
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Count() == 3, 10000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Count() == 3, 20000));
             Assert.Equal(new long[] { 1, 2, 2 }, dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Select(c => (long)c.tradeVolume).OrderBy(c => c));
             helper.RefreshDatas();
             Assert.Null(helper.CurrentOrder);
@@ -87,12 +89,13 @@ namespace Tests.Trade005
             helper.Reset();
         }
 
-        // The algorithm centre as sign-in starts it.
-        private static CAlgorithmTradeHelper OpenCentre()
+        // The algorithm centre as sign-in starts it, with the settings' interval between two child orders.
+        private static CAlgorithmTradeHelper OpenCentre(decimal execIntervalMs = 200)
         {
             var container = new CompositionContainer(new TypeCatalog(typeof(CAlgorithmTradeHelper), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             AppConfig.Instance.User = AppConfig.Instance.User ?? new AppUser { Code = "demo" };
+            ServiceLocator.Current.GetInstance<ISysSettingService>().SystemSetting.AlgoCenterSetting.exec_interval_millsecs = execIntervalMs;
             var helper = CAlgorithmTradeHelper.Instance;
             helper.Init();
             helper.IsOpened = true;
