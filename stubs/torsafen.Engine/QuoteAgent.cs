@@ -22,7 +22,24 @@ namespace torsafen
         private readonly Dictionary<int, long> dealCodes = new Dictionary<int, long>();
         private readonly Dictionary<int, long> timeSalesCodes = new Dictionary<int, long>();
 
+        private readonly object pushing = new object();
+
+        // The engine calls its callbacks from one thread: a timer tick while the last push still runs is skipped.
         private void PushQuotes(object state)
+        {
+            if (!Monitor.TryEnter(pushing))
+                return;
+            try
+            {
+                Push();
+            }
+            finally
+            {
+                Monitor.Exit(pushing);
+            }
+        }
+
+        private void Push()
         {
             List<KeyValuePair<CNativeDepthSpi, long[]>> targets;
             List<KeyValuePair<CNativeDealListsSpi, long>> deals;

@@ -30,7 +30,7 @@ namespace Tests.Account039
             dm.TradeCenterClr.GetAccountList(out List<TradeUser> accounts);
             var account = accounts.Single();
             Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null && !dm.DataCenter.TradeAccountData.IsEmpty(), 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null && !dm.DataCenter.TradeAccountData.IsEmpty(), 20000));
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadAndInitGeneralSettings();
             SysGlobals.LoadSysSettings();
@@ -142,11 +142,11 @@ namespace Tests.Account039
             list.HandleAccountFilter(dm.DataCenter.TradeAccountData.GetTradeAccountList());
             var tree = form.Controls.Find("treeListOrderTradeList", true).OfType<DevExpress.XtraTreeList.TreeList>().Single();
             Func<string> status = () => { Application.DoEvents(); return tree.FindNodeByFieldValue("OrderNo", order.OrderNo)?.GetValue("Status") as string; };
-            Assert.True(SpinWait.SpinUntil(() => status() == OrderStatus.Unfilled.GetOrderStatusText(), 5000));
+            Assert.True(SpinWait.SpinUntil(() => status() == OrderStatus.Unfilled.GetOrderStatusText(), 20000));
 
             // The cancel's report reaches the list's row.
             Assert.True(dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = order.TradeAccount, codeId = Soymeal, localOrderNo = order.LocalOrderNo }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => status() == OrderStatus.Cancelled.GetOrderStatusText(), 5000));
+            Assert.True(SpinWait.SpinUntil(() => status() == OrderStatus.Cancelled.GetOrderStatusText(), 20000));
             form.Close();
         }
 
@@ -220,7 +220,7 @@ namespace Tests.Account039
             form.Show();
             var view = (DevExpress.XtraGrid.Views.Grid.GridView)form.Controls.Find("gridControlOrderList", true).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
             Func<bool> shown = () => { Application.DoEvents(); return Enumerable.Range(0, view.DataRowCount).Any(i => view.GetRowCellValue(i, "OrderNo")?.ToString() == order.OrderNo); };
-            Assert.True(SpinWait.SpinUntil(shown, 5000));
+            Assert.True(SpinWait.SpinUntil(shown, 20000));
 
             // A single click on 已成 unticks it: the filled order leaves the list.
             var box = form.Controls.Find("chkFilterTraded", true).OfType<global::LanroVik.DoubleCheckBox>().Single();

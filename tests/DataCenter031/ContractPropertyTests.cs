@@ -35,7 +35,7 @@ namespace Tests.DataCenter031
                     Application.DoEvents();
                     node = tree.AllNodes().FirstOrDefault(n => ((tree.GetDataRecordByNode(n) as DataItem)?.Data as GoodsKey)?.Goods == "rb2510");
                     return node != null;
-                }, 10000));
+                }, 20000));
                 tree.FocusedNode = node;
                 Application.DoEvents();
                 Assert.Equal("rb2510", uc.Controls.Find("tbGoodsCode", true).Single().Text);

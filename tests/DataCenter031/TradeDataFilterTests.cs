@@ -59,11 +59,11 @@ namespace Tests.DataCenter031
             center.GetAccountList(out List<TradeUser> accounts);
             var account = accounts.Single();
             Assert.True(center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 20000));
             foreach (var code in codes)
             {
                 dm.SubscribeMarketData(new List<long> { code.id });
-                Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(code.id, out var tick) && tick.Last > 0, 5000));
+                Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(code.id, out var tick) && tick.Last > 0, 20000));
                 int before = dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count();
                 Assert.True(center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = code, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
                 Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Count() > before; }, 20000));

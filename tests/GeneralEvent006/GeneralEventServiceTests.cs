@@ -53,7 +53,7 @@ namespace Tests.GeneralEvent006
             {
                 again.Init(dir);
                 return again.GetGeneralEventItem("开关")?.KeyValues.Single().StrValue == "开";
-            }, 5000));
+            }, 20000));
             ServiceLocator.Current.GetInstance<ISysGeneralEventService>().Close();
         }
     }

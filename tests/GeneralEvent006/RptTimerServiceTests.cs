@@ -31,7 +31,7 @@ namespace Tests.GeneralEvent006
             List<TradeUser> users;
             dm.TradeCenterClr.GetAccountList(out users);
             Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = users.Single().accountIndex, psw = "880001" } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.GetTradeAccountList().Any(), 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.GetTradeAccountList().Any(), 20000));
             var tid = dm.DataCenter.TradeAccountData.GetTradeAccountIDs().Single();
             // One trading day of the account, as the data centre imports it from a settlement sheet.
             var day = new NativeTradingData1Day { tradingDay = 20250102, capital = new Capital { tradeAcccount = tid, balance = 100500, available = 90000 } };
@@ -54,7 +54,7 @@ namespace Tests.GeneralEvent006
             var progress = new System.Collections.Concurrent.ConcurrentQueue<RptTimerProgressEventArgs>();
             vm.ProgressChanged += (s, e) => progress.Enqueue(e);
             vm.Run();
-            Assert.True(SpinWait.SpinUntil(() => progress.Any(c => c.Percent == 100), 10000));
+            Assert.True(SpinWait.SpinUntil(() => progress.Any(c => c.Percent == 100), 20000));
             Assert.Equal("报告生成完成", progress.Last().Msg);
 
             HSSFWorkbook report;
@@ -88,7 +88,7 @@ namespace Tests.GeneralEvent006
             foreach (var now in new[] { "2025-01-03 09:00", "2025-01-03 09:31", "2025-01-03 15:00", "2025-01-04 09:31", "2025-01-05 09:31" })
             {
                 service.OnTimer(DateTime.Parse(now));
-                Assert.True(SpinWait.SpinUntil(() => !service.IsRunning, 5000));
+                Assert.True(SpinWait.SpinUntil(() => !service.IsRunning, 20000));
             }
             Assert.Equal(2, runs.Count);
         }

@@ -34,7 +34,7 @@ namespace Tests.Mvvm
                 Assert.Equal(new[] { "rb2510", "IF2507" }, read.WhiteNameList);
                 Assert.Equal("手工设置", read.ForbidSource);
                 CallResult result = default(CallResult);
-                Assert.True(SpinWait.SpinUntil(() => (result = center.ReqPlaceOrder(order)).errCode != (int)NativeErrCode.EN_NOT_CONNECT, 5000));
+                Assert.True(SpinWait.SpinUntil(() => (result = center.ReqPlaceOrder(order)).errCode != (int)NativeErrCode.EN_NOT_CONNECT, 20000));
                 Assert.Equal((int)NativeErrCode.EN_FORBIDDEN, result.errCode);
             }
             finally

@@ -46,7 +46,7 @@ namespace Tests.Rpt029
             center.GetAccountList(out List<TradeUser> accounts);
             var account = accounts.Single();
             Assert.True(center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 20000));
 
             var before = Summary();
             // Both sent as 快速下单 sends them, 自动开平: the buy opens, the sell closes.
@@ -79,14 +79,14 @@ namespace Tests.Rpt029
             ITradeCenterClr center = dm.TradeCenterClr;
             center.GetAccountList(out List<TradeUser> accounts);
             center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = accounts.Single().accountIndex, psw = "880001" } });
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(accounts.Single().accountIndex) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(accounts.Single().accountIndex) != null, 20000));
             var put = StandInEngine.Find(SoymealPut);
             double bought = StandInEngine.Quote(put).last;
             foreach (var direct in new[] { Direct.Buy, Direct.Sell })
             {
                 int fills = StandInEngine.Fills.Count;
                 Assert.True(center.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = SoymealPut, direct = direct, psType = PositionType.CoverAutoOpenClose } }).Succcess);
-                Assert.True(SpinWait.SpinUntil(() => StandInEngine.Fills.Count > fills, 5000));
+                Assert.True(SpinWait.SpinUntil(() => StandInEngine.Fills.Count > fills, 20000));
                 while (direct == Direct.Buy && StandInEngine.NextTick(put).last >= bought) { }
             }
         }

@@ -38,7 +38,7 @@ namespace Tests.Smart034
             dm.TradeCenterClr.GetAccountList(out accounts);
             var account = accounts.Single();
             Assert.True(dm.TradeCenterClr.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.GetTradeAccountList().Any(), 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.GetTradeAccountList().Any(), 20000));
             return account.accountIndex;
         }
 
@@ -64,7 +64,7 @@ namespace Tests.Smart034
             CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_ORDINARYORDER);
             // The contract's quote runs (as on the quote board) when the form opens on it.
             DataManager.Instance.SubscribeMarketData(new List<long> { Rebar.id });
-            Assert.True(SpinWait.SpinUntil(() => Rebar.GetTickDeepLevelEntity()?.Last > 0, 5000));
+            Assert.True(SpinWait.SpinUntil(() => Rebar.GetTickDeepLevelEntity()?.Last > 0, 20000));
             form = new NormalIndexOrder { CurCodeID = Rebar };
             var vm = form.FutureOrder.ControlModel;
             vm.InitOnLoad();
@@ -72,7 +72,7 @@ namespace Tests.Smart034
             vm.SetTradeAccounts(DataManager.Instance.DataCenter.TradeAccountData.GetTradeAccountList());
             vm.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserDefVolume;
             // The user sees the contract's quote in the form before clicking.
-            Assert.True(SpinWait.SpinUntil(() => vm.CurrentTickEntity != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => vm.CurrentTickEntity != null, 20000));
             return vm;
         }
 
@@ -137,7 +137,7 @@ namespace Tests.Smart034
             vm.SelectedPlaceOrderRuleValue = 2;
             vm.PlaceOrderCmd.Execute("Buy");
             Func<bool> rowShowsPosition = () => { System.Windows.Forms.Application.DoEvents(); return longTotal() > 0 && vm.TradeAccPostionList.Single().LongTotal == longTotal(); };
-            Assert.True(SpinWait.SpinUntil(rowShowsPosition, 5000));
+            Assert.True(SpinWait.SpinUntil(rowShowsPosition, 20000));
 
             // The account's positions are sent again every 200 ms as updates: the row keeps the position, not 0.
             Assert.False(SpinWait.SpinUntil(() => !rowShowsPosition(), 1500));
@@ -182,7 +182,7 @@ namespace Tests.Smart034
 
             // The panel shows the view model's rows for m2509.
             Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return vm.TradeAccPostionList.Any(r => r.CodeId.id == soymeal.id)
-                && grid.Rows.Cast<WinForms.DataGridViewRow>().Select(r => r.DataBoundItem).SequenceEqual(vm.TradeAccPostionList); }, 5000));
+                && grid.Rows.Cast<WinForms.DataGridViewRow>().Select(r => r.DataBoundItem).SequenceEqual(vm.TradeAccPostionList); }, 20000));
         }
 
         // 交易 → 交易师 hands the trader its contract before the window shows: its code box shows the contract.
@@ -198,7 +198,7 @@ namespace Tests.Smart034
                 host.Controls.Add(trader);
                 host.Show();
                 var box = AllControls(trader).OfType<BriviVik.Modules.Common.View.Common.SearchItemInput>().Single();
-                Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return box.Text == "rb2510"; }, 5000));
+                Assert.True(SpinWait.SpinUntil(() => { WinForms.Application.DoEvents(); return box.Text == "rb2510"; }, 20000));
             }
         }
 

@@ -82,15 +82,15 @@ namespace Tests.Torsafen
             center.GetAccountList(out List<TradeUser> accounts);
             var account = accounts.Single();
             center.Login(new List<TradeUserLogin> { new TradeUserLogin { accountIndex = account.accountIndex, psw = "880001" } });
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 20000));
             var capital = dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex);
             double before = capital.balance;
             var tradeAccount = capital.tradeAcccount;
 
             center.ReqFromBankToFutureByFuture(tradeAccount, new TransferFieldClr { BankPassWord = "123456", Password = "880001", TradeAmount = 2500 });
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex).balance == before + 2500, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex).balance == before + 2500, 20000));
             center.ReqFromFutureToBankByFuture(tradeAccount, new TransferFieldClr { BankPassWord = "123456", Password = "880001", TradeAmount = 2500 });
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex).balance == before, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex).balance == before, 20000));
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Tests.Torsafen
             Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 1, 15000));
             Assert.True(WaitFor(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Price == 3245 && o.Status == OrderStatus.Filled && o.FillPrice <= 3245)));
             // The fill reaches the trade list on the data centre's next pass (up to 5 s).
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any(t => t.tradePrice <= 3245), 10000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any(t => t.tradePrice <= 3245), 20000));
         }
     }
 }

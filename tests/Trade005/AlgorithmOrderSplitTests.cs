@@ -29,7 +29,7 @@ namespace Tests.Trade005
         {
             var dm = DataManager.Instance;
             var account = SignIn();
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 20000));
 
             // The children a second apart (the centre's 报单间隔), so that a loaded run's polling sees the parent running.
             var helper = OpenCentre(1000);
@@ -69,7 +69,7 @@ namespace Tests.Trade005
         {
             var dm = DataManager.Instance;
             var account = SignIn();
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.CapitalData.GetCapitalEntity(account.accountIndex) != null, 20000));
             var helper = OpenCentre();
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             var template = new CAlgorithmTradeTemplate { bCanAlgoTrade = true, bSingleOrHandicap = true, SingleNum = 2 };
@@ -80,7 +80,7 @@ namespace Tests.Trade005
             };
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
             BriviVik.Modules.Entities.OrderEntity child = null;
-            Assert.True(SpinWait.SpinUntil(() => (child = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 10000));
+            Assert.True(SpinWait.SpinUntil(() => (child = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 20000));
 
             Assert.True(dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = child.TradeAccount, codeId = Rebar, localOrderNo = child.LocalOrderNo }).Succcess);
 

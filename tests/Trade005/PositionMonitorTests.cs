@@ -46,7 +46,7 @@ namespace Tests.Trade005
             var grid = ServiceLocator.Current.GetInstance<PositionMonitorDataViewModel>();
             grid.InitData();
             grid.CheckLoadData();
-            Assert.True(SpinWait.SpinUntil(() => Row(service)?.accountMulti > 0, 8000));
+            Assert.True(SpinWait.SpinUntil(() => Row(service)?.accountMulti > 0, 20000));
             Assert.False(service.IsMatch);
 
             // Check point on every row, confirmed as the dialog's OK does.

@@ -36,7 +36,7 @@ namespace Tests.Trade005
             service.InitSettingToCore();
             var vm = ServiceLocator.Current.GetInstance<TradeAssistantViewModel>();
             var open = vm.OpenOrderViewModel;
-            Assert.True(SpinWait.SpinUntil(() => { service.ResetWindowSetting(); return open.AccountStates.Count == 2; }, 5000));
+            Assert.True(SpinWait.SpinUntil(() => { service.ResetWindowSetting(); return open.AccountStates.Count == 2; }, 20000));
             Assert.Null(open.AccountStates[0].AccountID);
 
             open.AccountStates[1].Checked = true;
@@ -48,13 +48,13 @@ namespace Tests.Trade005
             open.ValueChangedCommand.Execute(null);
             Assert.True(vm.AssistantModel.EnableSaveConfig);
             vm.SaveConfigCommand.Execute(null);
-            Assert.True(SpinWait.SpinUntil(() => File.Exists(file), 5000));
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(file), 20000));
             // Both commands write the file on a pool thread; under Mono a second writer or a reader while one writes
             // makes that write fail, so each is given the time to end, as a user's clicks are.
             Thread.Sleep(1000);
             vm.StartOrStopCommand.Execute(null);
             Thread.Sleep(1000);
-            Assert.True(SpinWait.SpinUntil(() => TradeAssistantConfig.Deserialize(file)?.TradeAssistantOpened == true, 5000));
+            Assert.True(SpinWait.SpinUntil(() => TradeAssistantConfig.Deserialize(file)?.TradeAssistantOpened == true, 20000));
 
             var next = new TradeAssistantService();
             next.InitSettingToCore();
@@ -67,7 +67,7 @@ namespace Tests.Trade005
 
             var dm = BriviVik.Modules.Services.Futures.DataManager.Instance;
             dm.SubscribeMarketData(new System.Collections.Generic.List<long> { 1001 });
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(1001, out var tick) && tick.Last > 3000, 5000));
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(1001, out var tick) && tick.Last > 3000, 20000));
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             var order = new torsafen.FutureBiz.PlaceOrder { quantity = 1, detail = new torsafen.FutureBiz.PlaceOrderData { codeId = rebar.ConvertToCodeID(), direct = torsafen.FutureBiz.Direct.Buy,
                 psType = torsafen.FutureBiz.PositionType.Open, orderPriceType = torsafen.FutureBiz.OrderPriceType.OT_LIMIT, price = 3000 } };

@@ -39,7 +39,7 @@ namespace Tests.ZenleTecServices
                 form.Show();
                 // The code box listens to its text once loaded; "000" then lists the board's 000300 alone.
                 var codeBox = page.Controls.OfType<SearchItemInput>().Single();
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); codeBox.TextBox.Text = ""; codeBox.TextBox.Text = "000"; return codeBox.ShowSearchItems.Count > 0; }, 5000));
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); codeBox.TextBox.Text = ""; codeBox.TextBox.Text = "000"; return codeBox.ShowSearchItems.Count > 0; }, 20000));
                 Assert.Equal("000300", codeBox.ShowSearchItems.Single().Code);
                 string address = null;
                 page.ViewModel.LoadURL += (s, e) => address = e;

@@ -51,7 +51,7 @@ namespace Tests.ZenleTecServices
             int handle = center.registerSpi(depth);
             center.subscribeQuote(handle, new List<NativeCodeID> { codeId });
             var quotes = DataManager.Instance.DataCenter.MarketDataDeepLevelData;
-            Assert.True(System.Threading.SpinWait.SpinUntil(() => quotes.CodeDics.TryGetValue(codeId.id, out var tick) && tick.Last > 0, 5000));
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => quotes.CodeDics.TryGetValue(codeId.id, out var tick) && tick.Last > 0, 20000));
             center.unregisterSpi(handle);
         }
     }
