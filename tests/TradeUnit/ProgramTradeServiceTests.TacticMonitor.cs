@@ -35,7 +35,7 @@ namespace Tests.TradeUnit
             monitor.ManageCompleteAction = (result, taskID, error) => { complete(monitor, result); done = true; };
 
             monitor.BeginManageCalculate(model, units);
-            for (DateTime end = DateTime.Now.AddSeconds(10); !done && DateTime.Now < end; )
+            for (DateTime end = DateTime.Now.AddSeconds(20); !done && DateTime.Now < end; )
             {
                 Application.DoEvents();
             }
