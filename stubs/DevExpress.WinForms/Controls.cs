@@ -329,6 +329,13 @@ namespace DevExpress.XtraEditors
                 bool all = list.GetItemChecked(0);
                 for (int i = 1; i < list.Items.Count; i++) list.SetItemChecked(i, all);
             }
+            else if (offset == 1)
+            {
+                // The select-all row reads whether every item is checked.
+                filling = true;
+                list.SetItemChecked(0, Enumerable.Range(1, list.Items.Count - 1).All(list.GetItemChecked));
+                filling = false;
+            }
             for (int i = offset; i < list.Items.Count; i++) Properties.Items[i - offset].Checked = list.GetItemChecked(i);
             RefreshEditValue();
         }
