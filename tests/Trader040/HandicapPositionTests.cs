@@ -62,5 +62,30 @@ namespace Tests.Trader040
             Assert.Equal(2, row.LongAvailablePosition);
             Assert.Equal(average + 0.5, Math.Round(row.Price));
         }
+
+        // An account signed in (交易登录) while 盘口下单 is open reaches its ladder, whose 持仓 and 挂单 show that account's.
+        [Fact]
+        public void AnAccountSignedInWhileTheLadderIsOpenIsSelected()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            var container = new CompositionContainer(new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly));
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
+            var uc = new HandicapOrderUC { Dock = DockStyle.Fill };
+            var form = new Form { Height = 700 };
+            form.Controls.Add(uc);
+            form.Show();
+            var account = new NativeTradeAccountID { tradeId = "880053" };
+
+            DataManager.Instance.DataCenter.TradeAccountData.AddTradeAccount(account);
+
+            bool selected = SpinWait.SpinUntil(() => { Application.DoEvents(); return uc.ViewModel.SelectedTradeAccounts.Contains(account); }, 5000);
+            DataManager.Instance.DataCenter.TradeAccountData.DeleteTradeAccount(account);
+            form.Close();
+            Assert.True(selected);
+        }
     }
 }

@@ -27,6 +27,23 @@ namespace DalnoTia.Modules.Trader.ViewModel
         {
         }
 
+        public override void InitOnLoad()
+        {
+            base.InitOnLoad();
+            BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.TradeAccountData.TradeAccountDataChanged += TradeAccountData_TradeAccountDataChanged;
+        }
+
+        public override void Cleanup()
+        {
+            BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.TradeAccountData.TradeAccountDataChanged -= TradeAccountData_TradeAccountDataChanged;
+            base.Cleanup();
+        }
+
+        private void TradeAccountData_TradeAccountDataChanged(object sender, BriviVik.Modules.Services.TradeAccountArgs e)
+        {
+            (view as IBasePlaceOrderCommonView)?.UpdateTradeAccountData(e.TradeAccountEntity, e.Action == BriviVik.Modules.Services.DataCollectionChangedAction.Remove);
+        }
+
         #region 交易账户
         protected BindingList<TradeAccountEntity> tradeAccList = new BindingList<TradeAccountEntity>();
         public BindingList<TradeAccountEntity> TradeAccList
