@@ -116,7 +116,9 @@ namespace DevExpress.XtraTab
         }
         public new XtraTabPageCollection TabPages { get { return new XtraTabPageCollection(this); } }
         public XtraTabPageCollection Pages { get { return TabPages; } }
-        public XtraTabPage SelectedTabPage { get { return SelectedTab as XtraTabPage; } set { SelectedTab = value; } }
+        // Mono keeps the selected index when disposal takes the pages away (an MDI child as its main form closes), where
+        // its SelectedTab would throw: no page is selected then.
+        public XtraTabPage SelectedTabPage { get { return SelectedIndex < TabCount ? SelectedTab as XtraTabPage : null; } set { SelectedTab = value; } }
         public int SelectedTabPageIndex { get { return SelectedIndex; } set { SelectedIndex = value; } }
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event TabPageChangingEventHandler SelectedPageChanging;

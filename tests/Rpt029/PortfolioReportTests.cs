@@ -1,5 +1,9 @@
+using System.Linq;
 using BriviVik.Common;
+using BriviVik.Modules.Rpt.Views;
+using DevExpress.XtraTab;
 using Xunit;
+using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Rpt.Views;
 
 namespace Tests.Rpt029
@@ -13,6 +17,22 @@ namespace Tests.Rpt029
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadSysSettings();
             Assert.True(new PortfolioReportViewModel().CheckCanChangeItem());
+        }
+
+        // Exit with the page on 详细报告 and a unit listed: Mono has disposed the page (an MDI child) before the main form's
+        // FormClosed runs its Cleanup, whose clearing of the units moves the detail grid's focus.
+        [Fact]
+        public void CleanupOfADisposedPageOnItsDetailTab()
+        {
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
+            var page = new PortfolioReportUC();
+            page.ControlModel.LoadData(new CombiRptLoadDataArgs());
+            page.ControlModel.CombiRptList.Add(new COutlineTreeUnitReportData());
+            page.Controls.OfType<XtraTabControl>().Single().SelectedIndex = 1;
+            page.Dispose();
+
+            page.Cleanup();
         }
     }
 }
