@@ -25,13 +25,13 @@ namespace torsafen
         private void PushQuotes(object state)
         {
             List<KeyValuePair<CNativeDepthSpi, long[]>> targets;
-            List<KeyValuePair<CNativeDealListsSpi, long>> deals;
+            List<KeyValuePair<int, long>> deals;
             List<KeyValuePair<CNativeTimeSalesSpi, long>> sales;
             lock (depthSpis)
             {
                 targets = depthSpis.Select(kv => new KeyValuePair<CNativeDepthSpi, long[]>(kv.Value, subscribed[kv.Key].ToArray())).ToList();
                 // A deal-list subscription whose callback is gone (unregistered, or after exit) gets no tick.
-                deals = dealCodes.Where(kv => dealSpis.ContainsKey(kv.Key)).Select(kv => new KeyValuePair<CNativeDealListsSpi, long>(dealSpis[kv.Key], kv.Value)).ToList();
+                deals = dealCodes.Where(kv => dealSpis.ContainsKey(kv.Key)).ToList();
                 sales = timeSalesCodes.Select(kv => new KeyValuePair<CNativeTimeSalesSpi, long>(timeSalesSpis[kv.Key], kv.Value)).ToList();
             }
             // A contract moves when a depth, deal-list or time-sales subscription holds it.
@@ -51,7 +51,14 @@ namespace torsafen
             foreach (var d in deals)
             {
                 tick = ticks[d.Value];
-                d.Key.onDealLists(new List<NativeDealList> { new NativeDealList { time = now, price = tick.last, volume = tick.tickVol, openInt = tick.openInt } }, 0);
+                // Handed out under the lock, to a subscription that still holds the contract: one unsubscribed or moved
+                // to another contract since the lists above gets no deal of the old one (its caller clears its list
+                // after unsubscribing and takes every later deal as its new contract's).
+                lock (depthSpis)
+                {
+                    if (dealCodes.TryGetValue(d.Key, out long id) && id == d.Value && dealSpis.TryGetValue(d.Key, out var spi))
+                        spi.onDealLists(new List<NativeDealList> { new NativeDealList { time = now, price = tick.last, volume = tick.tickVol, openInt = tick.openInt } }, 0);
+                }
             }
             foreach (var t in sales)
             {

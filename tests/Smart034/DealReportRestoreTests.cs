@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Views.Chart;
+using torsafen;
 using Xunit;
 
 namespace Tests.Smart034
@@ -39,5 +41,40 @@ namespace Tests.Smart034
                 form.Close();
             }
         }
-    }
+
+        // A change of contract while the engine hands out a tick (held here by a slow quote callback, served before
+        // the deal lists) leaves no trade of the old contract: the list shows m2509's trades, none of rb2510's.
+        [Fact]
+        public void ChangedWhileATickIsHandedOutItShowsOnlyTheNewContractsTrades()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            var contracts = DataManager.Instance.DataCenter.ContractPropertyData;
+            var rebar = contracts.GetCodeID("rb2510.SHFE");
+            var view = new DealReport(rebar);
+            Assert.True(SpinWait.SpinUntil(() => view.ViewModel.DealList.Count > 0, 20000));
+            var center = DataManager.Instance.MarketDataCenter;
+            var slow = new SlowQuote();
+            int handle = center.registerSpi(slow);
+            center.subscribeQuote(handle, new List<NativeCodeID> { rebar });
+            Assert.True(slow.Entered.Wait(5000));
+            view.ViewModel.ChangeCodeIDExecute(contracts.GetCodeID("m2509.DCE"));
+            Assert.True(SpinWait.SpinUntil(() => view.ViewModel.DealList.Count > 1, 20000));
+            var deals = view.ViewModel.DealList;
+            center.unregisterSpi(handle);
+            view.ViewModel.Cleanup();
+            Assert.All(deals, d => Assert.InRange(d.Price, 2800, 3100));
+        }
+
+        private class SlowQuote : CNativeDepthSpi
+        {
+            public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
+            public void onQuote(NativeTickDeepLevel level) { Entered.Set(); Thread.Sleep(300); }
+            public void onSnapshot(List<NativeTickDeepLevel> levels) { }
+            public void onHistoryPeriod(NativeDatePeriod period) { }
+            public void onProgress(NativeSnapshotProgress progress) { }
+        }
+}
 }
