@@ -334,5 +334,44 @@ namespace Tests.Smart034
             Assert.NotEqual(shown, order.Price);
             Assert.Contains(order.Price, asks);
         }
+
+        // 快速下单's 卖出平仓 follows a fill into the position it shows (updated in place): it is enabled once the lots
+        // typed can be closed, without the quantity being typed again.
+        [Fact]
+        public void QuickOrderCloseButtonFollowsAFill()
+        {
+            LogIn();
+            OpenForm();
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
+            Func<PositionSizeEntity> stored = () => DataManager.Instance.DataCenter.PsData.GetPositionList().FirstOrDefault(p => p.CodeID.id == Rebar.id);
+            Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents(); };
+            var quick = new QuickOrder();
+            using (var form = new WinForms.Form())
+            {
+                form.Controls.Add(quick);
+                form.Show();
+                quick.ViewModel.CurrentCodeId = Rebar;
+                quick.ViewModel.IsShowOrderDialog = false;
+                pump(1000);
+                Func<string, WinForms.Control> find = name => quick.Controls.Find(name, true).Single();
+                ((WinForms.ComboBox)find("comboBoxPriceType")).SelectedValue = PlaceOrderPriceType.OpponentPrice;
+                // 买入开仓 for the short lots and one more: the account is long one lot more.
+                Action buyOne = () =>
+                {
+                    long before = stored()?.LongTotal ?? 0;
+                    find("numericUpDownK").Text = $"{(stored()?.ShortTotal ?? 0) + 1}";
+                    ((WinForms.Button)find("buttonKD")).PerformClick();
+                    Assert.True(SpinWait.SpinUntil(() => { pump(20); return stored()?.LongTotal == before + 1; }, 20000));
+                };
+                if (stored() == null) buyOne();
+                pump(500);
+                // 卖出平仓 for one lot more than can be closed is greyed; the next fill makes them closable.
+                find("numericUpDownD").Text = $"{stored().LongAvailablePosition + 1}";
+                pump(300);
+                Assert.False(find("buttonPD").Enabled);
+                buyOne();
+                Assert.True(SpinWait.SpinUntil(() => { pump(20); return find("buttonPD").Enabled; }, 3000));
+            }
+        }
     }
 }

@@ -1299,6 +1299,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 PositionSizePlaceOrder.SetPositionSize(stored);
                 CalcPlaceOrderLever();
             }
+            // The position shown is updated in place by a fill: the close buttons read its available lots again.
+            else if (changedPSEList.Contains(stored)) PositionSizePlaceOrder.PsEntity = stored;
         }
         #endregion
 
