@@ -452,6 +452,7 @@ namespace DevExpress.XtraTabbedMdi
                 if (Pages[child] == null)
                 {
                     var page = new XtraMdiTabPage(this, child);
+                    child.FormClosing += (s, e) => MdiCloseLast((Form)s);
                     child.FormClosed += (s, e) => Pages.Remove(page);
                     child.TextChanged += (s, e) => header?.Invalidate();
                     Pages.Add(page);
@@ -501,6 +502,22 @@ namespace DevExpress.XtraTabbedMdi
             foreach (var key in typeof(Control).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Concat(typeof(Form).GetFields(BindingFlags.NonPublic | BindingFlags.Static)).Where(f => f.FieldType == typeof(object)).Select(f => f.GetValue(null)))
                 foreach (var handler in events[key]?.GetInvocationList().Where(d => d.Target?.GetType().Name == "MdiWindowManager") ?? Enumerable.Empty<Delegate>())
                     events.RemoveHandler(key, handler);
+        }
+
+        /// <summary>
+        /// Mono's MDI window manager disposes a closed child in its Closed handler, the first one, so the handles of the
+        /// page's modules were gone while its own Closed handlers (a chart leaving the data centre's events) still ran;
+        /// Windows disposes the form after them. As the child closes, that handler is moved behind them.
+        /// </summary>
+        private static void MdiCloseLast(Form form)
+        {
+            var events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var key = typeof(Form).GetField("ClosedEvent", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            foreach (var handler in events[key]?.GetInvocationList().Where(d => d.Target?.GetType().Name == "MdiWindowManager") ?? Enumerable.Empty<Delegate>())
+            {
+                events.RemoveHandler(key, handler);
+                events.AddHandler(key, handler);
+            }
         }
 
         /// <summary>Puts a floating form back as an MDI child.</summary>
