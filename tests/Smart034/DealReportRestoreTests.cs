@@ -17,11 +17,7 @@ namespace Tests.Smart034
         [Fact]
         public void RestoredOnItsSavedContractItShowsThatContractsTrades()
         {
-            DataManager.Instance.Init(false);
-            SysGlobals.LoadInitSysSettings();
-            SysGlobals.LoadAndInitGeneralSettings();
-            SysGlobals.LoadSysSettings();
-            var contracts = DataManager.Instance.DataCenter.ContractPropertyData;
+            var contracts = Contracts();
             var rebar = contracts.GetCodeID("rb2510.SHFE");
             var soymeal = contracts.GetCodeID("m2509.DCE");
             var source = new DealReport(soymeal);
@@ -47,11 +43,7 @@ namespace Tests.Smart034
         [Fact]
         public void ChangedWhileATickIsHandedOutItShowsOnlyTheNewContractsTrades()
         {
-            DataManager.Instance.Init(false);
-            SysGlobals.LoadInitSysSettings();
-            SysGlobals.LoadAndInitGeneralSettings();
-            SysGlobals.LoadSysSettings();
-            var contracts = DataManager.Instance.DataCenter.ContractPropertyData;
+            var contracts = Contracts();
             var rebar = contracts.GetCodeID("rb2510.SHFE");
             var view = new DealReport(rebar);
             Assert.True(SpinWait.SpinUntil(() => view.ViewModel.DealList.Count > 0, 20000));
@@ -66,6 +58,16 @@ namespace Tests.Smart034
             center.unregisterSpi(handle);
             view.ViewModel.Cleanup();
             Assert.All(deals, d => Assert.InRange(d.Price, 2800, 3100));
+        }
+
+        // The data centre and the settings as the program loads them at start.
+        private static ContractPropertyData Contracts()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+            return DataManager.Instance.DataCenter.ContractPropertyData;
         }
 
         private class SlowQuote : CNativeDepthSpi

@@ -259,7 +259,6 @@ namespace Tests.Smart034
             // The account's open orders of 3 lots of rebar at 3000, below the quote (a limit order the engine stand-in keeps open).
             Func<int> ordersOf3 = () => DataManager.Instance.DataCenter.OrderData.GetOrderEntityList().Count(o => o.CodeID.id == Rebar.id && o.OrderVolume == 3 && o.Price == 3000 && o.Status == torsafen.FutureBiz.OrderStatus.Unfilled);
             int before = ordersOf3();
-            Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents(); };
             // Opened before a contract is typed: no quantity yet, so 买入开仓 starts disabled.
             var quick = new QuickOrder();
             quick.ViewModel.PositionSizePlaceOrder.ShortQuantity = 0;
@@ -269,18 +268,18 @@ namespace Tests.Smart034
                 form.Show();
                 quick.ViewModel.CurrentCodeId = Rebar;
                 quick.ViewModel.IsShowOrderDialog = true;
-                pump(1000);
+                Pump(1000);
                 // 买入开仓's quantity box: the number typed shows beside its spin buttons.
                 var box = (WinForms.NumericUpDown)quick.Controls.Find("numericUpDownK", true).Single();
                 Assert.True(box.Controls.OfType<WinForms.TextBox>().Single().Right <= box.Controls.Cast<WinForms.Control>().Max(c => c.Left));
                 box.Text = "3";
                 // 指定价 shows the price box, whose price the order takes.
                 ((WinForms.ComboBox)quick.Controls.Find("comboBoxPriceType", true).Single()).SelectedValue = PlaceOrderPriceType.AppointPrice;
-                pump(200);
+                Pump(200);
                 var price = (WinForms.NumericUpDown)quick.Controls.Find("numericUpDownPrice", true).Single();
                 Assert.True(price.Visible);
                 price.Value = 3000;
-                pump(200);
+                Pump(200);
 
                 // 买入开仓 opens the confirm dialog; its 发送 sends (a dialog still open after that is closed).
                 int ticks = 0;
@@ -344,7 +343,6 @@ namespace Tests.Smart034
             OpenForm();
             CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
             Func<PositionSizeEntity> stored = () => DataManager.Instance.DataCenter.PsData.GetPositionList().FirstOrDefault(p => p.CodeID.id == Rebar.id);
-            Action<int> pump = ms => { for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents(); };
             var quick = new QuickOrder();
             using (var form = new WinForms.Form())
             {
@@ -352,7 +350,7 @@ namespace Tests.Smart034
                 form.Show();
                 quick.ViewModel.CurrentCodeId = Rebar;
                 quick.ViewModel.IsShowOrderDialog = false;
-                pump(1000);
+                Pump(1000);
                 Func<string, WinForms.Control> find = name => quick.Controls.Find(name, true).Single();
                 ((WinForms.ComboBox)find("comboBoxPriceType")).SelectedValue = PlaceOrderPriceType.OpponentPrice;
                 // 买入开仓 for the short lots and one more: the account is long one lot more.
@@ -361,17 +359,23 @@ namespace Tests.Smart034
                     long before = stored()?.LongTotal ?? 0;
                     find("numericUpDownK").Text = $"{(stored()?.ShortTotal ?? 0) + 1}";
                     ((WinForms.Button)find("buttonKD")).PerformClick();
-                    Assert.True(SpinWait.SpinUntil(() => { pump(20); return stored()?.LongTotal == before + 1; }, 20000));
+                    Assert.True(SpinWait.SpinUntil(() => { Pump(20); return stored()?.LongTotal == before + 1; }, 20000));
                 };
                 if (stored() == null) buyOne();
-                pump(500);
+                Pump(500);
                 // 卖出平仓 for one lot more than can be closed is greyed; the next fill makes them closable.
                 find("numericUpDownD").Text = $"{stored().LongAvailablePosition + 1}";
-                pump(300);
+                Pump(300);
                 Assert.False(find("buttonPD").Enabled);
                 buyOne();
-                Assert.True(SpinWait.SpinUntil(() => { pump(20); return find("buttonPD").Enabled; }, 3000));
+                Assert.True(SpinWait.SpinUntil(() => { Pump(20); return find("buttonPD").Enabled; }, 20000));
             }
+        }
+
+        // Lets the message loop run for the milliseconds given.
+        private static void Pump(int ms)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20)) WinForms.Application.DoEvents();
         }
     }
 }

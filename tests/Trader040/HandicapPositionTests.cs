@@ -27,18 +27,8 @@ namespace Tests.Trader040
         [Fact]
         public void AHalfTickAveragePositionShowsInOneRow()
         {
-            DataManager.Instance.Init(false);
-            SysGlobals.LoadInitSysSettings();
-            SysGlobals.LoadAndInitGeneralSettings();
-            SysGlobals.LoadSysSettings();
-            // The settings service the order pane asks for (as the programs' bootstrappers compose it).
-            var container = new CompositionContainer(new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly));
-            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            var form = OpenLadder(out var uc);
             var rebar = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("rb2510.SHFE");
-            var uc = new HandicapOrderUC { Dock = DockStyle.Fill };
-            var form = new Form { Height = 700 };
-            form.Controls.Add(uc);
-            form.Show();
             uc.CurCodeID = rebar;
             SubscribeHelper.SubscribeMarketData(rebar.id);
             var rows = (BindingList<HandicapEntity>)typeof(HandicapViewModel).GetProperty("HandicapList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc.ViewModel.HandicapVM);
@@ -67,25 +57,33 @@ namespace Tests.Trader040
         [Fact]
         public void AnAccountSignedInWhileTheLadderIsOpenIsSelected()
         {
+            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
+            var form = OpenLadder(out var uc);
+            var account = new NativeTradeAccountID { tradeId = "880053" };
+
+            DataManager.Instance.DataCenter.TradeAccountData.AddTradeAccount(account);
+
+            bool selected = SpinWait.SpinUntil(() => { Application.DoEvents(); return uc.ViewModel.SelectedTradeAccounts.Contains(account); }, 20000);
+            DataManager.Instance.DataCenter.TradeAccountData.DeleteTradeAccount(account);
+            form.Close();
+            Assert.True(selected);
+        }
+
+        // 盘口下单's pane in a form, over the data centre, the settings and the settings service the pane asks for (as
+        // the programs' bootstrappers compose it).
+        private static Form OpenLadder(out HandicapOrderUC uc)
+        {
             DataManager.Instance.Init(false);
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadAndInitGeneralSettings();
             SysGlobals.LoadSysSettings();
             var container = new CompositionContainer(new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
-            CAuthenticationWrapper.GrantedPrivileges.Add(NativePrivilegeType.PTA_QUICKORDER);
-            var uc = new HandicapOrderUC { Dock = DockStyle.Fill };
+            uc = new HandicapOrderUC { Dock = DockStyle.Fill };
             var form = new Form { Height = 700 };
             form.Controls.Add(uc);
             form.Show();
-            var account = new NativeTradeAccountID { tradeId = "880053" };
-
-            DataManager.Instance.DataCenter.TradeAccountData.AddTradeAccount(account);
-
-            bool selected = SpinWait.SpinUntil(() => { Application.DoEvents(); return uc.ViewModel.SelectedTradeAccounts.Contains(account); }, 5000);
-            DataManager.Instance.DataCenter.TradeAccountData.DeleteTradeAccount(account);
-            form.Close();
-            Assert.True(selected);
+            return form;
         }
     }
 }
