@@ -498,9 +498,9 @@ namespace DevExpress.XtraTabbedMdi
         /// </summary>
         private static void DropMdiHandlers(Form form)
         {
-            var events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var events = Events(form);
             foreach (var key in typeof(Control).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Concat(typeof(Form).GetFields(BindingFlags.NonPublic | BindingFlags.Static)).Where(f => f.FieldType == typeof(object)).Select(f => f.GetValue(null)))
-                foreach (var handler in events[key]?.GetInvocationList().Where(d => d.Target?.GetType().Name == "MdiWindowManager") ?? Enumerable.Empty<Delegate>())
+                foreach (var handler in MdiHandlers(events, key))
                     events.RemoveHandler(key, handler);
         }
 
@@ -511,13 +511,24 @@ namespace DevExpress.XtraTabbedMdi
         /// </summary>
         private static void MdiCloseLast(Form form)
         {
-            var events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var events = Events(form);
             var key = typeof(Form).GetField("ClosedEvent", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-            foreach (var handler in events[key]?.GetInvocationList().Where(d => d.Target?.GetType().Name == "MdiWindowManager") ?? Enumerable.Empty<Delegate>())
+            foreach (var handler in MdiHandlers(events, key))
             {
                 events.RemoveHandler(key, handler);
                 events.AddHandler(key, handler);
             }
+        }
+
+        // A form's event handlers, and those of them under a key that Mono's MDI window manager added.
+        private static EventHandlerList Events(Form form)
+        {
+            return (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static IEnumerable<Delegate> MdiHandlers(EventHandlerList events, object key)
+        {
+            return events[key]?.GetInvocationList().Where(d => d.Target?.GetType().Name == "MdiWindowManager").ToList() ?? Enumerable.Empty<Delegate>();
         }
 
         /// <summary>Puts a floating form back as an MDI child.</summary>

@@ -9,6 +9,8 @@ using torsafen.FutureBiz;
 using BriviVik.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
+using BriviVik.Modules.Services;
+using BriviVik.Modules.Services.Futures;
 using ZenleTec.Modules.Entities.Trade;
 using CyvaNix.Common;
 using DalnoTia.Modules.Trader.Interface;
@@ -30,18 +32,18 @@ namespace DalnoTia.Modules.Trader.ViewModel
         public override void InitOnLoad()
         {
             base.InitOnLoad();
-            BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.TradeAccountData.TradeAccountDataChanged += TradeAccountData_TradeAccountDataChanged;
+            DataManager.Instance.DataCenter.TradeAccountData.TradeAccountDataChanged += TradeAccountData_TradeAccountDataChanged;
         }
 
         public override void Cleanup()
         {
-            BriviVik.Modules.Services.Futures.DataManager.Instance.DataCenter.TradeAccountData.TradeAccountDataChanged -= TradeAccountData_TradeAccountDataChanged;
+            DataManager.Instance.DataCenter.TradeAccountData.TradeAccountDataChanged -= TradeAccountData_TradeAccountDataChanged;
             base.Cleanup();
         }
 
-        private void TradeAccountData_TradeAccountDataChanged(object sender, BriviVik.Modules.Services.TradeAccountArgs e)
+        private void TradeAccountData_TradeAccountDataChanged(object sender, TradeAccountArgs e)
         {
-            (view as IBasePlaceOrderCommonView)?.UpdateTradeAccountData(e.TradeAccountEntity, e.Action == BriviVik.Modules.Services.DataCollectionChangedAction.Remove);
+            (view as IBasePlaceOrderCommonView)?.UpdateTradeAccountData(e.TradeAccountEntity, e.Action == DataCollectionChangedAction.Remove);
         }
 
         #region 交易账户
