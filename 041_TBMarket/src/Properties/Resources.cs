@@ -12,18 +12,6 @@ namespace TBMarket
             return new Bitmap(size, size);
         }
 
-        // The band's ▼ shows no text, so its icon is drawn: a triangle pointing down, in the bitmap's left 7 px (the band
-        // draws ▼'s picture 2 px right of the button, and at the window's edge the border covers the last columns).
-        private static Bitmap DownArrow(int size)
-        {
-            var bitmap = Blank(size);
-            using (var graphics = Graphics.FromImage(bitmap))
-            {
-                graphics.FillPolygon(Brushes.DimGray, new[] { new Point(0, 3), new Point(6, 3), new Point(3, 6) });
-            }
-            return bitmap;
-        }
-
         public static string Error => "错误";
 
         // 工作区
@@ -114,6 +102,6 @@ namespace TBMarket
         public static Bitmap nav_04_24 => Blank(24);
         public static Bitmap system_app_24 => Blank(24);
         public static Bitmap T_quote_24 => Blank(24);
-        public static Bitmap DropDownBtn => DownArrow(10);
+        public static Bitmap DropDownBtn => Blank(10);
     }
 }
