@@ -295,7 +295,15 @@ namespace BriviVik.Common
 				var newFile = Path.Combine(Path.GetDirectoryName(setting.FileName), newName + ".sws");
 				var oldLayout = SystemConfig.GetCurrentPageLayoutFile(oldName, setting.IsSystem);
 				var newLayout = SystemConfig.GetCurrentPageLayoutFile(newName, setting.IsSystem);
-				FileHelper.FileCopy(setting.FileName, newFile);
+				// 如保存一样按新名写出并签名: 标题、页面名与组件设置中的工作区名都用新名
+				var tmpWorkPath = SystemConfig.GetTmpWorkPath(newName);
+				var tmpPath = FileHelper.CreateDirectory(tmpWorkPath, setting.GroupName);
+				var pageAttr = WorkspaceIOOperator.ReadWorkspaceAttr(setting.FileName, SystemConfig.GetTmpPageLayoutFile(tmpPath, newName), out var signedData);
+				pageAttr.PageTitle = newName;
+				pageAttr.ModuleItems.ForEach(x => x.SettingsXml = x.SettingsXml?.Replace(">" + oldName + "<", ">" + newName + "<"));
+				WorkspaceIOOperator.SaveToXmlFile(pageAttr, SystemConfig.GetTmpPageAttrFile(tmpPath, newName));
+				signedData.Title = newName;
+				CreateSignedWordSpaceNoExportTactics(setting.IsSystem, newName, setting.GroupName, newFile, tmpWorkPath, pageAttr, signedData);
 				FileHelper.FileCopy(oldLayout, newLayout);
 				if (isSaveCopy)
 				{

@@ -83,6 +83,29 @@ namespace Tests.Workspace020
         }
 
         [Fact]
+        public void RenamedWorkspace_IsSignedUnderItsNewName()
+        {
+            var folder = Path.GetFullPath(SystemConfig.CustomPagePath);
+            File.Delete(Path.Combine(folder, "WS_R6B.sws"));
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            // Saved by its page, as 保存工作区 does: the 成交明细 in it keeps the workspace's name in its settings.
+            using (var page = new FormPage { Text = "WS_R6A" })
+            {
+                page.AddModulePane(ModuleItemConstant.DealReport);
+                page.SaveWorkspace("WS_R6A");
+            }
+            WorkspaceFolderCacheManager.Instance.Build();
+
+            DockingHelper.ChangeSignedWorkspaceName("WS_R6A", "WS_R6B", false);
+
+            // The renamed file passes the signature check and names the new workspace throughout, so its page opens unchanged.
+            var attr = WorkspaceIOOperator.ReadWorkspaceAttr(Path.Combine(folder, "WS_R6B.sws"), out var data);
+            Assert.Equal("WS_R6B", data.Title);
+            Assert.Contains("<WorkspaceName>WS_R6B</WorkspaceName>", attr.ModuleItems.Single().SettingsXml);
+        }
+
+        [Fact]
         public void DeletedWorkspace_LosesItsFileAndCacheEntries()
         {
             var name = "删除测试工作区";
