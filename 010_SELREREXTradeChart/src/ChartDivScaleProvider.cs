@@ -122,8 +122,9 @@ namespace SELREREX.TradeChart
                 int x = RenderContext.GetX(i);
                 if (x < lastRight + 80)
                     continue;
-                // Date keys are Unix milliseconds, shown as dates as the crosshair tip does.
-                double key = table.GetPrimaryKeyValue(i);
+                // The row's x value, as the crosshair tip reads it (the key column is dropped by ClearGraph); dates are Unix
+                // milliseconds, shown as dates as the tip does.
+                double key = Convert.ToDouble(table.GetRow(i)[RenderContext.XScaleField]);
                 string text = RenderContext.XScaleType == XScaleType.Date
                     ? CommonUtils.GetCalenderFormatTimeKey(ClientUtils.LongDateToDateTimeWithMS((long)key), div.XScale.Format)
                     : key.ToString(div.XScale.Format);

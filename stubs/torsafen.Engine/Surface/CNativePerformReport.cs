@@ -188,10 +188,94 @@ namespace torsafen
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:205
-        // The stand-in keeps no per-bar figures, so there is no regional report (the caller then shows zeros).
+        // The closed profit curve's bars beginBar to endBar (-1: the first, the last), read from its first bar on:
+        // the figures the caller shows (the annual ones stay 0).
         public torsafen.NativeRegionalReport getRegionalReport(int beginBar, int endBar)
         {
-            return null;
+            int begin = Math.Max(beginBar, 0);
+            var fills = m_fills.Skip(begin).Take((endBar < 0 ? m_fills.Count : endBar + 1) - begin).ToList();
+            var report = new NativeRegionalReport
+            {
+                stOutLine = new NativePerformaceOutline(),
+                stRelativePoint = new NativeRelativePoint(),
+                stMaxDrawDown = new NativeMaxDrawDown(),
+                stDayTermSummary = Terms(fills, t => t.Date),
+                stWeekTermSummary = Terms(fills, t => t.Date.AddDays(-(((int)t.DayOfWeek + 6) % 7))),
+                stMonthTermSummary = Terms(fills, t => new DateTime(t.Year, t.Month, 1)),
+            };
+            if (fills.Count == 0)
+                return report;
+            var first = fills.First();
+            var last = fills.Last();
+            // The lowest and the highest closed profit, each at its latest bar.
+            var low = fills.Aggregate((a, b) => b.Value <= a.Value ? b : a);
+            var high = fills.Aggregate((a, b) => b.Value >= a.Value ? b : a);
+            report.stOutLine.nBeginTime = Ms(first.Key.tradeTime);
+            report.stOutLine.nEndTime = Ms(last.Key.tradeTime);
+            report.stOutLine.dTotalYield = last.Value - first.Value;
+            report.stOutLine.dCurrentDrawDown = high.Value - last.Value;
+            report.stRelativePoint.dRelativeLowPoint = low.Value;
+            report.stRelativePoint.dRelativeLowPointDiff = last.Value - low.Value;
+            report.stRelativePoint.nLowTime = Ms(low.Key.tradeTime);
+            report.stRelativePoint.dRelativeHighPoint = high.Value;
+            report.stRelativePoint.dRelativeHighPointDiff = last.Value - high.Value;
+            report.stRelativePoint.nHighTime = Ms(high.Key.tradeTime);
+            // The largest fall from a peak, with the peak and the bottom it fell to.
+            var peak = first;
+            var drawDown = report.stMaxDrawDown;
+            foreach (var f in fills)
+            {
+                if (f.Value >= peak.Value)
+                    peak = f;
+                else if (peak.Value - f.Value > drawDown.dMaxDrawDown)
+                {
+                    drawDown.dMaxDrawDown = peak.Value - f.Value;
+                    drawDown.nMaxDrawDownTime = drawDown.nLowTime = Ms(f.Key.tradeTime);
+                    drawDown.dMaxDrawDownHighPoint = peak.Value;
+                    drawDown.nHighTime = Ms(peak.Key.tradeTime);
+                    drawDown.dMaxDrawDownLowPoint = f.Value;
+                }
+            }
+            return report;
+        }
+
+        // The terms (days, weeks or months, as term names each fill's) of the fills: a term's profit is the closed
+        // profit's change from the previous term's last fill (the first term's: from the first fill) to its own last
+        // fill, a term's time that fill's; a term under the high point ends below the highest end before it.
+        private static NativeTermSummary Terms(List<KeyValuePair<FutureBiz.Trade, double>> fills, Func<DateTime, DateTime> term)
+        {
+            var ends = fills.GroupBy(f => term(f.Key.tradeTime)).Select(g => g.Last()).ToList();
+            var summary = new NativeTermSummary { nTermCount = ends.Count };
+            if (ends.Count == 0)
+                return summary;
+            var profits = new List<KeyValuePair<long, double>>();
+            double before = fills[0].Value, high = before;
+            foreach (var end in ends)
+            {
+                profits.Add(new KeyValuePair<long, double>(Ms(end.Key.tradeTime), end.Value - before));
+                before = end.Value;
+                summary.nLastUnderHighPointCount = end.Value < high ? summary.nLastUnderHighPointCount + 1 : 0;
+                summary.nMaxUnderHighPointCount = Math.Max(summary.nMaxUnderHighPointCount, summary.nLastUnderHighPointCount);
+                high = Math.Max(high, end.Value);
+            }
+            var wins = profits.Where(p => p.Value > 0).OrderBy(p => -p.Value).ToList();
+            var losses = profits.Where(p => p.Value < 0).OrderBy(p => p.Value).ToList();
+            summary.nWinTradingCount = wins.Count;
+            summary.dWinRate = (double)wins.Count / ends.Count;
+            summary.dAvgYield = profits.Average(p => p.Value);
+            if (wins.Count > 0)
+            {
+                summary.dAvgProfit = wins.Average(p => p.Value);
+                summary.dMaxProfit = wins[0].Value;
+                summary.nMaxProfitTime = wins[0].Key;
+            }
+            if (losses.Count > 0)
+            {
+                summary.dAvgLoss = losses.Average(p => p.Value);
+                summary.dMaxLoss = losses[0].Value;
+                summary.nMaxLossTime = losses[0].Key;
+            }
+            return summary;
         }
 
         // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/StrategyAnalysisViewModel.cs:118
