@@ -190,7 +190,7 @@ namespace SELREREX.TradeChart
         public bool AllowZoom { get; set; } = true;
         public bool AllowDirectZoom { get; set; }
         public bool IsZoomStatus { get; set; }
-        public bool IfZoom { get; set; } = true;
+        public bool IfZoom { get; set; }
         public bool InitValid { get; set; } = true;
         public bool IsDrawing { get; set; }
         public bool ScrollAddSpeed { get; set; }

@@ -220,12 +220,12 @@ namespace torsafen
             report.stRelativePoint.dRelativeHighPoint = high.Value;
             report.stRelativePoint.dRelativeHighPointDiff = last.Value - high.Value;
             report.stRelativePoint.nHighTime = Ms(high.Key.tradeTime);
-            // The largest fall from a peak, with the peak and the bottom it fell to.
+            // The largest fall from a peak (where it was first reached), with the peak and the bottom it fell to.
             var peak = first;
             var drawDown = report.stMaxDrawDown;
             foreach (var f in fills)
             {
-                if (f.Value >= peak.Value)
+                if (f.Value > peak.Value)
                     peak = f;
                 else if (peak.Value - f.Value > drawDown.dMaxDrawDown)
                 {
