@@ -11,12 +11,6 @@ namespace Tests.Rpt029
     /// <summary>图表分析's 统计报告 (029 ChartAnalysisViewModel.GetReportTableData) of a report of known fills.</summary>
     public class ChartAnalysisTests
     {
-        private class ReportSpi : CNativeReportComboSpi
-        {
-            public CNativePerformReport Report;
-            public override void onPerformReport(CNativePerformReport report) { Report = report; }
-        }
-
         /// <summary>
         /// Three days over two weeks, the closed profit after each fill: Mon 0, 100; Tue 100, -30; next Mon -30, 50. The largest
         /// drawdown is 100 to -30; the days made 100, -130, 80 (two won, the last two under the high of 100), the weeks -30, 80.
@@ -27,19 +21,19 @@ namespace Tests.Rpt029
             var monday = new DateTime(2025, 3, 3, 10, 0, 0);
             var fills = new[] { 0, 100, 100, -30, -30, 50 }.Select((profit, i) => new KeyValuePair<torsafen.FutureBiz.Trade, double>(
                 new torsafen.FutureBiz.Trade { tradeTime = monday.AddDays(new[] { 0, 1, 7 }[i / 2]).AddHours(i % 2) }, profit));
-            var spi = new ReportSpi();
+            CNativePerformReport report;
             lock (StandInEngine.Fills)
             {
                 var kept = StandInEngine.Fills.ToList();
                 StandInEngine.Fills.Clear();
                 StandInEngine.Fills.AddRange(fills);
-                new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting(), spi);
+                report = new CNativePerformReport(new NativeCalcSetting());
                 StandInEngine.Fills.Clear();
                 StandInEngine.Fills.AddRange(kept);
             }
             var vm = new ChartAnalysisViewModel();
             SynchronizationContext.SetSynchronizationContext(null);
-            Assert.True(vm.SetData(spi.Report).Result);
+            Assert.True(vm.SetData(report).Result);
 
             var cells = vm.GetReportTableData().SectionDatas.SelectMany(s => s.ItemInfos).ToDictionary(i => i.Caption, i => i.ValueText);
             Assert.Equal("130.00", cells["最大回撤"]);
