@@ -428,6 +428,7 @@ namespace DevExpress.XtraTabbedMdi
                 header = new HeaderStrip(this) { Dock = DockStyle.Top, Height = 26 };
                 mdiParent.Controls.Add(header);
                 mdiParent.MdiChildActivate += (s, e) => Sync();
+                mdiParent.MdiChildActivate += (s, e) => KeepSizes();
             }
         }
 
@@ -455,6 +456,7 @@ namespace DevExpress.XtraTabbedMdi
                     child.FormClosing += (s, e) => MdiCloseLast((Form)s);
                     child.FormClosed += (s, e) => Pages.Remove(page);
                     child.TextChanged += (s, e) => header?.Invalidate();
+                    child.SizeChanged += (s, e) => KeepSizes();
                     Pages.Add(page);
                 }
             var active = mdiParent.ActiveMdiChild;
@@ -517,6 +519,21 @@ namespace DevExpress.XtraTabbedMdi
             {
                 events.RemoveHandler(key, handler);
                 events.AddHandler(key, handler);
+            }
+        }
+
+        /// <summary>
+        /// Mono's MDI window manager restores the maximized child that another one's activation replaces to the bounds it had
+        /// before (300 x 300 at first), so the page behind the selected one shrank and grew back at each tab switch; the
+        /// pages of the tabbed manager all keep the size of the tab area. As a child is activated or resized, the restore
+        /// bounds of each maximized child are its bounds.
+        /// </summary>
+        private void KeepSizes()
+        {
+            foreach (var form in Pages.Select(p => p.MdiChild).Where(f => f.WindowState == FormWindowState.Maximized))
+            {
+                var manager = typeof(Form).GetField("window_manager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                manager.GetType().GetProperty("NormalBounds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, form.Bounds);
             }
         }
 
