@@ -106,7 +106,7 @@ namespace SELREREX.TradeChart
         }
 
         /// <summary>
-        /// X labels under the bars, at least 80 pixels apart.
+        /// X labels under the bars, at least 80 pixels apart, a wider label keeping 10 pixels from the next.
         /// </summary>
         protected void PaintXScale(ChartDiv div, Graphics g, TitleStruct style)
         {
@@ -120,7 +120,7 @@ namespace SELREREX.TradeChart
             for (int i = RenderContext.FirstVisibleRecord - 1; i < Math.Min(RenderContext.LastVisibleRecord, table.RowCount); i++)
             {
                 int x = RenderContext.GetX(i);
-                if (x < lastRight + 80)
+                if (x < lastRight)
                     continue;
                 // The row's x value, as the crosshair tip reads it (the key column is dropped by ClearGraph); dates are Unix
                 // milliseconds, shown as dates as the tip does.
@@ -129,7 +129,7 @@ namespace SELREREX.TradeChart
                     ? CommonUtils.GetCalenderFormatTimeKey(ClientUtils.LongDateToDateTimeWithMS((long)key), div.XScale.Format)
                     : key.ToString(div.XScale.Format);
                 g.DrawString(text, font, brush, x, y);
-                lastRight = x;
+                lastRight = x + Math.Max(80, (int)g.MeasureString(text, font).Width + 10);
             }
         }
 
