@@ -28,7 +28,6 @@ using CyvaNix.Common;
 using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.KChart.Views;
-using BriviVik.Modules.Common.ViewModels;
 using ZenleTec.Services.Model.Authen;
 using ZenleTec.Services.Tactic;
 
@@ -1087,14 +1086,8 @@ namespace CalvaVia.Services
 
         public ScreenGoodsAppendSubModel ShowGoodsAppendSubView()
         {
-            ScreenGoodsAppendSubViewModel vm = new ScreenGoodsAppendSubViewModel(new GoodsTermSettingViewModel());
-            ContractTree tree = new ContractTree();
-            if (FormHelper.DialogUserControl(tree, new FormOptions("选择商品", tree.Size, true, AppHelper.MainForm)) != DialogResult.OK)
-            {
-                return null;
-            }
-            vm.AddByTreeCommand.Execute(tree.CheckedCodeIDList);
-            return vm.AppendSubModel;
+            ScreenGoodsAppendSubView view = new ScreenGoodsAppendSubView();
+            return FormHelper.DialogUserControl(view, new FormOptions("添加商品", view.Size, true, AppHelper.MainForm)) == DialogResult.OK ? view.ViewModel.AppendSubModel : null;
         }
 
         public List<GoodsSettingModel> GetAppendSubGoodsSettingModel(List<ZenleTec.Services.Model.GoodsProperty.DataRange> lsTerms, List<GoodsSettingModel> lsDefaultSettings)
