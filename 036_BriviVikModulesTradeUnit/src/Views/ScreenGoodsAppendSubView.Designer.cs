@@ -176,7 +176,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 			this.rbMainGoods.TabIndex = 0;
 			this.rbMainGoods.TabStop = true;
 			this.rbMainGoods.Tag = ZenleTec.Modules.Entities.TradeUnit.EScreenGoodsAppendSubType.MainGoods;
-			this.rbMainGoods.Text = "主力合约";
+			this.rbMainGoods.Text = "主商品";
 			this.rbMainGoods.UseVisualStyleBackColor = true;
 			this.rbMainGoods.CheckedChanged += new System.EventHandler(this.rbType_CheckedChanged);
 			// 
