@@ -675,10 +675,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             foreach (StockTreeGoodsModel tempGoodsModel in _OpList)
             {
                 // By default every selected goods node receives the same list built from the
-                // chosen codes. The CurrentGoods, HostGoods and MainContract modes replace it with
+                // chosen codes. The MainGoods, Main000Goods and Main999Goods modes replace it with
                 // one setting derived from that node.
                 List<GoodsSettingModel> _SettingList = _CodeList;
-                if (_Model.AppendSubType == EScreenGoodsAppendSubType.DesignGoods)
+                if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
                 {
                     if (tempGoodsModel.IsEmptyGoodsModel == true)
                     {
@@ -707,7 +707,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     _SettingList = new List<GoodsSettingModel>() { _Setting };
 
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
                 {
                     if (tempGoodsModel.IsEmptyGoodsModel == true)
                     {
@@ -734,7 +734,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     _Setting.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(cid, ref _CodeName);
                     _SettingList = new List<GoodsSettingModel>() { _Setting };
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main999Goods)
                 {
                     if (tempGoodsModel.IsEmptyGoodsModel == true)
                     {
