@@ -2202,7 +2202,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // 关联商品配置
                 switch (addTypeInfo.AppendSubType)
                 {
-                    case EScreenGoodsAppendSubType.DesignGoods:
+                    case EScreenGoodsAppendSubType.MainGoods:
                         if (vv.DataObject.Goods.Count < 1)
                             continue;
                         var _gs = vv.DataObject.Goods[0];
@@ -2210,7 +2210,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         _GSetting.GoodsName = _gs.Abbr;
                         arrs = new List<GoodsSettingModel> {_GSetting};
                         break;
-                    case EScreenGoodsAppendSubType.MainGoods:
+                    case EScreenGoodsAppendSubType.Main000Goods:
                         if (vv.DataObject.Goods.Count < 1)
                             continue;
                         var _gs2 = vv.DataObject.Goods[0];
@@ -2222,7 +2222,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         _GSetting2.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(_GoodsKey2, ref _CodeName);
                         arrs = new List<GoodsSettingModel> { _GSetting2 };
                         break;
-                    case EScreenGoodsAppendSubType.Main000Goods:
+                    case EScreenGoodsAppendSubType.Main999Goods:
                         if (vv.DataObject.Goods.Count < 1)
                             continue;
                         var _gs3 = vv.DataObject.Goods[0];

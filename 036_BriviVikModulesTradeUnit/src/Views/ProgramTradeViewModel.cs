@@ -3938,7 +3938,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                         break;
                     }
-                case EScreenGoodsAppendSubType.MainGoods:
+                case EScreenGoodsAppendSubType.DesignPlate:
                     {
                         sepcGoods.AddRange(screenGoods.DesignPlateGoods);                        
                         break;
@@ -3972,7 +3972,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             foreach (TradeTreeUnitModel st in selectUnits)
             {
-                if (screenGoods.AppendSubType == EScreenGoodsAppendSubType.DesignGoods)
+                if (screenGoods.AppendSubType == EScreenGoodsAppendSubType.MainGoods)
                 {
                     if (st.DataObject.Goods.Count < 1)
                     {

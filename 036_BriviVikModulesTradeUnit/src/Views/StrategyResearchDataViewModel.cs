@@ -1094,7 +1094,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             List<GoodsKey> goodsSymbolsSource = new List<GoodsKey>();
             switch (screenGoodsAdd.AppendSubType)
             {
-                case EScreenGoodsAppendSubType.Main999Goods:
+                case EScreenGoodsAppendSubType.DesignGoods:
                     goodsSymbolsSource.AddRange(screenGoodsAdd.DesignGoods);
                     break;
                 case EScreenGoodsAppendSubType.DesignPlate:
@@ -1144,7 +1144,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                        goodsSetting
                     };
                 }
-                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.DesignGoods)
+                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
                 {
                     if (unitInfo.DataObject.Main == null || unitInfo.DataObject.Main.GoodsSetting == null)
                     {
@@ -1161,7 +1161,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     goodsSetting.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(goodsSymbol, ref attitude);
                     defaultGoodsSettings = new List<GoodsSettingModel> { goodsSetting };
                 }
-                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
+                else if (screenGoodsAdd.AppendSubType == EScreenGoodsAppendSubType.Main999Goods)
                 {
                     if (unitInfo.DataObject.Main == null || unitInfo.DataObject.Main.GoodsSetting == null)
                     {
