@@ -463,9 +463,10 @@ namespace DevExpress.XtraTabbedMdi
         }
 
         internal void OnPageAdded(XtraMdiTabPage page) { PageAdded?.Invoke(this, new MdiTabPageEventArgs(page)); header?.Invalidate(); }
+        // Mono raises no MdiChildActivate for the child left active when the selected one closes: its page is selected here.
         internal void OnPageRemoved(XtraMdiTabPage page)
         {
-            if (selected == page) selected = null;
+            if (selected == page) { selected = null; SelectedPage = Pages[mdiParent?.ActiveMdiChild]; }
             PageRemoved?.Invoke(this, new MdiTabPageEventArgs(page));
             header?.Invalidate();
         }
