@@ -2121,7 +2121,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     _GoodsSetting.GoodsName = _TradeGoods.Abbr;
                     _GoodsKeyList = new List<GoodsSettingModel>() { _GoodsSetting };
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main999Goods)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
                 {
                     if (_TradeUnit.DataObject.Goods.Count < 1)
                         continue;
@@ -2133,7 +2133,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 					_GoodsSetting.GoodsName = GoodsPropertyService.Instance.GetCodeNameByCodeID(_newGoodsKey,ref _strMainName);
 					_GoodsKeyList = new List<GoodsSettingModel>() { _GoodsSetting };
                 }
-                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main000Goods)
+                else if (_Model.AppendSubType == EScreenGoodsAppendSubType.Main999Goods)
                 {
 
                     if (_TradeUnit.DataObject.Goods.Count < 1)
