@@ -25,7 +25,7 @@ namespace Tests.Account039
         private static readonly DataManager dm = DataManager.Instance;
 
         /// <summary>Signs in the stand-in's account and loads what the program loads at start and sign-in.</summary>
-        private static TradeUser SignIn()
+        internal static TradeUser SignIn()
         {
             dm.TradeCenterClr.GetAccountList(out List<TradeUser> accounts);
             var account = accounts.Single();
