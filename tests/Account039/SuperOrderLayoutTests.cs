@@ -18,6 +18,7 @@ using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Rpt.Services;
 using ZenleTec.Modules.Sys.Services;
 using ZenleTec.Modules.Tactic.Services;
+using torsafen;
 using Xunit;
 
 namespace Tests.Account039
@@ -38,6 +39,8 @@ namespace Tests.Account039
                 .Append<ComposablePartCatalog>(new TypeCatalog(typeof(BelriViaCore.LoginViewModelTests.NoFormsApp)))), true);
             container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            // A paid user's privileges for its charts (a refused chart's views are replaced by a notice, undisposed).
+            CAuthenticationWrapper.GrantedPrivileges.UnionWith(new[] { NativePrivilegeType.PSA_TIMESHARE, NativePrivilegeType.PSA_HYPERGRAPH });
             var super = (SuperOrder)FormHelper.CreateBaseUserControl(ModuleItemConstant.SuperOrderGroup).ModuleContent;
             using (var main = new Form { IsMdiContainer = true, Size = new Size(1400, 900) })
             using (var tabs = new XtraTabbedMdiManager { MdiParent = main })
