@@ -240,7 +240,8 @@ namespace Tests.Account039
             var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open } }).Succcess);
-            Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled);
+            // The engine's thread writes the order's fields one by one: the test reads it once both lots stand in it.
+            Func<BriviVik.Modules.Entities.OrderEntity> filled = () => dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo) && o.Status == OrderStatus.Filled && o.FilledVolume == 2);
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return filled() != null; }, 20000));
             Assert.Equal((long)Math.Round(filled().FillPrice * 2 * 10), filled().FillAmount);
         }
