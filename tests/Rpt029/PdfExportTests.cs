@@ -37,9 +37,10 @@ namespace Tests.Rpt029
             var spi = new ReportSpi();
             new CNativeReportCombo(NativeReportWorkType.EReport_Analysis).StartGenerate(new List<int> { 1 }, new NativeCalcSetting(), spi);
             var report = new StrategyProfitPageUC(false);
+            // The selected page's own load goes on on this thread, as in the program: run off it, it drew beside the export.
+            report.SetData(spi.Report);
             // The export's awaits go on off this thread, which runs no message loop.
             SynchronizationContext.SetSynchronizationContext(null);
-            report.SetData(spi.Report);
             var path = Path.Combine(Path.GetTempPath(), "rpt029-export.pdf");
             File.Delete(path);
             report.ExportPdfCoreAsync(path, "策略报告", pages, new Progress(), CancellationToken.None).Wait();
