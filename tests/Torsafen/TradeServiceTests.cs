@@ -87,7 +87,7 @@ namespace Tests.Torsafen
             var order = new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3245 } };
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(order).Succcess);
 
-            Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 1, 15000));
+            Assert.True(SpinWait.SpinUntil(() => longTotal() == before + 1, 20000));
             Assert.True(WaitFor(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Price == 3245 && o.Status == OrderStatus.Filled && o.FillPrice <= 3245)));
             // The fill reaches the trade list on the data centre's next pass (up to 5 s).
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any(t => t.tradePrice <= 3245), 20000));

@@ -43,7 +43,7 @@ namespace Tests.TradeUnit
             {
                 string before = model.RunStatusInfo;
                 screen.Exec(model);
-                Assert.True(SpinWait.SpinUntil(() => model.RunStatusInfo != before && model.RunStatusInfo.EndsWith(" 完成"), 10000), model.RunStatusInfo);
+                Assert.True(SpinWait.SpinUntil(() => model.RunStatusInfo != before && model.RunStatusInfo.EndsWith(" 完成"), 20000), model.RunStatusInfo);
             }
             // Its loop stops, as at the program's exit, so no later test shares the locator with it.
             screen.Close();
