@@ -300,7 +300,7 @@ namespace BriviVik.Common
 				var tmpPath = FileHelper.CreateDirectory(tmpWorkPath, setting.GroupName);
 				var pageAttr = WorkspaceIOOperator.ReadWorkspaceAttr(setting.FileName, SystemConfig.GetTmpPageLayoutFile(tmpPath, newName), out var signedData);
 				pageAttr.PageTitle = newName;
-				pageAttr.ModuleItems.ForEach(x => x.SettingsXml = x.SettingsXml?.Replace(">" + oldName + "<", ">" + newName + "<"));
+				pageAttr.ModuleItems.ForEach(x => x.SettingsXml = x.SettingsXml?.Replace("<WorkspaceName>" + oldName + "<", "<WorkspaceName>" + newName + "<"));
 				WorkspaceIOOperator.SaveToXmlFile(pageAttr, SystemConfig.GetTmpPageAttrFile(tmpPath, newName));
 				signedData.Title = newName;
 				CreateSignedWordSpaceNoExportTactics(setting.IsSystem, newName, setting.GroupName, newFile, tmpWorkPath, pageAttr, signedData);
