@@ -18,7 +18,7 @@ status=0
 for attempt in 1 2 3; do
   status=0
   rm -f results.xml
-  timeout 600 xvfb-run -a mono "$runner" testbin/Tests.dll -xml results.xml -parallel none -noshadow || status=$?
+  timeout 300 xvfb-run -a mono "$runner" testbin/Tests.dll -xml results.xml -parallel none -noshadow || status=$?
   [ $status -ne 124 ] && [ -f results.xml ] && break
   pkill -9 -f "xunit.console.exe testbin/Tests.dll" || true
   echo "The test run hung or aborted before writing its results; running it again."
