@@ -427,8 +427,7 @@ namespace DevExpress.XtraTabbedMdi
                 if (mdiParent == null) return;
                 header = new HeaderStrip(this) { Dock = DockStyle.Top, Height = 26 };
                 mdiParent.Controls.Add(header);
-                mdiParent.MdiChildActivate += (s, e) => Sync();
-                mdiParent.MdiChildActivate += (s, e) => KeepSizes();
+                mdiParent.MdiChildActivate += (s, e) => { Sync(); KeepSizes(); };
             }
         }
 

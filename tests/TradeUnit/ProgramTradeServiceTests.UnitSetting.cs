@@ -15,7 +15,7 @@ namespace Tests.TradeUnit
 {
     public partial class ProgramTradeServiceTests
     {
-        private static IProgramTradeService StartProgramTradeService()
+        internal static IProgramTradeService StartProgramTradeService()
         {
             BriviVik.Common.SysGlobals.LoadInitSysSettings();
             BriviVik.Common.SysGlobals.LoadSysSettings();
