@@ -15,7 +15,7 @@ namespace Tests.TradeUnit
 {
     public partial class ProgramTradeServiceTests
     {
-        internal static IProgramTradeService StartProgramTradeService()
+        private static IProgramTradeService StartProgramTradeService()
         {
             BriviVik.Common.SysGlobals.LoadInitSysSettings();
             BriviVik.Common.SysGlobals.LoadSysSettings();
