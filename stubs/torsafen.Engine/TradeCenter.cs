@@ -440,6 +440,12 @@ namespace torsafen
             var forbidden = Forbidden(order);
             if (!forbidden.Succcess)
                 return forbidden;
+            // The engine keeps a copy of the request, as it gets one across the native call: the sender may change
+            // its own objects afterwards (an order window sends its next order with the same PlaceOrderData).
+            var d = order.detail;
+            order = new FutureBiz.PlaceOrder { tradeAcc = order.tradeAcc, quantity = order.quantity, clientOrderFlag = order.clientOrderFlag, orderType = order.orderType, algorithmTradeDatas = order.algorithmTradeDatas,
+                detail = new PlaceOrderData { codeId = d.codeId, appointFillVolume = d.appointFillVolume, direct = d.direct, psType = d.psType, price = d.price, insertTime = d.insertTime, orderPriceType = d.orderPriceType,
+                    orderSource = d.orderSource, offset = d.offset, aimType = d.aimType, instructionType = d.instructionType, fillCodeIds = d.fillCodeIds?.ToList() } };
             if ((order.orderType & 1) != 0)
                 Reply(() => CNativeAlgoManager.Run(order, contract, (child, filled) => Place(child, contract, filled)));
             else

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services.Futures;
 using torsafen;
 using torsafen.FutureBiz;
@@ -91,6 +92,31 @@ namespace Tests.Torsafen
             Assert.True(WaitFor(() => dm.DataCenter.OrderData.GetOrderEntityList().Any(o => !known.Contains(o.OrderNo) && o.Price == 3245 && o.Status == OrderStatus.Filled && o.FillPrice <= 3245)));
             // The fill reaches the trade list on the data centre's next pass (up to 5 s).
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any(t => t.tradePrice <= 3245), 20000));
+        }
+
+        // An order window sends its next order with the same PlaceOrderData (034 TradeHelper.MultiOrderCal): a buy
+        // resting at 3200 keeps its price and stays unfilled over the next ticks while a buy at 3300 from it fills.
+        [Fact]
+        public void RestingOrderKeepsItsPriceWhenTheSenderReusesItsOrderData()
+        {
+            var dm = DataManager.Instance;
+            Tests.Trade005.AlgorithmOrderSplitTests.SignIn();
+            dm.SubscribeMarketData(new List<long> { Rebar.id });
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            Func<IEnumerable<OrderEntity>> sent = () => dm.DataCenter.OrderData.GetOrderEntityList().Where(o => !known.Contains(o.OrderNo));
+
+            var detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3200 };
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = detail }).Succcess);
+            Assert.True(WaitFor(() => sent().Any(o => o.Price == 3200 && o.Status == OrderStatus.Unfilled)));
+            var first = sent().First(o => o.Price == 3200);
+            detail.price = 3300;
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = detail }).Succcess);
+            Assert.True(WaitFor(() => sent().Any(o => o.OrderNo != first.OrderNo && o.Price == 3300 && o.Status == OrderStatus.Filled)));
+
+            // Ticks come every 500 ms: over three of them the first order stays as it was.
+            Func<OrderEntity> now = () => sent().Single(o => o.OrderNo == first.OrderNo);
+            Assert.False(SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return now().Status != OrderStatus.Unfilled || now().Price != 3200; }, 1500));
+            Assert.True(dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = first.TradeAccount, codeId = Rebar, localOrderNo = first.LocalOrderNo }).Succcess);
         }
     }
 }
