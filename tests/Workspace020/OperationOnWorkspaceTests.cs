@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using BelriVia.Core.View.Page;
 using BriviVik.Common;
 using BriviVik.Common.Services;
 using BriviVik.Modules.Model;
+using CalvaVia.View.Common;
 using CalvaVia.ViewModel.Common;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
@@ -103,6 +106,39 @@ namespace Tests.Workspace020
             var attr = WorkspaceIOOperator.ReadWorkspaceAttr(Path.Combine(folder, "WS_R6B.sws"), out var data);
             Assert.Equal("WS_R6B", data.Title);
             Assert.Contains("<WorkspaceName>WS_R6B</WorkspaceName>", attr.ModuleItems.Single().SettingsXml);
+        }
+
+        [Fact]
+        public void RenameOntoAnotherWorkspacesName_IsRefused()
+        {
+            var folder = Path.GetFullPath(SystemConfig.CustomPagePath);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            foreach (var name in new[] { "WS_R61A", "WS_R61B" })
+                using (var page = new FormPage { Text = name })
+                {
+                    page.AddModulePane(ModuleItemConstant.DealReport);
+                    page.SaveWorkspace(name);
+                }
+            WorkspaceFolderCacheManager.Instance.Build();
+            var files = new[] { "WS_R61A.sws", "WS_R61B.sws" }.Select(x => Path.Combine(folder, x)).ToList();
+            var saved = files.Select(File.ReadAllBytes).ToList();
+
+            // 工作区更名 of WS_R61A to WS_R61B, 保存; the message box it shows is closed.
+            using (var form = global::CalvaVia.Common.Common.CreatePageSettingForm(new ModuleItem { ModuleTitle = "WS_R61A" }, null))
+            {
+                form.Show();
+                var setting = form.Controls.OfType<PageSetting>().Single();
+                setting.Controls.OfType<TextBox>().Single().Text = "WS_R61B";
+                int shown = 0;
+                EventHandler close = (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => { shown++; f.Close(); });
+                Application.Idle += close;
+                setting.simpleButtonSave.PerformClick();
+                Application.Idle -= close;
+                Assert.Equal(1, shown);
+                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+            }
+            Assert.Equal(saved, files.Select(File.ReadAllBytes).ToList());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using BriviVik.Common;
 using BriviVik.Modules.Model;
 using CalvaVia.ViewModel.Common;
 
@@ -26,6 +27,12 @@ namespace CalvaVia.View.Common
             simpleButtonSave.Click += (s, e) =>
             {
                 ViewModel.PageTitle = textTitle.Text;
+                // 另一工作区已用此名: 提示, 不改名
+                if (ViewModel.PageTitle != moduleTitle && SignedWorkspaceCacheManager.Instance.Contains(ViewModel.PageTitle))
+                {
+                    MessageBox.Show(this, "目标名称[" + ViewModel.PageTitle + "]" + "已存在！");
+                    return;
+                }
                 if (ViewModel.ModifyPageName(isSaveAs) && FindForm() != null)
                     FindForm().DialogResult = DialogResult.OK;
             };
