@@ -290,7 +290,8 @@ namespace BriviVik.Common
 		public static void ChangeSignedWorkspaceName(string oldName, string newName, bool isSaveCopy)
 		{
 			var setting = SignedWorkspaceCacheManager.Instance.Get(oldName);
-			if (setting != null)
+			// 名称未改: 无需改名 (按原名写出后会删掉刚写的文件)
+			if (setting != null && (isSaveCopy || newName != oldName))
 			{
 				var newFile = Path.Combine(Path.GetDirectoryName(setting.FileName), newName + ".sws");
 				var oldLayout = SystemConfig.GetCurrentPageLayoutFile(oldName, setting.IsSystem);

@@ -137,6 +137,11 @@ namespace Tests.Workspace020
                 Application.Idle -= close;
                 Assert.Equal(1, shown);
                 Assert.NotEqual(DialogResult.OK, form.DialogResult);
+
+                // Its own name is accepted and changes nothing.
+                setting.Controls.OfType<TextBox>().Single().Text = "WS_R61A";
+                setting.simpleButtonSave.PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
             }
             Assert.Equal(saved, files.Select(File.ReadAllBytes).ToList());
         }
