@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
+using System.Threading;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.KChart;
@@ -36,6 +37,22 @@ namespace Tests.KChart
             switched.DataRange.GoodsKey = new ZenleTec.Services.Model.GoodsProperty.GoodsKey(new NativeCodeID { code = "m2509" });
             viewModel.SwitchInstrument(layer, switched, goods.GoodsSetting.KChartGoodsDataSetting, goods.GoodsSetting.TradeSetting, goods.GoodsSetting.DelegateSetting);
             Assert.Equal("m2509", viewModel.CurCodeID.code);
+            viewModel.StartOrStop(false);
+            view.Dispose();
+        }
+
+        // 1分钟 then 日线: the chart keeps only the day's bar (bars_m2509.csv holds one day of minutes).
+        [Fact]
+        public void ADayChartAfterOneMinuteHoldsOnlyTheDaysBars()
+        {
+            var view = KLineHistoryTests.OpenChart("m2509");
+            var viewModel = view.ViewModel;
+            var table = view.KLineChart.tradeChart.DataSource.Default;
+            Assert.True(SpinWait.SpinUntil(() => { viewModel.Refresh(); return table.RowCount == 300; }, 10000));
+
+            viewModel.ChangeTerm(NativeTimeType.D1);
+            SpinWait.SpinUntil(() => { viewModel.Refresh(); return table.RowCount == 1; }, 5000);
+            Assert.Equal(1, table.RowCount);
             viewModel.StartOrStop(false);
             view.Dispose();
         }

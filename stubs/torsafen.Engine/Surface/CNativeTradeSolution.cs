@@ -343,6 +343,8 @@ namespace torsafen
             if (!m_layers.ContainsKey(arg0))
                 return false;
             m_layers[arg0] = arg1;
+            // As the engine does, the client is told to drop the layer's rows before the new range's history.
+            m_observer?.ReSetCodeSeqData((ulong)arg0);
             return PushBars(arg0);
         }
 
@@ -442,6 +444,9 @@ namespace torsafen
         // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:283
         public NativeError SwitchInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, torsafen.NativeEntrustmentDeviation arg3)
         {
+            // A layer held before drops its rows ahead of the new contract's history, as in SetDataRange.
+            if (m_layers.ContainsKey(arg0))
+                m_observer?.ReSetCodeSeqData((ulong)arg0);
             return InsertInstrument(arg1, arg2, arg0);
         }
     }
