@@ -1,6 +1,6 @@
 /* Stand-in for Windows' user32.dll under Mono: the client's windows here are Mono's own X11 windows,
    which user32 does not know. It holds only the calls the client makes (painting its controls, moving
-   a borderless form, the idle lock's clock), answering as user32 does for a window it does not find. build.sh builds it into bin/libuser32.so. */
+   a borderless form, a chart's keyboard crosshair, the idle lock's clock), answering as user32 does for a window it does not find. build.sh builds it into bin/libuser32.so. */
 #include <stdint.h>
 
 /* GetWindow: no related window is known, so it answers NULL. */
@@ -62,6 +62,20 @@ intptr_t SendMessage(intptr_t hWnd, unsigned msg, intptr_t wParam, intptr_t lPar
     }
     close(dpy);
     return 0;
+}
+
+/* SetCursorPos: moves the pointer to screen point (x, y), which on X is the root window's (x, y), and
+   answers nonzero; without libX11 or a display it answers 0, as user32 does when the move fails. */
+int SetCursorPos(int x, int y)
+{
+    void *(*open)(const char *) = x11("XOpenDisplay");
+    unsigned long (*rootOf)(void *) = x11("XDefaultRootWindow");
+    int (*warp)(void *, unsigned long, unsigned long, int, int, unsigned, unsigned, int, int) = x11("XWarpPointer");
+    void *dpy = open && rootOf && warp ? open(0) : 0;
+    if (!dpy) return 0;
+    warp(dpy, 0, rootOf(dpy), 0, 0, 0, 0, x, y);
+    ((int (*)(void *))x11("XCloseDisplay"))(dpy);
+    return 1;
 }
 
 /* GetLastInputInfo: dwTime is the tick (ms since boot, as Environment.TickCount counts) of the last
