@@ -385,7 +385,10 @@ namespace SELREREX.TradeChart
             var e = new CrosshairIndexChangedEventArgs { CrosshairIndex = CrossStopIndex };
             if (CrossStopIndex >= 0 && CrossStopIndex < DataSource.Default.RowCount)
             {
-                e.XValue = DataSource.Default.GetPrimaryKeyValue(CrossStopIndex);
+                // The row's own x, as GetXValue reads it: the table's key index keeps the key column that
+                // SetXScaleField bound, which a RemoveAll drops (the 分时图 rebuilds so), and then gives the
+                // minimum time.
+                e.XValue = GetXValue(CrossStopIndex);
             }
             CrosshairIndexChanged(this, e);
         }

@@ -25,11 +25,42 @@ static void *x11(const char *name)
 /* ReleaseCapture: Mono keeps its own capture; user32 answers TRUE when nothing stops the release. */
 int ReleaseCapture(void) { return 1; }
 
-/* SendMessage: WM_SYSCOMMAND with SC_MOVE + HTCAPTION moves the top-level X window of hWnd with the
-   pointer until its left button is released, as user32's move loop does; every other message, or a
+/* The X keysym of a virtual key: Backspace, Tab, Return and Escape, space, digits and letters, PageUp to
+   Down, Delete and F1 to F12; 0 for any other. */
+static unsigned long keysym(unsigned long vk)
+{
+    if (vk == 0x08 || vk == 0x09 || vk == 0x0D || vk == 0x1B) return 0xFF00 | vk;
+    if (vk >= 0x21 && vk <= 0x28) return 0xFF00 | (unsigned char)"\x55\x56\x57\x50\x51\x52\x53\x54"[vk - 0x21];
+    if (vk == 0x2E) return 0xFFFF;
+    if (vk >= 0x70 && vk <= 0x7B) return vk + 0xFF4E;
+    return vk == 0x20 || (vk >= 0x30 && vk <= 0x39) || (vk >= 0x41 && vk <= 0x5A) ? vk : 0;
+}
+
+/* SendMessage: WM_KEYDOWN sends hWnd an X key press of wParam's virtual key, which Mono's event loop turns
+   into the key down of a key typed there (after the call returns, where user32 runs the window's procedure
+   first), and answers 0. WM_SYSCOMMAND with SC_MOVE + HTCAPTION moves the top-level X window of hWnd with
+   the pointer until its left button is released, as user32's move loop does; every other message, or a
    window the X server does not know, answers 0. */
 intptr_t SendMessage(intptr_t hWnd, unsigned msg, intptr_t wParam, intptr_t lParam)
 {
+    if (msg == 0x0100 && keysym(wParam) && x11("XOpenDisplay"))
+    {
+        void *dpy = ((void *(*)(const char *))x11("XOpenDisplay"))(0);
+        unsigned char (*keycode)(void *, unsigned long) = x11("XKeysymToKeycode");
+        /* An XKeyEvent (type KeyPress) in XEvent's 24 longs: type, serial, send_event, display, window,
+           root, subwindow, time, then the ints x, y, x_root, y_root, state, keycode, same_screen. */
+        long event[24] = { 2, 0, 1, (long)dpy, hWnd };
+        int *ints = (int *)&event[8];
+        ints[5] = dpy ? keycode(dpy, keysym(wParam)) : 0;
+        ints[6] = 1;
+        if (ints[5])
+        {
+            ((int (*)(void *, unsigned long, int, long, void *))x11("XSendEvent"))(dpy, hWnd, 0, 0, event);
+            ((int (*)(void *))x11("XFlush"))(dpy);
+        }
+        if (dpy) ((int (*)(void *))x11("XCloseDisplay"))(dpy);
+        return 0;
+    }
     if (msg != 0x0112 || (wParam & 0xFFF0) != 0xF010 || !x11("XOpenDisplay")) return 0;
     void *(*open)(const char *) = x11("XOpenDisplay");
     int (*tree)(void *, unsigned long, unsigned long *, unsigned long *, unsigned long **, unsigned *) = x11("XQueryTree");

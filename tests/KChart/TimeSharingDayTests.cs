@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using BriviVik.Common;
+using BriviVik.Modules.KChart;
 using BriviVik.Modules.KChart.Views.Chart;
 using BriviVik.Modules.Services.Futures;
 using Xunit;
@@ -11,27 +12,57 @@ namespace Tests.KChart
     [Collection("ServiceLocator")]
     public class TimeSharingDayTests
     {
-        // 分时图 draws the latest trading day's line on any day and hour: its minutes reach the chart and lie in
-        // that day's sessions (a Saturday or Sunday answers Friday's, and outside the sessions no tick is pushed).
-        [Fact]
-        public void TheLatestTradingDaysMinutesReachTheChart()
+        // A 分时图 of the contract on a shown form, once its day's minutes have reached the chart.
+        static TimeSharingChart ShowChart(Form form, string code)
         {
             new TBMarketContainerTests.Boot().Compose();
             DataManager.Instance.Init(false);
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadAndInitGeneralSettings();
             SysGlobals.LoadSysSettings();
-            var codeID = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("m2509.DCE");
+            var chart = new TimeSharingChart(DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID(code));
+            form.Controls.Add(chart);
+            form.Show();
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return chart.ViewModel.ListKline.Count > 0; }, 20000));
+            return chart;
+        }
+
+        // 分时图 draws the latest trading day's line on any day and hour: its minutes reach the chart and lie in
+        // that day's sessions (a Saturday or Sunday answers Friday's, and outside the sessions no tick is pushed).
+        [Fact]
+        public void TheLatestTradingDaysMinutesReachTheChart()
+        {
             using (var form = new Form())
             {
-                var chart = new TimeSharingChart(codeID);
-                form.Controls.Add(chart);
-                form.Show();
-                var viewModel = chart.ViewModel;
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return viewModel.ListKline.Count > 0; }, 20000));
+                var viewModel = ShowChart(form, "m2509.DCE").ViewModel;
                 Assert.True(viewModel.BeginDate <= DateTime.Today && viewModel.BeginDate.Value.DayOfWeek != DayOfWeek.Saturday && viewModel.BeginDate.Value.DayOfWeek != DayOfWeek.Sunday);
                 Assert.InRange(viewModel.LastTimeSale.time, viewModel.BeginTime.Value, viewModel.EndTime.Value);
                 Assert.InRange(viewModel.LastTimeSale.price, 2861, 3099);
+                form.Close();
+            }
+        }
+
+        // ← shows the crosshair on the last minute and its window takes the focus, so the next ← reaches that
+        // window, which hands it to the chart (CrossHairWindow.HandleKeyDownEvent, through user32's SendMessage).
+        // The crosshair moves a minute back and the chart tells the 分时图 that minute, its crosshair time (told the
+        // minimum time, the 分时图 put the crosshair back on the last minute at its next update).
+        [Fact]
+        public void ArrowKeys_MoveTheCrosshairAndTellItsMinute()
+        {
+            using (var form = new Form())
+            {
+                var chart = ShowChart(form, "m2509.DCE");
+                var tradeChart = chart.TradeChart;
+                double told = 0;
+                tradeChart.CrosshairIndexChanged += (s, e) => told = e.XValue;
+                tradeChart.RaiseKeyDown(new KeyEventArgs(Keys.Left));
+                Assert.Equal(chart.ViewModel.LastTimeSale.time, told);
+                int last = tradeChart.CrossStopIndex;
+                var window = ChartHelper.GetCrossHairWindow();
+                window.HandleKeyDownEvent(Message.Create(window.Handle, 0x0100, (IntPtr)Keys.Left, (IntPtr)1));
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return tradeChart.CrossStopIndex == last - 1; }, 5000));
+                Assert.Equal(tradeChart.GetXValue(last - 1), told);
+                Assert.True(chart.ViewModel.ListKline.ContainsKey(told));
                 form.Close();
             }
         }
