@@ -1,10 +1,23 @@
+using System;
 using System.ComponentModel.Composition.Hosting;
+using System.Threading;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
 using ZenleTec.Modules.Interfaces.KChart;
 
 namespace Tests.KChart
 {
+    static class ThreadPoolSetup
+    {
+        // Every container the tests compose starts its services' endless loops on pool threads (029's
+        // QuantReadTapeManagerService, 020's MarkSymbolService), which the program starts once. With only as many
+        // ready threads as CPUs, later tests' tasks then waited seconds for a thread and timed out now and then.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void KeepThreadsReady()
+        {
+            ThreadPool.SetMinThreads(100, 100);
+        }
+    }
     [Collection("ServiceLocator")]
     public class TBMarketContainerTests
     {
@@ -35,4 +48,11 @@ namespace Tests.KChart
             Assert.NotNull(container.GetExport<ITradeSolutionService>().Value);
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    // net48 has no such attribute; the compiler takes it by its name.
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    sealed class ModuleInitializerAttribute : Attribute { }
 }

@@ -66,9 +66,8 @@ namespace Tests.Torsafen
 
             var order = new PlaceOrder { quantity = 2, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open } };
             Assert.True(center.ReqPlaceOrder(order).Succcess);
-            Assert.True(WaitFor(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any() && longTotal() >= before + 2));
             // An earlier test's late fill may come in meanwhile: this order's is a fill of its 2 lots at a price.
-            Assert.Contains(dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades), trade => trade.tradeVolume == 2 && trade.tradePrice > 0);
+            Assert.True(WaitFor(() => dm.DataCenter.TradeData.GetTradeByUserId(account.accountIndex).Except(trades).Any(trade => trade.tradeVolume == 2 && trade.tradePrice > 0) && longTotal() >= before + 2));
         }
 
         // A buy limit below the quote rests until a pushed tick reaches its price (rb2510's ticks run from 3242 to 3256,

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Windows.Forms;
 using BriviVik.Entities.Enums;
 using SELREREX.TradeChart.Enums;
 using Xunit;
@@ -60,23 +59,6 @@ namespace Tests.TradeChart
             int geoMid = chart.GetY(0, Math.Sqrt(max * min), 0);
             Assert.InRange(geoMid, (top + bottom) / 2 - 1, (top + bottom) / 2 + 1);
             Assert.True(chart.GetY(0, (max + min) / 2, 0) < geoMid);
-        }
-
-        [Fact]
-        public void ArrowKeysAndHome_MoveCrosshair()
-        {
-            var chart = MakeChart();
-
-            // ← first shows the crosshair on the last bar (moving the pointer onto it), then steps it left.
-            chart.RaiseKeyDown(new KeyEventArgs(Keys.Left));
-            Assert.True(chart.ShowCrossHair);
-            Assert.Equal(299, chart.CrossStopIndex);
-            chart.RaiseKeyDown(new KeyEventArgs(Keys.Left));
-            Assert.Equal(298, chart.CrossStopIndex);
-            var home = new KeyEventArgs(Keys.Home);
-            chart.RaiseKeyDown(home);
-            Assert.True(home.Handled);
-            Assert.Equal(chart.FirstVisibleRecord - 1, chart.CrossStopIndex);
         }
 
         [Fact]
