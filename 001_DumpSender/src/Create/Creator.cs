@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -41,13 +42,15 @@ namespace DumpSender.Create
                 //创建任务
                 var thread = new Thread(RunCore);
                 // Cancelling aborts the worker thread; the abort lands in RunCore's catch, which
-                // deletes the partial file and faults the awaited task.
+                // deletes the partial file; the awaited task is cancelled here as well, in case the
+                // abort lands before RunCore's try block is entered.
                 token.Register(() =>
                 {
                     thread.Abort();
+                    tcs.TrySetCanceled(token);
                 });
                 thread.Start();
-                // Completes only when RunCore sets a result or an exception, so a failed dump
+                // Completes when RunCore sets a result or an exception, or on cancel, so a failed dump
                 // rethrows here and Finish is skipped.
                 await tcs.Task;
                 //退出
@@ -70,8 +73,8 @@ namespace DumpSender.Create
                 // written.
                 using (var fs = new FileStream(path, FileMode.Create))
                 {
-                    // The return value is not checked, so a dump that fails natively still
-                    // completes the task as success.
+                    // A dump that fails natively throws, so the catch removes the file and faults
+                    // the task.
                     var ret = MiniDumpWriteDump(
                         process.Handle,
                         process.Id,
@@ -80,6 +83,8 @@ namespace DumpSender.Create
                         ref e,
                         IntPtr.Zero,
                         IntPtr.Zero);
+                    if (!Convert.ToBoolean(ret))
+                        throw new Win32Exception();
                 }
                 tcs.TrySetResult(true);
             }
