@@ -931,7 +931,7 @@ namespace ZenleTec.Modules.Tactic.Views
                     {
                         _alAutoCompleteList[i] = _alAutoCompleteList[i].Substring(_nLastIndexOfDot + 1);
                     }
-                    lengthEntered -= _nLastIndexOfDot;
+                    lengthEntered -= _nLastIndexOfDot + 1;
                 }
 
                 //-------
@@ -1664,7 +1664,10 @@ namespace ZenleTec.Modules.Tactic.Views
                     e.TipsList.Add(item.Desc);
                 }
                 // Caches the entry so that a later go-to-declaration on the same word finds it.
-                this.ParamAndFuncDic[key] = ruleCache.ParamAndFuncDic[key];
+                lock (this.ParamAndFuncDic)
+                {
+                    this.ParamAndFuncDic[key] = ruleCache.ParamAndFuncDic[key];
+                }
                 e.IsShow = true;
             }
         }
