@@ -274,6 +274,11 @@ namespace ZenleTec.Modules.Tactic.Views
                 // The compile flag is reset only when SaveTactic returns an empty string.
                 FuncModel.IsCompile = false;
             }
+            else
+            {
+                MessageBoxService.ShowMessage(result, "保存提示", DevExpress.Mvvm.MessageButton.OK, DevExpress.Mvvm.MessageIcon.Error);
+                return false;
+            }
 
             //重新设置修改标记
             SetModified(false);
