@@ -394,6 +394,11 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             if (!disposedValue)
             {
+                if (disposing)
+                {
+                    TacticManagerService.ShowMixFormuals.ListChanged -= MixFormuals_ListChanged;
+                    TacticManagerService.MixFormualGroupCheckItems.ListChanged -= MixFormualGroupCheckItems_ListChanged;
+                }
                 disposedValue = true;
             }
         }
