@@ -55,8 +55,9 @@ namespace ZenleTec.Modules.Tactic.Views
         }
 
         /// <summary>
-        /// Deletes and resets queued since the last drain are replayed in arrival order; returns
-        /// true only if at least one was applied, so the caller knows to redraw.
+        /// Deletes and resets queued since the last drain are replayed in arrival order up to the
+        /// first reset, whose reload covers the rest; returns true only if at least one was
+        /// applied, so the caller knows to redraw.
         /// </summary>
         private bool RefreshMix()
         {
@@ -93,9 +94,11 @@ namespace ZenleTec.Modules.Tactic.Views
                 }
                 else if (e.ListChangedType == ListChangedType.Reset)
                 {
-                    // A reset discards the mirror and reloads it in full from the service.
+                    // A reset discards the mirror and reloads it in full from the service; the
+                    // reload already reflects any entries queued after it.
                     MixFuncs.Clear();
                     AddMixFuncsFromService();
+                    break;
                 }
             }
             listChanged.Clear();
@@ -106,7 +109,7 @@ namespace ZenleTec.Modules.Tactic.Views
 
         private void MixFuncGroupCheckItems_ListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType == ListChangedType.ItemDeleted || e.ListChangedType == ListChangedType.Reset)
+            if (e.ListChangedType == ListChangedType.ItemDeleted || e.ListChangedType == ListChangedType.Reset || e.ListChangedType == ListChangedType.ItemAdded)
             {
                 lock (listMixGroupListChanged)
                 {
@@ -135,10 +138,11 @@ namespace ZenleTec.Modules.Tactic.Views
                     // order.
                     ShowMixGroupCheckItems.RemoveAt(e.NewIndex);
                 }
-                else if (e.ListChangedType == ListChangedType.Reset)
+                else if (e.ListChangedType == ListChangedType.Reset || e.ListChangedType == ListChangedType.ItemAdded)
                 {
                     ShowMixGroupCheckItems.Clear();
                     AddMixGroupFromService();
+                    break;
                 }
             }
             listChanged.Clear();
@@ -364,7 +368,7 @@ namespace ZenleTec.Modules.Tactic.Views
         public void UpdateGroupSelected(CTacticGroupCheckItem groupCheckItem,bool selected)
         {
             groupCheckItem.IsSelected = selected;
-            TacticManagerService.TacticStatusInfo.FormualGroupSelect.UpdateSelected(groupCheckItem.Code, selected);
+            TacticManagerService.TacticStatusInfo.FuncGroupSelect.UpdateSelected(groupCheckItem.Code, selected);
         }
         #region 函数组选择
         public Action RefreshGroupSelectAllAction { get; set; }
