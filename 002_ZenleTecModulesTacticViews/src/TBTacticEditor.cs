@@ -268,8 +268,11 @@ namespace ZenleTec.Modules.Tactic.Views
             {
                 if (this.Selection.Length == 0)
                 {
-                    this.Commands.Execute(BindableCommand.CharRight); // 右移一个字符
-                    this.Commands.Execute(BindableCommand.DeleteBack); // 删除光标前的字符
+                    if (this.CurrentPos < this.TextLength)
+                    {
+                        this.Commands.Execute(BindableCommand.CharRight); // 右移一个字符
+                        this.Commands.Execute(BindableCommand.DeleteBack); // 删除光标前的字符
+                    }
                 }
                 else
                 {
@@ -470,9 +473,9 @@ namespace ZenleTec.Modules.Tactic.Views
                         if (!startSet)
                         {
                             startSet = true;
-                            // position has already been decremented past this character, so +1
+                            // position has already been decremented past this character, so +2
                             // points back at the first character of the word.
-                            wordstart = position + 1;
+                            wordstart = position + 2;
                             wordend = wordstart + this.listCacheChr.Count;
                         }
 
@@ -488,7 +491,7 @@ namespace ZenleTec.Modules.Tactic.Views
                         if (!startSet)
                         {
                             startSet = true;
-                            wordstart = position + 1;
+                            wordstart = position + 2;
                             wordend = wordstart + this.listCacheChr.Count;
                         }
 
