@@ -137,6 +137,8 @@ namespace ZenleTec.Modules.Tactic.Views
 
         public int RowHeight { get; set; }
 
+        protected override bool ShowWithoutActivation { get { return true; } }
+
         protected string Content { get; set; }
         protected override void OnPaint(PaintEventArgs e)
         {
