@@ -395,7 +395,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                         }
                     }
 
-                    CFuncModel tmpSelectItem = tmpModel;
+                    CFuncModel tmpSelectItem = tmpModel == oriFocusedItem ? tmpModel : null;
                     // The 50 ms delay lets the refreshed source deliver rows before focus and
                     // selection are restored.
                     Timer _timer = new Timer { Interval = 50 };
@@ -405,7 +405,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                         gdView.ClearSelection();
                         gdView.FocusedRowHandle = oriFocusedRowHandle;
                         gdView.SelectRow(gdView.FocusedRowHandle);
-                        ViewModel.SelectedItem = tmpSelectItem;
+                        ViewModel.SelectedItem = tmpSelectItem ?? gdView.GetRow(gdView.FocusedRowHandle) as CFuncModel;
                     };
                     _timer.Start();
                 }
