@@ -374,13 +374,13 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                     var start = dataIndex + 1;
                     if (start >= ViewModel.MixFuncs.Count)
                     {
-                        start = dataIndex;
+                        start = ViewModel.MixFuncs.Count - 1;
                     }
                     for (var i = start; i >= 0 && i < ViewModel.MixFuncs.Count; i--)
                     {
-                        newFunctionModel = ViewModel.MixFuncs[i];
-                        if (model == newFunctionModel)
+                        if (model == ViewModel.MixFuncs[i])
                         {
+                            newFunctionModel = ViewModel.MixFuncs[i];
                             focusedHandle = this.gdView.GetRowHandle(i);
                             break;
                         }
@@ -395,7 +395,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                         this.gdView.ClearSelection();
                         this.gdView.FocusedRowHandle = focusedHandle;
                         this.gdView.SelectRow(this.gdView.FocusedRowHandle);
-                        this.ViewModel.SelectedItem = newFunctionModel;
+                        this.ViewModel.SelectedItem = newFunctionModel ?? this.gdView.GetRow(this.gdView.FocusedRowHandle) as CFuncModel;
                     };
                     _timer.Start();
                 }
