@@ -1860,9 +1860,9 @@ namespace ZenleTec.Modules.Tactic.Views
                 var lsRefreshFormulars = new List<CFuncModel>();
                 // Formulas are reloaded only when there is no result message and the spi recorded
                 // no compile error.
-                if (string.IsNullOrEmpty(strResult) && !tmpSpi.IsHaveCompileError)//都编译成功
+                if (tmpModel != null && string.IsNullOrEmpty(strResult) && !tmpSpi.IsHaveCompileError)//都编译成功
                 {
-                    if (tmpModel.IsUserType)
+                    if (tmpModel.TacticsCategory == ETacticsCategory.Formular && tmpModel.IsUserType)
                     {
                         if (tmpModel.IsCompile && !tmpModel.IsSrcCodeEmpty)
                         {
@@ -1976,7 +1976,17 @@ namespace ZenleTec.Modules.Tactic.Views
             var lsFormulas = m_service.ReadFilterFormulars(c => c.IsUserType && !c.IsSrcCodeEmpty);
             Task.Run(() =>
             {
-                m_service.CheckReplaceContent(lsFuncs, lsFormulas);
+                try
+                {
+                    m_service.CheckReplaceContent(lsFuncs, lsFormulas);
+                }
+                catch (Exception ex)
+                {
+                    m_eCompileFlag = ECompileStateFlag.Null;
+                    TacticStatusInfo.OutPutString = "代码升级出现异常";
+                    m_service.SetErrorInfos(new List<ErrorInfoModel>() { new ErrorInfoModel(ex) }, null);
+                    return;
+                }
                 if (UIUpdate != null)
                 {
                     // Reloading documents and resetting the flag are marshalled to the UI thread
