@@ -582,6 +582,7 @@ namespace ZenleTec.Modules.Tactic.Services
                     //更改了分组
                     FormularListByMixGroup[oldGroupName].Remove(nativeStrategyKey);
 
+                    bool bGroupKnown = FormularListByMixGroup.ContainsKey(newGroupName);
                     var slFuncModels = this.NewFormularMixGroupItem(newGroupName);
                     if (!slFuncModels.ContainsKey(nativeStrategyKey))
                     {
@@ -592,7 +593,7 @@ namespace ZenleTec.Modules.Tactic.Services
                         Log.Logger.Warn($"UpdateMixFormularFromCore_公式:{funcModel.Key}, 旧分组:{oldGroupName}, 现分组:{newGroupName}, 缓存旧分组移除公式.");
                     }
 
-                    if (!FormularListByMixGroup.ContainsKey(newGroupName))
+                    if (!bGroupKnown)
                     {
                         this.AppendGroupToFormularMixGroup(newGroupName);
                     }
@@ -1084,6 +1085,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 funcs.Add(new CFuncModel(func));
             }
 
+            LocalFuncs = funcs;
             this.RefreshShowFuncs();
         }
         public void RefreshAllLocalFormulas(bool bSync)
@@ -1097,6 +1099,7 @@ namespace ZenleTec.Modules.Tactic.Services
                 formulas.Add(new CFuncModel(formula));
             }
 
+            LocalFormuals = formulas;
             this.RefreshShowFormuals();
 
             InitFinished = true;
