@@ -160,7 +160,7 @@ namespace LanroVik.TableControl.Data
             if (!owner.IsSorted) return;
             int[] res = new int[RecordCount + 1];
             for (int i = 0; i < RecordCount; i++) {
-                res[i] = Record[i];
+                res[i] = Record[i] >= listSourceRowIndex ? Record[i] + 1 : Record[i];
             }
             res[RecordCount] = listSourceRowIndex;
             Record = res;
@@ -172,14 +172,15 @@ namespace LanroVik.TableControl.Data
                 Record = new int[0];
                 return;
             }
+            int pos = System.Array.IndexOf(Record, listSourceRowIndex);
             int[] res = new int[RecordCount - 1];
-            // Drops the slot at the given position and shifts later slots down; e.g. [4,0,2] minus
-            // position 1 gives [4,2]. Stored values are not renumbered.
+            // Drops the slot holding the given list index and shifts later slots down; stored values
+            // above it are renumbered, e.g. [4,0,2] minus list index 0 gives [3,1].
             for (int i = 0; i < RecordCount; i++) {
-                if (i != listSourceRowIndex) {
+                if (i != pos) {
                     int mIndex = i;
-                    if (i > listSourceRowIndex) mIndex--;
-                    res[mIndex] = Record[i];
+                    if (i > pos) mIndex--;
+                    res[mIndex] = Record[i] > listSourceRowIndex ? Record[i] - 1 : Record[i];
                 }
             }
             Record = res;
