@@ -378,6 +378,7 @@ namespace LanroVik.TableControl.Element
             }
             this.Owner.SortInfo.Clear();
             base.Clear();
+            ResetSortedColumnFlag();
         }
 
         public new void Clear()
