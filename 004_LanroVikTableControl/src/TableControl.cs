@@ -2476,9 +2476,9 @@ namespace LanroVik.TableControl
 
         public int[] GetVisibleRows()
         {
-            int end = Math.Min(DisplayRowCount, this.Rows.RowCount);
-            // Enumerable.Range takes a count, so this yields min(DisplayRowCount, RowCount)
-            // handles starting at the first shown row.
+            int end = Math.Max(0, Math.Min(Math.Min(DisplayRowCount, this.Rows.RowCount), this.Rows.RowCount - FirstDisplayedScrollRowIndex));
+            // Enumerable.Range takes a count, so this yields at most DisplayRowCount handles
+            // starting at the first shown row, stopping at the last existing row.
             return Enumerable.Range(FirstDisplayedScrollRowIndex, end).ToArray();
         }
 
@@ -2559,7 +2559,7 @@ namespace LanroVik.TableControl
                 if (totalHeight < dataCellHeight)
                 {
                     for (int j = orgFirstDisplayedScrollRowIndex - 1;
-                        j > lastVisibleDataRowIndex && this.Rows.IsValidRowHandle(j); j--)
+                        j >= lastVisibleDataRowIndex && this.Rows.IsValidRowHandle(j); j--)
                     {
                         TableDataRow row = this.Rows[j];
                         if (TableUtil.IsIncludeByState(row.State, ETableElementStates.Visible))
