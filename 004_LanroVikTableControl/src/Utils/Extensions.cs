@@ -107,7 +107,7 @@ namespace LanroVik.TableControl.Utils
                         {
                             var lambda = Expression.Lambda(argParam, argParam);
                             var arg = Expression.Quote(lambda);
-                            var comparerArg = Expression.Constant(columnSortInfo.Comparer);
+                            var comparerArg = Expression.Constant(columnSortInfo.Comparer, typeof(IComparer<T>));
                             resultExpression = Expression.Call(typeof(Queryable), methodName, new Type[] { type, type }, new Expression[] { resultExpression, arg, comparerArg });
                         }
                         else
