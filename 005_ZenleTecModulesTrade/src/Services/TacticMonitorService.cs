@@ -284,6 +284,19 @@ namespace ZenleTec.Modules.Trade.Services
         void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
+            if (e.Error != null)
+            {
+                Logger.Info("TacticMonitorService.Worker_DoWork ex:" + e.Error.Message);
+                if (worker == m_worker && !worker.CancellationPending)
+                {
+                    m_worker = null;
+                    if (CompleteAction != null)
+                    {
+                        CompleteAction(null, e.Error.Message);
+                    }
+                }
+                return;
+            }
             BackGroundWorkerModel model = e.Result as BackGroundWorkerModel;
 
             // 如果已经结束，队列删掉就好；
