@@ -231,9 +231,9 @@ namespace ZenleTec.Modules.Trade.Views
                         {
                             return;
                         }
-                        // Replacing an existing name swaps in the live edited object, not a copy,
+                        // Replacing an existing name swaps in a copy of the edited object,
                         // and returns before the add below, so the count limit does not apply.
-                        CAlgorithmTradeHelper.Instance.AllTemplatesSettings[viewModel.TemplateName].AlgorithmTradeTemplate = this.AlgoTradeSetting;
+                        CAlgorithmTradeHelper.Instance.AllTemplatesSettings[viewModel.TemplateName].AlgorithmTradeTemplate = new CAlgorithmTradeTemplate(this.AlgoTradeSetting);
                         CAlgorithmTradeHelper.Instance.AllTemplatesSettings[viewModel.TemplateName].AlgorithmTradeTemplate.TemplateName = viewModel.TemplateName;
                         return;
                     }
