@@ -354,8 +354,9 @@ namespace ZenleTec.Modules.Trade.Views
                         //3.3关闭文件
                         tmpFileStream.Close();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        msg = "监控合约导出失败！" + ex.Message;
                     }
                 }
             }
