@@ -1511,7 +1511,7 @@ namespace ZenleTec.Modules.Trade.Views
             }
 
             List<OneKeyCoverConfirmData> lsOneKeyCovers = new List<OneKeyCoverConfirmData>();
-            foreach (NativeMonitorOrder nativeOrder in srcOrders)
+            foreach (NativeMonitorOrder nativeOrder in srcOrders ?? new List<NativeMonitorOrder>())
             {
                 // Each order's own price is passed through, so the confirm dialog starts from the
                 // core's price.
