@@ -143,7 +143,8 @@ namespace ZenleTec.Modules.Interfaces
                 var mid = Math.Max(0, s.Length - length);
 
                 // When the cut falls inside a run of digits, it moves left to the start of that
-                // run so the whole run stays visible. For example, with "AB123456" and length 4,
+                // run so the whole run stays visible, unless the run starts the string, in which
+                // case the cut stays where it was. For example, with "AB123456" and length 4,
                 // mid moves from 4 back to 2, giving "**123456".
                 if (char.IsDigit(s[mid]) && mid > 0)
                 {
@@ -151,6 +152,7 @@ namespace ZenleTec.Modules.Interfaces
                     // The loop stops one position before the first digit, or at -1, so this moves
                     // back onto the first digit of the run.
                     mid++;
+                    if (mid == 0) mid = Math.Max(0, s.Length - length);
                 }
 
                 return mid;
