@@ -95,12 +95,15 @@ namespace ZenleTec.Modules.Interfaces
             return (Term == o.Term) && (TValue == o.TValue);
         }
         /// <summary>
-        /// Uses the reference hash, so two equal terms can hash differently. Hash-based collections
-        /// will not find equal terms reliably.
+        /// Hashes the same fields that Equals compares, so equal terms hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int h = Term.GetHashCode() * 397 ^ (EnableNValue ? 1 : 0);
+                return EnableNValue ? h : h * 31 + TValue;
+            }
         }
     }
 }
