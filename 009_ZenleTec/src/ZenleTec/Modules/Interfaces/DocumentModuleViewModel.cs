@@ -13,8 +13,8 @@ namespace ZenleTec.Modules.Interfaces
     public class DocumentModuleViewModel : ViewModelBase, IDocumentModule
     {
         /// <summary>
-        /// Only the parameterless constructor sets ActiveGoodsTerm and IsAskedSave. A MEF-created
-        /// instance starts with a null term and with IsAskedSave false.
+        /// The parameterless constructor sets ActiveGoodsTerm and IsAskedSave; the importing
+        /// constructor chains to it.
         /// </summary>
         public DocumentModuleViewModel()
         {
@@ -23,10 +23,11 @@ namespace ZenleTec.Modules.Interfaces
         }
 
         /// <summary>
-        /// MEF uses this constructor, and it sets only DocumentService.
+        /// MEF uses this constructor; it runs the default initialisation and sets DocumentService.
         /// </summary>
         [ImportingConstructor]
         public DocumentModuleViewModel(IDocumentService documentservice)
+            : this()
         {
             DocumentService = documentservice;
         }
