@@ -184,7 +184,7 @@ namespace SELREREX.TradeChart
 					// below zero; without one bars rise from the div minimum.
 					zero = HasZeroLine ? Math.Min(0, div.GetMaxValue(ZOrder)) : div.GetMinValue(ZOrder);
 					var curVal = CommonUtils.ConvertToDouble(curRow[ShapeID]);
-					bool isDown = curVal < 0;
+					bool isDown = curVal < zero;
 
 					var barLabel = curRow[LabelFlag] as string;
 					var x = RenderContext.GetX(i);
