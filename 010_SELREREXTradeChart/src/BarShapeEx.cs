@@ -120,11 +120,14 @@ namespace SELREREX.TradeChart
                 {
                     var row = RenderContext.DataSource.Default.GetRow(i);
 
-                    if (row[ShapeID] == null) continue;       //就忽略当前无数据的
+                    BarSeries series = row[ShapeID] as BarSeries;
+                    if (series == null) continue;       //就忽略当前无数据的
 
-                    Double val = CommonUtils.ConvertToDouble(row[ShapeID]);
-                    if (minVal > val) minVal = val;
-                    if (maxVal < val) maxVal = val;
+                    foreach (double val in series.BarValue)
+                    {
+                        if (minVal > val) minVal = val;
+                        if (maxVal < val) maxVal = val;
+                    }
                 }
 
                 // The range always reaches down to zero, because bars grow from the zero line.
@@ -145,10 +148,12 @@ namespace SELREREX.TradeChart
             {
                 ITBRow row;
                 if (!RenderContext.DataSource.TryGetRow(ShapeID, curIndex, out row)) return false;
-                Double val = CommonUtils.ConvertToDouble(row[ShapeID].ToString());
+                BarSeries series = row[ShapeID] as BarSeries;
+                if (series == null || series.BarValue.Length == 0) return false;
+                Double val = Math.Max(0, series.BarValue.Max());
 
                 int topValue = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, val, this, null));
-                int botValue = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, 0, this, null));
+                int botValue = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, Math.Min(0, series.BarValue.Min()), this, null));
                 // GetY grows downward, so a negative value gives a larger y than zero; swapping
                 // keeps topValue at or above botValue.
                 if (topValue > botValue)
@@ -233,9 +238,10 @@ namespace SELREREX.TradeChart
                     pointStart = t.Item2;
                     pointEnd = t.Item3;
                     var info = ShapeInfoSet[j];
+                    if (!info.IsVisble) continue;
 
                     double val = bar.BarValue[j];
-                    bool isDown = val < 0;
+                    bool isDown = val < zeroLineVal;
 
                     int zeroLineDown = RenderContext.GetY(div.DivID, zeroLineVal, this, OcInfo);
                     int barEndMouseY = RenderContext.GetY(div.DivID, val, this, OcInfo);
@@ -444,7 +450,7 @@ namespace SELREREX.TradeChart
             barWidthOffset = seriesCapacity + 1;
 
             double val = bar.BarValue[seriesIndex];
-            bool isDown = val < 0;
+            bool isDown = val < zeroLineVal;
 
             int zeroLineDown = RenderContext.GetY(div.DivID, zeroLineVal, this, OcInfo);
             int barEndMouseY = RenderContext.GetY(div.DivID, val, this, OcInfo);
