@@ -469,7 +469,7 @@ namespace SELREREX.TradeChart {
 
     internal void RaiseDataSourceChanged(ListChangedType listChangedType, int index) {
       if (DataSourceChanged != null) {
-        DataSourceChanged(ListChangedType.ItemAdded, index);
+        DataSourceChanged(listChangedType, index);
       }
     }
 
