@@ -916,14 +916,14 @@ public class CandleShape : BaseShape
 
                 ITBRow? preRow = null;
 
-                // Looks back through the resampled rows for the nearest row with a close. Both x0
-                // and x2 use the current row's position.
+                // Looks back through the resampled rows for the nearest row with a close. x0 uses
+                // that row's position and x2 the current row's.
                 for (var previous = i - 1; previous >= startIndex; previous--)
                 {
                     var row1 = RenderContext.ResampleDataSource.GetRow(previous);
                     if (row1[colName!] != null && row1[colName!].ToString() != "")
                     {
-                        var x0 = RenderContext.GetX(RenderContext.ResampleXList[i]);
+                        var x0 = RenderContext.GetX(RenderContext.ResampleXList[previous]);
 
                         var previousItem = CommonUtils.ConvertToDouble(row1[colName!]);
 
