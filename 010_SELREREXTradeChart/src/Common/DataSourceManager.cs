@@ -147,22 +147,23 @@ namespace SELREREX.TradeChart.Common
                 return;
             }
 
-            // Drops the entry at listSourceRowIndex and shifts later entries down one slot;
-            // removing index 1 from [5,6,7] gives [5,7]. The stored values themselves are not
-            // decremented.
+            // Drops the entry holding listSourceRowIndex and decrements stored values above it;
+            // removing index 1 from [2,1,0] gives [1,0].
             var record = new int[RecordCount - 1];
+            var newR = 0;
 
             for (var r = 0; r < RecordCount; r++)
             {
-                if (r != listSourceRowIndex)
+                if (Record[r] != listSourceRowIndex)
                 {
-                    var newR = r;
-                    if (r > listSourceRowIndex)
+                    var value = Record[r];
+                    if (value > listSourceRowIndex)
                     {
-                        newR--;
+                        value--;
                     }
 
-                    record[newR] = Record[r];
+                    record[newR] = value;
+                    newR++;
                 }
             }
 
