@@ -54,8 +54,8 @@ namespace SELREREX.TradeChart.Common
 
             for (int ii = resampleStart; ii <= changeToEndIndex; ii++)
             {
-                // Element 0 of yItemList is paired with absolute index resampleStart.
-                valueOfItem = yItemList[ii - resampleStart];
+                // Element 0 of yItemList is paired with absolute index firstVisibleRecord - 1.
+                valueOfItem = yItemList[ii - firstVisibleRecord + 1];
 
                 if (valueOfItem.HasValue)
                 {
@@ -123,15 +123,16 @@ namespace SELREREX.TradeChart.Common
 
             }
             //处理结尾的一部分序列.
-            if (resampleEnd != changeToEndIndex)
+            if (resampleEnd != changeToEndIndex || counter > 0)
             {
-                // This runs only when resampleEnd is not a multiple of round. The tail continues
+                // This runs when resampleEnd is not a multiple of round, or when the main loop
+                // left a group open. The tail continues
                 // from the state the main loop left, so the bar at changeToEndIndex joins it. For
                 // example, bars 102 and 103 form one group, reported with Index 103.
                 ResampleRet retInfo = new ResampleRet();
                 for (int ii = changeToEndIndex + 1; ii <= resampleEnd; ii++)
                 {
-                    valueOfItem = yItemList[ii - resampleStart];
+                    valueOfItem = yItemList[ii - firstVisibleRecord + 1];
 
                     if (valueOfItem.HasValue)
                     {
