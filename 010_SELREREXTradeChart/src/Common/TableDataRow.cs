@@ -82,8 +82,8 @@ namespace SELREREX.TradeChart.Common
 
             for (int i = 0; i < list.Count; i++)
             {
-                // The index check always passes, because the list only grows while i counts up.
-                if (DataRowItem != null && i <= DataRowItem.Count)
+                // Every non-null string is appended, whatever nulls came before it.
+                if (DataRowItem != null)
                 {
                     if (list[i] != null)
                     {
