@@ -151,11 +151,11 @@ namespace SELREREX.TradeChart
             }
 
             width = DPIHelper.DpiX(width);
-            float halfWidth = DPIHelper.DpiX(width / 2);
-            float ewidth = DPIHelper.DpiX(width / 3);
-            float thinWidth = DPIHelper.DpiX(width / 4);
-            float cWidth = DPIHelper.DpiX(width * 2 / 3);
-            float lWidth = DPIHelper.DpiX(width * 3 / 2);
+            float halfWidth = width / 2;
+            float ewidth = width / 3;
+            float thinWidth = width / 4;
+            float cWidth = width * 2 / 3;
+            float lWidth = width * 3 / 2;
             float awidth = DPIHelper.DpiX(width / 2 - 1);
             float bwidth = DPIHelper.DpiX(width / 2 + 1);
             float cwidth = DPIHelper.DpiX(width / bwidth);
