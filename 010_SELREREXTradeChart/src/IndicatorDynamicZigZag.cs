@@ -326,9 +326,9 @@ namespace SELREREX.TradeChart
 
         public override void Calc()
         {
-            // Starts one bar before the first visible record, and that bar's close seeds
-            // prevValues so the first mark has a percent.
-            firstBarIndex = Graph.FirstVisibleRecord - 1;
+            // Starts at the first visible bar (FirstVisibleRecord counts from 1; never before bar
+            // 0), and that bar's close seeds prevValues so the first mark has a percent.
+            firstBarIndex = Math.Max(0, Graph.FirstVisibleRecord - 1);
             int lastBarIndex = Graph.LastVisibleRecord;
             string field = SourceDic["Close"];
             var row = Graph.DataSource.Default.GetRow(firstBarIndex);
