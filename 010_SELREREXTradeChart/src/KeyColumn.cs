@@ -110,10 +110,10 @@ namespace SELREREX.TradeChart
         /// <returns></returns>
         public override bool IsDefault(int index)
         {
-            // Out-of-range indexes count as default; in range, only the maximum time key counts as
-            // default, not the minimum key that the padding methods write or NaN.
+            // Out-of-range indexes count as default; in range, only the minimum time key that the
+            // padding methods write counts as default, not NaN.
             if (index < 0 || index >= DataList.Count) return true;
-            return DataList[index] == ClientUtils.GetMaxDateTime();
+            return DataList[index] == ClientUtils.GetMinDateTime();
         }
 
         //设置object
