@@ -97,7 +97,8 @@ namespace SELREREX.TradeChart
                     num3 = RenderContext.LastVisibleRecord - 1;
                 Point crossHairPoint = RenderContext.GetCrossHairPoint();
                 string shapeID = ShapeID;
-                ITBRow row = RenderContext.DataSource.Default.GetRow(curIndex);
+                ITBRow row;
+                if (!RenderContext.DataSource.TryGetRow(shapeID, curIndex, out row)) return false;
                 string val = row[shapeID].ToString();
                 double num4 = CommonUtils.ConvertToDouble(val);
                 float x1 = RenderContext.GetX(curIndex);
