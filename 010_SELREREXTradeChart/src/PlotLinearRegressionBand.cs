@@ -153,7 +153,7 @@ namespace SELREREX.TradeChart
 
 				// The mid handle is offered only when more than one candle series exists and a
 				// series is bound; ActionType 3 lets the user rebind the band to another series.
-				if ( iCandleCount >= 2 &&  this.PlotName != null && this.PlotName.Length > 0)
+				if ((iEndIndex - iStartIndex) >= 2 && iCandleCount >= 2 &&  this.PlotName != null && this.PlotName.Length > 0)
 				{
 					int iMidIndex = iStartIndex + (iEndIndex - iStartIndex) / 2;
 
