@@ -166,7 +166,7 @@ namespace SELREREX.TradeChart
 
                 // Switching the reference shape only makes sense when a second line shape exists
                 // in the same area and a reference is already set.
-                if (lineCount >= 2 && PlotName != null && PlotName.Length > 0)//只有在有辅助线条的情况下，指定辅助线条
+                if (lineCount >= 2 && (secondIndex - firstIndex) >= 2 && PlotName != null && PlotName.Length > 0)//只有在有辅助线条的情况下，指定辅助线条
                 {
                     // Integer division gives the middle bar. For marks 10 and 15 it gives 12.
                     int evenIndex = firstIndex + (secondIndex - firstIndex) / 2;
