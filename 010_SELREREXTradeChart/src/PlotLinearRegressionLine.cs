@@ -131,6 +131,7 @@ namespace SELREREX.TradeChart
                 }
 
                 //中点点位判断
+                if ((secondIndex - firstIndex) >= 2)
                 {
                     // Unlike the channel, the middle handle here is tested without requiring a
                     // second line shape or a set PlotName.
