@@ -47,6 +47,7 @@ namespace SELREREX.TradeChart
             // price, so its width may differ slightly from the drawn text.
             string pricestr = CommonUtils.GetValueByDigit(Graph.GetValueByPoint(curPoint), Graph.ChartLeftAreaWidth > 0 ? chartArea.LeftYScale.Digit : chartArea.RightYScale.Digit, true);
             SizeF ssf = g.MeasureString(pricestr, wordFont);
+            g.Dispose();
             // px and py are in control coordinates, the same space as the crosshair point, unlike
             // DrawPlot, which uses local ones.
             RectangleF rect = new RectangleF(px, py, ssf.Width, ssf.Height);
