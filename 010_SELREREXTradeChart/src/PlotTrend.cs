@@ -273,8 +273,8 @@ namespace SELREREX.TradeChart
 
             // Used only when the slope is null: a vertical segment spanning the div's work area at
             // the shared x.
-            float y1 = cd.DisplayRectangle.Y;
-            float y2 = cd.DisplayRectangle.Y + cd.TitleHeight + ( int )Graph.GetWorkSpaceY( cd.DivID, null );
+            float y1 = 0;
+            float y2 = ( int )Graph.GetWorkSpaceY( cd.DivID, null );
 
             Brush br = new SolidBrush( curColor );
             Pen pr = new Pen( br );
