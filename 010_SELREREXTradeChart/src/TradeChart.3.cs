@@ -814,7 +814,8 @@ namespace SELREREX.TradeChart
                                 {
                                     barInfo.IsVisble = !barInfo.IsVisble;
                                 }
-                                break;
+                                RefreshGraph(null, false, false);
+                                return;
                             }
                         }
                     }
