@@ -1034,11 +1034,11 @@ namespace SELREREX.TradeChart
                                 var row = this.DataSource.Default.GetRow(barVals.ExtraInfoList[i].Index);
                                 var x = Convert.ToDouble(row[XScaleField]);
                                 this.ResampleDataSource.AddRow(x, bar.ShapeID, barVals.ExtraInfoList[i].MinValue);
-                                // These columns are indexed by the source row's RowIndex, not by
-                                // output position, unlike the line columns above.
-                                maxValueCol.SetObject(row.RowIndex, barVals.ExtraInfoList[i].MaxValue);
-                                minIndexCol.SetObject(row.RowIndex, barVals.ExtraInfoList[i].MinIndex);
-                                maxIndexCol.SetObject(row.RowIndex, barVals.ExtraInfoList[i].MaxIndex);
+                                // These columns are indexed by output position i, like the line
+                                // columns above.
+                                maxValueCol.SetObject(i, barVals.ExtraInfoList[i].MaxValue);
+                                minIndexCol.SetObject(i, barVals.ExtraInfoList[i].MinIndex);
+                                maxIndexCol.SetObject(i, barVals.ExtraInfoList[i].MaxIndex);
                             }
                             if (ResampleXList.Count > 0)
                             {
@@ -1181,13 +1181,13 @@ namespace SELREREX.TradeChart
                 {
                     m_pen.DashStyle = style;
                 }
-                // A custom dash applies only when a pattern is given; otherwise the pen falls back
-                // to solid, even for a non-custom dashed style.
+                // A custom dash applies only when a pattern is given; a custom style without one
+                // falls back to solid (a null pattern means a solid line), other styles are kept.
                 if (m_pen.DashStyle == DashStyle.Custom && dashPattern != null)
                 {
                     m_pen.DashPattern = dashPattern;
                 }
-                else
+                else if (m_pen.DashStyle == DashStyle.Custom)
                 {
                     m_pen.DashStyle = DashStyle.Solid;
                 }
