@@ -18,7 +18,7 @@ namespace ScintillaNET {
             // The keyword list holds the given text, then its upper-case form, then its lower-case
             // form, so keywords are coloured in either case.
             System.Text.StringBuilder temp = new System.Text.StringBuilder(360);
-            temp.Append(keywords);
+            temp.Append(keywords).Append(' ');
             string lowerCase = temp.ToString();
             temp.Append(lowerCase.ToUpper());
             temp.Append(lowerCase.ToLower());
