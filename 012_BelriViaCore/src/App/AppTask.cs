@@ -46,7 +46,14 @@ namespace BelriVia.Core.App
                 CyvaNix.Log.Logger.Info($"{nameof(AppTask)}: 正在等待任务运行结束... 最长等待时间：{timeout.TotalSeconds} 秒");
                 // WaitAll returns after at most 30 seconds even if tasks still run; exit is not
                 // blocked forever.
-                Task.WaitAll(initTaskList.ToArray(), timeout);
+                try
+                {
+                    Task.WaitAll(initTaskList.ToArray(), timeout);
+                }
+                catch (AggregateException ex)
+                {
+                    CyvaNix.Log.Logger.Info($"{nameof(AppTask)}: {ex.Flatten().Message}");
+                }
                 CyvaNix.Log.Logger.Info($"{nameof(AppTask)}: 等待任务运行结束");
             }
         }
