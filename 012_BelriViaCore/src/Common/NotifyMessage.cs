@@ -79,8 +79,15 @@ namespace BelriVia.Core.Common
                         alertMsgList.Clear();
 
                         //写入数据库中
-                        ClientMessageDAL.InsertClientMsgList(msgDBList);
-                        BriviVik.Common.Interface.ServiceExtensions.GetMobileMessagePushService().Push(msgDBList);
+                        try
+                        {
+                            ClientMessageDAL.InsertClientMsgList(msgDBList);
+                            BriviVik.Common.Interface.ServiceExtensions.GetMobileMessagePushService().Push(msgDBList);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Info(ex.Message);
+                        }
 
                         //检查消息数量，并提示用户
                         CommonHelper.CheckMsgCount();
