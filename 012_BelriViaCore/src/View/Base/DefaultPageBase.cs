@@ -373,7 +373,7 @@ namespace BelriVia.Core.View.Base
             foreach (ModuleItem moduleItem in moduleItems)
             {
                 // The module given as the page's first parameter is left out of the panes.
-                if (!moduleItem.Equals(userModuleItem.Parameters?.First()))
+                if (!moduleItem.Equals(userModuleItem.Parameters?.FirstOrDefault()))
                     page.AddModulePane(moduleItem);
             }
             
@@ -881,7 +881,7 @@ namespace BelriVia.Core.View.Base
             if (moduleItems == null)
                 return false;
 
-            if (IsPlatformTypeLimitModule(moduleItems, out platformTypeLimitModuleTitle))
+            if (!page.IsSuperPageMode && IsPlatformTypeLimitModule(moduleItems, out platformTypeLimitModuleTitle))
                 return true;
 
             ReadHasRightModuleItems(moduleItems, out var listHavePrivilegeItems, out var listNoPrivilegeItems, out bool bTimeout);
