@@ -359,7 +359,10 @@ namespace BelriVia.Core.View.Base
             txtValidCode.Text = string.Empty;
             using (Stream imgStream = validCode.CreateCheckCodeImage())
             {
-                picValidCode.Image = Image.FromStream(imgStream);
+                using (Image img = Image.FromStream(imgStream))
+                {
+                    picValidCode.Image = new Bitmap(img);
+                }
             }
         }
 
