@@ -909,10 +909,6 @@ namespace BelriVia.Core.View.Page
 
                     CyvaNix.Log.Logger.Warn($@"恢复工作区:{this.Text}的布局文件，发生错误:{ex.ToString()}");
                 }
-                finally
-                {
-                    tabbedView1.RestoreLayoutFromXml(layoutfile);
-                }
             }
         }
 
