@@ -547,11 +547,15 @@ namespace CalvaVia.Common
             var form = ClientHelper.GetOwnerForm(ownerElement);
             Form uc = ServiceLocator.Current.GetInstance<IFormInstanceService>().ReadInstance(moduleItem);
 		
-		    // Only an instance that was stored earlier is shown. If none exists, nothing is
-		    // opened.
+		    // An instance that was stored earlier is shown. If none exists, the control is built
+		    // by the given factory and opened in a new module form.
 		    if (uc != null)
 		    {
 		        uc.Show(form);
+		    }
+		    else if (CreateUserControlFunc != null)
+		    {
+		        ServiceLocator.Current.GetInstance<IModuleService>().ShowForm(moduleItem, CreateUserControlFunc() as IUserControl, form);
 		    }
 		}
 		
