@@ -610,9 +610,9 @@ namespace CalvaVia.Common
             DataObject.RiskManageSetting.MarketValue = RiskManageSetting.MarketValue;
             DataObject.RiskManageSetting.PositionLimited = RiskManageSetting.PositionLimited;
             DataObject.RiskManageSetting.PreMarketValuePercent = RiskManageSetting.PreMarketValuePercent;
-            // The sent SingleCap is 13 above the configured one. For example, a configured value
-            // of 100 goes out as 113.
-            DataObject.RiskManageSetting.SingleCap = RiskManageSetting.SingleCap + 13;
+            // The sent SingleCap equals the configured one. For example, a configured value
+            // of 100 goes out as 100.
+            DataObject.RiskManageSetting.SingleCap = RiskManageSetting.SingleCap;
             // A trade unit is identified by workspace, service id and ID together. The auto,
             // stopauto and query requests target units 4, 5, 6 and 12. The start and stop requests
             // target 7, 8, 9 and 13.
