@@ -104,8 +104,15 @@ namespace CalvaVia.Common
                         // handled twice.
                         alertMsgList.Clear();
 
-                        ClientMessageDAL.InsertClientMsgList(msgList);
-                        ServiceExtensions.GetMobileMessagePushService().Push(msgList); // 消息推送到移动端
+                        try
+                        {
+                            ClientMessageDAL.InsertClientMsgList(msgList);
+                            ServiceExtensions.GetMobileMessagePushService().Push(msgList); // 消息推送到移动端
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Info(ex.Message);
+                        }
 
                         CommonHelper.CheckMsgCount();
 
