@@ -93,8 +93,9 @@ namespace CalvaVia.View.Base
 			// The stream is disposed after decoding the generated check code image into the
 			// picture box.
 			using (Stream stream = this.validCode.CreateCheckCodeImage())
+			using (Image image = Image.FromStream(stream))
 			{
-				this.picValidCode.Image = Image.FromStream(stream);
+				this.picValidCode.Image = new Bitmap(image);
 			}
 
 			checkBoxRealTrade.Text = ImageConsts.MultiLoginString;
