@@ -866,7 +866,7 @@ namespace CalvaVia.View.Common
 
             // Hovering over the dragged button itself or over empty space leaves the existing
             // highlight as it is.
-            if (dstButton == null || dstButton.Tag == null || dstButton == srcButton)
+            if (srcButton == null || dstButton == null || dstButton.Tag == null || dstButton == srcButton)
             {
                 return;
             }
