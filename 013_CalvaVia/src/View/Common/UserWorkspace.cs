@@ -1258,8 +1258,12 @@ namespace CalvaVia.View.Common
                 workspaceFoldersUC?.InitWorkspaceGroups();
                 this.ViewModel.FocuseToSeletedGroup.Invoke();
 
-                var moduleitem = this.ViewModel.WorkspaceList.FirstOrDefault().ConvertTo();
-                moduleitemlist.Add(moduleitem);
+                var importedTitle = Path.GetFileNameWithoutExtension(viewModel.SuccessSWSFileName[0]);
+                var cacheItem = this.ViewModel.WorkspaceList.FirstOrDefault(x => x.ModuleTitle == importedTitle);
+                if (cacheItem != null)
+                {
+                    moduleitemlist.Add(cacheItem.ConvertTo());
+                }
                 OpenSystemWorkSpace(moduleitemlist);
                 IsOpenWorkSpace = true;
             }
