@@ -647,9 +647,9 @@ namespace CalvaVia.ViewModel.Common
             listErrMsg.AddRange(listErrMsg2);
 
             GC.Collect();
-            // Set only when the loop ends without an early return; the completion handler uses it
+            // Set only when the loop ends without an early return or a cancel; the completion handler uses it
             // to choose the final text and callbacks.
-            Finished = true;
+            Finished = !e.Cancel;
 
             ReportProgress("导入完成");
         }
