@@ -307,11 +307,13 @@ namespace CalvaVia.ViewModel.Common
         /// <param name="moveDestPath">移动目的</param>
         public void MoveGroup(string moveSourcePath, string moveDestPath)
         {
+            bool moved = false;
             try
             {
                 //更改的是文件夹的名字, 所以要修改该文件夹及其子文件,子文件夹的绝对路径
                 var oldDirItems = GetSelectedGroupWorkspaceList(moveSourcePath, true);
                 Directory.Move(moveSourcePath, moveDestPath);
+                moved = true;
                 WorkspaceFolderCacheManager.Instance.UpdateWorkspaceFolder(WorkspaceCacheMode, moveSourcePath, moveDestPath);
 
                 var workspaceRoot = Path.GetFullPath(PagePath);
@@ -354,9 +356,11 @@ namespace CalvaVia.ViewModel.Common
             finally
             {
                 RefreshGroups?.Invoke();
-                // This runs in finally, so the selection moves to the destination even when the
-                // move threw.
-                SelectedGroup = moveDestPath;
+                // The selection moves to the destination only once the folder has actually moved.
+                if (moved)
+                {
+                    SelectedGroup = moveDestPath;
+                }
                 FocuseToSeletedGroup?.Invoke();
             }
         }
