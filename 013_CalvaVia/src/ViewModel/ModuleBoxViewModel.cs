@@ -60,9 +60,9 @@ namespace CalvaVia.ViewModel
         /// </summary>
         public void RefreshModuleList()
         {
-            ModuleItemList.Clear();
+            moduleItemList = LoadModules();
 
-            ModuleItemList.AddRange(LoadModules());
+            RaisePropertyChanged("ModuleItemList");
         }
         
         /// <summary>
