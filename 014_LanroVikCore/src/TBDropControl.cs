@@ -161,7 +161,9 @@ namespace LanroVik.Core {
         InnerText.ReadOnly = value;
         // Reading DropDownContainer may create the drop-down, so setting ReadOnly can trigger
         // CreateDropDown in a derived class.
-        DropDownContainer.Enabled = !value;
+        if (DropDownContainer != null) {
+          DropDownContainer.Enabled = !value;
+        }
         // Clearing ReadOnly sets the back color to TextBackColor, which reads the same
         // InnerText.BackColor and so leaves it as it is; OnPaint also resets this color on every
         // repaint.
@@ -297,7 +299,7 @@ namespace LanroVik.Core {
         }
         // Changing the child's color inside OnPaint can invalidate the child on every repaint of
         // this control.
-        InnerText.BackColor = Color.Black;
+        InnerText.BackColor = ReadOnly ? Color.DarkGray : Color.Black;
       } else {
         using (var pen = new Pen(BorderColor, BorderWidth)) {
           pe.Graphics.DrawRectangle(pen, cellRect);
