@@ -164,22 +164,22 @@ namespace LanroVik.Common
 
                     // The image is drawn as a square with side Height minus twice the spacing.
                     // Image must not be null in list mode.
-                    e.Graphics.DrawImage(this.Image, e.ClipRectangle.X + spacing, e.ClipRectangle.Y + spacing, this.Height - 2 * spacing, this.Height - 2 * spacing);
+                    e.Graphics.DrawImage(this.Image, spacing, spacing, this.Height - 2 * spacing, this.Height - 2 * spacing);
 
                     brush.Color = ForeColor;
                     if (Infos != null && Infos.Count() > 0)
                     {
-                        if (InfosWidth == null || InfosWidth.Count() < Infos.Count())
+                        var widths = InfosWidth;
+                        if (widths == null || widths.Count() < Infos.Count())
                         {
-                            // Missing or too-short widths are replaced by an even split of the
-                            // space left after the image and the 2-pixel gaps, and the result is
-                            // stored back in InfosWidth. For example, width 300, height 40 and 3
-                            // infos give (300 - 40 - 8) / 3 = 84.
-                            var aInfoWidth = (e.ClipRectangle.Width - this.Height - 2 * (Infos.Count() + 1)) / Infos.Count();
-                            InfosWidth = new int[Infos.Count()];
-                            for (int i = 0; i < InfosWidth.Count(); i++)
+                            // Missing or too-short widths are replaced for this paint by an even
+                            // split of the space left after the image and the 2-pixel gaps. For
+                            // example, width 300, height 40 and 3 infos give (300 - 40 - 8) / 3 = 84.
+                            var aInfoWidth = (this.ClientSize.Width - this.Height - 2 * (Infos.Count() + 1)) / Infos.Count();
+                            widths = new int[Infos.Count()];
+                            for (int i = 0; i < widths.Count(); i++)
                             {
-                                InfosWidth[i] = aInfoWidth;
+                                widths[i] = aInfoWidth;
                             }
                         }
 
@@ -188,9 +188,9 @@ namespace LanroVik.Common
                         var x = this.Height + 2;
                         for (int i = 0; i < Infos.Count(); i++)
                         {
-                            Rectangle newRect = new Rectangle(x, e.ClipRectangle.Y + spacing, InfosWidth[i], e.ClipRectangle.Height);
+                            Rectangle newRect = new Rectangle(x, e.ClipRectangle.Y + spacing, widths[i], e.ClipRectangle.Height);
                             e.Graphics.DrawString(Infos[i], Font, brush, newRect, stringFormat);
-                            x += InfosWidth[i] + 2;
+                            x += widths[i] + 2;
                         }
                     }
                     else
@@ -207,9 +207,9 @@ namespace LanroVik.Common
             if (IsDragOver || (ShowAsList && IsChecked))
                 using (var pen = new Pen(CheckedBorderColor))
                 {
-                    var r = new Rectangle(e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width, e.ClipRectangle.Height);
-                    // Shrinking by one pixel on each side keeps the 1-pixel border inside the clip
-                    // area.
+                    var r = new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height);
+                    // Shrinking by one pixel on each side keeps the 1-pixel border inside the
+                    // control.
                     r.Inflate(-1, -1);
                     e.Graphics.DrawRectangle(pen, r);
                 }
