@@ -194,9 +194,9 @@ namespace LanroVik.Common
             var y = rect.Y;
             foreach (string line in stringSeperators)
             {
-                // Row tops come from the index alone. For example, rowHeight 18 puts the third
-                // line (i = 2) at y 36.
-                y = i * rowHeight;
+                // Row tops step down from rect.Y by the index. For example, rowHeight 18 puts the
+                // third line (i = 2) 36 below rect.Y.
+                y = rect.Y + i * rowHeight;
                 Rectangle newRect = new Rectangle(x, y, rect.Width, rowHeight);
                 // With evenRowFont set, odd indices (the second, fourth and later lines) use it,
                 // and even indices use font.
