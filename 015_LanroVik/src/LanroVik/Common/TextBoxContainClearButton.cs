@@ -240,6 +240,7 @@ namespace LanroVik.Common
             this.buttonClear.Size = new System.Drawing.Size(75, 23);
             this.buttonClear.TabIndex = 1;
             this.buttonClear.UseVisualStyleBackColor = true;
+            this.buttonClear.Click += new System.EventHandler(this.buttonClear_Click);
             // 
             // textBoxBack
             // 
@@ -254,6 +255,8 @@ namespace LanroVik.Common
             this.textBoxFront.Name = "textBoxFront";
             this.textBoxFront.Size = new System.Drawing.Size(100, 21);
             this.textBoxFront.TabIndex = 3;
+            this.textBoxFront.TextChanged += new System.EventHandler(this.textBoxBefore_TextChanged);
+            this.textBoxFront.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxBefore_KeyPress);
             // 
             // TextBoxContainClearButton
             // 
