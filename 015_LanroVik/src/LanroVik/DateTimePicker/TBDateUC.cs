@@ -737,7 +737,7 @@ namespace LanroVik.DateTimePicker
             int yR = (e.Location.Y - WeekColumnHeight) / columnHeight;
 
             int index = xC + yR * dayColCount; //点击的行列，转换为一个数据索引
-            if (index < 0 || index >= dayColCount * dayRowCount)
+            if (e.Location.Y < WeekColumnHeight || index < 0 || index >= dayColCount * dayRowCount)
             {
                 return;
             }
