@@ -240,7 +240,11 @@ namespace LanroVik.DateTimePicker
             {
                 try
                 {
-                    DateTime dateTime = Convert.ToDateTime(Text);
+                    DateTime dateTime;
+                    if (DateFormat == null || !DateTime.TryParseExact(Text, DateFormat, null, System.Globalization.DateTimeStyles.None, out dateTime))
+                    {
+                        dateTime = Convert.ToDateTime(Text);
+                    }
                     Value = dateTime;
                 }
                 catch
