@@ -99,9 +99,12 @@ namespace LanroVik.ExtendToolBar
 					}
 					else
 					{
-						// This assigns rather than sets, so a same-length caption clears any
-						// layout request already pending on the owner.
-						Owner.ReCalcLayout = widthChaned;
+						// Only a width change asks for a layout; a request already pending on the
+						// owner is kept.
+						if (widthChaned)
+						{
+							Owner.ReCalcLayout = true;
+						}
 					}
 					Owner.Invalidate();
 				}
@@ -303,10 +306,14 @@ namespace LanroVik.ExtendToolBar
 
 			if (DropDownControl != null)
 			{
-				// The cancel flag set by handlers is not read, so the drop-down opens anyway;
+				// Handlers may set Cancel to keep the drop-down closed;
 				// Owner must not be null here.
-				PopupBefore?.Invoke(this, new CancelEventArgs());
-				Owner.ShowDropDown(this);
+				CancelEventArgs popupArgs = new CancelEventArgs();
+				PopupBefore?.Invoke(this, popupArgs);
+				if (!popupArgs.Cancel)
+				{
+					Owner.ShowDropDown(this);
+				}
 			}
 		}
 
