@@ -166,8 +166,9 @@ namespace LanroVik.ExtendToolBar
 			if (isLeft > 0)
 			{
 				// Scrolling forward stops once the last child already ends left of the "more"
-				// button; this needs an expanded item with at least one child.
-				if (lasExtendButtonBarItem.Items.LastOrDefault().Bound.Right < MoreBarItems.Bound.Left)
+				// button; an expanded item without children does not scroll.
+				var lastChild = lasExtendButtonBarItem.Items.LastOrDefault();
+				if (lastChild == null || lastChild.Bound.Right < MoreBarItems.Bound.Left)
 				{
 					return;
 				}
@@ -187,7 +188,7 @@ namespace LanroVik.ExtendToolBar
 				var count = lasExtendButtonBarItem.Items.Count;
 				// Clamped to 0..count-1 of the last expanded item's children; orgOffset is ignored
 				// here and BarItemOffset is read instead.
-				return System.Math.Min(System.Math.Max(0, this.BarItemOffset), count - 1);
+				return System.Math.Max(0, System.Math.Min(this.BarItemOffset, count - 1));
 			}
 			return orgOffset;
 		}
