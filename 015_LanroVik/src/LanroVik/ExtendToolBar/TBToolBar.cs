@@ -73,12 +73,11 @@ namespace LanroVik.ExtendToolBar
         protected override void ScrollBarItem(int isLeft)
         {
             // Scrolling right stops once the last item already ends left of the More item, so the
-            // bar cannot scroll past its content. This assumes Items is non-empty, because
-            // LastOrDefault on an empty list returns null.
+            // bar cannot scroll past its content. An empty Items list leaves nothing to scroll.
             if (isLeft > 0)
             {
                 var barItem = this.Items.LastOrDefault();
-                if (barItem.Bound.Right < this.MoreBarItems.Bound.Left)
+                if (barItem == null || barItem.Bound.Right < this.MoreBarItems.Bound.Left)
                 {
                     return;
                 }
@@ -98,8 +97,8 @@ namespace LanroVik.ExtendToolBar
         protected override int CheckBarItemOffset(int orgOffset)
         {
             var ct = this.Items.Count;
-            // The result lies in 0..Count-1. With an empty Items list the Min yields -1.
-            return Math.Min(Math.Max(0, this.BarItemOffset), ct - 1);
+            // The result lies in 0..Count-1, and is 0 with an empty Items list.
+            return Math.Max(0, Math.Min(this.BarItemOffset, ct - 1));
         }
 
         /// <summary>
@@ -156,6 +155,11 @@ namespace LanroVik.ExtendToolBar
             for (var i = 0; i < this.RightItems.Count; i++)
             {
                 var bbi = this.RightItems[i];
+                if (!bbi.Visible)
+                {
+                    continue;
+                }
+
                 var barWidth = this.GetBarItemWidth(bbi);
                 var r = new Rectangle(x, y, barWidth, bbi.Height);
                 bbi.Bound = r;
