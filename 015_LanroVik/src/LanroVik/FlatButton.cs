@@ -169,6 +169,9 @@ namespace LanroVik
             set
             {
                 this.borderColor = value;
+                this.borderPen.Color = value;
+                this.dashPen.Color = value;
+                this.Invalidate();
             }
         }
 
@@ -244,8 +247,7 @@ namespace LanroVik
         /// </summary>
         public FlatButton()
         {
-            // Both pens take BorderColor once, here. Later BorderColor assignments do not change
-            // the pens.
+            // Both pens take BorderColor here. Later BorderColor assignments update the pens.
             this.borderPen = new Pen(this.BorderColor);
             this.dashPen = new Pen(this.BorderColor) { DashStyle = DashStyle.Dash };
             // DPI scale factors are captured once per instance and used for padding and row height
@@ -309,13 +311,13 @@ namespace LanroVik
                 if (this.FlatAppearance.BorderSize > 0)
                 {
                     // The outline is one pixel wider and taller than the rectangle, so width and
-                    // height drop by 1 to keep the right and bottom edges inside. A 100x30 clip
+                    // height drop by 1 to keep the right and bottom edges inside. A 100x30 control
                     // gives a 99x29 rect.
                     Rectangle rect = new Rectangle(
-                        e.ClipRectangle.X,
-                        e.ClipRectangle.Y,
-                        e.ClipRectangle.Width - 1,
-                        e.ClipRectangle.Height - 1);
+                        this.ClientRectangle.X,
+                        this.ClientRectangle.Y,
+                        this.ClientRectangle.Width - 1,
+                        this.ClientRectangle.Height - 1);
                     e.Graphics.DrawRectangle(this.borderPen, rect);
                 }
 
@@ -339,8 +341,8 @@ namespace LanroVik
                     imageWidth = this.Height - (2 * paddingLeft);
                     e.Graphics.DrawImage(
                         this.Image,
-                        e.ClipRectangle.X + paddingLeft,
-                        e.ClipRectangle.Y + paddingTop,
+                        paddingLeft,
+                        paddingTop,
                         imageWidth,
                         this.Height - 2 * paddingTop);
                 }
@@ -349,9 +351,9 @@ namespace LanroVik
                 // padding it starts at x 24; without an image it starts at x 6.
                 Rectangle textRactangle = new Rectangle(
                     imageWidth + paddingLeft,
-                    e.ClipRectangle.Y + paddingTop,
-                    e.ClipRectangle.Width,
-                    e.ClipRectangle.Height);
+                    paddingTop,
+                    this.ClientRectangle.Width,
+                    this.ClientRectangle.Height);
 
                 brush.Color = this.ForeColor;
                 // Three text paths. RowHeight > 0 uses scaled line spacing with the even-row font.
