@@ -46,7 +46,7 @@ namespace LanroVik
         protected override void WndProc(ref Message m)
         {
             // Only the system close command is intercepted, and only when a handler is attached.
-            if (FormCloseClick != null && m.Msg == WinConst.WM_SYSCOMMAND && (int)m.WParam == WinConst.SC_CLOSE)
+            if (FormCloseClick != null && m.Msg == WinConst.WM_SYSCOMMAND && ((int)m.WParam & 0xFFF0) == WinConst.SC_CLOSE)
             {
                 //点击关闭按钮时系统调用
                 FormCloseClick(null, EventArgs.Empty);
