@@ -465,9 +465,9 @@ namespace LanroVik.Forms
                 List.Add(insertButton);
                 return;
             }
-            // Inserting at the reference index places the new button before the reference,
-            // shifting the reference one step to the right.
-            List.Insert(index, insertButton);
+            // Inserting one past the reference index places the new button right after the
+            // reference.
+            List.Insert(index + 1, insertButton);
         }
 
         /// <summary>
