@@ -18,7 +18,8 @@ namespace LanroVik.Forms
         public event EventHandler MouseOver;
 
         // 用来控制的鼠标提示信息的逻辑实例
-        public ToolTip ToolTip { get => toolTip; private set => toolTip = value; }
+        // A button with text gets a new shared ToolTip when the old one was disposed.
+        public ToolTip ToolTip { get => toolTip ?? (string.IsNullOrEmpty(toolTipText) ? null : toolTip = new ToolTip()); private set => toolTip = value; }
 
         // 提示信息
         public string ToolTipText
@@ -66,8 +67,9 @@ namespace LanroVik.Forms
         public override void Dispose()
         {
             // The ToolTip is static and shared, so disposing one button disposes it for every
-            // button that still holds it.
+            // button; the field is cleared so the next button that needs it creates a new one.
             toolTip?.Dispose();
+            toolTip = null;
             base.Dispose();
         }
         // Fields
