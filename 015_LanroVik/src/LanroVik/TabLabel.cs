@@ -83,6 +83,7 @@ public class TabLabel : PanelEx
 
         // Tabs are stacked top to bottom, starting TabSpace below the top and shifted by
         // TabOffset.
+        tabButtons.Clear();
         var y = TabSpace + TabOffset;
         for (var i = 0; i < tabControl.TabPages.Count; i++)
         {
@@ -165,7 +166,7 @@ public class TabLabel : PanelEx
         {
             if (isMouseDown)
             {
-                if (isContains)
+                if (isContains && i < tabControl.TabPages.Count)
                 {
                     // SelectTab takes the page index, which matches the key because buttons are
                     // stored by page index.
