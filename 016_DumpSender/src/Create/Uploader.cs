@@ -11,7 +11,7 @@ namespace DumpSender.Create
 {
     /// <summary>
     /// Uploads the meta file and then the zip to object storage under a per-day folder, deleting
-    /// each local file once its upload has run.
+    /// each local file once its upload has succeeded.
     /// </summary>
     internal class Uploader
     {
@@ -82,9 +82,19 @@ namespace DumpSender.Create
                     var metaTaskInfo = OssTransInfoExtensions.Create(metaPath, metaDestPath, checkPointDir);
                     using (var metaTask = uploadService.CreateUploadTask(metaTaskInfo))
                     {
-                        // The metadata upload result is not checked; the meta file is deleted
-                        // right after this call.
-                        metaTask.Run();
+                        // A failed metadata upload stops here and keeps the meta file; it is
+                        // deleted only after a successful run.
+                        if (!metaTask.Run())
+                        {
+                            if (token.IsCancellationRequested)
+                            {
+                                throw new ApplicationException("用户取消上传");
+                            }
+                            else
+                            {
+                                throw new NetworkException();
+                            }
+                        }
                         metaPath.EnsureFileDeleted();
                     }
 
