@@ -31,20 +31,24 @@ namespace torsafen
             {
                 Module1.DestroyBasicDataRelationWhole(relation);
                 Module1.delete(relation, 56UL);
+                m_relation = null;
             }
             tbcommon.TBMutex* mutex = m_mutex;
             if (mutex != null)
             {
                 Module1.DestroyMutex(mutex);
                 Module1.delete(mutex, 8UL);
+                m_mutex = null;
             }
             brivivik.BarDataReqWrapper* wrapper = m_wrapper;
             if (wrapper != null)
             {
                 Module1.DestroyBarDataReqWrapper(wrapper);
                 Module1.delete(wrapper, 56UL);
+                m_wrapper = null;
             }
             Module1.delete(m_syncWrapper, 1UL);
+            m_syncWrapper = null;
         }
 
         /// <summary>
