@@ -143,7 +143,8 @@ namespace BriviVik.Base
                 partCompleteds[worker] = next;
                 current = next - last;
                 // Once a worker's share is full, further payments add nothing.
-                allCompleteds = Math.Min(MaxProg, current + allCompleteds);
+                if (allCompleteds != 1)
+                    allCompleteds = Math.Min(MaxProg, current + allCompleteds);
                 var ticks = (DateTime.Now - startTime).Ticks;
                 // Total time is elapsed time divided by the fraction done; 1e-20 keeps a zero
                 // total from dividing by zero. Example: 30 s elapsed at 0.25 gives 120 s total, 90
@@ -176,11 +177,15 @@ namespace BriviVik.Base
                 throw new NotSupportedException("未调用Start方法");
             }
 
-            if (Finished)
-                return;
+            lock (syncRoot)
+            {
+                if (Finished)
+                    return;
 
-            // Listeners receive the total as it was before it is set to 1.
-            RaiseProgressChanged(Interlocked.Exchange(ref allCompleteds, 1),TimeSpan.Zero);
+                // Listeners receive the total after it is set to 1.
+                Interlocked.Exchange(ref allCompleteds, 1);
+                RaiseProgressChanged(1,TimeSpan.Zero);
+            }
         }
 
         public static bool IsValueFinished(double value)
