@@ -13,9 +13,11 @@ namespace System.Collections.Concurrent
 
         public ConcurrentHashSet(IEnumerable<T> collection, IEqualityComparer<T> comparer)
         {
-            // Duplicate elements in the collection make the ConcurrentDictionary constructor throw
-            // an ArgumentException.
-            dict = new ConcurrentDictionary<T, T>(collection.Select(x => new KeyValuePair<T, T>(x, x)), comparer);
+            // Duplicate elements in the collection are skipped; the first instance is the one
+            // stored.
+            dict = new ConcurrentDictionary<T, T>(comparer);
+            foreach (var x in collection)
+                dict.TryAdd(x, x);
         }
 
         public ConcurrentHashSet(IEqualityComparer<T> comparer)
