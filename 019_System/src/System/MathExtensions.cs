@@ -13,10 +13,10 @@ namespace System
         /// <returns></returns>
         public static double Truncate(this double value, int digits)
         {
-            // Math.Floor rounds toward negative infinity, so negative values move away from zero.
-            // For example, -1.234 with 2 digits gives -1.24, not -1.23.
+            // Math.Truncate rounds toward zero, so negative values are cut the same way as positive ones.
+            // For example, -1.234 with 2 digits gives -1.23.
             double mult = Math.Pow(10.0, digits);
-            double result = Math.Floor(value * mult) / mult;
+            double result = Math.Truncate(value * mult) / mult;
 
             return result;
         }
