@@ -357,6 +357,7 @@ namespace BriviVik.Common
                 cancelSource.Dispose();
             }
             cancelSource = new CancellationTokenSource();
+            var runSource = cancelSource;
             Task.Run(() =>
             {
                 // Custom quote data is checked before any field is applied, because custom group
@@ -368,21 +369,21 @@ namespace BriviVik.Common
                 {
                     foreach (QuotesType firstStepType in fstList)
                     {
-                        // This reads the static field, not a captured copy. A later call that
-                        // replaces cancelSource makes this check look at the newer source.
-                        if (cancelSource != null && cancelSource.IsCancellationRequested)
+                        // This reads the source captured for this run, so a later call that
+                        // replaces cancelSource still stops this run.
+                        if (runSource.IsCancellationRequested)
                         {
                             return;
                         }
-                        ApplyQuotesCustomFieldSetting(field, firstStepType, cancelSource);
+                        ApplyQuotesCustomFieldSetting(field, firstStepType, runSource);
                     }
                 }
             }, cancelSource.Token).ContinueWith(t =>
             {
-                // The cancellation check again reads the static field at the moment the
+                // The cancellation check again reads this run's source at the moment the
                 // continuation runs, so the completion message is sent only if no newer request
                 // has cancelled.
-                if (false == cancelSource.IsCancellationRequested)
+                if (false == runSource.IsCancellationRequested)
                 {
                     Messenger.Default.Send(0, CyvaNix.Common.MessageIDs.QuotesCustomFieldSetting);
                     if (isPrompt)
