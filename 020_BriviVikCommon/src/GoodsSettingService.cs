@@ -279,8 +279,11 @@ namespace BriviVik.Common
             // settings below.
             GoodsPropertyService.Instance.GetAllCategoryIdByCodeId(goodsKey, ref categoryId, false);
             var categoryTradeSetting = SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.GetCategoryTradeSetting(categoryId);
-            model.TradeSetting.CopyFrom(categoryTradeSetting.DefaultTradeSetting, true, true, true);
-            model.DelegateSetting.CopyFrom(categoryTradeSetting.DefaultDelegateSetting);
+            if (categoryTradeSetting != null)
+            {
+                model.TradeSetting.CopyFrom(categoryTradeSetting.DefaultTradeSetting, true, true, true);
+                model.DelegateSetting.CopyFrom(categoryTradeSetting.DefaultDelegateSetting);
+            }
             return model;
 
         }
