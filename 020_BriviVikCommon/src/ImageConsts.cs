@@ -53,23 +53,32 @@ namespace BriviVik.Common
             {
                 if (stream != null)
                 {
-                    LoginBackground = Image.FromStream(stream);
+                    LoginBackground = Image.FromStream(CopyToMemory(stream));
                 }
             }
             using (Stream stream = thisAssembly.GetManifestResourceStream(AboutUsResourceName))
             {
                 if (stream != null)
                 {
-                    AboutUs = Image.FromStream(stream);
+                    AboutUs = Image.FromStream(CopyToMemory(stream));
                 }
             }
             using (Stream stream = thisAssembly.GetManifestResourceStream(TitleImageResourceName))
             {
                 if (stream != null)
                 {
-                    TitleImage = new Bitmap(stream);
+                    TitleImage = new Bitmap(CopyToMemory(stream));
                 }
             }
+        }
+
+        // GDI+ images read from their stream for their whole lifetime, so they get a copy that stays open.
+        private static MemoryStream CopyToMemory(Stream stream)
+        {
+            MemoryStream memory = new MemoryStream();
+            stream.CopyTo(memory);
+            memory.Position = 0;
+            return memory;
         }
 
         /// <summary>
