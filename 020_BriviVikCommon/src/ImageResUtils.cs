@@ -15,10 +15,9 @@ namespace BriviVik.Common
     public sealed class ImageResUtils
     {
         /// <summary>
-        /// The assembly is captured once, when the type initializer runs, so the calling assembly
-        /// is whichever assembly first touched this class, not the caller of each method.
+        /// The assembly that declares this class, which holds the embedded image resources.
         /// </summary>
-        private static Assembly _Assembly = Assembly.GetCallingAssembly();
+        private static Assembly _Assembly = typeof(ImageResUtils).Assembly;
 
         /// <summary>
         /// 用于从程序集资源中获取工具栏图片
@@ -123,8 +122,8 @@ namespace BriviVik.Common
             // Turns the path part into a manifest resource name by replacing "/" with ".". For
             // example, ".../component/Images/a.png" becomes "BriviVik.Common.Images.a.png".
             string itemName = "BriviVik.Common." + uri.Substring(header.Length).Replace("/", ".");
-            // This uses the executing assembly, unlike the cached _Assembly used by the Get*Image
-            // methods.
+            // This uses the executing assembly, the same one as the cached _Assembly used by the
+            // Get*Image methods.
             Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(itemName);
             if (null == stream)
             {
@@ -185,7 +184,10 @@ namespace BriviVik.Common
             Bitmap bmp = null;
             try
             {
-                bmp = new Bitmap(imgStream);
+                using (Bitmap tmp = new Bitmap(imgStream))
+                {
+                    bmp = new Bitmap(tmp);
+                }
             }
             catch (Exception err)
             {
@@ -194,7 +196,7 @@ namespace BriviVik.Common
             }
             finally
             {
-                // The stream is disposed even when the Bitmap was created from it.
+                // The returned Bitmap is a copy, so it does not depend on the stream.
                 imgStream.Dispose();
             }
 
