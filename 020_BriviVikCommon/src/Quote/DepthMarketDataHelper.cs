@@ -31,14 +31,18 @@ namespace BriviVik.Common.Quote
             // Cancels and disposes any refresh still running, then creates a new token source, so
             // only the latest call keeps filling ticks.
             ReleaseThreadSource(true);
+            var source = cancelSource;
             try
             {
                 // If the new source is cancelled before the task starts, the task throws; that
                 // exception is caught and logged below.
-                await Execute(tickDeepLevelModels, cancelSource.Token);
+                await Execute(tickDeepLevelModels, source.Token);
                 // Disposes this call's source once it finishes without error, unless a newer call
                 // has already replaced it.
-                ReleaseThreadSource(false);
+                if (cancelSource == source)
+                {
+                    ReleaseThreadSource(false);
+                }
             }
             catch (Exception ex)
             {
