@@ -656,7 +656,7 @@ namespace BriviVik.Common
                 {
                     return htQuoteType[nativeSecData.id];
                 }
-                else if (htParentQuoteType.ContainsKey(nativeSecData.parentId))
+                else if (nativeSecData.parentId != null && htParentQuoteType.ContainsKey(nativeSecData.parentId))
                 {
                     return htParentQuoteType[nativeSecData.parentId];
                 }
@@ -947,11 +947,10 @@ namespace BriviVik.Common
             {
                 // A category is kept if it is a limit entry, a limit's parent, or a limit's
                 // grandparent, so the path down to each allowed leaf survives.
-                // it.ParentID.ParentID throws for a limit with no parent when the first two tests
-                // fail.
+                // A limit with no parent matches only by its own ID.
                 if (limitsQuotesTypes == null || limitsQuotesTypes.Any(it => it.NativeSecDataID == nativeSecData.id ||
                     (it.ParentID != null && it.ParentID.NativeSecDataID == nativeSecData.id) ||
-                    (it.ParentID.ParentID != null && it.ParentID.ParentID.NativeSecDataID == nativeSecData.id)))
+                    (it.ParentID != null && it.ParentID.ParentID != null && it.ParentID.ParentID.NativeSecDataID == nativeSecData.id)))
                 {
                     var quotesType = new QuotesType
                     {
