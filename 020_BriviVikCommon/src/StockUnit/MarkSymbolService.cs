@@ -46,7 +46,7 @@ namespace BriviVik.Common.StockUnit
         {
             stockUnitActionManager.StockRunProgress += HandleStockRunProgress;
             // The loop runs on a pool thread, so progress events and the Remove calls they trigger
-            // arrive off the caller's thread, while the dictionary has no lock.
+            // arrive off the caller's thread, so the dictionary is used only under its lock.
             serviceTask = Task.Run(() =>
             {
                 while (!this.Cancel)
@@ -114,13 +114,23 @@ namespace BriviVik.Common.StockUnit
         public void Exec(QuoteMarkSymbolInfo quoteMarkSymbolInfo)
         {
             // A duplicate request is silently ignored while the first is still tracked.
-            if (this.dicQuoteMarkTask.ContainsKey(quoteMarkSymbolInfo))
+            lock (this.dicQuoteMarkTask)
             {
-                return;
+                if (this.dicQuoteMarkTask.ContainsKey(quoteMarkSymbolInfo))
+                {
+                    return;
+                }
             }
             StockUnitModel stockUnitModel = ConvertToStockUnitModel(quoteMarkSymbolInfo);
             stockUnitModel.Tag = quoteMarkSymbolInfo;
-            this.dicQuoteMarkTask.Add(quoteMarkSymbolInfo, stockUnitModel);
+            lock (this.dicQuoteMarkTask)
+            {
+                if (this.dicQuoteMarkTask.ContainsKey(quoteMarkSymbolInfo))
+                {
+                    return;
+                }
+                this.dicQuoteMarkTask.Add(quoteMarkSymbolInfo, stockUnitModel);
+            }
             ReportProgress(quoteMarkSymbolInfo, "开始创建单元...");
             this.stockUnitActionManager.Exec(stockUnitModel);
         }
@@ -130,7 +140,10 @@ namespace BriviVik.Common.StockUnit
             {
                 return false;
             }
-            return this.dicQuoteMarkTask.ContainsKey(quoteMarkSymbolInfo);
+            lock (this.dicQuoteMarkTask)
+            {
+                return this.dicQuoteMarkTask.ContainsKey(quoteMarkSymbolInfo);
+            }
         }
         /// <summary>
         /// Does nothing for an untracked request; otherwise raises a 0/0 event so listeners can
@@ -138,11 +151,17 @@ namespace BriviVik.Common.StockUnit
         /// </summary>
         public void Remove(QuoteMarkSymbolInfo quoteMarkSymbolInfo)
         {
-            if (this.dicQuoteMarkTask.ContainsKey(quoteMarkSymbolInfo))
+            StockUnitModel stockUnitModel = null;
+            lock (this.dicQuoteMarkTask)
             {
-                StockUnitModel stockUnitModel = dicQuoteMarkTask[quoteMarkSymbolInfo];
+                if (this.dicQuoteMarkTask.TryGetValue(quoteMarkSymbolInfo, out stockUnitModel))
+                {
+                    this.dicQuoteMarkTask.Remove(quoteMarkSymbolInfo);
+                }
+            }
+            if (stockUnitModel != null)
+            {
                 this.stockUnitActionManager.Remove(stockUnitModel);
-                this.dicQuoteMarkTask.Remove(quoteMarkSymbolInfo);
                 StockRunProgress?.Invoke(this, new QuoteMarkSymbolProgressEventArgs()
                 {
                     Current = 0,
