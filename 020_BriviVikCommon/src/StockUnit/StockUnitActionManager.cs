@@ -213,12 +213,12 @@ namespace BriviVik.Common.StockUnit
                         // it stays Ticked and is looked at again on a later pass.
                         if (TimerAction == null || TimerAction.IsFinished || TimerAction.IsCancel)
                         {
-                            // Only the most recently queued timer task is tracked here. If that
-                            // task is still waiting when a new tick is queued, it is flagged
-                            // Cancel so that InvokeTimer skips it.
+                            // The model's own earlier timer task is tracked here. If that task is
+                            // still waiting when a new tick is queued, it is flagged Cancel so
+                            // that InvokeTimer skips it.
                             if (TimerQueue.Count > 0 && stockUnitTimerTaskInfo != null)
                             {
-                                stockUnitTimerTaskInfo.Cancel = true;
+                                stockUnitTaskInfo.TimerTask.Cancel = true;
                             }
                             stockUnitTimerTaskInfo = new StockUnitTimerTaskInfo(stockUnitTaskInfo.TimerTask.DataObject);
                             // The per-model entry now points at the queued instance, so Stop,
