@@ -9,8 +9,8 @@ using zenletec = ZenleTec.Services;
 namespace BriviVik.Common.StockUnit
 {
     /// <summary>
-    /// Per-unit result store keyed by screening unit ID. Only the unit dictionary is guarded by a
-    /// lock; the items it hands out are used outside the lock.
+    /// Per-unit result store keyed by screening unit ID. The unit dictionary is guarded by a lock
+    /// and the updates here by a lock on the item; the items it hands out are used outside them.
     /// </summary>
     internal class StockUnitActionResult
     {
@@ -18,7 +18,7 @@ namespace BriviVik.Common.StockUnit
 
         /// <summary>
         /// Gets or creates the item for this unit under the lock, then records the bar range
-        /// outside it, so two callers on one unit can both touch its goods dictionary at once.
+        /// under a lock on that item, so callers on one unit update its goods one at a time.
         /// </summary>
         public StockUnitActionItem UpdateQuote(int id, int instrumentSeq, torsafen.NativeTradeUnitSourceData quote)
         {
@@ -35,7 +35,10 @@ namespace BriviVik.Common.StockUnit
                     Units.Add(id, stockUnitActionItem);
                 }
             }
-            stockUnitActionItem.UpdateQuote(instrumentSeq, quote);
+            lock (stockUnitActionItem)
+            {
+                stockUnitActionItem.UpdateQuote(instrumentSeq, quote);
+            }
             return stockUnitActionItem;
         }
 
@@ -59,9 +62,12 @@ namespace BriviVik.Common.StockUnit
                 }
             }
 
-            foreach (torsafen.NativeTradeUnitSourceData item in nativePositionInfos)
+            lock (stockUnitActionItem)
             {
-                stockUnitActionItem.UpdatePosition(item);
+                foreach (torsafen.NativeTradeUnitSourceData item in nativePositionInfos)
+                {
+                    stockUnitActionItem.UpdatePosition(item);
+                }
             }
 
         }
