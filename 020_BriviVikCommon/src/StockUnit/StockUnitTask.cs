@@ -188,7 +188,7 @@ namespace BriviVik.Common.StockUnit
 
         /// <summary>
         /// With no goods that have a formula set, the task is never started and serviceTask stays
-        /// null. Calling Cancel after that would dereference null.
+        /// null. Cancel then has no task to wait for.
         /// </summary>
         void CreateServiceTask()
         {
@@ -453,7 +453,7 @@ namespace BriviVik.Common.StockUnit
             if (IsCancel) return;
             IsCancel = true;
             cancelEventArgs.Cancel = true;
-            while (!serviceTask.IsCompleted)
+            while (serviceTask != null && !serviceTask.IsCompleted)
             {
                 serviceTask.Wait(300);
             }
