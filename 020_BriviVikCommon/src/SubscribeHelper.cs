@@ -30,14 +30,17 @@ namespace BriviVik.Common
         public static bool RemoveReserveCodeIds(int hashCode)
         {
             bool isOk = false;
-            if (reserveCodeIds.ContainsKey(hashCode))
+            lock (subscribeCodeIds)
             {
-                var codeIDs = reserveCodeIds[hashCode];
-                reserveCodeIds.Remove(hashCode);
-                // Hash code 0 is never a key here, so every other window is checked before a code
-                // is dropped.
-                RemoveSubscribeCodeIds(0, codeIDs);
-                isOk = true;
+                if (reserveCodeIds.ContainsKey(hashCode))
+                {
+                    var codeIDs = reserveCodeIds[hashCode];
+                    reserveCodeIds.Remove(hashCode);
+                    // Hash code 0 is never a key here, so every other window is checked before a code
+                    // is dropped.
+                    RemoveSubscribeCodeIds(0, codeIDs);
+                    isOk = true;
+                }
             }
             return isOk;
         }
@@ -123,6 +126,7 @@ namespace BriviVik.Common
         public static void SubscribeMarketData(List<torsafen.NativeCodeID> codeIds, int hashCode)
         {
             if (codeIds == null) return;
+            lock (otherModuleCodeIds)
             lock (subscribeCodeIds)
             {
                 // Only a positive hash code replaces that window's reserved set. Codes the window
@@ -200,8 +204,11 @@ namespace BriviVik.Common
                 }
             // Rows repeat codes, so only distinct IDs are added. marketIndexCodeIDs itself keeps
             // the duplicates.
-            otherModuleCodeIds.AddRange(marketIndexCodeIDs.Distinct());
-            SubscribeMarketData();
+            lock (otherModuleCodeIds)
+            {
+                otherModuleCodeIds.AddRange(marketIndexCodeIDs.Distinct());
+                SubscribeMarketData();
+            }
             return marketIndexCodeIDs;
         }
     }
