@@ -929,7 +929,8 @@ namespace BriviVik.Common
             void UpgradeDefaultSetting()
             {
                 //1.3.0.5 以下版本需要升级缺省值
-                if (string.Compare(NormalCommon.GetInstalledVersion(), "1.3.0.5") < 0)
+                var installedVersion = NormalCommon.GetInstalledVersion();
+                if (Version.TryParse(installedVersion, out var installed) ? installed < new Version(1, 3, 0, 5) : string.Compare(installedVersion, "1.3.0.5") < 0)
                 {
                     // The line setting is reset to defaults unless its K-line type is already
                     // TradeSuspend.
