@@ -41,7 +41,7 @@ namespace BriviVik.Common
             }
 
             // 若冲突，移除现有的newName
-            if (Dictionary.TryGetValue(newName, out WorkspaceCacheItem item2))
+            if (Dictionary.TryGetValue(newName, out WorkspaceCacheItem item2) && !ReferenceEquals(item2, item))
             {
                 // A differently-named item already under newName is dropped and only logged, so
                 // the renamed item replaces it.
