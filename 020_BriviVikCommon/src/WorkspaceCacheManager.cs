@@ -500,8 +500,8 @@ namespace BriviVik.Common
                 }
             }
 
-            // The whole list is passed on, including files whose folder was not indexed.
-            WorkspaceCacheExtensions.Remove((IEnumerable<string>)filelist);
+            // The names of the whole list are passed on, including files whose folder was not indexed.
+            WorkspaceCacheExtensions.Remove((IEnumerable<string>)filelist.Select(f => Path.GetFileNameWithoutExtension(f)).ToList());
         }
 
         public void MoveWorkspaceFiles(WorkspaceMode workspaceMode, string srcfilename, string destfilename)
