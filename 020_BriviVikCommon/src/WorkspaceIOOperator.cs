@@ -262,6 +262,7 @@ namespace BriviVik.Common
         /// </summary>
         public static string CreateSignedFile(string filename, List<torsafen.CNativeStrategyKey> listFormularID, string extInfo, torsafen.NativeOptionExportType exportFlag, string remark)
         {
+            bool exporting = false;
             try
             {
                 //【内核】将已有文件暂存为临时文件
@@ -273,6 +274,7 @@ namespace BriviVik.Common
                 {
                     File.Move(filename, tmp);
                 }
+                exporting = true;
                 var errMsg = TacticService.Instance.ExportStrategyToSignedFile(filename, Path.GetFileNameWithoutExtension(filename), listFormularID, extInfo, exportFlag, remark);
                 if (string.IsNullOrEmpty(errMsg))
                 {
@@ -283,7 +285,10 @@ namespace BriviVik.Common
             {
                 // After an exception only the partial output is deleted; the ".tmp" copy of the
                 // old file is kept.
-                FileHelper.DeleteFile(filename);
+                if (exporting)
+                {
+                    FileHelper.DeleteFile(filename);
+                }
                 return string.Format("内核生成签名文件时，发生异常:{0}", ex.Message);
             }
         }
