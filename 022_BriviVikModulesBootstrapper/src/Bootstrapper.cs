@@ -31,7 +31,14 @@ namespace BriviVik.Modules.Bootstrapper
             // load modules in the background
             Task.Run( ( ) =>
             {
-                RegisterModules( );
+                try
+                {
+                    RegisterModules( );
+                }
+                catch ( Exception ex )
+                {
+                    CyvaNix.Log.Logger.Error( "Module registration failed", ex );
+                }
             } );
         }
 
