@@ -144,10 +144,7 @@ namespace BriviVik.Modules.Common.Common
         }
       }
       node.NodeFont = NodeFontNormal;
-      if (node.Nodes.Count > 0)
-      {
-        CheckTreeNodeChilds(node, hiddenNodeDic);
-      }
+      CheckTreeNodeChilds(node, hiddenNodeDic);
       if (node.Parent != null)
       {
         CheckTreeNodeParents(node.Parent, realNodeDic, hiddenNodeDic);
@@ -155,7 +152,7 @@ namespace BriviVik.Modules.Common.Common
     }
     public static void CheckTreeNodeChilds(this TreeNode childTreeNode, ConcurrentDictionary<string, SecNode> hiddenNodeDic)
     {
-      if (childTreeNode == null || childTreeNode.Nodes.Count <= 0) return;
+      if (childTreeNode == null) return;
       string key = string.Format("{0}", childTreeNode.Tag);
 
       // When this node's children are hidden, the stored SecNode list is walked in place of the
