@@ -733,11 +733,16 @@ namespace BriviVik.Modules.Common
                         }
                     }
 
-                    gridView.Export(ExportTarget.Csv, fileName, csvEox);
-
-                    foreach (GridColumn gc in visibleDict.Values)
+                    try
                     {
-                        gc.Visible = false;
+                        gridView.Export(ExportTarget.Csv, fileName, csvEox);
+                    }
+                    finally
+                    {
+                        foreach (GridColumn gc in visibleDict.Values)
+                        {
+                            gc.Visible = false;
+                        }
                     }
                 }
                 else
@@ -753,11 +758,16 @@ namespace BriviVik.Modules.Common
                         }
                     }
 
-                    treeList.ExportToCsv(fileName, csvEox);
-
-                    foreach (TreeListColumn gc in visibleDict.Values)
+                    try
                     {
-                        gc.Visible = false;
+                        treeList.ExportToCsv(fileName, csvEox);
+                    }
+                    finally
+                    {
+                        foreach (TreeListColumn gc in visibleDict.Values)
+                        {
+                            gc.Visible = false;
+                        }
                     }
                 }
 
@@ -880,6 +890,7 @@ namespace BriviVik.Modules.Common
             catch (Exception ex)
             {
                 Logger.Error(ex.Message);
+                xtraControl?.SetIsIgnoreLayout(false);
             }
         }
 
@@ -999,6 +1010,7 @@ namespace BriviVik.Modules.Common
             catch (Exception ex)
             {
                 Logger.Error(ex.Message);
+                xtraControl?.SetIsIgnoreLayout(false);
             }
         }
 
