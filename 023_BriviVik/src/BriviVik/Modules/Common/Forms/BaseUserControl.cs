@@ -963,6 +963,7 @@ namespace BriviVik.Modules.Common.Forms
         }
         protected override void OnPaint(PaintEventArgs e)
         {
+            base.OnPaint(e);
             // The border is drawn only when Padding is exactly 1 on every side. The colour follows
             // the theme, with theme_2 using the dark back colour.
             if (this.Padding == new Padding(1))
