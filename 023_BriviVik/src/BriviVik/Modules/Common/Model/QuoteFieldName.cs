@@ -73,7 +73,7 @@ namespace BriviVik.Modules.Common.Model
         public static void SaveQuoteFieldNameList()
         {
             // Writes every cached entry, including the default names added while loading.
-            Serializer.XmlSerializerToFile(quoteFieldNameDic.Values.ToList<QuoteFieldName>(), QuoteFieldNameFile);
+            Serializer.XmlSerializerToFile(QuoteFieldNameDic.Values.ToList<QuoteFieldName>(), QuoteFieldNameFile);
         }
 
         /// <summary>
