@@ -109,6 +109,8 @@ namespace BriviVik.Modules.Common.View.Chart
             // allowed. For example, a 300-pixel list in a 200-pixel area gives -100, so the list
             // scrolls between 0 and -100.
             var total = (indexListTotalHeight - indexListRect.Height)*-1;
+            if (total > 0)
+                total = 0;
 
             if (offsetHeight < 0 && offsetHeight < total)
                 offsetHeight = total;
@@ -365,6 +367,7 @@ namespace BriviVik.Modules.Common.View.Chart
                     brush.Dispose();
                 }
             }
+            drawFont.Dispose();
         }
 
         #endregion 绘制
@@ -594,6 +597,8 @@ namespace BriviVik.Modules.Common.View.Chart
             // edge. Together with indexListTotalHeight it sets the scroll range in
             // CrossHairWindowMouseWheel.
             indexListRect.Height = form.Height - indexListRect.Y;
+            font.Dispose();
+            gphCtrl.Dispose();
         }
 
         #endregion 自动计算窗口大小方法
