@@ -219,6 +219,7 @@ namespace BriviVik.Modules.Common.View.Chart
 
             Owner = null;
             Owner = owner;
+            this.tradeChart = tradeChart;
 
             //owner关闭之后，十字光标窗口也隐藏
             owner.VisibleChanged -= OwnerForm_VisibleChanged;
