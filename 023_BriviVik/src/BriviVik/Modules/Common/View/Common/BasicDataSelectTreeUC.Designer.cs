@@ -54,7 +54,7 @@ namespace BriviVik.Modules.Common.View.Common
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 200F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 66F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 34F));
-            this.tableLayoutPanel1.Controls.Add(this.gcKey, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.gcKey, 1, 0);
             this.tableLayoutPanel1.Controls.Add(this.gcSecondKey, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.treeListAll, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.flowLayoutPanel1, 0, 1);
