@@ -51,7 +51,12 @@ namespace BriviVik.Modules.Common.View.Common
         {
             // InitGroups fills locateInfo with the preset key's positions, so it must run before
             // the refreshes and the locate steps that read them. If LoadGroups threw, reading
-            // e.Result rethrows that error, wrapped in a TargetInvocationException.
+            // e.Result would rethrow that error, so the error is logged and nothing is loaded.
+            if (e.Error != null || e.Cancelled)
+            {
+                System.Console.WriteLine("BasicDataSelectTreeUC LoadGroups failed: " + (e.Error != null ? e.Error.Message : "cancelled"));
+                return;
+            }
             ControlModel.InitGroups(e.Result as List<CBasicDataSettingGroup>, ref locateInfo);
             treeListAll.DataSource = ControlModel.GroupItems;
 
