@@ -237,6 +237,7 @@ namespace BriviVik.Modules.Common.View.Common
             {
                 using (KeyItems.BatchUpdate())
                 {
+                    KeyItems.Clear();
                     foreach (var item in KeyDatas)
                     {
                         KeyItems.Add(item);
@@ -264,6 +265,7 @@ namespace BriviVik.Modules.Common.View.Common
             {
                 // Index is the sub-field's position in subKeys. It is the number written into
                 // SelectedBaseKey and read back by Locate.
+                SecondKeyItems.Clear();
                 int idx = 0;
                 foreach (String item in CurrentKey.NativeInfo.subKeys)
                 {
