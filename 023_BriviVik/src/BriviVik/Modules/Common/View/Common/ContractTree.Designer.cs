@@ -106,6 +106,7 @@ namespace BriviVik.Modules.Common.View.Common
             this.panelRight.Controls.Add(this.chkMainContract);
             this.panelRight.Controls.Add(this.chkSecondContract);
             this.panelRight.Controls.Add(this.chkMainContractCode);
+            this.panelRight.Controls.Add(this.chkSecondContractCode);
             this.panelRight.Dock = System.Windows.Forms.DockStyle.Right;
             this.panelRight.Location = new System.Drawing.Point(331, 0);
             this.panelRight.Name = "panelRight";
