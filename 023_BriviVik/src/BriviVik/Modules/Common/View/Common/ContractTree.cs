@@ -288,6 +288,8 @@ namespace BriviVik.Modules.Common.View.Common
             SetCheckBox(chkMainContractCode, chkMainContractCodeChecked);
             bool? chkSecondContractChecked = GetMainOrIndexContractIsChecked(nodes, EContractType.ContraceType_777);
             SetCheckBox(chkSecondContract, chkSecondContractChecked);
+            bool? chkSecondContractCodeChecked = GetMainOrIndexContractIsChecked(nodes, EContractType.ContraceType_Second);
+            SetCheckBox(chkSecondContractCode, chkSecondContractCodeChecked);
 
             isUpdating = false;
         }
