@@ -107,10 +107,7 @@ namespace BriviVik.Modules.Common.View.Common
             // Handlers are attached only after InitEvent's delay. Clicks and selection changes
             // before then do nothing, and the selection set in BindData below does not go through
             // the SelectionChanged handlers.
-            Task.Run(() =>
-            {
-                InitEvent();
-            });
+            InitEvent();
 
             LoadControls();
         }
