@@ -73,13 +73,13 @@ namespace BriviVik.Modules.Common.View.Common
         }
 
         /// <summary>
-        /// Runs after DoWork ends, even when Export throws; the error in e.Error is not checked, so
-        /// a failed export still reports the finished message with Finished set to true.
+        /// Runs after DoWork ends, even when Export throws; a failed export reports the error
+        /// message with Finished set to false.
         /// </summary>
         private void BsWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Finished = true;
-            UpdateUIStatusAction?.Invoke("导出完成", Finished);
+            Finished = e.Error == null;
+            UpdateUIStatusAction?.Invoke(Finished ? "导出完成" : "导出失败:" + e.Error.Message, Finished);
         }
     }
 }
