@@ -113,10 +113,7 @@ namespace BriviVik.Modules.Common.View.Common
             CheckQuotesType();
 
             // OnLoad returns at once; the grid handlers are hooked up about 200 ms later.
-            Task.Run(() =>
-            {
-                InitEvent();
-            });
+            InitEvent();
         }
 
         private async void InitEvent()
