@@ -170,8 +170,12 @@ namespace BriviVik.Modules.Common.ViewModel.Common
             // The extension check is case-sensitive, so a file named "x.CSV" is refused.
             if (filePath.EndsWith(".csv"))
             {
-                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                StreamReader r = new StreamReader(fs, Encoding.Default);
+                FileStream fs = null;
+                StreamReader r = null;
+                try
+                {
+                fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                r = new StreamReader(fs, Encoding.Default);
 
                 string line = r.ReadLine();
                 // The header must match exactly, including encoding, because it is read with
@@ -214,8 +218,18 @@ namespace BriviVik.Modules.Common.ViewModel.Common
                 else
                     strError = ".csv文件内容不符合规范，导入失败!";
 
-                r.Close();
-                fs.Close();
+                }
+                catch (System.Exception ex)
+                {
+                    strError = "读取.csv文件失败，导入失败!" + ex.Message;
+                }
+                finally
+                {
+                    if (r != null)
+                        r.Close();
+                    else if (fs != null)
+                        fs.Close();
+                }
             }
             else
             {
@@ -226,9 +240,9 @@ namespace BriviVik.Modules.Common.ViewModel.Common
         }
         private string ExportWeights(string strFilePath)
         {
-            FileCommon.FileIsExits(strFilePath);
             try
             {
+                FileCommon.FileIsExits(strFilePath);
                 StringBuilder sbLine = new StringBuilder();
                 // FileMode.Truncate needs an existing file, so this relies on the earlier
                 // FileCommon call having created it.
@@ -256,12 +270,12 @@ namespace BriviVik.Modules.Common.ViewModel.Common
                 sw.Close();
                 fs.Close();
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                return "头寸比例导出失败!" + ex.Message;
             }
 
-            // Always returns empty, so the caller never shows an error for export even when
-            // writing failed inside the try.
+            // Returns empty when writing succeeded, so the caller shows no error for export.
             return string.Empty;
         }
 
