@@ -299,8 +299,9 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
             var uc = new QuoteServerEdit();
             uc.Init(SelectedServer.GetQuoteServer(), () =>
                 {
-                    // A rename is handled as delete plus add; with the same name the channel is
-                    // replaced where it stands.
+                    // A rename drops the old native channel before the list is added again; the
+                    // entry keeps its place in the list and takes the new settings.
+                    ServerEntity editing = SelectedServer;
                     if (SelectedServer.ServerName != uc.Server.name)
                     {
                         if(ServerList.FindIndex(c => uc.Server.name == c.ServerName) >= 0)
@@ -309,19 +310,18 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
                         }
 
                         // 删除原来的
-                        DataManager.Instance.MarketDataCenter.removeServer(new List<NativeQuoteChannel> { SelectedServer.GetQuoteServer() });
-                        ServerList.Remove(SelectedServer);
+                        DataManager.Instance.MarketDataCenter.removeServer(new List<NativeQuoteChannel> { editing.GetQuoteServer() });
                     }
 
                     List<ServerEntity> selectServerlist = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
                     // The selected channel's position among market entries decides where the
                     // edited channel goes in the list sent to addServer.
-                    int MoveToID = selectServerlist.IndexOf(SelectedServer);
+                    int MoveToID = selectServerlist.IndexOf(editing);
                     List<NativeQuoteChannel> newservers = selectServerlist.Select(c => c.GetQuoteServer()).ToList();
                     newservers[MoveToID] = uc.Server;
                     DataManager.Instance.MarketDataCenter.addServer(newservers);
 
-                    SelectedServer.SetDirectLinkQuoteServer(uc.Server);
+                    editing.SetDirectLinkQuoteServer(uc.Server);
                     SerializerToFile();
                     return string.Empty;
                 });
