@@ -46,10 +46,10 @@ namespace BriviVik.Modules.Common.ViewModels
         }
 
         /// <summary>
-        /// Per-instance lock, while currentGangedMsgs is static and shared by all panels, so two
-        /// panels can touch the dictionary under different locks.
+        /// Shared lock, matching the static currentGangedMsgs, so all panels touch the dictionary
+        /// under the same lock.
         /// </summary>
-        private object lockHelper = new object();
+        private static object lockHelper = new object();
 
         private ObservableCollection<GroupID> groupIds = new ObservableCollection<GroupID>();
 
@@ -466,10 +466,12 @@ namespace BriviVik.Modules.Common.ViewModels
 
         public void SetPageGangedMsg(int pageCode)
         {
-            // This runs without lockHelper, unlike the other accesses to the shared dictionary.
-            if (!currentGangedMsgs.ContainsKey(pageCode))//界面Code取不到请使用SetPageGangedMsg,交给界面设置
+            lock (lockHelper)
             {
-                currentGangedMsgs.Add(pageCode, new Dictionary<GroupID, GangedMsg>());
+                if (!currentGangedMsgs.ContainsKey(pageCode))//界面Code取不到请使用SetPageGangedMsg,交给界面设置
+                {
+                    currentGangedMsgs.Add(pageCode, new Dictionary<GroupID, GangedMsg>());
+                }
             }
         }
 
