@@ -595,13 +595,11 @@ namespace BriviVik.Modules.Common.ViewModels
                 this.CustomQuoteItemList, title) == DialogResult.OK)
 			{
 				this.SelectedCustomQuoteItem.Title = cqItem.Title;
-				// This path saves at once through the helper instead of waiting for OK, so
-				// isChanged is cleared afterwards, which can also hide earlier unsaved edits from
-				// CancelCmdExecute.
+				// This path saves at once through the helper instead of waiting for OK; isChanged
+				// is left as it was so earlier unsaved edits still reach CancelCmdExecute.
 				CustomQuoteHelper.SaveCustomQuote(true);
 				CustomQuoteHelper.RefreshCustomQuote(this.SelectedCustomQuoteItem);
 			}
-			isChanged = false;
 		}
 		#endregion 修改自定义行情
 
@@ -682,9 +680,8 @@ namespace BriviVik.Modules.Common.ViewModels
 				}
 			}
 
-			// The flag is overwritten, not combined, so a delete that matches nothing clears edits
-			// recorded before it.
-			isChanged = cnt > 0;
+			// The flag is combined with earlier edits, so a delete that matches nothing keeps them.
+			isChanged |= cnt > 0;
 			this.ReloadCustomQuoteCpes();
 		}
 		#endregion 删除合约板块
