@@ -116,9 +116,10 @@ namespace BriviVik.Modules.Common.ViewModels
             }
             // Change events are switched off during the refill, so bound controls get one reset
             // instead of one event per item. This loop is outside the null check above, so a null
-            // result from GetFinancingTargetList is not guarded here.
+            // result from GetFinancingTargetList is checked again here.
             FinancingTargetList.RaiseListChangedEvents = false;
             FinancingTargetList.Clear();
+            if (pFinancingTargetList != null)
             foreach (var item in pFinancingTargetList)
             {
                 FinancingTargetList.Add(item);
