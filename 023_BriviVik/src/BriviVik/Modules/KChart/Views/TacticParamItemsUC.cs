@@ -404,7 +404,11 @@ namespace BriviVik.Modules.KChart.Views
                 TacticTreeItemModel model;
                 if (node.Tag == null || !(node.Tag is TacticTreeItemModel))
                 {
-                    model = node.ParentNode.Tag as TacticTreeItemModel;
+                    model = node.ParentNode == null ? null : node.ParentNode.Tag as TacticTreeItemModel;
+                    if (model == null)
+                    {
+                        continue;
+                    }
                     if (!htTemp.ContainsKey(model))
                     {
                         htTemp.Add(model, true);
