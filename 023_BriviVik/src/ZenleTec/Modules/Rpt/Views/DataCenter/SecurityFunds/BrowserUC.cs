@@ -21,6 +21,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         Cookie cookie;
         bool raisedLoginSucceed;       
         bool cleaned;
+        bool closeHeldBack;
         IContainer components;
         internal BrowserUC(string titleTail)
         {
@@ -47,13 +48,15 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
         }
         private void Form_Closing(object sender, CancelEventArgs e)
         {
-            // If the user name and cookie are captured but the account is not, the close is held
-            // back. The browser is sent to CompleteDayDoUrl so LoadUrlEnded can pick up the
+            // If the user name and cookie are captured but the account is not, the first close is
+            // held back. The browser is sent to CompleteDayDoUrl so LoadUrlEnded can pick up the
             // account, and TryRaiseLoginSucceed then closes the form itself.
-            if (!string.IsNullOrWhiteSpace(userName)
+            if (!closeHeldBack
+                && !string.IsNullOrWhiteSpace(userName)
                 && cookie != null
                 && string.IsNullOrWhiteSpace(account))
             {
+                closeHeldBack = true;
                 browser.Url = Crawler.CompleteDayDoUrl;
                 e.Cancel = true;
             }
