@@ -383,8 +383,8 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                         var timeOut = timeOutList[i];
                         using (var timeOutTokenSource = new CancellationTokenSource(TimeSpan.FromSeconds(timeOut)))
                         using (var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(token, timeOutTokenSource.Token))
-                        using (var m = await _client.GetAsync(GetExcelUrl, linkedTokenSource.Token))
                         {
+                            var m = await _client.GetAsync(GetExcelUrl, linkedTokenSource.Token);
                             bool IsExcelBody()
                             {
                                 var mediaType = m.Content.Headers.ContentType?.MediaType;
@@ -399,6 +399,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                             {
                                 CyvaNix.Log.Logger.Info($"下载失败 {date.ToDateString()} 返回 ContentLength = 0，无数据");
                                 TrySkipWhenNoDataOn(date);
+                                m.Dispose();
                                 return new DownItem { ResultCode = DownResult.NoData };
                             }
                             // A successful status with a non-excel media type is turned into an
@@ -406,7 +407,9 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                             // than saved as a bad file.
                             if (!IsExcelBody())
                             {
-                                throw new FormatException($"下载返回错误的Header格式：{m.Headers.ToString()}{Environment.NewLine}{m.Content.Headers.ToString()}");
+                                var formatError = new FormatException($"下载返回错误的Header格式：{m.Headers.ToString()}{Environment.NewLine}{m.Content.Headers.ToString()}");
+                                m.Dispose();
+                                throw formatError;
                             }
                             // The response is handed out undisposed. The caller owns it and
                             // disposes it after the body is copied to disk, so it must not be read
