@@ -99,7 +99,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                             }
                             else
                             {
-                                if (allFileDownloaded)
+                                if (allFileDownloaded && files.IsEmpty)
                                     break;
                             }
 
