@@ -86,7 +86,8 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                 tokenSource.Dispose();
             }
             tokenSource = new CancellationTokenSource();
-            var token = tokenSource.Token;
+            var source = tokenSource;
+            var token = source.Token;
             var account = this.UserContext.Account;
 
             using (StorageGenerator storage = new StorageGenerator(account))
@@ -139,7 +140,8 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                     {
                         importer.ErrorOccured -= Crawler_ErrorOccured;
                         downloader.ErrorOccured -= Crawler_ErrorOccured;
-                        this.Working = false;
+                        if (tokenSource == source)
+                            this.Working = false;
                     }))
                     {
                         progressHelper.Start();
@@ -148,7 +150,7 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
                         await Task.WhenAll(t1, t2);
                         // Finish is skipped after cancellation so a stopped pass does not show as
                         // complete.
-                        if (!tokenSource.IsCancellationRequested)
+                        if (!token.IsCancellationRequested)
                             progressHelper.Finish();
                     }
                 }
