@@ -1016,7 +1016,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                 // When every code and every category is checked, an empty code list is sent
                 // instead of the full list.
-                if (codes.Count() == this.Codes.Count && this.CheckedCategories.Count() == this.Categories.Count)
+                if (codes.Count() == this.Codes.Count && (this.CheckedCategories?.Count() ?? 0) == this.Categories.Count)
                 {
                     codes_ = Enumerable.Empty<NativeCodeID>();
                 }
