@@ -99,6 +99,7 @@ namespace BriviVik.Modules.Entities.Option
                 if (value == priceType) return;
                 priceType = value;
                 RaisePropertyChanged(nameof(PriceType));
+                RaisePropertyChanged(nameof(Price));
             }
         }
 
