@@ -31,11 +31,11 @@ namespace BriviVik.Modules.Entities
         }
 
         /// <summary>
-        /// Hashing always uses the object's own hash code, whatever comparison was supplied.
+        /// Hashing uses the object's own hash code only when no comparison was supplied; otherwise all items share one hash code.
         /// </summary>
         public int GetHashCode(T obj)
         {
-            return obj.GetHashCode();
+            return smartEqualsComparer != null ? 0 : obj.GetHashCode();
         }
     }
 }
