@@ -54,13 +54,14 @@ namespace BriviVik.Modules.Entities
             // When the signal has no open deals, any OpenDeals from an earlier signal is kept.
             if (signal.openDeals != null)
             {
-                OpenDeals = new Dictionary<DateTime, bool>();
+                var deals = new Dictionary<DateTime, bool>();
                 foreach (var d in signal.openDeals)
                 {
-                    // Add throws if two keys map to the same DateTime after the division by 1000
-                    // drops the sub-unit part.
-                    OpenDeals.Add(Utils.Utils.LongDateToDateTime(d.Key / 1000), d.Value);
+                    // Two keys may map to the same DateTime after the division by 1000
+                    // drops the sub-unit part; the later entry is kept.
+                    deals[Utils.Utils.LongDateToDateTime(d.Key / 1000)] = d.Value;
                 }
+                OpenDeals = deals;
             }
         }
 
