@@ -713,6 +713,7 @@ namespace BriviVik.Modules.Entities
                 multipleForUser = this.multipleForUser,
                 TradeServer = tradeServer,
                 seat = this.seat,
+                TradeAddr = new ObservableCollection<string>(this.TradeAddr),
                 TradeChannelId = this.TradeChannelId,
                 ComdId = this.ComdId,
                 tradeType = this.tradeType,
