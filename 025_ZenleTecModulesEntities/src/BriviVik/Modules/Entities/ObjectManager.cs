@@ -29,6 +29,7 @@ namespace BriviVik.Modules.Entities
             if (null == layerGoodsSettingModel)
             {
                 Logger.Error($"GetLayerGoodsSettingModel,LayerGoodsSettingPool.GetObject is NULL, Pool Count:{LayerGoodsSettingPool.Count}, Capacity:{LayerGoodsSettingPool.Capacity}");
+                return null;
             }
             layerGoodsSettingModel.GoodsSetting = GetGoodsSettingModel();
             if (null == layerGoodsSettingModel.GoodsSetting)
