@@ -104,7 +104,7 @@ namespace DalnoTia.Modules.Entities.Account
                         filterExpBuilder.Append(" and ");
                     }
 
-                    filterExpBuilder.Append($"{variable.FilterExpString}");
+                    filterExpBuilder.Append($"({variable.FilterExpString})");
                 }
             
                 return filterExpBuilder.ToString();
