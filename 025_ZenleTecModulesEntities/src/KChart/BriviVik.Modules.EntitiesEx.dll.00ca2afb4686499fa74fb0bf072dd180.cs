@@ -478,8 +478,9 @@ namespace ZenleTec.Modules.Entities.KChart
                     Dictionary<string, bool> ht = new Dictionary<string, bool>(pair.Value.TacticSetting.LayerDisplaySettings.Count);
                     foreach (CTacticLayerDisplaySetting setting in pair.Value.TacticSetting.LayerDisplaySettings)
                     {
-                        // Add throws if two saved settings share a RefID.
-                        ht.Add(setting.RefID, setting.IsShow);
+                        // When several saved settings share a RefID, the first is used.
+                        if (!ht.ContainsKey(setting.RefID))
+                            ht.Add(setting.RefID, setting.IsShow);
                     }
                     if (ht.ContainsKey(tradeGoods.RefID))
                     {
