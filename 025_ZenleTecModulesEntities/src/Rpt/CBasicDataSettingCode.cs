@@ -65,7 +65,11 @@ namespace ZenleTec.Modules.Entities.Rpt
             set
             {
                 if(value!= isDataLoaded)
+                {
                     isDataLoaded = value;
+                    RaisePropertyChanged(() => IsDataLoaded);
+                    RaisePropertyChanged(() => DataLoaded);
+                }
             }
         }
 
