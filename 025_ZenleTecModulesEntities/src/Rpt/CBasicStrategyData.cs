@@ -20,8 +20,8 @@ namespace ZenleTec.Modules.Entities.Rpt
 
         /// <summary>
         /// Builds one dated row from its key values; only the first MaxValueCount (20) values fill
-        /// the strParameterN columns, the rest stay in KeyValues only. bSlice is not read here, so
-        /// IsSliceData keeps false until CopyDataFrom sets it.
+        /// the strParameterN columns, the rest stay in KeyValues only. bSlice is stored in
+        /// IsSliceData.
         /// </summary>
         public CBasicStrategyData(long dataTime, long publishTime, List<CBasicKeyValueData> lsKeyValues, CBasicStrategyData parent,bool bSlice)
         {
@@ -32,6 +32,7 @@ namespace ZenleTec.Modules.Entities.Rpt
             PublishTime = publishTime;
             PublishTimeDesc = CyvaNix.Common.NormalCommon.UnixMillTimeToMillSecFormatString(PublishTime, false);
             ParentData = parent;
+            IsSliceData = bSlice;
             DataTimeDesc= CyvaNix.Common.NormalCommon.UnixMillTimeToMillSecFormatString(dataTime, false);
             // Example: 25 values give nValueCount 20 and fill strParameter0 to strParameter19; 3
             // values fill strParameter0 to strParameter2 and leave the others null.
