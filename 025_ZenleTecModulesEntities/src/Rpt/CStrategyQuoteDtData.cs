@@ -370,7 +370,7 @@ namespace ZenleTec.Modules.Entities.Rpt
 
             // The column type comes from the first element, so a new column gets the type of
             // position 0 even when that is the key column.
-            var cellType = lsDatas[0].GetType();
+            var cellType = lsDatas[0] == null ? typeof(T) : lsDatas[0].GetType();
             var tRow = default(CStrategyQuoteRowData);
             if (!DtDatas.ContainsKey(rowKey))
             {
