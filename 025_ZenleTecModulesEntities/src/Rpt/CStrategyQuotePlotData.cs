@@ -620,7 +620,7 @@ namespace ZenleTec.Modules.Entities.Rpt
                 // TB_PLT_IT_CONTROL가 반드시 있어야 한다
                 var ctrlType = default(PlotControlType);
                 // With no type item the control type stays at its default value.
-                var ctrlTypeItem = plotItem.item.Find(no => no.name == "toolbar_ctl_type");
+                var ctrlTypeItem = plotItem.item?.Find(no => no.name == "toolbar_ctl_type");
                 if (ctrlTypeItem != null && ctrlTypeItem.content != null)
                 {
                     ctrlType = ctrlTypeItem.content.ToString().ConvertToPlotCtronlType();
