@@ -1,3 +1,4 @@
+using System;
 using System.Xml.Serialization;
 
 namespace ZenleTec.Modules.Entities.SoftUser
@@ -94,12 +95,12 @@ namespace ZenleTec.Modules.Entities.SoftUser
         }
 
         /// <summary>
-        /// Equals compares Code but the hash is per instance, so equal users can land in different
-        /// hash buckets.
+        /// The hash is taken from Code with the same comparison Equals uses, so equal users share
+        /// a hash bucket.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Code == null ? 0 : StringComparer.CurrentCulture.GetHashCode(Code);
         }
     }
 }
