@@ -81,7 +81,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                     LightStart += key.Length + 1; // 去掉: 开始的位置
                     // LightEnd is -1 when no comma follows; a text starting with or lacking the
                     // key leaves Enable unchanged.
-                    LightEnd = text.IndexOf(',', LightStart);
+                    LightEnd = LightStart <= text.Length ? text.IndexOf(',', LightStart) : -1;
                 }
             }
             else
