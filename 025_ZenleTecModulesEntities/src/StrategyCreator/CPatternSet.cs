@@ -202,7 +202,7 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 SetProperty(() => RuleStyleType, value);
                 RaisePropertyChanged(() => ReportSharedCanSetting);
                 RaisePropertyChanged(() => EnableDataSourceCanSetting);
-                RaisePropertyChanged("PositionMonitorCanSetting");
+                RaisePropertyChanged(() => TradeCanSetting);
                 // The data-source style cannot itself enable a data source, so switching to it
                 // turns EnableDataSource off.
                 if (!EnableDataSourceCanSetting && EnableDataSource)
