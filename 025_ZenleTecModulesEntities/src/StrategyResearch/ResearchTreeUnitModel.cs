@@ -34,6 +34,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 
 			//自增代码编号
 			this.SeqModel = tradeunit.SeqModel;
+			this.Seq = this.SeqModel.Seq;
 			// Seq is copied now and again on every SeqModel change; ClearData detaches this
 			// handler, so it must run before this node is thrown away.
 			this.SeqModel.PropertyChanged += SeqModel_PropertyChanged;
@@ -653,6 +654,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 			if (DataObject != null && DataObject.Main != null && DataObject.Main.Source == eTradeGoodsSource.Formular)
 			{
 				DataObject.Childs.Clear();
+				this.ClearSubGoods();
 				DataObject.Main = null;
 			}
 
