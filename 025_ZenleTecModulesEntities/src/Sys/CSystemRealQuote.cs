@@ -39,8 +39,8 @@ namespace ZenleTec.Modules.Entities.Sys
         //制表 COPY 
         public void CopyFrom(CSystemRealQuote src)
         {
-            // CopyFrom always resets QuoteNums to 1 and leaves SpecailCategories untouched.
-            this.QuoteNums = 1;
+            // CopyFrom leaves SpecailCategories untouched.
+            this.QuoteNums = src.QuoteNums;
             this.QuoteWaiteSecs = src.QuoteWaiteSecs;
             this.BeforeOrAfterMinutes = src.BeforeOrAfterMinutes;
         }
