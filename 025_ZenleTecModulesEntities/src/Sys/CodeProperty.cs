@@ -76,6 +76,7 @@ namespace ZenleTec.Modules.Entities.Sys
             CategoryName = categoryID.CategoryName;
             IsUserType = src.isUserCode();
 
+            OnNotifyPropertyChanged("CategoryDesc");
             OnNotifyPropertyChanged("SymbolName");
             OnNotifyPropertyChanged("CurrencyID");
             OnNotifyPropertyChanged("DecDigits");
