@@ -54,7 +54,7 @@ namespace ZenleTec.Modules.Entities.Tactic
 					this.Enable = true;
 					// Skips the name and one following character, assumed to be the opening
 					// bracket, so the highlight starts at the first argument.
-					this.LightStart += strKey.Length + 1;
+					this.LightStart = Math.Min(this.LightStart + strKey.Length + 1, strtip.Length);
 					// -1 when there is no further comma; RefreshByteLightPosition then ends the
 					// highlight at ')'.
 					this.LightEnd = strtip.IndexOf(',', this.LightStart);
@@ -121,7 +121,7 @@ namespace ZenleTec.Modules.Entities.Tactic
 				if (this.LightStart > 0)
 				{
 					this.Enable = true;
-					this.LightStart += strKey.Length + 1;
+					this.LightStart = Math.Min(this.LightStart + strKey.Length + 1, text.Length);
 					this.LightEnd = text.IndexOf(',', this.LightStart);
                     RefreshByteLightPosition();
                 }
@@ -150,7 +150,7 @@ namespace ZenleTec.Modules.Entities.Tactic
                 if (nend == -1)
                 {
                     // With no ')' the highlight stops one character before the end of the text.
-                    npp = (this.Text.Length - 1) - LightStart;
+                    npp = Math.Max(0, (this.Text.Length - 1) - LightStart);
                 }
                 else
                 {
