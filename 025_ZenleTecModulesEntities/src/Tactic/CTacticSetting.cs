@@ -115,8 +115,8 @@ namespace ZenleTec.Modules.Entities.Tactic
         /// </summary>
         public void CopyCommon(CTacticSetting src)
         {
-            this.Symbles = new CTacticsSymbleSetting[4];
-            for (int i = 0; i < 4; i++)
+            this.Symbles = new CTacticsSymbleSetting[Math.Min(4, src.Symbles.Length)];
+            for (int i = 0; i < 4 && i < src.Symbles.Length; i++)
             {
                 if (src.Symbles[i] == null)
                 {
@@ -158,9 +158,9 @@ namespace ZenleTec.Modules.Entities.Tactic
             this.Parameters = new List<CTacticsParameter>();
             this.Lines = new List<CTacticsLineType>();
 
-            this.Symbles = new CTacticsSymbleSetting[4];
+            this.Symbles = new CTacticsSymbleSetting[Math.Min(4, src.Symbles.Length)];
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 4 && i < src.Symbles.Length; i++)
             {
                 if (src.Symbles[i] == null) continue;
                 this.Symbles[i] = new CTacticsSymbleSetting(src.Symbles[i]);
