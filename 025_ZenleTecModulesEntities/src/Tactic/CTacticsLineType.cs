@@ -413,6 +413,7 @@ namespace ZenleTec.Modules.Entities.Tactic
             {
                 if (ShowType == ETacShowType.ShowType_Default)
                 {
+                    LineColorInDB = Color.White;
                     LineColor = Color.White;//公式默认设定使用白色标志
                 }
                 else
