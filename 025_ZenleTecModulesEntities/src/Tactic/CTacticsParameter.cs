@@ -558,8 +558,8 @@ namespace ZenleTec.Modules.Entities.Tactic
         public override int GetHashCode()
         {
             // OR-combining the two hashes keeps equal objects equal, but it collides often. It
-            // throws when either name is null, although Equals accepts nulls.
-            return OwnerParam.GetHashCode() | GroupName.GetHashCode();
+            // treats a null name as hash 0, as Equals accepts nulls.
+            return (OwnerParam?.GetHashCode() ?? 0) | (GroupName?.GetHashCode() ?? 0);
         }
     }
 }
