@@ -134,9 +134,9 @@ namespace ZenleTec.Modules.Entities.Trade
         {
             get
             {
-                // The buy price is formatted as a decimal while the others use double; with digits
+                // The buy price is formatted as a double like the others; with digits
                 // set to 2, 3.5 and quantity 10 give "3.50/10".
-                return ((decimal)BuyerPrice1).ToString("F", m_provider) + "/" + BuyerQuantity1;
+                return BuyerPrice1.ToString("F", m_provider) + "/" + BuyerQuantity1;
             }
         }
         [System.Xml.Serialization.XmlIgnore]
