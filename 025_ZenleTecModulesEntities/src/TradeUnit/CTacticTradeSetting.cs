@@ -68,10 +68,9 @@ namespace ZenleTec.Modules.Entities.TradeUnit
 
         /// <summary>
         /// Only the initial capital is taken from the engine structure. Every other property keeps
-        /// its default value, including Vol = 0 and MaxPositionNum = 0, because the parameterless
-        /// constructor is not chained.
+        /// the default value set by the parameterless constructor.
         /// </summary>
-        public CTacticTradeSetting(NativeStrategyTradeSetting src)
+        public CTacticTradeSetting(NativeStrategyTradeSetting src) : this()
         {
             IniMargin = src.dInitCapital;
         }
