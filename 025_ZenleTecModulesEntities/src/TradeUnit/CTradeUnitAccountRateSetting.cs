@@ -29,6 +29,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             EnableAlgo = src.EnableAlgo;
             Selected = src.Selected;
             AccountID = src.AccountID;
+            bBaseAccount = src.bBaseAccount;
             nTradeUnitID = src.nTradeUnitID;
             ExchangeID = src.ExchangeID;
             GoodsCode = src.GoodsCode;
