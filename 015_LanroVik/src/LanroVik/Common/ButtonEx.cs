@@ -188,14 +188,14 @@ namespace LanroVik.Common
                         var x = this.Height + 2;
                         for (int i = 0; i < Infos.Count(); i++)
                         {
-                            Rectangle newRect = new Rectangle(x, e.ClipRectangle.Y + spacing, widths[i], e.ClipRectangle.Height);
+                            Rectangle newRect = new Rectangle(x, spacing, widths[i], this.ClientSize.Height);
                             e.Graphics.DrawString(Infos[i], Font, brush, newRect, stringFormat);
                             x += widths[i] + 2;
                         }
                     }
                     else
                     {
-                        Rectangle newRect = new Rectangle(this.Height, e.ClipRectangle.Y + spacing, e.ClipRectangle.Width, e.ClipRectangle.Height);
+                        Rectangle newRect = new Rectangle(this.Height, spacing, this.ClientSize.Width, this.ClientSize.Height);
                         e.Graphics.DrawString(Text, Font, brush, newRect, stringFormat);
                     }
                 }
