@@ -323,8 +323,8 @@ namespace LanroVik
 
                 if (this.Focused)
                 {
-                    Rectangle rect = e.ClipRectangle;
-                    // Focus dashes sit 3 px inside each edge. A 100x30 clip becomes 94x24 at
+                    Rectangle rect = this.ClientRectangle;
+                    // Focus dashes sit 3 px inside each edge. A 100x30 control becomes 94x24 at
                     // (3,3).
                     rect.Inflate(-3, -3);
                     e.Graphics.DrawRectangle(this.dashPen, rect);
