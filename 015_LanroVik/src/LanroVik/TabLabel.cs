@@ -78,7 +78,7 @@ public class TabLabel : PanelEx
         if (ShowTopSpaceLine)
         {
             pen.Color = SelectedTabColor;
-            e.Graphics.DrawLine(pen, e.ClipRectangle.Width - this.BorderWidth, e.ClipRectangle.Y, e.ClipRectangle.Width - this.BorderWidth, e.ClipRectangle.Y + TabSpace);
+            e.Graphics.DrawLine(pen, ClientRectangle.Width - this.BorderWidth, ClientRectangle.Y, ClientRectangle.Width - this.BorderWidth, ClientRectangle.Y + TabSpace);
         }
 
         // Tabs are stacked top to bottom, starting TabSpace below the top and shifted by
