@@ -73,9 +73,9 @@ namespace DumpSender.Create
                 // FileMode.Create overwrites an existing file at the same path.
                 using (var fs = new FileStream(path, FileMode.Create))
                 {
-                    // The native return value is ignored, so a failed dump with no exception still
-                    // reports success.
-                    BriviVik.Base.NativeMethods.MiniDumpWriteDump(
+                    // A dump that fails natively throws, so the catch removes the file and faults
+                    // the task.
+                    if (!BriviVik.Base.NativeMethods.MiniDumpWriteDump(
                         process.Handle,
                         process.Id,
                         fs.SafeFileHandle.DangerousGetHandle(),
@@ -83,7 +83,8 @@ namespace DumpSender.Create
                         ref exceptionInfo,
                         IntPtr.Zero,
                         IntPtr.Zero
-                        );
+                        ))
+                        throw new System.ComponentModel.Win32Exception();
                 }
 
                 tcs.TrySetResult(true);
