@@ -115,6 +115,7 @@ namespace torsafen
             if (A_0)
             {
                 Module1.uja(this.m_ptrAutoSelectorImp);
+                this.m_ptrAutoSelectorImp = null;
             }
         }
 
@@ -152,6 +153,7 @@ namespace torsafen
             if (A_0)
             {
                 Module1.uja(this.m_ptrAutoSelectorImp);
+                this.m_ptrAutoSelectorImp = null;
             }
         }
 
@@ -189,6 +191,7 @@ namespace torsafen
             if (A_0)
             {
                 Module1.uja(this.m_ptrAutoSelectorImp);
+                this.m_ptrAutoSelectorImp = null;
             }
         }
 
