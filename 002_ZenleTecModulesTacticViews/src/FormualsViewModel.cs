@@ -118,9 +118,10 @@ namespace ZenleTec.Modules.Tactic.Views
                 else if (c.ListChangedType == ListChangedType.Reset)
                 {
                     // A reset rebuilds the whole list from the service, which re-hooks the handler
-                    // on every formula.
+                    // on every formula; the reload already reflects any notices queued after it.
                     MixFormuals.Clear();
                     AddMixFormulasFromService();
+                    break;
                 }
             }
             changed.Clear();
@@ -139,7 +140,8 @@ namespace ZenleTec.Modules.Tactic.Views
         {
 
             if (e.ListChangedType == ListChangedType.ItemDeleted ||
-                e.ListChangedType == ListChangedType.Reset)
+                e.ListChangedType == ListChangedType.Reset ||
+                e.ListChangedType == ListChangedType.ItemAdded)
             {
                 lock (listMixGroupListChanged)
                 {
@@ -186,10 +188,11 @@ namespace ZenleTec.Modules.Tactic.Views
                     ShowMixGroupCheckItems.RemoveAt(e.NewIndex);
 
                 }
-                else if (e.ListChangedType == ListChangedType.Reset)
+                else if (e.ListChangedType == ListChangedType.Reset || e.ListChangedType == ListChangedType.ItemAdded)
                 {
                     ShowMixGroupCheckItems.Clear();
                     AddMixGroupFromService();
+                    break;
 
                 }
             }
