@@ -304,6 +304,11 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             if (!disposedValue)
             {
+                if (disposing)
+                {
+                    TacticManagerService.ShowMixFuncs.ListChanged -= MixFuncs_ListChanged;
+                    TacticManagerService.MixFuncGroupCheckItems.ListChanged -= MixFuncGroupCheckItems_ListChanged;
+                }
                 disposedValue = true;
             }
         }
