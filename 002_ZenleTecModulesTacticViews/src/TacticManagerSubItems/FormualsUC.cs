@@ -379,7 +379,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                     int index = oriFocusedindex + 1;
                     if (index >= ViewModel.MixFormuals.Count)
                     {
-                        index = oriFocusedindex;
+                        index = ViewModel.MixFormuals.Count - 1;
                     }
 
                     CFuncModel tmpModel = null;
