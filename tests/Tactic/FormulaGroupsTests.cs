@@ -77,5 +77,31 @@ namespace Tests.Tactic
             again.Init(formula);
             Assert.Equal(3, again.Deal.TradeLineWidth);
         }
+
+        // 本地公式: the local formulas read from the core are the ones the local list shows.
+        [Fact]
+        public void LocalFormulasReadFromTheCoreAreShown()
+        {
+            NewFormula("LocalTest", "Begin\nEnd");
+            var service = new TacticManagerService();
+            service.RefreshAllLocalFormulas(true);
+
+            Assert.Contains(service.ReadLocalFormualsByLock(), f => f.Code == "LocalTest");
+        }
+
+        // 分组: a function moved to a new group adds that group to the function list's group checks.
+        [Fact]
+        public void NewGroupOfAMovedFunctionIsInTheGroupChecks()
+        {
+            var key = new CNativeStrategyKey();
+            TacticService.Instance.NewFunction("MoveTest", "MoveTest", string.Empty, NativeTBLReturnType.ReturnType_Numeric, ref key);
+            var service = new TacticManagerService();
+            service.RefreshAllTactics(true);
+            var viewModel = new FuncsViewModel(service);
+
+            Assert.Equal(string.Empty, service.ChangeTacticGroup(service.ReadFunc(key), "G3") ?? string.Empty);
+            viewModel.RefreshGroupUIData();
+            Assert.Contains(viewModel.ShowMixGroupCheckItems, g => g.Code == "G3");
+        }
     }
 }
