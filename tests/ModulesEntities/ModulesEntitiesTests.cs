@@ -75,5 +75,15 @@ namespace Tests.ModulesEntities
             Assert.True(Direct.ShortSelling.IsSell());
             Assert.False(Direct.ReturnFund.IsBuy() || Direct.ReturnFund.IsSell());
         }
+
+        // A signal whose two deals fall in the same second (deal times in ms) still shows, with one open-deal time.
+        [Fact]
+        public void SignalWithTwoDealsInOneSecondIsShown()
+        {
+            var signal = new TradeSignal { strategyName = "MA", quantity = 2, openDeals = new System.Collections.Generic.Dictionary<long, bool> { { 1700000000100, true }, { 1700000000900, true } } };
+            var entity = new TradeSignalEntity(signal);
+            Assert.Equal("MA", entity.StrategyName);
+            Assert.Single(entity.OpenDeals);
+        }
     }
 }
