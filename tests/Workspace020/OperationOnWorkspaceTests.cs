@@ -156,5 +156,16 @@ namespace Tests.Workspace020
             Assert.Null(SignedWorkspaceCacheManager.Instance.Get(name));
             Assert.False(WorkspaceAbstractionManager.Instance.TryGetItemByName(name, out _));
         }
+
+        [Fact]
+        public void WorkspacesDeletedTogether_LoseTheirCacheEntries()
+        {
+            var name = "批量删除测试工作区";
+            var file = SavedWorkspace(name);
+            // The selected files of 删除 in the workspace list, given by their full paths.
+            WorkspaceFolderCacheManager.Instance.DeleteWorkspaceFiles(WorkspaceMode.User, new List<string> { file });
+            Assert.Null(SignedWorkspaceCacheManager.Instance.Get(name));
+            Assert.False(WorkspaceAbstractionManager.Instance.TryGetItemByName(name, out _));
+        }
     }
 }
