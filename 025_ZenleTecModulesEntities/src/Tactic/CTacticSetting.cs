@@ -67,12 +67,12 @@ namespace ZenleTec.Modules.Entities.Tactic
         /// <summary>
         /// Deep copy of signals, trade line, plot lines, parameters and optimisation ranges;
         /// Master, Loaded, goods, layers and warning fields are left untouched. Assumes src.Symbles
-        /// holds four non-null entries, or the copy constructor throws.
+        /// holds no null entries, or the copy constructor throws.
         /// </summary>
         public void CopyFrom(CTacticSetting src)
         {
-            this.Symbles = new CTacticsSymbleSetting[4];
-            for (int i = 0; i < 4; i++)
+            this.Symbles = new CTacticsSymbleSetting[Math.Min(4, src.Symbles.Length)];
+            for (int i = 0; i < this.Symbles.Length; i++)
             {
                 this.Symbles[i] = new CTacticsSymbleSetting(src.Symbles[i]);
             }
