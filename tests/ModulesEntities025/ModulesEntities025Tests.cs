@@ -1,7 +1,11 @@
+using System.IO;
+using System.Xml.Serialization;
 using BriviVik.Modules.Entities;
 using torsafen;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Sys;
+using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.TradeUnit;
 using Xunit;
 
 namespace Tests.ModulesEntities025
@@ -26,6 +30,28 @@ namespace Tests.ModulesEntities025
             Assert.False(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "pTradeCapitalRatio"));
             Assert.True(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "ptradecapitalratio", ETraderVolumeRule.FixedCapitalRatio));
             Assert.False(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "pTradeVolume", ETraderVolumeRule.FixedCapitalRatio));
+        }
+
+        // A trade setting restored from the engine takes its capital from it and keeps the
+        // defaults for the rest, so a position can still open.
+        [Fact]
+        public void EngineTradeSettingKeepsDefaultVolume()
+        {
+            var setting = new CTacticTradeSetting(new NativeStrategyTradeSetting { dInitCapital = 500000 });
+            Assert.Equal(500000, setting.IniMargin);
+            Assert.Equal(1u, setting.Vol);
+            Assert.Equal(200, setting.MaxPositionNum);
+        }
+
+        // A plot line saved with the formula's default colour loads back as such.
+        [Fact]
+        public void DefaultLineColourSurvivesSaveAndLoad()
+        {
+            var serializer = new XmlSerializer(typeof(CTacticsLineType));
+            var writer = new StringWriter();
+            serializer.Serialize(writer, new CTacticsLineType { Code = "MA1" });
+            var line = (CTacticsLineType)serializer.Deserialize(new StringReader(writer.ToString()));
+            Assert.Equal(ETacShowType.ShowType_Default, line.ShowType);
         }
     }
 }
