@@ -114,7 +114,7 @@ namespace BriviVik.Entities.SoftUser
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Code == null ? 0 : StringComparer.CurrentCulture.GetHashCode(Code);
         }
     }
 
