@@ -213,7 +213,7 @@ namespace SELREREX.TradeChart.Common
 
             for (int ii = resampleStart; ii <= changeToEndIndex; ii++)
             {
-                valueOfItem = yItemList[ii - resampleStart];
+                valueOfItem = yItemList[ii - firstVisibleRecord + 1];
 
                 if (valueOfItem.HasValue)
                 {
@@ -263,12 +263,12 @@ namespace SELREREX.TradeChart.Common
             }
 
             //结尾的一部分序列
-            if (resampleEnd != changeToEndIndex)
+            if (resampleEnd != changeToEndIndex || counter > 0)
             {
 
                 for (int ii = changeToEndIndex + 1; ii <= resampleEnd; ii++)
                 {
-                    valueOfItem = yItemList[ii - resampleStart];
+                    valueOfItem = yItemList[ii - firstVisibleRecord + 1];
                     if (valueOfItem.HasValue)
                     {
 
@@ -338,7 +338,7 @@ namespace SELREREX.TradeChart.Common
 
             for (int ii = resampleStart; ii <= changeToEndIndex; ii++)
             {
-                valueOfItem = yItemList[ii - resampleStart];
+                valueOfItem = yItemList[ii - firstVisibleRecord + 1];
                 if (valueOfItem.HasValue)
                 {
 
@@ -388,11 +388,11 @@ namespace SELREREX.TradeChart.Common
             }
 
             //结尾的一部分序列
-            if (resampleEnd != changeToEndIndex)
+            if (resampleEnd != changeToEndIndex || counter > 0)
             {
                 for (int ii = changeToEndIndex + 1; ii <= resampleEnd; ii++)
                 {
-                    valueOfItem = yItemList[ii - resampleStart];
+                    valueOfItem = yItemList[ii - firstVisibleRecord + 1];
                     if (valueOfItem.HasValue)
                     {
 
@@ -467,7 +467,7 @@ namespace SELREREX.TradeChart.Common
 
             for (int ii = resampleStart; ii <= changeToEndIndex; ii++)
             {
-                valueOfItem = yItemList[ii - resampleStart];
+                valueOfItem = yItemList[ii - firstVisibleRecord + 1];
                 //为记录区间最大最小值相应的索引做准备
                 if (valueOfItem.HasValue)
                 {
@@ -535,11 +535,11 @@ namespace SELREREX.TradeChart.Common
 
             }
             //处理结尾的一部分序列.
-            if (resampleEnd != changeToEndIndex)
+            if (resampleEnd != changeToEndIndex || counter > 0)
             {
                 for (int ii = changeToEndIndex + 1; ii <= resampleEnd; ii++)
                 {
-                    valueOfItem = yItemList[ii - resampleStart];
+                    valueOfItem = yItemList[ii - firstVisibleRecord + 1];
 
                     if (valueOfItem.HasValue)
                     {
