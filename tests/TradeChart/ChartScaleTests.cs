@@ -84,5 +84,26 @@ namespace Tests.TradeChart
             }
             Assert.True(limePixels > 100);
         }
+
+        [Fact]
+        public void LineShape_HitTestAtOnePixelPerBar_SkipsBarWithoutValue()
+        {
+            var chart = new SELREREX.TradeChart.TradeChart { Size = new Size(600, 400) };
+            chart.SetXScaleField("X", XScaleType.Date);
+            chart.AddChartDiv(0, true);
+            var line = chart.AddLine("MA", 0);
+            chart.AddLine("VOL", 0);
+            for (int i = 0; i < 30; i++)
+            {
+                chart.SetValue("VOL", 10.0 + i, 20240101.0 + i);
+                if (i % 2 == 0)
+                    chart.SetValue("MA", 100.0 + i, 20240101.0 + i);
+            }
+            chart.ResetVisibleRecord();
+            chart.RefreshGraph();
+            chart.XScalePixel = 1;
+
+            Assert.False(line.HitSelectShape(chart.GetChartDiv(0), 1, 100));
+        }
     }
 }
