@@ -114,6 +114,15 @@ namespace ZenleTec.Modules.Trade.Services
         void MobileWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
+            if (e.Error != null)
+            {
+                Logger.Info("TacticMonitorService.Worker_DoWork ex:" + e.Error.Message);
+                if (worker == m_mobileworker)
+                {
+                    m_mobileworker = null;
+                }
+                return;
+            }
             BackGroundWorkerModel model = e.Result as BackGroundWorkerModel;
 
             // 如果已经结束，队列删掉就好；
