@@ -27,7 +27,9 @@ namespace System.Collections.Concurrent
 
         public ConcurrentHashSet(IEnumerable<T> collection)
         {
-            dict = new ConcurrentDictionary<T, T>(collection.Select(x => new KeyValuePair<T, T>(x, x)));
+            dict = new ConcurrentDictionary<T, T>();
+            foreach (var x in collection)
+                dict.TryAdd(x, x);
         }
 
         public ConcurrentHashSet()
