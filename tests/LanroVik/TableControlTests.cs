@@ -52,5 +52,18 @@ namespace Tests.LanroVik
             Assert.Equal(-1, table.Rows.GetNextRow(1));
             Assert.Equal(-1, table.Rows.GetPreViousRow(0));
         }
+
+        [Fact]
+        public void SortedRowsFollowItemsInsertedAndRemovedInTheSource()
+        {
+            var items = new BindingList<Item> { new Item { Code = "a", Price = 3 }, new Item { Code = "b", Price = 1 }, new Item { Code = "c", Price = 2 } };
+            var table = CreateTable(items);
+            table.Columns[1].SortOrder = SortOrder.Descending;
+
+            items.Insert(0, new Item { Code = "d", Price = 4 });
+            items.RemoveAt(2);
+
+            Assert.Equal(new[] { "a", "c", "d" }, table.Rows.Select(r => items[r.ListSourceIndex].Code).ToArray());
+        }
     }
 }
