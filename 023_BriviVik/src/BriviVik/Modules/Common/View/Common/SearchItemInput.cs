@@ -181,15 +181,12 @@ namespace BriviVik.Modules.Common.View.Common
         {
             base.OnLoad(e);
 
-            Task.Run(() =>
-            {
-                this.txtSearchItem.TextChanged += TxtSearchItem_TextChanged;
-                this.dgvItems.CellFormatting += DgvItems_CellFormatting;
+            this.txtSearchItem.TextChanged += TxtSearchItem_TextChanged;
+            this.dgvItems.CellFormatting += DgvItems_CellFormatting;
 
-                this.dgvItems.MouseDown += DgvItems_MouseDown;
-                this.dgvItems.KeyDown += DgvItems_KeyDown;
-                this.txtSearchItem.KeyDown += TxtSearchItem_KeyDown;
-            });
+            this.dgvItems.MouseDown += DgvItems_MouseDown;
+            this.dgvItems.KeyDown += DgvItems_KeyDown;
+            this.txtSearchItem.KeyDown += TxtSearchItem_KeyDown;
         }
 
         private void DgvItems_KeyDown(object sender, KeyEventArgs e)
