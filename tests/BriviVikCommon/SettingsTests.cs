@@ -1,6 +1,9 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using BriviVik.Common;
+using BriviVik.Modules.Common.Model;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
 using BriviVik.Modules.Model.Settings;
@@ -28,6 +31,29 @@ namespace Tests.BriviVikCommon
             finally
             {
                 File.Delete(SystemConfig.SysStockBenchmarkPriceFile);
+            }
+        }
+
+        // The custom quote field names are saved before anything in this run has read them (their cache
+        // is empty, as at start): the names already in the file stay.
+        [Fact]
+        public void QuoteFieldNamesSavedBeforeFirstReadKeepTheStoredNames()
+        {
+            var file = QuoteFieldName.QuoteFieldNameFile;
+            var cache = (ConcurrentDictionary<QuoteCustomField, QuoteFieldName>)typeof(QuoteFieldName).GetField("quoteFieldNameDic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            try
+            {
+                Serializer.XmlSerializerToFile(new List<QuoteFieldName> { new QuoteFieldName { FieldID = QuoteCustomField.CustomField1, FieldName = "Basis" } }, file);
+                cache.Clear();
+                QuoteFieldName.SaveQuoteFieldNameList();
+                cache.Clear();
+
+                Assert.Equal("Basis", QuoteFieldName.GetFieldName(QuoteCustomField.CustomField1));
+            }
+            finally
+            {
+                File.Delete(file);
+                cache.Clear();
             }
         }
 
