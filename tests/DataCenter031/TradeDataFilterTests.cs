@@ -50,6 +50,23 @@ namespace Tests.DataCenter031
             view.FindForm().Close();
         }
 
+        // 账户权益 in account-only mode, as the account pages ask it: no 品种 is ticked, and the query still lists the
+        // signed-in account's capital.
+        [Fact]
+        public void AccountOnlyCapitalQueryRunsWithNoCategoryTicked()
+        {
+            OpenAfterFills(new NativeCodeID("rb2510", NativeExchange.SHFE, 1001)).FindForm().Close();
+            var model = new TradeDataModel { IsOnlyShowAccounts = true, SelectedRecordType = NativeTradingDataReqFlag.TDR_Capital };
+            var refresh = model.RefreshFilterAsync();
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return refresh.IsCompleted; }, 20000));
+            model.CheckAccounts(new[] { model.Accounts.First(a => a.Value.StartsWith("880001 ")).Value });
+
+            var query = model.QueryAsync(new BriviVik.Base.ProgressHelper(), CancellationToken.None);
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return query.IsCompleted; }, 20000));
+            Assert.Null(query.Exception);
+            Assert.NotEmpty(model.TradeAccountInfoList);
+        }
+
         // The signed-in account's fills on the contracts, then the page (shown) with its filters refreshed.
         private static TradeDataUC OpenAfterFills(params NativeCodeID[] codes)
         {
