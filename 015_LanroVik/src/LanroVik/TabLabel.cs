@@ -78,11 +78,12 @@ public class TabLabel : PanelEx
         if (ShowTopSpaceLine)
         {
             pen.Color = SelectedTabColor;
-            e.Graphics.DrawLine(pen, e.ClipRectangle.Width - this.BorderWidth, e.ClipRectangle.Y, e.ClipRectangle.Width - this.BorderWidth, e.ClipRectangle.Y + TabSpace);
+            e.Graphics.DrawLine(pen, ClientRectangle.Width - this.BorderWidth, ClientRectangle.Y, ClientRectangle.Width - this.BorderWidth, ClientRectangle.Y + TabSpace);
         }
 
         // Tabs are stacked top to bottom, starting TabSpace below the top and shifted by
         // TabOffset.
+        tabButtons.Clear();
         var y = TabSpace + TabOffset;
         for (var i = 0; i < tabControl.TabPages.Count; i++)
         {
@@ -165,7 +166,7 @@ public class TabLabel : PanelEx
         {
             if (isMouseDown)
             {
-                if (isContains)
+                if (isContains && i < tabControl.TabPages.Count)
                 {
                     // SelectTab takes the page index, which matches the key because buttons are
                     // stored by page index.
