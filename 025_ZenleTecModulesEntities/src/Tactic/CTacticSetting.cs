@@ -116,7 +116,7 @@ namespace ZenleTec.Modules.Entities.Tactic
         public void CopyCommon(CTacticSetting src)
         {
             this.Symbles = new CTacticsSymbleSetting[Math.Min(4, src.Symbles.Length)];
-            for (int i = 0; i < 4 && i < src.Symbles.Length; i++)
+            for (int i = 0; i < this.Symbles.Length; i++)
             {
                 if (src.Symbles[i] == null)
                 {
@@ -160,7 +160,7 @@ namespace ZenleTec.Modules.Entities.Tactic
 
             this.Symbles = new CTacticsSymbleSetting[Math.Min(4, src.Symbles.Length)];
 
-            for (int i = 0; i < 4 && i < src.Symbles.Length; i++)
+            for (int i = 0; i < this.Symbles.Length; i++)
             {
                 if (src.Symbles[i] == null) continue;
                 this.Symbles[i] = new CTacticsSymbleSetting(src.Symbles[i]);

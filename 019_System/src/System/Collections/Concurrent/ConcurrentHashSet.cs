@@ -25,11 +25,8 @@ namespace System.Collections.Concurrent
             dict = new ConcurrentDictionary<T, T>(comparer);
         }
 
-        public ConcurrentHashSet(IEnumerable<T> collection)
+        public ConcurrentHashSet(IEnumerable<T> collection) : this(collection, EqualityComparer<T>.Default)
         {
-            dict = new ConcurrentDictionary<T, T>();
-            foreach (var x in collection)
-                dict.TryAdd(x, x);
         }
 
         public ConcurrentHashSet()
