@@ -34,9 +34,9 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         /// </summary>
         public GoodsTradeSetting(NativeInstrumentTradeSetting src)
         {
-            // Native interest rate is a fraction and CurrentPercent is a whole percent; the cast
-            // truncates, so 0.0125 becomes 1, not 1.25.
-            CurrentPercent = (int)(src.dInterestRate * 100.0);
+            // Native interest rate is a fraction and CurrentPercent is a whole percent; the value
+            // is rounded to the nearest whole percent, so 0.0125 becomes 1, not 1.25.
+            CurrentPercent = (int)System.Math.Round(src.dInterestRate * 100.0);
             // Native Percent maps to the FeeOfContract flag, shown in yuan, and keeps its value;
             // any other model type is scaled by 100 to the percent shown with the
             // PercentOfTotalAccount flag, so 0.1 becomes 10.
@@ -89,7 +89,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         public void CopyFrom(NativeInstrumentTradeSetting src)
         {
             // Same conversion as the native-converting constructor; change both together.
-            CurrentPercent = (int)(src.dInterestRate * 100.0);
+            CurrentPercent = (int)System.Math.Round(src.dInterestRate * 100.0);
             if (src.marginRate.modelType == FeeModelType.Ratio)
             {
                 LongMargin = src.marginRate.longMargin;
