@@ -169,8 +169,9 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             }
             set
             {
-                // Runs before the null check below, so this setter throws when DataObject is null.
-                DataObject.NativeLoadStatus = value;
+                // Stores the status only when a DataObject is attached.
+                if (this.DataObject != null)
+                    DataObject.NativeLoadStatus = value;
                 // Refreshes StatusEx first so that RunStatuDesc, raised at the end, sees the new
                 // text.
                 RefreshStatusEx();
