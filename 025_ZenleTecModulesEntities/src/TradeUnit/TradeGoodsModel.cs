@@ -31,13 +31,14 @@ namespace ZenleTec.Modules.Entities.TradeUnit
         }
 
         /// <summary>
-        /// Does not chain to the default constructor, so LayerIndex stays 0 and IsDeleted false.
+        /// Does not chain to the default constructor; it sets LayerIndex to -1 itself and leaves IsDeleted false.
         /// The copy gets a new RefID, so two copies never share one.
         /// </summary>
         public TradeGoodsModel(TradeGoodsModel src)
         {
             GoodsSetting = new GoodsSettingModel(src.GoodsSetting);
 
+            LayerIndex = -1;
             ID = src.ID;
             RefID = Guid.NewGuid().ToString();
             Selected = src.Selected;
