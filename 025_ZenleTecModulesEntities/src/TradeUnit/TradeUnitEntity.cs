@@ -18,7 +18,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
 
         /// <summary>
         /// Copy constructor: rate settings are copied one by one, while AccountID is shared with
-        /// the source and bBaseAccount is not copied.
+        /// the source and bBaseAccount is copied.
         /// </summary>
         public CAccountTradeUnitSetting(CAccountTradeUnitSetting src)
         {
@@ -27,6 +27,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             Selected = src.Selected;
 
             AccountID = src.AccountID;
+            bBaseAccount = src.bBaseAccount;
 
             RateSettings = new List<CRateTradeUnitSetting>();
             foreach (CRateTradeUnitSetting rate in src.RateSettings)
