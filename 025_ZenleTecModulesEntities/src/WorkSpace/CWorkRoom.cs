@@ -83,24 +83,31 @@ namespace ZenleTec.Modules.Entities.WorkSpace
             CWorkRoom item = null;
 
             XmlSerializer serializer = new XmlSerializer(typeof(CWorkRoom));
-            XmlTextReader reader = new XmlTextReader(new StreamReader(filename, Encoding.UTF8));
-            // DTDs are ignored and no resolver is set, so reading the file does not fetch external
-            // resources.
-            reader.DtdProcessing = DtdProcessing.Ignore;
-            reader.XmlResolver = null;
-            if (reader.ReadToFollowing("WorkRoom"))
+            XmlTextReader reader = null;
+            try
             {
-                try
+                reader = new XmlTextReader(new StreamReader(filename, Encoding.UTF8));
+                // DTDs are ignored and no resolver is set, so reading the file does not fetch external
+                // resources.
+                reader.DtdProcessing = DtdProcessing.Ignore;
+                reader.XmlResolver = null;
+                if (reader.ReadToFollowing("WorkRoom"))
                 {
                     item = serializer.Deserialize(reader) as CWorkRoom; 
                 }
-                catch
+            }
+            catch
+            {
+                item = null;
+            }
+            finally
+            {
+                if (reader != null)
                 {
-                    item = null;
+                    reader.Close();
                 }
             }
 
-            reader.Close();
             return item;
         }
     }
