@@ -420,7 +420,7 @@ namespace ZenleTec.Modules.Insert
                 {
                     // Strategies switched off by the user or system switch are excluded before any
                     // matching is done.
-                    if (tacticItem.Tactic.IsUserType ? !EnableUserTactic : !EnableSysTactic)
+                    if (!CheckTactic(tacticItem.Tactic))
                         continue;
                 }
 
