@@ -187,8 +187,9 @@ namespace BriviVik.Modules.KChart
           styleItem.SetObject(barPlotRowIndexList[barPlotIndex], plotItem.eLineStyle);
         }
       }
-      // The list must not be empty here, or indexing Count - 1 throws; the earlier loop tolerates
-      // an empty list but this line does not.
+      // An empty list has no last bar, so the last value is left as it was.
+      if (layerPlot.BarPlotList.Count == 0)
+        return;
       var lastBarPlot = layerPlot.BarPlotList[layerPlot.BarPlotList.Count - 1];
       if (lastBarPlot.PlotItems.ContainsKey(plotName))
         tradeChart.DataSource.Default.SetLastValue(lastBarPlot.DealTime, shapeName, lastBarPlot.PlotItems[plotName].dDoubleValue);
@@ -658,9 +659,9 @@ namespace BriviVik.Modules.KChart
       // stored periods.
       if (timePeriods == null || (dateTime != DateTime.MinValue && dateTime.Date < DateTime.Today))
       {
-        // For the DateTime.MaxValue passed by the code-only overload, AddDays with a positive
-        // offset overflows and throws, so that path only works while stored periods exist.
-        var time = dateTime.AddDays(offsetDays);
+        // The DateTime.MaxValue passed by the code-only overload asks for the latest property; with
+        // a positive offset it is counted from the current time, so AddDays does not overflow.
+        var time = (dateTime == DateTime.MaxValue && offsetDays > 0 ? DateTime.Now : dateTime).AddDays(offsetDays);
         // A non-empty returned string is the error text; the lookup still falls through and
         // codeProp may be null, which yields an empty session list.
         var info = GoodsPropertyService.Instance.GetCodeProperty(contractProperty.CodeID, time , out NativeCodeProperty codeProp);
