@@ -256,10 +256,14 @@ namespace BriviVik.Modules.KChart.Models
             }
             if (fromShapePlotItem.PlotItemStyle != null)
             {
+                if (toShapePlotItem.PlotItemStyle == null)
+                {
+                    toShapePlotItem.PlotItemStyle = new TBPlotItemStyle();
+                }
                 if (fromShapePlotItem.PlotItemStyle.Color.HasValue)
                 {
-                    // Assumes the cached shape has a style; a cached shape with a null
-                    // PlotItemStyle throws here when a style is pushed.
+                    // A cached shape without a style is given an empty one above, so the
+                    // pushed values are merged into it.
                     toShapePlotItem.PlotItemStyle.Color = fromShapePlotItem.PlotItemStyle.Color;
                 }
                 if (fromShapePlotItem.PlotItemStyle.LineType.HasValue)
