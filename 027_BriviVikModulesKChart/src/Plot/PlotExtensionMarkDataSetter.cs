@@ -63,10 +63,10 @@ namespace BriviVik.Modules.KChart.Plot
                 // 确保列.
                 tradeChart.DataSource.Default.EnsureCloumns(shapeName, EColumnDataType.Extentions);
 
-                // This writes one mark per series entry, keyed by its x value, so entries with the
-                // same x overwrite each other. When DY is shorter than the series, y becomes NaN
-                // and the text falls back to StrData inside CreateExtensionMarkData.
-                for (int i = 0; i < plotItem.Str1DData.Count; i++)
+                // This writes one mark per series entry that has an x value, keyed by that x value,
+                // so entries with the same x overwrite each other. When DY is shorter than the
+                // series, y becomes NaN and the text falls back to StrData inside CreateExtensionMarkData.
+                for (int i = 0; i < plotItem.Str1DData.Count && i < plotItem.DX.Count; i++)
                 {
                     double xVal = plotItem.DX[i];
                     double yVal = i < plotItem.DY.Count ? plotItem.DY[i] : double.NaN;
