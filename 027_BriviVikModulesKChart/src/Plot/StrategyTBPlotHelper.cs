@@ -886,7 +886,7 @@ namespace BriviVik.Modules.KChart.Plot
                     DynamicColumnModel item = new DynamicColumnModel()
                     {
                         RowValueType = rowType,
-                        ValueType = nchangeData.type,
+                        ValueType = nchangeData?.type ?? NativeTBLDataType.DataType_Void,
                         DynamicRowData = rowData,
                         DynamicColData = colData,
                     };
@@ -1371,11 +1371,13 @@ namespace BriviVik.Modules.KChart.Plot
                     for (int i = 0; i < tryTradeChart.DataSource.Default.RowCount; i++)
                     {
                         double xVal = tryTradeChart.GetXValue(i);
-                        // A ranged Kline clear reads both X1 and X2 through .Value, so a partial
-                        // clear needs both bounds set.
-                        if (xVal.DoubleGE(plotItem.ClearData.X1.Value))
+                        // A missing or negative bound means that end is open, as for line and bar
+                        // clears.
+                        double beginX = plotItem.ClearData.X1 ?? -1;
+                        double endX = plotItem.ClearData.X2 ?? -1;
+                        if (xVal.DoubleGE(beginX) || beginX < 0)
                         {
-                            if (xVal.DoubleLE(plotItem.ClearData.X2.Value))
+                            if (xVal.DoubleLE(endX) || endX < 0)
                             {
                                 tryTradeChart.SetValue(openName, null, xVal);
                                 tryTradeChart.SetValue(closeName, null, xVal);
