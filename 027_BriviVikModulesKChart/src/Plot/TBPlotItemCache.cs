@@ -299,6 +299,10 @@ namespace BriviVik.Modules.KChart.Plot
             //图元样式
             if (fromShapePlotItem.PlotItemStyle != null)
             {
+                if (toShapePlotItem.PlotItemStyle == null)
+                {
+                    toShapePlotItem.PlotItemStyle = new TBPlotItemStyle();
+                }
                 if (fromShapePlotItem.PlotItemStyle.Color.HasValue)
                 {
                     toShapePlotItem.PlotItemStyle.Color = fromShapePlotItem.PlotItemStyle.Color;
