@@ -250,7 +250,15 @@ namespace BriviVik.Modules.KChart.Plot
                 }
             }
 
-            this.CopyDataTo(plotItem, requireStoreData);
+            if (requireStoreData)
+            {
+                this.CopyDataTo(plotItem, requireStoreData);
+            }
+            else
+            {
+                // Column settings are not data: the cache reads them from the cloned shape.
+                this.UpdateColumnInfo(plotItem);
+            }
             return plotItem;
         }
 
