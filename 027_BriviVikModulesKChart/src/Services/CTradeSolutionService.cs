@@ -28,6 +28,8 @@ namespace BriviVik.Modules.KChart.Services
         private NativeImportSetting moduleImportSetting;
         private int moduleMode;
         private bool disposedValue;
+        private readonly object pushLock = new object();
+        private bool workerRunning;
 
 
         /// <summary>
@@ -80,9 +82,24 @@ namespace BriviVik.Modules.KChart.Services
         private void Push(ITradeSolutionAction tradeSolutionAction)
         {
             actionQueue.Enqueue(tradeSolutionAction);
-            if (serviceTask == null || serviceTask.IsCompleted)
+            lock (pushLock)
             {
-                CreateServiceTask();
+                if (!workerRunning || serviceTask == null || serviceTask.IsCompleted)
+                {
+                    workerRunning = true;
+                    CreateServiceTask();
+                }
+            }
+        }
+
+        private bool TryFinishWorker()
+        {
+            lock (pushLock)
+            {
+                var queue = actionQueue;
+                if (queue != null && !queue.IsEmpty) return false;
+                workerRunning = false;
+                return true;
             }
         }
 
@@ -96,7 +113,7 @@ namespace BriviVik.Modules.KChart.Services
             serviceTask = Task.Run(() =>
             {
                 int timeOut = 0;
-                while (timeOut < 3 && !cancel)
+                while (!cancel && (timeOut < 3 || !TryFinishWorker()))
                 {
                     // cancel is checked only between actions, so an action already running always
                     // finishes.
