@@ -2166,15 +2166,17 @@ namespace BriviVik.Modules.KChart.Services
             }
 
             /// <summary>
-            /// Copies the opens up to and including barindex into the working list and returns that
+            /// Copies the opens up to and including barindex that the working list does not hold
+            /// yet into the working list and returns that
             /// same list, not a new one. Callers that add to the returned list also add to
             /// m_PreOpenSignalList, and RemoveAtCurrenBar depends on that. The loop stops at the
             /// first later bar, so OpenSignalInfoList must stay in ascending bar order.
             /// </summary>
             public List<COpenSignalInfo> ReadOpenSignalList(long barindex)
             {
-                foreach (var openSignalinfo in OpenSignalInfoList)
+                for (int i = m_PreOpenSignalList.Count; i < OpenSignalInfoList.Count; i++)
                 {
+                    var openSignalinfo = OpenSignalInfoList[i];
                     if (openSignalinfo.BarIndex > barindex)
                     {
                         break;
@@ -2304,6 +2306,10 @@ namespace BriviVik.Modules.KChart.Services
                      
                 foreach (var opensignal in openDigest)
                 {
+                    if (opensignal.IsHandled)
+                    {
+                        continue;
+                    }
                     //多头队列中res.real_price >= open.real_price 视为盈利
                     if (NormalCommon.IsZero(tradesignal.avgPrice - opensignal.Price, 1E-6))
                     {
@@ -2361,6 +2367,10 @@ namespace BriviVik.Modules.KChart.Services
                 var openDigest = this.SellSymble.ReadOpenSignalList(tradesignal.dealTime);
                 foreach (var opensignal in openDigest)
                 {
+                    if (opensignal.IsHandled)
+                    {
+                        continue;
+                    }
                     //空头队列中res.real_price <= open.real_price视为盈利
                     if (NormalCommon.IsZero(tradesignal.avgPrice - opensignal.Price, 1E-6))
                     {
