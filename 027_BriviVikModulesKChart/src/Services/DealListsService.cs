@@ -52,7 +52,7 @@ namespace BriviVik.Modules.KChart.Services
 
         public void onReset()
         {
-            dealList.ClearData();
+            dealList?.ClearData();
         }
 
         public void onError(NativeError error)
