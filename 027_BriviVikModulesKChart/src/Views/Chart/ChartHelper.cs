@@ -36,10 +36,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // since the cached property describes the current trading day.
             if (tempPeriods == null || (dateTime != DateTime.MinValue && dateTime.Date < DateTime.Today))
             {
-                // With DateTime.MaxValue a positive offset would overflow AddDays and throw, so
-                // this path is only reached from the overload above when the periods are missing
-                // and the offset is zero or negative.
-                DateTime date = dateTime.AddDays(offsetDays);
+                // DateTime.MaxValue means no date was given (the latest property); with a positive
+                // offset the current time is the base date, so AddDays cannot overflow.
+                DateTime date = (dateTime == DateTime.MaxValue && offsetDays > 0 ? DateTime.Now : dateTime).AddDays(offsetDays);
                 //合约属性过老，尝试重新读取
 
                 var error = GoodsPropertyService.Instance.GetCodeProperty(
