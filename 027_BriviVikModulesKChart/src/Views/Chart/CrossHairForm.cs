@@ -105,7 +105,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // Lowest allowed scroll offset, as a negative number. For example, a list 300 px tall
             // in a 200 px viewport gives -100, so the last row can sit at the bottom edge but no
             // further.
-            var endOffsetHeight = (indexListTotalHeight - indexListRect.Height) * -1;
+            var endOffsetHeight = System.Math.Min(0, (indexListTotalHeight - indexListRect.Height) * -1);
             if (offsetHeight < 0 && offsetHeight < endOffsetHeight)
             {
                 offsetHeight = endOffsetHeight;
@@ -415,6 +415,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
             lableValBrush.Dispose();
             avgPriceLabelBrush.Dispose();
+            myFont.Dispose();
         }
 
 
