@@ -241,7 +241,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     // LParam of a non-client button message packs screen coordinates, and
                     // subtracting Location makes them window-relative. For example, a click at
                     // (520, 310) with the window at (500, 300) gives (20, 10).
-                    Point wmPoint = new Point(m.LParam.ToInt32());
+                    Point wmPoint = new Point(unchecked((int)m.LParam.ToInt64()));
                     Point managerPoint = new Point(wmPoint.X - this.Location.X, wmPoint.Y - this.Location.Y);
                     var eventArgs = new MouseEventArgs(MouseButtons.None, 1, managerPoint.X, managerPoint.Y, 0);
 
