@@ -572,8 +572,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
             var upper = CommonHelper.FormatNumberString(this.tickEntity.UpperLimit, this.tickEntity.CodeID);
             var lower = CommonHelper.FormatNumberString(this.tickEntity.LowerLimit, this.tickEntity.CodeID);
 
-            var upDiff = CommonHelper.FormatNumberString(this.tickEntity.Fluctuation, this.tickEntity.CodeID);
-            upDiff = this.tickEntity.Fluctuation > 0 ? "+" + upDiff : upDiff;
+            var upDiff = CommonHelper.FormatNumberString(this.tickEntity.FluctuationC, this.tickEntity.CodeID);
+            upDiff = this.tickEntity.FluctuationC > 0 ? "+" + upDiff : upDiff;
             var upPercent = $"{this.tickEntity.FluctuationCSpread:P}";
 
             var totalVol = CommonHelper.TurnOverFormatString(this.tickEntity.TotalVol);
@@ -643,13 +643,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     xOffset += (int)size.Width + hValue;
                 }
 
-                this.helper.Brush.Color = CommonHelper.DataToColor(Convert.ToDouble(this.tickEntity.Fluctuation), this.helper.IsDarkText);
+                this.helper.Brush.Color = CommonHelper.DataToColor(Convert.ToDouble(this.tickEntity.FluctuationC), this.helper.IsDarkText);
 
                 size = g.MeasureString(upDiff, this.helper.DataFont);
                 g.DrawString(upDiff, this.helper.DataFont, this.helper.Brush, xOffset, yOffset);
                 xOffset += (int)size.Width + hValue;
 
-                this.helper.Brush.Color = CommonHelper.DataToColor(Convert.ToDouble(this.tickEntity.FluctuationSpread), this.helper.IsDarkText);
+                this.helper.Brush.Color = CommonHelper.DataToColor(Convert.ToDouble(this.tickEntity.FluctuationCSpread), this.helper.IsDarkText);
                 size = g.MeasureString(upPercent, this.helper.DataFont);
                 g.DrawString(upPercent, this.helper.DataFont, this.helper.Brush, new RectangleF(xOffset, yOffset, this.HeadWidth - xOffset, size.Height), this.helper.FmtTrim);
 
