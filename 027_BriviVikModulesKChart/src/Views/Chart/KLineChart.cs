@@ -598,9 +598,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
         private void OwnerForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             Form ownerForm = this.FindForm();
-            // Hide only while this form still owns the window; another chart may already have
-            // claimed it.
-            if (crossHairWindow != null && crossHairWindow.Owner == ownerForm)
+            // Hide only while this form still owns the window or it was left without an owner
+            // while closing; another chart may already have claimed it.
+            if (crossHairWindow != null && (crossHairWindow.Owner == ownerForm || crossHairWindow.Owner == null))
             {
                 crossHairWindow.Hide();
             }
