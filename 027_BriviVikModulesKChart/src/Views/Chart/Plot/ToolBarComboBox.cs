@@ -31,6 +31,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
         /// </summary>
         public event Func<string, string> ChineseSpellEvent;
         private int lastSelectedIndex = -1;
+        private object lastSelectedItem = null;
 
         #region Method
         public ToolBarComboBox()
@@ -45,6 +46,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
         {
             // Remembers the selection at opening so Escape can restore it.
             lastSelectedIndex = this.SelectedIndex;
+            lastSelectedItem = this.SelectedItem;
         }
 
         private void PlotToolComboBox_DropDownClosed(object sender, EventArgs e)
@@ -77,7 +79,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
                         // The flag is set around the restore so handlers see IsIgnore as true
                         // during the change it causes.
                         this.isEnter = true;
-                        this.SelectedIndex = this.lastSelectedIndex;
+                        this.SelectedIndex = this.lastSelectedItem == null ? -1 : this.Items.IndexOf(this.lastSelectedItem);
                         this.isEnter = false;
                     }
                 }
