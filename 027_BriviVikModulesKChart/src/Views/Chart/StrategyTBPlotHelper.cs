@@ -782,8 +782,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 object rowInfo = null;
                 NativeTBLDataType dynType = default(NativeTBLDataType);
 
-                // ValueType is read from change-data without a null check. change-col therefore
-                // requires change-data whenever the header is non-empty. A duplicate header throws
+                // ValueType is read from change-data when present, otherwise it keeps the default
+                // type. A duplicate header throws
                 // from Dictionary.Add.
                 columnHead = keyData.content as string;
 
@@ -805,7 +805,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     var dynamicCol = new DynamicColumnModel()
                     {
                         RowValueType = dynType,
-                        ValueType = valueType.type,
+                        ValueType = valueType != null ? valueType.type : default(NativeTBLDataType),
                         DynamicRowData = rowInfo,
                         DynamicColData = colInfo
                     };
@@ -1278,7 +1278,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                                 var x = tryTradeChart.GetXValue(i);
 
                                 //只有起始区间与结束区间都有效才清除相关数据
-                                if (ClientUtils.DoubleGE(x, plotItem.ClearData.X1.Value))
+                                if (plotItem.ClearData.X1.HasValue && plotItem.ClearData.X2.HasValue
+                                    && ClientUtils.DoubleGE(x, plotItem.ClearData.X1.Value))
                                 {
                                     if (ClientUtils.DoubleLE(x, plotItem.ClearData.X2.Value))
                                     {
@@ -1480,10 +1481,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     if (col != null)
                     {
                         col.ValueType = ConvertValueType(plotItem.DataType);
-                        // beginIndex is read once before the loop, so every column added in this
-                        // batch gets the same DataIndex, max + 1.
-                        col.DataIndex = beginIndex + 1;
-                        col.VisibleIndex = beginIndex + 1;
+                        // beginIndex is read once before the loop, so columns added in this batch
+                        // get successive DataIndex values from max + 1.
+                        col.DataIndex = beginIndex + 1 + i;
+                        col.VisibleIndex = beginIndex + 1 + i;
                     }
                 }
             }
