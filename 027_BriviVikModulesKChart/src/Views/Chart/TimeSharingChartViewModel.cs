@@ -356,8 +356,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
             }
 
-            // timeSalesPeriods is dereferenced here even though it was null-checked above. A null
-            // list throws at this point.
+            // A null list is treated as empty from here on.
+            timeSalesPeriods = timeSalesPeriods ?? new List<NativeTimeSalesPeriod>();
             foreach (var item in timeSalesPeriods)
             {
                 List<TimeAxiData> vecDayAxis = new List<TimeAxiData>();
