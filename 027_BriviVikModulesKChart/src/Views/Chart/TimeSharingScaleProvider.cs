@@ -110,8 +110,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         LineData dataAxiLineStyle = new LineData { LineColor = gridStyle.LineColor, LineWidth = 1, LineStyle = null };
         // Starts one record before the first visible one, so the label at the left edge is drawn
-        // too; when this index is negative the whole time axis loop is skipped.
-        int first = RenderContext.FirstVisibleRecord - 1;
+        // too; the index is never taken below 0.
+        int first = Math.Max(0, RenderContext.FirstVisibleRecord - 1);
         int last = RenderContext.LastVisibleRecord;
         if (first >= 0)
         {
