@@ -17,8 +17,8 @@ namespace BriviVik.Modules.KChart.Views
         public DataWinViewModel ViewModel { get; private set; } = new DataWinViewModel();
 
         /// <summary>
-        /// Invoked on the worker thread, not the UI thread. The worker starts in the constructor,
-        /// so this must be assigned before that thread reads it.
+        /// Invoked on the worker thread, not the UI thread. The worker starts when the control
+        /// loads, so this must be assigned before then.
         /// </summary>
         public Func<List<NativeKLineData>> ReadLayerKLineData;
 
@@ -38,9 +38,6 @@ namespace BriviVik.Modules.KChart.Views
             m_Worker.DoWork += Worker_DoWork;
             m_Worker.ProgressChanged += Worker_ProgressChanged;
             m_Worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
-            // Loading starts at construction, before Load runs and before the grid is bound. Rows
-            // that arrive early wait in Records until the grid pulls them.
-            m_Worker.RunWorkerAsync();
         }
 
         /// <summary>
@@ -151,6 +148,11 @@ namespace BriviVik.Modules.KChart.Views
             {
                 parentFrom.FormClosed += Container_FormClosed;
             }
+
+            // Loading starts here, after the callback has been assigned and before the grid is
+            // bound. Rows that arrive early wait in Records until the grid pulls them.
+            if (!m_Worker.IsBusy)
+                m_Worker.RunWorkerAsync();
 
             if (ViewModel == null)
                 return;
