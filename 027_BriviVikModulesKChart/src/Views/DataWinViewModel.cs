@@ -115,10 +115,9 @@ namespace BriviVik.Modules.KChart.Views {
                 var firstLine = "时间,开盘价,最高价,最低价,收盘价,成交量,持仓量";
 
                 // The time pattern is built into the row so file times match the grid's time
-                // column. Price fields use plain "F", which follows the current culture's default
-                // of two decimals rather than PriceFormatString, so 1234.567 is written as 1234.57
-                // whatever decDigit was.
-                var strrow = "{0:" + TimeFormatString + "},{1:F},{2:F},{3:F},{4:F},{5},{6}";
+                // column. Price fields use PriceFormatString, so they keep the decimal count
+                // given to Init.
+                var strrow = "{0:" + TimeFormatString + "},{1:" + PriceFormatString + "},{2:" + PriceFormatString + "},{3:" + PriceFormatString + "},{4:" + PriceFormatString + "},{5},{6}";
                 // The file is opened with overwrite, not append, and UTF-8 here writes a byte
                 // order mark, which spreadsheet programs use to read the Chinese header.
                 using (StreamWriter sw = new StreamWriter(filename, false, Encoding.UTF8)) {
