@@ -293,7 +293,15 @@ namespace BriviVik.Modules.KChart.Views
             // The chosen folder is stored, so the next import or export dialog opens in the same
             // place.
             CyvaNix.Common.DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(saveFileDialog.FileName);
-            this.ExportGoodsItems(saveFileDialog.FileName);
+            try
+            {
+                this.ExportGoodsItems(saveFileDialog.FileName);
+            }
+            catch
+            {
+                MessageBoxService.ShowMessage("导出过程中遇到问题，导出失败!", "提示", MessageButton.OK, MessageIcon.Error);
+                return;
+            }
             MessageBoxService.ShowMessage("导出成功！", "提示", MessageButton.OK, MessageIcon.Information);
         }
 
@@ -391,8 +399,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 StringBuilder sb = new StringBuilder();
                 // FileMode.Truncate needs the file to exist already; FileIsExits is called first
-                // for this. If opening still fails, the empty catch means the caller still reports
-                // success.
+                // for this. If opening still fails, the error is passed on to the caller.
                 System.IO.FileStream aFileStream = new System.IO.FileStream(strFilePath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
                 aFileStream.SetLength(0);
                 StreamWriter sw = new StreamWriter(aFileStream, System.Text.Encoding.Default);
@@ -423,6 +430,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             catch
             {
+                throw;
             }
         }
 
