@@ -613,7 +613,15 @@ namespace BriviVik.Modules.KChart.Views
             }
             DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(ofd.FileName);
 
-            ExportGoodsItems(ofd.FileName);
+            try
+            {
+                ExportGoodsItems(ofd.FileName);
+            }
+            catch
+            {
+                MessageBoxService.ShowMessage("导出过程中遇到问题，导出失败!", "提示", MessageButton.OK, MessageIcon.Information);
+                return;
+            }
             
             MessageBoxService.ShowMessage("导出成功！", "提示", MessageButton.OK, MessageIcon.Information);
         }
@@ -771,6 +779,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             catch
             {
+                throw;
             }
         }
 
