@@ -225,10 +225,11 @@ namespace BriviVik.Modules.KChart.Views
             {
                 // The layer list is refreshed between removal and dispose, so indicators stop
                 // using this layer before its graph is disposed.
-                m_View.KLineChart.DeleteChildGraph(m_MasterKLineGraph.Graph);
-                UpdateIndicatorLayerIndex();
-                m_MasterKLineGraph.Graph.Dispose();
+                var masterGraph = m_MasterKLineGraph.Graph;
                 m_MasterKLineGraph.Graph = null;
+                m_View.KLineChart.DeleteChildGraph(masterGraph);
+                UpdateIndicatorLayerIndex();
+                masterGraph.Dispose();
                 return;
             }
             if (!m_htChildKLineGraph.ContainsKey(layerid))
