@@ -475,6 +475,10 @@ namespace BriviVik.Modules.KChart.Views
             RaisePropertyChanged("eKChartDataRange");
             RaisePropertyChanged("EnableCC");
             RaisePropertyChanged("EnableUserChange");
+            RaisePropertyChanged("FormerRights");
+            RaisePropertyChanged("EnableKCutTradeTime");
+            RaisePropertyChanged("KCutTradeTimeFlag");
+            RaisePropertyChanged("EnableKCutShowEndTime");
         }
 
         /// <summary>
@@ -754,7 +758,7 @@ namespace BriviVik.Modules.KChart.Views
             // so the references held by the editor and by the goods stay valid.
             TradeSettingViewModel.TradeSetting.CopyFrom(categorySetting.DefaultTradeSetting, true, true, true);
             TradeSettingViewModel.TradeSetting.CurrentPercent = SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.DefaultTradeSetting.CurrentPercent;
-            TradeSettingViewModel.Init(setting.TradeSetting, false, false);
+            TradeSettingViewModel.Init(setting != null ? setting.TradeSetting : TradeSettingViewModel.TradeSetting, false, false);
             DataChangedAction?.Invoke(2);
 
             var modelList = GetSelectGoodsExpCurrent();
@@ -890,7 +894,7 @@ namespace BriviVik.Modules.KChart.Views
             var categorySetting = SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.GetCategoryTradeSetting(categoryId);
             DelegateSetting.CopyFrom(categorySetting.DefaultDelegateSetting);
             // The mapping editor is re-initialised so that it shows the restored list.
-            MappingSettingViewModel.Init(setting.MappingSetting, true);
+            MappingSettingViewModel.Init(setting != null ? setting.MappingSetting : MappingSettingViewModel.MappingSetting, true);
             DataChangedAction?.Invoke(4);
 
             var modelList = GetSelectGoodsExpCurrent();
