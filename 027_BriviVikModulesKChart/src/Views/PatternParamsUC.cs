@@ -133,9 +133,13 @@
               }));
               if (ShowAllParam)
               {
-                  // The refresh then runs through the CheckedChanged handler, but only once Load
-                  // has attached it. Load also refreshes unconditionally.
-                  this.ckbShowAllParam.Checked = true;
+                  // An unchecked box refreshes through the CheckedChanged handler, but only once
+                  // Load has attached it. An already checked box is refreshed directly. Load also
+                  // refreshes unconditionally.
+                  if (this.ckbShowAllParam.Checked)
+                      this.RefreshParams();
+                  else
+                      this.ckbShowAllParam.Checked = true;
               }
               else
               {
@@ -191,7 +195,7 @@
           /// <summary>
           /// Rebuilds all three areas from m_dtNewOldParams: the direction panel, the group panel
           /// and the grid rows. The locals below shadow the fields of the same name and replace
-          /// them only when their counts differ.
+          /// them whenever the matching area is rebuilt.
           /// </summary>
           private void CkbShowAllParam_CheckedChanged(object sender, EventArgs e)
           {
@@ -301,15 +305,15 @@
                   // and forces a rebuild.
                   this.listTradeSideParam.Clear();
               }
-              else if (listTradeSideParam.Count != this.listTradeSideParam.Count)
+              else
               {
-                  //这个判定条件可以减少些多余的调用
+                  // Rebuilt every time so the controls bind to the current parameter objects.
                   this.listTradeSideParam = listTradeSideParam;
                   this.ResetTradeSideTableLayout();
               }
-              // Group controls follow the same rule, compared by option count. When the counts
-              // match, the panel is hidden if they are zero and otherwise left as it is.
-              if (groupParameterManager.OptionsCount != this.groupParameterManager.OptionsCount)
+              // Group controls are rebuilt whenever there are options or the option count
+              // changed. When both counts are zero, the panel is only hidden.
+              if (groupParameterManager.OptionsCount != this.groupParameterManager.OptionsCount || groupParameterManager.OptionsCount > 0)
               {
                   this.groupParameterManager = groupParameterManager;
                   this.ResetGroupTableLayout();
