@@ -597,7 +597,15 @@ namespace BriviVik.Modules.KChart.Views
             //更新默认的初始化文件夹
             DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(saveFileDialog.FileName);
             //导出数据
-            ExportGoodsItems(saveFileDialog.FileName);
+            try
+            {
+                ExportGoodsItems(saveFileDialog.FileName);
+            }
+            catch
+            {
+                MessageBoxService.ShowMessage("导出过程中遇到问题，导出失败!", "提示", MessageButton.OK, MessageIcon.Information);
+                return;
+            }
 
             MessageBoxService.ShowMessage("导出成功！", "提示", MessageButton.OK, MessageIcon.Information);
         }
@@ -860,8 +868,8 @@ namespace BriviVik.Modules.KChart.Views
                                 {
                                     GoodsKey codeID = new GoodsKey(category, exchange, strID);
                                     strName = GoodsPropertyService.Instance.GetCodeNameByCodeID(codeID, ref msg);
-                                    // msg is shared by all rows and is not cleared, so after the
-                                    // first failed lookup every later row is skipped too.
+                                    // GetCodeNameByCodeID clears msg on every call, so no row is
+                                    // skipped because of an earlier row.
                                     if (string.IsNullOrEmpty(msg))
                                     {
                                         AddGoodsToList(codeID, strName);
@@ -903,7 +911,7 @@ namespace BriviVik.Modules.KChart.Views
             {
                 StringBuilder sb = new StringBuilder();
                 // FileMode.Truncate requires the file to already exist. If opening fails, the
-                // empty catch swallows the error and the caller still reports success.
+                // error is passed on to the caller, which reports the failure.
                 FileStream fs = new FileStream(strFilePath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
                 //清空文件内容
                 fs.SetLength(0);
@@ -944,6 +952,7 @@ namespace BriviVik.Modules.KChart.Views
             }
             catch
             {
+                throw;
             }
         }
 
