@@ -212,6 +212,10 @@ namespace BriviVik.Modules.Model
             {
                 TradeAccounts = null;
             }
+            if (ContractCodeIds != null)
+            {
+                gangedMsg.ContractCodeIds = new List<NativeCodeID>(ContractCodeIds);
+            }
 
             return gangedMsg;
         }
