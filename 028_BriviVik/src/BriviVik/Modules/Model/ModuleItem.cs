@@ -326,11 +326,11 @@ namespace BriviVik.Modules.Model
                 else if (item.Parameters[i] == null && Parameters[i] != null || item.Parameters[i] != null && Parameters[i] == null)
                     return false;
 
-                // Enum parameters are compared as int, so different enum types with the same
-                // numeric value match. The unboxing cast only succeeds for int-backed enums.
-                if (item.Parameters[i].GetType().IsEnum || Parameters[i].GetType().IsEnum)
+                // Enum parameters are compared by numeric value, so different enum types with the
+                // same numeric value match. An enum against a string is compared through ToString below.
+                if ((item.Parameters[i].GetType().IsEnum || Parameters[i].GetType().IsEnum) && !(item.Parameters[i] is string) && !(Parameters[i] is string))
                 {
-                    if ((int)item.Parameters[i] != (int)Parameters[i])
+                    if (Convert.ToDecimal(item.Parameters[i]) != Convert.ToDecimal(Parameters[i]))
                         return false;
                     continue;
                 }
