@@ -159,10 +159,13 @@ namespace BriviVik.Modules.Model
             // MemberwiseClone shares ImportSetting and other references, so only the module list
             // is rebuilt, with each item cloned.
             PageDockAttr pageDockAttr = this.MemberwiseClone() as PageDockAttr;
-            pageDockAttr.ModuleItems = new List<ModuleItem>();
-            foreach (var itemx in ModuleItems)
+            if (moduleItems != null)
             {
-                pageDockAttr.ModuleItems.Add(itemx.Clone() as ModuleItem);
+                pageDockAttr.ModuleItems = new List<ModuleItem>();
+                foreach (var itemx in moduleItems)
+                {
+                    pageDockAttr.ModuleItems.Add(itemx.Clone() as ModuleItem);
+                }
             }
             return pageDockAttr;
         }
