@@ -55,6 +55,8 @@ namespace BriviVik.Modules.Model.Quote
 				Version = source.IndexConfig.Version,
 				UseOverlay = source.IndexConfig.UseOverlay,
 			};
+
+			QuotesType = source.QuotesType;
 		}
 
 		public DataRangeSetting DataRangeSetting { get; set; }
