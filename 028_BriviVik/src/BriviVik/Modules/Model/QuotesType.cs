@@ -181,9 +181,8 @@ namespace BriviVik.Modules.Model
                 return true;
             }
 
-            // The final fallback treats equal hash codes as equal, so a hash collision makes two
-            // distinct boards compare equal.
-            return GetHashCode() == quote.GetHashCode();
+            // Boards that match neither by ID nor by all fields are distinct.
+            return false;
         }
 
         /// <summary>
