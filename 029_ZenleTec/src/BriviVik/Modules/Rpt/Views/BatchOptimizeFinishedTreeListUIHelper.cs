@@ -22,10 +22,10 @@ namespace BriviVik.Modules.Rpt.Views
             for (int i = 0; i < treeList.Columns.Count; i++)
             {
                 var column = treeList.Columns[i];
-                // Slots are taken from VisibleIndex, not the loop index, so a hidden column
-                // (VisibleIndex -1) makes a later lookup throw, and two columns sharing a
+                // Slots are taken from the loop index (collection order), so hidden columns keep
+                // their slot, and two columns sharing a
                 // FieldName make Add throw here.
-                htNameMapIndex.Add(column.FieldName, column.VisibleIndex);
+                htNameMapIndex.Add(column.FieldName, i);
             }
         }
 
