@@ -121,7 +121,7 @@ namespace BriviVik.Modules.Rpt.Views
             gvTarget.SelectRow(rowIndex);
             // The flag is set before the focused row changes, so any focus change handler knows
             // which grid now drives the detail page.
-            m_bFocusedDetailGridCategory = !bTotal;
+            m_bFocusedDetailGridCategory = bTotal;
             gvTarget.FocusedRowHandle = rowIndex;
 
             // The grids and the profit page stay disabled while the await runs. This stops the
@@ -136,7 +136,7 @@ namespace BriviVik.Modules.Rpt.Views
                 // RefreshData can reset the selection and focus. The target row is therefore
                 // selected and focused again after the reports are rebuilt.
                 gvTarget.SelectRow(rowIndex);
-                m_bFocusedDetailGridCategory = !bTotal;
+                m_bFocusedDetailGridCategory = bTotal;
                 gvTarget.FocusedRowHandle = rowIndex;
                 SetFocusedDetailGrid(bTotal, true);
             }
