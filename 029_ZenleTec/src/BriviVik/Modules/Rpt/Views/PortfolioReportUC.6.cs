@@ -54,7 +54,7 @@ namespace BriviVik.Modules.Rpt.Views
     class TreeListUIHelper
     {
         /// <summary>
-        /// Maps a column FieldName to its VisibleIndex, rebuilt on every RefreshColumns.
+        /// Maps a column FieldName to its index in the Columns collection, rebuilt on every RefreshColumns.
         /// </summary>
         Dictionary<string, int> htNameMapIndex = new Dictionary<string, int>();
         /// <summary>
@@ -83,10 +83,10 @@ namespace BriviVik.Modules.Rpt.Views
             for (int i = 0; i < treeList.Columns.Count; i++)
             {
                 TreeListColumn curColumn = treeList.Columns[i];
-                // Keyed by FieldName, so two columns with the same FieldName make Add throw. A
-                // hidden column has VisibleIndex -1, and writing to that slot throws
-                // IndexOutOfRangeException when a row is converted.
-                htNameMapIndex.Add(curColumn.FieldName, curColumn.VisibleIndex);
+                // Keyed by FieldName, so two columns with the same FieldName make Add throw. The
+                // index is the column's position in the Columns collection, which is the order the
+                // tree list reads node data in, so hidden or moved columns still get their values.
+                htNameMapIndex.Add(curColumn.FieldName, i);
             }
             // GroupName is the only column treated as optional; every other field name used in
             // ConvertToRowData must exist as a column, or the dictionary lookup throws
@@ -106,8 +106,8 @@ namespace BriviVik.Modules.Rpt.Views
         /// <returns></returns>
         public object[] ConvertToRowData(COutlineTreeUnitReportData obj)
         {
-            // Each slot is placed by the column's VisibleIndex, not its position in the Columns
-            // collection, so the returned array matches the order the tree list shows. The indexes
+            // Each slot is placed by the column's position in the Columns collection, so the
+            // returned array matches the order the tree list reads node data in. The indexes
             // come from the last RefreshColumns call; after columns are added, removed or
             // reordered, call it again first or values land in the wrong cells.
             object[] curValues = new object[ColumnCount];
