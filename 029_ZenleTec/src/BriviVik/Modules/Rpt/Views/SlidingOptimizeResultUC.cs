@@ -460,6 +460,8 @@ namespace BriviVik.Modules.Rpt.Views
 
 			watchRefresh.Restart();
 			tlSpace.BeginUnboundLoad();
+			try
+			{
 			while (true)
 			{
 				switch (changeInfo.NodeType)
@@ -482,7 +484,11 @@ namespace BriviVik.Modules.Rpt.Views
 					break;
 				watchRefresh.Start();
 			}
-			tlSpace.EndUnboundLoad();
+			}
+			finally
+			{
+				tlSpace.EndUnboundLoad();
+			}
 		}
 
 
@@ -522,6 +528,8 @@ namespace BriviVik.Modules.Rpt.Views
 						{
 							(item as CArgOptimalData).PropertyChanged += CombiRptList_PropertyChanged;
 							(item as CArgOptimalData).Childs.CollectionChanged += TreeGoods_CollectionChanged;
+							foreach (CSlidingArgOptimizeData child in (item as CArgOptimalData).Childs)
+								child.PropertyChanged += TreeGoods_PropertyChanged;
 						}
 					}
 					break;
@@ -532,6 +540,8 @@ namespace BriviVik.Modules.Rpt.Views
 						{
 							(item as CArgOptimalData).PropertyChanged -= CombiRptList_PropertyChanged;
 							(item as CArgOptimalData).Childs.CollectionChanged -= TreeGoods_CollectionChanged;
+							foreach (CSlidingArgOptimizeData child in (item as CArgOptimalData).Childs)
+								child.PropertyChanged -= TreeGoods_PropertyChanged;
 						}
 					}
 					break;
