@@ -36,11 +36,10 @@ namespace BriviVik.Modules.Rpt.Views
             for (int i = 0; i < treeList.Columns.Count; i++)
             {
                 DevExpress.XtraTreeList.Columns.TreeListColumn c = treeList.Columns[i];
-                // Maps each column's field name to its VisibleIndex, so rows follow the on-screen
-                // order and must be rebuilt through RefreshDt after columns are moved or hidden. A
-                // hidden column has VisibleIndex -1, and writing its value into a row throws. Two
+                // Maps each column's field name to its AbsoluteIndex, the position node data uses,
+                // so rows do not depend on the on-screen order or on hidden columns. Two
                 // columns with the same FieldName make Add throw.
-                dt.Add(c.FieldName, c.VisibleIndex);
+                dt.Add(c.FieldName, c.AbsoluteIndex);
             }
             // Every row array uses this count as its length, so it changes together with the index
             // map.
@@ -74,7 +73,7 @@ namespace BriviVik.Modules.Rpt.Views
         /// </summary>
         public object[] ConvertToRowData(ZenleTec.Modules.Entities.Rpt.CArgOptimalData obj)
         {
-            // The row is sized by the total column count, but slots are indexed by visible
+            // The row is sized by the total column count, and slots are indexed by absolute
             // position. Slots that no field writes stay null, for example those of columns not
             // listed here.
             object[] row = new object[ColumnCount];
