@@ -320,11 +320,11 @@ namespace ZenleTec.Modules.Rpt
             }
 
             // The default template is rebuilt when the file is missing or unreadable, or when no
-            // template named 通用模板 is loaded. When the file loaded, the new collection holds only
-            // the default template, yet it goes to disk below.
+            // template named 通用模板 is loaded. When the file loaded, the default template is added
+            // to the loaded collection before it goes to disk below.
             if (data == null || !m_allTemplate.ContainsKey("通用模板"))
             {
-                data = new OptimizeRptFilterTemplateColllection();
+                data = data ?? new OptimizeRptFilterTemplateColllection();
                 var layers = new List<ScreeningLayer>();
                 var layer1 = new ScreeningLayer("第1层");
                 layer1.ScreeningConditions = "Max(净利润, 0.3) And Max(调整收益风险比, 0.3)";
