@@ -829,9 +829,10 @@ namespace ZenleTec.Modules.Rpt.Services
                 m_NativeMultiArgOptimize.stopOptimize();
             }
 
-            // This only raises the dirty flag. Nothing in this method calls the engine's
-            // saveTaskProfile directly.
+            // This raises the dirty flag and performs the pending save at once, before the
+            // engine is disposed.
             SaveTaskProfile();
+            CheckSaveTaskProfile(this, EventArgs.Empty);
             m_NativeMultiArgOptimize.Dispose();
         }
 
@@ -1928,8 +1929,8 @@ namespace ZenleTec.Modules.Rpt.Services
         /// </summary>        
         public void DeleteCoveredTask(int num, List<COptimizeRptArgs> coveredTasks)
         {
-            // Among running tasks, only UN_REQUEST ones leave the engine and the list, yet all
-            // coveredTasks are dropped from taskCollection.
+            // Among running tasks, only UN_REQUEST ones leave the engine, the list and
+            // taskCollection.
             if (num == 0)
             {
                 {
@@ -1943,7 +1944,7 @@ namespace ZenleTec.Modules.Rpt.Services
                     }
                     RefreshSeqs(RunningDatas);
                 }
-                this.taskCollection.Remove(coveredTasks);
+                this.taskCollection.Remove(coveredTasks.Where(c => !RunningDatas.Contains(c)).ToList());
             }
             else
             {
@@ -2949,10 +2950,10 @@ namespace ZenleTec.Modules.Rpt.Services
                 lsOptimizeID.Add(item.TaskID);
             }
             // The engine is updated first, then the local index, which may add a "-n" suffix to
-            // the unit name. The engine call receives only the group name, so a suffix added here
-            // is not part of it.
+            // the unit name. The resulting unit names are then sent to the engine as well.
             m_NativeMultiArgOptimize.setGroupName(lsOptimizeID.ToArray(), groupname);
             taskCollection.SetGroupName(groupname, listOptimizeRptArgs);
+            m_NativeMultiArgOptimize.setGroupUnitName(listOptimizeRptArgs.Select(c => new NativeGroupKeyModify() { task_id = c.TaskID, group_name = groupname, unit_name = c.OptimizeSetting.UnitName }).ToArray());
             foreach (var item in listOptimizeRptArgs)
             {
                 UIRefreshQueue.Enqueue(item);
