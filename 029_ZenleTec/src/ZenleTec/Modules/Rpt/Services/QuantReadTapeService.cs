@@ -289,7 +289,10 @@ namespace ZenleTec.Modules.Rpt.Services
                     {
                         // The row is detached first, and the target index is then applied to the
                         // table without it.
+                        var values = dtItem.Row.ItemArray;
                         DataTableItems.Rows.RemoveAt(curRowInt);
+                        dtItem.Row = DataTableItems.NewRow();
+                        dtItem.Row.ItemArray = values;
                     }
                     dtItem.Row[0] = sp.Key;
                     InsertRowToIndex(dtItem.Row, sp.Value);
