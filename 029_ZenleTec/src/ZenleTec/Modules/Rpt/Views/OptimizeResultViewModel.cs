@@ -1113,6 +1113,8 @@ namespace ZenleTec.Modules.Rpt.Views
                 OptimizeColumns.Clear();
                 int nOldExTargetColumnsCount = ExTargetColumns.Count;
                 ExTargetColumns.Clear();
+                StartParams.Clear();
+                ExTargets.Clear();
                 ResetOptimizeColumns(viewModel.m_CurrentTask.OptimizeSetting);
                 long lBeginTime = LBeginTime, lEndTime = LEndTime;
                 // The report for the newly chosen task is built with the backup setting and the
@@ -1284,6 +1286,8 @@ namespace ZenleTec.Modules.Rpt.Views
             // Runs on the UI thread after Optimize_DoWork has ended, whether by finishing, by
             // cancelling or because BeginOptimize failed.
             this.m_OptimizeRptArgs.TaskStateDesc = this.m_OptimizeRptViewInfo.TaskStateDesc;
+            if (CheckDisposeInstance())
+                return;
             ProcessVisibility = false;
             RptResultVisibility = true;
             SetRptDisplayleItem(ERptDisplayleItem.RptResult);
@@ -2824,6 +2828,13 @@ namespace ZenleTec.Modules.Rpt.Views
             // resources once they finish.
             m_bClosed = true;
 
+            if (this.m_Worker != null && this.m_Worker.IsBusy)
+            {
+                this.m_OptimizeRptViewInfo.bIsCancel = true;
+                this.m_NativeArgOptimize?.CancelOptimize();
+                this.m_Worker.CancelAsync();
+            }
+
             // Only a generation that is still running is stopped, using the act id it was started
             // with.
             if (m_isActIdUsing)
@@ -2865,7 +2876,7 @@ namespace ZenleTec.Modules.Rpt.Views
         private bool CheckDisposeInstance()
         {
             //关闭：通知释放
-            if (m_bClosed && !m_CreateWorker.IsBusy && m_nOpenedReportCount < 1 && this.m_CalSummaryWorker == null)
+            if (m_bClosed && !m_CreateWorker.IsBusy && (this.m_Worker == null || !this.m_Worker.IsBusy) && m_nOpenedReportCount < 1 && this.m_CalSummaryWorker == null)
             {
                 Logger.Info(string.Format("{0}({1}) Dispose Start......", this.FixedTitle, this.SeqNo));
                 m_ArgOptimizeSpi.OptimizeDataLayerNotify -= OnOptimizeDataLayerNotify;
