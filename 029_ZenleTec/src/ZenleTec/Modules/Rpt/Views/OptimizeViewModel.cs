@@ -178,7 +178,7 @@ namespace ZenleTec.Modules.Rpt.Views
             SetParamRangeCommand = new DelegateCommand<object>(SetParamRange_Executed);
 
             PushTaskCommand = new DelegateCommand(PushTask_Executed, PushTask_CanExecuted);
-            SetTemplateCommand = new DelegateCommand(SetTemplate_Executed);
+            SetTemplateCommand = new DelegateCommand<object>(o => SetTemplate_Executed());
 
             MultiStateCommand = new DelegateCommand(MultiState_Executed);
             RunCommand = new DelegateCommand(Run_Executed);
