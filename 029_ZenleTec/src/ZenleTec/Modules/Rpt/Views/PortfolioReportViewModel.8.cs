@@ -153,9 +153,10 @@ namespace ZenleTec.Modules.Rpt.Views
                                     CyvaNix.Log.Logger.Info("投资分析添加交易数据：" + strError);
                                     continue;
                                 }
-                                // tradeSetting is a single shared instance refilled for each
-                                // instrument, so every stored GoodsSettingModel refers to the same
-                                // object and ends up with the last instrument's values.
+                                // tradeSetting is a fresh instance filled for each instrument, so
+                                // every stored GoodsSettingModel refers to its own object and keeps
+                                // that instrument's values.
+                                tradeSetting = new GoodsTradeSetting();
                                 tradeSetting.CopyFrom(SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.GetCategoryTradeSetting(categoryId).DefaultTradeSetting, true, true, true);
                                 tradeSetting.CurrentPercent = SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.DefaultTradeSetting.CurrentPercent;
 
