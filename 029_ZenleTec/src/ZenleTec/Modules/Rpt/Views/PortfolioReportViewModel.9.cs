@@ -503,8 +503,9 @@ namespace ZenleTec.Modules.Rpt.Views
                                     continue;
                                 }
                                 // The trade setting starts from the category's default. Only
-                                // CurrentPercent is then taken from the system-wide default. The
-                                // one instance is reused for every code.
+                                // CurrentPercent is then taken from the system-wide default. A
+                                // new instance is made for every code.
+                                goodsTradeSetting = new GoodsTradeSetting();
                                 goodsTradeSetting.CopyFrom(
                                     GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.CategorySysSetting.GetCategoryTradeSetting(categoryId).
                                     DefaultTradeSetting, true, true, true);
@@ -540,9 +541,9 @@ namespace ZenleTec.Modules.Rpt.Views
                                 {
                                     if (m_bClosed) return;
                                     var goodsDesc = PortfolioReportCategory.GetGoodsCategoryDesc(codeId);
-                                    // The trade setting is stored by reference, not copied. Every
-                                    // source recorded in this loop therefore points to the same
-                                    // goodsTradeSetting object that later iterations overwrite.
+                                    // The trade setting is stored by reference, not copied. Each
+                                    // source recorded in this loop gets its own goodsTradeSetting
+                                    // object, made fresh for its code above.
                                     m_mapDataSrcIDAndTradeSolutionName.Add(srcID, new UnitNameAndGoodsSetting(newKey.workspace_name, newBase,
                                         new GoodsSettingModel {
                                             DataRangeSetting = new DataRangeSetting(instrSetting),
