@@ -806,7 +806,7 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 // Columns with their own configured width keep it. For example, value 80 at ScaleX
                 // 1.5 sets 120 on all other columns.
-                if (ViewModel.Config.DtConfigColumns.TryGetValue(gc.FieldName, out cc) && cc.Width > 0)
+                if (ViewModel.Config.DtConfigColumns.TryGetValue(gc.FieldName, out cc) && cc != null && cc.Width > 0)
                 {
                     continue;
                 }
@@ -1034,8 +1034,11 @@ namespace ZenleTec.Modules.Rpt.Views
             m_unload = true;
             // The timer is detached first, so no tick can run against the ViewModel that is
             // released below.
-            timer.Tick -= Timer_Tick;
-            timer.Stop();
+            if (timer != null)
+            {
+                timer.Tick -= Timer_Tick;
+                timer.Stop();
+            }
             ViewModel.RemoveName();
             ViewModel.Config.RstFstColVsbCapAction = null;
             ViewModel.Config.RefreshTotalRowCountAction = null;
@@ -1299,7 +1302,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 // Only numeric columns change. Columns whose config sets Digit to 0 or more keep
                 // their own format.
-                if (ViewModel.Config.DtConfigColumns.TryGetValue(gc.FieldName, out cc) && cc.Digit >= 0)//有配置了的就不修改
+                if (ViewModel.Config.DtConfigColumns.TryGetValue(gc.FieldName, out cc) && cc != null && cc.Digit >= 0)//有配置了的就不修改
                 {
                     continue;
                 }
