@@ -21,7 +21,7 @@ namespace ZenleTec.Modules.Rpt.Views
         public ResetTargetTemplateViewModel()
         {
             FixedTitle = "重设优化目标和筛选模板";
-            SetTemplateCommand = new DelegateCommand(SetTemplate_Executed);
+            SetTemplateCommand = new DelegateCommand<object>(o => SetTemplate_Executed());
             OKCommand = new DelegateCommand(OK_Executed);
             CancelCommand = new DelegateCommand(Cancel_Executed);
             OptimizeTargetList = COptimizeSetting.GetDefaultOptFlagIntList();
