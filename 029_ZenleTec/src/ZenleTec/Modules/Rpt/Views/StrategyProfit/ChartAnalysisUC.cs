@@ -558,6 +558,8 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             this.Controls.Add(this.tlpSettingFirst);
             this.Name = "ChartAnalysisUC";
             this.Size = new Size(932, 500);
+            ((System.ComponentModel.ISupportInitialize)(this.tcPages)).EndInit();
+            this.tcPages.ResumeLayout(false);
             this.tlpSettingFirst.ResumeLayout(false);
             this.tlpSettingFirst.PerformLayout();
             this.ResumeLayout(false);
