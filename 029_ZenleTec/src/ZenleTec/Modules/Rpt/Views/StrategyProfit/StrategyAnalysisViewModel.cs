@@ -164,15 +164,18 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
         #region 内部方法
         internal void SearchData(NativeStageSetting stageSetting, NativeStageTargetType stageTargetType, IEnumerable<string> unitNames)
         {
-            StageSetting = stageSetting;
-            StageTargetType = stageTargetType;
-            // Unlike SetData, this sets the unit filter as given, and it runs on the calling
-            // thread without taking the m_times lock.
-            FilterKeys = unitNames;
+            lock (m_times)
+            {
+                StageSetting = stageSetting;
+                StageTargetType = stageTargetType;
+                // Unlike SetData, this sets the unit filter as given, and it runs on the calling
+                // thread while holding the m_times lock.
+                FilterKeys = unitNames;
 
-            GetData();
+                GetData();
 
-            ClearTooltipData();
+                ClearTooltipData();
+            }
         }
         #endregion
 
