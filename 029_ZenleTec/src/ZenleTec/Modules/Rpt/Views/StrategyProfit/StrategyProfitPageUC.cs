@@ -679,9 +679,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     var outputPath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath));
                     await pageControl.PdfExporter.DoCsvAsync(outputPath, context);
                 }
-            }
 
-            progressHelper.Finish();
+                progressHelper.CompletePayload("更新目录、页码", 1);
+                progressHelper.CompletePayload("写入文件", 1);
+                progressHelper.Finish();
+            }
         }
 
         /// <summary>
