@@ -245,11 +245,8 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit.SubItems
             // TradeTimeSpanList.
             comboBoxTimeType.SelectedIndex = (int) termUnitType;
             SetStageSetting();
-            // Only ActionSearchData is raised here, even when ActionSearchDataEx is set.
-            if (ActionSearchData != null)
-            {
-                ActionSearchData(StageSetting, TradeUnitNames);
-            }
+            // Raised the same way as the search button: the Ex callback takes precedence.
+            InvokeEvents();
         }
 
         private void Init(bool hasTargets = false, bool hasHideChart = false)
