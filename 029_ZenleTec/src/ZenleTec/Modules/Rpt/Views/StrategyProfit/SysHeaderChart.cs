@@ -208,6 +208,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     sb.Append(des.StrategyNameList[0]);
                     // The first strategy is always kept, whatever its width.
                     des.StrategyText = sb.ToString(); // 显示一个
+                    var firstWidth = ReadWidth(g, des.StrategyText, regionFont);
+                    if (maxColumn2Width < firstWidth)
+                    {
+                        maxColumn2Width = firstWidth;
+                    }
                     // Names are appended one at a time. The first one that pushes the unwrapped
                     // width past columnMaxWidth starts the overflow, and it and all later names go
                     // to the tooltip text.
