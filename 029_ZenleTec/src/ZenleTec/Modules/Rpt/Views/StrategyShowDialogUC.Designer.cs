@@ -430,7 +430,7 @@ namespace ZenleTec.Modules.Rpt.Views
                             case "dic":
                                 pro.data.type = torsafen.NativeTBLDataType.DataType_IntegerArray;
                                 var dtString = (c.Controls[0] as System.Windows.Forms.TextBox).Text;
-                                if (dtString.Length > 1)
+                                if (dtString.Length > 2)
                                     lsValues.AddRange(dtString.Substring(1, dtString.Length - 2).Split(','));
                                 break;
                             case "date":
@@ -459,6 +459,8 @@ namespace ZenleTec.Modules.Rpt.Views
             ViewModel.ShowItems.Remove(item);
             if (ViewModel.ShowItems.Count == 0)
                 FindForm().Close();
+            else
+                RefreshPanel();
 
             System.Threading.Tasks.Task.Run(() =>
             {
