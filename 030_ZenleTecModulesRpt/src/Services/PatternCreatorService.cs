@@ -142,7 +142,7 @@ namespace ZenleTec.Modules.Rpt.Services
             // The remaining long patterns are inserted at i, so they come right after the default
             // patterns and keep their own order. Short patterns are appended at the end. An empty
             // default list makes this simply longs first, then shorts.
-            int i = 0;
+            int i = lsTotal.Count;
             foreach (var v in lsTemps)
             {
                 if (v.RuleType == torsafen.NativeTradeRuleType.ERule_UserModel)
