@@ -251,6 +251,7 @@ namespace ZenleTec.Modules.Rpt.Services
         {
             if (plan.DataModel != null)
             {
+                bool bMoved = false;
                 try
                 {
                     string path = getPlanConfigPath(plan);
@@ -258,13 +259,14 @@ namespace ZenleTec.Modules.Rpt.Services
                     FileHelper.DeleteFile(tmp);
                     // The current file is moved aside as .tmp, so a failed export can put the
                     // previous version back.
-                    if (File.Exists(path)) { File.Move(path, tmp); }
+                    if (File.Exists(path)) { File.Move(path, tmp); bMoved = true; }
                     var dataInfo = TacticService.Instance.ExportStrategyToSignedFile(path, plan.Name, new List<CNativeStrategyKey>(), Serializer.XmlSerializer(plan.DataModel),
                         NativeOptionExportType.EOption_None, string.Empty);
                     // An empty result means the export succeeded; any text is the error, shown to
                     // the user after restoring the old file.
                     if (string.IsNullOrEmpty(dataInfo))
                     {
+                        bMoved = false;
                         plan.ImportSetting = new NativeImportSetting();
                         FileHelper.DeleteFile(tmp);
                     }
@@ -278,6 +280,20 @@ namespace ZenleTec.Modules.Rpt.Services
                 catch (Exception ex)
                 {
                     Logger.Info("UpdatePlanConfig " + ex.Message);
+                    try
+                    {
+                        string path = getPlanConfigPath(plan);
+                        string tmp = Path.Combine(m_configCustomDir, plan.Name + ".tmp");
+                        if (bMoved && File.Exists(tmp))
+                        {
+                            FileHelper.DeleteFile(path);
+                            File.Move(tmp, path);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Info("UpdatePlanConfig " + e.Message);
+                    }
                 }
             }
         }
@@ -289,10 +305,10 @@ namespace ZenleTec.Modules.Rpt.Services
             string path = getPlanConfigPath(plan);
             try
             {
-                // Any file already under the new name is deleted so the move cannot fail on a name
-                // clash.
-                if (File.Exists(path)) { File.Delete(path); }
-                if (File.Exists(str)) { File.Move(str, path); }
+                // Any other file already under the new name is deleted so the move cannot fail on a
+                // name clash.
+                if (!string.Equals(str, path, StringComparison.OrdinalIgnoreCase) && File.Exists(path)) { File.Delete(path); }
+                if (!string.Equals(str, path, StringComparison.Ordinal) && File.Exists(str)) { File.Move(str, path); }
             }
             catch (Exception ex)
             {
@@ -598,7 +614,7 @@ namespace ZenleTec.Modules.Rpt.Services
                                 }
                                 // An open end means up to now; otherwise the latest fixed end over
                                 // all goods is kept.
-                                if (goodsRange.EnableSampleEndDate)
+                                if (!goodsRange.EnableSampleEndDate)
                                 {
                                     lEndTime = lNowTime;
                                 }
