@@ -97,9 +97,9 @@ namespace ZenleTec.Modules.Rpt.Views
 
             panelBottom.Visible = true;
 
-            // ControlModel is dereferenced here without the null check used above, so a null
-            // ControlModel throws at this point.
-            if (ControlModel.CurrentGroup != null)
+            // ControlModel is checked for null here as above, so a null ControlModel keeps the
+            // Seq 0 default.
+            if (ControlModel != null && ControlModel.CurrentGroup != null)
             {
                 this.CheckTypeEntityItem(ControlModel.CurrentGroup, false);
             }
