@@ -326,7 +326,7 @@ namespace ZenleTec.Modules.Rpt.Views {
         bool isMoveLeft = false;
         QuoteThirdBlocks quoteThirdBlocks;
         /// <summary>
-        /// Only Add and Remove are mirrored into the tree. Reset, Replace and Move leave the tree
+        /// Add, Remove and Reset are mirrored into the tree. Replace and Move leave the tree
         /// nodes and the dictionary unchanged.
         /// </summary>
         private void GroupQuotes_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
@@ -340,6 +340,14 @@ namespace ZenleTec.Modules.Rpt.Views {
                     foreach (StockSelectGroupQuote treeTacticData in e.OldItems) {
                         removeGroupNode(treeTacticData);
                     }
+                    break;
+                case NotifyCollectionChangedAction.Reset:
+                    foreach (StockSelectGroupQuote treeTacticData in htGroupNodes.Keys.OfType<StockSelectGroupQuote>().ToList()) {
+                        removeGroupNode(treeTacticData);
+                    }
+                    ControlModel.GroupQuotes.ForEach(x => {
+                        addGroupNode(x);
+                    });
                     break;
             }
         }
