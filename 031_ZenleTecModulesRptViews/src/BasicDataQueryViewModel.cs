@@ -914,6 +914,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (!string.IsNullOrEmpty(strData))
             {
                 DataSettingModel.DownloadModel.Downloading = false;
+                DataSettingModel.RelationDownload.EnableClick = true;
                 MessageBoxService.ShowMessage(strData, "提示", MessageButton.OK, MessageIcon.Information);
             }
         }
