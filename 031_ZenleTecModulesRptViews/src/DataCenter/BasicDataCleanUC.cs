@@ -84,6 +84,10 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter
             foreach (int selRow in selectedRows)
             {
                 CBasicDataSettingKey key = this.viewKeys.GetRow(selRow) as CBasicDataSettingKey;
+                if (key == null)
+                {
+                    continue;
+                }
                 key.Selected = true;
                 this.ViewModel.SelectedKey.Add(key);
             }
