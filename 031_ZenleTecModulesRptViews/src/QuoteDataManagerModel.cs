@@ -1055,7 +1055,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
                 // The category node is also removed from its exchange's children; the exchange
                 // node stays a child of its catalog.
-                if (categoryItem.DtSubDatas.Count < 1)
+                if (categoryItem.DtSubDatas.Count < 1 && categoryItem.DataMode == EDataMode.Category)
                 {
                     var exchangeItem = categoryItem.ParentData;
                     exchangeItem.DtSubDatas.Remove((categoryItem.Data as NativeCategoryID).CategoryCode);
