@@ -57,7 +57,7 @@ namespace ZenleTec.Modules.Rpt.Views
         {
             // If loading fails, is cancelled or returns null, the tree stays empty and no message
             // is shown.
-            if (e.Error != null || e.Cancelled || e.Result == null)
+            if (e.Error != null || e.Cancelled || e.Result == null || ViewModel == null)
             {
                 return;
             }
