@@ -181,7 +181,8 @@ namespace BriviVik.Modules.Services
             List<ClientMsgEntity> list = new List<ClientMsgEntity>();
             try
             {
-                DbDataReader reader = SQLiteHelper.ExecuteReader(DataBaseConnection.DBConnection, strSql, CommandType.Text, sqlParamList.ToArray());
+                using (DbDataReader reader = SQLiteHelper.ExecuteReader(DataBaseConnection.DBConnection, strSql, CommandType.Text, sqlParamList.ToArray()))
+                {
                 if (reader == null)
                 {
                     return list;
@@ -208,6 +209,7 @@ namespace BriviVik.Modules.Services
                     msgEntity.MsgContent = reader[MsgContentField] as string;
 
                     list.Add(msgEntity);
+                }
                 }
             }
             catch (Exception exp)
@@ -568,7 +570,8 @@ namespace BriviVik.Modules.Services
 
             try
             {
-                DbDataReader reader = SQLiteHelper.ExecuteReader(DataBaseConnection.DBConnection, strSql.ToString(), CommandType.Text, sqlParamList.ToArray());
+                using (DbDataReader reader = SQLiteHelper.ExecuteReader(DataBaseConnection.DBConnection, strSql.ToString(), CommandType.Text, sqlParamList.ToArray()))
+                {
                 if (reader == null)
                 {
                     return retNum;
@@ -577,6 +580,7 @@ namespace BriviVik.Modules.Services
                 if (reader.Read())
                 {
                     retNum = reader.GetInt64(0);
+                }
                 }
             }
             catch (Exception exp)
