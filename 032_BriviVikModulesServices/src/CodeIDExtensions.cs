@@ -30,7 +30,7 @@ namespace BriviVik.Modules.Services
         {
             if (contract == null) return null;
             // The target is found through the futures property's relative symbol.
-            var codeExch = contract.futureProperty.relativeSymbol;
+            var codeExch = contract.futureProperty?.relativeSymbol;
             return codeExch.GetCodeProperty();
         }
 
