@@ -370,11 +370,11 @@ namespace BriviVik.Modules.Services.DAL
                             var grp = string.Empty;
                             var wksName = ss[iLen - 1];
                             var cmdName = wksName;
-                            // With more than three parts, everything between the action and the
+                            // With more than two parts, everything between the action and the
                             // name forms the group. In the example above, sLen is 2, grp is "A.B"
                             // and cmdName is "A.B.W". With exactly two parts ("open.W"), the group
                             // stays empty.
-                            if (iLen > 3)
+                            if (iLen > 2)
                             {
                                 var sLen = iLen - 2;
                                 var gs = new string[sLen];
