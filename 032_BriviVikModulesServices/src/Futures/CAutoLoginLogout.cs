@@ -341,9 +341,8 @@ namespace BriviVik.Modules.Services.Futures
             Dictionary<NativeInterLoginId, CapitalEntity> capitalDict = new Dictionary<NativeInterLoginId, CapitalEntity>();
             if (captalSource != null)
             {
-                // ToDictionary throws on a duplicate userId. That exception reaches the catch in
-                // AutoLogout and the logout is skipped.
-                capitalDict = captalSource.ToDictionary(it => it.GetCaptial().tradeAcccount.userId);
+                // Entries sharing a userId are grouped, and the first entry of each group is shown.
+                capitalDict = captalSource.GroupBy(it => it.GetCaptial().tradeAcccount.userId).ToDictionary(g => g.Key, g => g.First());
             }
             foreach (TradeUser tradeUserInfo in tradeUserList)
             {
