@@ -380,13 +380,13 @@ namespace BriviVik.Modules.Services.Futures
         DepthQuoteService depthQuoteService = null;
         QuoteStatusService quoteStatusService = null;
         /// <summary>
-        /// Runs once: the status handler doubles as the already-started marker. A background loop
+        /// Runs once: the depth handler doubles as the already-started marker. A background loop
         /// then flushes pending quote and snapshot changes every 100 ms until UnSubscriber sets
         /// bExit.
         /// </summary>
         private void SubscribeAll()
         {
-            if (quoteStatusService != null)
+            if (depthQuoteService != null)
                 return;
             InitQuoteStatusService();
             //负责动态行情数据分发
