@@ -27,6 +27,10 @@ namespace BriviVik.Modules.Services.Futures
         /// </summary>
         private ConcurrentDictionary<long, CodeCustomTypeEntity> codeCustomTypeDic = new ConcurrentDictionary<long, CodeCustomTypeEntity>();
         /// <summary>
+        /// 借用主力或目标合约自定义字段类型的合约
+        /// </summary>
+        private ConcurrentDictionary<long, byte> borrowedCustomTypeIds = new ConcurrentDictionary<long, byte>();
+        /// <summary>
         ///合约code对应tick行情数据实体
         /// </summary>
         private ConcurrentDictionary<long, TickDeepLevelEntity> codeDics = new ConcurrentDictionary<long, TickDeepLevelEntity>();
@@ -246,9 +250,10 @@ namespace BriviVik.Modules.Services.Futures
                     // tickDics.
                     tickDeepLevelEntity.SetTick(tickDeepLevel);
                 }
-                // When the entity is null this stores a null value under cid, so later readers of
-                // codeDics may see null entries.
-                codeDics.AddOrUpdate(cid, tickDeepLevelEntity, (key, oldValue) => tickDeepLevelEntity);
+                // Only a non-null entity is stored under cid, so readers of codeDics never see
+                // null entries.
+                if (tickDeepLevelEntity != null)
+                    codeDics.AddOrUpdate(cid, tickDeepLevelEntity, (key, oldValue) => tickDeepLevelEntity);
                 return tickDeepLevelEntity;
             }
             void AddOrUpdateToTickDic(TickDeepLevelEntity tickDeepLevelEntity)
@@ -369,13 +374,20 @@ namespace BriviVik.Modules.Services.Futures
             CodeCustomTypeEntity codeCustomTypeEntity;
             // Creates the entry on first use; only the one column named by quoteCustomField
             // changes and the other two keep their values.
-            if (codeCustomTypeDic.ContainsKey(codeId))
+            if (codeCustomTypeDic.ContainsKey(codeId) && !borrowedCustomTypeIds.ContainsKey(codeId))
             {
                 codeCustomTypeEntity = codeCustomTypeDic[codeId];
             }
             else
             {
                 codeCustomTypeEntity = new CodeCustomTypeEntity(codeId);
+                // A type borrowed from the main or target contract is copied so that contract keeps its own columns.
+                if (borrowedCustomTypeIds.TryRemove(codeId, out _) && codeCustomTypeDic.TryGetValue(codeId, out var borrowedType))
+                {
+                    codeCustomTypeEntity.CustomField1 = borrowedType.CustomField1;
+                    codeCustomTypeEntity.CustomField2 = borrowedType.CustomField2;
+                    codeCustomTypeEntity.CustomField3 = borrowedType.CustomField3;
+                }
                 codeCustomTypeDic[codeId] = codeCustomTypeEntity;
             }
             // Field values outside the three named columns are ignored, yet an empty entity is
@@ -463,6 +475,7 @@ namespace BriviVik.Modules.Services.Futures
             {
                 if (customType != null)
                 {
+                    borrowedCustomTypeIds[codeId] = 0;
                     codeCustomTypeDic[codeId] = customType;
                 }
             }
