@@ -211,7 +211,7 @@ namespace BriviVik.Modules.Services.Futures {
             OrderEntity removeOld;
             // The number entry is removed even when the order itself is not found, so the two
             // dictionaries stay in step.
-            orderNoEntityDic.TryRemove(order.localOrderNo, out removeOld);
+            if (order.localOrderNo != null) orderNoEntityDic.TryRemove(order.localOrderNo, out removeOld);
             OrderEntity oldOeItem;
             if (!orderEntityDic.TryRemove(order, out oldOeItem)) return;
 
