@@ -82,6 +82,10 @@ namespace BriviVik.Modules.Services.Option.CalcProbability
                 // property. FindMinValidDays skips target orders.
                 var liveTick = it.GetCheckableWrappedTick().ExternWrappedTick;
                 var cp = liveTick.GetContractProperty();
+                if (cp == null)
+                {
+                    continue;
+                }
                 var direct = (it.Direct == ChooseBuySellType.CALL_BUY || it.Direct == ChooseBuySellType.PUT_BUY || it.Direct == ChooseBuySellType.Buy_Target)
                     ? 1.0
                     : -1.0;
