@@ -89,8 +89,8 @@ namespace BriviVik.Modules.Services.Option
 
             //默认波动率近似
             double volatilityRidx = 5;
-            NativeOptionType opType = pe.NativeCodeProperty.optionProperty.opType;
-            NativeOptionStyle opStyle = pe.NativeCodeProperty.optionProperty.opStyle;
+            NativeOptionType opType = default(NativeOptionType);
+            NativeOptionStyle opStyle = default(NativeOptionStyle);
 
             int reserve = 0;
             int reserve1= 0;
@@ -100,6 +100,8 @@ namespace BriviVik.Modules.Services.Option
             if(pe.NativeCodeProperty != null && pe.NativeCodeProperty.optionProperty != null)
             {
                 strikePrice = pe.NativeCodeProperty.optionProperty.strikePrice;
+                opType = pe.NativeCodeProperty.optionProperty.opType;
+                opStyle = pe.NativeCodeProperty.optionProperty.opStyle;
             }
 
             // The caller's volatility goes where the other overload passes the solved implied
