@@ -52,7 +52,7 @@ namespace BriviVik.Modules.Services.Option
 
                         if (tShapeTickEntity == null)
                         {
-                            TickDeepLevelEntity tick = item.CodeID.GetTickDeepLevelEntity();
+                            TickDeepLevelEntity tick = item.CodeID.GetTickDeepLevelEntity() ?? new TickDeepLevelEntity(new NativeTickDeepLevel { id = item.CodeID.id }, item);
                             var anotherTick = FindAntherWrrapedTickInTShape(tick, lst);
                             if (anotherTick != null)
                             {
@@ -140,9 +140,8 @@ namespace BriviVik.Modules.Services.Option
             int atmIndex = 0;
             decimal tempPrice = 0; // 临时价格，用于整数与当前价格 比较
             var price = TargetTick?.Last;
-            // A null TargetTick gives a null price, which is not equal to 0, so the loop still
-            // runs with null differences.
-            if (price == 0)
+            // A null TargetTick gives a null price, which returns early like a zero price.
+            if (price == null || price == 0)
                 return;
 
             for (int i = 0; i < TShapeTickEntities.Count; i++)
