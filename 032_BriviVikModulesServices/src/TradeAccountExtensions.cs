@@ -67,7 +67,7 @@ namespace BriviVik.Modules.Services
             }
 
             // Servers match on IP only, using IpEquals rather than reference equality.
-            Server rs = csl.FirstOrDefault(x => oldServer.ip.IpEquals(x.ip));
+            Server rs = csl.FirstOrDefault(x => oldServer != null && oldServer.ip.IpEquals(x.ip));
 
             // The saved server is not in the list, so the first one is used and logged.
             if(rs == null)
