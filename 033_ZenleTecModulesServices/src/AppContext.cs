@@ -125,7 +125,7 @@ namespace ZenleTec.Modules.Services
                         UInt64 nFuncJump = 0;
                         UInt64 nStratJump = 0;
                         // Compile progress tips go straight to the caller's progress callback.
-                        compiler.CompileTipChangeDelegate = new CompilerTacticsSpi.RspCompileTipChangeDelegate(SetProcessInfo);
+                        compiler.CompileTipChangeDelegate = new CompilerTacticsSpi.RspCompileTipChangeDelegate(ShowProcessInfo);
                         foreach (var versionitem in versionList)
                         {
                             // Reset clears the counts and errors from the previous pass, so each
