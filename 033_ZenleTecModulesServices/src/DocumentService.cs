@@ -126,6 +126,11 @@ namespace ZenleTec.Modules.Services
 
         private void CreateTacticDocument_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                CyvaNix.Log.Logger.Warn(string.Format("Tactic content load failed: {0}", e.Error.Message));
+                return;
+            }
             CreateTacticDocumentWithFuncModel(e.Result as ZenleTec.Modules.Entities.Tactic.CFuncModel);
         }
 
