@@ -185,8 +185,8 @@ namespace BriviVik.Modules.Smart.Common
                 }
             }
 
-            // With isRemove set and no match, the entity is still appended.
-            if (!isExist)
+            // With isRemove set and no match, nothing is appended.
+            if (!isExist && !isRemove)
             {
                 tradeAccountInfoList.Add(new TradeAccountInfo { TradeAccountEntity = tradeAccountEntity });
             }
