@@ -161,14 +161,19 @@ namespace BriviVik.Modules.Smart.Common
             {
                 return poList;
             }
+            // Without contract property data there is no margin rate to size an adjust-to target.
+            if (contractProperty == null && adjustPositionParams.AdjustModelType == AdjustModelType.PositionAdjust)
+            {
+                return poList;
+            }
+            double marginRate = contractProperty == null ? 0 : contractProperty.FMarginRate;
             foreach (PositionSizeEntity ps in tempPsList)
             {
-                // A null contract property or a zero benchmark balance here gives an exception or
-                // an infinite risk.
-                MarginSumTotal += contractProperty.FMarginRate * ps.TotalMarketValue;
+                // A zero benchmark balance here gives an infinite risk.
+                MarginSumTotal += marginRate * ps.TotalMarketValue;
                 NetLeverSumTotal += ps.NetLever;
                 TotalMarketValueSumTotal += ps.TotalMarketValue;
-                RiskSumTotal += contractProperty.FMarginRate * ps.TotalMarketValue / benchmarkBalance;
+                RiskSumTotal += marginRate * ps.TotalMarketValue / benchmarkBalance;
                 NetPositionSumTotal += ps.NetPosition;
             }
 
@@ -260,8 +265,12 @@ namespace BriviVik.Modules.Smart.Common
             
             if (adjustPositionParams.AdjustModelType == AdjustModelType.PositionAdjust)
             {
-                // A missing capital entity makes the target lookup below throw for adjust-to mode.
+                // A missing capital entity leaves this account without orders.
                 CapitalEntity capitalEntity = DataManager.Instance.DataCenter.CapitalData.GetCapitalEntity(tradeAccount);
+                if (capitalEntity == null)
+                {
+                    return poList;
+                }
 
                 var tradeAccConfig = DataManager.Instance.TradeAccountConfig;
                 var userDefineMuti = tradeAccConfig.GetUserDefineMultiple(tradeAccount);
@@ -1123,9 +1132,9 @@ namespace BriviVik.Modules.Smart.Common
                                 }
                                 else
                                 {
-                                    // A zero target on a flat net book returns at once, so later
-                                    // accounts in the selection are not processed.
-                                    return adjustOrderList;
+                                    // A zero target on a flat net book needs no order for this
+                                    // account.
+                                    continue;
                                 }
                                 foreach (PlaceOrder po in DataManager.Instance.AdjustPositionClr.PositionsToOrdersByRatio(buyAdjustParams, (-1).ToString(), isRoundToPrice, isMinOne))
                                 {
@@ -1317,8 +1326,7 @@ namespace BriviVik.Modules.Smart.Common
 
         /// <summary>
         /// Merges changed positions into the shown list in place. A match is removed or updated,
-        /// depending on isRemove. An entry with no match is inserted at the front, whichever mode
-        /// is used.
+        /// depending on isRemove. In update mode an entry with no match is inserted at the front.
         /// </summary>
         public static void RefreshPositionData(IList<PositionSizeEntity> positionSizeList, List<PositionSizeEntity> newPseList, bool isRemove)
         {
@@ -1346,7 +1354,7 @@ namespace BriviVik.Modules.Smart.Common
                         break;
                     }
                 }
-                if (!hasFound)
+                if (!hasFound && !isRemove)
                 {
                     positionSizeList.Insert(0, newpse);
                 }
