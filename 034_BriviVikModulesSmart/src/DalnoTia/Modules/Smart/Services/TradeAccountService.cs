@@ -60,7 +60,10 @@ namespace DalnoTia.Modules.Smart.Services
             var acc = e.TradeAccountEntity;
             // Every newly reported account starts as checked, so the order panels include it until
             // UpdateTradeAccountChecked clears it.
-            acc.IsChecked = true;
+            if (!tradeAccountDC.ContainsKey(acc))
+            {
+                acc.IsChecked = true;
+            }
             // The dictionary is touched outside objLock, so this handler relies on the event being
             // raised from one thread at a time. A repeated non-remove event for a known account is
             // ignored, which keeps the lists free of duplicates.
@@ -352,13 +355,9 @@ namespace DalnoTia.Modules.Smart.Services
             else
             {
                 goodsPositionsDataInfo = new GoodsPositionsDataInfo() { Version = 1 };
-                // The local instance is both inserted and read below; if another thread adds the
-                // same code first, AddOrUpdate replaces that entry with this one, so any position
-                // already stored there for this code is no longer reachable through the map.
-                goodsPositionRecordDC.AddOrUpdate(codeId, goodsPositionsDataInfo, (key, oldvalue) =>
-                {
-                    return goodsPositionsDataInfo;
-                });
+                // If another thread adds the same code first, its entry is kept and read below,
+                // so positions already stored there for this code stay reachable through the map.
+                goodsPositionsDataInfo = goodsPositionRecordDC.GetOrAdd(codeId, goodsPositionsDataInfo);
             }
             // The version is per instrument, so any position change on this code for any account
             // makes every panel showing it rebuild its rows.
@@ -424,13 +423,9 @@ namespace DalnoTia.Modules.Smart.Services
             else
             {
                 goodsPositionsDataInfo = new GoodsPositionsDataInfo() { Version = 1 };
-                // The local instance is both inserted and read below; if another thread adds the
-                // same code first, AddOrUpdate replaces that entry with this one, so any position
-                // already stored there for this code is no longer reachable through the map.
-                goodsPositionRecordDC.AddOrUpdate(codeId, goodsPositionsDataInfo, (key, oldvalue) =>
-                {
-                    return goodsPositionsDataInfo;
-                });
+                // If another thread adds the same code first, its entry is kept and read below,
+                // so positions already stored there for this code stay reachable through the map.
+                goodsPositionsDataInfo = goodsPositionRecordDC.GetOrAdd(codeId, goodsPositionsDataInfo);
             }
             if (performRefresh || version < goodsPositionsDataInfo.Version)
             {
@@ -517,10 +512,13 @@ namespace DalnoTia.Modules.Smart.Services
             var tradeAccountDCTemp = new Dictionary<NativeTradeAccountID, TradeAccountEntity>();
             // All accounts are first unchecked, so any account absent from the given list ends up
             // unchecked; IDs not in the full list are ignored.
-            foreach (var tae in AllTradeAccList)
+            lock (objLock)
             {
-                tae.IsChecked = false;
-                tradeAccountDCTemp.Add(tae.GetTradeAccount(), tae);
+                foreach (var tae in AllTradeAccList)
+                {
+                    tae.IsChecked = false;
+                    tradeAccountDCTemp.Add(tae.GetTradeAccount(), tae);
+                }
             }
             foreach (TradeAccountEntity tae in listTradeAccount)
             {
