@@ -538,8 +538,7 @@ namespace BriviVik.Modules.Smart
             }
             else
             {
-                PlaceAdjustOrder(tmpPoList);
-                view.HideConfirmPlaceOrder();
+                SendPlaceOrderCmdExecute();
             }
         }
 
