@@ -313,7 +313,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             //根据账户调仓到合约时,根据选中的持仓列表计算下单单量
             if (AdjustPositionParams.AdjustPositionType == AdjustPositionType.CodeIdType)
             {
-                mPositionList = selectedPositionList;
+                mPositionList = selectedPositionList ?? new List<PositionSizeEntity>();
                 var mCodeIDList = new List<NativeCodeID>();
                 foreach (var mPosition in mPositionList)
                 {
