@@ -223,8 +223,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         List<BankInfoEntity> bankInfoList = bankInfoData.BankInfoEntityList;
                         BankInfoEntity bankInfo = bankInfoData.BankInfoEntity;
-                        // The Remove flag is passed on, but the refresh methods rebuild the whole
-                        // list either way.
+                        // The Remove flag is passed on, so a removed account is not added back.
                         RefreshBankInfoData(bankInfo, bankInfoList, bankInfoData.Action == DataCollectionChangedAction.Remove);
                     }
                     break;
@@ -282,7 +281,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             //过滤后，替换新数据时把银行加进去
             bool bankAccountExist = false;
             // Rows match only if the bank account, bank and branch IDs, and card bank and branch
-            // IDs all agree. The changed entry is appended if no row matches.
+            // IDs all agree. The changed entry is appended if no row matches, unless it was removed.
             foreach (var item in AccountregisterList)
             {
                 if (item.BankInfo.BankAccount.Equals(bankInfo.BankInfo.BankAccount) && item.BankInfo.BankID == bankInfo.BankInfo.BankID && item.BankInfo.BankBranchID == bankInfo.BankInfo.BankBranchID &&
@@ -292,7 +291,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     break;
                 }
             }
-            if (!bankAccountExist)
+            if (!bankAccountExist && !isRemove)
             {
                 AccountregisterList.Add(bankInfo);
             }
