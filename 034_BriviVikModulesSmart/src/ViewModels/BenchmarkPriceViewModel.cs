@@ -112,11 +112,12 @@ namespace BriviVik.Modules.Smart.ViewModels
             if (allSame.Count() <= 0)
             {
                 //添加
-                if (allCodeTypeBenchmarkPriceDic != null && allCodeTypeBenchmarkPriceDic.ContainsKey(cpe.Category))
+                var template = allCodeTypeBenchmarkPriceDic == null ? null : allCodeTypeBenchmarkPriceDic.Values.FirstOrDefault(it => it.CodeType == cpe.Category);
+                if (template != null)
                 {
                     // Cloned so that edits to the grid row do not change the template kept in the
                     // dictionary.
-                    var cbp = allCodeTypeBenchmarkPriceDic[cpe.Category].Clone() as CodeTypeBenchmarkPrice;
+                    var cbp = template.Clone() as CodeTypeBenchmarkPrice;
                     CodeTypeBenchmarkPriceList.Add(cbp);
                     SelectedCodeTypeBenchmarkPrice = cbp;
                 }
