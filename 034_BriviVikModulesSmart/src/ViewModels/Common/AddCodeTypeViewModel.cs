@@ -76,6 +76,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Common
 
             // Order is each exchange followed by its own categories.
             ContractNodeList = new List<CategoryEntity>(allList);
+            treeRootNode = BuildContractPropertyEntityTree(allList, dic, string.Empty);
         }
 
         private DelegateCommand<object> checkContractsCmd;       
