@@ -249,14 +249,14 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         private void MarketDataDeepLevelData_DataDeepLevelDataChanged(object sender, DataDeepLevelDataArgs e)
         {
-            if (currentTickEntity == null)
+            if (string.IsNullOrEmpty(curCodeID.code))
             {
                 return;
             }
 
             foreach (var item in e.TickEntitys)
             {
-                if (item.CodeID.Equals(currentTickEntity.CodeID))
+                if (item.CodeID.Equals(curCodeID))
                 {
                     CurrentTickEntity = item;
                     return;
