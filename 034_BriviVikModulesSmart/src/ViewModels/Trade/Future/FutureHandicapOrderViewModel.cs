@@ -338,6 +338,11 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             {
                 quantity += order.quantity;
             }
+            if (list.Count == 0)
+            {
+                CyvaNix.Common.ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Prompt, "请勾选需要发送的条目");
+                return;
+            }
             if (list[0].detail.direct.IsBuy())
             {
                 double buyNum = 0;
