@@ -13,6 +13,8 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 	/// </summary>
 	public class CreditComprehensiveQueryViewModel : ViewModelCore
 	{
+		private readonly object listLock = new object();
+
 		private CreditInfoEntity creditInfo;
 		public CreditInfoEntity CreditInfo
 		{
@@ -103,46 +105,64 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 		private void LoadFinancingTargetData()
 		{
 			var tradeAccIds = new System.Collections.Generic.List<torsafen.NativeTradeAccountID> { TradeAccID };
+			var context = System.Threading.SynchronizationContext.Current;
 			Task.Run(() =>
 			{
 				var temp = DataManager.Instance.DataCenter.FinancingTargetData.GetFinancingTargetList(tradeAccIds);
-				// Events are muted while clearing and refilling so bound grids get one reset
-				// instead of one event per row; ResetBindings must follow.
-				FinancingTargetList.RaiseListChangedEvents = false;
-				FinancingTargetList.Clear();
-				temp.ForEach(it =>
+				RunOnContext(context, () =>
 				{
-					FinancingTargetList.Add(it);
+					// Events are muted while clearing and refilling so bound grids get one reset
+					// instead of one event per row; ResetBindings must follow.
+					FinancingTargetList.RaiseListChangedEvents = false;
+					FinancingTargetList.Clear();
+					temp.ForEach(it =>
+					{
+						FinancingTargetList.Add(it);
+					});
+					FinancingTargetList.RaiseListChangedEvents = true;
+					FinancingTargetList.ResetBindings();
+					// The caption is built from the count after filling, for example 12 loaded rows
+					// gives a count of 12 in the brackets.
+					FinancingTargetInfo = string.Format("融资标的({0})", FinancingTargetList.Count);
 				});
-				FinancingTargetList.RaiseListChangedEvents = true;
-				FinancingTargetList.ResetBindings();
-				// The caption is built from the count after filling, for example 12 loaded rows
-				// gives a count of 12 in the brackets.
-				FinancingTargetInfo = string.Format("融资标的({0})", FinancingTargetList.Count);
 			});
 		}
 
 		private void LoadMarginTargetData()
 		{
 			var tradeAccIds = new System.Collections.Generic.List<torsafen.NativeTradeAccountID> { TradeAccID };
+			var context = System.Threading.SynchronizationContext.Current;
 			Task.Run(() =>
 			{
 				var temp = DataManager.Instance.DataCenter.MarginTargetData.GetMarginTargetList(tradeAccIds);
-				MarginTargetList.RaiseListChangedEvents = false;
-				MarginTargetList.Clear();
-				temp.ForEach(it =>
+				RunOnContext(context, () =>
 				{
-					MarginTargetList.Add(it);
+					MarginTargetList.RaiseListChangedEvents = false;
+					MarginTargetList.Clear();
+					temp.ForEach(it =>
+					{
+						MarginTargetList.Add(it);
+					});
+					MarginTargetList.RaiseListChangedEvents = true;
+					MarginTargetList.ResetBindings();
+					MarginTargetInfo = string.Format("融券标的({0})", MarginTargetList.Count);
 				});
-				MarginTargetList.RaiseListChangedEvents = true;
-				MarginTargetList.ResetBindings();
-				MarginTargetInfo = string.Format("融券标的({0})", MarginTargetList.Count);
 			});
 		}
 
+		private void RunOnContext(System.Threading.SynchronizationContext context, System.Action action)
+		{
+			if (context == null)
+			{
+				lock (listLock) { action(); }
+				return;
+			}
+			context.Post(state => { lock (listLock) { action(); } }, null);
+		}
+
 		/// <summary>
-		/// Each call starts new background loads; two quick refreshes can run against the same list
-		/// at once.
+		/// Each call starts new background loads; list updates from quick refreshes are applied
+		/// one at a time.
 		/// </summary>
 		public void RefreshData()
 		{
