@@ -48,6 +48,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
             // Account IDs are read on the calling thread; the lookups and list building below run
             // on a worker task.
             var tradeAccIds = DataManager.Instance.DataCenter.TradeAccountData.GetStockTradeAccountIDs();
+            var uiContext = System.Threading.SynchronizationContext.Current;
             Task.Run(() =>
             {
                 var targetList = DataManager.Instance.DataCenter.MarginTargetData.GetMarginTargetList(tradeAccIds);
@@ -104,11 +105,22 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
                 }
                 // Change events are held back during the refill so bound views get a single reset
                 // instead of one event per row.
-                MarginInfoList.RaiseListChangedEvents = false;
-                MarginInfoList.Clear();
-                marginInfoList.ForEach(it => MarginInfoList.Add(it));
-                MarginInfoList.RaiseListChangedEvents = true;
-                MarginInfoList.ResetBindings();
+                Action refill = () =>
+                {
+                    MarginInfoList.RaiseListChangedEvents = false;
+                    MarginInfoList.Clear();
+                    marginInfoList.ForEach(it => MarginInfoList.Add(it));
+                    MarginInfoList.RaiseListChangedEvents = true;
+                    MarginInfoList.ResetBindings();
+                };
+                if (uiContext != null)
+                {
+                    uiContext.Post(_ => refill(), null);
+                }
+                else
+                {
+                    refill();
+                }
             });
         }
 
