@@ -324,7 +324,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             list = list.OrderByDescending(item => item.TradeTime).ToList();
             using (TradeEntityList.BatchUpdate())
             {
-                // Adds every row to TradeEntityList without clearing it first.
+                // Replaces every row of TradeEntityList with the updated snapshot.
+                TradeEntityList.Clear();
                 list.ForEach(x => { TradeEntityList.Add(x); });
             }
             // The selection always resets to the first trade after any update.
