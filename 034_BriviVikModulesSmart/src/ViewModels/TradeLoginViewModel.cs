@@ -1336,8 +1336,8 @@ namespace BriviVik.Modules.Smart.ViewModels
         #endregion
 
         /// <summary>
-        /// An import runs on the thread pool, and its continuation reloads the list on the thread
-        /// pool whether or not the import succeeded. An export runs synchronously on the calling
+        /// An import runs on the thread pool, and its continuation reloads the list on the calling
+        /// thread whether or not the import succeeded. An export runs synchronously on the calling
         /// thread.
         /// </summary>
         private void DataAction(ExportType exportType)
@@ -1374,9 +1374,14 @@ namespace BriviVik.Modules.Smart.ViewModels
                                 }
                             }).ContinueWith(t =>
                             {
+                                if (t.IsFaulted)
+                                {
+                                    Log.Logger.Error("交易账户登录： ImportTradeLoginUser", t.Exception);
+                                    ClientMessage.Error(string.Empty, ENotifyMsgType.G_MSG_MESSAGE_BOX, t.Exception.GetBaseException().Message);
+                                }
                                 RefreshTradeUserServer();
                                 LoadTradeuserList();
-                            });
+                            }, TaskScheduler.FromCurrentSynchronizationContext());
                             break;
                         case ExportType.Export:
                             var result = DataManager.Instance.AuthenService.ExportTradeLoginUser(fPath);
@@ -1918,6 +1923,11 @@ namespace BriviVik.Modules.Smart.ViewModels
                 if (string.IsNullOrWhiteSpace(AddTradeUser.LogInUser))
                 {
                     ErrMsg = "请输入投资者名称！";
+                    return;
+                }
+                if (SelectSeat == null || SelectSeat.Channel?.serverList?.Any() != true)
+                {
+                    ErrMsg = "请选择具体席位！";
                     return;
                 }
             }
