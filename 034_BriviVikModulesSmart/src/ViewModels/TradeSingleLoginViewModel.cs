@@ -345,6 +345,14 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
             }
 
+            if (TradeBrokerList.Count == 0)
+            {
+                AddressSelectedIndex = -1;
+                SeatSelectedIndex = -1;
+                BrokerSelectedIndex = -1;
+                return;
+            }
+
             int index = TradeBrokerList.FindIndex(c => c.BrokerId == TradeUser.ComdId);
             if (index < 0)
             {
@@ -556,7 +564,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             //将登录配置文件保存到本地
             SaveConfigs();
 
-            string result = (string)e.Result;
+            string result = e.Error != null ? e.Error.Message : (string)e.Result;
 
             // An empty result means success; any other text is the error message passed to
             // LoginResultAction.
@@ -577,7 +585,17 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             //登录
             TradeUserLogin loginUser = TradeUser.Convert(SelectSeat.Channel);
-            CallResult result = DataManager.Instance.TradeCenterClr.Login(new List<TradeUserLogin>() { loginUser });
+            CallResult result;
+            try
+            {
+                result = DataManager.Instance.TradeCenterClr.Login(new List<TradeUserLogin>() { loginUser });
+            }
+            catch
+            {
+                // A login that throws rolls the status back too, as a failed one does below.
+                DataManager.Instance.TradeDataCallback.DataCenter.TradeUserData.ChangeTradeUserStatus(TradeUser.AccountIndex, ETradeUserLoginStatu.UnLogined);
+                throw;
+            }
 
             if (result.Succcess == true)
             {
@@ -607,7 +625,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         private void SaveConfigs()
         {
             // The list is a snapshot taken on the UI thread. Its items are the same objects as in
-            // AccountItems, so the encryption below also changes the live items' addresses.
+            // AccountItems, so the encryption below changes the live items' addresses until the write ends.
             List<SingleTradeUserConfig> lsAccounts = AccountItems.ToList();
 
             new Task(() =>
@@ -616,6 +634,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // at the same time.
                 lock (AccountItems)
                 {
+                    List<string> lsPlainAddrs = lsAccounts.Select(it => it.TradeServerAddr).ToList();
                     //地址以加密串写入
                     lsAccounts.ForEach((it) =>
                     {
@@ -628,6 +647,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                     catch (Exception e)
                     {
                         CyvaNix.Log.Logger.Error("SaveConfigs", e);
+                    }
+                    finally
+                    {
+                        for (int i = 0; i < lsAccounts.Count; ++i)
+                        {
+                            lsAccounts[i].TradeServerAddr = lsPlainAddrs[i];
+                        }
                     }
                 }
             }).Start();
