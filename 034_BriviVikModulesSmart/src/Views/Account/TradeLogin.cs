@@ -453,6 +453,8 @@ namespace BriviVik.Modules.Smart.Views.Account
                 {
                     ((obj as LookUpEdit)).Visible = false;
 
+                    // Post the chosen channel to the cell before reloading the addresses
+                    gv.PostEditor();
                     LoadDefTradeAddr(tradeUser);
                 };
             }
