@@ -475,7 +475,7 @@ namespace BriviVik.Modules.Smart.Views.Chart
             //data分页展示
             for (int i = startIndex; i < endIndex; i++)
             {
-                if (startIndex < 0 || i >= this.ViewModel.DealList.Count - 1)
+                if (startIndex < 0 || i >= this.ViewModel.DealList.Count)
                     break;
 
                 var pt = GetPointByIndex(i, padingColNum);
