@@ -157,11 +157,21 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             if (e.Page == xtpStock)
             {
+                bool isNew = StockOrder == null;
                 EnsureStockUC();
+                if (isNew && initTradeAccList != null)
+                {
+                    StockOrder.InitTradeAccounts(initTradeAccList);
+                }
             }
             else
             {
+                bool isNew = FutureOrder == null;
                 EnsureFutureUC();
+                if (isNew && initTradeAccList != null)
+                {
+                    FutureOrder.InitTradeAccounts(initTradeAccList);
+                }
             }
         }
 
