@@ -1320,7 +1320,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (targetCpList.Count > 1)
             {
                 //保留多个品种时，其所属代码类型权重不能全部改为0
-                if (ClientUtils.EqualsZero(targetCpList.Sum(it => Math.Abs(it.NormalizedWeight))))
+                if (ClientUtils.EqualsZero(targetCpList.Sum(it => Math.Abs(it.NormalizedWeight)))
+                    || ClientUtils.EqualsZero(targetCpList.Sum(it => Math.Abs(it.Weight))))
                     return false;
             }
             return true;
