@@ -120,10 +120,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             toolTip.SetToolTip(buttonRight, "显示/隐藏分类");
             comboBoxTradeAccList.CustomDisplayText += ComboBoxTradeAccList_CustomDisplayText;
             comboBoxTradeAccList.EditValueChanged += ComboBoxTradeAccList_EditValueChanged;
-            Task.Run(() =>
-            {
-                AttachEvent();
-            });
+            AttachEvent();
         }
         private void InitGrid(GridView gridView)
         {
