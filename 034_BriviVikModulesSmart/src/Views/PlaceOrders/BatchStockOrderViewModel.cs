@@ -1611,6 +1611,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             foreach (var it in TargetCpList)
             {
+                numerator = 0d;
                 var tickDeepLevelEntity = it.CodeID.GetTickDeepLevelEntity();
                 if (tickDeepLevelEntity != null)
                 {
@@ -1628,8 +1629,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     }
                 }
 
-                // numerator is not reset per row, so a row with no tick data reuses the value from
-                // the row before.
+                // numerator is reset per row, so a row with no tick data counts as zero.
                 dic[it.CodeID.id] = numerator;
 
                 denominator = denominator + numerator;
@@ -1744,10 +1744,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     NativeCategoryID allCatagoryID = new NativeCategoryID();
                     GoodsPropertyService.Instance.GetAllCategoryIdByCodeId(
                        new GoodsKey(it.detail.codeId), ref allCatagoryID);
-                    var key = allCatagoryID.CategoryCode;
+                    var key = GoodsKey.GetGoodsEx(allCatagoryID.ExchangeID, allCatagoryID.CategoryCode);
 
-                    // This matches on CategoryCode only, while UpdateAlgoSettingsInfo keys the
-                    // list by a GoodsKey built from exchange and category.
+                    // This matches on the same exchange-and-category GoodsKey that
+                    // UpdateAlgoSettingsInfo uses to key the list.
                     var matchings = AlgorithmTradeTemplateInfos.Where(x => x.Goods == key);
                     if (matchings.Count() != 0)
                     {
