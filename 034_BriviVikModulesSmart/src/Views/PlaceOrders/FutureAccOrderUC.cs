@@ -105,7 +105,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void GridViewAccOrder_DoubleClick(object sender, EventArgs e)
         {
-            GridHitInfo ghInfo = gridViewAccOrder.CalcHitInfo(this.PointToClient(MousePosition));
+            GridHitInfo ghInfo = gridViewAccOrder.CalcHitInfo(this.gridAccOrder.PointToClient(MousePosition));
             // Double-clicks on header areas are ignored so they don't toggle a row.
             if (ghInfo.HitTest == GridHitTest.ColumnButton || ghInfo.HitTest == GridHitTest.Column || ghInfo.HitTest == GridHitTest.GroupPanelColumn) return;
 
