@@ -77,6 +77,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         StockOrder.ViewModel.CurrentCPEntity = contractProperty;
                     }
                 }
+
+                // 加载后切换合约时同步切换Tab页
+                if (isLoaded)
+                {
+                    SwitchUI();
+                }
             }
         }
 
