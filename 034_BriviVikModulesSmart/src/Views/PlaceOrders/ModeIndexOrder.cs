@@ -245,7 +245,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 FutureOrder.SetPatternTradeStatus();
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.InitPattern(m_initParams);
                 if (StockOrder.ControlModel.SelectPattern != null)
@@ -274,7 +274,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 FutureOrder.ControlModel.IsIgnoreHistory = enable;
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.IsIgnoreHistory = enable;
             }
@@ -289,7 +289,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 FutureOrder.ControlModel.IsShowSuccessGoto = enable;
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.IsShowSuccessGoto = enable;
             }
