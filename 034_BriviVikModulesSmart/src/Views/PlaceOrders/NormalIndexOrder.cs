@@ -32,14 +32,15 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 curCodeID = value;
                 var contractPropertyEntity = value.GetContractPropertyEntity();
                 // Futures contracts normally get the futures form and stocks the stock form. A
-                // broker that forces the opposite style gets that form instead, and the early
-                // return leaves that form's CurrentCPEntity untouched by this setter.
+                // broker that forces the opposite style gets that form instead, and that form
+                // receives the contract's property entity.
                 if (CurCodeID.IsFutureContract())
                 {
                     //期货股票模式
                     if (BrokerInfoExtensions.NeedStockStyleDisplay(ImageConsts.BrokerInfo))
                     {
                         EnsureStockUC();
+                        StockOrder.ControlModel.CurrentCPEntity = contractPropertyEntity;
                         return;
                     }
 
@@ -51,6 +52,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     if (BrokerInfoExtensions.NeedFutureStyleDisplay(ImageConsts.BrokerInfo))
                     {
                         EnsureFutureUC();
+                        FutureOrder.ControlModel.CurrentCPEntity = contractPropertyEntity;
                         return;
                     }
 
