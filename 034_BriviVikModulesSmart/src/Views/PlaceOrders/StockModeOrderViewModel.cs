@@ -461,6 +461,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         protected virtual void SetTradeAccPositionList()
         {
+            if (view == null)
+            {
+                return;
+            }
             var tradeAccList = view.GetSelectedTradeAccount(TradeAccList);
             SetTradeAccPositionList(tradeAccList);
         }
