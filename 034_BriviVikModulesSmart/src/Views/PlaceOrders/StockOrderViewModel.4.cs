@@ -264,9 +264,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return;
             }
 
-            // The original order list is captured before any recalculation; it is the list passed
+            // The order list is captured again after any recalculation below; that list is passed
             // to the later validation, the share-multiple check and the direct or pattern send,
-            // even though RspPlaceOrderList may be rebuilt below.
+            // so it matches RspPlaceOrderList as rebuilt.
             var originPolist = RspPlaceOrderList.Select(c => c.PO).ToList();
             // Orders are recalculated when a real direction is given or nothing has been built
             // yet; with Direct_Unknown and an existing list, the orders already on screen are
@@ -283,6 +283,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     CalcPlaceOrder(direct);
                 }
             }
+            originPolist = RspPlaceOrderList.Select(c => c.PO).ToList();
             if (!ValidatePlaceOrder(originPolist))
                 return;
             UpdateConfirmPoSummaries();
