@@ -306,7 +306,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             int ret = 0;
 
-            var psList = DataManager.Instance.DataCenter.PsData.GetPositionSizeList(SelectedTradeAccounts.ToList());
+            var psList = DataManager.Instance.DataCenter.PsData.GetPositionSizeList(new List<NativeTradeAccountID> { tradeAccID });
             if (psList == null || psList.Count == 0)
             {
                 return ret;
@@ -624,6 +624,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // precision so that repeated switching adds no rounding drift.
             SelectedPlaceOrderRuleValue = Double.Parse(Convert.ToDouble(targetValue).ToString("0.00"));
             currentPlaceOrderRule.value = targetValue;
+            LastSelectedPlaceOrderRuleType = SelectedPlaceOrderRuleType;
         }
 
         public string OrderRuleInfo
