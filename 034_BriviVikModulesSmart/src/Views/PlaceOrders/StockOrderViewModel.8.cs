@@ -57,8 +57,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // Permissions are set only for accounts not yet in the list; a replaced entry keeps no
             // permission state from its earlier copy unless the clone carries it. When isRomove is
-            // true and the account is absent, it is still added.
-            if (!isExist)
+            // true and the account is absent, nothing is added.
+            if (!isExist && !isRomove)
             {
                 //设置权限
                 this.SetTradeAccPermission(newTradeAccount);
@@ -496,7 +496,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             if (newTradeAccPositionList.Count != oldTradeAccPositionList.Count)
             {
                 GetPoTradeAccInfoCmdExeucte();
-                TradeHelper.SetTradeAccPositionQuantity(StockTradeAccPostionList, RspPlaceOrderList);
+                // The new list becomes current first, so the reset below also applies to its rows.
+                this.StockTradeAccPostionList = newTradeAccPositionList;
+                TradeHelper.SetTradeAccPositionQuantity(newTradeAccPositionList, RspPlaceOrderList);
                 CheckResetTradeAccPostionList();
                 return;
             }
