@@ -142,8 +142,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // calculation did not use it.
             m_CustomImportData = null;
 
-            AddPlaceOrder2RspOrders(poList, priceType);
-            return poList;
+            var rspList = AddPlaceOrder2RspOrders(poList, priceType);
+            return rspList.Select(it => it.PO).ToList();
         }
 
         /// <summary>
