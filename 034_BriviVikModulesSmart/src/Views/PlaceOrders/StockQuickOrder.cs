@@ -521,8 +521,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void PanelMain_MouseDown(object sender, MouseEventArgs e)
         {
-            // Presses outside the four areas leave the pressed flags as they were.
-            if (!IsInDrawButtons(e.Location))
+            // Presses of other buttons than the left, and presses outside the four areas, leave the pressed flags as they were.
+            if (e.Button != MouseButtons.Left || !IsInDrawButtons(e.Location))
             {
                 return;
             }
