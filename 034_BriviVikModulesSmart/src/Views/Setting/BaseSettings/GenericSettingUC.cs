@@ -41,7 +41,9 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
             // The setter also hands the ViewModel to the base control. It must run before
             // SetGeneralSettings and Init, since the bindings read from it.
             this.ViewModel = new GenericSettingsViewModel(this);
-            ViewModel.SetGeneralSettings(SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins);
+            // The panel edits a copy, so Cancel and the close box leave the global settings as they were.
+            var gs = SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins;
+            ViewModel.SetGeneralSettings(gs == null ? null : Serializer.XmlDeserializer<BriviVik.Modules.Model.Settings.GeneralSettings>(Serializer.XmlSerializer(gs)));
             ControlAppearance.ControlAutoSize(this, false, false, true, false);
             Init();
             this.Load += GenericSettingUC_Load;
@@ -55,8 +57,9 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
 
         private void GenericSettingUC_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Every close runs the save, whether through OK, Cancel or the window's close box.
-            checkOk();          
+            // The save runs only when the dialog closes with OK; Cancel and the close box discard edits.
+            if (((Form)sender).DialogResult == DialogResult.OK)
+                checkOk();          
         }
 
         /// <summary>
@@ -532,7 +535,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
             // 
             // btnCancel
             // 
-            this.btnCancel.Location = new System.Drawing.Point(485, 72);
+            this.btnCancel.Location = new System.Drawing.Point(485, 5);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(77, 25);
             this.btnCancel.TabIndex = 1;
@@ -541,7 +544,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
             // 
             // btnOK
             // 
-            this.btnOK.Location = new System.Drawing.Point(400, 72);
+            this.btnOK.Location = new System.Drawing.Point(400, 5);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(77, 25);
             this.btnOK.TabIndex = 0;
