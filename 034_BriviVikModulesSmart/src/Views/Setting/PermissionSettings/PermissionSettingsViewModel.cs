@@ -238,7 +238,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.PermissionSettings
         private void SelecteTradeAccCmdExecute(InvestorAccountID investorAccountID)
         {
             SelectedTradeAcc = investorAccountID;
-            SetTradeAcc(SelectedTradeAcc);
+            if (SelectedTradeAcc != null)
+                SetTradeAcc(SelectedTradeAcc);
             LoadTradeAccDatas();
         }
     }
