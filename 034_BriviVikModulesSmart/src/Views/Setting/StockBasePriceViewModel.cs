@@ -218,8 +218,8 @@ namespace BriviVik.Modules.Smart.Views.Setting
             else
             {
                 // An empty or missing saved list shows every stock with its default benchmark
-                // price. If both lists are null, the loop below throws.
-                list = allList;   
+                // price. If both lists are null, the grid is left empty.
+                list = allList ?? new List<CodeTypeBenchmarkPrice>();   
             }
 
             // Clearing before refilling means an import replaces all rows rather than merging with
