@@ -865,9 +865,9 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
         private int GetVisibleRowCount()
         {
             // A zero template height is treated as 1 so the division stays finite. Example: a 520
-            // px grid minus a 27 px header over 30 px rows gives 16 rows. The count uses
-            // RowTemplate.Height, not the spinner value.
-            double rowHeight = dvHandicap.RowTemplate.Height != 0 ? dvHandicap.RowTemplate.Height : 1;
+            // px grid minus a 27 px header over 30 px rows gives 16 rows. The count uses the
+            // applied spinner value, falling back to RowTemplate.Height while it is unset.
+            double rowHeight = numericUpDownRowHeight.Value > 0 ? (double)numericUpDownRowHeight.Value : (dvHandicap.RowTemplate.Height != 0 ? dvHandicap.RowTemplate.Height : 1);
             return (int)(GetGridDataAreaHeight() / rowHeight);
         }
 
