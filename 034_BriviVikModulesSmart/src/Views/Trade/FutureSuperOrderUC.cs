@@ -207,14 +207,14 @@ namespace BriviVik.Modules.Smart.Views.Trade
         }
         public void ResetFormSize()
         {
-            panelLeft.Dock = IsSuperUI ? DockStyle.Right : DockStyle.Fill;
+            panelLeft.Dock = IsExpanded ? DockStyle.Right : DockStyle.Fill;
             // Hosts that are MDI children or have no form only get the dock change.
             if (Form == null || Form.IsMdiChild)
                 return;
             // Adds 100 for the navigation menu only when there is no top tab.
             var width = ModuleItemInfo.Width + ((OrderUC.HasTopTab == false && IsExpandedNavi) ? 100 : 0);
             // The super UI height ignores the top tab offset.
-            var height = IsSuperUI ? ModuleItemConstant.SuperOrder.Height
+            var height = IsExpanded ? ModuleItemConstant.SuperOrder.Height
                 : ModuleItemInfo.Height + (OrderUC.HasTopTab ? 30 : 0);
             // The details panel takes precedence over the account pane. With a width of 400, that
             // gives 1400 with details, 1120 with the account pane, or 400 alone, before DPI
