@@ -183,10 +183,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
                 x = Math.Max(0, rect.Right - form.Width);
                 needAdjust = true;
             }
-            // The form is moved up until its bottom fits, but never above y = 0.
-            if (form.Location.Y + form.Height > rect.Height)
+            // The form is moved up until its bottom fits, but never above the top of the working area.
+            if (form.Location.Y + form.Height > rect.Bottom)
             {
-                y = Math.Max(0, rect.Height - form.Height);
+                y = Math.Max(rect.Top, rect.Bottom - form.Height);
                 needAdjust = true;
             }
             if (needAdjust)
