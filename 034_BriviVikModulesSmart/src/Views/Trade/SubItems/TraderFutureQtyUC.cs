@@ -176,7 +176,9 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
 
         private void refreshRule2()
         {
-            var rs = ViewModel.GetOrderRuleTypes2((ETraderVolumeRule)listBoxOrderRule.SelectedValue);
+            var rs = listBoxOrderRule.SelectedValue is ETraderVolumeRule selectedRule
+                ? ViewModel.GetOrderRuleTypes2(selectedRule)
+                : new List<TraderVolumeRuleItem>();
             // Rebinding is skipped only when the old and new sub-lists are both empty, so the
             // sub-list keeps its state between rules without sub-rules; the first call always
             // binds because m_rules2 starts null.
