@@ -137,11 +137,11 @@ namespace BriviVik.Modules.TradeUnit.Services
             Task.Run(() =>
             {
                 List<PatternUnitModel> _LocalTradeUnits = new List<PatternUnitModel>(lsNames.Count);
-                // A failure while reading one unit file aborts the remaining reads. Units read
-                // before the failure are still loaded.
-                try
+                // A failure while reading one unit file skips only that unit. The other units are
+                // still read and loaded.
+                foreach (UnitNameBaseModel name in lsNames)
                 {
-                    foreach (UnitNameBaseModel name in lsNames)
+                    try
                     {
                         PatternUnitModel localUnit = this.GetItem(name);
                         if(null != localUnit)
@@ -149,9 +149,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                             _LocalTradeUnits.Add(localUnit);
                         }
                     }
-                }
-                catch
-                {
+                    catch
+                    {
+                    }
                 }
                 if(_LocalTradeUnits.Count<1)
                 {
@@ -461,6 +461,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
                 this.m_Native.DeleteTradeUnit(tradeunit.ID);
                 this.m_Spi.RemoveTradeUnit(tradeunit.ID);
+                this.listNeedSummaryTradeUnitData.RemoveAll(c => c.ID == tradeunit.ID);
                 // Only a unit that has already been folded into the summary has its share
                 // subtracted. Its last counted profit rates and absolute long and short values
                 // come out of the totals, which keeps them equal to the sum over the remaining
@@ -929,7 +930,10 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             //策略交易设置（交易账户+公式参数+策略工作面）
             _TradeUnit.StrategyTradeSetting.CopyData(_LocalTradeUnit.StrategyTradeSetting);
-            _TradeUnit.StrategyTradeSetting.TradeSetting.MaxTradeCount = -1;
+            if (!_TradeUnit.StrategyTradeSetting.TradeSetting.EnableMaxTradeCount)
+            {
+                _TradeUnit.StrategyTradeSetting.TradeSetting.MaxTradeCount = -1;
+            }
             if (_TradeUnit.Removed)
             {
                 return;
@@ -1800,7 +1804,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                             // changed in one pass. For example, 5 changed rows out of 100 gives
                             // 0.05, which clears SortFirst. 15 out of 100 gives 0.15, so the loop
                             // sleeps 200 ms and reads again.
-                            if (lineChangedRows * 1.0 / totalRowCount < 0.1)
+                            if (totalRowCount == 0 || lineChangedRows * 1.0 / totalRowCount < 0.1)
                             {
                                 SortFirst = false;
                             }
