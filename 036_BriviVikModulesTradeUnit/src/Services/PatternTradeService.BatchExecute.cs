@@ -275,6 +275,11 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // In the per-account path, volume is fixed at 1. The quantity comes from the
                     // volume parameters set earlier instead.
                     createModel.Volume = 1;
+                    if (createParams.PatternItem.EnableReport && createParams.Response != null && createParams.PatternItem.ReportShared)
+                    {
+                        createModel.PatternReportSharedPath = GetTodayCachePdfReportPath(createModel.GroupName,
+                            account.Value.Select(c => GoodsKey.GetGoodsEx(c.exch, c.code)).ToList());
+                    }
                     var loadUnit = LoadTradeUnit(createModel, null, true);
 
                     if (createModel.EnablePatternTrade)
@@ -293,9 +298,9 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                         if (createParams.PatternItem.ReportShared)
                         {
-                            // The shared report path is set on createModel after this unit was
-                            // loaded. It therefore reaches only units loaded on later passes, when
-                            // LoadTradeUnit reads it.
+                            // The shared report path is set on createModel before this unit is
+                            // loaded, so LoadTradeUnit reads this account's path; it is set again
+                            // here with the same value.
                             createModel.PatternReportSharedPath = GetTodayCachePdfReportPath(loadUnit.GroupName,
                                 account.Value.Select(c => GoodsKey.GetGoodsEx(c.exch, c.code)).ToList());
                         }
@@ -342,7 +347,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // A Rate of zero or less skips the account and is reported by its code.
                 if (order.Rate <= 0)
                 {
-                    zeroRateAcc.Add(order);
+                    if (order.AccountID != null)
+                        zeroRateAcc.Add(order);
                     continue;
                 }
                 var tradeAccount = order.AccountID;
