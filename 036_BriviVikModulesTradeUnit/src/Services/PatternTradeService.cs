@@ -174,7 +174,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                         // checked, and the rejection is recorded by tradeAcc.tradeId.
                         if (accountOrder.quantity <= 0)
                         {
-                            lsErrorVolumeAccounts.Add(accountOrder.tradeAcc.tradeId);
+                            if (accountOrder.tradeAcc != null)
+                                lsErrorVolumeAccounts.Add(accountOrder.tradeAcc.tradeId);
                             continue;
                         }
 
@@ -360,7 +361,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     createParams.Response?.Data.Add(new MobilePatternOrderResponseReportItem(newTradeUnit.GroupName, newTradeUnit.UnitName, newTradeUnit.ID));
                     if (createParams.PatternItem.ReportShared)
                     {
-                        patternUnit.PatternReportSharedPath = GetTodayCachePdfReportPath(newTradeUnit.GroupName,
+                        newTradeUnit.PatternReportSharedPath = GetTodayCachePdfReportPath(newTradeUnit.GroupName,
                             createParams.DataRange == null ? null : new List<string>() { createParams.DataRange.DataRange.GoodsKey.GoodsEx });
                     }
                 }
@@ -423,7 +424,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // account. It is cast to long further on, which drops any fraction.
                 if (tradeUnitAccount.Rate <= 0)
                 {
-                    lstErrorVolumeAccounts.Add(tradeUnitAccount);
+                    if (tradeUnitAccount.AccountID != null)
+                        lstErrorVolumeAccounts.Add(tradeUnitAccount);
                     continue;
                 }
 
