@@ -32,10 +32,10 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     idDic[id] = value;
                     IsChange = true;
+                    // Keyed by file name, so a later record with the same file name replaces the
+                    // earlier one here.
+                    fileNameDic[value.Main.FileName] = value;
                 }
-                // Keyed by file name, so a later record with the same file name replaces the
-                // earlier one here.
-                fileNameDic[value.Main.FileName] = value;
             }
         }
 
@@ -57,7 +57,10 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public bool ContainFileName(string filename)
         {
-            return fileNameDic.ContainsKey(filename);
+            lock (idDic)
+            {
+                return fileNameDic.ContainsKey(filename);
+            }
         }
 
         /// <summary>
@@ -72,7 +75,12 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // Set before removing, so it becomes true even when the id was not present.
                 IsChange = true;
                 TradeUnitMapping tm;
-                return idDic.TryRemove(id, out tm);
+                if (!idDic.TryRemove(id, out tm))
+                    return false;
+                TradeUnitMapping fm;
+                if (tm != null && tm.Main != null && fileNameDic.TryGetValue(tm.Main.FileName, out fm) && fm == tm)
+                    fileNameDic.Remove(tm.Main.FileName);
+                return true;
             }
         }
 
