@@ -453,6 +453,13 @@ namespace BriviVik.Modules.TradeUnit.Services
                             Logger.Info(string.Format("定时优化: 单元 {0}, 未更新数据，跳过优化", unit.DataObject.ShowName));
                             continue;
                         }
+                        // A unit still being optimized is skipped, as in CheckDoAll, before a task that
+                        // would hold a native optimizer is built for it.
+                        if (m_OptimizeTasks.ContainsKey(unit))
+                        {
+                            Logger.Info(string.Format("定时优化: 单元 {0}, 优化中，跳过优化", unit.DataObject.ShowName));
+                            continue;
+                        }
                         data.CopyData(unit.DataObject);
                         //检查自动更新
                         CheckResetSettings(unit.DataObject, data);
@@ -464,9 +471,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                             Logger.Info(string.Format("定时优化: 单元 {0}, 无优化图层或有效公式，跳过优化", unit.DataObject.ShowName));
                             continue;
                         }
-                        COptimizeRptArgs rptArgs = new COptimizeRptArgs(unit.GroupName, unit.UnitName, unit.DataObject.Goods, service.ReadTradeSolution(unit.DataObject), data.OptimizeSetting, SysGlobals.GlSysSettings.SysTradeSettings.ProgramTradeSysSetting.ReportCalcSetting, unit.DataObject.StrategyTradeSetting.TradeSetting);
-                        // The report calculation settings are first built from the global
-                        // defaults, then updated with this unit's own trade setting.
+                        COptimizeRptArgs rptArgs = new COptimizeRptArgs(unit.GroupName, unit.UnitName, unit.DataObject.Goods, service.ReadTradeSolution(unit.DataObject), data.OptimizeSetting, data.ReportCalcSetting, unit.DataObject.StrategyTradeSetting.TradeSetting);
+                        // The report calculation settings are first built from this unit's timed
+                        // optimize settings, then updated with this unit's own trade setting.
                         rptArgs.ReportCalcSetting.Update(unit.DataObject.StrategyTradeSetting.TradeSetting);
                         TradeUnitTimeOptimizeTask newTask = new TradeUnitTimeOptimizeTask(rptArgs, unit, service, data, model, info);
                         // If the cap is reached partway through a model's units, the rest go to
@@ -478,8 +485,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                         else
                         {
                             newTask.OnFinishedAction = OnTaskFinished;
-                            m_OptimizeTasks.TryAdd(unit, newTask);
-                            newTask.Begin();
+                            if (m_OptimizeTasks.TryAdd(unit, newTask))
+                                newTask.Begin();
                         }
                     }
                 }
