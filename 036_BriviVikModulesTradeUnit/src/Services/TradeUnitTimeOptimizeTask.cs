@@ -176,6 +176,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
                     OnFinishedAction?.Invoke(m_TreeUnit);
                     Info.Update(Info.Times + 1, DateTime.Now, CNativeEnumConvert.ConvertToDescription(optInfo.opt_status));
+                    SyncDispose();
                 }
                     break;
 
