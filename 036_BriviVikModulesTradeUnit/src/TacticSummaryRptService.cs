@@ -165,10 +165,18 @@ namespace BriviVik.Modules.TradeUnit
 
             foreach (var item in htUnits)
             {
-                foreach (var it in item.Value.iService.GetUnitSummaryItems(item.Key, tmBeginTime, tmEndTime))
+                try
                 {
-                    it.WorkSpace = item.Value.WorkSpace;
-                    data.ResultItems.Add(it);
+                    foreach (var it in item.Value.iService.GetUnitSummaryItems(item.Key, tmBeginTime, tmEndTime))
+                    {
+                        it.WorkSpace = item.Value.WorkSpace;
+                        data.ResultItems.Add(it);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    data.StrError = ex.Message;
+                    return;
                 }
 
                 if (worker.CancellationPending)
