@@ -254,8 +254,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
             var keys = bCheckChanged ? currentUnit.DataObject.HighFreqManager.NewInfoKeys.ToList() : currentUnit.DataObject.HighFreqManager.DtInfos.Keys.ToList();
             currentUnit.DataObject.HighFreqManager.NewInfoKeys.Clear();
             CPatternHighFreqInfo info = null;
-            // Infos are only ever appended here, never cleared, so a full rebind adds onto rows
-            // already shown. Keys with no entry in DtInfos are skipped.
+            // A full rebind replaces the rows already shown (BatchUpdate(true) clears the list),
+            // while incremental mode appends.
+            // Keys with no entry in DtInfos are skipped.
             using (HighFreqInfos.BatchUpdate(!bCheckChanged))
             {
                 foreach (var key in keys)
