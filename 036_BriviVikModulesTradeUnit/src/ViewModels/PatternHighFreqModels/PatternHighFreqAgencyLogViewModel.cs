@@ -121,10 +121,11 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
             {
                 page = 1;
             }
-            // When the page is unchanged, no reload takes place.
+            // The entered page is already held in CurrentPage, so it is loaded directly.
             if (page == pageDataInfo.CurrentPage)
             {
                 pageDataInfo.CurrentPage = page;
+                LoadLogInfos(TradeUint.CurrentTradeUnit);
             }
             else
             {
