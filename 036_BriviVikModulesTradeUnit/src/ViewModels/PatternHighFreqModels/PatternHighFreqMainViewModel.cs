@@ -218,9 +218,9 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
             {
                 return new KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>(c, TacticService.Instance.GetTradeRuleProerty(c.PatternCode, true, c.PatternAuthor));
             }).ToList();
-            // A unit passes this filter when its rule has no data-source flag, or whatever its
-            // goods count is; Count is never negative, so in practice no unit is dropped here.
-            goodsList = goodsList.Where(c => { return c.Value == null || c.Value.ExtProperty == null || !c.Value.ExtProperty.EnableDataSource || c.Key.Goods.Count >= 0; }).ToList();
+            // A unit passes this filter when its rule has no data-source flag, or when it has
+            // at least one goods; units that need a data source but have none are dropped here.
+            goodsList = goodsList.Where(c => { return c.Value == null || c.Value.ExtProperty == null || !c.Value.ExtProperty.EnableDataSource || c.Key.Goods.Count > 0; }).ToList();
             var formularList = goodsList.Where(c => c.Key.Formulars.Exists(d => d.TacticSetting.AvailabTrading)).ToList();
 
             // Only units whose rule style is NRST_3THAPP go on to start; the others are reported
