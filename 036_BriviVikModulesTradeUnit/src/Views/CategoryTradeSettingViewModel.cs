@@ -661,6 +661,12 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 CategoryTradeSetting result = new CategoryTradeSetting();
 
+                result.Key = this.Key;
+                result.CategoryCode = this.CategoryCode;
+                result.ExchangeName = this.ExchangeName;
+                result.BigCategory = this.Category;
+                result.DefaultTradeSetting.LongMargin = this.SecurityPercent;
+                result.DefaultTradeSetting.TradeServiceDirection = this.CollectServiceChargeMode;
                 result.DefaultTradeSetting.SlipPointMode = this.SlipPointMode;
                 result.DefaultTradeSetting.SlipPointValue = this.SlipPointValue;
                 result.DefaultDelegateSetting.MarketStep = this.MarketStep;
