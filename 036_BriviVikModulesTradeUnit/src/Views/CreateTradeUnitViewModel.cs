@@ -852,7 +852,15 @@ namespace BriviVik.Modules.TradeUnit.Views
                 //记忆最近操作路径
                 CyvaNix.Common.DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(saveFileDialog.FileName);
 
-                ExportPlateItems(saveFileDialog.FileName);
+                try
+                {
+                    ExportPlateItems(saveFileDialog.FileName);
+                }
+                catch
+                {
+                    MessageBoxService.ShowMessage("导出过程中遇到问题，导出失败!", "提示", MessageButton.OK, MessageIcon.Information);
+                    return;
+                }
                 MessageBoxService.ShowMessage("导出成功！", "提示", MessageButton.OK, MessageIcon.Information);
             }
             else
@@ -874,7 +882,15 @@ namespace BriviVik.Modules.TradeUnit.Views
                 //记忆最近操作路径
                 CyvaNix.Common.DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(saveFileDialog.FileName);
 
-                ExportGoodsItems(saveFileDialog.FileName);
+                try
+                {
+                    ExportGoodsItems(saveFileDialog.FileName);
+                }
+                catch
+                {
+                    MessageBoxService.ShowMessage("导出过程中遇到问题，导出失败!", "提示", MessageButton.OK, MessageIcon.Information);
+                    return;
+                }
                 MessageBoxService.ShowMessage("导出成功！", "提示", MessageButton.OK, MessageIcon.Information);
             }
         }
@@ -1100,6 +1116,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             catch
             {
+                throw;
             }
         }
 
@@ -1176,6 +1193,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             catch
             {
+                throw;
             }
         }
 
