@@ -28,7 +28,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             this.xtraTabControl1.AppearancePage.HeaderActive.ForeColor = System.Drawing.Color.CornflowerBlue;
             this.xtraTabControl1.AppearancePage.HeaderActive.Options.UseForeColor = true;
             this.xtraTabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.xtraTabControl1.HeaderLocation = DevExpress.XtraTab.TabHeaderLocation.Top;
+            this.xtraTabControl1.HeaderLocation = DevExpress.XtraTab.TabHeaderLocation.Left;
             this.xtraTabControl1.HeaderOrientation = DevExpress.XtraTab.TabOrientation.Horizontal;
             this.xtraTabControl1.Location = new System.Drawing.Point(0, 0);
             this.xtraTabControl1.Margin = new System.Windows.Forms.Padding(0);
