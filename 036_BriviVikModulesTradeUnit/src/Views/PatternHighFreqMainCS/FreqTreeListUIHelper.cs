@@ -13,8 +13,7 @@ namespace BriviVik.Modules.TradeUnit.Views.PatternHighFreqMainCS
     public class FreqTreeListUIHelper
     {
         /// <summary>
-        /// FieldName to VisibleIndex, taken once at construction; duplicate field names throw, and
-        /// hidden columns map to -1.
+        /// FieldName to AbsoluteIndex, taken once at construction; duplicate field names throw.
         /// </summary>
         Dictionary<string, int> htNameMapIndex = new Dictionary<string, int>();
         public FreqTreeListUIHelper(TreeList treeList)
@@ -23,7 +22,7 @@ namespace BriviVik.Modules.TradeUnit.Views.PatternHighFreqMainCS
             for (int i = 0; i < treeList.Columns.Count; i++)
             {
                 TreeListColumn c = treeList.Columns[i];
-                htNameMapIndex.Add(c.FieldName, c.VisibleIndex);
+                htNameMapIndex.Add(c.FieldName, c.AbsoluteIndex);
             }
             // Needs at least one column; the memo font is one point below the first column's cell
             // font.
