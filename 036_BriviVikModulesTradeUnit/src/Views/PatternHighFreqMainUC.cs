@@ -1415,10 +1415,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 switch (e.PropertyName)
                 {
                     case nameof(PatternBaseModel.GoodsCode):
-                        parent.Node.SetValue(e.PropertyName, item.GoodsCode);
+                        parent.Childs[item.GoodsID].Node.SetValue(e.PropertyName, item.GoodsCode);
                         break;
                     case nameof(PatternBaseModel.GoodsAbbr):
-                        parent.Node.SetValue(e.PropertyName, item.GoodsAbbr);
+                        parent.Childs[item.GoodsID].Node.SetValue(e.PropertyName, item.GoodsAbbr);
                         break;
                     default:
                         break;
