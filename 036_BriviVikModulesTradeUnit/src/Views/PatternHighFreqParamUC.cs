@@ -254,6 +254,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 this.cmbDataList.Add(value);
             }
             this.cmbDataList.RaiseListChangedEvents = true;
+            this.cmbDataList.ResetBindings();
             // Only parameters with enum values swap the text editor for the lookup.
             e.RepositoryItem = this.cmbRepositoryItem;
         }
