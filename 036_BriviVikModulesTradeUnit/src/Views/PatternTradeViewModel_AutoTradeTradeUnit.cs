@@ -204,7 +204,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // shown to the user. For example, 5 chosen units with 4, 3 and 3 left after each stage
             // report both missing data and no loaded strategy.
             List<KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>> listHavData = _OpList.Select(c => new KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>(c, TacticService.Instance.GetTradeRuleProerty(c.PatternCode, true, c.PatternAuthor))).ToList().
-                Where(c => c.Value == null || c.Value.ExtProperty == null || !c.Value.ExtProperty.EnableDataSource || !(c.Key.Goods.Count < 0)).ToList();
+                Where(c => c.Value == null || c.Value.ExtProperty == null || !c.Value.ExtProperty.EnableDataSource || c.Key.Goods.Count > 0).ToList();
             List<KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>> listHavStrategy = listHavData.
                 Where(c => c.Key.Formulars.Exists(d=>d.TacticSetting.AvailabTrading)).ToList();
             // The account requirement applies only when the rule property marks a style trade.
