@@ -783,6 +783,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                                 //註銷事件
                                 ((obj as PatternTreeUnitModel)).PropertyChanged -= TradeUnit_PropertyChanged;
                                 (obj as PatternTreeUnitModel).Goods.CollectionChanged -= TreeGoods_CollectionChanged;
+                                foreach (var goods in (obj as PatternTreeUnitModel).Goods)
+                                {
+                                    goods.PropertyChanged -= TradeGoods_PropertyChanged;
+                                }
                             }
                         }
                     }
@@ -862,6 +866,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
             miProcName.Caption = procName;
             miProgress.EditValue = 0;
+            barStatus.Visible = true;
         }
 
         /// <summary>
