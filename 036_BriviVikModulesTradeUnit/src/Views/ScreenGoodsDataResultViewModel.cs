@@ -241,7 +241,14 @@ namespace BriviVik.Modules.TradeUnit.Views {
 
             // The chosen folder becomes the starting folder for later dialogs.
             DefineHelper.Instance.LastWorkSpaceDirPath = Path.GetDirectoryName(folderBD.FileName);
-            ExportGoodsItems(folderBD.FileName);
+            try {
+                ExportGoodsItems(folderBD.FileName);
+            } catch (Exception ex) {
+                MessageBoxService.ShowMessage("导出失败！" + ex.Message, "提示",
+                    MessageButton.OK,
+                    MessageIcon.Error);
+                return;
+            }
 
             MessageBoxService.ShowMessage("导出成功！", "提示",
                 MessageButton.OK,
@@ -504,6 +511,7 @@ namespace BriviVik.Modules.TradeUnit.Views {
             }
             catch
             {
+                throw;
             }
         }
     }
