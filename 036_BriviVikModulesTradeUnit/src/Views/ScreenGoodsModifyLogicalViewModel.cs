@@ -30,17 +30,26 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         public Action<CancelEventArgs> OkAction { get; set; }
 
-        public DelegateCommand OkCommand { get; set; }
+        public DelegateCommand<CancelEventArgs> OkCommand { get; set; }
         public DelegateCommand CancelCommand { get; set; }
 
         private void InitCommands()
         {
-            OkCommand = new DelegateCommand(Ok_Executed);
+            OkCommand = new DelegateCommand<CancelEventArgs>(Ok_Executed);
             CancelCommand = new DelegateCommand(Cancel_Executed);
         }
 
-        private void Ok_Executed()
+        private void Ok_Executed(CancelEventArgs e)
         {
+            if (OkAction != null)
+            {
+                var args = e ?? new CancelEventArgs();
+                OkAction(args);
+                if (args.Cancel)
+                {
+                    return;
+                }
+            }
             IsResultOk = true;
             if (DocumentOwner != null)
             {
