@@ -100,9 +100,12 @@ namespace BriviVik.Modules.TradeUnit.Views
         {
             Tactics.Clear();
             InternalInit(stockUnitModel);
-            foreach (var t in stockUnitModel.Tactics.GetTacticsGroupList())
+            var loadedRows = Tactics.ToList();
+            Tactics.Clear();
+            foreach (var row in loadedRows)
             {
-                StockUnitModel.Tactics.Add(t);
+                StockUnitModel.Tactics.Add(row.TacticsGroup);
+                Tactics.Add(new StockTreeTacticsGroupModel(StockUnitModel, row.TacticsGroup) { DataSourceGroup = row.DataSourceGroup });
             }
         }
         
