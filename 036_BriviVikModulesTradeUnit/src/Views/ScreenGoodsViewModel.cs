@@ -72,8 +72,9 @@ namespace BriviVik.Modules.TradeUnit.Views
             this.StockUnitModel.TacticTradeSetting = stockUnitModel.TacticTradeSetting;
             this.StockUnitModel.TimeScreenMode = stockUnitModel.TimeScreenMode;
             this.StockUnitModel.DataSourceGroups = stockUnitModel.DataSourceGroups;
-            // Only the name and operator of each logical group are copied, and they are appended
-            // to the existing groups, which are not cleared first.
+            // Only the name and operator of each logical group are copied, and they replace
+            // the existing groups.
+            StockUnitModel.LogicalGroups.Clear();
             foreach (var stockLogicalGroupModel in stockUnitModel.LogicalGroups)
             {
                 StockUnitModel.LogicalGroups.Add(new StockLogicalGroupModel() { Name = stockLogicalGroupModel.Name ,Operator= stockLogicalGroupModel.Operator });
