@@ -53,6 +53,10 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// is changed only by handlers running from the timer.
         /// </summary>
         private Dictionary<int, TreeUnitListNodeInfo> htCacheTreeListNode = new Dictionary<int, TreeUnitListNodeInfo>();
+        /// <summary>
+        /// Held while the cache or the on-screen map is changed, and while PreHandlePropertyChanged reads them.
+        /// </summary>
+        private readonly object syncCache = new object();
         //界面TreeListUI Helper
         private TreeListUIHelper treeListUIHelper;
         //计时器
@@ -150,7 +154,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 //信息条刷新
                 HandleProgress();
 
-                HandleNodeChange();
+                lock (syncCache)
+                {
+                    HandleNodeChange();
+                }
                 HandlePropertyChanged();
 
                 //判断界面可视范围变化否
@@ -159,7 +166,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // The on-screen map is rebuilt only when the visible node count or row count
                     // moved, or a scroll reset both to -1. Off-screen updates wait for a tick in
                     // which the view is steady.
-                    RecreateTradeUnitIDList();
+                    lock (syncCache)
+                    {
+                        RecreateTradeUnitIDList();
+                    }
                 }
                 else
                 {
@@ -1322,7 +1332,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             // drained, it makes UpdateCacheData take a fresh snapshot of every unit.
             IsChangedFiled = true;
             //记录是否需要更新
-            PreHandlePropertyChanged(sender, e);
+            lock (syncCache)
+            {
+                PreHandlePropertyChanged(sender, e);
+            }
         }
 
         /// <summary>
