@@ -165,6 +165,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             m_worker = null;
             ProcessBarVisibil = false;
+            if (e.Error != null)
+            {
+                ShowMsg("加载账户头寸失败：" + e.Error.Message);
+                return;
+            }
             EnableCommand = true;
             CheckResetAccountItems();
             CheckResetAccountNumDesc();
@@ -529,7 +534,15 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (fileDialog.ShowDialog() == DialogResult.OK)
             {
                 CyvaNix.Common.DefineHelper.Instance.LastWorkSpaceDirPath = System.IO.Path.GetDirectoryName(fileDialog.FileName);
-                ExportTradeUnitAccountItems(fileDialog.FileName);
+                try
+                {
+                    ExportTradeUnitAccountItems(fileDialog.FileName);
+                }
+                catch
+                {
+                    MessageBoxService.ShowMessage("导出过程中遇到问题，导出失败!", "提示", MessageButton.OK, MessageIcon.Information);
+                    return;
+                }
                 MessageBoxService.ShowMessage("导出成功！", "提示", MessageButton.OK, MessageIcon.Information);
             }
         }
@@ -853,6 +866,17 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // A new row is inserted right after the last backup row for the same account,
                     // so rows stay grouped by account. That placement sets its order in the
                     // rebuilt trade list.
+                    CTradeUnitAccountRateSetting findModel = m_lsBackupTradeAccountRateSettings.Find(c => string.Compare(c.AccountID.Key, account) == 0 && baseUnitSetting.EqualsName(c));
+                    if (findModel != null)
+                    {
+                        findModel.Rate = item.Rate;
+                        if (findModel.EnableChecked)
+                        {
+                            findModel.Selected = true;
+                        }
+                        lsSelectTemp.Add(findModel);
+                        continue;
+                    }
                     int backupIndex = m_lsBackupTradeAccountRateSettings.FindLastIndex(c => { return string.Compare(c.AccountID.Key, account) == 0; });
                     CTradeUnitAccountRateSetting tempSetting = new CTradeUnitAccountRateSetting();
                     tempSetting.EnableAuto = enableAuto;
@@ -1089,6 +1113,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             catch
             {
+                throw;
             }
         }
         #endregion
