@@ -290,6 +290,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                         {
                             (item as CTradeUnitTimeOptimizeApplyUnit).PropertyChanged += CombiRptList_PropertyChanged;
                             (item as CTradeUnitTimeOptimizeApplyUnit).HistoryItems.CollectionChanged += TreeGoods_CollectionChanged;
+                            foreach (var rptItem in (item as CTradeUnitTimeOptimizeApplyUnit).HistoryItems)
+                            {
+                                rptItem.PropertyChanged += TreeGoods_PropertyChanged;
+                            }
                         }
                     }
                     break;
