@@ -984,6 +984,7 @@ namespace ZenleTec.Modules.Rpt.Views
             if (!string.IsNullOrEmpty(strRelation))
             {
                 DataSettingModel.RelationDownload.Downloading = false;
+                DataSettingModel.DownloadModel.EnableClick = true;
                 MessageBoxService.ShowMessage(strRelation, "提示", MessageButton.OK, MessageIcon.Information);
             }
         }
