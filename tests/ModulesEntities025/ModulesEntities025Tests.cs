@@ -53,5 +53,16 @@ namespace Tests.ModulesEntities025
             var line = (CTacticsLineType)serializer.Deserialize(new StringReader(writer.ToString()));
             Assert.Equal(ETacShowType.ShowType_Default, line.ShowType);
         }
+
+        // A goods' interest rate handed to the engine and read back keeps its whole percent.
+        [Fact]
+        public void InterestRateSurvivesTheEngineRoundTrip()
+        {
+            var native = new NativeInstrumentTradeSetting();
+            new GoodsTradeSetting { CurrentPercent = 29 }.CopyToNative(native);
+            var setting = new GoodsTradeSetting();
+            setting.CopyFrom(native);
+            Assert.Equal(29, setting.CurrentPercent);
+        }
     }
 }

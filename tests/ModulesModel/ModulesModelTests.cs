@@ -85,5 +85,17 @@ namespace Tests.ModulesModel
             Assert.Equal(PlaceOrderPriceType.AppointPrice, PlaceOrderPriceTypeList.GetPoPriceTypes(true).GetValue(0));
             Assert.DoesNotContain(PlaceOrderPriceType.AppointPrice, PlaceOrderPriceTypeList.GetPoPriceTypes(false).Cast<PlaceOrderPriceType>());
         }
+
+        // A linked contract list edited after it was sent still differs from the copy kept as
+        // the last message, so the new list is sent.
+        [Fact]
+        public void EditedContractListDiffersFromTheKeptCopy()
+        {
+            var msg = new GangedMsg(new System.Collections.ObjectModel.ObservableCollection<GroupID>()) { GangedType = GangedType.CodeIDList };
+            msg.ContractCodeIds.Add(new torsafen.NativeCodeID("rb2510", torsafen.NativeExchange.SHFE, 1));
+            var last = (GangedMsg)msg.Clone();
+            msg.ContractCodeIds.Add(new torsafen.NativeCodeID("cu2510", torsafen.NativeExchange.SHFE, 2));
+            Assert.True(last.IsAllowSendGangedMsg(msg));
+        }
     }
 }
