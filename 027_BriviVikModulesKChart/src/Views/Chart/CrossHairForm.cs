@@ -668,6 +668,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 // smaller than indexListTotalHeight, and that gap is what the wheel scrolls
                 // through.
                 indexListRect.Height = form.Height - indexListRect.Y;
+                myFont.Dispose();
             }
         }
 
