@@ -1,0 +1,50 @@
+using System.Linq;
+using BriviVik.Modules.KChart.Plot;
+using BriviVik.Modules.KChart.Services;
+using torsafen;
+using Xunit;
+
+namespace Tests.KChart
+{
+    public class StrategyPlotTests
+    {
+        static NativeTradeSignal Signal(NativeSignalType type, double price)
+        {
+            return new NativeTradeSignal { nSingalType = type, dTradePrice = price, nTradeSize = 1, strategyName = "S1" };
+        }
+
+        // Long 1 at 100 on bar 1 and 1 at 110 on bar 2; two covers at 105 on bar 3 close them oldest first:
+        // the first wins against bar 1, the second loses against bar 2.
+        [Fact]
+        public void TwoCoversOnOneBarPairWithTwoOpens()
+        {
+            var layer = new CTradeSolutionSpi.CLayerTradeSignal { LayerIndex = 1 };
+            layer.HandleBarTradeSignal(1, new[] { Signal(NativeSignalType.Buy, 100) });
+            layer.HandleBarTradeSignal(2, new[] { Signal(NativeSignalType.Buy, 110) });
+            var covers = layer.HandleBarTradeSignal(3, new[] { Signal(NativeSignalType.BuyToCover, 105), Signal(NativeSignalType.BuyToCover, 105) });
+
+            Assert.Equal(new[] { 1L }, covers[0].openDeals.Keys.ToArray());
+            Assert.True(covers[0].openDeals[1]);
+            Assert.Equal(new[] { 2L }, covers[1].openDeals.Keys.ToArray());
+            Assert.False(covers[1].openDeals[2]);
+        }
+
+        // A table pushed with its type is cached with its column settings (read back by the table setter),
+        // but without its data, which is delivered only once.
+        [Fact]
+        public void ACachedTableKeepsItsColumnsButNotItsData()
+        {
+            var cache = new TBPlotItemCache();
+            var table = new WrapTBPlotItem { PaintID = 7, Legend = "T1", PlotType = NativeTBPlotItemType.PlotType_Table };
+            table.ColumnInfo["价格"] = new CacheColModel { Precision = 3 };
+            table.DX.Add(1);
+            table.DY.Add(2);
+            cache.AddCachePlotItem(table, "rb2510");
+
+            var cached = cache.GetCachePlotItem(7, "T1");
+            Assert.Equal(3, cached.ColumnInfo["价格"].Precision);
+            Assert.Empty(cached.DX);
+            Assert.Empty(cached.DY);
+        }
+    }
+}
