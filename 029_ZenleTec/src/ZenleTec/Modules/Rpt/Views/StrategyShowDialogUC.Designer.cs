@@ -480,6 +480,8 @@ namespace ZenleTec.Modules.Rpt.Views
             ViewModel.ShowItems.Remove(item);
             if (ViewModel.ShowItems.Count == 0)
                 FindForm().Close();
+            else
+                RefreshPanel();
 
             System.Threading.Tasks.Task.Run(() =>
             {
