@@ -387,8 +387,7 @@ namespace BriviVik.Modules.Rpt.Views
         }
 
         /// <summary>
-        /// The nine N columns (dN1.. to dN3..) take the captions of the report's latest-time settings. They stay visible:
-        /// TreeListUIHelper places row values by VisibleIndex, which a hidden column does not have.
+        /// The nine N columns (dN1.. to dN3..) take the captions of the report's latest-time settings. They stay visible.
         /// </summary>
         private void RefreshNColsTexts()
         {
