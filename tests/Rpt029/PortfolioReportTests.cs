@@ -34,5 +34,22 @@ namespace Tests.Rpt029
 
             page.Cleanup();
         }
+
+        // The user hides 公式应用 before the rows are built: a unit's row still fills, each value in its own column.
+        [Fact]
+        public void RowOfAUnitFillsWithAColumnHidden()
+        {
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
+            var page = new PortfolioReportUC();
+            var tree = (DevExpress.XtraTreeList.TreeList)page.Controls.Find("tlSpace", true).Single();
+            tree.Columns["strFormulas"].Visible = false;
+
+            var row = new TreeListUIHelper(tree).ConvertToRowData(new COutlineTreeUnitReportData { nTradeCount = 7, dNetProfit = 1200 });
+            var node = tree.AppendNode(row, null);
+
+            Assert.Equal(7, node.GetValue("nTradeCount"));
+            Assert.Equal(1200.0, node.GetValue("dNetProfit"));
+        }
     }
 }
