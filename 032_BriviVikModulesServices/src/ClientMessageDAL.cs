@@ -494,8 +494,8 @@ namespace BriviVik.Modules.Services
             try
             {
                 // If the sqlite_sequence query throws, the table is rebuilt. The reader returned
-                // here is never closed.
-                SQLiteHelper.ExecuteReader(DataBaseConnection.DBConnection, "select * from sqlite_sequence where name='ClientMessages'", CommandType.Text);
+                // here is closed at once.
+                SQLiteHelper.ExecuteReader(DataBaseConnection.DBConnection, "select * from sqlite_sequence where name='ClientMessages'", CommandType.Text).Close();
             }
             catch
             {
