@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.Linq;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
@@ -23,6 +24,29 @@ namespace Tests.ModulesServices
             var list = ClientMessageDAL.GetClientMsgList(user, "2", "quoted", 20);
             Assert.Equal("it's 'quoted'", list.Single().MsgContent);
             Assert.Empty(ClientMessageDAL.GetClientMsgList(user, "3", null, 20));
+        }
+
+        // 历史消息 counts the messages of a page; afterwards another client on the same message file can still write.
+        [Fact]
+        public void RecordCount_LeavesTheMessageFileWritableForAnotherConnection()
+        {
+            DataBaseConnection.InitDataBase();
+            ClientMessageDAL.InsertClientMsg(new ClientMsgEntity { UserName = user, MsgType = 2, MsgLevel = 1, MsgTime = DateTime.Now, MsgContent = "one", TerminalType = 1 });
+            ClientMessageDAL.InsertClientMsg(new ClientMsgEntity { UserName = user, MsgType = 2, MsgLevel = 1, MsgTime = DateTime.Now, MsgContent = "two", TerminalType = 1 });
+
+            Assert.Equal(2, ClientMessageDAL.GetRecordCount(user, "2", null));
+
+            using (var other = new SQLiteConnection(DataBaseConnection.DBConnection.ConnectionString))
+            {
+                other.Open();
+                using (var cmd = new SQLiteCommand("INSERT INTO ClientMessages (UserName, MsgType, MsgContent) VALUES (@UserName, 2, 'three')", other))
+                {
+                    cmd.CommandTimeout = 1;
+                    cmd.Parameters.AddWithValue("@UserName", user);
+                    Assert.Equal(1, cmd.ExecuteNonQuery());
+                }
+            }
+            Assert.Equal(3, ClientMessageDAL.GetRecordCount(user, "2", null));
         }
 
         [Fact]
