@@ -37,6 +37,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 		private void LoadData()
 		{
 			var tradeAccIds = DataManager.Instance.DataCenter.TradeAccountData.GetStockTradeAccountIDs();
+			var uiContext = System.Threading.SynchronizationContext.Current;
 
 			Task.Run(() =>
 			{
@@ -67,14 +68,25 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				}
 				// Muting list events and then calling ResetBindings gives the grid a single
 				// refresh for the whole batch.
-				FinancingInfoList.RaiseListChangedEvents = false;
-				FinancingInfoList.Clear();
-				list.ForEach(it =>
+				System.Action refill = () =>
 				{
-					FinancingInfoList.Add(it);
-				});
-				FinancingInfoList.RaiseListChangedEvents = true;
-				FinancingInfoList.ResetBindings();
+					FinancingInfoList.RaiseListChangedEvents = false;
+					FinancingInfoList.Clear();
+					list.ForEach(it =>
+					{
+						FinancingInfoList.Add(it);
+					});
+					FinancingInfoList.RaiseListChangedEvents = true;
+					FinancingInfoList.ResetBindings();
+				};
+				if (uiContext != null)
+				{
+					uiContext.Post(_ => refill(), null);
+				}
+				else
+				{
+					refill();
+				}
 			});
 		}
 
