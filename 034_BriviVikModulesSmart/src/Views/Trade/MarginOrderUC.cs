@@ -111,10 +111,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             // The workspace setting is applied before the tab handlers are attached.
             LoadWorkspaceSetting(ModuleItemInfo.SettingsXml);
-            System.Threading.Tasks.Task.Run(() =>
-            {
-                AttachEvent();
-            });
+            AttachEvent();
         }
 
         public override void Cleanup()
