@@ -132,10 +132,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             this.comboBoxTradeAccList.CustomDisplayText += this.ComboBoxTradeAccList_CustomDisplayText;
             this.comboBoxTradeAccList.EditValueChanged += this.ComboBoxTradeAccList_EditValueChanged;
             SetBindings();
-            Task.Run(() =>
-            {
-                AttachEvent();
-            });
+            AttachEvent();
         }
 
         private void SetBindings()
