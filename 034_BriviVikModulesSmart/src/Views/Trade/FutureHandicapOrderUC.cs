@@ -215,10 +215,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
 			this.RefreshTimer.Start();
 
-			System.Threading.Tasks.Task.Run(() =>
-			{
-				AttachEvent();
-			});
+			AttachEvent();
 		}
 
 		private void AttachEvent()
