@@ -368,10 +368,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             LoadWorkspaceSetting(ModuleItemInfo.SettingsXml);
             // Event handlers are attached only after the workspace setting has been applied, so
             // the Checked changes made while loading do not run SwitchOrderType.
-            Task.Run(() =>
-             {
-                 AttachEvent();
-             });
+            AttachEvent();
         }
 
         public override void Cleanup()
