@@ -181,10 +181,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             this.comboBoxTradeAccList.CustomDisplayText += ComboBoxTradeAccList_CustomDisplayText;
             this.comboBoxTradeAccList.EditValueChanged += ComboBoxTradeAccList_EditValueChanged;
 
-            Task.Run(() =>
-            {
-                this.AttachEvent();
-            });
+            this.AttachEvent();
         }
 
         /// <summary>
