@@ -1237,7 +1237,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 // This matches with Equals on the incoming entity, which the list only ever holds
                 // as a clone, so whether an account counts as already present rests on that type's
-                // Equals. If nothing matches, even a removal ends up adding the clone at 1156.
+                // Equals. If nothing matches, an update adds the clone; a removal adds nothing.
                 if (TradeAccList[i].Equals(tradeAccountEntity))
                 {
                     hasTradeAccount = true;
@@ -1255,7 +1255,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
             }
 
-            if (!hasTradeAccount)
+            if (!hasTradeAccount && !isRemove)
             {
                 SetTradeAccPermission(tempTradeAcc);
                 TradeAccList.Add(tempTradeAcc);
