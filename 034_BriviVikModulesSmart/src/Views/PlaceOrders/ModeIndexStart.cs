@@ -177,7 +177,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     FutureOrder.InitPatternParamUC();
                 }
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.InitPattern(m_initParams);
                 if (StockOrder.ControlModel.SelectPattern != null)
@@ -203,7 +203,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 FutureOrder.ControlModel.EnableTradeRule = enable;
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.EnableTradeRule = enable;
             }
@@ -214,7 +214,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 FutureOrder.ControlModel.IsIgnoreHistory = enable;
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.IsIgnoreHistory = enable;
             }
@@ -227,7 +227,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 FutureOrder.ControlModel.IsShowSuccessGoto = enable;
             }
-            else
+            else if (StockOrder != null)
             {
                 StockOrder.ControlModel.IsShowSuccessGoto = enable;
             }
