@@ -679,8 +679,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void PanelMain_MouseDown(object sender, MouseEventArgs e)
         {
-            // Presses outside the drawn price buttons leave their pressed state unchanged.
-            if (!IsInDrawButtons(e.Location))
+            // Presses of other buttons than the left, and presses outside the drawn price buttons, leave their pressed state unchanged.
+            if (e.Button != MouseButtons.Left || !IsInDrawButtons(e.Location))
             {
                 return;
             }
