@@ -237,7 +237,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
         {
             // Docking left in the super layout leaves the remaining width to panelCharts, which is
             // docked to fill.
-            panelLeft.Dock = IsSuperUI ? DockStyle.Left : DockStyle.Fill;
+            panelLeft.Dock = IsExpanded ? DockStyle.Left : DockStyle.Fill;
             var form = Form;
             // An MDI child's size is left to its parent.
             if (form == null || form.IsMdiChild) return;
@@ -245,7 +245,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // For example, a module width of 300 with no top tab and navigation expanded gives
             // 400.
             var width = ModuleItemInfo.Width + (!OrderUC.HasTopTab && IsExpandedNavi ? 100 : 0);
-            var height = IsSuperUI ? ModuleItemConstant.SuperOrder.Height
+            var height = IsExpanded ? ModuleItemConstant.SuperOrder.Height
                 : ModuleItemInfo.Height + (OrderUC.HasTopTab ? 30 : 0);
             // Expanded details add 1000 and inline settings add 690, so 400 becomes 1400 or 1090.
             // The preferred height is 100 above the minimum, and both sizes are DPI scaled.
