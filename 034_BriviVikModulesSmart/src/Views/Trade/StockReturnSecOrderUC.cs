@@ -172,7 +172,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             if (thisForm.Location.Y + thisForm.Height > rect.Bottom)
             {
-                top = Math.Max(0, rect.Bottom - thisForm.Height);
+                top = Math.Max(rect.Top, rect.Bottom - thisForm.Height);
                 moved = true;
             }
 
