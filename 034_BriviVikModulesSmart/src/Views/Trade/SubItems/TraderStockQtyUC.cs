@@ -160,8 +160,9 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
 
         void refreshRule2()
         {
-            List<TraderVolumeRuleItem> rules =
-             ViewModel.GetOrderRuleTypes2((ETraderVolumeRule)listBoxOrderRule.SelectedValue);
+            List<TraderVolumeRuleItem> rules = listBoxOrderRule.SelectedValue is ETraderVolumeRule selectedRule
+                ? ViewModel.GetOrderRuleTypes2(selectedRule)
+                : new List<TraderVolumeRuleItem>();
             // The list is not rebound when the old and new sub-rule lists are both empty. m_rules2
             // is null on the first call, so it is always bound once, and later code can read
             // m_rules2.Count.
