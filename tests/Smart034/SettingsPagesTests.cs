@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Model;
+using BriviVik.Modules.Model.Settings;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Views.Setting.BaseSettings;
@@ -70,6 +71,27 @@ namespace Tests.Smart034
             ((CheckBox)Find(page, "chkEnableSoftLock")).Checked = true;
 
             Assert.True(Find(page, "numWaitTime").Enabled);
+            form.Dispose();
+        }
+
+        // 通用设置: an option changed and then 取消 leaves the settings as they were, in memory and in the saved file.
+        [Fact]
+        public void CancelDiscardsTheGeneralSettingsEdited()
+        {
+            SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.EnableSafePassword = false;
+            SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.IsAutoCompileAll = true;
+            SysGlobals.SaveSysGeneralSettings();
+            var page = new GenericSettingUC();
+            var form = new Form();
+            form.Controls.Add(page);
+            form.Show();
+
+            ((CheckBox)Find(page, "chkIsAutoCompileAll")).Checked = false;
+            ((Button)Find(page, "btnCancel")).PerformClick();
+            form.Close();
+
+            Assert.True(SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins.IsAutoCompileAll);
+            Assert.True(Serializer.XmlDeserializerFromFile<GeneralSettings>(SystemConfig.SysGeneralSettinsFile).IsAutoCompileAll);
             form.Dispose();
         }
     }
