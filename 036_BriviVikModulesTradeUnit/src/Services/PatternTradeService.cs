@@ -3250,11 +3250,10 @@ class PatternUnitKeyManager
                 {
                     idDic[id] = value;
                     this.IsChange = true;
+                    // The file-name index keeps the last mapping assigned for a name, so two ids
+                    // sharing one file name leave only the later one reachable by name.
+                    fileNameDic[value.Main.FileName] = value;
                 }
-
-                // The file-name index keeps the last mapping assigned for a name, so two ids
-                // sharing one file name leave only the later one reachable by name.
-                fileNameDic[value.Main.FileName] = value;
             }
         }
 
@@ -3267,7 +3266,10 @@ class PatternUnitKeyManager
 
         public bool ContainFileName(string filename)
         {
-            return fileNameDic.ContainsKey(filename);
+            lock (idDic)
+            {
+                return fileNameDic.ContainsKey(filename);
+            }
         }
 
         public bool Remove(int id)
@@ -3277,7 +3279,11 @@ class PatternUnitKeyManager
                 // The flag is set even when the id is absent and nothing is removed.
                 IsChange = true;
 
-                return idDic.TryRemove(id, out PatternUnitMapping result);
+                if (!idDic.TryRemove(id, out PatternUnitMapping result))
+                    return false;
+                if (result != null && result.Main != null && fileNameDic.TryGetValue(result.Main.FileName, out PatternUnitMapping fm) && fm == result)
+                    fileNameDic.Remove(result.Main.FileName);
+                return true;
             }
         }
 
