@@ -2985,7 +2985,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
 
             List<KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>> baseUnitProp = _OpList.Select(c => new KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>(c, TacticService.Instance.GetTradeRuleProerty(c.PatternCode, true, c.PatternAuthor))).ToList().
-                Where(c => c.Value == null || c.Value.ExtProperty == null || !c.Value.ExtProperty.EnableDataSource || c.Key.Goods.Count >= 0).ToList();
+                Where(c => c.Value == null || c.Value.ExtProperty == null || !c.Value.ExtProperty.EnableDataSource || c.Key.Goods.Count > 0).ToList();
             //筛选振有交易公式
             List<KeyValuePair<PatternUnitModel, CNativeTradeRuleProperty>> tactUnitProp = baseUnitProp.
                 Where(c => c.Key.Formulars.Exists(d => d.TacticSetting.AvailabTrading)).ToList();
@@ -3016,8 +3016,6 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
 
                 List<string> lsErrorMsgs = new List<string>();
-                // With the goods filter above letting every unit through, this test never holds
-                // and "未添加合约数据" is never added to the message.
                 if (baseUnitProp.Count < _OpList.Count)
                 {
                     lsErrorMsgs.Add("未添加合约数据");
