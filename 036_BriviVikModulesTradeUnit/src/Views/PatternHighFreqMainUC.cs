@@ -875,6 +875,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             this.miProcName.Caption = procName;
             // Resets the bar to zero for a new task.
             this.miProgress.EditValue = 0;
+            this.barStatus.Visible = true;
         }
 
         /// <summary>
