@@ -98,6 +98,35 @@ namespace Tests.TradeUnit
             }
         }
 
+        private class DialogOf : TradeUnitDialogUC
+        {
+            public DialogOf(object viewModel) { m_Grid.SelectedObject = viewModel; }
+        }
+
+        // The radar's set-operation dialog: OK runs the caller's check, which keeps the dialog open
+        // while the expression is empty, and closes it with OK once one is typed.
+        [Fact]
+        public void ModifyLogical_OkWithAnEmptyExpression_KeepsTheDialogOpen()
+        {
+            var vm = new ScreenGoodsModifyLogicalViewModel();
+            vm.OkAction = x => { if (string.IsNullOrEmpty(vm.Content)) x.Cancel = true; };
+            using (var form = new Form { Width = 600, Height = 500 })
+            {
+                form.Controls.Add(new DialogOf(vm) { Dock = DockStyle.Fill });
+                form.Show();
+                var ok = All(form).OfType<Button>().First(b => b.Text == "确定");
+
+                ok.PerformClick();
+                Assert.True(form.Visible);
+                Assert.False(vm.IsResultOk);
+
+                vm.Content = "A+B";
+                ok.PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.True(vm.IsResultOk);
+            }
+        }
+
         [Fact]
         public void PatternCreator_ExportIsOfferedOnlyWhileAPatternRowIsChosen()
         {
