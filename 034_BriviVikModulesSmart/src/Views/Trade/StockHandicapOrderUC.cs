@@ -166,10 +166,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             this.SetBindings();
             this.RefreshTimer.Start();
 
-            Task.Run(() =>
-            {
-                this.AttachEvent();
-            });
+            this.AttachEvent();
         }
 
         private void RefreshHandicap()
