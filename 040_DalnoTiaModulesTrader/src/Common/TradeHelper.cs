@@ -1985,10 +1985,9 @@ namespace DalnoTia.Modules.Trader.Common
                     }
                 }
 
-                if (!hasFound)
+                if (!hasFound && !isRemove)
                 {
-                    // Records not found are inserted at the top of the list, and this happens even
-                    // when isRemove is set.
+                    // Records not found are inserted at the top of the list, unless isRemove is set.
                     positionSizeList.Insert(0, item);
                 }
             }
