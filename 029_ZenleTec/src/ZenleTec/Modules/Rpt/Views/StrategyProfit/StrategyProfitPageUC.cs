@@ -541,12 +541,12 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     thread.Start();
 
                     await tcs.Task;
+
+                    // Reached only when the export completes; cancellation or an error leaves through
+                    // the exception first. The progress handler is still attached, so the dialog sees it.
+                    progressHelper.Finish();
                 }
             }
-
-            // Reached only when the export completes; cancellation or an error leaves through the
-            // exception first.
-            progressHelper.Finish();
         }
 
         /// <summary>
