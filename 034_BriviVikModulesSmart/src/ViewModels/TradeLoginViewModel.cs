@@ -295,7 +295,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             set
             {
                 channelTradeType = value;
-                using (AddAccountsBrokerList.BatchUpdate())
+                using (AddAccountsBrokerList.BatchUpdate(true))
                 {
                     List<TradeBrokerEntity> raw;
                     switch (channelTradeType)
@@ -1096,7 +1096,7 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private void LoadTradeUserListByPwd()
         {
-            using (TradeAccList.BatchUpdate())
+            using (TradeAccList.BatchUpdate(true))
             {
                 var index = 0;
                 foreach (var tradeUserEntity in TradAccsIEnumerable)
@@ -1259,7 +1259,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     tList.Add(item);
                 }
             }
-            using (SeatList.BatchUpdate())
+            using (SeatList.BatchUpdate(true))
             {
                 foreach (var item in tList.OrderBy(c => c.Seat))
                 {
@@ -1284,7 +1284,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 }
             }
             tList.Sort();
-            using (ServerList.BatchUpdate())
+            using (ServerList.BatchUpdate(true))
             {
                 foreach (var item in tList)
                 {
@@ -1310,7 +1310,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     }
                 }
             }
-            using (DelAccountList.BatchUpdate())
+            using (DelAccountList.BatchUpdate(true))
             {
                 foreach (var item in tAccList.OrderBy(c => c.LogInUser))
                 {
