@@ -257,6 +257,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     sb.Append(des.LayerLabel);
                     sb.Append(des.LayerDescList[0]);
                     des.LayerText = sb.ToString();
+                    var firstLayerWidth = ReadWidth(g, des.LayerText, regionFont);
+                    if (maxColumn3Width < firstLayerWidth)
+                    {
+                        maxColumn3Width = firstLayerWidth;
+                    }
                     for (int layerIdx = 1; layerIdx < des.LayerDescList.Count; layerIdx++)
                     {
                         sb.Append(", " + des.LayerDescList[layerIdx]);
