@@ -835,9 +835,7 @@ namespace BriviVik.Modules.Smart.Views.Trade.Future
             var visibleRows = 0;
             int maxIndex = 0;
             int minIndex = 0;
-            double rowHeight = dvHandicap.RowTemplate.Height != 0 ? dvHandicap.RowTemplate.Height : 1;
-
-            visibleRows = (int)(GetGridDataAreaHeight() / rowHeight);
+            visibleRows = GetVisibleRowCount();
 
             if (visibleRows == 0)
             {
