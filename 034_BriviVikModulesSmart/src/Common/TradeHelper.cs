@@ -1091,6 +1091,12 @@ namespace BriviVik.Modules.Smart.Common
                             }
                             else
                             {
+                                // Without contract property data there is no lot value to size a lever
+                                // target, so this account gets no orders.
+                                if (adjustPositionParams.AdjustToIntent == AdjustIntent.Lever && DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(tempPsList[0].CodeID.id) == null)
+                                {
+                                    continue;
+                                }
                                 // For lever, targetNumTemp is a lot count from
                                 // GetIntentNumForAdjustToLever. neetAdjustSell marks the case
                                 // where the side needed for the sign of the target holds nothing.
