@@ -174,7 +174,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                         // checked, and the rejection is recorded by tradeAcc.tradeId.
                         if (accountOrder.quantity <= 0)
                         {
-                            lsErrorVolumeAccounts.Add(accountOrder.tradeAcc.tradeId);
+                            if (accountOrder.tradeAcc != null)
+                                lsErrorVolumeAccounts.Add(accountOrder.tradeAcc.tradeId);
                             continue;
                         }
 
@@ -360,7 +361,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     createParams.Response?.Data.Add(new MobilePatternOrderResponseReportItem(newTradeUnit.GroupName, newTradeUnit.UnitName, newTradeUnit.ID));
                     if (createParams.PatternItem.ReportShared)
                     {
-                        patternUnit.PatternReportSharedPath = GetTodayCachePdfReportPath(newTradeUnit.GroupName,
+                        newTradeUnit.PatternReportSharedPath = GetTodayCachePdfReportPath(newTradeUnit.GroupName,
                             createParams.DataRange == null ? null : new List<string>() { createParams.DataRange.DataRange.GoodsKey.GoodsEx });
                     }
                 }
@@ -423,7 +424,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 // account. It is cast to long further on, which drops any fraction.
                 if (tradeUnitAccount.Rate <= 0)
                 {
-                    lstErrorVolumeAccounts.Add(tradeUnitAccount);
+                    if (tradeUnitAccount.AccountID != null)
+                        lstErrorVolumeAccounts.Add(tradeUnitAccount);
                     continue;
                 }
 
@@ -3248,11 +3250,10 @@ class PatternUnitKeyManager
                 {
                     idDic[id] = value;
                     this.IsChange = true;
+                    // The file-name index keeps the last mapping assigned for a name, so two ids
+                    // sharing one file name leave only the later one reachable by name.
+                    fileNameDic[value.Main.FileName] = value;
                 }
-
-                // The file-name index keeps the last mapping assigned for a name, so two ids
-                // sharing one file name leave only the later one reachable by name.
-                fileNameDic[value.Main.FileName] = value;
             }
         }
 
@@ -3265,7 +3266,10 @@ class PatternUnitKeyManager
 
         public bool ContainFileName(string filename)
         {
-            return fileNameDic.ContainsKey(filename);
+            lock (idDic)
+            {
+                return fileNameDic.ContainsKey(filename);
+            }
         }
 
         public bool Remove(int id)
@@ -3275,7 +3279,11 @@ class PatternUnitKeyManager
                 // The flag is set even when the id is absent and nothing is removed.
                 IsChange = true;
 
-                return idDic.TryRemove(id, out PatternUnitMapping result);
+                if (!idDic.TryRemove(id, out PatternUnitMapping result))
+                    return false;
+                if (result != null && result.Main != null && fileNameDic.TryGetValue(result.Main.FileName, out PatternUnitMapping fm) && fm == result)
+                    fileNameDic.Remove(result.Main.FileName);
+                return true;
             }
         }
 

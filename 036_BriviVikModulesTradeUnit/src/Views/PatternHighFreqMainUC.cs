@@ -875,6 +875,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             this.miProcName.Caption = procName;
             // Resets the bar to zero for a new task.
             this.miProgress.EditValue = 0;
+            this.barStatus.Visible = true;
         }
 
         /// <summary>
@@ -1415,10 +1416,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 switch (e.PropertyName)
                 {
                     case nameof(PatternBaseModel.GoodsCode):
-                        parent.Node.SetValue(e.PropertyName, item.GoodsCode);
+                        parent.Childs[item.GoodsID].Node.SetValue(e.PropertyName, item.GoodsCode);
                         break;
                     case nameof(PatternBaseModel.GoodsAbbr):
-                        parent.Node.SetValue(e.PropertyName, item.GoodsAbbr);
+                        parent.Childs[item.GoodsID].Node.SetValue(e.PropertyName, item.GoodsAbbr);
                         break;
                     default:
                         break;

@@ -541,12 +541,12 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     thread.Start();
 
                     await tcs.Task;
+
+                    // Reached only when the export completes; cancellation or an error leaves through
+                    // the exception first. The progress handler is still attached, so the dialog sees it.
+                    progressHelper.Finish();
                 }
             }
-
-            // Reached only when the export completes; cancellation or an error leaves through the
-            // exception first.
-            progressHelper.Finish();
         }
 
         /// <summary>
@@ -679,9 +679,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     var outputPath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath));
                     await pageControl.PdfExporter.DoCsvAsync(outputPath, context);
                 }
-            }
 
-            progressHelper.Finish();
+                progressHelper.CompletePayload("更新目录、页码", 1);
+                progressHelper.CompletePayload("写入文件", 1);
+                progressHelper.Finish();
+            }
         }
 
         /// <summary>
