@@ -22,6 +22,20 @@ namespace BriviVik.Modules.Smart.Common
     public class CommonHelper
     {
         /// <summary>
+        /// Posts the action to the given synchronization context (the UI thread that started a
+        /// background load), or runs it at once where there is none.
+        /// </summary>
+        public static void RunOnContext(System.Threading.SynchronizationContext context, Action action)
+        {
+            if (context == null)
+            {
+                action();
+                return;
+            }
+            context.Post(_ => action(), null);
+        }
+
+        /// <summary>
         /// 发送刷新自选组消息
         /// </summary>
         /// <param name="customQuoteIDs"></param>

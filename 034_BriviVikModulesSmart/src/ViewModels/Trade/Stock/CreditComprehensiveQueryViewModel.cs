@@ -152,12 +152,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 
 		private void RunOnContext(System.Threading.SynchronizationContext context, System.Action action)
 		{
-			if (context == null)
-			{
-				lock (listLock) { action(); }
-				return;
-			}
-			context.Post(state => { lock (listLock) { action(); } }, null);
+			Smart.Common.CommonHelper.RunOnContext(context, () => { lock (listLock) { action(); } });
 		}
 
 		/// <summary>

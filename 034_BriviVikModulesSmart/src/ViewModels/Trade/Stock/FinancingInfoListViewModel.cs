@@ -68,7 +68,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				}
 				// Muting list events and then calling ResetBindings gives the grid a single
 				// refresh for the whole batch.
-				System.Action refill = () =>
+				Smart.Common.CommonHelper.RunOnContext(uiContext, () =>
 				{
 					FinancingInfoList.RaiseListChangedEvents = false;
 					FinancingInfoList.Clear();
@@ -78,15 +78,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 					});
 					FinancingInfoList.RaiseListChangedEvents = true;
 					FinancingInfoList.ResetBindings();
-				};
-				if (uiContext != null)
-				{
-					uiContext.Post(_ => refill(), null);
-				}
-				else
-				{
-					refill();
-				}
+				});
 			});
 		}
 

@@ -105,22 +105,14 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
                 }
                 // Change events are held back during the refill so bound views get a single reset
                 // instead of one event per row.
-                Action refill = () =>
+                Smart.Common.CommonHelper.RunOnContext(uiContext, () =>
                 {
                     MarginInfoList.RaiseListChangedEvents = false;
                     MarginInfoList.Clear();
                     marginInfoList.ForEach(it => MarginInfoList.Add(it));
                     MarginInfoList.RaiseListChangedEvents = true;
                     MarginInfoList.ResetBindings();
-                };
-                if (uiContext != null)
-                {
-                    uiContext.Post(_ => refill(), null);
-                }
-                else
-                {
-                    refill();
-                }
+                });
             });
         }
 
