@@ -22,9 +22,9 @@ namespace BriviVik.Modules.TradeUnit.Views
             for (var i = 0; i < treeList.Columns.Count; i++)
             {
                 var item = treeList.Columns[i];
-                // VisibleIndex is -1 for a hidden column, so a hidden mapped column makes the row
-                // write fail with IndexOutOfRangeException.
-                htNameMapIndex.Add(item.FieldName, item.VisibleIndex);
+                // AbsoluteIndex is the column's position in Columns and does not change when a
+                // column is hidden or reordered.
+                htNameMapIndex.Add(item.FieldName, item.AbsoluteIndex);
             }
         }
         public int ColumnCount { get; set; }
