@@ -448,6 +448,8 @@ namespace ZenleTec.Services
                     // nothing to cancel.
                     if (reqId != 0)
                     {
+                        string cancelledCode;
+                        lastReqests.TryRemove(reqId, out cancelledCode);
                         nativeFinanceInfo.cancelReq(reqId);
                     }
                 }
