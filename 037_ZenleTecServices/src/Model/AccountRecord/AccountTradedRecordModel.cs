@@ -62,6 +62,7 @@ namespace ZenleTec.Services.Model.AccountRecord
             SerVolume = rhs.SerVolume;
             SerPrice = rhs.SerPrice;
             SerOrderType = rhs.SerOrderType;
+            SerHedgeFlag = rhs.SerHedgeFlag;
             SerCloseFlag = rhs.SerCloseFlag;
             SerSide = rhs.SerSide;
             SerCommissionCharge = rhs.SerCommissionCharge;
