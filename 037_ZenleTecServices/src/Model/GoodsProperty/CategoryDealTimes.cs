@@ -31,7 +31,8 @@ namespace ZenleTec.Services.Model.GoodsProperty
                 m_DealTimes = value;
                 OnNotifyPropertyChanged("DealTimes");
                 // The ranges and minute total are rebuilt from scratch on each assignment.
-                // HourPerDay is reassigned only when a segment reaches the hour count.
+                // HourPerDay is reassigned only when a segment parses, so a string with no valid
+                // segment keeps the previous value.
                 m_TradeTimeRanges.Clear();
                 string[] ss = m_DealTimes.Split(';');
                 _MinutePerDay = 0;
@@ -67,16 +68,15 @@ namespace ZenleTec.Services.Model.GoodsProperty
                                 if (hoursWithTradeTime.ContainsKey(hour)==false)
                                     hoursWithTradeTime.Add(hour, true);
                             }
-                            for (int hour = 0; hour < range.EndHour - 1; hour++)
+                            for (int hour = 0; hour < range.EndHour; hour++)
                             {
                                 if (hoursWithTradeTime.ContainsKey(hour) == false)
                                     hoursWithTradeTime.Add(hour, true);
                             }
                             if (range.EndMinute > 0)
                             {
-                                if (hoursWithTradeTime.ContainsKey(range.EndHour))
-                                    continue;
-                                hoursWithTradeTime.Add(range.EndHour, true);
+                                if (hoursWithTradeTime.ContainsKey(range.EndHour) == false)
+                                    hoursWithTradeTime.Add(range.EndHour, true);
                             }
                         }
                         else
@@ -84,16 +84,15 @@ namespace ZenleTec.Services.Model.GoodsProperty
                             // A same-day session, for example 09:00-11:30, gives 150 minutes.
                             _MinutePerDay += (int)(new DateTime(1970, 1, 1, range.EndHour, range.EndMinute, range.EndSecond) -
                                 new DateTime(1970, 1, 1, range.StartHour, range.StartMinute, range.StartSecond)).TotalMinutes;
-                            for (int hour = range.StartHour; hour < range.EndHour - 1; hour++)
+                            for (int hour = range.StartHour; hour < range.EndHour; hour++)
                             {
                                 if (hoursWithTradeTime.ContainsKey(hour) == false)
                                     hoursWithTradeTime.Add(hour, true);
                             }
                             if (range.EndMinute > 0)
                             {
-                                if (hoursWithTradeTime.ContainsKey(range.EndHour))
-                                    continue;
-                                hoursWithTradeTime.Add(range.EndHour, true);
+                                if (hoursWithTradeTime.ContainsKey(range.EndHour) == false)
+                                    hoursWithTradeTime.Add(range.EndHour, true);
                             }
                         }
                         // Counts distinct hours across all segments. The dictionary ensures
@@ -198,6 +197,10 @@ namespace ZenleTec.Services.Model.GoodsProperty
         public bool IsIncludeTime(DateTime dt)
         {
             int this_int = dt.Hour * 10000 + dt.Minute * 100 + dt.Second;
+            int start_int = StartHour * 10000 + StartMinute * 100 + StartSecond;
+            int end_int = EndHour * 10000 + EndMinute * 100 + EndSecond;
+            if (start_int > end_int)
+                return (this_int >= start_int || this_int <= end_int);
             return (this_int >= StartHour * 10000 + StartMinute * 100 + StartSecond && this_int <= EndHour * 10000 + EndMinute * 100 + EndSecond);
         }
     }
