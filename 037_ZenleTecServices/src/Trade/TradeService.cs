@@ -53,13 +53,13 @@ namespace ZenleTec.Services.Trade
 
         /// <summary>
         /// Must be called before any login or order: the manager is initialised here with the
-        /// message spi only, and the data spi gets only the delegates.
+        /// message spi and the data spi.
         /// </summary>
         public void InitDelegates(CNativeProxyMsgSpiDelegate delegates)
         {
             m_NativeProxyMsgSpi.InitDelegates(delegates);
             m_NativeProxyDataSpi.InitDelegates(delegates);
-            m_TradeNativeProxy.Init(m_NativeProxyMsgSpi, null);
+            m_TradeNativeProxy.Init(m_NativeProxyMsgSpi, m_NativeProxyDataSpi);
         }
 
         public bool IsLoginOrLogoutStatus(NativeAccountStatus status)
