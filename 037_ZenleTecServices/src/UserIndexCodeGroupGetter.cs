@@ -130,13 +130,20 @@ namespace ZenleTec.Services
 
             // Each inner entry becomes one group stamped with its utcTimestamp; ToArray runs the
             // parsing now, so the messages for unknown codes are shown before the Task completes.
-            var constituentGroups = value2D.Select(v =>
-                                                {
-                                                    var group = GroupExtensions.CreateWhenDownload(v.utcTimestamp);
-                                                    group.ConstituentWeightItems.AddRange(ParseConstituents(group, v.value2D));
-                                                    return group;
-                                                }).ToArray();
-            tcs.TrySetResult(constituentGroups);
+            try
+            {
+                var constituentGroups = value2D.Select(v =>
+                                                    {
+                                                        var group = GroupExtensions.CreateWhenDownload(v.utcTimestamp);
+                                                        group.ConstituentWeightItems.AddRange(ParseConstituents(group, v.value2D));
+                                                        return group;
+                                                    }).ToArray();
+                tcs.TrySetResult(constituentGroups);
+            }
+            catch (Exception ex)
+            {
+                tcs.TrySetException(ex);
+            }
         }
 
         /// <summary>
