@@ -114,6 +114,12 @@ namespace BriviVik.Updater
 
 		private void OnDownloadComplete(object sender, AsyncCompletedEventArgs e)
 		{
+			if (!e.Cancelled && e.Error != null)
+			{
+				ShowException(e.Error);
+				Environment.Exit(0);
+				return;
+			}
 			if (!e.Cancelled)
 			{
 				if (_updateInfo.IsAutoRestartWhenUpdated)
