@@ -132,6 +132,12 @@ namespace BriviVik.Updater
 					if (num >= 0)
 					{
 						text = text2.Substring(num + "filename=".Length);
+						int num2 = text.IndexOf(';');
+						if (num2 >= 0)
+						{
+							text = text.Substring(0, num2);
+						}
+						text = text.Trim();
 					}
 					if (text.StartsWith("\"") && text.EndsWith("\""))
 					{
