@@ -134,6 +134,12 @@ namespace BriviVik.Modules.TradeUnit.Views.TacticRunItems
             // Handlers and refresh callbacks are detached so the check models no longer reach into
             // this control's grids after cleanup.
             base.Cleanup();
+            if (filterTimer != null)
+            {
+                filterTimer.Stop();
+                filterTimer.Dispose();
+                filterTimer = null;
+            }
             tradeUnitView.LoadFilterOnTacticRunManager = null;
             ControlModel.GroupCheckModel.OnFilter -= GroupCheckModel_OnFilter;
             ControlModel.GoodsCheckModel.OnFilter -= GoodsCheckModel_OnFilter;
