@@ -96,6 +96,10 @@ namespace DalnoTia.Modules.Account.Service
             string userLayoutKey = GetUserLayoutKey(tradeCompement, tradeRegion, displayType);
             if (userLayoutConfigDic.ContainsKey(userLayoutKey))
             {
+                if (!ReferenceEquals(userLayoutConfigDic[userLayoutKey], userLayoutConfig))
+                {
+                    userLayoutConfigDic[userLayoutKey].CopyFrom(userLayoutConfig);
+                }
                 SaveUserLayout(tradeCompement, tradeRegion);
             }
         }
@@ -225,8 +229,8 @@ namespace DalnoTia.Modules.Account.Service
                 }
                 // Only display types present in both the template and the saved file get merged.
                 // Saved types that are not in the template are not registered in
-                // userLayoutConfigDic. Template types that are not in the saved file are not
-                // added.
+                // userLayoutConfigDic. Template types that are not in the saved file are added
+                // as copies of their template layout.
                 if (sysversion > useversion)
                 {
                     //系统自减配置比用户配置更高
@@ -243,6 +247,20 @@ namespace DalnoTia.Modules.Account.Service
                                 Merge(sysLayoutConfig, item.LayoutConfig);
                                 userLayoutConfigDic.Add(userLayoutKey, item.LayoutConfig);
                             }
+                        }
+                    }
+                    foreach (TBDisplayItem sysItem in displayConfig.Items)
+                    {
+                        string sysItemUserKey = GetUserLayoutKey(tradeCompement, tradeRegion, sysItem.DisplayType);
+                        if (!userLayoutConfigDic.ContainsKey(sysItemUserKey))
+                        {
+                            TBLayoutConfig userLayout = new TBLayoutConfig(sysItem.LayoutConfig);
+                            userLayoutConfigDic.Add(sysItemUserKey, userLayout);
+                            userDisplayConfig.Items.Add(new TBDisplayItem()
+                            {
+                                DisplayType = sysItem.DisplayType,
+                                LayoutConfig = userLayout
+                            });
                         }
                     }
                     // The file version is raised and written at once, so the merge is not repeated
@@ -358,9 +376,9 @@ namespace DalnoTia.Modules.Account.Service
                     var v = sysLayoutConfig.Metadatas[i];
                     if (dicMetadatas.ContainsKey(v.FieldName))
                     {
-                        // The template metadata object itself is inserted rather than a copy. The
-                        // saved layout and the cached template then share that object.
-                        userLayoutConfig.Metadatas.Insert(i, v);
+                        // A copy of the template metadata is inserted, so the saved layout and the
+                        // cached template do not share that object.
+                        userLayoutConfig.Metadatas.Insert(i, new TreeListColumnMetadata(v));
                         dicMetadatas.Remove(v.FieldName);
                     }
                 }
