@@ -119,7 +119,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             this.gridViewTypePositionList.Columns.AddRange(new DevExpress.XtraGrid.Columns.GridColumn[] {
                 this.gridColumnCheck,this.gridColumnCodeType,gridColNetAbsLever,gridColPosLever,gridColTotalLever,
                 gridColumnLeverWeight,gridColumnTodayProfit,gridColumnTodayProfitType,gridColTotalMarketValue,gridColAmassProfit});
-            gridViewTypePositionList.BeginInit(); // DO NOT CHANGE THE ORDER OF STATEMENTS
+            gridViewTypePositionList.EndInit(); // DO NOT CHANGE THE ORDER OF STATEMENTS
         }
 
         private void SysTradeSettings_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -193,6 +193,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 ucGangedGroup.Cleanup();
             }
             Messenger.Default.Unregister<EDisplayType>(this, MessageIDs.RefreshDataListDisplayType);
+            GlSysSettings.SysTradeSettings.PropertyChanged -= SysTradeSettings_PropertyChanged;
         }
 
         private void InternalInit()
