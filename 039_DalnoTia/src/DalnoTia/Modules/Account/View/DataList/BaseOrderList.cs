@@ -524,9 +524,15 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         private void GridViewOrderList_MouseDown(object sender, MouseEventArgs e)
         {
-            // cancelAllRect is filled by the header paint handler; a press inside it cancels all
-            // orders without confirmation.
-            if (ViewModel != null && cancelAllRect.Contains(e.Location))
+            // cancelAllRect is filled by the header paint handler; a left press inside it, while the
+            // cancel header is still there, asks to cancel all orders.
+            if (e.Button != MouseButtons.Left)
+            {
+                return;
+            }
+            GridHitInfo hitInfo = gridViewOrderList.CalcHitInfo(e.Location);
+            if (ViewModel != null && cancelAllRect.Contains(e.Location)
+                && hitInfo.InColumn && hitInfo.Column == gridColumnCancelOrder)
             {
                 ViewModel.DirectCancelAllOrderCmd.Execute(null);
             }
