@@ -606,6 +606,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             // list handler. Otherwise the control keeps receiving messages after it is closed.
             base.Cleanup();
             StopListenCodeFilter();
+            SysGlobals.GlSysSettings.SysTradeSettings.PropertyChanged -= SysTradeSettings_PropertyChanged;
             if (this.ucGangedGroup != null)
             {
                 this.ucGangedGroup.Cleanup();
@@ -2430,6 +2431,10 @@ namespace DalnoTia.Modules.Account.View.DataList
         public void ShowModelPlaceOrder(CPatternItem item, string colFieldName)
         {
             List<PositionSizeEntity> psEntityList = GetSelectedRows();
+            if (item == null)
+            {
+                return;
+            }
 
             // When unlocking, each contract's volume is initialised to the smaller of its long and
             // short closable amounts.
