@@ -888,9 +888,12 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         protected override void Dispose(bool disposing)
         {
-            // Cleanup runs on every Dispose call, including finalizer-path calls where disposing
-            // is false.
-            this.Cleanup();
+            // Cleanup runs only on an explicit Dispose call, not on the finalizer path where
+            // disposing is false.
+            if (disposing)
+            {
+                this.Cleanup();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
