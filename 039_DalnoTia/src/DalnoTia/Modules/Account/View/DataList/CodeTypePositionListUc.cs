@@ -30,9 +30,9 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             get
             {
-                // The view model is created lazily on first access, so Init can add sub-models
-                // before any setter runs.
-                return viewModel ?? ( viewModel = new BaseGangedViewModel() );
+                // The view model is created lazily on first access through the setter, so Init can
+                // add sub-models and the base control shares the same model.
+                return viewModel ?? ( ViewModel = new BaseGangedViewModel() );
             }
             private set
             {
