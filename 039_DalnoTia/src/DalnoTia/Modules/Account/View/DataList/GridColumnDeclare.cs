@@ -1237,9 +1237,9 @@ namespace DalnoTia.Modules.Account.View.DataList
                     column.FieldName = "NetLever";
                     column.Name = "gridColNetLever";
                     column.OptionsFilter.AllowFilter = false;
-                    // NetLever sorts by shown text, so values order as strings. The footer keeps
+                    // NetLever sorts by value, so values order numerically. The footer keeps
                     // three decimals.
-                    column.SortMode = ColumnSortMode.DisplayText;
+                    column.SortMode = ColumnSortMode.Value;
                     column.Summary.AddRange(new DevExpress.XtraGrid.GridSummaryItem[] {
             new DevExpress.XtraGrid.GridColumnSummaryItem(DevExpress.Data.SummaryItemType.Custom, "NetLever", "{0:F3}")});
                     column.Visible = true;
