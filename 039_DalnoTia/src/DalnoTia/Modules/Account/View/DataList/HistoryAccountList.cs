@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using DevExpress.Data.PLinq;
+using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraEditors;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
@@ -98,7 +99,14 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         protected override TradeAccountInfo GetRowData(int rowHandle, bool isSourceIndex)
         {
-            return this.gridViewAccountList.GetRow(rowHandle) as TradeAccountInfo;
+            var row = this.gridViewAccountList.GetRow(rowHandle);
+            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            if (proxy != null)
+            {
+                row = proxy.OriginalRow;
+            }
+
+            return row as TradeAccountInfo;
         }
 
         protected override void HandleCheckBoxOnFocusRow(CheckEdit checkEdit)
