@@ -1825,6 +1825,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 CreateGridColumn();
             }
             InternalInit();
+            countRefresher = new CountRefresher(this);
         }
 
         /// <summary>
@@ -2088,6 +2089,13 @@ namespace DalnoTia.Modules.Account.View.DataList
                 timer.Tick -= Timer_Tick;
                 timer = null;
             }
+            if (m_loaded)
+            {
+                foreach (var itOrder in DataManager.Instance.DataCenter.OrderData.GetOrderEntityList())
+                    UnhookOrder(itOrder);
+                foreach (var it in htCacheTreeListNode.Values)
+                    UnhookOrder(it.Data);
+            }
             if (ucGangedGroup != null)
                 ucGangedGroup.Cleanup();
             this.pccGangedGroup.Dispose();
@@ -2100,6 +2108,16 @@ namespace DalnoTia.Modules.Account.View.DataList
             this.brush.Dispose();
             //告诉Messenger不再监听消息
             Messenger.Default.Unregister<EDisplayType>(this, MessageIDs.RefreshDataListDisplayType);
+        }
+
+        private void UnhookOrder(OrderEntity order)
+        {
+            order.PropertyChanged -= TreeParent_PropertyChanged;
+            order.Childs.CollectionChanged -= TreeChild_CollectionChanged;
+            foreach (TradeEntity itTradeEntity in order.Childs)
+            {
+                itTradeEntity.PropertyChanged -= TreeChild_PropertyChanged;
+            }
         }
 
         void InternalInit()
