@@ -171,7 +171,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             this.gridColYestodayPosition,
             this.gridColLongShortAvailablePosition,
             this.gridColColumnStrategySource});
-            ((System.ComponentModel.ISupportInitialize)(this.gridViewPositionList)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridViewPositionList)).EndInit();
         }
 
 		protected override void CreateToolBar(BarManager barManager)
