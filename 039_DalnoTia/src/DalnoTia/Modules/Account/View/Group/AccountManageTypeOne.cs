@@ -91,8 +91,8 @@ namespace DalnoTia.Modules.Account.View.Group
             TabPage selectedTabPage = tabControlDataList.SelectedTab;
             if(selectedTabPage != null && selectedTabPage.Controls.Count > 0)
             {
-                // Only the first control on the page counts; the field is refreshed only on a tab
-                // change or while it is null.
+                // Only the first control on the page counts; the field is refreshed on a tab change,
+                // after AddOrUpdateUI, or while it is null.
                 currentDataList = selectedTabPage.Controls[0] as BaseUserControl;
             }
         }
@@ -170,6 +170,7 @@ namespace DalnoTia.Modules.Account.View.Group
                 }
                 this.ResumeLayout(false);
                 SwitchUI(previousSelectedIndex);
+                GetSelectedList();
             }
 
             foreach (TabPage page in tabControlDataList.TabPages)
