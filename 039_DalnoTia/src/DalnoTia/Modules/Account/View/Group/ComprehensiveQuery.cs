@@ -218,7 +218,7 @@ namespace DalnoTia.Modules.Account.View.Group
             // the live layout.
             if (nIndex == 0)
             {
-                this.orderTradeList.LocateToLastData();
+                this.orderTradeList?.LocateToLastData();
             }
         }
 
