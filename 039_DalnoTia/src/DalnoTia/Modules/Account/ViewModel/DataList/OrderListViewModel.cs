@@ -430,14 +430,19 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                                 item = orderEntityDic[order];
                                 item.SetOrder(orderE.GetOrder());
 
-                                // Only an entity that is already shown and no longer matches the
-                                // filter is flagged for removal from FilterOrderList.
+                                // An entity that is already shown and no longer matches the filter
+                                // is flagged for removal from FilterOrderList; a hidden one that
+                                // now matches is added to it.
                                 if (FilterType != EOrderFilterType.All)
                                 {
                                     if (FilterOrderList.Contains(item) && !IsShowOrderByFilter(item))
                                     {
                                         item.IsNeedFilter = true;
                                         needUiUpdate = true;
+                                    }
+                                    else if (!FilterOrderList.Contains(item) && IsShowOrderByFilter(item))
+                                    {
+                                        FilterOrderList.Add(item);
                                     }
                                 }
                                 item.CodeSymbolName = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeIDSymbolName(item.CodeID);
