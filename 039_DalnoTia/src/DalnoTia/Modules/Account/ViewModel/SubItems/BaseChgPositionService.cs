@@ -99,12 +99,12 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         public void CalcByChgOperater(EChgOperater eChgOperater, Double chgvalue)
         {
             ChgOperater = eChgOperater;
-            // Values within 1e-06 of zero clear the display but leave any earlier order list as it
-            // is.
+            // Values within 1e-06 of zero clear the display and any earlier order list.
             if (CyvaNix.Common.NormalCommon.IsZero(chgvalue, 1e-06))
             {
                 Quantity = "0";
                 TotalVolumn = 0;
+                this.PlaceOrderList.Clear();
                 return;
             }
 
