@@ -138,9 +138,10 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         private void HandlePositionToByAdd(Modules.Trader.Model.AdjustIntent adjustIntent, double chgvalue)
         {
             // A non-positive market value shows zero quantity and places no orders.
-            if (chgvalue <= 0d)
+            if (chgvalue <= 0d || Orignal.LastPrice * ContractValue == 0d)
             {
                 FormatQuantity(0, 0);
+                this.PlaceOrderList.Clear();
                 return;
             }
 
@@ -175,9 +176,10 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         /// <param name="adjustIntent"></param>
         private void HandlePositionToBySub(Modules.Trader.Model.AdjustIntent adjustIntent, double chgvalue)
         {
-            if (chgvalue <= 0d)
+            if (chgvalue <= 0d || Orignal.LastPrice * ContractValue == 0d)
             {
                 FormatQuantity(0, 0);
+                this.PlaceOrderList.Clear();
                 return;
             }
 
@@ -209,9 +211,10 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
         /// <param name="adjustIntent"></param>
         private void HandlePositionToByBackhand(Modules.Trader.Model.AdjustIntent adjustIntent, double chgvalue)
         {
-            if (chgvalue <= 0d)
+            if (chgvalue <= 0d || Orignal.LastPrice * ContractValue == 0d)
             {
                 FormatQuantity(0, 0);
+                this.PlaceOrderList.Clear();
                 return;
             }
 
