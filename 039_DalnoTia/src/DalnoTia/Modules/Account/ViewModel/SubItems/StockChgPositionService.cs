@@ -162,7 +162,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
                 var priceUnit = Orignal.LastPrice * ContractValue;
                 // Value divided by price times contract value, e.g. 10000 at price 10 and contract
                 // value 1 gives 1000 shares.
-                var fixedQuantity = chgvalue / priceUnit;
+                var fixedQuantity = priceUnit != 0 ? chgvalue / priceUnit : 0;
                 longChgIntValue = (int)HandleVolumn(fixedQuantity);
 
                 this.CreateOrderByAddPosition(ref longChgIntValue);
@@ -183,7 +183,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             if (LongTotal != 0)
             {
                 var priceUnit = Orignal.LastPrice * ContractValue;
-                var fixedQuantity = chgvalue / priceUnit;
+                var fixedQuantity = priceUnit != 0 ? chgvalue / priceUnit : 0;
                 longChgIntValue = (int)HandleVolumn(fixedQuantity);
 
                 this.CreateOrderBySubPosition(ref longChgIntValue);
