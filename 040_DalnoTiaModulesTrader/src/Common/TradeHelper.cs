@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using torsafen;
 using torsafen.FutureBiz;
@@ -360,8 +361,8 @@ namespace DalnoTia.Modules.Trader.Common
             List<PlaceOrder> poList = new List<PlaceOrder>();
             selectedTradeAccounts.ForEach(acc =>
             {
-                // Positions are matched to accounts by userId only.
-                poList.AddRange(GetAccCustomPoList(psList.Where(c => c.GetTradeAccountID().userId.Equals(acc.userId)).ToList(), adjustPositionPara, acc, customImportData));
+                // Positions are matched to the exact trade account.
+                poList.AddRange(GetAccCustomPoList(psList.Where(c => acc.Equals(c.GetTradeAccountID())).ToList(), adjustPositionPara, acc, customImportData));
             });
             return poList;
         }
@@ -1768,9 +1769,8 @@ namespace DalnoTia.Modules.Trader.Common
                         }
                         else
                         {
-                            // A zero target with net zero stops the whole loop and returns the
-                            // orders built so far.
-                            return placeOrders;
+                            // A zero target with net zero needs no order for this account.
+                            continue;
                         }
 
                         foreach (var item in DataManager.Instance.AdjustPositionClr.PositionsToOrdersByRatio(newAdjustParamList, "-1", useRegulateLots, isMinOne))
@@ -2679,10 +2679,20 @@ namespace DalnoTia.Modules.Trader.Common
             return ((double)DataManager.Instance.TradeAccountConfig.GetUserDefineMultiple(tradeAccId)) * lots;
         }
 
+        private static long lastUniqueTicks;
+
         private static string GetUniqueID()
         {
-            // Clock ticks. Two calls within the same tick return the same value.
-            return DateTime.Now.Ticks.ToString();
+            // Clock ticks, moved forward by one when a call lands within an already used tick.
+            long now = DateTime.Now.Ticks;
+            long last, next;
+            do
+            {
+                last = Interlocked.Read(ref lastUniqueTicks);
+                next = now > last ? now : last + 1;
+            }
+            while (Interlocked.CompareExchange(ref lastUniqueTicks, next, last) != last);
+            return next.ToString();
         }
 
         /// <summary>
