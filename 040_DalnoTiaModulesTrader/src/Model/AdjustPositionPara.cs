@@ -41,6 +41,7 @@ namespace DalnoTia.Modules.Trader.Model
                 ResetEnableAdjustToType();
                 //重置调仓意图标记
                 ResetAdjustIntent();
+                ResetRiskOffsetMax();
             }
         }
 
