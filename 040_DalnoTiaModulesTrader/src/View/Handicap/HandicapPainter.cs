@@ -148,7 +148,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                 // Clamped on every read, so a stale or out-of-range value set earlier is pulled
                 // back into 0..Count-DisplayRowCount+1 once the list shrinks or the view grows.
                 // The upper bound lets the last data row scroll one row above the bottom edge.
-                topRowIndex = Math.Max(0, Math.Min(HandicapList.Count - DisplayRowCount + 1, topRowIndex));
+                topRowIndex = Math.Max(0, Math.Min((HandicapList?.Count ?? 0) - DisplayRowCount + 1, topRowIndex));
                 return topRowIndex;
             }
             set => topRowIndex = value;
