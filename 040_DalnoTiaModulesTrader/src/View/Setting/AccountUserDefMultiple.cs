@@ -145,7 +145,9 @@ namespace DalnoTia.Modules.Trader.View.Setting
         /// </summary>
         private void RepositoryItemSpinEdit1_ValueChanged(object sender, EventArgs e)
         {
-            this.SaveSettings(false);
+            // PostEditor writes the value into the row but keeps the editor open for further typing.
+            this.gvAccDefMultiple.PostEditor();
+            this.ViewModel.SaveSettingsCmd.Execute(false);
         }
 
         private void SaveSettings(bool isExit)
