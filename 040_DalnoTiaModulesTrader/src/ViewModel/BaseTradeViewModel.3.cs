@@ -447,7 +447,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 orderPrice -= this.CurrentCPEntity.PriceTick;
             }
-            SetPoEntityPrice(poe, orderPrice);
+            poe = SetPoEntityPrice(poe, orderPrice);
         }
 
         protected TBEntities.PlaceOrderEntity SetPoEntityPrice(TBEntities.PlaceOrderEntity poe, double orderPrice)
@@ -577,7 +577,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     this.m_AlgoSetting.EnableAlgo = true;
                 }
 
-                if (!ZenleTec.Modules.Trade.Services.CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(this.m_AlgoSetting.Template))
+                if (this.m_AlgoSetting == null || !ZenleTec.Modules.Trade.Services.CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(this.m_AlgoSetting.Template))
                 {
                     isValidated = false;
                     ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
