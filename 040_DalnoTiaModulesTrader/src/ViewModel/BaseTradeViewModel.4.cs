@@ -748,12 +748,13 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
         private void SetQtyPOTradeAccInfo(ref POTradeAccInfo poInfo, PlaceOrderEntity po)
         {
-            // An open with Sell fills QuantityBull and an open with Buy fills QuantityBear. For
-            // closes the mapping is the other way round. Keep both branches in step when changing
-            // either one.
+            // An open with Buy fills QuantityBull and an open with Sell fills QuantityBear. For
+            // closes the mapping is the other way round: a Sell closes long lots and fills
+            // QuantityBull, a Buy closes short lots and fills QuantityBear. Keep both branches in
+            // step when changing either one.
             if (poInfo.PsType.IsOpen())
             {
-                if (poInfo.Direct == Direct.Sell)
+                if (poInfo.Direct == Direct.Buy)
                 {
                     poInfo.QuantityBull = po.Quantity;
                 }
@@ -766,11 +767,11 @@ namespace DalnoTia.Modules.Trader.ViewModel
             {
                 if (poInfo.Direct == Direct.Sell)
                 {
-                    poInfo.QuantityBear = po.Quantity;
+                    poInfo.QuantityBull = po.Quantity;
                 }
                 else
                 {
-                    poInfo.QuantityBull = po.Quantity;
+                    poInfo.QuantityBear = po.Quantity;
                 }
             }
 
