@@ -490,11 +490,12 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             }
 
             // 先求最大值,赋值给元素成交占比值
-            if (maxTotalTickVol > 0)
+            double maxRowVol = handicaps.Max(h => h.Volume);
+            if (maxRowVol > 0)
             {
                 foreach (HandicapEntity temp in handicaps)
                 {
-                    temp.VolumeRatio = temp.Volume / maxTotalTickVol;
+                    temp.VolumeRatio = temp.Volume / maxRowVol;
                 }
             }
 
@@ -758,6 +759,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         {
             base.Cleanup();
             Messenger.Default.Unregister<string>(this, MessageIDs.RefreshSysSettings);
+            DataManager.Instance.DataCenter.MarketDataDeepLevelData.DataDeepLevelDataChanged -=
+                MarketDataDeepLevelData_DataDeepLevelDataChanged;
         }
 
         public void SetProfessionalViewModel(HandicapOrderViewModel professionalVM)
@@ -785,6 +788,7 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             HandicapList.ResetBindings();
             // This runs every time the list is reset, including from InitHandicapDataForCodeId and
             // RefreshHandicapData.
+            Messenger.Default.Unregister<string>(this, MessageIDs.RefreshSysSettings);
             Messenger.Default.Register<string>(this, MessageIDs.RefreshSysSettings, RefreshIsScroll);
             IsChkCenter = SysGlobals.GlSysSettings.SysTradeSettings.IsScroll;
         }
@@ -827,9 +831,9 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             // 判断价位不是可见区域,进行自动向上还是向下滚动
             HandicapEntity maxHandicap = HandicapList[rowIndexs[0]];
             HandicapEntity minHandicap = HandicapList[rowIndexs[1]];
-            // Row indexes grow as prices fall, so the first returned row holds the highest visible
-            // price and the second the lowest. A price above the first or below the second is off
-            // screen.
+            // Row indexes grow as prices fall, and the view returns the bottom row first, so the
+            // first returned row holds the lowest visible price and the second the highest. A
+            // price below the first or above the second is off screen.
             if (ClientUtils.DoubleLessThan(price, maxHandicap.Price) || ClientUtils.DoubleGreaterThan(price, minHandicap.Price))
             {
                 flag = true;
