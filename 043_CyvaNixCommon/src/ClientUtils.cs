@@ -236,9 +236,12 @@ namespace CyvaNix.Common
                         webReq.Headers.Add(pair.Key, pair.Value);
                     }
                     webReq.ContentType = contentType;
-                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(param);
-                    webReq.ContentLength = bytes.Length;
-                    webReq.GetRequestStream().Write(bytes, 0, bytes.Length);
+                    if (!string.Equals(method, "GET", StringComparison.OrdinalIgnoreCase))
+                    {
+                        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(param);
+                        webReq.ContentLength = bytes.Length;
+                        webReq.GetRequestStream().Write(bytes, 0, bytes.Length);
+                    }
 
                     var webRes = (HttpWebResponse)webReq.GetResponse();
                     var stream = new StreamReader(webRes.GetResponseStream(), Encoding.UTF8);
@@ -274,6 +277,8 @@ namespace CyvaNix.Common
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream streamReader = response.GetResponseStream();
                 byte[] buffer = new byte[10 * 1024];
+                Decoder decoder = Encoding.UTF8.GetDecoder();
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
                 string responseData = null;
                 int bodyLen = 0;
                 do
@@ -281,7 +286,7 @@ namespace CyvaNix.Common
                     bodyLen = streamReader.Read(buffer, 0, buffer.Length);//将网页读取到缓冲区
                     if (bodyLen != 0)
                     {
-                        responseData = Encoding.UTF8.GetString(buffer, 0, bodyLen);
+                        responseData = new string(chars, 0, decoder.GetChars(buffer, 0, bodyLen, chars, 0));
                         bodyStr.Append(responseData);
                     }
                 } while (bodyLen > 0);
@@ -325,6 +330,8 @@ namespace CyvaNix.Common
             Stream streamReceive = response.GetResponseStream();
 
             byte[] buffer = new Byte[10 * 1024];
+            Decoder decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
             string responseData = null;
             int bodyLen = 0;
             do
@@ -332,7 +339,7 @@ namespace CyvaNix.Common
                 bodyLen = streamReceive.Read(buffer, 0, buffer.Length);//将网页读取到缓冲区
                 if (bodyLen != 0)
                 {
-                    responseData = Encoding.UTF8.GetString(buffer, 0, bodyLen);
+                    responseData = new string(chars, 0, decoder.GetChars(buffer, 0, bodyLen, chars, 0));
                     bodyStr.Append(responseData);
                 }
             } while (bodyLen > 0);
@@ -356,7 +363,7 @@ namespace CyvaNix.Common
                     return;
 
                 WebRequest request = WebRequest.Create(url);
-                request.GetResponse();
+                request.GetResponse().Close();
             }
             catch
             {
@@ -376,6 +383,7 @@ namespace CyvaNix.Common
             public string Url { get; set; }
             public WebRequest Request { get; set; }
             public Action<TBResponseData> FinishAction { get; set; }
+            internal int Notified;
         }
 
         public class TBResponseData
@@ -428,7 +436,8 @@ namespace CyvaNix.Common
                 }
                 finally
                 {
-                    req.FinishAction?.Invoke(response);
+                    if (Interlocked.Exchange(ref req.Notified, 1) == 0)
+                        req.FinishAction?.Invoke(response);
                 }
             }
         }
@@ -448,7 +457,8 @@ namespace CyvaNix.Common
                         IsTimeOut = true,
                     };
 
-                    req.FinishAction?.Invoke(response);
+                    if (Interlocked.Exchange(ref req.Notified, 1) == 0)
+                        req.FinishAction?.Invoke(response);
                 }
             }
         }
@@ -806,15 +816,16 @@ namespace CyvaNix.Common
             using (var ieKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer",
                      RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues))
             {
-                var version = ieKey.GetValue("svcVersion");
+                var version = ieKey?.GetValue("svcVersion");
                 if (null == version)
                 {
-                    version = ieKey.GetValue("Version");
+                    version = ieKey?.GetValue("Version");
                     if (null == version)
                         Log.Logger.Info("Microsoft Internet Explorer is required!");
                 }
 
-                int.TryParse(version.ToString().Split('.')[0], out browserVersion);
+                if (null != version)
+                    int.TryParse(version.ToString().Split('.')[0], out browserVersion);
 
             }
             Log.Logger.Info("IE版本:" + browserVersion);
