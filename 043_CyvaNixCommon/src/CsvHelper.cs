@@ -51,7 +51,7 @@ namespace CyvaNix.Common
                     string[] values = line.Split(',');
                     T t = Activator.CreateInstance<T>();
                     PropertyInfo[] propertys = t.GetType().GetProperties();
-                    if (propertys != null && propertys.Length > 0 && values.Count() == propertys.Count())
+                    if (propertys != null && propertys.Length > 0 && values.Count() == propertys.Count(CheckAllowImport))
                     {
                         int i = 0;
                         foreach (PropertyInfo pi in propertys)
@@ -216,7 +216,7 @@ namespace CyvaNix.Common
             if (!csvFileName.EndsWith(".csv"))
             {
                 erroMsg = "暂不支持.csv格式以外的文件";
-                return true;
+                return false;
             }
 
             int fieldCount = SplitColumnsByComma(title).Count;
@@ -228,7 +228,7 @@ namespace CyvaNix.Common
                 using (var sr = new StreamReader(fs, Encoding.Default))
                 {
                     string strFirstLine = sr.ReadLine();
-                    if (!strFirstLine.StartsWith(title))
+                    if (strFirstLine == null || !strFirstLine.StartsWith(title))
                     {
                         erroMsg = ".csv文件内容不符合规范，导入失败!";
                         return false;
@@ -306,8 +306,7 @@ namespace CyvaNix.Common
                         break;
                 }
             }
-            if (column.Length > 0)
-                result.Add(column.ToString().Trim());
+            result.Add(column.ToString().Trim());
             return result;
         }
 
