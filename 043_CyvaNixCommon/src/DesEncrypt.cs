@@ -68,6 +68,10 @@ namespace CyvaNix.Common
             {
                 strPwd = GetEncryptPwd(org);
             }
+            else
+            {
+                strPwd = org;
+            }
 
             return strPwd;
         }
