@@ -69,6 +69,10 @@ namespace CyvaNix.Common
             while (rows.MoveNext())
             {
                 var row = (HSSFRow)rows.Current;
+                while (table.Columns.Count < row.LastCellNum)
+                {
+                    table.Columns.Add(Convert.ToChar(65 + table.Columns.Count).ToString());
+                }
                 var dr = table.NewRow();
                 for (int t = 0; t < row.LastCellNum; t++)
                 {
