@@ -88,6 +88,10 @@ namespace CyvaNix.Common
                 }
                 // After the run, the only number left is the key of the final set.
                 int max = numStack.Pop();
+                if (numStack.Count > 0)
+                {
+                    throw new Exception("表达式缺少运算符");
+                }
                 result = setDict[max];
             }
             catch (Exception e)
@@ -123,7 +127,7 @@ namespace CyvaNix.Common
                     Process(token);
                 }
                 int max = numStack.Pop();
-                return setDict.ContainsKey(max);
+                return numStack.Count == 0 && setDict.ContainsKey(max);
             }
             catch
             {
