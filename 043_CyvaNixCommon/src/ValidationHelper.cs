@@ -64,7 +64,7 @@ namespace CyvaNix.Common
             if (string.IsNullOrEmpty(email))
                 return isOK;
 
-            Regex regex = new Regex(@"([a-zA-Z0-9_\.\-])+\@(([a-zA-Z0-9\-])+\.)+([a-zA-Z0-9]{2,5})+", RegexOptions.None);
+            Regex regex = new Regex(@"^([a-zA-Z0-9_\.\-\+])+\@(([a-zA-Z0-9\-])+\.)+([a-zA-Z0-9]{2,5})+$", RegexOptions.None);
             isOK = regex.IsMatch(email.Trim());
 
             return isOK;
