@@ -246,6 +246,16 @@ namespace DevExpress.Data.PLinq
     }
 }
 
+namespace DevExpress.Data.Async.Helpers
+{
+    /// <summary>The read-only copy of a row that an instant-feedback grid hands out; OriginalRow is the source row.</summary>
+    public class ReadonlyThreadSafeProxyForObjectFromAnotherThread
+    {
+        public readonly object OriginalRow;
+        public ReadonlyThreadSafeProxyForObjectFromAnotherThread(object originalRow) { OriginalRow = originalRow; }
+    }
+}
+
 namespace DevExpress.Data.Filtering
 {
     public abstract class CriteriaOperator
