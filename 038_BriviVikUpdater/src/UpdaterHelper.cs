@@ -121,11 +121,14 @@ namespace BriviVik.Updater
 				{
 					if (httpWebResponse.Headers["Location"] != null)
 					{
-						text = GetFileName(httpWebResponse.Headers["Location"]);
+						text = httpWebResponse.Headers["Location"];
+						httpWebResponse.Close();
+						text = GetFileName(text);
 						return text;
 					}
 				}
 				string text2 = httpWebResponse.Headers["content-disposition"];
+				httpWebResponse.Close();
 				if (!string.IsNullOrEmpty(text2))
 				{
 					int num = text2.IndexOf("filename=", StringComparison.CurrentCultureIgnoreCase);
