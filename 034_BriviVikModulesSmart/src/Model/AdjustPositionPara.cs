@@ -26,6 +26,7 @@ namespace BriviVik.Modules.Smart.Model {
                 ResetEnableAdjustToType();
                 //明确当前是否为持仓状态后，重新调整
                 ResetAdjustIntent();
+                ResetRiskOffsetMax();
             }
         }
 
