@@ -537,6 +537,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             HandicapList.ResetBindings();
 
             // This runs on every InitHandicapList call. Cleanup unregisters the handler.
+            Messenger.Default.Unregister<string>(this, MessageIDs.RefreshSysSettings);
             Messenger.Default.Register<string>(this, MessageIDs.RefreshSysSettings, RefreshIsScroll);
             //赋值
             IsChkCenter = SysGlobals.GlSysSettings.SysTradeSettings.IsScroll;
@@ -718,6 +719,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
         {
             base.Cleanup();
             Messenger.Default.Unregister<string>(this, MessageIDs.RefreshSysSettings);
+            DataManager.Instance.DataCenter.MarketDataDeepLevelData.DataDeepLevelDataChanged -= MarketDataDeepLevelData_DataDeepLevelDataChanged;
         }
 
         private void RefreshIsScroll(string fieldCode = "")
