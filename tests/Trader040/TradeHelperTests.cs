@@ -1,4 +1,12 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Modules.Entities;
+using BriviVik.Modules.Services;
+using BriviVik.Modules.Services.Futures;
 using DalnoTia.Modules.Trader.Common;
+using DalnoTia.Modules.Trader.Model;
 using torsafen;
 using torsafen.FutureBiz;
 using Xunit;
@@ -44,6 +52,31 @@ namespace Tests.Trader040
             Assert.Equal(4000.2, copy.price);
             Assert.Equal("交易师", copy.orderSource);
             Assert.Empty(copy.fillCodeIds);
+        }
+
+        // 合约调仓 by an imported weight for one account of a user: rebar held by the user's other account gives this
+        // account, which holds and has nothing, nothing to buy.
+        [Fact]
+        public void CustomImportSizesAnAccountByItsOwnPositions()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
+            var rebar = DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("rb2510.SHFE");
+            SubscribeHelper.SubscribeMarketData(rebar.id);
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return rebar.GetTickDeepLevelEntity()?.Last > 0; }, 20000));
+            var user = new NativeInterLoginId("u68", 68);
+            var empty = new NativeTradeAccountID(user, "880061", "a", 61, NativeMarketType.CHNFutureMarket);
+            var other = new NativeTradeAccountID(user, "880062", "b", 62, NativeMarketType.CHNFutureMarket);
+            var held = new PositionSizeEntity(new PositionSizeRecord { tradeAcc = other, codeId = rebar, Long = new PositionSize { total = 100, availablePosition = 100 }, Short = new PositionSize() }, DataManager.Instance.NativeCodeProperty) { TotalMarketValue = 4000000 };
+            var import = new TradeCustomImportData { Flag = ETradeCustomImportFlag.Weight };
+            import.Items.Add(new TradeCustomImportDataItem(rebar, 1));
+
+            var orders = TradeHelper.GetCustomPoList(new List<PositionSizeEntity> { held }, new AdjustPositionPara { AdjustPositionType = AdjustPositionType.CodeIdType }, new[] { empty }, import);
+            SubscribeHelper.UnSubscribeMarketData(rebar.id);
+
+            Assert.True(import.Items[0].UnitMarket > 0);
+            Assert.Empty(orders);
         }
     }
 }
