@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data.PLinq;
+using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -141,7 +142,9 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not a TradeEntity. isSourceIndex is
             // ignored.
-            var orderEntity = gridViewTradeList.GetRow(rowHandle) as TradeEntity;
+            var row = gridViewTradeList.GetRow(rowHandle);
+            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as TradeEntity;
 
             return orderEntity;
         }
