@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data.PLinq;
+using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -264,7 +265,9 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not a PositionSizeEntity.
             // isSourceIndex is ignored.
-            var orderEntity = gridViewPositionList.GetRow(rowHandle) as PositionSizeEntity;
+            var row = gridViewPositionList.GetRow(rowHandle);
+            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as PositionSizeEntity;
 
             return orderEntity;
         }
