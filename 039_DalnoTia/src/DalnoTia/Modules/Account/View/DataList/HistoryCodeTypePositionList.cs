@@ -1,4 +1,5 @@
 using DevExpress.Data.PLinq;
+using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -64,7 +65,9 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Returns null when the handle has no row or the row is not this entity type.
             // isSourceIndex is ignored here.
-            var orderEntity = gridViewTypePositionList.GetRow(rowHandle) as CodeTypePositionEntity;
+            var row = gridViewTypePositionList.GetRow(rowHandle);
+            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as CodeTypePositionEntity;
             return orderEntity;
         }
 
