@@ -13,7 +13,10 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
         protected override void Dispose(bool disposing)
         {
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
 
             if (disposing && (components != null))
             {
