@@ -2451,7 +2451,10 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Dispose runs Cleanup, which unregisters the messenger handlers. A disposed list then
             // no longer receives filter or display-type messages.
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
 
             if (disposing && (components != null))
             {
