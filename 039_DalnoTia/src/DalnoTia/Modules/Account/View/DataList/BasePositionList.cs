@@ -3181,7 +3181,10 @@ namespace DalnoTia.Modules.Account.View.DataList
         protected override void Dispose(bool disposing)
         {
             // Cleanup runs first so handlers are detached before components are disposed.
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
