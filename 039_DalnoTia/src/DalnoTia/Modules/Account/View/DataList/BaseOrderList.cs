@@ -1278,7 +1278,10 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
 
             if (disposing && components != null)
             {
