@@ -1915,7 +1915,10 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
 
             if (disposing && (components != null))
             {
