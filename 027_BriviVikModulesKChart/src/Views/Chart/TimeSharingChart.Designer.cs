@@ -13,7 +13,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
         protected override void Dispose(bool disposing)
         {
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
