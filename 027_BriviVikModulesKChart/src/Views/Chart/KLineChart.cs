@@ -5553,8 +5553,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
         protected override void Dispose(bool disposing)
         {
-            // Cleanup runs on every call, whether or not disposing is true.
-            Cleanup();
+            // Cleanup runs only on an explicit Dispose call, not on the finalizer path.
+            if (disposing)
+            {
+                Cleanup();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
