@@ -7,6 +7,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
     using DevExpress.XtraGrid.Views.Grid.ViewInfo;
     using System.Collections.Generic;
     using DevExpress.XtraGrid.Views.Grid;
+    using DevExpress.Data.Async.Helpers;
     using DevExpress.Utils;
     using System.Drawing;
     using BriviVik.Modules.Common;
@@ -230,7 +231,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         {
             this.FireSelectedItemsChanged();
             // GetRow is null for a handle without a data row, so SelectedItem can become null.
-            var model = this.gdView.GetRow(e.FocusedRowHandle) as CFuncModel;
+            var model = this.SourceRow(e.FocusedRowHandle) as CFuncModel;
             this.ViewModel.SelectedItem = model;
         }
 
@@ -296,7 +297,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 //如果在查找中，按回车运行当前公式
                 if (this.ActiveControl is FindControl)
                 {
-                    this.ViewModel.OpenCommand.Execute(this.gdView.GetFocusedRow());
+                    this.ViewModel.OpenCommand.Execute(this.SourceRow(this.gdView.FocusedRowHandle));
                 }
             }
         }
@@ -306,7 +307,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             if (e.Modifiers == Keys.None && e.KeyCode == Keys.Return)
             {
                 //如果在列表框中，按回车运行当前公式
-                this.ViewModel.OpenCommand.Execute(this.gdView.GetFocusedRow());
+                this.ViewModel.OpenCommand.Execute(this.SourceRow(this.gdView.FocusedRowHandle));
             }
         }
 
@@ -320,7 +321,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             if (info.InRow || info.InRowCell)
             {
                 // OpenCommand can get null if the row is not a CFuncModel.
-                var model = this.gdView.GetRow(info.RowHandle) as CFuncModel;
+                var model = this.SourceRow(info.RowHandle) as CFuncModel;
                 this.ViewModel.OpenCommand.Execute(model);
                 return;
             }
@@ -337,7 +338,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             foreach (var r in selectedRows)
             {
                 CFuncModel fun;
-                if ((fun = this.gdView.GetRow(r) as CFuncModel) != null)
+                if ((fun = this.SourceRow(r) as CFuncModel) != null)
                 {
                     list.Add(fun);
                 };
@@ -360,7 +361,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 CFuncModel newFunctionModel = null;
                 if (focusedHandle >= 0)
                 {
-                    model = this.gdView.GetRow(focusedHandle) as CFuncModel;
+                    model = this.SourceRow(focusedHandle) as CFuncModel;
                 }
                 var dataIndex = this.gdView.GetDataSourceRowIndex(focusedHandle);
                 this.pLinqInstantFeedbackSource.Refresh();
@@ -395,7 +396,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                         this.gdView.ClearSelection();
                         this.gdView.FocusedRowHandle = focusedHandle;
                         this.gdView.SelectRow(this.gdView.FocusedRowHandle);
-                        this.ViewModel.SelectedItem = newFunctionModel ?? this.gdView.GetRow(this.gdView.FocusedRowHandle) as CFuncModel;
+                        this.ViewModel.SelectedItem = newFunctionModel ?? this.SourceRow(this.gdView.FocusedRowHandle) as CFuncModel;
                     };
                     _timer.Start();
                 }
@@ -407,7 +408,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 // second one. The same handle is focused again after the reload.
                 this.ViewModel.ItemPropertyChanged = false;
                 var focusedHandle = this.gdView.FocusedRowHandle;
-                CFuncModel focusedFunction = this.gdView.GetRow(focusedHandle) as CFuncModel;
+                CFuncModel focusedFunction = this.SourceRow(focusedHandle) as CFuncModel;
                 this.pLinqInstantFeedbackSource.Refresh();
                 Timer _timer = new Timer { Interval = 50 };
                 _timer.Tick += (a, b) =>
@@ -495,6 +496,16 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         private void pLinqInstantFeedbackSource_GetEnumerable(object sender, DevExpress.Data.PLinq.GetEnumerableEventArgs e)
         {
             e.Source = this.ViewModel.MixFuncs;
+        }
+
+        /// <summary>
+        /// The instant-feedback grid hands out a read-only proxy of each row; this returns the source row.
+        /// </summary>
+        private object SourceRow(int rowHandle)
+        {
+            var row = this.gdView.GetRow(rowHandle);
+            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            return proxy != null ? proxy.OriginalRow : row;
         }
 
         protected override void Dispose(bool disposing)
