@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.Data;
+using DevExpress.Data.Async.Helpers;
 using DevExpress.Data.PLinq;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -229,7 +230,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             FireSelectedItemsChanged();
 
             CFuncModel selectedItem =
-                gdView.GetRow(e.FocusedRowHandle) as CFuncModel;
+                SourceRow(e.FocusedRowHandle) as CFuncModel;
 
             ViewModel.SelectedItem = selectedItem;
         }
@@ -305,7 +306,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             {
                 if (ActiveControl is FindControl)
                 {
-                    ViewModel.OpenCommand.Execute(gdView.GetFocusedRow());
+                    ViewModel.OpenCommand.Execute(SourceRow(gdView.FocusedRowHandle));
                 }
 
             }
@@ -315,7 +316,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         {
             if (e.Modifiers == Keys.None && e.KeyCode == Keys.Enter)
             {
-                ViewModel.OpenCommand.Execute(gdView.GetFocusedRow());
+                ViewModel.OpenCommand.Execute(SourceRow(gdView.FocusedRowHandle));
             }
         }
 
@@ -331,7 +332,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             {
                 // Opens the row under the cursor rather than the focused row. Clicks on headers or
                 // empty space do nothing.
-                CFuncModel selectedRow = gdView.GetRow(hitInfo.RowHandle) as CFuncModel;
+                CFuncModel selectedRow = SourceRow(hitInfo.RowHandle) as CFuncModel;
                 ViewModel.OpenCommand.Execute(selectedRow);
             }
         }
@@ -343,7 +344,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             foreach (int selectedRow in gdView.GetSelectedRows())
             {
                 CFuncModel row;
-                if ((row = gdView.GetRow(selectedRow) as CFuncModel) != null)
+                if ((row = SourceRow(selectedRow) as CFuncModel) != null)
                     selectedItems.Add(row);
             }
             ViewModel.SelectedChangedCommand.Execute(selectedItems);
@@ -364,7 +365,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 CFuncModel oriFocusedItem = null;
                 if (oriFocusedRowHandle >= 0)
                 {
-                    oriFocusedItem = gdView.GetRow(oriFocusedRowHandle) as CFuncModel;
+                    oriFocusedItem = SourceRow(oriFocusedRowHandle) as CFuncModel;
                 }
 
                 int oriFocusedindex = gdView.GetDataSourceRowIndex(oriFocusedRowHandle);
@@ -405,7 +406,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                         gdView.ClearSelection();
                         gdView.FocusedRowHandle = oriFocusedRowHandle;
                         gdView.SelectRow(gdView.FocusedRowHandle);
-                        ViewModel.SelectedItem = tmpSelectItem ?? gdView.GetRow(gdView.FocusedRowHandle) as CFuncModel;
+                        ViewModel.SelectedItem = tmpSelectItem ?? SourceRow(gdView.FocusedRowHandle) as CFuncModel;
                     };
                     _timer.Start();
                 }
@@ -417,7 +418,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 ViewModel.ItemPropertyChanged = false;
 
                 int focusRowHandle = gdView.FocusedRowHandle;
-                CFuncModel selectedItem = gdView.GetRow(focusRowHandle) as CFuncModel;
+                CFuncModel selectedItem = SourceRow(focusRowHandle) as CFuncModel;
 
                 pLinqInstantFeedbackSource.Refresh();
 
@@ -505,7 +506,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                     gdView.ClearSelection();
                     gdView.FocusedRowHandle = gdView.GetRowHandle(RelocatedListSourceRow);
                     gdView.SelectRow(gdView.FocusedRowHandle);
-                    CFuncModel selectedItem = gdView.GetRow(gdView.FocusedRowHandle) as CFuncModel;
+                    CFuncModel selectedItem = SourceRow(gdView.FocusedRowHandle) as CFuncModel;
                     ViewModel.SelectedItem = selectedItem;
                     RelocatedListSourceRow = -1;
 
@@ -519,6 +520,16 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         private void pLinqInstantFeedbackSource_GetEnumerable(object sender, GetEnumerableEventArgs e)
         {
             e.Source = ViewModel.MixFormuals;
+        }
+
+        /// <summary>
+        /// The instant-feedback grid hands out a read-only proxy of each row; this returns the source row.
+        /// </summary>
+        private object SourceRow(int rowHandle)
+        {
+            object row = gdView.GetRow(rowHandle);
+            ReadonlyThreadSafeProxyForObjectFromAnotherThread proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            return proxy != null ? proxy.OriginalRow : row;
         }
     }
 }
