@@ -1,5 +1,6 @@
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Base;
+using DevExpress.Data.Async.Helpers;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -352,7 +353,7 @@ namespace BriviVik.Modules.Common.View.Common
         // ! event
         private void GvKey_FocusedRowObjectChanged(object sender, FocusedRowObjectChangedEventArgs e)
         {
-            CBasicDataSettingKey row = e.Row as CBasicDataSettingKey;
+            CBasicDataSettingKey row = SourceRow(e.Row) as CBasicDataSettingKey;
 
             if (row != null)
             {
@@ -396,7 +397,7 @@ namespace BriviVik.Modules.Common.View.Common
 
             // The number shown is the item's own Index, not its row position, so it stays the same
             // under search.
-            BasicDataSecondKey md = gvSecondKey.GetRow(e.RowHandle)as BasicDataSecondKey;            
+            BasicDataSecondKey md = SourceRow(gvSecondKey.GetRow(e.RowHandle))as BasicDataSecondKey;            
             if (md == null) return;
 
             int i = md.Index;
@@ -488,7 +489,7 @@ namespace BriviVik.Modules.Common.View.Common
                 foreach (var ind in indexs)
                 {
 
-                    BasicDataSecondKey ele = gvSecondKey.GetRow(ind) as BasicDataSecondKey;
+                    BasicDataSecondKey ele = SourceRow(gvSecondKey.GetRow(ind)) as BasicDataSecondKey;
                     if (ele != null)
                     {
                         ControlModel.SelectedSecondKeys.Add(ele);
@@ -531,6 +532,13 @@ namespace BriviVik.Modules.Common.View.Common
         private void pLinqInstantFeedbackSource_SecondKey_GetEnumerable(object sender, DevExpress.Data.PLinq.GetEnumerableEventArgs e)
         {
             e.Source = ControlModel.SecondKeyItems;
+        }
+
+        // The instant-feedback grids hand out a read-only proxy of each row; this returns the source row.
+        private static object SourceRow(object row)
+        {
+            ReadonlyThreadSafeProxyForObjectFromAnotherThread proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            return proxy != null ? proxy.OriginalRow : row;
         }
 
 
