@@ -6,7 +6,10 @@ namespace DalnoTia.Modules.Account.View.DataList
 
         protected override void Dispose( bool disposing )
         {
-            Cleanup();
+            if( disposing )
+            {
+                Cleanup();
+            }
             if( disposing && ( components != null ) )
             {
                 components.Dispose();
