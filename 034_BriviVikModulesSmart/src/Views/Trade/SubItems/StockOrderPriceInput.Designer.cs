@@ -24,7 +24,10 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
             {
                 components.Dispose();
             }
-            Cleanup();
+            if (disposing)
+            {
+                Cleanup();
+            }
             base.Dispose(disposing);
         }
 
