@@ -121,17 +121,26 @@ namespace BriviVik.Updater
 				{
 					if (httpWebResponse.Headers["Location"] != null)
 					{
-						text = GetFileName(httpWebResponse.Headers["Location"]);
+						text = httpWebResponse.Headers["Location"];
+						httpWebResponse.Close();
+						text = GetFileName(text);
 						return text;
 					}
 				}
 				string text2 = httpWebResponse.Headers["content-disposition"];
+				httpWebResponse.Close();
 				if (!string.IsNullOrEmpty(text2))
 				{
 					int num = text2.IndexOf("filename=", StringComparison.CurrentCultureIgnoreCase);
 					if (num >= 0)
 					{
 						text = text2.Substring(num + "filename=".Length);
+						int num2 = text.IndexOf(';');
+						if (num2 >= 0)
+						{
+							text = text.Substring(0, num2);
+						}
+						text = text.Trim();
 					}
 					if (text.StartsWith("\"") && text.EndsWith("\""))
 					{
