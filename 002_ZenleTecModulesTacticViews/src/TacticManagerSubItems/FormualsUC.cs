@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.Data;
-using DevExpress.Data.Async.Helpers;
 using DevExpress.Data.PLinq;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -527,9 +526,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         /// </summary>
         private object SourceRow(int rowHandle)
         {
-            object row = gdView.GetRow(rowHandle);
-            ReadonlyThreadSafeProxyForObjectFromAnotherThread proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            return proxy != null ? proxy.OriginalRow : row;
+            return DevWfHelper.SourceRow(gdView.GetRow(rowHandle));
         }
     }
 }

@@ -7,7 +7,6 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
     using DevExpress.XtraGrid.Views.Grid.ViewInfo;
     using System.Collections.Generic;
     using DevExpress.XtraGrid.Views.Grid;
-    using DevExpress.Data.Async.Helpers;
     using DevExpress.Utils;
     using System.Drawing;
     using BriviVik.Modules.Common;
@@ -503,9 +502,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         /// </summary>
         private object SourceRow(int rowHandle)
         {
-            var row = this.gdView.GetRow(rowHandle);
-            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            return proxy != null ? proxy.OriginalRow : row;
+            return DevWfHelper.SourceRow(this.gdView.GetRow(rowHandle));
         }
 
         protected override void Dispose(bool disposing)

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.Data;
+using DevExpress.Data.Async.Helpers;
 using DevExpress.Data.PLinq;
 using DevExpress.Utils;
 using DevExpress.Utils.Menu;
@@ -1631,6 +1632,16 @@ namespace BriviVik.Modules.Common
             viewOutput.OptionsBehavior.ReadOnly = false;
             viewOutput.OptionsSelection.MultiSelectMode = GridMultiSelectMode.RowSelect;
             viewOutput.OptionsClipboard.CopyColumnHeaders = DefaultBoolean.False;
+        }
+
+        /// <summary>
+        /// The source row of a row that an instant-feedback grid hands out as a read-only proxy;
+        /// any other row is returned as it is.
+        /// </summary>
+        public static object SourceRow(object row)
+        {
+            ReadonlyThreadSafeProxyForObjectFromAnotherThread proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
+            return proxy != null ? proxy.OriginalRow : row;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.Data.Async.Helpers;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -353,7 +352,7 @@ namespace BriviVik.Modules.Common.View.Common
         // ! event
         private void GvKey_FocusedRowObjectChanged(object sender, FocusedRowObjectChangedEventArgs e)
         {
-            CBasicDataSettingKey row = SourceRow(e.Row) as CBasicDataSettingKey;
+            CBasicDataSettingKey row = DevWfHelper.SourceRow(e.Row) as CBasicDataSettingKey;
 
             if (row != null)
             {
@@ -397,7 +396,7 @@ namespace BriviVik.Modules.Common.View.Common
 
             // The number shown is the item's own Index, not its row position, so it stays the same
             // under search.
-            BasicDataSecondKey md = SourceRow(gvSecondKey.GetRow(e.RowHandle))as BasicDataSecondKey;            
+            BasicDataSecondKey md = DevWfHelper.SourceRow(gvSecondKey.GetRow(e.RowHandle))as BasicDataSecondKey;            
             if (md == null) return;
 
             int i = md.Index;
@@ -489,7 +488,7 @@ namespace BriviVik.Modules.Common.View.Common
                 foreach (var ind in indexs)
                 {
 
-                    BasicDataSecondKey ele = SourceRow(gvSecondKey.GetRow(ind)) as BasicDataSecondKey;
+                    BasicDataSecondKey ele = DevWfHelper.SourceRow(gvSecondKey.GetRow(ind)) as BasicDataSecondKey;
                     if (ele != null)
                     {
                         ControlModel.SelectedSecondKeys.Add(ele);
@@ -532,13 +531,6 @@ namespace BriviVik.Modules.Common.View.Common
         private void pLinqInstantFeedbackSource_SecondKey_GetEnumerable(object sender, DevExpress.Data.PLinq.GetEnumerableEventArgs e)
         {
             e.Source = ControlModel.SecondKeyItems;
-        }
-
-        // The instant-feedback grids hand out a read-only proxy of each row; this returns the source row.
-        private static object SourceRow(object row)
-        {
-            ReadonlyThreadSafeProxyForObjectFromAnotherThread proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            return proxy != null ? proxy.OriginalRow : row;
         }
 
 

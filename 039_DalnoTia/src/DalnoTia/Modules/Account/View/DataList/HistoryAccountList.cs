@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using DevExpress.Data.PLinq;
-using DevExpress.Data.Async.Helpers;
+using BriviVik.Modules.Common;
 using DevExpress.XtraEditors;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Model;
@@ -99,14 +99,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         protected override TradeAccountInfo GetRowData(int rowHandle, bool isSourceIndex)
         {
-            var row = this.gridViewAccountList.GetRow(rowHandle);
-            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            if (proxy != null)
-            {
-                row = proxy.OriginalRow;
-            }
-
-            return row as TradeAccountInfo;
+            return DevWfHelper.SourceRow(this.gridViewAccountList.GetRow(rowHandle)) as TradeAccountInfo;
         }
 
         protected override void HandleCheckBoxOnFocusRow(CheckEdit checkEdit)

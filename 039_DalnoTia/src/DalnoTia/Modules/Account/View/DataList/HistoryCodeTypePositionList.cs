@@ -1,5 +1,4 @@
 using DevExpress.Data.PLinq;
-using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using ZenleTec.Modules.Entities.TradeUnit;
@@ -65,9 +64,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Returns null when the handle has no row or the row is not this entity type.
             // isSourceIndex is ignored here.
-            var row = gridViewTypePositionList.GetRow(rowHandle);
-            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as CodeTypePositionEntity;
+            var orderEntity = DevWfHelper.SourceRow(gridViewTypePositionList.GetRow(rowHandle)) as CodeTypePositionEntity;
             return orderEntity;
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DevExpress.Data.PLinq;
-using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -119,9 +118,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not an OrderEntity. isSourceIndex is
             // ignored.
-            var row = gridViewOrderList.GetRow(rowHandle);
-            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as OrderEntity;
+            var orderEntity = DevWfHelper.SourceRow(gridViewOrderList.GetRow(rowHandle)) as OrderEntity;
             return orderEntity;
         }
 

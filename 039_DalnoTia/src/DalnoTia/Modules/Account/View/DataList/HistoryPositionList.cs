@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data.PLinq;
-using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -265,9 +264,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not a PositionSizeEntity.
             // isSourceIndex is ignored.
-            var row = gridViewPositionList.GetRow(rowHandle);
-            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as PositionSizeEntity;
+            var orderEntity = DevWfHelper.SourceRow(gridViewPositionList.GetRow(rowHandle)) as PositionSizeEntity;
 
             return orderEntity;
         }

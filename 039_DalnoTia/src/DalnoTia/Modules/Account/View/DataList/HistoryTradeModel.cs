@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data.PLinq;
-using DevExpress.Data.Async.Helpers;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -142,9 +141,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not a TradeEntity. isSourceIndex is
             // ignored.
-            var row = gridViewTradeList.GetRow(rowHandle);
-            var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-            var orderEntity = (proxy != null ? proxy.OriginalRow : row) as TradeEntity;
+            var orderEntity = DevWfHelper.SourceRow(gridViewTradeList.GetRow(rowHandle)) as TradeEntity;
 
             return orderEntity;
         }

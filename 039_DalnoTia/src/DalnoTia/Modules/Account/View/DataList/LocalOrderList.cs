@@ -10,7 +10,6 @@ using BriviVik.Modules.Common;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services;
 using DevExpress.Data.PLinq;
-using DevExpress.Data.Async.Helpers;
 using ZenleTec.Modules.Entities.TradeUnit;
 using DalnoTia.Modules.Account.Service;
 using DalnoTia.Modules.Account.ViewModel.DataList;
@@ -95,13 +94,7 @@ namespace DalnoTia.Modules.Account.View.DataList
 		protected override OrderEntity GetRowData(int rowHandle, bool isSourceIndex)
 		{
 			// The row handle is resolved by the grid itself, so isSourceIndex is not used here.
-			object row = gridViewOrderList.GetRow(rowHandle);
-			ReadonlyThreadSafeProxyForObjectFromAnotherThread proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
-			if (proxy != null)
-			{
-				row = proxy.OriginalRow;
-			}
-			return row as OrderEntity;
+			return DevWfHelper.SourceRow(gridViewOrderList.GetRow(rowHandle)) as OrderEntity;
 		}
 
 		protected override void RefreshUIDataSource()
