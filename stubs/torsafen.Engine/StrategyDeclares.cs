@@ -98,20 +98,17 @@ namespace torsafen
 
     partial class CNativeCompile
     {
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:195, 037_ZenleTecServices/src/Tactic/TacticService.cs:205
         public void GetAllSystemFunctions(System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg0)
         {
             arg0.AddRange(SystemFunctions.Declares);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:133
         public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg1, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg2, torsafen.CursorPos arg3)
         {
             // No text: nothing is declared.
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:137
         public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, string arg1, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg2, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg3, torsafen.CursorPos arg4)
         {
             SystemFunctions.Analyze(arg1, arg2, arg3);

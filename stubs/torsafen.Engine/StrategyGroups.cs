@@ -106,43 +106,36 @@ namespace torsafen
 
     partial class CNativeCompile
     {
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:616
         public torsafen.NativeError DeleteGroup(string arg0, bool arg1)
         {
             return StrategyGroups.Delete(arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:584
         public System.Collections.Generic.List<torsafen.CNativeStrategyKey> GetGroupMemberIDs(string arg0, string arg1, bool arg2)
         {
             return StrategyGroups.Members(arg0, arg1, arg2).Select(e => e.Key).ToList();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:1021, 037_ZenleTecServices/src/Tactic/TacticService.cs:1032
         public System.Collections.Generic.List<torsafen.CNativeStrategy> GetGroupMembers(string arg0, bool arg1)
         {
             return StrategyGroups.Members(null, arg0, arg1).Select(StrategyStore.Wrap).ToList();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:1016
         public System.Collections.Generic.List<string> GetGroupNames(bool arg0)
         {
             return StrategyGroups.Names(null, arg0);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:579
         public System.Collections.Generic.List<torsafen.CNativeGroup> GetGroups(string arg0, bool arg1)
         {
             return StrategyGroups.Names(arg0, arg1).Select(name => StrategyGroups.Wrap(name, arg1)).ToList();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:595
         public torsafen.NativeError NewGroup(string arg0, string arg1, bool arg2)
         {
             return StrategyGroups.New(arg0, arg2);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:606
         public torsafen.NativeError RenameGroup(string arg0, string arg1, bool arg2)
         {
             return StrategyGroups.Rename(arg0, arg1, arg2);

@@ -10,13 +10,11 @@ namespace torsafen
 {
     partial class CNativeAlgoManager
     {
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:799
         public torsafen.NativeError DeleteTemplate(int arg0, string arg1)
         {
             return templates.Remove(Tuple.Create(arg0, arg1)) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "模板不存在");
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:241
         public NativeError GetAlgoOrder(int arg0, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> arg1)
         {
             lock (s_orders)
@@ -24,7 +22,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:271
         public NativeError GetSubOrders(long arg0, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> arg1)
         {
             lock (s_orders)
@@ -37,7 +34,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:793
         public System.Collections.Generic.List<string> GetTemplateNames(int arg0)
         {
             var names = new List<string>();
@@ -49,20 +45,17 @@ namespace torsafen
             return names;
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:701
         public NativeTemplateRelation GetTemplateParamsByName(int arg0, string arg1)
         {
             NativeTemplateRelation relation;
             return templates.TryGetValue(Tuple.Create(arg0, arg1), out relation) ? relation : new NativeTemplateRelation { jsonTemplate = "", products = new string[0] };
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:72
         public void Init(string arg0)
         {
             // The stand-in keeps one book of algorithm orders for the engine, whoever signed in.
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:105
         public void InitAlgoTradeParam(int arg0, object arg1)
         {
             // The algorithm centre's settings: the stand-in keeps the interval between two child orders.
@@ -71,21 +64,18 @@ namespace torsafen
                 s_execInterval = int.Parse(match.Groups[1].Value);
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:73
         public void RegisterSpi(object arg0)
         {
             lock (s_spis)
                 s_spis.Add((CNativeAlgoDataSpi)arg0);
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:178
         public void Reset()
         {
             lock (s_orders)
                 s_orders.Clear();
         }
 
-        // 005_ZenleTecModulesTrade/src/Services/CAlgorithmTradeHelper.cs:782
         public void SetTemplateParams(int arg0, string arg1, torsafen.NativeTemplateRelation arg2)
         {
             templates[Tuple.Create(arg0, arg1)] = arg2;

@@ -7,20 +7,17 @@ namespace torsafen
 {
     partial class CNativeAutoSelector
     {
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:54
         // The stand-in has no formula parser: every expression is answered as not parsed.
         public torsafen.NativeSelectResult Parse(string arg0)
         {
             return new NativeSelectResult { blSuccess = false, strErrorInfo = "无法解析: " + arg0 };
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:79
         public torsafen.NativeSelectResult SelectMain(string arg0, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> arg1, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/OptimizeRptFilterHelper.cs:45
         // The column names the reports' values follow, kept for the selections made on them.
         private List<string> m_colNames = new List<string>();
 

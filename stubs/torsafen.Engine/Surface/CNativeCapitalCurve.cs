@@ -15,7 +15,6 @@ namespace torsafen
         private readonly HashSet<int> m_sources = new HashSet<int>();
         private CNativeCapitalCurveSpi m_spi;
 
-        // 036_BriviVikModulesTradeUnit/src/Services/CapitalCurveService.cs:24
         public void addDataSource(System.Collections.Generic.List<int> arg0)
         {
             lock (s_curves)
@@ -27,7 +26,6 @@ namespace torsafen
             Send();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/CapitalCurveService.cs:29
         public void delDataSource(System.Collections.Generic.List<int> arg0)
         {
             lock (s_curves)
@@ -40,7 +38,6 @@ namespace torsafen
             m_spi?.clear();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/CapitalCurveService.cs:19
         public void RegisterSpi(object arg0)
         {
             m_spi = arg0 as CNativeCapitalCurveSpi;

@@ -8,26 +8,22 @@ namespace torsafen
 {
     partial class CNativeCodeProperty
     {
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:331, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:336
         public bool CanTrade(torsafen.NativeCodeID arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:277
         public string classification2Desc(int arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:64
         public torsafen.NativeError configUpdate()
         {
             // The contracts of market.xml are read as they stand: nothing to update.
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:121
         public torsafen.NativeError GetAllCodeID(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeID> arg1)
         {
             // The contracts of the engine stand-in (market.xml).
@@ -35,20 +31,17 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:169
         public torsafen.NativeError GetAllCodeName(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:138, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:157
         public torsafen.NativeError GetAllUserCodeID(System.Collections.Generic.List<torsafen.NativeCodeID> arg0)
         {
             // The stand-in holds no user-defined contracts (InsertUserCodeProperty is not supported): none.
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:581
         public NativeError GetCategoryIdByCodeId(torsafen.NativeCodeID arg0, ref torsafen.NativeCategoryID arg1)
         {
             // The variety of the contract in market.xml.
@@ -61,34 +54,29 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:196, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:221
         public torsafen.NativeError GetCategoryidByExchange(torsafen.NativeExchange arg0, torsafen.NativeCategory arg1, System.Collections.Generic.List<torsafen.NativeCategoryID> arg2)
         {
             arg2.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg0 && c.CodeId.category == arg1).Select(CategoryOf).GroupBy(k => k.CategoryCode).Select(g => g.First()));
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:255
         public System.Collections.Generic.List<int> getClassifications(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:261
         public int getCodeClassification(torsafen.NativeCodeID arg0)
         {
             // The stand-in has no custom classifications: none (0) for every contract.
             return 0;
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:267
         public string getCodeClassificationDesc(torsafen.NativeCodeID arg0)
         {
             // No custom classification (getCodeClassification gives 0): no description.
             return string.Empty;
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:672, 031_ZenleTecModulesRptViews/src/QuoteDataManagerModel.cs:440
         public torsafen.NativeError GetCodeidByCodeExchange(string arg0, ref torsafen.NativeCodeID arg1)
         {
             var c = StandInEngine.Find(new NativeCodeID { code = arg0.Split('.')[0] });
@@ -100,14 +88,12 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:228
         public torsafen.NativeError GetCodeidsByExchange(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1, torsafen.NativeCodeIDType arg2, System.Collections.Generic.List<torsafen.NativeCodeID> arg3)
         {
             arg3.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg1 && c.CodeId.category == arg0).Select(c => c.CodeId));
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:248
         public void getCodeLocalDealTimes(torsafen.NativeCodeID arg0, ref string arg1)
         {
             // Every contract trades in the sessions of market.xml, clock times of this machine.
@@ -117,14 +103,12 @@ namespace torsafen
             }
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:164
         public torsafen.NativeError GetCodeNameByCodeIDs(System.Collections.Generic.List<torsafen.NativeCodeID> arg0, ref System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
         {
             arg1.AddRange(arg0.Select(StandInEngine.Find).Where(c => c != null).Select(c => new NativeCodeName { CodeID = c.CodeId, CodeName = c.Name }));
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:691
         public void GetCodePropertyByID(long arg0, ref torsafen.NativeCodeProperty arg1)
         {
             var c = StandInEngine.Contracts.FirstOrDefault(x => x.CodeId.id == arg0);
@@ -134,21 +118,18 @@ namespace torsafen
             }
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:423, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:455
         public torsafen.NativeError GetCodesByCategoryid(torsafen.NativeCategoryID arg0, object arg1, System.Collections.Generic.List<torsafen.NativeCodeID> arg2)
         {
             arg2.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg0.ExchangeID && CategoryOf(c).CategoryCode == arg0.CategoryCode).Select(c => c.CodeId));
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:342
         public torsafen.NativeError GetExchangsByBigCategory(torsafen.NativeCategory arg0, System.Collections.Generic.List<torsafen.NativeExchange> arg1)
         {
             arg1.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.category == arg0).Select(c => c.CodeId.exch).Distinct());
             return new NativeError();
         }
 
-        // 032_BriviVikModulesServices/src/Futures/MarketDataDeepLevelData.cs:442, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:358
         public torsafen.NativeError GetMainCodeID(torsafen.NativeCodeID arg0, ref torsafen.NativeCodeID arg1)
         {
             // The main continuous contract of the contract's variety; not found, the id stays as it is.
@@ -160,13 +141,11 @@ namespace torsafen
             return MainOf(c.CodeId.exch, c.Variety, ref arg1);
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:370
         public torsafen.NativeError GetMainCodeidByCategoryid(torsafen.NativeCategoryID arg0, ref torsafen.NativeCodeID arg1)
         {
             return MainOf(arg0.ExchangeID, arg0.CategoryCode, ref arg1);
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:528, 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:616
         public torsafen.NativeError GetMiniCodePropByID(long arg0, ref torsafen.NativeMiniCodeProp arg1)
         {
             var c = StandInEngine.Find(new NativeCodeID { id = arg0 });
@@ -178,7 +157,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:466, 024_BriviVikModulesEntities/src/Services/CodePropertyExtensions.cs:12
         public torsafen.NativeError GetMinMovePriceByCodeid(torsafen.NativeCodeID arg0, ref double arg1)
         {
             var c = StandInEngine.Find(arg0);
@@ -190,19 +168,16 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:307
         public torsafen.NativeError InsertUserCodeProperty(torsafen.NativeCodeProperty arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:272
         public int name2Classification(torsafen.NativeCategory arg0, string arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/GoodsProperty/GoodsPropertyService.cs:321
         public torsafen.NativeError RemoveCodeProperty(torsafen.NativeCodeID arg0)
         {
             throw new NotSupportedException();

@@ -8,32 +8,27 @@ namespace torsafen
 {
     partial class CNativeCommon
     {
-        // 020_BriviVikCommon/src/DumpSender.cs:157
         public string GetBase64Encode(string text)
         {
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty));
         }
 
-        // 020_BriviVikCommon/src/SysGlobals.cs:448
         // The simulated account charges no commission and knows no stocks: no rates.
         public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getClassifiedCommissionRates(torsafen.NativeCategory arg0)
         {
             return new List<NativeCommissionRate>();
         }
 
-        // 020_BriviVikCommon/src/SysGlobals.cs:449
         public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getClassifiedMarginRates(torsafen.NativeCategory arg0)
         {
             return new List<NativeMarginRate>();
         }
 
-        // 020_BriviVikCommon/src/SysGlobals.cs:441
         public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getProductCommissionRates(torsafen.NativeCategory arg0)
         {
             return new List<NativeCommissionRate>();
         }
 
-        // 020_BriviVikCommon/src/SysGlobals.cs:442
         // The futures of market.xml with their margin ratio, the same for long and short.
         public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getProductMarginRates(torsafen.NativeCategory arg0)
         {
@@ -42,19 +37,16 @@ namespace torsafen
             return StandInEngine.Contracts.Select(c => new NativeMarginRate { codeId = c.CodeId, detail = new NativeMarginRateDetail { modelType = FeeModelType.Ratio, longMargin = c.Margin, shortMargin = c.Margin } }).ToList();
         }
 
-        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:332
         public int getRequestID()
         {
             return Module1.GetRequestID();
         }
 
-        // 032_BriviVikModulesServices/src/Option/ContractPropertyCalc.cs:39, 032_BriviVikModulesServices/src/Option/ContractPropertyCalc.cs:107
         public int OptionsComplex(double arg0, double arg1, double arg2, double arg3, double arg4, int arg5, int arg6, double arg7, torsafen.NativeOptionType arg8, torsafen.NativeOptionStyle arg9, ref double arg10, ref double arg11, ref double arg12, ref double arg13, ref double arg14, ref double arg15)
         {
             throw new NotSupportedException();
         }
 
-        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:202
         public void registerSystemEventSpi(CNativeSystemEventSpi spi)
         {
             systemEventSpi = spi;
@@ -62,7 +54,6 @@ namespace torsafen
 
         private CNativeSystemEventSpi systemEventSpi;
 
-        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:333
         // The stand-in has nothing to update or reset: every requested event succeeds at once, answered
         // after the call returns (as the engine's own thread would).
         public void reqSystemEvent(torsafen.NativeSystemEventType arg0, int arg1, int arg2, long arg3)
@@ -74,19 +65,16 @@ namespace torsafen
             }
         }
 
-        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:351
         // The stand-in raises no system events of its own (only answers requests), so there is nothing for
         // the market privilege or the mask to filter.
         public void setSystemEventMarketPrivilege(int arg0)
         {
         }
 
-        // 032_BriviVikModulesServices/src/Futures/DataManager.cs:352
         public void setSystemEventMaskType(int arg0)
         {
         }
 
-        // 012_BelriViaCore/src/Common/NotifyMessage.cs:179
         public NativeError syncSystemTime(string arg0)
         {
             throw new NotSupportedException();

@@ -34,25 +34,21 @@ namespace torsafen
             return rule;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:410
         public torsafen.NativeError ChangeFormulaScaleMode(torsafen.CNativeStrategyKey arg0, bool arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:400
         public torsafen.NativeError ChangeFormulaShowMode(torsafen.CNativeStrategyKey arg0, bool arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:379
         public torsafen.NativeError ChangeFunctionReturnType(torsafen.CNativeStrategyKey arg0, torsafen.NativeTBLReturnType arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:627
         public torsafen.NativeError ChangeStrategyGroup(string arg0, torsafen.CNativeStrategyKey arg1)
         {
             var e = StrategyStore.Find(arg1);
@@ -62,7 +58,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:390
         public torsafen.NativeError ChangeStrategyNameAndRemark(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
         {
             var e = StrategyStore.Find(arg0);
@@ -73,13 +68,11 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:696
         public torsafen.NativeError CheckExportPassword(string arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:341
         public NativeError CheckLegalForm(string arg0, string arg1)
         {
             var e = StrategyStore.Find(new CNativeStrategyKey { author = arg0, strName = arg1, type = NativeStrategyType.EStrategyType_UserFormula })
@@ -89,49 +82,41 @@ namespace torsafen
             return e.Compiled ? new NativeError() : new NativeError((NativeErrCode)(-1), arg1 + " 需要重新编译");
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:647
         public torsafen.NativeError CheckPassWord(torsafen.CNativeStrategyKey arg0, string arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:719
         public torsafen.NativeError ChgPrintOrderLine(torsafen.CNativeStrategyKey arg0, torsafen.CNativeOrderLineSetting arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:740
         public torsafen.NativeError ChgPrintOrderTrade(ref torsafen.CNativeStrategyKey arg0, torsafen.CNativeOrderTradeRulerSet arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:505
         public torsafen.NativeError CompileAllFormula(string arg0, object arg1)
         {
             return CompileEach(StrategyStore.All(arg0, false).Select(s => s.GetKey()).ToList(), arg1 as CNativeCompilerSpi);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:500
         public torsafen.NativeError CompileAllFunction(string arg0, object arg1)
         {
             return CompileEach(StrategyStore.All(arg0, true).Select(s => s.GetKey()).ToList(), arg1 as CNativeCompilerSpi);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:475
         public torsafen.NativeError CompileFormula(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1)
         {
             return StrategyStore.Compile(arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:491
         public torsafen.NativeError CompileFormulaInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2)
         {
             return CompileEach(arg1, arg2);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:486
         public torsafen.NativeError CompileFunctionInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
         {
             var err = CompileEach(arg1, arg2);
@@ -139,7 +124,6 @@ namespace torsafen
             return err;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:470
         public torsafen.NativeError CompileFunctionWithAffected(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2)
         {
             var err = StrategyStore.Compile(arg0, arg1);
@@ -148,80 +132,67 @@ namespace torsafen
             return err;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:714
         public torsafen.NativeError CreatePrintOrderLine(torsafen.CNativeOrderLineSetting arg0, ref torsafen.CNativeStrategyKey arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:734
         public torsafen.NativeError CreatePrintOrderTrade(string arg0, torsafen.CNativeOrderTradeRulerSet arg1, ref torsafen.CNativeStrategyKey arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:359
         public torsafen.NativeError DeleteFormula(torsafen.CNativeStrategyKey arg0, bool arg1)
         {
             return Delete(arg0);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:354
         public torsafen.NativeError DeleteFunction(torsafen.CNativeStrategyKey arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, bool arg2)
         {
             return Delete(arg0);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:831
         public void DeleteModelRulerSetting(string arg0, string arg1, bool arg2)
         {
             lock (s_rules)
                 s_rules.Remove(RuleKey(arg0, arg1, arg2));
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:841
         public torsafen.NativeError DeleteTemp(string arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:846
         public torsafen.NativeError ExportRuleCondition(string arg0, string arg1, torsafen.CNativeTradeRuleProperty arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
         {
             return RuleFile.Write(arg0, arg1, arg2, arg3);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:551, 037_ZenleTecServices/src/Tactic/TacticService.cs:563
         public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, string arg2, object arg3)
         {
             return StrategyFile.Export(arg0.Concat(arg1), arg2, (NativeOptionExportType)arg3);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:978
         public torsafen.NativeError ExportStrategyWithExtendToFile(string arg0, string arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2, string arg3, torsafen.NativeExportSetting arg4)
         {
             return SignedFile.Write(arg0, arg2, arg3, arg4);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:216
         public void GetAffectFormulas(torsafen.CNativeStrategyKey arg0, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:116
         public void GetAllFormulas(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
         {
             arg1.AddRange(StrategyStore.All(arg0, false));
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:111
         public void GetAllFunctions(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
         {
             arg1.AddRange(StrategyStore.All(arg0, true));
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:758
         public torsafen.NativeError GetAllRuleProerty(ref System.Collections.Generic.List<torsafen.CNativeTradeRuleProperty> arg0, bool arg1)
         {
             string prefix = arg1 ? "P|" : "S|";
@@ -230,21 +201,18 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:514
         public System.Collections.Generic.List<string> GetAuthors()
         {
             lock (StrategyStore.Entries)
                 return StrategyStore.Entries.Select(e => e.Key.author).Distinct().ToList();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:226
         public string GetContent(torsafen.CNativeStrategyKey arg0)
         {
             var e = StrategyStore.Find(arg0);
             return e == null ? string.Empty : e.Content;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:329
         public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
         {
             // The stand-in's compile builds no library, so no author has a directory of its own: the
@@ -252,7 +220,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:801
         public torsafen.NativeError GetModelRulerSetting(string arg0, string arg1, ref string arg2, bool arg3)
         {
             ModelRule rule;
@@ -263,37 +230,31 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:211
         public void GetReferenceFunctions(torsafen.CNativeStrategyKey arg0, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:320
         public torsafen.CNativeStrategy GetStrategy(torsafen.CNativeStrategyKey arg0)
         {
             return StrategyStore.Wrap(StrategyStore.Find(arg0));
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:667
         public bool GetStrategyEncryptionSatus(torsafen.CNativeStrategyKey arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:991, 037_ZenleTecServices/src/Tactic/TacticService.cs:1005
         public System.Collections.Generic.List<torsafen.CNativeStrategy> GetThirdGroupMembers(string arg0, bool arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:986
         public System.Collections.Generic.List<string> GetThirdGroupNames(bool arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:789
         public void GetTradeRuleProerty(string arg0, string arg1, ref torsafen.CNativeTradeRuleProperty arg2, bool arg3)
         {
             ModelRule rule;
@@ -302,19 +263,16 @@ namespace torsafen
                     arg2 = rule.Property;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:853
         public torsafen.NativeError ImportRuleCondition(string arg0, ref string arg1, ref torsafen.CNativeTradeRuleProperty arg2, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3, torsafen.CNativeRuleImportSpi arg4)
         {
             return RuleFile.Read(arg0, ref arg1, ref arg2, ref arg3, arg4);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:538
         public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg2, string arg3)
         {
             return StrategyFile.Import(arg0.Concat(arg1));
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:946
         public torsafen.NativeError ImportStrategyWithSpi(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg4, torsafen.CNativeRuleImportSpi arg5)
         {
             // Strategies read from a signed file join the store under the file's author; one of the same
@@ -339,32 +297,27 @@ namespace torsafen
             return new NativeError(NativeErrCode.EN_OK, string.Empty);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:91
         public NativeError Init(string arg0, string arg1, string arg2, ref System.Collections.Generic.List<string> arg3)
         {
             StrategyStore.UserName = arg2 ?? string.Empty;
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:676
         public bool IsSetExportPassword()
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:707
         public torsafen.NativeError ModifyExportPassword(string arg0, string arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:658
         public torsafen.NativeError ModifyPassWord(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:298
         public torsafen.NativeError NewFormula(string arg0, string arg1, string arg2, bool arg3, ref torsafen.CNativeStrategyKey arg4)
         {
             var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFormula, arg0, arg1, arg2, ref arg4);
@@ -373,13 +326,11 @@ namespace torsafen
             return err;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:310
         public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
             return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:272
         public torsafen.NativeError NewFunction(string arg0, string arg1, string arg2, torsafen.NativeTBLReturnType arg3, ref torsafen.CNativeStrategyKey arg4)
         {
             var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFunction, arg0, arg1, arg2, ref arg4);
@@ -388,13 +339,11 @@ namespace torsafen
             return err;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:284
         public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
         {
             return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:258
         public torsafen.NativeError QueryKeyWordAllFiles(string arg0, torsafen.NativeQuerySpaceType arg1, torsafen.NativeQueryFlagType arg2, System.Collections.Generic.List<torsafen.NativeQueryResult> arg3)
         {
             // Each line of the user's functions and/or formulas that holds the word (whole word and case as
@@ -421,20 +370,17 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:918
         public torsafen.NativeError ReadExtendContentFromFile(string arg0, ref string arg1, ref torsafen.NativeImportSetting arg2)
         {
             System.Xml.Linq.XElement body;
             return SignedFile.Read(arg0, ref arg1, ref arg2, out body);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:526
         public torsafen.NativeError ReadStrategyFromImportFile(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3)
         {
             return StrategyFile.ReadFile(arg0, arg1, arg2);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:897
         public torsafen.NativeError ReadStrategyWithExtendFromFile(string arg0, ref string arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.List<torsafen.CNativeStrategy> arg3, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg4, ref torsafen.NativeImportSetting arg5)
         {
             // The file's strategies are held apart until ImportStrategyWithSpi takes them; no function
@@ -455,21 +401,18 @@ namespace torsafen
             return new NativeError(NativeErrCode.EN_OK, string.Empty);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:821
         public void ReplaceModelRulerProperty(torsafen.CNativeTradeRuleProperty arg0, bool arg1)
         {
             lock (s_rules)
                 Rule(arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:816
         public void ReplaceModelRulerSetting(torsafen.CNativeTradeRuleProperty arg0, string arg1, bool arg2)
         {
             lock (s_rules)
                 Rule(arg0, arg2).Content = arg1;
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:812
         public void ReplaceModelSetting(string arg0, string arg1, torsafen.NativeTradeRuleType arg2, string arg3, bool arg4)
         {
             ModelRule rule;
@@ -483,7 +426,6 @@ namespace torsafen
             }
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:369
         public torsafen.NativeError SaveStrategy(torsafen.CNativeStrategyKey arg0, string arg1)
         {
             var e = StrategyStore.Find(arg0);
@@ -495,49 +437,41 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:686
         public torsafen.NativeError SetExportPassword(string arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:100
         public torsafen.NativeError SetSeriesVarMaxLength(bool arg0, ulong arg1)
         {
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:637
         public torsafen.NativeError SetStrategyEncryptionSatus(torsafen.CNativeStrategyKey arg0, bool arg1, string arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:796
         public void SetTradeRuleVisualType(string arg0, string arg1, int arg2, bool arg3)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:458
         public torsafen.NativeError UpdateFormulaParameters(torsafen.CNativeStrategyKey arg0, torsafen.NativeStrategyParam[] arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:423
         public torsafen.NativeError UpdatePlotSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativePlotSetting[] arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:435
         public torsafen.NativeError UpdateSignalSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeSignalSetting[] arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/Tactic/TacticService.cs:446
         public torsafen.NativeError UpdateTradeLineSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeTradeLineSetting arg1)
         {
             var e = StrategyStore.Find(arg0);

@@ -21,7 +21,6 @@ namespace torsafen
             System.Threading.Tasks.Task.Delay(200).ContinueWith(t => answer());
         }
 
-        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:208
         public torsafen.NativeError DeleteLocalData(System.Collections.Generic.List<torsafen.NativeKlineCode> arg0, torsafen.NativeDelKlineInfo arg1, object arg2, int arg3)
         {
             var spi = (CNativeDataMaintainSpi)arg2;
@@ -40,7 +39,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:64
         public torsafen.NativeError DownLoadData(System.Collections.Generic.List<torsafen.NativeMDQuery> arg0, System.Collections.Generic.List<torsafen.NativeTimeType> arg1, CNativeDataMaintainSpi arg2, int arg3)
         {
             // The bars of the engine stand-in (bars_<code>.csv) are handed to the callback as they are, for
@@ -62,13 +60,11 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:63, 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:89
         public int getRequestId()
         {
             return Module1.GetRequestID();
         }
 
-        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:144
         // The file is the client's export format: '#' lines, then "time,open,high,low,close,turnover,volume,openInt"
         // with the time as yyyy/MM/dd HH:mm:ss.f; bars at times the contract holds are replaced.
         public torsafen.NativeError ImportLocalData(torsafen.NativeCodeID arg0, torsafen.NativeTimeType arg1, string arg2, object arg3, int arg4)
@@ -101,7 +97,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 035_ZenleTecModulesSys/src/Services/SysDataManagerService.cs:77
         public void StopDownLoadData(int arg0)
         {
             lock (s_stopped)

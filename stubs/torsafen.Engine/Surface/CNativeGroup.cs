@@ -7,7 +7,6 @@ namespace torsafen
 {
     partial class CNativeGroup
     {
-        // 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2209
         // Every group is the user's own here (there are no third-party ones); the default group's name is
         // kept by RenameGroup and DeleteGroup.
         public bool CanModify()
@@ -15,7 +14,6 @@ namespace torsafen
             return true;
         }
 
-        // 002_ZenleTecModulesTacticViews/src/ZenleTec/Modules/Tactic/Services/TacticManagerService.cs:2211
         public unsafe string GetName()
         {
             return StrategyGroups.Find(m_pGroup->id).Name;

@@ -7,7 +7,6 @@ namespace torsafen
 {
     partial class CNativeOrderConfirm
     {
-        // 036_BriviVikModulesTradeUnit/src/Views/AutoTradeOrderConfirmViewModel.cs:130
         public torsafen.NativeError sendOrder(System.Collections.Generic.List<torsafen.NativeOrderConfirm> arg0, torsafen.NativePriceOffset arg1)
         {
             throw new NotSupportedException();

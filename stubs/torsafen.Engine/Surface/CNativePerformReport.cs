@@ -37,38 +37,32 @@ namespace torsafen
             return new DateTimeOffset(time).ToUnixTimeMilliseconds();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:523, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:1326
         public void calcReport()
         {
             if (m_children != null)
                 m_fills = m_children.SelectMany(r => r.m_fills).OrderBy(f => f.Key.tradeTime).ToList();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:366, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:967
         public torsafen.BeginEndTime getBeginEndTime()
         {
             return m_fills.Count == 0 ? new BeginEndTime(0, 0) : new BeginEndTime(Ms(m_fills.First().Key.tradeTime), Ms(m_fills.Last().Key.tradeTime));
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:97, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:161
         public torsafen.NativeCodeID getBenchCodeID()
         {
             return m_benchCodeId;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.cs:570, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:559
         public System.Collections.Generic.List<torsafen.NativeSysSetting> getSysSetting()
         {
             return new List<NativeSysSetting> { new NativeSysSetting { strName = "模拟账户", stCalcSetting = m_setting } };
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:965
         public bool isEquityStyle()
         {
             return false;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:117
         public System.Collections.Generic.List<torsafen.NativeMultiNetValue> reqNetValues()
         {
             double capital = m_setting.dMaxCash;
@@ -78,7 +72,6 @@ namespace torsafen
             };
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:151, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:496
         // Both callers give the folder the user chose: the fills go to trades.csv in it.
         public torsafen.NativeError saveCsv(string arg0)
         {
@@ -90,13 +83,11 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.cs:561, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:546
         public torsafen.NativeError saveTradeReview(string arg0)
         {
             return saveCsv(arg0);
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:164, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:184
         public void setBenchCodeID(torsafen.NativeCodeID arg0)
         {
             m_benchCodeId = arg0;
@@ -127,7 +118,6 @@ namespace torsafen
             return trades;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/TradeSummaryViewModel.cs:24
         public torsafen.NativeSummary getSummary()
         {
             double capital = m_setting.dMaxCash;
@@ -173,7 +163,6 @@ namespace torsafen
             return summary;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:59
         public System.Collections.Generic.List<torsafen.NativeProfitCurve> getProfitCurve()
         {
             double capital = m_setting.dMaxCash;
@@ -187,7 +176,6 @@ namespace torsafen
             }).ToList();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/ChartAnalysisViewModel.cs:205
         // The closed profit curve's bars beginBar to endBar (-1: the first, the last), read from its first bar on:
         // the figures the caller shows (the annual ones stay 0).
         public torsafen.NativeRegionalReport getRegionalReport(int beginBar, int endBar)
@@ -278,7 +266,6 @@ namespace torsafen
             return summary;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyProfit/StrategyAnalysisViewModel.cs:118
         // The stand-in computes no stage targets: the caller gets empty target info and no snapshots.
         public void getStrategyStageTargetInfo(torsafen.NativeStageSetting setting, torsafen.NativeStageTargetType targetType,
             ref torsafen.NativeStageTargetInfo targetInfo, ref System.Collections.Generic.List<torsafen.NativeStrategyTargetSnapshot> snapshots)

@@ -7,14 +7,12 @@ namespace torsafen
 {
     partial class CNativePickParser
     {
-        // 030_ZenleTecModulesRpt/src/Views/StockSelectViewModel.cs:418
         // The stand-in parses the combination of the conditions by number (PickExpression).
         public torsafen.NativeSelectResult Parse(string arg0)
         {
             return PickExpression.ParsePick(arg0, m_conditionTypes.Count);
         }
 
-        // 030_ZenleTecModulesRpt/src/Views/StockSelectViewModel.cs:309
         // The value type of each condition, in the order of their numbers #1, #2, ...
         private List<string> m_conditionTypes = new List<string>();
 

@@ -7,14 +7,12 @@ namespace torsafen
 {
     partial class CNativePickSetParser
     {
-        // 030_ZenleTecModulesRpt/src/Views/StockSelectViewModel.cs:368
         // The stand-in parses the combination of the groups by number (PickExpression).
         public torsafen.NativeSelectResult Parse(string arg0, ref string[] arg1)
         {
             return PickExpression.ParseSet(arg0, m_groupNos, out arg1);
         }
 
-        // 030_ZenleTecModulesRpt/src/Views/StockSelectViewModel.cs:325
         // The groups' numbers the expression may use.
         private List<string> m_groupNos = new List<string>();
 

@@ -7,43 +7,36 @@ namespace torsafen
 {
     partial class CNativeProFileString
     {
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:293
         public void AddConfigFileData(System.Collections.Generic.List<torsafen.NativeConfigFileData> arg0, string arg1, object arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:173
         public void AddValue(string arg0, string arg1, string arg2, string arg3)
         {
             throw new NotSupportedException();
         }
 
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:97
         public void GetAllSectionNames(ref System.Collections.Generic.List<string> arg0, string arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:368
         public object GetConfigFileDataBySection(string arg0, ref System.Collections.Generic.List<torsafen.NativeConfigFileData> arg1, string arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:239
         public object RemoveAll(string arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:498
         public void RemoveByKey(string arg0, string arg1, string arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 031_ZenleTecModulesRptViews/src/LocalDataBaseModel.cs:461
         public void RemoveBySection(string arg0, string arg1)
         {
             throw new NotSupportedException();

@@ -8,81 +8,68 @@ namespace torsafen
 {
     partial class CNativeReportCombo
     {
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2355, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:252
         public torsafen.NativeError AddDataSources(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> arg0, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, ref System.Collections.Generic.List<int> arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2331, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:221
         public torsafen.NativeError AddDataSources(torsafen.CNativeArgOptimize arg0, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> arg1, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> arg2, int arg3)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:160, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:217
         public void AddDataSources(torsafen.CNativeArgOptimize arg0, string arg1, torsafen.NativeStrategyArgParam[] arg2, ref System.Collections.Generic.List<int> arg3, int arg4)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:156
         public void AddDataSources(object arg0, string arg1, int arg2, int arg3, ref System.Collections.Generic.List<int> arg4, int arg5)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:90, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:117
         public bool CheckExistEquitySrc(System.Collections.Generic.List<int> arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:288, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:488
         public void ClearDataSrc()
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:469
         public void DeleteDataSrc(int arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.6.cs:100
         public void ExportAsEquityDataSrc(string arg0, System.Collections.Generic.List<int> arg1, torsafen.NativeCalcSetting arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:407, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:493
         public void ExportDataSrc(string arg0, torsafen.NativeGroupKey arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:503, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:542
         public void ExportDataSrc(string arg0, System.Collections.Generic.List<int> arg1, torsafen.NativeGroupKey arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:316, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:361
         public object GetCreateLayerArgOptimizeTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> arg0, out System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, out torsafen.NativeError arg2)
         {
             arg1 = default; arg2 = default;
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:193, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:248
         public object GetCreateLayerTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> arg0, out System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, out torsafen.NativeError arg2)
         {
             arg1 = default; arg2 = default;
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:325
         // Each source is the simulated account: its capital, from today.
         public NativeError GetDataSrcCapital(System.Collections.Generic.List<int> arg0, torsafen.NativeWeightSetting arg1, ref double arg2, ref int arg3)
         {
@@ -91,62 +78,52 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:655, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:684
         public NativeError GetDataSrcGroupKey(int arg0, ref torsafen.NativeGroupKey arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:682
         public torsafen.NativeError ImportCsvEquityDataSrc(string arg0, torsafen.NativeGroupKey arg1, ref torsafen.NativeImportRspInfo arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:686
         public torsafen.NativeError ImportDataSrc(string arg0, ref System.Collections.Generic.Dictionary<int, torsafen.NativeImportRspInfo> arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:136, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.5.cs:198
         public void MergeBatchDataSrc(System.Collections.Generic.List<int> arg0, torsafen.NativeGroupKey arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.2.cs:657
         public void ReSetDataSrcCapitalRatio(torsafen.NativeGroupKey arg0, int arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:159, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:658
         public void SetDataSrcCapitalRatio(torsafen.NativeGroupKey arg0, double arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:736, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:130
         public void SetDataSrcGroupKey(int arg0, torsafen.NativeGroupKey arg1)
         {
             lock (s_groupKeys)
                 s_groupKeys[arg0] = arg1;
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:150
         public static void setGlobalSetting(torsafen.NativePerformanceAnalysisGlobalSetting arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:229
         public void SetPostionOptimizeSetting(torsafen.NativePosOptimizeSetting arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:270, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:473
         public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
         {
             // Every data source is the simulated account: each source group gets the report of its fills (outline
@@ -177,25 +154,21 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:230
         public torsafen.NativeError StartPostionOptimize(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:189, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:194
         public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> arg0, int arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:565, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.3.cs:571
         public void StopGenerate(System.Collections.Generic.List<int> arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.4.cs:504, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:215
         public void StopPostionOptimize()
         {
             throw new NotSupportedException();
@@ -210,31 +183,26 @@ namespace torsafen
             return System.Threading.Interlocked.Increment(ref s_lastSrcId);
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:160
         public void AddDataSources(torsafen.CNativeMultiArgOptimize optimize, string taskId, torsafen.NativeStrategyArgParam[] argParams, ref System.Collections.Generic.List<int> srcIds, int actId)
         {
             (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:217
         public void AddDataSources(torsafen.CNativeArgOptimize optimize, int index, int key, ref System.Collections.Generic.List<int> srcIds, int actId)
         {
             (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:221
         public void AddDataSources(torsafen.CNativeArgOptimize optimize, torsafen.NativeStrategyArgParam[] argParams, ref System.Collections.Generic.List<int> srcIds, int actId)
         {
             (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:252
         public void AddDataSources(torsafen.TBNativeCombinationReport combination, int seq, ref System.Collections.Generic.List<int> srcIds)
         {
             (srcIds ?? (srcIds = new List<int>())).Add(NewSrcId());
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2331
         public torsafen.NativeError AddDataSources(torsafen.CNativeMultiArgOptimize optimize, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> sources, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> srcIds, int actId)
         {
             srcIds = new List<List<int>>();
@@ -243,7 +211,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2355
         public torsafen.NativeError AddDataSources(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> sources, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> srcIds, int actId)
         {
             srcIds = new List<List<int>>();
@@ -252,12 +219,10 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.7.cs:184, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/StrategyDetailViewModel.cs:1003
         public void Stop(torsafen.CNativeMultiArgOptimize optimize, int actId)
         {
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.8.cs:85, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.8.cs:170
         // A trade-data source of an account: the stand-in's report of it is the simulated account's fills.
         public torsafen.NativeError AddDataSrc(torsafen.NativeInvestTaskInfo taskInfo, ref int srcId)
         {
@@ -287,14 +252,12 @@ namespace torsafen
             };
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:531
         public void AddDataSrc(torsafen.NativeInvestTaskInfo taskInfo, out int srcId, out torsafen.NativeError error)
         {
             srcId = NewSrcId();
             error = new NativeError();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:88
         public void AddTradeDataSrc(int tradeSolutionId, torsafen.NativeGroupKey groupKey, object goodsSetting, out int srcId, torsafen.NativeStrategyArgParam[] argParams, out torsafen.NativeError error)
         {
             srcId = NewSrcId();

@@ -7,7 +7,6 @@ namespace torsafen
 {
     partial class CNativeRtQuoteManager
     {
-        // 020_BriviVikCommon/src/StockUnit/StockUnitMapping.cs:969
         // The quote the contract stands at in the engine stand-in (its last pushed tick).
         public NativeError GetLastMarketData(torsafen.NativeCodeID arg0, ref torsafen.NativeDepthMarketData arg1)
         {

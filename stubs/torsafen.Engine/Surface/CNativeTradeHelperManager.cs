@@ -13,7 +13,6 @@ namespace torsafen
         private readonly Dictionary<NativeTradeHelperSettingsType, NativeTradeHelperSettings> settings = new Dictionary<NativeTradeHelperSettingsType, NativeTradeHelperSettings>();
         private readonly HashSet<NativeTradeHelperSettingsType> running = new HashSet<NativeTradeHelperSettingsType>();
 
-        // 037_ZenleTecServices/src/TradeHelperService.cs:28
         public bool closeMonitor(torsafen.NativeTradeHelperSettingsType arg0)
         {
             lock (settings)
@@ -21,7 +20,6 @@ namespace torsafen
             return true;
         }
 
-        // 037_ZenleTecServices/src/TradeHelperService.cs:39
         public bool setSettings(torsafen.NativeTradeHelperSettings arg0, torsafen.NativeTradeHelperSettingsType arg1)
         {
             if (arg0 == null)
@@ -50,7 +48,6 @@ namespace torsafen
             return watched ? s : null;
         }
 
-        // 037_ZenleTecServices/src/TradeHelperService.cs:23
         public bool startMonitor(torsafen.NativeTradeHelperSettingsType arg0)
         {
             // A side starts only once its settings were given.
@@ -63,7 +60,6 @@ namespace torsafen
             }
         }
 
-        // 037_ZenleTecServices/src/TradeHelperService.cs:34
         public void tradingDayReset()
         {
         }

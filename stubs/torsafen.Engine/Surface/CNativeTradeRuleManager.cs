@@ -21,73 +21,61 @@ namespace torsafen
             }
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:126
         public void ClearBanlancePositionAfterLimit(string arg0)
         {
             Keep("BanlancePositionAfterLimit", arg0, null);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:117
         public void ClearNetPosition(string arg0)
         {
             Keep("NetPosition", arg0, null);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:108
         public void ClearRiskLimit(string arg0)
         {
             Keep("RiskLimit", arg0, null);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:91
         public void ClearSingleVolumeLimit(string arg0)
         {
             Keep("SingleVolumeLimit", arg0, null);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:99
         public void ClearTotalVolumeLimit(string arg0)
         {
             Keep("TotalVolumeLimit", arg0, null);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:122
         public void SetBanlancePositionAfterLimit(string arg0, torsafen.NativeBanlanceOpenRuleInfo arg1)
         {
             Keep("BanlancePositionAfterLimit", arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:134
         public void SetIOCflag(bool arg0)
         {
             Keep("IOCflag", string.Empty, arg0);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:113
         public void SetNetPosition(string arg0, torsafen.NativeClosePriority arg1)
         {
             Keep("NetPosition", arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:104
         public void SetRiskLimit(string arg0, torsafen.NativeRiskLimitInfo arg1)
         {
             Keep("RiskLimit", arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:87
         public void SetSingleVolumeLimit(string arg0, torsafen.NativeVolumeLimitInfo arg1)
         {
             Keep("SingleVolumeLimit", arg0, arg1);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:143
         public void SetSpeedLimit(bool arg0, int arg1)
         {
             Keep("SpeedLimit", string.Empty, arg0 ? (object)arg1 : null);
         }
 
-        // 037_ZenleTecServices/src/TradeRule/TradeRuleService.cs:95
         public void SetTotalVolumeLimit(string arg0, torsafen.NativeVolumeLimitInfo arg1)
         {
             Keep("TotalVolumeLimit", arg0, arg1);

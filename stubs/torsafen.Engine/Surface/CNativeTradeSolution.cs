@@ -86,7 +86,6 @@ namespace torsafen
             return true;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:301
         public void AssignmentCodeSeq(int arg0, ref System.Collections.Generic.List<int> arg1)
         {
             // Layer numbers not in use: above every layer held and every number handed out before.
@@ -98,21 +97,18 @@ namespace torsafen
             }
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:522
         public bool DeleteAllStrategy()
         {
             m_strategies.Clear();
             return true;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:331
         public void getCreateSource(ref string[] arg0)
         {
             lock (CNativeGeneralEventManager.Subscriptions)
                 arg0 = m_strategies.Select(s => Source(s.name)).Where(CNativeGeneralEventManager.Subscriptions.ContainsKey).ToArray();
         }
 
-        // 006_ZenleTecModulesRptViews/src/GeneralEventManagerViewModel.cs:351, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.deal_with_action.cs:560
         public string GetCreateSource(string arg0)
         {
             lock (CNativeGeneralEventManager.Subscriptions)
@@ -141,13 +137,11 @@ namespace torsafen
                 }
         }
 
-        // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:254
         public bool GetDataLayers(ref torsafen.NativeDataLayer[] arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:322
         public System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>> GetEventSub()
         {
             string[] sources = null;
@@ -156,14 +150,12 @@ namespace torsafen
                 return sources.ToDictionary(s => s, s => CNativeGeneralEventManager.Subscriptions[s].ToDictionary(e => e.Key, e => new List<string>(e.Value)));
         }
 
-        // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:204
         public int getExecuteMaxBarsBack()
         {
             // The stand-in runs no strategy: no bar has been looked back.
             return 0;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:420, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:437
         public bool GetLayerData(int arg0, ref System.Collections.Generic.List<torsafen.NativeKLineData> arg1)
         {
             NativeDataRange range;
@@ -173,45 +165,38 @@ namespace torsafen
             return true;
         }
 
-        // 006_ZenleTecModulesRptViews/src/GeneralEventManagerViewModel.cs:343, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:200
         public NativeGroupKey GetName()
         {
             return m_name;
         }
 
-        // 027_BriviVikModulesKChart/src/Views/StrategySettingViewModel.cs:205
         public int getSetedMaxBarsBack()
         {
             // None is set on a solution here: the client's trade settings carry no bar count back.
             return 0;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:446
         public void GetStrategyPrintData(int arg0, ref torsafen.NativeStrategyPrintData arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:289, 027_BriviVikModulesKChart/src/Views/Chart/TimeSharingChartViewModel.cs:950
         public bool GetStrategySetting(ref System.Collections.Generic.List<torsafen.NativeStrategyInfo> arg0)
         {
             arg0 = new List<NativeStrategyInfo>(m_strategies);
             return true;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:105
         public void GetTradeSetting(ref torsafen.NativeStrategyArgParam[] arg0)
         {
             arg0 = m_strategies.Select(s => new NativeStrategyArgParam { strategy_name = s.name, strategy_path = s.dllPath, nMaxBarBack = s.nMaxBarBack, @params = s.@params?.ToArray() }).ToArray();
         }
 
-        // 025_ZenleTecModulesEntities/src/TradeUnit/TradeUnitModel.cs:280
         public void GetTradeSetting(ref torsafen.NativeStrategyTradeSetting arg0)
         {
             arg0 = m_tradeSetting;
         }
 
-        // 025_ZenleTecModulesEntities/src/Rpt/CStrategyQuotePlotData.cs:722, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/QuantReadTapeModel.cs:211
         public static torsafen.CNativeTradeSolution GetTradeSolution(int arg0)
         {
             CNativeTradeSolution solution;
@@ -219,13 +204,11 @@ namespace torsafen
                 return s_solutions.TryGetValue(arg0, out solution) ? solution : null;
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/PortfolioReportViewModel.9.cs:101, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:171
         public int ID()
         {
             return m_id;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:31, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:361
         public torsafen.NativeError InsertInstrument(torsafen.NativeDataRange arg0, torsafen.NativeInstrumentTradeSetting arg1, int arg2)
         {
             if (StandInEngine.Find(arg0.CodeID) == null)
@@ -247,7 +230,6 @@ namespace torsafen
             };
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:86
         public NativeError InsertInstrument(System.Collections.Generic.List<torsafen.NativeDataRange> arg0, System.Collections.Generic.List<torsafen.NativeInstrumentTradeSetting> arg1, System.Collections.Generic.List<int> arg2, torsafen.NativeLayerMappingInfo[] arg3, torsafen.NativeOrderPriceOffset[] arg4, System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg5)
         {
             // Each layer as the single overload takes it; the mappings, offsets and algorithm settings act
@@ -262,7 +244,6 @@ namespace torsafen
             return result;
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:209, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:458
         public bool InsertStrategy(torsafen.NativeStrategyInfo arg0)
         {
             m_strategies.Add(arg0);
@@ -271,50 +252,42 @@ namespace torsafen
             return true;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:550
         public void PauseStrategy()
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:245, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:158
         public bool ReFreshData(int arg0, torsafen.NativeRefreshRange arg1)
         {
             return PushBars(arg0);
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:85, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:67
         public void RegObserver(object arg0)
         {
             m_observer = arg0 as CNativeTradeSolutionObserver;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:367, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:484
         public bool RemoveAllInstrument()
         {
             m_layers.Clear();
             return true;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:399, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:203
         public bool RemoveInstrument(System.Collections.Generic.List<int> arg0)
         {
             return arg0.All(m_layers.Remove);
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:215, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:490
         public bool RemoveStrategy(string arg0)
         {
             return m_strategies.RemoveAll(s => s.name == arg0) > 0;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:176
         public void ReRun()
         {
             throw new NotSupportedException();
         }
 
-        // 013_CalvaVia/src/View/Base/BaseMainForm.cs:252
         public static void ResetAllTradeSolution()
         {
             lock (s_solutions)
@@ -325,19 +298,16 @@ namespace torsafen
                 }
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:620
         public void SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:683
         public void SetAutoStrategyTradeStatus(bool arg0, bool arg1)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:336, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:128
         public bool SetDataRange(int arg0, torsafen.NativeDataRange arg1)
         {
             if (!m_layers.ContainsKey(arg0))
@@ -348,13 +318,11 @@ namespace torsafen
             return PushBars(arg0);
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:705
         public void SetIgnoreSingle(torsafen.NativeIgnoreAutoTrade arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:239
         public bool SetInstrumentTradeSetting(int arg0, torsafen.NativeInstrumentTradeSetting arg1)
         {
             if (!m_layers.ContainsKey(arg0))
@@ -363,50 +331,42 @@ namespace torsafen
             return true;
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:312, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:727
         public torsafen.NativeError SetLayerMapping(torsafen.NativeLayerMappingInfo[] arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
             return new NativeError();
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:157, 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:170
         public void SetModuleMode(torsafen.NativeModuleMode arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.5.cs:114, 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.5.cs:134
         public void SetName(torsafen.NativeGroupKey arg0)
         {
             m_name = arg0;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:801
         public void setOrderConfirm(bool arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:761
         public void SetPriceOffset(torsafen.NativeOrderPriceOffset[] arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionSpi.cs:2005
         public void SetShowDialogData(torsafen.NativeShowDialogResult arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:823
         public void setShowDialogEnable(bool arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/CTradeSolutionService.cs:395
         public bool SetStrategyParams(string arg0, System.Collections.Generic.List<torsafen.NativeStrategyParam> arg1)
         {
             var strategy = m_strategies.FirstOrDefault(s => s.name == arg0);
@@ -416,32 +376,27 @@ namespace torsafen
             return true;
         }
 
-        // 027_BriviVikModulesKChart/src/Views/KChartGraphUserControlModel.cs:196
         public void SetSubWithQuant()
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:307, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:872
         public torsafen.NativeError SetTradeAccountBinding(torsafen.NativeTradeAccountBindingInfo[] arg0)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/Chart/ChartService.cs:300, 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:597
         public void SetTradeSetting(torsafen.NativeStrategyTradeSetting arg0)
         {
             m_tradeSetting = arg0;
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:570
         public void StartStrategy()
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        // 027_BriviVikModulesKChart/src/Services/TradeSolutionAction.cs:283
         public NativeError SwitchInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, torsafen.NativeEntrustmentDeviation arg3)
         {
             // A layer held before drops its rows ahead of the new contract's history, as in SetDataRange.

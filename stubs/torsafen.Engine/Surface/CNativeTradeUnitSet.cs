@@ -67,7 +67,6 @@ namespace torsafen
             m_spi?.OnStatusUpdate(id, status);
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:502, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:567
         public int AddTradeUnit(torsafen.NativeGroupKey arg0, object arg1)
         {
             var unit = new Unit { Solution = new CNativeTradeSolution() };
@@ -77,7 +76,6 @@ namespace torsafen
             return unit.Solution.ID();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:871, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:940
         public torsafen.NativeError AssignmentCodeSeq(int arg0, int arg1, System.Collections.Generic.List<int> arg2)
         {
             var unit = Find(arg0);
@@ -88,7 +86,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:936, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1208
         public torsafen.NativeError DeleteAllInstrument(int arg0)
         {
             var unit = Find(arg0);
@@ -99,7 +96,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:749, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1269
         public torsafen.NativeError DeleteAllStrategy(int arg0)
         {
             var unit = Find(arg0);
@@ -109,14 +105,12 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:317
         public void DeleteAllTradeUnit()
         {
             lock (m_units)
                 m_units.Clear();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1179
         public torsafen.NativeError DeleteInstrument(int arg0, int arg1)
         {
             var unit = Find(arg0);
@@ -127,7 +121,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1409
         public torsafen.NativeError DeleteStrategy(int arg0, string arg1)
         {
             var unit = Find(arg0);
@@ -136,7 +129,6 @@ namespace torsafen
             return unit.Solution.RemoveStrategy(arg1) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在: " + arg1);
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:656, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:730
         public torsafen.NativeError DeleteTradeUnit(int arg0)
         {
             Find(arg0)?.Solution.Subscribe(false);
@@ -144,14 +136,12 @@ namespace torsafen
                 return m_units.Remove(arg0) ? new NativeError() : NoUnit(arg0);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:545
         public bool GetAutoStrategyTradeStatus(int arg0)
         {
             var unit = Find(arg0);
             return unit != null && unit.AutoTrade;
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2227
         public void getCreateSource(int arg0, ref string[] arg1)
         {
             // A running unit's strategies are event sources (see CNativeTradeSolution.Subscribe).
@@ -160,20 +150,17 @@ namespace torsafen
             unit?.Solution.getCreateSource(ref arg1);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:322
         public string GetCreateSource(int arg0, string arg1)
         {
             return Find(arg0)?.Solution.GetCreateSource(arg1) ?? string.Empty;
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:456
         public int getExecuteMaxBarsBack(int arg0)
         {
             // The stand-in detects no count while running (it runs no strategy): it executes with the count set.
             return getSetedMaxBarsBack(arg0);
         }
 
-        // 013_CalvaVia/src/View/Base/BaseMainForm.cs:2169, 013_CalvaVia/src/View/Base/BaseMainForm.cs:2195
         public static bool getGlobeIgnoreStatus()
         {
             return globeIgnore;
@@ -182,32 +169,27 @@ namespace torsafen
         /// <summary>Whether every unit's auto trading is ignored (the main form's 忽略所有自动交易).</summary>
         private static volatile bool globeIgnore;
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:341
         public System.Collections.Generic.Dictionary<int, torsafen.NativeKLineData> GetLastkline(int arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:322
         public System.Collections.Generic.List<torsafen.NativeMarkSymbolInfo> GetMarkSymbols(int arg0)
         {
             // The stand-in runs no strategy, so a unit has put no signal on any layer.
             return new List<NativeMarkSymbolInfo>();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:331
         public System.Collections.Generic.List<torsafen.NativePlotValue> GetPlotNumericValue(int arg0, string arg1, string arg2)
         {
             throw new NotSupportedException();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2552
         public void getProfitData(int arg0, int arg1, long arg2, long arg3, ref torsafen.NativeProfitData arg4)
         {
             throw new NotSupportedException();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:460
         public int getSetedMaxBarsBack(int arg0)
         {
             // The largest count the unit's strategies were inserted with (0, the engine's default, when none was set).
@@ -216,19 +198,16 @@ namespace torsafen
             return strategies.Select(s => s.nMaxBarBack).DefaultIfEmpty(0).Max();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2313
         public void GetTradeSetting(int arg0, ref torsafen.NativeStrategyTradeSetting arg1)
         {
             Find(arg0)?.Solution.GetTradeSetting(ref arg1);
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:773, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1439
         public torsafen.CNativeTradeSolution GetTradeSolution(int arg0)
         {
             return Find(arg0)?.Solution;
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:883, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:949
         public torsafen.NativeError InsertInstrument(int arg0, System.Collections.Generic.List<torsafen.NativeTradeUnitBreedSetting> arg1, System.Collections.Generic.List<int> arg2)
         {
             var unit = Find(arg0);
@@ -239,7 +218,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1059
         public torsafen.NativeError InsertInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, int arg3)
         {
             var unit = Find(arg0);
@@ -251,7 +229,6 @@ namespace torsafen
             return err;
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:988, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1315
         public torsafen.NativeError InsertStrategy(int arg0, System.Collections.Generic.List<torsafen.NativeStrategyInfo> arg1)
         {
             var unit = Find(arg0);
@@ -261,7 +238,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1237
         public torsafen.NativeError RefreshData(int arg0, int arg1, object arg2)
         {
             var unit = Find(arg0);
@@ -271,13 +247,11 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:113, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:113
         public void RegisterSpi(object arg0)
         {
             m_spi = (CNativeTradeUnitSetSpi)arg0;
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:818, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2365
         public torsafen.NativeError SetAccountSetting(System.Collections.Generic.List<torsafen.NativeStrategyAccountSetting> arg0)
         {
             foreach (var setting in arg0)
@@ -290,7 +264,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2090, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2099
         public torsafen.NativeError SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeTradeUnitAlgoSetting> arg0)
         {
             // The stand-in runs no strategy, so no signal of the units is sent as an algorithm order.
@@ -298,7 +271,6 @@ namespace torsafen
             return missing == null ? new NativeError() : NoUnit(missing.tradeUnitId);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1974, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2011
         public torsafen.NativeError SetAutoStrategyTradeStatus(System.Collections.Generic.List<torsafen.NativeAutoTradeStatusSetting> arg0)
         {
             foreach (var setting in arg0)
@@ -313,7 +285,6 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2462
         public torsafen.NativeError SetBreedSetting(torsafen.NativeTradeUnitBreedSetting arg0)
         {
             // Each named contract of each unit keeps the parts of the setting whose flags are set.
@@ -343,19 +314,16 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:583, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:894
         public void SetEventTarget(int arg0, string arg1)
         {
             // Strategy events of the unit are published under its name; the stand-in publishes none.
         }
 
-        // 013_CalvaVia/src/View/Base/BaseMainForm.cs:2182, 013_CalvaVia/src/View/Base/BaseMainForm.cs:2199
         public static void setGlobeIgnoreStatus(bool arg0)
         {
             globeIgnore = arg0;
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2677, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2704
         public torsafen.NativeError SetIgnoreSingle(torsafen.NativeTradeUnitIgnoreAutoTrade arg0)
         {
             foreach (int id in arg0.tradeUnitIds)
@@ -368,52 +336,44 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2476
         public void SetInstrumentRange(int arg0, int arg1, torsafen.NativeDataRange arg2)
         {
             Find(arg0)?.Solution.SetDataRange(arg1, arg2);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1989
         public torsafen.NativeError SetLockRun(int arg0, bool arg1)
         {
             // The stand-in runs no strategy, so the setting has nothing to act on.
             return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1984
         public torsafen.NativeError SetLockTrade(int arg0, bool arg1)
         {
             // The stand-in runs no strategy, so the setting has nothing to act on.
             return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:511, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:574
         public void SetModuleMode(int arg0, torsafen.NativeModuleMode arg1)
         {
             Find(arg0).Mode = arg1;
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2429, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2727
         public void setOrderConfirm(int arg0, bool arg1)
         {
             Find(arg0).OrderConfirm = arg1;
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:520
         public void SetShowDialogEnable(int arg0, bool arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:1387
         public torsafen.NativeError SetStrategyParam(int arg0, string arg1, System.Collections.Generic.List<torsafen.NativeStrategyParam> arg2)
         {
             // The stand-in runs no strategy, so the setting has nothing to act on.
             return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:793, 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2255
         public torsafen.NativeError SetTradeSetting(torsafen.NativeStrategySetting arg0)
         {
             foreach (int id in arg0.tradeUnitIds)
@@ -426,25 +386,21 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:902
         public void SetTradeType(int arg0, torsafen.NativeTradeTypeSetting arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:550, 020_BriviVikCommon/src/StockUnit/StockUnitService.cs:760
         public torsafen.NativeError StartTradeUnit(int arg0)
         {
             return Run(arg0, true);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:532
         public torsafen.NativeError StopTradeUnit(int arg0)
         {
             return Run(arg0, false);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:2635
         public torsafen.NativeError SwitchInstrument(int arg0, int arg1, torsafen.NativeDataRange arg2, torsafen.NativeInstrumentTradeSetting arg3, torsafen.NativeEntrustmentDeviation arg4)
         {
             var unit = Find(arg0);
@@ -455,13 +411,11 @@ namespace torsafen
             return unit.Solution.InsertInstrument(arg2, arg3, arg1);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternHighFreqService.cs:872
         public void UpdateTradeUnitName(int arg0, torsafen.NativeGroupKey arg1)
         {
             Find(arg0).Solution.SetName(arg1);
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.2.cs:501, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
         public torsafen.NativeError InsertStrategy(int arg0, torsafen.NativeStrategyInfo arg1)
         {
             var unit = Find(arg0);
@@ -471,25 +425,21 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.4.cs:560, 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
         public torsafen.NativeError SetShowDialogData(int arg0, torsafen.NativeShowDialogResult arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/PatternTradeService.2.cs:128
         public void setIsMonitor(int arg0, bool arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
         public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitCapital[] arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 036_BriviVikModulesTradeUnit/src/Services/ProgramTradeService.cs
         public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitHisCapital[] arg1)
         {
             // In the order of the ids: the stand-in runs no strategy, so each day the unit ran keeps its initial

@@ -7,43 +7,36 @@ namespace torsafen
 {
     partial class TBNativeCombinationReport
     {
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:1620
         public torsafen.NativeError GenerateCrossCombinationReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> arg0, torsafen.NativeCalcSetting arg1, object arg2, ref long arg3, ref long arg4, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg5, int arg6)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:1660
         public torsafen.NativeError GenerateCrossCombinationReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeCombinationOptRule>> arg0, object arg1, torsafen.NativeCalcSetting arg2, object arg3, ref long arg4, ref long arg5, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg6, int arg7)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:1599
         public torsafen.NativeError GenerateSameStrategyReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> arg0, torsafen.NativeCalcSetting arg1, object arg2, ref long arg3, ref long arg4, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg5, int arg6)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:1642
         public torsafen.NativeError GenerateSameStrategyReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeCombinationOptRule>> arg0, object arg1, torsafen.NativeCalcSetting arg2, object arg3, ref long arg4, ref long arg5, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg6, int arg7)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:576
         public void SetCombinationOptSetting(torsafen.NativeCombinationOptSetting arg0)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2847, 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2852
         public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> arg0, int arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 029_ZenleTec/src/ZenleTec/Modules/Rpt/Views/OptimizeResultViewModel.cs:2852
         public void Stop(torsafen.CNativeMultiArgOptimize optimize, int actId)
         {
         }

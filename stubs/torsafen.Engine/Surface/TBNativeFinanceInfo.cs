@@ -8,45 +8,38 @@ namespace torsafen
 {
     partial class TBNativeFinanceInfo
     {
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:452
         public void cancelReq(int arg0)
         {
             // A request is refused or answered at once, so none is left to cancel.
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:774
         public NativeError deleteFundamentalValues(string arg0, string arg1, long arg2, long arg3, bool arg4)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:196, 037_ZenleTecServices/src/FinanceInfoService.cs:208
         public System.Collections.Generic.List<torsafen.NativeSecData> getCategoryChildrenByParentID(string arg0)
         {
             return StandInEngine.Contracts.SelectMany(Boards).Where(b => b.parentId != null && b.parentId == arg0)
                 .GroupBy(b => b.id).Select(g => g.First()).ToList();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:200
         // The contracts of a board and of the boards below it.
         public System.Collections.Generic.List<long> getCategoryCodesByParentID(string arg0)
         {
             return StandInEngine.Contracts.Where(c => Boards(c).Any(b => b.id == arg0)).Select(c => c.CodeId.id).ToList();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:192
         public torsafen.NativeSecData getCategoryRootData()
         {
             return Root;
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:595
         public torsafen.NativeError getFundamentalCodeInfoByKey(string arg0, ref System.Collections.Generic.List<torsafen.NativeBasicDataCodeInfo> arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:243
         public torsafen.NativeError getFundamentalKeyInfoByKey(string arg0, ref torsafen.NativeBasicDataKeyInfo arg1)
         {
             throw new NotSupportedException();
@@ -79,25 +72,21 @@ namespace torsafen
                 .Select(b => new NativeSecData { id = (string)b.Attribute("id"), name = (string)b.Attribute("name"), parentId = (string)b.Attribute("parent") }));
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:228
         public System.Collections.Generic.List<torsafen.NativeSecData> getSecDataByCode(long arg0)
         {
             return StandInEngine.Contracts.Where(c => c.CodeId.id == arg0).Select(c => Board(c, 2)).ToList();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:238
         public torsafen.NativeSecData getSecDataById(string arg0)
         {
             return StandInEngine.Contracts.SelectMany(Boards).FirstOrDefault(b => b.id == arg0);
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:646, 037_ZenleTecServices/src/FinanceInfoService.cs:810
         public torsafen.NativeError readFundamentalData(string arg0, string arg1, long arg2, ref System.Collections.Generic.List<string> arg3)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:165
         public void registerSpi(object arg0)
         {
             m_spi = arg0 as CNativeBaiscDataSpi;
@@ -105,7 +94,6 @@ namespace torsafen
 
         private CNativeBaiscDataSpi m_spi;
 
-        // 037_ZenleTecServices/src/UserIndexCodeGroupGetter.cs:72, 031 BasicDataCenterService.cs:377
         public torsafen.NativeError reqFundamentalValue(System.Collections.Generic.List<string> arg0, System.Collections.Generic.List<string> arg1, long arg2, long arg3, int arg4)
         {
             return NoFundamentalServer();
@@ -119,37 +107,31 @@ namespace torsafen
             return new NativeError(NativeErrCode.EN_NOT_EXIST, "未配置基础数据服务器");
         }
 
-        // 031 BasicDataCenterService.cs:371
         public NativeError reqFundamentalValue(List<string> codes, List<string> keys, long sliceTimeMs, int reqId)
         {
             return NoFundamentalServer();
         }
 
-        // 031 BasicDataCenterService.cs:402
         public NativeError downloadFundamentalData(List<string> codes, List<string> keys, int reqId)
         {
             return NoFundamentalServer();
         }
 
-        // 031 BasicDataCenterService.cs:436
         public NativeError downloadFundamentalRelation(List<string> groups, int reqId)
         {
             return NoFundamentalServer();
         }
 
-        // 031 BasicDataCenterService.cs:106
         public NativeError buildRelation()
         {
             return new NativeError();
         }
 
-        // 031 BasicDataCenterService.cs:118
         public NativeError destroyRelation()
         {
             return new NativeError();
         }
 
-        // 031 BasicDataCenterService.cs:154
         public NativeError deleteFundamentalKeys(List<string> keys)
         {
             return new NativeError();
@@ -170,23 +152,19 @@ namespace torsafen
         {
         }
 
-        // 031 BasicDataCenterService.cs:519
         public void getBuildKeyInfoByGroups(List<string> groups, ref List<NativeBasicDataKeyInfo> infos)
         {
         }
 
-        // 031 BasicDataCenterService.cs:528
         public void getBuildGroupInfoByKey(string key, ref NativeBasicDataGroupInfo info)
         {
         }
 
-        // 031 BasicDataCenterService.cs:480
         public NativeBasicDataInfo getBuildInfo(List<string> groups, List<string> keys, List<string> codes)
         {
             return new NativeBasicDataInfo { groupInfos = new List<NativeBasicDataGroupInfo>(), keyInfos = new List<NativeBasicDataKeyInfo>(), codeInfos = new List<NativeBasicDataCodeInfo>() };
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:414
         public torsafen.NativeError reqStockFinancialData(string arg0, int arg1)
         {
             // No contract of the stand-in has financial data: the answer is empty (every figure 0). It comes
@@ -197,19 +175,16 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:752
         public NativeError setKeyDescription(string arg0, string arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:761
         public NativeError setKeySubKeys(string arg0, System.Collections.Generic.List<string> arg1)
         {
             throw new NotSupportedException();
         }
 
-        // 037_ZenleTecServices/src/FinanceInfoService.cs:791
         public NativeError writeFundamentalData(string arg0, string arg1, long arg2, System.Collections.Generic.List<string> arg3, bool arg4)
         {
             throw new NotSupportedException();

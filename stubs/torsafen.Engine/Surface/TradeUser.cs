@@ -7,7 +7,6 @@ namespace torsafen
 {
     partial class TradeUser
     {
-        // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1702
         // The account for the log: its counter, broker and login user, without passwords.
         public string GetSimpleInfo()
         {

@@ -7,7 +7,6 @@ namespace torsafen
 {
     partial class TradeUserLogin
     {
-        // 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1675, 034_BriviVikModulesSmart/src/ViewModels/TradeLoginViewModel.cs:1679
         // The account for the log: its counter, login id and channel, without passwords.
         public string GetSimpleInfo()
         {
