@@ -1,5 +1,5 @@
 // Stand-in for the native entry points of the torsafen engine (the C++ half, not here) that the
-// managed surface of 018_torsafen calls through Module1. The decompiled Module1*.cs files stay out
+// managed surface of torsafen calls through Module1. The decompiled Module1*.cs files stay out
 // of the build (they only move native memory). Entry points no client path reaches throw
 // NotSupportedException; the others do the plainest real work.
 using System;

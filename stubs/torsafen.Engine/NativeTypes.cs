@@ -1,5 +1,5 @@
 // Stand-in for the native (C++) types of the torsafen engine that the managed surface of
-// 018_torsafen holds pointers to. The engine itself is not here: each type is an opaque block,
+// torsafen holds pointers to. The engine itself is not here: each type is an opaque block,
 // except where managed code reads it (CStrategy: id first, then its kind).
 using System.Runtime.InteropServices;
 

@@ -1,5 +1,5 @@
 // Stand-in for the native teardown of the torsafen engine objects that the managed classes of
-// 018_torsafen own (the C++ half is not here): each frees what the stand-in gave the object.
+// torsafen own (the C++ half is not here): each frees what the stand-in gave the object.
 namespace torsafen
 {
     public partial class CAuthenticationWrapper

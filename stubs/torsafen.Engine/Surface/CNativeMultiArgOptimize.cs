@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeMultiArgOptimize (the C++ half of torsafen is not here): the
-// members the batch optimisation service calls (029_ZenleTec/src/ZenleTec/Modules/Rpt/Services/BatchOptimizeService.cs).
+// members the batch optimisation service calls (BriviVik.Modules.Rpt/src/ZenleTec/Modules/Rpt/Services/BatchOptimizeService.cs).
 // It keeps the queue of tasks it was given, in order, with their settings and their solution's instruments, and
 // counts each task's runs from its parameter ranges (OptSize). The stand-in has no optimiser: a started task is
 // reported finished (ARG_OPT_OVER, its run count, nothing tested) to the registered status callback, and it has
