@@ -243,7 +243,7 @@ namespace ZenleTec.Modules.Entities.Account
                 category.CategoryCode = "默认";
             }
             Category = category;
-            ExchangeName = (int)category.ExchangeID == -1 ? string.Empty : tbnative.CNativeEnumConvert.ConvertToDescription(category.ExchangeID);
+            ExchangeName = category.ExchangeID == tbnative.NativeExchange.UnknownExchange ? string.Empty : tbnative.CNativeEnumConvert.ConvertToDescription(category.ExchangeID);
             Key = ExchangeName + "." + category.CategoryCode;
             if (category.BigCategory == tbnative.NativeCategory.CategoryOptions)
             {

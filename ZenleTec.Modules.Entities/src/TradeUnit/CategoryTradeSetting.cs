@@ -114,7 +114,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             }
             // Key format is "BigCategory.Exchange.CategoryCode". Exchange -1 gives an empty middle
             // part, as in "X..C".
-            string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == (NativeExchange)(-1) ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
+            string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == NativeExchange.UnknownExchange ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
             CategoryTradeSetting x = CategoryTradeSettings.Find(delegate (CategoryTradeSetting c)
             {
                 return string.Compare(c.Key, key) == 0;
@@ -158,7 +158,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             {
                 categoryID = new NativeCategoryID();
             }
-            string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == (NativeExchange)(-1) ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
+            string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == NativeExchange.UnknownExchange ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
             CategoryTradeSetting categoryTradeSetting = CategoryTradeSettings.Find(delegate (CategoryTradeSetting c)
             {
                 return string.Compare(c.Key, key) == 0;
@@ -167,7 +167,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             // copies of the system defaults; that entry is not added to CategoryTradeSettings.
             if (categoryTradeSetting == null)
             {
-                key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == (NativeExchange)(-1) ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + ".默认";
+                key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == NativeExchange.UnknownExchange ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + ".默认";
                 categoryTradeSetting = CategoryTradeSettings.Find(delegate (CategoryTradeSetting c)
                 {
                     return string.Compare(c.Key, key) == 0;
@@ -220,11 +220,11 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                     DefaultDelegateSetting.CopyFrom(delegateSetting);
                 }
             }
-            else if (categoryID != null && categoryID.BigCategory != (NativeCategory)(-1))
+            else if (categoryID != null && categoryID.BigCategory != NativeCategory.UnknownCategory)
             {
                 if (flag == ESetCategoryTradeSettingFlag.Category)
                 {
-                    string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == (NativeExchange)(-1) ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
+                    string key = CNativeEnumConvert.ConvertToDescription(categoryID.BigCategory) + "." + (categoryID.ExchangeID == NativeExchange.UnknownExchange ? string.Empty : CNativeEnumConvert.ConvertToDescription(categoryID.ExchangeID)) + "." + categoryID.CategoryCode;
                     CategoryTradeSetting categoryTradeSetting = CategoryTradeSettings.Find(delegate (CategoryTradeSetting c)
                     {
                         return string.Compare(c.Key, key) == 0;
