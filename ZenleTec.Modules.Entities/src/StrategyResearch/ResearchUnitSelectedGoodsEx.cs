@@ -36,17 +36,17 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
                 // 生成主图绘图数据类
                 SlidingCanvasGoodsList.Add(new ResearchPositionGoodsModel() { Index = 0, Orignal = UnitModel.Main, Position = 0 });
             }
-            int num = 0;
+            int childIndex = 0;
             // The counter advances for every child, selected or not, so Index keeps the child's
             // 1-based place in Childs; skipped children leave gaps, e.g. only the third child
             // selected gives Index 3.
             foreach (ResearchGoodsModel item in this.UnitModel.Childs)
             {
-                num++;
+                childIndex++;
                 if (item.Selected)
                 {
                     // 生成指标绘图数据类
-                    SlidingCanvasGoodsList.Add(new ResearchPositionGoodsModel() { Index = num, Orignal = item, Position = 0 });
+                    SlidingCanvasGoodsList.Add(new ResearchPositionGoodsModel() { Index = childIndex, Orignal = item, Position = 0 });
                 }
             }
             // 返回研判器绘图数据类集合实例

@@ -156,12 +156,12 @@ namespace ZenleTec.Modules.Entities.Tactic
                 {
                     npp = nend - this.LightStart;
                 }
-                string str2 = this.Text.Substring(this.LightStart, npp);
-                ByteLightEnd = ByteLightStart + UTF8Encoding.UTF8.GetByteCount(str2);
+                string lightTextToParen = this.Text.Substring(this.LightStart, npp);
+                ByteLightEnd = ByteLightStart + UTF8Encoding.UTF8.GetByteCount(lightTextToParen);
                 return;
             }
-            string str3 = this.Text.Substring(this.LightStart, this.LightEnd - this.LightStart);
-            ByteLightEnd = ByteLightStart + UTF8Encoding.UTF8.GetByteCount(str3);
+            string lightText = this.Text.Substring(this.LightStart, this.LightEnd - this.LightStart);
+            ByteLightEnd = ByteLightStart + UTF8Encoding.UTF8.GetByteCount(lightText);
         }
 	}
 }

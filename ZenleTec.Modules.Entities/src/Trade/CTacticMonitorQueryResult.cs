@@ -142,11 +142,11 @@ namespace ZenleTec.Modules.Entities.Trade
             {
                 if (DTAccountArgs.ContainsKey(strBaseAccountKey))
                 {
-                    CTacticMonitorAccountArg arg2 = DTAccountArgs[strBaseAccountKey];
+                    CTacticMonitorAccountArg baseAccountArg = DTAccountArgs[strBaseAccountKey];
                     // Example: profit total 0.05 and starting equity 1,000,000 give WinLose 50,000
                     // and DynamicAmount 1,050,000.
-                    arg2.WinLose = dbTotalWinLose * dbBaseAccountAmountBefore;
-                    arg2.DynamicAmount = dbBaseAccountAmountBefore + arg2.WinLose;
+                    baseAccountArg.WinLose = dbTotalWinLose * dbBaseAccountAmountBefore;
+                    baseAccountArg.DynamicAmount = dbBaseAccountAmountBefore + baseAccountArg.WinLose;
                 }
             }
         }
@@ -179,13 +179,13 @@ namespace ZenleTec.Modules.Entities.Trade
             {
                 DTGroups.Add(longGroupName, new Dictionary<string, Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>>());
             }
-            Dictionary<string, Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>> group = DTGroups[longGroupName];
+            Dictionary<string, Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>> longGroup = DTGroups[longGroupName];
             const string shortGroupName = "手工空仓";
             if (!DTGroups.ContainsKey(shortGroupName))
             {
                 DTGroups.Add(shortGroupName, new Dictionary<string, Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>>());
             }
-            Dictionary<string, Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>> group2 = DTGroups[shortGroupName];
+            Dictionary<string, Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>> shortGroup = DTGroups[shortGroupName];
 
             foreach (KeyValuePair<string, CTacticMonitorAccountArg> keyvalue in DTAccountArgs)
             {
@@ -214,11 +214,11 @@ namespace ZenleTec.Modules.Entities.Trade
                             // are zero or negative adds nothing.
                             if (keyvalue2.Value.PosInfo.longPos > 0L || keyvalue2.Value.PosInfo.shortPos > 0L)
                             {
-                                if (!group.ContainsKey(codeTypeByCodeID))
+                                if (!longGroup.ContainsKey(codeTypeByCodeID))
                                 {
-                                    group.Add(codeTypeByCodeID, new Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>());
+                                    longGroup.Add(codeTypeByCodeID, new Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>>());
                                 }
-                                Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>> category = group[codeTypeByCodeID];
+                                Dictionary<GoodsKey, Dictionary<string, List<CTacticMonitorSummaryItem>>> category = longGroup[codeTypeByCodeID];
                                 if (!category.ContainsKey(keyvalue2.Key))
                                 {
                                     category.Add(keyvalue2.Key, new Dictionary<string, List<CTacticMonitorSummaryItem>>());
@@ -228,7 +228,7 @@ namespace ZenleTec.Modules.Entities.Trade
                                 {
                                     accounts.Add(keyvalue.Key, new List<CTacticMonitorSummaryItem>());
                                 }
-                                // Every row, long or short, goes into the long group; group2 is
+                                // Every row, long or short, goes into the long group; shortGroup is
                                 // only created and then checked for emptiness.
                                 accounts[keyvalue.Key].Add(new CTacticMonitorSummaryItem(longGroupName,
                                     codeTypeByCodeID,
@@ -247,11 +247,11 @@ namespace ZenleTec.Modules.Entities.Trade
             }
             // Groups are removed only when empty, so a group that already held rows from the
             // constructor stays.
-            if (group.Count < 1)
+            if (longGroup.Count < 1)
             {
                 DTGroups.Remove(longGroupName);
             }
-            if (group2.Count < 1)
+            if (shortGroup.Count < 1)
             {
                 DTGroups.Remove(shortGroupName);
             }

@@ -240,11 +240,11 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                 {
                     // Every other flag updates all entries with the same BigCategory across
                     // exchanges.
-                    foreach (CategoryTradeSetting item2 in CategoryTradeSettings)
+                    foreach (CategoryTradeSetting item in CategoryTradeSettings)
                     {
-                        if (item2.Category.BigCategory == categoryID.BigCategory)
+                        if (item.Category.BigCategory == categoryID.BigCategory)
                         {
-                            item2.CopyFrom(delegateSetting, tradeSetting, bPercent, bService, bSlipPoint);
+                            item.CopyFrom(delegateSetting, tradeSetting, bPercent, bService, bSlipPoint);
                         }
                     }
                 }
