@@ -92,14 +92,14 @@ namespace BriviVik.Modules.Model
             {
                 // Counts this node plus every ancestor, including an "F001" parent, so a node with
                 // no parent is level 0 and depth above 3 yields BoardLevel.Null.
-                int num = 0;
+                int depth = 0;
                 QuotesType tp = this;
                 while (tp != null)
                 {
-                    ++num;
+                    ++depth;
                     tp = tp.ParentID;
                 }
-                return BoardLevel.Parse(num - 1);
+                return BoardLevel.Parse(depth - 1);
             }
         }
 

@@ -798,16 +798,16 @@ namespace ZenleTec.Modules.Entities.StockUnit
 
         public bool HasTactics()
         {
-            bool flag = false;
+            bool hasTactics = false;
             foreach (var pair in TacticsGroupDict)
             {
                 if (pair.Value.Tactics.Count > 0)
                 {
-                    flag = true;
+                    hasTactics = true;
                     break;
                 }
             }
-            return flag;
+            return hasTactics;
         }
 
         public ScreenTacticsGroup Read(int tacticsgroupseq)

@@ -32,20 +32,20 @@ namespace ZenleTec.Modules.Entities.StockUnit
             // The i-th child goods is paired with the i-th tactics group; leftover groups go to
             // UpdateNode, which reuses a row without tactics or makes a temporary row.
             var tacticsGroups = tradeunit.Tactics.GetTacticsGroupList();
-            var num = tacticsGroups.Count;
+            var groupCount = tacticsGroups.Count;
             int index = 0;
             this.Goods = new ObservableCollection<StockTreeGoodsModel>();
             foreach (var child in tradeunit.Childs)
             {
                 ScreenTacticsGroup tactics = null;
-                if (index < num)
+                if (index < groupCount)
                 {
                     tactics = tacticsGroups[index++];
                 }
                 this.AddSubGoods(new StockTreeGoodsModel(tradeunit, child, tactics));
             }
 
-            for (; index < num; index++)
+            for (; index < groupCount; index++)
             {
                 var screenTactics = tacticsGroups[index];
                 UpdateNode(screenTactics);
