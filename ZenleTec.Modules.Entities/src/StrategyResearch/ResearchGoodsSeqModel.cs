@@ -22,7 +22,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public int Seq
 		{
-			get { return (int)GetProperty(() => Seq); }
+			get { return GetProperty(() => Seq); }
 			set { SetProperty(() => Seq, value); }
 		}
 	}

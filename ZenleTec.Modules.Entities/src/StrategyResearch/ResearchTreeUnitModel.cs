@@ -529,7 +529,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public int Seq
 		{
-			get { return (int)GetProperty(() => Seq); }
+			get { return GetProperty(() => Seq); }
 			set { SetProperty(() => Seq, value); }
 		}
 
@@ -538,7 +538,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public ResearchGoodsSeqModel SeqModel
 		{
-			get { return (ResearchGoodsSeqModel)GetProperty(() => SeqModel); }
+			get { return GetProperty(() => SeqModel); }
 			set { SetProperty(() => SeqModel, value); }
 		}
 
@@ -547,7 +547,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public string GroupName
 		{
-			get { return (string)GetProperty(() => GroupName); }
+			get { return GetProperty(() => GroupName); }
 			set { SetProperty(() => GroupName, value); }
 		}
 
@@ -556,7 +556,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public string UnitName
 		{
-			get { return (string)GetProperty(() => UnitName); }
+			get { return GetProperty(() => UnitName); }
 			set { SetProperty(() => UnitName, value); }
 		}
 
@@ -565,7 +565,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public int GoodsCount
 		{
-			get { return (int)GetProperty(() => GoodsCount); }
+			get { return GetProperty(() => GoodsCount); }
 			set { SetProperty(() => GoodsCount, value); }
 		}
 
@@ -574,7 +574,7 @@ namespace ZenleTec.Modules.Entities.StrategyResearch
 		/// </summary>
 		public string TacticDesc
 		{
-			get { return (string)GetProperty(() => TacticDesc); }
+			get { return GetProperty(() => TacticDesc); }
 			set { SetProperty(() => TacticDesc, value); }
 		}
 		#endregion

@@ -60,7 +60,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             CommissionClose = src.commissionRate.close;
             CommissionCloseToday = src.commissionRate.closeToday;
             // Relies on ETradeSlipPoint sharing the native slippage type's integer values.
-            SlipPointMode = (ETradeSlipPoint)(int)src.nSlippageType;
+            SlipPointMode = (ETradeSlipPoint)src.nSlippageType;
             SlipPointValue = src.dSlippage;
         }
 
@@ -105,7 +105,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             CommissionOpen = src.commissionRate.open;
             CommissionClose = src.commissionRate.close;
             CommissionCloseToday = src.commissionRate.closeToday;
-            SlipPointMode = (ETradeSlipPoint)(int)src.nSlippageType;
+            SlipPointMode = (ETradeSlipPoint)src.nSlippageType;
             SlipPointValue = src.dSlippage;
         }
 
