@@ -366,10 +366,10 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         public bool PositionMonitor
         {
             // ruleFlag bits: 1 report shared, 2 position monitor, 4 multiple trade accounts.
-            get { return CyvaNix.Common.NormalCommon.CheckConstainsFlag(ExtProperty.ruleFlag, 2); }
+            get { return CyvaNix.Common.NormalCommon.CheckConstainsFlag(ExtProperty.ruleFlag, (uint)NativeTradeRulerSetFlag.PositionMonitor); }
             set
             {
-                int flag = 2;
+                int flag = (int)NativeTradeRulerSetFlag.PositionMonitor;
                 if (value)
                     ExtProperty.ruleFlag |= flag;
                 else
@@ -382,10 +382,10 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         public bool MulTradeAccount
         {
-            get { return CyvaNix.Common.NormalCommon.CheckConstainsFlag(ExtProperty.ruleFlag, 4); }
+            get { return CyvaNix.Common.NormalCommon.CheckConstainsFlag(ExtProperty.ruleFlag, (uint)NativeTradeRulerSetFlag.MulTradeAccount); }
             set
             {
-                int flag = 4;
+                int flag = (int)NativeTradeRulerSetFlag.MulTradeAccount;
                 if (value)
                     ExtProperty.ruleFlag |= flag;
                 else
@@ -403,10 +403,10 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
         /// </summary>
         public bool ReportShared
         {
-            get { return CyvaNix.Common.NormalCommon.CheckConstainsFlag(ExtProperty.ruleFlag, 1); }
+            get { return CyvaNix.Common.NormalCommon.CheckConstainsFlag(ExtProperty.ruleFlag, (uint)NativeTradeRulerSetFlag.ReportShared); }
             set
             {
-                int flag = 1;
+                int flag = (int)NativeTradeRulerSetFlag.ReportShared;
                 if (value)
                     ExtProperty.ruleFlag |= flag;
                 else
