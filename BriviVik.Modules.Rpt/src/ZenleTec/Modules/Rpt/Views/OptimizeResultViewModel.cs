@@ -1688,8 +1688,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
         private ReportCalcSetting GetCopyCalcSetting(ReportCalcSetting setting)
         {
-            var newSetting = new ReportCalcSetting(setting);
-            return newSetting;
+            return new ReportCalcSetting(setting);
         }
         /// <summary>
         /// 结合K线图显示：

@@ -265,23 +265,19 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                     // One font object serves as both the title font and the caption font.
                     Font captionFont = new Font(NormalCommon.AppFontFamily, 10.5f, FontStyle.Regular, GraphicsUnit.Point);
 
-                    var re = new ReportTableInfo
+                    return new ReportTableInfo
                     {
                         TitleFont = captionFont,
                         CaptionFont = captionFont
                     };
-
-                    return re;
                 };
             Func<string, ReportSectionData> CreateReportSectionData = (title) =>
                 {
-                    var re = new ReportSectionData
+                    return new ReportSectionData
                     {
                         Title = title,
                         Size = new Size(1000, 32),
                     };
-
-                    return re;
                 };
 
             var repo = GetRegionalReport();
