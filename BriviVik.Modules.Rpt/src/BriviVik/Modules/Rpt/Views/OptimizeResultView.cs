@@ -1282,8 +1282,8 @@ namespace BriviVik.Modules.Rpt.Views
                         // Assumes the parameter columns start at Columns[1] in OptimizeColumns
                         // order, as HandleRefreshOptimizeColumns lays them out. For parameters 5
                         // and 20 the title is "(5,20)". A value that is not a double shows as "-".
-                        var objv2 = mainView.GetRowCellValue(cell.RowHandle, gridView.Columns[i++]) as double?;
-                        xTitles.Add(objv2.HasValue ? objv2.ToString() : "-");
+                        var paramValue = mainView.GetRowCellValue(cell.RowHandle, gridView.Columns[i++]) as double?;
+                        xTitles.Add(paramValue.HasValue ? paramValue.ToString() : "-");
                     }
 
                     title = $"({string.Join(",", xTitles)})";
@@ -1302,14 +1302,14 @@ namespace BriviVik.Modules.Rpt.Views
                 }
                 else if (cellObj is string)
                 {
-                    var aa = (string)cellObj;
+                    var cellText = (string)cellObj;
                     // double.TryParse sets the value to 0 when it fails, so an unparsable string
                     // plots as 0. A second attempt is made with asterisks removed, so "12.5*"
                     // plots as 12.5.
-                    if (!double.TryParse(aa, out cellValue))
+                    if (!double.TryParse(cellText, out cellValue))
                     {
-                        aa = aa.Replace("*", "");
-                        double.TryParse(aa, out cellValue);
+                        cellText = cellText.Replace("*", "");
+                        double.TryParse(cellText, out cellValue);
                     }
                 }
                 var seriesData = new RptChartSeriesData { CellValue = cellValue, XTitle = title, SeriesName = columnCap };

@@ -538,16 +538,16 @@ namespace ZenleTec.Modules.Rpt.Views
             m_srcResearchModel = strategyResearchModel;
             eReportType = bSame ? EReportType.SameCombination : EReportType.CrossCombination;
             // The first unit gives the shared args; units must be non-empty, or First throws.
-            var arg0 = units.First();
+            var firstUnit = units.First();
             if (source == EReportSource.BatchOptimize)
             {
                 m_workSpaceName = ModuleItemConstant.BatchOptimizeView.ModuleTitle;
-                m_OptimizeRptArgs = arg0.DataObject as COptimizeRptArgs;
+                m_OptimizeRptArgs = firstUnit.DataObject as COptimizeRptArgs;
             }
             else
             {
-                m_workSpaceName = arg0.WorkSpace;
-                m_OptimizeRptArgs = (arg0.DataObject as ArgOptimizeTaskInfo).OptimizeRptArgs;
+                m_workSpaceName = firstUnit.WorkSpace;
+                m_OptimizeRptArgs = (firstUnit.DataObject as ArgOptimizeTaskInfo).OptimizeRptArgs;
             }
             m_optimizeSetting = new COptimizeSetting(optimizeSetting);
             m_CombinationSettingUnits = units;
