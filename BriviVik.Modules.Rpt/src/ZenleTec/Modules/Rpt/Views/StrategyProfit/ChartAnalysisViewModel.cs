@@ -226,9 +226,9 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
         {
             var title = new ReportTableInfo();
 
-            var re1 = new ReportSectionData();
+            var titleSection = new ReportSectionData();
 
-            title.Add(re1);
+            title.Add(titleSection);
 
             var tempsys = this.PerformReport?.getSysSetting();
             List<NativeSysSetting> syss = tempsys ?? new List<NativeSysSetting>();
@@ -252,8 +252,8 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
 
             // The trailing int picks the column: the settings go in column 0 and the data range in
             // column 1.
-            re1.AddItemInfo(strSetting, string.Empty, 0, false, false, 320, 32);
-            re1.AddItemInfo("数据范围：" + strRange, string.Empty, 1, false, false, 320, 32);
+            titleSection.AddItemInfo(strSetting, string.Empty, 0, false, false, 320, 32);
+            titleSection.AddItemInfo("数据范围：" + strRange, string.Empty, 1, false, false, 320, 32);
 
             return title;
         }
@@ -282,81 +282,81 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
 
             var repo = GetRegionalReport();
 
-            var re2 = CreateReportTableInfo();
+            var reportTable = CreateReportTableInfo();
 
-            var re3 = CreateReportSectionData("性能测试");
-            var re4 = CreateReportSectionData("相对点");
-            var re5 = CreateReportSectionData("最大回撤");
-            var re6 = CreateReportSectionData("周期统计");
+            var outlineSection = CreateReportSectionData("性能测试");
+            var relativePointSection = CreateReportSectionData("相对点");
+            var maxDrawDownSection = CreateReportSectionData("最大回撤");
+            var termSection = CreateReportSectionData("周期统计");
 
-            re2.Add(re3);
-            re2.Add(re4);
-            re2.Add(re5);
-            re2.Add(re6);
+            reportTable.Add(outlineSection);
+            reportTable.Add(relativePointSection);
+            reportTable.Add(maxDrawDownSection);
+            reportTable.Add(termSection);
 
             // The fourth argument is the column index within the section; the items in each column
             // appear in call order.
-            re3.AddItemInfo("起始时间", repo.stOutLine.nBeginTime.UnixMillTimeToSecFormatString(true), 0, false, false, 320, 32);
-            re3.AddItemInfo("当前回撤值", repo.stOutLine.dCurrentDrawDown.ToString("F2"), 0, false, false, 320, 32);
-            re3.AddItemInfo("总收益", repo.stOutLine.dTotalYield.ToString("F2"), 0, true, false, 320, 32);
-            re3.AddItemInfo("截止时间", repo.stOutLine.nEndTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
-            re3.AddItemInfo("年度风险收益率比", repo.stOutLine.dAnnualRiskReturnRatio.ToString("F2"), 1, true, false, 320, 32);
-            re3.AddItemInfo("年化收益", repo.stOutLine.dAnnualYield.ToString("F2"), 1, true, false, 320, 32);
+            outlineSection.AddItemInfo("起始时间", repo.stOutLine.nBeginTime.UnixMillTimeToSecFormatString(true), 0, false, false, 320, 32);
+            outlineSection.AddItemInfo("当前回撤值", repo.stOutLine.dCurrentDrawDown.ToString("F2"), 0, false, false, 320, 32);
+            outlineSection.AddItemInfo("总收益", repo.stOutLine.dTotalYield.ToString("F2"), 0, true, false, 320, 32);
+            outlineSection.AddItemInfo("截止时间", repo.stOutLine.nEndTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
+            outlineSection.AddItemInfo("年度风险收益率比", repo.stOutLine.dAnnualRiskReturnRatio.ToString("F2"), 1, true, false, 320, 32);
+            outlineSection.AddItemInfo("年化收益", repo.stOutLine.dAnnualYield.ToString("F2"), 1, true, false, 320, 32);
 
-            re4.AddItemInfo("相对低点", repo.stRelativePoint.dRelativeLowPoint.ToString("F2"), 0, true, false, 320, 32);
-            re4.AddItemInfo("相对低点差", repo.stRelativePoint.dRelativeLowPointDiff.ToString("F2"), 0, true, false, 320, 32);
-            re4.AddItemInfo("相对低点时间", repo.stRelativePoint.nLowTime.UnixMillTimeToSecFormatString(true), 0, false, false, 320, 32);
-            re4.AddItemInfo("相对高点", repo.stRelativePoint.dRelativeHighPoint.ToString("F2"), 1, false, false, 320, 32);
-            re4.AddItemInfo("相对高点差", repo.stRelativePoint.dRelativeHighPointDiff.ToString("F2"), 1, false, false, 320, 32);
-            re4.AddItemInfo("相对高点时间", repo.stRelativePoint.nHighTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
+            relativePointSection.AddItemInfo("相对低点", repo.stRelativePoint.dRelativeLowPoint.ToString("F2"), 0, true, false, 320, 32);
+            relativePointSection.AddItemInfo("相对低点差", repo.stRelativePoint.dRelativeLowPointDiff.ToString("F2"), 0, true, false, 320, 32);
+            relativePointSection.AddItemInfo("相对低点时间", repo.stRelativePoint.nLowTime.UnixMillTimeToSecFormatString(true), 0, false, false, 320, 32);
+            relativePointSection.AddItemInfo("相对高点", repo.stRelativePoint.dRelativeHighPoint.ToString("F2"), 1, false, false, 320, 32);
+            relativePointSection.AddItemInfo("相对高点差", repo.stRelativePoint.dRelativeHighPointDiff.ToString("F2"), 1, false, false, 320, 32);
+            relativePointSection.AddItemInfo("相对高点时间", repo.stRelativePoint.nHighTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
 
-            re5.AddItemInfo("最大回撤", repo.stMaxDrawDown.dMaxDrawDown.ToString("F2"), 0, false, false, 320, 32);
-            re5.AddItemInfo("最大回撤高点", repo.stMaxDrawDown.dMaxDrawDownHighPoint.ToString("F2"), 0, false, false, 320, 32);
-            re5.AddItemInfo("最大回撤低点", repo.stMaxDrawDown.dMaxDrawDownLowPoint.ToString("F2"), 0, true, false, 320, 32);
-            re5.AddItemInfo("最大回撤时间", repo.stMaxDrawDown.nMaxDrawDownTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
-            re5.AddItemInfo("最大回撤高点时间", repo.stMaxDrawDown.nHighTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
-            re5.AddItemInfo("最大回撤低点时间", repo.stMaxDrawDown.nLowTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
+            maxDrawDownSection.AddItemInfo("最大回撤", repo.stMaxDrawDown.dMaxDrawDown.ToString("F2"), 0, false, false, 320, 32);
+            maxDrawDownSection.AddItemInfo("最大回撤高点", repo.stMaxDrawDown.dMaxDrawDownHighPoint.ToString("F2"), 0, false, false, 320, 32);
+            maxDrawDownSection.AddItemInfo("最大回撤低点", repo.stMaxDrawDown.dMaxDrawDownLowPoint.ToString("F2"), 0, true, false, 320, 32);
+            maxDrawDownSection.AddItemInfo("最大回撤时间", repo.stMaxDrawDown.nMaxDrawDownTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
+            maxDrawDownSection.AddItemInfo("最大回撤高点时间", repo.stMaxDrawDown.nHighTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
+            maxDrawDownSection.AddItemInfo("最大回撤低点时间", repo.stMaxDrawDown.nLowTime.UnixMillTimeToSecFormatString(true), 1, false, false, 320, 32);
 
             // The day, week and month rows go in the same column, one after another, so they line
             // up as a 3-row group per statistic.
-            re6.AddItemInfo("交易日数", repo.stDayTermSummary.nTermCount.ToString("F0"), 0, false, false, 320, 32);
-            re6.AddItemInfo("交易周数", repo.stWeekTermSummary.nTermCount.ToString("F0"), 0, false, false, 320, 32);
-            re6.AddItemInfo("交易月数", repo.stMonthTermSummary.nTermCount.ToString("F0"), 0, false, false, 320, 32);
-            re6.AddItemInfo("盈利日数", repo.stDayTermSummary.nWinTradingCount.ToString("F0"), 1, false, false, 320, 32);
-            re6.AddItemInfo("盈利周数", repo.stWeekTermSummary.nWinTradingCount.ToString("F0"), 1, false, false, 320, 32);
-            re6.AddItemInfo("盈利月数", repo.stMonthTermSummary.nWinTradingCount.ToString("F0"), 1, false, false, 320, 32);
-            re6.AddItemInfo("日胜率", repo.stDayTermSummary.dWinRate.ToString("F2"), 2, false, false, 320, 32);
-            re6.AddItemInfo("周胜率", repo.stWeekTermSummary.dWinRate.ToString("F2"), 2, false, false, 320, 32);
-            re6.AddItemInfo("月胜率", repo.stMonthTermSummary.dWinRate.ToString("F2"), 2, false, false, 320, 32);
-            re6.AddItemInfo("未创新高交易日数", repo.stDayTermSummary.nLastUnderHighPointCount.ToString("F0"), 3, false, false, 320, 32);
-            re6.AddItemInfo("未创新高交易周数", repo.stWeekTermSummary.nLastUnderHighPointCount.ToString("F0"), 3, false, false, 320, 32);
-            re6.AddItemInfo("未创新高交易月数", repo.stMonthTermSummary.nLastUnderHighPointCount.ToString("F0"), 3, false, false, 320, 32);
-            re6.AddItemInfo("最长未创新高交易日数", repo.stDayTermSummary.nMaxUnderHighPointCount.ToString("F0"), 4, false, false, 320, 32);
-            re6.AddItemInfo("最长未创新高交易周数", repo.stWeekTermSummary.nMaxUnderHighPointCount.ToString("F0"), 4, false, false, 320, 32);
-            re6.AddItemInfo("最长未创新高交易月数", repo.stMonthTermSummary.nMaxUnderHighPointCount.ToString("F0"), 4, false, false, 320, 32);
-            re6.AddItemInfo("平均日收益", repo.stDayTermSummary.dAvgYield.ToString("F2"), 5, true, false, 320, 32);
-            re6.AddItemInfo("平均周收益", repo.stWeekTermSummary.dAvgYield.ToString("F2"), 5, true, false, 320, 32);
-            re6.AddItemInfo("平均月收益", repo.stMonthTermSummary.dAvgYield.ToString("F2"), 5, true, false, 320, 32);
-            re6.AddItemInfo("平均日盈利", repo.stDayTermSummary.dAvgProfit.ToString("F2"), 6, true, false, 320, 32);
-            re6.AddItemInfo("平均周盈利", repo.stWeekTermSummary.dAvgProfit.ToString("F2"), 6, true, false, 320, 32);
-            re6.AddItemInfo("平均月盈利", repo.stMonthTermSummary.dAvgProfit.ToString("F2"), 6, true, false, 320, 32);
-            re6.AddItemInfo("平均日亏损", repo.stDayTermSummary.dAvgLoss.ToString("F2"), 7, true, false, 320, 32);
-            re6.AddItemInfo("平均周亏损", repo.stWeekTermSummary.dAvgLoss.ToString("F2"), 7, true, false, 320, 32);
-            re6.AddItemInfo("平均月亏损", repo.stMonthTermSummary.dAvgLoss.ToString("F2"), 7, true, false, 320, 32);
-            re6.AddItemInfo("最大日盈利", repo.stDayTermSummary.dMaxProfit.ToString("F2"), 8, true, false, 320, 32);
-            re6.AddItemInfo("最大周盈利", repo.stWeekTermSummary.dMaxProfit.ToString("F2"), 8, true, false, 320, 32);
-            re6.AddItemInfo("最大月盈利", repo.stMonthTermSummary.dMaxProfit.ToString("F2"), 8, true, false, 320, 32);
-            re6.AddItemInfo("最大日盈利时间", repo.stDayTermSummary.nMaxProfitTime.UnixMillTimeToSecFormatString(true), 9, false, false, 320, 32);
-            re6.AddItemInfo("最大周盈利时间", repo.stWeekTermSummary.nMaxProfitTime.UnixMillTimeToSecFormatString(true), 9, false, false, 320, 32);
-            re6.AddItemInfo("最大月盈利时间", repo.stMonthTermSummary.nMaxProfitTime.UnixMillTimeToSecFormatString(true), 9, false, false, 320, 32);
-            re6.AddItemInfo("最大日亏损", repo.stDayTermSummary.dMaxLoss.ToString("F2"), 10, true, false, 320, 32);
-            re6.AddItemInfo("最大周亏损", repo.stWeekTermSummary.dMaxLoss.ToString("F2"), 10, true, false, 320, 32);
-            re6.AddItemInfo("最大月亏损", repo.stMonthTermSummary.dMaxLoss.ToString("F2"), 10, true, false, 320, 32);
-            re6.AddItemInfo("最大日亏损时间", repo.stDayTermSummary.nMaxLossTime.UnixMillTimeToSecFormatString(true), 11, false, false, 320, 32);
-            re6.AddItemInfo("最大周亏损时间", repo.stWeekTermSummary.nMaxLossTime.UnixMillTimeToSecFormatString(true), 11, false, false, 320, 32);
-            re6.AddItemInfo("最大月亏损时间", repo.stMonthTermSummary.nMaxLossTime.UnixMillTimeToSecFormatString(true), 11, false, false, 320, 32);
+            termSection.AddItemInfo("交易日数", repo.stDayTermSummary.nTermCount.ToString("F0"), 0, false, false, 320, 32);
+            termSection.AddItemInfo("交易周数", repo.stWeekTermSummary.nTermCount.ToString("F0"), 0, false, false, 320, 32);
+            termSection.AddItemInfo("交易月数", repo.stMonthTermSummary.nTermCount.ToString("F0"), 0, false, false, 320, 32);
+            termSection.AddItemInfo("盈利日数", repo.stDayTermSummary.nWinTradingCount.ToString("F0"), 1, false, false, 320, 32);
+            termSection.AddItemInfo("盈利周数", repo.stWeekTermSummary.nWinTradingCount.ToString("F0"), 1, false, false, 320, 32);
+            termSection.AddItemInfo("盈利月数", repo.stMonthTermSummary.nWinTradingCount.ToString("F0"), 1, false, false, 320, 32);
+            termSection.AddItemInfo("日胜率", repo.stDayTermSummary.dWinRate.ToString("F2"), 2, false, false, 320, 32);
+            termSection.AddItemInfo("周胜率", repo.stWeekTermSummary.dWinRate.ToString("F2"), 2, false, false, 320, 32);
+            termSection.AddItemInfo("月胜率", repo.stMonthTermSummary.dWinRate.ToString("F2"), 2, false, false, 320, 32);
+            termSection.AddItemInfo("未创新高交易日数", repo.stDayTermSummary.nLastUnderHighPointCount.ToString("F0"), 3, false, false, 320, 32);
+            termSection.AddItemInfo("未创新高交易周数", repo.stWeekTermSummary.nLastUnderHighPointCount.ToString("F0"), 3, false, false, 320, 32);
+            termSection.AddItemInfo("未创新高交易月数", repo.stMonthTermSummary.nLastUnderHighPointCount.ToString("F0"), 3, false, false, 320, 32);
+            termSection.AddItemInfo("最长未创新高交易日数", repo.stDayTermSummary.nMaxUnderHighPointCount.ToString("F0"), 4, false, false, 320, 32);
+            termSection.AddItemInfo("最长未创新高交易周数", repo.stWeekTermSummary.nMaxUnderHighPointCount.ToString("F0"), 4, false, false, 320, 32);
+            termSection.AddItemInfo("最长未创新高交易月数", repo.stMonthTermSummary.nMaxUnderHighPointCount.ToString("F0"), 4, false, false, 320, 32);
+            termSection.AddItemInfo("平均日收益", repo.stDayTermSummary.dAvgYield.ToString("F2"), 5, true, false, 320, 32);
+            termSection.AddItemInfo("平均周收益", repo.stWeekTermSummary.dAvgYield.ToString("F2"), 5, true, false, 320, 32);
+            termSection.AddItemInfo("平均月收益", repo.stMonthTermSummary.dAvgYield.ToString("F2"), 5, true, false, 320, 32);
+            termSection.AddItemInfo("平均日盈利", repo.stDayTermSummary.dAvgProfit.ToString("F2"), 6, true, false, 320, 32);
+            termSection.AddItemInfo("平均周盈利", repo.stWeekTermSummary.dAvgProfit.ToString("F2"), 6, true, false, 320, 32);
+            termSection.AddItemInfo("平均月盈利", repo.stMonthTermSummary.dAvgProfit.ToString("F2"), 6, true, false, 320, 32);
+            termSection.AddItemInfo("平均日亏损", repo.stDayTermSummary.dAvgLoss.ToString("F2"), 7, true, false, 320, 32);
+            termSection.AddItemInfo("平均周亏损", repo.stWeekTermSummary.dAvgLoss.ToString("F2"), 7, true, false, 320, 32);
+            termSection.AddItemInfo("平均月亏损", repo.stMonthTermSummary.dAvgLoss.ToString("F2"), 7, true, false, 320, 32);
+            termSection.AddItemInfo("最大日盈利", repo.stDayTermSummary.dMaxProfit.ToString("F2"), 8, true, false, 320, 32);
+            termSection.AddItemInfo("最大周盈利", repo.stWeekTermSummary.dMaxProfit.ToString("F2"), 8, true, false, 320, 32);
+            termSection.AddItemInfo("最大月盈利", repo.stMonthTermSummary.dMaxProfit.ToString("F2"), 8, true, false, 320, 32);
+            termSection.AddItemInfo("最大日盈利时间", repo.stDayTermSummary.nMaxProfitTime.UnixMillTimeToSecFormatString(true), 9, false, false, 320, 32);
+            termSection.AddItemInfo("最大周盈利时间", repo.stWeekTermSummary.nMaxProfitTime.UnixMillTimeToSecFormatString(true), 9, false, false, 320, 32);
+            termSection.AddItemInfo("最大月盈利时间", repo.stMonthTermSummary.nMaxProfitTime.UnixMillTimeToSecFormatString(true), 9, false, false, 320, 32);
+            termSection.AddItemInfo("最大日亏损", repo.stDayTermSummary.dMaxLoss.ToString("F2"), 10, true, false, 320, 32);
+            termSection.AddItemInfo("最大周亏损", repo.stWeekTermSummary.dMaxLoss.ToString("F2"), 10, true, false, 320, 32);
+            termSection.AddItemInfo("最大月亏损", repo.stMonthTermSummary.dMaxLoss.ToString("F2"), 10, true, false, 320, 32);
+            termSection.AddItemInfo("最大日亏损时间", repo.stDayTermSummary.nMaxLossTime.UnixMillTimeToSecFormatString(true), 11, false, false, 320, 32);
+            termSection.AddItemInfo("最大周亏损时间", repo.stWeekTermSummary.nMaxLossTime.UnixMillTimeToSecFormatString(true), 11, false, false, 320, 32);
+            termSection.AddItemInfo("最大月亏损时间", repo.stMonthTermSummary.nMaxLossTime.UnixMillTimeToSecFormatString(true), 11, false, false, 320, 32);
 
-            return re2;
+            return reportTable;
         }
 
         public List<LegendItem> GetStageProfitToolInfo(int index, int seriesIndex, double xValue)
