@@ -271,11 +271,11 @@ namespace BriviVik.Modules.Rpt.Views
                 return;
             }
             var lstr = ControlModel.CalcSettingBackup.GetLatestSettingKeys();
-            bool bn = ControlModel.CalcSettingBackup.EnableLatestSettings;
+            bool bEnableLatest = ControlModel.CalcSettingBackup.EnableLatestSettings;
             for (int i = 0; i < m_NCols.Count && i < lstr.Count; i++)
             {
                 m_NCols[i].Caption = lstr[i];
-                m_NCols[i].Visible = bn;
+                m_NCols[i].Visible = bEnableLatest;
             }
         }
         private void BindData()

@@ -340,12 +340,12 @@ namespace ZenleTec.Modules.Rpt.Views
         }
         public bool Delete_Executed(object obj)
         {
-            bool b=false;
+            bool bDeleted=false;
             if (!(obj is IList<object>) || CombiRptList.Count < 1)
-                return b;
+                return bDeleted;
 
             if (!CheckCanChangeItem())
-                return b;
+                return bDeleted;
             Dictionary<COutlineTreeUnitReportData, List<int>> keyValues = new Dictionary<COutlineTreeUnitReportData, List<int>>();
             //利用list<int>的List去掉id为不为0和不为0的合计项用于判断是否此合计项需要拆开并删除子节点，以及此合计报告是否是否还有数据
             //如果此合计报告删除子列表后无子节点则删除删除此报告 
@@ -390,10 +390,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
             }
              if (keyValues.Count < 1)
-                return b;
+                return bDeleted;
             //对每个子节点key删除值进行排序顺序删除
             WorkspaceIsChanged = true;
-            b = true;
+            bDeleted = true;
             foreach (KeyValuePair<COutlineTreeUnitReportData, List<int>> kv in keyValues)
             {
                 // Indexes are removed from highest to lowest so each RemoveAt leaves the positions
@@ -496,7 +496,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 TotalReportData = null;
                 RefreshTotalAction?.Invoke();
                 BeginDate = EndDate = DateTime.MinValue;
-                return b;
+                return bDeleted;
             }
 
             //清空并重置剩余报告单元index底
@@ -512,14 +512,14 @@ namespace ZenleTec.Modules.Rpt.Views
                 TotalReportData = null;
                 RefreshTotalAction?.Invoke();
                 BeginDate = EndDate = DateTime.MinValue;
-                return b;
+                return bDeleted;
             }
             // When new data sources are pending, the summary is left to the code that adds them
             // rather than recalculated here.
             if(m_bHaveNewDataSource==false)
                 BeginCalculate();
 
-            return b;
+            return bDeleted;
         }
         #endregion
         #region 报告综合处理
