@@ -432,15 +432,15 @@ namespace ZenleTec.Modules.Rpt.Views
                 groups.Sort((a, b) => a.description.CompareTo(b.description));
                 var tmpGroup = new List<CBasicDataSettingGroup>(groups.Count);
                 var tagToGroupItems = new Dictionary<string, CBasicDataSettingGroup>();
-                foreach (var item0 in groups)
+                foreach (var groupInfo in groups)
                 {
                     // One header row per tag; repeated tags only contribute child rows in the pass
                     // below.
-                    if (tagToGroupItems.ContainsKey(item0.tag))
+                    if (tagToGroupItems.ContainsKey(groupInfo.tag))
                         continue;
 
-                    var item = new CBasicDataSettingGroup(item0, Guid.Empty) { Code = item0.tag, Desc = item0.tag };
-                    tagToGroupItems.Add(item0.tag, item);
+                    var item = new CBasicDataSettingGroup(groupInfo, Guid.Empty) { Code = groupInfo.tag, Desc = groupInfo.tag };
+                    tagToGroupItems.Add(groupInfo.tag, item);
                     tmpGroup.Add(item);
                 }
                 tmpGroup.Sort((a, b) => a.TagPrio.CompareTo(b.TagPrio));
@@ -448,10 +448,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 // Second pass adds the real group rows beneath their tag rows: each row takes the
                 // tag row's UID as parent and its TagPrio, so child rows follow all tag rows in
                 // the list.
-                foreach (var item0 in info.groupInfos)
-                    if (tagToGroupItems.TryGetValue(item0.tag, out var add))
+                foreach (var groupInfo in info.groupInfos)
+                    if (tagToGroupItems.TryGetValue(groupInfo.tag, out var add))
                     {
-                        var item = new CBasicDataSettingGroup(item0, add.UID) { TagPrio = add.TagPrio };
+                        var item = new CBasicDataSettingGroup(groupInfo, add.UID) { TagPrio = add.TagPrio };
                         tmpGroup.Add(item);
                     }
 
@@ -582,21 +582,21 @@ namespace ZenleTec.Modules.Rpt.Views
                 info.groupInfos.Sort((a, b) => a.description.CompareTo(b.description));
                 var tmpGroup = new List<CBasicDataSettingGroup>(info.groupInfos.Count);
                 var tagToGroupItems = new Dictionary<string, CBasicDataSettingGroup>();
-                foreach (var item0 in info.groupInfos)
+                foreach (var groupInfo in info.groupInfos)
                 {
-                    if (tagToGroupItems.ContainsKey(item0.tag))
+                    if (tagToGroupItems.ContainsKey(groupInfo.tag))
                         continue;
 
-                    var item = new CBasicDataSettingGroup(item0, Guid.Empty) { Code = item0.tag, Desc = item0.tag };
-                    tagToGroupItems.Add(item0.tag, item);
+                    var item = new CBasicDataSettingGroup(groupInfo, Guid.Empty) { Code = groupInfo.tag, Desc = groupInfo.tag };
+                    tagToGroupItems.Add(groupInfo.tag, item);
                     tmpGroup.Add(item);
                 }
                 tmpGroup.Sort((a, b) => a.TagPrio.CompareTo(b.TagPrio));
 
-                foreach (var item0 in info.groupInfos)
-                    if (tagToGroupItems.TryGetValue(item0.tag, out var add))
+                foreach (var groupInfo in info.groupInfos)
+                    if (tagToGroupItems.TryGetValue(groupInfo.tag, out var add))
                     {
-                        var item = new CBasicDataSettingGroup(item0, add.UID) { TagPrio = add.TagPrio };
+                        var item = new CBasicDataSettingGroup(groupInfo, add.UID) { TagPrio = add.TagPrio };
                         tmpGroup.Add(item);
                     }
 
