@@ -84,67 +84,67 @@ namespace SELREREX.TradeChart
             {
                 // Records per pixel, e.g. 2000 visible records over 500 pixels gives a reach of 4
                 // records each side; integer division makes it 0 when records fit the width.
-                int num1 = RenderContext.GetMaxVisibleRecord() / RenderContext.Width;
-                int num2 = curIndex - num1;
-                int num3 = curIndex + num1;
+                int recordReach = RenderContext.GetMaxVisibleRecord() / RenderContext.Width;
+                int prevIndex = curIndex - recordReach;
+                int nextIndex = curIndex + recordReach;
                 // Clamp the window to the visible records; FirstVisibleRecord and
                 // LastVisibleRecord are 1-based, row indices 0-based.
-                if (num2 < RenderContext.FirstVisibleRecord - 1)
+                if (prevIndex < RenderContext.FirstVisibleRecord - 1)
                 {
-                    num2 = RenderContext.FirstVisibleRecord - 1;
+                    prevIndex = RenderContext.FirstVisibleRecord - 1;
                 }
-                if (num3 > RenderContext.LastVisibleRecord - 1)
-                    num3 = RenderContext.LastVisibleRecord - 1;
+                if (nextIndex > RenderContext.LastVisibleRecord - 1)
+                    nextIndex = RenderContext.LastVisibleRecord - 1;
                 Point crossHairPoint = RenderContext.GetCrossHairPoint();
                 string shapeID = ShapeID;
                 ITBRow row;
                 if (!RenderContext.DataSource.TryGetRow(shapeID, curIndex, out row)) return false;
                 string val = row[shapeID].ToString();
-                double num4 = CommonUtils.ConvertToDouble(val);
+                double value = CommonUtils.ConvertToDouble(val);
                 float x1 = RenderContext.GetX(curIndex);
-                int num5 = RenderContext.GetY(chartDiv.DivID, num4, this, (OverriedCoordinateInfo)null);
+                int pointY = RenderContext.GetY(chartDiv.DivID, value, this, (OverriedCoordinateInfo)null);
 
-                int num6 = num5;
+                int neighbourY = pointY;
                 float x2 = x1;
                 // Fixed 6-pixel hit box width, since one record is narrower than a pixel at this
                 // zoom.
-                float num7 = 6f;
+                float hitWidth = 6f;
                 if ((double)crossHairPoint.X >= (double)x1)
                 {
-                    if (string.Format("{0}", RenderContext.DataSource.Default.GetRow(num3)[ShapeID]) != "")
+                    if (string.Format("{0}", RenderContext.DataSource.Default.GetRow(nextIndex)[ShapeID]) != "")
                     {
                         string shapeID2 = ShapeID;
-                        ITBRow row2 = RenderContext.DataSource.Default.GetRow(num3);
+                        ITBRow row2 = RenderContext.DataSource.Default.GetRow(nextIndex);
                         string val2 = row2[shapeID2].ToString();
-                        double num8 = CommonUtils.ConvertToDouble(val2);
-                        num6 = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, num8, this, (OverriedCoordinateInfo)null));
+                        double nextValue = CommonUtils.ConvertToDouble(val2);
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, nextValue, this, (OverriedCoordinateInfo)null));
                     }
                 }
                 else
                 {
-                    x2 = x1 - num7 / 2f;
-                    if (string.Format("{0}", RenderContext.DataSource.Default.GetRow(num2)[ShapeID]) != "")
+                    x2 = x1 - hitWidth / 2f;
+                    if (string.Format("{0}", RenderContext.DataSource.Default.GetRow(prevIndex)[ShapeID]) != "")
                     {
                         string shapeID3 = ShapeID;
-                        ITBRow row3 = RenderContext.DataSource.Default.GetRow(num2);
+                        ITBRow row3 = RenderContext.DataSource.Default.GetRow(prevIndex);
                         string val3 = row3[shapeID3].ToString();
-                        double num9 = CommonUtils.ConvertToDouble(val3);
-                        num6 = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, num9, this, (OverriedCoordinateInfo)null));
+                        double prevValue = CommonUtils.ConvertToDouble(val3);
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, prevValue, this, (OverriedCoordinateInfo)null));
                     }
                 }
                 RectangleF rect1 = new RectangleF();
                 if (this.LineType == LineType.Bar)
                 {
-                    //num5是纵坐标的位置，黑色区域的点击不会被选中，这里改成脉柱底部
+                    //pointY是纵坐标的位置，黑色区域的点击不会被选中，这里改成脉柱底部
                     double startVal = (int)chartDiv.GetMinValue(0);
                     float y = (float)RenderContext.GetY(chartDiv.DivID, startVal, this, (OverriedCoordinateInfo)null);
 
-                    rect1 = new RectangleF(x2, num5, num7, y - num5);
+                    rect1 = new RectangleF(x2, pointY, hitWidth, y - pointY);
                 }
-                else if (num6 >= num5)
-                    rect1 = new RectangleF(x2, (float)num5 - num7 / 2f, num7, (float)(num6 - num5 < (double)num7 ? (double)num7 : (double)(num6 - num5) + (double)num7));
+                else if (neighbourY >= pointY)
+                    rect1 = new RectangleF(x2, (float)pointY - hitWidth / 2f, hitWidth, (float)(neighbourY - pointY < (double)hitWidth ? (double)hitWidth : (double)(neighbourY - pointY) + (double)hitWidth));
                 else
-                    rect1 = new RectangleF(x2, (float)num6 - num7 / 2f, num7, (float)(num5 - num6 < (double)num7 ? (double)num7 : (double)(num5 - num6) + (double)num7));
+                    rect1 = new RectangleF(x2, (float)neighbourY - hitWidth / 2f, hitWidth, (float)(pointY - neighbourY < (double)hitWidth ? (double)hitWidth : (double)(pointY - neighbourY) + (double)hitWidth));
                 if (rect1.Contains((PointF)crossHairPoint))
                 {
                     this.IsSelected = true;
@@ -159,11 +159,11 @@ namespace SELREREX.TradeChart
 
                 string shapeID = ShapeID;
                 string val = row[shapeID].ToString();
-                double num = CommonUtils.ConvertToDouble(val);
+                double value = CommonUtils.ConvertToDouble(val);
                 float x = RenderContext.GetX(curIndex);
-                int y = (int)(float)RenderContext.GetY(chartDiv.DivID, num, this, (OverriedCoordinateInfo)null);                
+                int y = (int)(float)RenderContext.GetY(chartDiv.DivID, value, this, (OverriedCoordinateInfo)null);                
                 Point crossHairPoint = RenderContext.GetCrossHairPoint();
-                int num1 = 0;
+                int neighbourY = 0;
                 float x1 = x;
                 // Right of the point, test the segment to the next record; left of it, the segment
                 // from the previous record, shifted one bar width left.
@@ -176,12 +176,12 @@ namespace SELREREX.TradeChart
                         string shapeID1 = ShapeID;
                         ITBRow row1 = RenderContext.DataSource.Default.GetRow(curIndex + 1);
                         string val1 = row1[shapeID1].ToString();
-                        double num2 = CommonUtils.ConvertToDouble(val1);
-                        num1 = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, num2, this, (OverriedCoordinateInfo)null));
+                        double neighbourValue = CommonUtils.ConvertToDouble(val1);
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, neighbourValue, this, (OverriedCoordinateInfo)null));
                     }
                     else
                     {
-                        num1 = y;
+                        neighbourY = y;
                     }
                 }
                 else
@@ -192,11 +192,11 @@ namespace SELREREX.TradeChart
                         string shapeID1 = ShapeID;
                         row = RenderContext.DataSource.Default.GetRow(curIndex - 1);
                         string val1 = row[shapeID1].ToString();
-                        double num2 = CommonUtils.ConvertToDouble(val1);
-                        num1 = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, num2, this, (OverriedCoordinateInfo)null));
+                        double neighbourValue = CommonUtils.ConvertToDouble(val1);
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, neighbourValue, this, (OverriedCoordinateInfo)null));
                     }
                     else
-                        num1 = y;
+                        neighbourY = y;
                 }
 
                 RectangleF rect1 = new RectangleF();
@@ -210,12 +210,12 @@ namespace SELREREX.TradeChart
                 {
                     // Line boxes get 2 pixels of padding on each side and a minimum height of 4,
                     // so flat segments stay clickable.
-                    if (num1 >= y)
+                    if (neighbourY >= y)
                         rect1 = new RectangleF(x1, (float)(y - 2),
-                            RenderContext.XScalePixel, (float)(num1 - y < 4 ? 4 : num1 - y + 4));
+                            RenderContext.XScalePixel, (float)(neighbourY - y < 4 ? 4 : neighbourY - y + 4));
                     else
-                        rect1 = new RectangleF(x1, (float)(num1 - 2),
-                            RenderContext.XScalePixel, (float)(y - num1 < 4 ? 4 : y - num1 + 4));
+                        rect1 = new RectangleF(x1, (float)(neighbourY - 2),
+                            RenderContext.XScalePixel, (float)(y - neighbourY < 4 ? 4 : y - neighbourY + 4));
                 }
                 if (rect1.Contains((PointF)crossHairPoint))
                 {
