@@ -629,7 +629,7 @@ namespace SELREREX.TradeChart
             // N=5, m_fTick=0 gives n=4 and xstep=24.25, so the first candidate not below it is 25.
             // That yields Step=25, SMin=0 and SMax=100, which covers 97, and the method returns 1.
             int[] xm = { 10, 12, 15, 16, 20, 25, 30, 40, 50, 60, 75, 80, 100, 120, 150 };
-            int num = xm.Length;
+            int candidateCount = xm.Length;
             // A range that overflows to infinity cannot be divided into steps, so no scale is
             // produced.
             if (double.IsInfinity(XMax - XMin))
@@ -689,8 +689,8 @@ namespace SELREREX.TradeChart
                 }
                 int i;
                 // Selects the first candidate at least as large as the normalized step. If none
-                // is, i ends at num.
-                for (i = 0; i < num && xstep > (double)xm[i]; i++)
+                // is, i ends at candidateCount.
+                for (i = 0; i < candidateCount && xstep > (double)xm[i]; i++)
                 {
                     ;//找到当前需要搜索的单元的初始值xm[i]
                 }
@@ -720,7 +720,7 @@ namespace SELREREX.TradeChart
                         Step = Step * ((double)n / (double)(N - 1));//又直接根据最精确的N段在重新计算步长
                         return 1;//搜索结束返回
                     }
-                    if (++i < num)//如果XMax大于SMax的话，而一次XMax<=SMax，因此这里应该是在搜索大后面的逐渐增大的步长
+                    if (++i < candidateCount)//如果XMax大于SMax的话，而一次XMax<=SMax，因此这里应该是在搜索大后面的逐渐增大的步长
                     {
                         continue;
                     }

@@ -43,10 +43,10 @@ namespace SELREREX.TradeChart
                         // screen.
                         if (Graph.DataSource.Default.RowCount > 0)
                         {
-                            int num = Graph.LastVisibleRecord - Graph.FirstVisibleRecord;
-                            // Example: visible records 11 to 31 give num 20 and index 10 + 10 =
+                            int visibleSpan = Graph.LastVisibleRecord - Graph.FirstVisibleRecord;
+                            // Example: visible records 11 to 31 give visibleSpan 20 and index 10 + 10 =
                             // 20, a zero-based row.
-                            int index = (Graph.FirstVisibleRecord - 1) + (num / 2);
+                            int index = (Graph.FirstVisibleRecord - 1) + (visibleSpan / 2);
                             var chartArea = Graph.DicChartDiv[OwnedDivID];
                             double p1 = Convert.ToDouble(Graph.DataSource.Default.GetRow(index)[Graph.XScaleField]);
                             double p1v = PointList[0].Value;
@@ -196,8 +196,8 @@ namespace SELREREX.TradeChart
         {
             if (Graph.DataSource.Default.RowCount > 0)
             {
-                int num = Graph.LastVisibleRecord - Graph.FirstVisibleRecord;
-                int index = (Graph.FirstVisibleRecord - 1) + (num / 2);
+                int visibleSpan = Graph.LastVisibleRecord - Graph.FirstVisibleRecord;
+                int index = (Graph.FirstVisibleRecord - 1) + (visibleSpan / 2);
                 var chartArea = Graph.DicChartDiv[OwnedDivID];
                 double p1 = Convert.ToDouble(Graph.DataSource.Default.GetRow(index)[Graph.XScaleField]);
                 PointList.Clear();

@@ -104,9 +104,9 @@ namespace SELREREX.TradeChart
         {
             if (Graph.DataSource.Default.RowCount > 0)
             {
-                int num = Graph.GetIndexByPoint(mp);
+                int index = Graph.GetIndexByPoint(mp);
                 double d = Graph.GetValueByPoint(mp);
-                double p1 = Convert.ToDouble(Graph.DataSource.Default.GetRow(num)[Graph.XScaleField]);
+                double p1 = Convert.ToDouble(Graph.DataSource.Default.GetRow(index)[Graph.XScaleField]);
                 PointList.Clear();
                 PointList.Add(new PlotMark(0, p1, d));
                 return true;

@@ -563,17 +563,17 @@ namespace SELREREX.TradeChart
             {
                 var crossPoint = GetCrossHairPoint();
                 ChartDiv nextDiv = null;
-                var flag = false;
+                var foundResizeDiv = false;
                 foreach (ChartDiv item in GetSortedChartDivList())
                 {
-                    if (flag)
+                    if (foundResizeDiv)
                     {
                         nextDiv = item;
                         break;
                     }
                     if (item == userResizeDiv)
                     {
-                        flag = true;
+                        foundResizeDiv = true;
                     }
                 }
 

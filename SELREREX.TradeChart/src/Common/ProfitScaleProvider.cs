@@ -168,15 +168,15 @@ namespace SELREREX.TradeChart.Common
         /// </summary>
         private bool IsProbabilityShape(ChartDiv div)
         {
-            bool flag = false;
+            bool isProbability = false;
             
             if (this.ProbabilityShape == null)
             {
-                return flag;
+                return isProbability;
             }
 
-            flag = (RenderContext.GetDivByShapeID(ProbabilityShape.ShapeID) is ChartDiv divData && divData.DivID == div.DivID) ? true : false;
-            return flag;
+            isProbability = (RenderContext.GetDivByShapeID(ProbabilityShape.ShapeID) is ChartDiv divData && divData.DivID == div.DivID) ? true : false;
+            return isProbability;
         }
         /// <summary>
         /// On the probability panel the horizontal line and Y tip are skipped and the up/down
@@ -193,11 +193,11 @@ namespace SELREREX.TradeChart.Common
                 return;
             }
 
-            bool flag = IsProbabilityShape(div);
+            bool isProbability = IsProbabilityShape(div);
 
             Point crossPoint = RenderContext.GetCrossHairPoint();
 
-            if (!flag)
+            if (!isProbability)
             {
                 crossPoint.Y = RenderContext.CrossHairY;
                 // The horizontal line and Y tip appear only between the title and the X scale.
@@ -242,7 +242,7 @@ namespace SELREREX.TradeChart.Common
 
             //draw percent
 
-            if (flag)
+            if (isProbability)
             {
                 var rowObject = RenderContext.DataSource.Default.GetRow(RenderContext.CrossStopIndex);
 
@@ -283,7 +283,7 @@ namespace SELREREX.TradeChart.Common
         /// </summary>
         public override void PaintScale(Graphics g, ChartDiv div)
         {
-            bool flag = IsProbabilityShape(div);
+            bool isProbability = IsProbabilityShape(div);
 
             int y = div.DisplayRectangle.Y + div.DisplayRectangle.Height;
 
@@ -355,7 +355,7 @@ namespace SELREREX.TradeChart.Common
             }
 
             //post probability chart , RRG need skip draw the baseline
-            if (!flag)
+            if (!isProbability)
             {
                 float ybaseValue = RenderContext.GetY(div.DivID, div.LeftYScale.PercentBaseValue);
                 RenderContext.DrawLine(g, GdiHelper.ForeColor, 1, dash, RenderContext.ChartLeftAreaWidth, ybaseValue, RenderContext.Width - RenderContext.ChartRightAreaWidth, ybaseValue);
