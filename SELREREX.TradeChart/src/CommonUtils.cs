@@ -88,8 +88,7 @@ namespace SELREREX.TradeChart
             {
                 fs |= FontStyle.Strikeout;
             }
-            Font font = new Font(familyName, (float)fontSize, fs, unit);
-            return font;
+            return new Font(familyName, (float)fontSize, fs, unit);
         }
 
         private static float f1 = DPIHelper.DpiX(1);

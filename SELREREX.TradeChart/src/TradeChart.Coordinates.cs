@@ -265,8 +265,7 @@ namespace SELREREX.TradeChart
                 return 0;
             }
             double unitCP = delta / workspaceY;
-            double v = max - (y - div.TitleHeight - div.DisplayRectangle.Y) * unitCP;
-            return v;
+            return max - (y - div.TitleHeight - div.DisplayRectangle.Y) * unitCP;
         }
 
         private double GetLogPrice(int divID, int y, int zOrder)
@@ -285,8 +284,7 @@ namespace SELREREX.TradeChart
             double unitCP = workspaceY / logDelta;
             // Example: max 100, min 10, height 200 and a row 100 px below the title gives exp(ln
             // 100 - 0.5 * ln 10), which is about 31.6.
-            double v = Math.Exp(Math.Log(max) - (y - div.TitleHeight - div.DisplayRectangle.Y) / unitCP);
-            return v;
+            return Math.Exp(Math.Log(max) - (y - div.TitleHeight - div.DisplayRectangle.Y) / unitCP);
 
         }
 
@@ -353,8 +351,7 @@ namespace SELREREX.TradeChart
                 pixels = 200;
             }            
             int spacePoints = (int)(pixels / this.XScalePixel);
-            int realPoints = this.GetMaxVisibleRecord() - spacePoints;
-            return realPoints;
+            return this.GetMaxVisibleRecord() - spacePoints;
         }
 
         /// <summary>

@@ -1312,8 +1312,7 @@ namespace SELREREX.TradeChart
                     break;
                 }
             }
-            var result = new Tuple<CandleShape, int>(candleShape, candleDiv.DivID);
-            return result;
+            return new Tuple<CandleShape, int>(candleShape, candleDiv.DivID);
         }
 
         public int GetX(int pos)

@@ -124,8 +124,7 @@ namespace SELREREX.TradeChart.Common
                 record[r] = Record[r];
             }
 
-            var num = RecordCount;
-            record[num] = listSourceRowIndex;
+            record[RecordCount] = listSourceRowIndex;
             Record = record;
         }
 
