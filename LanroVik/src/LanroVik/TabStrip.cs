@@ -451,8 +451,7 @@ namespace LanroVik
             }
             
             // The selected tab is drawn last so its fill and border cover its neighbours.
-            var ordered = tabButtons.Values.OrderBy(it => it.IsSelected);
-            return ordered;
+            return tabButtons.Values.OrderBy(it => it.IsSelected);
         }
 
         void HandleMouseEvents(MouseEventArgs e, bool isMouseDown)
