@@ -634,8 +634,7 @@ namespace BelriVia.Core.View.Page
 
         public bool GetWorkspaceIsChanged()
         {
-            var isChanged = GetWorkspaceIsChanged(Text, false);
-            return isChanged;
+            return GetWorkspaceIsChanged(Text, false);
         }
         /// <summary>
         /// 保存工作区且 silent
@@ -1105,9 +1104,7 @@ namespace BelriVia.Core.View.Page
                 return new BaseUserControl[0];
             }
 
-            var controls = (from x in this.tabbedView1.Documents select x.Control).OfType<BaseUserControl>().ToArray();
-
-            return controls;
+            return (from x in this.tabbedView1.Documents select x.Control).OfType<BaseUserControl>().ToArray();
         }
 
         private IEnumerable<BaseUserControl> GetAllComponents()
@@ -1118,8 +1115,7 @@ namespace BelriVia.Core.View.Page
             }
 
             // Unlike GetAllDockedControls, this also includes floating documents.
-            var controls = (from x in this.tabbedView1.Documents.Concat(this.tabbedView1.FloatDocuments ?? Enumerable.Empty<BaseDocument>()) select x.Control).OfType<BaseUserControl>().ToArray();
-            return controls;
+            return (from x in this.tabbedView1.Documents.Concat(this.tabbedView1.FloatDocuments ?? Enumerable.Empty<BaseDocument>()) select x.Control).OfType<BaseUserControl>().ToArray();
         }
 
         public BaseUserControl AddModulePane(ModuleItem moduleItem, DocumentGroup documentGroup = null, System.Windows.Forms.UserControl control = null)

@@ -476,9 +476,7 @@ namespace BelriVia.Core.ViewModel.Common
 
         private List<ENotifyMsgType> GetMsgCenterSettings()
         {
-            var msgTypeList = Serializer.XmlDeserializerFromFile<List<ENotifyMsgType>>(SystemConfig.MsgCenterSettingsFile);
-            
-            return msgTypeList;
+            return Serializer.XmlDeserializerFromFile<List<ENotifyMsgType>>(SystemConfig.MsgCenterSettingsFile);
         }
 
         #endregion
