@@ -102,7 +102,7 @@ namespace SELREREX.TradeChart
                 string val = row[shapeID].ToString();
                 double value = CommonUtils.ConvertToDouble(val);
                 float x1 = RenderContext.GetX(curIndex);
-                int pointY = RenderContext.GetY(chartDiv.DivID, value, this, (OverriedCoordinateInfo)null);
+                int pointY = RenderContext.GetY(chartDiv.DivID, value, this, null);
 
                 int neighbourY = pointY;
                 float x2 = x1;
@@ -117,7 +117,7 @@ namespace SELREREX.TradeChart
                         ITBRow row2 = RenderContext.DataSource.Default.GetRow(nextIndex);
                         string val2 = row2[shapeID2].ToString();
                         double nextValue = CommonUtils.ConvertToDouble(val2);
-                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, nextValue, this, (OverriedCoordinateInfo)null));
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, nextValue, this, null));
                     }
                 }
                 else
@@ -129,7 +129,7 @@ namespace SELREREX.TradeChart
                         ITBRow row3 = RenderContext.DataSource.Default.GetRow(prevIndex);
                         string val3 = row3[shapeID3].ToString();
                         double prevValue = CommonUtils.ConvertToDouble(val3);
-                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, prevValue, this, (OverriedCoordinateInfo)null));
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, prevValue, this, null));
                     }
                 }
                 RectangleF rect1 = new RectangleF();
@@ -137,7 +137,7 @@ namespace SELREREX.TradeChart
                 {
                     //pointY是纵坐标的位置，黑色区域的点击不会被选中，这里改成脉柱底部
                     double startVal = (int)chartDiv.GetMinValue(0);
-                    float y = (float)RenderContext.GetY(chartDiv.DivID, startVal, this, (OverriedCoordinateInfo)null);
+                    float y = (float)RenderContext.GetY(chartDiv.DivID, startVal, this, null);
 
                     rect1 = new RectangleF(x2, pointY, hitWidth, y - pointY);
                 }
@@ -161,7 +161,7 @@ namespace SELREREX.TradeChart
                 string val = row[shapeID].ToString();
                 double value = CommonUtils.ConvertToDouble(val);
                 float x = RenderContext.GetX(curIndex);
-                int y = (int)(float)RenderContext.GetY(chartDiv.DivID, value, this, (OverriedCoordinateInfo)null);                
+                int y = (int)(float)RenderContext.GetY(chartDiv.DivID, value, this, null);                
                 Point crossHairPoint = RenderContext.GetCrossHairPoint();
                 int neighbourY = 0;
                 float x1 = x;
@@ -177,7 +177,7 @@ namespace SELREREX.TradeChart
                         ITBRow row1 = RenderContext.DataSource.Default.GetRow(curIndex + 1);
                         string val1 = row1[shapeID1].ToString();
                         double neighbourValue = CommonUtils.ConvertToDouble(val1);
-                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, neighbourValue, this, (OverriedCoordinateInfo)null));
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, neighbourValue, this, null));
                     }
                     else
                     {
@@ -193,7 +193,7 @@ namespace SELREREX.TradeChart
                         row = RenderContext.DataSource.Default.GetRow(curIndex - 1);
                         string val1 = row[shapeID1].ToString();
                         double neighbourValue = CommonUtils.ConvertToDouble(val1);
-                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, neighbourValue, this, (OverriedCoordinateInfo)null));
+                        neighbourY = Convert.ToInt32(RenderContext.GetY(chartDiv.DivID, neighbourValue, this, null));
                     }
                     else
                         neighbourY = y;
@@ -204,7 +204,7 @@ namespace SELREREX.TradeChart
                 {
                     // Bar box is one bar wide, centred, from the value down to the div minimum.
                     rect1 = new RectangleF(x1 - RenderContext.XScalePixel / 2f, y, RenderContext.XScalePixel,
-                        RenderContext.GetY(chartDiv.DivID, (int)chartDiv.GetMinValue(0), this, (OverriedCoordinateInfo)null) - (float)y);
+                        RenderContext.GetY(chartDiv.DivID, (int)chartDiv.GetMinValue(0), this, null) - (float)y);
                 }
                 else
                 {

@@ -94,7 +94,7 @@ namespace SELREREX.TradeChart
 
         public int GetY(int divID, double chartValue)
         {
-            return GetY(divID, chartValue, (BaseShape)null);
+            return GetY(divID, chartValue, null);
         }
 
         public Pen GetPen(Color color)

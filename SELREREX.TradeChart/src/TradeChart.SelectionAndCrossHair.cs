@@ -363,28 +363,28 @@ namespace SELREREX.TradeChart
                                     {
                                         var scopeY = lowDiff + gap1;
                                         gap1 += 30;
-                                        topY = (int)scopeY - 1;
+                                        topY = scopeY - 1;
                                         buttomY = topY + height * 5 / 4 + 1;
                                     }
                                     else if (item1.Direct == EDirect.Sell && item1.PsType == EPositionType.Cover)
                                     {
                                         var scopeY = heightDiff - gap;
                                         gap += 30;
-                                        topY = (int)scopeY - height * 5 / 4 - 1;
+                                        topY = scopeY - height * 5 / 4 - 1;
                                         buttomY = topY + height * 5 / 4 + 1;
                                     }
                                     else if (item1.Direct == EDirect.Sell && item1.PsType == EPositionType.Open)
                                     {
                                         var scopeY = heightDiff - gap;
                                         gap += 30;
-                                        topY = (int)scopeY - height * 3 / 2 - 1;
+                                        topY = scopeY - height * 3 / 2 - 1;
                                         buttomY = topY + height * 3 / 2 + 1;
                                     }
                                     else if (item1.Direct == EDirect.Buy && item1.PsType == EPositionType.Cover)
                                     {
                                         var scopeY = lowDiff + gap1;
                                         gap1 += 30;
-                                        topY = (int)scopeY - 1;
+                                        topY = scopeY - 1;
                                         buttomY = topY + height * 3 / 2 + 1;
                                     }
                                     if (topY >= div.DisplayRectangle.Y &&
