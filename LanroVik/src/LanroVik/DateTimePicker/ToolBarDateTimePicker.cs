@@ -134,7 +134,7 @@ namespace LanroVik.DateTimePicker
             set
             {
                 base.BackColor = value;
-                ((Control)dropDownItem).BackColor = value;
+                dropDownItem.BackColor = value;
                 dropDownItem.DateContainer.BackColor = value;
                 dropDownItem.TimeContainer.BackColor = value;
             }
@@ -163,7 +163,7 @@ namespace LanroVik.DateTimePicker
             set
             {
                 base.ForeColor = value;
-                ((Control)dropDownItem).ForeColor = value;
+                dropDownItem.ForeColor = value;
                 dropDownItem.DateContainer.ForeColor = value;
                 dropDownItem.TimeContainer.ForeColor = value;
             }
@@ -337,7 +337,7 @@ namespace LanroVik.DateTimePicker
 
         protected override void CreateDropDown()
         {
-            DropDownContainer = new TBDropDown((TBDropDownItem)dropDownItem);
+            DropDownContainer = new TBDropDown(dropDownItem);
         }
 
         protected override void OnPaint(PaintEventArgs pe)
