@@ -540,7 +540,7 @@ namespace CalvaVia.ViewModel
 
             // The flags combine, so a workspace with both screening and trade units reports both
             // bits.
-            foreach (object obj in (List<object>)page.GetModuleList())
+            foreach (object obj in page.GetModuleList())
             {
                 if (obj is ScreenGoodsForm)
                 {
