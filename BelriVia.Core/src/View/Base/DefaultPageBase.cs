@@ -399,10 +399,10 @@ namespace BelriVia.Core.View.Base
                 if (String.Compare(moduleItem.ModuleClass, ModuleItemConstant.TradeUnitView.ModuleClass) == 0)
                 {
                     string newXml;
-                    var dictionary = workSpaceService.UpdateRefIDOnTradeUnit(moduleItem.SettingsXml, out newXml);
+                    var refIdMap = workSpaceService.UpdateRefIDOnTradeUnit(moduleItem.SettingsXml, out newXml);
                     moduleItem.SettingsXml = newXml;
 
-                    foreach (var keyValuePair in dictionary)
+                    foreach (var keyValuePair in refIdMap)
                     {
                         // If two modules report the same key, the first mapping wins.
                         if (!newOldRefDic.ContainsKey(keyValuePair.Key))
@@ -412,10 +412,10 @@ namespace BelriVia.Core.View.Base
                 else if(String.Compare(moduleItem.ModuleClass, ModuleItemConstant.SuperChart.ModuleClass) == 0)
                 {
                     string newXml;
-                    var dictionary = workSpaceService.UpdateRefIDOnKChart(moduleItem.SettingsXml, out newXml);
+                    var refIdMap = workSpaceService.UpdateRefIDOnKChart(moduleItem.SettingsXml, out newXml);
                     moduleItem.SettingsXml = newXml;
 
-                    foreach (var keyValuePair in dictionary)
+                    foreach (var keyValuePair in refIdMap)
                     {
                         if (!newOldRefDic.ContainsKey(keyValuePair.Key))
                             newOldRefDic.Add(keyValuePair.Key, keyValuePair.Value);

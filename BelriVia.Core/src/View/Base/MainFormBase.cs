@@ -974,7 +974,7 @@ namespace BelriVia.Core.View.Base
         /// </summary>
         public bool AllPageIsClosed(Form closingForm = null)
         {
-            int num = 0;
+            int visibleCount = 0;
             try
             {
                 for (int i = 0; i < this.xtraTabbedMdiManager1.Pages.Count; ++i)
@@ -983,19 +983,19 @@ namespace BelriVia.Core.View.Base
                     if (xtraMdiTabPage.PageVisible && xtraMdiTabPage.MdiChild != closingForm)
                     {
                         if (xtraMdiTabPage.MdiChild.Visible && !xtraMdiTabPage.MdiChild.IsDisposed)
-                            ++num;
+                            ++visibleCount;
                     }
                 }
                 foreach (Form floatForm in this.xtraTabbedMdiManager1.FloatForms)
                 {
                     if (floatForm.Visible)
-                        ++num;
+                        ++visibleCount;
                 }
             }
             catch
             {
             }
-            return num <= 1;
+            return visibleCount <= 1;
         }
 
         public List<Form> GetAllPageForm()
