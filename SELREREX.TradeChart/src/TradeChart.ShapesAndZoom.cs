@@ -1346,7 +1346,7 @@ namespace SELREREX.TradeChart
 
             // Convert.ToInt32 throws on NaN, infinity or values outside the int range, so those
             // cases return 0 instead of failing the paint.
-            if (double.IsNaN(deltaVal) || Double.IsInfinity(deltaVal) || deltaVal > 2147483647 || deltaVal < -2147483648)
+            if (double.IsNaN(deltaVal) || Double.IsInfinity(deltaVal) || deltaVal > int.MaxValue || deltaVal < int.MinValue)
             {//deltaVal在转int时，如果数值无穷大会报错
                 return 0;
             }
