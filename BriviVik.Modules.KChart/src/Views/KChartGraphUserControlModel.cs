@@ -4897,29 +4897,29 @@ namespace BriviVik.Modules.KChart.Views
                 {
                     var ValueAry = plotitems[LKLineDateTime];
                     DateTime RefDateTime = LKLineDateTime.LongDateToDateTimeWithMS();
-                    foreach (var val in ValueAry)
+                    foreach (var strategyEntry in ValueAry)
                     {
-                        foreach (var val1 in val.Value)
+                        foreach (var plotEntry in strategyEntry.Value)
                         {
                             string ValType = "", ValVal = "";
                             // Any other item type is written with empty type and value fields.
-                            switch (val1.Value.nType)
+                            switch (plotEntry.Value.nType)
                             {
                                 case NativePlotItemType.Bool:
                                     ValType = "Bool";
-                                    ValVal = val1.Value.bBoolValue.ToString();
+                                    ValVal = plotEntry.Value.bBoolValue.ToString();
                                     break;
                                 case NativePlotItemType.Numeric:
                                     ValType = "Numeric";
-                                    ValVal = val1.Value.dDoubleValue.ToString();
+                                    ValVal = plotEntry.Value.dDoubleValue.ToString();
                                     break;
                                 case NativePlotItemType.String:
                                     ValType = "String";
-                                    ValVal = val1.Value.strStringValue;
+                                    ValVal = plotEntry.Value.strStringValue;
                                     break;
                             }
-                            sw.WriteLine(DataFormat, RefDateTime, val.Key, val1.Key, ValType, ValVal,
-                                         (int)val1.Value.dLocator, val1.Value.nColor);
+                            sw.WriteLine(DataFormat, RefDateTime, strategyEntry.Key, plotEntry.Key, ValType, ValVal,
+                                         (int)plotEntry.Value.dLocator, plotEntry.Value.nColor);
                         }
                     }
                 }

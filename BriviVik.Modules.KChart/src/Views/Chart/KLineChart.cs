@@ -4315,19 +4315,19 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 return;
             }
             string value = Convert.ToString(shapevalue);
-            double result2 = 0;
+            double number = 0;
             // Only text containing a decimal point is reformatted, so integer values keep their
             // original text.
             if (value.LastIndexOf('.') >= 0)
             {
-                if (double.TryParse(value, out result2))
+                if (double.TryParse(value, out number))
                 {
                     ChartDiv chartDiv = shape.GetChartDiv();
                     // The main div rounds to the chart precision and other divs to the right Y
                     // axis digits; a value of 3.14159 with 2 digits shows as "3.14".
                     int digit = chartDiv.IsMain ? chartDiv.Precision : chartDiv.RightYScale.Digit;
 
-                    value = result2.ToString("F" + digit);
+                    value = number.ToString("F" + digit);
                 }
             }
             var tip = new IndexTooltip

@@ -944,8 +944,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
         public IEnumerable<string> GetStrategys()
         {
             List<NativeStrategyInfo> strategyInfos = new List<NativeStrategyInfo>();
-            bool flag = tradeSolutionService.TradeSolution.GetStrategySetting(ref strategyInfos);
-            if (flag && strategyInfos != null)
+            bool succeeded = tradeSolutionService.TradeSolution.GetStrategySetting(ref strategyInfos);
+            if (succeeded && strategyInfos != null)
             {
                 return strategyInfos.Select(x => x.name);
             }
