@@ -1118,30 +1118,30 @@ namespace BriviVik.Modules.TradeUnit.Services
             // returned.
             if (count > 0)
             {
-                List<int> list = new List<int>(count);
-                nativeError = this.m_Native.AssignmentCodeSeq(tradeunit.ID, count, list);
+                List<int> goodsids = new List<int>(count);
+                nativeError = this.m_Native.AssignmentCodeSeq(tradeunit.ID, count, goodsids);
                 // Goods are attached only when the engine assigned at least one sequence number
-                // per goods item. Sequence number list[k] becomes the ID of the k-th goods.
-                if (NativeErrCode.EN_OK == nativeError.no && list.Count >= count)
+                // per goods item. Sequence number goodsids[k] becomes the ID of the k-th goods.
+                if (NativeErrCode.EN_OK == nativeError.no && goodsids.Count >= count)
                 {
-                    int num = 0;
-                    foreach (GoodsSettingModel current in lsNewGoodsSettings)
+                    int pos = 0;
+                    foreach (GoodsSettingModel setting in lsNewGoodsSettings)
                     {
-                        mapping.AppendTradeGoods(list[num], current);
-                        this.AddTradeUnitAlgoTemplateInfo(tradeunit, current);
-                        num++;
+                        mapping.AppendTradeGoods(goodsids[pos], setting);
+                        this.AddTradeUnitAlgoTemplateInfo(tradeunit, setting);
+                        pos++;
                     }
                     // The mapping is filled before the batch insert. If the insert fails, every
                     // goods just added is removed again, so the mapping never holds goods the
                     // engine rejected.
-                    nativeError = this.m_Native.InsertInstrument(tradeunit.ID, lsNativeSettings, list);
+                    nativeError = this.m_Native.InsertInstrument(tradeunit.ID, lsNativeSettings, goodsids);
                     if (NativeErrCode.EN_OK != nativeError.no)
                     {
-                        num = 0;
-                        foreach (GoodsSettingModel current2 in lsNewGoodsSettings)
+                        pos = 0;
+                        foreach (GoodsSettingModel setting in lsNewGoodsSettings)
                         {
-                            mapping.RemoveTradeGoods(list[num]);
-                            num++;
+                            mapping.RemoveTradeGoods(goodsids[pos]);
+                            pos++;
                         }
                     }
                 }
@@ -1333,9 +1333,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                     // not reach the unit.
                     lsNotExistPrograms.Add(new CTacticSetting(setting));
                     List<NativeStrategyParam> lsParams = new List<NativeStrategyParam>();
-                    foreach (CTacticsParameter current in setting.Parameters)
+                    foreach (CTacticsParameter param in setting.Parameters)
                     {
-                        lsParams.Add(current.ConvertToDPR());
+                        lsParams.Add(param.ConvertToDPR());
                     }
                     lsNewNativeStrategies.Add(new NativeStrategyInfo
                     {
@@ -1350,9 +1350,9 @@ namespace BriviVik.Modules.TradeUnit.Services
             // All new formulas go to the engine in one batch call, which is made even when the
             // batch list is empty.
             NativeError nativeError = this.m_Native.InsertStrategy(tradeunit.ID, lsNewNativeStrategies);
-            foreach (CTacticSetting current2 in lsNotExistPrograms)
+            foreach (CTacticSetting added in lsNotExistPrograms)
             {
-                mapping.AppendTradeFormular(current2);
+                mapping.AppendTradeFormular(added);
             }
             return nativeError;
         }
@@ -2581,7 +2581,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 if (this.m_htTradeUnit.ContainsKey(ops.PatternUnit.ID))
                 {
-                    List<TradeGoodsModel> list2 = new List<TradeGoodsModel>();
+                    List<TradeGoodsModel> tradegoodslist = new List<TradeGoodsModel>();
                     PatternUnitMapping _Mapping = this.m_htTradeUnit[ops.PatternUnit.ID];
                     foreach (TradeGoodsModel _SubGoods in ops.PatternUnit.ReadSelectedGoodsList(ops.SelectedGoodsIDList))
                     {
@@ -2590,11 +2590,11 @@ namespace BriviVik.Modules.TradeUnit.Services
                         {
                             continue;
                         }
-                        list2.Add(_SubGoods);
+                        tradegoodslist.Add(_SubGoods);
                     }
-                    if (list2.Count > 0)
+                    if (tradegoodslist.Count > 0)
                     {
-                        list.Add(new KeyValuePair<PatternUnitMapping, List<TradeGoodsModel>>(_Mapping, list2));
+                        list.Add(new KeyValuePair<PatternUnitMapping, List<TradeGoodsModel>>(_Mapping, tradegoodslist));
                     }
                 }
             }

@@ -588,18 +588,18 @@ namespace BriviVik.Modules.TradeUnit.Views
             var minHav = GetValues(paramInfo[0].Value);
             var maxHav = GetValues(paramInfo[1].Value);
             var minQty = GetValues(paramInfo[2].Value);
-            // num is the length of the shortest list, and values past it are not shown. Lists of
+            // count is the length of the shortest list, and values past it are not shown. Lists of
             // 4, 3 and 5 values give 3. A missing list counts as 0.
-            int num = minHav == null ? 0 : minHav.Length;
-            num = Math.Min(num, maxHav == null ? 0 : maxHav.Length);
-            num = Math.Min(num, minQty == null ? 0 : minQty.Length);
-            if (num < 1)
+            int count = minHav == null ? 0 : minHav.Length;
+            count = Math.Min(count, maxHav == null ? 0 : maxHav.Length);
+            count = Math.Min(count, minQty == null ? 0 : minQty.Length);
+            if (count < 1)
             {
                 System.Windows.Forms.MessageBox.Show(@"参数中无数据！", @"提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             var uc = new MovePositionParamUC();
-            uc.ViewModel.Init(minHav, maxHav, minQty, num);
+            uc.ViewModel.Init(minHav, maxHav, minQty, count);
             ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc, new FormOptions("查看委托数量", uc.Size, true, FindForm()));
         }
 

@@ -486,8 +486,8 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
                 if (!unit.IsTempPattern)
                 {
                     string strVolume;
-                    long num = unit.Volume;
-                    strVolume = num.ToString();
+                    long volume = unit.Volume;
+                    strVolume = volume.ToString();
 
                     if (unit.PatternDataType == NativeRuleDataType.ERuleDT_SINGLE)
                     {
