@@ -188,7 +188,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             // This always returns error code 0. Callers cannot learn of a failed file delete from
             // this value.
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }        
 
 
@@ -389,7 +389,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
 
@@ -477,7 +477,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
 
@@ -525,7 +525,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -547,7 +547,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -570,7 +570,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -588,7 +588,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             CheckDisposeNativeArgOptimize(unit);
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
         #endregion
 
@@ -641,7 +641,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             
             CheckFinishToChanged(researchModel, unit);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -671,7 +671,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             //是否重置优化设置
             CheckResetArgOptSettings(researchModel, unit, true);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -693,7 +693,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 CheckResetArgOptSettings(researchModel, unit, false);
             }            
 
-            return new NativeError() { no = (NativeErrCode)0 };            
+            return new NativeError() { no = NativeErrCode.EN_OK };            
         }
 
         /// <summary>
@@ -715,7 +715,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             //是否重置优化设置
             CheckResetArgOptSettings(researchModel, unit, true);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -731,7 +731,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
             CheckResetArgOptSettings(researchModel, unit, true);
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
 
@@ -894,7 +894,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 CheckFinishToChanged(researchModel, p.UnitModel);
             }
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -1023,7 +1023,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 CheckFinishToChanged(researchModel, p.UnitModel);
             }
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -1048,7 +1048,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 //是否重置优化设置
                 CheckResetArgOptSettings(researchModel, p, true);
             }
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
 
         }
         /// <summary>
@@ -1066,7 +1066,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 p.ReportCalcSetting.Update(tacticTradeSetting);
                 CheckFinishToChanged(researchModel, p);
             }
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -1077,7 +1077,7 @@ namespace BriviVik.Modules.TradeUnit.Services
         /// <returns></returns>
         public NativeError ApplyTasks(StrategyResearchModel researchModel, List<ResearchUnitModel> units)
         {
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -1149,7 +1149,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 CheckResetArgOptSettings(researchModel, unitModel, true);                
             }
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>
@@ -1209,7 +1209,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 CheckResetArgOptSettings(researchModel, unitModel, true);
             }
 
-            return new NativeError() { no = (NativeErrCode)0 };
+            return new NativeError() { no = NativeErrCode.EN_OK };
         }
 
         /// <summary>

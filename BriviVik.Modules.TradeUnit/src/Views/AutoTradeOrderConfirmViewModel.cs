@@ -131,7 +131,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // Error code 0 counts as success for the whole batch; only then are the sent orders
             // removed. On any other code every checked order stays in the list and the native note
             // is shown.
-            if (bcom_err.no == (NativeErrCode)0)
+            if (bcom_err.no == NativeErrCode.EN_OK)
             {
                 //all success
                 foreach (var it in checkedList)
