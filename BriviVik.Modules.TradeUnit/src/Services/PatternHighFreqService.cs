@@ -2154,7 +2154,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                         if (!tradeGoodsModel.GoodsSetting.AlgoTradeSetting.HaveInited)
                         {
                             autoTradeAlgoSettingInfo.algoType = 0;
-                            autoTradeAlgoSettingInfo.algoParams = (string)null;
+                            autoTradeAlgoSettingInfo.algoParams = null;
                         }
                         else
                         {

@@ -424,15 +424,15 @@ namespace BriviVik.Modules.TradeUnit.Services
             PatternTradeStatusInfo old;
             // Marks any pending status for this ID as cancelled before queuing the new one, so
             // only the newest is live.
-            if (m_htTradeUnitStatus.TryRemove((int)id, out old))
+            if (m_htTradeUnitStatus.TryRemove(id, out old))
             {
                 old.Cancel = true;
             }
 
-            PatternTradeStatusInfo info = new PatternTradeStatusInfo((int)id, status);
+            PatternTradeStatusInfo info = new PatternTradeStatusInfo(id, status);
             // If a concurrent call added first, this info is dropped and not queued, and the
             // winner stays the live entry.
-            if (m_htTradeUnitStatus.TryAdd((int)id, info))
+            if (m_htTradeUnitStatus.TryAdd(id, info))
             {
                 StatusQueue.Enqueue(info);
             }
@@ -448,13 +448,13 @@ namespace BriviVik.Modules.TradeUnit.Services
         {
             ProgramTradeBindAccountInfo old;
             // Same supersede-then-add pattern as OnStatusUpdate.
-            if (m_htTradeUnitBindAccounts.TryRemove((int)id, out old))
+            if (m_htTradeUnitBindAccounts.TryRemove(id, out old))
             {
                 old.Cancel = true;
             }
 
-            ProgramTradeBindAccountInfo info = new ProgramTradeBindAccountInfo((int)id, infos);
-            if (m_htTradeUnitBindAccounts.TryAdd((int)id, info))
+            ProgramTradeBindAccountInfo info = new ProgramTradeBindAccountInfo(id, infos);
+            if (m_htTradeUnitBindAccounts.TryAdd(id, info))
             {
                 BindAccountQueue.Enqueue(info);
             }
@@ -517,7 +517,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             List<TradeUnitDataInfo> dataList = new List<TradeUnitDataInfo>();
             foreach (int tradeUnitID in listTradeUnitID)
             {
-                if (NativeTradeUnitDataDic.TryGetValue((int)tradeUnitID, out NativeTradeUnitData nativeTradeUnitData))
+                if (NativeTradeUnitDataDic.TryGetValue(tradeUnitID, out NativeTradeUnitData nativeTradeUnitData))
                 {
                     dataList.Add(new TradeUnitDataInfo() { ID = tradeUnitID, TradeUnitData = nativeTradeUnitData });
                 }
@@ -535,7 +535,7 @@ namespace BriviVik.Modules.TradeUnit.Services
             listTradeUnitDataList.Clear();
             foreach (int tradeUnitID in listTradeUnitID)
             {
-                if (NativeTradeUnitDataDic.TryGetValue((int)tradeUnitID, out NativeTradeUnitData nativeTradeUnitData))
+                if (NativeTradeUnitDataDic.TryGetValue(tradeUnitID, out NativeTradeUnitData nativeTradeUnitData))
                 {
                     listTradeUnitDataList.Add(new TradeUnitDataInfo() { ID = tradeUnitID, TradeUnitData = nativeTradeUnitData });
                 }
@@ -546,7 +546,7 @@ namespace BriviVik.Modules.TradeUnit.Services
 
         public NativeTradeUnitData ReadTradeUnitLastData(int tradeUnitID)
         {
-            if (NativeTradeUnitDataDic.TryGetValue((int)tradeUnitID, out NativeTradeUnitData nativeTradeUnitData))
+            if (NativeTradeUnitDataDic.TryGetValue(tradeUnitID, out NativeTradeUnitData nativeTradeUnitData))
             {
                 return nativeTradeUnitData;
             }

@@ -57,7 +57,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 pagedataInfo.CurrentPage = 1;
                 pagedataInfo.TotalRow = file_total_line;
                 // Ceiling division. For example, 250 lines at 100 per page gives 3 pages.
-                pagedataInfo.TotalPage = ((int)file_total_line + pagedataInfo.RowCountPerPage - 1) / pagedataInfo.RowCountPerPage;
+                pagedataInfo.TotalPage = (file_total_line + pagedataInfo.RowCountPerPage - 1) / pagedataInfo.RowCountPerPage;
                 pagedataInfo.IsLoaded = true;
             }
             // Zero-based index of the newest line on the current page, counted from the end. For

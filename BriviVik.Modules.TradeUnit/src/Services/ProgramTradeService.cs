@@ -1762,7 +1762,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                     foreach (var item in unitgoods.TradeUnit.ReadSelectedGoodsList(unitgoods.SelectedGoodsIDList))
                     {
                         //过滤掉跟替换合约相同的，排除组合合约的
-                        if (item.Source != eTradeGoodsSource.Plate && !((GoodsKey)item.GoodsSetting.GoodsKey).Equals(goodskey))
+                        if (item.Source != eTradeGoodsSource.Plate && !item.GoodsSetting.GoodsKey.Equals(goodskey))
                         {
                             tradegoodslist.Add(item);
                         }

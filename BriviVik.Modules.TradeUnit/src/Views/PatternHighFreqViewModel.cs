@@ -102,7 +102,7 @@ namespace BriviVik.Modules.TradeUnit.Views
       this.SetExpandImage(false);
       this.WorkspaceIsChanged = false;
       // Cancels any grouping left over before the unit lists are bound below.
-      this.CancelAllGroupCmd.Execute((object) null);
+      this.CancelAllGroupCmd.Execute(null);
       this.BatchNewTradeUnitCommand = new DelegateCommand(new Action(this.BatchNewTradeUnit_Executed));
       this.CloneTradeUnitCommand = new DelegateCommand(new Action(this.CloneTradeUnit_Executed));
       this.ImportTradeUnitCommand = new DelegateCommand(new Action(this.ImportTradeUnit_Executed));
@@ -185,7 +185,7 @@ namespace BriviVik.Modules.TradeUnit.Views
     internal TradeUnitProgressInfo PopProgressInfo()
     {
       TradeUnitProgressInfo result;
-      return this.UnitsProgressQueue.TryDequeue(out result) ? result : (TradeUnitProgressInfo) null;
+      return this.UnitsProgressQueue.TryDequeue(out result) ? result : null;
     }
 
     /// <summary>
@@ -210,11 +210,11 @@ namespace BriviVik.Modules.TradeUnit.Views
     {
       get
       {
-        return this.GetProperty<PatternBaseModel>((Expression<Func<PatternBaseModel>>) (() => this.CurrentTradeUnit));
+        return this.GetProperty<PatternBaseModel>(() => this.CurrentTradeUnit);
       }
       set
       {
-        this.SetProperty<PatternBaseModel>((Expression<Func<PatternBaseModel>>) (() => this.CurrentTradeUnit), value);
+        this.SetProperty<PatternBaseModel>(() => this.CurrentTradeUnit, value);
         // Every assignment, including one that sets the same unit again, pushes that unit's
         // contract to linked views.
         this.SendCodeId();
@@ -268,11 +268,11 @@ namespace BriviVik.Modules.TradeUnit.Views
     {
       get
       {
-        return this.GetProperty<bool>((Expression<Func<bool>>) (() => this.EnableAssitCurve));
+        return this.GetProperty<bool>(() => this.EnableAssitCurve);
       }
       set
       {
-        this.SetProperty<bool>((Expression<Func<bool>>) (() => this.EnableAssitCurve), value);
+        this.SetProperty<bool>(() => this.EnableAssitCurve, value);
       }
     }
 
@@ -283,11 +283,11 @@ namespace BriviVik.Modules.TradeUnit.Views
     {
       get
       {
-        return this.GetProperty<bool>((Expression<Func<bool>>) (() => this.EnableQuoteEx));
+        return this.GetProperty<bool>(() => this.EnableQuoteEx);
       }
       set
       {
-        this.SetProperty<bool>((Expression<Func<bool>>) (() => this.EnableQuoteEx), value);
+        this.SetProperty<bool>(() => this.EnableQuoteEx, value);
       }
     }
 
@@ -303,11 +303,11 @@ namespace BriviVik.Modules.TradeUnit.Views
     {
       get
       {
-        return this.GetProperty<string>((Expression<Func<string>>) (() => this.ExpandImage));
+        return this.GetProperty<string>(() => this.ExpandImage);
       }
       set
       {
-        this.SetProperty<string>((Expression<Func<string>>) (() => this.ExpandImage), value);
+        this.SetProperty<string>(() => this.ExpandImage, value);
       }
     }
 
@@ -354,7 +354,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         // Cleared in both modes, so a full reload also absorbs pending new keys and they are not
         // appended a second time on the next incremental pass.
         patternTreeUnitModel.DataObject.HighFreqManager.NewInfoKeys.Clear();
-        CPatternHighFreqInfo patternHighFreqInfo = (CPatternHighFreqInfo) null;
+        CPatternHighFreqInfo patternHighFreqInfo = null;
         // The batch update is opened with true only in full mode, when the whole list is being
         // rebuilt. Per-item Add notifications are grouped for the duration of the using block.
         using (this.HighFreqInfos.BatchUpdate<CPatternHighFreqInfo>(!bCheckChanged))
@@ -506,14 +506,14 @@ namespace BriviVik.Modules.TradeUnit.Views
     {
       try
       {
-        GoodsKey goodsKey = (GoodsKey) null;
+        GoodsKey goodsKey = null;
         // DataObject is dereferenced without a null check, so a current unit is expected to always
         // carry one. A negative GoodsID means no contract is chosen and nothing is sent.
         if (this.CurrentTradeUnit != null && this.CurrentTradeUnit.DataObject.Loaded && this.CurrentTradeUnit.GoodsID >= 0)
         {
           // The contract is looked up by ID in the unit's own goods list; if the ID is not in that
           // list, nothing is sent.
-          TradeGoodsModel tradeGoodsModel = this.CurrentTradeUnit.DataObject.Goods.Find((Predicate<TradeGoodsModel>) (c => c.ID == this.CurrentTradeUnit.GoodsID));
+          TradeGoodsModel tradeGoodsModel = this.CurrentTradeUnit.DataObject.Goods.Find(c => c.ID == this.CurrentTradeUnit.GoodsID);
           if (tradeGoodsModel == null)
             return;
           goodsKey = tradeGoodsModel.GoodsSetting.GoodsKey;
@@ -522,7 +522,7 @@ namespace BriviVik.Modules.TradeUnit.Views
           return;
         // false and null are passed through unchanged to the base-class overload that broadcasts
         // the code ID to linked views.
-        this.SendCodeId(goodsKey.ConvertToCodeID(), false, (object) null);
+        this.SendCodeId(goodsKey.ConvertToCodeID(), false, null);
       }
       catch (Exception ex)
       {
@@ -803,7 +803,7 @@ namespace BriviVik.Modules.TradeUnit.Views
       });
       BriviVik.Common.Interface.FormOptions options = new BriviVik.Common.Interface.FormOptions("代理运行--新建代理单元")
       {
-        Owner = (Form) null,
+        Owner = null,
         FormSize = ((Control) _UC).Size,
         ShowDialog = true,
         ShowMaximizeBox = false,

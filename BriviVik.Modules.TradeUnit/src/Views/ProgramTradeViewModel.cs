@@ -4763,7 +4763,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                         else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
-                            this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
+                            this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject);
                             // The entry is dropped from the map right after removal, so a later
                             // item mapping to the same file name does not try to remove the same
                             // unit again.
@@ -4818,7 +4818,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
-                        this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
+                        this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject);
                         htAllNameUnits.Remove(temNameModel.FileName);
                     }
                 }
@@ -4872,7 +4872,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                         else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                         {
-                            this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
+                            this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject);
                             htAllNameUnits.Remove(temNameModel.FileName);
                         }
                     }
@@ -4919,7 +4919,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     else if(sPrompt == EBatchNewUnitPromptResult.Recover)
                     {
-                        this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject as TradeUnitModel);
+                        this.m_ProgramTradeService.RemoveTradeUnit(htAllNameUnits[temNameModel.FileName].DataObject);
                         htAllNameUnits.Remove(temNameModel.FileName);
                     }
                 }
@@ -5197,7 +5197,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 }
                 if (htAllNameUnits.TryGetValue(item.Key, out TradeTreeUnitModel oldUnit))
                 {
-                    m_ProgramTradeService.RemoveTradeUnit(oldUnit.DataObject as TradeUnitModel);
+                    m_ProgramTradeService.RemoveTradeUnit(oldUnit.DataObject);
                 }
                 m_ProgramTradeService.LoadTradeUnit(unit, loadTask);
                 WorkspaceIsChanged = true;

@@ -317,7 +317,7 @@ namespace BriviVik.Modules.TradeUnit.Views.Chart
             chartUC.Chart.ShowMaxMinBox = false;
             chartUC.Chart.IsShowAllDataRange = false;
             // Gap is 100 pixels scaled to the current DPI.
-            chartUC.Chart.SpacePixel = (int)Win32Helper.DpiW(100);
+            chartUC.Chart.SpacePixel = Win32Helper.DpiW(100);
             chartUC.MainChartDiv.LeftYScale.MinDigit = 2;
         }
 
