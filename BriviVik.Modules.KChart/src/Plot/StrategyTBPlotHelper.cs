@@ -1303,8 +1303,7 @@ namespace BriviVik.Modules.KChart.Plot
                         var shape = tryTradeChart.GetShape(shapeName);
                         if (plotItem.PlotType == NativeTBPlotItemType.PlotType_Button)
                         {
-                            var buttonMark = shape as ExtensionMarkShape;
-                            var extensionMark = buttonMark as ExtensionMarkShape;
+                            var extensionMark = shape as ExtensionMarkShape;
                             if (extensionMark != null)
                                 extensionMark.PlotButtons.Clear();
                         }

@@ -548,11 +548,11 @@ namespace BriviVik.Modules.KChart.Plot
                     }
                     if (ColumnInfo[name].VisibleIndex != -1)
                     {
-                        c.VisibleIndex = (int)ColumnInfo[name].VisibleIndex;
+                        c.VisibleIndex = ColumnInfo[name].VisibleIndex;
                     }
                     if (!string.IsNullOrEmpty(ColumnInfo[name].SortOrder))
                     {
-                        c.SortOrder = (string)ColumnInfo[name].SortOrder;
+                        c.SortOrder = ColumnInfo[name].SortOrder;
                     }
                 }
             }

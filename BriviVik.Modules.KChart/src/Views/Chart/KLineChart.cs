@@ -1965,7 +1965,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 isShowKline = value;
                 foreach (var kLineGraph in cKLineGraphList)
                 {
-                    int layerId = (int)kLineGraph.LayerId;
+                    int layerId = kLineGraph.LayerId;
                     var divList = tradeChart.GetChartDivByLayer(layerId);
                     if (divList != null && divList.Count > 0)
                     {
@@ -5325,7 +5325,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             //设置纵坐标显示范围类型
             tradeChart.YScaleRangleType = pageSettingModel.CoordinateSetting.CoordinateRange;
             //右侧间距
-            tradeChart.SpacePixel = (int)pageSettingModel.CoordinateSetting.RightSpace;
+            tradeChart.SpacePixel = pageSettingModel.CoordinateSetting.RightSpace;
             //是否显示辅助线
             tradeChart.AxisType = pageSettingModel.CoordinateSetting.AxisType;
             //三种坐标标签

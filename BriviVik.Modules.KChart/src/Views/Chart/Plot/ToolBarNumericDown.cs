@@ -78,7 +78,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
                 {
                     return null;
                 }
-                return this.Controls[0] as Control;
+                return this.Controls[0];
             }
         }
 
