@@ -373,8 +373,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         {
             string indicatorCode = string.Format("{0}{1}", indicatorinfo.Code, layerId);
             MarkStyle icon = indicatorinfo.HasSignal ? MarkStyle.ComplexIndicator : MarkStyle.SimpleIndicator;
-            var indicator = TradeChart.AddIndicator(indicatorCode, indicatorinfo.Code, indicatorinfo.Name, indicatorinfo.ParamString, icon);
-            return indicator;
+            return TradeChart.AddIndicator(indicatorCode, indicatorinfo.Code, indicatorinfo.Name, indicatorinfo.ParamString, icon);
         }
 
         private ChartDiv AddIndicatorChartDiv(CIndicatorInfo indicatorInfo, int layerId)
