@@ -1708,8 +1708,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             // With no loaded current unit, this converts a default GoodsKey, so the order window
             // still opens with whatever code ID an empty key yields.
-            NativeCodeID codeID = goodsKey.ConvertToCodeID();
-            return codeID;
+            return goodsKey.ConvertToCodeID();
         }
         #endregion
 
