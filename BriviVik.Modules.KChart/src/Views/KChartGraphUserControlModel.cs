@@ -1910,11 +1910,11 @@ namespace BriviVik.Modules.KChart.Views
             {
                 // Every strategy is removed from the view before the master switch and re-added
                 // afterwards, so the strategies are redrawn against the new master graph.
-                var temp = new List<CTacticSetting>();
+                var lsTactics = new List<CTacticSetting>();
                 //显示策略切换
                 foreach (var formular in this.TradeModel.ReadAllFormular())
                 {
-                    temp.Add(formular.TacticSetting);
+                    lsTactics.Add(formular.TacticSetting);
                     ViewAction.DeleteStrategy(formular.Code);
                 }
                 //显示品种切换
@@ -1922,13 +1922,13 @@ namespace BriviVik.Modules.KChart.Views
                 this.ViewAction.SetKLineStyle(layerId, goodsSetting.GoodsLineSetting);
 
                 //如果图层需要切换
-                var temp2 = this.TradeModel.ReadTradeGoods(switchResult);
-                if (temp2 != null)
+                var switchedGoods = this.TradeModel.ReadTradeGoods(switchResult);
+                if (switchedGoods != null)
                 {
                     // 刷新线段显示
-                    this.ViewAction.SetKLineStyle(switchResult, temp2.GoodsSetting.GoodsLineSetting);
+                    this.ViewAction.SetKLineStyle(switchResult, switchedGoods.GoodsSetting.GoodsLineSetting);
                 }
-                this.ViewAction.InsertStrategyes(temp);
+                this.ViewAction.InsertStrategyes(lsTactics);
             }
             //服务端处理
             m_TradeSolutionService.InsertChildInstrument(_TradeGoods, () =>
@@ -4607,14 +4607,14 @@ namespace BriviVik.Modules.KChart.Views
 
             //自动生成一个不存在的文件名
             string fileName = (lsFormulars.Count > 0) ? string.Join("_", lsFormulars) : m_strGroupName;
-            int temp = 1;
+            int suffix = 1;
             string filename1 = fileName;
             string fullName = Path.Combine(DefineHelper.Instance.LastWorkSpaceDirPath, filename1 + ".xml");
             // Counting starts from 2, so if "A.xml" exists the next tries are "A_2.xml", "A_3.xml"
             // and so on until a free name is found.
             while (File.Exists(fullName))
             {
-                filename1 = string.Format("{0}_{1}", fileName, ++temp);
+                filename1 = string.Format("{0}_{1}", fileName, ++suffix);
                 fullName = Path.Combine(DefineHelper.Instance.LastWorkSpaceDirPath, filename1 + ".xml");
             }
             fileName = filename1;
