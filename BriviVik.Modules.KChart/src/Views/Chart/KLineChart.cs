@@ -1512,7 +1512,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     if (isr.Shape is TableShape tableShape)
                     {
-                        tableShape.RowDoduleClick += new RowDoduleClickHandler(new dk { aab = this, cIndicatorGraph = cIndicatorGraph }.aaf);
+                        tableShape.RowDoduleClick += new RowDoduleClickHandler(new TableRowDoubleClickPublisher { kLineChart = this, cIndicatorGraph = cIndicatorGraph }.OnRowDoubleClick);
                     }
                     //主图不处于显示状态则主图显示
                     if (ind.Graph != null && !ind.Graph.IsTacticsVisible && !ind.Graph.Visible && ind.Graph.DicChartDiv.Values.Any(it => it.LayerID == chartLinq.FirstOrDefault()?.LayerID))
@@ -2051,7 +2051,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 KlineDatas.Add(kLine);
             }
 
-            new dn { layerID = layerID, statisticsItem = statisticsItem, KlineDatas = KlineDatas, aai = this, preFirstKlineData = preFirstKlineData }.aak();
+            new RegionStatisticsCalculator { layerID = layerID, statisticsItem = statisticsItem, KlineDatas = KlineDatas, kLineChart = this, preFirstKlineData = preFirstKlineData }.Calculate();
             return statisticsItem;
         }
 
@@ -4153,12 +4153,12 @@ namespace BriviVik.Modules.KChart.Views.Chart
             indiDiv.RefCode = cIndicatorGraph.Indicatorinfo.Code;
             indiDiv.ScaleMode = cIndicatorGraph.Indicatorinfo.ScaleMode.ConvertToChartType();
             indiDiv.Icon = MarkStyle.Unknown;
-            dv divNaming = new dv { cIndicatorGraph = cIndicatorGraph, aat = this, layerIndicatorDic = layerIndicatorDic, kSortIndex = kSortIndex };
-            indiDiv.Title = divNaming.aau();
+            IndicatorDivNaming divNaming = new IndicatorDivNaming { cIndicatorGraph = cIndicatorGraph, kLineChart = this, layerIndicatorDic = layerIndicatorDic, kSortIndex = kSortIndex };
+            indiDiv.Title = divNaming.GetTitle();
             layerIndicatorDic[indiDiv.RefCode] = indiDiv;
             // Indexes are renumbered before the chart rearranges panes and their heights, so the
             // shifted indexes have no gaps.
-            divNaming.aav();
+            divNaming.AssignDivIndexes();
             dyTradeChart.RearrangeDivIndex();
             dyTradeChart.AdjustAllDivHeight();
             return indiDiv;
@@ -5707,15 +5707,15 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         #endregion
 
-        private sealed partial class dk
+        private sealed partial class TableRowDoubleClickPublisher
         {
             /// <summary>
             /// 表格所在的K线图与公式应用，双击行时据此找出创建来源
             /// </summary>
-            internal KLineChart aab;
+            internal KLineChart kLineChart;
             internal CIndicatorGraph cIndicatorGraph;
 
-            internal void aaf(object sender, SELREREX.TradeChart.Common.RowClickEventArgs e)
+            internal void OnRowDoubleClick(object sender, SELREREX.TradeChart.Common.RowClickEventArgs e)
             {
                 object rowKey = e.DataRowIndex;
                 SELREREX.TradeChart.TableShape tableShape = sender as SELREREX.TradeChart.TableShape;
@@ -5739,7 +5739,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 };
                 // The source names the trade solution that created this indicator, so listeners
                 // can tell where the click came from.
-                string createSource = (aab.ViewModel?.TradeSolutionService.TradeSolution.GetCreateSource(cIndicatorGraph.Indicatorinfo.Code));
+                string createSource = (kLineChart.ViewModel?.TradeSolutionService.TradeSolution.GetCreateSource(cIndicatorGraph.Indicatorinfo.Code));
                 List<string> sources = new System.Collections.Generic.List<string> {
                     createSource
                 };
@@ -5749,24 +5749,24 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
         }
 
-        private sealed class dn
+        private sealed class RegionStatisticsCalculator
         {
             public int layerID;
             public StatisticsItem statisticsItem;
             public List<KLineDataModel> KlineDatas;
-            public KLineChart aai;
+            public KLineChart kLineChart;
             public KLineDataModel preFirstKlineData;
-            public dn()
+            public RegionStatisticsCalculator()
             {
             }
 
-            internal bool aaj(CKLineGraph it)
+            internal bool IsOnLayer(CKLineGraph it)
             {
                 // This selects graphs on the same layer as the statistics span.
                 return it.LayerId == layerID;
             }
 
-            internal void aak()
+            internal void Calculate()
             {
                 // Counters and Vol/TurnOver are added with ++ and +=, never reset here, so
                 // statisticsItem must arrive zeroed or totals pile up across calls.
@@ -5811,7 +5811,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
 
                     //阳涨阴跌趋势统计
-                    double prePrice = aai.GetPrePrice(KlineDatas, preFirstKlineData, klineData, index);
+                    double prePrice = kLineChart.GetPrePrice(KlineDatas, preFirstKlineData, klineData, index);
                     decimal changeRate;
                     changeRate = default(decimal);
                     // A double parsed as decimal uses the default number style, which takes no
@@ -5840,20 +5840,20 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
         }
 
-        private sealed class dp
+        private sealed class RegionStatisticsFormPlacer
         {
             public SELREREX.TradeChart.TradeChart tradeChart;
-            public KLineChart aal;
-            public dp()
+            public KLineChart kLineChart;
+            public RegionStatisticsFormPlacer()
             {
             }
 
-            internal void aam()
+            internal void Run()
             {
-                aan();
+                PlaceForm();
             }
 
-            internal void aan()
+            internal void PlaceForm()
             {
                 // The popup may be placed after the chart is gone, so a disposed or missing chart
                 // leaves the form where it is.
@@ -5890,33 +5890,33 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 double left = (location.X / scaleX);
                 // If the popup would run past the bottom of the working area, it is pulled up so
                 // its bottom edge meets that limit.
-                if ((((this.aal).regionStatisticsForm).Height / scaleY + top) > (workingArea.Height / scaleY))
+                if ((((this.kLineChart).regionStatisticsForm).Height / scaleY + top) > (workingArea.Height / scaleY))
                 {
-                    top = ((workingArea.Height - ((this.aal).regionStatisticsForm).Height) / scaleY);
+                    top = ((workingArea.Height - ((this.kLineChart).regionStatisticsForm).Height) / scaleY);
                 }
 
                 // Both the full desktop width and the primary screen width are checked, so a popup
                 // crossing the right edge of either flips to the left.
-                if (((left <= totalScreenWidth) && ((((this.aal).regionStatisticsForm).Width / scaleX + left) > totalScreenWidth / scaleX)) || ((left < Screen.PrimaryScreen.WorkingArea.Width) && (((this.aal).regionStatisticsForm).Width / scaleX + left > Screen.PrimaryScreen.WorkingArea.Width / scaleX)))
+                if (((left <= totalScreenWidth) && ((((this.kLineChart).regionStatisticsForm).Width / scaleX + left) > totalScreenWidth / scaleX)) || ((left < Screen.PrimaryScreen.WorkingArea.Width) && (((this.kLineChart).regionStatisticsForm).Width / scaleX + left > Screen.PrimaryScreen.WorkingArea.Width / scaleX)))
                 {
                     // The left edge moves back by the form's width so the popup opens to the left
                     // of the anchor.
-                    left = (left - ((this.aal).regionStatisticsForm).Width) / scaleX;
+                    left = (left - ((this.kLineChart).regionStatisticsForm).Width) / scaleX;
                 }
 
-                (this.aal).regionStatisticsForm.Top = (int)top;
-                (this.aal).regionStatisticsForm.Left = (int)left;
+                (this.kLineChart).regionStatisticsForm.Top = (int)top;
+                (this.kLineChart).regionStatisticsForm.Left = (int)left;
             }
         }
 
-        private sealed class du
+        private sealed class PositionGoodsMatcher
         {
             public PositionSizeEntity ps;
-            public du()
+            public PositionGoodsMatcher()
             {
             }
 
-            internal bool aas(CKLineGraph it)
+            internal bool IsSameGoods(CKLineGraph it)
             {
                 // A graph matches a position only by goods code, so several graphs on one code all
                 // match.
@@ -5924,17 +5924,17 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
         }
 
-        private sealed class dv
+        private sealed class IndicatorDivNaming
         {
             public CIndicatorGraph cIndicatorGraph;
-            public KLineChart aat;
+            public KLineChart kLineChart;
             public Dictionary<string, ChartDiv> layerIndicatorDic;
             public int kSortIndex;
-            public dv()
+            public IndicatorDivNaming()
             {
             }
 
-            internal string aau()
+            internal string GetTitle()
             {
                 if (!(AppHelper.IsCydaVik))
                 {
@@ -5946,11 +5946,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 return ((this.cIndicatorGraph.Indicatorinfo.Code));
             }
 
-            internal void aav()
+            internal void AssignDivIndexes()
             {
                 // Indicators are walked in display order, and only those present in the dictionary
                 // take the next index.
-                foreach (CIndicatorGraph indicatorGraph in (this.aat.cIndicatorGraphList).OrderBy(aaw))
+                foreach (CIndicatorGraph indicatorGraph in (this.kLineChart.cIndicatorGraphList).OrderBy(GetDisplayIndex))
                 {
                     if ((this.layerIndicatorDic).ContainsKey(indicatorGraph
                         .Indicatorinfo.Code))
@@ -5964,14 +5964,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 }
             }
 
-            internal int aaw(CIndicatorGraph x)
+            internal int GetDisplayIndex(CIndicatorGraph x)
             {
-                return this.aat.GetIndicatorDisplayIndex(x.Indicatorinfo.Code);
+                return this.kLineChart.GetIndicatorDisplayIndex(x.Indicatorinfo.Code);
             }
         }
 
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-        private struct ea
+        private struct AutoTradeStatusHolder
         {
             public NativeAutoTradeStatus autoTradeStatus;
         }
