@@ -409,23 +409,23 @@ namespace BriviVik.Modules.TradeUnit.Services
             this.m_htTradeUnit[id] = patternUnitMapping;
             // The source unit must already be loaded. Its program settings, goods, formulas, base
             // account, trade settings and bindings are copied into the new unit.
-            PatternUnitMapping patternUnitMapping2 = this.m_htTradeUnit[copyTradeUnitID];
-            dataObject.ProgramTradeSetting.CopyFrom(patternUnitMapping2.DataObject.ProgramTradeSetting);
+            PatternUnitMapping copyFromMapping = this.m_htTradeUnit[copyTradeUnitID];
+            dataObject.ProgramTradeSetting.CopyFrom(copyFromMapping.DataObject.ProgramTradeSetting);
             this.SetProgramTradeOptions(new List<PatternUnitModel>
             {
                 dataObject
             }, dataObject.ProgramTradeSetting);
-            List<GoodsSettingModel> lsGoods = patternUnitMapping2.DataObject.Goods.Select((TradeGoodsModel c) => c.GoodsSetting).ToList<GoodsSettingModel>();
+            List<GoodsSettingModel> lsGoods = copyFromMapping.DataObject.Goods.Select((TradeGoodsModel c) => c.GoodsSetting).ToList<GoodsSettingModel>();
             this.AppendTradeGoodsItems(dataObject, lsGoods);
-            List<CTacticSetting> lsSettings = patternUnitMapping2.DataObject.Formulars.Select((TradeFormularModel c) => c.TacticSetting).ToList<CTacticSetting>();
+            List<CTacticSetting> lsSettings = copyFromMapping.DataObject.Formulars.Select((TradeFormularModel c) => c.TacticSetting).ToList<CTacticSetting>();
             this.AppendTradeFormulaItems(dataObject, lsSettings);
-            dataObject.StrategyTradeSetting.BaseAccountSetting = new CTradeUnitBaseAccountSetting(patternUnitMapping2.DataObject.StrategyTradeSetting.BaseAccountSetting);
-            dataObject.StrategyTradeSetting.TradeSetting.CopyFrom(patternUnitMapping2.DataObject.StrategyTradeSetting.TradeSetting, null);
+            dataObject.StrategyTradeSetting.BaseAccountSetting = new CTradeUnitBaseAccountSetting(copyFromMapping.DataObject.StrategyTradeSetting.BaseAccountSetting);
+            dataObject.StrategyTradeSetting.TradeSetting.CopyFrom(copyFromMapping.DataObject.StrategyTradeSetting.TradeSetting, null);
             dataObject.StrategyTradeSetting.AccountBindingList.Clear();
-            foreach (CTradeUnitAccountBinding current in patternUnitMapping2.DataObject.StrategyTradeSetting.AccountBindingList)
+            foreach (CTradeUnitAccountBinding accountBinding in copyFromMapping.DataObject.StrategyTradeSetting.AccountBindingList)
             {
                 // Bindings are copied one by one, so the two units do not share binding objects.
-                dataObject.StrategyTradeSetting.AccountBindingList.Add(new CTradeUnitAccountBinding(current));
+                dataObject.StrategyTradeSetting.AccountBindingList.Add(new CTradeUnitAccountBinding(accountBinding));
             }
             List<CTradeUnitStrategyTradeSetting> tradeUnitStrategyTradeSettings = new List<CTradeUnitStrategyTradeSetting>
             {

@@ -92,8 +92,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     return false;
                 }
-                TradeUnitQuoteKey key2 = obj as TradeUnitQuoteKey;
-                return ((this.ID == key2.ID) && (this.GoodsID == key2.GoodsID));
+                TradeUnitQuoteKey other = obj as TradeUnitQuoteKey;
+                return ((this.ID == other.ID) && (this.GoodsID == other.GoodsID));
             }
 
             public override int GetHashCode()

@@ -313,8 +313,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                     return false;
                 }
 
-                TradeUnitQuoteKey oo = obj as TradeUnitQuoteKey;
-                return ID == oo.ID && GoodsID == oo.GoodsID;
+                TradeUnitQuoteKey other = obj as TradeUnitQuoteKey;
+                return ID == other.ID && GoodsID == other.GoodsID;
             }
 
             /// <summary>

@@ -139,8 +139,8 @@ namespace BriviVik.Modules.TradeUnit.Services
             // A remainder longer than one third of a period becomes its own segment; a shorter one
             // is merged into the last segment. With Period 12, 12 months after the last boundary
             // gives its own segment, 3 months extends the last one.
-            var dt2 = dtStart.AddMonths(SplitInfo.Period / 3);
-            if (dtEnd > dt2)//大于1/3的时候，单独分一份段
+            var remainderThreshold = dtStart.AddMonths(SplitInfo.Period / 3);
+            if (dtEnd > remainderThreshold)//大于1/3的时候，单独分一份段
             {
                 periodDateTimes.Add(dtEnd);
             }

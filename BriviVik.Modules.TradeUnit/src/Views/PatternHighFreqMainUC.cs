@@ -1150,14 +1150,14 @@ namespace BriviVik.Modules.TradeUnit.Views
                                 // Children become tree nodes at once only for a unit that starts
                                 // expanded. Otherwise they wait in Childs with a null Node until
                                 // BeforeExpand creates them.
-                                TreeUnitListNodeInfo nodeInfo11 = new TreeUnitListNodeInfo
+                                TreeUnitListNodeInfo unitNodeInfo = new TreeUnitListNodeInfo
                                 {
                                     ID = item.ID,
                                     Data = item,
                                     Node = node,
                                     /*设置默认的加载状态*/IsLoadChild = item.Expand
                                 };
-                                htCacheTreeListNode.Add(item.ID, nodeInfo11);
+                                htCacheTreeListNode.Add(item.ID, unitNodeInfo);
                                 // The cache entry is already stored, so a unit with no goods still
                                 // keeps its node and can receive goods later.
                                 if (item.GoodsEx.Count == 0)
@@ -1170,9 +1170,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                                     node.HasChildren = item.GoodsEx.Count > 0;
                                     foreach (PatternTreeGoodsModel goods in item.GoodsEx.ToList())
                                     {
-                                        if (!nodeInfo11.Childs.ContainsKey(goods.GoodsID))
+                                        if (!unitNodeInfo.Childs.ContainsKey(goods.GoodsID))
                                         {
-                                            nodeInfo11.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = null });
+                                            unitNodeInfo.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = null });
                                         }
                                     }
                                 }
@@ -1181,10 +1181,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                                     //合约树形节点添加
                                     foreach (PatternTreeGoodsModel goods in item.GoodsEx.ToList())
                                     {
-                                        if (!nodeInfo11.Childs.ContainsKey(goods.GoodsID))
+                                        if (!unitNodeInfo.Childs.ContainsKey(goods.GoodsID))
                                         {
                                             TreeListNode subnode = tlSpace.AppendNode(treeListUIHelper.ConvertToRowData(goods), node, goods);
-                                            nodeInfo11.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = subnode });
+                                            unitNodeInfo.Childs.Add(goods.GoodsID, new PatternUnitMainCS.TreeGoodsListNodeInfo { Data = goods, Node = subnode });
                                         }
                                     }
 
