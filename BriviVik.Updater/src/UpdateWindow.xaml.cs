@@ -148,8 +148,8 @@ namespace BriviVik.Updater
 			{
 				bool isNotBackUp = true;
 				string destFile = Path.Combine(_updateInfo.AppStartupDirectory, UpdaterHelper.GetFileName(_updateInfo.DownloadURL));
-				string text = Path.Combine(_updateInfo.AppStartupDirectory, "Update");
-				string text2 = Path.Combine(_updateInfo.AppStartupDirectory, _updateInfo.AppStartupFileName);
+				string updateDir = Path.Combine(_updateInfo.AppStartupDirectory, "Update");
+				string appStartupFile = Path.Combine(_updateInfo.AppStartupDirectory, _updateInfo.AppStartupFileName);
 				string destFileName = IOExtensions.GetTempFileName();
 				//1、替换更新zip
 				int retryNum = 3;
@@ -178,11 +178,11 @@ namespace BriviVik.Updater
 				//2、删除Update文件夹，备份主应用文件
 				try
 				{
-					UpdaterHelper.DeleteDirectory(text);
+					UpdaterHelper.DeleteDirectory(updateDir);
 					//备份主程序文件
-					if (File.Exists(text2))
+					if (File.Exists(appStartupFile))
 					{
-						File.Copy(text2, destFileName, true);
+						File.Copy(appStartupFile, destFileName, true);
 					}
 				}
 				catch (Exception ex)
@@ -223,7 +223,7 @@ namespace BriviVik.Updater
 				//3、将zip文件解压到文件夹
 				try
 				{
-					ZipFile.ExtractToDirectory(destFile, text);
+					ZipFile.ExtractToDirectory(destFile, updateDir);
 				}
 				catch (Exception ex)
 				{
@@ -241,7 +241,7 @@ namespace BriviVik.Updater
 				{
 					try
 					{
-						UpdaterHelper.DirectoryCopy(text, _updateInfo.AppStartupDirectory, ref failedFiles);
+						UpdaterHelper.DirectoryCopy(updateDir, _updateInfo.AppStartupDirectory, ref failedFiles);
 						break;
 					}
 					catch (Exception ex)
@@ -262,10 +262,10 @@ namespace BriviVik.Updater
 					MessageBox.Show($@"部分文件更新失败,请在程序目录中手动将更新包zip文件解压到当前目录进行覆盖更新。
 
 更新失败的文件：{failedFiles}", "错误", MessageBoxButton.OK, MessageBoxImage.Error);
-					File.Delete(text2);
+					File.Delete(appStartupFile);
 					if (File.Exists(destFileName))
 					{
-						File.Copy(destFileName, text2, true);
+						File.Copy(destFileName, appStartupFile, true);
 					}
 					Explorer(_updateInfo.AppStartupDirectory);
 					return;
@@ -287,7 +287,7 @@ namespace BriviVik.Updater
 				//6、步骤4成功后删除zip文件、Update文件 
 				try
 				{
-					UpdaterHelper.DeleteDirectory(text);
+					UpdaterHelper.DeleteDirectory(updateDir);
 					if (isNotBackUp)
 					{
 						File.Delete(destFile);
@@ -298,9 +298,9 @@ namespace BriviVik.Updater
 					ShowException(ex);
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				ShowException(ex2);
+				ShowException(ex);
 			}
 			finally
 			{
@@ -312,8 +312,8 @@ namespace BriviVik.Updater
 		{
 			try
 			{
-				var array = Process.GetProcessesByName(processName);
-				foreach (var process in array)
+				var processes = Process.GetProcessesByName(processName);
+				foreach (var process in processes)
 				{
 					process.Kill();
 				}

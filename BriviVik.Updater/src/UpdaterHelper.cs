@@ -83,8 +83,8 @@ namespace BriviVik.Updater
 			Assembly entryAssembly = Assembly.GetEntryAssembly();
 			var assemblyCompanyAttribute = (AssemblyCompanyAttribute)GetAttribute(entryAssembly, typeof(AssemblyCompanyAttribute));
 			updateInfo.AppName = GetAppName(entryAssembly);
-			string text = ((assemblyCompanyAttribute == null) ? "" : assemblyCompanyAttribute.Company);
-			updateInfo.RegistryLocation = ((!string.IsNullOrEmpty(text)) ? $"Software\\{text}\\{updateInfo.AppName}\\Updater" : $"Software\\{updateInfo.AppName}\\Updater");
+			string companyName = ((assemblyCompanyAttribute == null) ? "" : assemblyCompanyAttribute.Company);
+			updateInfo.RegistryLocation = ((!string.IsNullOrEmpty(companyName)) ? $"Software\\{companyName}\\{updateInfo.AppName}\\Updater" : $"Software\\{updateInfo.AppName}\\Updater");
 			updateInfo.InstalledVersion = GetInstalledVersion(entryAssembly);
 			updateInfo.DownloadURL = appCastURL;
 			updateInfo.ChangeLogURL = noticeUrl;
@@ -94,21 +94,21 @@ namespace BriviVik.Updater
 
 		private static string GetURL(Uri baseUri, XmlNode xmlNode)
 		{
-			string text = ((xmlNode == null) ? "" : xmlNode.InnerText);
-			if (!string.IsNullOrEmpty(text) && Uri.IsWellFormedUriString(text, UriKind.Relative))
+			string url = ((xmlNode == null) ? "" : xmlNode.InnerText);
+			if (!string.IsNullOrEmpty(url) && Uri.IsWellFormedUriString(url, UriKind.Relative))
 			{
-				var uri = new Uri(baseUri, text);
+				var uri = new Uri(baseUri, url);
 				if (uri.IsAbsoluteUri)
 				{
-					text = uri.AbsoluteUri;
+					url = uri.AbsoluteUri;
 				}
 			}
-			return text;
+			return url;
 		}
 
 		public static string GetFileName(string url)
 		{
-			string text = string.Empty;
+			string fileName = string.Empty;
 			var uri = new Uri(url);
 			if (uri.Scheme.Equals(Uri.UriSchemeHttp) || uri.Scheme.Equals(Uri.UriSchemeHttps))
 			{
@@ -121,38 +121,38 @@ namespace BriviVik.Updater
 				{
 					if (httpWebResponse.Headers["Location"] != null)
 					{
-						text = httpWebResponse.Headers["Location"];
+						fileName = httpWebResponse.Headers["Location"];
 						httpWebResponse.Close();
-						text = GetFileName(text);
-						return text;
+						fileName = GetFileName(fileName);
+						return fileName;
 					}
 				}
-				string text2 = httpWebResponse.Headers["content-disposition"];
+				string contentDisposition = httpWebResponse.Headers["content-disposition"];
 				httpWebResponse.Close();
-				if (!string.IsNullOrEmpty(text2))
+				if (!string.IsNullOrEmpty(contentDisposition))
 				{
-					int num = text2.IndexOf("filename=", StringComparison.CurrentCultureIgnoreCase);
-					if (num >= 0)
+					int filenameIndex = contentDisposition.IndexOf("filename=", StringComparison.CurrentCultureIgnoreCase);
+					if (filenameIndex >= 0)
 					{
-						text = text2.Substring(num + "filename=".Length);
-						int num2 = text.IndexOf(';');
-						if (num2 >= 0)
+						fileName = contentDisposition.Substring(filenameIndex + "filename=".Length);
+						int separatorIndex = fileName.IndexOf(';');
+						if (separatorIndex >= 0)
 						{
-							text = text.Substring(0, num2);
+							fileName = fileName.Substring(0, separatorIndex);
 						}
-						text = text.Trim();
+						fileName = fileName.Trim();
 					}
-					if (text.StartsWith("\"") && text.EndsWith("\""))
+					if (fileName.StartsWith("\"") && fileName.EndsWith("\""))
 					{
-						text = text.Substring(1, text.Length - 2);
+						fileName = fileName.Substring(1, fileName.Length - 2);
 					}
 				}
 			}
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(fileName))
 			{
-				text = Path.GetFileName(uri.LocalPath);
+				fileName = Path.GetFileName(uri.LocalPath);
 			}
-			return text;
+			return fileName;
 		}
 
 		public static void EmptyDirectory(string dirName)
@@ -165,10 +165,10 @@ namespace BriviVik.Updater
 				fileInfo.Delete();
 			}
 			DirectoryInfo[] directories = directoryInfo.GetDirectories();
-			foreach (DirectoryInfo directoryInfo2 in directories)
+			foreach (DirectoryInfo subDirectory in directories)
 			{
-				EmptyDirectory(directoryInfo2.FullName);
-				directoryInfo2.Delete();
+				EmptyDirectory(subDirectory.FullName);
+				subDirectory.Delete();
 			}
 		}
 
@@ -196,10 +196,10 @@ namespace BriviVik.Updater
 			FileInfo[] files = directoryInfo.GetFiles();
 			foreach (FileInfo fileInfo in files)
 			{
-				string text = Path.Combine(destDirName, fileInfo.Name);
+				string destFileName = Path.Combine(destDirName, fileInfo.Name);
 				try
 				{
-					fileInfo.CopyTo(text, copySubDirs);
+					fileInfo.CopyTo(destFileName, copySubDirs);
 				}
 				catch
 				{
@@ -210,11 +210,10 @@ namespace BriviVik.Updater
 			{
 				return;
 			}
-			DirectoryInfo[] array = directories;
-			foreach (DirectoryInfo directoryInfo2 in array)
+			foreach (DirectoryInfo subDirectory in directories)
 			{
-				string text2 = Path.Combine(destDirName, directoryInfo2.Name);
-				DirectoryCopy(directoryInfo2.FullName, text2, ref failedFiles, copySubDirs);
+				string destSubDirName = Path.Combine(destDirName, subDirectory.Name);
+				DirectoryCopy(subDirectory.FullName, destSubDirName, ref failedFiles, copySubDirs);
 			}
 		}
 
@@ -231,10 +230,10 @@ namespace BriviVik.Updater
 			}
 			using (var reader = XmlReader.Create(new StringReader(strXml)))
 			{
-				var obj = new XmlSerializer(typeof(T));
+				var serializer = new XmlSerializer(typeof(T));
 				try
 				{
-					return (T)obj.Deserialize(reader);
+					return (T)serializer.Deserialize(reader);
 				}
 				catch (Exception ex)
 				{
@@ -262,18 +261,18 @@ namespace BriviVik.Updater
 			memoryStream.Write(data, 0, data.Length);
 			memoryStream.Position = 0L;
 			var gzipStream = new GZipStream(memoryStream, CompressionMode.Decompress, leaveOpen: true);
-			using (var memoryStream2 = new MemoryStream())
+			using (var decompressedStream = new MemoryStream())
 			{
-				var array = new byte[4096];
-				int num = -1;
-				num = gzipStream.Read(array, 0, array.Length);
-				while (num > 0)
+				var buffer = new byte[4096];
+				int bytesRead = -1;
+				bytesRead = gzipStream.Read(buffer, 0, buffer.Length);
+				while (bytesRead > 0)
 				{
-					memoryStream2.Write(array, 0, num);
-					num = gzipStream.Read(array, 0, array.Length);
+					decompressedStream.Write(buffer, 0, bytesRead);
+					bytesRead = gzipStream.Read(buffer, 0, buffer.Length);
 				}
 				gzipStream.Close();
-				return memoryStream2.ToArray();
+				return decompressedStream.ToArray();
 			}
 		}
 	}
