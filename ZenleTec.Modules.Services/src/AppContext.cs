@@ -365,7 +365,7 @@ namespace ZenleTec.Modules.Services
                 }
             }
             // The message is the compile summary or error from first login, or empty. It is shown
-            // to the user at line 173 as well.
+            // to the user above as well.
             return msg;
         }
 
