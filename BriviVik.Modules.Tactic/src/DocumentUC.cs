@@ -1597,7 +1597,7 @@ namespace ZenleTec.Modules.Tactic.Views
                 {
                     return;
                 }
-                var service = ServiceLocator.Current.GetInstance<IDocumentService>() as IDocumentService;
+                var service = ServiceLocator.Current.GetInstance<IDocumentService>();
                 service.CreateTacticDocument(func);
             }
             else

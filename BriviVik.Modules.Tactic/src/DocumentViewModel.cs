@@ -123,7 +123,7 @@ namespace ZenleTec.Modules.Tactic.Views
             // a call and true for a formula. Any other type, or a null lookup, keeps the existing
             // instance.
             CFuncModel temp = null;
-            NativeStrategyType stratype = (NativeStrategyType)this.FuncModel.TacticsType;
+            NativeStrategyType stratype = this.FuncModel.TacticsType;
             if (stratype == NativeStrategyType.EStrategyType_UserFunction)
             {
                 temp = m_service.GetStrategy(this.FuncModel.Code, false, this.FuncModel.Author);

@@ -158,7 +158,7 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
             for (int i = 0; i < ViewModel.ShowMixGroupCheckItems.Count; ++i)
             {
                 int rowHandle = gvGroup.GetRowHandle(i);
-                gvGroup.SetRowCellValue(rowHandle, colCategorySelect, ((PositionMonitorCheckItem)ViewModel.ShowMixGroupCheckItems[i]).IsSelected);
+                gvGroup.SetRowCellValue(rowHandle, colCategorySelect, ViewModel.ShowMixGroupCheckItems[i].IsSelected);
 
             }
 
