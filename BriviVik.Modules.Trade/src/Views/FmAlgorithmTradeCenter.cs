@@ -681,7 +681,7 @@ namespace ZenleTec.Modules.Trade.Views
             // Nodes[0] is the root "所有账户" node from the designer; accounts are its children. The
             // snapshot list ends up holding only nodes whose account is no longer in the filter
             // data.
-            foreach (TreeNode node in ((TreeView)this.treeViewExAccount).Nodes[0].Nodes)
+            foreach (TreeNode node in this.treeViewExAccount.Nodes[0].Nodes)
             {
                 lstNodes.Add(node);
             }
@@ -716,18 +716,18 @@ namespace ZenleTec.Modules.Trade.Views
                     node.Text = account.Desc;
                     node.Tag = account;
                     node.Checked = accounts[account];
-                    ((TreeView)this.treeViewExAccount).Nodes[0].Nodes.Add(node);
+                    this.treeViewExAccount.Nodes[0].Nodes.Add(node);
                 }                
             }
 
             // 若当前列表中仍存在节点，表明是用户删除账户，删去对应节点
             foreach(var node in lstNodes)
             {
-                ((TreeView)this.treeViewExAccount).Nodes[0].Nodes.Remove(node);
+                this.treeViewExAccount.Nodes[0].Nodes.Remove(node);
             }
 
             // 设置账户列表展开
-            ((TreeView)this.treeViewExAccount).ExpandAll();
+            this.treeViewExAccount.ExpandAll();
         }
 
         /// <summary>
@@ -738,7 +738,7 @@ namespace ZenleTec.Modules.Trade.Views
             var lstNodes = new List<TreeNode>();
             // Same rule as the account tree, under the root "所有商品" node, matched with
             // GoodsKey.Equals.
-            foreach (TreeNode node in ((TreeView)this.treeViewExGoods).Nodes[0].Nodes)
+            foreach (TreeNode node in this.treeViewExGoods.Nodes[0].Nodes)
             {
                 lstNodes.Add(node);
             }
@@ -768,18 +768,18 @@ namespace ZenleTec.Modules.Trade.Views
                     node.Text = goods.Goods;
                     node.Tag = goods;
                     node.Checked = goodses[goods];
-                    ((TreeView)this.treeViewExGoods).Nodes[0].Nodes.Add(node);
+                    this.treeViewExGoods.Nodes[0].Nodes.Add(node);
                 }
             }
 
             // 若当前列表中仍存在节点，表明是用户删除商品，删去对应节点
             foreach (var node in lstNodes)
             {
-                ((TreeView)this.treeViewExGoods).Nodes[0].Nodes.Remove(node);
+                this.treeViewExGoods.Nodes[0].Nodes.Remove(node);
             }
 
             // 设置商品列表展开
-            ((TreeView)this.treeViewExGoods).ExpandAll();
+            this.treeViewExGoods.ExpandAll();
         }
 
         /// <summary>
