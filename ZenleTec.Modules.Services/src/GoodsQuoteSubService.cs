@@ -99,7 +99,7 @@ namespace ZenleTec.Modules.Services
         {
             // The id is refreshed before it is read, so a stale cached id is not used as the key.
             goods.CheckRefreshId();
-            return (long)(goods.nCodeID);
+            return goods.nCodeID;
         }
     }
 }
