@@ -179,9 +179,9 @@ namespace ZenleTec.Services.Model.GoodsProperty
         /// </summary>
         public void UpdateByFlag(int flag, int layerFlag)
         {
-            var t = (torsafen.NativeQuoteFlagType)flag;
+            var quoteFlags = (torsafen.NativeQuoteFlagType)flag;
 
-            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA) == torsafen.NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA)
+            if ((quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA) == torsafen.NativeQuoteFlagType.QUOTEFLAG_NO_QUOTEDATA)
             {
                 TradeQuoteType = eTradeQuoteType.NoQuote;
             }
@@ -191,7 +191,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             }
 
             // The forward-right native bit maps to Back, and its absence maps to None.
-            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_FORWARD)
+            if ((quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_FORWARD)
                 == torsafen.NativeQuoteFlagType.QUOTEFLAG_ROLLOVER_FORWARD)
             {
                 eFormerRights = EFormerRights.Back;
@@ -202,27 +202,27 @@ namespace ZenleTec.Services.Model.GoodsProperty
 
             // The day-only bit is tested first, so it wins when both the day-only and night-only
             // bits are set.
-            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY) == torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY)
+            if ((quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY) == torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_DAY)
             {
                 eKChartDataRange = EKChartDataRange.Day;
             }
-            else if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT) == torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT)
+            else if ((quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT) == torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_NIGHT)
             {
                 eKChartDataRange = EKChartDataRange.Night;
             }else
             {
                 eKChartDataRange = EKChartDataRange.All;
             }
-            EnableCC = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_CC_DATA) == torsafen.NativeQuoteFlagType.QUOTEFLAG_CC_DATA;
-            EnableKCutTradeTime = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME) ==
+            EnableCC = (quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_CC_DATA) == torsafen.NativeQuoteFlagType.QUOTEFLAG_CC_DATA;
+            EnableKCutTradeTime = (quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME) ==
                 torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME;
             // The distant bit is tested before the include bit and wins when both are set. When
             // neither is set, the result is Include.
-            if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
+            if ((quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
                 == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_EQUIDISTANT)
             {
                 KCutTradeTimeFlag = EKCutTradeTimeFlag.Normal;
-            }else if ((t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
+            }else if ((quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
                 == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_TRADETIME_NORMAL)
              {
                 KCutTradeTimeFlag = EKCutTradeTimeFlag.Distant;
@@ -230,7 +230,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             {
                 KCutTradeTimeFlag = EKCutTradeTimeFlag.Include;
             }
-            EnableKCutShowEndTime = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_SHOW_ENDTIME)
+            EnableKCutShowEndTime = (quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_SHOW_ENDTIME)
                 == torsafen.NativeQuoteFlagType.QUOTEFLAG_KCUT_SHOW_ENDTIME;
 
             // Raw layer bits are kept as they are. GetLayerFlag later ORs the decoded data source
@@ -238,29 +238,29 @@ namespace ZenleTec.Services.Model.GoodsProperty
             LayerFlag = layerFlag;
             var layerFlagType = (torsafen.NativeLayerFlagType)layerFlag;
             // Exactly one of ByUser and ByFormular ends up set. NotRpt is added independently.
-            var t3 = eDataSourceType.None;
+            var dataSourceType = eDataSourceType.None;
             //解析数据模式
             if ((layerFlagType & torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET) ==
      torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET)
             {
-                t3 |= eDataSourceType.ByUser;
+                dataSourceType |= eDataSourceType.ByUser;
             }
             else
             {
-                t3 |= eDataSourceType.ByFormular;
+                dataSourceType |= eDataSourceType.ByFormular;
             }
             if ((layerFlagType & torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT) ==
 torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT)
             {
-                t3 |= eDataSourceType.NotRpt;
+                dataSourceType |= eDataSourceType.NotRpt;
             }
-            DataSourceType = t3;
+            DataSourceType = dataSourceType;
 
-            IsBuildUserIndex = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX) == torsafen.NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX;
-            IsAutoSwapPosition = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_AUTO_SWAPPOSITION)
+            IsBuildUserIndex = (quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX) == torsafen.NativeQuoteFlagType.QUOTEFLAG_BUILD_USERINDEX;
+            IsAutoSwapPosition = (quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_AUTO_SWAPPOSITION)
     == torsafen.NativeQuoteFlagType.QUOTEFLAG_AUTO_SWAPPOSITION;
 
-            IsOnlyLocalData = (t & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_LOCAL) ==
+            IsOnlyLocalData = (quoteFlags & torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_LOCAL) ==
     torsafen.NativeQuoteFlagType.QUOTEFLAG_ONLY_LOCAL;
         }
 
@@ -405,20 +405,20 @@ torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT)
         /// </summary>
         public int GetLayerFlag()
         {
-            var t = (torsafen.NativeLayerFlagType)LayerFlag;
+            var layerFlagType = (torsafen.NativeLayerFlagType)LayerFlag;
             if ((DataSourceType & eDataSourceType.ByUser) == eDataSourceType.ByUser)
             {
-                t |= torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET;
+                layerFlagType |= torsafen.NativeLayerFlagType.LAYERFLAG_USER_SET;
             }
             if ((DataSourceType & eDataSourceType.ByFormular) == eDataSourceType.ByFormular)
             {
-                t |= torsafen.NativeLayerFlagType.LAYERFLAG_STRATEGY_SET;
+                layerFlagType |= torsafen.NativeLayerFlagType.LAYERFLAG_STRATEGY_SET;
             }
             if ((DataSourceType & eDataSourceType.NotRpt) == eDataSourceType.NotRpt)
             {
-                t |= torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT;
+                layerFlagType |= torsafen.NativeLayerFlagType.LAYERFLAG_NOT_REPORT;
             }
-            return (int)t;
+            return (int)layerFlagType;
         }
 
         /// <summary>
