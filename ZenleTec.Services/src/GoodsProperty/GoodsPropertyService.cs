@@ -98,8 +98,7 @@ namespace ZenleTec.Services.GoodsProperty
             NativeCodeProperty clr_code = GetCodePropertyByID(codeid);
             if (clr_code == null)
                 return null;
-            GoodsKey nativeGoodsKey = new GoodsKey(clr_code.codeId);
-            return nativeGoodsKey;
+            return new GoodsKey(clr_code.codeId);
         }
 
         /// <summary>
@@ -166,8 +165,7 @@ namespace ZenleTec.Services.GoodsProperty
         }
         public string GetAllCodeIDAndName(NativeCodeIDType codeid_type, List<NativeCodeName> clr_code_names)
         {
-             string stdStr = ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetAllCodeName(codeid_type, clr_code_names));
-             return stdStr;
+             return ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetAllCodeName(codeid_type, clr_code_names));
         }
         /// <summary>
         /// 获取所有交易所商品类别
@@ -218,8 +216,7 @@ namespace ZenleTec.Services.GoodsProperty
 
         public string GetExchangeCategorys(NativeExchange exchange,NativeCategory bigCategory,List<NativeCategoryID> clr_cateids)
         {
-             string stdStr = ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetCategoryidByExchange(exchange, bigCategory, clr_cateids));
-             return stdStr;
+             return ErrorMsg.GetFormatErrorMsg(m_NativeCodeProperty.GetCategoryidByExchange(exchange, bigCategory, clr_cateids));
         }
 
         public string GetCodeIdsByExchange(NativeCategory big_category,NativeExchange exchange,NativeCodeIDType codeid_type,List<GoodsKey> clr_codeids)
