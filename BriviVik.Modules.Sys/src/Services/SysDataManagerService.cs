@@ -514,7 +514,7 @@ namespace ZenleTec.Modules.Sys.Services
 #endregion
 
         private DateTime m_lastDeleteRefreshTime = DateTime.Now;
-        public override void OnDeleteLocalData(int reqId, string codeId, string timeType, bool islast, NativeError __unnamed004, double dRateOfProgress)
+        public override void OnDeleteLocalData(int reqId, string codeId, string timeType, bool islast, NativeError err, double dRateOfProgress)
         {
             var now = DateTime.Now;
             // Intermediate delete progress is throttled to one UI update per 600 ms; the final
@@ -526,7 +526,7 @@ namespace ZenleTec.Modules.Sys.Services
             this.m_lastDeleteRefreshTime = now;
             this.HandleUIUpdate(() =>
             {
-                this.KLineDataDownloadModel.EndOne(islast, ErrorMsg.GetFormatErrorMsg(__unnamed004), dRateOfProgress);
+                this.KLineDataDownloadModel.EndOne(islast, ErrorMsg.GetFormatErrorMsg(err), dRateOfProgress);
                 if (islast  && this.RefreshButtonStateAction != null)
                 {
                     this.RefreshButtonStateAction();
@@ -535,7 +535,7 @@ namespace ZenleTec.Modules.Sys.Services
         }
 
 
-        public override void OnDownLoadData(int reqId, NativeCodeID codeId, NativeTimeType timeType, bool islast, NativeError __unnamed004)
+        public override void OnDownLoadData(int reqId, NativeCodeID codeId, NativeTimeType timeType, bool islast, NativeError err)
         {
             // Callbacks from a stopped or older request are dropped by comparing with the current
             // ReqID.
@@ -543,7 +543,7 @@ namespace ZenleTec.Modules.Sys.Services
             {
                 this.HandleUIUpdate(() =>
                 {
-                    this.KLineDataDownloadModel.EndOne(islast, ErrorMsg.GetFormatErrorMsg(__unnamed004));
+                    this.KLineDataDownloadModel.EndOne(islast, ErrorMsg.GetFormatErrorMsg(err));
 
                     if (islast && this.RefreshButtonStateAction != null)
                     {
@@ -553,9 +553,9 @@ namespace ZenleTec.Modules.Sys.Services
             }
         }
         
-        public override void OnExportData(int reqId, NativeCodeID codeId, NativeTimeType timeType, NativeError __unnamed004)
+        public override void OnExportData(int reqId, NativeCodeID codeId, NativeTimeType timeType, NativeError err)
         {
-            string strRet = ErrorMsg.GetFormatErrorMsg(__unnamed004);
+            string strRet = ErrorMsg.GetFormatErrorMsg(err);
             // A warning is shown only when there is both an error text and a product code to name.
             if (!string.IsNullOrWhiteSpace(strRet) && !string.IsNullOrEmpty(codeId.code))
             {
@@ -572,7 +572,7 @@ namespace ZenleTec.Modules.Sys.Services
 
             this.HandleUIUpdate(() =>
             {
-                this.KLineDataDownloadModel.EndOne(taskNum == 0, ErrorMsg.GetFormatErrorMsg(__unnamed004));
+                this.KLineDataDownloadModel.EndOne(taskNum == 0, ErrorMsg.GetFormatErrorMsg(err));
                 if (taskNum == 0 && this.RefreshButtonStateAction != null)
                 {
                     this.RefreshButtonStateAction();
@@ -580,9 +580,9 @@ namespace ZenleTec.Modules.Sys.Services
             });
         }
 
-        public override void OnImportData(int reqId, NativeCodeID codeId, NativeTimeType timeType, NativeError __unnamed003)
+        public override void OnImportData(int reqId, NativeCodeID codeId, NativeTimeType timeType, NativeError err)
         {
-            string strRet = ErrorMsg.GetFormatErrorMsg(__unnamed003);
+            string strRet = ErrorMsg.GetFormatErrorMsg(err);
             if (!string.IsNullOrWhiteSpace(strRet) && !string.IsNullOrEmpty(codeId.code))
             {
                 ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_SYSTEM_NOTIFY, ENotifyMsgLevel.Warning, $"导入{codeId.code}数据提示:{strRet}");
@@ -598,7 +598,7 @@ namespace ZenleTec.Modules.Sys.Services
             }
             this.HandleUIUpdate(() =>
             {
-                this.KLineDataDownloadModel.EndOne(taskNum == 0, ErrorMsg.GetFormatErrorMsg(__unnamed003));
+                this.KLineDataDownloadModel.EndOne(taskNum == 0, ErrorMsg.GetFormatErrorMsg(err));
                 if (taskNum == 0 && this.RefreshButtonStateAction != null)
                 {
                     this.RefreshButtonStateAction();
@@ -606,7 +606,7 @@ namespace ZenleTec.Modules.Sys.Services
             });
         }
 
-        public override void OnLocalKline(int reqId, NativeCodeID codeId, NativeTimeType timeType, List<NativeKLineData> klines, NativeError __unnamed004) {}
+        public override void OnLocalKline(int reqId, NativeCodeID codeId, NativeTimeType timeType, List<NativeKLineData> klines, NativeError err) {}
 
     }
 }
