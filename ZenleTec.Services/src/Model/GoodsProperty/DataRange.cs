@@ -186,13 +186,13 @@ namespace ZenleTec.Services.Model.GoodsProperty
                             NValue = 4;
                         }
                         break;
-                    case (uint)(int)ETerm.Day:
+                    case (uint)ETerm.Day:
                         {
                             rtnTerm = ETerm.Day;
                             NValue = 1;
                         }
                         break;
-                    case (uint)(int)ETerm.Week:
+                    case (uint)ETerm.Week:
                         {
                             rtnTerm = ETerm.Week;
                             NValue = 1;
@@ -215,7 +215,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             // table.
             EnableNValue = true;
 
-            uint minterm = (uint)(int)ETerm.Day;
+            uint minterm = (uint)ETerm.Day;
             // Days are checked before minutes, and integer division drops any remainder. Hour,
             // Week and Month never come out of this path.
             if (term >= minterm)
@@ -225,7 +225,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             }
 
 
-            minterm = (uint)(int)ETerm.Minitus;
+            minterm = (uint)ETerm.Minitus;
             //分钟的倍数出现时
             if (term >= minterm && term % minterm == 0)
             {
@@ -234,7 +234,7 @@ namespace ZenleTec.Services.Model.GoodsProperty
             }
 
             // The fallback truncates to whole multiples of ETerm.Seconds.
-            NValue = (int)(term / (uint)(int)ETerm.Seconds);
+            NValue = (int)(term / (uint)ETerm.Seconds);
             return ETerm.Seconds;
         }
         #endregion
