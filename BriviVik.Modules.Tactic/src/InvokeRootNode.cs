@@ -19,28 +19,28 @@ namespace ZenleTec.Modules.Tactic.Views
 
         void TreeList.IVirtualTreeListData.VirtualTreeGetCellValue(VirtualTreeGetCellValueInfo info)
         {
-            TacticInvokeDataItem obj = info.Node as TacticInvokeDataItem;
+            TacticInvokeDataItem item = info.Node as TacticInvokeDataItem;
             string fieldName = info.Column.FieldName;
             // Only the "Name" column gets a value. Other columns are left unset.
             if (fieldName == "Name")
-                info.CellData = obj.Name;
+                info.CellData = item.Name;
         }
 
         void TreeList.IVirtualTreeListData.VirtualTreeGetChildNodes(VirtualTreeGetChildNodesInfo info)
         {
-            TacticInvokeDataItem obj = info.Node as TacticInvokeDataItem;
+            TacticInvokeDataItem item = info.Node as TacticInvokeDataItem;
             // SubDatas must be castable to IList.
-            info.Children = (IList)obj.SubDatas;
+            info.Children = (IList)item.SubDatas;
         }
 
         void TreeList.IVirtualTreeListData.VirtualTreeSetCellValue(VirtualTreeSetCellValueInfo info)
         {
-            TacticInvokeDataItem min = info.Node as TacticInvokeDataItem;
+            TacticInvokeDataItem item = info.Node as TacticInvokeDataItem;
             string fieldName = info.Column.FieldName;
             if (fieldName != "Name")
                 return;
             // A non-string value is stored as null.
-            min.Name = info.NewCellData as string;
+            item.Name = info.NewCellData as string;
         }
     }
 }

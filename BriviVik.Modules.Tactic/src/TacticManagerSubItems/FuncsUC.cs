@@ -266,10 +266,10 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
                 return;
             // FindPanel is not public, so it is read by reflection. If the property is missing,
             // FindPanel stays null.
-            var p = this.gdView.GetType().GetProperty("FindPanel", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty);
-            if (p != null)
+            var propertyInfo = this.gdView.GetType().GetProperty("FindPanel", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty);
+            if (propertyInfo != null)
             {
-                this.FindPanel = p.GetValue(this.gdView, null) as FindControl;
+                this.FindPanel = propertyInfo.GetValue(this.gdView, null) as FindControl;
                 if (this.FindPanel != null)
                 {
                     // The panel is shrunk by 18 but kept at least 53 high; e.g. 80 becomes 62, and
@@ -434,13 +434,13 @@ namespace ZenleTec.Modules.Tactic.Views.TacticManagerSubItems
         /// </summary>
         private bool ReadIsFindFilterFocused()
         {
-            var flag = false;
-            var p = this.gdView.GetType().GetProperty("IsFindFilterFocused", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty);
-            if (p != null)
+            var isFocused = false;
+            var propertyInfo = this.gdView.GetType().GetProperty("IsFindFilterFocused", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetProperty);
+            if (propertyInfo != null)
             {
-                flag = (bool)p.GetValue(this.gdView, null);
+                isFocused = (bool)propertyInfo.GetValue(this.gdView, null);
             }
-            return flag;
+            return isFocused;
         }
 
         private bool IsFindFilterFocused { get; set; }
