@@ -142,7 +142,7 @@ namespace BriviVik.Modules.Services.DAL
                     requestStrategyMonitorCmd(reqJson, rspMsg);
                     return;
 
-                case "cmd.list":
+                case CmdConsts.List:
                     requestCmdList(reqJson, rspMsg);
                     return;
                 case "cmd.req":
@@ -198,12 +198,12 @@ namespace BriviVik.Modules.Services.DAL
                 this.AccountHistoryRequestArrived?.Invoke(this, new MobileRequestBody(topic, reqJson, rspMsg));
                 return;
             }
-            if (topic.StartsWith("sysSetting.access"))
+            if (topic.StartsWith(SysSettingTopicConsts.Root))
             {
                 this.SysSettingRequestArrived?.Invoke(this,new MobileRequestBody(topic, reqJson, rspMsg));
                 return;
             }
-            if (topic.StartsWith("cmd.account"))
+            if (topic.StartsWith(LoginLogoutConsts.Root))
             {
                 this.LoginRequestArrived?.Invoke(this, new MobileRequestBody(topic, reqJson, rspMsg));
                 return;
@@ -1132,10 +1132,10 @@ namespace BriviVik.Modules.Services.DAL
             var reqMesg = new MobileOnewayRequest(topic, json, requestId);
             switch (topic)
             {
-                case "announce.list":
+                case OnewayTopicConsts.Notice:
                     this.MobileRequestNotifyListArrived?.Invoke(this, reqMesg);
                     return;
-                case "server.token":
+                case OnewayTopicConsts.QrCode:
                     this.MobileServerTokenArrived?.Invoke(this, reqMesg);
                     return;
             }
