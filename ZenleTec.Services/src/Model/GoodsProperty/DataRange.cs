@@ -144,43 +144,43 @@ namespace ZenleTec.Services.Model.GoodsProperty
             {
                 switch (term)
                 {
-                    case 10000:
+                    case 10 * (uint)ETerm.Seconds:
                         {
                             rtnTerm = ETerm.Seconds;
                             NValue = 10;
                         }
                         break;
-                    case 60000:
+                    case (uint)ETerm.Minitus:
                         {
                             rtnTerm = ETerm.Minitus;
                             NValue = 1;
                         }
                         break;
-                    case 5 * 60000:
+                    case 5 * (uint)ETerm.Minitus:
                         {
                             rtnTerm = ETerm.Minitus;
                             NValue = 5;
                         }
                         break;
-                    case 15 * 60000:
+                    case 15 * (uint)ETerm.Minitus:
                         {
                             rtnTerm = ETerm.Minitus;
                             NValue = 15;
                         }
                         break;
-                    case 30 * 60000:
+                    case 30 * (uint)ETerm.Minitus:
                         {
                             rtnTerm = ETerm.Minitus;
                             NValue = 30;
                         }
                         break;
-                    case 3600000:
+                    case (uint)ETerm.Hour:
                         {
                             rtnTerm = ETerm.Hour;
                             NValue = 1;
                         }
                         break;
-                    case 4 * 3600000:
+                    case 4 * (uint)ETerm.Hour:
                         {
                             rtnTerm = ETerm.Hour;
                             NValue = 4;
@@ -485,8 +485,8 @@ namespace ZenleTec.Services.Model.GoodsProperty
                     break;
                 case ETerm.Hour:
                     {
-                        // Only 1 and 4 hours are accepted, which matches the 3600000 and 4 *
-                        // 3600000 entries in ConvertToETerm's table. Any other value falls back to
+                        // Only 1 and 4 hours are accepted, which matches the ETerm.Hour and 4 *
+                        // ETerm.Hour entries in ConvertToETerm's table. Any other value falls back to
                         // 1, not to the nearest allowed value.
                         if (NValue != 1 && NValue != 4)
                         {
