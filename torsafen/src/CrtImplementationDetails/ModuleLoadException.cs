@@ -15,7 +15,7 @@ using System.Security.Permissions;
 using System.Security.Policy;
 using System.Threading;
 
-namespace f
+namespace CrtImplementationDetails
 {
     [Serializable]
     internal class ModuleLoadException : Exception
