@@ -55,10 +55,10 @@ internal static partial class Module1
     internal static unsafe void DestroyBarDataReqWrapper(brivivik.BarDataReqWrapper* p) { }
 
     internal static unsafe brivivik.IDataMaintain* CreateDataMaintain() { return New<brivivik.IDataMaintain>(); }
-    internal static unsafe brivivik.IPositionMonitor* uln() { return New<brivivik.IPositionMonitor>(); }
-    internal static unsafe void umf(autotrade.IStrategyExecute* p) { delete(p, 0UL); }
-    internal static unsafe IAutoSelector* uiz(torsafen.InterpreterType type) { return New<IAutoSelector>(); }
-    internal static unsafe void uja(IAutoSelector* p) { delete(p, 0UL); }
+    internal static unsafe brivivik.IPositionMonitor* CreatePositionMonitor() { return New<brivivik.IPositionMonitor>(); }
+    internal static unsafe void DestroyStrategyExecute(autotrade.IStrategyExecute* p) { delete(p, 0UL); }
+    internal static unsafe IAutoSelector* CreateAutoSelector(torsafen.InterpreterType type) { return New<IAutoSelector>(); }
+    internal static unsafe void DestroyAutoSelector(IAutoSelector* p) { delete(p, 0UL); }
 
     internal static double Option_ImVolatility(double option_price, double s0, double k, double tbtdays, double tbr, double maxV, double dv, double flag, double baryear)
     {

@@ -17,10 +17,10 @@ namespace torsafen
         {
             m_pPositionMonitor = null;
             // This check always passes because the field was cleared on the line above, so the
-            // pointer always comes from Module1.uln.
+            // pointer always comes from Module1.CreatePositionMonitor.
             if (m_pPositionMonitor == null)
             {
-                m_pPositionMonitor = Module1.uln();
+                m_pPositionMonitor = Module1.CreatePositionMonitor();
             }
 
         }

@@ -98,23 +98,23 @@ namespace torsafen
         {
             // This class differs from the two pick parsers only by the interpreter type it passes
             // here.
-            this.m_ptrAutoSelectorImp = Module1.uiz(InterpreterType.PICK_AUTOSELECTOR);
+            this.m_ptrAutoSelectorImp = Module1.CreateAutoSelector(InterpreterType.PICK_AUTOSELECTOR);
         }
 
         unsafe
         private void WithdrawAuto()
         {
-            Module1.uja(this.m_ptrAutoSelectorImp);
+            Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
         }
 
         unsafe
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
         {
-            // The pointer is passed to Module1.uja only on an explicit Dispose, not when A_0 is
+            // The pointer is passed to Module1.DestroyAutoSelector only on an explicit Dispose, not when A_0 is
             // false.
             if (A_0)
             {
-                Module1.uja(this.m_ptrAutoSelectorImp);
+                Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
                 this.m_ptrAutoSelectorImp = null;
             }
         }
@@ -138,13 +138,13 @@ namespace torsafen
         public CNativePickParser()
         {
             // PICK_GENERAL is the only difference from the other two selector wrappers.
-            this.m_ptrAutoSelectorImp = Module1.uiz(InterpreterType.PICK_GENERAL);
+            this.m_ptrAutoSelectorImp = Module1.CreateAutoSelector(InterpreterType.PICK_GENERAL);
         }
 
         unsafe
         private void WithdrawAuto()
         {
-            Module1.uja(this.m_ptrAutoSelectorImp);
+            Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
         }
 
         unsafe
@@ -152,7 +152,7 @@ namespace torsafen
         {
             if (A_0)
             {
-                Module1.uja(this.m_ptrAutoSelectorImp);
+                Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
                 this.m_ptrAutoSelectorImp = null;
             }
         }
@@ -176,13 +176,13 @@ namespace torsafen
         {
             // PICK_ACTIVETRADE_PARASET is the only difference from the other two selector
             // wrappers.
-            this.m_ptrAutoSelectorImp = Module1.uiz(InterpreterType.PICK_ACTIVETRADE_PARASET);
+            this.m_ptrAutoSelectorImp = Module1.CreateAutoSelector(InterpreterType.PICK_ACTIVETRADE_PARASET);
         }
 
         unsafe
         private void WithdrawAuto()
         {
-            Module1.uja(this.m_ptrAutoSelectorImp);
+            Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
         }
 
         unsafe
@@ -190,7 +190,7 @@ namespace torsafen
         {
             if (A_0)
             {
-                Module1.uja(this.m_ptrAutoSelectorImp);
+                Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
                 this.m_ptrAutoSelectorImp = null;
             }
         }

@@ -15,7 +15,7 @@ namespace torsafen
         #region 构造与析构
         private unsafe void ReleaseStrategyExecute()
         {
-            Module1.umf(m_pstrategyExecute);
+            Module1.DestroyStrategyExecute(m_pstrategyExecute);
         }
         /// <summary>
         /// The native release runs only when disposing is true. A call with false releases nothing,
@@ -25,7 +25,7 @@ namespace torsafen
         {
             if (disposing)
             {
-                Module1.umf(m_pstrategyExecute);
+                Module1.DestroyStrategyExecute(m_pstrategyExecute);
             }
             
         }
