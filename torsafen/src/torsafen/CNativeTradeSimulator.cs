@@ -9,9 +9,9 @@ namespace torsafen
         /// <summary>
         /// Native memory is released only when called with true; a false call does nothing.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.ReleaseNative();
             }

@@ -108,11 +108,11 @@ namespace torsafen
         }
 
         unsafe
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            // The pointer is passed to Module1.DestroyAutoSelector only on an explicit Dispose, not when A_0 is
+            // The pointer is passed to Module1.DestroyAutoSelector only on an explicit Dispose, not when disposing is
             // false.
-            if (A_0)
+            if (disposing)
             {
                 Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
                 this.m_ptrAutoSelectorImp = null;
@@ -148,9 +148,9 @@ namespace torsafen
         }
 
         unsafe
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
                 this.m_ptrAutoSelectorImp = null;
@@ -186,9 +186,9 @@ namespace torsafen
         }
 
         unsafe
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 Module1.DestroyAutoSelector(this.m_ptrAutoSelectorImp);
                 this.m_ptrAutoSelectorImp = null;
