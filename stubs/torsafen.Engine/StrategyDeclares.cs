@@ -98,20 +98,20 @@ namespace torsafen
 
     partial class CNativeCompile
     {
-        public void GetAllSystemFunctions(System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg0)
+        public void GetAllSystemFunctions(System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> declares)
         {
-            arg0.AddRange(SystemFunctions.Declares);
+            declares.AddRange(SystemFunctions.Declares);
         }
 
-        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg1, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg2, torsafen.CursorPos arg3)
+        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string author, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> infos, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> declares, torsafen.CursorPos pos)
         {
             // No text: nothing is declared.
             return new NativeError();
         }
 
-        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string arg0, string arg1, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> arg2, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> arg3, torsafen.CursorPos arg4)
+        public torsafen.NativeError GetUserDeclareVarsNameAndFunctions(string author, string content, System.Collections.Generic.List<torsafen.NativeVarDeclareInfo> infos, System.Collections.Generic.List<torsafen.CNativeStrategyDeclare> declares, torsafen.CursorPos pos)
         {
-            SystemFunctions.Analyze(arg1, arg2, arg3);
+            SystemFunctions.Analyze(content, infos, declares);
             return new NativeError();
         }
     }

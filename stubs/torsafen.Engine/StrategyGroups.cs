@@ -106,39 +106,39 @@ namespace torsafen
 
     partial class CNativeCompile
     {
-        public torsafen.NativeError DeleteGroup(string arg0, bool arg1)
+        public torsafen.NativeError DeleteGroup(string name, bool isFunc)
         {
-            return StrategyGroups.Delete(arg0, arg1);
+            return StrategyGroups.Delete(name, isFunc);
         }
 
-        public System.Collections.Generic.List<torsafen.CNativeStrategyKey> GetGroupMemberIDs(string arg0, string arg1, bool arg2)
+        public System.Collections.Generic.List<torsafen.CNativeStrategyKey> GetGroupMemberIDs(string author, string group, bool isFunc)
         {
-            return StrategyGroups.Members(arg0, arg1, arg2).Select(e => e.Key).ToList();
+            return StrategyGroups.Members(author, group, isFunc).Select(e => e.Key).ToList();
         }
 
-        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetGroupMembers(string arg0, bool arg1)
+        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetGroupMembers(string group, bool isFunc)
         {
-            return StrategyGroups.Members(null, arg0, arg1).Select(StrategyStore.Wrap).ToList();
+            return StrategyGroups.Members(null, group, isFunc).Select(StrategyStore.Wrap).ToList();
         }
 
-        public System.Collections.Generic.List<string> GetGroupNames(bool arg0)
+        public System.Collections.Generic.List<string> GetGroupNames(bool isFunc)
         {
-            return StrategyGroups.Names(null, arg0);
+            return StrategyGroups.Names(null, isFunc);
         }
 
-        public System.Collections.Generic.List<torsafen.CNativeGroup> GetGroups(string arg0, bool arg1)
+        public System.Collections.Generic.List<torsafen.CNativeGroup> GetGroups(string author, bool isFunc)
         {
-            return StrategyGroups.Names(arg0, arg1).Select(name => StrategyGroups.Wrap(name, arg1)).ToList();
+            return StrategyGroups.Names(author, isFunc).Select(name => StrategyGroups.Wrap(name, isFunc)).ToList();
         }
 
-        public torsafen.NativeError NewGroup(string arg0, string arg1, bool arg2)
+        public torsafen.NativeError NewGroup(string name, string remark, bool isFunc)
         {
-            return StrategyGroups.New(arg0, arg2);
+            return StrategyGroups.New(name, isFunc);
         }
 
-        public torsafen.NativeError RenameGroup(string arg0, string arg1, bool arg2)
+        public torsafen.NativeError RenameGroup(string oldName, string newName, bool isFunc)
         {
-            return StrategyGroups.Rename(arg0, arg1, arg2);
+            return StrategyGroups.Rename(oldName, newName, isFunc);
         }
     }
 }

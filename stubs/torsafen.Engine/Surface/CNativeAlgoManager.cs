@@ -10,64 +10,64 @@ namespace torsafen
 {
     partial class CNativeAlgoManager
     {
-        public torsafen.NativeError DeleteTemplate(int arg0, string arg1)
+        public torsafen.NativeError DeleteTemplate(int algoType, string templateName)
         {
-            return templates.Remove(Tuple.Create(arg0, arg1)) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "模板不存在");
+            return templates.Remove(Tuple.Create(algoType, templateName)) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "模板不存在");
         }
 
-        public NativeError GetAlgoOrder(int arg0, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> arg1)
+        public NativeError GetAlgoOrder(int algoType, ref System.Collections.Generic.List<torsafen.NativeAlgoOrder> algoOrders)
         {
             lock (s_orders)
-                arg1.AddRange(s_orders.Keys.Where(o => o.algoType == arg0));
+                algoOrders.AddRange(s_orders.Keys.Where(o => o.algoType == algoType));
             return new NativeError();
         }
 
-        public NativeError GetSubOrders(long arg0, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> arg1)
+        public NativeError GetSubOrders(long seq, ref System.Collections.Generic.List<torsafen.NativeOrderRecord> orderRecords)
         {
             lock (s_orders)
             {
-                var order = s_orders.Keys.FirstOrDefault(o => o.index == arg0);
+                var order = s_orders.Keys.FirstOrDefault(o => o.index == seq);
                 if (order == null)
                     return new NativeError(NativeErrCode.EN_NOT_EXIST, "算法单不存在");
-                arg1.AddRange(s_orders[order]);
+                orderRecords.AddRange(s_orders[order]);
             }
             return new NativeError();
         }
 
-        public System.Collections.Generic.List<string> GetTemplateNames(int arg0)
+        public System.Collections.Generic.List<string> GetTemplateNames(int algoType)
         {
             var names = new List<string>();
             foreach (var key in templates.Keys)
             {
-                if (key.Item1 == arg0)
+                if (key.Item1 == algoType)
                     names.Add(key.Item2);
             }
             return names;
         }
 
-        public NativeTemplateRelation GetTemplateParamsByName(int arg0, string arg1)
+        public NativeTemplateRelation GetTemplateParamsByName(int algoType, string templateName)
         {
             NativeTemplateRelation relation;
-            return templates.TryGetValue(Tuple.Create(arg0, arg1), out relation) ? relation : new NativeTemplateRelation { jsonTemplate = "", products = new string[0] };
+            return templates.TryGetValue(Tuple.Create(algoType, templateName), out relation) ? relation : new NativeTemplateRelation { jsonTemplate = "", products = new string[0] };
         }
 
-        public void Init(string arg0)
+        public void Init(string userCode)
         {
             // The stand-in keeps one book of algorithm orders for the engine, whoever signed in.
         }
 
-        public void InitAlgoTradeParam(int arg0, object arg1)
+        public void InitAlgoTradeParam(int algoType, object param)
         {
             // The algorithm centre's settings: the stand-in keeps the interval between two child orders.
-            var match = Regex.Match(arg1 as string ?? "", "\"exec_interval_millsecs\"\\s*:\\s*(\\d+)");
+            var match = Regex.Match(param as string ?? "", "\"exec_interval_millsecs\"\\s*:\\s*(\\d+)");
             if (match.Success)
                 s_execInterval = int.Parse(match.Groups[1].Value);
         }
 
-        public void RegisterSpi(object arg0)
+        public void RegisterSpi(object spi)
         {
             lock (s_spis)
-                s_spis.Add((CNativeAlgoDataSpi)arg0);
+                s_spis.Add((CNativeAlgoDataSpi)spi);
         }
 
         public void Reset()
@@ -76,9 +76,9 @@ namespace torsafen
                 s_orders.Clear();
         }
 
-        public void SetTemplateParams(int arg0, string arg1, torsafen.NativeTemplateRelation arg2)
+        public void SetTemplateParams(int algoType, string templateName, torsafen.NativeTemplateRelation relation)
         {
-            templates[Tuple.Create(arg0, arg1)] = arg2;
+            templates[Tuple.Create(algoType, templateName)] = relation;
         }
 
         // The algorithm orders of the engine with their child orders, and the SPIs told of their changes.

@@ -9,17 +9,17 @@ namespace torsafen
 {
     partial class CNativeArgOptimize
     {
-        public void BeginOptimize(torsafen.NativeArgOptProfile arg0)
+        public void BeginOptimize(torsafen.NativeArgOptProfile profile)
         {
             throw new NotSupportedException();
         }
 
-        public bool BeginOptimize(torsafen.NativeArgOptProfile arg0, int arg1)
+        public bool BeginOptimize(torsafen.NativeArgOptProfile profile, int threadNums)
         {
             var spi = m_statusSpi;
             System.Threading.Tasks.Task.Run(() =>
             {
-                spi?.onStatus(new NativeCurrentOptInfo { opt_status = NativeOptimizeStatus.ARG_OPT_OVER, total_test_count = OptSize.Of(arg0).total_count, progress = 1 });
+                spi?.onStatus(new NativeCurrentOptInfo { opt_status = NativeOptimizeStatus.ARG_OPT_OVER, total_test_count = OptSize.Of(profile).total_count, progress = 1 });
                 spi?.onFilterData(new NativeOptimalResult { @params = new NativeOptimalParams[0], report = new NativeSummaryReport[0], finishTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), note = string.Empty });
             });
             return true;
@@ -40,7 +40,7 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
-        public System.Collections.Generic.IEnumerable<torsafen.NativeLayerStrategyInfo> getMultiLayerStrategyInfo(object arg0)
+        public System.Collections.Generic.IEnumerable<torsafen.NativeLayerStrategyInfo> getMultiLayerStrategyInfo(object summaryPath)
         {
             throw new NotSupportedException();
         }
@@ -51,46 +51,46 @@ namespace torsafen
         }
 
         // A run tests nothing, so it has no parameter sets to give.
-        public torsafen.NativeError GetSummaryParams(object arg0, int arg1, ref torsafen.NativeStrategyArgParam[][] arg2)
+        public torsafen.NativeError GetSummaryParams(object summaryPath, int limitCount, ref torsafen.NativeStrategyArgParam[][] argParams)
         {
-            arg2 = new NativeStrategyArgParam[0][];
+            argParams = new NativeStrategyArgParam[0][];
             return new NativeError();
         }
 
         // A run tests nothing: its report has no rows and no time span.
-        public System.Collections.Generic.IEnumerable<torsafen.NativeSummaryReport> getSummaryReport(object arg0, torsafen.NativeReportSetting arg1, ref long arg2, ref long arg3, int arg4)
+        public System.Collections.Generic.IEnumerable<torsafen.NativeSummaryReport> getSummaryReport(object taskId, torsafen.NativeReportSetting reportSetting, ref long beginTime, ref long endTime, int actID)
         {
             return new NativeSummaryReport[0];
         }
 
-        public void registerStatusSpi(object arg0)
+        public void registerStatusSpi(object spi)
         {
-            m_statusSpi = arg0 as CNativeArgOptimizeSpi;
+            m_statusSpi = spi as CNativeArgOptimizeSpi;
         }
 
         private CNativeArgOptimizeSpi m_statusSpi;
 
-        public void ResetFilterSetting(string arg0, torsafen.NativeFilterSetting arg1)
+        public void ResetFilterSetting(string filePath, torsafen.NativeFilterSetting setting)
         {
             throw new NotSupportedException();
         }
 
-        public void saveSummaryReport(object arg0)
+        public void saveSummaryReport(object summaryPath)
         {
             // A run has no summary report to save.
         }
 
-        public void SetPersistPath(object arg0, string arg1)
+        public void SetPersistPath(object optimizeRptArgs, string taskId)
         {
             throw new NotSupportedException();
         }
 
-        public bool SetTradeSlnSetting(torsafen.NativeTradeSlnSetting arg0)
+        public bool SetTradeSlnSetting(torsafen.NativeTradeSlnSetting tradeSlnSetting)
         {
             return true;
         }
 
-        public void Stop(int arg0)
+        public void Stop(int actId)
         {
             // A report is answered at once, so none is left to stop.
         }

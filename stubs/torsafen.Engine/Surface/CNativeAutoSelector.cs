@@ -8,12 +8,12 @@ namespace torsafen
     partial class CNativeAutoSelector
     {
         // The stand-in has no formula parser: every expression is answered as not parsed.
-        public torsafen.NativeSelectResult Parse(string arg0)
+        public torsafen.NativeSelectResult Parse(string expression)
         {
-            return new NativeSelectResult { blSuccess = false, strErrorInfo = "无法解析: " + arg0 };
+            return new NativeSelectResult { blSuccess = false, strErrorInfo = "无法解析: " + expression };
         }
 
-        public torsafen.NativeSelectResult SelectMain(string arg0, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> arg1, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> arg2)
+        public torsafen.NativeSelectResult SelectMain(string cmd, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> convertReportSet, System.Collections.Generic.List<torsafen.NativeAutoSelectorReport> outReportSet)
         {
             throw new NotSupportedException();
         }
@@ -21,9 +21,9 @@ namespace torsafen
         // The column names the reports' values follow, kept for the selections made on them.
         private List<string> m_colNames = new List<string>();
 
-        public bool SetColName(System.Collections.Generic.List<string> arg0)
+        public bool SetColName(System.Collections.Generic.List<string> colNames)
         {
-            m_colNames = new List<string>(arg0 ?? new List<string>());
+            m_colNames = new List<string>(colNames ?? new List<string>());
             return true;
         }
     }

@@ -15,22 +15,22 @@ namespace torsafen
         private readonly HashSet<int> m_sources = new HashSet<int>();
         private CNativeCapitalCurveSpi m_spi;
 
-        public void addDataSource(System.Collections.Generic.List<int> arg0)
+        public void addDataSource(System.Collections.Generic.List<int> sourceIdList)
         {
             lock (s_curves)
             {
-                m_sources.UnionWith(arg0);
+                m_sources.UnionWith(sourceIdList);
                 if (!s_curves.Contains(this))
                     s_curves.Add(this);
             }
             Send();
         }
 
-        public void delDataSource(System.Collections.Generic.List<int> arg0)
+        public void delDataSource(System.Collections.Generic.List<int> sourceIdList)
         {
             lock (s_curves)
             {
-                m_sources.ExceptWith(arg0);
+                m_sources.ExceptWith(sourceIdList);
                 if (m_sources.Count > 0 || !s_curves.Remove(this))
                     return;
             }
@@ -38,9 +38,9 @@ namespace torsafen
             m_spi?.clear();
         }
 
-        public void RegisterSpi(object arg0)
+        public void RegisterSpi(object spi)
         {
-            m_spi = arg0 as CNativeCapitalCurveSpi;
+            m_spi = spi as CNativeCapitalCurveSpi;
         }
 
         /// <summary>A fill of the simulated account: every curve with a source gets the account's curve again.</summary>

@@ -8,12 +8,12 @@ namespace torsafen
 {
     partial class CNativeCodeProperty
     {
-        public bool CanTrade(torsafen.NativeCodeID arg0)
+        public bool CanTrade(torsafen.NativeCodeID codeId)
         {
             throw new NotSupportedException();
         }
 
-        public string classification2Desc(int arg0)
+        public string classification2Desc(int id)
         {
             throw new NotSupportedException();
         }
@@ -24,161 +24,161 @@ namespace torsafen
             return new NativeError();
         }
 
-        public torsafen.NativeError GetAllCodeID(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeID> arg1)
+        public torsafen.NativeError GetAllCodeID(torsafen.NativeCodeIDType codeIdType, System.Collections.Generic.List<torsafen.NativeCodeID> codeIds)
         {
             // The contracts of the engine stand-in (market.xml).
-            arg1.AddRange(StandInEngine.Contracts.Select(c => c.CodeId));
+            codeIds.AddRange(StandInEngine.Contracts.Select(c => c.CodeId));
             return new NativeError();
         }
 
-        public torsafen.NativeError GetAllCodeName(torsafen.NativeCodeIDType arg0, System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
+        public torsafen.NativeError GetAllCodeName(torsafen.NativeCodeIDType codeIdType, System.Collections.Generic.List<torsafen.NativeCodeName> codeNames)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError GetAllUserCodeID(System.Collections.Generic.List<torsafen.NativeCodeID> arg0)
+        public torsafen.NativeError GetAllUserCodeID(System.Collections.Generic.List<torsafen.NativeCodeID> codeIds)
         {
             // The stand-in holds no user-defined contracts (InsertUserCodeProperty is not supported): none.
             return new NativeError();
         }
 
-        public NativeError GetCategoryIdByCodeId(torsafen.NativeCodeID arg0, ref torsafen.NativeCategoryID arg1)
+        public NativeError GetCategoryIdByCodeId(torsafen.NativeCodeID codeId, ref torsafen.NativeCategoryID categoryId)
         {
             // The variety of the contract in market.xml.
-            var c = StandInEngine.Find(arg0);
+            var c = StandInEngine.Find(codeId);
             if (c == null)
             {
-                return NoContract(arg0.code ?? arg0.id.ToString());
+                return NoContract(codeId.code ?? codeId.id.ToString());
             }
-            arg1 = CategoryOf(c);
+            categoryId = CategoryOf(c);
             return new NativeError();
         }
 
-        public torsafen.NativeError GetCategoryidByExchange(torsafen.NativeExchange arg0, torsafen.NativeCategory arg1, System.Collections.Generic.List<torsafen.NativeCategoryID> arg2)
+        public torsafen.NativeError GetCategoryidByExchange(torsafen.NativeExchange exchange, torsafen.NativeCategory category, System.Collections.Generic.List<torsafen.NativeCategoryID> categoryIds)
         {
-            arg2.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg0 && c.CodeId.category == arg1).Select(CategoryOf).GroupBy(k => k.CategoryCode).Select(g => g.First()));
+            categoryIds.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == exchange && c.CodeId.category == category).Select(CategoryOf).GroupBy(k => k.CategoryCode).Select(g => g.First()));
             return new NativeError();
         }
 
-        public System.Collections.Generic.List<int> getClassifications(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1)
+        public System.Collections.Generic.List<int> getClassifications(torsafen.NativeCategory category, torsafen.NativeExchange exchange)
         {
             throw new NotSupportedException();
         }
 
-        public int getCodeClassification(torsafen.NativeCodeID arg0)
+        public int getCodeClassification(torsafen.NativeCodeID codeId)
         {
             // The stand-in has no custom classifications: none (0) for every contract.
             return 0;
         }
 
-        public string getCodeClassificationDesc(torsafen.NativeCodeID arg0)
+        public string getCodeClassificationDesc(torsafen.NativeCodeID codeId)
         {
             // No custom classification (getCodeClassification gives 0): no description.
             return string.Empty;
         }
 
-        public torsafen.NativeError GetCodeidByCodeExchange(string arg0, ref torsafen.NativeCodeID arg1)
+        public torsafen.NativeError GetCodeidByCodeExchange(string codeExchange, ref torsafen.NativeCodeID codeId)
         {
-            var c = StandInEngine.Find(new NativeCodeID { code = arg0.Split('.')[0] });
+            var c = StandInEngine.Find(new NativeCodeID { code = codeExchange.Split('.')[0] });
             if (c == null)
             {
-                return NoContract(arg0);
+                return NoContract(codeExchange);
             }
-            arg1 = c.CodeId;
+            codeId = c.CodeId;
             return new NativeError();
         }
 
-        public torsafen.NativeError GetCodeidsByExchange(torsafen.NativeCategory arg0, torsafen.NativeExchange arg1, torsafen.NativeCodeIDType arg2, System.Collections.Generic.List<torsafen.NativeCodeID> arg3)
+        public torsafen.NativeError GetCodeidsByExchange(torsafen.NativeCategory category, torsafen.NativeExchange exchange, torsafen.NativeCodeIDType codeIdType, System.Collections.Generic.List<torsafen.NativeCodeID> codeIds)
         {
-            arg3.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg1 && c.CodeId.category == arg0).Select(c => c.CodeId));
+            codeIds.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == exchange && c.CodeId.category == category).Select(c => c.CodeId));
             return new NativeError();
         }
 
-        public void getCodeLocalDealTimes(torsafen.NativeCodeID arg0, ref string arg1)
+        public void getCodeLocalDealTimes(torsafen.NativeCodeID codeId, ref string dealTimes)
         {
             // Every contract trades in the sessions of market.xml, clock times of this machine.
-            if (StandInEngine.Find(arg0) != null)
+            if (StandInEngine.Find(codeId) != null)
             {
-                arg1 = (string)StandInEngine.Market.Attribute("sessions");
+                dealTimes = (string)StandInEngine.Market.Attribute("sessions");
             }
         }
 
-        public torsafen.NativeError GetCodeNameByCodeIDs(System.Collections.Generic.List<torsafen.NativeCodeID> arg0, ref System.Collections.Generic.List<torsafen.NativeCodeName> arg1)
+        public torsafen.NativeError GetCodeNameByCodeIDs(System.Collections.Generic.List<torsafen.NativeCodeID> codeIds, ref System.Collections.Generic.List<torsafen.NativeCodeName> codeNames)
         {
-            arg1.AddRange(arg0.Select(StandInEngine.Find).Where(c => c != null).Select(c => new NativeCodeName { CodeID = c.CodeId, CodeName = c.Name }));
+            codeNames.AddRange(codeIds.Select(StandInEngine.Find).Where(c => c != null).Select(c => new NativeCodeName { CodeID = c.CodeId, CodeName = c.Name }));
             return new NativeError();
         }
 
-        public void GetCodePropertyByID(long arg0, ref torsafen.NativeCodeProperty arg1)
+        public void GetCodePropertyByID(long codeId, ref torsafen.NativeCodeProperty codeProperty)
         {
-            var c = StandInEngine.Contracts.FirstOrDefault(x => x.CodeId.id == arg0);
+            var c = StandInEngine.Contracts.FirstOrDefault(x => x.CodeId.id == codeId);
             if (c != null)
             {
-                arg1 = PropertyOf(c);
+                codeProperty = PropertyOf(c);
             }
         }
 
-        public torsafen.NativeError GetCodesByCategoryid(torsafen.NativeCategoryID arg0, object arg1, System.Collections.Generic.List<torsafen.NativeCodeID> arg2)
+        public torsafen.NativeError GetCodesByCategoryid(torsafen.NativeCategoryID categoryId, object codeIdType, System.Collections.Generic.List<torsafen.NativeCodeID> codeIds)
         {
-            arg2.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == arg0.ExchangeID && CategoryOf(c).CategoryCode == arg0.CategoryCode).Select(c => c.CodeId));
+            codeIds.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.exch == categoryId.ExchangeID && CategoryOf(c).CategoryCode == categoryId.CategoryCode).Select(c => c.CodeId));
             return new NativeError();
         }
 
-        public torsafen.NativeError GetExchangsByBigCategory(torsafen.NativeCategory arg0, System.Collections.Generic.List<torsafen.NativeExchange> arg1)
+        public torsafen.NativeError GetExchangsByBigCategory(torsafen.NativeCategory category, System.Collections.Generic.List<torsafen.NativeExchange> exchanges)
         {
-            arg1.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.category == arg0).Select(c => c.CodeId.exch).Distinct());
+            exchanges.AddRange(StandInEngine.Contracts.Where(c => c.CodeId.category == category).Select(c => c.CodeId.exch).Distinct());
             return new NativeError();
         }
 
-        public torsafen.NativeError GetMainCodeID(torsafen.NativeCodeID arg0, ref torsafen.NativeCodeID arg1)
+        public torsafen.NativeError GetMainCodeID(torsafen.NativeCodeID codeId, ref torsafen.NativeCodeID mainCodeId)
         {
             // The main continuous contract of the contract's variety; not found, the id stays as it is.
-            var c = StandInEngine.Find(arg0);
+            var c = StandInEngine.Find(codeId);
             if (c == null)
             {
-                return NoContract(arg0.code);
+                return NoContract(codeId.code);
             }
-            return MainOf(c.CodeId.exch, c.Variety, ref arg1);
+            return MainOf(c.CodeId.exch, c.Variety, ref mainCodeId);
         }
 
-        public torsafen.NativeError GetMainCodeidByCategoryid(torsafen.NativeCategoryID arg0, ref torsafen.NativeCodeID arg1)
+        public torsafen.NativeError GetMainCodeidByCategoryid(torsafen.NativeCategoryID categoryId, ref torsafen.NativeCodeID mainCodeId)
         {
-            return MainOf(arg0.ExchangeID, arg0.CategoryCode, ref arg1);
+            return MainOf(categoryId.ExchangeID, categoryId.CategoryCode, ref mainCodeId);
         }
 
-        public torsafen.NativeError GetMiniCodePropByID(long arg0, ref torsafen.NativeMiniCodeProp arg1)
+        public torsafen.NativeError GetMiniCodePropByID(long codeId, ref torsafen.NativeMiniCodeProp codeProp)
         {
-            var c = StandInEngine.Find(new NativeCodeID { id = arg0 });
+            var c = StandInEngine.Find(new NativeCodeID { id = codeId });
             if (c == null)
             {
-                return NoContract(arg0.ToString());
+                return NoContract(codeId.ToString());
             }
-            arg1 = new NativeMiniCodeProp { codeId = c.CodeId, contractUnit = (int)c.Multiplier, bigPointValue = c.Multiplier, categoryCode = CategoryOf(c).CategoryCode, categoryExch = c.CodeId.exch, codeType = c.CodeType };
+            codeProp = new NativeMiniCodeProp { codeId = c.CodeId, contractUnit = (int)c.Multiplier, bigPointValue = c.Multiplier, categoryCode = CategoryOf(c).CategoryCode, categoryExch = c.CodeId.exch, codeType = c.CodeType };
             return new NativeError();
         }
 
-        public torsafen.NativeError GetMinMovePriceByCodeid(torsafen.NativeCodeID arg0, ref double arg1)
+        public torsafen.NativeError GetMinMovePriceByCodeid(torsafen.NativeCodeID codeId, ref double minMove)
         {
-            var c = StandInEngine.Find(arg0);
+            var c = StandInEngine.Find(codeId);
             if (c == null)
             {
-                return new NativeError(NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + arg0.code);
+                return new NativeError(NativeErrCode.EN_INVALID_ACCOUNT, "合约不存在: " + codeId.code);
             }
-            arg1 = c.MinMove;
+            minMove = c.MinMove;
             return new NativeError();
         }
 
-        public torsafen.NativeError InsertUserCodeProperty(torsafen.NativeCodeProperty arg0)
+        public torsafen.NativeError InsertUserCodeProperty(torsafen.NativeCodeProperty codeProperty)
         {
             throw new NotSupportedException();
         }
 
-        public int name2Classification(torsafen.NativeCategory arg0, string arg1)
+        public int name2Classification(torsafen.NativeCategory category, string name)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError RemoveCodeProperty(torsafen.NativeCodeID arg0)
+        public torsafen.NativeError RemoveCodeProperty(torsafen.NativeCodeID codeId)
         {
             throw new NotSupportedException();
         }

@@ -14,25 +14,25 @@ namespace torsafen
         }
 
         // The simulated account charges no commission and knows no stocks: no rates.
-        public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getClassifiedCommissionRates(torsafen.NativeCategory arg0)
+        public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getClassifiedCommissionRates(torsafen.NativeCategory category)
         {
             return new List<NativeCommissionRate>();
         }
 
-        public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getClassifiedMarginRates(torsafen.NativeCategory arg0)
+        public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getClassifiedMarginRates(torsafen.NativeCategory category)
         {
             return new List<NativeMarginRate>();
         }
 
-        public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getProductCommissionRates(torsafen.NativeCategory arg0)
+        public System.Collections.Generic.IEnumerable<torsafen.NativeCommissionRate> getProductCommissionRates(torsafen.NativeCategory category)
         {
             return new List<NativeCommissionRate>();
         }
 
         // The futures of market.xml with their margin ratio, the same for long and short.
-        public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getProductMarginRates(torsafen.NativeCategory arg0)
+        public System.Collections.Generic.IEnumerable<torsafen.NativeMarginRate> getProductMarginRates(torsafen.NativeCategory category)
         {
-            if (arg0 != NativeCategory.CategoryFutures)
+            if (category != NativeCategory.CategoryFutures)
                 return new List<NativeMarginRate>();
             return StandInEngine.Contracts.Select(c => new NativeMarginRate { codeId = c.CodeId, detail = new NativeMarginRateDetail { modelType = FeeModelType.Ratio, longMargin = c.Margin, shortMargin = c.Margin } }).ToList();
         }
@@ -42,7 +42,7 @@ namespace torsafen
             return Module1.GetRequestID();
         }
 
-        public int OptionsComplex(double arg0, double arg1, double arg2, double arg3, double arg4, int arg5, int arg6, double arg7, torsafen.NativeOptionType arg8, torsafen.NativeOptionStyle arg9, ref double arg10, ref double arg11, ref double arg12, ref double arg13, ref double arg14, ref double arg15)
+        public int OptionsComplex(double assetType, double validDays, double strikePrice, double targetPrice, double volatility, int reserve, int reserve1, double innerVol, torsafen.NativeOptionType opType, torsafen.NativeOptionStyle opStyle, ref double averagePrice, ref double delta, ref double gamma, ref double vega, ref double theta, ref double rho)
         {
             throw new NotSupportedException();
         }
@@ -56,26 +56,26 @@ namespace torsafen
 
         // The stand-in has nothing to update or reset: every requested event succeeds at once, answered
         // after the call returns (as the engine's own thread would).
-        public void reqSystemEvent(torsafen.NativeSystemEventType arg0, int arg1, int arg2, long arg3)
+        public void reqSystemEvent(torsafen.NativeSystemEventType systemEventType, int id, int tryTimes, long intervalMillSecs)
         {
             var spi = systemEventSpi;
             if (spi != null)
             {
-                System.Threading.Tasks.Task.Run(() => spi.OnEvent(arg1, arg0, new NativeError()));
+                System.Threading.Tasks.Task.Run(() => spi.OnEvent(id, systemEventType, new NativeError()));
             }
         }
 
         // The stand-in raises no system events of its own (only answers requests), so there is nothing for
         // the market privilege or the mask to filter.
-        public void setSystemEventMarketPrivilege(int arg0)
+        public void setSystemEventMarketPrivilege(int privilege)
         {
         }
 
-        public void setSystemEventMaskType(int arg0)
+        public void setSystemEventMaskType(int maskType)
         {
         }
 
-        public NativeError syncSystemTime(string arg0)
+        public NativeError syncSystemTime(string updateTimeServer)
         {
             throw new NotSupportedException();
         }

@@ -34,170 +34,170 @@ namespace torsafen
             return rule;
         }
 
-        public torsafen.NativeError ChangeFormulaScaleMode(torsafen.CNativeStrategyKey arg0, bool arg1)
+        public torsafen.NativeError ChangeFormulaScaleMode(torsafen.CNativeStrategyKey key, bool absScale)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ChangeFormulaShowMode(torsafen.CNativeStrategyKey arg0, bool arg1)
+        public torsafen.NativeError ChangeFormulaShowMode(torsafen.CNativeStrategyKey key, bool isShowMain)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ChangeFunctionReturnType(torsafen.CNativeStrategyKey arg0, torsafen.NativeTBLReturnType arg1)
+        public torsafen.NativeError ChangeFunctionReturnType(torsafen.CNativeStrategyKey key, torsafen.NativeTBLReturnType returnType)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ChangeStrategyGroup(string arg0, torsafen.CNativeStrategyKey arg1)
+        public torsafen.NativeError ChangeStrategyGroup(string group, torsafen.CNativeStrategyKey key)
         {
-            var e = StrategyStore.Find(arg1);
+            var e = StrategyStore.Find(key);
             if (e == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
-            e.Group = arg0;
+            e.Group = group;
             return new NativeError();
         }
 
-        public torsafen.NativeError ChangeStrategyNameAndRemark(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
+        public torsafen.NativeError ChangeStrategyNameAndRemark(torsafen.CNativeStrategyKey key, string name, string remark)
         {
-            var e = StrategyStore.Find(arg0);
+            var e = StrategyStore.Find(key);
             if (e == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
-            e.Name = arg1;
-            e.Remark = arg2;
+            e.Name = name;
+            e.Remark = remark;
             return new NativeError();
         }
 
-        public torsafen.NativeError CheckExportPassword(string arg0)
+        public torsafen.NativeError CheckExportPassword(string pwd)
         {
             throw new NotSupportedException();
         }
 
-        public NativeError CheckLegalForm(string arg0, string arg1)
+        public NativeError CheckLegalForm(string author, string code)
         {
-            var e = StrategyStore.Find(new CNativeStrategyKey { author = arg0, strName = arg1, type = NativeStrategyType.EStrategyType_UserFormula })
-                ?? StrategyStore.Find(new CNativeStrategyKey { author = arg0, strName = arg1, type = NativeStrategyType.EStrategyType_UserFunction });
+            var e = StrategyStore.Find(new CNativeStrategyKey { author = author, strName = code, type = NativeStrategyType.EStrategyType_UserFormula })
+                ?? StrategyStore.Find(new CNativeStrategyKey { author = author, strName = code, type = NativeStrategyType.EStrategyType_UserFunction });
             if (e == null)
-                return new NativeError(NativeErrCode.EN_NOT_EXIST, arg1 + " 不存在");
-            return e.Compiled ? new NativeError() : new NativeError((NativeErrCode)(-1), arg1 + " 需要重新编译");
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, code + " 不存在");
+            return e.Compiled ? new NativeError() : new NativeError((NativeErrCode)(-1), code + " 需要重新编译");
         }
 
-        public torsafen.NativeError CheckPassWord(torsafen.CNativeStrategyKey arg0, string arg1)
+        public torsafen.NativeError CheckPassWord(torsafen.CNativeStrategyKey key, string pwd)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ChgPrintOrderLine(torsafen.CNativeStrategyKey arg0, torsafen.CNativeOrderLineSetting arg1)
+        public torsafen.NativeError ChgPrintOrderLine(torsafen.CNativeStrategyKey key, torsafen.CNativeOrderLineSetting lineSetting)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ChgPrintOrderTrade(ref torsafen.CNativeStrategyKey arg0, torsafen.CNativeOrderTradeRulerSet arg1)
+        public torsafen.NativeError ChgPrintOrderTrade(ref torsafen.CNativeStrategyKey key, torsafen.CNativeOrderTradeRulerSet tradeSetting)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError CompileAllFormula(string arg0, object arg1)
+        public torsafen.NativeError CompileAllFormula(string author, object spi)
         {
-            return CompileEach(StrategyStore.All(arg0, false).Select(s => s.GetKey()).ToList(), arg1 as CNativeCompilerSpi);
+            return CompileEach(StrategyStore.All(author, false).Select(s => s.GetKey()).ToList(), spi as CNativeCompilerSpi);
         }
 
-        public torsafen.NativeError CompileAllFunction(string arg0, object arg1)
+        public torsafen.NativeError CompileAllFunction(string author, object spi)
         {
-            return CompileEach(StrategyStore.All(arg0, true).Select(s => s.GetKey()).ToList(), arg1 as CNativeCompilerSpi);
+            return CompileEach(StrategyStore.All(author, true).Select(s => s.GetKey()).ToList(), spi as CNativeCompilerSpi);
         }
 
-        public torsafen.NativeError CompileFormula(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1)
+        public torsafen.NativeError CompileFormula(torsafen.CNativeStrategyKey key, torsafen.CNativeCompilerSpi spi)
         {
-            return StrategyStore.Compile(arg0, arg1);
+            return StrategyStore.Compile(key, spi);
         }
 
-        public torsafen.NativeError CompileFormulaInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2)
+        public torsafen.NativeError CompileFormulaInBatch(string author, System.Collections.Generic.List<torsafen.CNativeStrategyKey> keys, torsafen.CNativeCompilerSpi spi)
         {
-            return CompileEach(arg1, arg2);
+            return CompileEach(keys, spi);
         }
 
-        public torsafen.NativeError CompileFunctionInBatch(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, torsafen.CNativeCompilerSpi arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
+        public torsafen.NativeError CompileFunctionInBatch(string author, System.Collections.Generic.List<torsafen.CNativeStrategyKey> keys, torsafen.CNativeCompilerSpi spi, System.Collections.Generic.List<torsafen.CNativeStrategyKey> affects)
         {
-            var err = CompileEach(arg1, arg2);
-            CompileEach(arg3, arg2);
+            var err = CompileEach(keys, spi);
+            CompileEach(affects, spi);
             return err;
         }
 
-        public torsafen.NativeError CompileFunctionWithAffected(torsafen.CNativeStrategyKey arg0, torsafen.CNativeCompilerSpi arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2)
+        public torsafen.NativeError CompileFunctionWithAffected(torsafen.CNativeStrategyKey functionKey, torsafen.CNativeCompilerSpi spi, System.Collections.Generic.List<torsafen.CNativeStrategyKey> affects)
         {
-            var err = StrategyStore.Compile(arg0, arg1);
-            foreach (var key in arg2 ?? new List<CNativeStrategyKey>())
-                StrategyStore.Compile(key, arg1);
+            var err = StrategyStore.Compile(functionKey, spi);
+            foreach (var key in affects ?? new List<CNativeStrategyKey>())
+                StrategyStore.Compile(key, spi);
             return err;
         }
 
-        public torsafen.NativeError CreatePrintOrderLine(torsafen.CNativeOrderLineSetting arg0, ref torsafen.CNativeStrategyKey arg1)
+        public torsafen.NativeError CreatePrintOrderLine(torsafen.CNativeOrderLineSetting lineSetting, ref torsafen.CNativeStrategyKey createdKey)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError CreatePrintOrderTrade(string arg0, torsafen.CNativeOrderTradeRulerSet arg1, ref torsafen.CNativeStrategyKey arg2)
+        public torsafen.NativeError CreatePrintOrderTrade(string author, torsafen.CNativeOrderTradeRulerSet tradeSetting, ref torsafen.CNativeStrategyKey createdKey)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError DeleteFormula(torsafen.CNativeStrategyKey arg0, bool arg1)
+        public torsafen.NativeError DeleteFormula(torsafen.CNativeStrategyKey key, bool isLast)
         {
-            return Delete(arg0);
+            return Delete(key);
         }
 
-        public torsafen.NativeError DeleteFunction(torsafen.CNativeStrategyKey arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, bool arg2)
+        public torsafen.NativeError DeleteFunction(torsafen.CNativeStrategyKey key, System.Collections.Generic.List<torsafen.CNativeStrategyKey> affects, bool isLast)
         {
-            return Delete(arg0);
+            return Delete(key);
         }
 
-        public void DeleteModelRulerSetting(string arg0, string arg1, bool arg2)
+        public void DeleteModelRulerSetting(string author, string code, bool isPattern)
         {
             lock (s_rules)
-                s_rules.Remove(RuleKey(arg0, arg1, arg2));
+                s_rules.Remove(RuleKey(author, code, isPattern));
         }
 
-        public torsafen.NativeError DeleteTemp(string arg0)
+        public torsafen.NativeError DeleteTemp(string tempAuthor)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ExportRuleCondition(string arg0, string arg1, torsafen.CNativeTradeRuleProperty arg2, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3)
+        public torsafen.NativeError ExportRuleCondition(string path, string extraInfo, torsafen.CNativeTradeRuleProperty property, System.Collections.Generic.List<torsafen.CNativeStrategyKey> reliedIds)
         {
-            return RuleFile.Write(arg0, arg1, arg2, arg3);
+            return RuleFile.Write(path, extraInfo, property, reliedIds);
         }
 
-        public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg0, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1, string arg2, object arg3)
+        public torsafen.NativeError ExportStrategyToFile(System.Collections.Generic.List<torsafen.CNativeStrategyKey> functions, System.Collections.Generic.List<torsafen.CNativeStrategyKey> formulas, string exportPath, object option)
         {
-            return StrategyFile.Export(arg0.Concat(arg1), arg2, (NativeOptionExportType)arg3);
+            return StrategyFile.Export(functions.Concat(formulas), exportPath, (NativeOptionExportType)option);
         }
 
-        public torsafen.NativeError ExportStrategyWithExtendToFile(string arg0, string arg1, System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg2, string arg3, torsafen.NativeExportSetting arg4)
+        public torsafen.NativeError ExportStrategyWithExtendToFile(string filename, string authCode, System.Collections.Generic.List<torsafen.CNativeStrategyKey> formulaIds, string extInfo, torsafen.NativeExportSetting exSetting)
         {
-            return SignedFile.Write(arg0, arg2, arg3, arg4);
+            return SignedFile.Write(filename, formulaIds, extInfo, exSetting);
         }
 
-        public void GetAffectFormulas(torsafen.CNativeStrategyKey arg0, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1)
+        public void GetAffectFormulas(torsafen.CNativeStrategyKey key, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> formulaIds)
         {
             throw new NotSupportedException();
         }
 
-        public void GetAllFormulas(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
+        public void GetAllFormulas(string author, System.Collections.Generic.List<torsafen.CNativeStrategy> formulas)
         {
-            arg1.AddRange(StrategyStore.All(arg0, false));
+            formulas.AddRange(StrategyStore.All(author, false));
         }
 
-        public void GetAllFunctions(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1)
+        public void GetAllFunctions(string author, System.Collections.Generic.List<torsafen.CNativeStrategy> functions)
         {
-            arg1.AddRange(StrategyStore.All(arg0, true));
+            functions.AddRange(StrategyStore.All(author, true));
         }
 
-        public torsafen.NativeError GetAllRuleProerty(ref System.Collections.Generic.List<torsafen.CNativeTradeRuleProperty> arg0, bool arg1)
+        public torsafen.NativeError GetAllRuleProerty(ref System.Collections.Generic.List<torsafen.CNativeTradeRuleProperty> items, bool isPattern)
         {
-            string prefix = arg1 ? "P|" : "S|";
+            string prefix = isPattern ? "P|" : "S|";
             lock (s_rules)
-                arg0 = s_rules.Where(r => r.Key.StartsWith(prefix)).Select(r => r.Value.Property).ToList();
+                items = s_rules.Where(r => r.Key.StartsWith(prefix)).Select(r => r.Value.Property).ToList();
             return new NativeError();
         }
 
@@ -207,79 +207,79 @@ namespace torsafen
                 return StrategyStore.Entries.Select(e => e.Key.author).Distinct().ToList();
         }
 
-        public string GetContent(torsafen.CNativeStrategyKey arg0)
+        public string GetContent(torsafen.CNativeStrategyKey key)
         {
-            var e = StrategyStore.Find(arg0);
+            var e = StrategyStore.Find(key);
             return e == null ? string.Empty : e.Content;
         }
 
-        public torsafen.NativeError GetFormDllPath(string arg0, ref string arg1)
+        public torsafen.NativeError GetFormDllPath(string author, ref string dllDirPath)
         {
             // The stand-in's compile builds no library, so no author has a directory of its own: the
             // client's default directory stays.
             return new NativeError();
         }
 
-        public torsafen.NativeError GetModelRulerSetting(string arg0, string arg1, ref string arg2, bool arg3)
+        public torsafen.NativeError GetModelRulerSetting(string author, string code, ref string content, bool isPattern)
         {
             ModelRule rule;
             lock (s_rules)
-                if (!s_rules.TryGetValue(RuleKey(arg0, arg1, arg3), out rule))
-                    return new NativeError(NativeErrCode.EN_NOT_EXIST, "规则不存在: " + arg1);
-            arg2 = rule.Content;
+                if (!s_rules.TryGetValue(RuleKey(author, code, isPattern), out rule))
+                    return new NativeError(NativeErrCode.EN_NOT_EXIST, "规则不存在: " + code);
+            content = rule.Content;
             return new NativeError();
         }
 
-        public void GetReferenceFunctions(torsafen.CNativeStrategyKey arg0, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg1)
+        public void GetReferenceFunctions(torsafen.CNativeStrategyKey key, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> functionIds)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.CNativeStrategy GetStrategy(torsafen.CNativeStrategyKey arg0)
+        public torsafen.CNativeStrategy GetStrategy(torsafen.CNativeStrategyKey key)
         {
-            return StrategyStore.Wrap(StrategyStore.Find(arg0));
+            return StrategyStore.Wrap(StrategyStore.Find(key));
         }
 
-        public bool GetStrategyEncryptionSatus(torsafen.CNativeStrategyKey arg0)
-        {
-            throw new NotSupportedException();
-        }
-
-        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetThirdGroupMembers(string arg0, bool arg1)
+        public bool GetStrategyEncryptionSatus(torsafen.CNativeStrategyKey key)
         {
             throw new NotSupportedException();
         }
 
-        public System.Collections.Generic.List<string> GetThirdGroupNames(bool arg0)
+        public System.Collections.Generic.List<torsafen.CNativeStrategy> GetThirdGroupMembers(string group, bool isFunc)
         {
             throw new NotSupportedException();
         }
 
-        public void GetTradeRuleProerty(string arg0, string arg1, ref torsafen.CNativeTradeRuleProperty arg2, bool arg3)
+        public System.Collections.Generic.List<string> GetThirdGroupNames(bool isFunc)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void GetTradeRuleProerty(string author, string code, ref torsafen.CNativeTradeRuleProperty property, bool isPattern)
         {
             ModelRule rule;
             lock (s_rules)
-                if (s_rules.TryGetValue(RuleKey(arg0, arg1, arg3), out rule))
-                    arg2 = rule.Property;
+                if (s_rules.TryGetValue(RuleKey(author, code, isPattern), out rule))
+                    property = rule.Property;
         }
 
-        public torsafen.NativeError ImportRuleCondition(string arg0, ref string arg1, ref torsafen.CNativeTradeRuleProperty arg2, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg3, torsafen.CNativeRuleImportSpi arg4)
+        public torsafen.NativeError ImportRuleCondition(string path, ref string extraInfo, ref torsafen.CNativeTradeRuleProperty property, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> newIds, torsafen.CNativeRuleImportSpi spi)
         {
-            return RuleFile.Read(arg0, ref arg1, ref arg2, ref arg3, arg4);
+            return RuleFile.Read(path, ref extraInfo, ref property, ref newIds, spi);
         }
 
-        public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg2, string arg3)
+        public torsafen.NativeError ImportStrategy(System.Collections.Generic.List<torsafen.CNativeStrategy> functions, System.Collections.Generic.List<torsafen.CNativeStrategy> formulas, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> functionRelations, string file)
         {
-            return StrategyFile.Import(arg0.Concat(arg1));
+            return StrategyFile.Import(functions.Concat(formulas));
         }
 
-        public torsafen.NativeError ImportStrategyWithSpi(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> arg4, torsafen.CNativeRuleImportSpi arg5)
+        public torsafen.NativeError ImportStrategyWithSpi(string author, System.Collections.Generic.List<torsafen.CNativeStrategy> functions, System.Collections.Generic.List<torsafen.CNativeStrategy> formulas, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> functionRelations, ref System.Collections.Generic.List<torsafen.CNativeStrategyKey> newIds, torsafen.CNativeRuleImportSpi spi)
         {
             // Strategies read from a signed file join the store under the file's author; one of the same
             // key is replaced.
-            arg4 = new List<CNativeStrategyKey>();
+            newIds = new List<CNativeStrategyKey>();
             long now = StrategyStore.Timett();
-            foreach (var strategy in arg1.Concat(arg2))
+            foreach (var strategy in functions.Concat(formulas))
             {
                 lock (StrategyStore.Entries)
                 {
@@ -287,19 +287,19 @@ namespace torsafen
                     if (e == null)
                         return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
                     StrategyStore.Read.Remove(e);
-                    e.Key.author = arg0;
-                    StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == arg0);
+                    e.Key.author = author;
+                    StrategyStore.Entries.RemoveAll(x => x.Key.strName == e.Key.strName && x.Key.type == e.Key.type && x.Key.author == author);
                     e.Created = e.Modified = now;
                     StrategyStore.Entries.Add(e);
-                    arg4.Add(e.Key);
+                    newIds.Add(e.Key);
                 }
             }
             return new NativeError(NativeErrCode.EN_OK, string.Empty);
         }
 
-        public NativeError Init(string arg0, string arg1, string arg2, ref System.Collections.Generic.List<string> arg3)
+        public NativeError Init(string sdkPath, string userPath, string userName, ref System.Collections.Generic.List<string> updateAuthors)
         {
-            StrategyStore.UserName = arg2 ?? string.Empty;
+            StrategyStore.UserName = userName ?? string.Empty;
             return new NativeError();
         }
 
@@ -308,55 +308,55 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ModifyExportPassword(string arg0, string arg1)
+        public torsafen.NativeError ModifyExportPassword(string oldPwd, string newPwd)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ModifyPassWord(torsafen.CNativeStrategyKey arg0, string arg1, string arg2)
+        public torsafen.NativeError ModifyPassWord(torsafen.CNativeStrategyKey key, string oldPwd, string newPwd)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError NewFormula(string arg0, string arg1, string arg2, bool arg3, ref torsafen.CNativeStrategyKey arg4)
+        public torsafen.NativeError NewFormula(string code, string name, string remark, bool isShowMain, ref torsafen.CNativeStrategyKey key)
         {
-            var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFormula, arg0, arg1, arg2, ref arg4);
+            var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFormula, code, name, remark, ref key);
             if (err.Succcess)
-                StrategyStore.Find(arg4).ShowInMain = arg3;
+                StrategyStore.Find(key).ShowInMain = isShowMain;
             return err;
         }
 
-        public torsafen.NativeError NewFormulaFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
+        public torsafen.NativeError NewFormulaFromAnother(string code, string name, ref torsafen.CNativeStrategyKey newKey, torsafen.CNativeStrategyKey sourceKey)
         {
-            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
+            return StrategyStore.NewFromAnother(code, name, ref newKey, sourceKey);
         }
 
-        public torsafen.NativeError NewFunction(string arg0, string arg1, string arg2, torsafen.NativeTBLReturnType arg3, ref torsafen.CNativeStrategyKey arg4)
+        public torsafen.NativeError NewFunction(string code, string name, string remark, torsafen.NativeTBLReturnType returnType, ref torsafen.CNativeStrategyKey key)
         {
-            var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFunction, arg0, arg1, arg2, ref arg4);
+            var err = StrategyStore.New(NativeStrategyType.EStrategyType_UserFunction, code, name, remark, ref key);
             if (err.Succcess)
-                StrategyStore.Find(arg4).ReturnType = arg3;
+                StrategyStore.Find(key).ReturnType = returnType;
             return err;
         }
 
-        public torsafen.NativeError NewFunctionFromAnother(string arg0, string arg1, ref torsafen.CNativeStrategyKey arg2, torsafen.CNativeStrategyKey arg3)
+        public torsafen.NativeError NewFunctionFromAnother(string code, string name, ref torsafen.CNativeStrategyKey newKey, torsafen.CNativeStrategyKey sourceKey)
         {
-            return StrategyStore.NewFromAnother(arg0, arg1, ref arg2, arg3);
+            return StrategyStore.NewFromAnother(code, name, ref newKey, sourceKey);
         }
 
-        public torsafen.NativeError QueryKeyWordAllFiles(string arg0, torsafen.NativeQuerySpaceType arg1, torsafen.NativeQueryFlagType arg2, System.Collections.Generic.List<torsafen.NativeQueryResult> arg3)
+        public torsafen.NativeError QueryKeyWordAllFiles(string keyWord, torsafen.NativeQuerySpaceType spaceType, torsafen.NativeQueryFlagType queryFlag, System.Collections.Generic.List<torsafen.NativeQueryResult> queryResults)
         {
             // Each line of the user's functions and/or formulas that holds the word (whole word and case as
             // the flags say) is one result, with its line and column from 1.
-            string pattern = Regex.Escape(arg0);
-            if ((arg2 & NativeQueryFlagType.EQuery_Whole) != 0)
+            string pattern = Regex.Escape(keyWord);
+            if ((queryFlag & NativeQueryFlagType.EQuery_Whole) != 0)
                 pattern = @"\b" + pattern + @"\b";
-            var regex = new Regex(pattern, (arg2 & NativeQueryFlagType.EQuery_Icase) != 0 ? RegexOptions.IgnoreCase : RegexOptions.None);
+            var regex = new Regex(pattern, (queryFlag & NativeQueryFlagType.EQuery_Icase) != 0 ? RegexOptions.IgnoreCase : RegexOptions.None);
             List<StrategyStore.Entry> entries;
             lock (StrategyStore.Entries)
-                entries = StrategyStore.Entries.Where(e => arg1 == NativeQuerySpaceType.EAll_File
-                    || (arg1 == NativeQuerySpaceType.EFunction_File && StrategyStore.IsFunction(e.Key.type))
-                    || (arg1 == NativeQuerySpaceType.EFormula_File && !StrategyStore.IsFunction(e.Key.type))).ToList();
+                entries = StrategyStore.Entries.Where(e => spaceType == NativeQuerySpaceType.EAll_File
+                    || (spaceType == NativeQuerySpaceType.EFunction_File && StrategyStore.IsFunction(e.Key.type))
+                    || (spaceType == NativeQuerySpaceType.EFormula_File && !StrategyStore.IsFunction(e.Key.type))).ToList();
             foreach (var e in entries)
             {
                 string[] lines = (e.Content ?? string.Empty).Split('\n');
@@ -364,120 +364,120 @@ namespace torsafen
                 {
                     var m = regex.Match(lines[i]);
                     if (m.Success)
-                        arg3.Add(new NativeQueryResult { nLineNum = i + 1, nColumnNum = m.Index + 1, strContent = lines[i].TrimEnd('\r'), strategyKey = e.Key });
+                        queryResults.Add(new NativeQueryResult { nLineNum = i + 1, nColumnNum = m.Index + 1, strContent = lines[i].TrimEnd('\r'), strategyKey = e.Key });
                 }
             }
             return new NativeError();
         }
 
-        public torsafen.NativeError ReadExtendContentFromFile(string arg0, ref string arg1, ref torsafen.NativeImportSetting arg2)
+        public torsafen.NativeError ReadExtendContentFromFile(string filename, ref string extInfo, ref torsafen.NativeImportSetting exSetting)
         {
             System.Xml.Linq.XElement body;
-            return SignedFile.Read(arg0, ref arg1, ref arg2, out body);
+            return SignedFile.Read(filename, ref extInfo, ref exSetting, out body);
         }
 
-        public torsafen.NativeError ReadStrategyFromImportFile(string arg0, System.Collections.Generic.List<torsafen.CNativeStrategy> arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg3)
+        public torsafen.NativeError ReadStrategyFromImportFile(string file, System.Collections.Generic.List<torsafen.CNativeStrategy> funcs, System.Collections.Generic.List<torsafen.CNativeStrategy> formulas, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> functionRelations)
         {
-            return StrategyFile.ReadFile(arg0, arg1, arg2);
+            return StrategyFile.ReadFile(file, funcs, formulas);
         }
 
-        public torsafen.NativeError ReadStrategyWithExtendFromFile(string arg0, ref string arg1, System.Collections.Generic.List<torsafen.CNativeStrategy> arg2, System.Collections.Generic.List<torsafen.CNativeStrategy> arg3, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> arg4, ref torsafen.NativeImportSetting arg5)
+        public torsafen.NativeError ReadStrategyWithExtendFromFile(string filename, ref string extInfo, System.Collections.Generic.List<torsafen.CNativeStrategy> functions, System.Collections.Generic.List<torsafen.CNativeStrategy> formulas, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> functionRelations, ref torsafen.NativeImportSetting exSetting)
         {
             // The file's strategies are held apart until ImportStrategyWithSpi takes them; no function
             // relations are kept.
             System.Xml.Linq.XElement body;
-            var err = SignedFile.Read(arg0, ref arg1, ref arg5, out body);
+            var err = SignedFile.Read(filename, ref extInfo, ref exSetting, out body);
             if (!err.Succcess)
                 return err;
-            foreach (var e in SignedFile.Strategies(body, arg5.author))
+            foreach (var e in SignedFile.Strategies(body, exSetting.author))
             {
                 lock (StrategyStore.Entries)
                 {
                     e.Id = StrategyStore.Entries.Concat(StrategyStore.Read).Select(x => x.Id).DefaultIfEmpty(0).Max() + 1;
                     StrategyStore.Read.Add(e);
                 }
-                (StrategyStore.IsFunction(e.Key.type) ? arg2 : arg3).Add(StrategyStore.Wrap(e));
+                (StrategyStore.IsFunction(e.Key.type) ? functions : formulas).Add(StrategyStore.Wrap(e));
             }
             return new NativeError(NativeErrCode.EN_OK, string.Empty);
         }
 
-        public void ReplaceModelRulerProperty(torsafen.CNativeTradeRuleProperty arg0, bool arg1)
+        public void ReplaceModelRulerProperty(torsafen.CNativeTradeRuleProperty property, bool isPattern)
         {
             lock (s_rules)
-                Rule(arg0, arg1);
+                Rule(property, isPattern);
         }
 
-        public void ReplaceModelRulerSetting(torsafen.CNativeTradeRuleProperty arg0, string arg1, bool arg2)
+        public void ReplaceModelRulerSetting(torsafen.CNativeTradeRuleProperty property, string content, bool isPattern)
         {
             lock (s_rules)
-                Rule(arg0, arg2).Content = arg1;
+                Rule(property, isPattern).Content = content;
         }
 
-        public void ReplaceModelSetting(string arg0, string arg1, torsafen.NativeTradeRuleType arg2, string arg3, bool arg4)
+        public void ReplaceModelSetting(string author, string strategyName, torsafen.NativeTradeRuleType ruleType, string content, bool isPattern)
         {
             ModelRule rule;
             lock (s_rules)
             {
-                if (s_rules.TryGetValue(RuleKey(arg0, arg1, arg4), out rule))
-                    rule.Property.RuleType = arg2;
+                if (s_rules.TryGetValue(RuleKey(author, strategyName, isPattern), out rule))
+                    rule.Property.RuleType = ruleType;
                 else
-                    rule = Rule(new CNativeTradeRuleProperty { RuleType = arg2, StrategyName = arg1, ExtProperty = new CNativeExtendRuleProperty { Author = arg0 } }, arg4);
-                rule.Content = arg3;
+                    rule = Rule(new CNativeTradeRuleProperty { RuleType = ruleType, StrategyName = strategyName, ExtProperty = new CNativeExtendRuleProperty { Author = author } }, isPattern);
+                rule.Content = content;
             }
         }
 
-        public torsafen.NativeError SaveStrategy(torsafen.CNativeStrategyKey arg0, string arg1)
+        public torsafen.NativeError SaveStrategy(torsafen.CNativeStrategyKey key, string content)
         {
-            var e = StrategyStore.Find(arg0);
+            var e = StrategyStore.Find(key);
             if (e == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
-            e.Content = arg1 ?? string.Empty;
+            e.Content = content ?? string.Empty;
             e.Compiled = false;
             e.Modified = StrategyStore.Timett();
             return new NativeError();
         }
 
-        public torsafen.NativeError SetExportPassword(string arg0)
+        public torsafen.NativeError SetExportPassword(string pwd)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError SetSeriesVarMaxLength(bool arg0, ulong arg1)
+        public torsafen.NativeError SetSeriesVarMaxLength(bool enableMax, ulong maxLength)
         {
             return new NativeError();
         }
 
-        public torsafen.NativeError SetStrategyEncryptionSatus(torsafen.CNativeStrategyKey arg0, bool arg1, string arg2)
+        public torsafen.NativeError SetStrategyEncryptionSatus(torsafen.CNativeStrategyKey key, bool enable, string pwd)
         {
             throw new NotSupportedException();
         }
 
-        public void SetTradeRuleVisualType(string arg0, string arg1, int arg2, bool arg3)
+        public void SetTradeRuleVisualType(string author, string code, int visualType, bool isPattern)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError UpdateFormulaParameters(torsafen.CNativeStrategyKey arg0, torsafen.NativeStrategyParam[] arg1)
+        public torsafen.NativeError UpdateFormulaParameters(torsafen.CNativeStrategyKey key, torsafen.NativeStrategyParam[] parameters)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError UpdatePlotSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativePlotSetting[] arg1)
+        public torsafen.NativeError UpdatePlotSetting(torsafen.CNativeStrategyKey key, torsafen.NativePlotSetting[] plotSettings)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError UpdateSignalSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeSignalSetting[] arg1)
+        public torsafen.NativeError UpdateSignalSetting(torsafen.CNativeStrategyKey key, torsafen.NativeSignalSetting[] signalSettings)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError UpdateTradeLineSetting(torsafen.CNativeStrategyKey arg0, torsafen.NativeTradeLineSetting arg1)
+        public torsafen.NativeError UpdateTradeLineSetting(torsafen.CNativeStrategyKey key, torsafen.NativeTradeLineSetting setting)
         {
-            var e = StrategyStore.Find(arg0);
+            var e = StrategyStore.Find(key);
             if (e == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在");
-            e.TradeLine = arg1;
+            e.TradeLine = setting;
             return new NativeError();
         }
 

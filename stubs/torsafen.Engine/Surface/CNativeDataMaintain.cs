@@ -21,39 +21,39 @@ namespace torsafen
             System.Threading.Tasks.Task.Delay(200).ContinueWith(t => answer());
         }
 
-        public torsafen.NativeError DeleteLocalData(System.Collections.Generic.List<torsafen.NativeKlineCode> arg0, torsafen.NativeDelKlineInfo arg1, object arg2, int arg3)
+        public torsafen.NativeError DeleteLocalData(System.Collections.Generic.List<torsafen.NativeKlineCode> klineCodes, torsafen.NativeDelKlineInfo delInfo, object maintainSpi, int reqId)
         {
-            var spi = (CNativeDataMaintainSpi)arg2;
+            var spi = (CNativeDataMaintainSpi)maintainSpi;
             Later(() =>
             {
-                for (int i = 0; i < arg0.Count; i++)
+                for (int i = 0; i < klineCodes.Count; i++)
                 {
-                    var codeId = arg0[i].codeID;
-                    var kept = StandInEngine.Bars(codeId).Where(b => arg1.delType == NativeDelKlineType.kDelFront ? b.Time >= arg1.time
-                        : arg1.delType == NativeDelKlineType.kDelback && b.Time <= arg1.time).ToList();
+                    var codeId = klineCodes[i].codeID;
+                    var kept = StandInEngine.Bars(codeId).Where(b => delInfo.delType == NativeDelKlineType.kDelFront ? b.Time >= delInfo.time
+                        : delInfo.delType == NativeDelKlineType.kDelback && b.Time <= delInfo.time).ToList();
                     if (StandInEngine.Find(codeId) != null)
                         StandInEngine.SaveBars(codeId, kept);
-                    spi.OnDeleteLocalData(arg3, codeId.code, arg0[i].timeType.ToString(), i == arg0.Count - 1, new NativeError(), (i + 1) * 100.0 / arg0.Count);
+                    spi.OnDeleteLocalData(reqId, codeId.code, klineCodes[i].timeType.ToString(), i == klineCodes.Count - 1, new NativeError(), (i + 1) * 100.0 / klineCodes.Count);
                 }
             });
             return new NativeError();
         }
 
-        public torsafen.NativeError DownLoadData(System.Collections.Generic.List<torsafen.NativeMDQuery> arg0, System.Collections.Generic.List<torsafen.NativeTimeType> arg1, CNativeDataMaintainSpi arg2, int arg3)
+        public torsafen.NativeError DownLoadData(System.Collections.Generic.List<torsafen.NativeMDQuery> queries, System.Collections.Generic.List<torsafen.NativeTimeType> timeTypes, CNativeDataMaintainSpi spi, int reqId)
         {
             // The bars of the engine stand-in (bars_<code>.csv) are handed to the callback as they are, for
             // every period asked, until the request is stopped.
             Later(() =>
             {
-                for (int i = 0; i < arg0.Count; i++)
+                for (int i = 0; i < queries.Count; i++)
                 {
-                    foreach (var timeType in arg1)
+                    foreach (var timeType in timeTypes)
                     {
                         lock (s_stopped)
-                            if (s_stopped.Contains(arg3))
+                            if (s_stopped.Contains(reqId))
                                 return;
-                        arg2.OnLocalKline(arg3, arg0[i].codeID, timeType, StandInEngine.Bars(arg0[i].codeID), new NativeError());
-                        arg2.OnDownLoadData(arg3, arg0[i].codeID, timeType, i == arg0.Count - 1 && timeType == arg1.Last(), new NativeError());
+                        spi.OnLocalKline(reqId, queries[i].codeID, timeType, StandInEngine.Bars(queries[i].codeID), new NativeError());
+                        spi.OnDownLoadData(reqId, queries[i].codeID, timeType, i == queries.Count - 1 && timeType == timeTypes.Last(), new NativeError());
                     }
                 }
             });
@@ -67,14 +67,14 @@ namespace torsafen
 
         // The file is the client's export format: '#' lines, then "time,open,high,low,close,turnover,volume,openInt"
         // with the time as yyyy/MM/dd HH:mm:ss.f; bars at times the contract holds are replaced.
-        public torsafen.NativeError ImportLocalData(torsafen.NativeCodeID arg0, torsafen.NativeTimeType arg1, string arg2, object arg3, int arg4)
+        public torsafen.NativeError ImportLocalData(torsafen.NativeCodeID codeID, torsafen.NativeTimeType timeType, string filePath, object maintainSpi, int reqId)
         {
-            var contract = StandInEngine.Find(arg0);
+            var contract = StandInEngine.Find(codeID);
             if (contract == null)
-                return new NativeError(NativeErrCode.EN_NOT_EXIST, "合约不存在: " + arg0.code);
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "合约不存在: " + codeID.code);
             var imported = new List<NativeKLineData>();
             int lineNo = 0;
-            foreach (var line in File.ReadAllLines(arg2))
+            foreach (var line in File.ReadAllLines(filePath))
             {
                 lineNo++;
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
@@ -87,20 +87,20 @@ namespace torsafen
                     || !double.TryParse(f[1], NumberStyles.Float, CultureInfo.InvariantCulture, out open) || !double.TryParse(f[2], NumberStyles.Float, CultureInfo.InvariantCulture, out high)
                     || !double.TryParse(f[3], NumberStyles.Float, CultureInfo.InvariantCulture, out low) || !double.TryParse(f[4], NumberStyles.Float, CultureInfo.InvariantCulture, out close)
                     || !long.TryParse(f[6], NumberStyles.Integer, CultureInfo.InvariantCulture, out vol))
-                    return new NativeError(NativeErrCode.EN_INVALID_PARAM, Path.GetFileName(arg2) + " 第" + lineNo + "行格式错误");
+                    return new NativeError(NativeErrCode.EN_INVALID_PARAM, Path.GetFileName(filePath) + " 第" + lineNo + "行格式错误");
                 imported.Add(new NativeKLineData { Time = new DateTimeOffset(time).ToUnixTimeMilliseconds(), OpenPrice = open, HighPrice = high, LowPrice = low, ClosePrice = close, Vol = vol });
             }
             var times = new HashSet<long>(imported.Select(b => b.Time));
             StandInEngine.SaveBars(contract.CodeId, StandInEngine.Bars(contract.CodeId).Where(b => !times.Contains(b.Time)).Concat(imported));
-            var spi = (CNativeDataMaintainSpi)arg3;
-            Later(() => spi.OnImportData(arg4, contract.CodeId, arg1, new NativeError()));
+            var spi = (CNativeDataMaintainSpi)maintainSpi;
+            Later(() => spi.OnImportData(reqId, contract.CodeId, timeType, new NativeError()));
             return new NativeError();
         }
 
-        public void StopDownLoadData(int arg0)
+        public void StopDownLoadData(int reqId)
         {
             lock (s_stopped)
-                s_stopped.Add(arg0);
+                s_stopped.Add(reqId);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace torsafen
 {
     partial class CNativeOrderConfirm
     {
-        public torsafen.NativeError sendOrder(System.Collections.Generic.List<torsafen.NativeOrderConfirm> arg0, torsafen.NativePriceOffset arg1)
+        public torsafen.NativeError sendOrder(System.Collections.Generic.List<torsafen.NativeOrderConfirm> orderConfirms, torsafen.NativePriceOffset priceOffset)
         {
             throw new NotSupportedException();
         }

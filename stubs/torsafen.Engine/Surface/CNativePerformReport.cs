@@ -73,24 +73,24 @@ namespace torsafen
         }
 
         // Both callers give the folder the user chose: the fills go to trades.csv in it.
-        public torsafen.NativeError saveCsv(string arg0)
+        public torsafen.NativeError saveCsv(string path)
         {
-            arg0 = Path.Combine(arg0, "trades.csv");
+            path = Path.Combine(path, "trades.csv");
             var lines = new List<string> { "时间,合约,买卖,开平,成交价,数量,平仓盈亏" };
             lines.AddRange(m_fills.Select(f => string.Join(",", f.Key.tradeTime.ToString("yyyy-MM-dd HH:mm:ss"), f.Key.codeId.code, f.Key.direct, f.Key.psType,
                 f.Key.tradePrice.ToString(CultureInfo.InvariantCulture), f.Key.tradeVolume, f.Value.ToString(CultureInfo.InvariantCulture))));
-            File.WriteAllLines(arg0, lines, System.Text.Encoding.UTF8);
+            File.WriteAllLines(path, lines, System.Text.Encoding.UTF8);
             return new NativeError();
         }
 
-        public torsafen.NativeError saveTradeReview(string arg0)
+        public torsafen.NativeError saveTradeReview(string path)
         {
-            return saveCsv(arg0);
+            return saveCsv(path);
         }
 
-        public void setBenchCodeID(torsafen.NativeCodeID arg0)
+        public void setBenchCodeID(torsafen.NativeCodeID codeId)
         {
-            m_benchCodeId = arg0;
+            m_benchCodeId = codeId;
         }
 
         // The closing fills (those that closed lots, as the account's positions went from the first fill on) with the

@@ -8,17 +8,17 @@ namespace torsafen
     partial class CNativePickParser
     {
         // The stand-in parses the combination of the conditions by number (PickExpression).
-        public torsafen.NativeSelectResult Parse(string arg0)
+        public torsafen.NativeSelectResult Parse(string expression)
         {
-            return PickExpression.ParsePick(arg0, m_conditionTypes.Count);
+            return PickExpression.ParsePick(expression, m_conditionTypes.Count);
         }
 
         // The value type of each condition, in the order of their numbers #1, #2, ...
         private List<string> m_conditionTypes = new List<string>();
 
-        public void SetConditionNos(System.Collections.Generic.List<string> arg0)
+        public void SetConditionNos(System.Collections.Generic.List<string> conditionNos)
         {
-            m_conditionTypes = new List<string>(arg0 ?? new List<string>());
+            m_conditionTypes = new List<string>(conditionNos ?? new List<string>());
         }
     }
 }

@@ -8,17 +8,17 @@ namespace torsafen
     partial class CNativePickSetParser
     {
         // The stand-in parses the combination of the groups by number (PickExpression).
-        public torsafen.NativeSelectResult Parse(string arg0, ref string[] arg1)
+        public torsafen.NativeSelectResult Parse(string expression, ref string[] conditionNos)
         {
-            return PickExpression.ParseSet(arg0, m_groupNos, out arg1);
+            return PickExpression.ParseSet(expression, m_groupNos, out conditionNos);
         }
 
         // The groups' numbers the expression may use.
         private List<string> m_groupNos = new List<string>();
 
-        public void SetConditionNos(System.Collections.Generic.List<string> arg0)
+        public void SetConditionNos(System.Collections.Generic.List<string> conditionNos)
         {
-            m_groupNos = new List<string>(arg0 ?? new List<string>());
+            m_groupNos = new List<string>(conditionNos ?? new List<string>());
         }
     }
 }

@@ -7,37 +7,37 @@ namespace torsafen
 {
     partial class CNativeProFileString
     {
-        public void AddConfigFileData(System.Collections.Generic.List<torsafen.NativeConfigFileData> arg0, string arg1, object arg2)
+        public void AddConfigFileData(System.Collections.Generic.List<torsafen.NativeConfigFileData> items, string path, object spi)
         {
             throw new NotSupportedException();
         }
 
-        public void AddValue(string arg0, string arg1, string arg2, string arg3)
+        public void AddValue(string section, string key, string value, string path)
         {
             throw new NotSupportedException();
         }
 
-        public void GetAllSectionNames(ref System.Collections.Generic.List<string> arg0, string arg1)
+        public void GetAllSectionNames(ref System.Collections.Generic.List<string> sections, string path)
         {
             throw new NotSupportedException();
         }
 
-        public object GetConfigFileDataBySection(string arg0, ref System.Collections.Generic.List<torsafen.NativeConfigFileData> arg1, string arg2)
+        public object GetConfigFileDataBySection(string sectionName, ref System.Collections.Generic.List<torsafen.NativeConfigFileData> items, string path)
         {
             throw new NotSupportedException();
         }
 
-        public object RemoveAll(string arg0)
+        public object RemoveAll(string path)
         {
             throw new NotSupportedException();
         }
 
-        public void RemoveByKey(string arg0, string arg1, string arg2)
+        public void RemoveByKey(string section, string key, string path)
         {
             throw new NotSupportedException();
         }
 
-        public void RemoveBySection(string arg0, string arg1)
+        public void RemoveBySection(string sectionName, string path)
         {
             throw new NotSupportedException();
         }

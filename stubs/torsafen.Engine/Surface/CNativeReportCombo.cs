@@ -8,27 +8,27 @@ namespace torsafen
 {
     partial class CNativeReportCombo
     {
-        public torsafen.NativeError AddDataSources(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> arg0, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, ref System.Collections.Generic.List<int> arg2)
+        public torsafen.NativeError AddDataSources(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> sources, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> listIds, ref System.Collections.Generic.List<int> listSrcID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError AddDataSources(torsafen.CNativeArgOptimize arg0, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> arg1, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> arg2, int arg3)
+        public torsafen.NativeError AddDataSources(torsafen.CNativeArgOptimize argOptimize, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> layerSettings, ref System.Collections.Generic.List<System.Collections.Generic.List<int>> listIds, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public void AddDataSources(torsafen.CNativeArgOptimize arg0, string arg1, torsafen.NativeStrategyArgParam[] arg2, ref System.Collections.Generic.List<int> arg3, int arg4)
+        public void AddDataSources(torsafen.CNativeArgOptimize argOptimize, string taskID, torsafen.NativeStrategyArgParam[] argParams, ref System.Collections.Generic.List<int> ids, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public void AddDataSources(object arg0, string arg1, int arg2, int arg3, ref System.Collections.Generic.List<int> arg4, int arg5)
+        public void AddDataSources(object argOptimize, string taskID, int index, int count, ref System.Collections.Generic.List<int> ids, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public bool CheckExistEquitySrc(System.Collections.Generic.List<int> arg0)
+        public bool CheckExistEquitySrc(System.Collections.Generic.List<int> ids)
         {
             throw new NotSupportedException();
         }
@@ -38,133 +38,133 @@ namespace torsafen
             throw new NotSupportedException();
         }
 
-        public void DeleteDataSrc(int arg0)
+        public void DeleteDataSrc(int id)
         {
             throw new NotSupportedException();
         }
 
-        public void ExportAsEquityDataSrc(string arg0, System.Collections.Generic.List<int> arg1, torsafen.NativeCalcSetting arg2)
+        public void ExportAsEquityDataSrc(string path, System.Collections.Generic.List<int> ids, torsafen.NativeCalcSetting calcSetting)
         {
             throw new NotSupportedException();
         }
 
-        public void ExportDataSrc(string arg0, torsafen.NativeGroupKey arg1)
+        public void ExportDataSrc(string path, torsafen.NativeGroupKey groupKey)
         {
             throw new NotSupportedException();
         }
 
-        public void ExportDataSrc(string arg0, System.Collections.Generic.List<int> arg1, torsafen.NativeGroupKey arg2)
+        public void ExportDataSrc(string path, System.Collections.Generic.List<int> ids, torsafen.NativeGroupKey groupKey)
         {
             throw new NotSupportedException();
         }
 
-        public object GetCreateLayerArgOptimizeTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> arg0, out System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, out torsafen.NativeError arg2)
+        public object GetCreateLayerArgOptimizeTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>>> taskKeyValues, out System.Collections.Generic.List<System.Collections.Generic.List<int>> dataSrcIds, out torsafen.NativeError error)
         {
-            arg1 = default; arg2 = default;
+            dataSrcIds = default; error = default;
             throw new NotSupportedException();
         }
 
-        public object GetCreateLayerTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> arg0, out System.Collections.Generic.List<System.Collections.Generic.List<int>> arg1, out torsafen.NativeError arg2)
+        public object GetCreateLayerTradeDataSrcs(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeLayerReportSetting>> taskKeyValues, out System.Collections.Generic.List<System.Collections.Generic.List<int>> dataSrcIds, out torsafen.NativeError error)
         {
-            arg1 = default; arg2 = default;
+            dataSrcIds = default; error = default;
             throw new NotSupportedException();
         }
 
         // Each source is the simulated account: its capital, from today.
-        public NativeError GetDataSrcCapital(System.Collections.Generic.List<int> arg0, torsafen.NativeWeightSetting arg1, ref double arg2, ref int arg3)
+        public NativeError GetDataSrcCapital(System.Collections.Generic.List<int> ids, torsafen.NativeWeightSetting setting, ref double capital, ref int date)
         {
-            arg2 = StandInEngine.Num(StandInEngine.Account, "capital");
-            arg3 = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+            capital = StandInEngine.Num(StandInEngine.Account, "capital");
+            date = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
             return new NativeError();
         }
 
-        public NativeError GetDataSrcGroupKey(int arg0, ref torsafen.NativeGroupKey arg1)
+        public NativeError GetDataSrcGroupKey(int id, ref torsafen.NativeGroupKey groupKey)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ImportCsvEquityDataSrc(string arg0, torsafen.NativeGroupKey arg1, ref torsafen.NativeImportRspInfo arg2)
+        public torsafen.NativeError ImportCsvEquityDataSrc(string path, torsafen.NativeGroupKey groupKey, ref torsafen.NativeImportRspInfo importInfo)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError ImportDataSrc(string arg0, ref System.Collections.Generic.Dictionary<int, torsafen.NativeImportRspInfo> arg1)
+        public torsafen.NativeError ImportDataSrc(string filepath, ref System.Collections.Generic.Dictionary<int, torsafen.NativeImportRspInfo> dcImportID)
         {
             throw new NotSupportedException();
         }
 
-        public void MergeBatchDataSrc(System.Collections.Generic.List<int> arg0, torsafen.NativeGroupKey arg1)
+        public void MergeBatchDataSrc(System.Collections.Generic.List<int> ids, torsafen.NativeGroupKey groupKey)
         {
             throw new NotSupportedException();
         }
 
-        public void ReSetDataSrcCapitalRatio(torsafen.NativeGroupKey arg0, int arg1)
+        public void ReSetDataSrcCapitalRatio(torsafen.NativeGroupKey groupKey, int ratio)
         {
             throw new NotSupportedException();
         }
 
-        public void SetDataSrcCapitalRatio(torsafen.NativeGroupKey arg0, double arg1)
+        public void SetDataSrcCapitalRatio(torsafen.NativeGroupKey groupKey, double ratio)
         {
             throw new NotSupportedException();
         }
 
-        public void SetDataSrcGroupKey(int arg0, torsafen.NativeGroupKey arg1)
+        public void SetDataSrcGroupKey(int id, torsafen.NativeGroupKey groupKey)
         {
             lock (s_groupKeys)
-                s_groupKeys[arg0] = arg1;
+                s_groupKeys[id] = groupKey;
         }
 
-        public static void setGlobalSetting(torsafen.NativePerformanceAnalysisGlobalSetting arg0)
+        public static void setGlobalSetting(torsafen.NativePerformanceAnalysisGlobalSetting globalSetting)
         {
             throw new NotSupportedException();
         }
 
-        public void SetPostionOptimizeSetting(torsafen.NativePosOptimizeSetting arg0)
+        public void SetPostionOptimizeSetting(torsafen.NativePosOptimizeSetting setting)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
+        public torsafen.NativeError StartGenerate(System.Collections.Generic.List<int> ids, torsafen.NativeCalcSetting calcSetting, object comboSpi)
         {
             // Every data source is the simulated account: each source group gets the report of its fills (outline
             // and performance), then the total goes under an empty group key, and the total's progress is complete.
-            var spi = arg2 as CNativeReportComboSpi;
+            var spi = comboSpi as CNativeReportComboSpi;
             if (spi != null)
             {
-                var report = new CNativePerformReport(arg1);
+                var report = new CNativePerformReport(calcSetting);
                 report.calcReport();
                 spi.onPerformReport(report);
                 List<List<int>> groups;
                 lock (s_groupKeys)
-                    groups = arg0.Where(s_groupKeys.ContainsKey).GroupBy(id => s_groupKeys[id].group_name + "\\" + s_groupKeys[id].unit_name).Select(g => g.ToList()).ToList();
+                    groups = ids.Where(s_groupKeys.ContainsKey).GroupBy(id => s_groupKeys[id].group_name + "\\" + s_groupKeys[id].unit_name).Select(g => g.ToList()).ToList();
                 foreach (var group in groups)
                 {
                     NativeGroupKey groupKey;
                     lock (s_groupKeys)
                         groupKey = s_groupKeys[group[0]];
-                    var groupReport = new CNativePerformReport(arg1);
+                    var groupReport = new CNativePerformReport(calcSetting);
                     groupReport.calcReport();
                     spi.onOutLineReport(groupKey, OutlineOf(groupReport, groupKey, group));
                     spi.onPerformReport(groupKey, groupReport);
                 }
-                spi.onOutLineReport(new NativeGroupKey(), OutlineOf(report, new NativeGroupKey(), arg0));
+                spi.onOutLineReport(new NativeGroupKey(), OutlineOf(report, new NativeGroupKey(), ids));
                 spi.onReportProgress(new NativeGroupKey(), 1.0);
                 spi.onFinishMsg(new NativeError());
             }
             return new NativeError();
         }
 
-        public torsafen.NativeError StartPostionOptimize(System.Collections.Generic.List<int> arg0, torsafen.NativeCalcSetting arg1, object arg2)
+        public torsafen.NativeError StartPostionOptimize(System.Collections.Generic.List<int> ids, torsafen.NativeCalcSetting calcSetting, object comboSpi)
         {
             throw new NotSupportedException();
         }
 
-        public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> arg0, int arg1)
+        public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> optimizes, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public void StopGenerate(System.Collections.Generic.List<int> arg0)
+        public void StopGenerate(System.Collections.Generic.List<int> ids)
         {
             throw new NotSupportedException();
         }

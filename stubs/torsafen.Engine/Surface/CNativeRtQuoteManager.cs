@@ -8,13 +8,13 @@ namespace torsafen
     partial class CNativeRtQuoteManager
     {
         // The quote the contract stands at in the engine stand-in (its last pushed tick).
-        public NativeError GetLastMarketData(torsafen.NativeCodeID arg0, ref torsafen.NativeDepthMarketData arg1)
+        public NativeError GetLastMarketData(torsafen.NativeCodeID codeId, ref torsafen.NativeDepthMarketData marketData)
         {
-            var contract = StandInEngine.Find(arg0);
+            var contract = StandInEngine.Find(codeId);
             if (contract == null)
-                return new NativeError(NativeErrCode.EN_NOT_EXIST, "合约不存在: " + arg0.code);
+                return new NativeError(NativeErrCode.EN_NOT_EXIST, "合约不存在: " + codeId.code);
             var tick = StandInEngine.Quote(contract);
-            arg1 = new NativeDepthMarketData
+            marketData = new NativeDepthMarketData
             {
                 codeId = contract.CodeId, time = tick.time, open = tick.open, last = tick.last, high = tick.high, low = tick.low, volume = tick.tickVol, totalVol = tick.totalVol,
                 tickChg = tick.tickChg, status = tick.status,

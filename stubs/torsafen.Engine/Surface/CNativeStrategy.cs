@@ -163,30 +163,30 @@ namespace torsafen
             return Entry.ShowInMain;
         }
 
-        public void SetContent(string arg0)
+        public void SetContent(string content)
         {
-            Entry.Content = arg0 ?? string.Empty;
+            Entry.Content = content ?? string.Empty;
             Entry.Compiled = false;
         }
 
-        public void UpdateParam(torsafen.NativeStrategyParam[] arg0)
+        public void UpdateParam(torsafen.NativeStrategyParam[] strategyParams)
         {
             throw new NotSupportedException();
         }
 
-        public void UpdatePlotInfo(torsafen.NativePlotSetting[] arg0)
+        public void UpdatePlotInfo(torsafen.NativePlotSetting[] plotSettings)
         {
             throw new NotSupportedException();
         }
 
-        public void UpdateSignalSettingInfo(torsafen.NativeSignalSetting[] arg0)
+        public void UpdateSignalSettingInfo(torsafen.NativeSignalSetting[] signalSettings)
         {
             throw new NotSupportedException();
         }
 
-        public void UpdateTradeLineSettingInfo(torsafen.NativeTradeLineSetting arg0)
+        public void UpdateTradeLineSettingInfo(torsafen.NativeTradeLineSetting tradeLineSetting)
         {
-            Entry.TradeLine = arg0;
+            Entry.TradeLine = tradeLineSetting;
         }
     }
 }

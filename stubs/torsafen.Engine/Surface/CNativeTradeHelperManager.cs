@@ -13,19 +13,19 @@ namespace torsafen
         private readonly Dictionary<NativeTradeHelperSettingsType, NativeTradeHelperSettings> settings = new Dictionary<NativeTradeHelperSettingsType, NativeTradeHelperSettings>();
         private readonly HashSet<NativeTradeHelperSettingsType> running = new HashSet<NativeTradeHelperSettingsType>();
 
-        public bool closeMonitor(torsafen.NativeTradeHelperSettingsType arg0)
+        public bool closeMonitor(torsafen.NativeTradeHelperSettingsType settingsType)
         {
             lock (settings)
-                running.Remove(arg0);
+                running.Remove(settingsType);
             return true;
         }
 
-        public bool setSettings(torsafen.NativeTradeHelperSettings arg0, torsafen.NativeTradeHelperSettingsType arg1)
+        public bool setSettings(torsafen.NativeTradeHelperSettings helperSettings, torsafen.NativeTradeHelperSettingsType settingsType)
         {
-            if (arg0 == null)
+            if (helperSettings == null)
                 return false;
             lock (settings)
-                settings[arg1] = arg0;
+                settings[settingsType] = helperSettings;
             return true;
         }
 
@@ -48,14 +48,14 @@ namespace torsafen
             return watched ? s : null;
         }
 
-        public bool startMonitor(torsafen.NativeTradeHelperSettingsType arg0)
+        public bool startMonitor(torsafen.NativeTradeHelperSettingsType settingsType)
         {
             // A side starts only once its settings were given.
             lock (settings)
             {
-                if (!settings.ContainsKey(arg0))
+                if (!settings.ContainsKey(settingsType))
                     return false;
-                running.Add(arg0);
+                running.Add(settingsType);
                 return true;
             }
         }

@@ -7,22 +7,22 @@ namespace torsafen
 {
     partial class CNativeTradeManager
     {
-        public torsafen.NativeError CancelOrder(torsafen.NativeCancelOrderReq arg0)
+        public torsafen.NativeError CancelOrder(torsafen.NativeCancelOrderReq cancelReq)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError CanLogin(torsafen.NativeAccountID arg0)
+        public torsafen.NativeError CanLogin(torsafen.NativeAccountID accountID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError CanLogout(torsafen.NativeAccountID arg0)
+        public torsafen.NativeError CanLogout(torsafen.NativeAccountID accountID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError GetAccountPosition(torsafen.NativeInvestorAccountID arg0, System.Collections.Generic.List<torsafen.NativeAccountPosition> arg1)
+        public torsafen.NativeError GetAccountPosition(torsafen.NativeInvestorAccountID investorAccountId, System.Collections.Generic.List<torsafen.NativeAccountPosition> positions)
         {
             throw new NotSupportedException();
         }
@@ -44,27 +44,27 @@ namespace torsafen
             return new List<NativeInvestorAccountID> { StandInEngine.InvestorAccount() };
         }
 
-        public List<NativeInvestorAccountID> GetInvestorAccountIDIgnoreStatus(torsafen.NativeAccountID arg0)
+        public List<NativeInvestorAccountID> GetInvestorAccountIDIgnoreStatus(torsafen.NativeAccountID accountID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeTradeStatus GetTradeStatus(torsafen.NativeAccountID arg0)
+        public torsafen.NativeTradeStatus GetTradeStatus(torsafen.NativeAccountID accountID)
         {
             throw new NotSupportedException();
         }
 
-        public void Init(object arg0, object arg1)
+        public void Init(object msgSpi, object dataSpi)
         {
             // The stand-in's trade manager sends no message or data of its own, so it keeps neither spi.
         }
 
-        public torsafen.NativeError Logout(torsafen.NativeAccountID arg0)
+        public torsafen.NativeError Logout(torsafen.NativeAccountID accountID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError PasswordUpdate(torsafen.NativeAccountPwdField arg0)
+        public torsafen.NativeError PasswordUpdate(torsafen.NativeAccountPwdField pwdField)
         {
             throw new NotSupportedException();
         }
@@ -75,7 +75,7 @@ namespace torsafen
             return new NativeError();
         }
 
-        public torsafen.NativeError SendOrder(torsafen.NativeOrderReq arg0)
+        public torsafen.NativeError SendOrder(torsafen.NativeOrderReq orderReq)
         {
             throw new NotSupportedException();
         }

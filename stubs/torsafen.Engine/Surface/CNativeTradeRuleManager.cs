@@ -21,64 +21,64 @@ namespace torsafen
             }
         }
 
-        public void ClearBanlancePositionAfterLimit(string arg0)
+        public void ClearBanlancePositionAfterLimit(string category)
         {
-            Keep("BanlancePositionAfterLimit", arg0, null);
+            Keep("BanlancePositionAfterLimit", category, null);
         }
 
-        public void ClearNetPosition(string arg0)
+        public void ClearNetPosition(string category)
         {
-            Keep("NetPosition", arg0, null);
+            Keep("NetPosition", category, null);
         }
 
-        public void ClearRiskLimit(string arg0)
+        public void ClearRiskLimit(string category)
         {
-            Keep("RiskLimit", arg0, null);
+            Keep("RiskLimit", category, null);
         }
 
-        public void ClearSingleVolumeLimit(string arg0)
+        public void ClearSingleVolumeLimit(string category)
         {
-            Keep("SingleVolumeLimit", arg0, null);
+            Keep("SingleVolumeLimit", category, null);
         }
 
-        public void ClearTotalVolumeLimit(string arg0)
+        public void ClearTotalVolumeLimit(string category)
         {
-            Keep("TotalVolumeLimit", arg0, null);
+            Keep("TotalVolumeLimit", category, null);
         }
 
-        public void SetBanlancePositionAfterLimit(string arg0, torsafen.NativeBanlanceOpenRuleInfo arg1)
+        public void SetBanlancePositionAfterLimit(string category, torsafen.NativeBanlanceOpenRuleInfo info)
         {
-            Keep("BanlancePositionAfterLimit", arg0, arg1);
+            Keep("BanlancePositionAfterLimit", category, info);
         }
 
-        public void SetIOCflag(bool arg0)
+        public void SetIOCflag(bool ioc)
         {
-            Keep("IOCflag", string.Empty, arg0);
+            Keep("IOCflag", string.Empty, ioc);
         }
 
-        public void SetNetPosition(string arg0, torsafen.NativeClosePriority arg1)
+        public void SetNetPosition(string category, torsafen.NativeClosePriority priority)
         {
-            Keep("NetPosition", arg0, arg1);
+            Keep("NetPosition", category, priority);
         }
 
-        public void SetRiskLimit(string arg0, torsafen.NativeRiskLimitInfo arg1)
+        public void SetRiskLimit(string category, torsafen.NativeRiskLimitInfo info)
         {
-            Keep("RiskLimit", arg0, arg1);
+            Keep("RiskLimit", category, info);
         }
 
-        public void SetSingleVolumeLimit(string arg0, torsafen.NativeVolumeLimitInfo arg1)
+        public void SetSingleVolumeLimit(string category, torsafen.NativeVolumeLimitInfo info)
         {
-            Keep("SingleVolumeLimit", arg0, arg1);
+            Keep("SingleVolumeLimit", category, info);
         }
 
-        public void SetSpeedLimit(bool arg0, int arg1)
+        public void SetSpeedLimit(bool limit, int limitSpeed)
         {
-            Keep("SpeedLimit", string.Empty, arg0 ? (object)arg1 : null);
+            Keep("SpeedLimit", string.Empty, limit ? (object)limitSpeed : null);
         }
 
-        public void SetTotalVolumeLimit(string arg0, torsafen.NativeVolumeLimitInfo arg1)
+        public void SetTotalVolumeLimit(string category, torsafen.NativeVolumeLimitInfo info)
         {
-            Keep("TotalVolumeLimit", arg0, arg1);
+            Keep("TotalVolumeLimit", category, info);
         }
     }
 }

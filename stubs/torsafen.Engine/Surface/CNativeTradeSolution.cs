@@ -86,14 +86,14 @@ namespace torsafen
             return true;
         }
 
-        public void AssignmentCodeSeq(int arg0, ref System.Collections.Generic.List<int> arg1)
+        public void AssignmentCodeSeq(int count, ref System.Collections.Generic.List<int> indexList)
         {
             // Layer numbers not in use: above every layer held and every number handed out before.
-            arg1 = arg1 ?? new List<int>();
-            for (int i = 0; i < arg0; i++)
+            indexList = indexList ?? new List<int>();
+            for (int i = 0; i < count; i++)
             {
                 m_lastSeq = Math.Max(m_lastSeq, m_layers.Keys.DefaultIfEmpty(0).Max()) + 1;
-                arg1.Add(m_lastSeq);
+                indexList.Add(m_lastSeq);
             }
         }
 
@@ -103,16 +103,16 @@ namespace torsafen
             return true;
         }
 
-        public void getCreateSource(ref string[] arg0)
+        public void getCreateSource(ref string[] sources)
         {
             lock (CNativeGeneralEventManager.Subscriptions)
-                arg0 = m_strategies.Select(s => Source(s.name)).Where(CNativeGeneralEventManager.Subscriptions.ContainsKey).ToArray();
+                sources = m_strategies.Select(s => Source(s.name)).Where(CNativeGeneralEventManager.Subscriptions.ContainsKey).ToArray();
         }
 
-        public string GetCreateSource(string arg0)
+        public string GetCreateSource(string strategyCode)
         {
             lock (CNativeGeneralEventManager.Subscriptions)
-                return CNativeGeneralEventManager.Subscriptions.ContainsKey(Source(arg0)) ? Source(arg0) : string.Empty;
+                return CNativeGeneralEventManager.Subscriptions.ContainsKey(Source(strategyCode)) ? Source(strategyCode) : string.Empty;
         }
 
         // A strategy of a running solution is the event source "code#solution id".
@@ -137,7 +137,7 @@ namespace torsafen
                 }
         }
 
-        public bool GetDataLayers(ref torsafen.NativeDataLayer[] arg0)
+        public bool GetDataLayers(ref torsafen.NativeDataLayer[] layers)
         {
             throw new NotSupportedException();
         }
@@ -156,12 +156,12 @@ namespace torsafen
             return 0;
         }
 
-        public bool GetLayerData(int arg0, ref System.Collections.Generic.List<torsafen.NativeKLineData> arg1)
+        public bool GetLayerData(int layerId, ref System.Collections.Generic.List<torsafen.NativeKLineData> layerData)
         {
             NativeDataRange range;
-            if (!m_layers.TryGetValue(arg0, out range))
+            if (!m_layers.TryGetValue(layerId, out range))
                 return false;
-            arg1 = LayerBars(range);
+            layerData = LayerBars(range);
             return true;
         }
 
@@ -176,32 +176,32 @@ namespace torsafen
             return 0;
         }
 
-        public void GetStrategyPrintData(int arg0, ref torsafen.NativeStrategyPrintData arg1)
+        public void GetStrategyPrintData(int layerId, ref torsafen.NativeStrategyPrintData strategyPrintData)
         {
             throw new NotSupportedException();
         }
 
-        public bool GetStrategySetting(ref System.Collections.Generic.List<torsafen.NativeStrategyInfo> arg0)
+        public bool GetStrategySetting(ref System.Collections.Generic.List<torsafen.NativeStrategyInfo> strategyInfos)
         {
-            arg0 = new List<NativeStrategyInfo>(m_strategies);
+            strategyInfos = new List<NativeStrategyInfo>(m_strategies);
             return true;
         }
 
-        public void GetTradeSetting(ref torsafen.NativeStrategyArgParam[] arg0)
+        public void GetTradeSetting(ref torsafen.NativeStrategyArgParam[] argParams)
         {
-            arg0 = m_strategies.Select(s => new NativeStrategyArgParam { strategy_name = s.name, strategy_path = s.dllPath, nMaxBarBack = s.nMaxBarBack, @params = s.@params?.ToArray() }).ToArray();
+            argParams = m_strategies.Select(s => new NativeStrategyArgParam { strategy_name = s.name, strategy_path = s.dllPath, nMaxBarBack = s.nMaxBarBack, @params = s.@params?.ToArray() }).ToArray();
         }
 
-        public void GetTradeSetting(ref torsafen.NativeStrategyTradeSetting arg0)
+        public void GetTradeSetting(ref torsafen.NativeStrategyTradeSetting setting)
         {
-            arg0 = m_tradeSetting;
+            setting = m_tradeSetting;
         }
 
-        public static torsafen.CNativeTradeSolution GetTradeSolution(int arg0)
+        public static torsafen.CNativeTradeSolution GetTradeSolution(int id)
         {
             CNativeTradeSolution solution;
             lock (s_solutions)
-                return s_solutions.TryGetValue(arg0, out solution) ? solution : null;
+                return s_solutions.TryGetValue(id, out solution) ? solution : null;
         }
 
         public int ID()
@@ -209,13 +209,13 @@ namespace torsafen
             return m_id;
         }
 
-        public torsafen.NativeError InsertInstrument(torsafen.NativeDataRange arg0, torsafen.NativeInstrumentTradeSetting arg1, int arg2)
+        public torsafen.NativeError InsertInstrument(torsafen.NativeDataRange dataRange, torsafen.NativeInstrumentTradeSetting tradeSetting, int layerIndex)
         {
-            if (StandInEngine.Find(arg0.CodeID) == null)
+            if (StandInEngine.Find(dataRange.CodeID) == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, "没有该合约的数据");
-            m_layers[arg2] = arg0;
-            m_instrumentSettings[arg2] = arg1;
-            PushBars(arg2);
+            m_layers[layerIndex] = dataRange;
+            m_instrumentSettings[layerIndex] = tradeSetting;
+            PushBars(layerIndex);
             return new NativeError();
         }
 
@@ -230,23 +230,23 @@ namespace torsafen
             };
         }
 
-        public NativeError InsertInstrument(System.Collections.Generic.List<torsafen.NativeDataRange> arg0, System.Collections.Generic.List<torsafen.NativeInstrumentTradeSetting> arg1, System.Collections.Generic.List<int> arg2, torsafen.NativeLayerMappingInfo[] arg3, torsafen.NativeOrderPriceOffset[] arg4, System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg5)
+        public NativeError InsertInstrument(System.Collections.Generic.List<torsafen.NativeDataRange> listDataRange, System.Collections.Generic.List<torsafen.NativeInstrumentTradeSetting> listInstrumentTradeSetting, System.Collections.Generic.List<int> listLayerIndex, torsafen.NativeLayerMappingInfo[] layerMappingInfos, torsafen.NativeOrderPriceOffset[] orderPriceOffsets, System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> autoTradeAlgoSettingInfos)
         {
             // Each layer as the single overload takes it; the mappings, offsets and algorithm settings act
             // on no strategy here. The first failure is answered.
             var result = new NativeError();
-            for (int i = 0; i < arg0.Count; i++)
+            for (int i = 0; i < listDataRange.Count; i++)
             {
-                var err = InsertInstrument(arg0[i], arg1[i], arg2[i]);
+                var err = InsertInstrument(listDataRange[i], listInstrumentTradeSetting[i], listLayerIndex[i]);
                 if (err.no != NativeErrCode.EN_OK && result.no == NativeErrCode.EN_OK)
                     result = err;
             }
             return result;
         }
 
-        public bool InsertStrategy(torsafen.NativeStrategyInfo arg0)
+        public bool InsertStrategy(torsafen.NativeStrategyInfo strategyInfo)
         {
-            m_strategies.Add(arg0);
+            m_strategies.Add(strategyInfo);
             // The strategy is loaded (its formula is compiled); it trades only once auto trading is switched on.
             m_observer?.OnAutoStrategyTradeStatus(new NativeAutoTradeStatus { loadStatus = NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE });
             return true;
@@ -257,14 +257,14 @@ namespace torsafen
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public bool ReFreshData(int arg0, torsafen.NativeRefreshRange arg1)
+        public bool ReFreshData(int layerId, torsafen.NativeRefreshRange refreshRange)
         {
-            return PushBars(arg0);
+            return PushBars(layerId);
         }
 
-        public void RegObserver(object arg0)
+        public void RegObserver(object observer)
         {
-            m_observer = arg0 as CNativeTradeSolutionObserver;
+            m_observer = observer as CNativeTradeSolutionObserver;
         }
 
         public bool RemoveAllInstrument()
@@ -273,14 +273,14 @@ namespace torsafen
             return true;
         }
 
-        public bool RemoveInstrument(System.Collections.Generic.List<int> arg0)
+        public bool RemoveInstrument(System.Collections.Generic.List<int> layerIds)
         {
-            return arg0.All(m_layers.Remove);
+            return layerIds.All(m_layers.Remove);
         }
 
-        public bool RemoveStrategy(string arg0)
+        public bool RemoveStrategy(string strategyCode)
         {
-            return m_strategies.RemoveAll(s => s.name == arg0) > 0;
+            return m_strategies.RemoveAll(s => s.name == strategyCode) > 0;
         }
 
         public void ReRun()
@@ -298,81 +298,81 @@ namespace torsafen
                 }
         }
 
-        public void SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> arg0)
+        public void SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeAutoTradeAlgoSettingInfo> algoSettings)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public void SetAutoStrategyTradeStatus(bool arg0, bool arg1)
+        public void SetAutoStrategyTradeStatus(bool enableAuto, bool byManual)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public bool SetDataRange(int arg0, torsafen.NativeDataRange arg1)
+        public bool SetDataRange(int layerId, torsafen.NativeDataRange dataRange)
         {
-            if (!m_layers.ContainsKey(arg0))
+            if (!m_layers.ContainsKey(layerId))
                 return false;
-            m_layers[arg0] = arg1;
+            m_layers[layerId] = dataRange;
             // As the engine does, the client is told to drop the layer's rows before the new range's history.
-            m_observer?.ReSetCodeSeqData((ulong)arg0);
-            return PushBars(arg0);
+            m_observer?.ReSetCodeSeqData((ulong)layerId);
+            return PushBars(layerId);
         }
 
-        public void SetIgnoreSingle(torsafen.NativeIgnoreAutoTrade arg0)
+        public void SetIgnoreSingle(torsafen.NativeIgnoreAutoTrade ignoreSetting)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public bool SetInstrumentTradeSetting(int arg0, torsafen.NativeInstrumentTradeSetting arg1)
+        public bool SetInstrumentTradeSetting(int layerId, torsafen.NativeInstrumentTradeSetting tradeSetting)
         {
-            if (!m_layers.ContainsKey(arg0))
+            if (!m_layers.ContainsKey(layerId))
                 return false;
-            m_instrumentSettings[arg0] = arg1;
+            m_instrumentSettings[layerId] = tradeSetting;
             return true;
         }
 
-        public torsafen.NativeError SetLayerMapping(torsafen.NativeLayerMappingInfo[] arg0)
+        public torsafen.NativeError SetLayerMapping(torsafen.NativeLayerMappingInfo[] mappings)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
             return new NativeError();
         }
 
-        public void SetModuleMode(torsafen.NativeModuleMode arg0)
+        public void SetModuleMode(torsafen.NativeModuleMode moduleMode)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public void SetName(torsafen.NativeGroupKey arg0)
+        public void SetName(torsafen.NativeGroupKey groupKey)
         {
-            m_name = arg0;
+            m_name = groupKey;
         }
 
-        public void setOrderConfirm(bool arg0)
+        public void setOrderConfirm(bool confirm)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public void SetPriceOffset(torsafen.NativeOrderPriceOffset[] arg0)
+        public void SetPriceOffset(torsafen.NativeOrderPriceOffset[] priceOffsets)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public void SetShowDialogData(torsafen.NativeShowDialogResult arg0)
+        public void SetShowDialogData(torsafen.NativeShowDialogResult result)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public void setShowDialogEnable(bool arg0)
+        public void setShowDialogEnable(bool enable)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public bool SetStrategyParams(string arg0, System.Collections.Generic.List<torsafen.NativeStrategyParam> arg1)
+        public bool SetStrategyParams(string code, System.Collections.Generic.List<torsafen.NativeStrategyParam> strategyParams)
         {
-            var strategy = m_strategies.FirstOrDefault(s => s.name == arg0);
+            var strategy = m_strategies.FirstOrDefault(s => s.name == code);
             if (strategy == null)
                 return false;
-            strategy.@params = arg1;
+            strategy.@params = strategyParams;
             return true;
         }
 
@@ -381,15 +381,15 @@ namespace torsafen
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public torsafen.NativeError SetTradeAccountBinding(torsafen.NativeTradeAccountBindingInfo[] arg0)
+        public torsafen.NativeError SetTradeAccountBinding(torsafen.NativeTradeAccountBindingInfo[] bindings)
         {
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
             return new NativeError();
         }
 
-        public void SetTradeSetting(torsafen.NativeStrategyTradeSetting arg0)
+        public void SetTradeSetting(torsafen.NativeStrategyTradeSetting setting)
         {
-            m_tradeSetting = arg0;
+            m_tradeSetting = setting;
         }
 
         public void StartStrategy()
@@ -397,12 +397,12 @@ namespace torsafen
             // The stand-in solution runs no strategy, so there is nothing for this to act on.
         }
 
-        public NativeError SwitchInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, torsafen.NativeEntrustmentDeviation arg3)
+        public NativeError SwitchInstrument(int layerId, torsafen.NativeDataRange dataRange, torsafen.NativeInstrumentTradeSetting tradeSetting, torsafen.NativeEntrustmentDeviation entrustmentDeviation)
         {
             // A layer held before drops its rows ahead of the new contract's history, as in SetDataRange.
-            if (m_layers.ContainsKey(arg0))
-                m_observer?.ReSetCodeSeqData((ulong)arg0);
-            return InsertInstrument(arg1, arg2, arg0);
+            if (m_layers.ContainsKey(layerId))
+                m_observer?.ReSetCodeSeqData((ulong)layerId);
+            return InsertInstrument(dataRange, tradeSetting, layerId);
         }
     }
 }

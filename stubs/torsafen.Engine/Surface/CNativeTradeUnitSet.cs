@@ -67,40 +67,40 @@ namespace torsafen
             m_spi?.OnStatusUpdate(id, status);
         }
 
-        public int AddTradeUnit(torsafen.NativeGroupKey arg0, object arg1)
+        public int AddTradeUnit(torsafen.NativeGroupKey groupKey, object unitType)
         {
             var unit = new Unit { Solution = new CNativeTradeSolution() };
-            unit.Solution.SetName(arg0);
+            unit.Solution.SetName(groupKey);
             lock (m_units)
                 m_units[unit.Solution.ID()] = unit;
             return unit.Solution.ID();
         }
 
-        public torsafen.NativeError AssignmentCodeSeq(int arg0, int arg1, System.Collections.Generic.List<int> arg2)
+        public torsafen.NativeError AssignmentCodeSeq(int id, int count, System.Collections.Generic.List<int> codeSeq)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            for (int i = 0; i < arg1; i++)
-                arg2.Add(++unit.LastSeq);
+                return NoUnit(id);
+            for (int i = 0; i < count; i++)
+                codeSeq.Add(++unit.LastSeq);
             return new NativeError();
         }
 
-        public torsafen.NativeError DeleteAllInstrument(int arg0)
+        public torsafen.NativeError DeleteAllInstrument(int id)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
+                return NoUnit(id);
             unit.Breeds.Clear();
             unit.Solution.RemoveAllInstrument();
             return new NativeError();
         }
 
-        public torsafen.NativeError DeleteAllStrategy(int arg0)
+        public torsafen.NativeError DeleteAllStrategy(int id)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
+                return NoUnit(id);
             unit.Solution.DeleteAllStrategy();
             return new NativeError();
         }
@@ -111,54 +111,54 @@ namespace torsafen
                 m_units.Clear();
         }
 
-        public torsafen.NativeError DeleteInstrument(int arg0, int arg1)
+        public torsafen.NativeError DeleteInstrument(int id, int goodsId)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            unit.Breeds.Remove(arg1);
-            unit.Solution.RemoveInstrument(new List<int> { arg1 });
+                return NoUnit(id);
+            unit.Breeds.Remove(goodsId);
+            unit.Solution.RemoveInstrument(new List<int> { goodsId });
             return new NativeError();
         }
 
-        public torsafen.NativeError DeleteStrategy(int arg0, string arg1)
+        public torsafen.NativeError DeleteStrategy(int id, string strategyCode)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            return unit.Solution.RemoveStrategy(arg1) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在: " + arg1);
+                return NoUnit(id);
+            return unit.Solution.RemoveStrategy(strategyCode) ? new NativeError() : new NativeError(NativeErrCode.EN_NOT_EXIST, "策略不存在: " + strategyCode);
         }
 
-        public torsafen.NativeError DeleteTradeUnit(int arg0)
+        public torsafen.NativeError DeleteTradeUnit(int id)
         {
-            Find(arg0)?.Solution.Subscribe(false);
+            Find(id)?.Solution.Subscribe(false);
             lock (m_units)
-                return m_units.Remove(arg0) ? new NativeError() : NoUnit(arg0);
+                return m_units.Remove(id) ? new NativeError() : NoUnit(id);
         }
 
-        public bool GetAutoStrategyTradeStatus(int arg0)
+        public bool GetAutoStrategyTradeStatus(int id)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             return unit != null && unit.AutoTrade;
         }
 
-        public void getCreateSource(int arg0, ref string[] arg1)
+        public void getCreateSource(int id, ref string[] sources)
         {
             // A running unit's strategies are event sources (see CNativeTradeSolution.Subscribe).
-            var unit = Find(arg0);
-            arg1 = new string[0];
-            unit?.Solution.getCreateSource(ref arg1);
+            var unit = Find(id);
+            sources = new string[0];
+            unit?.Solution.getCreateSource(ref sources);
         }
 
-        public string GetCreateSource(int arg0, string arg1)
+        public string GetCreateSource(int id, string strategyCode)
         {
-            return Find(arg0)?.Solution.GetCreateSource(arg1) ?? string.Empty;
+            return Find(id)?.Solution.GetCreateSource(strategyCode) ?? string.Empty;
         }
 
-        public int getExecuteMaxBarsBack(int arg0)
+        public int getExecuteMaxBarsBack(int id)
         {
             // The stand-in detects no count while running (it runs no strategy): it executes with the count set.
-            return getSetedMaxBarsBack(arg0);
+            return getSetedMaxBarsBack(id);
         }
 
         public static bool getGlobeIgnoreStatus()
@@ -169,92 +169,92 @@ namespace torsafen
         /// <summary>Whether every unit's auto trading is ignored (the main form's 忽略所有自动交易).</summary>
         private static volatile bool globeIgnore;
 
-        public System.Collections.Generic.Dictionary<int, torsafen.NativeKLineData> GetLastkline(int arg0)
+        public System.Collections.Generic.Dictionary<int, torsafen.NativeKLineData> GetLastkline(int id)
         {
             throw new NotSupportedException();
         }
 
-        public System.Collections.Generic.List<torsafen.NativeMarkSymbolInfo> GetMarkSymbols(int arg0)
+        public System.Collections.Generic.List<torsafen.NativeMarkSymbolInfo> GetMarkSymbols(int id)
         {
             // The stand-in runs no strategy, so a unit has put no signal on any layer.
             return new List<NativeMarkSymbolInfo>();
         }
 
-        public System.Collections.Generic.List<torsafen.NativePlotValue> GetPlotNumericValue(int arg0, string arg1, string arg2)
+        public System.Collections.Generic.List<torsafen.NativePlotValue> GetPlotNumericValue(int id, string strategyName, string plotName)
         {
             throw new NotSupportedException();
         }
 
-        public void getProfitData(int arg0, int arg1, long arg2, long arg3, ref torsafen.NativeProfitData arg4)
+        public void getProfitData(int id, int goodsId, long beginMillTime, long endMillTime, ref torsafen.NativeProfitData profitData)
         {
             throw new NotSupportedException();
         }
 
-        public int getSetedMaxBarsBack(int arg0)
+        public int getSetedMaxBarsBack(int id)
         {
             // The largest count the unit's strategies were inserted with (0, the engine's default, when none was set).
             var strategies = new List<NativeStrategyInfo>();
-            Find(arg0)?.Solution.GetStrategySetting(ref strategies);
+            Find(id)?.Solution.GetStrategySetting(ref strategies);
             return strategies.Select(s => s.nMaxBarBack).DefaultIfEmpty(0).Max();
         }
 
-        public void GetTradeSetting(int arg0, ref torsafen.NativeStrategyTradeSetting arg1)
+        public void GetTradeSetting(int id, ref torsafen.NativeStrategyTradeSetting setting)
         {
-            Find(arg0)?.Solution.GetTradeSetting(ref arg1);
+            Find(id)?.Solution.GetTradeSetting(ref setting);
         }
 
-        public torsafen.CNativeTradeSolution GetTradeSolution(int arg0)
+        public torsafen.CNativeTradeSolution GetTradeSolution(int id)
         {
-            return Find(arg0)?.Solution;
+            return Find(id)?.Solution;
         }
 
-        public torsafen.NativeError InsertInstrument(int arg0, System.Collections.Generic.List<torsafen.NativeTradeUnitBreedSetting> arg1, System.Collections.Generic.List<int> arg2)
+        public torsafen.NativeError InsertInstrument(int id, System.Collections.Generic.List<torsafen.NativeTradeUnitBreedSetting> breedSettings, System.Collections.Generic.List<int> layerIds)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            for (int i = 0; i < arg1.Count; i++)
-                unit.Breeds[arg2[i]] = arg1[i];
+                return NoUnit(id);
+            for (int i = 0; i < breedSettings.Count; i++)
+                unit.Breeds[layerIds[i]] = breedSettings[i];
             return new NativeError();
         }
 
-        public torsafen.NativeError InsertInstrument(int arg0, torsafen.NativeDataRange arg1, torsafen.NativeInstrumentTradeSetting arg2, int arg3)
+        public torsafen.NativeError InsertInstrument(int id, torsafen.NativeDataRange dataRange, torsafen.NativeInstrumentTradeSetting instrumentTradeSetting, int layerIndex)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            var err = unit.Solution.InsertInstrument(arg1, arg2, arg3);
+                return NoUnit(id);
+            var err = unit.Solution.InsertInstrument(dataRange, instrumentTradeSetting, layerIndex);
             if (err.no == NativeErrCode.EN_OK)
-                unit.Breeds[arg3] = new NativeTradeUnitBreedSetting { dataRange = arg1, tradeSetting = arg2 };
+                unit.Breeds[layerIndex] = new NativeTradeUnitBreedSetting { dataRange = dataRange, tradeSetting = instrumentTradeSetting };
             return err;
         }
 
-        public torsafen.NativeError InsertStrategy(int arg0, System.Collections.Generic.List<torsafen.NativeStrategyInfo> arg1)
+        public torsafen.NativeError InsertStrategy(int id, System.Collections.Generic.List<torsafen.NativeStrategyInfo> strategyInfos)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            arg1.ForEach(info => unit.Solution.InsertStrategy(info));
+                return NoUnit(id);
+            strategyInfos.ForEach(info => unit.Solution.InsertStrategy(info));
             return new NativeError();
         }
 
-        public torsafen.NativeError RefreshData(int arg0, int arg1, object arg2)
+        public torsafen.NativeError RefreshData(int id, int layerId, object refreshRange)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            unit.Solution.ReFreshData(arg1, (NativeRefreshRange)arg2);
+                return NoUnit(id);
+            unit.Solution.ReFreshData(layerId, (NativeRefreshRange)refreshRange);
             return new NativeError();
         }
 
-        public void RegisterSpi(object arg0)
+        public void RegisterSpi(object spi)
         {
-            m_spi = (CNativeTradeUnitSetSpi)arg0;
+            m_spi = (CNativeTradeUnitSetSpi)spi;
         }
 
-        public torsafen.NativeError SetAccountSetting(System.Collections.Generic.List<torsafen.NativeStrategyAccountSetting> arg0)
+        public torsafen.NativeError SetAccountSetting(System.Collections.Generic.List<torsafen.NativeStrategyAccountSetting> settings)
         {
-            foreach (var setting in arg0)
+            foreach (var setting in settings)
             {
                 var unit = Find(setting.id);
                 if (unit == null)
@@ -264,16 +264,16 @@ namespace torsafen
             return new NativeError();
         }
 
-        public torsafen.NativeError SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeTradeUnitAlgoSetting> arg0)
+        public torsafen.NativeError SetAlgoSetting(System.Collections.Generic.List<torsafen.NativeTradeUnitAlgoSetting> algoSettings)
         {
             // The stand-in runs no strategy, so no signal of the units is sent as an algorithm order.
-            var missing = arg0.FirstOrDefault(setting => Find(setting.tradeUnitId) == null);
+            var missing = algoSettings.FirstOrDefault(setting => Find(setting.tradeUnitId) == null);
             return missing == null ? new NativeError() : NoUnit(missing.tradeUnitId);
         }
 
-        public torsafen.NativeError SetAutoStrategyTradeStatus(System.Collections.Generic.List<torsafen.NativeAutoTradeStatusSetting> arg0)
+        public torsafen.NativeError SetAutoStrategyTradeStatus(System.Collections.Generic.List<torsafen.NativeAutoTradeStatusSetting> settings)
         {
-            foreach (var setting in arg0)
+            foreach (var setting in settings)
             {
                 var unit = Find(setting.id);
                 if (unit == null)
@@ -285,10 +285,10 @@ namespace torsafen
             return new NativeError();
         }
 
-        public torsafen.NativeError SetBreedSetting(torsafen.NativeTradeUnitBreedSetting arg0)
+        public torsafen.NativeError SetBreedSetting(torsafen.NativeTradeUnitBreedSetting breedSetting)
         {
             // Each named contract of each unit keeps the parts of the setting whose flags are set.
-            foreach (var id in arg0.ids)
+            foreach (var id in breedSetting.ids)
             {
                 var unit = Find(id.id);
                 if (unit == null)
@@ -298,154 +298,154 @@ namespace torsafen
                     NativeTradeUnitBreedSetting breed;
                     if (!unit.Breeds.TryGetValue(seq, out breed))
                         return new NativeError(NativeErrCode.EN_INVALID_PARAM, "合约不存在: " + seq);
-                    if (arg0.isSettingPeriod || arg0.isSettingRange || arg0.isSettingDayOrNight || arg0.isSettingCCData || arg0.isSettingKCut || arg0.isSettingRollover)
+                    if (breedSetting.isSettingPeriod || breedSetting.isSettingRange || breedSetting.isSettingDayOrNight || breedSetting.isSettingCCData || breedSetting.isSettingKCut || breedSetting.isSettingRollover)
                     {
-                        breed.dataRange = arg0.dataRange;
-                        unit.Solution.SetDataRange(seq, arg0.dataRange);
+                        breed.dataRange = breedSetting.dataRange;
+                        unit.Solution.SetDataRange(seq, breedSetting.dataRange);
                     }
-                    if (arg0.isTradeRate || arg0.isTradeCommission || arg0.isTradeSlipPoint)
-                        breed.tradeSetting = arg0.tradeSetting;
-                    if (arg0.isDeviation_mapping)
-                        breed.deviationMapping = arg0.deviationMapping;
-                    if (arg0.isEntrustment_deviation)
-                        breed.entrustmentDeviation = arg0.entrustmentDeviation;
+                    if (breedSetting.isTradeRate || breedSetting.isTradeCommission || breedSetting.isTradeSlipPoint)
+                        breed.tradeSetting = breedSetting.tradeSetting;
+                    if (breedSetting.isDeviation_mapping)
+                        breed.deviationMapping = breedSetting.deviationMapping;
+                    if (breedSetting.isEntrustment_deviation)
+                        breed.entrustmentDeviation = breedSetting.entrustmentDeviation;
                 }
             }
             return new NativeError();
         }
 
-        public void SetEventTarget(int arg0, string arg1)
+        public void SetEventTarget(int id, string unitName)
         {
             // Strategy events of the unit are published under its name; the stand-in publishes none.
         }
 
-        public static void setGlobeIgnoreStatus(bool arg0)
+        public static void setGlobeIgnoreStatus(bool enable)
         {
-            globeIgnore = arg0;
+            globeIgnore = enable;
         }
 
-        public torsafen.NativeError SetIgnoreSingle(torsafen.NativeTradeUnitIgnoreAutoTrade arg0)
+        public torsafen.NativeError SetIgnoreSingle(torsafen.NativeTradeUnitIgnoreAutoTrade ignoreSetting)
         {
-            foreach (int id in arg0.tradeUnitIds)
+            foreach (int id in ignoreSetting.tradeUnitIds)
             {
                 var unit = Find(id);
                 if (unit == null)
                     return NoUnit(id);
-                unit.Ignore = arg0.ignore;
+                unit.Ignore = ignoreSetting.ignore;
             }
             return new NativeError();
         }
 
-        public void SetInstrumentRange(int arg0, int arg1, torsafen.NativeDataRange arg2)
+        public void SetInstrumentRange(int id, int layerId, torsafen.NativeDataRange dataRange)
         {
-            Find(arg0)?.Solution.SetDataRange(arg1, arg2);
+            Find(id)?.Solution.SetDataRange(layerId, dataRange);
         }
 
-        public torsafen.NativeError SetLockRun(int arg0, bool arg1)
-        {
-            // The stand-in runs no strategy, so the setting has nothing to act on.
-            return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
-        }
-
-        public torsafen.NativeError SetLockTrade(int arg0, bool arg1)
+        public torsafen.NativeError SetLockRun(int id, bool lockRun)
         {
             // The stand-in runs no strategy, so the setting has nothing to act on.
-            return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
+            return Find(id) == null ? NoUnit(id) : new NativeError();
         }
 
-        public void SetModuleMode(int arg0, torsafen.NativeModuleMode arg1)
+        public torsafen.NativeError SetLockTrade(int id, bool lockTrade)
         {
-            Find(arg0).Mode = arg1;
+            // The stand-in runs no strategy, so the setting has nothing to act on.
+            return Find(id) == null ? NoUnit(id) : new NativeError();
         }
 
-        public void setOrderConfirm(int arg0, bool arg1)
+        public void SetModuleMode(int id, torsafen.NativeModuleMode moduleMode)
         {
-            Find(arg0).OrderConfirm = arg1;
+            Find(id).Mode = moduleMode;
         }
 
-        public void SetShowDialogEnable(int arg0, bool arg1)
+        public void setOrderConfirm(int id, bool orderUserConfirm)
+        {
+            Find(id).OrderConfirm = orderUserConfirm;
+        }
+
+        public void SetShowDialogEnable(int id, bool manual)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError SetStrategyParam(int arg0, string arg1, System.Collections.Generic.List<torsafen.NativeStrategyParam> arg2)
+        public torsafen.NativeError SetStrategyParam(int id, string code, System.Collections.Generic.List<torsafen.NativeStrategyParam> strategyParams)
         {
             // The stand-in runs no strategy, so the setting has nothing to act on.
-            return Find(arg0) == null ? NoUnit(arg0) : new NativeError();
+            return Find(id) == null ? NoUnit(id) : new NativeError();
         }
 
-        public torsafen.NativeError SetTradeSetting(torsafen.NativeStrategySetting arg0)
+        public torsafen.NativeError SetTradeSetting(torsafen.NativeStrategySetting setting)
         {
-            foreach (int id in arg0.tradeUnitIds)
+            foreach (int id in setting.tradeUnitIds)
             {
                 var unit = Find(id);
                 if (unit == null)
                     return NoUnit(id);
-                unit.Solution.SetTradeSetting(arg0.strategyTradeSetting);
+                unit.Solution.SetTradeSetting(setting.strategyTradeSetting);
             }
             return new NativeError();
         }
 
-        public void SetTradeType(int arg0, torsafen.NativeTradeTypeSetting arg1)
+        public void SetTradeType(int id, torsafen.NativeTradeTypeSetting tradeType)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError StartTradeUnit(int arg0)
+        public torsafen.NativeError StartTradeUnit(int id)
         {
-            return Run(arg0, true);
+            return Run(id, true);
         }
 
-        public torsafen.NativeError StopTradeUnit(int arg0)
+        public torsafen.NativeError StopTradeUnit(int id)
         {
-            return Run(arg0, false);
+            return Run(id, false);
         }
 
-        public torsafen.NativeError SwitchInstrument(int arg0, int arg1, torsafen.NativeDataRange arg2, torsafen.NativeInstrumentTradeSetting arg3, torsafen.NativeEntrustmentDeviation arg4)
+        public torsafen.NativeError SwitchInstrument(int id, int layerIndex, torsafen.NativeDataRange dataRange, torsafen.NativeInstrumentTradeSetting tradeSetting, torsafen.NativeEntrustmentDeviation entrustmentDeviation)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            unit.Breeds[arg1] = new NativeTradeUnitBreedSetting { dataRange = arg2, tradeSetting = arg3, entrustmentDeviation = arg4 };
-            unit.Solution.RemoveInstrument(new List<int> { arg1 });
-            return unit.Solution.InsertInstrument(arg2, arg3, arg1);
+                return NoUnit(id);
+            unit.Breeds[layerIndex] = new NativeTradeUnitBreedSetting { dataRange = dataRange, tradeSetting = tradeSetting, entrustmentDeviation = entrustmentDeviation };
+            unit.Solution.RemoveInstrument(new List<int> { layerIndex });
+            return unit.Solution.InsertInstrument(dataRange, tradeSetting, layerIndex);
         }
 
-        public void UpdateTradeUnitName(int arg0, torsafen.NativeGroupKey arg1)
+        public void UpdateTradeUnitName(int id, torsafen.NativeGroupKey groupKey)
         {
-            Find(arg0).Solution.SetName(arg1);
+            Find(id).Solution.SetName(groupKey);
         }
 
-        public torsafen.NativeError InsertStrategy(int arg0, torsafen.NativeStrategyInfo arg1)
+        public torsafen.NativeError InsertStrategy(int id, torsafen.NativeStrategyInfo strategyInfo)
         {
-            var unit = Find(arg0);
+            var unit = Find(id);
             if (unit == null)
-                return NoUnit(arg0);
-            unit.Solution.InsertStrategy(arg1);
+                return NoUnit(id);
+            unit.Solution.InsertStrategy(strategyInfo);
             return new NativeError();
         }
 
-        public torsafen.NativeError SetShowDialogData(int arg0, torsafen.NativeShowDialogResult arg1)
+        public torsafen.NativeError SetShowDialogData(int id, torsafen.NativeShowDialogResult result)
         {
             throw new NotSupportedException();
         }
 
-        public void setIsMonitor(int arg0, bool arg1)
+        public void setIsMonitor(int id, bool enable)
         {
             throw new NotSupportedException();
         }
 
-        public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitCapital[] arg1)
+        public void getUnitCapitals(int[] ids, ref torsafen.NativeUnitCapital[] capitals)
         {
             throw new NotSupportedException();
         }
 
-        public void getUnitCapitals(int[] arg0, ref torsafen.NativeUnitHisCapital[] arg1)
+        public void getUnitCapitals(int[] ids, ref torsafen.NativeUnitHisCapital[] capitals)
         {
             // In the order of the ids: the stand-in runs no strategy, so each day the unit ran keeps its initial
             // capital (the trade setting's) with no margin, profit or drawdown, each contract holds no position,
             // and no layer has a signal.
-            arg1 = arg0.Select(id =>
+            capitals = ids.Select(id =>
             {
                 var unit = Find(id);
                 var capital = new NativeUnitHisCapital { capitals = new List<NativeDayCapital>(), layerPositions = new List<NativeLayerDayPosition>(), showSingals = new List<List<NativeShowSingal>>() };

@@ -7,27 +7,27 @@ namespace torsafen
 {
     partial class CTBNativeFileProxy
     {
-        public bool checkFile(string arg0)
+        public bool checkFile(string fileName)
         {
             throw new NotSupportedException();
         }
 
-        public void clear(string arg0)
+        public void clear(string fileName)
         {
             throw new NotSupportedException();
         }
 
-        public void clearFileCache(string arg0)
+        public void clearFileCache(string fileName)
         {
             throw new NotSupportedException();
         }
 
-        public int getLineSize(string arg0)
+        public int getLineSize(string fileName)
         {
             throw new NotSupportedException();
         }
 
-        public void readPage(string arg0, uint arg1, uint arg2, bool arg3, System.Collections.Generic.List<System.Collections.Generic.List<string>> arg4)
+        public void readPage(string fileName, uint lineIndex, uint lineCount, bool forward, System.Collections.Generic.List<System.Collections.Generic.List<string>> pages)
         {
             throw new NotSupportedException();
         }

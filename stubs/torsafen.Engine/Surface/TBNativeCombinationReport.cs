@@ -7,32 +7,32 @@ namespace torsafen
 {
     partial class TBNativeCombinationReport
     {
-        public torsafen.NativeError GenerateCrossCombinationReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> arg0, torsafen.NativeCalcSetting arg1, object arg2, ref long arg3, ref long arg4, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg5, int arg6)
+        public torsafen.NativeError GenerateCrossCombinationReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> combins, torsafen.NativeCalcSetting setting, object combinationReportSpi, ref long beginTime, ref long endTime, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> dtDatas, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError GenerateCrossCombinationReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeCombinationOptRule>> arg0, object arg1, torsafen.NativeCalcSetting arg2, object arg3, ref long arg4, ref long arg5, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg6, int arg7)
+        public torsafen.NativeError GenerateCrossCombinationReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeCombinationOptRule>> combins, object nativeMultiArgOptimize, torsafen.NativeCalcSetting setting, object combinationReportSpi, ref long beginTime, ref long endTime, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> dtDatas, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError GenerateSameStrategyReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> arg0, torsafen.NativeCalcSetting arg1, object arg2, ref long arg3, ref long arg4, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg5, int arg6)
+        public torsafen.NativeError GenerateSameStrategyReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<torsafen.CNativeArgOptimize, torsafen.NativeCombinationOptRule>> combins, torsafen.NativeCalcSetting setting, object combinationReportSpi, ref long beginTime, ref long endTime, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> dtDatas, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError GenerateSameStrategyReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeCombinationOptRule>> arg0, object arg1, torsafen.NativeCalcSetting arg2, object arg3, ref long arg4, ref long arg5, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> arg6, int arg7)
+        public torsafen.NativeError GenerateSameStrategyReport(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, torsafen.NativeCombinationOptRule>> combins, object nativeMultiArgOptimize, torsafen.NativeCalcSetting setting, object combinationReportSpi, ref long beginTime, ref long endTime, ref System.Collections.Generic.Dictionary<int, torsafen.NativeCombinationOptReport> dtDatas, int actID)
         {
             throw new NotSupportedException();
         }
 
-        public void SetCombinationOptSetting(torsafen.NativeCombinationOptSetting arg0)
+        public void SetCombinationOptSetting(torsafen.NativeCombinationOptSetting setting)
         {
             throw new NotSupportedException();
         }
 
-        public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> arg0, int arg1)
+        public void Stop(System.Collections.Generic.List<torsafen.CNativeArgOptimize> optimizes, int actID)
         {
             throw new NotSupportedException();
         }

@@ -8,26 +8,26 @@ namespace torsafen
 {
     partial class TBNativeFinanceInfo
     {
-        public void cancelReq(int arg0)
+        public void cancelReq(int reqID)
         {
             // A request is refused or answered at once, so none is left to cancel.
         }
 
-        public NativeError deleteFundamentalValues(string arg0, string arg1, long arg2, long arg3, bool arg4)
+        public NativeError deleteFundamentalValues(string code, string indexGroup, long minValue, long maxValue, bool flag)
         {
             throw new NotSupportedException();
         }
 
-        public System.Collections.Generic.List<torsafen.NativeSecData> getCategoryChildrenByParentID(string arg0)
+        public System.Collections.Generic.List<torsafen.NativeSecData> getCategoryChildrenByParentID(string parentId)
         {
-            return StandInEngine.Contracts.SelectMany(Boards).Where(b => b.parentId != null && b.parentId == arg0)
+            return StandInEngine.Contracts.SelectMany(Boards).Where(b => b.parentId != null && b.parentId == parentId)
                 .GroupBy(b => b.id).Select(g => g.First()).ToList();
         }
 
         // The contracts of a board and of the boards below it.
-        public System.Collections.Generic.List<long> getCategoryCodesByParentID(string arg0)
+        public System.Collections.Generic.List<long> getCategoryCodesByParentID(string parentId)
         {
-            return StandInEngine.Contracts.Where(c => Boards(c).Any(b => b.id == arg0)).Select(c => c.CodeId.id).ToList();
+            return StandInEngine.Contracts.Where(c => Boards(c).Any(b => b.id == parentId)).Select(c => c.CodeId.id).ToList();
         }
 
         public torsafen.NativeSecData getCategoryRootData()
@@ -35,12 +35,12 @@ namespace torsafen
             return Root;
         }
 
-        public torsafen.NativeError getFundamentalCodeInfoByKey(string arg0, ref System.Collections.Generic.List<torsafen.NativeBasicDataCodeInfo> arg1)
+        public torsafen.NativeError getFundamentalCodeInfoByKey(string indexGroup, ref System.Collections.Generic.List<torsafen.NativeBasicDataCodeInfo> codeInfos)
         {
             throw new NotSupportedException();
         }
 
-        public torsafen.NativeError getFundamentalKeyInfoByKey(string arg0, ref torsafen.NativeBasicDataKeyInfo arg1)
+        public torsafen.NativeError getFundamentalKeyInfoByKey(string key, ref torsafen.NativeBasicDataKeyInfo keyInfo)
         {
             throw new NotSupportedException();
         }
@@ -72,29 +72,29 @@ namespace torsafen
                 .Select(b => new NativeSecData { id = (string)b.Attribute("id"), name = (string)b.Attribute("name"), parentId = (string)b.Attribute("parent") }));
         }
 
-        public System.Collections.Generic.List<torsafen.NativeSecData> getSecDataByCode(long arg0)
+        public System.Collections.Generic.List<torsafen.NativeSecData> getSecDataByCode(long codeId)
         {
-            return StandInEngine.Contracts.Where(c => c.CodeId.id == arg0).Select(c => Board(c, 2)).ToList();
+            return StandInEngine.Contracts.Where(c => c.CodeId.id == codeId).Select(c => Board(c, 2)).ToList();
         }
 
-        public torsafen.NativeSecData getSecDataById(string arg0)
+        public torsafen.NativeSecData getSecDataById(string id)
         {
-            return StandInEngine.Contracts.SelectMany(Boards).FirstOrDefault(b => b.id == arg0);
+            return StandInEngine.Contracts.SelectMany(Boards).FirstOrDefault(b => b.id == id);
         }
 
-        public torsafen.NativeError readFundamentalData(string arg0, string arg1, long arg2, ref System.Collections.Generic.List<string> arg3)
+        public torsafen.NativeError readFundamentalData(string indexCode, string indexGroup, long timestamp, ref System.Collections.Generic.List<string> codes)
         {
             throw new NotSupportedException();
         }
 
-        public void registerSpi(object arg0)
+        public void registerSpi(object spi)
         {
-            m_spi = arg0 as CNativeBaiscDataSpi;
+            m_spi = spi as CNativeBaiscDataSpi;
         }
 
         private CNativeBaiscDataSpi m_spi;
 
-        public torsafen.NativeError reqFundamentalValue(System.Collections.Generic.List<string> arg0, System.Collections.Generic.List<string> arg1, long arg2, long arg3, int arg4)
+        public torsafen.NativeError reqFundamentalValue(System.Collections.Generic.List<string> codes, System.Collections.Generic.List<string> keys, long minValue, long maxValue, int queryId)
         {
             return NoFundamentalServer();
         }
@@ -165,27 +165,27 @@ namespace torsafen
             return new NativeBasicDataInfo { groupInfos = new List<NativeBasicDataGroupInfo>(), keyInfos = new List<NativeBasicDataKeyInfo>(), codeInfos = new List<NativeBasicDataCodeInfo>() };
         }
 
-        public torsafen.NativeError reqStockFinancialData(string arg0, int arg1)
+        public torsafen.NativeError reqStockFinancialData(string code, int reqId)
         {
             // No contract of the stand-in has financial data: the answer is empty (every figure 0). It comes
             // after the call has returned, as the client records the request only then.
             var spi = m_spi;
             if (spi != null)
-                System.Threading.Tasks.Task.Delay(200).ContinueWith(t => spi.OnStockFinancialData(new NativeStockFinancialData(), arg1));
+                System.Threading.Tasks.Task.Delay(200).ContinueWith(t => spi.OnStockFinancialData(new NativeStockFinancialData(), reqId));
             return new NativeError();
         }
 
-        public NativeError setKeyDescription(string arg0, string arg1)
+        public NativeError setKeyDescription(string key, string description)
         {
             throw new NotSupportedException();
         }
 
-        public NativeError setKeySubKeys(string arg0, System.Collections.Generic.List<string> arg1)
+        public NativeError setKeySubKeys(string key, System.Collections.Generic.List<string> subKeys)
         {
             throw new NotSupportedException();
         }
 
-        public NativeError writeFundamentalData(string arg0, string arg1, long arg2, System.Collections.Generic.List<string> arg3, bool arg4)
+        public NativeError writeFundamentalData(string code, string indexGroup, long timestamp, System.Collections.Generic.List<string> codes, bool flag)
         {
             throw new NotSupportedException();
         }

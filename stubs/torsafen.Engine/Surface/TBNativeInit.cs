@@ -20,13 +20,13 @@ namespace torsafen
         }
 
         // No data-centre process runs beside the client here to take the value.
-        public static void setDCEnvironment(string arg0, string arg1)
+        public static void setDCEnvironment(string key, string value)
         {
         }
 
-        public static void setEnvironment(string arg0, string arg1)
+        public static void setEnvironment(string key, string value)
         {
-            Environment.SetEnvironmentVariable(arg0, arg1);
+            Environment.SetEnvironmentVariable(key, value);
         }
     }
 }
