@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeArgOptimize (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member; the engine stand-in fills the bodies. The stand-in has
+// the client calls. The engine stand-in fills the bodies. The stand-in has
 // no optimiser: a run is reported over with its run count (OptSize) and nothing tested to the registered status
 // callback, with an empty result, as batch optimisation (CNativeMultiArgOptimize) does.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeAutoSelector (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+// the client calls. The engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
 

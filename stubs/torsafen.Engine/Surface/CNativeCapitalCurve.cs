@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeCapitalCurve (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member. The data sources (trade solutions, trade units)
+// the client calls. The data sources (trade solutions, trade units)
 // all trade the one simulated account, so the curve is that account's capital after each of its fills
 // (starting capital plus closed profit; the starting capital now when it has none yet), sent again after
 // every new fill while a source is held.

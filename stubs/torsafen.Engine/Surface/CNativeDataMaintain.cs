@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeDataMaintain (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+// the client calls. The engine stand-in fills the bodies.
 // The local bars are the stand-in's bar files (bars_<code>.csv, one-minute bars); an import adds the bars of the
 // user's file at their times whatever their period, a delete removes the bars before (or after) the given time,
 // a download hands each contract's bars back. Every answer comes after the call has returned, as the client sets

@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeTradeHelperManager (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member. The trade helper keeps each order side's settings and
+// the client calls. The trade helper keeps each order side's settings and
 // whether its monitor runs; the simulated trade center asks it which of its resting orders a running side watches
 // (Watching) and cancels and sends them again as the settings say.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind CNativeTradeRuleManager (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member. The stand-in keeps the rules it is given, by kind and
+// the client calls. The stand-in keeps the rules it is given, by kind and
 // contract category; its simulated account does not apply them.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind TBNativeFinanceInfo (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member; the engine stand-in fills the bodies.
+// the client calls. The engine stand-in fills the bodies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -137,17 +137,14 @@ namespace torsafen
             return new NativeError();
         }
 
-        // 031 BasicDataCenterService.cs:129, 473
         public void getBuildKeyInfo(List<NativeBasicDataKeyInfo> infos)
         {
         }
 
-        // 031 BasicDataCenterService.cs:142, 536
         public void getBuildCodeInfo(List<NativeBasicDataCodeInfo> infos)
         {
         }
 
-        // 031 BasicDataCenterService.cs:469, 510
         public void getBuildGroupInfo(ref List<NativeBasicDataGroupInfo> infos)
         {
         }

@@ -1,5 +1,5 @@
 // Stand-in for the native engine behind TBNativeInit (the C++ half of torsafen is not here): the members
-// the client calls. Each call site is named above its member.
+// the client calls.
 using System;
 using System.Collections.Generic;
 
