@@ -43,7 +43,7 @@ namespace torsafen
         public  void Dispose()
         {
             Dispose(true);
-            System.GC.SuppressFinalize((object)this);
+            System.GC.SuppressFinalize(this);
         }
         #endregion
 

@@ -33,7 +33,7 @@ namespace torsafen
         public  void Dispose()
         {
             Dispose(true);
-            System.GC.SuppressFinalize((object)this);
+            System.GC.SuppressFinalize(this);
         }
         #endregion
     }
