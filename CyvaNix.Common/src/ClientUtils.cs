@@ -58,16 +58,16 @@ namespace CyvaNix.Common
             try
             {
                 Type type = System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("0002DF01-0000-0000-C000-000000000046"));
-                SHDocVw.IWebBrowser2 ii = (SHDocVw.IWebBrowser2)(SHDocVw.InternetExplorer)Activator.CreateInstance(type);
-                object aa = null, v4 = null, next = null;
-                string str1 = "Content-Type: application/x-www-form-urlencoded" + Convert.ToChar(10) + Convert.ToChar(13);
-                object headers = string.IsNullOrEmpty(headerEx) ? str1 : str1 + headerEx;
+                SHDocVw.IWebBrowser2 browser = (SHDocVw.IWebBrowser2)(SHDocVw.InternetExplorer)Activator.CreateInstance(type);
+                object postData = null, flags = null, targetFrameName = null;
+                string contentTypeHeader = "Content-Type: application/x-www-form-urlencoded" + Convert.ToChar(10) + Convert.ToChar(13);
+                object headers = string.IsNullOrEmpty(headerEx) ? contentTypeHeader : contentTypeHeader + headerEx;
                 if (!string.IsNullOrEmpty(arg))
                 {
-                    aa = System.Text.Encoding.ASCII.GetBytes(arg);
+                    postData = System.Text.Encoding.ASCII.GetBytes(arg);
                 }
-                ii.Visible = true;
-                ii.Navigate(url, ref v4, ref next, ref aa, ref headers);
+                browser.Visible = true;
+                browser.Navigate(url, ref flags, ref targetFrameName, ref postData, ref headers);
             }
             catch (Exception e)
             {
