@@ -79,7 +79,7 @@ namespace torsafen
                 ?? StrategyStore.Find(new CNativeStrategyKey { author = author, strName = code, type = NativeStrategyType.EStrategyType_UserFunction });
             if (e == null)
                 return new NativeError(NativeErrCode.EN_NOT_EXIST, code + " 不存在");
-            return e.Compiled ? new NativeError() : new NativeError((NativeErrCode)(-1), code + " 需要重新编译");
+            return e.Compiled ? new NativeError() : new NativeError(NativeErrCode.EN_UNKNOWN, code + " 需要重新编译");
         }
 
         public torsafen.NativeError CheckPassWord(torsafen.CNativeStrategyKey key, string pwd)
