@@ -132,8 +132,7 @@ namespace BriviVik.Common
 
             try
             {
-                Bitmap bmp = new Bitmap(stream);
-                return bmp;
+                return new Bitmap(stream);
             }
             catch (Exception err)
             {

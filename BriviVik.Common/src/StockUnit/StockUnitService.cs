@@ -814,8 +814,7 @@ namespace BriviVik.Common.StockUnit
             nativeAccountSetting.benchAccRate = new NativeBenchMarkAccRate() { rate = baseAccountSetting.Rate, equity = baseAccountSetting.Equity };
             nativeAccountSetting.tradeAccBindingInfos = new List<NativeTradeAccountBindingInfo>();
 
-            NativeError nativeError = m_Native.SetAccountSetting(listAccounntSetting);
-            return nativeError;
+            return m_Native.SetAccountSetting(listAccounntSetting);
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace BriviVik.Common.StockUnit
             BeginBarTime = quote.beginTime;
             EndBarTime = quote.endTime;
             BarCount = (int)quote.barCount;
-            Progress = (double)quote.klineReqProgress;
+            Progress = quote.klineReqProgress;
         }
 
         public long BeginBarTime { get; set; }
