@@ -1907,8 +1907,7 @@ namespace BriviVik.Modules.Common
             BarSubItem barAddToCustomQuote = CreateBarSubMenuItem("添加到自定义行情");
             popupMenu.ItemLinks.Add(barAddToCustomQuote, true);
 
-            var result = LoadCustomQuoteMenuItem(barAddToCustomQuote, addToCustomQuote, excludeIDList);
-            return result;
+            return LoadCustomQuoteMenuItem(barAddToCustomQuote, addToCustomQuote, excludeIDList);
         }
 
         /// <summary>
