@@ -6,7 +6,7 @@ namespace BriviVik.Common
     {
         private const string ResourcesMark = "Resources";
         private const string TemplateMark = "Templates";
-        private static readonly string ResourceDir = "Resources";
+        private static readonly string ResourceDir = ResourcesMark;
         /// <summary>
         /// This is a relative path, so it is resolved against the current working directory.
         /// </summary>

@@ -20,7 +20,7 @@ namespace BriviVik.Common
 	{
 		public static readonly WorkspaceAbstractionManager Instance = new WorkspaceAbstractionManager();
 		private const string FileName = "ws.cache";
-		private static readonly string FilePath = Path.Combine(SystemConfig.CustomPagePath, "ws.cache");
+		private static readonly string FilePath = Path.Combine(SystemConfig.CustomPagePath, FileName);
 		/// <summary>
 		/// 工作区摘要数据的全局缓存
 		/// </summary>
