@@ -182,15 +182,15 @@ namespace BriviVik.Modules.Common
             string keyValue = string.Empty;
             // Numeric keypad codes 96..105 map to digits, so NumPad7 (103) gives "7"; the top-row
             // digits 48..57 map the same way, so D7 (55) also gives "7".
-            if (96 <= (int)keyCode && (int)keyCode <= 105)
+            if ((int)Keys.NumPad0 <= (int)keyCode && (int)keyCode <= (int)Keys.NumPad9)
             {
-                keyValue = ((int)keyCode - 96).ToString();
+                keyValue = ((int)keyCode - (int)Keys.NumPad0).ToString();
             }
-            else if ((int)keyCode >= 48 && (int)keyCode <= 57)
+            else if ((int)keyCode >= (int)Keys.D0 && (int)keyCode <= (int)Keys.D9)
             {
-                keyValue = ((int)keyCode - 48).ToString();
+                keyValue = ((int)keyCode - (int)Keys.D0).ToString();
             }
-            else if ((int)keyCode >= 65 && (int)keyCode <= 90)
+            else if ((int)keyCode >= (int)Keys.A && (int)keyCode <= (int)Keys.Z)
             {
                 // For letter keys the enum name is the uppercase letter itself, for example Keys.A
                 // gives "A"; every other key gives an empty string.
