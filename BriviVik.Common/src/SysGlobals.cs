@@ -507,10 +507,10 @@ namespace BriviVik.Common
                 BigCategoryList.Add(NativeCategory.CategoryFutures);
                 BigCategoryList.Add(NativeCategory.CategoryStocks);
                 BigCategoryList.Add(NativeCategory.CategoryOptions);
-                // Scale factor for rate-model fees; the name does not match its value of 10000.
-                const double hundred = 10000;
+                // Scale factor for rate-model fees.
+                const double commissionRatioScale = 10000;
                 // Scale factor for rate-model margins, turning a fraction into a percent.
-                const double hundred1 = 100;
+                const double marginRatioScale = 100;
 
                 foreach (var category in BigCategoryList)
                 {
@@ -593,13 +593,13 @@ namespace BriviVik.Common
 
                                 CommissionOpen = Math.Round((commissionRate.detail.modelType != FeeModelType.Ratio ?
                                     commissionRate.detail.open :
-                                    (commissionRate.detail.open = commissionRate.detail.open * hundred)), 2, MidpointRounding.AwayFromZero),
+                                    (commissionRate.detail.open = commissionRate.detail.open * commissionRatioScale)), 2, MidpointRounding.AwayFromZero),
                                 CommissionClose = Math.Round((commissionRate.detail.modelType != FeeModelType.Ratio ?
                                     commissionRate.detail.close :
-                                     (commissionRate.detail.close = commissionRate.detail.close * hundred)), 2, MidpointRounding.AwayFromZero),
+                                     (commissionRate.detail.close = commissionRate.detail.close * commissionRatioScale)), 2, MidpointRounding.AwayFromZero),
                                 CommissionCloseToday = Math.Round((commissionRate.detail.modelType != FeeModelType.Ratio ?
                                     commissionRate.detail.closeToday :
-                                    (commissionRate.detail.closeToday = commissionRate.detail.closeToday * hundred)), 2, MidpointRounding.AwayFromZero)
+                                    (commissionRate.detail.closeToday = commissionRate.detail.closeToday * commissionRatioScale)), 2, MidpointRounding.AwayFromZero)
                             },
                             BigCategory = commissionRate.codeId.category,
                             ExchangeID = commissionRate.codeId.exch,
@@ -623,10 +623,10 @@ namespace BriviVik.Common
                             // detail too.
                             CategoryRate.DefaultTradeSetting.LongMargin = Math.Round((marginrate.detail.modelType != FeeModelType.Ratio ?
                                 marginrate.detail.longMargin :
-                                (marginrate.detail.longMargin = marginrate.detail.longMargin * hundred1)), 2, MidpointRounding.AwayFromZero);
+                                (marginrate.detail.longMargin = marginrate.detail.longMargin * marginRatioScale)), 2, MidpointRounding.AwayFromZero);
                             CategoryRate.DefaultTradeSetting.ShortMargin = Math.Round((marginrate.detail.modelType != FeeModelType.Ratio ?
                                 marginrate.detail.shortMargin :
-                                (marginrate.detail.shortMargin = marginrate.detail.shortMargin * hundred1)), 2, MidpointRounding.AwayFromZero);
+                                (marginrate.detail.shortMargin = marginrate.detail.shortMargin * marginRatioScale)), 2, MidpointRounding.AwayFromZero);
                         }
 
                         // Stock and indirect stock index rates are always added as new entries
