@@ -2784,15 +2784,15 @@ namespace BriviVik.Common
         public static string GetPlaceOrderRuleTypeToStr(ETraderVolumeRule placeOrderRuleType, bool isStock = false,
             bool isSubstring = false)
         {
-            string placeOrderRuleType1 = NormalCommon.GetDesciption(placeOrderRuleType);
-            if (isSubstring && placeOrderRuleType1.Length > 1)
+            string ruleDescription = NormalCommon.GetDesciption(placeOrderRuleType);
+            if (isSubstring && ruleDescription.Length > 1)
             {
                 // The first character of the description is dropped when asked, as long as more
                 // than one character remains.
-                placeOrderRuleType1 = placeOrderRuleType1.Substring(1);
+                ruleDescription = ruleDescription.Substring(1);
             }
 
-            return placeOrderRuleType1;
+            return ruleDescription;
         }
 
         /// <summary>

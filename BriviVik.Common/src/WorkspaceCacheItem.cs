@@ -78,22 +78,22 @@ namespace BriviVik.Common
                 }
 
                 var fi = new FileInfo(path);
-                var d1 = fi.CreationTime;
-                if (d1 != CreateTime)
+                var creationTime = fi.CreationTime;
+                if (creationTime != CreateTime)
                 {
-                    CreateTime = d1;
+                    CreateTime = creationTime;
                     changed = true;
                 }
-                var d2 = fi.LastWriteTime;
-                if (d2 != LastTime)
+                var lastWriteTime = fi.LastWriteTime;
+                if (lastWriteTime != LastTime)
                 {
-                    LastTime = d2;
+                    LastTime = lastWriteTime;
                     changed = true;
                 }
-                var u = fi.Length;
-                if (u != Length)
+                var length = fi.Length;
+                if (length != Length)
                 {
-                    Length = u;
+                    Length = length;
                     changed = true;
                 }
                 return changed;
@@ -134,11 +134,11 @@ namespace BriviVik.Common
 
         public bool Update(PageDockAttr page, string filePath)
         {
-            var t1 = UpdatePageBase(page);
+            var pageChanged = UpdatePageBase(page);
             // Both updates are called first and combined afterwards, so the file hash is refreshed
             // even when the page already changed; "||" inside a single expression would skip it.
-            var t2 = UpdateFileHashBase(filePath);
-            return t1 || t2;
+            var fileHashChanged = UpdateFileHashBase(filePath);
+            return pageChanged || fileHashChanged;
         }
 
         /// <summary>

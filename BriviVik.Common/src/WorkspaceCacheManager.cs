@@ -317,13 +317,13 @@ namespace BriviVik.Common
                 string name = Path.GetFileNameWithoutExtension(filename);
                 if (htAllWorkspaceName.ContainsKey(name))
                 {
-                    string filename1 = htAllWorkspaceName[name];
+                    string indexedFile = htAllWorkspaceName[name];
                     // The length test only short-cuts the comparison. The comparison is
                     // ordinal-sensitive to case, so a path that differs only in case counts as a
                     // clash.
-                    if ((filename1.Length != filename.Length) || (string.Compare(filename1, filename) != 0))
+                    if ((indexedFile.Length != filename.Length) || (string.Compare(indexedFile, filename) != 0))
                     {
-                        listRepeatFile.Add(new Tuple<string, string, string>(name, filename1, filename));
+                        listRepeatFile.Add(new Tuple<string, string, string>(name, indexedFile, filename));
                     }
                 }
             }
@@ -367,9 +367,9 @@ namespace BriviVik.Common
                 return;
             }
 
-            var workspacefolder1 = htWorkspaceFolder[fullname];
+            var existingFolder = htWorkspaceFolder[fullname];
             var itemmap = new List<string>();
-            workspacefolder1.ReadAllWorkspacesOnFolder(ref itemmap);
+            existingFolder.ReadAllWorkspacesOnFolder(ref itemmap);
 
             foreach (string filename in itemmap)
             {
@@ -379,23 +379,23 @@ namespace BriviVik.Common
             }
 
             var htWorkspaceName = ReadWorkspaceNameDC(workspaceMode);
-            var workspacefolder2 = ReadWorkspaceFolder(fullname, ref htWorkspaceName, false);
+            var rereadFolder = ReadWorkspaceFolder(fullname, ref htWorkspaceName, false);
             // The contents of the existing node are replaced instead of the node itself, so the
             // parent's Childs reference stays valid.
-            workspacefolder1.Workspaces.Clear();
-            workspacefolder1.Workspaces.AddRange(workspacefolder2.Workspaces);
-            workspacefolder1.Childs.Clear();
-            workspacefolder1.Childs.AddRange(workspacefolder2.Childs);
+            existingFolder.Workspaces.Clear();
+            existingFolder.Workspaces.AddRange(rereadFolder.Workspaces);
+            existingFolder.Childs.Clear();
+            existingFolder.Childs.AddRange(rereadFolder.Childs);
 
             this.ReBuildWorkspaceFolderDC();
 
 
-            var itemmap2 = new List<string>();
-            workspacefolder1.ReadAllWorkspacesOnFolder(ref itemmap2);
+            var rereadItemmap = new List<string>();
+            existingFolder.ReadAllWorkspacesOnFolder(ref rereadItemmap);
 
             // Passes the paths before and after the re-read so the caches can move entries whose
             // path changed.
-            WorkspaceCacheExtensions.UpdateByPath(workspaceMode, itemmap, itemmap2);
+            WorkspaceCacheExtensions.UpdateByPath(workspaceMode, itemmap, rereadItemmap);
         }
 
         public void DeleteWorkspaceFile(WorkspaceMode workspaceMode, string filename, bool isflush = true)
@@ -508,20 +508,20 @@ namespace BriviVik.Common
         {
             var htWorkspaceFolder = ReadWorkspaceFolerDC(workspaceMode);
 
-            string folder1 = Path.GetDirectoryName(srcfilename);
-            if (htWorkspaceFolder.ContainsKey(folder1))
+            string srcFolder = Path.GetDirectoryName(srcfilename);
+            if (htWorkspaceFolder.ContainsKey(srcFolder))
             {
-                htWorkspaceFolder[folder1].DeleteWorkspaceCacheOnFile(workspaceMode, srcfilename);
+                htWorkspaceFolder[srcFolder].DeleteWorkspaceCacheOnFile(workspaceMode, srcfilename);
             }
 
             // Names are moved even if the source folder is unknown. The file joins the destination
             // node only if that folder is indexed.
             RenameWorkspaceFromDC(workspaceMode, srcfilename, destfilename);
 
-            string folder2 = Path.GetDirectoryName(destfilename);
-            if (htWorkspaceFolder.ContainsKey(folder2))
+            string destFolder = Path.GetDirectoryName(destfilename);
+            if (htWorkspaceFolder.ContainsKey(destFolder))
             {
-                htWorkspaceFolder[folder2].UpdateWorkspaceCacheOnFile(workspaceMode, destfilename);
+                htWorkspaceFolder[destFolder].UpdateWorkspaceCacheOnFile(workspaceMode, destfilename);
             }
         }
 
@@ -663,11 +663,11 @@ namespace BriviVik.Common
             this.ReBuildWorkspaceFolderDC();
 
 
-            var itemmap2 = new List<string>();
-            workspacefolder.ReadAllWorkspacesOnFolder(ref itemmap2);
-            if (itemmap2.Count > 0)
+            var newItemmap = new List<string>();
+            workspacefolder.ReadAllWorkspacesOnFolder(ref newItemmap);
+            if (newItemmap.Count > 0)
             {
-                WorkspaceAbstractionManager.Instance.UpdateByPath(itemmap2, workspaceMode);
+                WorkspaceAbstractionManager.Instance.UpdateByPath(newItemmap, workspaceMode);
             }
         }
 
