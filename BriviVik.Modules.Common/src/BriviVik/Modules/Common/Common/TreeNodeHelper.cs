@@ -231,20 +231,18 @@ namespace BriviVik.Modules.Common.Common
           }
         }
       }
-      int count1 = countBold;
-      int count2 = countChecked;
       //修改母节点的颜色和勾选状态
-      if (count2 == 0 && count1 == 0)
+      if (countChecked == 0 && countBold == 0)
       {
         realNode.Checked = false;
         realNode.NodeFont = NodeFontNormal;
       }
-      else if (count > count2)
+      else if (count > countChecked)
       {
         realNode.Checked = true;
         realNode.NodeFont = NodeFontBold;
       }
-      else if (count == count2)
+      else if (count == countChecked)
       {
         realNode.Checked = true;
         realNode.NodeFont = NodeFontNormal;
