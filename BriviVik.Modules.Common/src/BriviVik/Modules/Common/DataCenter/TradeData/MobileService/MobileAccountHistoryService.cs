@@ -38,17 +38,17 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService
             void ByPage(PageDataType type)
             {
                 var queryPage = JsonHelper.DeserializeObject<ReqWrapper<QueryPageReq>>(e.Json).Data;
-                if (queryLifetimeManager.TryGetPageData(queryPage, type, out var reply3, out var err3))
+                if (queryLifetimeManager.TryGetPageData(queryPage, type, out var pageReply, out var pageErr))
                 {
-                    SetResult(e, reply3);
+                    SetResult(e, pageReply);
                 }
                 else
                 {
                     // A whitespace or empty error means the query exists but has no data yet, so
                     // the client gets an empty reply and can poll again.
-                    if (!string.IsNullOrWhiteSpace(err3))
+                    if (!string.IsNullOrWhiteSpace(pageErr))
                     {
-                        SetError(e, queryPage.Id, err3);
+                        SetError(e, queryPage.Id, pageErr);
                     }
                     else
                     {
@@ -90,11 +90,11 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService
                 }
                 else if (topic == MobileAccountHistoryTopics.DestroyAccounts)
                 {
-                    var accountsReq1 = JsonHelper.DeserializeObject<ReqWrapper<AccountsReq>>(e.Json).Data;
+                    var destroyReq = JsonHelper.DeserializeObject<ReqWrapper<AccountsReq>>(e.Json).Data;
                     // Removing an id that is absent is not an error; the reply is still empty with
                     // that id.
-                    accountLifetimeManager.Remove(accountsReq1);
-                    SetEmptyResult(e, accountsReq1.Id);
+                    accountLifetimeManager.Remove(destroyReq);
+                    SetEmptyResult(e, destroyReq.Id);
                 }
                 else if (topic == MobileAccountHistoryTopics.BeginQuery)
                 {
@@ -102,23 +102,23 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService
                         JsonHelper.DeserializeObject<ReqWrapper<BeginQueryReq>>(e.Json).Data;
                     // Returns at once with a new id while the query runs in the background; the
                     // client then polls Query with that id.
-                    var reply1 = queryLifetimeManager.CreateBeginReply(beginQueryReq);
-                    SetResult(e, reply1);
+                    var beginReply = queryLifetimeManager.CreateBeginReply(beginQueryReq);
+                    SetResult(e, beginReply);
                 }
                 else if (topic == MobileAccountHistoryTopics.Query)
                 {
                     var queryReq = JsonHelper.DeserializeObject<ReqWrapper<QueryReq>>(e.Json).Data;
                     // While the background query is still running this yields an empty reply, not
                     // an error.
-                    if (queryLifetimeManager.TryGetData(queryReq, out var reply2, out var err2))
+                    if (queryLifetimeManager.TryGetData(queryReq, out var queryReply, out var queryErr))
                     {
-                        SetResult(e, reply2);
+                        SetResult(e, queryReply);
                     }
                     else
                     {
-                        if (!string.IsNullOrWhiteSpace(err2))
+                        if (!string.IsNullOrWhiteSpace(queryErr))
                         {
-                            SetError(e, queryReq.Id, err2);
+                            SetError(e, queryReq.Id, queryErr);
                         }
                         else
                         {
