@@ -70,8 +70,8 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Accounts
                     sources = new List<string>(),
                     beginTradingDay = 0, //从第一个交易日开始
                     endTradingDay = int.MaxValue,//截止到当前最新的交易日
-                    flags = (int)source.Value | 16 | 32 | 64 |
-                            128/*账户*/
+                    flags = (int)source.Value | (int)NativeTradingDataReqFlag.TDR_Capital | (int)NativeTradingDataReqFlag.TDR_Pos | (int)NativeTradingDataReqFlag.TDR_Order |
+                            (int)NativeTradingDataReqFlag.TDR_Fill/*账户*/
                  };
                 List<NativeTradingDataInfo> rstInfos = new List<NativeTradingDataInfo>();
 

@@ -66,11 +66,11 @@ namespace BriviVik.Modules.Common.DataCenter.TradeData.MobileService.Query
                     beginTradingDay = req.Begin,
                     endTradingDay = req.End,
                     flags = (int)req.SourceMode.Value |
-                            16 |
-                            32 |
-                            64 |
-                            128 |
-                            (req.CloseSettle ? 1 << 11 : 0),//2048
+                            (int)NativeTradingDataReqFlag.TDR_Capital |
+                            (int)NativeTradingDataReqFlag.TDR_Pos |
+                            (int)NativeTradingDataReqFlag.TDR_Order |
+                            (int)NativeTradingDataReqFlag.TDR_Fill |
+                            (req.CloseSettle ? (int)NativeTradingDataReqFlag.TDR_Calc : 0),
                 };
                 var dataS = new System.Collections.Generic.List<NativeTradingData>();
                 CallResult result = TradeCenter.GetTradingData(req1, out dataS);
