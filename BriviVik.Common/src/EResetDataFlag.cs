@@ -3,7 +3,7 @@ using System;
 namespace BriviVik.Common
 {
 
-    //#955 数据重置的范围
+    //数据重置的范围
     [Flags]
     public enum EResetDataFlag
     {

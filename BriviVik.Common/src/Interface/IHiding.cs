@@ -4,7 +4,7 @@ namespace BriviVik.Common.Interface
 {
     public interface IHiding
     {
-        //#1048 待办列表需要临时隐藏 
+        //待办列表需要临时隐藏 
         void Hiding(CancelEventArgs e);
     }
 }

@@ -210,15 +210,15 @@ namespace BriviVik.Common.Interface
         /// </summary>
         void MainForm_MainThreadWork(object sender, System.EventArgs e);
 
-        //#21 PageData
+        //PageData
         PageData ReadUserStrategyListOnPage(ModuleItem pageModuleItem, Dictionary<string, string> supportModuleClassDC, bool readstrategy, bool signedExport);
 
 
         #region 窗口状态
-        //#419 通过Activated消息记录状态 并将状态放入状态缓存中
+        //通过Activated消息记录状态 并将状态放入状态缓存中
         FormWindowState LastWindowState { get; }
 
-        //#419 将状态放入状态缓存中并设置窗口状态
+        //将状态放入状态缓存中并设置窗口状态
         void SetWindowState(FormWindowState windowState);
 
         FormWindowState GetWindowState();
@@ -238,7 +238,7 @@ namespace BriviVik.Common.Interface
         void RestartoSafeCheck();
 
 
-        //#1575 显示状态栏信息
+        //显示状态栏信息
         void SetStatusInfo(string infoStr);
 
         /// <summary>

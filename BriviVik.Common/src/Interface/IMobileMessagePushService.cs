@@ -19,6 +19,6 @@ namespace BriviVik.Common.Interface
         /// Push when a stock pick condition triggers during running.
         /// </summary>
         void PushStockPickOnEvent(IEnumerable<ScreenGoodsResultModel> goods);//20160331选股条件触发
-        void PushStockPickExOnEvent(IEnumerable<ScreenGoodsResultModel> goods);//#1790 选股条件触发的商品
+        void PushStockPickExOnEvent(IEnumerable<ScreenGoodsResultModel> goods);//选股条件触发的商品
     }
 }

@@ -56,7 +56,7 @@ namespace BriviVik.Common.Interface
         /// </summary>
         public StrategyKeyCollection SrcCodeInvisibleList { get; set; } = new StrategyKeyCollection();
 
-        //#224子组合下，相关目录列表
+        //子组合下，相关目录列表
         public List<string> PortfolioDirList { get; set; } = new List<string>();
         #endregion
     }
