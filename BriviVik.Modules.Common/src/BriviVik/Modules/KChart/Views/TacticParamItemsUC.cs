@@ -16,8 +16,7 @@ using BriviVik.Modules.Common;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces.Insert;
-using TbHelper = ZenleTec.Modules.Entities.Insert.ESearchType;
-using IResult = ZenleTec.Modules.Interfaces.Insert.InsertedEventArgs;
+using ESearchType = ZenleTec.Modules.Entities.Insert.ESearchType;
 using BriviVik.Modules.Common.Forms;
 using DevExpress.Utils.Drawing;
 
@@ -185,7 +184,7 @@ namespace BriviVik.Modules.KChart.Views
                 // The symbol picker reports back through InsertGoodsService_Inserted, not through
                 // a return value.
                 e.Cancel = true; //不让进编辑，否则显示文本框
-                ClientHelper.ShowInsertGoodsTactic(TbHelper.Goods, InsertGoodsService_Inserted,
+                ClientHelper.ShowInsertGoodsTactic(ESearchType.Goods, InsertGoodsService_Inserted,
                     true, true, true);
             }
             //添加行业类别
@@ -228,7 +227,7 @@ namespace BriviVik.Modules.KChart.Views
         }
 
         //插入商品
-        private void InsertGoodsService_Inserted(object sender, IResult e)
+        private void InsertGoodsService_Inserted(object sender, InsertedEventArgs e)
         {
             if (e.InsertGoodsItems == null || e.InsertGoodsItems.Count < 1)
             {
