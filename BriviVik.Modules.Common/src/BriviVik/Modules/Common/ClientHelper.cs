@@ -22,7 +22,6 @@ using ZenleTec.Modules.Interfaces.Insert;
 using ZenleTec.Modules.Interfaces.Tactic;
 using ZenleTec.Services.Tactic;
 using CyvaNix.Common;
-using MenuItem = DevExpress.XtraBars.BarButtonItem;
 
 namespace BriviVik.Modules.Common
 {
@@ -514,7 +513,7 @@ namespace BriviVik.Modules.Common
         /// <param name="e"></param>
         private static void BbiGroupID_ItemClick(object sender, ItemClickEventArgs e)
         {
-            MenuItem bbi = e.Item as MenuItem;
+            BarButtonItem bbi = e.Item as BarButtonItem;
             // The popup is built only on the first click; once DropDownControl is set the handler
             // returns and the bar item shows the stored container by itself.
             if (bbi == null || bbi.Tag == null || bbi.DropDownControl != null) return;
