@@ -54,15 +54,15 @@ namespace DalnoTia
 
             DefineHelper.Instance.InitAppType(ImageConsts.BrokerInfo.GetDefaultPlatformType(), ImageConsts.BrokerInfo.GetDefaultVersionType(), VerExtInfo);
 
-            bool flag;
-            // The mutex is requested as initially owned; flag reports whether this process created
+            bool createdNew;
+            // The mutex is requested as initially owned; createdNew reports whether this process created
             // it, so a second copy gets false and does not show the main window.
-            Mutex muex = new Mutex(true, AppHelper.InstanceID, out flag);
+            Mutex mutex = new Mutex(true, AppHelper.InstanceID, out createdNew);
             // Disposing the mutex only after ShowMainWindow returns keeps the name held for the
             // whole session.
-            using (muex)
+            using (mutex)
             {
-                if (AppHelper.CheckSigleInstance(flag))
+                if (AppHelper.CheckSigleInstance(createdNew))
                 {
                     ShowMainWindow();
                 }
