@@ -90,11 +90,11 @@ namespace TBMarket
             DefineHelper.Instance.InitAppType(BrokerInfoExtensions.GetDefaultPlatformType(ImageConsts.BrokerInfo),
                 BrokerInfoExtensions.GetDefaultVersionType(ImageConsts.BrokerInfo), VerExtInfo);
 
-            bool _;
+            bool createdNew;
 
             // The mutex is held for the whole life of the UI; leaving this using block releases
             // it, so ShowMainWindow must stay inside it.
-            using (Mutex m = new Mutex(true, AppHelper.InstanceID, out _))
+            using (Mutex m = new Mutex(true, AppHelper.InstanceID, out createdNew))
             {
                 List<Process> availableInstances = new List<Process>();
                 List<Process> unavailableInstances = new List<Process>();
@@ -102,7 +102,7 @@ namespace TBMarket
                 AppHelper.RunningInstance(availableInstances, unavailableInstances, false);
                 // When this process created the mutex, no other copy owns it, so processes seen as
                 // available are ignored.
-                if (_)
+                if (createdNew)
                     availableInstances.Clear();
                 // 如果正在运行的实例不存在，则继续登录
                 if (availableInstances.Count > 0 || unavailableInstances.Count > 0)
