@@ -273,10 +273,10 @@ namespace BriviVik.Common.StockUnit
             ExecAction = null;
 
             StockUnitTaskEventArgs stockUnitTaskEventArgs = null;
-            bool flag = false;
+            bool found = false;
 
             // Skips cancelled requests and requests for models no longer in dicStockUnitTask. The
-            // first live one ends the loop. An empty queue leaves flag false and nothing starts.
+            // first live one ends the loop. An empty queue leaves found false and nothing starts.
             while (ExecQueue.TryDequeue(out stockUnitTaskEventArgs))
             {
                 if (stockUnitTaskEventArgs.Cancel)
@@ -286,7 +286,7 @@ namespace BriviVik.Common.StockUnit
                 }
                 if (dicStockUnitTask.ContainsKey(stockUnitTaskEventArgs.DataObject))
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
                 else
@@ -296,7 +296,7 @@ namespace BriviVik.Common.StockUnit
                 }
             }
 
-            if (flag)
+            if (found)
             {
                 // The handlers are registered before Do(), so notifications raised as soon as the
                 // action starts are not lost.
@@ -348,7 +348,7 @@ namespace BriviVik.Common.StockUnit
                 }
             }
             StockUnitTimerTaskInfo stockUnitTaskEventArgs = null;
-            bool flag = false;
+            bool found = false;
 
             while (TimerQueue.TryDequeue(out stockUnitTaskEventArgs))
             {
@@ -359,7 +359,7 @@ namespace BriviVik.Common.StockUnit
                 }
                 if (dicStockUnitTask.ContainsKey(stockUnitTaskEventArgs.DataObject))
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
                 else
@@ -369,7 +369,7 @@ namespace BriviVik.Common.StockUnit
                 }
             }
 
-            if (flag)
+            if (found)
             {
                 TimerAction = new StockTimerExecAction(stockUnitTaskEventArgs);
                 TimerAction.RegistorLayerUpdateNotify(HandleDataLayerNotify);
