@@ -1243,13 +1243,13 @@ namespace BriviVik.Modules.Common
 
         private static void GridView_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            bool flag = false;
+            bool showRowNo = false;
             DataGridView dataGridView = sender as DataGridView;
             if (dataGridView != null)
             {
                 // The flag is read back as text from Tag, so any Tag other than a bool, or
                 // "True"/"False", leaves row numbers off.
-                bool.TryParse(string.Format("{0}", dataGridView.Tag), out flag);
+                bool.TryParse(string.Format("{0}", dataGridView.Tag), out showRowNo);
             }
 
             Color headerBackColor = Color.FromArgb(255, 240, 240, 240);
@@ -1302,7 +1302,7 @@ namespace BriviVik.Modules.Common
                             Rectangle rect = e.CellBounds;
                             rect.Offset(new Point(-1, -1));
                             brush.Color = Color.Black;
-                            if (flag)
+                            if (showRowNo)
                             {
                                 e.Graphics.DrawString((e.RowIndex + 1).ToString(), e.CellStyle.Font, brush, e.CellBounds);
                             }
@@ -1310,7 +1310,7 @@ namespace BriviVik.Modules.Common
                             e.Graphics.DrawRectangle(gridPen, rect);
                         }
 
-                        if (!flag)
+                        if (!showRowNo)
                         {
                             e.PaintContent(e.CellBounds);
                         }

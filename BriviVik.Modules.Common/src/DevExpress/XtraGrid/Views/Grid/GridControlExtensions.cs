@@ -61,7 +61,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 {
                     return;
                 }
-                bool flag = false;
+                bool widened = false;
                 foreach (GridColumn col in gridView.Columns)
                 {
                     if (!col.Visible)
@@ -80,26 +80,26 @@ namespace DevExpress.XtraGrid.Views.Grid
                         Debug.WriteLine($"Grid Column: {col.Caption}['{col.FieldName}'] can’t be resized, it will be ignore.");
                         continue;
                     }
-                    int num;
+                    int bestWidth;
                     string caption = col.Caption;
                     // The header caption is swapped for "*" during measuring so the best width
                     // reflects cell content, not a long header. The disposable puts the real
                     // caption back even if CalcColumnBestWidth throws.
                     using (DisposeMaker.Make(() => col.Caption = "*", () => col.Caption = caption))
                     {
-                        num = gridViewInfo.CalcColumnBestWidth(col);
+                        bestWidth = gridViewInfo.CalcColumnBestWidth(col);
                     }
                     // Columns are only ever widened, never narrowed. A result of 0 means no width
                     // was calculated and is ignored.
-                    if (num != 0 && num > col.Width)
+                    if (bestWidth != 0 && bestWidth > col.Width)
                     {
-                        col.Width = num;
-                        flag = true;
+                        col.Width = bestWidth;
+                        widened = true;
                     }
                 }
                 // Layout is recalculated once after the loop, and only when at least one width
                 // changed, rather than once per column.
-                if (flag)
+                if (widened)
                 {
                     gridViewInfo.RecalcColumnWidthes();
                     gridView.LayoutChanged();
