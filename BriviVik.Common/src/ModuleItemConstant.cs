@@ -21,9 +21,8 @@ namespace BriviVik.Common
 		/// </summary>
 		public static ModuleItem GetMonitoresViewPage(bool isSmart)
 		{
-			bool flag = !isSmart;
 			ModuleItem result;
-			if (flag)
+			if (!isSmart)
 			{
 				result = MonitoresViewPage;
 			}
