@@ -3020,7 +3020,7 @@ namespace BriviVik.Common
                 if (rsModuleType != null)
                 {
                     rsModuleInstance = Activator.CreateInstance(rsModuleType,
-                        args != null && args.Count() > 0 ? args : (object[])pageModuleItem.Parameters);
+                        args != null && args.Count() > 0 ? args : pageModuleItem.Parameters);
                 }
                 return rsModuleInstance;
             }

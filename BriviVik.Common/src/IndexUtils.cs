@@ -17,23 +17,23 @@ namespace BriviVik.Common
         /// LineColorList 为线条颜色列表
         /// </summary>
         public static  List< Color> LineColorList = new List<Color>(){
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(0))))),//黑色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255))))),//白色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(0))))),//黄色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(255)))), ((int)(((byte)(255))))),//浅蓝
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(255))))),//紫色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(0))))),//红色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(255)))), ((int)(((byte)(0)))))  ,// 绿色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(255))))),//蓝色
+                                    System.Drawing.Color.FromArgb(255, 0, 0, 0),//黑色
+                                    System.Drawing.Color.FromArgb(255, 255, 255, 255),//白色
+                                    System.Drawing.Color.FromArgb(255, 255, 255, 0),//黄色
+                                    System.Drawing.Color.FromArgb(255, 0, 255, 255),//浅蓝
+                                    System.Drawing.Color.FromArgb(255, 255, 0, 255),//紫色
+                                    System.Drawing.Color.FromArgb(255, 255, 0, 0),//红色
+                                    System.Drawing.Color.FromArgb(255, 0, 255, 0)  ,// 绿色
+                                    System.Drawing.Color.FromArgb(255, 0, 0, 255),//蓝色
 
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(227)))), ((int)(((byte)(124)))), ((int)(((byte)(0)))))   ,//导数红1
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(175)))), ((int)(((byte)(41)))), ((int)(((byte)(46)))))   ,//导数红2
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(72)))), ((int)(((byte)(20)))), ((int)(((byte)(120))))) ,// 导数绿1
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(58)))), ((int)(((byte)(105)))))	   ,//导数蓝1
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(0)))), ((int)(((byte)(121)))), ((int)(((byte)(107)))))	   ,//导数蓝2
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(152)))), ((int)(((byte)(134)))), ((int)(((byte)(0)))))	  ,//棕
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(109)))), ((int)(((byte)(64)))), ((int)(((byte)(97)))))	  ,//紫色
-                                    System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(203)))), ((int)(((byte)(94)))), ((int)(((byte)(155)))))	//粉色
+                                    System.Drawing.Color.FromArgb(255, 227, 124, 0)   ,//导数红1
+                                    System.Drawing.Color.FromArgb(255, 175, 41, 46)   ,//导数红2
+                                    System.Drawing.Color.FromArgb(255, 72, 20, 120) ,// 导数绿1
+                                    System.Drawing.Color.FromArgb(255, 0, 58, 105)	   ,//导数蓝1
+                                    System.Drawing.Color.FromArgb(255, 0, 121, 107)	   ,//导数蓝2
+                                    System.Drawing.Color.FromArgb(255, 152, 134, 0)	  ,//棕
+                                    System.Drawing.Color.FromArgb(255, 109, 64, 97)	  ,//紫色
+                                    System.Drawing.Color.FromArgb(255, 203, 94, 155)	//粉色
 
                                                     };
 

@@ -29,7 +29,7 @@ namespace BriviVik.Common
             // member that reads HotKeyManager either returns early or throws.
             if (HotKeyManager == null && mainForm != null)
             {
-                HotKeyManager = new HotKeyManager((IWin32Window)mainForm);
+                HotKeyManager = new HotKeyManager(mainForm);
             }
         }
 

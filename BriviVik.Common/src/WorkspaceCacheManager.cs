@@ -501,7 +501,7 @@ namespace BriviVik.Common
             }
 
             // The names of the whole list are passed on, including files whose folder was not indexed.
-            WorkspaceCacheExtensions.Remove((IEnumerable<string>)filelist.Select(f => Path.GetFileNameWithoutExtension(f)).ToList());
+            WorkspaceCacheExtensions.Remove(filelist.Select(f => Path.GetFileNameWithoutExtension(f)).ToList());
         }
 
         public void MoveWorkspaceFiles(WorkspaceMode workspaceMode, string srcfilename, string destfilename)
@@ -617,7 +617,7 @@ namespace BriviVik.Common
                     RemoveWorkspaceFromDC(workspacename);
                 }
 
-                WorkspaceCacheExtensions.Remove((IEnumerable<string>)itemlist);
+                WorkspaceCacheExtensions.Remove(itemlist);
             }
 
             // A full rebuild drops the lookup entries of every nested subfolder, not only this
