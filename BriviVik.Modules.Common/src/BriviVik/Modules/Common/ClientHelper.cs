@@ -305,9 +305,9 @@ namespace BriviVik.Modules.Common
             }
 
             // 数字键和a-z大小写
-            if ((48 <= (int)ch && (int)ch <= 57) ||
-                (97 <= (int)ch && (int)ch <= 122) ||
-                (65 <= (int)ch && (int)ch <= 90) || (int)ch > 256)
+            if ((48 <= ch && ch <= 57) ||
+                (97 <= ch && ch <= 122) ||
+                (65 <= ch && ch <= 90) || ch > 256)
             {
                 return true;
             }

@@ -617,7 +617,7 @@ namespace BriviVik.Modules.Common
             if (gv == null) return;
 
             // Any width change is saved straight away, unless layout saving is suppressed.
-            SaveGridControlLayout(gv.GridControl as EditorContainer);
+            SaveGridControlLayout(gv.GridControl);
         }
 
         /// <summary>
@@ -637,7 +637,7 @@ namespace BriviVik.Modules.Common
 
             if (gv == null) return;
 
-            SaveGridControlLayout(gv.GridControl as EditorContainer);
+            SaveGridControlLayout(gv.GridControl);
         }
 
         private static void GridView_EndSorting(object sender, EventArgs e)
@@ -665,7 +665,7 @@ namespace BriviVik.Modules.Common
             // saved layout and SortedColumns both include the new sort order.
             gv.GridControl.BeginInvoke(new Action(() =>
             {
-                SaveGridControlLayout(gv.GridControl as EditorContainer);
+                SaveGridControlLayout(gv.GridControl);
                 if (hi.Column != null)
                 {
                     if (gv.SortedColumns.Contains(hi.Column))

@@ -753,7 +753,7 @@ namespace BriviVik.Modules.Common.Forms
                     {
                         // Toggles between Maximized and Normal; a Minimized window becomes
                         // Maximized.
-                        form.WindowState = (FormWindowState)(form.WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized);
+                        form.WindowState = form.WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
                         this.IsMaximize = form.WindowState == FormWindowState.Maximized;
                     }
                 }

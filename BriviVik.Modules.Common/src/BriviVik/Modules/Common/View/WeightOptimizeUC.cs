@@ -465,7 +465,7 @@ namespace BriviVik.Modules.Common.View
             this.dgvControl.AllowUserToDeleteRows = false;
             headerStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             headerStyle.BackColor = SystemColors.Control;
-            headerStyle.Font = new Font("宋体", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            headerStyle.Font = new Font("宋体", 9F, FontStyle.Regular, GraphicsUnit.Point, 134);
             headerStyle.ForeColor = SystemColors.WindowText;
             headerStyle.SelectionBackColor = SystemColors.Highlight;
             headerStyle.SelectionForeColor = SystemColors.HighlightText;

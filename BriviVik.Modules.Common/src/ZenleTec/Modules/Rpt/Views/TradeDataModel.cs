@@ -442,7 +442,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
         }
 
-        protected readonly ITradeCenterClr tradeCenter = DataManager.Instance.TradeCenterClr as ITradeCenterClr;
+        protected readonly ITradeCenterClr tradeCenter = DataManager.Instance.TradeCenterClr;
 
         public InfoCache InfoCaches { get; private set; }
 

@@ -542,7 +542,7 @@ namespace BriviVik.Modules.Common.View.Common
             if (ViewModel != null && ViewModel.MulCpItems != null)
             {
                 SelectedCodeIDs.Clear();
-                foreach (var item in ViewModel.MulCpItems as System.Collections.IList)
+                foreach (var item in ViewModel.MulCpItems)
                 {
                     var ce = item as ContractPropertyEntity;
                     if (ce != null)

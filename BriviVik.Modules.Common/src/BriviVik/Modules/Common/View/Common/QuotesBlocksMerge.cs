@@ -273,7 +273,7 @@ namespace BriviVik.Modules.Common.View.Common
             //
             this.sciScript.Dock = System.Windows.Forms.DockStyle.Fill;
             this.sciScript.LineWrapping.VisualFlags = ScintillaNET.LineWrappingVisualFlags.End;
-            this.sciScript.Margins.Margin1.AutoToggleMarkerNumber = (byte)0;
+            this.sciScript.Margins.Margin1.AutoToggleMarkerNumber = 0;
             this.sciScript.Margins.Margin1.IsClickable = true;
             this.sciScript.Margins.Margin2.Width = 16;
             this.sciScript.Name = "sciScript";
