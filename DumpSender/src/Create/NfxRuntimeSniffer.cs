@@ -41,26 +41,26 @@ namespace DumpSender.Create
 
         public Task<IEnumerable<string>> GetAsync()
         {
-            if (!TryGetRuntimePath(out var rp)) return Task.FromResult(Enumerable.Empty<string>());
+            if (!TryGetRuntimePath(out var runtimePath)) return Task.FromResult(Enumerable.Empty<string>());
 
             // Lists only component files that exist in the loaded clr.dll's directory, never the
             // whole folder.
-            return Task.FromResult(Components.Select(x => Path.Combine(rp, x)).Where(x => File.Exists(x)).ToArray().AsEnumerable());
+            return Task.FromResult(Components.Select(x => Path.Combine(runtimePath, x)).Where(x => File.Exists(x)).ToArray().AsEnumerable());
         }
 
-        bool TryGetRuntimePath(out string rp)
+        bool TryGetRuntimePath(out string runtimePath)
         {
             // Reading Modules can throw for processes that cannot be accessed, such as ones of a
             // different bitness.
             var modules = process.Modules.OfType<ProcessModule>().Where(x => string.Equals(x.ModuleName, CLR, StringComparison.OrdinalIgnoreCase)).ToArray();
             if (modules.IsEmpty())
             {
-                rp = string.Empty;
+                runtimePath = string.Empty;
                 return false;
             }
 
             // When several modules match, the first one decides the directory.
-            rp = Path.GetDirectoryName(modules[0].FileName);
+            runtimePath = Path.GetDirectoryName(modules[0].FileName);
             return true;
         }
     }
