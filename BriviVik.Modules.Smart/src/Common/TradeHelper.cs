@@ -1473,7 +1473,7 @@ namespace BriviVik.Modules.Smart.Common
                 if (psEntity != null)
                 {
                     var psInfo = psEntity.GetPositionSizeInfo();
-                    tradeAccPostion.KeHuanQuantity = (long)psEntity.SalableLots;
+                    tradeAccPostion.KeHuanQuantity = psEntity.SalableLots;
                     tradeAccPostion.SecuritiesQuantity = psInfo.Long.total;
                     tradeAccPostion.SellQuantity = psInfo.Long.availablePosition;
                     tradeAccPostion.ReturnedQuantity = psEntity.ShortTotal;

@@ -735,8 +735,8 @@ namespace BriviVik.Modules.Smart.ViewModels
             // always step by 1.
             if (CurrentCPEntity != null && CurrentCPEntity.CodeID.IsStockContract())
             {
-                minShares = (int)CurrentCPEntity.NativeCodeProperty.incrementalShares;
-                baseShares = (int)CurrentCPEntity.NativeCodeProperty.baseShares;
+                minShares = CurrentCPEntity.NativeCodeProperty.incrementalShares;
+                baseShares = CurrentCPEntity.NativeCodeProperty.baseShares;
             }
 
             IncrementalShares = minShares;

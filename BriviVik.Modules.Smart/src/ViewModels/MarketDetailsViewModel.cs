@@ -111,7 +111,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // The start defaults to today, but is moved to the first tradable period including the
             // night session, so a night-session day begins before midnight.
             DateTime date = startDate.HasValue ? (DateTime)startDate : DateTime.Today;
-            long startTime = (long)CyvaNix.Common.NormalCommon.DateTimeToUnixMillTime(date);
+            long startTime = CyvaNix.Common.NormalCommon.DateTimeToUnixMillTime(date);
 
             var canTradePeroids = ChartHelper.GetCanTradePeriods(codeID, date, torsafen.NativeTrdDayDirction.DR_BACKWARD);
             if (canTradePeroids.Count > 0)
