@@ -2152,7 +2152,7 @@ namespace DalnoTia.Modules.Trader.Common
                 if (pse != null)
                 {
                     var posInfo = pse.GetPositionSizeInfo();
-                    tradeAccPostion.KeHuanQuantity = (long)pse.SalableLots;
+                    tradeAccPostion.KeHuanQuantity = pse.SalableLots;
                     tradeAccPostion.SecuritiesQuantity = posInfo.Long.total;
                     tradeAccPostion.SellQuantity = posInfo.Long.availablePosition;
                     tradeAccPostion.ReturnedQuantity = pse.ShortTotal;
