@@ -163,7 +163,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
                 // Value divided by price times contract value, e.g. 10000 at price 10 and contract
                 // value 1 gives 1000 shares.
                 var fixedQuantity = priceUnit != 0 ? chgvalue / priceUnit : 0;
-                longChgIntValue = (int)HandleVolumn(fixedQuantity);
+                longChgIntValue = HandleVolumn(fixedQuantity);
 
                 this.CreateOrderByAddPosition(ref longChgIntValue);
             }
@@ -184,7 +184,7 @@ namespace DalnoTia.Modules.Account.ViewModel.SubItems
             {
                 var priceUnit = Orignal.LastPrice * ContractValue;
                 var fixedQuantity = priceUnit != 0 ? chgvalue / priceUnit : 0;
-                longChgIntValue = (int)HandleVolumn(fixedQuantity);
+                longChgIntValue = HandleVolumn(fixedQuantity);
 
                 this.CreateOrderBySubPosition(ref longChgIntValue);
             }
