@@ -129,7 +129,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 return;
             }
 
-            var flag = false;
+            var isReplaced = false;
 
             if (codeID.IsFutureContract())
             {
@@ -137,7 +137,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     FutureCodeIDList.Clear();
                     FutureCodeIDList.Add(codeID);
-                    flag = true;
+                    isReplaced = true;
                 }
             }
             else
@@ -146,11 +146,11 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     StockCodeIDList.Clear();
                     StockCodeIDList.Add(codeID);
-                    flag = true;
+                    isReplaced = true;
                 }
             }
 
-            if (flag)
+            if (isReplaced)
             {
                 SetTradeAccPositionList();
             }
@@ -545,8 +545,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             // flag stays false.
             set
             {
-                var b = CheckTradeAccountRight(value);
-                if (b)
+                if (CheckTradeAccountRight(value))
                 {
                     RaisePropertyChanged("EnableTemplate");
                     return;
@@ -740,9 +739,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 triggerPoEntityPrice = value;
                 RaisePropertyChanged("TriggerPoEntityPrice");
-                var num = 0.0;
-                double.TryParse(value, out num);
-                TriggerPoEntity.PO.detail.price = num;
+                var price = 0.0;
+                double.TryParse(value, out price);
+                TriggerPoEntity.PO.detail.price = price;
             }
         }
 
@@ -1973,17 +1972,17 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         private void UpDownOrderPrice(bool isIncrease, ref PlaceOrderEntity poe)
         {
-            var num = poe.PO.detail.price;
+            var orderPrice = poe.PO.detail.price;
             if (isIncrease)
             {
-                num += CurrentCPEntity.PriceTick;
+                orderPrice += CurrentCPEntity.PriceTick;
             }
             else
             {
-                num -= CurrentCPEntity.PriceTick;
+                orderPrice -= CurrentCPEntity.PriceTick;
             }
 
-            SetPoEntityPrice(poe, num);
+            SetPoEntityPrice(poe, orderPrice);
         }
 
         /// <summary>
@@ -2048,7 +2047,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 return false;
             }
 
-            var b = base.ValidatePlaceOrder();
+            var isValid = base.ValidatePlaceOrder();
 
             if (SelectPattern != null && SelectPattern.EnableTrade)
             {
@@ -2057,13 +2056,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // lifts it to the minimum.
                 if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.UserDefVolume && currentPlaceOrderRule.value <= 0 && SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE)
                 {
-                    b = false;
+                    isValid = false;
                     ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"{"下单数量不能为0手"}");
                 }
 
                 if (!IsMinOne && currentPlaceOrderRule.type == ETraderVolumeRule.UserDefVolume && SelectPattern != null && SelectPattern.DataType == NativeRuleDataType.ERuleDT_SINGLE && SelectedPlaceOrderRuleValue <= 0)
                 {
-                    b = false;
+                    isValid = false;
                     ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"{"下单数量不能为0手"}");
                 }
             }
@@ -2079,11 +2078,11 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // is validated as active.
                 if (!CAlgorithmTradeHelper.Instance.ValidatingSendOrderAlgoTemplate(m_AlgoSetting.Template))
                 {
-                    b = false;
+                    isValid = false;
                     ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Info, "请设置品种的算法交易模板");
                 }
             }
-            return b;
+            return isValid;
         }
 
         protected bool ValidatePlaceOrder(List<PlaceOrder> poList)
@@ -3362,25 +3361,25 @@ namespace BriviVik.Modules.Smart.ViewModels
             {
                 // The value type uses the side of the order: added for buys and subtracted for
                 // sells.
-                double str = CurrentTickEntity.Last;
+                double triggerPrice = CurrentTickEntity.Last;
                 if (SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce)
                 {
-                    str -= valueByTick;
+                    triggerPrice -= valueByTick;
                 }
                 else if (SelectedTiggerLastPriceType == TiggerLastPriceType.Add)
                 {
-                    str += valueByTick;
+                    triggerPrice += valueByTick;
                 }
                 else if (TriggerPoEntity.Direct == Direct.Buy)
                 {
-                    str += valueByTick;
+                    triggerPrice += valueByTick;
                 }
                 else
                 {
-                    str -= valueByTick;
+                    triggerPrice -= valueByTick;
                 }
 
-                TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = str.ToString();
+                TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = triggerPrice.ToString();
             }
         }
 
@@ -3923,9 +3922,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             if (tickEntity == null)
                 return;
 
-            var flag = true;
-            double num = 0;
-            bool b = false;
+            var isSetPrice = true;
+            double price = 0;
+            bool isBuySellPrice = false;
 
             // Resting and opponent prices set buy/sell display prices directly, with no single
             // order price. Single-price types go through SetPoEntityPrice. Unknown types leave poe
@@ -3933,46 +3932,46 @@ namespace BriviVik.Modules.Smart.ViewModels
             switch (placeOrderPriceType)
             {
                 case PlaceOrderPriceType.LastPrice:
-                    num = tickEntity.Last;
+                    price = tickEntity.Last;
                     break;
                 case PlaceOrderPriceType.RestingPrice:
-                    b = true;
+                    isBuySellPrice = true;
                     poe.PlaceOrderDisplayPrice.BuyPrice = tickEntity.Bid0;
                     poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Ask0;
 
                     break;
                 case PlaceOrderPriceType.OpponentPrice:
-                    b = true;
+                    isBuySellPrice = true;
                     poe.PlaceOrderDisplayPrice.BuyPrice = tickEntity.Ask0;
                     poe.PlaceOrderDisplayPrice.SellPrice = tickEntity.Bid0;
 
                     break;
                 case PlaceOrderPriceType.UpperLimitPrice:
-                    num = tickEntity.UpperLimit;
+                    price = tickEntity.UpperLimit;
                     break;
                 case PlaceOrderPriceType.LowerLimitPrice:
-                    num = tickEntity.LowerLimit;
+                    price = tickEntity.LowerLimit;
                     break;
                 case PlaceOrderPriceType.AskOnePrice:
-                    num = tickEntity.Ask0;
+                    price = tickEntity.Ask0;
                     break;
                 case PlaceOrderPriceType.BidOnePrice:
-                    num = tickEntity.Bid0;
+                    price = tickEntity.Bid0;
                     break;
                 case PlaceOrderPriceType.HighPrice:
-                    num = tickEntity.High;
+                    price = tickEntity.High;
                     break;
                 case PlaceOrderPriceType.LowPrice:
-                    num = tickEntity.Low;
+                    price = tickEntity.Low;
                     break;
                 default:
-                    flag = false;
+                    isSetPrice = false;
                     break;
             }
 
-            if (flag && !b)
+            if (isSetPrice && !isBuySellPrice)
             {
-                poe = SetPoEntityPrice(poe, num);
+                poe = SetPoEntityPrice(poe, price);
             }
         }
 

@@ -73,12 +73,12 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public void CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule rule, bool ignoreSame = false)
         {
-            double num = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.GetOrderRuleValue(rule);
-            if (ignoreSame && num == this.SelectedPlaceOrderRuleValue)
+            double ruleValue = SysGlobals.GlSysSettings.SysTradeSettings.PlaceOrderSettings.GetOrderRuleValue(rule);
+            if (ignoreSame && ruleValue == this.SelectedPlaceOrderRuleValue)
             {
                 return;
             }
-            this.SelectedPlaceOrderRuleValue = num;
+            this.SelectedPlaceOrderRuleValue = ruleValue;
         }
 
         public List<TraderVolumeRuleItem> PlaceOrderRuleTypes

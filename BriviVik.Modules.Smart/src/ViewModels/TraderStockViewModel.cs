@@ -51,14 +51,14 @@ namespace BriviVik.Modules.Smart.ViewModels
 
         public void CheckSetSelectedPlaceOrderRuleValue(ETraderVolumeRule rule, bool ignoreSame=false)
         {
-            double num = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.GetOrderRuleValue(rule);
+            double ruleValue = SysGlobals.GlSysSettings.SysTradeSettings.StockOrderSettings.GetOrderRuleValue(rule);
             // Exact double comparison; with ignoreSame, an equal value is not reassigned, so the
             // setter does not run again.
-            if (ignoreSame && num == this.SelectedPlaceOrderRuleValue)
+            if (ignoreSame && ruleValue == this.SelectedPlaceOrderRuleValue)
             {
                 return;
             }
-            this.SelectedPlaceOrderRuleValue = num;
+            this.SelectedPlaceOrderRuleValue = ruleValue;
         }
     }
 }

@@ -2086,18 +2086,18 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         /// <returns></returns>
         protected override bool ValidatePlaceOrder()
         {
-            bool flag;
+            bool isValid;
             // CheckTradeAccountRight returns true when some account lacks the right, so true means
             // validation fails.
             if (CheckTradeAccountRight(EnableTemplate))
             {
-                flag = false;
+                isValid = false;
             }
             else
             {
-                flag = base.ValidatePlaceOrder();
+                isValid = base.ValidatePlaceOrder();
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>

@@ -1998,10 +1998,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         private void CheckResetTradeAccPostionList()
         {
-            var flag = false;
+            var isSplitQuantity = false;
             foreach (var item in TradeAccPostionList)
             {
-                flag = false;
+                isSplitQuantity = false;
                 
                 // The priority order is: a preset volume for this account and stock, then the
                 // sellable quantity when position-based sizing is on, then the quantity already
@@ -2019,17 +2019,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 }
                 else
                 {
-                    flag = true;
+                    isSplitQuantity = true;
                 }
 
                 // Without the user-defined setting the multiple is reset to 1, so a stale multiple
                 // never lingers on a row.
                 item.MultipleValue = UsePlaceOrderRuleSetting ? DataManager.Instance.TradeAccountConfig.GetUserDefineMultiple(item.TradeAcc) : 1;
                 // The per-account multiple is applied only to quantities set in this loop.
-                // Quantities from the split (flag true) are presumably already multiplied, because
+                // Quantities from the split (isSplitQuantity true) are presumably already multiplied, because
                 // UsePlaceOrderRuleSetting is passed to MultiOrderCal. Example: a quantity of 100
                 // with multiple 2 gives RegularLots(200).
-                if (!flag && UsePlaceOrderRuleSetting)
+                if (!isSplitQuantity && UsePlaceOrderRuleSetting)
                 {
                     item.Quantity = (long)TradeHelper.RegularLots(item.Quantity * item.MultipleValue);
                 }

@@ -296,23 +296,23 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = TriggerPoEntityPrice;
                 return;
             }
-            double temp = CurrentTickEntity.Last;
+            double triggerPrice = CurrentTickEntity.Last;
             // Less and Plus fix the sign; otherwise the sign follows the order direction, plus for
             // buy and minus for sell. With last 10.00, tick 0.01 and offset 3, a buy shows 10.03.
             if (SelectedTiggerLastPriceType == TiggerLastPriceType.Reduce)
             {
-               temp = temp - triggerOffsetPrice;
+               triggerPrice = triggerPrice - triggerOffsetPrice;
             }
             else if (SelectedTiggerLastPriceType == TiggerLastPriceType.Add)
             {
-                temp = temp + triggerOffsetPrice;
+                triggerPrice = triggerPrice + triggerOffsetPrice;
             }
             else
             {
-                if(TriggerPoEntity.Direct.IsBuy())temp = temp + triggerOffsetPrice;
-                else temp = temp - triggerOffsetPrice;
+                if(TriggerPoEntity.Direct.IsBuy())triggerPrice = triggerPrice + triggerOffsetPrice;
+                else triggerPrice = triggerPrice - triggerOffsetPrice;
             }
-            TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = temp.ToString();
+            TriggerPoEntity.PlaceOrderDisplayPrice.TriggerShowPriceText = triggerPrice.ToString();
         }
 
         protected void SetTiggerMin()

@@ -239,7 +239,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // escapes before the end.
             isBindingTradeAcc = true;
             string acc = string.Empty;
-            int num = 0;
+            int checkedCount = 0;
             if (AccountCheckedStatusByService==false)
             {
                 // When check state is kept locally, the ticks are captured before Clear so that
@@ -250,21 +250,21 @@ namespace BriviVik.Modules.Smart.Views.Trade
                 ComboBoxTradeAccList.Properties.Items.Clear();
                 foreach (var it in tradeAccList)
                 {
-                    var b = it.IsChecked;
+                    var isChecked = it.IsChecked;
                     // Lookup is by TradeAccountEntity key, so a previous tick carries over only
                     // when the incoming list yields an equal key.
                     if (tempTradeAccountCheckStatus.ContainsKey(it))
-                        b = tempTradeAccountCheckStatus[it];
+                        isChecked = tempTradeAccountCheckStatus[it];
                     // A disabled account is always shown unchecked, whatever its stored or
                     // previous state.
-                    CheckState state = b && it.IsEnabled ? CheckState.Checked : CheckState.Unchecked;
+                    CheckState state = isChecked && it.IsEnabled ? CheckState.Checked : CheckState.Unchecked;
                     ComboBoxTradeAccList.Properties.Items.Add(it, it.TradeId, state, it.IsEnabled);
                     if (state == CheckState.Checked)
                     {
                         acc = it.TradeId;
                         // acc ends up holding the last checked TradeId. It is shown only when
                         // exactly one account is checked.
-                        num = num + 1;
+                        checkedCount = checkedCount + 1;
                     }
                 }
                 ComboBoxTradeAccList.Properties.Items.EndUpdate();
@@ -280,14 +280,14 @@ namespace BriviVik.Modules.Smart.Views.Trade
                     if (state == CheckState.Checked)
                     {
                         acc = it.TradeId;
-                        num = num + 1;
+                        checkedCount = checkedCount + 1;
                     }
                 }
                 ComboBoxTradeAccList.Properties.Items.EndUpdate();
             }
             // Summary text depends on the count: none checked, several checked (the count is
             // shown, e.g. 3), or a single account shown by its TradeId.
-            ControlModel.SelectedTradeInfo = num == 0 ? "请选取账户" : (num > 1 ? string.Format("多账户 ({0})", num) : string.Format("账户：{0}", acc));
+            ControlModel.SelectedTradeInfo = checkedCount == 0 ? "请选取账户" : (checkedCount > 1 ? string.Format("多账户 ({0})", checkedCount) : string.Format("账户：{0}", acc));
             ComboBoxTradeAccList.Refresh();
             isBindingTradeAcc = false;
         }

@@ -326,7 +326,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             frm.Size = frm.MinimumSize = Win32Helper.DpiSize(minimumWidth, minimumHeight);
 
             // 窗口位置矫正
-            bool flag = false;
+            bool isMoved = false;
             int left = frm.Location.X;
             int top = frm.Location.Y;
             Rectangle workingArea = Screen.GetWorkingArea(this);
@@ -335,17 +335,17 @@ namespace BriviVik.Modules.Smart.Views.Trade
             if (frm.Location.X + frm.Width > workingArea.Right)
             {
                 left = Math.Max(0, workingArea.Right - frm.Width);
-                flag = true;
+                isMoved = true;
             }
             // Top is never less than the working area's top edge, so the title bar stays
             // reachable.
             if (frm.Location.Y + frm.Height > workingArea.Bottom)
             {
                 top = Math.Max(workingArea.Top, workingArea.Bottom - frm.Height);
-                flag = true;
+                isMoved = true;
             }
             // Location is set only when one edge had to be moved.
-            if (flag)
+            if (isMoved)
             {
                 frm.Location = new Point(left, top);
             }

@@ -554,25 +554,25 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
 
         public bool IsOutOfPriceArea(double price)
         {
-            bool flag = false;
+            bool isOutOfArea = false;
             if (view == null)
-                return flag;
+                return isOutOfArea;
 
             int[] maxMinIndex = view.GetMaxMinRowIndex();
             // Index 0 is the row with the lowest visible price and index 1 the row with the
             // highest. Indexes out of range are treated as not outside the area.
             if (HandicapList == null || maxMinIndex[0] < 0 || maxMinIndex[0] > HandicapList.Count - 1 || maxMinIndex[1] < 0 || maxMinIndex[1] > HandicapList.Count - 1)
-                return flag;
+                return isOutOfArea;
 
             HandicapEntity minEntity = HandicapList[maxMinIndex[0]];
             HandicapEntity maxEntity = HandicapList[maxMinIndex[1]];
 
             if (price.DoubleLessThan(minEntity.Price) || price.DoubleGreaterThan(maxEntity.Price))
             {
-                flag = true;
+                isOutOfArea = true;
             }
 
-            return flag;
+            return isOutOfArea;
         }
 
         private void ScrollGridByHandicapData(double price, bool isFirstScroll = false)
@@ -665,15 +665,15 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
 
         private void UpdateHandicapEntityList(IList<HandicapEntity> handicaps, HandicapInfo handicapInfo)
         {
-            bool flag = false;
+            bool isMatched = false;
             foreach (var tempHe in handicaps)
             {
-                flag = false;
+                isMatched = false;
                 foreach (var mh in handicapInfo.Handicaps)
                 {
                     if (tempHe.Price.DoubleEquals(mh.Price))
                     {
-                        flag = true;
+                        isMatched = true;
                         tempHe.VolumeRatio = mh.VolumeRatio;
                         tempHe.Volume = mh.Volume;
                         tempHe.TickVol = mh.TickVol;
@@ -688,7 +688,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 }
                 // A row with no matching price in the snapshot is cleared, so no values linger
                 // from the current state.
-                if (!flag)
+                if (!isMatched)
                 {
                     tempHe.VolumeRatio = 0;
                     tempHe.Volume = 0;

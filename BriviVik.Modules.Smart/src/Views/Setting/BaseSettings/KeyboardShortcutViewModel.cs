@@ -263,7 +263,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
         /// </summary>
         private void SetShortcutKeyCmdExecute(object param)
         {
-            bool flag = false;
+            bool isSet = false;
             Modifiers modifier = 0;
             System.Windows.Forms.Keys key = System.Windows.Forms.Keys.None;
             
@@ -279,7 +279,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
                 {
                     this.view.GetOpenPageShortcutKeys(ref modifier, ref  key);
                 }
-                flag = SysGlobals.ShortcutKey.SetOpenPageGlobalHotKey(pageModule, modifier, key);
+                isSet = SysGlobals.ShortcutKey.SetOpenPageGlobalHotKey(pageModule, modifier, key);
                 
             }
             else if (param is SysShortcutID)
@@ -290,10 +290,10 @@ namespace BriviVik.Modules.Smart.Views.Setting.BaseSettings
                     this.view.GetOpenModuleShortcutKeys(shortcutId, ref modifier, ref  key);
                 }
 
-                flag = SysGlobals.ShortcutKey.SetOpenModuleLocalHotKey(shortcutId, modifier, key);
+                isSet = SysGlobals.ShortcutKey.SetOpenModuleLocalHotKey(shortcutId, modifier, key);
             }
 
-            if (flag)
+            if (isSet)
             {
                 CyvaNix.Common.ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX | torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Info, string.Format("快捷键【{0}】设置成功。", HotKeyShared.CombineShortcut(modifier, key)));
             }
