@@ -263,10 +263,10 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     return;
                 }
-                // num is only a default; the service writes the first batch value back through the
+                // ruleValue is only a default; the service writes the first batch value back through the
                 // ref argument, and it is applied only when the returned type is valid.
-                double num = 1.0;
-                ETraderVolumeRule fBDataType = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(false, patternTacticSettings, ref num);
+                double ruleValue = 1.0;
+                ETraderVolumeRule fBDataType = ServiceLocator.Current.GetInstance<IPatternCreatorService>().GetFirstBatchDataType(false, patternTacticSettings, ref ruleValue);
                 if (fBDataType == ETraderVolumeRule.Unknown)
                 {
                     return;
@@ -277,7 +277,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     SelectedPlaceOrderRuleType = fBDataType;
                 }
-                SelectedPlaceOrderRuleValue = num;
+                SelectedPlaceOrderRuleValue = ruleValue;
             }
         }
 

@@ -185,7 +185,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
             }
 
             //期货，期权，期指组合期权(按类别来判断)
-            bool flag = false;
+            bool isReplaced = false;
             if (codeID.IsFutureContract())
             {
                 // A list with fewer than two entries is replaced by this single code. A list that
@@ -195,7 +195,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     FutureCodeIDList.Clear();
                     FutureCodeIDList.Add(codeID);
-                    flag = true;
+                    isReplaced = true;
                 }
             }
             else
@@ -204,7 +204,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                 {
                     StockCodeIDList.Clear();
                     StockCodeIDList.Add(codeID);
-                    flag = true;
+                    isReplaced = true;
                 }
             }
 
@@ -213,7 +213,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
 
             // Positions are rebuilt only when the list really changed and the rule type does not
             // ignore the code.
-            if (flag && !ignoreCode && !PlaceOrderRuleTypeList.IsIgnoreCode(SelectedPlaceOrderRuleType))
+            if (isReplaced && !ignoreCode && !PlaceOrderRuleTypeList.IsIgnoreCode(SelectedPlaceOrderRuleType))
             {
                 this.SetTradeAccPositionList();
             }

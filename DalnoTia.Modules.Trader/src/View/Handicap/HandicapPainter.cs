@@ -941,7 +941,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
 
             if (!string.IsNullOrEmpty(str))
             {
-                DrawSingleString2123(str, font, foreColor, column, strFormat, g, ref x, ref y);
+                DrawSingleStringWithFormat(str, font, foreColor, column, strFormat, g, ref x, ref y);
             }
         }
 
@@ -1121,7 +1121,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
         /// <param name="y"></param>
         private void DrawSingleString(string text, Font font, Color color, HandicapColumn column, Graphics g, ref int x, ref int y, ref Color foreColor, ref ContractPropertyEntity contractProp)
         {
-            DrawSingleString2123(text, font, color, column, sfCenter, g, ref x, ref y);
+            DrawSingleStringWithFormat(text, font, color, column, sfCenter, g, ref x, ref y);
         }
 
         /// <summary>
@@ -1135,7 +1135,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
         /// <param name="g"></param>
         /// <param name="x"></param>
         /// <param name="y"></param>
-        private void DrawSingleString2123(string text, Font font, Color color, HandicapColumn column, StringFormat stringFormat, Graphics g, ref int x, ref int y)
+        private void DrawSingleStringWithFormat(string text, Font font, Color color, HandicapColumn column, StringFormat stringFormat, Graphics g, ref int x, ref int y)
         {
             brush.Color = color;
 

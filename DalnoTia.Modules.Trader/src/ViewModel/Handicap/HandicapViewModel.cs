@@ -814,8 +814,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         // 判断指定的盘口价位是否在可视范围内
         public bool IsOutOfPriceArea(double price)
         {
-            bool flag = false;
-            if (view == null) return flag;
+            bool isOutOfArea = false;
+            if (view == null) return isOutOfArea;
 
             var rowIndexs = view.GetMaxMinRowIndex();
 
@@ -825,20 +825,20 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
                 rowIndexs[0] < 0 || rowIndexs[0] > HandicapList.Count - 1 ||
                 rowIndexs[1] < 0 || rowIndexs[1] > HandicapList.Count - 1)
             {
-                return flag;
+                return isOutOfArea;
             }
 
             // 判断价位不是可见区域,进行自动向上还是向下滚动
-            HandicapEntity maxHandicap = HandicapList[rowIndexs[0]];
-            HandicapEntity minHandicap = HandicapList[rowIndexs[1]];
+            HandicapEntity lowestHandicap = HandicapList[rowIndexs[0]];
+            HandicapEntity highestHandicap = HandicapList[rowIndexs[1]];
             // Row indexes grow as prices fall, and the view returns the bottom row first, so the
             // first returned row holds the lowest visible price and the second the highest. A
             // price below the first or above the second is off screen.
-            if (ClientUtils.DoubleLessThan(price, maxHandicap.Price) || ClientUtils.DoubleGreaterThan(price, minHandicap.Price))
+            if (ClientUtils.DoubleLessThan(price, lowestHandicap.Price) || ClientUtils.DoubleGreaterThan(price, highestHandicap.Price))
             {
-                flag = true;
+                isOutOfArea = true;
             }
-            return flag;
+            return isOutOfArea;
         }
 
         /// <summary>
