@@ -667,7 +667,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private void ResetIsCheckedAll()
         {
             //首先反选，只要碰到一个未选中的行，就直接退出循环。
-            bool flag = true;
+            bool allChecked = true;
             // The loop stops at the first unchecked row. An empty grid, or one where every row is
             // checked, leaves the header box checked.
             for (int i = 0; i < this.gridViewAccountList.RowCount; i++)
@@ -675,12 +675,12 @@ namespace DalnoTia.Modules.Account.View.DataList
                 TradeAccountInfo info = GetRowData(i, false);
                 if (info != null && !info.TradeAccountEntity.IsChecked)
                 {
-                    flag = false;
+                    allChecked = false;
                     break;
                 }
             }
 
-            isCheckedAll = flag;
+            isCheckedAll = allChecked;
         }
 
         #region 事件
@@ -826,7 +826,7 @@ namespace DalnoTia.Modules.Account.View.DataList
                 return;
             }
 
-            bool flag = ViewModel != null && ViewModel.IsDisplayThousand;
+            bool useThousandSeparator = ViewModel != null && ViewModel.IsDisplayThousand;
 
             if (e.Column == gridColNetLeverSort)
             {
@@ -877,7 +877,7 @@ namespace DalnoTia.Modules.Account.View.DataList
             {
                 // The cast unboxes the value, so every column in this list must be bound to a
                 // double. A boxed value of any other type throws InvalidCastException here.
-                e.DisplayText = FormatValueString((double)e.Value, flag);
+                e.DisplayText = FormatValueString((double)e.Value, useThousandSeparator);
                 return;
             }
             if (e.Column == gridColTradeId || e.Column == gridColTradeInvestor)
