@@ -1262,7 +1262,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         private bool CreatePatternMenu(BarSubItem bsiPatternRun)
         {
             List<CPatternItem> patternItems = ServiceLocator.Current.GetInstance<IPatternCreatorService>()
-                .GetPatternItems(false, true, (NativeRuleVisualType)64, (NativeRuleStyleType)55, false, true);
+                .GetPatternItems(false, true, NativeRuleVisualType.ERuleVisual_Capital, (NativeRuleStyleType)55, false, true);
 
             foreach (var patternItem in patternItems)
             {
