@@ -260,8 +260,7 @@ namespace DalnoTia.Modules.Smart.Services
             if (performRefresh || version < StockTradeAccListVersion)
             {
                 var listTemp = ReadTradeAccountListOnStock();
-                var versionInfo = new LoginedTradeAccountVersionInfo() { Version = StockTradeAccListVersion, TradeAccList = listTemp };
-                return versionInfo;
+                return new LoginedTradeAccountVersionInfo() { Version = StockTradeAccListVersion, TradeAccList = listTemp };
             }
             return null;
         }
@@ -290,8 +289,7 @@ namespace DalnoTia.Modules.Smart.Services
             if (performRefresh || version < FutureTradeAccListVersion)
             {
                 var listTemp = ReadTradeAccountListOnFuture();
-                var versionInfo = new LoginedTradeAccountVersionInfo() { Version = FutureTradeAccListVersion, TradeAccList = listTemp };
-                return versionInfo;
+                return new LoginedTradeAccountVersionInfo() { Version = FutureTradeAccListVersion, TradeAccList = listTemp };
             }
             return null;
         }
