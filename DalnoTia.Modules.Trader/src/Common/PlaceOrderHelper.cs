@@ -36,8 +36,7 @@ namespace BriviVik.Modules.Smart.Common
             // Value per unit is bigPointValue × contractUnit × last price, for example 1 × 10 ×
             // 3500 = 35000; this uses the latest price, so it changes with each tick.
             sb.AppendLine($"每{CNativeEnumConvert.ConvertToDescription(nativeCodeProperty.unitType)}价值：{nativeCodeProperty.bigPointValue * nativeCodeProperty.contractUnit * tickEntity.Last}");
-            var text = sb.ToString();
-            return text;
+            return sb.ToString();
         }
 
         public static string GetCategoryName(ContractPropertyEntity contractProperty)
