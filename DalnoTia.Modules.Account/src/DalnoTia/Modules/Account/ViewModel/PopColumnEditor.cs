@@ -33,8 +33,7 @@ namespace DalnoTia.Modules.Account.ViewModel
         {
             var uc = new ColumnEditorUC(vm);
             var op = FormOptions.CreateSolid(title, uc.Size, owner);
-            var form = ServiceLocator.Current.GetInstance<IModuleService>().ShowUserControl(uc, op);
-            return form;
+            return ServiceLocator.Current.GetInstance<IModuleService>().ShowUserControl(uc, op);
         }
 
         #region ========传入参数========
@@ -132,8 +131,7 @@ namespace DalnoTia.Modules.Account.ViewModel
         private List<ColumnInfoViewModel> CreateDefaultLayout()
         {
             var sysLayoutConfig = TradeLayoutService.Instance.LoadSysLayoutConfig(TradeCompement, TradeRegion, DisplayType);
-            var infos = ReadColumnInfoList(sysLayoutConfig);
-            return infos;
+            return ReadColumnInfoList(sysLayoutConfig);
         }
 
         /// <summary>

@@ -64,8 +64,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Returns null when the handle has no row or the row is not this entity type.
             // isSourceIndex is ignored here.
-            var orderEntity = DevWfHelper.SourceRow(gridViewTypePositionList.GetRow(rowHandle)) as CodeTypePositionEntity;
-            return orderEntity;
+            return DevWfHelper.SourceRow(gridViewTypePositionList.GetRow(rowHandle)) as CodeTypePositionEntity;
         }
 
         /// <summary>

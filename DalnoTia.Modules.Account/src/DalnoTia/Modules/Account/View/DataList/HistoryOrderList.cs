@@ -118,8 +118,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not an OrderEntity. isSourceIndex is
             // ignored.
-            var orderEntity = DevWfHelper.SourceRow(gridViewOrderList.GetRow(rowHandle)) as OrderEntity;
-            return orderEntity;
+            return DevWfHelper.SourceRow(gridViewOrderList.GetRow(rowHandle)) as OrderEntity;
         }
 
         /// <summary>
