@@ -1665,18 +1665,18 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             // Closing orders take lots away from the held side and opening orders add to it. For
             // example, holding 5 long and closing 2 gives ToQuantityBull = 5 + 2 × (−1) = 3.
-            int flag = poInfo.PsType.IsClose() ? -1 : 1;
+            int sign = poInfo.PsType.IsClose() ? -1 : 1;
 
             PositionSizeEntity psEntity = DataManager.Instance.DataCenter.PsData.GetPositionSize(po.PO.tradeAcc, po.CodeId);
             if (psEntity != null)
             {
-                poInfo.ToQuantityBull = psEntity.GetPositionSizeInfo().Long.total + poInfo.QuantityBull * flag;
-                poInfo.ToQuantityBear = psEntity.GetPositionSizeInfo().Short.total + poInfo.QuantityBear * flag;
+                poInfo.ToQuantityBull = psEntity.GetPositionSizeInfo().Long.total + poInfo.QuantityBull * sign;
+                poInfo.ToQuantityBear = psEntity.GetPositionSizeInfo().Short.total + poInfo.QuantityBear * sign;
             }
             else
             {
-                poInfo.ToQuantityBull = poInfo.QuantityBull * flag;
-                poInfo.ToQuantityBear = poInfo.QuantityBear * flag;
+                poInfo.ToQuantityBull = poInfo.QuantityBull * sign;
+                poInfo.ToQuantityBear = poInfo.QuantityBear * sign;
             }
 
             // Closing more than is held would give a negative result. For example, 1 − 3 = −2,

@@ -507,11 +507,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 return;
             }
-            TradeAccountEntity tradeAccountEntity2 = tradeAccountEntity.Clone() as TradeAccountEntity;
+            TradeAccountEntity newTradeAccount = tradeAccountEntity.Clone() as TradeAccountEntity;
 
 
             //设置为已选择
-            tradeAccountEntity2.IsChecked = true;
+            newTradeAccount.IsChecked = true;
 
             for (var i = 0; i < TradeAccList.Count; i++)
             {
@@ -526,16 +526,16 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
                     // An update keeps the row's existing check state. Only a newly added account
                     // comes in checked, and only if its permission allows it.
-                    tradeAccountEntity2.IsChecked = TradeAccList[i].IsChecked;
-                    TradeAccList[i] = tradeAccountEntity2;
+                    newTradeAccount.IsChecked = TradeAccList[i].IsChecked;
+                    TradeAccList[i] = newTradeAccount;
                     break;
                 }
             }
 
             if (!bExist)
             {
-                SetTradeAccPermission(tradeAccountEntity2);
-                TradeAccList.Add(tradeAccountEntity2);
+                SetTradeAccPermission(newTradeAccount);
+                TradeAccList.Add(newTradeAccount);
             }
 
             // The list is rebuilt in TradeId order and rebound, so row order stays stable after
@@ -1703,11 +1703,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             foreach (var item in TradeAccList)
             {
                 var isChecked = false;
-                foreach (var item1 in tradeAccIDs)
+                foreach (var tradeAccID in tradeAccIDs)
                 {
                    // An account is checked only if it is a stock account that appears among the
                    // given IDs; all others are unchecked.
-                   if(TradeAccountEntity.GetIsStockAccount(item1) &&item1.Equals(item.GetTradeAccount()))
+                   if(TradeAccountEntity.GetIsStockAccount(tradeAccID) &&tradeAccID.Equals(item.GetTradeAccount()))
                     {
                         isChecked = true;
                         break;
