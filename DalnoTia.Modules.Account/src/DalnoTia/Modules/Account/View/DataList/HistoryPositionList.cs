@@ -264,9 +264,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not a PositionSizeEntity.
             // isSourceIndex is ignored.
-            var orderEntity = DevWfHelper.SourceRow(gridViewPositionList.GetRow(rowHandle)) as PositionSizeEntity;
-
-            return orderEntity;
+            return DevWfHelper.SourceRow(gridViewPositionList.GetRow(rowHandle)) as PositionSizeEntity;
         }
 
         /// <summary>

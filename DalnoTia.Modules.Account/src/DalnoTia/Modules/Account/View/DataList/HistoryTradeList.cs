@@ -141,9 +141,7 @@ namespace DalnoTia.Modules.Account.View.DataList
         {
             // Null when the handle has no row or the row is not a TradeEntity. isSourceIndex is
             // ignored.
-            var orderEntity = DevWfHelper.SourceRow(gridViewTradeList.GetRow(rowHandle)) as TradeEntity;
-
-            return orderEntity;
+            return DevWfHelper.SourceRow(gridViewTradeList.GetRow(rowHandle)) as TradeEntity;
         }
 
         /// <summary>
