@@ -104,11 +104,9 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// </summary>
         public List<TraderVolumeRuleItem> GetOrderRuleTypes2(ETraderVolumeRule rule)
         {
-            var ret = (from value
+            return (from value
                     in PlaceOrderRuleTypeList.GetFutureVolumeRules2(rule)
                                        select new TraderVolumeRuleItem(CommonHelper.GetPlaceOrderRuleTypeToStr(value), value)).ToList();
-
-            return ret;
         }
         public void Reset3Or4Key(bool is3Key)
         { 
