@@ -390,12 +390,12 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // The first order stands for the list. The side parameters and, further down, the
             // contract for the data range are taken from it, so poList must not be empty.
-            var obj = poList[0];
+            var poSetting = poList[0];
 
             var parameters = tacSettings.SelectMany(c => c.Parameters).Where(c => CPatternItem.IsDefaultSideParam(c.DataType, c.Name, false)).ToList();
             if (parameters.Count > 0)
             {
-                var isFirstSell = obj.detail.direct.IsSell();
+                var isFirstSell = poSetting.detail.direct.IsSell();
                 // A single side parameter cannot represent mixed directions, so every order has to
                 // share the first order's buy or sell side.
                 if (poList.Count > 1 && poList.Any(c => c.detail.direct.IsSell() != isFirstSell))
@@ -405,7 +405,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     return;
                 }
 
-                string desc = CPatternItem.GetDirectPsTypeDesc(obj.detail.direct, obj.detail.psType);
+                string desc = CPatternItem.GetDirectPsTypeDesc(poSetting.detail.direct, poSetting.detail.psType);
                 string descExt = CPatternItem.GetDirectPsTypeDescExt(desc);
                 foreach (var parameter in parameters)
                 {
@@ -548,7 +548,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // Otherwise the unit is bound to the first order's contract; if its property data or
             // code is missing, the run ends silently.
-            var data = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(obj.detail.codeId.id, true, false);
+            var data = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(poSetting.detail.codeId.id, true, false);
             if (data == null || string.IsNullOrWhiteSpace(data.CodeID.code))
                 return;
 
