@@ -495,21 +495,21 @@ namespace DalnoTia.Modules.Trader.ViewModel
                     ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"下单列表含有多方向下单信息，无法使用含有单交易方向参数的模式下单");
                     return;
                 }
-                var v1 = CPatternItem.GetDirectPsTypeDesc(poSetting.detail.direct, poSetting.detail.psType);
-                var v2 = CPatternItem.GetDirectPsTypeDescExt(v1);
+                var desc = CPatternItem.GetDirectPsTypeDesc(poSetting.detail.direct, poSetting.detail.psType);
+                var descExt = CPatternItem.GetDirectPsTypeDescExt(desc);
                 foreach (var p in directPsTypeValues)
                 {
-                    if (p.Enums == null || p.Enums.Count == 0 || p.Enums.Contains(v1))
+                    if (p.Enums == null || p.Enums.Count == 0 || p.Enums.Contains(desc))
                     {
-                        p.Value = v1;
+                        p.Value = desc;
                     }
-                    else if (p.Enums.Contains(v2))
+                    else if (p.Enums.Contains(descExt))
                     {
-                        p.Value = v2;
+                        p.Value = descExt;
                     }
                     else
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"交易方向参数枚举项中不支持[" + v1 + "]");
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX | ENotifyMsgType.G_MSG_TRADE, ENotifyMsgLevel.Warning, $"交易方向参数枚举项中不支持[" + desc + "]");
                         return;
                     }
                 }
