@@ -75,7 +75,7 @@ namespace DalnoTia.Modules.Trader.Model
             CalcColumnsWidth();
             // Columns[5] is the last column, so the table width is its right edge plus the
             // scrollbar.
-            Width = Columns[5].Right + ScrollBarWidth;
+            Width = Columns[VOL_COL_INDEX].Right + ScrollBarWidth;
         }
 
         private void AddColumn(string name, StringAlignment alignment)

@@ -450,14 +450,14 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             foreach (var column in table.Columns)
             {
                 var hover = false;
-                if (column.Index == 3)//买
+                if (column.Index == HandicapTable.BUY_COL_INDEX)//买
                 {
                     // The bid cell is tinted only for levels below the latest price, and the ask
                     // cell only for levels above it; every other cell uses the button colour.
                     brush.Color = (handicap.Price < handicap.NewPrice) ? HoverBuyColor : ButtonCellColor;
                     hover = true;
                 }
-                else if (column.Index == 4)//卖
+                else if (column.Index == HandicapTable.SELL_COL_INDEX)//卖
                 {
                     brush.Color = (handicap.Price > handicap.NewPrice) ? HoverSellColor : ButtonCellColor;
                     hover = true;
@@ -474,7 +474,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     RectangleF cellRect;
                     // The volume column fills its merged group rectangle instead of a single row
                     // cell.
-                    if (column.Index == 5)
+                    if (column.Index == HandicapTable.VOL_COL_INDEX)
                     {
                         //仅成交量使用
                         cellRect = GetVolCellRect(column, rowIndex);
@@ -544,7 +544,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                 {
                     // Width is set to the left X of the volume column; this equals the width only
                     // because the rectangle starts at X 0.
-                    rect.Width = table.Columns[5].Left;
+                    rect.Width = table.Columns[HandicapTable.VOL_COL_INDEX].Left;
                 }
                 g.DrawRectangle(pen, rect);
             }
@@ -897,15 +897,15 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             x = column.Left;//数据区列表头位置
             switch (column.Index)
             {
-                case 0:
+                case HandicapTable.POS_COL_INDEX:
                     Draw0ColBuy(handicap, column, g, ref x, ref y, ref foreColor, ref contractProp);
                     break;
 
-                case 1:
+                case HandicapTable.ORDER_COL_INDEX:
                     Draw1ColBuy(handicap, column, g, ref x, ref y, ref foreColor, ref contractProp);
                     break;
 
-                case 2:
+                case HandicapTable.PRICE_COL_INDEX:
                     // Bold marks the level that matches the last traded price.
                     bool bold = handicap.Price.DoubleEquals(CurrentTick.Last);
                     foreColor = CommonHelper.TickToColor(handicap.Price, CurrentTick, true);
@@ -913,7 +913,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     str = CommonHelper.FormatNumberString(handicap.Price, contractProp);
                     break;
 
-                case 3:
+                case HandicapTable.BUY_COL_INDEX:
                     strFormat = sfFar;
                     if (handicap.BidFlag)
                     {
@@ -922,7 +922,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     }
                     break;
 
-                case 4:
+                case HandicapTable.SELL_COL_INDEX:
                     strFormat = sfFar;
                     if (handicap.AskFlag)
                     {
@@ -931,7 +931,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     }
                     break;
 
-                case 5:
+                case HandicapTable.VOL_COL_INDEX:
                     Draw5ColBuy(rowIndex, column, handicap, g, ref x, ref y, ref foreColor, ref contractProp);
                     break;
 
@@ -1160,7 +1160,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             // by lines.
             int lineRightCoordinate = VolStepNum < 2 || rowIndex % VolStepNum == 0
                  ? Width
-                 : table.Columns[5].Left;
+                 : table.Columns[HandicapTable.VOL_COL_INDEX].Left;
             g.DrawLine(pen, x, y, lineRightCoordinate, y);
         }
 

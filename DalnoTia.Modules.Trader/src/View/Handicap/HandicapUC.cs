@@ -534,13 +534,13 @@ namespace DalnoTia.Modules.Trader.View.Handicap
         {
             switch (columnIndex)
             {
-                case 0:
+                case HandicapTable.POS_COL_INDEX:
                     ScrollToPositionSize();
                     break;
-                case 1:
+                case HandicapTable.ORDER_COL_INDEX:
                     ScrollToOrderNum();
                     break;
-                case 2:
+                case HandicapTable.PRICE_COL_INDEX:
                     CenterToLastPrice();
                     break;
             }
@@ -556,7 +556,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             // The column whose header centres on the last price also rescales the table when
             // wheeled over. The scroll maximum and the outer container's width follow the new
             // painter size.
-            if (painter.HoverColIndex == 2)
+            if (painter.HoverColIndex == HandicapTable.PRICE_COL_INDEX)
             {
                 painter.ScaleTable(e.Delta > 0);
                 SetDataTableHeight();
@@ -619,25 +619,25 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             // columns do nothing.
             switch (painter.FocusedColumn)
             {
-                case 0:
+                case HandicapTable.POS_COL_INDEX:
                     // 单击持仓列的时候显示快速交易框
                     if (painter.CurrentItem?.HasPosition ?? false)
                     {
                         ShowQuickOrder(painter.CurrentItem, true);
                     }
                     break;
-                case 1:
+                case HandicapTable.ORDER_COL_INDEX:
                     //点击撤单列撤单
                     if (painter.CurrentItem?.HasOrderNum ?? false)
                     {
                         ViewModel.CancleOrderCmd.Execute(painter.CurrentItem);
                     }
                     break;
-                case 3:
+                case HandicapTable.BUY_COL_INDEX:
                     // 点击买委托列显示快速下单界面
                     ShowQuickOrder(painter.CurrentItem, false, true);
                     break;
-                case 4:
+                case HandicapTable.SELL_COL_INDEX:
                     // 点击卖委托列显示快速下单界面
                     ShowQuickOrder(painter.CurrentItem, false, false);
                     break;
