@@ -1444,8 +1444,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             ResetOrderPanePermission();
             if (view != null)
             {
-                var tmp = view as IBasePlaceOrderCommonView;
-                tmp?.BindTradeAccounts(tradeAccList);
+                view?.BindTradeAccounts(tradeAccList);
             }
             SetSelectedTradeAccount();
         }
