@@ -254,7 +254,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
             // Mono's CurrencyManager passes an item's change on to its bindings only while the item is edited: the
             // controls bound to the order's members read them again on each change, as on Windows.
-            ViewModel.PositionSizePlaceOrder.PropertyChanged += (s, e) => this.TryBeginInvoke(() => ((CurrencyManager)bs.GetRelatedCurrencyManager("PositionSizePlaceOrder")).Refresh());
+            ViewModel.PositionSizePlaceOrder.PropertyChanged += (s, e) => this.TryBeginInvoke(() => bs.GetRelatedCurrencyManager("PositionSizePlaceOrder").Refresh());
             // Mono's BindingSource made for a member ("CurrentCPEntity") reads it only once: it is given the new contract.
             ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "CurrentCPEntity" && bs.GetRelatedCurrencyManager("CurrentCPEntity").List is BindingSource related) this.TryBeginInvoke(() => related.DataSource = ViewModel.CurrentCPEntity); };
             // Mono's BindingSource over the view model (a single object) does not pass its changes on: 模板设置 follows
