@@ -755,12 +755,12 @@ namespace DalnoTia.Modules.Trader.Common
                 }
             }
 
-            foreach (PositionSizeEntity item1 in psListForPerAccount)
+            foreach (PositionSizeEntity pse in psListForPerAccount)
             {
-                capitalValue += codeprops.FMarginRate * item1.TotalMarketValue;
-                leverValue += item1.NetLever;
-                totalMarketValue += item1.TotalMarketValue;
-                riskValue += codeprops.FMarginRate * item1.TotalMarketValue / benchmarkBalance;
+                capitalValue += codeprops.FMarginRate * pse.TotalMarketValue;
+                leverValue += pse.NetLever;
+                totalMarketValue += pse.TotalMarketValue;
+                riskValue += codeprops.FMarginRate * pse.TotalMarketValue / benchmarkBalance;
             }
 
             #region 计算调仓依据数量
@@ -1452,13 +1452,13 @@ namespace DalnoTia.Modules.Trader.Common
 
             double UnitBalance = GetBenchmarkBalance(tradeAcc);
             var codeprops = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(currentCodeId.id);
-            foreach (PositionSizeEntity item1 in psListForPerAccount)
+            foreach (PositionSizeEntity pse in psListForPerAccount)
             {
-                marginValue += codeprops.FMarginRate * item1.TotalMarketValue;
-                capitalValue += item1.NetLever;
-                totalMarketValue += item1.TotalMarketValue;
-                destMarginValue += codeprops.FMarginRate * item1.TotalMarketValue / UnitBalance;
-                totalNetPosition += item1.NetPosition;
+                marginValue += codeprops.FMarginRate * pse.TotalMarketValue;
+                capitalValue += pse.NetLever;
+                totalMarketValue += pse.TotalMarketValue;
+                destMarginValue += codeprops.FMarginRate * pse.TotalMarketValue / UnitBalance;
+                totalNetPosition += pse.NetPosition;
             }
             // Risk is kept as a percent to match the offset units.
             destMarginValue *= 100;
