@@ -25,7 +25,7 @@ namespace Tests.BelriViaCore
         public void BoardOfThePageLeftAfterAnotherClosesMovesAgain()
         {
             DataManager.Instance.Init(false);
-            using (var main = Tests.DalnoTia003.NavBandTests.MainForm("TBMarket.exe", "TBMarket.View.MainForm"))
+            using (var main = Tests.DalnoTiaApp.NavBandTests.MainForm("TBMarket.exe", "TBMarket.View.MainForm"))
             {
                 // The module service the program composes, which the main form asks as a page is selected.
                 var container = new CompositionContainer();

@@ -15,7 +15,7 @@ namespace Tests.BelriViaCore
         [Fact]
         public void ButtonsPastTheWindowFoldUnderTheDropDown()
         {
-            using (var form = Tests.DalnoTia003.NavBandTests.MainForm("TBMarket.exe", "TBMarket.View.MainForm"))
+            using (var form = Tests.DalnoTiaApp.NavBandTests.MainForm("TBMarket.exe", "TBMarket.View.MainForm"))
             {
                 var more = form.CaptionButtons.OfType<CustomCaptionButton>().Single(b => b.Key == "barDropDownButton");
                 var menu = (ContextMenuStrip)more.Tag;

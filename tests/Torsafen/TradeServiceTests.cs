@@ -76,7 +76,7 @@ namespace Tests.Torsafen
         public void RestingLimitOrderFillsWhenTheQuoteReachesIt()
         {
             var dm = DataManager.Instance;
-            var account = Tests.Trade005.AlgorithmOrderSplitTests.SignIn();
+            var account = Tests.ModulesTrade.AlgorithmOrderSplitTests.SignIn();
             dm.SubscribeMarketData(new List<long> { Rebar.id });
             Assert.True(WaitFor(() => dm.DataCenter.MarketDataDeepLevelData.CodeDics.TryGetValue(Rebar.id, out var tick) && tick.Last > 3247));
             Func<long> longTotal = () => dm.DataCenter.PsData.GetPositionSizeList(account.accountIndex).Where(p => p.codeId.id == Rebar.id).Sum(p => p.Long.total);
@@ -99,7 +99,7 @@ namespace Tests.Torsafen
         public void RestingOrderKeepsItsPriceWhenTheSenderReusesItsOrderData()
         {
             var dm = DataManager.Instance;
-            Tests.Trade005.AlgorithmOrderSplitTests.SignIn();
+            Tests.ModulesTrade.AlgorithmOrderSplitTests.SignIn();
             dm.SubscribeMarketData(new List<long> { Rebar.id });
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Func<IEnumerable<OrderEntity>> sent = () => dm.DataCenter.OrderData.GetOrderEntityList().Where(o => !known.Contains(o.OrderNo));

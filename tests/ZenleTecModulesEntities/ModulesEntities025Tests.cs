@@ -1,0 +1,68 @@
+using System.IO;
+using System.Xml.Serialization;
+using BriviVik.Modules.Entities;
+using torsafen;
+using ZenleTec.Modules.Entities.StrategyCreator;
+using ZenleTec.Modules.Entities.Sys;
+using ZenleTec.Modules.Entities.Tactic;
+using ZenleTec.Modules.Entities.TradeUnit;
+using Xunit;
+
+namespace Tests.ZenleTecModulesEntities
+{
+    public class ModulesEntities025Tests
+    {
+        // A goods' exchange region shows its offset from UTC; the sign is printed in front.
+        [Fact]
+        public void RegionOffsetShowsHoursFromUtc()
+        {
+            Assert.Equal("08:00:00", CodeProperty.GetRegionLocalOffset(NativeTimeZone.TZ_AS_SHANGHAI));
+            Assert.Equal("-06:00:00", CodeProperty.GetRegionLocalOffset(NativeTimeZone.TZ_NA_CHICAGO));
+            Assert.Equal(string.Empty, CodeProperty.GetRegionLocalOffset(NativeTimeZone.TZ_UTC));
+        }
+
+        // A pattern's volume parameter is found by its name: any p...TradeVolume without a rule,
+        // only the rule's own parameter name with one.
+        [Fact]
+        public void VolumeParameterFollowsTheSizingRule()
+        {
+            Assert.True(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "pTradeVolume"));
+            Assert.False(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "pTradeCapitalRatio"));
+            Assert.True(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "ptradecapitalratio", ETraderVolumeRule.FixedCapitalRatio));
+            Assert.False(CPatternItem.IsDefaultVolumeParam(NativeTBLDataType.DataType_Numeric, "pTradeVolume", ETraderVolumeRule.FixedCapitalRatio));
+        }
+
+        // A trade setting restored from the engine takes its capital from it and keeps the
+        // defaults for the rest, so a position can still open.
+        [Fact]
+        public void EngineTradeSettingKeepsDefaultVolume()
+        {
+            var setting = new CTacticTradeSetting(new NativeStrategyTradeSetting { dInitCapital = 500000 });
+            Assert.Equal(500000, setting.IniMargin);
+            Assert.Equal(1u, setting.Vol);
+            Assert.Equal(200, setting.MaxPositionNum);
+        }
+
+        // A plot line saved with the formula's default colour loads back as such.
+        [Fact]
+        public void DefaultLineColourSurvivesSaveAndLoad()
+        {
+            var serializer = new XmlSerializer(typeof(CTacticsLineType));
+            var writer = new StringWriter();
+            serializer.Serialize(writer, new CTacticsLineType { Code = "MA1" });
+            var line = (CTacticsLineType)serializer.Deserialize(new StringReader(writer.ToString()));
+            Assert.Equal(ETacShowType.ShowType_Default, line.ShowType);
+        }
+
+        // A goods' interest rate handed to the engine and read back keeps its whole percent.
+        [Fact]
+        public void InterestRateSurvivesTheEngineRoundTrip()
+        {
+            var native = new NativeInstrumentTradeSetting();
+            new GoodsTradeSetting { CurrentPercent = 29 }.CopyToNative(native);
+            var setting = new GoodsTradeSetting();
+            setting.CopyFrom(native);
+            Assert.Equal(29, setting.CurrentPercent);
+        }
+    }
+}
