@@ -73,7 +73,7 @@ namespace DalnoTia.Modules.Trader.Model
             // Left, Width and the table Width are 0.
             TableSize = tableSize;
             CalcColumnsWidth();
-            // Columns[5] is the last column, so the table width is its right edge plus the
+            // The volume column is the last column, so the table width is its right edge plus the
             // scrollbar.
             Width = Columns[VOL_COL_INDEX].Right + ScrollBarWidth;
         }
