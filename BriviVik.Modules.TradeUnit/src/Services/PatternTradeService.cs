@@ -1766,11 +1766,11 @@ namespace BriviVik.Modules.TradeUnit.Services
                         continue;
                     }
                 }
-                var b = ut.DataObject.StrategyTradeSetting.AccountBindingList.FirstOrDefault(c => c.Selected && c.AccountID != null && string.Compare(key, c.AccountID.Key) == 0);
-                if (b!=null)
+                var binding = ut.DataObject.StrategyTradeSetting.AccountBindingList.FirstOrDefault(c => c.Selected && c.AccountID != null && string.Compare(key, c.AccountID.Key) == 0);
+                if (binding!=null)
                 {
                     //将绑定账户里的权限解绑
-                    b.Selected = false;
+                    binding.Selected = false;
                     processList.Add(ut.DataObject);
                     // Units that are still auto are re-sent with status true so they keep running
                     // on their remaining bindings. stopList is never filled here.
@@ -2435,29 +2435,29 @@ namespace BriviVik.Modules.TradeUnit.Services
             //新的合约ID
             NativeCodeID newcodeid = goodskey.ConvertToCodeID();
 
-            foreach (var item1 in helperlist)
+            foreach (var unitGoods in helperlist)
             {
-                foreach (var item2 in item1.Value)
+                foreach (var tradeGoods in unitGoods.Value)
                 {
                     // As in BatchSetting, the quote type is forced to PriceOri before the range is
                     // converted. Only the CodeID is then pointed at the new contract.
-                    item2.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
-                    NativeDataRange datarange = item2.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(item2.GoodsSetting.KChartGoodsDataSetting, false, true);
+                    tradeGoods.GoodsSetting.KChartGoodsDataSetting.TradeQuoteType = eTradeQuoteType.ByGoodsSetting;
+                    NativeDataRange datarange = tradeGoods.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(tradeGoods.GoodsSetting.KChartGoodsDataSetting, false, true);
                     datarange.CodeID = newcodeid;
 
                     // Each switch is sent on its own. A failure shows a warning and the loop moves
                     // on to the next item. The UI model is updated only when the switch succeeds.
-                    NativeError result = m_Native.SwitchInstrument(item1.Key.DataObject.ID, item2.ID, datarange, tradeSettting, entrustdeviation);
+                    NativeError result = m_Native.SwitchInstrument(unitGoods.Key.DataObject.ID, tradeGoods.ID, datarange, tradeSettting, entrustdeviation);
 
                     if (result.no != NativeErrCode.EN_OK)
                     {
                         ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning,
-                            $"模式单元{item1.Key.DataObject.ShowName}中合约[{item2.GoodsSetting.GoodsKey.Goods}]切换到[{goodskey.Goods}]失败，原因:{result.note}");
+                            $"模式单元{unitGoods.Key.DataObject.ShowName}中合约[{tradeGoods.GoodsSetting.GoodsKey.Goods}]切换到[{goodskey.Goods}]失败，原因:{result.note}");
                     }
                     else
                     {
                         //成功之后修改界面的数据。
-                        item1.Key.UpdateGoodsModeCode(item2, goodskey, categorysetting);
+                        unitGoods.Key.UpdateGoodsModeCode(tradeGoods, goodskey, categorysetting);
                     }
                 }
             }

@@ -514,28 +514,28 @@ namespace BriviVik.Modules.TradeUnit.Services
             }
             else
             {
-                var flag = (NativeAutoTradeFlag)status.tradeFlag;
+                var ignoreFlags = (NativeAutoTradeFlag)status.tradeFlag;
                 //flag ignore option B S H C     
-                if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_All) == NativeAutoTradeFlag.AT_FLAG_IGNORE_All)
+                if ((ignoreFlags & NativeAutoTradeFlag.AT_FLAG_IGNORE_All) == NativeAutoTradeFlag.AT_FLAG_IGNORE_All)
                 {
                     Main.IgnoreOption = "BSHC";
                 }
                 else
                 {
                     var option = new List<char>();
-                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY) == NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY)
+                    if ((ignoreFlags & NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY) == NativeAutoTradeFlag.AT_FLAG_IGNORE_BUY)
                     {
                         option.Add('B');
                     }
-                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT) == NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT)
+                    if ((ignoreFlags & NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT) == NativeAutoTradeFlag.AT_FLAG_IGNORE_SELLSHORT)
                     {
                         option.Add('S');
                     }
-                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL) == NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL)
+                    if ((ignoreFlags & NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL) == NativeAutoTradeFlag.AT_FLAG_IGNORE_SELL)
                     {
                         option.Add('H');
                     }
-                    if ((flag & NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER) == NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER)
+                    if ((ignoreFlags & NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER) == NativeAutoTradeFlag.AT_FLAG_IGNORE_BUYTOCOVER)
                     {
                         option.Add('C');
                     }

@@ -236,8 +236,8 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor
                     for (var i = index; i < _chosen.Count; i++)
                     {
                         var c = _chosen[i];
-                        int i2 = c.SortIndex + 1;
-                        c.SortIndex = i2;
+                        int sortIndex = c.SortIndex + 1;
+                        c.SortIndex = sortIndex;
                     }
                     item.SortIndex = index;
                     item.Visible = true;
@@ -268,8 +268,8 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.ColumnEditor
                     for (var i = index; i < _chosen.Count; i++)
                     {
                         var c = _chosen[i];
-                        int i2 = c.SortIndex - 1;
-                        c.SortIndex = i2;
+                        int sortIndex = c.SortIndex - 1;
+                        c.SortIndex = sortIndex;
                     }
 
                     return true;

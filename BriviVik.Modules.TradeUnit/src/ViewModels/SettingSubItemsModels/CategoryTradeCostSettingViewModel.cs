@@ -171,12 +171,12 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.SettingSubItemsModels
             e.DisplayText = NormalCommon.GetDesciption((Enum)e.Item);
         }
 
-        private bool NativeCategoryIDEquals(torsafen.NativeCategoryID obj1, torsafen.NativeCategoryID obj2)
+        private bool NativeCategoryIDEquals(torsafen.NativeCategoryID left, torsafen.NativeCategoryID right)
         {
             // Two IDs match only when both are non-null and all four fields are equal, name
             // included.
-            return obj1 != null && obj2 != null && obj1.BigCategory == obj2.BigCategory && obj1.CategoryCode == obj2.CategoryCode &&
-                       obj1.CategoryName == obj2.CategoryName && obj1.ExchangeID == obj2.ExchangeID;
+            return left != null && right != null && left.BigCategory == right.BigCategory && left.CategoryCode == right.CategoryCode &&
+                       left.CategoryName == right.CategoryName && left.ExchangeID == right.ExchangeID;
         }
 
         /// <summary>
