@@ -555,13 +555,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                 case NotifyCollectionChangedAction.Add:
 
                     //添加所有标记交易单元
-                    foreach (object obj in e.NewItems)
+                    foreach (object newItem in e.NewItems)
                     {
-                        if (obj is PatternTreeUnitModel)
+                        if (newItem is PatternTreeUnitModel)
                         {
-                            (obj as PatternTreeUnitModel).PropertyChanged += TradeUnit_PropertyChanged;
+                            (newItem as PatternTreeUnitModel).PropertyChanged += TradeUnit_PropertyChanged;
 
-                            PatternTreeUnitModel item = obj as PatternTreeUnitModel;
+                            PatternTreeUnitModel item = newItem as PatternTreeUnitModel;
                             // The goods collection and each goods already in it are hooked, so
                             // later goods additions and property changes reach the queues.
                             item.GoodsEx.CollectionChanged += TreeGoods_CollectionChanged;
@@ -574,12 +574,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     //清除所有关联的交易账户
-                    foreach (object obj in e.OldItems)
+                    foreach (object oldItem in e.OldItems)
                     {
-                        if (obj is PatternTreeUnitModel)
+                        if (oldItem is PatternTreeUnitModel)
                         {
-                            (obj as PatternTreeUnitModel).PropertyChanged -= TradeUnit_PropertyChanged;
-                            (obj as PatternTreeUnitModel).GoodsEx.CollectionChanged -= TreeGoods_CollectionChanged;
+                            (oldItem as PatternTreeUnitModel).PropertyChanged -= TradeUnit_PropertyChanged;
+                            (oldItem as PatternTreeUnitModel).GoodsEx.CollectionChanged -= TreeGoods_CollectionChanged;
                         }
                     }
                     break;
@@ -609,21 +609,21 @@ namespace BriviVik.Modules.TradeUnit.Views
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    foreach (object obj in e.NewItems)
+                    foreach (object newItem in e.NewItems)
                     {
-                        if (obj is PatternTreeGoodsModel)
+                        if (newItem is PatternTreeGoodsModel)
                         {
-                            (obj as PatternTreeGoodsModel).PropertyChanged += TradeGoods_PropertyChanged;
+                            (newItem as PatternTreeGoodsModel).PropertyChanged += TradeGoods_PropertyChanged;
                         }
                     }
 
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (object obj in e.OldItems)
+                    foreach (object oldItem in e.OldItems)
                     {
-                        if (obj is PatternTreeGoodsModel)
+                        if (oldItem is PatternTreeGoodsModel)
                         {
-                            (obj as PatternTreeGoodsModel).PropertyChanged -= TradeGoods_PropertyChanged;
+                            (oldItem as PatternTreeGoodsModel).PropertyChanged -= TradeGoods_PropertyChanged;
                         }
                     }
                     break;
@@ -1138,11 +1138,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     //添加所有标记交易单元
-                    foreach (object obj in e.NewItems)
+                    foreach (object newItem in e.NewItems)
                     {
-                        if (obj is PatternTreeUnitModel)
+                        if (newItem is PatternTreeUnitModel)
                         {
-                            PatternTreeUnitModel item = obj as PatternTreeUnitModel;
+                            PatternTreeUnitModel item = newItem as PatternTreeUnitModel;
                             if (!htCacheTreeListNode.ContainsKey(item.ID))
                             {
                                 //第一级树形节点，加入到树形列表
@@ -1195,11 +1195,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (object obj in e.OldItems)
+                    foreach (object oldItem in e.OldItems)
                     {
-                        if (obj is PatternTreeUnitModel)
+                        if (oldItem is PatternTreeUnitModel)
                         {
-                            PatternTreeUnitModel item = obj as PatternTreeUnitModel;
+                            PatternTreeUnitModel item = oldItem as PatternTreeUnitModel;
                             if (htCacheTreeListNode.ContainsKey(item.ID))
                             {
                                 TreeUnitListNodeInfo nodeInfo = htCacheTreeListNode[item.ID];
@@ -1223,10 +1223,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         item.Data.PropertyChanged -= TradeUnit_PropertyChanged;
                         item.Data.GoodsEx.CollectionChanged -= TreeGoods_CollectionChanged;
-                        foreach (PatternUnitMainCS.TreeGoodsListNodeInfo item2 in item.Childs.ReadChildList())
+                        foreach (PatternUnitMainCS.TreeGoodsListNodeInfo goodsInfo in item.Childs.ReadChildList())
                         {
-                            item2.Data.PropertyChanged -= TradeGoods_PropertyChanged;
-                            item2.Node = null;
+                            goodsInfo.Data.PropertyChanged -= TradeGoods_PropertyChanged;
+                            goodsInfo.Node = null;
                         }
                         item.Node = null;
                     }
@@ -1246,11 +1246,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    foreach (object obj in e.NewItems)
+                    foreach (object newItem in e.NewItems)
                     {
-                        if (obj is PatternTreeGoodsModel)
+                        if (newItem is PatternTreeGoodsModel)
                         {
-                            PatternTreeGoodsModel goods = obj as PatternTreeGoodsModel;
+                            PatternTreeGoodsModel goods = newItem as PatternTreeGoodsModel;
                             if (htCacheTreeListNode.ContainsKey(goods.DataObject.ID))
                             {
                                 TreeUnitListNodeInfo parent = htCacheTreeListNode[goods.DataObject.ID];
@@ -1292,11 +1292,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (object obj in e.OldItems)
+                    foreach (object oldItem in e.OldItems)
                     {
-                        if (obj is PatternTreeGoodsModel)
+                        if (oldItem is PatternTreeGoodsModel)
                         {
-                            PatternTreeGoodsModel goods = obj as PatternTreeGoodsModel;
+                            PatternTreeGoodsModel goods = oldItem as PatternTreeGoodsModel;
                             if (htCacheTreeListNode.ContainsKey(goods.DataObject.ID))
                             {
                                 TreeUnitListNodeInfo parent = htCacheTreeListNode[goods.DataObject.ID];

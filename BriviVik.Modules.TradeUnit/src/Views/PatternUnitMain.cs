@@ -700,11 +700,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        foreach (var obj in e.NewItems)
+                        foreach (var newItem in e.NewItems)
                         {
-                            if (obj is PatternTreeUnitModel)
+                            if (newItem is PatternTreeUnitModel)
                             {
-                                var unit = obj as PatternTreeUnitModel;
+                                var unit = newItem as PatternTreeUnitModel;
                                 if(isUnitFiltEnable(unit))
                                 {
                                     BindUnits.Add(unit);
@@ -716,11 +716,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
                     {
-                        foreach (var obj in e.OldItems)
+                        foreach (var oldItem in e.OldItems)
                         {
-                            if (obj is PatternTreeUnitModel)
+                            if (oldItem is PatternTreeUnitModel)
                             {
-                                var unit = obj as PatternTreeUnitModel;
+                                var unit = oldItem as PatternTreeUnitModel;
                                 BindUnits.Remove(unit);
                             }
                         }
@@ -757,13 +757,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        foreach (var obj in e.NewItems)
+                        foreach (var newItem in e.NewItems)
                         {
-                            if (obj is PatternTreeUnitModel)
+                            if (newItem is PatternTreeUnitModel)
                             {
                                 //註冊事件
-                                ((obj as PatternTreeUnitModel)).PropertyChanged += TradeUnit_PropertyChanged;
-                                var unit = obj as PatternTreeUnitModel;
+                                ((newItem as PatternTreeUnitModel)).PropertyChanged += TradeUnit_PropertyChanged;
+                                var unit = newItem as PatternTreeUnitModel;
                                 unit.Goods.CollectionChanged += TreeGoods_CollectionChanged;
                                 foreach (var goods in unit.Goods)
                                 {
@@ -776,14 +776,14 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
                     {
-                        foreach (var obj in e.OldItems)
+                        foreach (var oldItem in e.OldItems)
                         {
-                            if (obj is PatternTreeUnitModel)
+                            if (oldItem is PatternTreeUnitModel)
                             {
                                 //註銷事件
-                                ((obj as PatternTreeUnitModel)).PropertyChanged -= TradeUnit_PropertyChanged;
-                                (obj as PatternTreeUnitModel).Goods.CollectionChanged -= TreeGoods_CollectionChanged;
-                                foreach (var goods in (obj as PatternTreeUnitModel).Goods)
+                                ((oldItem as PatternTreeUnitModel)).PropertyChanged -= TradeUnit_PropertyChanged;
+                                (oldItem as PatternTreeUnitModel).Goods.CollectionChanged -= TreeGoods_CollectionChanged;
+                                foreach (var goods in (oldItem as PatternTreeUnitModel).Goods)
                                 {
                                     goods.PropertyChanged -= TradeGoods_PropertyChanged;
                                 }
@@ -999,11 +999,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        foreach (var obj in e.NewItems)
+                        foreach (var newItem in e.NewItems)
                         {
-                            if (obj is PatternTreeUnitModel)
+                            if (newItem is PatternTreeUnitModel)
                             {
-                                var unit = obj as PatternTreeUnitModel;
+                                var unit = newItem as PatternTreeUnitModel;
 
                                 if (!htCacheTreeListNode.ContainsKey(unit.ID))
                                 {
@@ -1065,11 +1065,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
                     {
-                        foreach (var obj in e.OldItems)
+                        foreach (var oldItem in e.OldItems)
                         {
-                            if (obj is PatternTreeUnitModel)
+                            if (oldItem is PatternTreeUnitModel)
                             {
-                                var unit = obj as PatternTreeUnitModel;
+                                var unit = oldItem as PatternTreeUnitModel;
                                 if (htCacheTreeListNode.ContainsKey(unit.ID))
                                 {
                                     //先释放数据
@@ -1117,11 +1117,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        foreach (var obj in e.NewItems)
+                        foreach (var newItem in e.NewItems)
                         {
-                            if (obj is PatternTreeGoodsModel)
+                            if (newItem is PatternTreeGoodsModel)
                             {
-                                var goods = obj as PatternTreeGoodsModel;
+                                var goods = newItem as PatternTreeGoodsModel;
 
                                 if (htCacheTreeListNode.ContainsKey(goods.DataObject.ID))
                                 {
@@ -1166,11 +1166,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
                     {
-                        foreach (var obj in e.OldItems)
+                        foreach (var oldItem in e.OldItems)
                         {
-                            if (obj is PatternTreeGoodsModel)
+                            if (oldItem is PatternTreeGoodsModel)
                             {
-                                var goods = obj as PatternTreeGoodsModel;
+                                var goods = oldItem as PatternTreeGoodsModel;
                                 if (htCacheTreeListNode.ContainsKey(goods.DataObject.ID))
                                 {
                                     var unitCache = htCacheTreeListNode[goods.DataObject.ID];
@@ -1239,11 +1239,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        foreach (var obj in e.NewItems)
+                        foreach (var newItem in e.NewItems)
                         {
-                            if (obj is PatternTreeGoodsModel)
+                            if (newItem is PatternTreeGoodsModel)
                             {
-                                (obj as PatternTreeGoodsModel).PropertyChanged += TradeGoods_PropertyChanged;
+                                (newItem as PatternTreeGoodsModel).PropertyChanged += TradeGoods_PropertyChanged;
                             }
                         }
                     }
@@ -1251,11 +1251,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
                     {
-                        foreach (var obj in e.OldItems)
+                        foreach (var oldItem in e.OldItems)
                         {
-                            if (obj is PatternTreeGoodsModel)
+                            if (oldItem is PatternTreeGoodsModel)
                             {
-                                (obj as PatternTreeGoodsModel).PropertyChanged -= TradeGoods_PropertyChanged;
+                                (oldItem as PatternTreeGoodsModel).PropertyChanged -= TradeGoods_PropertyChanged;
                             }
                         }
                     }

@@ -2757,19 +2757,19 @@ namespace BriviVik.Modules.TradeUnit.Views
 			Parallel.ForEach(units, (unitItem) =>
 			{
 				List<CTacticSetting> fml = new List<CTacticSetting>();
-				foreach (TradeFormularModel item2 in unitItem.Formulars)
+				foreach (TradeFormularModel formular in unitItem.Formulars)
 				{
-					if (htCompiledUserTactics.ContainsKey(item2.TacticSetting.Master.NativeStrategyKey))
+					if (htCompiledUserTactics.ContainsKey(formular.TacticSetting.Master.NativeStrategyKey))
 					{
 						// A new setting is built from the compiled formula, and then any parameter
 						// whose name matches exactly (case-sensitive) gets the unit's saved value.
 						// Parameters the unit does not have keep their compiled defaults.
 						CTacticSetting newTacticSetting = new CTacticSetting(
-							htCompiledUserTactics[item2.TacticSetting.Master.NativeStrategyKey], true);
+							htCompiledUserTactics[formular.TacticSetting.Master.NativeStrategyKey], true);
 						//覆盖参数
 						foreach (CTacticsParameter param in newTacticSetting.Parameters)
 						{
-							CTacticsParameter newParam = item2.TacticSetting.Parameters.Find(
+							CTacticsParameter newParam = formular.TacticSetting.Parameters.Find(
 								c => { return string.Compare(c.Name, param.Name) == 0; });
 							if (newParam != null)
 							{
@@ -2782,7 +2782,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 					{
 						// A formula that is not compiled keeps the unit's existing setting
 						// unchanged.
-						fml.Add(item2.TacticSetting);
+						fml.Add(formular.TacticSetting);
 					}
 				}
 				m_ProgramTradeService.CoverTradeFormular(unitItem, fml);

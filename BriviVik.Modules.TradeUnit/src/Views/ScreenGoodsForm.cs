@@ -1224,22 +1224,22 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // Only Add and Remove keep the property subscriptions balanced. A Reset or
                     // Replace is logged and still queued, but no handlers are attached to or
                     // detached from the items it carries.
-                    foreach (var obj in e.NewItems)
+                    foreach (var newItem in e.NewItems)
                     {
-                        if (obj is StockTreeGoodsModel)
+                        if (newItem is StockTreeGoodsModel)
                         {
-                            (obj as StockTreeGoodsModel).PropertyChanged += TradeChild_PropertyChanged;
+                            (newItem as StockTreeGoodsModel).PropertyChanged += TradeChild_PropertyChanged;
                         }
                     }
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
 
-                    foreach (var obj in e.OldItems)
+                    foreach (var oldItem in e.OldItems)
                     {
-                        if (obj is StockTreeGoodsModel)
+                        if (oldItem is StockTreeGoodsModel)
                         {
-                            (obj as StockTreeGoodsModel).PropertyChanged -= TradeChild_PropertyChanged;
+                            (oldItem as StockTreeGoodsModel).PropertyChanged -= TradeChild_PropertyChanged;
                         }
                     }
                     break;
@@ -1262,11 +1262,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
 
-                    foreach (var obj in e.NewItems)
+                    foreach (var newItem in e.NewItems)
                     {
-                        if (obj is StockTreeGoodsModel)
+                        if (newItem is StockTreeGoodsModel)
                         {
-                            var model = obj as StockTreeGoodsModel;
+                            var model = newItem as StockTreeGoodsModel;
 
                             if (htCacheTreeListNode.ContainsKey(model.DataObject.RefUnitID))
                             {
@@ -1329,11 +1329,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
 
-                    foreach (var obj in e.OldItems)
+                    foreach (var oldItem in e.OldItems)
                     {
-                        if (obj is StockTreeGoodsModel)
+                        if (oldItem is StockTreeGoodsModel)
                         {
-                            var model = obj as StockTreeGoodsModel;
+                            var model = oldItem as StockTreeGoodsModel;
 
                             if (htCacheTreeListNode.ContainsKey(model.DataObject.RefUnitID))
                             {
@@ -1375,11 +1375,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    foreach (var obj in e.NewItems)
+                    foreach (var newItem in e.NewItems)
                     {
-                        if (obj is StockTreeGoodsModel)
+                        if (newItem is StockTreeGoodsModel)
                         {
-                            var model = obj as StockTreeGoodsModel;
+                            var model = newItem as StockTreeGoodsModel;
 
                             if (htCacheTreeListNode.ContainsKey(model.DataObject.RefUnitID))
                             {
@@ -1434,11 +1434,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
 
-                    foreach (var obj in e.OldItems)
+                    foreach (var oldItem in e.OldItems)
                     {
-                        if (obj is StockTreeGoodsModel)
+                        if (oldItem is StockTreeGoodsModel)
                         {
-                            var model = obj as StockTreeGoodsModel;
+                            var model = oldItem as StockTreeGoodsModel;
                             if (htCacheTreeListNode.ContainsKey(model.DataObject.RefUnitID))
                             {
                                 var rowParent = htCacheTreeListNode[model.DataObject.RefUnitID];
@@ -1685,22 +1685,22 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
 
-                    foreach (var obj in e.NewItems)
+                    foreach (var newItem in e.NewItems)
                     {
-                        if (obj is StockTreeTacticsGroupModel)
+                        if (newItem is StockTreeTacticsGroupModel)
                         {
-                            (obj as StockTreeTacticsGroupModel).PropertyChanged += Tactics_PropertyChanged;
+                            (newItem as StockTreeTacticsGroupModel).PropertyChanged += Tactics_PropertyChanged;
                         }
                     }
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
 
-                    foreach (var obj in e.OldItems)
+                    foreach (var oldItem in e.OldItems)
                     {
-                        if (obj is StockTreeTacticsGroupModel)
+                        if (oldItem is StockTreeTacticsGroupModel)
                         {
-                            (obj as StockTreeTacticsGroupModel).PropertyChanged -= Tactics_PropertyChanged;
+                            (oldItem as StockTreeTacticsGroupModel).PropertyChanged -= Tactics_PropertyChanged;
                         }
                     }
                     break;
@@ -1731,11 +1731,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 case NotifyCollectionChangedAction.Add:
 
-                    foreach (var obj in e.NewItems)
+                    foreach (var newItem in e.NewItems)
                     {
-                        if (obj is StockTreeTacticsGroupModel)
+                        if (newItem is StockTreeTacticsGroupModel)
                         {
-                            var model = (obj as StockTreeTacticsGroupModel);
+                            var model = (newItem as StockTreeTacticsGroupModel);
 
                             // Groups are keyed by TacticsGroup.Seq. A Seq that is already cached
                             // is ignored, so a duplicate Add makes no second root node.
@@ -1753,11 +1753,11 @@ namespace BriviVik.Modules.TradeUnit.Views
 
                 case NotifyCollectionChangedAction.Remove:
 
-                    foreach (var obj in e.OldItems)
+                    foreach (var oldItem in e.OldItems)
                     {
-                        if (obj is StockTreeTacticsGroupModel)
+                        if (oldItem is StockTreeTacticsGroupModel)
                         {
-                            var model = (obj as StockTreeTacticsGroupModel);
+                            var model = (oldItem as StockTreeTacticsGroupModel);
 
                             if (htCacheTacticGroupTreeListNode.ContainsKey(model.TacticsGroup.Seq))
                             {

@@ -320,13 +320,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         if (param.Name == item[1] && param.Desc == item[2] && param.DataTypeDesc == item[3])
                         {
-                            EParameterMotifyFlag flag;
+                            EParameterMotifyFlag motifyFlag;
                             // An option text that does not parse leaves the existing flag in
                             // place. The flag is still applied when the value is later rejected by
                             // the Enums check.
-                            if (Enum.TryParse(item[5], out flag))
+                            if (Enum.TryParse(item[5], out motifyFlag))
                             {
-                                param.MotifyFlag = flag;
+                                param.MotifyFlag = motifyFlag;
                             }
 
 

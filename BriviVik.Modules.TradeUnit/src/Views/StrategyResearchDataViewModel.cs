@@ -503,9 +503,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     InternalCreate(_ViewModel, htAllNameUnits, sPrompt);
                 }
-                catch (Exception ex1)
+                catch (Exception ex)
                 {
-                    Logger.Error("StrategyResearchDataViewModel.BatchNewResearchUnit_Executed 发生异常:", ex1);
+                    Logger.Error("StrategyResearchDataViewModel.BatchNewResearchUnit_Executed 发生异常:", ex);
                 }
                 finally
                 {
@@ -5293,7 +5293,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
 
-            int num = ucSelectView.Num;
+            int limitCount = ucSelectView.Num;
             string resultDir = ucSelectView.ResultDir;
             StrategyResearchDataViewModel viewModel = null;
             // The success message names the directory unless a view is the target, in which case
@@ -5345,7 +5345,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     // context, so the import and file writes below stay on it.
                     var task = Task.Run(() =>
                     {
-                        return ResearchService.GetSummaryParams(StrategyResearchModel, unit, num, out lsReportParams);
+                        return ResearchService.GetSummaryParams(StrategyResearchModel, unit, limitCount, out lsReportParams);
                     });
                     var ret = await task;
                     if (!ret.Succcess)
@@ -5353,9 +5353,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                         errors.Add(ret.note);
                         continue;
                     }
-                    // At most num results are exported per unit, fewer if the query returned
+                    // At most limitCount results are exported per unit, fewer if the query returned
                     // fewer.
-                    for (int i = 0; i < Math.Min(lsReportParams.Count, num); i++)
+                    for (int i = 0; i < Math.Min(lsReportParams.Count, limitCount); i++)
                     {
                         var lstParams = lsReportParams[i];//第i个优化结果
                         // The list is cleared for each result so every exported unit carries only

@@ -964,15 +964,15 @@ namespace BriviVik.Modules.TradeUnit.Views
                         InvestorAccountID readAccount = null;
                         while (!strReader.EndOfStream)
                         {
-                            string[] array = strReader.ReadLine().Split(',');
+                            string[] columns = strReader.ReadLine().Split(',');
                             // Rows with fewer than four fields, an empty account or unit, or a
                             // multiplier that cannot be parsed are skipped without a message.
-                            if (array.Length < 4 || string.IsNullOrEmpty(array[0]) || string.IsNullOrEmpty(array[2]) || !double.TryParse(array[3], out rate))
+                            if (columns.Length < 4 || string.IsNullOrEmpty(columns[0]) || string.IsNullOrEmpty(columns[2]) || !double.TryParse(columns[3], out rate))
                             {
                                 continue;
                             }
-                            string accountDesc = array[0];
-                            UnitNameBaseModel tmpUnitModel = new UnitNameBaseModel(array[1], array[2]);
+                            string accountDesc = columns[0];
+                            UnitNameBaseModel tmpUnitModel = new UnitNameBaseModel(columns[1], columns[2]);
                             // Rows for the base or virtual account only update the matching base
                             // unit's multiplier and never add a trade row.
                             if (string.Compare("基准账户", accountDesc) == 0 || string.Compare("虚拟账户", accountDesc) == 0)
