@@ -759,10 +759,10 @@ namespace BriviVik.Modules.KChart.Services
                     if (strategyPlotKLineDic.ContainsKey(strategy.Key))
                     {
                         var l = strategyPlotKLineDic[strategy.Key];
-                        var b = l.Find(c => c.LayerIndex == strategy.Value.LayerIndex);
-                        if (b != null)
+                        var existing = l.Find(c => c.LayerIndex == strategy.Value.LayerIndex);
+                        if (existing != null)
                         {
-                            b.KLineList.AddRange(strategy.Value.KLineList);
+                            existing.KLineList.AddRange(strategy.Value.KLineList);
                         }
                         else
                         {

@@ -80,8 +80,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     ebi.ForeColor = foreColorEx;
                     ebi.PressBackColor = backColorEx;
                     ebi.PressForeColor = checkedForeColor;
-                    foreach (BarItemBase item2 in item.Items)
-                        SetBarItem(item2);
+                    foreach (BarItemBase childItem in item.Items)
+                        SetBarItem(childItem);
                 }
                 item.BorderWidth = 0;
                 // Hover background equals the normal background so only the text colour changes on

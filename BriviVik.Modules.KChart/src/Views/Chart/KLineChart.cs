@@ -2799,17 +2799,17 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private string GetCodeNameWithMark(object codeId)
         {
-            string text = string.Empty;
+            string codeName = string.Empty;
             // Only a boxed long is treated as a contract id. Any other type, or null, yields an
             // empty string. A contract with no property entity still yields the mark star alone.
             if (codeId is long lValue)
             {
                 var contractPropertyEntity = DataManager.Instance.DataCenter.ContractPropertyData.GetContractPropertyEntity(lValue, true, false);
                 string strStar = CodeMarkHelper.GetMarkStarStr(lValue);
-                text = $"{contractPropertyEntity?.StrSymbolName}{strStar}";
+                codeName = $"{contractPropertyEntity?.StrSymbolName}{strStar}";
 
             }
-            return text;
+            return codeName;
         }
 
       
@@ -4350,30 +4350,30 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private void ReadExtensionMarkDataTips(string indicatorCode, BaseShape shape, object shapevalue, ref List<IndexTooltip> tooltipList)
         {
-            var list = shapevalue as List<ExtensionMarkData>;
-            foreach (var item in list)
+            var markDatas = shapevalue as List<ExtensionMarkData>;
+            foreach (var item in markDatas)
             {
                 if (!item.IsExportTip)
                 {
                     continue;//不需要再弹出提示窗中显示
                 }
-                string text = string.Format("{0}  {1}", item.TipText, item.FormatingText);
+                string tipText = string.Format("{0}  {1}", item.TipText, item.FormatingText);
                 // Top and bottom marks show as "True" and "False" and replace the tip and
                 // formatted text.
                 switch (item.MarkType)
                 {
                     case MarkStyle.MarkTop:
-                        text = bool.TrueString;
+                        tipText = bool.TrueString;
                         break;
                     case MarkStyle.DownArrow:
-                        text = bool.FalseString;
+                        tipText = bool.FalseString;
                         break;
                 }
 
                 var tip = new IndexTooltip
                 {
                     ShapeID = shape.Title,
-                    Value = text,
+                    Value = tipText,
                     Code = indicatorCode
                 };
                 tooltipList.Add(tip);

@@ -268,11 +268,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     return;
                 }
                 // The tooltip shows the full Info text, while the cell shows FormatInfo.
-                string text = item.Info;
+                string tipText = item.Info;
 
                 // The row handle is the tooltip's identity object. Moving within one row keeps the
                 // tooltip; moving to another row replaces it.
-                toolTipInfo = new ToolTipControlInfo(info.RowHandle, text);
+                toolTipInfo = new ToolTipControlInfo(info.RowHandle, tipText);
             }
 
             // Leaving e.Info unset shows no tooltip.

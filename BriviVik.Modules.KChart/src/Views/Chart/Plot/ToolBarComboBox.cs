@@ -128,21 +128,21 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
             this.GetItemTextFunc = func;
 
             this.Items.Clear();
-            foreach (object obj in aryItems)
+            foreach (object item in aryItems)
             {
-                this.Items.Add(obj);
+                this.Items.Add(item);
             }
         }
 
-        private string getItemText(object obj)
+        private string getItemText(object item)
         {
             if (this.GetItemTextFunc != null)
             {
-                return this.GetItemTextFunc(obj);
+                return this.GetItemTextFunc(item);
             }
             else
             {
-                return obj.ToString();
+                return item.ToString();
             }
         }
 
@@ -177,9 +177,9 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
             if (string.IsNullOrEmpty(currentText))
             {
                 this.BeginUpdate();
-                foreach (object obj in aryItems)
+                foreach (object item in aryItems)
                 {
-                    this.Items.Add(obj);
+                    this.Items.Add(item);
                 }
                 this.EndUpdate();
             }
@@ -187,13 +187,13 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
             {
                 string lowerText = currentText.ToLower();
 
-                foreach (object obj in aryItems)
+                foreach (object item in aryItems)
                 {
-                    string text = getItemText(obj);
+                    string itemText = getItemText(item);
 
-                    if (text.Contains(currentText) || (ChineseSpellEvent!= null && ChineseSpellEvent(text).ToLower().Contains(lowerText)))
+                    if (itemText.Contains(currentText) || (ChineseSpellEvent!= null && ChineseSpellEvent(itemText).ToLower().Contains(lowerText)))
                     {
-                        this.Items.Add(obj);
+                        this.Items.Add(item);
                     }
                 }
             }

@@ -215,11 +215,11 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
         private void RenderArrow(Graphics g, Rectangle dropDownRect, ArrowDirection direction, Brush upDownArrowBrush)
         {
             Point point = new Point(dropDownRect.Left + dropDownRect.Width / 2, dropDownRect.Top + dropDownRect.Height / 2);
-            Point[] array = null;
+            Point[] arrowPoints = null;
             switch (direction)
             {
                 case ArrowDirection.Left:
-                    array = new Point[]
+                    arrowPoints = new Point[]
 					{
 						new Point(point.X + 2, point.Y - 3),
 						new Point(point.X + 2, point.Y + 3),
@@ -227,7 +227,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
 					};
                     break;
                 case ArrowDirection.Up:
-                    array = new Point[]
+                    arrowPoints = new Point[]
 					{
 						new Point(point.X - 3, point.Y + 1),
 						new Point(point.X + 3, point.Y + 1),
@@ -235,7 +235,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
 					};
                     break;
                 case ArrowDirection.Right:
-                    array = new Point[]
+                    arrowPoints = new Point[]
 					{
 						new Point(point.X - 2, point.Y - 3),
 						new Point(point.X - 2, point.Y + 3),
@@ -243,7 +243,7 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
 					};
                     break;
                 default:
-                    array = new Point[]
+                    arrowPoints = new Point[]
 					{
 						new Point(point.X - 3, point.Y - 2),
 						new Point(point.X + 3, point.Y - 2),
@@ -251,10 +251,10 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
 					};
                     break;
             }
-            g.FillPolygon(upDownArrowBrush, array);
+            g.FillPolygon(upDownArrowBrush, arrowPoints);
             using (Pen pen = new Pen(this.upDownArrowColor, 1f))
             {
-                g.DrawPolygon(pen, array);
+                g.DrawPolygon(pen, arrowPoints);
             }
         }
 
