@@ -427,7 +427,7 @@ namespace BriviVik.Modules.KChart.Views
             m_NoneAlgoBM?.Dispose();
         }
 
-        private void OnDataChanged(int flag)
+        private void OnDataChanged(int changeFlags)
         {
             // 设计器模式下 ViewModel还未实例化对象 授权不足时 服务也无法打开
             if (ViewModel == null) { return; }
@@ -435,7 +435,7 @@ namespace BriviVik.Modules.KChart.Views
             // if it was already built; otherwise its first load picks up the current values
             // anyway. The loaded flag is cleared around the refresh so handlers that check it do
             // not write the reset values back into the view model.
-            if ((flag & (1 << 0)) == (1 << 0) && m_flages.DataRangePageLoaded) // 数据范围 高级设置切换
+            if ((changeFlags & (1 << 0)) == (1 << 0) && m_flages.DataRangePageLoaded) // 数据范围 高级设置切换
             {
                 m_flages.DataRangePageLoaded = false;
                 ResetRadioButtons();
@@ -445,7 +445,7 @@ namespace BriviVik.Modules.KChart.Views
             // Bit 1 means the current instrument's trade setting object was replaced. Only the
             // binding source is re-pointed. The bindings added in LoadPageTrade stay attached and
             // pick up the new object, so they are not added a second time.
-            if ((flag & (1 << 1)) == (1 << 1) && m_flages.TradePageLoaded) // 当前商品手续费切换
+            if ((changeFlags & (1 << 1)) == (1 << 1) && m_flages.TradePageLoaded) // 当前商品手续费切换
             {
                 m_flages.TradePageLoaded = false;
                 m_tradeBS.DataSource = ViewModel.TradeSettingViewModel.TradeSetting;
@@ -455,7 +455,7 @@ namespace BriviVik.Modules.KChart.Views
             // Bit 2 covers the order, algorithm, ignore, extra and unit-trade settings, which are
             // swapped together. A flag value with several bits set, for example 0b101, refreshes
             // both the data range page and this page in one call.
-            if ((flag & (1 << 2)) == (1 << 2) && m_flages.DelegatePageLoaded) // 报单参数 程序化交易切换
+            if ((changeFlags & (1 << 2)) == (1 << 2) && m_flages.DelegatePageLoaded) // 报单参数 程序化交易切换
             {
                 // The page is marked as not loaded while its sources are swapped, so image and
                 // radio-button resets run without the page reacting as if the user had made the

@@ -201,81 +201,81 @@ namespace BriviVik.Modules.KChart.Views
                         // The value is read from the sender, the sub-object that raised the event,
                         // not from the current model. This only works while the sender has the
                         // declared type.
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.DataRangeSetting, obj);
+                            prop.SetValue(model.DataRangeSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.DataRange:
                     prop = typeof(DataRange).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.DataRangeSetting.DataRange, obj);
+                            prop.SetValue(model.DataRangeSetting.DataRange, value);
                     }
                     break;
                 case EGoodsSettingChangeType.DataSetting:
                     prop = typeof(KChartGoodsDataSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.KChartGoodsDataSetting, obj);
+                            prop.SetValue(model.KChartGoodsDataSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.TradeSetting:
                     prop = typeof(GoodsTradeSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.TradeSetting, obj);
+                            prop.SetValue(model.TradeSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.AimSetting:
                     prop = typeof(GoodsTradeAimSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.AimSetting, obj);
+                            prop.SetValue(model.AimSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.DelegateSetting:
                     prop = typeof(GoodsDelegateSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.DelegateSetting, obj);
+                            prop.SetValue(model.DelegateSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.MappingSetting:
                     prop = typeof(GoodsMappingSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.MappingSetting, obj);
+                            prop.SetValue(model.MappingSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.GoodsLineSetting:
                     prop = typeof(GoodsLineSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.GoodsLineSetting, obj);
+                            prop.SetValue(model.GoodsLineSetting, value);
                     }
                     break;
                 case EGoodsSettingChangeType.AlgoTradeSetting:
                     prop = typeof(GoodsAlgorithmTradeSetting).GetProperty(changName);
                     if (prop != null && prop.CanWrite)
                     {
-                        object obj = prop.GetValue(changeObj);
+                        object value = prop.GetValue(changeObj);
                         foreach (var model in modelList)
-                            prop.SetValue(model.AlgoTradeSetting, obj);
+                            prop.SetValue(model.AlgoTradeSetting, value);
                     }
                     break;
             }

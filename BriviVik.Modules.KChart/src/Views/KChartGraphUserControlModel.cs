@@ -2265,15 +2265,15 @@ namespace BriviVik.Modules.KChart.Views
             }
             this.m_ViewActionQueue.Enqueue(() =>
                 {
-                    bool b = IsStartEnable();
+                    bool startEnable = IsStartEnable();
 
                     // The EndsWith checks stop the title from being rewritten when the suffix
                     // already matches the state.
-                    if (!m_window.Text.EndsWith("(已启动)") && b)
+                    if (!m_window.Text.EndsWith("(已启动)") && startEnable)
                     {
                         m_window.Text = string.Format("{0}{1}", this.Title, " (已启动)");
                     }
-                    else if (!m_window.Text.EndsWith("(未启动)") && !b)
+                    else if (!m_window.Text.EndsWith("(未启动)") && !startEnable)
                     {
                         m_window.Text = string.Format("{0}{1}", this.Title, " (未启动)");
                     }

@@ -483,20 +483,20 @@
               this.tlpTradeSide.ColumnStyles[1].Width = 250;
               foreach (var item in this.cacheSideParamControlDic)
               {
-                  foreach (var item1 in item.Value)
+                  foreach (var control in item.Value)
                   {
-                      if (item1 is RadioButton radioBtn)
+                      if (control is RadioButton radioBtn)
                       {
                           // Handlers and Tags are removed before the controls are cleared, so
                           // discarded controls can no longer write into parameters.
                           radioBtn.CheckedChanged -= RadioButton_CheckedChanged;
   
                       }
-                      else if (item1 is LinkLabel lbl)
+                      else if (control is LinkLabel lbl)
                       {
                           lbl.Click -= Lbl_Click;
                       }
-                      item1.Tag = null;
+                      control.Tag = null;
                   }
               }
               this.cacheSideParamControlDic.Clear();
@@ -1126,15 +1126,15 @@
               var presentation = gvParams.GetFocusedRow() as CTacticsParameter;
               if (presentation == null)
                   return;
-              var text = sender as TextEdit;
-              if (text == null)
+              var textEdit = sender as TextEdit;
+              if (textEdit == null)
                   return;
               // Input is normalized for the parameter's data type. Writing the normalized text
               // back raises EditValueChanged again.
-              var value = COptimizeParameter.GetValueWithDataType(text.EditValue as string, presentation.DataType);
-              if (!value.Equals(text.EditValue as string))
+              var value = COptimizeParameter.GetValueWithDataType(textEdit.EditValue as string, presentation.DataType);
+              if (!value.Equals(textEdit.EditValue as string))
               {
-                  text.EditValue = value;
+                  textEdit.EditValue = value;
               }
               presentation.Value = value;
           }

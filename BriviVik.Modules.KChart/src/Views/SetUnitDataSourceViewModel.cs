@@ -625,10 +625,10 @@ namespace BriviVik.Modules.KChart.Views
                 // matches what the user sees.
                 DataRangeSettingViewModel.DataRangeSetting.SampleSettingToDataRange(true);
                 //周期和范围
-                EDataRangeCopyFlag flag = EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range;
+                EDataRangeCopyFlag copyFlag = EDataRangeCopyFlag.Term | EDataRangeCopyFlag.Range;
                 foreach (GoodsSettingModel item in GoodsItems)
                 {
-                    item.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, flag);
+                    item.DataRangeSetting.DataRange.CopyFrom(DataRangeSettingViewModel.DataRangeSetting.DataRange, copyFlag);
                     item.KChartGoodsDataSetting.CopyFrom(DataRangeSettingViewModel.KChartGoodsDataSetting, true);
                     item.RaisTermChanged();
                 }

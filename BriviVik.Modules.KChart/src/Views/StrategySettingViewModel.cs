@@ -908,14 +908,14 @@ namespace BriviVik.Modules.KChart.Views
         {
             // Only a selection passed as IList<object> is accepted; any other argument leaves
             // SelectedTactics unchanged, and items that are not CTacticSetting are skipped.
-            IList<object> list = obj as IList<object>;
-            if (list == null)
+            IList<object> selectedItems = obj as IList<object>;
+            if (selectedItems == null)
             {
                 return;
             }
 
             this.SelectedTactics.Clear();
-            foreach (object element in list)
+            foreach (object element in selectedItems)
             {
                 CTacticSetting model = element as CTacticSetting;
                 if (model != null)
