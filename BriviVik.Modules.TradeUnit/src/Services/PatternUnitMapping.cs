@@ -606,14 +606,14 @@ namespace BriviVik.Modules.TradeUnit.Services
             // The layer index from the engine is compared with goods IDs, which for formula
             // contracts are their LayerIds.
             var codeseq = (int)tradeUnitSignalBlink.LayerIndex;
-            string str = string.Empty;
+            string goodsDesc = string.Empty;
 
             if (Main.GoodsID == codeseq)
             {
-                str = Main.GoodsCode + "_" + Main.TermDesc;
+                goodsDesc = Main.GoodsCode + "_" + Main.TermDesc;
                 ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Commonly,
                                           string.Format("模式单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！",
-                                                        DataObject.ShowName, str,
+                                                        DataObject.ShowName, goodsDesc,
                                                         ClientUtils.LongDateToDateTimeWithMS(
                                                             tradeUnitSignalBlink.GeneratedTime)));
             }
@@ -625,10 +625,10 @@ namespace BriviVik.Modules.TradeUnit.Services
                 {
                     return;
                 }
-                str = treegoodsmodel.GoodsCode + "_" + treegoodsmodel.TermDesc;
+                goodsDesc = treegoodsmodel.GoodsCode + "_" + treegoodsmodel.TermDesc;
                 ClientMessage.ShowMessage(string.Empty, ENotifyMsgType.G_MSG_PROGRAM_TRADE, ENotifyMsgLevel.Commonly,
                                           string.Format("模式单元: {0}, 合约:{1}, 时间:{2:yyyy/MM/dd HH:mm:ss.fff} 发生信号闪烁！", DataObject.ShowName, 
-                                          str, ClientUtils.LongDateToDateTimeWithMS(tradeUnitSignalBlink.GeneratedTime)));
+                                          goodsDesc, ClientUtils.LongDateToDateTimeWithMS(tradeUnitSignalBlink.GeneratedTime)));
             }
 
         }

@@ -138,26 +138,26 @@ namespace BriviVik.Modules.TradeUnit.Views
         private string GetPositionInfo(TradeUnitOrderConfirmModel orderConfirmModel)
         {
             // Default shown when account or tick data is missing: net 0, long 0, short 0.
-            string str = "0(0/0)";
+            string positionInfo = "0(0/0)";
 
             if (tradeAccId == null || tickEntity == null)
-                return str;
+                return positionInfo;
 
             var poz = DataManager.Instance.DataCenter.PsData.GetPositionSize(tradeAccId, tickEntity.CodeID);
             if (poz != null)
-                str = string.Format("{0}({1}/{2})", poz.NetPosition, poz.LongTotal, poz.ShortTotal);
-            return str;
+                positionInfo = string.Format("{0}({1}/{2})", poz.NetPosition, poz.LongTotal, poz.ShortTotal);
+            return positionInfo;
         }
 
         private string GetBidAskInfo(TradeUnitOrderConfirmModel orderConfirmModel)
         {
-            string str = string.Empty;
+            string bidAskInfo = string.Empty;
             if (tickEntity == null)
-                return str;
+                return bidAskInfo;
 
             // Format is bid(bidVol)/ask(askVol) of the top level, e.g. 3500(10)/3501(8).
-            str = string.Format("{0}({1})/{2}({3})", tickEntity.Bid0, tickEntity.BidVol0, tickEntity.Ask0, tickEntity.AskVol0);
-            return str;
+            bidAskInfo = string.Format("{0}({1})/{2}({3})", tickEntity.Bid0, tickEntity.BidVol0, tickEntity.Ask0, tickEntity.AskVol0);
+            return bidAskInfo;
         }
 
         /// <summary>

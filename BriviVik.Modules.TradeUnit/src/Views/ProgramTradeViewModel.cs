@@ -4559,36 +4559,36 @@ namespace BriviVik.Modules.TradeUnit.Views
                             var lsNewTactics = _ViewModel.GetTactics();
                             if (!_ViewModel.EnableSplitUnit)
                             {
-                                string str = _ViewModel.StrPreFix;
+                                string groupName = _ViewModel.StrPreFix;
                                 if (!_ViewModel.CustEditedPreFix)
                                 {
                                     // Unless the user edited the prefix, the group name is derived
                                     // from the master codes of all chosen strategies. All of them
                                     // land in one unit under that name.
-                                    str = TradeUnitModel.GetUnitNameByTactics(lsNewTactics.Select(c => c.Master.Code).ToList());
+                                    groupName = TradeUnitModel.GetUnitNameByTactics(lsNewTactics.Select(c => c.Master.Code).ToList());
                                 }
 
                                 if (listNewPlate.Count < 1)
                                 {
                                     string unit_name = String.Empty;
-                                    if (String.IsNullOrEmpty(str))
+                                    if (String.IsNullOrEmpty(groupName))
                                     {
                                         unit_name = this.m_ProgramTradeService.NewTradeUnitName();
                                     }
                                     else
                                     {
-                                        unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(str);
+                                        unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(groupName);
                                     }
 
-                                    var newUnit = this.m_ProgramTradeService.CreateTradeUnit(str, unit_name);
-                                    newUnit.GroupName = str;
+                                    var newUnit = this.m_ProgramTradeService.CreateTradeUnit(groupName, unit_name);
+                                    newUnit.GroupName = groupName;
                                     this.m_ProgramTradeService.AppendTradeFormulaItems(newUnit, lsNewTactics);
                                     PushProgressInfo(tradeUnitProgressInfo);
                                     return;
                                 }
                                 else
                                 {
-                                    BatchNewUnitWithPlate(str, listNewPlate, htAllNameUnits , sPrompt, _ViewModel.NewUnitFlag, lsNewTactics);
+                                    BatchNewUnitWithPlate(groupName, listNewPlate, htAllNameUnits , sPrompt, _ViewModel.NewUnitFlag, lsNewTactics);
                                 }
                             }
                             else
@@ -4598,25 +4598,25 @@ namespace BriviVik.Modules.TradeUnit.Views
                                 // group. Otherwise each strategy's master code becomes its group.
                                 foreach (var tactic in lsNewTactics)
                                 {
-                                    string str = _ViewModel.StrPreFix;
+                                    string groupName = _ViewModel.StrPreFix;
                                     if (!_ViewModel.CustEditedPreFix)
                                     {
-                                        str = tactic.Master.Code;
+                                        groupName = tactic.Master.Code;
                                     }
                                     if (listNewPlate.Count < 1)
                                     {
                                         string unit_name = String.Empty;
-                                        if (String.IsNullOrEmpty(str))
+                                        if (String.IsNullOrEmpty(groupName))
                                         {
                                             unit_name = this.m_ProgramTradeService.NewTradeUnitName();
                                         }
                                         else
                                         {
-                                            unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(str);
+                                            unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(groupName);
                                         }
 
-                                        var newUnit = this.m_ProgramTradeService.CreateTradeUnit(str, unit_name);
-                                        newUnit.GroupName = str;
+                                        var newUnit = this.m_ProgramTradeService.CreateTradeUnit(groupName, unit_name);
+                                        newUnit.GroupName = groupName;
                                         this.m_ProgramTradeService.AppendTradeFormular(newUnit, tactic);
                                         PushProgressInfo(tradeUnitProgressInfo);
                                     }
@@ -4625,7 +4625,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                                         // The single strategy is wrapped in a list so the sector
                                         // builder attaches only that strategy to the units it
                                         // creates.
-                                        BatchNewUnitWithPlate(str, listNewPlate, htAllNameUnits, sPrompt, _ViewModel.NewUnitFlag, new List<CTacticSetting>{tactic});
+                                        BatchNewUnitWithPlate(groupName, listNewPlate, htAllNameUnits, sPrompt, _ViewModel.NewUnitFlag, new List<CTacticSetting>{tactic});
                                     }
                                 }
                             }
@@ -4660,64 +4660,64 @@ namespace BriviVik.Modules.TradeUnit.Views
                             var lsNewTactics = _ViewModel.GetTactics();
                             if (!_ViewModel.EnableSplitUnit)
                             {
-                                string str = _ViewModel.StrPreFix;
+                                string groupName = _ViewModel.StrPreFix;
                                 if (!_ViewModel.CustEditedPreFix)
                                 {
-                                    str = TradeUnitModel.GetUnitNameByTactics(lsNewTactics.Select(c=>c.Master.Code).ToList());
+                                    groupName = TradeUnitModel.GetUnitNameByTactics(lsNewTactics.Select(c=>c.Master.Code).ToList());
                                 }
 
                                 if (lsNewGoods.Count < 1)
                                 {
                                     string unit_name = String.Empty;
-                                    if (String.IsNullOrEmpty(str))
+                                    if (String.IsNullOrEmpty(groupName))
                                     {
                                         unit_name = this.m_ProgramTradeService.NewTradeUnitName();
                                     }
                                     else
                                     {
-                                        unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(str);
+                                        unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(groupName);
                                     }
 
-                                    TradeUnitModel temUnit = this.m_ProgramTradeService.CreateTradeUnit(str, unit_name);
-                                    temUnit.GroupName = str;
+                                    TradeUnitModel temUnit = this.m_ProgramTradeService.CreateTradeUnit(groupName, unit_name);
+                                    temUnit.GroupName = groupName;
                                     this.m_ProgramTradeService.AppendTradeFormulaItems(temUnit, lsNewTactics);
                                     PushProgressInfo(tradeUnitProgressInfo);
                                     return;
                                 }
                                 else
                                 {
-                                    BatchNewUnitGoods(str, lsNewGoods, htAllNameUnits, sPrompt, _ViewModel.NewUnitFlag, lsNewTactics);
+                                    BatchNewUnitGoods(groupName, lsNewGoods, htAllNameUnits, sPrompt, _ViewModel.NewUnitFlag, lsNewTactics);
                                 }
                             }
                             else
                             {
                                 foreach (var tactic in lsNewTactics)
                                 {
-                                    string str = _ViewModel.StrPreFix;
+                                    string groupName = _ViewModel.StrPreFix;
                                     if (!_ViewModel.CustEditedPreFix)
                                     {
-                                        str = tactic.Master.Code;
+                                        groupName = tactic.Master.Code;
                                     }
                                     if (lsNewGoods.Count < 1)
                                     {
                                         string unit_name = String.Empty;
-                                        if (String.IsNullOrEmpty(str))
+                                        if (String.IsNullOrEmpty(groupName))
                                         {
                                             unit_name = this.m_ProgramTradeService.NewTradeUnitName();
                                         }
                                         else
                                         {
-                                            unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(str);
+                                            unit_name = this.m_ProgramTradeService.NewTradeUnitNameWithGroup(groupName);
                                         }
 
-                                        var temUnit = this.m_ProgramTradeService.CreateTradeUnit(str, unit_name);
-                                        temUnit.GroupName = str;
+                                        var temUnit = this.m_ProgramTradeService.CreateTradeUnit(groupName, unit_name);
+                                        temUnit.GroupName = groupName;
                                         this.m_ProgramTradeService.AppendTradeFormular(temUnit, tactic);
                                         PushProgressInfo(tradeUnitProgressInfo);
                                     }
                                     else
                                     {
-                                        BatchNewUnitGoods(str, lsNewGoods, htAllNameUnits, sPrompt, _ViewModel.NewUnitFlag, new List<CTacticSetting>{tactic});
+                                        BatchNewUnitGoods(groupName, lsNewGoods, htAllNameUnits, sPrompt, _ViewModel.NewUnitFlag, new List<CTacticSetting>{tactic});
                                     }
                                 }
                             }

@@ -2092,16 +2092,16 @@ namespace BriviVik.Modules.TradeUnit.Views
                         // The replace runs on the tree node's GroupName, while the other modes
                         // work from DataObject. Every occurrence of the source text is replaced,
                         // and the match is case-sensitive.
-                        string str = item.GroupName.Replace(viewModel.ReplaceSrc, viewModel.ReplaceDest);
+                        string newGroupName = item.GroupName.Replace(viewModel.ReplaceSrc, viewModel.ReplaceDest);
                         //如果发生变化，修改单元名
-                        if (!string.IsNullOrEmpty(str) && !str.Equals(item.GroupName))
+                        if (!string.IsNullOrEmpty(newGroupName) && !newGroupName.Equals(item.GroupName))
                         {
-                            string new_filename = item.DataObject.GetFileNameWithNewGroup(str);
+                            string new_filename = item.DataObject.GetFileNameWithNewGroup(newGroupName);
                             if (string.Compare(item.DataObject.FileName, new_filename) != 0)
                             {
                                 WorkspaceIsChanged = true;
-                                new_filename = ResearchService.NewUnitNameWithGroup(StrategyResearchModel, str, item.DataObject.UnitName);
-                                ResearchService.UpdateUnitName(StrategyResearchModel, item.DataObject, str, new_filename);
+                                new_filename = ResearchService.NewUnitNameWithGroup(StrategyResearchModel, newGroupName, item.DataObject.UnitName);
+                                ResearchService.UpdateUnitName(StrategyResearchModel, item.DataObject, newGroupName, new_filename);
                             }
                         }
                     }

@@ -690,7 +690,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // With no units the loop runs zero times and an empty TradeUnits list is serialised.
             System.Threading.Tasks.Parallel.For(0, Threads, DoAction);
             CyvaNix.Log.Logger.Info("TradeUnit_TradeUnitSerializer Prepare...");
-            string str = BriviVik.Common.Serializer.XmlSerializer(new ZenleTec.Modules.Entities.TradeUnit.TradeUnitSerializer()
+            string settingsXml = BriviVik.Common.Serializer.XmlSerializer(new ZenleTec.Modules.Entities.TradeUnit.TradeUnitSerializer()
             {
                 Version = ZenleTec.Modules.Entities.TradeUnit.TradeUnitSerializer.UsedVersion.ToString(),
                 EnableQuoteEx = this.ViewModel.EnableQuoteEx,
@@ -700,7 +700,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                 TradingDayOption = this.ViewModel.GetTradingDayOption()
             });
             CyvaNix.Log.Logger.Info("TradeUnit_TradeUnitSerializer End");
-            return str;
+            return settingsXml;
         }
 
         public void LoadWorkspaceSetting(string settingsXml)
