@@ -77,8 +77,8 @@ namespace BriviVik.Modules.KChart
       // that names which case occurred.
       if (findModel == null || findModel.IsCompile == false)
       {
-        var str = code + " " + (findModel == null ? "公式获取失败" : "公式未编译");
-        CyvaNix.Common.ClientMessage.ShowMessage(BriviVik.Common.Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, str);
+        var message = code + " " + (findModel == null ? "公式获取失败" : "公式未编译");
+        CyvaNix.Common.ClientMessage.ShowMessage(BriviVik.Common.Resources.Prompt, torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Commonly, message);
         return false;
       }
       return true;

@@ -381,9 +381,9 @@ namespace BriviVik.Modules.KChart.Views
         {
             // Keys are copied first because deleting removes entries; off the UI thread the
             // removals are queued, so the map may not be empty when this returns.
-            foreach (var str in m_htIndicatorGraph.Keys.ToList())
+            foreach (var code in m_htIndicatorGraph.Keys.ToList())
             {
-                DeleteStrategy(str);
+                DeleteStrategy(code);
             }
         }
         public void DeleteStrategy(string code)

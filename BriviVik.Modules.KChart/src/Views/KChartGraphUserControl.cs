@@ -791,20 +791,20 @@ namespace BriviVik.Modules.KChart.Views
         /// </summary>
         private void refreshTemplateLinkMenu()
         {
-            string str = string.Empty;
+            string templateName = string.Empty;
             if (viewModel != null && !viewModel.TradeModel.IsEmptyTemplate()
                 && !string.IsNullOrEmpty(viewModel.CurCodeID.code))
             {
-                str = ServiceLocator.Current.GetInstance<IModuleService>().GetKChartTemplateName(viewModel.TradeModel.RelationItem.KChartTemplateId);
+                templateName = ServiceLocator.Current.GetInstance<IModuleService>().GetKChartTemplateName(viewModel.TradeModel.RelationItem.KChartTemplateId);
             }
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(templateName))
             {
                 miBtnSaveAutoRelation.Visible = false;
             }
             else
             {
                 miBtnSaveAutoRelation.Visible = true;
-                miBtnSaveAutoRelation.Text = "模板关联(" + str + ")";
+                miBtnSaveAutoRelation.Text = "模板关联(" + templateName + ")";
                 LoadTemplateLinkMenus(miBtnSaveAutoRelation.DropDownItems);
             }
         }

@@ -23,14 +23,14 @@ namespace BriviVik.Modules.KChart.Views
         {
 
             var key = new GoodsKey(codeID);
-            var str = string.Empty;
-            // str must start empty; only the lookup fills it, and it decides which value is
+            var errorText = string.Empty;
+            // errorText must start empty; only the lookup fills it, and it decides which value is
             // returned.
-            var name = GoodsPropertyService.Instance.GetCodeNameByCodeID(key, ref str);
+            var name = GoodsPropertyService.Instance.GetCodeNameByCodeID(key, ref errorText);
 
-            // A non-empty str means the lookup reported a problem, so the raw code is returned
+            // A non-empty errorText means the lookup reported a problem, so the raw code is returned
             // instead of a name that may not be usable.
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(errorText))
                 return name;
             else
                 return codeID.code;

@@ -4298,11 +4298,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
         private void ReadCommentaryTips(string indicatorCode, BaseShape shape, object shapevalue, ref List<IndexTooltip> tooltipList)
         {
             var commentaryData = shapevalue as ExtensionCommentaryData;
-            foreach (string str in commentaryData.Commentaries)
+            foreach (string commentary in commentaryData.Commentaries)
             {
                 tooltipList.Add(new IndexTooltip
                 {
-                    ShapeID = "#:" + str,
+                    ShapeID = "#:" + commentary,
                     Code = indicatorCode,
                 });
             }

@@ -2408,10 +2408,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
         public void CheckGroupMenuItem(object checkedItem, ToolStripItemCollection groupMenuItems)
         {
             // The collection is copied to an array so it can be passed as IEnumerable<object>.
-            ToolStripItem[] arr = new ToolStripItem[groupMenuItems.Count];
-            groupMenuItems.CopyTo(arr, 0);
+            ToolStripItem[] menuItems = new ToolStripItem[groupMenuItems.Count];
+            groupMenuItems.CopyTo(menuItems, 0);
 
-            CheckGroupMenuItem(checkedItem, arr);
+            CheckGroupMenuItem(checkedItem, menuItems);
         }
 
         private void VolumeTypeShow(EShowVolumeType volumeType)
@@ -2425,10 +2425,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
             // Only the first Sub div is changed, which is the volume div created in
             // InitCreateChart.
-            var dic = TradeChart.DicChartDiv.Values.Where(it => it.DivType == ChartDivType.ValueAmount);
-            if (dic != null && dic.Count() > 0)
+            var volumeDivs = TradeChart.DicChartDiv.Values.Where(it => it.DivType == ChartDivType.ValueAmount);
+            if (volumeDivs != null && volumeDivs.Count() > 0)
             {
-                var item = dic.FirstOrDefault();
+                var item = volumeDivs.FirstOrDefault();
                 foreach (var shape in TradeChart.ShapeManager.GetShapes(item.DivID))
                 {
                     if (ViewModel.ShowVolumeType == EShowVolumeType.ALL) //显示全部

@@ -120,7 +120,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
             DateTime itemTime = ClientUtils.LongDateToDateTimeWithMS((long)Convert.ToDouble(RenderContext.DataSource.Default.GetRow(i)[RenderContext.XScaleField]));
             int x = RenderContext.GetX(i);
             //计算文本
-            string str = string.Empty;
+            string label = string.Empty;
             //时间轴格式
             string formatStr = div.XScale.Format;
             //时间轴类型
@@ -141,9 +141,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
             {
               formatStr = "MM/dd";
             }
-            str = CommonUtils.GetCalenderFormatTimeKey(itemTime, formatStr);
+            label = CommonUtils.GetCalenderFormatTimeKey(itemTime, formatStr);
 
-            SizeF textSize = g.MeasureString(str, div.XScale.Font);
+            SizeF textSize = g.MeasureString(label, div.XScale.Font);
             //底部高度
             int bottomY2 = div.DisplayRectangle.Y + div.DisplayRectangle.Height;
             //时间轴线类型
@@ -162,14 +162,14 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 // Fixed-display labels always draw. Others draw only when they start past the
                 // previous label's right edge, differ from its text, and miss every fixed label
                 // span.
-                if ((timeAxiData != null && timeAxiData.IsFixDisplay) || ((x > minX) && (str != minLabel) && !IsCollide(testValue)))
+                if ((timeAxiData != null && timeAxiData.IsFixDisplay) || ((x > minX) && (label != minLabel) && !IsCollide(testValue)))
                 {
-                  g.DrawString(str, div.XScale.Font, RenderContext.GetBrush(div.XScale.ForeColor), new PointF(x - textSize.Width / 2, bottomY2 - div.XScale.Height + TradeChart.MajorScaleLength + 2));
+                  g.DrawString(label, div.XScale.Font, RenderContext.GetBrush(div.XScale.ForeColor), new PointF(x - textSize.Width / 2, bottomY2 - div.XScale.Height + TradeChart.MajorScaleLength + 2));
                   g.DrawLine(RenderContext.GetPen(xLineColor), x, bottomY2 - div.XScale.Height + 2, x, bottomY2 - div.XScale.Height + 2 + TradeChart.MajorScaleLength);
                   // minX is kept as the right end of the last drawn label; it starts at
                   // int.MinValue so the first label always passes this check.
                   minX = x + (int)textSize.Width;
-                  minLabel = str;
+                  minLabel = label;
                 }
               }
               if (RenderContext.ShowTimeLine && div.ShowGrid)
