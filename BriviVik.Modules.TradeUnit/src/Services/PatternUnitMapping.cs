@@ -1132,12 +1132,12 @@ namespace BriviVik.Modules.TradeUnit.Services
         //同步按照周期时长
         public Dictionary<int, NativeDataRange> SyncByMainRange(List<int> opgoodsidlist)
         {
-            var dic = new Dictionary<int, NativeDataRange>();
+            var changedRanges = new Dictionary<int, NativeDataRange>();
             TradeGoodsModel mgoodsmodel = DataObject.Goods.FirstOrDefault();
             // With no contracts there is nothing to sync, and an empty dictionary is returned.
             if (mgoodsmodel == null)
             {
-                return dic;
+                return changedRanges;
             }
             var mdatarange = mgoodsmodel.GoodsSetting.DataRangeSetting.DataRange;
 
@@ -1163,7 +1163,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                  // The quote type is reset to Common before conversion, so the native range is
                  // built with the common quote type. Dictionary.Add would throw on a duplicate ID
                  // among the selected contracts.
-                 dic.Add(goodsmodel.ID, goodsmodel.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(goodsmodel.GoodsSetting.KChartGoodsDataSetting, false, true));
+                 changedRanges.Add(goodsmodel.ID, goodsmodel.GoodsSetting.DataRangeSetting.DataRange.ConverToNative(goodsmodel.GoodsSetting.KChartGoodsDataSetting, false, true));
 
                 goodsmodel.RangeDesc = goodsmodel.GoodsSetting.DataRangeSetting.DataRange.RangeDesc;
 
@@ -1189,7 +1189,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                 }
             }
 
-            return dic;
+            return changedRanges;
         }
 
         //当添加一个Alog Template 对应的交易策略，需要把全部的算法交易状态置为 False

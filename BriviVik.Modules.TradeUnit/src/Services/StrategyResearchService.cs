@@ -803,18 +803,18 @@ namespace BriviVik.Modules.TradeUnit.Services
             {
                 // The same unit can appear in oplist once per selected goods item. The dictionary
                 // keeps each unit once so its trade setting is updated once.
-                var dic = new Dictionary<ResearchUnitModel, bool>();
+                var units = new Dictionary<ResearchUnitModel, bool>();
                 foreach (var item in oplist)
                 {
-                    if (!dic.ContainsKey(item.UnitModel))
+                    if (!units.ContainsKey(item.UnitModel))
                     {
-                        dic.Add(item.UnitModel, false);
+                        units.Add(item.UnitModel, false);
                     }
                 }
                 // Only IniMargin is taken from unittradesetting. The other fields of the new
                 // setting are its defaults.
                 var setting = new CTacticTradeSetting { IniMargin = unittradesetting.UnitSetting.IniMargin };
-                SetTacticTradeSetting(researchModel, dic.Keys.ToList(), setting);
+                SetTacticTradeSetting(researchModel, units.Keys.ToList(), setting);
             }
 
             foreach (var p in oplist)

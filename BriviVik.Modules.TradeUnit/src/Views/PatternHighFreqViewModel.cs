@@ -1839,7 +1839,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// <returns>符合条件的代理单元</returns>
         private List<PatternUnitModel> ReadSelectedTradeUnit(bool checkStatusWait = false, bool checkStatusLoaded = false)
         {
-            var dic = new Dictionary<PatternUnitModel, bool>();
+            var dtUnits = new Dictionary<PatternUnitModel, bool>();
             var _output = new List<PatternUnitModel>();
             foreach (var _TradeUnit in SelectedTradeUnits)
             {
@@ -1849,9 +1849,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     continue;
                 // Several selected rows can point to the same unit; the dictionary keeps each unit
                 // once and in the order first seen.
-                if (!dic.ContainsKey(_TradeUnit.DataObject))
+                if (!dtUnits.ContainsKey(_TradeUnit.DataObject))
                 {
-                    dic.Add(_TradeUnit.DataObject, true);
+                    dtUnits.Add(_TradeUnit.DataObject, true);
                     _output.Add(_TradeUnit.DataObject);
                 }
             }
@@ -1866,7 +1866,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// <returns>符合条件的代理单元列表</returns>
         public List<PatternTreeUnitModel> ReadSelectedTradeTreeUnits(bool checkStatusWait = false, bool checkStatusLoaded = false)
         {
-            var dic = new Dictionary<PatternUnitModel, bool>();
+            var dtUnits = new Dictionary<PatternUnitModel, bool>();
             var _output = new List<PatternTreeUnitModel>();
             foreach (var _TradeUnit in SelectedTradeUnits)
             {
@@ -1874,12 +1874,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                     continue;
                 if (checkStatusLoaded && !_TradeUnit.DataObject.IsStatuLoaded)
                     continue;
-                if (dic.ContainsKey(_TradeUnit.DataObject))
+                if (dtUnits.ContainsKey(_TradeUnit.DataObject))
                     continue;
 
                 if (_TradeUnit is PatternTreeUnitModel)
                 {
-                    dic.Add(_TradeUnit.DataObject, true);
+                    dtUnits.Add(_TradeUnit.DataObject, true);
                     _output.Add(_TradeUnit as PatternTreeUnitModel);
                 }
                 else
@@ -1889,7 +1889,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     var cc = TradeUnits.FirstOrDefault(c => c.DataObject == _TradeUnit.DataObject);
                     if (cc != null)
                     {
-                        dic.Add(_TradeUnit.DataObject, true);
+                        dtUnits.Add(_TradeUnit.DataObject, true);
                         _output.Add(cc);
                     }
                 }
@@ -1909,7 +1909,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// <returns>符合条件的代理单元列表</returns>
         private Dictionary<string, PatternTreeUnitModel> ReadAllDtTreeUnits(bool checkStatusWait = false, bool checkStatusLoaded = false)
         {
-            var dic = new Dictionary<string, PatternTreeUnitModel>();
+            var dtUnits = new Dictionary<string, PatternTreeUnitModel>();
             foreach (var _TradeUnit in TradeUnits)
             {
                 if (checkStatusWait && !_TradeUnit.IsStatuWait)
@@ -1920,10 +1920,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Units are keyed by file name, so when two units share a file name only the first
                 // in TradeUnits is kept.
                 var key = _TradeUnit.DataObject.FileName;
-                if (!dic.ContainsKey(key))
-                    dic.Add(key, _TradeUnit);
+                if (!dtUnits.ContainsKey(key))
+                    dtUnits.Add(key, _TradeUnit);
             }
-            return dic;
+            return dtUnits;
         }
 
         /// <summary>
@@ -1935,7 +1935,7 @@ namespace BriviVik.Modules.TradeUnit.Views
         /// <returns>符合条件的代理单元选中商品设置</returns>
         private List<CTradeUnitSelectedGoods> ReadTradeUnitSelectedGoods(bool checkStatusWait = false, bool checkStatusLoaded = false, bool onlyUser = false)
         {
-            var dic = new Dictionary<int, CTradeUnitSelectedGoods>();
+            var dtUnits = new Dictionary<int, CTradeUnitSelectedGoods>();
             var _output = new List<CTradeUnitSelectedGoods>();
             foreach (var _TradeUnit in SelectedTradeUnits)
             {
@@ -1956,12 +1956,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 // Goods rows of one unit are grouped into a single entry keyed by the unit ID,
                 // with entries kept in first-seen order, e.g. rows (unit 5, goods 1), (unit 5,
                 // goods 2) give one entry holding goods 1 and 2.
-                if (dic.ContainsKey(_TradeUnit.DataObject.ID))
-                    un = dic[_TradeUnit.DataObject.ID];
+                if (dtUnits.ContainsKey(_TradeUnit.DataObject.ID))
+                    un = dtUnits[_TradeUnit.DataObject.ID];
                 else
                 {
                     un = new CTradeUnitSelectedGoods(_TradeUnit.DataObject);
-                    dic.Add(_TradeUnit.DataObject.ID, un);
+                    dtUnits.Add(_TradeUnit.DataObject.ID, un);
                     _output.Add(un);
                 }
                 //确保该代理单元的该传代码未添加

@@ -542,7 +542,7 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
 
         public void StartAllAutoTrade(bool bMsgPropt = true)
         {
-            var list = new List<PatternUnitModel>();
+            var opList = new List<PatternUnitModel>();
             foreach (var item in TradeUnits)
             {
                 // Trade-locked, unloaded or non-startable units are skipped; with bMsgPropt false
@@ -551,18 +551,18 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 {
                     continue;
                 }
-                list.Add(item.DataObject);
+                opList.Add(item.DataObject);
             }
-            if (list.Count == 0)
+            if (opList.Count == 0)
             {
                 if(bMsgPropt)MessageBoxService.ShowMessage("没有可启动的未完成代理单元！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
 
-            var tmp = StartAutoTrade(list, bMsgPropt);
-            if (tmp.Count > 0)
+            var startableUnits = StartAutoTrade(opList, bMsgPropt);
+            if (startableUnits.Count > 0)
             {
-                StartTradeUnits(tmp, bMsgPropt);
+                StartTradeUnits(startableUnits, bMsgPropt);
             }
         }
 
@@ -663,10 +663,10 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 PatternHighFreqService.ResetSeq();
                 if (tempPatternCodeGroup.Count > 0)
                 {
-                    var tmp = TradeUnits.Select(c => c.DataObject).ToList();
+                    var remainingUnits = TradeUnits.Select(c => c.DataObject).ToList();
                     foreach (var tmpCode in tempPatternCodeGroup)
                     {
-                        var t = tmp.FindIndex(c => { return c.IsTempPattern && string.Compare(c.PatternAuthor, tmpCode) == 0; });
+                        var t = remainingUnits.FindIndex(c => { return c.IsTempPattern && string.Compare(c.PatternAuthor, tmpCode) == 0; });
                         // The temporary database is deleted only when no remaining temporary unit
                         // has this author.
                         if (t < 0)
@@ -686,10 +686,10 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
                 MessageBoxService.ShowMessage("请选择要启动的未完成代理单元！", "提示", MessageButton.OK, MessageIcon.Information);
                 return;
             }
-            var tmp = StartAutoTrade(opList);
-            if (tmp.Count > 0)
+            var startableUnits = StartAutoTrade(opList);
+            if (startableUnits.Count > 0)
             {
-                StartTradeUnits(tmp, true);
+                StartTradeUnits(startableUnits, true);
             }
         }
 
@@ -752,10 +752,10 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternHighFreqModels
         void CreateTradeUnit_Executed(object obj)
         {
             IModuleService service = ServiceLocator.Current.GetInstance<IModuleService>();
-            var tmp = service.ShowPatternItemsSelectUC(null, true);
-            if (null != tmp)
+            var patternItem = service.ShowPatternItemsSelectUC(null, true);
+            if (null != patternItem)
             {
-                service.ShowModePlaceOrderWindow(obj, new List<NativeCodeID>(), null, tmp, true);
+                service.ShowModePlaceOrderWindow(obj, new List<NativeCodeID>(), null, patternItem, true);
             }
         }
 
