@@ -360,24 +360,24 @@ namespace BriviVik.Modules.KChart.Services
                     break;
                 }
 
-                CLayerStrategyPlot layerStrategyPlot2 = null;
+                CLayerStrategyPlot mergedPlot = null;
 
                 if (m_LayerStrategyPlotDic.ContainsKey(layerStrategyPlot.LayerIndex))
                 {
-                    layerStrategyPlot2 = m_LayerStrategyPlotDic[layerStrategyPlot.LayerIndex];
+                    mergedPlot = m_LayerStrategyPlotDic[layerStrategyPlot.LayerIndex];
                     foreach (var item in layerStrategyPlot.PlotItems)
                     {
-                        layerStrategyPlot2.PlotItems.Remove(item.Key);
-                        layerStrategyPlot2.PlotItems.Add(item.Key, item.Value);
+                        mergedPlot.PlotItems.Remove(item.Key);
+                        mergedPlot.PlotItems.Add(item.Key, item.Value);
                     }
                 }
                 else
                 {
                     m_LayerStrategyPlotDic.Add(layerStrategyPlot.LayerIndex, layerStrategyPlot);
-                    layerStrategyPlot2 = layerStrategyPlot;
+                    mergedPlot = layerStrategyPlot;
                 }
 
-                if (layerStrategyPlot2.PlotItems.Count >= C_PLOTNUMPERDROW)
+                if (mergedPlot.PlotItems.Count >= C_PLOTNUMPERDROW)
                 {
                     break;
                 }
@@ -447,28 +447,28 @@ namespace BriviVik.Modules.KChart.Services
                     break;
                 }
 
-                CLayerStrategyPlot layerStrategyPlot2 = null;
+                CLayerStrategyPlot mergedPlot = null;
 
                 // Batches for one layer are merged. A later batch replaces an earlier one bar by
                 // bar, so a resent bar shows only its latest values.
                 if (m_LayerStrategyPlotDic.ContainsKey(layerStrategyPlot.LayerIndex))
                 {
-                    layerStrategyPlot2 = m_LayerStrategyPlotDic[layerStrategyPlot.LayerIndex];
+                    mergedPlot = m_LayerStrategyPlotDic[layerStrategyPlot.LayerIndex];
                     foreach (var item in layerStrategyPlot.PlotItems)
                     {
-                        layerStrategyPlot2.PlotItems.Remove(item.Key);
-                        layerStrategyPlot2.PlotItems.Add(item.Key, item.Value);
+                        mergedPlot.PlotItems.Remove(item.Key);
+                        mergedPlot.PlotItems.Add(item.Key, item.Value);
                     }
                 }
                 else
                 {
                     m_LayerStrategyPlotDic.Add(layerStrategyPlot.LayerIndex, layerStrategyPlot);
-                    layerStrategyPlot2 = layerStrategyPlot;
+                    mergedPlot = layerStrategyPlot;
                 }
 
                 // When one layer reaches 500000 bars, reading stops and PlotLine is queued again,
                 // so the rest is read on the next event and no single read grows without limit.
-                if (layerStrategyPlot2.PlotItems.Count >= C_PLOTNUMPERDROW)
+                if (mergedPlot.PlotItems.Count >= C_PLOTNUMPERDROW)
                 {
                     m_EventTypeQueue.Enqueue(eTradeSolutionSpiEventType.PlotItem);
                     break;
@@ -521,24 +521,24 @@ namespace BriviVik.Modules.KChart.Services
                     break;
                 }
 
-                CLayerStrategyCommentary layerStrategyCommentary2 = null;
+                CLayerStrategyCommentary mergedCommentary = null;
 
                 if (m_LayerStrategyCommentaryDic.ContainsKey(layerStrategyCommentary.LayerIndex))
                 {
-                    layerStrategyCommentary2 = m_LayerStrategyCommentaryDic[layerStrategyCommentary.LayerIndex];
+                    mergedCommentary = m_LayerStrategyCommentaryDic[layerStrategyCommentary.LayerIndex];
                     foreach (var item in layerStrategyCommentary.Commentarys)
                     {
-                        layerStrategyCommentary2.Commentarys.Remove(item.Key);
-                        layerStrategyCommentary2.Commentarys.Add(item.Key, item.Value);
+                        mergedCommentary.Commentarys.Remove(item.Key);
+                        mergedCommentary.Commentarys.Add(item.Key, item.Value);
                     }
                 }
                 else
                 {
                     m_LayerStrategyCommentaryDic.Add(layerStrategyCommentary.LayerIndex, layerStrategyCommentary);
-                    layerStrategyCommentary2 = layerStrategyCommentary;
+                    mergedCommentary = layerStrategyCommentary;
                 }
 
-                if (layerStrategyCommentary2.Commentarys.Count >= C_PLOTNUMPERDROW)
+                if (mergedCommentary.Commentarys.Count >= C_PLOTNUMPERDROW)
                 {
                     break;
                 }
@@ -587,24 +587,24 @@ namespace BriviVik.Modules.KChart.Services
 
 
 
-                CLayerStrategyCommentary layerStrategyCommentary2 = null;
+                CLayerStrategyCommentary mergedCommentary = null;
 
                 if (m_LayerStrategyCommentaryDic.ContainsKey(layerStrategyCommentary.LayerIndex))
                 {
-                    layerStrategyCommentary2 = m_LayerStrategyCommentaryDic[layerStrategyCommentary.LayerIndex];
+                    mergedCommentary = m_LayerStrategyCommentaryDic[layerStrategyCommentary.LayerIndex];
                     foreach (var item in layerStrategyCommentary.Commentarys)
                     {
-                        layerStrategyCommentary2.Commentarys.Remove(item.Key);
-                        layerStrategyCommentary2.Commentarys.Add(item.Key, item.Value);
+                        mergedCommentary.Commentarys.Remove(item.Key);
+                        mergedCommentary.Commentarys.Add(item.Key, item.Value);
                     }
                 }
                 else
                 {
                     m_LayerStrategyCommentaryDic.Add(layerStrategyCommentary.LayerIndex, layerStrategyCommentary);
-                    layerStrategyCommentary2 = layerStrategyCommentary;
+                    mergedCommentary = layerStrategyCommentary;
                 }
 
-                if (layerStrategyCommentary2.Commentarys.Count >= C_PLOTNUMPERDROW)
+                if (mergedCommentary.Commentarys.Count >= C_PLOTNUMPERDROW)
                 {
                     break;
                 }
@@ -1509,40 +1509,40 @@ namespace BriviVik.Modules.KChart.Services
             };
             // Bars are paired in ascending time, because the open lists assume that order. First()
             // throws on an empty dictionary.
-            var dict = tradeSignals.Keys.ToList();
-            dict.Sort();
+            var bars = tradeSignals.Keys.ToList();
+            bars.Sort();
             // If the earliest bar in the batch is not past HistoryLastBar, the batch is treated as
             // history: bars that yield no signals are left out. Otherwise every bar is kept, even
             // with a null signal list, so a live bar that turns empty replaces its earlier entry.
-            if (ikline.HistoryLastBar >= dict.First())
+            if (ikline.HistoryLastBar >= bars.First())
             {
-                foreach (var bar in dict)
+                foreach (var bar in bars)
                 {
                     NativeTradeSignal[] t = tradeSignals[bar];
                     var ls = HandleBarTradeSignal(layerid, bar, bar, t);
                     if (ls != null)
                     {
-                        BarTradeSignal bar2 = new BarTradeSignal()
+                        BarTradeSignal barSignal = new BarTradeSignal()
                         {
                             DealTime = (double)bar,
                             TradeSignals = ls,
                         };
-                        stratesignal.TradeSignals.Add(bar, bar2);
+                        stratesignal.TradeSignals.Add(bar, barSignal);
                     }
                 }
             }
             else
             {
-                foreach (var bar in dict)
+                foreach (var bar in bars)
                 {
                     NativeTradeSignal[] t = tradeSignals[bar];
                     double day = bar;
-                    BarTradeSignal bar2 = new BarTradeSignal()
+                    BarTradeSignal barSignal = new BarTradeSignal()
                     {
                         DealTime = day,
                     };
-                    bar2.TradeSignals = HandleBarTradeSignal(layerid, bar, day, t);
-                    stratesignal.TradeSignals.Add(bar, bar2);
+                    barSignal.TradeSignals = HandleBarTradeSignal(layerid, bar, day, t);
+                    stratesignal.TradeSignals.Add(bar, barSignal);
                 }
             }
                 

@@ -83,17 +83,17 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 var priceStr = CommonHelper.FormatNumberString(price, tickEntity.CodeID);
                 var volStr = CommonHelper.NumericToEmptyString(volume, true).ToString();
                 var diffStr = tickEntity.GetBidAskDiffStr(i, false);
-                var measure = g.MeasureString(" " + volStr, helper.DataFont);
+                var volMeasure = g.MeasureString(" " + volStr, helper.DataFont);
                 // An empty diff is measured as "+0" so that its column still reserves width.
-                var measure2 = g.MeasureString(string.IsNullOrEmpty(diffStr) ? DEFAULT_DIFF : diffStr, helper.DataFont);
+                var diffMeasure = g.MeasureString(string.IsNullOrEmpty(diffStr) ? DEFAULT_DIFF : diffStr, helper.DataFont);
 
                 // Both right edges shrink to fit the widest text seen on either side. The final
                 // values apply to every row because the table holds a single PriceRight and
                 // VolumeRight.
-                countMeasure = Math.Min(countMeasure, priceRight - (int)measure2.Width);
+                countMeasure = Math.Min(countMeasure, priceRight - (int)diffMeasure.Width);
                 // For example, with HeadWidth 260, a volume width of 60 and a diff width of 30,
                 // the edge is capped at 170 (if HeadWidth/2 = 130, it stays at 130).
-                volRight = Math.Min(helper.HeadWidth - ((int)measure.Width + (int)measure2.Width), volRight);
+                volRight = Math.Min(helper.HeadWidth - ((int)volMeasure.Width + (int)diffMeasure.Width), volRight);
                 var bidAskRow = new BidAskRow();
                 bidAskRow.Title = labelSell5[i];
                 bidAskRow.Price = price;
@@ -119,11 +119,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 var priceStr = CommonHelper.FormatNumberString(price, tickEntity.CodeID);
                 var volStr = CommonHelper.NumericToEmptyString(volume, true).ToString();
                 var diffStr = tickEntity.GetBidAskDiffStr(i, true);
-                var measure = g.MeasureString(" " + volStr, helper.DataFont);
-                var measure2 = g.MeasureString(string.IsNullOrEmpty(diffStr) ? DEFAULT_DIFF : diffStr, helper.DataFont);
+                var volMeasure = g.MeasureString(" " + volStr, helper.DataFont);
+                var diffMeasure = g.MeasureString(string.IsNullOrEmpty(diffStr) ? DEFAULT_DIFF : diffStr, helper.DataFont);
 
-                countMeasure = Math.Min(countMeasure, priceRight - (int)measure2.Width);
-                volRight = Math.Min(helper.HeadWidth - ((int)measure.Width + (int)measure2.Width), volRight);
+                countMeasure = Math.Min(countMeasure, priceRight - (int)diffMeasure.Width);
+                volRight = Math.Min(helper.HeadWidth - ((int)volMeasure.Width + (int)diffMeasure.Width), volRight);
                 var bidAskRow = new BidAskRow();
                 bidAskRow.IsBid = true;
                 bidAskRow.Title = labelBuy5[i];
@@ -250,22 +250,22 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 // so a repaint is needed for the hover to follow the mouse.
                 SetHoverItem(item, mousePosition);
 
-                var top1 = item.Top;
+                var top = item.Top;
 
                 helper.Brush.Color = helper.TitleColor;
-                g.DrawString(item.Title, helper.DataFont, helper.Brush, helper.Offset2, top1);
+                g.DrawString(item.Title, helper.DataFont, helper.Brush, helper.Offset2, top);
 
                 helper.Brush.Color = item.PriceColor;
-                g.DrawString(item.PriceStr, helper.DataFont, helper.Brush, BidAskTable.PriceRight, top1, helper.FmtFar);
+                g.DrawString(item.PriceStr, helper.DataFont, helper.Brush, BidAskTable.PriceRight, top, helper.FmtFar);
 
                 // Volume is dimmed while the sell side of that row is hovered, so it doesn't clash
                 // with the sell prompt.
                 helper.Brush.Color = item.IsHoverBuy == null || item.IsHoverBuy == true
                     ? helper.ColorYellow : Color.FromArgb(32, helper.ColorYellow);
-                g.DrawString(item.Volume, helper.DataFont, helper.Brush, BidAskTable.VolumeRight, top1, helper.FmtFar);
+                g.DrawString(item.Volume, helper.DataFont, helper.Brush, BidAskTable.VolumeRight, top, helper.FmtFar);
 
                 helper.Brush.Color = item.VolDiffColor;
-                g.DrawString(item.VolDiff, helper.DataFont, helper.Brush, priceRight, top1, helper.FmtFar);
+                g.DrawString(item.VolDiff, helper.DataFont, helper.Brush, priceRight, top, helper.FmtFar);
 
                 // Drawn after the row text, so the translucent highlight tints the text underneath
                 // it.

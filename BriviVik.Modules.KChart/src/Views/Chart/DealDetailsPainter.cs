@@ -436,31 +436,31 @@ namespace BriviVik.Modules.KChart.Views.Chart
             if (!this.IsTraderType)
             {
                 var codeName = this.tickEntity.StrSymbolName + " " + this.tickEntity.Code;
-                var codeName2 = this.tickEntity.CustomField1;
+                var customField = this.tickEntity.CustomField1;
 
                 var size = g.MeasureString(codeName, this.helper.CodeFont);
-                var size2 = g.MeasureString(codeName2, this.helper.LastPriceFont);
+                var customFieldSize = g.MeasureString(customField, this.helper.LastPriceFont);
 
                 if (this.ShowCodeNameType)
                 {
                     this.helper.Brush.Color = this.helper.ColorYellow;
                     // The name box is at least 60 pixels wide, even when the price text on the
                     // right leaves less room. In that case the two texts can overlap.
-                    RectangleF rect = new RectangleF(Win32Helper.DpiW(2), Win32Helper.DpiH(2), Math.Max(60, this.HeadWidth - size2.Width), size.Height);
+                    RectangleF rect = new RectangleF(Win32Helper.DpiW(2), Win32Helper.DpiH(2), Math.Max(60, this.HeadWidth - customFieldSize.Width), size.Height);
                     g.DrawString(codeName, this.helper.CodeFont, this.helper.Brush, rect, this.helper.FmtTrim);
                     if (this.tickEntity.CodeID.IsMainCode())
                     {
                         var mCode = "M";
                         // The marker is placed just after the measured name text, pulled back by 2
                         // DPI pixels, so it touches the end of the name.
-                        RectangleF rect2 = new RectangleF(rect.Left + size.Width - Win32Helper.DpiW(2), rect.Top, g.MeasureString(mCode, this.helper.CodeFont).Width, g.MeasureString(mCode, this.helper.CodeFont).Height);
+                        RectangleF markRect = new RectangleF(rect.Left + size.Width - Win32Helper.DpiW(2), rect.Top, g.MeasureString(mCode, this.helper.CodeFont).Width, g.MeasureString(mCode, this.helper.CodeFont).Height);
                         this.helper.Brush.Color = this.helper.ColorRed2;
-                        g.DrawString(mCode, this.helper.DataSmallFont, this.helper.Brush, rect2);
+                        g.DrawString(mCode, this.helper.DataSmallFont, this.helper.Brush, markRect);
                     }
                 }
-                RectangleF rect3 = new RectangleF(this.HeadWidth - size2.Width - Win32Helper.DpiW(2), Win32Helper.DpiH(2), size2.Width, size2.Height);
+                RectangleF customFieldRect = new RectangleF(this.HeadWidth - customFieldSize.Width - Win32Helper.DpiW(2), Win32Helper.DpiH(2), customFieldSize.Width, customFieldSize.Height);
                 this.helper.Brush.Color = this.helper.ColorCyan;
-                g.DrawString(this.tickEntity.CustomField1, this.helper.LastPriceFont, this.helper.Brush, rect3, this.helper.FmtFarTrim);
+                g.DrawString(this.tickEntity.CustomField1, this.helper.LastPriceFont, this.helper.Brush, customFieldRect, this.helper.FmtFarTrim);
             }
 
             this.helper.Brush.Color = CommonHelper.TickToColor(this.tickEntity.Last, this.tickEntity, this.helper.IsDarkText);
@@ -497,23 +497,23 @@ namespace BriviVik.Modules.KChart.Views.Chart
             // y records where the quote rows start, before the trader branch resets Top. The
             // vertical divider is drawn from this y.
             y = this.helper.Top;
-            var font0 = this.helper.IsDarkText ? this.helper.DataFontB : this.helper.DataFont;
+            var limitPriceFont = this.helper.IsDarkText ? this.helper.DataFontB : this.helper.DataFont;
 
             if (this.IsTraderType)
             {
                 // Top is set to 0 so the limit rows are laid out from the top of the panel. It is
                 // overwritten again after the items are added.
                 this.helper.Top = 0;
-                this.AddLimitPriceItems(0, upper, font0, this.helper.ColorRed2);
-                this.AddLimitPriceItems(1, lower, font0, this.helper.ColorGreen);
+                this.AddLimitPriceItems(0, upper, limitPriceFont, this.helper.ColorRed2);
+                this.AddLimitPriceItems(1, lower, limitPriceFont, this.helper.ColorGreen);
             }
             else
             {
                 // 有涨跌停板
                 if (upper != CommonHelper.ZERO_TEXT)
                 {
-                    this.AddLimitPriceItems(0, upper, font0, this.helper.ColorRed2);
-                    this.AddLimitPriceItems(1, lower, font0, this.helper.ColorGreen);
+                    this.AddLimitPriceItems(0, upper, limitPriceFont, this.helper.ColorRed2);
+                    this.AddLimitPriceItems(1, lower, limitPriceFont, this.helper.ColorGreen);
                 }
                 // 期货
                 {
@@ -613,20 +613,20 @@ namespace BriviVik.Modules.KChart.Views.Chart
             if (!this.IsTraderType)
             {
                 var codeName = this.tickEntity.StrSymbolName + " " + this.tickEntity.Code;
-                var codeName2 = this.tickEntity.CustomField1;
+                var customField = this.tickEntity.CustomField1;
 
                 var size = g.MeasureString(codeName, this.helper.CodeFont);
-                var size2 = g.MeasureString(codeName2, this.helper.LastPriceFont);
+                var customFieldSize = g.MeasureString(customField, this.helper.LastPriceFont);
 
                 if (this.ShowCodeNameType)
                 {
-                    RectangleF rect = new RectangleF(Win32Helper.DpiW(2), Win32Helper.DpiH(2), Math.Max(60, this.HeadWidth - size2.Width), size.Height);
+                    RectangleF rect = new RectangleF(Win32Helper.DpiW(2), Win32Helper.DpiH(2), Math.Max(60, this.HeadWidth - customFieldSize.Width), size.Height);
                     this.helper.Brush.Color = this.helper.ColorYellow;
                     g.DrawString(codeName, this.helper.CodeFont, this.helper.Brush, rect, this.helper.FmtTrim);
                 }
-                RectangleF rect3 = new RectangleF(this.HeadWidth - size2.Width - Win32Helper.DpiW(2), Win32Helper.DpiH(2), size2.Width, size2.Height);
+                RectangleF customFieldRect = new RectangleF(this.HeadWidth - customFieldSize.Width - Win32Helper.DpiW(2), Win32Helper.DpiH(2), customFieldSize.Width, customFieldSize.Height);
                 this.helper.Brush.Color = this.helper.ColorCyan;
-                g.DrawString(this.tickEntity.CustomField1, this.helper.LastPriceFont, this.helper.Brush, rect3, this.helper.FmtFarTrim);
+                g.DrawString(this.tickEntity.CustomField1, this.helper.LastPriceFont, this.helper.Brush, customFieldRect, this.helper.FmtFarTrim);
             }
 
             this.helper.Brush.Color = CommonHelper.TickToColor(this.tickEntity.Last, this.tickEntity, this.helper.IsDarkText);
@@ -670,21 +670,21 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
 
             y = this.helper.Top;
-            var font0 = this.helper.IsDarkText ? this.helper.DataFontB : this.helper.DataFont;
+            var limitPriceFont = this.helper.IsDarkText ? this.helper.DataFontB : this.helper.DataFont;
 
             if (this.IsTraderType)
             {
                 this.helper.Top = 0;
-                this.AddLimitPriceItems(0, upper, font0, this.helper.ColorRed2);
-                this.AddLimitPriceItems(1, lower, font0, this.helper.ColorGreen);
+                this.AddLimitPriceItems(0, upper, limitPriceFont, this.helper.ColorRed2);
+                this.AddLimitPriceItems(1, lower, limitPriceFont, this.helper.ColorGreen);
             }
             else
             {
                 // 有涨跌停板
                 if (upper != CommonHelper.ZERO_TEXT)
                 {
-                    this.AddLimitPriceItems(0, upper, font0, this.helper.ColorRed2);
-                    this.AddLimitPriceItems(1, lower, font0, this.helper.ColorGreen);
+                    this.AddLimitPriceItems(0, upper, limitPriceFont, this.helper.ColorRed2);
+                    this.AddLimitPriceItems(1, lower, limitPriceFont, this.helper.ColorGreen);
                 }
                 // 现货
                 {

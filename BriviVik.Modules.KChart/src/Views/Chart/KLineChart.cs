@@ -213,19 +213,19 @@ namespace BriviVik.Modules.KChart.Views.Chart
             }
             else
             {
-                Screen screen1 = null;
-                Screen screen2 = null;
+                Screen windowScreen = null;
+                Screen ownerScreen = null;
 
                 // Screens are compared by the top-left corners of the window and the form; a form
                 // moved to another monitor counts as an owner change so the tooltip follows it.
-                screen1 = Screen.FromPoint(new Point(crossHairWindow.Left, crossHairWindow.Top));
+                windowScreen = Screen.FromPoint(new Point(crossHairWindow.Left, crossHairWindow.Top));
 
                 if (ownerForm != null)
                 {
-                    screen2 = Screen.FromPoint(new Point(ownerForm.Left, ownerForm.Top));
+                    ownerScreen = Screen.FromPoint(new Point(ownerForm.Left, ownerForm.Top));
                 }
 
-                if (screen1 != null && screen2 != null && screen1.DeviceName != screen2.DeviceName)
+                if (windowScreen != null && ownerScreen != null && windowScreen.DeviceName != ownerScreen.DeviceName)
                 {
                     isOwnerChange = true;
                 }
@@ -319,16 +319,16 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     crossHairWindow.CurChartHashCode = chart.GetHashCode();
                 }
             }
-            TradeChart chart1 = sender as TradeChart;
-            if (chart1 == null)
+            TradeChart senderChart = sender as TradeChart;
+            if (senderChart == null)
             {
                 return;
             }
-            SetCurrentChart(chart1);
+            SetCurrentChart(senderChart);
             // isUpdate is false because RefreshCrossHairInfo on the next line already updates the
             // tooltip text.
-            this.ComTradeChartChartDivMouseEnter(chart1, false);
-            RefreshCrossHairInfo(chart1);
+            this.ComTradeChartChartDivMouseEnter(senderChart, false);
+            RefreshCrossHairInfo(senderChart);
         }
 
         /// <summary>
@@ -4279,20 +4279,20 @@ namespace BriviVik.Modules.KChart.Views.Chart
         private void ReadUIIndicatorTips(TradeChart tradeChart, string indicatorCode, BaseShape shape,
             double dealTime, ref List<IndexTooltip> tooltipList)
         {
-            var object1 = tradeChart.GetValue(shape.ShapeID, dealTime);
-            if (object1 is List<ExtensionMarkData>)
+            var shapeValue = tradeChart.GetValue(shape.ShapeID, dealTime);
+            if (shapeValue is List<ExtensionMarkData>)
             {
-                ReadExtensionMarkDataTips(indicatorCode, shape, object1, ref tooltipList);
+                ReadExtensionMarkDataTips(indicatorCode, shape, shapeValue, ref tooltipList);
                 return;
             }
-            if (object1 is ExtensionCommentaryData)
+            if (shapeValue is ExtensionCommentaryData)
             {
-                ReadCommentaryTips(indicatorCode, shape, object1, ref tooltipList);
+                ReadCommentaryTips(indicatorCode, shape, shapeValue, ref tooltipList);
                 return;
             }
             // Anything that is neither a mark list nor commentary is treated as a plain value; a
             // null value adds nothing.
-            ReadNumbericTips(indicatorCode, shape, object1, ref tooltipList);
+            ReadNumbericTips(indicatorCode, shape, shapeValue, ref tooltipList);
         }
 
         private void ReadCommentaryTips(string indicatorCode, BaseShape shape, object shapevalue, ref List<IndexTooltip> tooltipList)

@@ -120,20 +120,20 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
         {
             Graphics graphics = e.Graphics;
             Rectangle clipRectangle = e.ClipRectangle;
-            Color color = this.UpDownBackColor;
+            Color upBackColor = this.UpDownBackColor;
             Color upArrowColor = this.UpDownArrowColor;
-            Color color3 = this.UpDownBackColor;
+            Color downBackColor = this.UpDownBackColor;
             Color downArrowColor = this.UpDownArrowColor;
             // Splits the clip area into two halves with a gap between them. For a clip at Y 0 with
             // height 20, the up button gets Y -1 and height 10, and the down button gets Y 11 (10
             // - 1 + 2) and height 10. With an odd height the leftover row is left to the
             // background fill.
-            Rectangle rect = clipRectangle;
-            rect.Y -= 1;
-            rect.Height = clipRectangle.Height / 2;
-            Rectangle rect2 = clipRectangle;
-            rect2.Y = rect.Height + rect.Y + 2;
-            rect2.Height = clipRectangle.Height / 2;
+            Rectangle upRect = clipRectangle;
+            upRect.Y -= 1;
+            upRect.Height = clipRectangle.Height / 2;
+            Rectangle downRect = clipRectangle;
+            downRect.Y = upRect.Height + upRect.Y + 2;
+            downRect.Height = clipRectangle.Height / 2;
             // Custom colours apply only when enabled. A press shade wins over a hover shade, and
             // IsMouseInUpDown true selects the up button while false selects the down one.
             if (base.Enabled)
@@ -144,22 +144,22 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
                     {
                         if (e.IsMouseInUpDown)
                         {
-                            color = this.UpDownPressColor;
+                            upBackColor = this.UpDownPressColor;
                         }
                         else
                         {
-                            color3 = this.UpDownPressColor;
+                            downBackColor = this.UpDownPressColor;
                         }
                     }
                     else
                     {
                         if (e.IsMouseInUpDown)
                         {
-                            color = this.UpDownHoverColor;
+                            upBackColor = this.UpDownHoverColor;
                         }
                         else
                         {
-                            color3 = this.UpDownHoverColor;
+                            downBackColor = this.UpDownHoverColor;
                         }
                     }
                 }
@@ -167,9 +167,9 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
             else
             {
                 // When disabled, every user colour is ignored in favour of system greys.
-                color = SystemColors.Control;
+                upBackColor = SystemColors.Control;
                 upArrowColor = SystemColors.ControlDark;
-                color3 = SystemColors.Control;
+                downBackColor = SystemColors.Control;
                 downArrowColor = SystemColors.ControlDark;
             }
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
@@ -180,8 +180,8 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
                 clipRectangle.Inflate(1, 1);
                 graphics.FillRectangle(solidBrush, clipRectangle);
             }
-            this.RenderButton(graphics, rect, color, upArrowColor, ArrowDirection.Up);
-            this.RenderButton(graphics, rect2, color3, downArrowColor, ArrowDirection.Down);
+            this.RenderButton(graphics, upRect, upBackColor, upArrowColor, ArrowDirection.Up);
+            this.RenderButton(graphics, downRect, downBackColor, downArrowColor, ArrowDirection.Down);
         }
 
         private void RenderButton(Graphics g, Rectangle rect, Color upDownButtonBackColor, Color upDownArrowColor, ArrowDirection direction)
@@ -275,11 +275,11 @@ namespace BriviVik.Modules.KChart.Views.Chart.Plot
                     base.WndProc(ref m);
                     if (this.BorderStyle != BorderStyle.None)
                     {
-                        Color color2 = (base.Enabled ? this.BorderColor : SystemColors.ControlDark);
+                        Color borderColor = (base.Enabled ? this.BorderColor : SystemColors.ControlDark);
                         // The Graphics from FromHwnd is disposed as soon as the border is drawn.
-                        using (Graphics graphics2 = Graphics.FromHwnd(m.HWnd))
+                        using (Graphics graphics = Graphics.FromHwnd(m.HWnd))
                         {
-                            ControlPaint.DrawBorder(graphics2, rectangle, color2, ButtonBorderStyle.Solid);
+                            ControlPaint.DrawBorder(graphics, rectangle, borderColor, ButtonBorderStyle.Solid);
                         }
                     }
                     break;
