@@ -4608,16 +4608,16 @@ namespace BriviVik.Modules.KChart.Views
             //自动生成一个不存在的文件名
             string fileName = (lsFormulars.Count > 0) ? string.Join("_", lsFormulars) : m_strGroupName;
             int suffix = 1;
-            string filename1 = fileName;
-            string fullName = Path.Combine(DefineHelper.Instance.LastWorkSpaceDirPath, filename1 + ".xml");
+            string candidateName = fileName;
+            string fullName = Path.Combine(DefineHelper.Instance.LastWorkSpaceDirPath, candidateName + ".xml");
             // Counting starts from 2, so if "A.xml" exists the next tries are "A_2.xml", "A_3.xml"
             // and so on until a free name is found.
             while (File.Exists(fullName))
             {
-                filename1 = string.Format("{0}_{1}", fileName, ++suffix);
-                fullName = Path.Combine(DefineHelper.Instance.LastWorkSpaceDirPath, filename1 + ".xml");
+                candidateName = string.Format("{0}_{1}", fileName, ++suffix);
+                fullName = Path.Combine(DefineHelper.Instance.LastWorkSpaceDirPath, candidateName + ".xml");
             }
-            fileName = filename1;
+            fileName = candidateName;
 
             //将策略单元模型 序列化供 资费等处使用
             SaveFileDialog exportTradeUnit = new SaveFileDialog()
@@ -4798,9 +4798,9 @@ namespace BriviVik.Modules.KChart.Views
                     // when more than one key is clamped to the last bar.
                     tradeSignals.Add(KLineDatas[index].Time, item.Value);
                 }
-                string filename1 = Path.Combine(_ExportDebugInfoViewModel.OutPath,
+                string strategyFile = Path.Combine(_ExportDebugInfoViewModel.OutPath,
                                                 String.Format("{0}_{1}_Strategy.csv", _TradeGoods.ID, _TradeGoods.Code));
-                OutStrategySymble(filename1, tradeSignals);
+                OutStrategySymble(strategyFile, tradeSignals);
             }
             if (plot)
             {
@@ -4817,9 +4817,9 @@ namespace BriviVik.Modules.KChart.Views
                         index = lastIndex;
                     plotitems.Add(KLineDatas[index].Time, item.Value);
                 }
-                string filename2 = Path.Combine(_ExportDebugInfoViewModel.OutPath,
+                string plotFile = Path.Combine(_ExportDebugInfoViewModel.OutPath,
                                                 String.Format("{0}_{1}_Plot.csv", _TradeGoods.ID, _TradeGoods.Code));
-                OutStrategyPlot(filename2, plotitems);
+                OutStrategyPlot(plotFile, plotitems);
             }
             if (commentary)
             {
@@ -4834,9 +4834,9 @@ namespace BriviVik.Modules.KChart.Views
                         index = lastIndex;
                     commentarys.Add(KLineDatas[index].Time, item.Value);
                 }
-                string filename3 = Path.Combine(_ExportDebugInfoViewModel.OutPath,
+                string commentaryFile = Path.Combine(_ExportDebugInfoViewModel.OutPath,
                                                 String.Format("{0}_{1}_Commentary.csv", _TradeGoods.ID, _TradeGoods.Code));
-                OutStrategyCommentary(filename3, commentarys);
+                OutStrategyCommentary(commentaryFile, commentarys);
             }
         }
 

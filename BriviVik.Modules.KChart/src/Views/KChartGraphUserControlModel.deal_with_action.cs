@@ -235,16 +235,16 @@ namespace BriviVik.Modules.KChart.Views
             //打开批量设置对话框
             IModuleService moduleService = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IModuleService>();
             EnableBatchSettingModel enableModel = null;
-            GoodsSettingModel goodsSetting2 = null;
-            CProgramTradeSetting programSetting2 = null;
+            GoodsSettingModel batchGoodsSetting = null;
+            CProgramTradeSetting batchProgramSetting = null;
             if (BriviVik.Common.AppHelper.IsQuasaTec)
             {
                 //quasatec使用此弹窗
                 moduleService.ShowBatchSetting("K线--批量设置", goodsSetting, programSetting, (enables, settings, unittradesettings) =>
                 {
                     enableModel = enables;
-                    goodsSetting2 = settings;
-                    programSetting2 = unittradesettings;
+                    batchGoodsSetting = settings;
+                    batchProgramSetting = unittradesettings;
                     // When this callback does not run, enableModel stays null and the method
                     // returns without changing anything.
                     this.WorkspaceIsChanged = false;
@@ -283,8 +283,8 @@ namespace BriviVik.Modules.KChart.Views
                     viewModel.DataRangeSetting.SampleSettingToDataRange(true);
                 }
                 enableModel = viewModel.EnableBatchSettingModel;
-                goodsSetting2 = viewModel.GetGoodsSettingModel();
-                programSetting2 = viewModel.ProgramTradeSetting;
+                batchGoodsSetting = viewModel.GetGoodsSettingModel();
+                batchProgramSetting = viewModel.ProgramTradeSetting;
             }
 
             this.StartOrStop(false);
@@ -293,24 +293,24 @@ namespace BriviVik.Modules.KChart.Views
             if (enableModel.EnableIgnore)
             {
                 //排除单信号下单
-                this.TradeModel.ProgramTradeSetting.IgnoreSetting.CopyFrom(programSetting2.IgnoreSetting);
+                this.TradeModel.ProgramTradeSetting.IgnoreSetting.CopyFrom(batchProgramSetting.IgnoreSetting);
                 this.m_TradeSolutionService.SetIgnoreSingle(this.TradeModel.ProgramTradeSetting.IgnoreSetting);
             }
             if (enableModel.EnableConfirm)
             {//订单确认
 
-                this.TradeModel.ProgramTradeSetting.ExSetting.OrderUserConfirm = programSetting2.ExSetting.OrderUserConfirm;
+                this.TradeModel.ProgramTradeSetting.ExSetting.OrderUserConfirm = batchProgramSetting.ExSetting.OrderUserConfirm;
                 this.m_TradeSolutionService.SetOrderConfirm(this.TradeModel.ProgramTradeSetting.ExSetting.OrderUserConfirm);
             }
             if (enableModel.EnableStrategyShowDialog)
             {//策略弹出窗口
-                this.TradeModel.ProgramTradeSetting.ExSetting.StrategyShowDialog = programSetting2.ExSetting.StrategyShowDialog;
+                this.TradeModel.ProgramTradeSetting.ExSetting.StrategyShowDialog = batchProgramSetting.ExSetting.StrategyShowDialog;
                 this.m_TradeSolutionService.SetStrategyShowDialog(this.TradeModel.ProgramTradeSetting.ExSetting.StrategyShowDialog);
             }
             if (enableModel.EnableInitCapital)
             {//初始资金
-                this.TradeModel.ProgramTradeSetting.UnitSetting.CopyFrom(programSetting2.UnitSetting);
-                this.TradeModel.TacticTradeSetting.Update(programSetting2.UnitSetting);
+                this.TradeModel.ProgramTradeSetting.UnitSetting.CopyFrom(batchProgramSetting.UnitSetting);
+                this.TradeModel.TacticTradeSetting.Update(batchProgramSetting.UnitSetting);
                 this.m_TradeSolutionService.SetChartTradeSetting(this.TradeModel.TacticTradeSetting);
             }
 
@@ -356,12 +356,12 @@ namespace BriviVik.Modules.KChart.Views
                     if (enableModel.EnableTerm)
                     {
                         //范围周期
-                        dataRange.DataRange.CopyFrom(goodsSetting2.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
+                        dataRange.DataRange.CopyFrom(batchGoodsSetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Term);
                     }
                     if (enableModel.EnableRange)
                     {
                         //范围
-                        dataRange.DataRange.CopyFrom(goodsSetting2.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range);
+                        dataRange.DataRange.CopyFrom(batchGoodsSetting.DataRangeSetting.DataRange, EDataRangeCopyFlag.Range);
                         // When the date range changes, the sample setting is rebuilt from the new
                         // range so that the two stay consistent.
                         dataRange.SampleSettingFromDataRange();
@@ -371,22 +371,22 @@ namespace BriviVik.Modules.KChart.Views
                     if (enableModel.EnableFormerRights)
                     {
                         //历史股本
-                        kGoodsSetting.FormerRights = goodsSetting2.KChartGoodsDataSetting.FormerRights;
+                        kGoodsSetting.FormerRights = batchGoodsSetting.KChartGoodsDataSetting.FormerRights;
                     }
                     if (enableModel.EnableKChartData)
                     {
                         //数据范围
-                        kGoodsSetting.eKChartDataRange = goodsSetting2.KChartGoodsDataSetting.eKChartDataRange;
+                        kGoodsSetting.eKChartDataRange = batchGoodsSetting.KChartGoodsDataSetting.eKChartDataRange;
                     }
                     if (enableModel.EnableCCSetting)
                     {
                         //总量设置
-                        kGoodsSetting.EnableCC = goodsSetting2.KChartGoodsDataSetting.EnableCC;
+                        kGoodsSetting.EnableCC = batchGoodsSetting.KChartGoodsDataSetting.EnableCC;
                     }
                     if (enableModel.EnableKCutSetting)
                     {
                         //除息设置
-                        kGoodsSetting.CopyKCutSetting(goodsSetting2.KChartGoodsDataSetting);
+                        kGoodsSetting.CopyKCutSetting(batchGoodsSetting.KChartGoodsDataSetting);
                     }
 
                     this.ChangeInstrument(goods.ID, dataRange, kGoodsSetting);
@@ -396,7 +396,7 @@ namespace BriviVik.Modules.KChart.Views
                     && (enableModel.EnablePercent || enableModel.EnableService || enableModel.EnableSlipPoint))
                 {
                     GoodsTradeSetting goodTradeSet = new GoodsTradeSetting(goods.GoodsSetting.TradeSetting);
-                    goodTradeSet.CopyFrom(goodsSetting2.TradeSetting,
+                    goodTradeSet.CopyFrom(batchGoodsSetting.TradeSetting,
                             enableModel.EnablePercent,
                             enableModel.EnableService,
                             enableModel.EnableSlipPoint);
@@ -405,15 +405,15 @@ namespace BriviVik.Modules.KChart.Views
                 }
                 if ((!isSource) && enableModel.EnableMapping)
                 {
-                    goods.GoodsSetting.MappingSetting.CopyFrom(goodsSetting2.MappingSetting);
+                    goods.GoodsSetting.MappingSetting.CopyFrom(batchGoodsSetting.MappingSetting);
                 }
                 if ((!isSource) && enableModel.EnableDelegate)
                 {
-                    goods.GoodsSetting.DelegateSetting.CopyFrom(goodsSetting2.DelegateSetting);
+                    goods.GoodsSetting.DelegateSetting.CopyFrom(batchGoodsSetting.DelegateSetting);
                 }
                 if ((!isSource) && enableModel.EnableAim)
                 {
-                    goods.GoodsSetting.AimSetting.CopyFrom(goodsSetting2.AimSetting);
+                    goods.GoodsSetting.AimSetting.CopyFrom(batchGoodsSetting.AimSetting);
                 }
 
                 if (enableModel.EnableAlgo)
@@ -422,7 +422,7 @@ namespace BriviVik.Modules.KChart.Views
                     // before the dialog, while the enable flag comes from the dialog result and is
                     // also gated by the account check.
                     goods.GoodsSetting.AlgoTradeSetting.CopyFrom(goodsSetting.AlgoTradeSetting, false);
-                    goods.GoodsSetting.AlgoTradeSetting.EnableAlgo = enableAlgo && goodsSetting2.AlgoTradeSetting.EnableAlgo;
+                    goods.GoodsSetting.AlgoTradeSetting.EnableAlgo = enableAlgo && batchGoodsSetting.AlgoTradeSetting.EnableAlgo;
                     //算法交易账户验证没有通过，使用之前配置的算法模板设置(不进行修改)
                     if ((goods.GoodsSetting.AlgoTradeSetting.EnableAlgo) && (!goods.GoodsSetting.AlgoTradeSetting.HaveInited))
                     {

@@ -250,11 +250,11 @@
                   }
                   foreach (CGroupItemParameter param in item.Items)
                   {
-                      foreach (var param1 in param.OptionsList)
+                      foreach (var option in param.OptionsList)
                       {
-                          if (KeyParams.ContainsKey(param1.ParamKey))
+                          if (KeyParams.ContainsKey(option.ParamKey))
                           {
-                              KeyParams.Remove(param1.ParamKey);
+                              KeyParams.Remove(option.ParamKey);
                           }
                       }
                   }
