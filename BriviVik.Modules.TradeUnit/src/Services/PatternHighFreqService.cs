@@ -1848,15 +1848,15 @@ namespace BriviVik.Modules.TradeUnit.Services
                         NativeTradeUnitData lastTradeUnitData = this.dicSummaryTradeUnit[dataInfo.ID];
                         // Long and short position values are summed as absolute values, so a short
                         // value of -300 counts as 300 in DBaseAccountTotalShort.
-                        foreach (NativeTradeUnitSourceData nativeTradeUnitSourceData in currentTradeUnitData.sourceData)
+                        foreach (NativeTradeUnitSourceData currentSourceData in currentTradeUnitData.sourceData)
                         {
-                            frontAccountTotalLong += Math.Abs(nativeTradeUnitSourceData.longPosValue);
-                            frontAccountTotalShort += Math.Abs(nativeTradeUnitSourceData.shortPosValue);
+                            frontAccountTotalLong += Math.Abs(currentSourceData.longPosValue);
+                            frontAccountTotalShort += Math.Abs(currentSourceData.shortPosValue);
                         }
-                        foreach (NativeTradeUnitSourceData nativeTradeUnitSourceData2 in lastTradeUnitData.sourceData)
+                        foreach (NativeTradeUnitSourceData lastSourceData in lastTradeUnitData.sourceData)
                         {
-                            frontAccountTotalLong -= Math.Abs(nativeTradeUnitSourceData2.longPosValue);
-                            frontAccountTotalShort -= Math.Abs(nativeTradeUnitSourceData2.shortPosValue);
+                            frontAccountTotalLong -= Math.Abs(lastSourceData.longPosValue);
+                            frontAccountTotalShort -= Math.Abs(lastSourceData.shortPosValue);
                         }
                         this.summaryData.DBaseAccountTotalLong += frontAccountTotalLong;
                         this.summaryData.DBaseAccountTotalShort += frontAccountTotalShort;

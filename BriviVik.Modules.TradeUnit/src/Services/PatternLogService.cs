@@ -76,9 +76,9 @@ namespace BriviVik.Modules.TradeUnit.Services
                     string log = item[0];
                     // Expected shape is time field, comma, source field, comma, text. Each field
                     // reads as name=value, and the part after the first '=' is kept.
-                    int index1 = log.IndexOf(',');
+                    int commaIndex = log.IndexOf(',');
                     // Lines with no comma are skipped altogether.
-                    if (index1 != -1)
+                    if (commaIndex != -1)
                     {
                         PatternLogItem patternLogItem = new PatternLogItem
                         {
@@ -86,7 +86,7 @@ namespace BriviVik.Modules.TradeUnit.Services
                             OpSource = string.Empty,
                             Content = string.Empty
                         };
-                        string logTimeSnap = log.Substring(0, index1);
+                        string logTimeSnap = log.Substring(0, commaIndex);
                         string[] logTimeArray = logTimeSnap.Split(new char[] { '=' });
                         if (logTimeArray.Length > 1)
                         {
@@ -94,18 +94,18 @@ namespace BriviVik.Modules.TradeUnit.Services
                         }
 
                         // An empty trim-char array trims whitespace.
-                        log = log.Substring(index1 + 1).TrimStart(new char[] { });
-                        index1 = log.IndexOf(',');
+                        log = log.Substring(commaIndex + 1).TrimStart(new char[] { });
+                        commaIndex = log.IndexOf(',');
                         // Without a second comma the item is still added, with an empty source and
                         // empty content.
-                        if (index1 != -1)
+                        if (commaIndex != -1)
                         {
-                            string[] logSourceArray = log.Substring(0, index1).Split(new char[] { '=' });
+                            string[] logSourceArray = log.Substring(0, commaIndex).Split(new char[] { '=' });
                             if (logSourceArray.Length > 1)
                             {
                                 patternLogItem.OpSource = logSourceArray[1];
                             }
-                            patternLogItem.Content = log.Substring(index1 + 1).TrimStart(new char[] { });
+                            patternLogItem.Content = log.Substring(commaIndex + 1).TrimStart(new char[] { });
                         }
 
                         listLogItem.Add(patternLogItem);
