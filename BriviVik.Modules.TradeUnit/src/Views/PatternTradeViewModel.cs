@@ -1322,12 +1322,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                         if (File.Exists(_SaveFile) && (compareResult != ECoverPromptResult.AllYes))
                         {
                             if (compareResult == ECoverPromptResult.AllNo) continue;
-                            CoverPromptUC uc2 = new CoverPromptUC();
-                            CoverPromptViewModel vm2 = uc2.ViewModel;
-                            vm2.Init("覆盖模式单元", string.Format("模式单元文件[{0}]已经存在, 是否覆盖同名文件?", fileName), true);
-                            ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc2,
-                                new FormOptions(vm2.FixStr, uc2.Size));
-                            compareResult = vm2.Result;
+                            CoverPromptUC promptUC = new CoverPromptUC();
+                            CoverPromptViewModel promptVM = promptUC.ViewModel;
+                            promptVM.Init("覆盖模式单元", string.Format("模式单元文件[{0}]已经存在, 是否覆盖同名文件?", fileName), true);
+                            ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(promptUC,
+                                new FormOptions(promptVM.FixStr, promptUC.Size));
+                            compareResult = promptVM.Result;
                             // A result of None ends the whole export, so units already written
                             // stay on disk and the rest are not written.
                             if (compareResult == ECoverPromptResult.Cancel) return;

@@ -760,15 +760,15 @@ namespace BriviVik.Modules.TradeUnit.Views
             StringFormat sf = e.Appearance.GetStringFormat();
             Font f = e.Appearance.Font;
 
-            SizeF tmp = e.Cache.Graphics.MeasureString(strGoodsCount, f, e.Bounds.Width, sf);
-            int width = (int)tmp.Width;
+            SizeF countSize = e.Cache.Graphics.MeasureString(strGoodsCount, f, e.Bounds.Width, sf);
+            int width = (int)countSize.Width;
 
             // Example: a 100 px cell and a count measuring 8 px put the count at Left+89, 8 wide,
             // and the code text at Left+3, 89 wide.
-            Rectangle bound1 = new Rectangle(e.Bounds.Left + e.Bounds.Width - width - 3, e.Bounds.Top, width, e.Bounds.Height);
+            Rectangle countBound = new Rectangle(e.Bounds.Left + e.Bounds.Width - width - 3, e.Bounds.Top, width, e.Bounds.Height);
             Rectangle bound = new Rectangle(e.Bounds.Left + 3, e.Bounds.Top, e.Bounds.Width - width - 3, e.Bounds.Height);
             e.Cache.DrawString(e.CellText, f, e.Appearance.GetForeBrush(e.Cache), bound, sf);
-            e.Cache.DrawString(strGoodsCount, treeListUIHelper.MemoFont, Brushes.Red, bound1, sf);
+            e.Cache.DrawString(strGoodsCount, treeListUIHelper.MemoFont, Brushes.Red, countBound, sf);
 
             // Suppresses default cell drawing, which would otherwise paint over both strings.
             e.Handled = true;

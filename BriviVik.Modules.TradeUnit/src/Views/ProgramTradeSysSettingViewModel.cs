@@ -147,12 +147,12 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void ShowCategoryTradeCostSetting_Execute()
         {
-            TradeUnit.Views.SettingSubItems.CategoryTradeCostSettingUC uc1 = new TradeUnit.Views.SettingSubItems.CategoryTradeCostSettingUC();
-            TradeUnit.ViewModels.SettingSubItemsModels.CategoryTradeCostSettingViewModel viewModel = uc1.ViewModel;
+            TradeUnit.Views.SettingSubItems.CategoryTradeCostSettingUC uc = new TradeUnit.Views.SettingSubItems.CategoryTradeCostSettingUC();
+            TradeUnit.ViewModels.SettingSubItemsModels.CategoryTradeCostSettingViewModel viewModel = uc.ViewModel;
             viewModel.MergeDataInit(this.ProgramTradeSysSetting.CategorySysSetting.CategoryTradeSettings);
 
             IModuleService ms = ServiceLocator.Current.GetInstance<IModuleService>();
-            ms.DialogUserControl(uc1, new FormOptions("品种默认交易成本设置", uc1.Size));
+            ms.DialogUserControl(uc, new FormOptions("品种默认交易成本设置", uc.Size));
 
             if (viewModel.ResultOK == false)
             {

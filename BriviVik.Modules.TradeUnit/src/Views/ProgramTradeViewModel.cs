@@ -2289,12 +2289,12 @@ namespace BriviVik.Modules.TradeUnit.Views
             try
             {
                 List<string> lstHeaders = new List<string>() { "分组", "单元名", "初始资金", "占用保证金", "可用资金", "平仓盈亏", "浮动盈亏", "总盈亏", "动态权益", "最大回撤", "最大回撤比率" };
-                FileStream fs1 = new FileStream(unitCapitalPath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
-                fs1.SetLength(0);//首先把文件清空了。
+                FileStream capitalStream = new FileStream(unitCapitalPath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
+                capitalStream.SetLength(0);//首先把文件清空了。
                 // Encoding.Default is the system ANSI code page, which spreadsheet tools on the
                 // same machine read directly for the Chinese headers.
-                StreamWriter sw1 = new StreamWriter(fs1, Encoding.Default);
-                sw1.WriteLine(string.Join(",", lstHeaders));//先写表头
+                StreamWriter capitalWriter = new StreamWriter(capitalStream, Encoding.Default);
+                capitalWriter.WriteLine(string.Join(",", lstHeaders));//先写表头
 
                 // Values are written unquoted, so each field is expected to contain no comma.
                 for (int i = 0; i < nativeIds.Length; i++)
@@ -2303,7 +2303,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     if (ids.TryGetValue(nativeIds[i], out overviewModel))
                     {
                         NativeUnitCapital unitCapital = nativeUnitCapitals[i];
-                        sw1.WriteLine(string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}",
+                        capitalWriter.WriteLine(string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}",
                             overviewModel.GroupName, overviewModel.UnitName,
                             unitCapital.initCapital, unitCapital.usedMargin, unitCapital.currentCapital,
                             unitCapital.netProfit, unitCapital.positionProfit, unitCapital.totalProfit,
@@ -2311,8 +2311,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                 }
 
-                sw1.Close();
-                fs1.Close();
+                capitalWriter.Close();
+                capitalStream.Close();
             }
             catch
             {
@@ -2324,10 +2324,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             try
             {
                 List<string> lstHeaders = new List<string>() { "分组", "单元名", "合约", "多头持仓", "空头持仓" };
-                FileStream fs2 = new FileStream(unitPositionPath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
-                fs2.SetLength(0);//首先把文件清空了。
-                StreamWriter sw2 = new StreamWriter(fs2, Encoding.Default);
-                sw2.WriteLine(string.Join(",", lstHeaders));//先写表头
+                FileStream positionStream = new FileStream(unitPositionPath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
+                positionStream.SetLength(0);//首先把文件清空了。
+                StreamWriter positionWriter = new StreamWriter(positionStream, Encoding.Default);
+                positionWriter.WriteLine(string.Join(",", lstHeaders));//先写表头
 
                 for (int i = 0; i < nativeIds.Length; i++)
                 {
@@ -2340,15 +2340,15 @@ namespace BriviVik.Modules.TradeUnit.Views
                         {
                             foreach (NativeLayerPosition layerPosition in unitCapital.layerPositions)
                             {
-                                sw2.WriteLine(overviewModel.GroupName + "," + overviewModel.UnitName + "," +
+                                positionWriter.WriteLine(overviewModel.GroupName + "," + overviewModel.UnitName + "," +
                                             layerPosition.code + "," + layerPosition.longPos + "," + layerPosition.shortPos);
                             }
                         }
                     }
                 }
 
-                sw2.Close();
-                fs2.Close();
+                positionWriter.Close();
+                positionStream.Close();
             }
             catch
             {
@@ -2360,10 +2360,10 @@ namespace BriviVik.Modules.TradeUnit.Views
             try
             {
                 List<string> lstHeaders = new List<string>() { "分组", "单元名", "图层", "合约", "时间", "买卖方向", "开平方向", "交易数量", "价格", "公式" };
-                FileStream fs3 = new FileStream(unitSingalPath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
-                fs3.SetLength(0);//首先把文件清空了。
-                StreamWriter sw3 = new StreamWriter(fs3, Encoding.Default);
-                sw3.WriteLine(string.Join(",", lstHeaders));//先写表头
+                FileStream signalStream = new FileStream(unitSingalPath, FileMode.Truncate, FileAccess.Write, FileShare.Read);
+                signalStream.SetLength(0);//首先把文件清空了。
+                StreamWriter signalWriter = new StreamWriter(signalStream, Encoding.Default);
+                signalWriter.WriteLine(string.Join(",", lstHeaders));//先写表头
 
                 for (int i = 0; i < nativeIds.Length; i++)
                 {
@@ -2380,7 +2380,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                             {
                                 foreach (NativeShowSingal nativeShowSingal in nativeShowSingals)
                                 {
-                                    sw3.WriteLine(string.Format("{0},{1},{2}, {3},{4},{5},{6},{7},{8},{9}",
+                                    signalWriter.WriteLine(string.Format("{0},{1},{2}, {3},{4},{5},{6},{7},{8},{9}",
                                         overviewModel.GroupName, overviewModel.UnitName, index, nativeShowSingal.code, nativeShowSingal.time,
                                         nativeShowSingal.buyOrSell, nativeShowSingal.entryOrExit, nativeShowSingal.size,
                                         nativeShowSingal.price, nativeShowSingal.formula));
@@ -2393,8 +2393,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                     }
                 }
 
-                sw3.Close();
-                fs3.Close();
+                signalWriter.Close();
+                signalStream.Close();
             }
             catch
             {
@@ -3056,12 +3056,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 return;
             }
             //启动
-            List<TradeUnitModel> lsOpTradeUnits2 = StartAutoTrade(lsTradeUnits, bMsgPropt);
+            List<TradeUnitModel> lsStartedUnits = StartAutoTrade(lsTradeUnits, bMsgPropt);
             // StartAutoTrade returns only the units it actually started, and only those go on to
             // StartTradeUnits. An empty result ends here without a second message.
-            if (lsOpTradeUnits2.Count > 0)
+            if (lsStartedUnits.Count > 0)
             {
-                StartTradeUnits(lsOpTradeUnits2, lsOpTradeUnits2, bMsgPropt);
+                StartTradeUnits(lsStartedUnits, lsStartedUnits, bMsgPropt);
             }
         }
 

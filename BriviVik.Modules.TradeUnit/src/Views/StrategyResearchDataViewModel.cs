@@ -3569,15 +3569,15 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
             // Only units where EnableChange is set are passed on to start. The others among the
             // selection are silently left out.
-            var listUnit2 = listUnit.Where(c => c.EnableChange).ToList();
-            if (listUnit2.Count < 1)
+            var changeableUnits = listUnit.Where(c => c.EnableChange).ToList();
+            if (changeableUnits.Count < 1)
             {
                 MessageBoxService.ShowMessage("请选择运行状态为配置中的单元！", "提示", MessageButton.OK, MessageIcon.Warning);
                 return;
             }
 
             StrategyResearchModel.WorkspaceIsChanged = true;
-            ResearchService.StartOptimize(StrategyResearchModel, listUnit2);
+            ResearchService.StartOptimize(StrategyResearchModel, changeableUnits);
         }
 
         private void ParallelTasks_Executed()
@@ -3589,8 +3589,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                 MessageBoxService.ShowMessage("请选择添加了交易公式的单元！", "提示", MessageButton.OK, MessageIcon.Warning);
                 return;
             }
-            var listUnit2 = listUnit.Where(c => c.EnableChange).ToList();
-            if (listUnit2.Count < 1)
+            var changeableUnits = listUnit.Where(c => c.EnableChange).ToList();
+            if (changeableUnits.Count < 1)
             {
                 MessageBoxService.ShowMessage("请选择运行状态为配置中的单元！", "提示", MessageButton.OK, MessageIcon.Warning);
                 return;
@@ -3598,7 +3598,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             StrategyResearchModel.WorkspaceIsChanged = true;
 
-            ResearchService.ParallelOptimize(StrategyResearchModel, listUnit2);
+            ResearchService.ParallelOptimize(StrategyResearchModel, changeableUnits);
         }
 
         private void Over_Executed()
@@ -4442,8 +4442,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         // The tree's goods model is replaced only on success; on failure it keeps
                         // the previous main.
-                        var no1 =  ResearchService.ChangeMainGoods(StrategyResearchModel, item.DataObject, mainItem).no;
-                        if (no1 == NativeErrCode.EN_OK)
+                        var errorCode =  ResearchService.ChangeMainGoods(StrategyResearchModel, item.DataObject, mainItem).no;
+                        if (errorCode == NativeErrCode.EN_OK)
                         {
                             item.GoodsModel = item.DataObject.Main;
                         }
@@ -4940,12 +4940,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                             {
                                 continue;
                             }
-                            var uc1 = new CoverPromptUC();
-                            var vm1 = uc1.ViewModel;
-                            vm1.Init("覆盖单元", string.Format("单元文件[{0}]已经存在, 是否覆盖同名文件?", fileName), true);
-                            ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(uc1, new FormOptions(vm1.FixStr, uc1.Size, true, null));
+                            var promptUC = new CoverPromptUC();
+                            var promptVM = promptUC.ViewModel;
+                            promptVM.Init("覆盖单元", string.Format("单元文件[{0}]已经存在, 是否覆盖同名文件?", fileName), true);
+                            ServiceLocator.Current.GetInstance<IModuleService>().DialogUserControl(promptUC, new FormOptions(promptVM.FixStr, promptUC.Size, true, null));
 
-                            result = vm1.Result;
+                            result = promptVM.Result;
                             if (result == ECoverPromptResult.Cancel)
                             {
                                 // Abort ends the whole export; units already written stay on disk.
@@ -5315,9 +5315,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 List<torsafen.NativeStrategyArgParam[]> lsReportParams = null;
                 foreach (var unit in units)
                 {
-                    var unit1 = unit.ConvertToTradeUnit(true);
+                    var tradeUnit = unit.ConvertToTradeUnit(true);
                     List<ZenleTec.Modules.Entities.Tactic.COptimizeParameter> olist = new List<ZenleTec.Modules.Entities.Tactic.COptimizeParameter>();
-                    foreach (var strategy in unit1.Formulars)
+                    foreach (var strategy in tradeUnit.Formulars)
                     {
                         var strategyReal = tacticManager.GetStrategy(strategy.Code, true, strategy.TacticSetting.Master.Author);
                         if (strategyReal != null)
@@ -5339,7 +5339,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                     if (olist.Count == 0) continue;
                     // The base name is kept so each result's values are appended to the original
                     // name, not to the previous result's name.
-                    string orginalGroupName = unit1.GroupName;
+                    string orginalGroupName = tradeUnit.GroupName;
                     List<string> results = new List<string>(olist.Count);//记录当前单元各个策略的优化值，最后放到组名里
                     // The summary query runs off the UI thread; the await resumes on the caller's
                     // context, so the import and file writes below stay on it.
@@ -5362,7 +5362,7 @@ namespace BriviVik.Modules.TradeUnit.Views
                         // its own parameter values.
                         results.Clear();//每进入循环一次都要清空，最后将这里面的结果加到组名后面
                         //根据优化结果给新生成单元的策略参数赋值
-                        foreach (var strategy in unit1.Formulars)
+                        foreach (var strategy in tradeUnit.Formulars)
                         {
                             var findStrategy = lstParams.FirstOrDefault(c => c.strategy_name == strategy.Code);//找到匹配的策略
                             if (findStrategy != null)
@@ -5381,24 +5381,24 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                         // For example, group "G" with optimized values 5 and 10 becomes "G(5,10)";
                         // with no matched values the name stays "G".
-                        unit1.GroupName = results.Count == 0 ? orginalGroupName : string.Concat(orginalGroupName, "(", string.Join(",", results), ")");
-                        // The same unit1 object is renamed and reused for every result, so each
+                        tradeUnit.GroupName = results.Count == 0 ? orginalGroupName : string.Concat(orginalGroupName, "(", string.Join(",", results), ")");
+                        // The same tradeUnit object is renamed and reused for every result, so each
                         // import or file write happens before the next result changes it.
                         if (viewModel != null)
                         {
-                            viewModel.ImportTradeUnit(unit1);
+                            viewModel.ImportTradeUnit(tradeUnit);
                         }
                         else
                         {
                             // The file is named after the unit's FileName inside the chosen
                             // directory.
-                            XmlSerialize.Serializer<ZenleTec.Modules.Entities.TradeUnit.TradeUnitModel>(unit1, System.IO.Path.Combine(resultDir, unit1.FileName + ".xml"), true);
+                            XmlSerialize.Serializer<ZenleTec.Modules.Entities.TradeUnit.TradeUnitModel>(tradeUnit, System.IO.Path.Combine(resultDir, tradeUnit.FileName + ".xml"), true);
                         }
 
                         // Counts exported results, not research units.
                         success++;
                     }
-                    unit1 = null;
+                    tradeUnit = null;
                     olist = null;
                     orginalGroupName = null;
                     results = null;
