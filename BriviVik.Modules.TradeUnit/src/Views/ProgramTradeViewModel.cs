@@ -3702,13 +3702,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     string.Join(", ", v.DataObject.Formulars.Select(c => { return c.Code; })), false));
             }
 
-            ApplyToTradeUnitsUC v2 = new ApplyToTradeUnitsUC();
-            var viewModel = v2.ViewModel;
+            ApplyToTradeUnitsUC uc = new ApplyToTradeUnitsUC();
+            var viewModel = uc.ViewModel;
             // The dialog opens in Append mode by default; the user may switch to Cover or Remove.
             viewModel.Reset(tradeUnits, true, EAddType.Add, true);
 
             var shell = ServiceLocator.Current.GetInstance<IModuleService>();
-            if (shell.DialogUserControl(v2, new FormOptions("批量应用", v2.Size, true, null)) != DialogResult.OK)
+            if (shell.DialogUserControl(uc, new FormOptions("批量应用", uc.Size, true, null)) != DialogResult.OK)
             {
                 return;
             }
@@ -3830,12 +3830,12 @@ namespace BriviVik.Modules.TradeUnit.Views
                 Where(d => d.DataObject.Loaded && d.DataObject.ID != firstUnit.DataObject.ID).
                 Select(c => { return c.DataObject; }).ToArray());
 
-            TacticArgCopyUC v2 = new TacticArgCopyUC(copyViewModel);
+            TacticArgCopyUC uc = new TacticArgCopyUC(copyViewModel);
 
             FormOptions formOptions = new FormOptions("策略交易--公式参数复制")
             {
                 Owner = null,
-                FormSize = v2.Size,
+                FormSize = uc.Size,
                 ShowDialog = true,
                 ShowMaximizeBox = false,
                 ShowMinimizeBox = false,
@@ -3846,7 +3846,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             IModuleService shell = ServiceLocator.Current.GetInstance<IModuleService>();
 
-            if (shell.DialogUserControl(v2, formOptions) == DialogResult.OK)
+            if (shell.DialogUserControl(uc, formOptions) == DialogResult.OK)
             {
                 SyncFormulaCopy(copyViewModel);
             }
@@ -5080,15 +5080,15 @@ namespace BriviVik.Modules.TradeUnit.Views
                     else if (!firstGoods.GoodsSetting.GoodsKey.Equals(model.MainGoods))
                     {
                         //不相等的时候
-                        var t1 = mainGoodsSetting.DataRangeSetting;
-                        var t2 = firstGoods.GoodsSetting.DataRangeSetting;
+                        var mainRangeSetting = mainGoodsSetting.DataRangeSetting;
+                        var firstRangeSetting = firstGoods.GoodsSetting.DataRangeSetting;
 
                         // This changes the key on the range object held by the clone's first
                         // contract before that contract's setting is replaced.
-                        t2.DataRange.GoodsKey = new GoodsKey(model.MainGoods);
-                        mainGoodsSetting.DataRangeSetting = t2;
+                        firstRangeSetting.DataRange.GoodsKey = new GoodsKey(model.MainGoods);
+                        mainGoodsSetting.DataRangeSetting = firstRangeSetting;
                         firstGoods.GoodsSetting = new GoodsSettingModel(mainGoodsSetting);
-                        mainGoodsSetting.DataRangeSetting = t1;
+                        mainGoodsSetting.DataRangeSetting = mainRangeSetting;
                     }
                 }
 

@@ -425,13 +425,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             }
 
 
-            ScreenGoodsSetDataSourceGroupUC c1 = new ScreenGoodsSetDataSourceGroupUC();
-            var vm = c1.ControlModel;
+            ScreenGoodsSetDataSourceGroupUC uc = new ScreenGoodsSetDataSourceGroupUC();
+            var vm = uc.ControlModel;
             vm.Init(dataSourceGroups, selGDSG);
             FormOptions fm = new FormOptions("策略雷达--设定关联的数据源分组")
             {
                 Owner = null,
-                FormSize = c1.Size,
+                FormSize = uc.Size,
                 ShowDialog = true,
                 ShowMaximizeBox = false,
                 ShowMinimizeBox = false,
@@ -442,7 +442,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             IModuleService moduleSvr = ServiceLocator.Current.GetInstance<IModuleService>();
 
-            if (moduleSvr.DialogUserControl(c1, fm) != System.Windows.Forms.DialogResult.OK)
+            if (moduleSvr.DialogUserControl(uc, fm) != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }

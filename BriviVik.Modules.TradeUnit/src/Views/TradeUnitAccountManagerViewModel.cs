@@ -81,11 +81,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             // The account lookup is rebuilt on a pool thread at the same time as the worker.
             // Append and import use whatever m_dtAccountIds holds at that moment and fall back to
             // a direct query when it is empty.
-            Task t1 = new Task(new Action(() =>
+            Task refreshTask = new Task(new Action(() =>
             {
                 RefreshDtAccountIDs();
             }));
-            t1.Start();
+            refreshTask.Start();
 
             if (lsSettings.Count > 0)
             {

@@ -3019,23 +3019,23 @@ namespace BriviVik.Modules.TradeUnit.Views
                 iconStatus = null;
             }
             StringFormat sf = e.Appearance.GetStringFormat();
-            int w2 = 0;
+            int statusExWidth = 0;
             if (!string.IsNullOrEmpty(Data.StatusEx))
             {
                 // The extra "1" pads the measured width by one character, and 2px are added on
                 // top. The note text then gets whatever width is left between the icon and this
                 // block.
-                w2 = (int)e.Cache.Graphics.MeasureString(Data.StatusEx + "1", treeListUIHelper.MemoFont, e.Bounds.Width, sf).Width + 2;
+                statusExWidth = (int)e.Cache.Graphics.MeasureString(Data.StatusEx + "1", treeListUIHelper.MemoFont, e.Bounds.Width, sf).Width + 2;
             }
             // The text starts 4px past the icon's width: 2px for the icon's left offset and 2px of
             // gap.
-            int w1 = w + 4;
-            Rectangle bounds = new Rectangle(e.Bounds.Left + w1, e.Bounds.Top, e.Bounds.Width - w1 - w2, e.Bounds.Height);
+            int textOffset = w + 4;
+            Rectangle bounds = new Rectangle(e.Bounds.Left + textOffset, e.Bounds.Top, e.Bounds.Width - textOffset - statusExWidth, e.Bounds.Height);
             e.Cache.DrawString(Data.AutoTradeStatusNote, e.Appearance.Font, e.Appearance.GetForeBrush(e.Cache), bounds, sf);
-            if (w2 != 0)
+            if (statusExWidth != 0)
             {
-                Rectangle bounds2 = new Rectangle(e.Bounds.Left + e.Bounds.Width - w2 + 2, e.Bounds.Top, w2, e.Bounds.Height);
-                e.Cache.DrawString(Data.StatusEx, treeListUIHelper.MemoFont, Brushes.Red, bounds2, sf);
+                Rectangle statusExBounds = new Rectangle(e.Bounds.Left + e.Bounds.Width - statusExWidth + 2, e.Bounds.Top, statusExWidth, e.Bounds.Height);
+                e.Cache.DrawString(Data.StatusEx, treeListUIHelper.MemoFont, Brushes.Red, statusExBounds, sf);
             }
             e.Handled = true;
         }
@@ -3064,11 +3064,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             SizeF sizfGroupCount = e.Cache.Graphics.MeasureString(groupCount, font, e.Bounds.Width, sf);
 
             int wSpace = 2;
-            int w2 = (int)sizfGroupCount.Width;
-            Rectangle bounds2 = new Rectangle(e.Bounds.Left + e.Bounds.Width - w2, e.Bounds.Top, w2, e.Bounds.Height);
+            int countWidth = (int)sizfGroupCount.Width;
+            Rectangle countBounds = new Rectangle(e.Bounds.Left + e.Bounds.Width - countWidth, e.Bounds.Top, countWidth, e.Bounds.Height);
             // The name keeps 2px of space before the count. If the count is wider than the cell,
             // this width goes negative and the name gets no room.
-            Rectangle bounds1 = new Rectangle(e.Bounds.Left, e.Bounds.Top, e.Bounds.Width - w2 - wSpace, e.Bounds.Height);
+            Rectangle nameBounds = new Rectangle(e.Bounds.Left, e.Bounds.Top, e.Bounds.Width - countWidth - wSpace, e.Bounds.Height);
             Brush brush = e.Appearance.GetForeBrush(e.Cache);
             switch (Data.TradeUnitPostionStatus)
             {
@@ -3083,8 +3083,8 @@ namespace BriviVik.Modules.TradeUnit.Views
                 default:
                     break;
             }
-            e.Cache.DrawString(e.CellText, font, brush, bounds1, sf);
-            e.Cache.DrawString(groupCount, treeListUIHelper.MemoFont, Brushes.Green, bounds2, sf);
+            e.Cache.DrawString(e.CellText, font, brush, nameBounds, sf);
+            e.Cache.DrawString(groupCount, treeListUIHelper.MemoFont, Brushes.Green, countBounds, sf);
             e.Handled = true;
         }
 
@@ -3114,13 +3114,13 @@ namespace BriviVik.Modules.TradeUnit.Views
             Font font = e.Appearance.Font;
             SizeF sizf = e.Cache.Graphics.MeasureString(Data.Progress, font, e.Bounds.Width, sf);
 
-            int w2 = (int)sizf.Width;
-            Rectangle bounds2 = new Rectangle(e.Bounds.Left + e.Bounds.Width - w2, e.Bounds.Top, w2, e.Bounds.Height);
+            int progressWidth = (int)sizf.Width;
+            Rectangle progressBounds = new Rectangle(e.Bounds.Left + e.Bounds.Width - progressWidth, e.Bounds.Top, progressWidth, e.Bounds.Height);
             // The cell text and the red progress text split the width with no gap. The progress
             // text is measured in the appearance font but drawn in the memo font.
-            Rectangle bounds1 = new Rectangle(e.Bounds.Left, e.Bounds.Top, e.Bounds.Width - w2, e.Bounds.Height);
-            e.Cache.DrawString(e.CellText, font, e.Appearance.GetForeBrush(e.Cache), bounds1, sf);
-            e.Cache.DrawString(Data.Progress, treeListUIHelper.MemoFont, Brushes.Red, bounds2, sf);
+            Rectangle textBounds = new Rectangle(e.Bounds.Left, e.Bounds.Top, e.Bounds.Width - progressWidth, e.Bounds.Height);
+            e.Cache.DrawString(e.CellText, font, e.Appearance.GetForeBrush(e.Cache), textBounds, sf);
+            e.Cache.DrawString(Data.Progress, treeListUIHelper.MemoFont, Brushes.Red, progressBounds, sf);
             e.Handled = true;
         }
         #endregion
