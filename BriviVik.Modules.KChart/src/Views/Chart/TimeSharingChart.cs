@@ -539,8 +539,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 return;
 
             //键盘触发事件
-            KeyEventArgs e1 = new KeyEventArgs(Keys.Enter);
-            this.NewKeyDown?.Invoke(this, e1);
+            KeyEventArgs enterKeyArgs = new KeyEventArgs(Keys.Enter);
+            this.NewKeyDown?.Invoke(this, enterKeyArgs);
             ChangeTermAction?.Invoke(key);
         }
 
