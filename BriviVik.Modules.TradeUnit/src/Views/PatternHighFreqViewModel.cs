@@ -2509,10 +2509,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                 "确认删除", MessageButton.OKCancel, MessageIcon.Question);
             if (ret == MessageResult.OK)
             {
-                foreach (var obj in lsList)
+                foreach (var unitGoods in lsList)
                 {
                     // The return value is ignored here, so a failed removal is not reported.
-                    PatternHighFreqService.RemoveTradeGoods(obj.Key, obj.Value);
+                    PatternHighFreqService.RemoveTradeGoods(unitGoods.Key, unitGoods.Value);
                 }
 
                 WorkspaceIsChanged = true;
