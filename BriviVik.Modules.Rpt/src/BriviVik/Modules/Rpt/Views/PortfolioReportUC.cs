@@ -67,15 +67,15 @@ namespace BriviVik.Modules.Rpt.Views
                                     // be built when the portfolio is expanded.
                                     if (newCombiRpt.Childs.Count > 0)
                                     {
-                                        foreach (COutlineReport item1 in newCombiRpt.Childs)
+                                        foreach (COutlineReport childReport in newCombiRpt.Childs)
                                         {
                                             // Instruments are keyed by GoodsID within a portfolio;
                                             // a repeated GoodsID keeps the first entry.
-                                            if (!cacheCombiInfo.Childs.ContainsKey(item1.GoodsID))
+                                            if (!cacheCombiInfo.Childs.ContainsKey(childReport.GoodsID))
                                             {
-                                                cacheCombiInfo.Childs.Add(item1.GoodsID, new TreeGoodsListNodeInfo
+                                                cacheCombiInfo.Childs.Add(childReport.GoodsID, new TreeGoodsListNodeInfo
                                                 {
-                                                    Data = item1,
+                                                    Data = childReport,
                                                     Node = null
                                                 });
                                             }

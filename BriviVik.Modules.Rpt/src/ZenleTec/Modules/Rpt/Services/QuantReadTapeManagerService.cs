@@ -158,11 +158,11 @@ namespace ZenleTec.Modules.Rpt.Services
                 else if (config.ServiceObj == null)
                 {
                     HashSet<string> hsRefIDs = new HashSet<string>();
-                    foreach (string refID2 in config.HsRefIDs)
+                    foreach (string refID in config.HsRefIDs)
                     {
-                        if (GetLinkService(refID2) == null)
+                        if (GetLinkService(refID) == null)
                         {
-                            hsRefIDs.Add(refID2);
+                            hsRefIDs.Add(refID);
                         }
                     }
 
@@ -170,9 +170,9 @@ namespace ZenleTec.Modules.Rpt.Services
                     m_config.DtIdConfigs[serviceConfig.ID] = serviceConfig;
                     CheckAddName(serviceConfig);
 
-                    foreach (string refID2 in serviceConfig.HsRefIDs)
+                    foreach (string refID in serviceConfig.HsRefIDs)
                     {
-                        m_config.DtRefKeyConfigs[refID2] = serviceConfig;
+                        m_config.DtRefKeyConfigs[refID] = serviceConfig;
                     }
 
                     return;
@@ -380,16 +380,16 @@ namespace ZenleTec.Modules.Rpt.Services
                 {
                     // A window linked to another panel is first removed from that panel's set.
                     // This keeps each ref ID in only one panel's HsRefIDs.
-                    if (m_config.DtRefKeyConfigs.TryGetValue(item, out QuantReadTapeConfig config2))
+                    if (m_config.DtRefKeyConfigs.TryGetValue(item, out QuantReadTapeConfig linkedConfig))
                     {
-                        if (config == config2)
+                        if (config == linkedConfig)
                         {
                             continue;
                         }
 
-                        HashSet<string> hsRefIDs = new HashSet<string>(config2.HsRefIDs);
+                        HashSet<string> hsRefIDs = new HashSet<string>(linkedConfig.HsRefIDs);
                         hsRefIDs.Remove(item);
-                        config2.HsRefIDs = hsRefIDs;
+                        linkedConfig.HsRefIDs = hsRefIDs;
                     }
 
                     bDataChanged = true;

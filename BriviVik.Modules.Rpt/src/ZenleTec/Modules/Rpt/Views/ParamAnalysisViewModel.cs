@@ -229,9 +229,9 @@ namespace ZenleTec.Modules.Rpt.Views
             List<string> paramStr = new List<string>();
             foreach (var item in parameters)
             {
-                foreach (var item2 in item.@params)
+                foreach (var param in item.@params)
                 {
-                    paramStr.Add(item2.defaultValue);
+                    paramStr.Add(param.defaultValue);
                 }
             }
             return string.Join(",", paramStr);
@@ -386,11 +386,11 @@ namespace ZenleTec.Modules.Rpt.Views
                     stringBuilder.Remove(0, stringBuilder.Length);
                     stringBuilder.AppendFormat(item.Seq.ToString());
                     stringBuilder.Append(",");
-                    foreach (var item2 in OptimizeColumns)
+                    foreach (var column in OptimizeColumns)
                     {
                         // A property missing from CParamAnalysisData writes 0 instead of failing,
                         // so the header and row column counts still match.
-                        var prop = propertyItem.GetProperty(item2.Value);
+                        var prop = propertyItem.GetProperty(column.Value);
                         tmpValue = 0;
                         if (prop != null)
                         {

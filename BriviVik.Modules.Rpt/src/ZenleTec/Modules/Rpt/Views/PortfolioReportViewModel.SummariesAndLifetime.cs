@@ -58,9 +58,9 @@ namespace ZenleTec.Modules.Rpt.Views
                 NativeOutlineReportSummary itemSum = new NativeOutlineReportSummary();
                 itemSum.vstReport = new List<NativeOutlineReport>();
                 itemSum.stSummaryReport = item;
-                foreach (var item1 in item.vnDataSrcId)
+                foreach (var dataSrcId in item.vnDataSrcId)
                 {
-                    if (detailRptData.htLayerOutlineReport.TryGetValue(item1, out hitedReport))
+                    if (detailRptData.htLayerOutlineReport.TryGetValue(dataSrcId, out hitedReport))
                     {
                         itemSum.vstReport.Add(hitedReport);
                     }
@@ -88,12 +88,12 @@ namespace ZenleTec.Modules.Rpt.Views
                 // single source is already shown by the parent row.
                 if (item.vstReport != null && item.vstReport.Count > 1)
                 {
-                    int nSeq1 = 1;
-                    foreach (var item1 in item.vstReport)
+                    int nChildSeq = 1;
+                    foreach (var sourceReport in item.vstReport)
                     {
                         // Children carry the parent ID and their own sequence starting at 1 under
                         // each parent.
-                        tree.Childs.Add(new COutlineReport(item1, tree.NameBaseModel, tree.ID, nSeq1++));
+                        tree.Childs.Add(new COutlineReport(sourceReport, tree.NameBaseModel, tree.ID, nChildSeq++));
                     }
                 }
             }

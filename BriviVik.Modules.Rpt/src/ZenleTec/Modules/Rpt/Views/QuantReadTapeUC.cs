@@ -978,11 +978,11 @@ namespace ZenleTec.Modules.Rpt.Views
                         // emptied and ViewModel.Refresh runs last. At a 300 ms interval an outline
                         // lasts roughly one tick.
                         ViewModel.DicUpOrDownCells.Clear();
-                        foreach (var di in dicCustomDrawCells)
+                        foreach (var rowCells in dicCustomDrawCells)
                         {
-                            foreach (var di2 in di.Value)
+                            foreach (var cell in rowCells.Value)
                             {
-                                gvDatas.InvalidateRowCell(di.Key,di2.Key);
+                                gvDatas.InvalidateRowCell(rowCells.Key,cell.Key);
                             }
                         }
                         dicCustomDrawCells.Clear();

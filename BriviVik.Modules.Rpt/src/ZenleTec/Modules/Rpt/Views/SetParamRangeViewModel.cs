@@ -413,15 +413,15 @@ namespace ZenleTec.Modules.Rpt.Views
                 return "最大值或最小值超限，请重新设置后生成！";
            
             // If the base value is negative, Min comes out above Max, so the two are swapped to
-            // keep b as the lower bound and t as the upper.
-            double t = Math.Max(dMin, dMax);
-            double b = Math.Min(dMin, dMax);
+            // keep dBottom as the lower bound and dTop as the upper.
+            double dTop = Math.Max(dMin, dMax);
+            double dBottom = Math.Min(dMin, dMax);
 
             // The spread is split into Sample-1 gaps so that Sample points cover both ends.
             // Example: 25..75 with 10 samples gives 50/9, about 5.56, which rounds to 5.56 at 2
             // digits. With Sample equal to 1 the divisor is zero and the double division yields
             // infinity or NaN, not an exception.
-            double dStep = (t - b) / (ProgressiveDiffSample - 1);
+            double dStep = (dTop - dBottom) / (ProgressiveDiffSample - 1);
             if (dStep > 100000000)
                 return "步长不能超出1亿，请重新设置后生成！";
 
@@ -440,13 +440,13 @@ namespace ZenleTec.Modules.Rpt.Views
 
             // Fails when the range holds fewer than two values, including the case where Min and
             // Max round to the same number.
-            if (b + dStep > t)
+            if (dBottom + dStep > dTop)
             {
                 return "生成的配置优化次数不够2条，请重新设置后生成！";
             }
 
-            this.ProgressiveDiffMin = b;
-            this.ProgressiveDiffMax = t;
+            this.ProgressiveDiffMin = dBottom;
+            this.ProgressiveDiffMax = dTop;
             this.ProgressiveDiffStep = dStep;
 
             return string.Empty;

@@ -73,11 +73,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 attachments = new List<AttachmentTempObject>();
 
             // Every attachment is given the ".xls" extension, whatever the file path.
-            var obj = new AttachmentTempObject(filePath, description, ".xls");
+            var attachment = new AttachmentTempObject(filePath, description, ".xls");
 
-            attachments.Add(obj);
+            attachments.Add(attachment);
 
-            return obj;
+            return attachment;
         }
         public bool HasAttachment => attachments != null && attachments.Count > 0;
 

@@ -77,9 +77,9 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             async Task apt(Rectangle rect)
             {
                 token.ThrowIfCancellationRequested();
-                var b = bm.Clone(rect, bm.PixelFormat);
+                var partBitmap = bm.Clone(rect, bm.PixelFormat);
                 token.ThrowIfCancellationRequested();
-                await ExportToCoreAsync(b, document, token);
+                await ExportToCoreAsync(partBitmap, document, token);
             }
         }
 

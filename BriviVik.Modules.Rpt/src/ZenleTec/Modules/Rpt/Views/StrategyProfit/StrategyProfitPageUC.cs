@@ -332,11 +332,11 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             {
                 var pageCount = pages.Length;
                 // Progress weights add up to 1: 0.03 for contents, 0.1 for writing, and 0.87
-                // shared by the pages, each split 30% data load and 70% export. With 5 pages, v =
-                // 0.174, v1 = 0.0522 and v2 = 0.1218.
-                var v = 0.87 / pageCount;
-                var v1 = 0.3 * v;
-                var v2 = 0.7 * v;
+                // shared by the pages, each split 30% data load and 70% export. With 5 pages,
+                // pageWeight = 0.174, setDataWeight = 0.0522 and exportWeight = 0.1218.
+                var pageWeight = 0.87 / pageCount;
+                var setDataWeight = 0.3 * pageWeight;
+                var exportWeight = 0.7 * pageWeight;
 
                 var helper = new ProgressHelper();
                 helper.RegisterPayload("更新目录、页码", 0.03);
@@ -344,8 +344,8 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 foreach (var page in pages)
                 {
                     var name = page.GetPdfName();
-                    helper.RegisterPayload(GetSetDataPayloadName(name), v1);
-                    helper.RegisterPayload(name, v2);
+                    helper.RegisterPayload(GetSetDataPayloadName(name), setDataWeight);
+                    helper.RegisterPayload(name, exportWeight);
                 }
 
                 return helper;
@@ -604,9 +604,9 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             ProgressHelper CreateProgressHelper()
             {
                 var pageCount = pages.Length;
-                var v = 0.87 / pageCount;
-                var v1 = 0.3 * v;
-                var v2 = 0.7 * v;
+                var pageWeight = 0.87 / pageCount;
+                var setDataWeight = 0.3 * pageWeight;
+                var exportWeight = 0.7 * pageWeight;
 
                 var helper = new ProgressHelper();
                 helper.RegisterPayload("更新目录、页码", 0.03);
@@ -614,8 +614,8 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 foreach (var page in pages)
                 {
                     var name = page.GetPdfName();
-                    helper.RegisterPayload(GetSetDataPayloadName(name), v1);
-                    helper.RegisterPayload(name, v2);
+                    helper.RegisterPayload(GetSetDataPayloadName(name), setDataWeight);
+                    helper.RegisterPayload(name, exportWeight);
                 }
 
                 return helper;
