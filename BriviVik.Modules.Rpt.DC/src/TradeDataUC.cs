@@ -177,7 +177,7 @@ namespace ZenleTec.Modules.Rpt.Views
 				var importingTokenSource = cancelImportCts;
 				var importingToken = importingTokenSource.Token;
 
-				var progressBar2 = new ProgressBarControl(progressBar);
+				var progressControl = new ProgressBarControl(progressBar);
 
 				try
 				{
@@ -193,7 +193,7 @@ namespace ZenleTec.Modules.Rpt.Views
 
 					DefineHelper.Instance.LastWorkSpaceDirPath = System.IO.Path.GetDirectoryName(fileDialog.FileName);
 
-					progressBar2.Clear();
+					progressControl.Clear();
 					int total = fileDialog.FileNames.Length;
 
 					var type = GetFileType(fileDialog.FileName);
@@ -208,7 +208,7 @@ namespace ZenleTec.Modules.Rpt.Views
 					var progressHelper = new ProgressHelper();
 					progressHelper.ProgressChanged += (sender2, value, leftTime) =>
 					{
-						progressBar2.UpdateProgress(new ProgressState { Step = value }, leftTime);
+						progressControl.UpdateProgress(new ProgressState { Step = value }, leftTime);
 					};
 
 
@@ -235,22 +235,22 @@ namespace ZenleTec.Modules.Rpt.Views
 				}
 				catch (TaskCanceledException)
 				{
-					progressBar2.Complete("用户取消导入");
+					progressControl.Complete("用户取消导入");
 				}
 				catch (OperationCanceledException)
 				{
-					progressBar2.Complete("用户取消导入");
+					progressControl.Complete("用户取消导入");
 				}
 				catch (CompressException compressException)
 				{
 					Logger.FatalError(compressException.Message);
-					progressBar2.Complete("打开加密压缩文件出错");
+					progressControl.Complete("打开加密压缩文件出错");
 					this.AlertError("打开加密压缩文件出错，原因可能是：非法的压缩加密文件");
 				}
 				catch (System.IO.IOException ioException)
 				{
 					Logger.FatalError(ioException.ToString());
-					progressBar2.Complete("导入失败：文件正由另一进程使用或非法文件格式");
+					progressControl.Complete("导入失败：文件正由另一进程使用或非法文件格式");
 				}
 				catch (NotFoundTableException notFoundTableException)
 				{
