@@ -563,19 +563,19 @@ namespace ZenleTec.Modules.Rpt.Services
 
             try
             {
-                CPatternCreatorItem temp = BriviVik.Common.Serializer.XmlDeserializer<CPatternCreatorItem>(strStrategyCfg);
-                if (temp != null)
+                CPatternCreatorItem item = BriviVik.Common.Serializer.XmlDeserializer<CPatternCreatorItem>(strStrategyCfg);
+                if (item != null)
                 {
-                    ResetItemTactics(temp);
-                    temp.PatternSet.StrategyName = strategyName;
+                    ResetItemTactics(item);
+                    item.PatternSet.StrategyName = strategyName;
                     if (patternitem != null)
                     {
                         // Rule settings from a listed pattern override the ones saved in the XML.
-                        temp.PatternSet.UpdateByProperty(patternitem.NativeProperty);
+                        item.PatternSet.UpdateByProperty(patternitem.NativeProperty);
                     }
                 }
 
-                return temp;
+                return item;
             }
             catch
             {

@@ -255,11 +255,11 @@ namespace ZenleTec.Modules.Rpt.Services
                 try
                 {
                     string path = getPlanConfigPath(plan);
-                    string tmp = Path.Combine(m_configCustomDir, plan.Name + ".tmp");
-                    FileHelper.DeleteFile(tmp);
+                    string backupPath = Path.Combine(m_configCustomDir, plan.Name + ".tmp");
+                    FileHelper.DeleteFile(backupPath);
                     // The current file is moved aside as .tmp, so a failed export can put the
                     // previous version back.
-                    if (File.Exists(path)) { File.Move(path, tmp); bMoved = true; }
+                    if (File.Exists(path)) { File.Move(path, backupPath); bMoved = true; }
                     var dataInfo = TacticService.Instance.ExportStrategyToSignedFile(path, plan.Name, new List<CNativeStrategyKey>(), Serializer.XmlSerializer(plan.DataModel),
                         NativeOptionExportType.EOption_None, string.Empty);
                     // An empty result means the export succeeded; any text is the error, shown to
@@ -268,12 +268,12 @@ namespace ZenleTec.Modules.Rpt.Services
                     {
                         bMoved = false;
                         plan.ImportSetting = new NativeImportSetting();
-                        FileHelper.DeleteFile(tmp);
+                        FileHelper.DeleteFile(backupPath);
                     }
                     else
                     {
                         FileHelper.DeleteFile(path);
-                        if (File.Exists(tmp)) { File.Move(tmp, path); }
+                        if (File.Exists(backupPath)) { File.Move(backupPath, path); }
                         ClientMessage.ShowMessage("自定义方案保存失败", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Commonly, dataInfo);
                     }
                 }
@@ -283,11 +283,11 @@ namespace ZenleTec.Modules.Rpt.Services
                     try
                     {
                         string path = getPlanConfigPath(plan);
-                        string tmp = Path.Combine(m_configCustomDir, plan.Name + ".tmp");
-                        if (bMoved && File.Exists(tmp))
+                        string backupPath = Path.Combine(m_configCustomDir, plan.Name + ".tmp");
+                        if (bMoved && File.Exists(backupPath))
                         {
                             FileHelper.DeleteFile(path);
-                            File.Move(tmp, path);
+                            File.Move(backupPath, path);
                         }
                     }
                     catch (Exception e)
@@ -300,15 +300,15 @@ namespace ZenleTec.Modules.Rpt.Services
 
         public void ChangePlanConfigName(CSelectStockPlanSetting plan, string newName)
         {
-            string str = getPlanConfigPath(plan);
+            string oldPath = getPlanConfigPath(plan);
             plan.Name = newName;
             string path = getPlanConfigPath(plan);
             try
             {
                 // Any other file already under the new name is deleted so the move cannot fail on a
                 // name clash.
-                if (!string.Equals(str, path, StringComparison.OrdinalIgnoreCase) && File.Exists(path)) { File.Delete(path); }
-                if (!string.Equals(str, path, StringComparison.Ordinal) && File.Exists(str)) { File.Move(str, path); }
+                if (!string.Equals(oldPath, path, StringComparison.OrdinalIgnoreCase) && File.Exists(path)) { File.Delete(path); }
+                if (!string.Equals(oldPath, path, StringComparison.Ordinal) && File.Exists(oldPath)) { File.Move(oldPath, path); }
             }
             catch (Exception ex)
             {

@@ -924,11 +924,11 @@ namespace ZenleTec.Modules.Rpt.Views
         /// </summary>
         public void ExportItem(string path, List<CPatternItem> patternItems, bool bOwnerExport)
         {
-            List<string> list = new List<string>();
+            List<string> errorMessages = new List<string>();
             var errMsg = ServiceLocator.Current.GetInstance<IPatternCreatorService>().ExportItem(path, patternItems.First(), bOwnerExport);
             if (!string.IsNullOrEmpty(errMsg))
             {
-                list.Add(patternItems.First().StrategyName + errMsg);
+                errorMessages.Add(patternItems.First().StrategyName + errMsg);
             }
             if (patternItems.Count > 1)
             {
@@ -938,13 +938,13 @@ namespace ZenleTec.Modules.Rpt.Views
                     errMsg = (ServiceLocator.Current.GetInstance<IPatternCreatorService>().ExportItem(getExportFilePath(parent, item.StrategyName, bOwnerExport), item, bOwnerExport));
                     if (!string.IsNullOrEmpty(errMsg))
                     {
-                        list.Add(item.StrategyName + errMsg);
+                        errorMessages.Add(item.StrategyName + errMsg);
                     }
                 }
             }
-            if (list.Count > 0)
+            if (errorMessages.Count > 0)
             {
-                ClientMessage.ShowMessage("导出模式错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Join("; ", list));
+                ClientMessage.ShowMessage("导出模式错误", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Join("; ", errorMessages));
             }
         }
         /// <summary>

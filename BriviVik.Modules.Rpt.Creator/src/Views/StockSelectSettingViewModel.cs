@@ -81,8 +81,8 @@ namespace ZenleTec.Modules.Rpt.Views
       else
       {
         this.QuoteTypes.AddRange(quotes);
-        string str = string.Join(",", quotes.Select(c => c.TitleWithParent));
-        this.QuoteTypeDesc = "[" + str + "]";
+        string titles = string.Join(",", quotes.Select(c => c.TitleWithParent));
+        this.QuoteTypeDesc = "[" + titles + "]";
       }
     }
     /// <summary>
