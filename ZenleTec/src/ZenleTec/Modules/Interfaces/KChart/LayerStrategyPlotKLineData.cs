@@ -72,10 +72,10 @@ namespace ZenleTec.Modules.Interfaces.KChart
             lock (m_objKLine)
             {
                 // !!已被加锁!!
-                var list = strategyPlotKLineDataDic;
+                var oldData = strategyPlotKLineDataDic;
                 strategyPlotKLineDataDic = new Dictionary<string, LayerPlotKLineData>();
                 
-                return  list;
+                return  oldData;
             }
         }
 
