@@ -807,14 +807,14 @@ namespace ZenleTec.Services
             List<NativeCodeID> nativeCodeIDs = new List<NativeCodeID>();
             // Reads the value stored at or before now, i.e. the latest write.
             var timestamp = ClientUtils.DateTimeToUnixTimestamp(DateTime.Now);
-            List<string> list = new List<string>();
-            NativeError err = nativeFinanceInfo.readFundamentalData(code, KEY_USER_Industry, timestamp, ref list);
+            List<string> industryCodes = new List<string>();
+            NativeError err = nativeFinanceInfo.readFundamentalData(code, KEY_USER_Industry, timestamp, ref industryCodes);
             if (!HandleNativeError(code, err))
             {
                 return nativeCodeIDs;
             }
 
-            foreach (var item in list)
+            foreach (var item in industryCodes)
             {
                 NativeCodeProperty codeProperty = null;
                 GoodsPropertyService.Instance.GetCodePropertyByCodeExchange(item, ref codeProperty);

@@ -208,8 +208,8 @@ namespace ZenleTec.Services.Model.GoodsProperty
 
         public override int GetHashCode()
         {
-            string str = string.Format("{0}_{1}_{2}", Category, Exchange, Goods);
-            return str.GetHashCode();
+            string key = string.Format("{0}_{1}_{2}", Category, Exchange, Goods);
+            return key.GetHashCode();
 
         }
 
