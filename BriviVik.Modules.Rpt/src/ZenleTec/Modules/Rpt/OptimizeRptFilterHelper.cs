@@ -340,16 +340,16 @@ namespace ZenleTec.Modules.Rpt
 
                 layers.Add(layer1);
                 layers.Add(layer2);
-                var temp = new OptimizeRptFilterTemplate("通用模板", layers, null);
-                data.Templates.Add(temp);
+                var template = new OptimizeRptFilterTemplate("通用模板", layers, null);
+                data.Templates.Add(template);
 
-                if (m_allTemplate.ContainsKey(temp.strTemplateName))
+                if (m_allTemplate.ContainsKey(template.strTemplateName))
                 {
-                    m_allTemplate[temp.strTemplateName] = temp;
+                    m_allTemplate[template.strTemplateName] = template;
                 }
                 else
                 {
-                    m_allTemplate.Add(temp.strTemplateName, temp);
+                    m_allTemplate.Add(template.strTemplateName, template);
                 }
 
             }

@@ -224,8 +224,8 @@ namespace BriviVik.Modules.Rpt.Views
         /// <summary>
         /// 响应显示详细信息的事件
         /// </summary>
-        /// <param name="str"></param>
-        private void HandleRefreshStatuInfo(string str)
+        /// <param name="statusInfo"></param>
+        private void HandleRefreshStatuInfo(string statusInfo)
         {
             // uc已关闭的情况下, 会出现黑点
             if (m_unload)
@@ -240,7 +240,7 @@ namespace BriviVik.Modules.Rpt.Views
                 {
                     if (ControlModel != null)
                     {
-                        ControlModel.LoadStatusInfo = str;
+                        ControlModel.LoadStatusInfo = statusInfo;
                     }
                 };
                 // The view model may raise this from another thread. Invoke runs the assignment on

@@ -444,22 +444,22 @@ namespace ZenleTec.Modules.Rpt.Views
 
             var finds = new List<string>();
             var addlists = new List<OptimizeRptFilterTemplate>();
-            foreach (var tmp in templateLists)
+            foreach (var template in templateLists)
             {
                 // Names that already exist are held back until the user confirms. The default
                 // template is never replaced by an import. New names are added at once, whatever
                 // the user answers.
-                if (m_allTemplates.ContainsKey(tmp.strTemplateName))
+                if (m_allTemplates.ContainsKey(template.strTemplateName))
                 {
-                    if (tmp.strTemplateName != DefaultTemplateName)
+                    if (template.strTemplateName != DefaultTemplateName)
                     {
-                        finds.Add(tmp.strTemplateName);
-                        addlists.Add(tmp);
+                        finds.Add(template.strTemplateName);
+                        addlists.Add(template);
                     }
                 }
                 else
                 {
-                    m_allTemplates.Add(tmp.strTemplateName, tmp);
+                    m_allTemplates.Add(template.strTemplateName, template);
                 }
             }
 
@@ -478,9 +478,9 @@ namespace ZenleTec.Modules.Rpt.Views
             // Rebuilds the visible list from the dictionary, so the list order follows dictionary
             // enumeration and no longer keeps the earlier order.
             OptimizeTemplateList.Clear();
-            foreach (var tmp in m_allTemplates.Values.ToList())
+            foreach (var template in m_allTemplates.Values.ToList())
             {
-                OptimizeTemplateList.Add(tmp);
+                OptimizeTemplateList.Add(template);
             }
 
             SelectedTemplate = OptimizeTemplateList.Count == 0 ? null : OptimizeTemplateList.FirstOrDefault();
@@ -835,9 +835,9 @@ namespace ZenleTec.Modules.Rpt.Views
 
             m_latestSettings.ForEach(x => x.AddColNames(TmpScreeningKeywords));
 
-            foreach (var str in lsTargets)
+            foreach (var target in lsTargets)
             {
-                TmpScreeningKeywords.Add(str);
+                TmpScreeningKeywords.Add(target);
             }
         }
         #region IDocumentContent Members

@@ -2886,9 +2886,9 @@ namespace ZenleTec.Modules.Rpt.Views
 
                 // The native objects are detached here and released on a thread-pool thread, so
                 // closing does not wait on them.
-                var temp = this.m_NativeArgOptimize;
+                var nativeArgOptimize = this.m_NativeArgOptimize;
                 this.m_NativeArgOptimize = null;
-                var tempReport = this.m_NativeCombinationReport;
+                var nativeCombinationReport = this.m_NativeCombinationReport;
                 this.m_NativeCombinationReport = null;
                 m_ArgOptimizeSpi.ArgOptimizeStatusDelegate = null;
                 m_ArgOptimizeSpi.OptimizedResultDelegate = null;
@@ -2898,18 +2898,18 @@ namespace ZenleTec.Modules.Rpt.Views
                 m_CombinationReportSpi = null;
                 Task.Run(() =>
                 {
-                    if (temp != null)
+                    if (nativeArgOptimize != null)
                     {
                         // The spi is unregistered before Dispose, so no callback reaches this view
                         // during release.
-                        temp.registerStatusSpi(null);
-                        temp.Dispose();
-                        temp = null;
+                        nativeArgOptimize.registerStatusSpi(null);
+                        nativeArgOptimize.Dispose();
+                        nativeArgOptimize = null;
                     }
-                    if (tempReport != null)
+                    if (nativeCombinationReport != null)
                     {
-                        tempReport.Dispose();
-                        tempReport = null;
+                        nativeCombinationReport.Dispose();
+                        nativeCombinationReport = null;
                     }
                 });
 

@@ -383,10 +383,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 }
                 else if (map.Count == 1)
                 {
-                    var tmp = this.CombiRptList.FirstOrDefault(c => c.NameBaseModel.EqualsName(map.First().Key));
-                    if (tmp != null)
+                    var combiRpt = this.CombiRptList.FirstOrDefault(c => c.NameBaseModel.EqualsName(map.First().Key));
+                    if (combiRpt != null)
                     {
-                        lsids.AddRange(tmp.listID);
+                        lsids.AddRange(combiRpt.listID);
                     }
                 }
                 // With the maximum-capital type and a single row in the passed map, the dialog's

@@ -497,10 +497,10 @@ namespace ZenleTec.Modules.Rpt.Views
         /// <summary>
         /// 返回总条数显示
         /// </summary>
-        /// <param name="str"></param>
-        private void RefreshTotalRowCount(string str)
+        /// <param name="totalRowsText"></param>
+        private void RefreshTotalRowCount(string totalRowsText)
         {
-            bsiTotalRows.Caption = str;
+            bsiTotalRows.Caption = totalRowsText;
         }
         private Font GetSizeFont(float size)
         {

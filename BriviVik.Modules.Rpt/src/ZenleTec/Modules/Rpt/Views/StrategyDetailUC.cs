@@ -224,12 +224,12 @@ namespace ZenleTec.Modules.Rpt.Views
                 return;
             }
 
-            DateTime tmp = this.edtBeginDate.Value;
+            DateTime beginDate = this.edtBeginDate.Value;
             // When the change comes from the ViewModel through the binding, the values already
             // match. In that case nothing is recalculated.
-            if (tmp != this.ViewModel.BeginDate)
+            if (beginDate != this.ViewModel.BeginDate)
             {
-                this.ViewModel.BeginDate = tmp;
+                this.ViewModel.BeginDate = beginDate;
 
                 this.ViewModel.RefreshCalcSettingTime();
                 this.ViewModel.RefreshCapital();
@@ -242,10 +242,10 @@ namespace ZenleTec.Modules.Rpt.Views
                 return;
             }
 
-            DateTime tmp = this.edtEndDate.Value;
-            if (tmp != this.ViewModel.EndDate)
+            DateTime endDate = this.edtEndDate.Value;
+            if (endDate != this.ViewModel.EndDate)
             {
-                this.ViewModel.EndDate = tmp;
+                this.ViewModel.EndDate = endDate;
 
                 this.ViewModel.RefreshCalcSettingTime();
                 this.ViewModel.RefreshCapital();

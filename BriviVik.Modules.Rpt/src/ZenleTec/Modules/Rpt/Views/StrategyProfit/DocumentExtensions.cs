@@ -314,12 +314,12 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 return string.Join(".", levels) + indexDelimiter + text;
             }
 
-		    var str = Construct();
+		    var entryText = Construct();
 
             document.BeginUpdate();
             var paragraph = document.Paragraphs.Append();
             paragraph.Alignment = ParagraphAlignment.Left;
-            var range = document.InsertText(paragraph.Range.Start, str);
+            var range = document.InsertText(paragraph.Range.Start, entryText);
             var properties = document.BeginUpdateCharacters(range);
             // Only top-level entries are bold.
             properties.Bold = levels.Length == 1;
@@ -329,7 +329,7 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
             document.EndUpdateCharacters(properties);
 
             //Create TC fields
-            document.Fields.Create(range.End, $"TC \"{str}\" \\f {TCIdentity} \\l {levels.Length} ").Update();
+            document.Fields.Create(range.End, $"TC \"{entryText}\" \\f {TCIdentity} \\l {levels.Length} ").Update();
             document.EndUpdate();
         }
 

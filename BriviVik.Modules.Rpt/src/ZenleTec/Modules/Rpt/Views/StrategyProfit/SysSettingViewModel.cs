@@ -45,13 +45,13 @@ namespace ZenleTec.Modules.Rpt.Views.StrategyProfit
                 // Adds all items as one batch rather than one change per item.
                 using (var lock_list = SysSettingList.BatchUpdate(true))
                 {
-                    foreach (NativeSysSetting tmp in listSysSetting)
+                    foreach (NativeSysSetting sysSetting in listSysSetting)
                     {
                         SysSettingList.Add(
                             new RptUnitSysSetting()
                             {
-                                Name = tmp.strName,
-                                SysSetting=tmp
+                                Name = sysSetting.strName,
+                                SysSetting=sysSetting
                             }
                         );
                     }
