@@ -35,7 +35,7 @@ namespace ZenleTec.Modules.Rpt.Views
                 // summary lookup runs once per visible total.
                 if (!e.ShouldShowSummary()) return;
                 var info = vm.AccountListSummary;
-                double tmp;
+                double totalValue;
                 switch (e.GetFieldName())
                 {
                     // The totals row shows the summary's TradeId in the account column, typically
@@ -91,8 +91,8 @@ namespace ZenleTec.Modules.Rpt.Views
                 // are skipped, so each total is formatted exactly once.
                 if (e.TotalValue is double)
                 {
-                    tmp = (double)e.TotalValue;
-                    e.TotalValue = CommonHelper.ConvertDoubleValue(tmp);
+                    totalValue = (double)e.TotalValue;
+                    e.TotalValue = CommonHelper.ConvertDoubleValue(totalValue);
                 }
             }
 
