@@ -458,9 +458,9 @@ namespace ZenleTec.Modules.Rpt.Views
                 spi.CompileMsgChangeDelegate = HandleCompileMsgChangeDelegate;
                 spi.CompileTipChangeDelegate = HandleCompileTipChangeDelegate;
 
-                foreach (var list in dirStrategyCode)
+                foreach (var authorCodes in dirStrategyCode)
                 {
-                    var listCNative = list.Value;
+                    var listCNative = authorCodes.Value;
                     // 获得公式模型
                     var listTactic = new List<CFuncModel>(); // 策略
                     var listStockselect = new List<CFuncModel>(); // 选股
@@ -507,9 +507,9 @@ namespace ZenleTec.Modules.Rpt.Views
 
                     if (listTactic.Count > 0 || listStockselect.Count > 0)
                     {
-                        HandleCompileTipChangeDelegate($"正在编译公式库:{list.Key}");
+                        HandleCompileTipChangeDelegate($"正在编译公式库:{authorCodes.Key}");
                         //--->编译
-                        service.SyncBatchCompile(listTactic, listStockselect, spi, list.Key);
+                        service.SyncBatchCompile(listTactic, listStockselect, spi, authorCodes.Key);
                         service.BeginUpdateDocumentList(listTactic);
                         service.BeginUpdateDocumentList(listStockselect);
                     }
