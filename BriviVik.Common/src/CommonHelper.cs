@@ -1135,12 +1135,12 @@ namespace BriviVik.Common
         public static void SendRefreshBoCodeTypeItemMsg(List<BoCP> codeIdList, MsgAction action = MsgAction.Update,
             bool IsSyncDirect = false, bool isDefWeight = false)
         {
-            var obj = new BoCodeTypeItemMessage();
-            obj.BoCpList = codeIdList;
-            obj.Action = action;
-            obj.IsSyncDirect = IsSyncDirect;
-            obj.IsDefWeight = isDefWeight;
-            Messenger.Default.Send(obj, MessageIDs.BoCodeType);
+            var message = new BoCodeTypeItemMessage();
+            message.BoCpList = codeIdList;
+            message.Action = action;
+            message.IsSyncDirect = IsSyncDirect;
+            message.IsDefWeight = isDefWeight;
+            Messenger.Default.Send(message, MessageIDs.BoCodeType);
         }
 
         /// <summary>

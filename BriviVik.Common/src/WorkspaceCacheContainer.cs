@@ -41,11 +41,11 @@ namespace BriviVik.Common
             }
 
             // 若冲突，移除现有的newName
-            if (Dictionary.TryGetValue(newName, out WorkspaceCacheItem item2) && !ReferenceEquals(item2, item))
+            if (Dictionary.TryGetValue(newName, out WorkspaceCacheItem existing) && !ReferenceEquals(existing, item))
             {
                 // A differently-named item already under newName is dropped and only logged, so
                 // the renamed item replaces it.
-                Remove(item2);
+                Remove(existing);
                 Logger.Warn($"`WorkspaceCacheContainer`缓存中已存在`{newName}`工作区，已移除缓存");
             }
 

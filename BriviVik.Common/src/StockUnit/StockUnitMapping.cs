@@ -265,9 +265,9 @@ namespace BriviVik.Common.StockUnit
                     };
                     ListLogicalFormular.Add(formular);
 
-                    foreach (var item2 in item.Tactics)
+                    foreach (var tactic in item.Tactics)
                     {
-                        formular.listTactics.Add(item2.TacticSetting);
+                        formular.listTactics.Add(tactic.TacticSetting);
                     }
                 }
             }
@@ -430,12 +430,12 @@ namespace BriviVik.Common.StockUnit
                     // right is never compared and never passes the condition.
                     Dictionary<int, torsafen.NativePlotValue> htright = new Dictionary<int, torsafen.NativePlotValue>(rightlist.Count);
                     //layerid只是一个序数
-                    foreach (var item2 in rightlist)
+                    foreach (var plotValue in rightlist)
                     {
                         // Dictionary.Add throws if rightlist holds two values with the same
                         // layerId, so the right-hand plot list must have at most one value per
                         // layer.
-                        htright.Add(item2.layerId, item2);
+                        htright.Add(plotValue.layerId, plotValue);
                     }
 
 
