@@ -361,8 +361,8 @@ namespace BriviVik.Modules.Common.ViewModels
 		/// </summary>
 		public string GetNewCustomGroupName()
 		{
-			string text = BriviVik.Common.Resource.QuotesTypeCustom;
-			string newGroupName = text;
+			string baseName = BriviVik.Common.Resource.QuotesTypeCustom;
+			string newGroupName = baseName;
             List<CustomQuoteGroup> lst = CustomQuoteGroupList.ToList();
 
 			// Tries the resource name with suffix 1, 2, 3... and returns the first unused one,
@@ -370,7 +370,7 @@ namespace BriviVik.Modules.Common.ViewModels
 			// taken, the last candidate is returned even though it exists.
 			for (int i = 1; i < short.MaxValue; i++)
 			{
-				newGroupName = $"{text}{i}";
+				newGroupName = $"{baseName}{i}";
 				if (lst.Find(it => it.Name == newGroupName) == null)
 				{
 					break;
@@ -382,17 +382,17 @@ namespace BriviVik.Modules.Common.ViewModels
 
 		public void AddCustomQuoteGroupCmdExecute()
 		{
-			string text = GetNewCustomGroupName();
-            if (view?.ShowInputText("添加一级板块", "板块名称", ref text) == DialogResult.OK)
+			string groupName = GetNewCustomGroupName();
+            if (view?.ShowInputText("添加一级板块", "板块名称", ref groupName) == DialogResult.OK)
 			{
 				// An unchanged name fails this check too when renaming, because the selected group
 				// is itself in the list.
-				if (!CheckGroupName(text))
+				if (!CheckGroupName(groupName))
 				{
 					return;
 				}
 
-				CustomQuoteGroupList.Add(new CustomQuoteGroup(text));
+				CustomQuoteGroupList.Add(new CustomQuoteGroup(groupName));
                 if (SysGlobals.CustomQuoteList == null)
                 {
                     SysGlobals.CustomQuoteList = new CustomQuoteCollection();
@@ -408,24 +408,24 @@ namespace BriviVik.Modules.Common.ViewModels
             if (view == null || SelectedCustomQuoteGroup == null)
 				return;
 
-			string text = SelectedCustomQuoteGroup.Name;
-            if (view.ShowInputText("修改一级板块", "板块名称", ref text) == DialogResult.OK)
+			string groupName = SelectedCustomQuoteGroup.Name;
+            if (view.ShowInputText("修改一级板块", "板块名称", ref groupName) == DialogResult.OK)
 			{
-				if (!CheckGroupName(text))
+				if (!CheckGroupName(groupName))
 				{
 					return;
 				}
-				SelectedCustomQuoteGroup.Name = text;
+				SelectedCustomQuoteGroup.Name = groupName;
 			}
 		}
 
-		private bool CheckGroupName(string text)
+		private bool CheckGroupName(string groupName)
 		{
 			foreach (CustomQuoteGroup group in CustomQuoteGroupList)
 			{
-				if (group.Name == text)
+				if (group.Name == groupName)
 				{
-					ClientMessage.ShowMessage(BriviVik.Common.Resources.Error, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"已经存在一级板块名称“{text}”。");
+					ClientMessage.ShowMessage(BriviVik.Common.Resources.Error, ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, $"已经存在一级板块名称“{groupName}”。");
 					return false;
 				}
 			}

@@ -125,8 +125,8 @@ namespace BriviVik.Modules.KChart.Views
         {
             if (e.Column == colSelected)
             {
-                TacticBaseModel obj = e.Node.Tag as TacticBaseModel;
-                if (obj == null || string.IsNullOrEmpty(obj.strShow))
+                TacticBaseModel model = e.Node.Tag as TacticBaseModel;
+                if (model == null || string.IsNullOrEmpty(model.strShow))
                 {
                     e.Graphics.DrawLine(Pens.White, 0, 0, 0, 0);
                     e.Handled = true;
@@ -134,8 +134,8 @@ namespace BriviVik.Modules.KChart.Views
             }
             else if (e.Column == colStrategyEnable)
             {
-                TacticTreeItemModel obj = e.Node.Tag as TacticTreeItemModel;
-                if (obj == null)
+                TacticTreeItemModel model = e.Node.Tag as TacticTreeItemModel;
+                if (model == null)
                 {
                     e.Graphics.DrawLine(Pens.White, 0, 0, 0, 0);
                     e.Handled = true;
@@ -431,18 +431,18 @@ namespace BriviVik.Modules.KChart.Views
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        foreach (TacticTreeItemModel obj in e.NewItems)
+                        foreach (TacticTreeItemModel model in e.NewItems)
                         {
-                            TreeListNode node = tlTactics.AppendNode(ConvertToRowData(obj), null, obj);
-                            for (int i = 0; i < obj.Params.Count; i++)
+                            TreeListNode node = tlTactics.AppendNode(ConvertToRowData(model), null, model);
+                            for (int i = 0; i < model.Params.Count; i++)
                             {
-                                TacticTreeParamModel paramObj = obj.Params[i];
+                                TacticTreeParamModel paramObj = model.Params[i];
                                 TreeListNode node1 = tlTactics.AppendNode(ConvertToRowData(paramObj), node, paramObj);
                             }
-                            htTacticTreeItem.Add(obj, node);
+                            htTacticTreeItem.Add(model, node);
                             // The node is expanded only when the model asks for it and there are
                             // parameter rows to show.
-                            if (obj.Expand && node.Nodes.Count > 0)
+                            if (model.Expand && node.Nodes.Count > 0)
                             {
                                 node.Expand(); //进来作为多选子项的不用展开
                             }
@@ -451,12 +451,12 @@ namespace BriviVik.Modules.KChart.Views
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     {
-                        foreach (TacticTreeItemModel obj in e.OldItems)
+                        foreach (TacticTreeItemModel model in e.OldItems)
                         {
                             TreeListNode node;
-                            if (htTacticTreeItem.TryGetValue(obj, out node))
+                            if (htTacticTreeItem.TryGetValue(model, out node))
                             {
-                                htTacticTreeItem.Remove(obj);
+                                htTacticTreeItem.Remove(model);
                                 // The tag is cleared before removal so focus and selection
                                 // handlers raised while the node goes away see no model.
                                 node.Tag = null;
@@ -471,10 +471,10 @@ namespace BriviVik.Modules.KChart.Views
                     break;
                 case NotifyCollectionChangedAction.Move:
                     {
-                        foreach (TacticTreeItemModel obj in e.OldItems)
+                        foreach (TacticTreeItemModel model in e.OldItems)
                         {
                             TreeListNode node;
-                            if (htTacticTreeItem.TryGetValue(obj, out node))
+                            if (htTacticTreeItem.TryGetValue(model, out node))
                             {
                                 // Moved nodes stay under their current parent at the new starting
                                 // index of the event.

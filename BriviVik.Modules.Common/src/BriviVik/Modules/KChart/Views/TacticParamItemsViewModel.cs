@@ -583,9 +583,9 @@ namespace BriviVik.Modules.KChart.Views
             foreach (var item in tacticSettings)
             {
                 List<torsafen.NativeStrategyParam> nwParamList = new List<torsafen.NativeStrategyParam>();
-                foreach (var item1 in item.Parameters)
+                foreach (var parameter in item.Parameters)
                 {
-                    nwParamList.Add(item1.ConvertToDPR());
+                    nwParamList.Add(parameter.ConvertToDPR());
                 }
                 TacticService.Instance.UpdateFormulaParameters(item.Master.NativeStrategyKey, nwParamList);
                 item.Master.NativeStrategy.UpdateParam(nwParamList.ToArray());

@@ -412,8 +412,8 @@ namespace BriviVik.Modules.Common.ViewModel.QuoteServer
                 return;
 
             bool IsSwitchQuote = false;
-            var result2 = view.ShowConfirmDialog(string.Format("切换行情源会导致本地Bar数据拼装不准确，从而导致策略计算结果出现偏差，您确认要切换吗？"));
-            if (result2 == true)
+            var confirmed = view.ShowConfirmDialog(string.Format("切换行情源会导致本地Bar数据拼装不准确，从而导致策略计算结果出现偏差，您确认要切换吗？"));
+            if (confirmed == true)
             {
                 IsSwitchQuote = true;
             }
