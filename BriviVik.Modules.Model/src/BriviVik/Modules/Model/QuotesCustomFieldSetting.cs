@@ -54,9 +54,9 @@ namespace BriviVik.Modules.Model
         {
             // FirstQuotesType is cloned shallowly and must not be null; QuoteField and the
             // second-level entries are shared with this object.
-            var obj = new QuotesCustomFieldSetting(this.QuoteField, this.FirstQuotesType.Clone() as QuotesType);
-            obj.SecondQuoteTypes.AddRange(this.SecondQuoteTypes);
-            return obj;
+            var copy = new QuotesCustomFieldSetting(this.QuoteField, this.FirstQuotesType.Clone() as QuotesType);
+            copy.SecondQuoteTypes.AddRange(this.SecondQuoteTypes);
+            return copy;
         }
     }
 }
