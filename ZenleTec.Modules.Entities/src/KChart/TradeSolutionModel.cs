@@ -561,9 +561,9 @@ namespace ZenleTec.Modules.Entities.KChart
         {
             lock (objLock)
             {
-                var b = m_TradeGoodsList.FirstOrDefault();
+                var mainGoods = m_TradeGoodsList.FirstOrDefault();
                 // Returns -1 when there are no layers.
-                return b == null ? -1 : b.LayerIndex;
+                return mainGoods == null ? -1 : mainGoods.LayerIndex;
             }
         }
 
