@@ -45,29 +45,29 @@ namespace ZenleTec.Modules.Entities.Account
 
         public string GetStatuStr()
         {
-            string str = string.Empty;
+            string statusText = string.Empty;
             switch (Flag)
             {
                 case ETradeSimulatorStatuFlag.Export:
-                    str = "导出进度";
+                    statusText = "导出进度";
                     break;
                 case ETradeSimulatorStatuFlag.Import:
-                    str = "导入进度";
+                    statusText = "导入进度";
                     break;
                 case ETradeSimulatorStatuFlag.Settle:
-                    str = "结算进度 " + Account?.tradeId;
+                    statusText = "结算进度 " + Account?.tradeId;
                     break;
                 case ETradeSimulatorStatuFlag.Unregister:
-                    str = "注销进度 " + Account?.tradeId;
+                    statusText = "注销进度 " + Account?.tradeId;
                     break;
                 default:
-                    str = "重置进度 " + Account?.tradeId;
+                    statusText = "重置进度 " + Account?.tradeId;
                     break;
             }
 
             // Example: Settle at 40 with note "x" formats as "结算进度 id 40% x"; a null error leaves
             // a trailing space.
-            return string.Format("{0} {1}% {2}", str, Percent, Error?.note);
+            return string.Format("{0} {1}% {2}", statusText, Percent, Error?.note);
         }
     }
 

@@ -543,12 +543,12 @@ namespace ZenleTec.Modules.Entities.Rpt
                 {
                     return "重设中...";
                 }
-                string str = CNativeEnumConvert.ConvertToDescription(TaskState);
+                string stateText = CNativeEnumConvert.ConvertToDescription(TaskState);
                 if (IsStateFinished)
                 {
-                    str = string.Format("{0}({1:P2})", str, Progress);
+                    stateText = string.Format("{0}({1:P2})", stateText, Progress);
                 }
-                return str;
+                return stateText;
             }
         }
         [XmlAttribute]

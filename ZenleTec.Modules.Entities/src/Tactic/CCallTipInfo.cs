@@ -141,8 +141,8 @@ namespace ZenleTec.Modules.Entities.Tactic
             {
                 return;
             }
-            string str = this.Text.Substring(0, this.LightStart);
-            ByteLightStart = UTF8Encoding.UTF8.GetByteCount(str);
+            string textBeforeLight = this.Text.Substring(0, this.LightStart);
+            ByteLightStart = UTF8Encoding.UTF8.GetByteCount(textBeforeLight);
             if (this.LightEnd < 0)
             {
                 int nend = this.Text.IndexOf(')', this.LightStart);
