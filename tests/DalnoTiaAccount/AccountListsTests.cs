@@ -42,9 +42,12 @@ namespace Tests.DalnoTiaAccount
             return account;
         }
 
+        /// <summary>Places an order and waits until it stands in the order data, so no later test sees it arrive.</summary>
         private static void Place(long quantity, Direct direct, PositionType psType)
         {
+            int before = dm.DataCenter.OrderData.GetOrderEntityList().Count;
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = quantity, detail = new PlaceOrderData { codeId = Soymeal, direct = direct, psType = psType } }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return dm.DataCenter.OrderData.GetOrderEntityList().Count > before; }, 20000));
         }
 
         private static string[] Cells(string line)
