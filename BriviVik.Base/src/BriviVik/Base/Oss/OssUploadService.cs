@@ -114,15 +114,15 @@ namespace BriviVik.Base.Oss
             {
                 var buffer = new byte[81920];
                 long done = 0;
-                int n;
+                int bytesRead;
                 do
                 {
                     if (!running()) return false;
-                    n = src.Read(buffer, 0, buffer.Length);
-                    dst.Write(buffer, 0, n);
-                    done += n;
+                    bytesRead = src.Read(buffer, 0, buffer.Length);
+                    dst.Write(buffer, 0, bytesRead);
+                    done += bytesRead;
                     ProgressChanged?.Invoke(this, src.Length == 0 ? 1.0 : done * 1.0 / src.Length);
-                } while (n > 0);
+                } while (bytesRead > 0);
             }
             return true;
         }
