@@ -474,9 +474,9 @@ namespace BriviVik.Modules.Services
                 {
                     // Having no row in sqlite_master means the table does not exist, so it is
                     // created.
-                    int flag = objReader.HasRows ? 0 : 1;
+                    int tableMissing = objReader.HasRows ? 0 : 1;
                     objReader.Close();
-                    if (flag == 1)
+                    if (tableMissing == 1)
                     {
                         CreateTableClientMessages();
                     }
