@@ -1389,9 +1389,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 return tradeAccList;
             }
             var tradeAcclist = new List<TradeAccountEntity>();
-            foreach (object obj in this.comboBoxTradeAccList.Properties.Items)
+            foreach (object comboItem in this.comboBoxTradeAccList.Properties.Items)
             {
-                var item = obj as CheckedListBoxItem;
+                var item = comboItem as CheckedListBoxItem;
                 // Only items that are checked and enabled count. Items that are disabled but
                 // checked are skipped.
                 if (item != null && item.CheckState == CheckState.Checked && item.Enabled)

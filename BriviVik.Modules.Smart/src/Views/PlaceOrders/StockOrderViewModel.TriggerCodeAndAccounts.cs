@@ -372,23 +372,23 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // With no pending rows the colour follows the single order entity: sell gives green,
             // buy or a null entity stays red. With pending rows, any sell plus any buy gives blue,
             // sells only give green, buys only stay red.
-            int flag = 0; //0 红 1 绿2 蓝
+            int orderColorFlag = 0; //0 红 1 绿2 蓝
             if (RspPlaceOrderList.IsNullOrEmpty())
             {
                 if (StockPoEntity != null)
                 {
-                    if (StockPoEntity.Direct.IsSell()) flag = 1;
+                    if (StockPoEntity.Direct.IsSell()) orderColorFlag = 1;
                 }
             }
             else if (RspPlaceOrderList.Any(c => c.Direct.IsSell()))
             {
-                flag = RspPlaceOrderList.Any(c => c.Direct.IsBuy()) ? 2 : 1;
+                orderColorFlag = RspPlaceOrderList.Any(c => c.Direct.IsBuy()) ? 2 : 1;
             }
             // Returns whether the flag moved, so RaiseOrderColorChanged only notifies the view on
             // a real colour change rather than on every list edit.
-            if (m_lastOrderColorFlag == flag)
+            if (m_lastOrderColorFlag == orderColorFlag)
                 return false;
-            m_lastOrderColorFlag = flag;
+            m_lastOrderColorFlag = orderColorFlag;
             return true;
         }
 

@@ -192,22 +192,22 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 				{
 					continue;
 				}
-				foreach (var obj in HandicapOrderList)
+				foreach (var order in HandicapOrderList)
 				{
 					// Prices are compared with a tolerance so float rounding does not drop orders
 					// from their row.
-					if (ClientUtils.DoubleEquals(obj.Price, hp.Price))
+					if (ClientUtils.DoubleEquals(order.Price, hp.Price))
 					{
-						if (obj.Direct == Direct.Buy)
+						if (order.Direct == Direct.Buy)
 						{
 							// Two buy orders of 100 and 200 at the same price show "300" in that
 							// row.
-							QtyUnfilledBuy += obj.OrderVolume;
+							QtyUnfilledBuy += order.OrderVolume;
 							hp.BuyOrderNum = QtyUnfilledBuy.ToString();
 						}
 						else
 						{
-							QtyUnfilledSell += obj.OrderVolume;
+							QtyUnfilledSell += order.OrderVolume;
 							hp.SellOrderNum = QtyUnfilledSell.ToString();
 						}
 					}
@@ -260,15 +260,15 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 		private List<OrderEntity> FilterOrderList(List<OrderEntity> tempOrderList)
 		{
 			var newOrderList = new List<OrderEntity>();
-			foreach (var obj in tempOrderList)
+			foreach (var order in tempOrderList)
 			{
 				foreach (var account in SelectedTradeAccounts)
 				{
-					if (obj.TradeAccount.Equals(account))
+					if (order.TradeAccount.Equals(account))
 					{
-						if (obj.CodeID.Equals(CurrentCodeId) && (obj.Status == OrderStatus.Unfilled || obj.Status == OrderStatus.PartiallyFilled))
+						if (order.CodeID.Equals(CurrentCodeId) && (order.Status == OrderStatus.Unfilled || order.Status == OrderStatus.PartiallyFilled))
 						{
-							newOrderList.Add(obj);
+							newOrderList.Add(order);
 						}
 					}
 				}

@@ -195,8 +195,8 @@ namespace BriviVik.Modules.Smart.Views.Trade.SubItems
         {
             Action<ETraderVolumeRule> disableItem = rule =>
             {
-                int n = ViewModel.StockOrderRules.FindIndex(c => c.value == rule);
-                if (n >= 0) listBoxOrderRule.DisableItem(n);
+                int ruleIndex = ViewModel.StockOrderRules.FindIndex(c => c.value == rule);
+                if (ruleIndex >= 0) listBoxOrderRule.DisableItem(ruleIndex);
             };
 
             // The disabled set is rebuilt from scratch on every call.
