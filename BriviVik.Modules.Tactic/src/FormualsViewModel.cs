@@ -618,16 +618,16 @@ namespace ZenleTec.Modules.Tactic.Views
 
             // The select-all state comes from the group items, so checking the last unchecked
             // group turns select-all on.
-            var b = ReadAllGroupSelected(groupCheck);
+            var allSelected = ReadAllGroupSelected(groupCheck);
 
-            SetAllGroupSelectState(b);
+            SetAllGroupSelectState(allSelected);
             //列出当前公式组选择状态
             OnGroupSelectChange();
         }
 
         bool ReadAllGroupSelected(BindingList<CTacticGroupCheckItem> datas)
         {
-            bool b = true;
+            bool allSelected = true;
             // True only when no item is unselected, so an empty list counts as all selected.
             if (datas.FindIndex(c =>
 
@@ -635,9 +635,9 @@ namespace ZenleTec.Modules.Tactic.Views
                 return !c.IsSelected;
             }) >= 0)
             {
-                b = false;
+                allSelected = false;
             }
-            return b;
+            return allSelected;
         }
 
 
