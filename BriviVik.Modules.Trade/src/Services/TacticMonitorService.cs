@@ -466,13 +466,13 @@ namespace ZenleTec.Modules.Trade.Services
                 var qryTradeAccounts = model.SummaryModel.IsOnlyloginAccount ? dtAccounts : null;
                 Parallel.ForEach(dtUnitLayers, (item) =>
                 {
-                    var s = item.Value.iService.GetUnitLayerDetailDatas(item.Key, qryTradeAccounts);
+                    var layerDetails = item.Value.iService.GetUnitLayerDetailDatas(item.Key, qryTradeAccounts);
 
                     // Parallel bodies all add to one list and one counter, so both are updated
                     // only under this lock.
                     lock (lsItems)
                     {
-                        foreach (CTacticMonitorSummaryItem single in s)
+                        foreach (CTacticMonitorSummaryItem single in layerDetails)
                         {
                             lsItems.Add(single);
                         }
