@@ -540,21 +540,21 @@ namespace CalvaVia.ViewModel
 
             // The flags combine, so a workspace with both screening and trade units reports both
             // bits.
-            foreach (object obj in page.GetModuleList())
+            foreach (object module in page.GetModuleList())
             {
-                if (obj is ScreenGoodsForm)
+                if (module is ScreenGoodsForm)
                 {
                     type |= EMobileModuleType.StrategyRadar;
                 }
-                else if (obj is StrategyResearchView)
+                else if (module is StrategyResearchView)
                 {
                     type |= EMobileModuleType.StrategyResearch;
                 }
-                else if (obj is TradeUnitView)
+                else if (module is TradeUnitView)
                 {
                     type |= EMobileModuleType.StrategyTrader;
                 }
-                else if (obj is ZenleTec.Modules.Rpt.Views.QuantReadTapeUC)
+                else if (module is ZenleTec.Modules.Rpt.Views.QuantReadTapeUC)
                 {
                     type |= EMobileModuleType.QuantReadTape;
                 }
