@@ -828,9 +828,9 @@ namespace CydaVik.Services
             List<T> ls = new List<T>();
             if (page != null)
             {
-                foreach (object obj in page.GetModuleList())
+                foreach (object module in page.GetModuleList())
                 {
-                    if (obj is T) { ls.Add((T)obj); }
+                    if (module is T) { ls.Add((T)module); }
                 }
             }
             return ls;
