@@ -207,11 +207,11 @@ namespace CyvaNix.Common
                     setDict[i + 1] = datas[i];
                 }
                 List<int> invalidNum = new List<int>();
-                foreach (int num in operands)
+                foreach (int operand in operands)
                 {
-                    if (!setDict.ContainsKey(num))
+                    if (!setDict.ContainsKey(operand))
                     {
-                        invalidNum.Add(num);
+                        invalidNum.Add(operand);
                     }
                 }
 
