@@ -346,20 +346,20 @@ namespace DalnoTia.Modules.Account.Service
                 // visited.
                 for (int i = userLayoutConfig.Metadatas.Count - 1; i >= 0; i--)
                 {
-                    var v = userLayoutConfig.Metadatas[i];
+                    var userColumn = userLayoutConfig.Metadatas[i];
                     // For a column kept in both layouts, caption, visibility and visible index are
                     // taken from the template. Any other per-column setting stays as the user had
                     // it.
-                    if (dicMetadatas.ContainsKey(v.FieldName))
+                    if (dicMetadatas.ContainsKey(userColumn.FieldName))
                     {
-                        TreeListColumnMetadata layout = dicMetadatas[v.FieldName];
-                        v.Caption = layout.Caption;
-                        v.Visible = layout.Visible;
-                        v.VisibleIndex = layout.VisibleIndex;
+                        TreeListColumnMetadata layout = dicMetadatas[userColumn.FieldName];
+                        userColumn.Caption = layout.Caption;
+                        userColumn.Visible = layout.Visible;
+                        userColumn.VisibleIndex = layout.VisibleIndex;
                         // Removing the matched field leaves only the template columns that the
                         // user layout lacks in dicMetadatas. The insert loop below adds only
                         // those.
-                        dicMetadatas.Remove(v.FieldName);
+                        dicMetadatas.Remove(userColumn.FieldName);
                     }
                     else
                     {
@@ -373,13 +373,13 @@ namespace DalnoTia.Modules.Account.Service
                 // the template.
                 for (int i = 0; i < sysLayoutConfig.Metadatas.Count; i++)
                 {
-                    var v = sysLayoutConfig.Metadatas[i];
-                    if (dicMetadatas.ContainsKey(v.FieldName))
+                    var templateColumn = sysLayoutConfig.Metadatas[i];
+                    if (dicMetadatas.ContainsKey(templateColumn.FieldName))
                     {
                         // A copy of the template metadata is inserted, so the saved layout and the
                         // cached template do not share that object.
-                        userLayoutConfig.Metadatas.Insert(i, new TreeListColumnMetadata(v));
-                        dicMetadatas.Remove(v.FieldName);
+                        userLayoutConfig.Metadatas.Insert(i, new TreeListColumnMetadata(templateColumn));
+                        dicMetadatas.Remove(templateColumn.FieldName);
                     }
                 }
 

@@ -614,18 +614,18 @@ namespace DalnoTia.Modules.Account.View.DataList
             // when it can, dark red when not.
             if (e.Column == gridColumnCancelOrder)
             {
-                var b = new SolidBrush(Color.Empty);
+                var brush = new SolidBrush(Color.Empty);
 
                 if (CommonHelper.CheckOrderIsCanCancel((torsafen.FutureBiz.OrderStatus)e.CellValue))
                 {
-                    b.Color = tintRed;
+                    brush.Color = tintRed;
                 }
                 else
                 {
-                    b.Color = darkRed;
+                    brush.Color = darkRed;
                 }
-                e.Cache.Graphics.FillRectangle(b, e.Bounds);
-                b.Dispose();
+                e.Cache.Graphics.FillRectangle(brush, e.Bounds);
+                brush.Dispose();
                 // The status value behind the cell is replaced by a fixed label, drawn over the
                 // fill.
                 e.DisplayText = "撤";
@@ -660,16 +660,16 @@ namespace DalnoTia.Modules.Account.View.DataList
             if (e.Column == gridColumnCancelOrder && e.Info != null)
             {
                 var font = new Font(gridViewOrderList.Appearance.Row.Font, FontStyle.Regular);
-                var b = new SolidBrush(Color.Empty);
+                var brush = new SolidBrush(Color.Empty);
                 cancelAllRect = e.Bounds;
                 // Shrinks 2 pixels on each side, e.g. a 25x20 header gives a 21x16 hit area.
                 cancelAllRect.Inflate(-2, -2);
-                b.Color = e.Info.State == ObjectState.Hot ? hotColor : darkRed;
-                e.Graphics.FillRectangle(b, cancelAllRect);
-                b.Color = Color.White;
-                e.Graphics.DrawString(e.Info.Caption, font, b, e.Info.CaptionRect.X, e.Info.CaptionRect.Y + 3);
+                brush.Color = e.Info.State == ObjectState.Hot ? hotColor : darkRed;
+                e.Graphics.FillRectangle(brush, cancelAllRect);
+                brush.Color = Color.White;
+                e.Graphics.DrawString(e.Info.Caption, font, brush, e.Info.CaptionRect.X, e.Info.CaptionRect.Y + 3);
                 ControlPaint.DrawBorder(e.Graphics, e.Bounds, borderColor, ButtonBorderStyle.Solid);
-                b.Dispose();
+                brush.Dispose();
                 e.Handled = true;
             }
         }

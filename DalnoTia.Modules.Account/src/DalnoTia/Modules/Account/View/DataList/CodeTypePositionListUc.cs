@@ -64,9 +64,9 @@ namespace DalnoTia.Modules.Account.View.DataList
             ModuleItemInfo = ( ModuleItemConstant.CodeTypePositionList.Clone() as ModuleItem );
             splitter1.Paint += ( o, e ) =>
             {
-                var s = o as Splitter;
-                if(s == null) return;
-                SplitterExtension.SplitterVerticalPaint(s, e);
+                var splitter = o as Splitter;
+                if(splitter == null) return;
+                SplitterExtension.SplitterVerticalPaint(splitter, e);
             };
 
             // The lists are created only once, so event handlers and sub-view-models are never

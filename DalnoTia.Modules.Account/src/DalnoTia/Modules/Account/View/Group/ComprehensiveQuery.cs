@@ -78,16 +78,16 @@ namespace DalnoTia.Modules.Account.View.Group
 
 
             splitterH1.Paint += (o, e) => {
-                var s = o as Splitter;
+                var splitter = o as Splitter;
                 if (!(o is Splitter))
                     return;
-                s.SplitterHorizontalPaint(e);
+                splitter.SplitterHorizontalPaint(e);
             };
             this.splitterV1.Paint += (o, e) => {
-                var s = o as Splitter;
+                var splitter = o as Splitter;
                 if (!(o is Splitter))
                     return;
-                s.SplitterPaint(e, new Padding(1, 0, 0, 0));
+                splitter.SplitterPaint(e, new Padding(1, 0, 0, 0));
             };
 
             //成员部分

@@ -754,10 +754,10 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
             //备注不支持
         }
 
-        private void SelectItemsCmdExecute(object obj)
+        private void SelectItemsCmdExecute(object selectedItems)
         {
-            // This cast throws if obj is not an IList. A null obj returns without sending.
-            var list = (System.Collections.IList)obj;
+            // This cast throws if selectedItems is not an IList. A null list returns without sending.
+            var list = (System.Collections.IList)selectedItems;
             if (list == null) return;
             // Only a single selected row sends a SelectdTradeAccount message; empty and multi-row
             // selections are ignored.
