@@ -108,28 +108,28 @@ namespace DalnoTia.Modules.Trader.ViewModel
         /// </summary>
         private bool checkOrderColorFlagChange()
         {
-            int flag = 0;
+            int orderColorFlag = 0;
 
             if (RspPlaceOrderList.IsNullOrEmpty())
             {
                 if (null != PoEntity && PoEntity.Direct.IsSell())
                 {
-                    flag = 1;
+                    orderColorFlag = 1;
                 }
             }
             else
             {
                 if (RspPlaceOrderList.Any(c => c.Direct.IsSell()))
                 {
-                    flag = RspPlaceOrderList.Any(c => c.Direct.IsBuy()) ? 2 : 1;
+                    orderColorFlag = RspPlaceOrderList.Any(c => c.Direct.IsBuy()) ? 2 : 1;
                 }
             }
 
-            if (m_lastOrderColorFlag == flag)
+            if (m_lastOrderColorFlag == orderColorFlag)
             {
                 return false;
             }
-            m_lastOrderColorFlag = flag;
+            m_lastOrderColorFlag = orderColorFlag;
             return true;
         }
         #endregion

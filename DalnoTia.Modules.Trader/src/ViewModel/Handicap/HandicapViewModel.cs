@@ -697,30 +697,30 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         /// <param name="price"></param>
         public void SetCenterPrice(DateTime time, double price)
         {
-            long t = 0;
+            long timestamp = 0;
             double lastPrice = 0.0;
             this.centerPrice = price;
             // centerPrice has just been set to price, so this branch is taken only when NaN was
             // passed in. In that case the current tick's own time and last price are used.
             if (double.IsNaN(centerPrice) && CurrentTickEntity != null)
             {
-                t = CurrentTickEntity.Time;
+                timestamp = CurrentTickEntity.Time;
                 lastPrice = CurrentTickEntity.Last;
             }
             else
             {
-                t = CyvaNix.Common.ClientUtils.DateTimeToUnixTimestamp(time);
+                timestamp = CyvaNix.Common.ClientUtils.DateTimeToUnixTimestamp(time);
                 lastPrice = centerPrice;
             }
 
             HandicapInfo handicapInfo;
             // A snapshot is only applied when one was stored for exactly that second. Otherwise
             // the rows keep their current values and only the scrolling below happens.
-            if (handicapInfoDic.ContainsKey(t))
+            if (handicapInfoDic.ContainsKey(timestamp))
             {
-                // 通过行情时间t，获取相应的handicap数据
+                // 通过行情时间timestamp，获取相应的handicap数据
                 // 传到GUI层，刷新界面
-                handicapInfo = handicapInfoDic[t];
+                handicapInfo = handicapInfoDic[timestamp];
                 UpdateHandicapEntityList(this.HandicapList, handicapInfo);
             }
 
