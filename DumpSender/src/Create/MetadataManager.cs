@@ -143,18 +143,18 @@ namespace DumpSender.Create
         {
             //{JC-V2.14.4.4}-{2021-0104-1107}-{姓名}
 
-            string v = string.IsNullOrWhiteSpace(metadata.SoftwareVersion) || metadata.SoftwareVersion.StartsWith("v", StringComparison.OrdinalIgnoreCase) ? string.Empty : "V";
+            string versionPrefix = string.IsNullOrWhiteSpace(metadata.SoftwareVersion) || metadata.SoftwareVersion.StartsWith("v", StringComparison.OrdinalIgnoreCase) ? string.Empty : "V";
 
-            return $"{metadata.Platform}{v}{metadata.SoftwareVersion}-{TimeExtensions.GetSuperTimeStamp()}-{metadata.LoginUser}{DumpZipExt}";
+            return $"{metadata.Platform}{versionPrefix}{metadata.SoftwareVersion}-{TimeExtensions.GetSuperTimeStamp()}-{metadata.LoginUser}{DumpZipExt}";
         }
 
         public static string GetNewDumpName(this Metadata metadata, Process proc)
         {
             //{JC-V2.14.4.4}-{2021-0104-1107}-{姓名}
 
-            string v = string.IsNullOrWhiteSpace(metadata.SoftwareVersion) || metadata.SoftwareVersion.StartsWith("v", StringComparison.OrdinalIgnoreCase) ? string.Empty : "v";
+            string versionPrefix = string.IsNullOrWhiteSpace(metadata.SoftwareVersion) || metadata.SoftwareVersion.StartsWith("v", StringComparison.OrdinalIgnoreCase) ? string.Empty : "v";
 
-            return $"{proc.ProcessName}{v}{metadata.SoftwareVersion}-{TimeExtensions.GetSuperTimeStamp()}-{metadata.LoginUser}.dmp";
+            return $"{proc.ProcessName}{versionPrefix}{metadata.SoftwareVersion}-{TimeExtensions.GetSuperTimeStamp()}-{metadata.LoginUser}.dmp";
         }
     }
 }
