@@ -2444,7 +2444,7 @@ namespace LanroVik.TableControl
         }
         internal void RefreshRows()
         {
-            var v = this.Visible;
+            var wasVisible = this.Visible;
             try
             {
                 Rows.ClearCore();
@@ -2456,7 +2456,7 @@ namespace LanroVik.TableControl
             }
             finally
             {
-                if (v)
+                if (wasVisible)
                 {
                     RequireInvalidate();
                 }
@@ -3499,9 +3499,9 @@ namespace LanroVik.TableControl
                     {
                         if (e.Button == MouseButtons.Left)
                         {
-                            HitTestDetailType type0 = hitTestInfo.DetailType;
-                            if ((type0 == HitTestDetailType.ColumnRisizeLeft ||
-                                type0 == HitTestDetailType.ColumnRisizeRight)
+                            HitTestDetailType detailType = hitTestInfo.DetailType;
+                            if ((detailType == HitTestDetailType.ColumnRisizeLeft ||
+                                detailType == HitTestDetailType.ColumnRisizeRight)
                                 && e.Clicks == 1
                                 )
                             {
@@ -3515,9 +3515,9 @@ namespace LanroVik.TableControl
                     {
                         if (e.Button == MouseButtons.Left)
                         {
-                            HitTestDetailType type0 = hitTestInfo.DetailType;
-                            if ((type0 == HitTestDetailType.TopLeftHeaderRisizeLeft ||
-                                type0 == HitTestDetailType.TopLeftHeaderRisizeRight)
+                            HitTestDetailType detailType = hitTestInfo.DetailType;
+                            if ((detailType == HitTestDetailType.TopLeftHeaderRisizeLeft ||
+                                detailType == HitTestDetailType.TopLeftHeaderRisizeRight)
                                 && e.Clicks == 1
                                 )
                             {
@@ -3928,8 +3928,8 @@ namespace LanroVik.TableControl
             switch(type)
             {
                 case HitTestType.ColumnHeader:
-                    HitTestDetailType type0 = hitTestInfo.DetailType;
-                    if (type0 == HitTestDetailType.ColumnHeader)
+                    HitTestDetailType detailType = hitTestInfo.DetailType;
+                    if (detailType == HitTestDetailType.ColumnHeader)
                     {
                         // sort
                         if (e.Button == MouseButtons.Left
@@ -3951,9 +3951,9 @@ namespace LanroVik.TableControl
             if (!this.TableControlOperators[TableControlOperators_ColWidthResize])
             {
                 HitTestInfo hitTestInfo = this.CalcHitInfo(e.X, e.Y);
-                HitTestDetailType type0 = hitTestInfo.DetailType;
-                if (type0 == HitTestDetailType.ColumnRisizeLeft
-                || type0 == HitTestDetailType.ColumnRisizeRight)
+                HitTestDetailType detailType = hitTestInfo.DetailType;
+                if (detailType == HitTestDetailType.ColumnRisizeLeft
+                || detailType == HitTestDetailType.ColumnRisizeRight)
                 {
                     int colHandle = hitTestInfo.GetOkColHandle();
                     this.BestFitColumn(colHandle, true);
