@@ -59,9 +59,9 @@ namespace LanroVik.Common
             {
                 throw ex;
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                throw ex1;
+                throw ex;
             }
         }
         /// <summary>
@@ -115,9 +115,9 @@ namespace LanroVik.Common
             {
                 throw ex;
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                throw ex1;
+                throw ex;
             }
         }
 
@@ -168,9 +168,9 @@ namespace LanroVik.Common
             {
                 throw ex;
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                throw ex1;
+                throw ex;
             }
         }
         /// <summary>
