@@ -233,10 +233,10 @@ namespace SELREREX.TradeChart
                 // drawn.
                 for (int j = 0; j < bar.BarValue.Length && j < ShapeInfoSet.Count; j++)
                 {
-                    var t = GetBarRect(div, zeroLineVal, i, j);
-                    rect = t.Item1;
-                    pointStart = t.Item2;
-                    pointEnd = t.Item3;
+                    var barRect = GetBarRect(div, zeroLineVal, i, j);
+                    rect = barRect.Item1;
+                    pointStart = barRect.Item2;
+                    pointEnd = barRect.Item3;
                     var info = ShapeInfoSet[j];
                     if (!info.IsVisble) continue;
 
@@ -392,10 +392,10 @@ namespace SELREREX.TradeChart
 
             for (int i = 0; i < bar.BarValue.Length; i++)
             {
-                var t = GetBarRect(div, zeroLineVal, index, i, e.Location);
-                if (t.Item4 != -1)
+                var barRect = GetBarRect(div, zeroLineVal, index, i, e.Location);
+                if (barRect.Item4 != -1)
                 {
-                    RenderContext.SeriesIndex = t.Item4;
+                    RenderContext.SeriesIndex = barRect.Item4;
                     break;
                 }
             }

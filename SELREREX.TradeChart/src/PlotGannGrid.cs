@@ -211,7 +211,7 @@ namespace SELREREX.TradeChart
 
                             // Pixel drag turned into price units; min minus max flips the sign
                             // because screen y grows downward.
-                            double value2 = dif / Graph.GetWorkSpaceY(OwnedDivID) * (min - max);
+                            double valueOffset = dif / Graph.GetWorkSpaceY(OwnedDivID) * (min - max);
 
                             int ibegin = Graph.GetIndexByPoint(BeginMovePoint);
                             int iend = Graph.GetIndexByPoint(pMouse);
@@ -235,8 +235,8 @@ namespace SELREREX.TradeChart
                             // which would give a zero cell width, so such a move is skipped.
                             if (keyEnd1 != keyBegin1)
                             {
-                                PointList[0] = new PlotMark(0, Convert.ToDouble(Graph.DataSource.Default.GetRow(keyBegin1)[Graph.XScaleField]), BeginMoveValue[0].Value + value2);
-                                PointList[1] = new PlotMark(1, Convert.ToDouble(Graph.DataSource.Default.GetRow(keyEnd1)[Graph.XScaleField]), BeginMoveValue[1].Value + value2);
+                                PointList[0] = new PlotMark(0, Convert.ToDouble(Graph.DataSource.Default.GetRow(keyBegin1)[Graph.XScaleField]), BeginMoveValue[0].Value + valueOffset);
+                                PointList[1] = new PlotMark(1, Convert.ToDouble(Graph.DataSource.Default.GetRow(keyEnd1)[Graph.XScaleField]), BeginMoveValue[1].Value + valueOffset);
                             }
                             break;
                         case 1:

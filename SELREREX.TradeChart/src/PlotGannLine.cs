@@ -160,7 +160,7 @@ namespace SELREREX.TradeChart
                             double max = Graph.DicChartDiv[OwnedDivID].GetMaxValue(0);
                             double min = Graph.DicChartDiv[OwnedDivID].GetMinValue(0);
 
-                            double value2 = dif / Graph.GetWorkSpaceY(OwnedDivID) * (min - max);
+                            double valueOffset = dif / Graph.GetWorkSpaceY(OwnedDivID) * (min - max);
 
                             int ibegin = Graph.GetIndexByPoint(BeginMovePoint);
                             int iend = Graph.GetIndexByPoint(pMouse);
@@ -180,8 +180,8 @@ namespace SELREREX.TradeChart
                                 key2 = Graph.DataSource.Default.RowCount - 1;
                             // Unlike the grid, both points may be clamped onto one row; the fan
                             // then draws as a single bar.
-                            PointList[0] = new PlotMark(0, Convert.ToDouble(Graph.DataSource.Default.GetRow(key1)[Graph.XScaleField]), BeginMoveValue[0].Value + value2);
-                            PointList[1] = new PlotMark(1, Convert.ToDouble(Graph.DataSource.Default.GetRow(key2)[Graph.XScaleField]), BeginMoveValue[1].Value + value2);
+                            PointList[0] = new PlotMark(0, Convert.ToDouble(Graph.DataSource.Default.GetRow(key1)[Graph.XScaleField]), BeginMoveValue[0].Value + valueOffset);
+                            PointList[1] = new PlotMark(1, Convert.ToDouble(Graph.DataSource.Default.GetRow(key2)[Graph.XScaleField]), BeginMoveValue[1].Value + valueOffset);
                             break;
                         case 1:
                             // No ordering check, so the handles can cross and the fan flips

@@ -486,20 +486,20 @@ namespace SELREREX.TradeChart
             // axis width. Y values below also subtract the area top and the title height.
             float firstX = Graph.GetX(firstIndex) - Graph.ChartLeftAreaWidth;
             float secondX = Graph.GetX(secondIndex) - Graph.ChartLeftAreaWidth;
-            Brush b1 = new SolidBrush(curColor);
-            Pen p1 = new Pen(b1);
-            p1.Width = this.LineWidth;
+            Brush brush = new SolidBrush(curColor);
+            Pen pen = new Pen(brush);
+            pen.Width = this.LineWidth;
             if (this.LineStyle != null)
             {
-                p1.DashPattern = this.LineStyle;
+                pen.DashPattern = this.LineStyle;
             }
 
             double[] param = GetParam(pList); //0位置为斜率值,1位置为Y正交值
             if (Selected)
             {
                 // When selected, vertical guides mark both ends of the fit span.
-                g.DrawLine(p1, firstX, 0, firstX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
-                g.DrawLine(p1, secondX, 0, secondX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
+                g.DrawLine(pen, firstX, 0, firstX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
+                g.DrawLine(pen, secondX, 0, secondX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
             }
 
             if (param != null)
@@ -515,7 +515,7 @@ namespace SELREREX.TradeChart
                 float serifLineFirstY = Graph.GetY(this.OwnedDivID, firstY) - div.DisplayRectangle.Y - div.TitleHeight;
                 float serifLineSecondY = Graph.GetY(this.OwnedDivID, secondY) - div.DisplayRectangle.Y - div.TitleHeight;
 
-                g.DrawLine(p1, firstX, serifLineFirstY, secondX, serifLineSecondY);
+                g.DrawLine(pen, firstX, serifLineFirstY, secondX, serifLineSecondY);
 
                 // dParam is non-null whenever param is non-null, since both depend on the same
                 // shape lookup and the same fit.
@@ -534,8 +534,8 @@ namespace SELREREX.TradeChart
                 float serifLineFirstY3 = Graph.GetY(this.OwnedDivID, firstY2) - div.DisplayRectangle.Y - div.TitleHeight;
                 float serifLineSecondY3 = Graph.GetY(this.OwnedDivID, secondY2) - div.DisplayRectangle.Y - div.TitleHeight;
 
-                g.DrawLine(p1, firstX, serifLineFirstY2, secondX, serifLineSecondY2);
-                g.DrawLine(p1, firstX, serifLineFirstY3, secondX, serifLineSecondY3);
+                g.DrawLine(pen, firstX, serifLineFirstY2, secondX, serifLineSecondY2);
+                g.DrawLine(pen, firstX, serifLineFirstY3, secondX, serifLineSecondY3);
 
                 int lineCount = 0;
                 foreach (BaseShape bs in Graph.ShapeManager.GetShapes(this.OwnedDivID))
@@ -556,7 +556,7 @@ namespace SELREREX.TradeChart
                     float serifEvenY = Graph.GetY(this.OwnedDivID, evenY) - div.DisplayRectangle.Y - div.TitleHeight;
                     if (Selected)
                     {
-                        g.FillRectangle(b1, new RectangleF(evenX - 2.5f, serifEvenY - 2.5f, 5, 5));
+                        g.FillRectangle(brush, new RectangleF(evenX - 2.5f, serifEvenY - 2.5f, 5, 5));
                     }
                 }
 
@@ -564,7 +564,7 @@ namespace SELREREX.TradeChart
 
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                 // Extensions past the second mark are always dashed, whatever LineStyle is.
-                p1.DashPattern = new float[] { 3f, 2f };
+                pen.DashPattern = new float[] { 3f, 2f };
 
                 // Pixel centre of the last visible bar relative to the first visible bar, in area
                 // coordinates.
@@ -580,18 +580,18 @@ namespace SELREREX.TradeChart
                 float serifLastY2 = Graph.GetY(this.OwnedDivID, lastY2) - div.DisplayRectangle.Y - div.TitleHeight;
                 float serifLastY3 = Graph.GetY(this.OwnedDivID, lastY3) - div.DisplayRectangle.Y - div.TitleHeight;
 
-                g.DrawLine(p1, secondX, serifLineSecondY2, lastX, serifLastY2);
-                g.DrawLine(p1, secondX, serifLineSecondY3, lastX, serifLastY3);
-                g.DrawLine(p1, secondX, serifLineSecondY, lastX, serifLast);
+                g.DrawLine(pen, secondX, serifLineSecondY2, lastX, serifLastY2);
+                g.DrawLine(pen, secondX, serifLineSecondY3, lastX, serifLastY3);
+                g.DrawLine(pen, secondX, serifLineSecondY, lastX, serifLast);
 
                 if (Selected)
                 {
-                    g.FillRectangle(b1, new RectangleF(firstX - 2.5f, serifLineFirstY - 2.5f, 5, 5));
-                    g.FillRectangle(b1, new RectangleF(secondX - 2.5f, serifLineSecondY - 2.5f, 5, 5));
+                    g.FillRectangle(brush, new RectangleF(firstX - 2.5f, serifLineFirstY - 2.5f, 5, 5));
+                    g.FillRectangle(brush, new RectangleF(secondX - 2.5f, serifLineSecondY - 2.5f, 5, 5));
                 }
             }
-            p1.Dispose();
-            b1.Dispose();
+            pen.Dispose();
+            brush.Dispose();
         }
     }
 }

@@ -389,12 +389,12 @@ namespace SELREREX.TradeChart
             // Converted into area-relative drawing coordinates, like the Y values below.
             float firstX = Graph.GetX(firstIndex) - Graph.ChartLeftAreaWidth;
             float secondX = Graph.GetX(secondIndex) - Graph.ChartLeftAreaWidth;
-            Brush b1 = new SolidBrush(curColor);
-            Pen p1 = new Pen(b1);
-            p1.Width = this.LineWidth;
+            Brush brush = new SolidBrush(curColor);
+            Pen pen = new Pen(brush);
+            pen.Width = this.LineWidth;
             if (this.LineStyle != null)
             {
-                p1.DashPattern = this.LineStyle;
+                pen.DashPattern = this.LineStyle;
             }
 
             double[] param = GetParam(pList); //0位置为斜率值,1位置为Y正交值
@@ -412,7 +412,7 @@ namespace SELREREX.TradeChart
                 float serifLineFirstY = Graph.GetY(this.OwnedDivID, firstY) - div.DisplayRectangle.Y - div.TitleHeight;
                 float serifLineSecondY = Graph.GetY(this.OwnedDivID, secondY) - div.DisplayRectangle.Y - div.TitleHeight;
 
-                g.DrawLine(p1, firstX, serifLineFirstY, secondX, serifLineSecondY);
+                g.DrawLine(pen, firstX, serifLineFirstY, secondX, serifLineSecondY);
 
 
                 //画中间点
@@ -437,24 +437,24 @@ namespace SELREREX.TradeChart
                     {
                         // Handle squares scale with line width. LineWidth 2 gives a 10-pixel
                         // square.
-                        g.FillRectangle(b1, new RectangleF(evenX - this.LineWidth * 2.5f, serifEvenY - this.LineWidth * 2.5f, this.LineWidth * 5, this.LineWidth * 5));
+                        g.FillRectangle(brush, new RectangleF(evenX - this.LineWidth * 2.5f, serifEvenY - this.LineWidth * 2.5f, this.LineWidth * 5, this.LineWidth * 5));
                     }
                 }
                 if (Selected)
                 {
-                    g.FillRectangle(b1, new RectangleF(firstX - this.LineWidth * 2.5f, serifLineFirstY - this.LineWidth * 2.5f, this.LineWidth * 5, this.LineWidth * 5));
-                    g.FillRectangle(b1, new RectangleF(secondX - this.LineWidth * 2.5f, serifLineSecondY - this.LineWidth * 2.5f, this.LineWidth * 5, this.LineWidth * 5));
+                    g.FillRectangle(brush, new RectangleF(firstX - this.LineWidth * 2.5f, serifLineFirstY - this.LineWidth * 2.5f, this.LineWidth * 5, this.LineWidth * 5));
+                    g.FillRectangle(brush, new RectangleF(secondX - this.LineWidth * 2.5f, serifLineSecondY - this.LineWidth * 2.5f, this.LineWidth * 5, this.LineWidth * 5));
                 }
             }
 
             if (Selected)
             {
-                g.DrawLine(p1, firstX, 0, firstX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
-                g.DrawLine(p1, secondX, 0, secondX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
+                g.DrawLine(pen, firstX, 0, firstX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
+                g.DrawLine(pen, secondX, 0, secondX, (float)Graph.GetWorkSpaceY(this.OwnedDivID));
             }
 
-            p1.Dispose();
-            b1.Dispose();
+            pen.Dispose();
+            brush.Dispose();
         }
     }
 }

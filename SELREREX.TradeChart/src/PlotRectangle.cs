@@ -412,9 +412,9 @@ namespace SELREREX.TradeChart
             bound = new RectangleF(bound.X - Graph.ChartLeftAreaWidth, bound.Y - curChartDiv.DisplayRectangle.Y - curChartDiv.TitleHeight, bound.Width, bound.Height);
 
 
-            Brush b2 = new SolidBrush(curColor);
+            Brush brush = new SolidBrush(curColor);
             //得画笔
-            Pen p = new Pen(b2);
+            Pen p = new Pen(brush);
             p.Width = LineWidth;
             if (LineStyle != null)
                 p.DashPattern = LineStyle;
@@ -424,13 +424,13 @@ namespace SELREREX.TradeChart
             //选中时画四角拦点
             if (Selected)
             {
-                g.FillRectangle(b2, new RectangleF(bound.X - LineWidth * 2.5f, bound.Y - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
-                g.FillRectangle(b2, new RectangleF(bound.X + bound.Width - LineWidth * 2.5f, bound.Y - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
-                g.FillRectangle(b2, new RectangleF(bound.X - LineWidth * 2.5f, bound.Y + bound.Height - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
-                g.FillRectangle(b2, new RectangleF(bound.X + bound.Width - LineWidth * 2.5f, bound.Y + bound.Height - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
+                g.FillRectangle(brush, new RectangleF(bound.X - LineWidth * 2.5f, bound.Y - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
+                g.FillRectangle(brush, new RectangleF(bound.X + bound.Width - LineWidth * 2.5f, bound.Y - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
+                g.FillRectangle(brush, new RectangleF(bound.X - LineWidth * 2.5f, bound.Y + bound.Height - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
+                g.FillRectangle(brush, new RectangleF(bound.X + bound.Width - LineWidth * 2.5f, bound.Y + bound.Height - LineWidth * 2.5f, LineWidth * 5, LineWidth * 5));
             }
             // Brush and pen are made on each draw and released here.
-            b2.Dispose();
+            brush.Dispose();
             p.Dispose();
 
         }

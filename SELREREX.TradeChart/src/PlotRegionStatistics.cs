@@ -282,10 +282,10 @@ namespace SELREREX.TradeChart
             bound = new Rectangle(bound.X - Graph.ChartLeftAreaWidth, bound.Y - curChartDiv.DisplayRectangle.Y - curChartDiv.TitleHeight, bound.Width, bound.Height);
 
 
-            Brush b2 = new SolidBrush(curColor);
+            Brush brush = new SolidBrush(curColor);
             Brush fillBrush = new SolidBrush(FillColor);
             //得画笔
-            Pen p = new Pen(b2);
+            Pen p = new Pen(brush);
             p.Width = LineWidth;
             if (LineStyle != null)
                 p.DashPattern = LineStyle;
@@ -300,13 +300,13 @@ namespace SELREREX.TradeChart
             //鼠标是否选中状态
             if (Selected)
             {
-                g.FillRectangle(b2, new RectangleF(bound.X - LineWidth * 3.5f, bound.Y + bound.Height / 2f - LineWidth * 3.5f, LineWidth * 7, LineWidth * 7));
-                g.FillRectangle(b2, new RectangleF(bound.X + bound.Width - LineWidth * 3.5f, bound.Y + bound.Height / 2f - LineWidth * 3.5f, LineWidth * 7, LineWidth * 7));
+                g.FillRectangle(brush, new RectangleF(bound.X - LineWidth * 3.5f, bound.Y + bound.Height / 2f - LineWidth * 3.5f, LineWidth * 7, LineWidth * 7));
+                g.FillRectangle(brush, new RectangleF(bound.X + bound.Width - LineWidth * 3.5f, bound.Y + bound.Height / 2f - LineWidth * 3.5f, LineWidth * 7, LineWidth * 7));
             }
             
             //绘制区域的统计信息
             PaintStatisticsInfo(g, bound.X, bound.Y);
-            b2.Dispose();
+            brush.Dispose();
             p.Dispose();
             fillBrush.Dispose();
         }

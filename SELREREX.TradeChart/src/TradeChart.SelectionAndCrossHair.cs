@@ -349,7 +349,7 @@ namespace SELREREX.TradeChart
                                 var gap1 = 2;
                                 const int height = 8;
                                 var x = GetX(curIndex);
-                                foreach (var item1 in list)
+                                foreach (var signal in list)
                                 {
                                     var heightDiff = GetY(div.DivID, CommonUtils.ConvertToDouble(row[bsOpenCloseShape.HighField]), null);
                                     var lowDiff = GetY(div.DivID, CommonUtils.ConvertToDouble(row[bsOpenCloseShape.LowField]), null);
@@ -359,28 +359,28 @@ namespace SELREREX.TradeChart
                                     // are 12 pixels tall (8*3/2), each plus one pixel of padding.
                                     // Any other direction/type combination leaves topY = -1, and
                                     // that signal never passes the pane check.
-                                    if (item1.Direct == EDirect.Buy && item1.PsType == EPositionType.Open)
+                                    if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Open)
                                     {
                                         var scopeY = lowDiff + gap1;
                                         gap1 += 30;
                                         topY = scopeY - 1;
                                         buttomY = topY + height * 5 / 4 + 1;
                                     }
-                                    else if (item1.Direct == EDirect.Sell && item1.PsType == EPositionType.Cover)
+                                    else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Cover)
                                     {
                                         var scopeY = heightDiff - gap;
                                         gap += 30;
                                         topY = scopeY - height * 5 / 4 - 1;
                                         buttomY = topY + height * 5 / 4 + 1;
                                     }
-                                    else if (item1.Direct == EDirect.Sell && item1.PsType == EPositionType.Open)
+                                    else if (signal.Direct == EDirect.Sell && signal.PsType == EPositionType.Open)
                                     {
                                         var scopeY = heightDiff - gap;
                                         gap += 30;
                                         topY = scopeY - height * 3 / 2 - 1;
                                         buttomY = topY + height * 3 / 2 + 1;
                                     }
-                                    else if (item1.Direct == EDirect.Buy && item1.PsType == EPositionType.Cover)
+                                    else if (signal.Direct == EDirect.Buy && signal.PsType == EPositionType.Cover)
                                     {
                                         var scopeY = lowDiff + gap1;
                                         gap1 += 30;
@@ -429,43 +429,43 @@ namespace SELREREX.TradeChart
                                 markDataList = (row[extMarkShape.ShapeID] as List<ExtensionMarkData>);
 
                                 if (markDataList == null || markDataList.Count <= 0) continue;
-                                foreach (var item1 in markDataList)
+                                foreach (var markData in markDataList)
                                 {
                                     var x = GetX(curIndex);
-                                    var pValue = CommonUtils.GetLocatorValue(row, div, item1, extMarkShape.ZOrder);
+                                    var pValue = CommonUtils.GetLocatorValue(row, div, markData, extMarkShape.ZOrder);
                                     var y = GetY(div.DivID, pValue, extMarkShape, extMarkShape.OcInfo);
                                     int scopeY = -1,
                                         scopeYMax = -1;
 
                                     // Faces and icons are taken to be 14 pixels tall, starting one
                                     // pixel above the located y.
-                                    if (item1.MarkType == MarkStyle.HappyFace || item1.MarkType == MarkStyle.UnHappyFace || item1.MarkType == MarkStyle.Icon)
+                                    if (markData.MarkType == MarkStyle.HappyFace || markData.MarkType == MarkStyle.UnHappyFace || markData.MarkType == MarkStyle.Icon)
                                     {
                                         scopeY = y - 1;
                                         scopeYMax = scopeY + 14;
                                     }
-                                    else if (item1.MarkType == MarkStyle.Text)
+                                    else if (markData.MarkType == MarkStyle.Text)
                                     {
                                         // Text marks are measured with the shape's font on every
                                         // probe, and the hit zone is centred on y. For example, a
                                         // 15-pixel-high text gives halfheight 8 and a zone of
                                         // y-8..y+8.
                                         var g = CreateGraphics();
-                                        var textSize = g.MeasureString(item1.FormatingText, extMarkShape.ShapeFont);
+                                        var textSize = g.MeasureString(markData.FormatingText, extMarkShape.ShapeFont);
                                         var halfheight = (int)(textSize.Height / 2 + 0.5);
                                         scopeY = y - halfheight;
                                         scopeYMax = y + halfheight;
                                         g.Dispose();
                                     }
-                                    else if (item1.MarkType == MarkStyle.Button)
+                                    else if (markData.MarkType == MarkStyle.Button)
                                     {
                                         // A button mark without a Button keeps the -1..-1 range,
                                         // which no on-screen mpY reaches.
-                                        if(item1.Button!=null)
+                                        if(markData.Button!=null)
                                         {
-                                            var buttonLocation = item1.Button.Location;
+                                            var buttonLocation = markData.Button.Location;
                                             scopeY = buttonLocation.Y;
-                                            scopeYMax = scopeY + item1.Button.Height;
+                                            scopeYMax = scopeY + markData.Button.Height;
                                         }
                                     }
                                     if (mpY >= scopeY && mpY <= scopeYMax)
