@@ -1106,9 +1106,9 @@ namespace BelriVia.Core.View.Base
             }
 
             //调用UC自己的Closing事件
-            foreach (object o in page.GetModuleList())
+            foreach (object module in page.GetModuleList())
             {
-                IClosing onModuleExit = o as IClosing;
+                IClosing onModuleExit = module as IClosing;
                 if (onModuleExit != null)
                     onModuleExit.Closing(e);
             }
@@ -1178,11 +1178,11 @@ namespace BelriVia.Core.View.Base
             {
                 // For each module, the module is first marked unloaded in SysGlobals and then
                 // receives Closed with the close reason as an int.
-                foreach (object o in page.GetModuleList())
+                foreach (object module in page.GetModuleList())
                 {
-                    if (o is BaseUserControl moduleItem)
+                    if (module is BaseUserControl moduleItem)
                         SysGlobals.OpreateModule(moduleItem.ModuleItemInfo, OperateType.Close);
-                    if (o is IClosing onModuleExit)
+                    if (module is IClosing onModuleExit)
                         onModuleExit.Closed((int)e.CloseReason);
                 }
                 // Panes are removed only after every module has received Closed, so modules can
@@ -1202,9 +1202,9 @@ namespace BelriVia.Core.View.Base
             //调用模块的Deactivate事件
             if (sender is IPage page)
             {
-                foreach (object o in page.GetModuleList())
+                foreach (object module in page.GetModuleList())
                 {
-                    if (o is IActivate onModuleDeactivate)
+                    if (module is IActivate onModuleDeactivate)
                         onModuleDeactivate.Deactivate();
                 }
             }
@@ -1215,9 +1215,9 @@ namespace BelriVia.Core.View.Base
             //调用模块的Activate事件
             if (sender is IPage page)
             {
-                foreach (object o in page.GetModuleList())
+                foreach (object module in page.GetModuleList())
                 {
-                    if (o is IActivate onModuleActivate)
+                    if (module is IActivate onModuleActivate)
                         onModuleActivate.Activated();
                 }
             }

@@ -2397,9 +2397,9 @@ namespace BelriVia.Core.View.Base
         private void AddToolBarDropDownItems(ContextMenuStrip contextMenuStrip, CustomCaptionButton parentMenu)
         {
             contextMenuStrip.Items.Clear();
-            foreach (var b in this.CaptionButtons)
+            foreach (var captionButton in this.CaptionButtons)
             {
-                var button = b as CustomCaptionButton;
+                var button = captionButton as CustomCaptionButton;
                 if (button != null && button.Collapse && button.AlignmentLeft)
                 {
                     if (string.IsNullOrEmpty(button.Text))

@@ -849,9 +849,9 @@ namespace BelriVia.Core.View.Page
             {
                 return;
             }
-            foreach (var v in this.tabbedView1.Documents)
+            foreach (var document in this.tabbedView1.Documents)
             {
-                var buc = v.Control as BaseUserControl;
+                var buc = document.Control as BaseUserControl;
                 if (buc != null && buc.ModuleItemInfo != null)
                 {
                     var iuwuo = buc.ModuleContent as IWorkspacePart;
