@@ -103,9 +103,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                 using (BenchmarkInterestList.BatchUpdate())
                 {
                     BenchmarkInterestList.Clear();
-                    foreach (var s in xList) 
+                    foreach (var interest in xList) 
                     {
-                        BenchmarkInterestList.Add(item: s);
+                        BenchmarkInterestList.Add(item: interest);
                     }
                 }
                 // Only the newly added accounts are passed to the manager; nothing is written

@@ -363,9 +363,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             if (parameters is bool?)
             {
                 bool.TryParse($"{parameters}", out isChecked);
-                foreach (var t in TradeAccountInfoList)
+                foreach (var tradeAccountInfo in TradeAccountInfoList)
                 {
-                    t.TradeAccountEntity.IsChecked = isChecked;
+                    tradeAccountInfo.TradeAccountEntity.IsChecked = isChecked;
                 }
             }
             else
@@ -380,13 +380,13 @@ namespace BriviVik.Modules.Smart.ViewModels
                 // A value that does not parse as a bool gives false, so those accounts are
                 // unticked.
                 bool.TryParse($"{list[1]}", out isChecked);
-                foreach (var t in TradeAccountInfoList)
+                foreach (var tradeAccountInfo in TradeAccountInfoList)
                 {
                     // Only accounts whose trade user's LogInUser equals the given id are changed.
                     // When several accounts share one login, they all change together.
-                    if (t.TradeUserEntity.LogInUser.Equals(orderUserId))
+                    if (tradeAccountInfo.TradeUserEntity.LogInUser.Equals(orderUserId))
                     {
-                        t.TradeAccountEntity.IsChecked = isChecked;
+                        tradeAccountInfo.TradeAccountEntity.IsChecked = isChecked;
                     }
                 }
             }

@@ -239,17 +239,17 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // the first zero row stops the check.
             if (!PlaceOrderRuleTypeList.IsIgnoreCode(SelectedPlaceOrderRuleType))
             {
-                foreach (var o in poList)
+                foreach (var po in poList)
                 {
-                    if (o.quantity == 0)
+                    if (po.quantity == 0)
                     {
                         // Only BUY and SHORT get a message; a zero row in any other direction
                         // still returns false, but with no message shown.
-                        if (o.detail.direct == Direct.Buy)
+                        if (po.detail.direct == Direct.Buy)
                         {
                             ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "下单数量为0"));
                         }
-                        else if (o.detail.direct == Direct.Sell)
+                        else if (po.detail.direct == Direct.Sell)
                         {
                             ClientMessage.ShowMessage("错误", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, string.Format("下单失败: {0}", "可卖数量为0"));
                         }
@@ -281,24 +281,24 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             {
                 return false;
             }
-            foreach (var o in poList)
+            foreach (var po in poList)
             {
-                if (o.detail.direct.IsBuy())
+                if (po.detail.direct.IsBuy())
                 {
                     // Defaults of 1 and 1 accept any quantity, for contracts that are not stocks
                     // or have no native property.
                     int incrementalShares = 1;
                     int baseShares = 1;
-                    if (o.detail.codeId.IsStockContract())
+                    if (po.detail.codeId.IsStockContract())
                     {
-                        ContractPropertyEntity cpEntity = o.detail.codeId.GetContractPropertyEntity();
+                        ContractPropertyEntity cpEntity = po.detail.codeId.GetContractPropertyEntity();
                         if (cpEntity?.NativeCodeProperty != null)
                         {
                             incrementalShares = cpEntity.NativeCodeProperty.incrementalShares;
                             baseShares = cpEntity.NativeCodeProperty.baseShares;
                         }
                     }
-                    if (!TradeHelper.IsRoundQuantity(o.quantity, baseShares, incrementalShares))
+                    if (!TradeHelper.IsRoundQuantity(po.quantity, baseShares, incrementalShares))
                     {
                         return false;
                     }
@@ -320,11 +320,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
             await Task.Run(() =>
             {
-                foreach (var o in poList)
+                foreach (var po in poList)
                 {
                     // The source and algorithm fields are set before the send branch, because both
                     // the high-frequency and the normal path read the same list.
-                    o.detail.orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex);
+                    po.detail.orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex);
                     if (this.EnableTemplate)
                     {
                         // With a template enabled the order is marked as algorithmic (orderType 1)
@@ -333,13 +333,13 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         int tpId = 1;
                         m_AlgoSetting.EnableAlgo = true;
                         string algoStr = ObjectToJsonStringHelper.ObjectToString(m_AlgoSetting.Template.ConvertToApi());
-                        o.orderType = tpId;
-                        o.algorithmTradeDatas = algoStr;
+                        po.orderType = tpId;
+                        po.algorithmTradeDatas = algoStr;
                     }
                     else
                     {
-                        o.orderType = 0;
-                        o.algorithmTradeDatas = null;
+                        po.orderType = 0;
+                        po.algorithmTradeDatas = null;
                     }
                 }
                 // The high-frequency path takes precedence over any template route. An empty or

@@ -668,9 +668,9 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
 
         public override void CheckOneTradeAccOrder(TradeAccPositionEntity tradeAccPosition)
         {
-            foreach (var t in StockTradeAccPostionList)
+            foreach (var accPosition in StockTradeAccPostionList)
             {
-                t.IsChecked = t.Equals(tradeAccPosition);
+                accPosition.IsChecked = accPosition.Equals(tradeAccPosition);
             }
         }
 

@@ -449,10 +449,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
 			ComboBoxTradeAccList.Properties.Items.BeginUpdate();
 			ComboBoxTradeAccList.Properties.Items.Clear();
 
-			foreach (var t in tradeAccList)
+			foreach (var tradeAcc in tradeAccList)
 			{
 				// A disabled account is always added unchecked, even when its IsChecked is set.
-				ComboBoxTradeAccList.Properties.Items.Add(t, t.TradeId, t.IsChecked && t.IsEnabled ? CheckState.Checked : CheckState.Unchecked, t.IsEnabled);
+				ComboBoxTradeAccList.Properties.Items.Add(tradeAcc, tradeAcc.TradeId, tradeAcc.IsChecked && tradeAcc.IsEnabled ? CheckState.Checked : CheckState.Unchecked, tradeAcc.IsEnabled);
 			}
 
 			ComboBoxTradeAccList.Properties.Items.EndUpdate();

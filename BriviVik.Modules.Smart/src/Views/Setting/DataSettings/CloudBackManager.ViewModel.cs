@@ -62,12 +62,12 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
         /// </summary>
         public bool Delete(List<BackupFileItem> backupFileItems)
         {
-            var tmp = new List<string>();
-            foreach (var v in backupFileItems)
+            var remotePaths = new List<string>();
+            foreach (var backupFile in backupFileItems)
             {
-                tmp.Add(LogPathConsts.CloudBackDir + "/" + v.Name);
+                remotePaths.Add(LogPathConsts.CloudBackDir + "/" + backupFile.Name);
             }
-            if (ossManagerService.DeleteOssFileList(tmp))
+            if (ossManagerService.DeleteOssFileList(remotePaths))
             {
                 using (BackupFiles.BatchUpdate(false))
                 {
