@@ -39,9 +39,9 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             Datas.Suspend();
             InvokeRecords.Clear();
-            foreach (var v in funclist)
+            foreach (var func in funclist)
             {
-                InvokeRecords.Add(v);
+                InvokeRecords.Add(func);
             }
 
             Datas.Resume();

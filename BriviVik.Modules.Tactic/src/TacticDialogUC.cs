@@ -107,9 +107,9 @@ namespace ZenleTec.Modules.Tactic.Views
                 var values = Enum.GetValues(type).Cast<Enum>().Select(c => new ListItem(c, NormalCommon.GetDescription(c))).ToList();
                 return AddList(caption, source, member, values, "Value", "Text");
             }
-            var text = new TextBox();
-            text.DataBindings.Add("Text", source, member, false, DataSourceUpdateMode.OnPropertyChanged);
-            return AddRow(caption, text);
+            var textBox = new TextBox();
+            textBox.DataBindings.Add("Text", source, member, false, DataSourceUpdateMode.OnPropertyChanged);
+            return AddRow(caption, textBox);
         }
 
         /// <summary>
@@ -117,10 +117,10 @@ namespace ZenleTec.Modules.Tactic.Views
         /// </summary>
         protected ComboBox AddList(string caption, object source, string member, IList items, string valueMember, string displayMember)
         {
-            var list = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = displayMember, ValueMember = valueMember, DataSource = items };
-            AddRow(caption, list);
-            list.DataBindings.Add("SelectedValue", source, member, false, DataSourceUpdateMode.OnPropertyChanged);
-            return list;
+            var comboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = displayMember, ValueMember = valueMember, DataSource = items };
+            AddRow(caption, comboBox);
+            comboBox.DataBindings.Add("SelectedValue", source, member, false, DataSourceUpdateMode.OnPropertyChanged);
+            return comboBox;
         }
 
         /// <summary>
