@@ -14,15 +14,15 @@ namespace CalvaVia.View.Common
         {
             Width = 400;
             Height = 200;
-            var text = new TextBox { Multiline = true, Left = 10, Top = 10, Width = 370, Height = 120 };
+            var remarkBox = new TextBox { Multiline = true, Left = 10, Top = 10, Width = 370, Height = 120 };
             var ok = new Button { Text = "确定", Left = 300, Top = 140, Width = 80 };
             ok.Click += (s, e) =>
             {
-                ViewModel.Remark = text.Text;
+                ViewModel.Remark = remarkBox.Text;
                 FindForm().DialogResult = DialogResult.OK;
             };
-            Load += (s, e) => text.Text = ViewModel.Remark;
-            Controls.Add(text);
+            Load += (s, e) => remarkBox.Text = ViewModel.Remark;
+            Controls.Add(remarkBox);
             Controls.Add(ok);
         }
     }
