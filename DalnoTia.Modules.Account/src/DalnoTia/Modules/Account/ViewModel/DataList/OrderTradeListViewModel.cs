@@ -148,11 +148,11 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                 if (view.ShowConfirmDialog(strConfirmCancel) != true)
                     return;
 
-                foreach (var t in orderlist)
+                foreach (var order in orderlist)
                 {
                     // Each order is sent separately, and an order that fails shows its own error
                     // dialog without stopping the rest.
-                    CancelOrder(t, "全撤", false);
+                    CancelOrder(order, "全撤", false);
                 }
             }
         }
@@ -167,9 +167,9 @@ namespace DalnoTia.Modules.Account.ViewModel.DataList
                     return;
                 // ToList takes a snapshot, because cancels can change OrderCollection while this
                 // loop is still running.
-                foreach (var t in OrderCollection.ToList())
+                foreach (var order in OrderCollection.ToList())
                 {
-                    CancelOrder(t, "全撤", false);
+                    CancelOrder(order, "全撤", false);
                 }
             }
         }
