@@ -2022,33 +2022,33 @@ namespace DalnoTia.Modules.Trader.Common
                 isClose = false;
                 isBuy = false;
                 isSell = false;
-                foreach (var o in poList)
+                foreach (var order in poList)
                 {
-                    if (item.TradeAcc.Equals(o.PO.tradeAcc)
-                        && item.CodeId.Equals(o.CodeId))
+                    if (item.TradeAcc.Equals(order.PO.tradeAcc)
+                        && item.CodeId.Equals(order.CodeId))
                     {
-                        quantity += o.Quantity;
-                        marketValue += o.OrderMarketValue;
-                        lever += o.OrderLever;
+                        quantity += order.Quantity;
+                        marketValue += order.OrderMarketValue;
+                        lever += order.OrderLever;
                         // Direct and PsType take the last matching order. Mixed cases are
                         // overwritten below.
-                        item.Direct = o.Direct;
-                        item.PsType = o.PsType;
-                        if (o.Quantity > 0)
+                        item.Direct = order.Direct;
+                        item.PsType = order.PsType;
+                        if (order.Quantity > 0)
                         {
-                            if (o.PsType.IsOpen())
+                            if (order.PsType.IsOpen())
                             {
                                 isOpen = true;
                             }
-                            else if (o.PsType.IsClose())
+                            else if (order.PsType.IsClose())
                             {
                                 isClose = true;
                             }
-                            if (o.Direct.IsBuy())
+                            if (order.Direct.IsBuy())
                             {
                                 isBuy = true;
                             }
-                            else if (o.Direct.IsSell())
+                            else if (order.Direct.IsSell())
                             {
                                 isSell = true;
                             }
