@@ -168,12 +168,12 @@ namespace SELREREX.TradeChart
 				RenderContext.DataSource.Default.ClearColumnData(ShapeID);
 			if (ExtraFiled != null && ExtraFiled.Count > 0)
 			{
-				foreach (var flag in ExtraFiled)
+				foreach (var extraField in ExtraFiled)
 				{
 					if (isRemoveColumn)
-						RenderContext.DataSource.Default.RemoveColumn(flag);
+						RenderContext.DataSource.Default.RemoveColumn(extraField);
 					else
-						RenderContext.DataSource.Default.ClearColumnData(flag);
+						RenderContext.DataSource.Default.ClearColumnData(extraField);
 				}
 			}
 		}
