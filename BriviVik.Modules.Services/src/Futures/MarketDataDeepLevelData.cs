@@ -87,10 +87,10 @@ namespace BriviVik.Modules.Services.Futures
                 {
                     // The exchange key may be removed by a concurrent Reset between reading Keys
                     // and this indexer, which would throw KeyNotFoundException.
-                    var temp = TickDics[key];
-                    foreach (string subKey in temp.Keys)
+                    var exchangeTicks = TickDics[key];
+                    foreach (string subKey in exchangeTicks.Keys)
                     {
-                        var lsTemp = temp[subKey].Values.Where(it => (isInlandFuture && it.CodeID.category == NativeCategory.CategorySpotTrans) || (!isInlandFuture && it.CodeID.category == NativeCategory.CategoryForeignFutures));
+                        var lsTemp = exchangeTicks[subKey].Values.Where(it => (isInlandFuture && it.CodeID.category == NativeCategory.CategorySpotTrans) || (!isInlandFuture && it.CodeID.category == NativeCategory.CategoryForeignFutures));
                         tickLst.AddRange(lsTemp);
                     }
                 }

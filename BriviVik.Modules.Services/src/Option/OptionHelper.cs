@@ -71,11 +71,11 @@ namespace BriviVik.Modules.Services.Option
             int day = 0;
 
             var contractProperty = cce.Tick.GetContractProperty();
-            var tmp = GetTargetPrice(cce.Tick);
+            var targetPrices = GetTargetPrice(cce.Tick);
 
             day = cce.ValidDays;
             // Item1 is the last price and Item2 the last-or-mid price of the underlying.
-            ContractPropertyCalc.Calc(contractProperty, day, tmp.Item1, tmp.Item2, cce.Volatility, ref royalty, ref delta, ref gamma, ref vega, ref theta, ref rho);
+            ContractPropertyCalc.Calc(contractProperty, day, targetPrices.Item1, targetPrices.Item2, cce.Volatility, ref royalty, ref delta, ref gamma, ref vega, ref theta, ref rho);
             // Per-contract Greeks are scaled by the position size, so a negative Number flips
             // every sign.
             cce.Delta = delta * cce.Number;
