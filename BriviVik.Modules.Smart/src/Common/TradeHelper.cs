@@ -958,8 +958,8 @@ namespace BriviVik.Modules.Smart.Common
                 {
                     if (ps.TradeId.Equals(tradeAccount.tradeId))
                     {
-                        var temp = ps.CodeID;
-                        if (temp.Equals(currentCodeId))
+                        var psCodeId = ps.CodeID;
+                        if (psCodeId.Equals(currentCodeId))
                         {
                             if (ps.LongTotal > 0 || ps.ShortTotal > 0)
                             {

@@ -1822,8 +1822,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
         {
             // Only Volume and Stop rules allow per-account multiples. The property is set only on
             // a real change, to avoid recalculating.
-            bool temp = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume || SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedAmount;
-            if (EnablePlaceOrderRuleSetting != temp) { EnablePlaceOrderRuleSetting = temp; }
+            bool enableRuleSetting = SelectedPlaceOrderRuleType == ETraderVolumeRule.UserDefVolume || SelectedPlaceOrderRuleType == ETraderVolumeRule.FixedAmount;
+            if (EnablePlaceOrderRuleSetting != enableRuleSetting) { EnablePlaceOrderRuleSetting = enableRuleSetting; }
 
         }
 

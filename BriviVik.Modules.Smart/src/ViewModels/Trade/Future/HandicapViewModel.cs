@@ -334,7 +334,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             }
 
             double ratio = 0;   
-            double temp = tickEntity.UpperLimit;
+            double rowPrice = tickEntity.UpperLimit;
             maxTotalTickVol = 0;
             ActualTradePrice = 0;
             HandicapList.Clear();
@@ -343,9 +343,9 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             HandicapList.RaiseListChangedEvents = false;
 
             // The loop walks down from the upper limit one tick at a time. DoubleEquals keeps the
-            // lower limit row despite floating drift from repeated subtraction, and temp > 0 stops
+            // lower limit row despite floating drift from repeated subtraction, and rowPrice > 0 stops
             // the walk at zero.
-            while (temp > 0 && (temp > tickEntity.LowerLimit || temp.DoubleEquals(tickEntity.LowerLimit)))
+            while (rowPrice > 0 && (rowPrice > tickEntity.LowerLimit || rowPrice.DoubleEquals(tickEntity.LowerLimit)))
             {
                 var handicapEntity = new HandicapEntity()
                 {
@@ -354,7 +354,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                     BidFlag = false,
                     AskVolume = 0,
                     AskFlag = false,
-                    Price = temp
+                    Price = rowPrice
                 };
 
                 handicapEntity.NewPrice = tickEntity.Last;
@@ -379,7 +379,7 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
                 handicapEntity.BuyOrderNum = handicapEntity.SellOrderNum = "";
 
                 HandicapList.Add(handicapEntity);
-                temp = temp - propertyEntity.PriceTick;
+                rowPrice = rowPrice - propertyEntity.PriceTick;
             }
             HandicapList.RaiseListChangedEvents = true;
             HandicapList.ResetBindings();
@@ -391,23 +391,23 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Future
             ScrollGridByHandicapData(tickEntity.Last, true);
         }
 
-        private void SetBidAskInfo(HandicapEntity temp, TickDeepLevelEntity tickEntity)
+        private void SetBidAskInfo(HandicapEntity handicapEntity, TickDeepLevelEntity tickEntity)
         {
             for (int i = 0; i < tickEntity.BidAskCount; i++)
             {
                 double bidPrice = tickEntity.GetBidAsk(i);
                 double askPrice = tickEntity.GetBidAsk(i, false);
 
-                if (temp.Price.DoubleEquals(bidPrice))
+                if (handicapEntity.Price.DoubleEquals(bidPrice))
                 {
-                    temp.BidVolume = tickEntity.GetBidAsk(i, true, true);
-                    temp.BidFlag = true;
+                    handicapEntity.BidVolume = tickEntity.GetBidAsk(i, true, true);
+                    handicapEntity.BidFlag = true;
                 }
 
-                if (temp.Price.DoubleEquals(askPrice))
+                if (handicapEntity.Price.DoubleEquals(askPrice))
                 {
-                    temp.AskVolume = tickEntity.GetBidAsk(i, false, true);
-                    temp.AskFlag = true;
+                    handicapEntity.AskVolume = tickEntity.GetBidAsk(i, false, true);
+                    handicapEntity.AskFlag = true;
                 }
             }
         }

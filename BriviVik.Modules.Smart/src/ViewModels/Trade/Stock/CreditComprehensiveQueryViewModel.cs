@@ -108,14 +108,14 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			var context = System.Threading.SynchronizationContext.Current;
 			Task.Run(() =>
 			{
-				var temp = DataManager.Instance.DataCenter.FinancingTargetData.GetFinancingTargetList(tradeAccIds);
+				var financingTargets = DataManager.Instance.DataCenter.FinancingTargetData.GetFinancingTargetList(tradeAccIds);
 				RunOnContext(context, () =>
 				{
 					// Events are muted while clearing and refilling so bound grids get one reset
 					// instead of one event per row; ResetBindings must follow.
 					FinancingTargetList.RaiseListChangedEvents = false;
 					FinancingTargetList.Clear();
-					temp.ForEach(it =>
+					financingTargets.ForEach(it =>
 					{
 						FinancingTargetList.Add(it);
 					});
@@ -134,12 +134,12 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			var context = System.Threading.SynchronizationContext.Current;
 			Task.Run(() =>
 			{
-				var temp = DataManager.Instance.DataCenter.MarginTargetData.GetMarginTargetList(tradeAccIds);
+				var marginTargets = DataManager.Instance.DataCenter.MarginTargetData.GetMarginTargetList(tradeAccIds);
 				RunOnContext(context, () =>
 				{
 					MarginTargetList.RaiseListChangedEvents = false;
 					MarginTargetList.Clear();
-					temp.ForEach(it =>
+					marginTargets.ForEach(it =>
 					{
 						MarginTargetList.Add(it);
 					});
