@@ -122,25 +122,25 @@ namespace ZenleTec.Modules.Tactic.Views
             // Only the two current-user types are looked up again. The boolean passed is false for
             // a call and true for a formula. Any other type, or a null lookup, keeps the existing
             // instance.
-            CFuncModel temp = null;
+            CFuncModel refreshedModel = null;
             NativeStrategyType stratype = this.FuncModel.TacticsType;
             if (stratype == NativeStrategyType.EStrategyType_UserFunction)
             {
-                temp = m_service.GetStrategy(this.FuncModel.Code, false, this.FuncModel.Author);
+                refreshedModel = m_service.GetStrategy(this.FuncModel.Code, false, this.FuncModel.Author);
             }
             else if (stratype == NativeStrategyType.EStrategyType_UserFormula)
             {
-                temp = m_service.GetStrategy(this.FuncModel.Code, true, this.FuncModel.Author);
+                refreshedModel = m_service.GetStrategy(this.FuncModel.Code, true, this.FuncModel.Author);
             }
 
-            if (temp != null)
+            if (refreshedModel != null)
             {
                 // The unsaved text lives in DocumentContent, not in the model, so only the flag is
                 // carried over. m_FuncModel is assigned directly, so DocumentContent and bReadOnly
                 // stay as they were.
-                temp.IsModified = m_FuncModel.IsModified;
+                refreshedModel.IsModified = m_FuncModel.IsModified;
                 //重新关联
-                m_FuncModel = temp;
+                m_FuncModel = refreshedModel;
             }
         }
 

@@ -144,25 +144,25 @@ namespace ZenleTec.Modules.Tactic.Views
         {
             // Compiles whichever item is selected on the active page; a null current item throws
             // here.
-            var tmp = GetCurrentFuncModel();
+            var funcModel = GetCurrentFuncModel();
 
             // Only user-written items are compiled; built-in ones return an empty string, which
             // callers cannot tell apart from a clean compile.
-            if (!tmp.IsUserType)
+            if (!funcModel.IsUserType)
                 return string.Empty;
 
             string result;
-            if (tmp.TacticsCategory == ETacticsCategory.Func)
+            if (funcModel.TacticsCategory == ETacticsCategory.Func)
             {
                 // Functions compile with an empty strategy-key list.
-                result = ManagerService.CompileFunction(spi, tmp, new List<CNativeStrategyKey>(), true);
+                result = ManagerService.CompileFunction(spi, funcModel, new List<CNativeStrategyKey>(), true);
             }
             else
-                result = ManagerService.CompileFormula(spi, tmp, true);
+                result = ManagerService.CompileFormula(spi, funcModel, true);
 
             // The item counts as compiled only if no message came back and the spi reported no
             // error; either one clears the flag.
-            tmp.IsCompile = string.IsNullOrEmpty(result) && !spi.IsHaveCompileError;  
+            funcModel.IsCompile = string.IsNullOrEmpty(result) && !spi.IsHaveCompileError;  
 
             return result;
         }
@@ -173,17 +173,17 @@ namespace ZenleTec.Modules.Tactic.Views
         /// </summary>
         public CFuncModel GetCurrentFuncModel()
         {
-            CFuncModel tmp = null;
+            CFuncModel funcModel = null;
 
             if (ActivePageType == ETacticManagerPageType.Func)
             {
-                tmp = ManagerService.CurrentFunc;
+                funcModel = ManagerService.CurrentFunc;
             }
             else
             {
-                tmp = ManagerService.CurrentFormula;
+                funcModel = ManagerService.CurrentFormula;
             }
-            return tmp;
+            return funcModel;
         }
 
         public bool Close()
