@@ -591,15 +591,15 @@ namespace ZenleTec.Modules.Trade.Views
             List<string> newCategoriesHaveSame = new List<string>();
             if (!string.IsNullOrEmpty(attchedGoods))
             { newCategoriesHaveSame.AddRange(attchedGoods.Split(';')); }
-            var temp = AlgoTradeTemplateSettings.Where(x => x.AttachedGoods != null);
+            var otherSettings = AlgoTradeTemplateSettings.Where(x => x.AttachedGoods != null);
             // Templates named like ignoreSetting are skipped by name, not by reference, so an
             // incoming template can be checked against the existing one it replaces.
             if (ignoreSetting != null)
             {
-                temp = temp.Where(x => x.AlgorithmTradeTemplate.TemplateName != ignoreSetting.AlgorithmTradeTemplate.TemplateName);
+                otherSettings = otherSettings.Where(x => x.AlgorithmTradeTemplate.TemplateName != ignoreSetting.AlgorithmTradeTemplate.TemplateName);
             }
             List<string> strError = new List<string>();
-            foreach (var settings in temp)
+            foreach (var settings in otherSettings)
             {
                 // Comparison is exact per ';'-separated item, with no trimming, so "a" and " a"
                 // count as different goods.

@@ -89,14 +89,14 @@ namespace ZenleTec.Modules.Trade.Views
             m_service.PositionMonitorModel.filterbyGoodsCategory = FilterbyGoodsCategory;
             // Copies the list so later edits in the dialog do not change the saved model until OK.
             m_service.PositionMonitorModel.watchGoodsList = new List<GoodsKey>(WatchGoods);
-            var tmp = AccountStates.ToList();
-            if (tmp.Count > 0)
+            var accountStates = AccountStates.ToList();
+            if (accountStates.Count > 0)
             {
                 // Removes the synthetic "all" row added in Init, so only real accounts reach the
                 // service.
-                tmp.RemoveAt(0);
+                accountStates.RemoveAt(0);
             }
-            m_service.ApplySettingAccountStates(tmp);
+            m_service.ApplySettingAccountStates(accountStates);
         }
 
         public bool IsResultOK { get; set; }
