@@ -114,10 +114,10 @@ namespace CalvaVia.View.Common
 
             if (ViewModel is StockOrderViewModel)
             {
-                var tmp = ViewModel as StockOrderViewModel;
+                var stockOrderViewModel = ViewModel as StockOrderViewModel;
                 // For stock view models, the quantity spin buttons step by the order screen's own
                 // increment.
-                repositoryItemSpinEdit1.Increment = tmp.SelectedPlaceOrderNumIncrement;
+                repositoryItemSpinEdit1.Increment = stockOrderViewModel.SelectedPlaceOrderNumIncrement;
             }
 
             this.btnSend.Click += BtnSend_Click;

@@ -54,9 +54,9 @@ namespace CalvaVia.ViewModel.Common
         public IEnumerable<WorkspaceCacheItem> GetSelectedGroupWorkspaceList()
         {
             var dirCaches = WorkspaceFolderCacheManager.Instance.ReadWorkspaceCaches(IsSystemWorkspace);
-            var tmp = dirCaches.OrderBy(it => it.SortIndex).ThenByDescending(it => it.FileLastTime);
+            var sortedCaches = dirCaches.OrderBy(it => it.SortIndex).ThenByDescending(it => it.FileLastTime);
 
-            return tmp.Where(x => CheckModuleItemIsContains(x)).ToArray();//模块不为空并且包含这个模块
+            return sortedCaches.Where(x => CheckModuleItemIsContains(x)).ToArray();//模块不为空并且包含这个模块
         }
         /// <summary>
         /// 加载工作区列表
