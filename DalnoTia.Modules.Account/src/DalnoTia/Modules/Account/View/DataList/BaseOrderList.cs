@@ -155,32 +155,32 @@ namespace DalnoTia.Modules.Account.View.DataList
         /// </summary>
         protected virtual void CreateGridColumn()
         {
-            OrderListColumnDeclare temp = new OrderListColumnDeclare();
-            gridColumnCancelOrder = temp.ColumnCancelOrder;
+            OrderListColumnDeclare orderColumnDeclare = new OrderListColumnDeclare();
+            gridColumnCancelOrder = orderColumnDeclare.ColumnCancelOrder;
             gridColumnCancelOrder.Width = (int)(25 * Win32Helper.ScaleX);
-            gridColTradeId = temp.ColumnTradeId;
-            gridColTradeInvestor = temp.ColumnTradeInvestor;
-            gridColumnCode = temp.ColumnCode;
-            gridColumnAimType = temp.ColumnAimType;
-            gridColumnCodeSymbolName = temp.ColumnCodeSymbolName;
-            gridColumnDirect = temp.ColumnDirect;
-            gridColumnFailReason = temp.ColumnFailReason;
-            gridColumnFillAmount = temp.ColumnFillAmount;
-            gridColumnFilledVolume = temp.ColumnFilledVolume;
-            gridColumnFillPrice = temp.ColumnFillPrice;
-            gridColumnInsertTime = temp.ColumnInsertTime;
-            gridColumnInstructionTypeDesc = temp.ColumnInstructionTypeDesc;
-            gridColumnOrderNo = temp.ColumnOrderNo;
-            gridColumnOrderSource = temp.ColumnOrderSource;
-            gridColumnOrderVolume = temp.ColumnOrderVolume;
-            gridColumnPrice = temp.ColumnPrice;
-            gridColumnPsType = temp.ColumnPsType;
-            gridColumnStatus = temp.ColumnStatus;
-            gridColumnSurplusVolume = temp.ColumnSurplusVolume;
-            gridColumn22 = temp.ColumnGridColumn22;
-            gridColumnCompetitorPrice = temp.ColumnCompetitorPrice;
-            gridColumnCancelTime = temp.ColumnCancelTime;
-            gridColumnCancelSource = temp.ColumnCancelSource;
+            gridColTradeId = orderColumnDeclare.ColumnTradeId;
+            gridColTradeInvestor = orderColumnDeclare.ColumnTradeInvestor;
+            gridColumnCode = orderColumnDeclare.ColumnCode;
+            gridColumnAimType = orderColumnDeclare.ColumnAimType;
+            gridColumnCodeSymbolName = orderColumnDeclare.ColumnCodeSymbolName;
+            gridColumnDirect = orderColumnDeclare.ColumnDirect;
+            gridColumnFailReason = orderColumnDeclare.ColumnFailReason;
+            gridColumnFillAmount = orderColumnDeclare.ColumnFillAmount;
+            gridColumnFilledVolume = orderColumnDeclare.ColumnFilledVolume;
+            gridColumnFillPrice = orderColumnDeclare.ColumnFillPrice;
+            gridColumnInsertTime = orderColumnDeclare.ColumnInsertTime;
+            gridColumnInstructionTypeDesc = orderColumnDeclare.ColumnInstructionTypeDesc;
+            gridColumnOrderNo = orderColumnDeclare.ColumnOrderNo;
+            gridColumnOrderSource = orderColumnDeclare.ColumnOrderSource;
+            gridColumnOrderVolume = orderColumnDeclare.ColumnOrderVolume;
+            gridColumnPrice = orderColumnDeclare.ColumnPrice;
+            gridColumnPsType = orderColumnDeclare.ColumnPsType;
+            gridColumnStatus = orderColumnDeclare.ColumnStatus;
+            gridColumnSurplusVolume = orderColumnDeclare.ColumnSurplusVolume;
+            gridColumn22 = orderColumnDeclare.ColumnGridColumn22;
+            gridColumnCompetitorPrice = orderColumnDeclare.ColumnCompetitorPrice;
+            gridColumnCancelTime = orderColumnDeclare.ColumnCancelTime;
+            gridColumnCancelSource = orderColumnDeclare.ColumnCancelSource;
 
             gridColumnIndex = gridViewOrderList.CreateGridColumn(Resource.DelegateIndexString, "Index");
             gridColumnCommissionCharge = gridViewOrderList.CreateGridColumn(Resource.CommissionChargeString, "CommissionCharge");
@@ -328,14 +328,14 @@ namespace DalnoTia.Modules.Account.View.DataList
 
             ModuleItemInfo = ModuleItemConstant.OrderList.Clone() as ModuleItem;
             Messenger.Default.Register<EDisplayType>(this, MessageIDs.RefreshDataListDisplayType, SetDisplayType);
-            var temp = new GridControlTag
+            var gridControlTag = new GridControlTag
             {
                 Tag = barManager1,
                 RestoreDisplayLayoutAction = RestoreDisplayLayout,
                 SaveDisplayLayoutAction = SaveDisplayLayout,
                 PopColumnEditorAction = PopColumnEditorDlg
             };
-            gridControlOrderList.AttachLayoutChangedEvent(true, temp);
+            gridControlOrderList.AttachLayoutChangedEvent(true, gridControlTag);
             // Row additions and removals bump the locate version only when dynamic locate is on;
             // Cleanup mirrors this check.
             if (gridViewOrderList.EnableDynamicLocate)

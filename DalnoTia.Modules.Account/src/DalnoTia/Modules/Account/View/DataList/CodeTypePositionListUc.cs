@@ -79,23 +79,23 @@ namespace DalnoTia.Modules.Account.View.DataList
                     this.panelLeft.Controls.Add( this.codeTypePositionsList);
                     // The history and live branches wire the same three display events, so both
                     // kinds of list drive the side panel the same way.
-                    var tmp = new HistoryPositionList( EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, true ) { Dock = DockStyle.Fill };
-                    this.positionList = tmp;
-                    tmp.CodeTypeDisplayChanged += RealPositionList_CodeTypeDisplayChanged;
-                    tmp.CoveredPositionDisplayChanged += RealPositionList_CoveredPositionDisplayChanged;
-                    tmp.NotFillDisplayChanged += RealPositionList_NotFillDisplayChanged;
-                    this.panelRight.Controls.Add(tmp);
+                    var historyPositionList = new HistoryPositionList( EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, true ) { Dock = DockStyle.Fill };
+                    this.positionList = historyPositionList;
+                    historyPositionList.CodeTypeDisplayChanged += RealPositionList_CodeTypeDisplayChanged;
+                    historyPositionList.CoveredPositionDisplayChanged += RealPositionList_CoveredPositionDisplayChanged;
+                    historyPositionList.NotFillDisplayChanged += RealPositionList_NotFillDisplayChanged;
+                    this.panelRight.Controls.Add(historyPositionList);
                 }
                 else
                 {
                     this.codeTypePositionsList = new CodeTypePositionList { Dock = DockStyle.Fill };
                     this.panelLeft.Controls.Add( this.codeTypePositionsList );
-                    var tmp = new PositionList( EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, true ) { Dock = DockStyle.Fill };
-                    this.positionList = tmp;
-                    tmp.CodeTypeDisplayChanged += RealPositionList_CodeTypeDisplayChanged;
-                    tmp.CoveredPositionDisplayChanged += RealPositionList_CoveredPositionDisplayChanged;
-                    tmp.NotFillDisplayChanged += RealPositionList_NotFillDisplayChanged;
-                    this.panelRight.Controls.Add( tmp );
+                    var realPositionList = new PositionList( EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future, true ) { Dock = DockStyle.Fill };
+                    this.positionList = realPositionList;
+                    realPositionList.CodeTypeDisplayChanged += RealPositionList_CodeTypeDisplayChanged;
+                    realPositionList.CoveredPositionDisplayChanged += RealPositionList_CoveredPositionDisplayChanged;
+                    realPositionList.NotFillDisplayChanged += RealPositionList_NotFillDisplayChanged;
+                    this.panelRight.Controls.Add( realPositionList );
                 }
                 this.positionList.IsShowCodeTypePosition = true;
                 // Register both children as sub-models of the ganged view model. Groups are then
