@@ -1089,7 +1089,7 @@ namespace DalnoTia.Modules.Trader.Common
         /// </summary>
         public static List<AdjustParam> GetAdjustParamList(List<PositionSizeEntity> psList, bool useChecked = false, bool ignoreStock = false, EAdjustPositionFlag paFlag = EAdjustPositionFlag.All)
         {
-            AdjustParam temp = null;
+            AdjustParam adjustParam = null;
             List<AdjustParam> adjustParamList = new List<AdjustParam>();
 
             if (psList == null)
@@ -1108,7 +1108,7 @@ namespace DalnoTia.Modules.Trader.Common
                 //过滤手选的持仓
                 PositionSizeRecord positionSizeRecord = item.GetPositionSizeInfo();
 
-                temp = null;
+                adjustParam = null;
                 if (positionSizeRecord.Long.total > 0)
                 {
                     // useChecked limits the list to rows the user ticked on the long side.
@@ -1117,7 +1117,7 @@ namespace DalnoTia.Modules.Trader.Common
                         if (paFlag == EAdjustPositionFlag.All || paFlag == EAdjustPositionFlag.Long)
                         {
                             //多头算法
-                            temp = new AdjustParam()
+                            adjustParam = new AdjustParam()
                             {
                                 tradeAccId = positionSizeRecord.tradeAcc,
                                 codeId = item.CodeID,
@@ -1128,7 +1128,7 @@ namespace DalnoTia.Modules.Trader.Common
                         else if (paFlag == EAdjustPositionFlag.Net && positionSizeRecord.Long.total > positionSizeRecord.Short.total)
                         {
                             //净头算法
-                            temp = new AdjustParam()
+                            adjustParam = new AdjustParam()
                             {
                                 tradeAccId = positionSizeRecord.tradeAcc,
                                 codeId = item.CodeID,
@@ -1138,12 +1138,12 @@ namespace DalnoTia.Modules.Trader.Common
                         }
                     }
                 }
-                if (temp != null)
+                if (adjustParam != null)
                 {
-                    adjustParamList.Add(temp);
+                    adjustParamList.Add(adjustParam);
                 }
 
-                temp = null;
+                adjustParam = null;
                 if (positionSizeRecord.Short.total > 0)
                 {
                     // The continue skips the short side and this position's remaining work; its
@@ -1162,7 +1162,7 @@ namespace DalnoTia.Modules.Trader.Common
                     if (paFlag == EAdjustPositionFlag.All || paFlag == EAdjustPositionFlag.Short)
                     {
                         //空头算法
-                        temp = new AdjustParam()
+                        adjustParam = new AdjustParam()
                         {
                             tradeAccId = positionSizeRecord.tradeAcc,
                             codeId = item.CodeID,
@@ -1173,7 +1173,7 @@ namespace DalnoTia.Modules.Trader.Common
                     else if (paFlag == EAdjustPositionFlag.Net && positionSizeRecord.Short.total > positionSizeRecord.Long.total)
                     {
                         //净空算法
-                        temp = new AdjustParam()
+                        adjustParam = new AdjustParam()
                         {
                             tradeAccId = positionSizeRecord.tradeAcc,
                             codeId = item.CodeID,
@@ -1182,9 +1182,9 @@ namespace DalnoTia.Modules.Trader.Common
                         };
                     }
                 }
-                if (temp != null)
+                if (adjustParam != null)
                 {
-                    adjustParamList.Add(temp);
+                    adjustParamList.Add(adjustParam);
                 }
             }
             return adjustParamList;
@@ -1204,14 +1204,14 @@ namespace DalnoTia.Modules.Trader.Common
 
             foreach (PlaceOrder item in poList)
             {
-                AdjustParam temp = new AdjustParam()
+                AdjustParam adjustParam = new AdjustParam()
                 {
                     tradeAccId = item.tradeAcc,
                     codeId = item.detail.codeId,
                     direct = item.detail.direct,
                     postionSize = (int)item.quantity
                 };
-                adjustParamList.Add(temp);
+                adjustParamList.Add(adjustParam);
             }
             return adjustParamList;
         }
@@ -1546,7 +1546,7 @@ namespace DalnoTia.Modules.Trader.Common
                 return placeOrders;
             }
 
-            AdjustParam temp = null;
+            AdjustParam adjustParam = null;
             List<AdjustParam> adjustParamsBuy = new List<AdjustParam>();
             List<AdjustParam> adjustParamsSell = new List<AdjustParam>();
 
@@ -1590,26 +1590,26 @@ namespace DalnoTia.Modules.Trader.Common
 
                             if (positionSizeRecord.Long.total > 0)
                             {
-                                temp = new AdjustParam()
+                                adjustParam = new AdjustParam()
                                 {
                                     tradeAccId = positionSizeRecord.tradeAcc,
                                     codeId = ps.CodeID,
                                     direct = Direct.Buy,
                                     postionSize = positionSizeRecord.Long.total
                                 };
-                                adjustParamsBuy.Add(temp);
+                                adjustParamsBuy.Add(adjustParam);
                             }
 
                             if (positionSizeRecord.Short.total > 0)
                             {
-                                temp = new AdjustParam()
+                                adjustParam = new AdjustParam()
                                 {
                                     tradeAccId = positionSizeRecord.tradeAcc,
                                     codeId = ps.CodeID,
                                     direct = Direct.Sell,
                                     postionSize = positionSizeRecord.Short.total
                                 };
-                                adjustParamsSell.Add(temp);
+                                adjustParamsSell.Add(adjustParam);
                             }
                         }
                     }

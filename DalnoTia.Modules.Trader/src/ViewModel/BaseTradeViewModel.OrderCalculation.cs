@@ -620,16 +620,16 @@ namespace DalnoTia.Modules.Trader.ViewModel
             var pos = new List<PlaceOrder>();
             foreach (var codeId in GetCodeIDs())
             {
-                var temp = new PlaceOrderEntity();
+                var poe = new PlaceOrderEntity();
                 // Each code gets its own clone of the trigger entity, so changing CodeId never
                 // touches the shared entity. The new instance created just above is discarded.
-                temp = TriggerPoEntity.Clone() as PlaceOrderEntity;
-                temp.CodeId = codeId;
-                temp.SetPlaceOrderRule(TransPlaceOrderRule(currentPlaceOrderRule));
-                temp.PO.detail.insertTime = ClientUtils.DateTimeToLongDate(DateTime.Now);
+                poe = TriggerPoEntity.Clone() as PlaceOrderEntity;
+                poe.CodeId = codeId;
+                poe.SetPlaceOrderRule(TransPlaceOrderRule(currentPlaceOrderRule));
+                poe.PO.detail.insertTime = ClientUtils.DateTimeToLongDate(DateTime.Now);
                 // The order source is taken from the active pane at the time of calculation.
-                temp.PO.detail.orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex);
-                var tempPosLow = MultiOrderCal(temp);
+                poe.PO.detail.orderSource = GetPlaceOrderSource(PlaceOrderPaneIndex);
+                var tempPosLow = MultiOrderCal(poe);
                 pos.AddRange(tempPosLow);
             }
             foreach (var po in pos)
