@@ -127,12 +127,12 @@ namespace System.Windows.Forms
             dgv.RowHeadersWidth = 40;
             dgv.RowPostPaint += (sender, e) =>
             {
-                var str = (e.RowIndex + 1).ToString();
+                var rowNumber = (e.RowIndex + 1).ToString();
                 // Only the header strip at the row's left edge is drawn on, and numbers are
                 // 1-based, so row 0 shows "1".
                 var r = new Rectangle(e.RowBounds.Left, e.RowBounds.Top, dgv.RowHeadersWidth, e.RowBounds.Height);
                 e.Graphics.DrawString(
-                    str,
+                    rowNumber,
                     dgv.Font,
                     SystemBrushes.ControlText,
                     r,
