@@ -3309,9 +3309,9 @@ namespace BriviVik.Modules.Smart.ViewModels
         {
             if (CurrentTickEntity == null)
             {
-                var str = 0.ToString();
-                PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = str;
-                PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = str;
+                var priceText = 0.ToString();
+                PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = priceText;
+                PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = priceText;
                 return;
             }
 
@@ -3321,9 +3321,9 @@ namespace BriviVik.Modules.Smart.ViewModels
 
             if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.AppointPrice)
             {
-                var str = PoEntityPrice.ToString();
-                PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = str;
-                PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = str;
+                var priceText = PoEntityPrice.ToString();
+                PoEntity.PlaceOrderDisplayPrice.BuyShowPriceText = priceText;
+                PoEntity.PlaceOrderDisplayPrice.SellShowPriceText = priceText;
             }
             else if (SelectedPlaceOrderPriceType == PlaceOrderPriceType.OpponentPrice || SelectedPlaceOrderPriceType == PlaceOrderPriceType.MarketPrice)
             {
@@ -3667,9 +3667,9 @@ namespace BriviVik.Modules.Smart.ViewModels
             //从数据源设置中重新计算时间点集合和策略组合
             SelectPatternItem.PatternSet.DataRangeSetting.SampleSettingToDataRange(true);
 
-            string str = string.Empty;
+            string errMsg = string.Empty;
             int newTaskCount = 0;
-            str = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnit(new CreateUnitParams()
+            errMsg = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnit(new CreateUnitParams()
             {
                 PatternItem = SelectPattern,
                 PatternSet = SelectPatternItem.PatternSet,
@@ -3683,9 +3683,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                 PlaceOrderRuleValue = SelectedPlaceOrderRuleValue
             }, ref newTaskCount);
 
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(errMsg))
             {
-                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, str);
+                ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, errMsg);
             }
 
             // Configs are saved in the background only when units were created. Success is shown
@@ -3696,7 +3696,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                 {
                     ServiceLocator.Current.GetInstance<IPatternTradeService>().SaveAllUnitConfigs();
                 }).Start();
-                if (string.IsNullOrEmpty(str))
+                if (string.IsNullOrEmpty(errMsg))
                 {
                     OnModelSuccess();
                 }
@@ -3783,11 +3783,11 @@ namespace BriviVik.Modules.Smart.ViewModels
             //从数据源设置中重新计算时间点集合和策略组合
             SelectPatternItem.PatternSet.DataRangeSetting.SampleSettingToDataRange(true);
 
-            string str = string.Empty;
+            string errMsg = string.Empty;
 
             if (SelectPattern.DataType == NativeRuleDataType.ERuleDT_BATCH)
             {
-                str = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams()
+                errMsg = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnitWithBatchGoods(new CreateUnitParams()
                 {
                     PatternItem = SelectPattern,
                     PatternSet = SelectPatternItem.PatternSet,
@@ -3799,9 +3799,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                     PlaceOrderRuleType = SelectedPlaceOrderRuleType,
                     PlaceOrderRuleValue = SelectedPlaceOrderRuleValue
                 });
-                if (!string.IsNullOrEmpty(str))
+                if (!string.IsNullOrEmpty(errMsg))
                 {
-                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, str);
+                    ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, errMsg);
                     return;
                 }
                 OnModelSuccess();
@@ -3824,7 +3824,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     var range = new DataRangeSetting(SelectPatternItem.PatternSet.DataRangeSetting);//从数据源设置中的数据复制到时间点集合和策略组合
                     range.DataRange.GoodsKey = new GoodsKey(cpe.CodeID);
 
-                    str = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnit(new CreateUnitParams()
+                    errMsg = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreatePatternUnit(new CreateUnitParams()
                     {
                         PatternItem = SelectPattern,
                         PatternSet = SelectPatternItem.PatternSet,
@@ -3838,9 +3838,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                         PlaceOrderRuleValue = SelectedPlaceOrderRuleValue
                     }, ref newTaskCount);
 
-                    if (!string.IsNullOrEmpty(str))
+                    if (!string.IsNullOrEmpty(errMsg))
                     {
-                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, str);
+                        ClientMessage.ShowMessage("模式运行", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Error, errMsg);
                         break;
                     }
                 }
@@ -3850,7 +3850,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     {
                         ServiceLocator.Current.GetInstance<IPatternTradeService>().SaveAllUnitConfigs();
                     }).Start();
-                    if (string.IsNullOrEmpty(str))
+                    if (string.IsNullOrEmpty(errMsg))
                     {
                         OnModelSuccess();
                     }

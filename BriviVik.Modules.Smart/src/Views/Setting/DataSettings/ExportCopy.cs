@@ -180,9 +180,9 @@ namespace BriviVik.Modules.Smart.Views.Setting.DataSettings
                     }
                     catch
                     {
-                        var str = string.Format(Resources.ExportFileLockFailFormatString, s);
-                        OnStatusChanged(str);
-                        Logger.Error(str);
+                        var message = string.Format(Resources.ExportFileLockFailFormatString, s);
+                        OnStatusChanged(message);
+                        Logger.Error(message);
                         // Rethrowing sends the failure to the DoAsync handler, which deletes the
                         // whole archive.
                         throw;
