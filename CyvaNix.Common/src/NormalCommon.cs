@@ -183,9 +183,9 @@ namespace CyvaNix.Common
 
         private static DateTime TimettToDateTime(long timett)
         {
-            string str = timett.ToString();
-            string format = str.Length <= 8 ? "yyyyMMdd" : (str.Length <= 14 ? "yyyyMMddHHmmss" : "yyyyMMddHHmmssfff");
-            return DateTime.ParseExact(str, format, CultureInfo.InvariantCulture);
+            string timeText = timett.ToString();
+            string format = timeText.Length <= 8 ? "yyyyMMdd" : (timeText.Length <= 14 ? "yyyyMMddHHmmss" : "yyyyMMddHHmmssfff");
+            return DateTime.ParseExact(timeText, format, CultureInfo.InvariantCulture);
         }
 
         #endregion
