@@ -890,7 +890,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
         /// <param name="contractProp"></param>
         private void DrawText(int rowIndex, HandicapColumn column, HandicapEntity handicap, Graphics g, ref int x, ref int y, ref Color foreColor, ref ContractPropertyEntity contractProp)
         {
-            string str = string.Empty;
+            string cellText = string.Empty;
             Font font = dataFont;
             StringFormat strFormat = sfCenter;
             foreColor = ForeColor;
@@ -910,7 +910,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     bool bold = handicap.Price.DoubleEquals(CurrentTick.Last);
                     foreColor = CommonHelper.TickToColor(handicap.Price, CurrentTick, true);
                     font = bold ? dataFontB : dataFont;
-                    str = CommonHelper.FormatNumberString(handicap.Price, contractProp);
+                    cellText = CommonHelper.FormatNumberString(handicap.Price, contractProp);
                     break;
 
                 case HandicapTable.BUY_COL_INDEX:
@@ -918,7 +918,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     if (handicap.BidFlag)
                     {
                         foreColor = ThemeColors.TextDefaultRedDark;
-                        str = handicap.BidVolume.ToString();
+                        cellText = handicap.BidVolume.ToString();
                     }
                     break;
 
@@ -927,7 +927,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     if (handicap.AskFlag)
                     {
                         foreColor = ThemeColors.TextDefaultGreenDark;
-                        str = handicap.AskVolume.ToString();
+                        cellText = handicap.AskVolume.ToString();
                     }
                     break;
 
@@ -939,9 +939,9 @@ namespace DalnoTia.Modules.Trader.View.Handicap
                     break;
             }
 
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(cellText))
             {
-                DrawSingleStringWithFormat(str, font, foreColor, column, strFormat, g, ref x, ref y);
+                DrawSingleStringWithFormat(cellText, font, foreColor, column, strFormat, g, ref x, ref y);
             }
         }
 
@@ -988,7 +988,7 @@ namespace DalnoTia.Modules.Trader.View.Handicap
         /// <param name="contractProp"></param>
         private void Draw1ColBuy(HandicapEntity handicap, HandicapColumn column, Graphics g, ref int x, ref int y, ref Color foreColor, ref ContractPropertyEntity contractProp)
         {
-            var str = string.Empty;
+            var cellText = string.Empty;
             if (handicap.BuyOrderNum != 0 && handicap.SellOrderNum != 0)
             {
                 DrawTwoColors(handicap, column, handicap.BuyOrderNum.ToString(), handicap.SellOrderNum.ToString(), g, ref x, ref y, ref foreColor, ref contractProp);
@@ -996,11 +996,11 @@ namespace DalnoTia.Modules.Trader.View.Handicap
             else if (handicap.BuyOrderNum != 0 || handicap.SellOrderNum != 0)
             {
                 foreColor = (handicap.BuyOrderNum != 0) ? ThemeColors.TextDefaultRedDark : ThemeColors.TextDefaultGreenDark;
-                str = (handicap.BuyOrderNum != 0) ? handicap.BuyOrderNum.ToString() : handicap.SellOrderNum.ToString();
+                cellText = (handicap.BuyOrderNum != 0) ? handicap.BuyOrderNum.ToString() : handicap.SellOrderNum.ToString();
             }
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(cellText))
             {
-                DrawSingleString(str, dataFontB, foreColor, column, g, ref x, ref y, ref foreColor, ref contractProp);
+                DrawSingleString(cellText, dataFontB, foreColor, column, g, ref x, ref y, ref foreColor, ref contractProp);
             }
         }
 

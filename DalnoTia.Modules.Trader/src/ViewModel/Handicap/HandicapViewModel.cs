@@ -900,22 +900,22 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
             }
 
             var orders = GetOrders(handicap);
-            string str = "您确定要对";
+            string confirmText = "您确定要对";
             for (int i = 0; i < orders.Count; i++)
             {
                 var order = orders[i];
                 if (orders.Count > 1)
                 {
-                    str += Environment.NewLine;
+                    confirmText += Environment.NewLine;
                 }
                 // Each matching order gets its own line in the prompt when there is more than one
                 // order. Nothing is cancelled unless the user confirms.
-                str += "账户【" + order.TradeId + "】下的【" + order.OrderNo.Trim() + "】委托单";
+                confirmText += "账户【" + order.TradeId + "】下的【" + order.OrderNo.Trim() + "】委托单";
             }
-            str += orders.Count > 1 ? Environment.NewLine : string.Empty;
-            str += "进行快速撤单？";
+            confirmText += orders.Count > 1 ? Environment.NewLine : string.Empty;
+            confirmText += "进行快速撤单？";
 
-            if (true == view.ShowConfirmDialog(str))
+            if (true == view.ShowConfirmDialog(confirmText))
             {
                 orders.ForEach(x => CancelOrder(x));
             }
@@ -924,8 +924,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         //撤销所有的买入方单子
         private void CancleBuyOrderCmdExecute()
         {
-            string str = "您确定要撤掉所有买单？";
-            if (true != view.ShowConfirmDialog(str))
+            string confirmText = "您确定要撤掉所有买单？";
+            if (true != view.ShowConfirmDialog(confirmText))
             {
                 return;
             }
@@ -935,8 +935,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         //撤销所有买入和卖出方向委托单子
         private void CancleAllOrderCmdExecute()
         {
-            string str = "您确定要撤掉所有委托单？";
-            if (true != view.ShowConfirmDialog(str))
+            string confirmText = "您确定要撤掉所有委托单？";
+            if (true != view.ShowConfirmDialog(confirmText))
             {
                 return;
             }
@@ -948,8 +948,8 @@ namespace DalnoTia.Modules.Trader.ViewModel.Handicap
         //撤销所有的卖出方向委托单子
         private void CancleSellOrderCmdExecute()
         {
-            string str = "您确定要撤掉所有卖单？";
-            if (true != view.ShowConfirmDialog(str))
+            string confirmText = "您确定要撤掉所有卖单？";
+            if (true != view.ShowConfirmDialog(confirmText))
             {
                 return;
             }
