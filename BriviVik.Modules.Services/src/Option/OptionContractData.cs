@@ -74,9 +74,9 @@ namespace BriviVik.Modules.Services.Option
         public List<ContractCategory> GetOptionCategoryList()
         {
             List<ContractCategory> contractCategories = new List<ContractCategory>();
-            foreach (var c1 in optionDic.Values)
+            foreach (var exchangeCategories in optionDic.Values)
             {
-                contractCategories.AddRange(c1.Keys);
+                contractCategories.AddRange(exchangeCategories.Keys);
             }
 
             // Ordered by exchange first, then category, so the same order comes back on every
