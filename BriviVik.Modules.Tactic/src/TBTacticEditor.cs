@@ -121,8 +121,8 @@ namespace ZenleTec.Modules.Tactic.Views
 
                 // The word is the dotted chain, such as "a.b.c", and the list holds its parts;
                 // wordstart and wordend cover only the part under the cursor.
-                var e1 = new TBEditorGotoDeclareEventArgs(string.Join(".", wordlist), wordstart, wordend, wordlist);
-                this.TBEditorGotoDeclare?.Invoke(this, e1);
+                var gotoDeclareArgs = new TBEditorGotoDeclareEventArgs(string.Join(".", wordlist), wordstart, wordend, wordlist);
+                this.TBEditorGotoDeclare?.Invoke(this, gotoDeclareArgs);
             }
 
 
@@ -219,17 +219,17 @@ namespace ZenleTec.Modules.Tactic.Views
                 }
 
                 // Places the tip one pixel below the hovered text line.
-                var e1 = new TBEditorTipsChangedEventArgs(new Point(p.X, p.Y + Styles.Default.Font.Height + 1), p.Position, word);
+                var tipsChangedArgs = new TBEditorTipsChangedEventArgs(new Point(p.X, p.Y + Styles.Default.Font.Height + 1), p.Position, word);
 
-                this.TBEditorTipsChanged?.Invoke(this, e1);
+                this.TBEditorTipsChanged?.Invoke(this, tipsChangedArgs);
 
                 // A subscriber sets IsShow and fills TipsList; if no subscriber does, the tip
                 // stays hidden.
-                if (e1.IsShow)
+                if (tipsChangedArgs.IsShow)
                 {
                     editorTipsArgs.HideTips();
 
-                    this.editorTipsArgs.ShowTips(e1.Location, this.ClientRectangle, e1.TipsList);
+                    this.editorTipsArgs.ShowTips(tipsChangedArgs.Location, this.ClientRectangle, tipsChangedArgs.TipsList);
                 }
                 else
                 {
