@@ -4332,9 +4332,9 @@ namespace LanroVik.TableControl
                     var dic = new SortedList<int, int>();
                     int i = 0, j = 0;
 
-                    foreach (object d1 in dsManager.List)
+                    foreach (object sourceItem in dsManager.List)
                     {
-                        int key = d1.GetHashCode();
+                        int key = sourceItem.GetHashCode();
                         if (!dic.TryGetValue(key, out j))
                         {
                             dic.Add(key, i);
@@ -4345,9 +4345,9 @@ namespace LanroVik.TableControl
                     i = 0;
 
                     sortRecord = new int[dsManager.List.Count];
-                    foreach (object d2 in list)
+                    foreach (object sortedItem in list)
                     {
-                        int key = d2.GetHashCode();
+                        int key = sortedItem.GetHashCode();
                         if (dic.ContainsKey(key))
                         {
                             sortRecord[i] = dic[key];
