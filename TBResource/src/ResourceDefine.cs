@@ -47,17 +47,18 @@ namespace TBResource
 			// while it parses the stream.
 			reader.XmlResolver = null;
 			// The reader is moved to the first "root" element before deserializing; if there is
-			// none, instance stays null and the empty fallback below is used.
-			if (reader.ReadToFollowing("root"))
+			// none, or the XML before it is malformed, instance stays null and the empty fallback
+			// below is used.
+			try
 			{
-				try
+				if (reader.ReadToFollowing("root"))
 				{
 					instance = (serializer.Deserialize(reader) as VersionCompatibleColllection);
 				}
-				catch
-				{
-					instance = null;
-				}
+			}
+			catch
+			{
+				instance = null;
 			}
 			reader.Close();
 			// Callers may rely on a non-null result: a missing or unreadable document gives an

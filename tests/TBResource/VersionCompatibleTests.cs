@@ -27,10 +27,12 @@ namespace Tests.TBResource
             Assert.Equal("5.1.0", Assert.Single(relation.CompatibleVersions).SoftVersion);
         }
 
-        [Fact]
-        public void DocumentWithoutRootGivesEmptyCollection()
+        [Theory]
+        [InlineData("<other/>")]
+        [InlineData("<a></b><root/>")]
+        public void DocumentWithoutRootGivesEmptyCollection(string xml)
         {
-            var stream = new MemoryStream(Encoding.UTF8.GetBytes("<other/>"));
+            var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml));
             Assert.Empty(VersionCompatibleColllection.Deserialize(stream).VersionRelations);
         }
     }
