@@ -101,14 +101,13 @@ namespace DumpSender.Views
                     case WorkStatus.NotWorking:
                         this.WorkStatus = WorkStatus.Working;
 
-                        var dumpInfo = this.extraData.Create();
-
                         try
                         {
                             // Only the idle branch reaches this, so the previous run has finished
                             // and its token source can be replaced.
                             cts?.Dispose();
                             cts = new System.Threading.CancellationTokenSource();
+                            var dumpInfo = this.extraData.Create();
 
                             // An empty dump list makes the upload send only the diagnostic data
                             // and logs, with no memory dump.
