@@ -79,19 +79,19 @@ namespace DumpSender.Create
             var tcs = new TaskCompletionSource<bool>();
             var thread = new Thread(() =>
             {
-                (Path.GetDirectoryName(zipPath)).EnsureDirectoryExists();
-                (zipPath).EnsureFileDeleted();
-                //整理出需要压缩的文件列表
-                var allPaths = runtimePaths.Concat(dumpPaths).Concat(logPaths).ToArray();
-                // If totalSize is 0, each weight divides by zero and is not a real number.
-                var totalSize = GetFileSize(allPaths);
-                allPaths.ForEach(x => ProgressHelper.RegisterPayload(
-                    Path.GetFileName(x),
-                    x.GetFileSize() / (double)totalSize));//按照大小占比
-                ProgressHelper.Start();
-                //开始压缩
                 try
                 {
+                    (Path.GetDirectoryName(zipPath)).EnsureDirectoryExists();
+                    (zipPath).EnsureFileDeleted();
+                    //整理出需要压缩的文件列表
+                    var allPaths = runtimePaths.Concat(dumpPaths).Concat(logPaths).ToArray();
+                    // If totalSize is 0, each weight divides by zero and is not a real number.
+                    var totalSize = GetFileSize(allPaths);
+                    allPaths.ForEach(x => ProgressHelper.RegisterPayload(
+                        Path.GetFileName(x),
+                        x.GetFileSize() / (double)totalSize));//按照大小占比
+                    ProgressHelper.Start();
+                    //开始压缩
                     // Each file is committed on its own, so the archive is rewritten per file but
                     // a failure keeps the earlier entries intact.
                     void CompressUpdateZip(string path, string name, ZipFile zipFile)
@@ -148,8 +148,9 @@ namespace DumpSender.Create
                 }
                 catch (Exception e)
                 {
-                    (zipPath).EnsureFileDeleted();
-                    // The partial archive is deleted before the awaiting caller sees the error.
+                    (zipPath).EnsureFileDeletedSilentlyAsync();
+                    // The partial archive is deleted on a pool thread, and a failure to delete it
+                    // is ignored, so the awaiting caller always sees the error.
                     tcs.TrySetException(e);
                 }
             });
