@@ -35,6 +35,12 @@ namespace CalvaVia.ViewModel.SubItems
                 ClientMessage.ShowMessage("提示", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Warning, string.Format("新密码与确认密码输入不一致！"));
                 return false;
             }
+            var info = persister.Get(SysGlobals.CurrentUser.UserName);
+            if (info != null && DesEncrypt.GetDecryptPwd(info.Password) != OrgPwd)
+            {
+                ClientMessage.ShowMessage("失败", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, "旧密码不正确,请重新输入!");
+                return false;
+            }
             var rst = persister.UpdatePassword(SysGlobals.CurrentUser.UserName, NewPwd);
             if (rst.errCode != 0)
             {
