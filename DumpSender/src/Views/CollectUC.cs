@@ -83,13 +83,12 @@ namespace DumpSender.Views {
                     // this button into Cancel.
                     WorkStatus = WorkStatus.Working;
 
-                    var info = extraData.Create();
-
                     try {
                         // Only the previous run's source is disposed here; the latest one stays
                         // alive until the next run.
                         cts?.Dispose();
                         cts = new CancellationTokenSource();
+                        var info = extraData.Create();
 
                         info.Dumps = files.Select(x => new DumpOne(x.FullPath)).ToArray();
 
