@@ -559,13 +559,13 @@ namespace BriviVik.Modules.KChart
               signalStyle = bs.SignalStyle[TradeCommandType.Buy];
               break;
             case ETacticsSymbleType.Sell:
-              signalStyle = bs.SignalStyle[TradeCommandType.CloseToOpen];
+              signalStyle = bs.SignalStyle[TradeCommandType.Sell];
               break;
             case ETacticsSymbleType.SellShort:
               signalStyle = bs.SignalStyle[TradeCommandType.SellShort];
               break;
             case ETacticsSymbleType.BuyToCover:
-              signalStyle = bs.SignalStyle[TradeCommandType.OpenToClose];
+              signalStyle = bs.SignalStyle[TradeCommandType.BuyToCover];
               break;
           }
           if (signalStyle != null)

@@ -1,8 +1,14 @@
+using System.Drawing;
 using System.Linq;
+using BriviVik.Modules.KChart;
+using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Plot;
 using BriviVik.Modules.KChart.Services;
+using BriviVik.Modules.KChart.Views;
+using SELREREX.TradeChart;
 using torsafen;
 using Xunit;
+using ZenleTec.Modules.Entities.Tactic;
 
 namespace Tests.KChart
 {
@@ -45,6 +51,17 @@ namespace Tests.KChart
             Assert.Equal(3, cached.ColumnInfo["价格"].Precision);
             Assert.Empty(cached.DX);
             Assert.Empty(cached.DY);
+        }
+
+        // A strategy's four default signal settings (buy, sell, short, cover) each style their own mark on the chart.
+        [Fact]
+        public void StrategySignalSettingsStyleTheirOwnMarks()
+        {
+            var marks = new BsOpenCoverShape();
+            var info = new CIndicatorInfo { Symbles = new CTacticSetting().Symbles.ToList() };
+            ChartHelper.SetBsOpenCoverStyle(new CIndicatorGraph(null, info), marks, 0);
+
+            Assert.Equal(Color.Violet, marks.SignalStyle[TradeCommandType.BuyToCover].SignalColor);
         }
     }
 }
