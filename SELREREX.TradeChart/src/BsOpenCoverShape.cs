@@ -109,7 +109,7 @@ namespace SELREREX.TradeChart
             };
             SignalStyleStruct sellShortStyle = new SignalStyleStruct
             {
-                SignalType = SignalMarkStyle.HollowUpArrow,
+                SignalType = SignalMarkStyle.HollowDownArrow,
                 SignalColor = Color.FromArgb(255, 255, 0, 255),
                 SignalPriceType = SignalPriceType.TrangleLeft,
                 SignalPriceColor = Color.FromArgb(255, 255, 0, 255),
@@ -117,7 +117,7 @@ namespace SELREREX.TradeChart
             };
             SignalStyleStruct buyToCoverStyle = new SignalStyleStruct
             {
-                SignalType = SignalMarkStyle.HollowDownArrow,
+                SignalType = SignalMarkStyle.HollowUpArrow,
                 SignalColor = Color.FromArgb(255, 255, 0, 255),
                 SignalPriceType = SignalPriceType.TrangleRight,
                 SignalPriceColor = Color.FromArgb(255, 255, 0, 255),
