@@ -26,13 +26,12 @@ namespace DevExpress.XtraTabbedMdi {
 
         DragDropDrawTabControl dragDropPainterOverride {
             get {
-                // The field value is read once and cached. If the base class assigns the field
-                // later, this property keeps returning the first value it read.
-                if (_dragDropDrawTabControl == null) {
+                // The field handle is looked up once; the value is read on each call, as the base
+                // class sets and clears the field while a tab is dragged.
+                if (_dragDropDrawTabControl == null)
                     _dragDropDrawTabControl = typeof(XtraTabbedMdiManager).GetField("dragDropPainterOverride", BindingFlags.Instance | BindingFlags.NonPublic);
-                    if (_dragDropDrawTabControl != null)
-                        _dragDropPainterOverride = (DragDropDrawTabControl)_dragDropDrawTabControl.GetValue(this);
-                }
+                if (_dragDropDrawTabControl != null)
+                    _dragDropPainterOverride = (DragDropDrawTabControl)_dragDropDrawTabControl.GetValue(this);
                 return _dragDropPainterOverride;
             }
         }
