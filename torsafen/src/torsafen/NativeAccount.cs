@@ -57,9 +57,9 @@ namespace torsafen
         public string id;//默认UUid
         public List<Server> serverList; //交易通道ip
         /// <summary>
-        /// Int16 holds ports only up to 32767, so higher ports will not fit.
+        /// Int32, so every port up to 65535 fits.
         /// </summary>
-        public Int16 port;//交易通道端口
+        public Int32 port;//交易通道端口
         public string brokerId;
         public string borker;
         public string channeltype;//用于填写 CTP 中的 PdName registerForOpenAccount(登陆时此字段为空)
