@@ -99,8 +99,8 @@ namespace BriviVik.Common
         }
 
         /// <summary>
-        /// Returns an empty list for a null type. The IndexGroup test comes before IndexCode here,
-        /// so a type with both set is resolved by its group.
+        /// Returns an empty list for a null type. As in GetCodeIDsByQuotesType, a type with both
+        /// IndexGroup and IndexCode set lists the index's members.
         /// </summary>
         public static List<ContractTreeEntity> GetContractTreeByQuotesType(QuotesType quotesType, TypeItemEntity typeCategory = null)
         {
@@ -114,7 +114,7 @@ namespace BriviVik.Common
             {
                 contractCodeNames = LoadCustomCodeIDList(quotesType, typeCategory);
             }
-            else if (!string.IsNullOrEmpty(quotesType.IndexGroup))
+            else if (!string.IsNullOrEmpty(quotesType.IndexGroup) && string.IsNullOrEmpty(quotesType.IndexCode))
             {
                 contractCodeNames = GetCodeNameByCodeIDs(FinanceInfoService.Instance.GetIndexCodeIDs(quotesType.IndexGroup));
             }
