@@ -112,7 +112,7 @@ namespace torsafen
             string[] address = ((string)a.Attribute("channel")).Split(':');
             tradeLineList = new List<TradeChannel>
             {
-                new TradeChannel { id = (string)a.Attribute("broker"), brokerId = broker.id, borker = broker.name, port = short.Parse(address[1]), serverList = new List<Server> { new Server { ip = address[0], line = broker.name } } }
+                new TradeChannel { id = (string)a.Attribute("broker"), brokerId = broker.id, borker = broker.name, port = int.Parse(address[1]), serverList = new List<Server> { new Server { ip = address[0], line = broker.name } } }
             };
             return new NativeError();
         }
