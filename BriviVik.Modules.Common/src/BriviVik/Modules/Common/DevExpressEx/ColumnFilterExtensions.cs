@@ -518,7 +518,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = gridView.PageCode(),
                     IsHistory = isHostory,
                     FieldName = gridView.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.GT,
                     FilterText = gridView.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(gridView),
                     FilterObject = filterOpearateObject
@@ -548,7 +548,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = gridView.PageCode(),
                     IsHistory = isHostory,
                     FieldName = gridView.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.LT,
                     FilterText = gridView.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(gridView),
                     FilterObject = filterOpearateObject
@@ -1025,7 +1025,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = treeList.PageCode(),
                     IsHistory = isHostory,
                     FieldName = treeList.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.GT,
                     FilterText = treeList.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(treeList),
                     FilterObject = filterOpearateObject
@@ -1055,7 +1055,7 @@ namespace BriviVik.Modules.Common.DevExpressEx
                     PageCode = treeList.PageCode(),
                     IsHistory = isHostory,
                     FieldName = treeList.FocusedColumn.FieldName,
-                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.NEQ,
+                    FilterCompareMode = DalnoTia.Modules.Entities.Account.ECellFilterCompareMode.LT,
                     FilterText = treeList.GetFocusedDisplayText(),
                     FilterTextList = ReadCellFilterList(treeList),
                     FilterObject = filterOpearateObject
