@@ -9,6 +9,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using Xunit;
+using ZenleTec.Modules.Entities.TradeUnit;
 
 namespace Tests.Grid
 {
@@ -39,6 +40,19 @@ namespace Tests.Grid
             view.HandleFocusedColumnFilterConditionLt(false, ECellFilterOpearateObject.All);
             Assert.Equal(new[] { 1.0 }, shown());
             form.Close();
+        }
+
+        // Two columns on one field that the saved layout lacks: the field is added once, from the shown column, so saving again works.
+        [Fact]
+        public void ColumnsSharingAFieldAreAddedToTheLayoutOnce()
+        {
+            var view = new GridView();
+            view.Columns.Add(new GridColumn { FieldName = "Price", Visible = true });
+            view.Columns.Add(new GridColumn { FieldName = "Price" });
+            var layout = new TBLayoutConfig();
+            view.UpdateColumn(layout);
+            view.UpdateColumn(layout);
+            Assert.True(Assert.Single(layout.Metadatas).Visible);
         }
     }
 }

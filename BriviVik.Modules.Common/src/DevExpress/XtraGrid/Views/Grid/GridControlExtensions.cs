@@ -325,7 +325,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             // ToDictionary throws if the config holds two entries with the same FieldName.
             var meta = layoutConfig.Metadatas.ToDictionary(c => c.FieldName);
-            foreach (GridColumn col in gridView.Columns)
+            // Only the first column of a FieldName is read, the one AdjustColumn maps, so a field
+            // missing from the config is appended once.
+            foreach (GridColumn col in gridView.Columns.Cast<GridColumn>().GroupBy(c => c.FieldName).Select(g => g.First()))
                 if (meta.ContainsKey(col.FieldName))
                 {
                     TreeListColumnMetadata c = meta[col.FieldName];
@@ -495,7 +497,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public static void UpdateColumn(this TreeList treeList, TBLayoutConfig layoutConfig)
         {
             var meta = layoutConfig.Metadatas.ToDictionary(c => c.FieldName);
-            foreach (TreeListColumn col in treeList.Columns)
+            foreach (TreeListColumn col in treeList.Columns.Cast<TreeListColumn>().GroupBy(c => c.FieldName).Select(g => g.First()))
                 if (meta.ContainsKey(col.FieldName))
                 {
                     TreeListColumnMetadata c = meta[col.FieldName];
