@@ -572,7 +572,7 @@ namespace BriviVik.Modules.Common.View.Common
             var groupTitle = quotesType.Title;
             // For an item node, its group's title names the target group. That title must equal a
             // Name in CustomQuoteList for its items to be found.
-            if (quotesType.ParentID != null && quotesType.ParentID.Type == EQuotesType.Custom)
+            if (quotesType.ParentID != null && quotesType.ParentID.ParentID?.Type == EQuotesType.Custom)
             {
                 groupTitle = quotesType.ParentID.Title;
             }
