@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using BriviVik.Modules.Entities;
 using torsafen;
+using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Sys;
 using ZenleTec.Modules.Entities.Tactic;
@@ -63,6 +65,17 @@ namespace Tests.ZenleTecModulesEntities
             var setting = new GoodsTradeSetting();
             setting.CopyFrom(native);
             Assert.Equal(29, setting.CurrentPercent);
+        }
+
+        // A changed cell (row, column, data) is kept by the read tape, to be drawn once.
+        [Fact]
+        public void ChangedCellIsKept()
+        {
+            var cell = new NativeTBPlotItem { nType = NativeTBPlotItemType.PlotType_ToolBar, item = new List<NativeTBPlotData> {
+                new NativeTBPlotData { name = "change-row", content = "r1" }, new NativeTBPlotData { name = "change-col", content = "c1" },
+                new NativeTBPlotData { name = "change-data", content = 1.5 } } };
+            var items = new Dictionary<string, List<NativeTBPlotItem>> { { "s", new List<NativeTBPlotItem> { cell } } };
+            Assert.True(new QuantReadTapeRefreshData().TryAddChangeCell(new CStrategyQuoteData(EStrategyQuoteType.QuotePlot, items)));
         }
     }
 }

@@ -657,7 +657,7 @@ namespace ZenleTec.Modules.Entities.Rpt
         this.dtChangeCells.Clear();
         return false;
       }
-      if (lsPlotItems.Exists(c => c.nType != torsafen.NativeTBPlotItemType.PlotType_ToolBar || c.item == null || c.item.Count != 3 || c.item.Exists(d => "change-row".Equals(d.name))))
+      if (lsPlotItems.Exists(c => c.nType != torsafen.NativeTBPlotItemType.PlotType_ToolBar || c.item == null || c.item.Count != 3 || !c.item.Exists(d => "change-row".Equals(d.name))))
       {
         return false;
       }
