@@ -67,7 +67,7 @@ namespace Tests.ZenleTecModulesEntities
             Assert.Equal(29, setting.CurrentPercent);
         }
 
-        // A changed cell (row, column, data) is kept by the read tape, to be drawn once.
+        // A changed cell (row, column, data) is kept by the read tape, to be drawn once; one without a column is not.
         [Fact]
         public void ChangedCellIsKept()
         {
@@ -76,6 +76,8 @@ namespace Tests.ZenleTecModulesEntities
                 new NativeTBPlotData { name = "change-data", content = 1.5 } } };
             var items = new Dictionary<string, List<NativeTBPlotItem>> { { "s", new List<NativeTBPlotItem> { cell } } };
             Assert.True(new QuantReadTapeRefreshData().TryAddChangeCell(new CStrategyQuoteData(EStrategyQuoteType.QuotePlot, items)));
+            cell.item[1].name = "change-tip";
+            Assert.False(new QuantReadTapeRefreshData().TryAddChangeCell(new CStrategyQuoteData(EStrategyQuoteType.QuotePlot, items)));
         }
     }
 }

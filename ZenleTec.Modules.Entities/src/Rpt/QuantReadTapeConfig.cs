@@ -670,7 +670,7 @@ namespace ZenleTec.Modules.Entities.Rpt
       }
       var lstemd2 = lstem.item.FirstOrDefault(c => c.name == "change-col");
       string slstemd2 = lstemd2?.content?.ToString();
-      if (string.IsNullOrEmpty(slstemd1))
+      if (string.IsNullOrEmpty(slstemd2))
       {
         return false;
       }
