@@ -79,5 +79,16 @@ namespace Tests.ZenleTecModulesEntities
             cell.item[1].name = "change-tip";
             Assert.False(new QuantReadTapeRefreshData().TryAddChangeCell(new CStrategyQuoteData(EStrategyQuoteType.QuotePlot, items)));
         }
+
+        // A tip text that no longer holds the key turns the highlight off.
+        [Fact]
+        public void CallTipWithoutKeyIsDisabled()
+        {
+            var tip = new ZenleTec.Modules.Entities.StrategyCreator.CCallTipInfo();
+            tip.SetInfo("len", "str len:1,2");
+            Assert.True(tip.Enable);
+            tip.SetInfo("len", "no highlight");
+            Assert.False(tip.Enable);
+        }
     }
 }

@@ -72,15 +72,14 @@ namespace ZenleTec.Modules.Entities.StrategyCreator
                 // Position 0 is treated as not found as well, so the key must appear after at
                 // least one character.
                 LightStart = text.IndexOf(key);
-                if (LightStart > 0)
+                Enable = LightStart > 0;
+                if (Enable)
                 {
-                    Enable = true;
-
                     // Skips the key and the one following separator so the highlight starts at the
                     // value.
                     LightStart += key.Length + 1; // 去掉: 开始的位置
                     // LightEnd is -1 when no comma follows; a text starting with or lacking the
-                    // key leaves Enable unchanged.
+                    // key turns Enable off.
                     LightEnd = LightStart <= text.Length ? text.IndexOf(',', LightStart) : -1;
                 }
             }
