@@ -90,5 +90,16 @@ namespace Tests.ZenleTecModulesEntities
             tip.SetInfo("len", "no highlight");
             Assert.False(tip.Enable);
         }
+
+        // Adding a contract from the one shown also clears the code and id that will be saved.
+        [Fact]
+        public void ResetCodesClearsTheSavedCode()
+        {
+            var goods = new CodeProperty { GoodsCode = "rb2405" };
+            goods.NativeCodeProperty.codeId.id = 7;
+            goods.ResetCodes();
+            Assert.Equal(string.Empty, goods.NativeCodeProperty.codeId.code);
+            Assert.Equal(0, goods.NativeCodeProperty.codeId.id);
+        }
     }
 }

@@ -120,6 +120,8 @@ namespace ZenleTec.Modules.Entities.Sys
             IsUserType = true;
 
             this.NativeCodeProperty.symbolDetail = string.Empty;
+            this.NativeCodeProperty.codeId.code = string.Empty;
+            this.NativeCodeProperty.codeId.id = 0;
         }
 
         private GoodsKey codeKey;
@@ -132,7 +134,7 @@ namespace ZenleTec.Modules.Entities.Sys
 
         /// <summary>
         /// This setter replaces the key only. NativeCodeProperty.codeId is written only by the
-        /// GoodsCode, Exchange and BigCategory setters.
+        /// GoodsCode, Exchange and BigCategory setters and by ResetCodes.
         /// </summary>
         public GoodsKey CodeID
         {
