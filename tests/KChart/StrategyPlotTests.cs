@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using BriviVik.Modules.KChart;
@@ -62,6 +63,23 @@ namespace Tests.KChart
             ChartHelper.SetBsOpenCoverStyle(new CIndicatorGraph(null, info), marks, 0);
 
             Assert.Equal(Color.Violet, marks.SignalStyle[TradeCommandType.BuyToCover].SignalColor);
+        }
+
+        // A table of a price column and the key column, which the strategy shows at position 3: each
+        // update puts the key column before the price column again, which moves one place right.
+        [Fact]
+        public void ATableWhoseKeyColumnSitsPastItsColumnsTakesTheNextUpdate()
+        {
+            var chart = new SELREREX.TradeChart.TradeChart();
+            chart.AddChartDiv(0, true);
+            var ts = chart.AddTable("T1", 0);
+            var table = new WrapTBPlotItem { PaintID = 7, Legend = "T1", KeyColumn = "代码", Titles = new List<string> { "价格" } };
+            table.ColumnInfo["代码"] = new CacheColModel { VisibleIndex = 3 };
+            var setter = new PlotTableDataSetter(chart, new TBPlotItemCache());
+            setter.SetPlotData(table, "T1", null);
+            setter.SetPlotData(table, "T1", null);
+
+            Assert.Equal(2, ts.Columns.Find(it => it.ColumnText == "价格").VisibleIndex);
         }
     }
 }

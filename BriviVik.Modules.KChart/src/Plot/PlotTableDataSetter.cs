@@ -337,9 +337,7 @@ namespace BriviVik.Modules.KChart.Plot
                 List<TableColumn> sortCols = ts.Columns.GetSortColumnsByVisibleIndex();
                 if (sortCols.Count > 0) {
                     int keyIndex = sortCols.FirstOrDefault().VisibleIndex;
-                    // Assumes sortCols has at least as many entries as the key column's visible
-                    // index.
-                    for (int i = 0; i < keyColumn.VisibleIndex; i++) {
+                    for (int i = 0; i < sortCols.IndexOf(keyColumn); i++) {
                         sortCols[i].VisibleIndex += 1;
                     }
                     keyColumn.VisibleIndex = keyIndex;
