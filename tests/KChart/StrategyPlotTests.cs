@@ -81,5 +81,19 @@ namespace Tests.KChart
 
             Assert.Equal(2, ts.Columns.Find(it => it.ColumnText == "价格").VisibleIndex);
         }
+
+        // A strategy asks to hide a paint it has not drawn (no chart has that paint id): the push
+        // goes through and the K-line chart stays shown.
+        [Fact]
+        public void HidingAPaintThatWasNeverDrawnGoesThrough()
+        {
+            var view = KLineHistoryTests.OpenChart("rb2599");
+            var chart = view.KLineChart;
+            var hide = new WrapTBPlotItem { Legend = "$_K_$", PlotShowStatusInfo = new TBPlotShowStatusInfo { ShowStatusType = TBPlotShowStatusType.Paint, Legend = "99", IsHide = true } };
+            chart.PushExecute(new BriviVik.Modules.KChart.Views.CIndicatorGraph(chart, new BriviVik.Modules.KChart.Models.CIndicatorInfo { Code = "S1" }), new List<WrapTBPlotItem> { hide });
+            Assert.True(chart.tradeChart.Visible);
+            view.ViewModel.StartOrStop(false);
+            view.Dispose();
+        }
     }
 }

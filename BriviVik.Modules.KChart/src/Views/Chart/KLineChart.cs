@@ -1296,10 +1296,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     case TBPlotShowStatusType.Paint:
                         long paintID = 0;
                         // Legend holds the target chart's PaintID as text. If parsing fails,
-                        // paintID stays 0 and the cache lookup is made with 0.
+                        // paintID stays 0 and the cache lookup is made with 0; with no cached
+                        // item there is no chart to show or hide.
                         long.TryParse(plotItem.PlotShowStatusInfo.Legend, out paintID);
                         WrapTBPlotItem cachePlotItem = TBPlotHelper.PlotCache.GetCachePlotItem(paintID);
-                        var tChart = GetTradeChartByPaintID(cachePlotItem);
+                        var tChart = cachePlotItem == null ? null : GetTradeChartByPaintID(cachePlotItem);
                         if (tChart == null)
                         {
                             return;
