@@ -2311,9 +2311,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
             //焦点控件都在了主图表数据的中，导致快捷键处理不了，再次绑定快捷键
             tableLayoutPanel.PreviewKeyDown += (o, pe) =>
             {
-                // Only the key code is carried over; modifier state comes from the KeyEventArgs
-                // built from it.
-                KeyEventArgs e = new KeyEventArgs(pe.KeyCode);
+                // The key is carried over with its modifiers, so Alt+D and Alt+C work here too.
+                KeyEventArgs e = new KeyEventArgs(pe.KeyData);
                 CommonKlineChart_KeyDown(o, e, this.tradeChart);
             };
         }
