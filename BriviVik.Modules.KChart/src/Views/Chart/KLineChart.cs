@@ -1806,7 +1806,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         }
 
         /// <summary>
-        /// 显示各区域的指标线（撤销 HideShape 对指标图形的隐藏）
+        /// 显示各区域的指标线
         /// </summary>
         private void ShowTacticsLine()
         {
@@ -3634,8 +3634,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 shape.IsVisible = isVisible;
             }
 
-            // Indicator shapes of this pane are hidden whatever isVisible says.
-            tradeChart.HideShape(chartDiv, ShapeType.shpTactic);
+            // The candle shapes of this pane follow the requested visibility too.
+            tradeChart.ShapeManager.GetShapes(chartDiv.DivID, ShapeType.Candle).ForEach(it => it.IsVisible = isVisible);
 
             //是否有显示的指标
             bool tacticVisible = tradeChart.GetSortedChartDivList().Count > 0;
