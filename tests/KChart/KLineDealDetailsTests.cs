@@ -25,5 +25,16 @@ namespace Tests.KChart
                 view.ViewModel.StartOrStop(false);
             }
         }
+
+        // A K-line chart asked to show its deal details before it has its view model takes the request
+        // without failing; the details are built once the view model is there.
+        [Fact]
+        public void DealDetailsShownBeforeTheViewModel()
+        {
+            using (var chart = new KLineChart())
+            {
+                chart.IsShowDealDetails = true;
+            }
+        }
     }
 }

@@ -4697,9 +4697,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
             pDealDetails.Visible = showDealDetails;
             buttonRight.Text = pDealDetails.Visible ? ">" : "<";
             toolTip.SetToolTip(buttonRight, pDealDetails.Visible ? "隐藏盘口明细(Alt + D)" : "显示盘口明细(Alt + D)");
-            // If ViewModel was null on the first call, dealDetails is still null when this line
-            // runs.
-            dealDetails.ViewModel.SetIsVisible(showDealDetails, true);
+            // If ViewModel was null on the first call, dealDetails is still null here and is built
+            // on a later call.
+            dealDetails?.ViewModel.SetIsVisible(showDealDetails, true);
             KLineUIStatusChanged?.Invoke();
         }
 
