@@ -74,6 +74,36 @@ namespace Tests.Torsafen
             }
         }
 
+        // Two good files in one import: the page's buttons are refreshed once, when the last file is in.
+        [Fact]
+        public void ImportOfTwoFilesReportsCompletionOnce()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bars-" + Guid.NewGuid().ToString("N"))).FullName;
+            var files = new List<string> { Path.Combine(dir, "IF2507.CFFE_1M.csv"), Path.Combine(dir, "IF2507.CFFE_5M.csv") };
+            foreach (var file in files)
+                File.WriteAllLines(file, new[] { "2025/05/02 14:55:00.0,3870,3875,3869,3874,0,77,100" });
+            var service = new ZenleTec.Modules.Sys.Services.SysDataManagerService();
+            int answers = 0, refreshes = 0;
+            service.UIUpdate = a => { lock (service) a(); Interlocked.Increment(ref answers); };
+            service.RefreshButtonStateAction = () => refreshes++;
+            service.KLineDataDownloadModel.IsDownloading = true;
+            bool changed = false;
+            var store = Path.Combine(StandInEngine.DataDir, "bars_IF2507.csv");
+            var kept = File.ReadAllBytes(store);
+            try
+            {
+                Assert.Equal(string.Empty, service.ImportDatas(files, ref changed));
+                Assert.True(SpinWait.SpinUntil(() => answers == 2, 20000));
+                Assert.Equal(1, refreshes);
+                Assert.False(service.KLineDataDownloadModel.IsDownloading);
+            }
+            finally
+            {
+                File.WriteAllBytes(store, kept);
+                Directory.Delete(dir, true);
+            }
+        }
+
         [Fact]
         public void BankTransferChangesTheCapital()
         {

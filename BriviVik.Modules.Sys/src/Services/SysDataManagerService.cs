@@ -84,9 +84,6 @@ namespace ZenleTec.Modules.Sys.Services
         {
             // failFileMsgs用于存储文件处理出错的信息
             List<string> failFileMsgs = new List<string>();
-            // One request id covers all files in the batch, so the import task set holds at most
-            // this one id per call.
-            int reqid = this.m_CNativeDataMaintain.getRequestId();
             // Every file counts one progress unit; each rejected file ends its unit immediately so
             // the total can still complete.
             this.KLineDataDownloadModel.Begin(files.Count);
@@ -141,6 +138,9 @@ namespace ZenleTec.Modules.Sys.Services
                     continue;
                 }
 
+                // Each file gets its own request id, so the import task set holds one id per
+                // accepted file.
+                int reqid = this.m_CNativeDataMaintain.getRequestId();
                 string strRet = ErrorMsg.GetFormatErrorMsg(this.m_CNativeDataMaintain.ImportLocalData(goodsKey.ConvertToCodeID(), timeType, filePath, this, reqid));
                 if (!string.IsNullOrWhiteSpace(strRet))
                 {
@@ -589,8 +589,8 @@ namespace ZenleTec.Modules.Sys.Services
             }
 
             int taskNum = 0;
-            // Completion is reported once the import id set is empty; since one batch shares one
-            // id, the first callback removes it and reports zero outstanding.
+            // Completion is reported once the import id set is empty, that is when the last
+            // accepted file of the batch has answered.
             lock (this.m_allImportTasks) // 表示导入该个任务，则在大于0时中除该任务
             {
                 this.m_allImportTasks.Remove(reqId);
