@@ -1557,7 +1557,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                         int total = 0, count = 0;
                         foreach (var dts in dtsList)
                         {
-                            var mapping = m_htTradeUnit[dts.ID];
+                            // A unit removed since the list was shown still has sort data; it is skipped.
+                            if (!m_htTradeUnit.TryGet(dts.ID, out var mapping)) continue;
                             total += dts.TradeUnitData.sourceData.Count;
                             count += mapping.UpdateTradeUnitDataOnlyTime(dts.TradeUnitData, 0, dts.TradeUnitData.sourceData.Count);
                         }
