@@ -1796,7 +1796,8 @@ namespace BriviVik.Modules.TradeUnit.Services
                             int lineChangedRows = 0;
                             foreach (PatternHighFreqSpi.TradeUnitDataInfo dataInfo in listDataInfo)
                             {
-                                PatternUnitMapping _Mapping = this.m_htTradeUnit[dataInfo.ID];
+                                // A unit removed since the list was shown still has sort data; it is skipped.
+                                if (!this.m_htTradeUnit.TryGet(dataInfo.ID, out PatternUnitMapping _Mapping)) continue;
                                 totalRowCount += dataInfo.TradeUnitData.sourceData.Count;
                                 lineChangedRows += _Mapping.UpdateTradeUnitDataOnlyTime(dataInfo.TradeUnitData, 0, dataInfo.TradeUnitData.sourceData.Count);
                             }
