@@ -3,6 +3,7 @@ using System.Threading;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.KChart;
+using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.KChart.Views.Chart;
 using BriviVik.Modules.Services.Futures;
 using Xunit;
@@ -63,6 +64,23 @@ namespace Tests.KChart
                 Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return tradeChart.CrossStopIndex == last - 1; }, 5000));
                 Assert.Equal(tradeChart.GetXValue(last - 1), told);
                 Assert.True(chart.ViewModel.ListKline.ContainsKey(told));
+                form.Close();
+            }
+        }
+
+        // In a 历史分时图 (one a K-line graph opened) Escape reaches its own branch and hides the crosshair, as in
+        // a live 分时图; it is not taken as a change of the shown days.
+        [Fact]
+        public void Escape_HidesTheCrosshairOfAHistoryChart()
+        {
+            using (var form = new Form())
+            {
+                var chart = ShowChart(form, "m2509.DCE");
+                chart.KChartGraph = new KChartGraphUserControl();
+                chart.TradeChart.RaiseKeyDown(new KeyEventArgs(Keys.Left));
+                Assert.True(chart.TradeChart.ShowCrossHair);
+                chart.OnFormKeyDown(new KeyEventArgs(Keys.Escape));
+                Assert.False(chart.TradeChart.ShowCrossHair);
                 form.Close();
             }
         }

@@ -1414,11 +1414,11 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 NavigateTimeSale(false);
                 isHandleKeyBoard = true;
             }
-            else if (e.KeyCode == Keys.Up || AsHistory)
+            else if (e.KeyCode == Keys.Up && !AsHistory)
             {
                 ShowFrontBackDay(-1);
             }
-            else if (e.KeyCode == Keys.Down || AsHistory)
+            else if (e.KeyCode == Keys.Down && !AsHistory)
             {
                 ShowFrontBackDay(1);
             }
