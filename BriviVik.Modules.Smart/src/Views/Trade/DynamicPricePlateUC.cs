@@ -102,7 +102,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
         private void Init()
         {
-            btnWSell.Tag = PlaceOrderPriceType.AppointPrice;
+            btnWSell.Tag = PlaceOrderPriceType.AskOnePrice;
             btnWBuy.Tag = PlaceOrderPriceType.BidOnePrice;
             btnZTJ.Tag = PlaceOrderPriceType.UpperLimitPrice;
             btnDTJ.Tag = PlaceOrderPriceType.LowerLimitPrice;
