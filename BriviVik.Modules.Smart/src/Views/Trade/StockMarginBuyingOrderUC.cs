@@ -125,11 +125,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // None of the handlers in AttachEvent exist until this delay has passed. Clicks, edits
             // and the value changes pushed by the first bindings during the first half second
             // therefore reach no handler.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                this.AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => this.AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SetBinding()
