@@ -105,13 +105,9 @@ namespace BriviVik.Modules.Smart.Views.Trade
             this.pictureBoxLock.Image = GetContactImage();
             SetBinding();
 
-            // Event handlers are attached on a pool thread about 500 ms after Init, so clicks and
+            // Event handlers are attached on the UI thread about 500 ms after Init, so clicks and
             // edits before then get no handler.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public void InitUI(NativeCodeID codeId, bool isFirst)
