@@ -192,11 +192,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // Handlers are attached 500 ms after SetBindings has pushed the first view-model
             // values into the controls, so those initial TextChanged and EnabledChanged events
             // never reach the handlers. Clicks and edits in that window have no effect.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         void SetBindings()

@@ -175,15 +175,11 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // trigger it.
             comboBoxTradeAccList.EditValueChanged += ComboBoxTradeAccList_EditValueChanged;
 
-            // The handlers below are attached only 500 ms after load, on a thread-pool thread, so
+            // The handlers below are attached only 500 ms after load, on the UI thread, so
             // the values pushed by SetBinding and InitDataForUI are in place before any user
             // handler exists. Until then, clicks on buy, sell, the price areas and the other
             // buttons do nothing.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SetBinding()

@@ -147,11 +147,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             InitTradeAccountSetting();
 
             // 加延时处理，解决切换Tab之后Timer累加的问题
-            System.Threading.Tasks.Task.Run(async () =>
-            {
-                await System.Threading.Tasks.Task.Delay(500);
-                AttachEvent();
-            });
+            System.Threading.Tasks.Task.Delay(500).ContinueWith(t => AttachEvent(), System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>

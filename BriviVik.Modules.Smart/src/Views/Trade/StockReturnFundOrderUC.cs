@@ -126,12 +126,8 @@ namespace BriviVik.Modules.Smart.Views.Trade
 
             // The handlers are attached about 500 ms after construction. Until then, changing the
             // account selection, custom display text and the repay button have no effect.
-            Task.Run(async () =>
-            {
-                //初始化时combobox无法选择账户，故延迟附加事件
-                await Task.Delay(500);
-                AttachEvent();
-            });
+            //初始化时combobox无法选择账户，故延迟附加事件
+            Task.Delay(500).ContinueWith(t => AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SetBinding()

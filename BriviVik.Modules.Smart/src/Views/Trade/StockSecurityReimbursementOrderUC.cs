@@ -117,14 +117,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
             pictureBoxAccPositions.Image = Resources.arrow_left;
             SetBinding();
             InitTradeAccountSetting();
-            // Handlers are attached on a pool thread after a 500 ms delay, so control events
+            // Handlers are attached on the UI thread after a 500 ms delay, so control events
             // raised before then, including those from the first binding and from
             // SetStockRatioType, reach none of the handlers below.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         #region 数据绑定

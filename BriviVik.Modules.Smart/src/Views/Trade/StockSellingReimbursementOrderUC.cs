@@ -126,14 +126,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
             pictureBoxAccPositions.Image = Resources.arrow_left;
             SetBinding();
             InitTradeAccountSetting();
-            // Handlers are attached about 500 ms later on a thread-pool task. Until then, values
+            // Handlers are attached about 500 ms later on the UI thread. Until then, values
             // written by the bindings and by SetStockRatioType during construction do not reach
             // the model through these handlers.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SetBinding()

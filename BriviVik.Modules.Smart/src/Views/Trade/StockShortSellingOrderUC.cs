@@ -139,14 +139,10 @@ namespace BriviVik.Modules.Smart.Views.Trade
             SetBinding();
             InitTradeAccountSetting();
 
-            // Handlers attach about 500 ms later on a thread-pool thread. Changes raised by the
+            // Handlers attach about 500 ms later on the UI thread. Changes raised by the
             // initial binding before then reach no handler. This must run only once per instance,
             // because only the Tick handler is ever removed.
-            Task.Run(async () =>
-            {
-                await Task.Delay(500);
-                this.AttachEvent();
-            });
+            Task.Delay(500).ContinueWith(t => this.AttachEvent(), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SetBinding()
