@@ -13,6 +13,7 @@ using Xunit;
 using ZenleTec.Modules.Entities.TradeUnit;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.TradeUnit;
+using ZenleTec.Services.Model.GoodsProperty;
 
 namespace Tests.KChart
 {
@@ -53,6 +54,22 @@ namespace Tests.KChart
             viewModel.ChangeTerm(NativeTimeType.D1);
             SpinWait.SpinUntil(() => { viewModel.Refresh(); return table.RowCount == 1; }, 5000);
             Assert.Equal(1, table.RowCount);
+            viewModel.StartOrStop(false);
+            view.Dispose();
+        }
+
+        // A period picked by its time type puts the layer on that period's term and length.
+        [Theory]
+        [InlineData(NativeTimeType.EnumTimeTypeSecond15, ETerm.Seconds, 15)]
+        public void APeriodPickedByTimeTypeSetsItsTermAndLength(NativeTimeType timeType, ETerm term, int length)
+        {
+            var view = KLineHistoryTests.OpenChart("rb2510");
+            var viewModel = view.ViewModel;
+            int layer = view.KLineChart.CurrentKLineGraph.LayerId;
+
+            viewModel.ChangeTerm(timeType);
+            var range = viewModel.TradeModel.ReadTradeGoods(layer).GoodsSetting.DataRangeSetting.DataRange;
+            Assert.Equal(new object[] { term, length }, new object[] { range.Term, range.NValue });
             viewModel.StartOrStop(false);
             view.Dispose();
         }

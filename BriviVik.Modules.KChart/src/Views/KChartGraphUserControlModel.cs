@@ -5263,9 +5263,8 @@ namespace BriviVik.Modules.KChart.Views
                     this.ChangeTerm(false, ETerm.Tick, 1);
                     break;
 
-                // This enum value maps to a 10-second period, not 15.
                 case NativeTimeType.EnumTimeTypeSecond15:
-                    this.ChangeTerm(false, ETerm.Seconds, 10);
+                    this.ChangeTerm(false, ETerm.Seconds, 15);
                     break;
 
                 case NativeTimeType.M1:
