@@ -61,6 +61,9 @@ namespace Tests.KChart
         // A period picked by its time type puts the layer on that period's term and length.
         [Theory]
         [InlineData(NativeTimeType.EnumTimeTypeSecond15, ETerm.Seconds, 15)]
+        // The period menu's 10秒 and Tick entries.
+        [InlineData(NativeTimeType.S10, ETerm.Seconds, 10)]
+        [InlineData(NativeTimeType.T1, ETerm.Tick, 1)]
         public void APeriodPickedByTimeTypeSetsItsTermAndLength(NativeTimeType timeType, ETerm term, int length)
         {
             var view = KLineHistoryTests.OpenChart("rb2510");

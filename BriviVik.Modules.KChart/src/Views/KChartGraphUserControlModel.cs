@@ -5259,8 +5259,12 @@ namespace BriviVik.Modules.KChart.Views
         {
             switch (tType)
             {
-                case NativeTimeType.S10:
+                case NativeTimeType.T1:
                     this.ChangeTerm(false, ETerm.Tick, 1);
+                    break;
+
+                case NativeTimeType.S10:
+                    this.ChangeTerm(false, ETerm.Seconds, 10);
                     break;
 
                 case NativeTimeType.EnumTimeTypeSecond15:
