@@ -2567,15 +2567,16 @@ namespace BriviVik.Modules.KChart.Views
 				}
 				lsNewTactics.Add(newTactic);
 			}
-			// The replaced formulas are deleted before the promotion check. Each deletion goes
-			// through DeleteStrategy, which sends its own service call and keeps its own rollback.
-			foreach (var id in lsDeleteIds)
-				DeleteStrategy(id);
-
 			// Stop here if every incoming formula was an unchanged duplicate. Nothing is left to
 			// add.
 			if (lsNewTactics.Count == 0) return;
 			if (!CheckShowPromotion(lsNewTactics)) return;
+
+			// The replaced formulas are deleted only after the promotion check, so a refused
+			// insert keeps them. Each deletion goes through DeleteStrategy, which sends its own
+			// service call and keeps its own rollback.
+			foreach (var id in lsDeleteIds)
+				DeleteStrategy(id);
 
 			// The change is applied in a fixed order: the model first, then the chart view and
 			// title, and only then the backing service. The second callback can then undo exactly
