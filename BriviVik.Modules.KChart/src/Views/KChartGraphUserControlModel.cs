@@ -4795,9 +4795,9 @@ namespace BriviVik.Modules.KChart.Views
                     int index = (int)item.Key;
                     if (index >= kLineCount)
                         index = lastIndex;
-                    // Dictionary.Add throws if two indexes map to the same bar time, which happens
-                    // when more than one key is clamped to the last bar.
-                    tradeSignals.Add(KLineDatas[index].Time, item.Value);
+                    // When more than one key is clamped to the last bar, their signals are written
+                    // together under that bar's time.
+                    tradeSignals[KLineDatas[index].Time] = tradeSignals.TryGetValue(KLineDatas[index].Time, out var signals) ? signals.Concat(item.Value).ToArray() : item.Value;
                 }
                 string strategyFile = Path.Combine(_ExportDebugInfoViewModel.OutPath,
                                                 String.Format("{0}_{1}_Strategy.csv", _TradeGoods.ID, _TradeGoods.Code));
