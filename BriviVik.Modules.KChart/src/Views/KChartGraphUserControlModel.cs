@@ -4811,12 +4811,12 @@ namespace BriviVik.Modules.KChart.Views
                 foreach (var item in StrategyPrintData.plotItems)
                 {
                     // Plot keys are bar indexes like the signal keys; out-of-range indexes are
-                    // clamped to the last bar, so the same duplicate-time rule applies to the Add
-                    // below.
+                    // clamped to the last bar, and when several share its time the plots of the
+                    // last of them are kept.
                     int index = (int)item.Key;
                     if (index >= kLineCount)
                         index = lastIndex;
-                    plotitems.Add(KLineDatas[index].Time, item.Value);
+                    plotitems[KLineDatas[index].Time] = item.Value;
                 }
                 string plotFile = Path.Combine(_ExportDebugInfoViewModel.OutPath,
                                                 String.Format("{0}_{1}_Plot.csv", _TradeGoods.ID, _TradeGoods.Code));
@@ -4829,11 +4829,12 @@ namespace BriviVik.Modules.KChart.Views
                 foreach (var item in StrategyPrintData.allcommentarys)
                 {
                     // Commentary keys follow the same index-to-time mapping; with 10 bars, indexes
-                    // 9, 10 and 15 all become the time of bar 9.
+                    // 9, 10 and 15 all become the time of bar 9, which keeps the comments of the
+                    // last of them.
                     int index = (int)item.Key;
                     if (index >= kLineCount)
                         index = lastIndex;
-                    commentarys.Add(KLineDatas[index].Time, item.Value);
+                    commentarys[KLineDatas[index].Time] = item.Value;
                 }
                 string commentaryFile = Path.Combine(_ExportDebugInfoViewModel.OutPath,
                                                 String.Format("{0}_{1}_Commentary.csv", _TradeGoods.ID, _TradeGoods.Code));
