@@ -97,5 +97,20 @@ namespace Tests.ModulesModel
             msg.ContractCodeIds.Add(new torsafen.NativeCodeID("cu2510", torsafen.NativeExchange.SHFE, 2));
             Assert.True(last.IsAllowSendGangedMsg(msg));
         }
+
+        // A board keyed in a pick run's results is found again through an equal board: one with
+        // its ID but another title, or a group of the same titles under a parent set up otherwise.
+        [Fact]
+        public void EqualBoardsFindOneDictionaryEntry()
+        {
+            var results = new System.Collections.Generic.Dictionary<QuotesType, int>
+            {
+                { new QuotesType { Type = EQuotesType.Custom, CustomQuotesID = "7", Title = "银行", ParentID = new QuotesType { Title = "自选" } }, 1 },
+                { new QuotesType { Type = EQuotesType.Custom, Title = "自选", ParentID = new QuotesType { Title = "自定义", ParentID = new QuotesType { Title = "所有板块" } } }, 2 },
+            };
+
+            Assert.True(results.ContainsKey(new QuotesType { Type = EQuotesType.Custom, CustomQuotesID = "7", Title = "银行股", ParentID = new QuotesType { Title = "自选" } }));
+            Assert.True(results.ContainsKey(new QuotesType { Type = EQuotesType.Custom, Title = "自选", ParentID = new QuotesType { Title = "自定义" } }));
+        }
     }
 }

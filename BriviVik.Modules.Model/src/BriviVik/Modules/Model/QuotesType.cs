@@ -191,14 +191,15 @@ namespace BriviVik.Modules.Model
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Combines all parts with XOR; the parent's hash recurses up the chain, and the parent
-            // title is already mixed in through TitleWithParent.
+            // A board with an ID hashes by that ID alone, as a matching ID makes boards equal;
+            // others combine with XOR the parts Equals compares, the parent through TitleWithParent.
+            if (!string.IsNullOrEmpty(CustomQuotesID)) return CustomQuotesID.GetHashCode();
+            if (!string.IsNullOrEmpty(NativeSecDataID)) return NativeSecDataID.GetHashCode();
             int result = Type.GetHashCode();
             if (NativeSecDataID != null) result ^= NativeSecDataID.GetHashCode();
             if (CustomQuotesID != null) result ^= CustomQuotesID.GetHashCode();
             if (Title != null) result ^= Title.GetHashCode();
             if (TitleWithParent != null) result ^= TitleWithParent.GetHashCode();
-            if (IsValidQuoteType(ParentID)) result ^= ParentID.GetHashCode();
             return result;
         }
     }
