@@ -284,7 +284,7 @@ namespace ZenleTec.Modules.Entities.StockUnit
         }
 
         /// <summary>
-        /// Removes the first row, first moving its goods model to a row with no goods or to a new
+        /// Removes the first row, then moves its goods model to a row with no goods or to a new
         /// row at the end.
         /// </summary>
         public void ReCreateRootNode()
@@ -297,12 +297,12 @@ namespace ZenleTec.Modules.Entities.StockUnit
 
             var rootItem = Goods[0];
 
+            RemoveSubGoods(rootItem);
+
             if (rootItem.GoodsModel != null)
             {
                 UpdateNode(rootItem.GoodsModel);
             }
-
-            RemoveSubGoods(rootItem);
 
             ReCreateChildTactcisGroup();
         }
