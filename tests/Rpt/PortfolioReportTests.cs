@@ -1,7 +1,12 @@
+using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.Rpt.Views;
 using DevExpress.XtraTab;
+using torsafen;
 using Xunit;
 using ZenleTec.Modules.Entities.Rpt;
 using ZenleTec.Modules.Rpt.Views;
@@ -50,6 +55,36 @@ namespace Tests.Rpt
 
             Assert.Equal(7, node.GetValue("nTradeCount"));
             Assert.Equal(1200.0, node.GetValue("dNetProfit"));
+        }
+
+        // 报告计算 while the summaries are half merged: the run is not taken as done, so the list
+        // is not rebuilt nor the first unit opened before the calculation ends.
+        [Fact]
+        public void HalfMergedSummaryLeavesTheRunGoing()
+        {
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
+            var vm = new PortfolioReportViewModel();
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var worker = (BackgroundWorker)typeof(PortfolioReportViewModel).GetField("m_CreateWorker", flags).GetValue(vm);
+            var spi = (CNativeReportComboSpi)typeof(PortfolioReportViewModel).GetField("detailRptSpi", flags).GetValue(vm);
+            var creating = typeof(PortfolioReportViewModel).GetField("m_reportCreating", flags);
+            // The calculation goes on until the test lets it end.
+            var calculating = new ManualResetEventSlim();
+            var end = new ManualResetEventSlim();
+            worker.DoWork += (s, e) => { calculating.Set(); end.Wait(); };
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            worker.RunWorkerAsync(true);
+            calculating.Wait();
+            creating.SetValue(vm, NativeEReportType.EReportType_ReportUnit);
+
+            spi.onMergeSummaryProgress(0.5);
+            Application.DoEvents();
+            var state = creating.GetValue(vm);
+            end.Set();
+            while (worker.IsBusy) Application.DoEvents();
+
+            Assert.Equal(NativeEReportType.EReportType_ReportUnit, state);
         }
     }
 }

@@ -622,9 +622,10 @@ namespace ZenleTec.Modules.Rpt.Views {
             if (ProgressInfoAction != null) {
                 ProgressInfoAction(new NativeKlineDataInfo { dKlineReqProgress = progress, nKlineEndTime = -1 });
             }
-            // Merge progress reports completion to the worker on every callback, not only at the
-            // end.
-            if (m_reportCreating == NativeEReportType.EReportType_ReportUnit && m_CreateWorker != null && m_CreateWorker.IsBusy) {
+            // Merge progress reports completion to the worker only at the end, within the same
+            // tolerance as DetailRptSpi_Progress.
+            if (m_reportCreating == NativeEReportType.EReportType_ReportUnit && m_CreateWorker != null && m_CreateWorker.IsBusy
+                && (progress > 1.0 || NormalCommon.IsZero(1.0 - progress, 1e-6))) {
                 m_CreateWorker.ReportProgress(100);
             }
         }
