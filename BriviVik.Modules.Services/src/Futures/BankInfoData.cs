@@ -183,9 +183,9 @@ namespace BriviVik.Modules.Services.Futures
                 {
                     BankInfoEntity binfo = null;
                     this.bankInfoEntityDic.TryRemove(field, out binfo);
-                    // All transfer records are dropped, not just this account's, whenever any
-                    // registration is removed.
-                    TransferSerialFieldList = new List<NotifyTransferSerialFieldClr>();
+                    // The transfer records of the removed registration's bank account are dropped;
+                    // other accounts' records stay.
+                    TransferSerialFieldList = TransferSerialFieldList.Where(it => it.BankAccount != field.BankAccount).ToList();
                 }
             }
 
