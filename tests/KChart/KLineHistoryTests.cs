@@ -60,21 +60,16 @@ namespace Tests.KChart
         }
 
         // A K-line chart built as SuperChart builds it gets its history the way the engine sends it
-        // (the solution's observer, then the view model's refresh); the region statistics over
-        // the last three bars count rising, falling and flat bars and add up the volume.
-        [Fact]
-        public void HistoryFromTheEngineFeedsTheRegionStatistics()
+        // (the solution's observer, then the view model's refresh); the user marks minutes 1 to 3
+        // with the region tool and picks "区域统计".
+        static PlotRegionStatistics ShowRegionStatistics(KChartGraphUserControl view)
         {
-            // A contract the engine has no bars of: only the bars sent here reach the chart.
-            var view = OpenChart("rb2599");
             var viewModel = view.ViewModel;
-
             var graph = view.KLineChart.CurrentKLineGraph;
             var bars = new[] { Bar(0, 10, 12, 9, 11, 5), Bar(1, 11, 15, 10, 14, 7), Bar(2, 14, 14, 8, 9, 3), Bar(3, 9, 10, 8, 9, 4) };
             ((CNativeTradeSolutionObserver)viewModel.TradeSolutionService.Spi).OnKlineDataUpdate((ulong)graph.LayerId, graph.GoodsCode, 1, (int)NativeKLineOption.OPT_HIST_FIRST, bars, (ulong)bars.Length);
             viewModel.Refresh();
 
-            // The user marks minutes 1 to 3 with the region tool and picks "区域统计".
             var chart = view.KLineChart;
             var div = chart.tradeChart.GetCandleDivByLayer(graph.LayerId);
             var region = new PlotRegionStatistics(Color.Orange, Color.Yellow) { Graph = chart.tradeChart, OwnedDivID = div.DivID };
@@ -82,6 +77,19 @@ namespace Tests.KChart
             region.PointList.Add(new PlotBase.PlotMark(1, Minute(3), 0));
             div.PlotList.Add(region);
             chart.ShowRegionStatistics(region);
+            return region;
+        }
+
+        // The region statistics over the last three bars count rising, falling and flat bars and
+        // add up the volume.
+        [Fact]
+        public void HistoryFromTheEngineFeedsTheRegionStatistics()
+        {
+            // A contract the engine has no bars of: only the bars sent here reach the chart.
+            var view = OpenChart("rb2599");
+            var viewModel = view.ViewModel;
+            var chart = view.KLineChart;
+            ShowRegionStatistics(view);
 
             var stats = ChartHelper.GetRegionStatisticsWindow().StatisticsInfo;
             Assert.Equal(4, chart.tradeChart.DataSource.Default.RowCount);
@@ -92,6 +100,22 @@ namespace Tests.KChart
             Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { stats.CycleNumber, stats.UpNumber, stats.DownNumber, stats.BalancePNumber });
             // As the chart's page does when it closes.
             viewModel.StartOrStop(false);
+            view.Dispose();
+        }
+
+        // With the statistics shown, the user drags the whole region one bar left: it keeps its
+        // new end (minute 2) and does not fall back to the end it had.
+        [Fact]
+        public void DraggingTheShownRegionKeepsItsNewEnd()
+        {
+            var view = OpenChart("rb2599");
+            var region = ShowRegionStatistics(view);
+            region.PointList[0] = new PlotBase.PlotMark(0, Minute(0), 0);
+            region.PointList[1] = new PlotBase.PlotMark(1, Minute(2), 0);
+            region.PlotPointChanged(region);
+
+            Assert.Equal(Minute(2), region.PointList[1].Key);
+            view.ViewModel.StartOrStop(false);
             view.Dispose();
         }
     }

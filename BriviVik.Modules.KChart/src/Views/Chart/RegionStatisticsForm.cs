@@ -170,12 +170,13 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         /// <summary>
         /// Writes the current StatisticsInfo into the dialog; setting the start picker here can
-        /// fire DateTimePickerStart_ValueChanged, which isLoaded gates.
+        /// fire DateTimePickerStart_ValueChanged, which isLoaded gates, so the end picker is set
+        /// first and the handler sends the new end with the new start.
         /// </summary>
         private void UpdatestatisticsInfo()
         {
-            this.dateTimePickerStart.Value = StatisticsInfo.StartTime;
             this.dateTimePickerEnd.Value = StatisticsInfo.EndTime;
+            this.dateTimePickerStart.Value = StatisticsInfo.StartTime;
             this.txtPreClose.Text = $"{StatisticsInfo.PreClose}";
             this.txtOpen.Text = $"{StatisticsInfo.Open}";
             this.txtHigh.Text = $"{StatisticsInfo.High}";
