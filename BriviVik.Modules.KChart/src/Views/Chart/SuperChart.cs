@@ -317,9 +317,9 @@ namespace BriviVik.Modules.KChart.Views.Chart
             //启动主题变更侦听
             UseThemeChanged = true;
 
-            // Every constructor that chains to this() ends up with this true. With IsUseWsSettings
-            // on, InitKLineData then uses template instead of reading the settings file.
-            useExternalTemplate = true;
+            // Only the quote constructor, which brings its own template, sets this true. With
+            // IsUseWsSettings on, InitKLineData otherwise reads the per-code settings file.
+            useExternalTemplate = false;
         }
 
         /// <summary>
