@@ -1340,11 +1340,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                         {
                             groupName = mItem.GroupName;
                             // The group name is swapped in only for the save so the file carries
-                            // the new group, then restored at once so the unit in the list keeps
-                            // its own group.
+                            // the new group, then restored at once, even when the save fails, so
+                            // the unit in the list keeps its own group.
                             mItem.GroupName = vm.FixStr;
-                            PatternTradeService.SaveTradeUnit(mItem, _SaveFile);
-                            mItem.GroupName = groupName;
+                            try { PatternTradeService.SaveTradeUnit(mItem, _SaveFile); }
+                            finally { mItem.GroupName = groupName; }
                         }
                         else
                         {

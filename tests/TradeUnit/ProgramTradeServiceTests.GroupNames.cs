@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BriviVik.Modules.TradeUnit.Views;
+using Microsoft.Practices.ServiceLocation;
+using Xunit;
+using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Modules.Interfaces.TradeUnit;
+
+namespace Tests.TradeUnit
+{
+    public partial class ProgramTradeServiceTests
+    {
+        // 模式单元's batch export of two units under the group 导出组 into a folder that cannot be made (its parent
+        // is a file, the test library): the save fails, and both units keep their own group.
+        [Fact]
+        public void PatternBatchExportThatFailsLeavesTheUnitsGroups()
+        {
+            var page = StartPatternTradePage();
+            var service = ServiceLocator.Current.GetInstance<IPatternTradeService>();
+            PatternUnitModel first = service.CreateTradeUnit("原组", "单元1"), second = service.CreateTradeUnit("原组", "单元2");
+            foreach (var unit in new[] { first, second }) page.SelectedTradeUnits.Add(page.TradeUnits.Single(c => c.DataObject == unit));
+            string folder = Path.Combine(typeof(ProgramTradeServiceTests).Assembly.Location, "导出");
+
+            Answer<ExportRenameUC>("确定", uc => { uc.ViewModel.PathStr = folder; uc.ViewModel.EnableFix = true; uc.ViewModel.FixStr = "导出组"; },
+                () => page.ExportTradeUnitCommand.Execute(null));
+
+            Assert.Equal(new[] { "原组", "原组" }, new[] { first.GroupName, second.GroupName });
+        }
+
+        private static PatternTradeViewModel StartPatternTradePage()
+        {
+            StartProgramTradeService();
+            BriviVik.Common.SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new BriviVik.Modules.Model.Settings.GeneralSettings();
+            return ServiceLocator.Current.GetInstance<PatternTradeViewModel>();
+        }
+
+        // Once the modal dialog holding a T shows, fill runs on it and the button named answer is clicked; any
+        // other dialog (a message) is closed.
+        private static void Answer<T>(string answer, Action<T> fill, Action open) where T : Control
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (dialog == null) return;
+                T uc = Descendants(dialog).OfType<T>().FirstOrDefault();
+                if (uc == null) { dialog.Close(); return; }
+                fill(uc);
+                Descendants(uc).OfType<Button>().First(b => b.Text == answer).PerformClick();
+            };
+            timer.Start();
+            try { open(); }
+            finally { timer.Dispose(); }
+        }
+    }
+}
