@@ -29,6 +29,21 @@ namespace Tests.TradeUnit
             Assert.Equal(new[] { "原组", "原组" }, new[] { first.GroupName, second.GroupName });
         }
 
+        // 模式单元's 分组重命名 on a selected unit while no unit row has the focus (the focused one was just
+        // deleted) opens the rename dialog.
+        [Fact]
+        public void PatternGroupRenameWithoutAFocusedUnitOpensTheDialog()
+        {
+            var page = StartPatternTradePage();
+            PatternUnitModel unit = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreateTradeUnit("原组", "单元1");
+            page.SelectedTradeUnits.Add(page.TradeUnits.Single(c => c.DataObject == unit));
+
+            bool shown = false;
+            Answer<BriviVik.Modules.Common.View.Common.UnitsRenameFixUC>("取消", uc => shown = true, () => page.GroupRenameCommand.Execute(null));
+
+            Assert.True(shown);
+        }
+
         private static PatternTradeViewModel StartPatternTradePage()
         {
             StartProgramTradeService();

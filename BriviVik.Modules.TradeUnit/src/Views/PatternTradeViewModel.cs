@@ -2805,7 +2805,8 @@ namespace BriviVik.Modules.TradeUnit.Views
         private void GroupRename_Executed()
         {
             // Only loaded selected units are renamed. The dialog's default text comes from
-            // CurrentTradeUnit rather than from this selection.
+            // CurrentTradeUnit rather than from this selection, and is empty when no unit has the
+            // focus.
             var selectUnits = ReadSelectedTradeUnit().Where(c => c.Loaded).ToList();
             if (selectUnits.Count < 1)
             {
@@ -2817,7 +2818,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             // The existing file names are read once, before the dialog opens, and are then used by
             // every validation run of the OK handler.
             var unitNames = PatternTradeService.GetAllTradeUnitFileNames();
-            viewModel.FixStr = CurrentTradeUnit.DataObject.GroupName;
+            viewModel.FixStr = CurrentTradeUnit?.DataObject.GroupName;
             // Setting x.Cancel keeps the dialog open after an error, so the user can correct the
             // group name without starting over. The rename itself only runs after the dialog
             // returns OK.
