@@ -44,6 +44,25 @@ namespace Tests.TradeUnit
             Assert.True(shown);
         }
 
+        // 策略单元's batch export of two units under the group 导出组 into a folder that cannot be made: both units
+        // keep their own group.
+        [Fact]
+        public void ProgramBatchExportThatFailsLeavesTheUnitsGroups()
+        {
+            StartProgramTradeService();
+            BriviVik.Common.SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new BriviVik.Modules.Model.Settings.GeneralSettings();
+            var page = new TradeUnitView().ViewModel;
+            var service = ZenleTec.Modules.Services.ProgramServiceManager.Instance.ProgramTradeServiceDic[page.ProgramTradeServiceID];
+            TradeUnitModel first = service.CreateTradeUnit("原组", "单元1"), second = service.CreateTradeUnit("原组", "单元2");
+            foreach (var unit in new[] { first, second }) page.SelectedTradeUnits.Add(service.TradeUnits.Single(c => c.DataObject == unit));
+            string folder = Path.Combine(typeof(ProgramTradeServiceTests).Assembly.Location, "导出");
+
+            Answer<ExportRenameUC>("确定", uc => { uc.ViewModel.PathStr = folder; uc.ViewModel.EnableFix = true; uc.ViewModel.FixStr = "导出组"; },
+                () => page.ExportTradeUnitCommand.Execute(null));
+
+            Assert.Equal(new[] { "原组", "原组" }, new[] { first.GroupName, second.GroupName });
+        }
+
         private static PatternTradeViewModel StartPatternTradePage()
         {
             StartProgramTradeService();

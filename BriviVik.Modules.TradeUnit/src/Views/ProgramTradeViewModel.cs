@@ -5453,14 +5453,14 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
 
                         // The new group name is set on the live unit only for the save, so the
-                        // exported file carries it. The original name is put back right after so
-                        // the workspace unit keeps its group.
+                        // exported file carries it. The original name is put back right after,
+                        // even when the save fails, so the workspace unit keeps its group.
                         if (vm.EnableFix)
                         {
                             originalGroupName = op.GroupName;
                             op.GroupName = vm.FixStr;
-                            m_ProgramTradeService.SaveTradeUnit(op, exportFileFullName);
-                            op.GroupName = originalGroupName;
+                            try { m_ProgramTradeService.SaveTradeUnit(op, exportFileFullName); }
+                            finally { op.GroupName = originalGroupName; }
                         }
                         else
                         {
