@@ -63,6 +63,27 @@ namespace Tests.TradeUnit
             Assert.Equal(new[] { "原组", "原组" }, new[] { first.GroupName, second.GroupName });
         }
 
+        // 模式单元's 克隆 and 策略单元's 分组重命名 and 克隆, on a selected unit while no unit row has the focus, open
+        // their dialogs.
+        [Fact]
+        public void CloneAndStrategyGroupRenameWithoutAFocusedUnitOpenTheirDialogs()
+        {
+            var pattern = StartPatternTradePage();
+            PatternUnitModel patternUnit = ServiceLocator.Current.GetInstance<IPatternTradeService>().CreateTradeUnit("原组", "单元1");
+            pattern.SelectedTradeUnits.Add(pattern.TradeUnits.Single(c => c.DataObject == patternUnit));
+            var page = new TradeUnitView().ViewModel;
+            var service = ZenleTec.Modules.Services.ProgramServiceManager.Instance.ProgramTradeServiceDic[page.ProgramTradeServiceID];
+            TradeUnitModel unit = service.CreateTradeUnit("原组", "单元1");
+            page.SelectedTradeUnits.Add(service.TradeUnits.Single(c => c.DataObject == unit));
+
+            int shown = 0;
+            Answer<CloneRenameUC>("取消", uc => shown++, () => pattern.CloneTradeUnitCommand.Execute(null));
+            Answer<BriviVik.Modules.Common.View.Common.UnitsRenameFixUC>("取消", uc => shown++, () => page.GroupRenameCommand.Execute(null));
+            Answer<CloneRenameUC>("取消", uc => shown++, () => page.CloneTradeUnitCommand.Execute(null));
+
+            Assert.Equal(3, shown);
+        }
+
         private static PatternTradeViewModel StartPatternTradePage()
         {
             StartProgramTradeService();

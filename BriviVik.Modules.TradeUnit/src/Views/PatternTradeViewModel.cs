@@ -926,9 +926,9 @@ namespace BriviVik.Modules.TradeUnit.Views
             var uc = new CloneRenameUC();
             var viewModel = uc.ViewModel;
 
-            // CurrentTradeUnit must be set here; its group name is the default prefix shown in the
-            // dialog.
-            viewModel.FixStr = CurrentTradeUnit.DataObject.GroupName;
+            // The group name of CurrentTradeUnit is the default prefix shown in the dialog; with no
+            // unit focused the prefix starts empty.
+            viewModel.FixStr = CurrentTradeUnit?.DataObject.GroupName;
             uc.CheckFunc = () =>
             {
                 if (string.IsNullOrWhiteSpace(viewModel.FixStr))

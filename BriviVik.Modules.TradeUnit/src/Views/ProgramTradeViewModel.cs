@@ -1302,8 +1302,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             UnitsRenameFixViewModel viewModel = unitRenameFixUC.ControlModel;
             var listNames = m_ProgramTradeService.GetAllTradeUnitFileNames();
             // The dialog is prefilled with the current unit's group name, even when that unit is
-            // not among the selected targets.
-            viewModel.FixStr = CurrentTradeUnit.DataObject.GroupName;
+            // not among the selected targets, and starts empty when no unit is focused.
+            viewModel.FixStr = CurrentTradeUnit?.DataObject.GroupName;
             viewModel.OKCommand = new DelegateCommand<CancelEventArgs>(x =>
             {
                 if (viewModel.UnitRenameFlag == EUnitRenameFlag.Custom)
@@ -4977,8 +4977,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             var model = uc.ViewModel;
 
             // The group of the currently focused unit is offered as the default, even if it is not
-            // among the selected units.
-            model.FixStr = CurrentTradeUnit.DataObject.GroupName;
+            // among the selected units; with no unit focused the default is empty.
+            model.FixStr = CurrentTradeUnit?.DataObject.GroupName;
 
             //自定数据检查方法
             uc.CheckFunc = () =>
