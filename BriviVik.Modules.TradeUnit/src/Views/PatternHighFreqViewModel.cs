@@ -1043,7 +1043,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
             var view = new CloneRenameUC();
             var viewModel = view.ViewModel;
-            viewModel.FixStr = CurrentTradeUnit.DataObject.GroupName;
+            viewModel.FixStr = CurrentTradeUnit?.DataObject.GroupName;
 
             //检查
             view.CheckFunc = () =>
@@ -1416,14 +1416,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                         }
                         if (vm.EnableFix)
                         {
-                            // The group name is swapped only for the save and then restored, so
-                            // the in-memory unit keeps its own group. If SaveTradeUnit throws, the
-                            // restore is skipped and the unit keeps the new group name. The outer
-                            // catch ends the whole batch at that point.
+                            // The group name is swapped only for the save and then restored, even
+                            // when SaveTradeUnit throws, so the in-memory unit keeps its own group.
+                            // The outer catch ends the whole batch at that point.
                             _OldGroupName = unitModel.GroupName;
                             unitModel.GroupName = vm.FixStr;
-                            PatternHighFreqService.SaveTradeUnit(unitModel, savepath);
-                            unitModel.GroupName = _OldGroupName;
+                            try { PatternHighFreqService.SaveTradeUnit(unitModel, savepath); }
+                            finally { unitModel.GroupName = _OldGroupName; }
                         }
                         else
                         {
@@ -3483,9 +3482,9 @@ namespace BriviVik.Modules.TradeUnit.Views
             var viewModel = ucTradeRename.ControlModel;
 
             var allNames = PatternHighFreqService.GetAllTradeUnitFileNames();
-            // The box is prefilled from the current unit, not from the selection. This assumes
-            // CurrentTradeUnit is non-null whenever a loaded unit is selected.
-            viewModel.FixStr = CurrentTradeUnit.DataObject.GroupName;
+            // The box is prefilled from the current unit, not from the selection, and starts empty
+            // when no unit is focused.
+            viewModel.FixStr = CurrentTradeUnit?.DataObject.GroupName;
 
             // Runs when OK is pressed and only checks names. Setting Cancel keeps the dialog open
             // so the user can change the input. No unit is renamed here, and the real rename runs

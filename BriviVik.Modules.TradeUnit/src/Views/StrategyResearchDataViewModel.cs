@@ -1958,8 +1958,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             UnitsRenameFixUC rename = new UnitsRenameFixUC(false);
             UnitsRenameFixViewModel viewModel = rename.ControlModel;
             // The typed-name field starts with the current unit's group name, not the group of a
-            // selected unit.
-            viewModel.FixStr = CurrentResearchUnit.DataObject.GroupName;
+            // selected unit, and is empty when no unit is focused.
+            viewModel.FixStr = CurrentResearchUnit?.DataObject.GroupName;
             // Validation runs in the OK command. Setting Cancel keeps the dialog open, so the
             // switch below only ever sees input that passed these checks.
             viewModel.OKCommand = new DelegateCommand<System.ComponentModel.CancelEventArgs>((x) => 
