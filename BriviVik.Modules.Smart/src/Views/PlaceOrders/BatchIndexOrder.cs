@@ -136,10 +136,10 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             }
 
             //显示匹配的功能区
-            if (codeIDList.First().category == NativeCategory.CategoryFutures)
+            if (CodeIDExtensions.IsStockContract(codeIDList.First().category))
             {
-                // Reached when the first entry's category is exactly CATEGORY_FUTURES; the other
-                // entries and the IsFutureContract split above play no part.
+                // Reached when the first entry went to the stock form in the split above; index 1
+                // is the stock tab. The other entries play no part.
                 tcMain.SelectedTabPageIndex = 1;
                 FutureOrder.FormSizeChanged = true;
             }

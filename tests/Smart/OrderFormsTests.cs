@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Windows.Forms;
+using BriviVik.Common;
+using BriviVik.Common.Interface;
+using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.Smart.Views.PlaceOrders;
+using Microsoft.Practices.ServiceLocation;
+using torsafen;
+using Xunit;
+using ZenleTec.Modules.Interfaces;
+
+namespace Tests.Smart
+{
+    /// <summary>
+    /// Order forms as the Trade menu opens them, shown in a window, with the services and settings the program
+    /// composes and loads at start.
+    /// </summary>
+    [Collection("ServiceLocator")]
+    public class OrderFormsTests
+    {
+        private static void Start()
+        {
+            DataManager.Instance.Init(false);
+            var container = new CompositionContainer(new AggregateCatalog(new AssemblyCatalog(typeof(BatchIndexOrder).Assembly),
+                new AssemblyCatalog(typeof(ZenleTec.Modules.Insert.Services.InsertGoodsService).Assembly), new AssemblyCatalog(typeof(ZenleTec.Modules.Sys.Services.SysSettingService).Assembly)), true);
+            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadAndInitGeneralSettings();
+            SysGlobals.LoadSysSettings();
+        }
+
+        // 批量下单 opened (as 添加到批量下单 does) on rebar shows the futures form, which took the code.
+        [Fact]
+        public void BatchOrderOnFuturesShowsTheFuturesForm()
+        {
+            Start();
+            var uc = new BatchIndexOrder();
+            uc.ReloadData(new List<NativeCodeID> { new NativeCodeID("rb2510", NativeExchange.SHFE, 1001) });
+            using (var form = new Form())
+            {
+                form.Controls.Add(uc);
+                form.Show();
+                Application.DoEvents();
+                Assert.True(uc.FutureOrder.Visible);
+                Assert.False(uc.StockOrder.Visible);
+            }
+        }
+    }
+}
