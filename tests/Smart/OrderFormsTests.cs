@@ -4,8 +4,10 @@ using System.ComponentModel.Composition.Hosting;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
+using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
+using BriviVik.Modules.Smart.Views.Trade;
 using Microsoft.Practices.ServiceLocation;
 using torsafen;
 using Xunit;
@@ -47,6 +49,17 @@ namespace Tests.Smart
                 Assert.True(uc.FutureOrder.Visible);
                 Assert.False(uc.StockOrder.Visible);
             }
+        }
+
+        // 盘口下单 on the 按持仓比例 rule: its quantity box takes hundredths (the decimals it binds), as its 0.01 step does.
+        [Fact]
+        public void HandicapOrderPositionRatioTakesTwoDecimals()
+        {
+            Start();
+            var vm = new FutureHandicapOrderUC().ViewModel;
+            vm.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserPosRatio;
+            Assert.Equal(0.01M, vm.SelectedPlaceOrderNumIncrement);
+            Assert.Equal(2, vm.SelectedPlaceOrderRuleDigit);
         }
     }
 }

@@ -1400,7 +1400,7 @@ namespace BriviVik.Modules.Smart.ViewModels
             ChangePlaceOrderRuleValue(CurrentTickEntity);
             ResetEnablePlaceOrderRuleSetting();
             // Ratio rules are entered with two decimals and everything else as whole numbers.
-            SelectedPlaceOrderRuleDigit = selectedPlaceOrderRuleType == ETraderVolumeRule.UserDefRatio || selectedPlaceOrderRuleType == ETraderVolumeRule.FixedCapitalRatio ? 2 : 0;
+            SelectedPlaceOrderRuleDigit = selectedPlaceOrderRuleType == ETraderVolumeRule.UserDefRatio || selectedPlaceOrderRuleType == ETraderVolumeRule.FixedCapitalRatio || selectedPlaceOrderRuleType == ETraderVolumeRule.UserPosRatio ? 2 : 0;
             SetSelectedPlaceOrderNumIncrement();
         }
 
