@@ -157,14 +157,13 @@ namespace SELREREX.TradePeak.ViewModels.Common
             var view = new BriviVik.Modules.Common.View.QuoteServer.QuoteServerEdit();
             view.Init(SelectedServer.GetQuoteServer(), () =>
             {
-                // On a rename the old entry is removed from the data center and the list before
-                // the new one is resubmitted.
+                // On a rename the old entry is removed from the data center before the new one is
+                // resubmitted; the list entry keeps its place and takes the new settings.
                 if (SelectedServer.ServerName != view.Server.name)
                 {
                     if (ServerList.FindIndex(c => view.Server.name == c.ServerName) >= 0)
                         return "行情源名称已存在！";
                     BriviVik.Modules.Services.Futures.DataManager.Instance.MarketDataCenter.removeServer(new List<NativeQuoteChannel>() { SelectedServer.GetQuoteServer() });
-                    ServerList.Remove(SelectedServer);
                 }
                 List<ServerEntity> servers = ServerList.Where(c => c.ServerType == NativeServiceType.kRealTime).ToList();
                 // The index is taken within the QuoteChannel subset, so the edited server replaces
