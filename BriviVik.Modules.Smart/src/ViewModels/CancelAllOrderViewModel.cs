@@ -532,6 +532,13 @@ namespace BriviVik.Modules.Smart.ViewModels
             var isModify = false;//委托对象是否更新
             foreach (var order in oeList)
             {
+                // An order of a contract not listed yet brings its contract in, ticked and selected
+                // as at the first load, so the contract filter below can take it.
+                if (FilterHandlerWithoutCodeID(order) && !ContractPropertyList.Any(cpe => cpe.CodeID.Equals(order.CodeID)))
+                {
+                    GetContractPropertyList();
+                    selectedCPEntityList.AddRange(ContractPropertyList.Where(cpe => cpe.CodeID.Equals(order.CodeID)));
+                }
                 // The match is computed once per changed order, against the current filters and
                 // the selected contracts.
                 isMatchOrderEntity = FilterHandler(order);
