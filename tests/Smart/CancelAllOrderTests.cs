@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading;
+using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Views.Account;
 using torsafen;
@@ -30,9 +31,30 @@ namespace Tests.Smart
 
             // A buy limit below the quote stays open.
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = csi300, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3500 } }).Succcess);
-            BriviVik.Modules.Entities.OrderEntity shown = null;
+            OrderEntity shown = null;
             Assert.True(SpinWait.SpinUntil(() => (shown = vm.OrderEntityList.ToList().FirstOrDefault(o => o.CodeID.id == csi300.id)) != null, 20000));
             vm.DirectCancelOrderCmd.Execute(shown);
+        }
+
+        // An open order whose record the data center deletes (as when its account signs out) leaves the list.
+        [Fact]
+        public void ADeletedOrderLeavesTheList()
+        {
+            dm.Init(false);
+            Tests.DalnoTiaAccount.AccountListsTests.SignIn();
+            var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            // A buy limit below the quote stays open.
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3100 } }).Succcess);
+            OrderEntity order = null;
+            Assert.True(SpinWait.SpinUntil(() => (order = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 20000));
+            var vm = new CancelAllOrder().ViewModel;
+            vm.OrderDataChanged = vm.OnOrderDataChanged;
+            Assert.Contains(order, vm.OrderEntityList);
+
+            dm.DataCenter.OrderData.DeleteOrder(order.GetOrder());
+            Assert.DoesNotContain(order, vm.OrderEntityList);
+            dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = order.TradeAccount, codeId = rebar, localOrderNo = order.LocalOrderNo });
         }
     }
 }

@@ -696,9 +696,9 @@ namespace BriviVik.Modules.Smart.ViewModels
         /// <param name="e">委托变化的数据</param>
         public void OnOrderDataChanged(OrderDataArgs e)
         {
-            // A Refresh action is passed as isRemove, so every order in that change set is removed
+            // A Remove action is passed as isRemove, so every order in that change set is removed
             // from the grid.
-            RefreshOrderData(e.ChangedOEList, e.Action == DataCollectionChangedAction.AddOrUpdate);
+            RefreshOrderData(e.ChangedOEList, e.Action == DataCollectionChangedAction.Remove);
         }
         /// <summary>
         /// 用于将域中保存的绑定到界面的所有委托实体数据更新为满足条件自的集合
