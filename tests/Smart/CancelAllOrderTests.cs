@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading;
 using BriviVik.Modules.Entities;
 using BriviVik.Modules.Services.Futures;
+using BriviVik.Modules.Smart.ViewModels;
 using BriviVik.Modules.Smart.Views.Account;
 using torsafen;
 using torsafen.FutureBiz;
@@ -16,6 +17,7 @@ namespace Tests.Smart
     public class CancelAllOrderTests
     {
         private static readonly DataManager dm = DataManager.Instance;
+        private static readonly NativeCodeID Rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
 
         // An open order placed while 一键全撤 is open, on a contract that none of its listed orders uses, shows in
         // its list.
@@ -36,25 +38,41 @@ namespace Tests.Smart
             vm.DirectCancelOrderCmd.Execute(shown);
         }
 
+        // A buy limit on rebar below the quote, which stays open, and the list opened with it.
+        private static OrderEntity OpenOrderInList(out CancelAllOrderViewModel vm)
+        {
+            dm.Init(false);
+            Tests.DalnoTiaAccount.AccountListsTests.SignIn();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3100 } }).Succcess);
+            OrderEntity order = null;
+            Assert.True(SpinWait.SpinUntil(() => (order = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 20000));
+            vm = new CancelAllOrder().ViewModel;
+            vm.OrderDataChanged = vm.OnOrderDataChanged;
+            Assert.Contains(order, vm.OrderEntityList);
+            return order;
+        }
+
+        private static bool Cancel(OrderEntity order) => dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = order.TradeAccount, codeId = Rebar, localOrderNo = order.LocalOrderNo }).Succcess;
+
         // An open order whose record the data center deletes (as when its account signs out) leaves the list.
         [Fact]
         public void ADeletedOrderLeavesTheList()
         {
-            dm.Init(false);
-            Tests.DalnoTiaAccount.AccountListsTests.SignIn();
-            var rebar = new NativeCodeID("rb2510", NativeExchange.SHFE, 1001);
-            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
-            // A buy limit below the quote stays open.
-            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3100 } }).Succcess);
-            OrderEntity order = null;
-            Assert.True(SpinWait.SpinUntil(() => (order = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 20000));
-            var vm = new CancelAllOrder().ViewModel;
-            vm.OrderDataChanged = vm.OnOrderDataChanged;
-            Assert.Contains(order, vm.OrderEntityList);
-
+            var order = OpenOrderInList(out var vm);
             dm.DataCenter.OrderData.DeleteOrder(order.GetOrder());
             Assert.DoesNotContain(order, vm.OrderEntityList);
-            dm.TradeCenterClr.ReqCancelOrder(new CancelOrder { tradeAcc = order.TradeAccount, codeId = rebar, localOrderNo = order.LocalOrderNo });
+            Cancel(order);
+        }
+
+        // An open order in the list that is cancelled elsewhere (its cancel reported as the order's update) leaves
+        // the list.
+        [Fact]
+        public void AnOrderCancelledElsewhereLeavesTheList()
+        {
+            var order = OpenOrderInList(out var vm);
+            Assert.True(Cancel(order));
+            Assert.True(SpinWait.SpinUntil(() => !vm.OrderEntityList.ToList().Any(o => o.OrderNo == order.OrderNo), 20000));
         }
     }
 }

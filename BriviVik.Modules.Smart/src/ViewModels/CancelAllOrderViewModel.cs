@@ -547,7 +547,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                 for (var j = 0; j < OrderEntityList.Count; j++)
                 {
                     var orderEntity = OrderEntityList[j];
-                    if (orderEntity.Equals(order))
+                    // A change brings a new entity for the order, so rows are matched by their
+                    // order, as the data center keys them.
+                    if (Equals(orderEntity.GetOrder(), order.GetOrder()))
                     {
                         // A refresh-type change, or an order that no longer matches the filters,
                         // removes the row. The contract list is then reloaded so a contract with
