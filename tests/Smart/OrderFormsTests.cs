@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
 using BriviVik.Modules.Entities;
+using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using BriviVik.Modules.Smart.Views.PlaceOrders;
 using BriviVik.Modules.Smart.Views.Trade;
@@ -60,6 +62,26 @@ namespace Tests.Smart
             vm.SelectedPlaceOrderRuleType = ETraderVolumeRule.UserPosRatio;
             Assert.Equal(0.01M, vm.SelectedPlaceOrderNumIncrement);
             Assert.Equal(2, vm.SelectedPlaceOrderRuleDigit);
+        }
+
+        // 融资买入's 委卖 button shows the best ask; a click takes that ask as the order price.
+        [Fact]
+        public void AskButtonTakesTheAskAsOrderPrice()
+        {
+            Start();
+            var view = new StockMarginBuyingOrderUC();
+            using (var host = new Form())
+            {
+                host.Controls.Add(view);
+                host.Show();
+                Application.DoEvents();
+                var quote = new NativeTickDeepLevel { last = 10.51, bidAsks = new List<NativeBidAsk> { new NativeBidAsk { bid = 10.5, ask = 10.52, bidVol = 100, askVol = 200 } } };
+                view.ControlModel.CurrentTickEntity = new TickDeepLevelEntity(quote, view.ControlModel.CurrentCPEntity);
+
+                ((Button)view.Controls.Find("btnWSell", true).Single()).PerformClick();
+
+                Assert.Equal(10.52, view.ControlModel.PoEntityPrice);
+            }
         }
     }
 }
