@@ -1647,9 +1647,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                     case "SourceDesc": row.SetValue(e.PropertyName, model.SourceDesc); return;
                     case "GoodsModel":
                         {
-                            // This re-keys in the unit's goods cache (rowParent.Childs), not in
-                            // the parent goods' own Childs.
-                            rowParent.Childs.ChangeKey(model.TempID, model.GoodsID);
+                            // The sub-goods is cached under its parent goods (childParent.Childs),
+                            // so the key is moved there.
+                            childParent.Childs.ChangeKey(model.TempID, model.GoodsID);
                             model.TempID = -1;
                             
                         }
