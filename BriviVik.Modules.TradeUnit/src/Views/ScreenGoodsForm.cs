@@ -1874,8 +1874,9 @@ namespace BriviVik.Modules.TradeUnit.Views
             base.OnSizeChanged(e);
             // Resizes that happen before the control and its handle exist are skipped, so the
             // designer layout is not scaled. OrignalWidth also keeps its earlier value until the
-            // first real resize.
-            if (!Created || !IsHandleCreated)
+            // first real resize. A zero width (the host minimized) is skipped too, so the ratio
+            // is kept for the restore.
+            if (!Created || !IsHandleCreated || ClientSize.Width == 0)
                 return;
             var newWidth = ClientSize.Width;
             //以下两句按比例设置
