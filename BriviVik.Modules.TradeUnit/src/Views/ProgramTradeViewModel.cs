@@ -2314,8 +2314,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 capitalWriter.Close();
                 capitalStream.Close();
             }
-            catch
+            catch (Exception ex)
             {
+                Logger.Error("导出策略单元资金出错", ex);
             }
             #endregion
             #region 导出图层持仓
@@ -2350,8 +2351,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 positionWriter.Close();
                 positionStream.Close();
             }
-            catch
+            catch (Exception ex)
             {
+                Logger.Error("导出策略单元资金出错", ex);
             }
             #endregion
             #region 导出图层信号
@@ -2396,9 +2398,9 @@ namespace BriviVik.Modules.TradeUnit.Views
                 signalWriter.Close();
                 signalStream.Close();
             }
-            catch
+            catch (Exception ex)
             {
-
+                Logger.Error("导出策略单元资金出错", ex);
             }
             #endregion
         }
@@ -2436,7 +2438,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
 				// FileMode.Truncate throws if the file does not exist, so this relies on
 				// FileIsExits just above having made sure the file is there. Any exception is
-				// swallowed by the empty catch, and that export file is then skipped silently.
+				// logged by the catch below, and that export file is then skipped.
 				FileStream fs1s = new FileStream(strFullFileCapital, FileMode.Truncate, FileAccess.Write, FileShare.Read);
 				fs1s.SetLength(0);
 				// Encoding.Default is the system ANSI code page, which lets spreadsheet tools on
@@ -2461,9 +2463,9 @@ namespace BriviVik.Modules.TradeUnit.Views
 				fs1s.Close();
 
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				Logger.Error("导出策略单元资金出错", ex);
 			}
 
 			string strFilePosition = Path.Combine(dir, strFileName + "_图层持仓.csv");
@@ -2509,9 +2511,9 @@ namespace BriviVik.Modules.TradeUnit.Views
 				fsposition.Close();
 
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				Logger.Error("导出策略单元资金出错", ex);
 			}
 
 			string strFileSignal = Path.Combine(dir, strFileName + "_图层信号.csv");
@@ -2563,9 +2565,9 @@ namespace BriviVik.Modules.TradeUnit.Views
 				fssignal.Close();
 
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				Logger.Error("导出策略单元资金出错", ex);
 			}
 
 		}
