@@ -1983,14 +1983,15 @@ namespace BriviVik.Modules.TradeUnit.Views
             {
                 _batchSettingViewModel.EnableBatchSettingModel.OnlyTrade = false;
 
-                _NativeError = this.
+                NativeError _UserError = this.
                     PatternTradeService.BatchSetting(_ListGoods, _batchSettingViewModel.EnableBatchSettingModel
                     , _GoodsSettingModel, _batchSettingViewModel.ProgramTradeSetting);
+                if (_NativeError == null || _NativeError.no == NativeErrCode.EN_OK)
+                    _NativeError = _UserError;
             }
 
-            // Only the result of the last BatchSetting call that ran is checked here. When both
-            // lists are non-empty, the error from the formula-source call is replaced by the
-            // user-source call's result.
+            // When both lists are non-empty, a failure of the formula-source call is kept, so it
+            // is reported even when the user-source call succeeds.
             if (_NativeError != null && _NativeError.no != NativeErrCode.EN_OK)
                 this.MessageBoxService.ShowMessage(
                     string.Format("模式单元设置失败，原因:{0}", _NativeError.note), "提示",
