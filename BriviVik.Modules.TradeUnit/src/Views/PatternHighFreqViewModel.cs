@@ -2073,10 +2073,12 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (opListUser.Count > 0)
             {
                 vm.EnableBatchSettingModel.OnlyTrade = false;
-                // When both batches run, this result replaces the one from the trade batch, so
-                // only the last call's error is reported below.
-                _NativeError = PatternHighFreqService.BatchSetting(opListUser, vm.EnableBatchSettingModel, goodsSetting,
+                // When both batches run, a failure of the trade batch is kept, so it is reported
+                // below even when this call succeeds.
+                NativeError _UserError = PatternHighFreqService.BatchSetting(opListUser, vm.EnableBatchSettingModel, goodsSetting,
                     vm.ProgramTradeSetting);
+                if (_NativeError == null || _NativeError.no == NativeErrCode.EN_OK)
+                    _NativeError = _UserError;
             }
 
             // NOT_SET is treated as no error, so the message is shown only for a real failure

@@ -5328,9 +5328,11 @@ namespace BriviVik.Modules.TradeUnit.Views
             if (tradeSetting.Count > 0)
             {
                 viewModel.EnableBatchSettingModel.OnlyTrade = false;
-                // err is overwritten here when both groups exist, so only the result of the last
-                // BatchSetting call that ran is reported below.
-                err = m_ProgramTradeService.BatchSetting(tradeSetting, viewModel.EnableBatchSettingModel, setting, viewModel.ProgramTradeSetting);
+                // When both groups exist, a failure of the first call is kept, so it is reported
+                // below even when this call succeeds.
+                var tradeErr = m_ProgramTradeService.BatchSetting(tradeSetting, viewModel.EnableBatchSettingModel, setting, viewModel.ProgramTradeSetting);
+                if (err == null || err.no == NativeErrCode.EN_OK)
+                    err = tradeErr;
             }
 
             //策略单元设置
