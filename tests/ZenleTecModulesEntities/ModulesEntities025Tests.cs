@@ -8,6 +8,7 @@ using ZenleTec.Modules.Entities.StrategyCreator;
 using ZenleTec.Modules.Entities.Sys;
 using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Entities.TradeUnit;
+using ZenleTec.Modules.Entities.WorkSpace;
 using Xunit;
 
 namespace Tests.ZenleTecModulesEntities
@@ -89,6 +90,18 @@ namespace Tests.ZenleTecModulesEntities
             Assert.True(tip.Enable);
             tip.SetInfo("len", "no highlight");
             Assert.False(tip.Enable);
+        }
+
+        // Saving a work room over a folder that holds a file tells the caller it was not saved, and keeps the file.
+        [Fact]
+        public void WorkRoomSaveOverAFolderWithFilesFails()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "a.txt"), "a");
+            Assert.ThrowsAny<IOException>(() => CWorkRoom.Serializer(new CWorkRoom { Name = "r" }, dir));
+            Assert.True(File.Exists(Path.Combine(dir, "a.txt")));
+            Directory.Delete(dir, true);
         }
 
         // Adding a contract from the one shown also clears the code and id that will be saved.

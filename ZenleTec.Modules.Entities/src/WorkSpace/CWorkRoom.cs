@@ -39,8 +39,7 @@ namespace ZenleTec.Modules.Entities.WorkSpace
 
         public static void Serializer(CWorkRoom instance, string filename)
         {
-            // Any exception here is caught and dropped, so callers get no sign of whether the file
-            // was written.
+            // Any exception here is passed on, so callers learn that the file was not written.
             try
             {
                 // A directory at the target path is removed so the file can be created. Without
@@ -67,6 +66,7 @@ namespace ZenleTec.Modules.Entities.WorkSpace
             }
             catch
             {
+                throw;
             }
         }
         /// <summary>
