@@ -104,6 +104,21 @@ namespace Tests.ZenleTecModulesEntities
             Directory.Delete(dir, true);
         }
 
+        // A category entry edited in the settings page's copy of the program trade settings leaves the original as it was.
+        [Fact]
+        public void CategoryEditInACopyLeavesTheOriginal()
+        {
+            var src = new ProgramTradeSysSetting();
+            src.CategorySysSetting.CategoryTradeSettings.Add(new CategoryTradeSetting());
+            src.CategorySysSetting.CategoryTradeSettings[0].DefaultDelegateSetting.OrderPriceType = EOrderPriceType.ORDER_PRICE_LATEST;
+            var copy = new ProgramTradeSysSetting(src).CategorySysSetting.CategoryTradeSettings[0];
+            copy.DefaultTradeSetting.LongMargin = 20;
+            copy.DefaultDelegateSetting.MarketStep = 5;
+            Assert.Equal(10, src.CategorySysSetting.CategoryTradeSettings[0].DefaultTradeSetting.LongMargin);
+            Assert.Equal(10, src.CategorySysSetting.CategoryTradeSettings[0].DefaultDelegateSetting.MarketStep);
+            Assert.Equal(EOrderPriceType.ORDER_PRICE_LATEST, copy.DefaultDelegateSetting.OrderPriceType);
+        }
+
         // Adding a contract from the one shown also clears the code and id that will be saved.
         [Fact]
         public void ResetCodesClearsTheSavedCode()

@@ -29,10 +29,10 @@ namespace ZenleTec.Modules.Entities.TradeUnit
             ExchangeName = src.ExchangeName;
             BigCategoryDesc = src.BigCategoryDesc;
 
-            // The settings objects are shared with src rather than duplicated, so a later edit
-            // through either copy changes both.
-            DefaultTradeSetting = src.DefaultTradeSetting;
-            DefaultDelegateSetting = src.DefaultDelegateSetting;
+            // The settings objects are duplicated, price type included, so an edit of the copy
+            // leaves src as it was.
+            DefaultTradeSetting = new GoodsTradeSetting(src.DefaultTradeSetting) { TradeServiceDirection = src.DefaultTradeSetting.TradeServiceDirection };
+            DefaultDelegateSetting = new GoodsDelegateSetting(src.DefaultDelegateSetting) { OrderPriceType = src.DefaultDelegateSetting.OrderPriceType };
         }
 
         public NativeCategoryID Category { get; set; }
