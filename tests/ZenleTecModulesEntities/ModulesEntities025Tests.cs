@@ -92,6 +92,16 @@ namespace Tests.ZenleTecModulesEntities
             Assert.False(tip.Enable);
         }
 
+        // A refresh range of the last 300 bars, or of 30 days, reaches the engine as configured.
+        [Fact]
+        public void ConfiguredRefreshRangeReachesTheEngine()
+        {
+            var bars = new RefreshRange { RefreshType = NativeRefreshType.eLatestBars, RefreshBarSamples = 300 }.ConvertToNativeRefreshRange();
+            Assert.Equal(NativeRefreshType.eLatestBars, bars.refresh_type);
+            Assert.Equal(300, bars.value);
+            Assert.Equal(30, new RefreshRange { RefreshDays = 30 }.ConvertToNativeRefreshRange().value);
+        }
+
         // Saving a work room over a folder that holds a file tells the caller it was not saved, and keeps the file.
         [Fact]
         public void WorkRoomSaveOverAFolderWithFilesFails()

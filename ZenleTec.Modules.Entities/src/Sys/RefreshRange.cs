@@ -59,14 +59,16 @@ namespace ZenleTec.Modules.Entities.Sys
         }
 
         /// <summary>
-        /// Only refresh_type is set, always to days. The stored type and counts are not passed on.
+        /// The stored type is passed on with its count: the bar count for the bar type, otherwise
+        /// the day count.
         /// </summary>
         public NativeRefreshRange ConvertToNativeRefreshRange()
         {
             return new NativeRefreshRange()
             {
 
-                refresh_type = NativeRefreshType.eLatestDays,
+                refresh_type = RefreshType,
+                value = RefreshType == NativeRefreshType.eLatestBars ? RefreshBarSamples : RefreshDays,
             };
 
         }
