@@ -129,6 +129,17 @@ namespace Tests.ZenleTecModulesEntities
             Assert.Equal(EOrderPriceType.ORDER_PRICE_LATEST, copy.DefaultDelegateSetting.OrderPriceType);
         }
 
+        // A category's margin for the engine keeps its own short side.
+        [Fact]
+        public void CategoryMarginKeepsItsShortSide()
+        {
+            var setting = new CategoryTradeSysSetting();
+            setting.DefaultTradeSetting.ShortMargin = 20;
+            var margin = setting.ReadCategoryNativeMargin(new NativeCategoryID());
+            Assert.Equal(0.1, margin.longMargin, 6);
+            Assert.Equal(0.2, margin.shortMargin, 6);
+        }
+
         // Adding a contract from the one shown also clears the code and id that will be saved.
         [Fact]
         public void ResetCodesClearsTheSavedCode()

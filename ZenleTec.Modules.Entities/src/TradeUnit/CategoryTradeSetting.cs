@@ -120,8 +120,7 @@ namespace ZenleTec.Modules.Entities.TradeUnit
                 return string.Compare(c.Key, key) == 0;
             });
             double longMargin = (x == null) ? DefaultTradeSetting.LongMargin : x.DefaultTradeSetting.LongMargin;
-            // Both sides read LongMargin, so shortMargin always equals longMargin here.
-            double shortMargin = (x == null) ? DefaultTradeSetting.LongMargin : x.DefaultTradeSetting.LongMargin;
+            double shortMargin = (x == null) ? DefaultTradeSetting.ShortMargin : x.DefaultTradeSetting.ShortMargin;
             // A MarginFlag of 0 means the native model; any other value means the proxy model. The
             // flag comes from the category entry if one is found, otherwise from the system
             // default.
