@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -55,6 +57,24 @@ namespace Tests.Rpt
 
             Assert.Equal(7, node.GetValue("nTradeCount"));
             Assert.Equal(1200.0, node.GetValue("dNetProfit"));
+        }
+
+        // 保存工作区 with a unit listed whose file the save thread fails to write: the page stays changed, so
+        // closing still asks to save it and the next save writes the units again.
+        [Fact]
+        public void FailedWorkspaceSaveLeavesThePageChanged()
+        {
+            SysGlobals.LoadInitSysSettings();
+            SysGlobals.LoadSysSettings();
+            var vm = new PortfolioReportViewModel();
+            vm.LoadData(new CombiRptLoadDataArgs());
+            vm.CombiRptList.Add(new COutlineTreeUnitReportData());
+            var saving = typeof(PortfolioReportViewModel).GetField("m_bSaving", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            vm.SaveWorkSpace(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), new PortfolioReportSetting());
+            while ((bool)saving.GetValue(vm)) Thread.Sleep(10);
+
+            Assert.True(vm.WorkspaceIsChanged);
         }
 
         // 报告计算 while the summaries are half merged: the run is not taken as done, so the list

@@ -379,8 +379,8 @@ namespace ZenleTec.Modules.Rpt.Views
             {
                 return;
             }
-            // The flag is cleared before writing starts. A failed save still leaves the workspace
-            // marked as unchanged.
+            // The flag is cleared before writing starts. A failed save marks the workspace as
+            // changed again, so it is offered for saving once more.
             WorkspaceIsChanged = false;
             setting.BeginTime = BeginDate;
             setting.EndTime = EndDate;                        
@@ -437,6 +437,7 @@ namespace ZenleTec.Modules.Rpt.Views
                     }
                     catch
                     {
+                        WorkspaceIsChanged = true;
                     }
                     m_bSaving = false;
                     CheckDisposeInstance();
@@ -445,6 +446,7 @@ namespace ZenleTec.Modules.Rpt.Views
             }
             catch
             {
+                WorkspaceIsChanged = true;
                 m_bSaving = false;
                 CheckDisposeInstance();
             }
