@@ -58,5 +58,42 @@ namespace Tests.BriviVikCommon
             }
             Assert.Same(group.CustomQuoteItems, items);
         }
+
+        // 新建 on the custom root, which is no group: the picker asks for a group first instead of opening an add
+        // dialog whose OK has no group list to add to.
+        [Fact]
+        public void AddOnTheCustomRootOpensNoDialogWithoutAGroup()
+        {
+            DataManager.Instance.Init(false);
+            CustomQuoteHelper.LoadCustomQuote(false);
+            var container = new CompositionContainer();
+            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
+            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
+            var view = new QuotesTypesView(false, false, false, showNewNode: true);
+            var form = new Form();
+            form.Controls.Add(view);
+            Exception error = null;
+            EventHandler dialog = (s, e) =>
+            {
+                var add = Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<AddCustomQuotes>()).FirstOrDefault();
+                if (add == null) return;
+                try { add.ViewModel.AddCustomQuoteItemCmd.Execute(null); }
+                catch (Exception ex) { error = ex; add.ViewModel.CancelWindowCmd.Execute(null); }
+            };
+            try
+            {
+                form.Show();
+                var tree = (TreeView)typeof(QuotesTypesView).GetField("treeView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == Resource.QuotesTypeCustom);
+                Application.Idle += dialog;
+                typeof(QuotesTypesView).GetMethod("btnAddNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, EventArgs.Empty });
+            }
+            finally
+            {
+                Application.Idle -= dialog;
+                form.Close();
+            }
+            Assert.Null(error);
+        }
     }
 }

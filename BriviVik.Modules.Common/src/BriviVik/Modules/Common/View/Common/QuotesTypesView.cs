@@ -588,6 +588,11 @@ namespace BriviVik.Modules.Common.View.Common
                 }
             }
 
+            if (quotes == null)
+            {
+                ClientMessage.ShowMessage("提示", ENotifyMsgType.G_MSG_MESSAGE_BOX, ENotifyMsgLevel.Warning, "请先选择一级或同级的自定义行情板块");
+                return;
+            }
 
             var customQuotes = new AddCustomQuotes(null,groupTitle, quotes, viewTitle);
             FormOptions info = new FormOptions(viewTitle)
