@@ -64,12 +64,17 @@ namespace ZenleTec.Modules.Rpt.Views.DataCenter.SecurityFunds
             return tcs.Task;
         }
         /// <summary>
+        /// A response for another account is passed over.
         /// Only the first outcome sticks, because all three TrySet calls are no-ops after any of
         /// them has run. An errCode of 0 counts as success. Any other value fails the task with
         /// UnableObtainTokenException.
         /// </summary>
         private void TokenEventPasser_RspCFMMCTradingAccountTokenArrived(NativeCFMMCTradingAccountTokenRsp rsp, RspResult result)
         {
+            if (!account.Equals(rsp.tradeAcc))
+            {
+                return;
+            }
             selfTimeoutCts.Dispose();
             if (result.errCode == 0)
             {
