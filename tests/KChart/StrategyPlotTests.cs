@@ -82,6 +82,23 @@ namespace Tests.KChart
             Assert.Equal(2, ts.Columns.Find(it => it.ColumnText == "价格").VisibleIndex);
         }
 
+        // A table of whole numbers (lots) with a dynamic column of prices: both columns are numeric, as in a
+        // table of decimals.
+        [Fact]
+        public void AnIntegerTableAndANumericDynamicColumnAreNumeric()
+        {
+            var chart = new SELREREX.TradeChart.TradeChart();
+            chart.AddChartDiv(0, true);
+            var ts = chart.AddTable("T1", 0);
+            var table = new WrapTBPlotItem { PaintID = 7, Legend = "T1", DataType = NativeTBLDataType.DataType_Integer2DArray, Titles = new List<string> { "手数" } };
+            table.Int2Data.Add(new List<int> { 3 });
+            table.DynamicColumnInfo["价格"] = new DynamicColumnModel { ValueType = NativeTBLDataType.DataType_NumericArray };
+            new PlotTableDataSetter(chart, new TBPlotItemCache()).SetPlotData(table, "T1", null);
+
+            Assert.Equal(typeof(double), ts.Columns.Find(it => it.ColumnText == "手数").ValueType);
+            Assert.Equal(typeof(double), ts.Columns.Find(it => it.ColumnText == "价格").ValueType);
+        }
+
         // A strategy asks to hide a paint it has not drawn (no chart has that paint id): the push
         // goes through and the K-line chart stays shown.
         [Fact]

@@ -411,15 +411,17 @@ namespace BriviVik.Modules.KChart.Plot
         }
 
         /// <summary>
-        /// Maps data kinds to column value types; INTEGER_2D and NUMERIC_1D are not listed and give
-        /// null, leaving the column untyped.
+        /// Maps data kinds to column value types; kinds not listed give null, leaving the column
+        /// untyped.
         /// </summary>
         private Type ConvertValueType(NativeTBLDataType dataType)
         {
             Type valueType = null;
             switch (dataType) {
+                case NativeTBLDataType.DataType_NumericArray:
                 case NativeTBLDataType.DataType_IntegerArray:
                 case NativeTBLDataType.DataType_Numeric2DArray:
+                case NativeTBLDataType.DataType_Integer2DArray:
                     valueType = typeof(double);
                     break;
 
