@@ -103,6 +103,25 @@ namespace Tests.KChart
             view.Dispose();
         }
 
+        // The engine reports the chart's strategy auto trading, then finished: the main pane's status icon goes
+        // from running to stopped.
+        [Fact]
+        public void AFinishedStrategyShowsTheStoppedIcon()
+        {
+            var view = OpenChart("rb2599");
+            var viewModel = view.ViewModel;
+            var spi = (CNativeTradeSolutionObserver)viewModel.TradeSolutionService.Spi;
+            var mainDiv = view.KLineChart.tradeChart.DicChartDiv[0];
+            spi.OnAutoStrategyTradeStatus(new NativeAutoTradeStatus { loadStatus = NativeLoadStatus.LS_FLAG_AUTO_TRADE });
+            viewModel.Refresh();
+            Assert.Equal(MarkStyle.RunningDot, mainDiv.StatusIcon);
+            spi.OnAutoStrategyTradeStatus(new NativeAutoTradeStatus { loadStatus = NativeLoadStatus.LS_FLAG_FINISH });
+            viewModel.Refresh();
+            Assert.Equal(MarkStyle.StopDot, mainDiv.StatusIcon);
+            viewModel.StartOrStop(false);
+            view.Dispose();
+        }
+
         // With the statistics shown, the user drags the whole region one bar left: it keeps its
         // new end (minute 2) and does not fall back to the end it had.
         [Fact]

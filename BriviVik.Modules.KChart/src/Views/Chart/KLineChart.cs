@@ -5495,10 +5495,10 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     //智能交易端显示的三个状态灰红绿为了提示难以理解，改成不显示
                     return MarkStyle.Unknown;
                 }
-                //计算原始状态在自动交易状态枚举之前时
-                if (autoTradeStatus.loadStatus < NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
+                //计算原始状态在自动交易状态枚举之前或已结束时
+                if (autoTradeStatus.loadStatus < NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE || autoTradeStatus.loadStatus >= NativeLoadStatus.LS_FLAG_FINISH)
                 {
-                    return MarkStyle.StopDot;//初始化使用灰色原点
+                    return MarkStyle.StopDot;//初始化及结束使用灰色原点
                 }
                 else if (autoTradeStatus.loadStatus > NativeLoadStatus.LS_FLAG_NOT_AUTO_TRADE)
                 {
