@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Modules.KChart;
+using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.KChart.Views.Chart;
 using BriviVik.Modules.Services.Futures;
 using Xunit;
+using ZenleTec.Modules.Entities.KChart;
+using ZenleTec.Modules.Entities.Tactic;
 
 namespace Tests.KChart
 {
@@ -14,14 +18,14 @@ namespace Tests.KChart
     public class TimeSharingDayTests
     {
         // A 分时图 of the contract on a shown form, once its day's minutes have reached the chart.
-        static TimeSharingChart ShowChart(Form form, string code)
+        static TimeSharingChart ShowChart(Form form, string code, bool indexBar = true)
         {
             new TBMarketContainerTests.Boot().Compose();
             DataManager.Instance.Init(false);
             SysGlobals.LoadInitSysSettings();
             SysGlobals.LoadAndInitGeneralSettings();
             SysGlobals.LoadSysSettings();
-            var chart = new TimeSharingChart(DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID(code));
+            var chart = new TimeSharingChart(DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID(code)) { IsShowTermsAndIndexBar = indexBar };
             form.Controls.Add(chart);
             form.Show();
             Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return chart.ViewModel.ListKline.Count > 0; }, 20000));
@@ -64,6 +68,23 @@ namespace Tests.KChart
                 Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return tradeChart.CrossStopIndex == last - 1; }, 5000));
                 Assert.Equal(tradeChart.GetXValue(last - 1), told);
                 Assert.True(chart.ViewModel.ListKline.ContainsKey(told));
+                form.Close();
+            }
+        }
+
+        // A 分时图 with its terms and index bar hidden, as the 闪电下单 board shows it, takes MACD's first values
+        // from the engine: MACD gets its own pane below the price and volume panes.
+        [Fact]
+        public void AnIndicatorGetsItsPaneWithTheIndexBarHidden()
+        {
+            using (var form = new Form())
+            {
+                var chart = ShowChart(form, "m2509.DCE", false);
+                var macd = new CIndicatorInfo { Code = "MACD", ShowMode = ETacticShowMode.Child, Lines = new List<CTacticsLineType>() };
+                var plot = new StrategyPlot("MACD");
+                plot.LayerPlotList.Add(new LayerPlot(0));
+                chart.UpdateIndicator(macd, plot);
+                Assert.Equal(3, chart.TradeChart.DicChartDiv.Count);
                 form.Close();
             }
         }

@@ -407,7 +407,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
 
         private void SyncIndexBarItemCheckedStatus()
         {
-            timeSharingIndexBar.SyncIndexBarItemCheckedStatus();
+            timeSharingIndexBar?.SyncIndexBarItemCheckedStatus();
         }
 
         private void InitMenuToolBar()
