@@ -58,6 +58,18 @@ namespace Tests.DumpSender
             }
         }
 
+        // 打包 with its run already cancelled (取消 before the packing thread starts): the run ends as failed, not waiting forever.
+        [Fact]
+        public void RunWithACancelledTokenEnds()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "dumpsender-test-" + Guid.NewGuid().ToString("N"));
+            var run = new Packer(Path.Combine(dir, "a.zip"), Path.Combine(dir, "a.txt"), new DumpInfo { Metadata = new Metadata() }, new CancellationToken(true)).Run();
+
+            Assert.True(((IAsyncResult)run).AsyncWaitHandle.WaitOne(10000));
+            Assert.True(run.IsFaulted);
+            Assert.False(File.Exists(Path.Combine(dir, "a.zip")));
+        }
+
         [Theory]
         [InlineData("Init", "不识别的子命令参数")]
         [InlineData("collect -d x -x y", "非法参数：-x")]

@@ -81,6 +81,9 @@ namespace DumpSender.Create
             {
                 try
                 {
+                    // The abort raises ThreadAbortException inside the worker, which the catch turns into
+                    // deletion and a faulted task, even for a token already cancelled.
+                    token.Register(state => ((Thread)state).Abort(), Thread.CurrentThread);
                     (Path.GetDirectoryName(zipPath)).EnsureDirectoryExists();
                     (zipPath).EnsureFileDeleted();
                     //整理出需要压缩的文件列表
@@ -153,12 +156,6 @@ namespace DumpSender.Create
                     // is ignored, so the awaiting caller always sees the error.
                     tcs.TrySetException(e);
                 }
-            });
-            // The abort raises ThreadAbortException inside the worker, which the catch turns into
-            // deletion and a faulted task.
-            token.Register(() =>
-            {
-                thread.Abort();
             });
             thread.Start();
             await tcs.Task;

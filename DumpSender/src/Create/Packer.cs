@@ -74,6 +74,9 @@ namespace DumpSender.Create
             {
                 try
                 {
+                    // Registered inside the try, so the abort of a token already cancelled still
+                    // reaches the catch.
+                    token.Register(state => ((Thread)state).Abort(), Thread.CurrentThread);
                     Path.GetDirectoryName(zipPath).EnsureDirectoryExists();
                     // ZipArchiveMode.Create needs a file that does not already exist, so any
                     // earlier zip is removed first.
@@ -101,8 +104,6 @@ namespace DumpSender.Create
                     tcs.TrySetException(ex);
                 }
             });
-
-            token.Register(() => thread.Abort());
 
             thread.Start();
             await tcs.Task;
