@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using BriviVik.Common;
@@ -7,6 +8,7 @@ using BriviVik.Modules.Services;
 using BriviVik.Modules.Services.Futures;
 using DalnoTia.Modules.Trader.Common;
 using DalnoTia.Modules.Trader.Model;
+using DalnoTia.Modules.Trader.Services;
 using torsafen;
 using torsafen.FutureBiz;
 using Xunit;
@@ -52,6 +54,27 @@ namespace Tests.DalnoTiaTrader
             Assert.Equal(4000.2, copy.price);
             Assert.Equal("交易师", copy.orderSource);
             Assert.Empty(copy.fillCodeIds);
+        }
+
+        // 交易倍数 of the futures accounts (as the phone's futures request reads them) with a stock and a futures account
+        // signed in: only the futures account is listed.
+        [Fact]
+        public void FuturesMultiplesListOnlyFuturesAccounts()
+        {
+            DataManager.Instance.Init(false);
+            SysGlobals.LoadSysSettings();
+            var user = new NativeInterLoginId("u69", 69);
+            var future = new NativeTradeAccountID(user, "880063", "a", 63, NativeMarketType.CHNFutureMarket);
+            var stock = new NativeTradeAccountID(user, "880064", "b", 64, NativeMarketType.CHNStockMarket);
+            DataManager.Instance.DataCenter.TradeAccountData.AddTradeAccount(future);
+            DataManager.Instance.DataCenter.TradeAccountData.AddTradeAccount(stock);
+
+            var listed = new TradeMultiManager(EShowTradeAccountMode.Future).GetTradeMulti().Datas.Select(x => x.Acc.tradeId).ToArray();
+            DataManager.Instance.DataCenter.TradeAccountData.DeleteTradeAccount(future);
+            DataManager.Instance.DataCenter.TradeAccountData.DeleteTradeAccount(stock);
+
+            Assert.Contains("880063", listed);
+            Assert.DoesNotContain("880064", listed);
         }
 
         // 合约调仓 by an imported weight for one account of a user: rebar held by the user's other account gives this

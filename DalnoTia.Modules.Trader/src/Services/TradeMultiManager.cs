@@ -66,7 +66,7 @@ namespace DalnoTia.Modules.Trader.Services
                 .DataCenter
                 .TradeAccountData
                 .GetTradeAccountList()
-                .Where(x => mode.HasFlag(EShowTradeAccountMode.Stock) ? x.IsStockAccount : mode.HasFlag(EShowTradeAccountMode.Future))
+                .Where(x => x.IsStockAccount ? mode.HasFlag(EShowTradeAccountMode.Stock) : mode.HasFlag(EShowTradeAccountMode.Future))
                 .ToArray();
         }
 

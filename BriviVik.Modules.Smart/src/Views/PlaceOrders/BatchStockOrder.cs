@@ -918,7 +918,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
             // each show.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future) { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future) { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
                 accountUserDefMultiple.ResetSize();
                 popupAccMultiple = new Popup(accountUserDefMultiple);
                 popupAccMultiple.DefaultDropDownDirection = ToolStripDropDownDirection.AboveRight;

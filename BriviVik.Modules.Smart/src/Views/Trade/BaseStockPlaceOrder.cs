@@ -398,7 +398,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // only then, so it is never added twice.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future)
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future)
                 {
                     BorderStyle = BorderStyle.FixedSingle,
                 };

@@ -339,7 +339,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
             // The popup is built once and reused. ResetSize runs again before every show.
             if (accountUserDefMultiple == null)
             {
-                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Future)
+                accountUserDefMultiple = new AccountUserDefMultiple(EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future)
                 {
                     BorderStyle = BorderStyle.FixedSingle
                 };

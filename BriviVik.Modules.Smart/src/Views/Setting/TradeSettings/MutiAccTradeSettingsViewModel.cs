@@ -576,7 +576,7 @@ namespace BriviVik.Modules.Smart.Views.Setting.TradeSettings
         private void ShowAccountUserDefMultipleCmdExecute()
         {
             // Stock mode lists all normal accounts; otherwise only futures accounts are shown.
-            var uc = new AccountUserDefMultiple(IsStockMode ? EShowTradeAccountMode.Future : EShowTradeAccountMode.Future);
+            var uc = new AccountUserDefMultiple(IsStockMode ? EShowTradeAccountMode.Stock | EShowTradeAccountMode.Future : EShowTradeAccountMode.Future);
             var formOptions =
                 new FormOptions("交易倍数设置")
                 {
