@@ -3032,6 +3032,10 @@ namespace BriviVik.Modules.TradeUnit.Views
                     {
                         return "请选择具有相同公式的单元！";
                     }
+                    if (item.OptimizeParameters.Count != firstTaskItem.OptimizeParameters.Count)
+                    {
+                        return "请选择具有相同参数的单元！";
+                    }
                     j = 0;
                     foreach (var param in item.OptimizeParameters)
                     {
