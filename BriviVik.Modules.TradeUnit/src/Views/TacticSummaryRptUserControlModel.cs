@@ -55,12 +55,13 @@ namespace BriviVik.Modules.TradeUnit.Views
 
 
         /// <summary>
-        /// On error the query button stays disabled here, unlike in the flat report.
+        /// On error the query button is enabled again, as in the flat report.
         /// </summary>
         private void OnQueryComplete(List<TacticSummaryItemModel> lsDatas, string errorMsg)
         {
             if (string.IsNullOrEmpty(errorMsg) == false)
             {
+                TradeMode.IsQueryEnable = true;
                 ClientMessage.ShowMessage("组合报告查询", torsafen.ENotifyMsgType.G_MSG_MESSAGE_BOX, torsafen.ENotifyMsgLevel.Error, errorMsg);
                 return;
             }
