@@ -716,6 +716,9 @@ namespace BriviVik.Modules.TradeUnit.Views
             // The status bar is shown on the calling thread; the parsing and loading that follow
             // run on a background task.
             this.ShowBarStatus("正在加载策略单元", true);
+            // Cleanup may set ViewModel to null at any time, so the task works on the view model
+            // taken here.
+            var viewModel = this.ViewModel;
             System.Threading.Tasks.Task.Run(() =>
             {
                 // A single-step progress item (1 of 1). It is pushed on the paths that load no
@@ -739,11 +742,11 @@ namespace BriviVik.Modules.TradeUnit.Views
                 {
                     // Malformed XML is dropped: progress is closed and the view is marked restored
                     // with no units loaded.
-                    this.ViewModel.PushProgressInfo(progress);
+                    viewModel.PushProgressInfo(progress);
                     this.IsRestoredFromConfig = true;
                     return;
                 }
-                this.ViewModel.WorkspaceIsChanged = false;
+                viewModel.WorkspaceIsChanged = false;
                 if (bValid)
                 {
                     CyvaNix.Log.Logger.Info("TradeUnit_TradeUnitDeserializer Begin...");
@@ -751,22 +754,22 @@ namespace BriviVik.Modules.TradeUnit.Views
                     CyvaNix.Log.Logger.Info("TradeUnit_TradeUnitDeserializer End");
                     if (tes == null)
                     {
-                        this.ViewModel.PushProgressInfo(progress);
+                        viewModel.PushProgressInfo(progress);
                         this.IsRestoredFromConfig = true;
                         return;
                     }
 
-                    // Checked again because Cleanup may have set ViewModel to null while the XML
-                    // was being parsed.
-                    if (this.ViewModel == null)
-                    {
-                        this.IsRestoredFromConfig = true;
-                        return;
-                    }
                     // Cleanup takes this same lock, so it waits for a restore in progress to
                     // finish, and a restore cannot start loading halfway through a cleanup.
-                    lock (this.ViewModel)
+                    lock (viewModel)
                     {
+                        // Checked again because Cleanup may have set ViewModel to null while the
+                        // XML was being parsed or this restore waited for the lock.
+                        if (this.ViewModel == null)
+                        {
+                            this.IsRestoredFromConfig = true;
+                            return;
+                        }
                         // Data saved without a Version is migrated before LoadTradeUnits, so the
                         // units are loaded in the current shape.
                         if (string.IsNullOrEmpty(tes.Version))
@@ -802,13 +805,13 @@ namespace BriviVik.Modules.TradeUnit.Views
                     var data = BriviVik.Common.Serializer.XmlDeserializer<System.Collections.Generic.List<ZenleTec.Modules.Entities.TradeUnit.TradeUnitModel>>(settingsXml);
                     if (data == null || data.Count < 1)
                     {
-                        this.ViewModel.PushProgressInfo(progress);
+                        viewModel.PushProgressInfo(progress);
                         this.IsRestoredFromConfig = true;
                         return;
                     }
-                    lock (this.ViewModel)
+                    lock (viewModel)
                     {
-                        this.ViewModel.LoadTradeUnits(data);
+                        this.ViewModel?.LoadTradeUnits(data);
                     }
                     this.IsRestoredFromConfig = true;
                 }
