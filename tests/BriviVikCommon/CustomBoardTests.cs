@@ -23,38 +23,20 @@ namespace Tests.BriviVikCommon
         [Fact]
         public void AddOnACustomGroupOpensTheDialogOnItsItems()
         {
-            DataManager.Instance.Init(false);
-            CustomQuoteHelper.LoadCustomQuote(false);
             var group = new CustomQuoteGroup("G1");
             group.CustomQuoteItems.Add(new CustomQuoteItem { ID = "g1a", Title = "a", GroupName = "G1" });
-            SysGlobals.CustomQuoteList.Add(group);
-            var container = new CompositionContainer();
-            container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
-            ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
-            var view = new QuotesTypesView(false, false, false, showNewNode: true);
-            var form = new Form();
-            form.Controls.Add(view);
             object items = null;
-            EventHandler dialog = (s, e) =>
-            {
-                var add = Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<AddCustomQuotes>()).FirstOrDefault();
-                if (add == null) return;
-                items = add.ViewModel.CqiList;
-                add.ViewModel.CancelWindowCmd.Execute(null);
-            };
             try
             {
-                form.Show();
-                var tree = (TreeView)typeof(QuotesTypesView).GetField("treeView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "G1");
-                Application.Idle += dialog;
-                typeof(QuotesTypesView).GetMethod("btnAddNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, EventArgs.Empty });
+                AddNewOn(tree => tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "G1"), add =>
+                {
+                    items = add.ViewModel.CqiList;
+                    add.ViewModel.CancelWindowCmd.Execute(null);
+                }, () => SysGlobals.CustomQuoteList.Add(group));
             }
             finally
             {
-                Application.Idle -= dialog;
                 SysGlobals.CustomQuoteList.Remove(group);
-                form.Close();
             }
             Assert.Same(group.CustomQuoteItems, items);
         }
@@ -64,27 +46,38 @@ namespace Tests.BriviVikCommon
         [Fact]
         public void AddOnTheCustomRootOpensNoDialogWithoutAGroup()
         {
+            Exception error = null;
+            AddNewOn(tree => tree.Nodes.Cast<TreeNode>().Single(n => n.Text == Resource.QuotesTypeCustom), add =>
+            {
+                try { add.ViewModel.AddCustomQuoteItemCmd.Execute(null); }
+                catch (Exception ex) { error = ex; add.ViewModel.CancelWindowCmd.Execute(null); }
+            });
+            Assert.Null(error);
+        }
+
+        // Shows the picker with its 新建 node on a form, selects the node that pick finds and clicks 新建; an add
+        // dialog that opens is handed to answer. loaded runs once the saved custom boards are read.
+        private static void AddNewOn(Func<TreeView, TreeNode> pick, Action<AddCustomQuotes> answer, Action loaded = null)
+        {
             DataManager.Instance.Init(false);
             CustomQuoteHelper.LoadCustomQuote(false);
+            loaded?.Invoke();
             var container = new CompositionContainer();
             container.ComposeExportedValue<IModuleService>(new global::CalvaVia.Services.CModuleService());
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             var view = new QuotesTypesView(false, false, false, showNewNode: true);
             var form = new Form();
             form.Controls.Add(view);
-            Exception error = null;
             EventHandler dialog = (s, e) =>
             {
                 var add = Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<AddCustomQuotes>()).FirstOrDefault();
-                if (add == null) return;
-                try { add.ViewModel.AddCustomQuoteItemCmd.Execute(null); }
-                catch (Exception ex) { error = ex; add.ViewModel.CancelWindowCmd.Execute(null); }
+                if (add != null) answer(add);
             };
             try
             {
                 form.Show();
                 var tree = (TreeView)typeof(QuotesTypesView).GetField("treeView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == Resource.QuotesTypeCustom);
+                tree.SelectedNode = pick(tree);
                 Application.Idle += dialog;
                 typeof(QuotesTypesView).GetMethod("btnAddNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, EventArgs.Empty });
             }
@@ -93,7 +86,6 @@ namespace Tests.BriviVikCommon
                 Application.Idle -= dialog;
                 form.Close();
             }
-            Assert.Null(error);
         }
     }
 }
