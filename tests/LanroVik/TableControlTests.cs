@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
@@ -64,6 +65,17 @@ namespace Tests.LanroVik
             items.RemoveAt(2);
 
             Assert.Equal(new[] { "a", "c", "d" }, table.Rows.Select(r => items[r.ListSourceIndex].Code).ToArray());
+        }
+
+        [Fact]
+        public void APlainListSourceShowsItsRows()
+        {
+            var table = new TableControl();
+            table.Columns.Add(new TableColumn("Code") { FieldName = "Code" });
+            table.DataSource = new List<Item> { new Item { Code = "a" }, new Item { Code = "b" } };
+
+            Assert.Equal(2, table.RowCount);
+            Assert.Equal("b", ((Item)table.GetRow(1)).Code);
         }
     }
 }

@@ -25,14 +25,13 @@ namespace LanroVik.TableControl.Data
         }
 
         /// <summary>
-        /// Casts rather than tests, so a source that is not an IBindingList throws here instead of
-        /// returning null.
+        /// The source as a list, binding list or not; null when the source is no list.
         /// </summary>
         public IList List
         {
             get
             {
-                IBindingList list = (IBindingList)dataSource;
+                IList list = dataSource as IList;
                 if (list != null) return list;
                 return null;
             }
