@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using BriviVik.Modules.TradeUnit.Services;
 using BriviVik.Modules.TradeUnit.Views;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
@@ -82,6 +84,35 @@ namespace Tests.TradeUnit
             Answer<CloneRenameUC>("取消", uc => shown++, () => page.CloneTradeUnitCommand.Execute(null));
 
             Assert.Equal(3, shown);
+        }
+
+        // Two 模式运行 pages and a 模式交易 page open, and one 模式运行 page and the 模式交易 page closed; then a
+        // pattern unit sends an order for confirmation: one 自动交易下单确认 window shows, for the page still open.
+        [Fact]
+        public void ClosedPatternRunPageShowsNoOrderConfirm()
+        {
+            StartProgramTradeService();
+            BriviVik.Common.SysGlobals.GlSysSettings.SysBaseSettings.SysGeneralSettins = new BriviVik.Modules.Model.Settings.GeneralSettings();
+            var service = (PatternTradeService)ServiceLocator.Current.GetInstance<IPatternTradeService>();
+            PatternUnitModel unit = service.CreateTradeUnit("确认组", "单元1");
+            Form closed = new Form(), open = new Form();
+            closed.Controls.Add(new PatternUnitModRunConstituteUC());
+            closed.Controls.Add(new PatternUnitView());
+            open.Controls.Add(new PatternUnitModRunConstituteUC());
+            closed.Show();
+            open.Show();
+            closed.Close();
+            Func<Form[]> confirms = () => Application.OpenForms.Cast<Form>().Where(f => f.Text == "自动交易下单确认").ToArray();
+            int before = confirms().Length;
+
+            var spi = (torsafen.CNativeTradeUnitSetSpi)typeof(PatternTradeService).GetField("m_Spi", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            spi.OnOrder(unit.ID, new torsafen.NativeOrderReq { InvestorAccountID = new torsafen.NativeInvestorAccountID(), CodeID = new torsafen.NativeCodeID("rb2510", torsafen.NativeExchange.SHFE, 1001), SrourceID = new torsafen.NativeSourceID() }, new torsafen.NativeAutoTradeAlgoSettingInfo());
+            service.Refresh(false);
+
+            Form[] shown = confirms();
+            foreach (Form f in shown) f.Close();
+            open.Close();
+            Assert.Equal(before + 1, shown.Length);
         }
 
         private static PatternTradeViewModel StartPatternTradePage()

@@ -220,8 +220,8 @@ namespace BriviVik.Modules.TradeUnit.Views
             SelectedTradeUnits = new ObservableCollection<PatternBaseModel>();
             this.SummaryData = PatternTradeService.SummaryData;
 
-            // Order confirmations from the service are routed to this view model's handler. The
-            // handler is attached for the lifetime of the service subscription.
+            // Order confirmations from the service are routed to this view model's handler until
+            // the page closes (CloseWin_Executed).
             this.PatternTradeService.OrderConfirm += ProgramTradeService_OrderConfirm;
 
             // Both order lists are created last and hold references taken from
@@ -2774,6 +2774,7 @@ namespace BriviVik.Modules.TradeUnit.Views
 
         private void CloseWin_Executed()
         {
+            this.PatternTradeService.OrderConfirm -= ProgramTradeService_OrderConfirm;
         }
 
         /// <summary>

@@ -1610,6 +1610,7 @@ namespace BriviVik.Modules.TradeUnit.Views
             RemoveEvg();
             lock (ViewModel)
             {
+                ViewModel.Cleanup();
                 ViewModel = null;
             }
             Logger.Info("PatternUnitMainUC.Cleanup End");

@@ -142,9 +142,16 @@ namespace BriviVik.Modules.TradeUnit.ViewModels.PatternUnitModels
             TradeUnits = PatternTradeService.TradeUnits;
             SelectedTradeUnits = new ObservableCollection<PatternBaseModel>();
 
-            // Subscriptions are made on the shared service and are never removed here.
+            // Subscriptions are made on the shared service and are removed by Cleanup.
             PatternTradeService.OrderConfirm += ProgramTradeService_OrderConfirm;
             PatternTradeService.IsChangedEvent += PatternTradeService_IsChangedEvent;
+        }
+
+        public override void Cleanup()
+        {
+            PatternTradeService.OrderConfirm -= ProgramTradeService_OrderConfirm;
+            PatternTradeService.IsChangedEvent -= PatternTradeService_IsChangedEvent;
+            base.Cleanup();
         }
 
         internal TradeUnitProgressInfo PopProgressInfo()
