@@ -3163,17 +3163,20 @@ namespace BriviVik.Modules.TradeUnit.Views
                             SelectedSummaryData.DBaseAccountTotalShort += dUnit.DBaseAccountTotalShort;
                             if (Node.Tag is TradeTreeUnitModel)
                             {
-                                TradeTreeUnitModel bUnit = Node.Tag as TradeTreeUnitModel;
-                                SelectedSummaryData.TodayProfit += bUnit.TodayProfit;
-                                SelectedSummaryData.PositionProfit += bUnit.PositionProfit;
-                                SelectedSummaryData.TotalProfit += bUnit.TotalProfit;
+                                if (!htSelected.ContainsKey(dUnit.DataObject.ID))
+                                {
+                                    TradeTreeUnitModel bUnit = Node.Tag as TradeTreeUnitModel;
+                                    SelectedSummaryData.TodayProfit += bUnit.TodayProfit;
+                                    SelectedSummaryData.PositionProfit += bUnit.PositionProfit;
+                                    SelectedSummaryData.TotalProfit += bUnit.TotalProfit;
+                                }
                             }
                             else
                             {
                                 // Profit is kept only at group level. An instrument adds its
                                 // parent group's profits unless an earlier node with the same ID
-                                // has already counted. A group and its child have different IDs,
-                                // so selecting both adds the group's profit twice.
+                                // has already counted. A group and its children share that ID, so
+                                // selecting both adds the group's profit once.
                                 if (!htSelected.ContainsKey(dUnit.DataObject.ID))
                                 {
                                     if (Node.ParentNode != null && Node.ParentNode.Tag != null)
