@@ -1,5 +1,7 @@
 using System.IO;
+using System.Threading.Tasks;
 using BriviVik.Common;
+using BriviVik.Common.Services;
 using BriviVik.Modules.Model;
 using Xunit;
 
@@ -25,6 +27,35 @@ namespace Tests.BriviVikCommon
             finally
             {
                 File.Delete(file);
+                SysGlobals.CurrentUser = user;
+            }
+        }
+
+        // An old workspace whose files cannot all be backed up at login (its layout file is held open) is left
+        // in place, not migrated and deleted with no backup.
+        [Fact]
+        public async Task OldWorkspaceIsKeptWhenItsBackupFails()
+        {
+            var user = SysGlobals.CurrentUser;
+            SysGlobals.CurrentUser = new UserEntity { UserName = "migrateTest" };
+            var xml = Path.Combine(SystemConfig.CustomPagePath, "wsOld.XML");
+            var dat = Path.ChangeExtension(xml, ".DAT");
+            try
+            {
+                File.WriteAllText(xml, "wsOld");
+                File.WriteAllText(dat, "wsOld");
+                await WorkspaceCacheExtensions.Instance.BuildOrReadAsync();
+                using (new FileStream(dat, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    new SignedWorkSpaceService().Migrate();
+                }
+
+                Assert.True(File.Exists(xml));
+            }
+            finally
+            {
+                File.Delete(xml);
+                File.Delete(dat);
                 SysGlobals.CurrentUser = user;
             }
         }

@@ -59,6 +59,7 @@ namespace BriviVik.Common.Services
             catch(Exception ex)
             {
                 CyvaNix.Log.Logger.Error("SignedWorkSpaceService.Migrate 发生异常:", ex);
+                return;
             }
             finally
             {
