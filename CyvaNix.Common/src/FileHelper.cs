@@ -14,7 +14,8 @@ namespace CyvaNix.Common
         /// <param name="destDirName">目标文件夹</param>
         /// <param name="copySubDirs">子文件夹处理</param>
         /// <param name="overwrite">是否覆盖同名文件，不会覆盖文件夹</param>
-        public static void DirectoryCopy(string sourceDirName, string destDirName, Boolean copySubDirs = true, Boolean overwrite = true, string failedFiles="")
+        /// <returns>Names of the files that could not be copied, comma separated, after failedFiles; empty when all were copied.</returns>
+        public static string DirectoryCopy(string sourceDirName, string destDirName, Boolean copySubDirs = true, Boolean overwrite = true, string failedFiles="")
         {
             // A missing source folder is created rather than reported, so the copy then produces
             // an empty destination folder.
@@ -47,7 +48,7 @@ namespace CyvaNix.Common
                 }
                 catch
                 {
-                    failedFiles = (string.IsNullOrEmpty(failedFiles) ? failedFiles + file.Name : "," + failedFiles + file.Name);
+                    failedFiles = (string.IsNullOrEmpty(failedFiles) ? failedFiles + file.Name : failedFiles + "," + file.Name);
                 }
             }
 
@@ -57,9 +58,10 @@ namespace CyvaNix.Common
                 {
                     string temppath = Path.Combine(destDirName, subdir.Name);
                     // Same flags at every depth, so the whole tree below the source is copied.
-                    DirectoryCopy(subdir.FullName, temppath, copySubDirs, overwrite, "");
+                    failedFiles = DirectoryCopy(subdir.FullName, temppath, copySubDirs, overwrite, failedFiles);
                 }
             }
+            return failedFiles;
         }
         /// <summary>
         /// 文件复制

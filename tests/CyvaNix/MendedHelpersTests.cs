@@ -9,6 +9,29 @@ namespace Tests.CyvaNix
 {
     public class MendedHelpersTests
     {
+        // A file held open while its folder is copied is named in what the copy returns, also from a subfolder.
+        [Fact]
+        public void DirectoryCopyReturnsTheFileItCouldNotCopy()
+        {
+            string src = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string locked = Path.Combine(src, "sub", "b.txt");
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(src, "sub"));
+                File.WriteAllText(Path.Combine(src, "a.txt"), "a");
+                File.WriteAllText(locked, "b");
+                using (new FileStream(locked, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    Assert.Equal("b.txt", FileHelper.DirectoryCopy(src, src + "copy"));
+                }
+            }
+            finally
+            {
+                Directory.Delete(src, true);
+                Directory.Delete(src + "copy", true);
+            }
+        }
+
         // A parameter row whose last column (e.g. 选项) is empty is still imported; a file that is not .csv is refused.
         [Fact]
         public void ReadCsvFileKeepsRowWithEmptyLastColumnAndRefusesOtherFiles()
