@@ -18,10 +18,17 @@ namespace BriviVik.Common.Services
     {
         public async void Migrate()
         {
-            await WorkspaceCacheExtensions.Instance.BuildOrReadTask;
-            CyvaNix.Log.Logger.Info("SignedWorkSpaceService.Migrate....");
-            //先加载用户的.
-            Migrate(SystemConfig.CustomPagePath, false);
+            try
+            {
+                await WorkspaceCacheExtensions.Instance.BuildOrReadTask;
+                CyvaNix.Log.Logger.Info("SignedWorkSpaceService.Migrate....");
+                //先加载用户的.
+                Migrate(SystemConfig.CustomPagePath, false);
+            }
+            catch (Exception ex)
+            {
+                CyvaNix.Log.Logger.Error("SignedWorkSpaceService.Migrate 发生异常:", ex);
+            }
         }
         private void Migrate(string workpath, Boolean issys)
         {
