@@ -38,6 +38,28 @@ namespace Tests.Smart
             vm.DirectCancelOrderCmd.Execute(shown);
         }
 
+        // An open order of an account that signs in after 一键全撤 was opened shows in its list.
+        [Fact]
+        public void AnOpenOrderOfAnAccountSignedInLaterShows()
+        {
+            dm.Init(false);
+            var account = Tests.DalnoTiaAccount.AccountListsTests.SignIn();
+            Assert.True(dm.TradeDataCallback.LogoutTradeUsers(new System.Collections.Generic.List<TradeUser> { account }).Succcess);
+            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.IsEmpty(), 20000));
+            var vm = new CancelAllOrder().ViewModel;
+            vm.TradeAccountDataChanged = vm.OnTradeAccountDataChanged;
+            vm.OrderDataChanged = vm.OnOrderDataChanged;
+
+            Tests.DalnoTiaAccount.AccountListsTests.SignIn();
+            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
+            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3100 } }).Succcess);
+            OrderEntity shown = null;
+            bool listed = SpinWait.SpinUntil(() => (shown = vm.OrderEntityList.ToList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 20000);
+            var placed = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo));
+            if (placed != null) Cancel(placed);
+            Assert.True(listed);
+        }
+
         // A buy limit on rebar below the quote, which stays open, and the list opened with it.
         private static OrderEntity OpenOrderInList(out CancelAllOrderViewModel vm)
         {

@@ -686,10 +686,11 @@ namespace BriviVik.Modules.Smart.ViewModels
         public void OnTradeAccountDataChanged(TradeAccountArgs e)
         {
             // The changed account is cloned and ticked, so an account that arrives later is shown
-            // as selected. The last argument is true only for a Refresh action.
+            // and selected. The last argument is true only for a Remove action.
             var tradeAcc = (TradeAccountEntity)e.TradeAccountEntity.Clone();
             tradeAcc.IsChecked = true;
-            CommonHelper.RefreshTradeAccountData(TradeAccountInfoList, tradeAcc, null, e.Action == DataCollectionChangedAction.AddOrUpdate);
+            CommonHelper.RefreshTradeAccountData(TradeAccountInfoList, tradeAcc, null, e.Action == DataCollectionChangedAction.Remove);
+            CheckTradeAccountCmdExecute();
         }
 
         /// <summary>
