@@ -57,9 +57,8 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 					{
 						financingInfo.AvailbaleFunds = capital.available;
 					}
-					// Every row takes the first credit record of the whole result, not one matched
-					// to recordId.
-					var creditInfo = creditInfoList.FirstOrDefault();
+					// Each row takes the first credit record of its own account.
+					var creditInfo = creditInfoList.FirstOrDefault(it => it.TradeAcc.Equals(recordId));
 					if (creditInfo != null)
 					{
 						financingInfo.FinancingFunds = creditInfo.LongLimitUsed;
