@@ -74,6 +74,25 @@ namespace Tests.Smart
             form.Dispose();
         }
 
+        // 分时设置: an option changed and then 关闭 is kept in the saved file.
+        [Fact]
+        public void TimeSalePageSavesItsOptionsOnClose()
+        {
+            SysGlobals.LoadSysTradeSettings();
+            bool fix = SysGlobals.GlSysSettings.SysTradeSettings.IsFixCoordinate;
+            var page = (Control)CommonHelper.CreateInstance(ModuleItemConstant.TimeSaleSettings, new object[0]);
+            var form = new Form();
+            form.Controls.Add(page);
+            form.Show();
+
+            ((CheckBox)Find(page, "chkFix")).Checked = !fix;
+            ((Button)Find(page, "btnCancel")).PerformClick();
+            form.Close();
+
+            Assert.Equal(!fix, Serializer.XmlDeserializerFromFile<TradeSettings>(SystemConfig.SysTradeSettingsFile).IsFixCoordinate);
+            form.Dispose();
+        }
+
         // 通用设置: an option changed and then 取消 leaves the settings as they were, in memory and in the saved file.
         [Fact]
         public void CancelDiscardsTheGeneralSettingsEdited()

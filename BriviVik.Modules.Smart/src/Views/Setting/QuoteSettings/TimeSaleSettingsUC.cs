@@ -84,7 +84,8 @@ namespace BriviVik.Modules.Smart.Views.Setting.QuoteSettings
 
         private void AttachEvent()
         {
-            this.btnCancel.Click += BtnCancel_Click;
+            // The page's one button, 关闭, keeps the edits and saves them, as on 行情设置.
+            this.btnCancel.Click += BtnOK_Click;
         }
 
 
