@@ -64,6 +64,27 @@ namespace Tests.Smart
             Assert.Equal(2, vm.SelectedPlaceOrderRuleDigit);
         }
 
+        // 盘口下单's trigger order at 指定价 builds its rule from the trigger price box; text that is no number yet
+        // (a lone ".") counts as 0, as the box's setter takes it for the order price, instead of throwing.
+        [Fact]
+        public void TriggerRuleTakesUnfinishedPriceTextAsZero()
+        {
+            Start();
+            var vm = new TriggerHandicapOrder(new FutureHandicapOrderUC());
+            vm.OpenPlaceOrderPriceType = PlaceOrderPriceType.AppointPrice;
+            vm.TriggerPoEntityPrice = ".";
+            var rule = vm.OpenRule();
+            Assert.Equal(torsafen.FutureBiz.ImplementRuleType.AppointPrice, rule.type);
+            Assert.Equal(0, rule.value);
+        }
+
+        // The rule PlaceTriggerHandicapOrder sets just before it sends the orders.
+        private class TriggerHandicapOrder : BriviVik.Modules.Smart.ViewModels.Trade.Future.FutureHandicapOrderViewModel
+        {
+            public TriggerHandicapOrder(DalnoTia.Modules.Trader.Interface.IPlaceOrderView view) : base(view) { }
+            public torsafen.FutureBiz.ImplementRule OpenRule() { SetTiggerOpenImplementRule(); return TiggerOpenImplementRule; }
+        }
+
         // 融资买入's 委卖 button shows the best ask; a click takes that ask as the order price.
         [Fact]
         public void AskButtonTakesTheAskAsOrderPrice()

@@ -2207,9 +2207,9 @@ namespace BriviVik.Modules.Smart.ViewModels
                     }
                     else
                     {
-                        // double.Parse throws on non-numeric text. Only an empty string is mapped
-                        // to 0.
-                        TiggerOpenImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                        // Text that is not a number maps to 0, as it does for the order price in the
+                        // TriggerPoEntityPrice setter.
+                        double.TryParse(TriggerPoEntityPrice, out TiggerOpenImplementRule.value);
                     }
 
                     TiggerOpenImplementRule.offset = 0;
@@ -2265,7 +2265,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     }
                     else
                     {
-                        TiggerCoverImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                        double.TryParse(TriggerPoEntityPrice, out TiggerCoverImplementRule.value);
                     }
 
                     TiggerCoverImplementRule.offset = 0;
@@ -2322,7 +2322,7 @@ namespace BriviVik.Modules.Smart.ViewModels
                     }
                     else
                     {
-                        TiggerOpenImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                        double.TryParse(TriggerPoEntityPrice, out TiggerOpenImplementRule.value);
                     }
                     TiggerOpenImplementRule.offset = 0;
                     break;

@@ -731,7 +731,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         }
                         else
                         {
-                            TiggerOpenImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                            double.TryParse(TriggerPoEntityPrice, out TiggerOpenImplementRule.value);
                         }
                         TiggerOpenImplementRule.offset = 0;
                         break;
@@ -794,7 +794,7 @@ namespace DalnoTia.Modules.Trader.ViewModel
                         }
                         else
                         {
-                            TiggerCoverImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                            double.TryParse(TriggerPoEntityPrice, out TiggerCoverImplementRule.value);
                         }
                         TiggerCoverImplementRule.offset = 0;
                         break;

@@ -167,9 +167,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         }
                         else
                         {
-                            // double.Parse throws on text that is not a number; only null or empty
-                            // text is mapped to 0.
-                            TiggerOpenImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                            // Null or empty text, or text that is not a number, is mapped to 0.
+                            double.TryParse(TriggerPoEntityPrice, out TiggerOpenImplementRule.value);
                         }
                         TiggerOpenImplementRule.offset = 0;
                         break;
@@ -226,7 +225,7 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                         }
                         else
                         {
-                            TiggerCoverImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                            double.TryParse(TriggerPoEntityPrice, out TiggerCoverImplementRule.value);
                         }
                         TiggerCoverImplementRule.offset = 0;
                         break;

@@ -492,9 +492,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                     }
                     else
                     {
-                        // An empty price text is treated as 0. Any other text must parse as a
-                        // double, or this throws.
-                        TiggerOpenImplementRule.value = double.Parse(TriggerPoEntityPrice);
+                        // An empty price text, or text that is not a number, is treated as 0.
+                        double.TryParse(TriggerPoEntityPrice, out TiggerOpenImplementRule.value);
                     }
                     TiggerOpenImplementRule.offset = 0;
                     break;

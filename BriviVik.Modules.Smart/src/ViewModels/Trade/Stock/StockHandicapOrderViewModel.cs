@@ -668,15 +668,14 @@ namespace BriviVik.Modules.Smart.ViewModels.Trade.Stock
 			{
 				case PlaceOrderPriceType.AppointPrice:
 					TiggerOpenImplementRule.type = torsafen.FutureBiz.ImplementRuleType.AppointPrice;
-					// An empty trigger price gives value 0; text that is not a number makes
-					// double.Parse throw.
+					// An empty trigger price, or text that is not a number, gives value 0.
 					if (string.IsNullOrEmpty(TriggerPoEntityPrice))
 					{
 						TiggerOpenImplementRule.value = 0;
 					}
 					else
 					{
-						TiggerOpenImplementRule.value = double.Parse(TriggerPoEntityPrice);
+						double.TryParse(TriggerPoEntityPrice, out TiggerOpenImplementRule.value);
 					}
 					TiggerOpenImplementRule.offset = 0;
 					break;
