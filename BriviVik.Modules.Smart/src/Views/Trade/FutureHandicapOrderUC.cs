@@ -256,7 +256,7 @@ namespace BriviVik.Modules.Smart.Views.Trade
 			this.rdBtnAutoOpenCover.Tag = PositionType.CoverAutoOpenClose;
 			this.rdBtnOpen.Tag = PositionType.Open;
 			this.rdBtnCover.Tag = PositionType.Cover;
-			this.rdBtnCoverToday.Tag = PositionType.Cover;
+			this.rdBtnCoverToday.Tag = PositionType.CoverToday;
 
 			// 开平
 			this.rdBtnAutoOpenCover.DataBindings.Add("Checked", this.bs, "PoEntity.IsCoverAutoOpenClose", false, DataSourceUpdateMode.OnPropertyChanged);
