@@ -53,6 +53,46 @@ namespace Tests.Smart
             }
         }
 
+        // 批量下单 in a stock edition shows the stock form alone; closing its window with a stock typed into that
+        // form asks whether to export the form's codes.
+        [Fact]
+        public void StockEditionBatchOrderOffersItsExportOnClose()
+        {
+            Start();
+            var broker = ImageConsts.BrokerInfo;
+            ImageConsts.BrokerInfo = new StockEdition();
+            try
+            {
+                var uc = new BatchIndexOrder();
+                string asked = null;
+                using (var timer = new Timer { Interval = 200 })
+                using (var form = new Form())
+                {
+                    form.Controls.Add(uc);
+                    form.Show();
+                    Application.DoEvents();
+                    uc.StockOrder.ViewModel.InsertGoods(new NativeCodeID("600000", NativeExchange.SSE, 0) { category = NativeCategory.CategoryStocks });
+                    // The question is answered 否.
+                    timer.Tick += (s, e) => { foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList()) { asked = box.Text; box.DialogResult = DialogResult.No; } };
+                    timer.Start();
+                    form.Close();
+                }
+                Assert.Equal(Resources.Confirm, asked);
+            }
+            finally
+            {
+                ImageConsts.BrokerInfo = broker;
+            }
+        }
+
+        private class StockEdition : IBrokerInfo
+        {
+            public BrokerType Type => BrokerType.SmartStk000;
+            public string Id => string.Empty;
+            public string Name => string.Empty;
+            public NativeSoftVersion SoftVersion { get; } = new NativeSoftVersion();
+        }
+
         // 盘口下单 on the 按持仓比例 rule: its quantity box takes hundredths (the decimals it binds), as its 0.01 step does.
         [Fact]
         public void HandicapOrderPositionRatioTakesTwoDecimals()

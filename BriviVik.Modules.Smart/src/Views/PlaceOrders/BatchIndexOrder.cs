@@ -74,6 +74,8 @@ namespace BriviVik.Modules.Smart.Views.PlaceOrders
                 {
                     StockOrder.Dock = DockStyle.Fill;
                     Controls.Add(StockOrder);
+                    // The hidden tabs still pick the form ShowSaveDlg exports.
+                    tcMain.SelectedTabPage = xtpStock;
                 }
                 else if (BrokerInfoExtensions.NeedFutureStyleDisplay(ImageConsts.BrokerInfo))
                 {
