@@ -1,17 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using BriviVik.Common;
 using BriviVik.Common.Interface;
+using BriviVik.Entities.Enums;
 using BriviVik.Modules.KChart;
+using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.Model.Settings;
 using Microsoft.Practices.ServiceLocation;
 using SELREREX.TradeChart;
 using torsafen;
 using Xunit;
+using ZenleTec.Modules.Entities.KChart;
+using ZenleTec.Modules.Entities.Tactic;
 using ZenleTec.Modules.Interfaces;
 using ZenleTec.Modules.Interfaces.TradeUnit;
 
@@ -136,6 +144,40 @@ namespace Tests.KChart
             Assert.Equal(Minute(2), region.PointList[1].Key);
             view.ViewModel.StartOrStop(false);
             view.Dispose();
+        }
+
+        // Under the bars of m2509 the engine draws MACD in its own pane; the user clicks that pane and picks
+        // 指定范围 in 页面设置: the range offered is the bars' pane's, not an empty one.
+        [Fact]
+        public void ASpecifiedRangeWithAnIndicatorPaneSelectedTakesTheBarsRange()
+        {
+            var view = OpenChart("m2509");
+            var chart = view.KLineChart;
+            var tc = chart.tradeChart;
+            SpinWait.SpinUntil(() => { view.ViewModel.Refresh(); return tc.DataSource.Default.RowCount == 300; }, 10000);
+            var macd = new CIndicatorInfo { Code = "MACD", Lines = new List<CTacticsLineType> { new CTacticsLineType { Code = "DIF", PlotType = ETacPlotType.PlotNumeric } } };
+            var plot = new StrategyPlot("MACD");
+            plot.LayerPlotList.Add(new LayerPlot(chart.CurrentKLineGraph.LayerId));
+            chart.UpdateIndicator(new CIndicatorGraph(chart, macd), plot);
+            using (var form = new Form { Size = new Size(1000, 800) })
+            {
+                view.Dock = DockStyle.Fill;
+                form.Controls.Add(view);
+                form.Show();
+                var pane = tc.DicChartDiv.Values.First(it => !it.IsMain);
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return pane.DisplayRectangle.Height > 0; }, 5000));
+                // The left button goes down with the pointer over the MACD pane.
+                var at = new Point(100, pane.DisplayRectangle.Y + pane.DisplayRectangle.Height / 2);
+                Cursor.Position = tc.PointToScreen(at);
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tc, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+                Assert.Equal(pane.DivID, tc.SelectedChartDivID);
+                chart.PageSettingModel.CoordinateSetting.CoordinateRange = ECoordinateRange.Custom;
+                chart.SetCustomCoordinateRange(true);
+
+                var bars = tc.GetCandleDivByLayer(chart.CurrentKLineGraph.LayerId);
+                Assert.Equal(bars.GetMaxValue(tc.GetCandleShape(bars.DivID).ZOrder), chart.PageSettingModel.CoordinateSetting.HighRange);
+                view.ViewModel.StartOrStop(false);
+            }
         }
     }
 }

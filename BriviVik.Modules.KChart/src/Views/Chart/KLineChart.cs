@@ -5040,9 +5040,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 {
                     return;
                 }
-                // divShapes comes from the pane picked first. For a sub-pane with shapes, the
-                // candle pane of its first shape's layer is used instead, while the ZOrder still
-                // comes from that first shape.
+                // For a sub-pane with shapes, the candle pane of its first shape's layer is used
+                // instead, and the ZOrder comes from that candle pane's first shape.
                 var divShapes = tradeChart.ShapeManager.GetShapes(selectChartDiv.DivID);
                 if (!selectChartDiv.IsMain && divShapes.Count > 0)
                 {
@@ -5052,7 +5051,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
                 BaseShape candleShape = null;
                 if (selectChartDiv != null)
                 {
-                    candleShape = divShapes.FirstOrDefault();
+                    candleShape = tradeChart.ShapeManager.GetShapes(selectChartDiv.DivID).FirstOrDefault();
                 }
                 // If the pane has no shapes, HighRange and LowRange keep their previous values.
                 if (candleShape != null)
