@@ -8,6 +8,7 @@ using BriviVik.Modules.KChart.Models;
 using BriviVik.Modules.KChart.Views;
 using BriviVik.Modules.KChart.Views.Chart;
 using BriviVik.Modules.Services.Futures;
+using SELREREX.TradeChart;
 using Xunit;
 using ZenleTec.Modules.Entities.KChart;
 using ZenleTec.Modules.Entities.Tactic;
@@ -102,6 +103,23 @@ namespace Tests.KChart
                 Assert.True(chart.TradeChart.ShowCrossHair);
                 chart.OnFormKeyDown(new KeyEventArgs(Keys.Escape));
                 Assert.False(chart.TradeChart.ShowCrossHair);
+                form.Close();
+            }
+        }
+
+        // A 分时图 of m2509 whose workspace was saved with 仅显示成交量 is switched to the stock 000300: its pane,
+        // rebuilt for the stock, shows the stock's 成交额 bar.
+        [Fact]
+        public void AStockAfterVolumeOnlyShowsItsTurnover()
+        {
+            using (var form = new Form())
+            {
+                var chart = ShowChart(form, "m2509.DCE");
+                chart.LoadWorkspaceSetting(chart.GetWorkspaceSetting("WsTest").Replace("<ShowVolumeType>ALL<", "<ShowVolumeType>Volume<"));
+                chart.ChangeCode(DataManager.Instance.DataCenter.ContractPropertyData.GetCodeID("000300.SSE"));
+                BaseShape turnover = null;
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); turnover = chart.TradeChart.GetAllShape().Find(it => it.Title == "成交额"); return turnover != null; }, 20000));
+                Assert.True(turnover.IsVisible);
                 form.Close();
             }
         }

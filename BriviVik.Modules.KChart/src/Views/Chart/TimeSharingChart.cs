@@ -2438,7 +2438,8 @@ namespace BriviVik.Modules.KChart.Views.Chart
                     }
                     else if (ViewModel.ShowVolumeType == EShowVolumeType.Volume) //仅显示成交量
                     {
-                        shape.IsVisible = shape.ShapeID == TradeVolumeShapeName ? true : false;
+                        // A pane that is not a future's has only the turnover bar, which stays shown.
+                        shape.IsVisible = shape.ShapeID == TradeVolumeShapeName || !ViewModel.CurCodeID.IsFutureContract();
                     }
                     else if (ViewModel.ShowVolumeType == EShowVolumeType.OpenInt) //仅显示持仓量或成交额
                     {
