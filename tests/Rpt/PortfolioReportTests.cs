@@ -102,7 +102,9 @@ namespace Tests.Rpt
             Application.DoEvents();
             var state = creating.GetValue(vm);
             end.Set();
-            while (worker.IsBusy) Application.DoEvents();
+            // Mono posts the worker's end to the thread that first made a WinForms context, which
+            // may be an earlier test's: the wait is bounded so that such a run does not hang.
+            SpinWait.SpinUntil(() => { Application.DoEvents(); return !worker.IsBusy; }, 10000);
 
             Assert.Equal(NativeEReportType.EReportType_ReportUnit, state);
         }
