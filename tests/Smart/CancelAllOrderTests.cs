@@ -46,17 +46,18 @@ namespace Tests.Smart
             var account = Tests.DalnoTiaAccount.AccountListsTests.SignIn();
             Assert.True(dm.TradeDataCallback.LogoutTradeUsers(new System.Collections.Generic.List<TradeUser> { account }).Succcess);
             Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.IsEmpty(), 20000));
-            var vm = new CancelAllOrder().ViewModel;
-            vm.TradeAccountDataChanged = vm.OnTradeAccountDataChanged;
-            vm.OrderDataChanged = vm.OnOrderDataChanged;
+            var form = new System.Windows.Forms.Form();
+            var view = new CancelAllOrder();
+            form.Controls.Add(view);
+            form.Show();
 
             Tests.DalnoTiaAccount.AccountListsTests.SignIn();
             var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
             Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3100 } }).Succcess);
-            OrderEntity shown = null;
-            bool listed = SpinWait.SpinUntil(() => (shown = vm.OrderEntityList.ToList().FirstOrDefault(o => !known.Contains(o.OrderNo))) != null, 20000);
+            bool listed = SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return view.ViewModel.OrderEntityList.Any(o => !known.Contains(o.OrderNo)); }, 20000);
             var placed = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo));
             if (placed != null) Cancel(placed);
+            form.Close();
             Assert.True(listed);
         }
 

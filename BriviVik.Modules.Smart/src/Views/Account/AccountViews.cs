@@ -220,6 +220,9 @@ namespace BriviVik.Modules.Smart.Views.Account
         {
             ViewModel = new CancelAllOrderViewModel(this);
             base.ViewModel = ViewModel;
+            // The data centre's account and order changes are handed to the view model on the UI thread.
+            ViewModel.TradeAccountDataChanged = e => { if (IsHandleCreated && !IsDisposed) BeginInvoke(new Action(() => ViewModel.OnTradeAccountDataChanged(e))); };
+            ViewModel.OrderDataChanged = e => { if (IsHandleCreated && !IsDisposed) BeginInvoke(new Action(() => ViewModel.OnOrderDataChanged(e))); };
             AddButton("全部撤单", () => ViewModel.CancelOrderCmd.Execute(null));
             AddButton("刷新", () => ViewModel.FilterOrderCmd.Execute(null));
             grid.DataSource = ViewModel.OrderEntityList;
