@@ -366,6 +366,7 @@ namespace BriviVik.Modules.KChart.Views.Chart
         /// </summary>
         /// <param name="kLineChartInstance"></param>
         public SuperChart(KChartGraphUserControl kLineChartInstance)
+            : this()
         {
             // With this false, InitKLineData skips the default template relation and
             // InitDataByDefault.
