@@ -26,7 +26,11 @@ namespace Tests.DalnoTiaApp
             var container = new CompositionContainer(new TypeCatalog(typeof(BriviVik.Common.StockUnit.MarkSymbolService), typeof(ZenleTec.Modules.Sys.Services.SysSettingService)));
             ServiceLocator.SetLocatorProvider(() => new MefServiceLocatorAdapter(container));
             var type = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program)).GetType(typeName);
-            return (CustomBorderForm)Activator.CreateInstance(type);
+            var form = (BelriVia.Core.View.Base.MainFormBase)Activator.CreateInstance(type);
+            // The program exits when its main form closes; the tests go on, so the form's view model leaves the data
+            // centre's events when the form is disposed, as no later fill may invoke on a form that is gone.
+            form.Disposed += (s, e) => form.ViewModel?.Cleanup();
+            return form;
         }
 
         [Fact]
