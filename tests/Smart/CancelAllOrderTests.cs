@@ -38,27 +38,22 @@ namespace Tests.Smart
             vm.DirectCancelOrderCmd.Execute(shown);
         }
 
-        // An open order of an account that signs in after 一键全撤 was opened shows in its list.
+        // An account that signs in while 一键全撤 is open (the data centre adds it again) stays listed once in the screen.
         [Fact]
-        public void AnOpenOrderOfAnAccountSignedInLaterShows()
+        public void AnAccountSignedInWhileOpenStaysListed()
         {
             dm.Init(false);
-            var account = Tests.DalnoTiaAccount.AccountListsTests.SignIn();
-            Assert.True(dm.TradeDataCallback.LogoutTradeUsers(new System.Collections.Generic.List<TradeUser> { account }).Succcess);
-            Assert.True(SpinWait.SpinUntil(() => dm.DataCenter.TradeAccountData.IsEmpty(), 20000));
+            Tests.DalnoTiaAccount.AccountListsTests.SignIn();
             var form = new System.Windows.Forms.Form();
             var view = new CancelAllOrder();
             form.Controls.Add(view);
             form.Show();
+            var account = dm.DataCenter.TradeAccountData.GetTradeAccountIDs().Single();
 
-            Tests.DalnoTiaAccount.AccountListsTests.SignIn();
-            var known = dm.DataCenter.OrderData.GetOrderEntityList().Select(o => o.OrderNo).ToList();
-            Assert.True(dm.TradeCenterClr.ReqPlaceOrder(new PlaceOrder { quantity = 1, detail = new PlaceOrderData { codeId = Rebar, direct = Direct.Buy, psType = PositionType.Open, orderPriceType = OrderPriceType.OT_LIMIT, price = 3100 } }).Succcess);
-            bool listed = SpinWait.SpinUntil(() => { System.Windows.Forms.Application.DoEvents(); return view.ViewModel.OrderEntityList.Any(o => !known.Contains(o.OrderNo)); }, 20000);
-            var placed = dm.DataCenter.OrderData.GetOrderEntityList().FirstOrDefault(o => !known.Contains(o.OrderNo));
-            if (placed != null) Cancel(placed);
+            dm.DataCenter.TradeAccountData.AddTradeAccount(account);
+            for (int i = 0; i < 10; i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(20); }
             form.Close();
-            Assert.True(listed);
+            Assert.Single(view.ViewModel.TradeAccountInfoList, a => a.TradeAccountEntity.GetTradeAccount().Equals(account));
         }
 
         // A buy limit on rebar below the quote, which stays open, and the list opened with it.

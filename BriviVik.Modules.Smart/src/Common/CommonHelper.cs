@@ -180,7 +180,8 @@ namespace BriviVik.Modules.Smart.Common
             for (int i = 0; i < tradeAccountInfoList.Count; i++)
             {
                 TradeAccountInfo tradeAccountInfo = tradeAccountInfoList[i];
-                if (tradeAccountInfo.TradeAccountEntity.Equals(tradeAccountEntity))
+                // Rows are matched by account ID: the screens pass a clone of the data centre's entity.
+                if (tradeAccountInfo.TradeAccountEntity.TradeAccountIDEquals(tradeAccountEntity.GetTradeAccount()))
                 {
                     isExist = true;
                     if (isRemove)
