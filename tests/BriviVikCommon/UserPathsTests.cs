@@ -1,5 +1,4 @@
 using System.IO;
-using System.Threading.Tasks;
 using BriviVik.Common;
 using BriviVik.Common.Services;
 using BriviVik.Modules.Model;
@@ -34,7 +33,7 @@ namespace Tests.BriviVikCommon
         // An old workspace whose files cannot all be backed up at login (its layout file is held open) is left
         // in place, not migrated and deleted with no backup.
         [Fact]
-        public async Task OldWorkspaceIsKeptWhenItsBackupFails()
+        public void OldWorkspaceIsKeptWhenItsBackupFails()
         {
             var user = SysGlobals.CurrentUser;
             SysGlobals.CurrentUser = new UserEntity { UserName = "migrateTest" };
@@ -44,7 +43,7 @@ namespace Tests.BriviVikCommon
             {
                 File.WriteAllText(xml, "wsOld");
                 File.WriteAllText(dat, "wsOld");
-                await WorkspaceCacheExtensions.Instance.BuildOrReadAsync();
+                WorkspaceCacheExtensions.Instance.BuildOrReadAsync().Wait();
                 using (new FileStream(dat, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     new SignedWorkSpaceService().Migrate();
